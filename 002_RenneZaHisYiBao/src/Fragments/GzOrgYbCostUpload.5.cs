@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using RenneZa.Api.V2.Emr.Api;
+using RenneZa.Api.V2.His.Api;
+using RenneZa.Common;
+using RenneZa.Emr.Models.Model;
+using RenneZa.His.Common;
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.Models.Db;
+using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Model.Dcwh;
+using HisEnv = RenneZa.His.Common.His;
+
+namespace RenneZa.His.YiBao.Fragments
+{
+    public partial class GzOrgYbCostUpload : IUploadYbCostDetailInterface
+
+    {
+        public async Task<YBUploadCostDetail> BuildInfo(dynamic patient)
+        {
+            dynamic caseInfo = await ZyRegisterInfoApi.Get(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+
+            Dictionary<string, string> ybProperties = await YbTyScxxApi.GetInfo(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+            List<YbZyJsxx02> zyJsSettleds = YbZyJsxx02Api.List(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+
+            //管理人员加载
+            IEnumerable<BaseDictDoctorModel> hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisEnv)HisEnv.his).HospitalCode);
+            //医保配置
+            Dictionary<string, string> ybCostProperties = new Dictionary<string, string>();
+            // FindAll with an always-true predicate copies the settlement list, so the loop below
+            // reads a separate list. A null result leaves ybCostProperties empty.
+            List<YbZyJsxx02> ybZyJsSettleds = zyJsSettleds?.FindAll(s => true);
+            ybZyJsSettleds?.ForEach(s =>
+            {
+                // Rows with Djlx 1 fill cbdy/xmyslx and rows with -1 fill exfdje/exyslx. Other
+                // Djlx values are ignored, and a later row of the same Djlx overwrites an earlier
+                // one.
+                if (s.Djlx == 1)
+                {
+                    ybCostProperties["cbdy"] = s.Ybfdje.ToString();
+                    ybCostProperties["xmyslx"] = s.Xmyslx.ToString();
+                }
+                else if (s.Djlx == -1)
+                {
+                    ybCostProperties["exfdje"] = s.Ybfdje.ToString();
+                    ybCostProperties["exyslx"] = s.Xmyslx.ToString();
+                }
+            });
+
+            var retObj = new YBUploadCostDetail()
+            {
+                CaseInfo = caseInfo,
+                YBProperties = ybProperties,
+                YBCostProperties = ybCostProperties,
+                ZyYBJieSuanProperties = zyJsSettleds,
+                YbCostList = await ZyRegisterInfoApi.GetYbCostList(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo),
+            };
+            // The fill date, department and user are always overwritten with the current session's
+            // values, whatever the record held.
+            caseInfo.tbrq = DateTime.Now;
+            caseInfo.tbyymc = ((HisEnv)HisEnv.his).DepartmentName;
+            caseInfo.tbrxm = ((HisEnv)HisEnv.his).UserName;
+            // Appending "" turns a null into an empty string, so the length check never throws.
+            // Only values longer than 10 are trimmed and cut, e.g. " ABCDEFGHIJKL" becomes
+            // "ABCDEFGHIJ". Shorter values keep any surrounding spaces.
+            if ((caseInfo.jbbh + "").Trim().Length > 10)
+            {
+                caseInfo.jbbh = caseInfo.jbbh.Trim().Substring(0, 10);
+            }
+
+            if ((caseInfo.ybkh + "").Trim().Length > 10)
+            {
+                caseInfo.ybkh = caseInfo.ybkh.Trim().Substring(0, 10);
+            }
+
+            // Only the space character is removed, not tabs or line breaks. Null addresses stay
+            // null.
+            caseInfo.xzz = caseInfo.xzz?.Replace(" ", "");
+            caseInfo.hkdz = caseInfo.hkdz?.Replace(" ", "");
+            caseInfo.gzdwdz = caseInfo.gzdwdz?.Replace(" ", "");
+            caseInfo.lxrdz = caseInfo.lxrdz?.Replace(" ", "");
+
+            // Defaults apply only to keys the record already has whose value is null or empty, and
+            // only when the default itself is non-empty. They must run before the required-field
+            // checks so a default can satisfy them.
+            IDictionary<string, object> caseDict = caseInfo;
+            foreach (KeyValuePair<string, object> item in DefaultValues)
+            {
+                if (!string.IsNullOrEmpty(item.Value?.ToString()) && caseDict.ContainsKey(item.Key))
+                {
+                    if (string.IsNullOrEmpty(caseDict[item.Key]?.ToString()))
+                    {
+                        caseDict[item.Key] = item.Value;
+                    }
+                }
+            }
+
+            if (string.IsNullOrEmpty(caseInfo.personId))
+            {
+                throw new Exception("personId无法上传医保接口");
+            }
+
+            if (string.IsNullOrEmpty(caseInfo.phone))
+            {
+                throw new Exception("phone无法上传医保接口");
+            }
+
+            if (string.IsNullOrEmpty(caseInfo.lxrdh))
+            {
+                throw new Exception("lxrdh无法上传医保接口");
+            }
+
+            // Age is fetched only when all four parts are null. If any one part is set, the others
+            // are left as they are.
+            if (caseInfo.nl == null && caseInfo.nly == null && caseInfo.nlt == null && caseInfo.nls == null)
+            {
+                Dictionary<string, int> ageInfo = await PatientCaseInfoApi.Get(patient.PatientId);
+                caseInfo.nl = ageInfo["year"];
+                caseInfo.nly = ageInfo["month"];
+                caseInfo.nlt = ageInfo["day"];
+                caseInfo.nls = ageInfo["hour"];
+            }
+
+            retObj.OpspDiseInfo = new List<object>();
+
+            //组装诊断
+            List<YbPatientDiag> diags = await YbPatientDiagApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId);
+            // Upload-side diagnoses take priority. Patient diagnosis records are read only when
+            // that list is null or empty.
+            if (diags != null && diags.Any())
+            {
+                List<YBDiagnosis> diagnoses = new List<YBDiagnosis>();
+                diags.ForEach(d =>
+                {
+                    YBDiagnosis yd = new YBDiagnosis();
+                    yd.DiseCode = d.Icd_code;
+                    yd.DiseName = d.Icd_name;
+                    yd.DiagMainFlag = d.If_main == 1 ? "1" : "0";
+                    diagnoses.Add(yd);
+                });
+                retObj.Diagnoses = diagnoses;
+            }
+            else
+            {
+                List<object> unDiagList = await PatientDiagnosisRecApi.List(patient.PatientId, false);
+                List<YBDiagnosis> diagnoses = new List<YBDiagnosis>();
+                string zdError = "";
+                unDiagList?.ForEach(dn =>
+                {
+                    bool isMainDiag = (dn as PatientDiagnosisRecModel).IsMainDiag;
+
+                    // Diagnoses not marked as main are left out of the upload. Their names are
+                    // gathered, comma-terminated, for the prompt.
+                    if (!isMainDiag)
+                    {
+                        zdError += $"{(dn as PatientDiagnosisRecModel).DiseaseName},";
+                        return;
+                    }
+
+                    YBDiagnosis yd = new YBDiagnosis();
+                    yd.DiseCode = (dn as PatientDiagnosisRecModel).DiseaseCode;
+                    yd.DiseName = (dn as PatientDiagnosisRecModel).DiseaseName;
+                    // The main flag sent comes from DiagnosisLevel, not from IsMainDiag, so a kept
+                    // diagnosis can still be sent as "0".
+                    yd.DiagMainFlag = (dn as PatientDiagnosisRecModel).DiagnosisLevel == "主要诊断" ? "1" : "0";
+                    diagnoses.Add(yd);
+                });
+                if (!string.IsNullOrEmpty(zdError))
+                {
+                    // Answering anything but Yes aborts the whole build with an exception. Yes
+                    // uploads without the skipped diagnoses.
+                    if (WdWinUtils.AskYesNo($"存在为标记为主要诊断的诊断 {zdError}\r\n是否继续上传", "") != System.Windows.MessageBoxResult.Yes)
+                    {
+                        throw new Exception($"存在为标记为主要诊断的诊断 {zdError}");
+                    }
+                }
+                retObj.Diagnoses = diagnoses;
+            }
+
+            //手术
+            List<YbPatientSurgery> surgeryAll = await YbPatientSurgeryApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId);
+            List<YbPatientSurgery> surgerys = surgeryAll ?? new List<YbPatientSurgery>();
+            if (surgerys.Any())
+            {
+                List<YBSurgery> surgeries = new List<YBSurgery>();
+                surgerys.ForEach(s =>
+                {
+
+                    YBSurgery item = new YBSurgery();
+                    item.OperatItemCode = s.Op_code;
+                    item.OperatItemName = s.Op_name;
+                    item.OperatDate = s.Op_begin_time.ToSmartString("yyyy-MM-dd");
+                    item.OperatDocCode = s.Op_doctor_number;
+                    item.OperatDocName = s.Op_doctor_name;
+
+                    // Every surgery gets the fixed anaesthesia type "3".
+                    item.AnstTypeCode = "3";
+                    item.AnstDocCode = s.Anaes_doctor_number;
+                    item.IncisType = s.Incl_healing_type;
+                    item.OperatLesRislvl = s.Risk_level;
+
+                    // A Main_surgery_flag of 0 marks the main operation here. Any other value is
+                    // sent as "0".
+                    item.IsMainOper = s.Main_surgery_flag == 0 ? "1" : "0";
+                    surgeries.Add(item);
+                });
+                retObj.Surgeries = surgeries;
+            }
+            else
+            {
+                List<PatientSurgeryRecModel> surgeryRecs = await PatientSurgeryRecApi.List(patient.PatientId);
+                List<YBSurgery> surgeries = new List<YBSurgery>();
+                bool isMainSurgery = true;
+                surgeryRecs?.ForEach(m =>
+                {
+                    YBSurgery item = new YBSurgery();
+                    item.OperatItemCode = m.SurgeryCode;
+                    item.OperatItemName = m.SurgeryName;
+
+                    item.OperatDate = m.SurgeryDate;
+                    item.OperatDocCode = m.SurgeonNumber;
+                    item.OperatDocName = m.SurgeonName;
+                    item.AnstTypeCode = "3"; //随便写得，模型上没有
+                    item.AnstDocCode = m.AnaesthetistNumber;
+                    item.AnstDocName = m.AnaesthetistName;
+                    item.IncisType = m.IncisionHealingLevel;
+                    item.OperatLesRislvl = m.RiskLevel;
+                    // Known risk texts map to "1"–"3". Any other text is sent unchanged.
+                    switch (m.RiskLevel)
+                    {
+                        case "轻度危险":
+                            item.OperatLesRislvl = "1";
+                            break;
+                        case "中度危险":
+                            item.OperatLesRislvl = "2";
+                            break;
+                        case "重度危险":
+                            item.OperatLesRislvl = "3";
+                            break;
+
+                    }
+
+                    // Only the first record in list order is sent as the main operation.
+                    item.IsMainOper = isMainSurgery ? "1" : "0";
+                    if (isMainSurgery)
+                    {
+                        isMainSurgery = false;
+                    }
+                    surgeries.Add(item);
+                });
+                retObj.Surgeries = surgeries;
+            }
+
+            retObj.CostList = await ZyPrescriptionDetailApi.List2(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+            retObj.ZhongZhengJianHu = new List<object>();
+            retObj.PayMap = new Dictionary<string, string>();
+            return retObj;
+        }
+    }
+}

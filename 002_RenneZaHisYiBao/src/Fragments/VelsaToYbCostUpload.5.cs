@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using RenneZa.His.Common;
+using RenneZa.His.Models.Db;
+using RenneZa.His.YiBao.Model;
+
+namespace RenneZa.His.YiBao.Fragments
+{
+    /// <summary>
+    ///     上传费用明细
+    /// </summary>
+    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    {
+        /// <summary>
+        /// patient is dynamic, so ZyNo, ZyId and YbLx are resolved at run time, and a missing
+        /// member fails only when it is reached.
+        /// </summary>
+        public async Task<YBUploadCostDetail> GetReportCostInfo(dynamic patient)
+        {
+            var caseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetPatientInfoByZyNo(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, true);
+            var ybProperties = new Dictionary<string, string>();
+            ybProperties["姓名"] = caseInfo.PatientName;
+            List<YbMzJsxx02> diseInfo = await RenneZa.Api.V2.His.Api.YbMzJsxx02Api.Select(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, patient.YbLx.ToString());
+            var ybCostProperties = new Dictionary<string, string>();
+            diseInfo?.ForEach(it =>
+            {
+                // Add throws on a repeated field name, so the settlement rows must have unique
+                // names. A null result leaves the dictionary empty.
+                ybCostProperties.Add(it.m_sFieldName, it.m_sFieldValue);
+            });
+            var ybCostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetYbCostList(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, caseInfo.RegisterNo);
+
+            var zd = new YBUploadCostDetail
+            {
+                CaseInfo = caseInfo,
+                YBProperties = ybProperties,
+                YBCostProperties = ybCostProperties,
+                MzYBJieSuanProperties = diseInfo,
+                YbCostList = ybCostList,
+            };
+            caseInfo.MedType = caseInfo.MedTypeCode;
+            caseInfo.TradeStatus = "1";
+            caseInfo.FixedOrgName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).PointOrgName;
+            caseInfo.FixedOrgCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).PointOrgCode;
+            caseInfo.VisitNoticeTime = DateTime.Now;
+            caseInfo.InsuredAreaName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).CountryOrgName;
+            caseInfo.InsuredAreaCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).CountryOrgCode;
+            caseInfo.DeptName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).DepartmentName;
+            caseInfo.OperatorName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserName;
+            caseInfo.CenterCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBLevel;
+            // Falls back to the login user name when no insurance operator is set.
+            caseInfo.YbOperator = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserName;
+            // Falls back to the numeric user id when the user has no insurance code.
+            caseInfo.OperatorCode = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserId.ToString();
+            caseInfo.HospitalDays = DaySpanUtils.GetDays(caseInfo.AdmissionDate, caseInfo.DischargeDate);
+            caseInfo.InHospitalDate = HisUtils.Format(caseInfo.InHospitalDate);
+            caseInfo.OutHospitalDate = HisUtils.Format(caseInfo.OutHospitalDate);
+            // The checks run after the session values are copied in, so an empty session point org
+            // name or code stops the upload here. Throwing here also skips the later OPSP and cost
+            // list calls.
+            if (string.IsNullOrEmpty(caseInfo.FixedOrgName))
+            {
+                throw new Exception("医药机构名称不能为空");
+            }
+            if (string.IsNullOrEmpty(caseInfo.FixedOrgCode))
+            {
+                throw new Exception("定点医药机构编号不能为空");
+            }
+            if (string.IsNullOrEmpty(caseInfo.IdCardNo))
+            {
+                throw new Exception("证件号码不能为空");
+            }
+            caseInfo.Reserve1 = "";
+            caseInfo.Reserve2 = "";
+            caseInfo.Reserve3 = "";
+            caseInfo.Reserve4 = "";
+            caseInfo.Reserve5 = "";
+            caseInfo.Reserve6 = "";
+            caseInfo.Reserve7 = "";
+            caseInfo.Reserve8 = "";
+            caseInfo.Reserve9 = "";
+            caseInfo.Reserve10 = "";
+            caseInfo.Reserve11 = "";
+            caseInfo.Reserve12 = "";
+            caseInfo.Reserve13 = "";
+            // Looked up by ZyId, while the other calls use ZyNo or the register number.
+            zd.OpspDiseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetOpspDiseInfo(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyId);
+            // Empty lists rather than null, so the package always carries these collections.
+            zd.Diagnoses = new List<YBDiagnosis>();
+            zd.Surgeries = new List<YBSurgery>();
+            zd.CostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetCostList(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo);
+            zd.ZhongZhengJianHu = new List<object>();
+            return zd;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using RenneZa.Common;
+using RenneZa.Common.Event;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Model;
+using RenneZa.Common.Util;
+using RenneZa.Common.View;
+using RenneZa.His.YiBao.Common;
+using RenneZa.His.YiBao.Model;
+using RenneZa.Service.Client;
+using RenneZa.Service.Client.Model.HisModel;
+
+namespace RenneZa.His.YiBao.Fragments {
+    public partial class YBPatientListFgm : DialogFragmentModal
+    {
+        /// <summary>
+        /// Copied into the model at construction, so later changes affect only new dialogs.
+        /// </summary>
+        public static int MODULE_ID = 500001;
+        public YBPatientListFgm()
+        {
+            InitializeComponent();
+	        Model.ModuleId = MODULE_ID;
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+using RenneZa.Common.Constant;
+
+namespace RenneZa.His.YiBao.Model
+{
+    public interface IYbProcessMessage
+    {
+        /// <summary>
+        /// The icon defaults to Info when the caller gives none.
+        /// </summary>
+        void ShowMessage(string message, IconType iconType = IconType.Info);
+
+        void ShowLoading(string message);
+    }
+}

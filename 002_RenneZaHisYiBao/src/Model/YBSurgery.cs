@@ -1,0 +1,70 @@
+using System;
+using RenneZa.Api.V2;
+
+namespace RenneZa.His.YiBao.Model
+{
+    /// <summary>
+    /// Date is not nullable and reads as DateTime.MinValue when unset. The begin and end times
+    /// below are nullable, so null there means no time was recorded.
+    /// </summary>
+    public class YBSurgery : YBObject
+    {
+        /// <summary>
+        /// His唯一标识
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Name and Code are set separately, and nothing in this type keeps them consistent.
+        /// </summary>
+        public string Name { get; set; }
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string Code { get; set; }
+        /// <summary>
+        /// 手术日期
+        /// </summary>
+        public DateTime Date { get; set; }
+        /// <summary>
+        /// 手术类型1.手术 2.操作编码ID
+        /// </summary>
+        public string Type { get; set; }
+        /// <summary>
+        /// 麻醉类型
+        /// </summary>
+        public string AnesthesiaType { get; set; }
+        /// <summary>
+        /// 医生姓名
+        /// </summary>
+        public string DoctorName { get; set; }
+        /// <summary>
+        /// 医生Id
+        /// </summary>
+        public string DoctorId { get; set; }
+        /// <summary>
+        /// 麻醉医生姓名
+        /// </summary>
+        public string AnesthesiaDoctorName { get; set; }
+        /// <summary>
+        /// 麻醉医生Id
+        /// </summary>
+        public string AnesthesiaDoctorId { get; set; }
+        /// <summary>
+        /// 手术开始时间
+        /// </summary>
+        public DateTime? Begin { get; set; }
+        /// <summary>
+        /// 手术完成时间
+        /// </summary>
+        public DateTime? End { get; set; }
+        /// <summary>
+        /// 麻醉开始时间
+        /// </summary>
+        public DateTime? AnesthesiaBegin { get; set; }
+        /// <summary>
+        /// 麻醉完成时间
+        /// </summary>
+        public DateTime? AnesthesiaEnd { get; set; }
+    }
+}

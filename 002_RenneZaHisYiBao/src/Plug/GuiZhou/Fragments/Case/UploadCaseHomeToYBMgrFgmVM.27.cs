@@ -1,0 +1,8 @@
+using RenneZa.Common.Fragments;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
+{
+    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
+    {
+    }
+}

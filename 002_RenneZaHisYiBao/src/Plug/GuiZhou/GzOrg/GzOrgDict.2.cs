@@ -1,0 +1,11 @@
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.Models.Bussiness.Register;
+using RenneZa.His.YiBao.Model;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
+{
+    public partial class GzOrgDict
+    {
+    }
+
+}

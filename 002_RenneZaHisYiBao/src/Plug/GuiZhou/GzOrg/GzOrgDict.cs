@@ -1,0 +1,132 @@
+using RenneZa.His.Common.HisCache;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
+{
+    public partial class GzOrgDict
+    {
+        /// <summary>
+        /// Maps interface code types to local cache dictionary keys; types not listed here are
+        /// looked up only in DICT.
+        /// </summary>
+        public static readonly Dictionary<string, string> CacheDictKeys = new Dictionary<string, string>()
+        {
+            {"INHOS_CD", "BAO_IN_OUT_HOSPITAL_TYPE"}, // 住院类型代码
+            {"CARE_ITEM_LEVL", "BAO_MEDICAL_INSURANCE_PROJECT_TYPE"}, // 治疗项目类型
+            {"SAFT_FLG", "BAO_SAFE_PROJECT_YES_NO"}, // 安全项目标志
+            {"DOSFRM_CD", "BAO_MEDICINE_SHAPE"}, // 药品剂型
+            {"HERB_FOZMED_PRBATE_CD", "BAO_COMPOUND_MEDICINE_TYPE"}, // 复方药品类型
+            {"IVDR_PROJECT_LEVL", "BAO_TREATMENT_PROJECT_LEVEL"}, // 门诊诊疗项目等级
+        };
+
+        /// <summary>
+        /// 医保字典表
+        /// </summary>
+        public static readonly Dictionary<string, Dictionary<string, string>> DICT = new Dictionary<string, Dictionary<string, string>>
+        {
+            {
+                "DUTY_CODE", new Dictionary<string, string>()
+                {
+                    {"1", "医保待遇享受中"},
+                    {"2", "医保待遇暂停"},
+                    {"3", "医保待遇终止"},
+                    {"5", "个人账户锁定"},
+                    {"99", "死亡"},
+                    {"C", "正常参保"},
+                    {"E", "不予登记"},
+                    {"F", "缓缴"},
+                    {"G", "停缴"},
+                    {"Z", "暂停参保"},
+                }
+            },
+            {
+                "FIXMEDINS_TYPE", new Dictionary<string, string>
+                {
+                    {"01", "综合医院"},
+                    {"21", "社卫中心"},
+                    {"22", "社保服务站"},
+                    {"99", "定点零售药店"},
+                    {"31", "门特诊所"},
+                }
+            },
+            {
+                "I21.104", new Dictionary<string, string> //性别
+                {
+                    {"1", "1"}, // 男
+                    {"2", "2"}, // 女
+                }
+            },
+        };
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string TryGetDictCode(string dictCode, string code, string defaultCode)
+        {
+            // Null or empty input skips every lookup and returns defaultCode as given.
+            if (string.IsNullOrEmpty(dictCode) || string.IsNullOrEmpty(code))
+            {
+                return defaultCode;
+            }
+
+            string result = "";
+
+
+            if (CacheDictKeys.ContainsKey(dictCode))
+            {
+                // The cached dictionary is rebuilt on every call, and ToDictionary throws if the
+                // cache holds the same code twice.
+                HisLocalCacheUtil.LoadBaseDict(CacheDictKeys[dictCode])
+                    .ToDictionary(p => p.Code, p => p.Name)
+                    .TryGetValue(code, out result);
+            }
+
+            // A cached entry with an empty name counts as a miss, so the built-in table is tried
+            // next.
+            if (string.IsNullOrEmpty(result) && DICT.ContainsKey(dictCode))
+            {
+                DICT[dictCode].TryGetValue(code, out result);
+            }
+
+            if (string.IsNullOrEmpty(result))
+            {
+                return defaultCode;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// 查询字典信息
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Dictionary<string, string> GetDict(string dictCode)
+        {
+            if (string.IsNullOrEmpty(dictCode))
+            {
+                return new Dictionary<string, string>();
+            }
+
+            Dictionary<string, string> result = new Dictionary<string, string>();
+
+            if (CacheDictKeys.ContainsKey(dictCode))
+            {
+                result = HisLocalCacheUtil.LoadBaseDict(CacheDictKeys[dictCode])
+                    .ToDictionary(p => p.Code, p => p.Name);
+            }
+
+            // Cached and built-in entries are never merged; the built-in table is used only when
+            // the cache gives nothing.
+            if (result == null || result.Count == 0)
+            {
+                if (DICT.ContainsKey(dictCode))
+                {
+                    // Hands out a copy so callers cannot change the shared static table.
+                    result = new Dictionary<string, string>(DICT[dictCode]);
+                }
+            }
+
+            return result ?? new Dictionary<string, string>();
+        }
+    }
+}

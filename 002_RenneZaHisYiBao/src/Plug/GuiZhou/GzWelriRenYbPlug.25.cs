@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows;
+using System.Xml.Linq;
+using RenneZa.Common.Fragments;
+using RenneZa.His.YiBao.Exceptions;
+using RenneZa.His.YiBao.Fragments;
+using RenneZa.His.YiBao.Interface;
+using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Service;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou
+{
+	public sealed partial class GzWelriRenYbPlug : YBBase
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnYiBaoCommand(YBCommandParameter parameter)
+		{
+			if (parameter.Option == YBCommand.结算信息查询)
+			{
+				StringBuilder stringBuilder = new StringBuilder(500);
+				YBMenZhenPatient yBMenZhenPatient = parameter.Data as YBMenZhenPatient;
+				if (yBMenZhenPatient != null)
+				{
+					stringBuilder.Append("<sbjb>").Append(yBMenZhenPatient.YiBaoDjId).Append("</sbjb>")
+						.AppendLine();
+					stringBuilder.Append("<dz>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz>")
+						.AppendLine();
+					stringBuilder.Append("<zflx>").Append(yBMenZhenPatient.YBPayType).Append("</zflx>")
+						.AppendLine();
+					stringBuilder.Append("<jsh>").Append(yBMenZhenPatient.YBJieSuanId).Append("</jsh>")
+						.AppendLine();
+					stringBuilder.Append("<kh>").Append(yBMenZhenPatient.InsureType).Append("</kh>")
+						.AppendLine();
+					// For nonlocal patients with a visit place in context, <dz2> repeats the same
+					// center code.
+					if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+					{
+						stringBuilder.Append("<dz2>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz2>")
+							.AppendLine();
+					}
+				}
+				else
+				{
+					// If Data is neither patient type, no fragments are built and an empty body is
+					// sent.
+					YBZhuYuanPatient yBZhuYuanPatient = parameter.Data as YBZhuYuanPatient;
+					if (yBZhuYuanPatient != null)
+					{
+						// Inpatients fill <sbjb> from YiBaoId and <zflx> from YiLiaoType, where
+						// outpatients use YiBaoDjId and YBPayType.
+						stringBuilder.Append("<sbjb>").Append(yBZhuYuanPatient.YiBaoId).Append("</sbjb>")
+							.AppendLine();
+						stringBuilder.Append("<dz>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz>")
+							.AppendLine();
+						stringBuilder.Append("<zflx>").Append(yBZhuYuanPatient.YiLiaoType).Append("</zflx>")
+							.AppendLine();
+						stringBuilder.Append("<jsh>").Append(yBZhuYuanPatient.YBJieSuanId).Append("</jsh>")
+							.AppendLine();
+						stringBuilder.Append("<kh>").Append(yBZhuYuanPatient.InsureType).Append("</kh>")
+							.AppendLine();
+						if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+						{
+							stringBuilder.Append("<dz2>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz2>")
+								.AppendLine();
+						}
+					}
+				}
+				base.astr_jysr_xml = string.Format(base.inputFormat, stringBuilder.ToString());
+				string value = "";
+				// CallSvr reports failure by returning the exception rather than throwing it. On
+				// null, value holds the reply XML.
+				YBException ex = base.CallSvr(base.context, "结算信息查询", "G1500", base.astr_jysr_xml, ref value, false);
+				if (ex != null)
+				{
+					throw ex;
+				}
+				// The reply must be well-formed XML, or Parse throws.
+				XElement xElement = XElement.Parse(value.ToString());
+				List<List<YBProperty>> list = new List<List<YBProperty>>();
+				IEnumerable<XElement> enumerable = xElement.Element("OUTPUT")?.Elements();
+				YBPatientGroup yBPatientGroup = new YBPatientGroup
+				{
+					Name = "基本信息",
+					Id = "BaseMessage"
+				};
+				foreach (XElement item in enumerable)
+				{
+					AddGroupProperty(yBPatientGroup, "RY_NAME", item);
+					AddGroupProperty(yBPatientGroup, "RY_CODE", item);
+					AddGroupProperty(yBPatientGroup, "RY_IDCARD", item);
+					AddGroupProperty(yBPatientGroup, "RY_SEX", item);
+					AddGroupProperty(yBPatientGroup, "RY_BIRTH", item);
+					AddGroupProperty(yBPatientGroup, "RY_PERSON_TYPE", item);
+					AddGroupProperty(yBPatientGroup, "RY_DQDLK", item);
+					AddGroupProperty(yBPatientGroup, "INSURED_NAME", item);
+					AddGroupProperty(yBPatientGroup, "INSURED_ID", item);
+					AddGroupProperty(yBPatientGroup, "INSURED_TYPE", item);
+					AddGroupProperty(yBPatientGroup, "INSURED_NLNAME", item);
+					AddGroupProperty(yBPatientGroup, "AKC263", item);
+					AddGroupProperty(yBPatientGroup, "AKC264", item);
+					AddGroupProperty(yBPatientGroup, "AKB023", item);
+					AddGroupProperty(yBPatientGroup, "AKB024", item);
+					AddGroupProperty(yBPatientGroup, "BKC229", item);
+					// The group is created once before the loop, so every row adds the same
+					// group's Properties list.
+					list.Add(yBPatientGroup.Properties);
+				}
+				YBInfoShowFgm2 yBInfoShowFgm = new YBInfoShowFgm2();
+				yBInfoShowFgm.Model.Title = "结算信息查询";
+				YBPropertyGroupShowInfo item2 = yBInfoShowFgm.Model.BuildPropertiesGroupShowInfo("基本信息", list);
+				yBInfoShowFgm.Model.ShowPropertiesGroup = new List<YBPropertyGroupShowInfo>
+				{
+					item2
+				};
+				new FragmentDialogWindow(yBInfoShowFgm, null).ShowDialog();
+			}
+			else if (parameter.Option == YBCommand.就诊信息查询)
+			{
+				StringBuilder stringBuilder2 = new StringBuilder(500);
+				// GetTempFileName creates an empty file. Its path is sent in <path> and read back
+				// once the call succeeds.
+				string tempFileName = System.IO.Path.GetTempFileName();
+				string people = "";
+				YBMenZhenPatient yBMenZhenPatient2 = parameter.Data as YBMenZhenPatient;
+				if (yBMenZhenPatient2 != null)
+				{
+					people = yBMenZhenPatient2.Name;
+					stringBuilder2.Append("<sbjb>").Append(yBMenZhenPatient2.YiBaoDjId).Append("</sbjb>")
+						.AppendLine();
+					stringBuilder2.Append("<dz>").Append(yBMenZhenPatient2.YBCenterCode).Append("</dz>")
+						.AppendLine();
+					stringBuilder2.Append("<zflx>").Append(yBMenZhenPatient2.YBPayType).Append("</zflx>")
+						.AppendLine();
+					stringBuilder2.Append("<path>").Append(tempFileName).Append("</path>")
+						.AppendLine();
+					if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+					{
+						stringBuilder2.Append("<dz2>").Append(yBMenZhenPatient2.YBCenterCode).Append("</dz2>")
+							.AppendLine();
+					}
+				}
+				else
+				{
+					// Only outpatients can be queried for visits. Any other Data type stops here.
+					throw new Exception("");
+				}
+				base.astr_jysr_xml = string.Format(base.inputFormat, stringBuilder2.ToString());
+				string value = "";
+				YBException ex = base.CallSvr(base.context, "就诊信息查询", "G1050", base.astr_jysr_xml, ref value, false);
+				if (ex != null)
+				{
+					throw ex;
+				}
+				// The service writes the visit records into the temp file named in <path>. Each
+				// line must split on tabs into at least 21 fields, or the indexing below throws.
+				string[] array = File.ReadAllLines(tempFileName, Encoding.GetEncoding("GB2312"));
+				List<object> list2 = new List<object>();
+				string[] array2 = array;
+				foreach (string text in array2)
+				{
+					string[] array3 = text.Split('\t');
+					dynamic val = new ExpandoObject();
+					val.PATIENTNO = array3[0];
+					val.PATIENTNAME = array3[1];
+					val.MALECODE = array3[2];
+					val.SEQNO = array3[3];
+					val.MCARDNO = array3[4];
+					val.SOCIALNO = array3[5];
+					val.INHOSPDATE = array3[6];
+					val.DAYS = array3[7];
+					val.TOTCOST = array3[8];
+					val.PAYLEVEL = array3[9];
+					val.YEARCNT = array3[10];
+					val.ADDFLAG = array3[11];
+					val.PAYAMT = array3[12];
+					val.HOSPCODE = array3[13];
+					val.LECINO = array3[14];
+					val.ILLIDCARD = array3[15];
+					val.ILLNAME = array3[16];
+					val.ILLINESSID = array3[17];
+					val.EXTRA1 = array3[18];
+					val.EXTRA2 = array3[19];
+					val.EXTRA3 = array3[20];
+					// These fields do not come from the file, so every row gets the same fixed
+					// starting values.
+					val.FLAG1 = "0";
+					val.FLAG2 = "0";
+					val.FLAG3 = "0";
+					val.REMARK = "";
+					val.STATE = "-";
+					val.INDEX = 0;
+					list2.Add(val);
+				}
+				// There are 18 titles and 18 widths, in the same order as the first 18 fields read
+				// from each line. Keep the two lists the same length.
+				List<string> titles = new List<string>("医院病历号,姓名,性别,就诊序号,门诊慢特病经办号,生育保险号,住院登记日期,住院天数,总费用,给付比例,本医疗机构当年就诊总次数,是否附加金标识,历年封顶线累计已支付,定点医药服务机构编码,参保人个人编码,病人病情的个人身份证件号码,病人病情名称,病人医疗救助证号".Split(','));
+				List<string> widths = new List<string>("80,60,40,60,80,80,140,80,80,80,120,80,200,120,80,80,80,80".Split(','));
+				YiBaoCostDetailListFgmVM.Show(people, list2, titles, widths, "", null);
+			}
+			else
+			{
+				// Any other command falls through to the base handler.
+				base.OnYiBaoCommand(parameter);
+			}
+		}
+	}
+}

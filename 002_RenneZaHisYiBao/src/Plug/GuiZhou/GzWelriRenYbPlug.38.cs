@@ -1,0 +1,52 @@
+using System.Windows;
+using RenneZa.Common.Core;
+using RenneZa.Common.Entity;
+using RenneZa.Common.Util;
+using RenneZa.Common.Util.Json;
+using RenneZa.Common.Util.Log;
+using RenneZa.His.Models;
+using RenneZa.His.YiBao.Framework.Models.GuiZhou;
+using RenneZa.His.YiBao.Framework.Models.GuiZhou.GzAhModels;
+using RenneZa.His.YiBao.Framework.Models.GuiZhou.WelriRen.InParam;
+using RenneZa.His.YiBao.Framework.Models.GuiZhou.WelriRen.OutPut;
+using RenneZa.His.YiBao.Interface;
+using RenneZa.His.Common.Service;
+using Renneza.Service.Client;
+using RenneZa.His.YiBao.Wrapper.BaoCheng;
+using System.Net.Http;
+using RenneZa.Common.Util.Xml;
+using RenneZa.His.Common.PlugIn.ShenBao;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou
+{
+    /// <summary>
+    /// 银海医保插件
+    /// </summary>
+    public sealed partial class GzWelriRenYbPlug : YBBase
+    {
+        private sealed class AmountCalculator
+        {
+            /// <summary>
+            /// Members of d are bound at runtime, so a missing field name fails only when this
+            /// runs.
+            /// </summary>
+            internal string FormatMessage(dynamic d)
+            {
+                // The fifth field joins five converted amounts with no separator between them, so
+                // the message always holds seven pipe-separated fields; a null copied field comes
+                // out as empty text.
+                string result = string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}", new object[]
+                {
+                    d.Field1,
+                    d.Field2,
+                    d.Field3,
+                    d.Field4,
+                    NumberUtil.ToString(d.Field5) + NumberUtil.ToString(d.Field6) + NumberUtil.ToString(d.Field7) + NumberUtil.ToString(d.Field8) + NumberUtil.ToString(d.Field9),
+                    d.Field10,
+                    d.Field11
+                });
+                return result;
+            }
+        }
+    }
+}

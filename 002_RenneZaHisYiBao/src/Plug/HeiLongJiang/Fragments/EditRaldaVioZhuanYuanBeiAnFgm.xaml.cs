@@ -1,0 +1,33 @@
+using RenneZa.Controls;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Controles;
+using RenneZa.His.Common.Models;
+using RenneZa.His.Common.Models.BusinessModel;
+using RenneZa.His.Common.Services.API;
+using RenneZa.His.Common.Services.RestClient;
+using RenneZa.His.Common.Utils;
+using RenneZa.His.Common.Utils.XmlUtils;
+using RenneZa.His.Models;
+using RenneZa.His.YiBao.Plug.GuangZhou.Model.Common.ResponseModel;
+using RenneZa.Models;
+using RenneZa.Models.Adt;
+
+namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
+{
+    /// <summary>
+    /// EditRaldaVioZhuanYuanBeiAnFgm.xaml 的交互逻辑
+    /// </summary>
+    public partial class EditRaldaVioZhuanYuanBeiAnFgm : DialogFragmentModal
+    {
+        public EditRaldaVioZhuanYuanBeiAnFgm()
+        {
+            // Builds the view model declared as DataContext in the XAML and assigns the internal
+            // Model field, so Model is null until this call returns.
+            InitializeComponent();
+        }
+    }
+}

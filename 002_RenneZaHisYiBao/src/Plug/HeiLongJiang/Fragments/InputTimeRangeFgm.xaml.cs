@@ -1,0 +1,17 @@
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common.Business;
+
+namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
+{
+    /// <summary>
+	/// InputTimeRangeFgm.xaml 的交互逻辑
+	/// </summary>
+	public partial class InputTimeRangeFgm : DialogFragmentModal
+    {
+        public InputTimeRangeFgm()
+        {
+            // Only loads the XAML; the dialog adds no code of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using RenneZa.His.YiBao.Interface;
+
+namespace RenneZa.His.YiBao.Plug.HeiLongJiang
+{
+    public partial class RaldaVioYbPlug : YBBase
+    {
+        /// <summary>
+        /// 对账查询
+        /// </summary>
+        private async void OnDuiZhangSearchCommand(object obj)
+        {
+        }
+
+        /// <summary>
+        /// 对账
+        /// </summary>
+        private async void OnDuiZhangCommand(object obj)
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Emr.Models;
+using HisSystem.Commons.ConstDic;
+using RenneZa.His.Common.Fragments;
+using RenneZa.His.Models.ViewModels;
+using RenneZa.His.Models;
+using RenneZa.His.Common.Controls;
+
+namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
+{
+    /// <summary>
+    /// EditHuaXinFZFFFgm.xaml 的交互逻辑
+    /// </summary>
+    public partial class EditHuaXinFZFFFgm : DialogFragmentModal
+    {
+        public EditHuaXinFZFFFgm()
+        {
+            // Builds the layout from XAML and creates the EditHuaXinFZFFFgmVM DataContext; both
+            // are absent before this call.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using RenneZa.Api;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Fragments.ListFragment;
+using RenneZa.Emr.Models;
+using RenneZa.Km.Api;
+using RenneZa.WebClient;
+using RenneZa.Controls;
+using RenneZa.His.Cache.Api;
+using RenneZa.His.Models;
+using RenneZa.His.YiBao.Api;
+using RenneZa.His.YiBao.Common;
+using System.Data.Common;
+using Newtonsoft.Json.Linq;
+using RenneZa.Api.V2;
+using RenneZa.Common.Utils;
+using RenneZa.His.Common.Api;
+using RenneZa.His.YiBao.Plug.LiaoNing.Models;
+using RenneZa.His.YiBao.Plug.LiaoNing.Entities;
+using RenneZa.His.YiBao.Api.Siyb;
+
+namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
+{
+    public partial class InsuranceListViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// Runs as async void, so no caller can await it; every failure must be caught and shown
+        /// here.
+        /// </summary>
+        public async override void OnLoadFragment(object param = null)
+        {
+            try
+            {
+                Loading?.Show(StringTable.StringLookup.Lookup(407318));
+
+                // Anything other than an int, including null, loads with 0.
+                if (param is int)
+                {
+                    await LoadData((int)param);
+                }
+                else
+                {
+                    await LoadData(0);
+                }
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message);
+            }
+            finally
+            {
+                // Sits in finally so the indicator closes after both success and failure.
+                Loading?.Hide();
+            }
+        }
+        public async override void Refresh()
+        {
+            try
+            {
+                Loading?.Show(StringTable.StringLookup.Lookup(407318));
+
+                // Always loads with 0, not any number passed when the screen opened.
+                await LoadData(0);
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message);
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
+        }
+    }
+}

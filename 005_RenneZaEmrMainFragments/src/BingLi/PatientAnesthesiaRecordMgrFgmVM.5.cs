@@ -1,0 +1,136 @@
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+	using HC.GlobalSet;
+	using HC.Model;
+	using HC.View;
+	using HC.WOrderRule;
+	using HCView;
+	using HCView.CommandPack;
+	using HCView.HCPageSetup;
+	using HCView.Param.RecordParam;
+	using Microsoft.Win32;
+	using Newtonsoft.Json;
+	using Prism.Commands;
+	using Prism.Events;
+	using Prism.Interactivity.InteractionRequest;
+	using System;
+	using System.ArrayExtensions;
+	using System.Data;
+	using System.Drawing.Printing;
+	using System.Net.Http;
+	using System.Net.Http.Headers;
+	using System.Text;
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Interactivity;
+	using RenneZa.ClassLibrary.NetEntity.ClassHelper;
+	using RenneZa.Common;
+	using RenneZa.Common.Constant;
+	using RenneZa.Common.Entities;
+	using RenneZa.Common.Extensions;
+	using RenneZa.Common.Fragments;
+	using RenneZa.Common.Helpers;
+	using RenneZa.Common.Http;
+	using RenneZa.Common.Interfaces;
+	using RenneZa.Common.Log;
+	using RenneZa.Common.Messages;
+	using RenneZa.Common.Security;
+	using RenneZa.Controls.ControlHelper;
+	using RenneZa.Controls.DUC;
+	using RenneZa.Controls.Extentions;
+	using RenneZa.Controls.Extentions.HintTextBox;
+	using RenneZa.Controls.Fragments;
+	using RenneZa.Controls.FragmentUtils;
+	using RenneZa.Controls.Helpers;
+	using RenneZa.Controls.utils;
+	using RenneZa.Emr.Main.Commands;
+	using RenneZa.Emr.Main.Core;
+	using RenneZa.Emr.Main.Core.Messages;
+	using RenneZa.Emr.Main.Fragments;
+	using RenneZa.Emr.Main.Fragments.BingLi;
+	using RenneZa.Emr.Main.Fragments.JiLu;
+	using RenneZa.Emr.Main.Fragments.Quality.Dlgs;
+	using RenneZa.Emr.Main.Fragments.ZuZhi;
+	using RenneZa.Emr.Models;
+	using RenneZa.Emr.Models.Db;
+	using RenneZa.Emr.Models.Messages;
+	using RenneZa.Emr.Models.Param;
+	using RenneZa.Emr.Models.Param.Quality;
+	using RenneZa.Emr.Template;
+	using RenneZa.Emr.Template.Commands;
+	using RenneZa.Emr.Template.Config;
+	using RenneZa.Emr.Template.Event;
+	using RenneZa.Emr.Template.Events;
+	using RenneZa.Emr.Template.ExportWord;
+	using RenneZa.Emr.Template.Outline;
+	using RenneZa.Emr.View;
+	using RenneZa.Extentions;
+	using RenneZa.His.Common;
+	using RenneZa.His.Common.LocalData;
+	using RenneZa.His.Common.WebHandler;
+	using RenneZa.Models.Emr.Messages;
+	using RenneZa.Models.MainProxy;
+	using RenneZa.Models.Quality.ProxyOutput;
+	using RenneZa.Service.Converter;
+	using RenneZa.BribeFen;
+
+	public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
+	{
+		/// <summary>
+		/// Stamps the record with the current hospital, patient and user. UpdateDate uses local
+		/// time.
+		/// </summary>
+		private void SaveRecordInfo(AnesthesiaRec info)
+		{
+			info.HospCode = His.his.HospitalCode;
+			info.PatientId = this.PatientId.ToString();
+			info.RecDate = DataInfo.RecDate;
+			info.UserId = His.his.UserId.ToString();
+			info.UpdateDate = DateTime.Now;
+			// Both lists are copied onto DataInfo before serializing, so the saved record holds
+			// the lists as they are now; moving these lines after SerializeObject would save the
+			// old lists.
+			DataInfo.YongYaoList = YongYaoList;
+			DataInfo.ShuZhongList = ShuZhongList;
+			string jsonStr = JsonConvert.SerializeObject(DataInfo);
+			// RecData holds the whole record as JSON text, UTF-8 encoded, then Base64 encoded.
+			// Loading must decode in reverse order: Base64, then UTF-8, then JSON.
+			info.RecData = Convert.ToBase64String(Encoding.UTF8.GetBytes(jsonStr));
+		}
+
+		private void OnRefreshCommand(object obj)
+		{
+			LoadData(null);
+		}
+
+		private void OnAddCommand(object obj)
+		{
+			// Discards the current DataInfo without saving it.
+			DataInfo = NewRecord();
+		}
+
+		private void OnAddYongYaoCommand(object obj)
+		{
+			// The null-conditional also rejects a missing DataInfo. The editor needs both surgery
+			// times to bound its entries.
+			if (DataInfo?.SurgeryBegin == null || DataInfo?.SurgeryEnd == null)
+			{
+				base.ShowErrorMsg("请先选择一条记录", Common.Constant.IconType.Warning);
+				return;
+			}
+
+			EditYongYaoShuYeFgm fgm = new EditYongYaoShuYeFgm();
+			// The surgery window is set before Init() is called.
+			fgm.Model.SurgeryBegin = DataInfo.SurgeryBegin;
+			fgm.Model.SurgeryEnd = DataInfo.SurgeryEnd;
+			fgm.Model.Init();
+			// On submit, the editor's list replaces DataInfo.YongYaoList outright rather than
+			// merging with it.
+			fgm.ActionSubmited += vm =>
+			{
+				DataInfo.YongYaoList = fgm.Model.DgList;
+			};
+			this.Fragment.FragmentStackPush(new FragmentHolder(fgm));
+		}
+	}
+}

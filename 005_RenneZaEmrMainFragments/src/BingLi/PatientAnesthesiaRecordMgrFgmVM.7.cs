@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using Newtonsoft.Json;
+using RenneZa.Common.AttachedProperty;
+using RenneZa.Common.Command;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Interface;
+using RenneZa.Common.Nodes;
+using RenneZa.Controls.Component;
+using RenneZa.Emr.Models;
+using RenneZa.Emr.Models.YiJi;
+using RenneZa.His.Common.Controls.PatientDetailControls;
+using RenneZa.His.Common.Defs;
+using RenneZa.His.Common.Service.Iface;
+using RenneZa.His.Models.Emr;
+using RenneZa.His.Models.Price;
+using RenneZa.His.YiBao.Service.Iface;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Units;
+using RenneZa.His.Common;
+
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+    public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
+    {
+        #region Commands
+
+        private void OnDeleteYongYaoCommand(object obj)
+        {
+            if (SelectedYongYao == null)
+            {
+                ShowErrorMsg("无选中项目", IconType.WARNING);
+                return;
+            }
+
+            // Anything but Yes, including closing the dialog, keeps the entry.
+            if (WdWinUtils.AskYesNo("是否要删除当前选中项目?", "提示") != MessageBoxResult.Yes)
+                return;
+
+            YongYaoList.Remove(SelectedYongYao);
+            // List<object> raises no change event on Remove, so a fresh copy is assigned to
+            // replace the reference bindings see.
+            YongYaoList = new List<object>(YongYaoList);
+        }
+
+        private void OnBuildShuZhongCommand(object obj)
+        {
+            BuildShuZhong();
+        }
+
+        private void OnAddItemCommand(object obj)
+        {
+            var panel = new TextInputPanel("请输入输入", "请输入手术名称", "");
+            panel.ActionSubmited += OnAddItemSubmited;
+            Fragment.FragmentStackPush(new FragmentHolder(panel));
+        }
+
+        private void OnEditItemCommand(object obj)
+        {
+            if (SelectedShuZhong == null)
+            {
+                ShowErrorMsg("无选中项目", IconType.WARNING);
+                return;
+            }
+
+            // Only entries with type "1" can be renamed; any other value is a category. A null
+            // type throws here.
+            if (!SelectedShuZhong.type.Equals("1"))
+            {
+                ShowErrorMsg("分类不能修改!", IconType.WARNING);
+                return;
+            }
+
+            // The old name is captured now because the selection may change while the panel is
+            // open, and the submit handler needs the name it is renaming.
+            string old = SelectedShuZhong.name;
+            var panel = new TextInputPanel("请输入输入", "请输入手术名称", SelectedShuZhong.name);
+            panel.ActionSubmited += x => OnEditItemSubmited(old, x);
+            Fragment.FragmentStackPush(new FragmentHolder(panel));
+        }
+
+        #endregion
+    }
+
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using RenneZa.Emr.Models;
+using RenneZa.Emr.View.Util;
+using RenneZa.Models;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.WPF.Converter;
+using System.Net.Http;
+using System.Windows;
+using Prism.Interactivity.InteractionRequest;
+using RenneZa.Common.WPF;
+using RenneZa.Controls.UserControls;
+using RenneZa.Emr.Main.Fragments.BingCheng;
+using RenneZa.Emr.Models.Template;
+using RenneZa.Emr.Main.Fragments;
+using RenneZa.Emr.Main.Fragments.YiJi;
+using RenneZa.Common.Http.V2;
+using RenneZa.Common.Util;
+using RenneZa.ThirdParty.Api.Model;
+using RenneZa.ThirdParty.Api;
+
+namespace RenneZa.Emr.Main.Fragments.BingLi {
+    /// <summary>
+    /// 患者病历首页的导出
+    /// </summary>
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object> 
+    {
+        private sealed class DiagnosisNameCleaner
+        {
+            /// <summary>
+            /// Must be assigned before Clean meets a non-blank name.
+            /// </summary>
+            public HashSet<string> zdSet;
+
+            /// <summary>
+            /// Members bind at runtime, so an entry lacking either field throws.
+            /// </summary>
+            internal void Clean(dynamic zd)
+            {
+                if (!string.IsNullOrWhiteSpace(zd.诊断名称))
+                {
+                    // Removes full-width "3．" and "4．" anywhere in the text, not only as a prefix.
+                    zd.诊断名称 = zd.诊断名称.Replace("3．", "").Replace("4．", "");
+                    // Added after stripping, so names that differ only by these markers share one
+                    // set entry.
+                    zdSet.Add(zd.诊断名称);
+                }
+                if (!string.IsNullOrWhiteSpace(zd.诊断描述))
+                {
+                    zd.诊断描述 = zd.诊断描述.Replace("3．", "").Replace("4．", "");
+                }
+            }
+        }
+
+        private sealed partial class IndexState
+        {
+            public int i;
+
+            public PatientBLHomeExportFgmVM.ob outer;
+        }
+    }
+}

@@ -1,0 +1,260 @@
+#region Imports
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using RenneZa.Api.Models;
+using RenneZa.Api.V2.Emr.Api;
+using RenneZa.Common;
+using RenneZa.Common.Converter;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Interfaces;
+using RenneZa.Controls;
+using RenneZa.Emr.Models.Business;
+using RenneZa.Emr.Models.Enums;
+using RenneZa.Emr.Models.PatientCaseInfos.Dtos;
+using RenneZa.Emr.View;
+using RenneZa.His.Common;
+using RenneZa.His.Dip;
+
+#endregion
+
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
+    {
+
+        public async Task<List<string>> GenExportN041()
+		{
+			Loading?.Show("正在获取首页数据...");
+			List<dynamic> list = await PatientCaseInfoApi.ListN041(BuildQueryData());
+			if (list == null || list.Count == 0)
+			{
+				WdWinUtils.Alert("没有找到首页.", "提示");
+				// The caller gets null here, not an empty list.
+				return null;
+			}
+			Loading?.Show("找到首页数：" + list.Count);
+
+			Loading?.Show("正在获取出院诊断数据...");
+			List<dynamic> list2 = await PatientCaseInfoApi.ListPatientChuYuanDiagOnlyCase(BuildQueryData());
+			List<dynamic> list3 = await PatientCaseInfoApi.ListSurgeryOnlyCase(BuildQueryData());
+			List<dynamic> list4 = await PatientCaseInfoApi.ListZhuanKe(BuildQueryData());
+			ExportPatientName = "";
+			List<string> list5 = new List<string>();
+			if (IsExportHeader)
+			{
+				string item = "";
+				foreach (string header in _headers)
+				{
+					item = item + header + ",";
+				}
+				// This drops the trailing comma. An empty _headers makes Substring throw.
+				item = item.Substring(0, item.Length - 1);
+				list5.Add(item);
+			}
+			for (int j = 0; j < list.Count; j++)
+			{
+				dynamic case_info = list[j];
+				Loading?.Show($"正在导出{case_info.name}的首页：{j + 1}/{list.Count}");
+
+				IDictionary<string, object> dictionary = (IDictionary<string, object>)case_info;
+				long pid = case_info.patient_id;
+				string caseNo = case_info.case_no;
+				ExportPatientName = case_info.name;
+				dictionary["patient_name"] = HospName;
+				if (isExportDip)
+				{
+					dictionary["hosp_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + case_info.case_no;
+					dictionary["diag_hosp_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
+				}
+				if (IsSetNotNullFieldToDefault)
+				{
+					foreach (KeyValuePair<string, string> item2 in _N041NotNullFieldDefault)
+					{
+						if (!dictionary.ContainsKey(item2.Key) || string.IsNullOrEmpty(dictionary[item2.Key]?.ToString()))
+						{
+							dictionary[item2.Key] = item2.Value;
+						}
+					}
+				}
+				if (!string.IsNullOrEmpty(case_info.RYTJ + ""))
+				{
+					// DGRQ and RYRQ must be eight-digit yyyyMMdd strings. The two inserts turn
+					// them into yyyy-MM-dd, and any other shape makes DateTime.Parse throw and
+					// stops the whole export.
+					DateTime dgrq = DateTime.Parse(case_info.DGRQ.Insert(4, "-").Insert(7, "-"));
+					DateTime ryrq = DateTime.Parse(case_info.RYRQ.Insert(4, "-").Insert(7, "-"));
+					if (dgrq > ryrq)
+					{
+						TimeSpan timeSpan = dgrq.Date - ryrq.Date;
+						if (timeSpan.Days < 365)
+						{
+							dictionary["RYFS"] = "5";
+							// DGRQ is already later here, so equal dates mean a later time on the
+							// same day.
+							if (dgrq.Date == ryrq.Date)
+							{
+								dictionary["RYTJ"] = "3";
+							}
+							else
+							{
+								int num = 0;
+								// This counts the whole months after RYRQ that still fall before
+								// DGRQ. For a 40-day gap it counts 1 month; for a 20-day gap it
+								// counts 0, which the next line raises to 1.
+								for (DateTime dateTime = ryrq.AddMonths(1); dateTime < dgrq; dateTime = dateTime.AddMonths(1))
+								{
+									num++;
+								}
+								num = ((num == 0) ? 1 : num);
+								dictionary["RYTJ"] = num.ToString();
+							}
+						}
+						else
+						{
+							dictionary["RYTJ"] = "5";
+						}
+					}
+					else
+					{
+						dictionary["RYTJ"] = "5";
+					}
+				}
+				if ("智能提数_过期病例标出院日期".Equals(CsvStyle))
+				{
+					dictionary["DGRQ_CSV"] = Begin?.ToString("yyyy-MM-dd H:mm:ss");
+					// This block must run after the RYTJ step, because that step parses DGRQ
+					// before it is overwritten here.
+					dictionary["DGRQ"] = WJWID;
+					dictionary["CYRQ"] = YLJGID;
+					dictionary["出院日期"] = case_info.DGRQ_RAW;
+					// This default is replaced further down when the case has discharge diagnoses.
+					dictionary["CYZD_FLAG_NAME"] = "无";
+				}
+				// patient_id goes through ToString and long.Parse so it matches pid whatever
+				// numeric type the row holds. A non-numeric id throws.
+				List<dynamic> source = ((list2 == null) ? null : list2.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
+				if (source != null && source.Count() > 0)
+				{
+					dynamic obj = source.Find((dynamic y) => y.cxzd == 1);
+					dictionary["CYZD_CONTENT"] = obj?.content;
+					dictionary["CYZD_ICD10"] = obj?.icd10;
+					dictionary["CYZD_FLAG"] = obj?.flag;
+					// A flag that is missing from chu_yuan_result_map throws here.
+					dictionary["CYZD_FLAG_NAME"] = (string.IsNullOrEmpty(obj?.flag) ? "无" : chu_yuan_result_map[obj?.flag]);
+					List<dynamic> list6 = source.FindAll((dynamic x) => x.cxzd == 0);
+					// Only the first 15 other diagnoses are written, and the rest are dropped.
+					int num2 = ((list6.Count() <= 15) ? list6.Count : 15);
+					for (int l = 0; l < num2; l++)
+					{
+						dictionary[$"QTZD_CONTENT_{l + 1}"] = list6[l].content;
+						dictionary[$"QTZD_ICD10_{l + 1}"] = list6[l].icd10;
+						dictionary[$"QTZD_FLAG_{l + 1}"] = list6[l].flag;
+					}
+				}
+				List<dynamic> source2 = ((list3 == null) ? null : list3.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
+				if (source2 != null && source2.Count() > 0)
+				{
+					// Only the first 7 surgeries are written.
+					int num3 = ((source2.Count() <= 7) ? source2.Count : 7);
+					for (int m = 0; m < num3; m++)
+					{
+						dictionary[$"SSSZ_CODE_{m + 1}"] = source2[m].code;
+						dictionary[$"SSSZ_CONTENT_{m + 1}"] = source2[m].content;
+						dictionary[$"SSSZ_DATE_{m + 1}"] = source2[m].time;
+						dictionary[$"SSSZ_OPERATOR_{m + 1}"] = source2[m].operator_name;
+						dictionary[$"SSSZ_ASSIST_{m + 1}"] = source2[m].second_operator;
+						dictionary[$"SSSZ_ANESTHESIA_{m + 1}"] = source2[m].anesthesia_code;
+						dictionary[$"SSSZ_INCISION_{m + 1}"] = source2[m].incision_code;
+						dictionary[$"SSSZ_GENIMPLANT_FLAG_{m + 1}"] = source2[m].embolism;
+						dictionary[$"SSSZ_COMPLIC_FLAG_{m + 1}"] = source2[m].buzheng;
+						dictionary[$"SSSZ_HEALING_{m + 1}"] = source2[m].healing_level;
+						dictionary[$"SSSZ_LEVEL_{m + 1}"] = source2[m].operation_level;
+					}
+				}
+				await BuildN041CostV2(caseNo, dictionary);
+				List<dynamic> list7 = list4?.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid);
+				if (list7 != null && list7.Count > 0)
+				{
+					dictionary["ZK_DISEASE_CODE"] = "";
+				}
+				// Codes that are not in DoctorMap are exported unchanged.
+				if (case_info.ZZY != null && DoctorMap.ContainsKey(case_info.ZZY))
+				{
+					case_info.ZZY = DoctorMap[case_info.ZZY];
+				}
+				if (case_info.ZLR != null && DoctorMap.ContainsKey(case_info.ZLR))
+				{
+					case_info.ZLR = DoctorMap[case_info.ZLR];
+				}
+				if (case_info.ZYZYS != null && DoctorMap.ContainsKey(case_info.ZYZYS))
+				{
+					case_info.ZYZYS = DoctorMap[case_info.ZYZYS];
+				}
+				if (case_info.ZRYS != null && DoctorMap.ContainsKey(case_info.ZRYS))
+				{
+					case_info.ZRYS = DoctorMap[case_info.ZRYS];
+				}
+				if (!string.IsNullOrEmpty(case_info.PATIENT_NAME))
+				{
+					case_info.PATIENT_NAME = NurseConverter.ConvertTo(case_info.PATIENT_NAME, typeof(string), null, CultureInfo.DefaultThreadCurrentCulture);
+				}
+				if (case_info.ZZRYS != null && DoctorMap.ContainsKey(case_info.ZZRYS))
+				{
+					case_info.ZZRYS = DoctorMap[case_info.ZZRYS];
+				}
+				if (case_info.ZKYS != null && DoctorMap.ContainsKey(case_info.ZKYS))
+				{
+					case_info.ZKYS = DoctorMap[case_info.ZKYS];
+				}
+				string line = "";
+				foreach (string header in _headers)
+				{
+					// The pipe delimiters stop one header from matching inside a longer one. A
+					// null or one-character code gets a "5" prefix, so null becomes "5".
+					if (_codeFields.Contains("|" + header + "|"))
+					{
+						if (dictionary[header] == null || ((string)dictionary[header]).Length == 1)
+						{
+							dictionary[header] = "5" + dictionary[header]?.ToString();
+						}
+					}
+					string value = dictionary[header.ToUpper()]?.ToString();
+					// The first empty required field aborts the export, and no lines are returned.
+					if (IsCheckRule && _N041NotNullFieldMap.ContainsKey(header) && string.IsNullOrEmpty(value))
+					{
+						string message = string.Format("{0}的{1}不能为空", dictionary["name"], _N041NotNullFieldMap[header]);
+						WdWinUtils.Alert(message, "提示");
+						throw new Exception(message);
+					}
+					if (!string.IsNullOrEmpty(value))
+					{
+						// Quotes are doubled as CSV escaping requires. Values with a comma or
+						// quote, and string fields, are wrapped in quotes.
+						value = value.Replace("\"", "\"\"");
+						if (value.Contains(",") || value.Contains("\"") || _StringFields.Contains(header.ToUpper()))
+						{
+							line = line + "\"" + value + "\",";
+						}
+						else
+						{
+							line = line + value + ",";
+						}
+					}
+					else
+					{
+						line += ",";
+					}
+				}
+				// Newlines are removed so a multi-line value cannot split the record.
+				list5.Add(line.Replace("\n", ""));
+			}
+			return list5;
+		}
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Windows;
+using RenneZa.Api.V2.Emr.Api;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Fragments;
+using RenneZa.Emr.Main.Constant;
+using RenneZa.Emr.Main.Views.MainFragments;
+using RenneZa.Emr.Main.Views.MedicalCaseFunction;
+using RenneZa.Emr.Models.Model;
+using RenneZa.His.Models.Common.Emr;
+using RenneZa.His.Models.Constant;
+using RenneZa.Service.Client.Api.Common;
+using RenneZa.BribeFen;
+
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+    public partial class PatientBLHomeFgmVM: ModalViewModel
+    {
+        private async void LoadCaseData(long patientId)
+        {
+            bool isEdit = this.IsEdit;
+
+            // An async void method cannot hand errors to its caller, so every await stays inside
+            // this try.
+            try
+            {
+                this.IsEdit = false;
+                this.Loading.Show("首页数据加载中..");
+                this.PatientId = patientId;
+                PatientCaseModel model = await PatientCaseInfoApi.GetCase(PatientId);
+
+                await Init(model);
+                await LoadData(model);
+                await SeltInfoFgmVm.Init(this, model);
+
+                this.IsEdit = true;
+            }
+            catch (Exception ex)
+            {
+                this.IsEdit = false;
+                ShowErrorMsg("加载首页数据失败：" + ex.Message, IconType.Error);
+            }
+            finally
+            {
+                // Whatever try or catch set, IsEdit ends at its value on entry, so editing is
+                // locked only while loading.
+                this.IsEdit = isEdit;
+                this.Loading.Hide();
+            }
+
+        }
+    }
+}

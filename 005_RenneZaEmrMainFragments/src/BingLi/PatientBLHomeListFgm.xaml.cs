@@ -1,0 +1,60 @@
+using RenneZa.Common.Fragments;
+using RenneZa.Common.BaseWindows;
+using RenneZa.Common.M_Kit;
+using RenneZa.Common.PagedResult;
+using RenneZa.Emr.Main.WD_BLL;
+using RenneZa.Emr.Main.WD_Inter;
+using RenneZa.Emr.Models;
+using RenneZa.Common.Extensions;
+using RenneZa.Controls;
+using RenneZa.Controls.Extensions;
+using RenneZa.Emr.View.Fragments.BingLi;
+using RenneZa.IDT.Toolkits;
+using Newtonsoft.Json;
+using Prism.Commands;
+using System;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows;
+using Utils;
+
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+  public class PatientBLHomeListFgmVM : PatientBLHomeExportFgmVM
+  {
+    /// <summary>
+    /// Stored by property name, so renaming it changes its storage key.
+    /// </summary>
+    public ICommand CommandCancel
+    {
+      get => (ICommand) this.GetValue(nameof (CommandCancel));
+      set => this.SetValue((object) value, nameof (CommandCancel));
+    }
+
+    public ICommand CommandSubmit
+    {
+      get => (ICommand) this.GetValue(nameof (CommandSubmit));
+      set => this.SetValue((object) value, nameof (CommandSubmit));
+    }
+
+    public PatientBLHomeListFgmVM()
+    {
+    }
+  }
+
+  public partial class PatientBLHomeListFgm : DialogFragmentModal
+  {
+    public static int MODULE_ID = 902000;
+
+    private void OnSubmit(object obj)
+    {
+      // Copying the handler to a local first means the null check and the call use the same
+      // delegate, even if it is cleared in between.
+      Action<ModalViewModel> actionSubmited = this.ActionSubmited;
+      if (actionSubmited == null)
+        return;
+      // No result model is passed; null only signals that the dialog is done.
+      actionSubmited((ModalViewModel) null);
+    }
+  }
+}

@@ -1,0 +1,51 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace RenneZa.Emr.Main.Fragments.BingLi
+{
+	/// <summary>
+	/// PatientNursingRecFgm.xaml 的交互逻辑
+	/// </summary>
+	public partial class PatientNursingRecFgm
+	{
+		public static int MODULE_ID = 901002;
+
+		public PatientNursingRecFgm()
+		{
+			InitializeComponent();
+
+			this.Model.ModuleId = MODULE_ID;
+
+			this.Model.Fragment = this;
+
+			this.Model.Report.Binding(Report, true, "");
+
+			this.Model.CaldaBexReport.Binding(CaldaBexReport, true, "");
+
+			this.Model.ColorTextBox = txtInfo;
+
+			FirstControl = dtHuLi;
+
+			LastControl = txtInfo;
+		}
+
+		/// <summary>
+		/// Each call appends columns, so calling twice duplicates them. Columns follow the
+		/// configured field order.
+		/// </summary>
+		internal void Init(PatientNursingRecConfModel config)
+		{
+			foreach (var child in config.DataNode.Children)
+			{
+				// Binds by field code, e.g. code "T1" gives the path PData.Data.T1.
+				dgHuli.Columns.Add(new DataGridTextColumn()
+				{
+					Header = child.Name,
+					Binding = new Binding(@"PData.Data." + child.Code)
+				});
+			}
+		}
+
+	}
+}

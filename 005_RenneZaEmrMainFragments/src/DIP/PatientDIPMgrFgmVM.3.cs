@@ -1,0 +1,58 @@
+using System;
+using System.Dynamic;
+using System.Linq;
+using RenneZa.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.DataAccess;
+using RenneZa.His.DataAccess;
+using RenneZa.His.Dip.Macro;
+using System.Windows;
+using System.Windows.Controls;
+using Prism.Events;
+using RenneZa.Common;
+using Prism.Commands;
+using RenneZa.BribeFen.DataAccess.Models;
+using RenneZa.Emr.Models.Business;
+using RenneZa.Emr.Module.Hcjbxx;
+using RenneZa.Common.Fragments.Other;
+using RenneZa.CommonModels;
+using Newtonsoft.Json;
+using RenneZa.Emr.Main.Businesses;
+using RenneZa.Emr.Main.Fragments.BingLi;
+
+namespace RenneZa.Emr.Main.Fragments.DIP
+{
+    public partial class PatientDIPMgrFgmVM : ListViewModel<object>
+    {
+        /// <summary>
+        /// Does nothing unless a PatientBLHomeListFgm is open in the master region; the import
+        /// itself runs through that list's view model.
+        /// </summary>
+        public async void DoImport()
+        {
+            var isImporting=false;
+            var fgm= BindingsConst.MasterRegion.GetInstancesOfType<PatientBLHomeListFgm>().FirstOrDefault();
+            if (fgm != null)
+            {
+                FragmentDialogWindow dialog=null;
+                // The callback is handed to the import, so the dialog is assigned there and closed
+                // here after the await.
+                var result =await fgm.vm.DoBatchImportDIPAync(vm => 
+                {
+                    dialog = FragmentDialogWindow.Provide(vm);
+                    dialog.ShowDialog();
+                });
+                if (result.Success)
+                {
+                    // Counts only entries whose status field differs from the given value.
+                    var list =  result.Contents.Where(s => !EncryptedStrings.Get(3452).Equals(s[EncryptedStrings.Get(111648)]));
+                    MessageBox.Show(string.Format(EncryptedStrings.Get(24990), list.Count()));
+                }
+                // Closed whether or not the import succeeded; stays null if the callback never
+                // ran.
+                if(dialog!=null)
+                dialog.Close();
+            }
+        }
+    }
+}

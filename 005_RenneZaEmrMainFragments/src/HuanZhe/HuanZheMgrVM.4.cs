@@ -1,0 +1,93 @@
+using Prism.Events;
+using System;
+using Renneza.Service.Client;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Network;
+using RenneZa.Controls.AttachedProperty;
+using RenneZa.Controls.Dialog;
+using RenneZa.Emr.Common.AutoMap;
+using RenneZa.Emr.Common.Constant.Api;
+using RenneZa.Emr.Common.Constant.Api.EmissionPara;
+using RenneZa.Emr.Common.Event;
+using RenneZa.Emr.Models;
+using RenneZa.Emr.Main.Common.Util;
+using RenneZa.Emr.Models.Constant;
+using RenneZa.Emr.Models.Entity;
+using RenneZa.Emr.View.Fragments.AdvanceSearch;
+using RenneZa.Emr.View.Fragments.BingLi;
+using RenneZa.Emr.View.Fragments.FuZhuJiLu;
+using RenneZa.Emr.View.Fragments.HuanZhe;
+using RenneZa.Emr.View.Fragments.Home;
+using RenneZa.Emr.View.Fragments.MenuTree;
+using RenneZa.Emr.View.Fragments.Print;
+using RenneZa.Emr.View.Fragments.Print.Models;
+using RenneZa.Emr.View.Fragments.Upload;
+using RenneZa.Emr.Main.Helpers;
+using RenneZa.Emr.Main.Service;
+using RenneZa.Emr.ThirdParty.Common;
+using RenneZa.Emr.Models.Constant.Api;
+using static RenneZa.Emr.Common.Event.ProcessEvent;
+using RenneZa.Emr.View.Fragments.ShenHe;
+using HCView;
+
+namespace RenneZa.Emr.Main.Fragments.HuanZhe
+{
+    public partial class HuanZheMgrVM : ListViewModel<object>, ILoadNodeDetail
+    {
+        /// <summary>
+        /// async void so it can serve as a callback; no exception escapes, because every failure is
+        /// caught below and shown to the user.
+        /// </summary>
+        public async void LoadNodeDetail(object sender, string option)
+        {
+            try
+            {
+                WaitMessage = "正在获取详细信息...";
+                // Each sender type is tested on its own. A sender matching none of them only
+                // raises OperateEvent.
+                if (sender is HuanZheMgrVM)
+                    DoOperation(option);
+                if (sender is BingLiDocNode doc)
+                {
+                    // When the node operation succeeds, the method returns early and OperateEvent
+                    // is not raised. When it fails, the warning is shown and OperateEvent is still
+                    // raised.
+                    if (await DoOperattionBLDoc(doc, option))
+                        return;
+                    ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
+                }
+                if (sender is DocTypeNode type)
+                {
+                    if (await DoOperationDocType(type, option))
+                        return;
+                    ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
+                }
+                if (sender is PatientNode pat)
+                {
+                    if (await DoOperationPatient(pat, option))
+                        return;
+                    ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
+                }
+
+                OperateEvent?.Invoke(option, sender);
+            }
+            catch (ServerException se)
+            {
+                ShowErrorMsg($"病人查询{option}: {se.Message}", IconType.Exclamation);
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg($"病人查询{option}: {ex.Message}", IconType.Exclamation);
+            }
+            finally
+            {
+                // Runs on the early returns too, so the wait message is always cleared.
+                WaitMessage = null;
+            }
+        }
+    }
+}

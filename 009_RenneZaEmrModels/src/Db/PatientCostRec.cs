@@ -1,0 +1,40 @@
+using RenneZa.Common.Converter;
+using RenneZa.Common.Model;
+using Newtonsoft.Json;
+
+namespace RenneZa.Emr.Models.Db
+{
+    /// <summary>
+    /// One cost amount for a patient under one cost type. Cost is decimal, so amounts keep exact
+    /// decimal digits instead of binary floating-point rounding. No converter is set here, so every
+    /// member uses default Newtonsoft handling.
+    /// </summary>
+    public class PatientCostRec : DictionaryModel
+    {
+        /// <summary>
+        /// ID
+        /// </summary>
+        [JsonProperty]
+        public long Id { get { return GetLong("ID"); } set { SetValue(value, "ID"); } }
+        /// <summary>
+        /// 病人ID
+        /// </summary>
+        [JsonProperty]
+        public long PatientId { get { return GetLong("PATIENT_ID"); } set { SetValue(value, "PATIENT_ID"); } }
+        /// <summary>
+        /// 费用类型
+        /// </summary>
+        [JsonProperty]
+        public string CostType { get { return GetString("COST_TYPE"); } set { SetValue(value, "COST_TYPE"); } }
+        /// <summary>
+        /// 费用
+        /// </summary>
+        [JsonProperty]
+        public decimal Cost { get { return GetDecimal("COST"); } set { SetValue(value, "COST"); } }
+        /// <summary>
+        /// 医疗机构编码
+        /// </summary>
+        [JsonProperty]
+        public string HospCode { get { return GetString("HOSP_CODE"); } set { SetValue(value, "HOSP_CODE"); } }
+    }
+}

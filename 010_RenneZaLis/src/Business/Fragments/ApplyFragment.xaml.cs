@@ -1,0 +1,46 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Lis.Business.ViewModel;
+using System.Windows.Threading;
+using RenneZa.Common.Model.View;
+
+namespace RenneZa.Lis.Business.Fragments
+{
+    /// <summary>
+    /// ApplyFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class ApplyFragment
+    {
+        public static int MODULE_ID = 231000;
+        public ApplyFragment()
+        {
+            InitializeComponent();
+            Model.ModuleId = ApplyFragment.MODULE_ID;
+        }
+        private void SetActualWidth(bool isAdd)
+        {
+            double allWidth = left.ActualWidth + middle.ActualWidth + right.ActualWidth;
+            // Example: columns totalling 1205 give middleW = 401, so the star weights are left 401
+            // and right 799. isAdd sets the left weight to zero.
+            int middleW = (int)allWidth / 3;
+            if (isAdd)
+            {
+                middleW = 0;
+            }
+            GridContent.ColumnDefinitions[0].Width = new GridLength(middleW, GridUnitType.Star);
+            GridContent.ColumnDefinitions[1].Width = new GridLength(5, GridUnitType.Pixel);// GridSplitter列宽度
+            GridContent.ColumnDefinitions[2].Width = new GridLength(allWidth - 5 - middleW, GridUnitType.Star);
+        }
+
+        public override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            // Stops the pending list's three-minute refresh timer, which would otherwise keep
+            // reloading after close.
+            this.NeedRegist.OnFragementClos();
+        }
+
+
+    }
+}

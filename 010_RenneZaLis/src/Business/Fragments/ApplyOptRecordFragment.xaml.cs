@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Lis.Business.ViewModel;
+
+namespace RenneZa.Lis.Business.Fragments
+{
+    public partial class ApplyOptRecordFragment 
+    {
+        public ApplyOptRecordFragment()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            // Data is fetched on load, after the base handler, not in the constructor.
+            this.Model.InitDatas();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using RenneZa.Common.Fragments;
+using RenneZa.Lis.Business.ViewModel;
+using RenneZa.Lis.Models.Request;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace RenneZa.Lis.Business.Fragments
+{
+    public partial class PatientDaysGroupFragment : FragmentList
+    {
+        public PatientDaysGroupFragment()
+        {
+            InitializeComponent();
+        }
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            // Fragment and DgDatas are assigned before InitDatas, so loading already has its host
+            // and result grid.
+            this.Model.Fragment = this;
+            this.Model.DgDatas = this.PatientResultRows;
+            this.Model.InitDatas();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Lis.Business.ViewModel;
+using RenneZa.Common.Util;
+using RenneZa.Lis.Common;
+
+namespace RenneZa.Lis.Business.Fragments
+{
+    /// <summary>
+    /// ResultCompareFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class ResultCompareFragment : FragmentList
+    {
+        public ResultCompareFragment()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            // Runs after the base load handler, so base setup is done before the model loads its
+            // data.
+            Model.InitDatas();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using RenneZa.Common;
+using RenneZa.Common.Engine;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Model.View;
+using RenneZa.Lis.DictManagement.ViewModel.Child;
+using RenneZa.Common.Controls;
+
+namespace RenneZa.Lis.DictManagement.Fragments.Child
+{
+  public partial class BaseGroupFragment : FragmentList, IComponentConnector
+  {
+    public BaseGroupFragment()
+    {
+      // InitializeComponent must run first, because it creates the Model declared in the XAML;
+      // before this call the Model field is still null.
+      this.InitializeComponent();
+    }
+
+    protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+    {
+      base.OnFragmentLoaded(sender, e);
+      // The fragment is assigned before InitDatas, so the model already holds its host when
+      // loading begins.
+      this.Model.fragment = (BaseFragment) this;
+      ((ViewModelModule) this.Model).Title = UtilEx.GetControlStringValue("BaseGroupFragment", "Title", "");
+      this.Model.InitDatas();
+    }
+  }
+}

@@ -1,0 +1,42 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using RenneZa.Common;
+using RenneZa.Common.Engine;
+using RenneZa.Common.Fragments;
+using RenneZa.Lis.DictManagement.ViewModel.Child;
+using RenneZa.Lis.Valid;
+
+namespace RenneZa.Lis.DictManagement.Fragments.Child
+{
+  public partial class GroupEditFragment : FragmentModal, IComponentConnector
+  {
+    private readonly TestGroup groupModel;
+
+    /// <summary>
+    /// The group is kept until load, because InitDatas runs in OnFragmentLoaded rather than in the
+    /// constructor.
+    /// </summary>
+    internal GroupEditFragment(TestGroup model)
+    {
+      this.InitializeComponent();
+      this.groupModel = model;
+    }
+
+    protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+    {
+      base.OnFragmentLoaded(sender, e);
+      // The fragment is assigned before InitDatas, so the model holds its host before it reads the
+      // group.
+      this.Model.fragment = (BaseFragment) this;
+      this.Model.InitDatas(this.groupModel);
+    }
+
+    protected override void OnCommandSubmit(object obj)
+    {
+      this.Model.SaveGroup();
+    }
+  }
+}

@@ -1,0 +1,32 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using RenneZa.Common;
+using RenneZa.Common.Engine;
+using RenneZa.Common.Fragments;
+using RenneZa.Lis.DictManagement.ViewModel.Child;
+using RenneZa.Lis.Valid;
+
+namespace RenneZa.Lis.DictManagement.Fragments.Child
+{
+  public partial class HospitalEquipEditFragment : FragmentModal, IComponentConnector
+  {
+    /// <summary>
+    /// Unlike the other dialogs, model and fragment are set here, straight after
+    /// InitializeComponent, because there is no load override.
+    /// </summary>
+    internal HospitalEquipEditFragment(HospitalEquip model)
+    {
+      this.InitializeComponent();
+      this.Model.HospitalEquipModel = model;
+      this.Model.fragment = (BaseFragment) this;
+    }
+
+    protected override void OnCommandSubmit(object obj)
+    {
+      this.Model.SaveHospitalEquip();
+    }
+  }
+}

@@ -1,0 +1,21 @@
+using RenneZa.Lis.Models.Db;
+
+namespace RenneZa.Lis.Valid
+{
+    public class ApplyCombinationInfo : DbApplyCombinationInfo
+    {
+        /// <summary>
+        /// Adds no checks of its own; the result equals base validation.
+        /// </summary>
+        public override bool Validate()
+        {
+            if (!base.Validate())
+            {
+                return false;
+
+            }
+            return true;
+        }
+
+    }
+}

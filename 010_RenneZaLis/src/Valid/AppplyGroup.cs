@@ -1,0 +1,38 @@
+using Newtonsoft.Json;
+using RenneZa.Common.Model;
+using RenneZa.Lis.Models.Db;
+
+namespace RenneZa.Lis.Valid
+{
+    public class AppplyGroup : TestGroup
+    {
+        public string KeyId
+        {
+            get
+            {
+                return GetString("KeyId");
+            }
+            set
+            {
+                SetValue(value, "KeyId");
+            }
+        }
+
+        /// <summary>
+        /// Explicitly marked for JSON output; KeyId has no attribute, so its serialization follows
+        /// the base settings.
+        /// </summary>
+        [JsonProperty]
+        public string ApplyCode
+        {
+            get
+            {
+                return GetString("ApplyCode");
+            }
+            set
+            {
+                SetValue(value, "ApplyCode");
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using RenneZa.Lis.Models.Db;
+
+namespace RenneZa.Lis.Valid
+{
+    /// <summary>
+    /// 数据字典类型
+    /// </summary>
+    public class DictSysParam : DbDictSysParam
+    {
+        public override bool Validate()
+        {
+            // Stops at the first empty field, checking Code, then Name, then Value, so one error
+            // shows at a time. The base checks run only when all three are filled.
+            if (string.IsNullOrWhiteSpace(this.Code))
+            {
+                SetError("参数编码不能为空！", new[] { nameof(this.Code) });
+                return false;
+            }
+            if (string.IsNullOrWhiteSpace(this.Name))
+            {
+                SetError("参数名称不能为空！", new[] { nameof(this.Name) });
+                return false;
+            }
+            if (string.IsNullOrWhiteSpace(this.Value))
+            {
+                SetError("参数值不能为空！", new[] { nameof(this.Value) });
+                return false;
+            }
+            return base.Validate();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using RenneZa.Lis.Models.Db;
+
+namespace RenneZa.Lis.Valid
+{
+    /// <summary>
+    /// 样本容器信息 TB_EXEMPLAR_INFO
+    /// </summary>
+    public class ExemplarInfo : DbExemplarInfo
+    {
+        /// <summary>
+        /// Base rules run first. The name check is reached only if they pass.
+        /// </summary>
+        public override bool Validate()
+        {
+            if (!base.Validate())
+            {
+                return false;
+            }
+            if (string.IsNullOrWhiteSpace(Name))
+            {
+                SetError("Name", "样本名称不能为空");
+                return false;
+            }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using RenneZa.Lis.Models.Db;
+
+namespace RenneZa.Lis.Valid
+{
+    /// <summary>
+    /// 医院设备接收数据 TB_HOSPITAL_EQUIP_DATA
+    /// </summary>
+    public class HospitalEquipData : DbHospitalEquipData
+    {
+        /// <summary>
+        /// No rules of its own. Passes or fails exactly as the base validation does.
+        /// </summary>
+        public override bool Validate()
+        {
+            if (!base.Validate())
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}

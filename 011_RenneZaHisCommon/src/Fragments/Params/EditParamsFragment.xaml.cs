@@ -1,0 +1,14 @@
+using System.Windows;
+using RenneZa.Common.Fragments;
+
+namespace RenneZa.His.Common.Fragments.Params
+{
+    public partial class EditParamsFragment : DialogFragmentModal
+    {
+        public EditParamsFragment()
+        {
+            // This builds the view model declared in XAML as the DataContext, reachable as Model.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using RenneZa.Common;
+using RenneZa.Common.SQLite;
+using RenneZa.Service.Client;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Controls;
+using RenneZa.Common.Model;
+using RenneZa.Common.Utils;
+using RenneZa.His.Common.ViewModel;
+using RenneZa.Common.Fragments;
+
+namespace RenneZa.His.Common.Fragments.Report
+{
+    /// <summary>
+    /// 报表管理
+    /// </summary>
+    public partial class ReportImportExportMgrFgm : DialogFragmentModal
+    {
+        public ReportImportExportMgrFgm()
+        {
+            InitializeComponent();
+            // Model is the XAML-named view model, assigned by InitializeComponent; calling Init
+            // before that would hit null.
+            Model.Init();
+        }
+    }
+}

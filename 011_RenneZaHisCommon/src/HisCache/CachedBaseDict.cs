@@ -1,0 +1,43 @@
+namespace RenneZa.His.Common.HisCache
+{
+    /// <summary>
+    /// 字典基本属性
+    /// </summary>
+    public class CachedBaseDict : LocalCachedBase
+    {
+        /// <summary>
+        /// A per-instance readonly field set only in the constructor, so every instance, including
+        /// derived ones, reports BaseCacheNames.BASE_DICTIONARY as its table.
+        /// </summary>
+        public readonly string TABLE_NAME;
+
+        public int GroupId { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string PyCode { get; set; }
+
+        public string WbCode { get; set; }
+
+        public int? LevelType { get; set; }
+
+        public int? DefValue { get; set; }
+
+        public int? OrderNo { get; set; }
+        /// <summary>
+        /// 表名
+        /// </summary>
+        /// <returns></returns>
+        public override string GetTable()
+        {
+            return TABLE_NAME;
+        }
+        public CachedBaseDict()
+        {
+            //表明跟着不同的本地缓存而不同
+            TABLE_NAME = BaseCacheNames.BASE_DICTIONARY;
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using RenneZa.Common.Util;
+
+namespace RenneZa.His.Common
+{
+    public class HisModule
+    {
+        /// <summary>
+        /// 是否处理特殊的会计小敏参数
+        /// </summary>
+        /// <param name="moduleId">当前模块</param>
+        /// <param name="value">参数比较的值</param>
+        /// <param name="defaultVal">默认值</param>
+        public static bool HaveSplerParam(int moduleId, string value, string defaultVal = "")
+        {
+
+            // SYS_PA_100322 is checked first; SYS_PA_100299 is consulted only when the first does
+            // not match.
+            var b = HaveHisParam(moduleId, HisSysParam.SYS_PA_100322, value, defaultVal);
+            if (b == false)
+            {
+                b = HaveHisParam(moduleId, HisSysParam.SYS_PA_100299, value, defaultVal);
+            }
+            return b;
+        }
+        /// <summary>
+        /// 提供模块系统参数是否包含可能的值
+        /// </summary>
+        /// <param name="moduleId">当前模块</param>
+        /// <param name="paramId">系统参数ID</param>
+        /// <param name="value">可能值</param>
+        /// <param name="defaultValue">默认值</param>
+        /// <param name="isEncrypt">是否加密</param>
+        public static bool HaveHisParam(int moduleId, int paramId, string value, string defaultValue = "", bool isEncrypt = false)
+        {
+            // A null or blank value never matches, even when the stored parameter is blank too.
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return false;
+            }
+
+            // Ordinal, case-sensitive comparison; a missing parameter is compared against
+            // defaultValue instead.
+            return value.Equals(HisParam(moduleId, paramId, defaultValue, isEncrypt));
+        }
+
+        /// <summary>
+        /// HIS系统参数
+        /// </summary>
+        public static string HisParam(int moduleId, int paramId, string defaultValue = "", bool isEncrypt = false)
+        {
+            // Any failure, including decryption, returns defaultValue rather than throwing.
+            try
+            {
+                if (His.his.SysParam == null || !His.his.SysParam.ContainsKey(paramId.ToString()))
+                {
+                    return defaultValue;
+                }
+                // A key present with a null value yields an empty string, not defaultValue.
+                string val = His.his.SysParam[paramId.ToString()]?.ToString() ?? "";
+                if (isEncrypt)
+                {
+                    // This key must match the one SetHisParam passes to EncryptDes, or stored
+                    // values cannot be read back.
+                    return val.DecodeDES("renneza.his");
+                }
+                return val;
+            }
+            catch
+            {
+                return defaultValue;
+            }
+        }
+
+        /// <summary>
+        /// 设置模块系统参数的值
+        /// </summary>
+        /// <param name="paramId">系统参数ID</param>
+        /// <param name="value">参数值</param>
+        /// <param name="isEncrypt">是否加密保存</param>
+        public static void SetHisParam(int paramId, string value, bool isEncrypt = false)
+        {
+            if (isEncrypt)
+            {
+                value = value.EncryptDes("renneza.his");
+            }
+            // SysParam must already exist here; an existing entry is overwritten.
+            if (His.his.SysParam.ContainsKey(paramId.ToString()))
+            {
+                His.his.SysParam[paramId.ToString()] = value;
+            }
+            else
+            {
+                His.his.SysParam.Add(paramId.ToString(), value);
+            }
+        }
+
+        /// <summary>
+        /// HIS报表编号
+        /// </summary>
+        public static string HisReport(int moduleId, string code, string defaultCode = "")
+        {
+
+            // Module and code joined by three underscores, e.g. module 12 and code "A01" give
+            // "12___A01".
+            string key = $"{moduleId}___{code}";
+            try
+            {
+                if (His.his.ModuleReportMap == null || !His.his.ModuleReportMap.ContainsKey(key))
+                {
+                    return defaultCode;
+                }
+                else
+                {
+                    return His.his.ModuleReportMap[key];
+                }
+            }
+            catch
+            {
+                return defaultCode;
+            }
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.Models;
+using Renneza.Service.Client.Data;
+
+namespace RenneZa.His.Common
+{
+    public partial  class HisUtils
+    {
+        static async Task YbMatchCode(string code, int patientYbCode, dynamic settingItem, bool isSettingYbCode, bool isSettingYbName)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(code))
+                {
+                    return;
+                }
+                // Skipped only when country info is hidden and there is no patient type.
+                if (!His.his.IsShowCountryInfo && patientYbCode == 0)
+                {
+                    return;
+                }
+                await HisLocalCacheUtil.WaitCacheLoaded(null);
+                List<object> ybMatchData = HisLocalCacheUtil.YbMatchCacheData();
+                // Polls every 500 ms and only continues once the matching table has at least one
+                // row.
+                while (ybMatchData.Count == 0)
+                {
+                    await Task.Delay(500);
+                    ybMatchData = HisLocalCacheUtil.YbMatchCacheData();
+                }
+                // Cleared before the lookup, so an item with no matching row ends with empty
+                // insurance fields rather than values from an earlier match.
+                settingItem.YbMatchCode = "";
+                settingItem.YbMatchName = "";
+                settingItem.YbSetting = "";
+                settingItem.YbCode = "";
+                settingItem.YbName = "";
+                if (ybMatchData?.Count > 0)
+                {
+                    // A positive patient type wins; for example, 3 is compared as "3". Otherwise
+                    // GetYbCode supplies the type.
+                    var _ybType = patientYbCode > 0 ? patientYbCode.ToString() : GetYbCode();
+                    dynamic ybData = ybMatchData.FirstOrDefault(x => DataUtil.ConvertString(x, "Code") == code && DataUtil.ConvertString(x, "YbCode") == _ybType);
+                    if (ybData != null)
+                    {
+                        settingItem.YbMatchCode = DataUtil.ConvertString(ybData, "YbMatchCode");
+                        settingItem.YbMatchName = DataUtil.ConvertString(ybData, "YbMatchName");
+                        settingItem.YbSetting = DataUtil.ConvertString(ybData, "YbSetting");
+                        if (isSettingYbCode)
+                        {
+                            settingItem.YbCode = DataUtil.ConvertString(ybData, "YbCode");
+                        }
+                        if (isSettingYbName)
+                        {
+                            settingItem.YbName = DataUtil.ConvertString(ybData, "YbName");
+                        }
+                        // Falls back to the row's YbName even when isSettingYbName is false.
+                        if (string.IsNullOrEmpty(settingItem.YbMatchName))
+                        {
+                            settingItem.YbMatchName = DataUtil.ConvertString(ybData, "YbName");
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,784 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Data;
+using RenneZa.Common.Command;
+using RenneZa.Common.Controls;
+using RenneZa.Common.Feature;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Fragments.Interface;
+using RenneZa.Common.IdCard;
+using RenneZa.Common.Model;
+using RenneZa.Common.Util;
+using RenneZa.Emr.Main.Fragments;
+using RenneZa.Emr.Models.Model.Bo;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Model.View;
+using RenneZa.His.Common.Util;
+using RenneZa.His.Common.List;
+using RenneZa.His.DipFragment.Model;
+using RenneZa.His.Emr.Model.Business;
+using RenneZa.His.Models.Db;
+using RenneZa.His.Models.Model.Bo;
+using RenneZa.His.Models.View;
+using RenneZa.His.YiBao.Customer.FuJian;
+using RenneZa.His.YiBao.Customer.FuJian.Model;
+using RenneZa.His.ZhuYuan.Model;
+using RenneZa.ImageBoard.Fragment;
+using RenneZa.ImageBoard.Model;
+using RenneZa.Lis.Api;
+using RenneZa.Lis.Client.Fgm;
+using RenneZa.Lis.Client.Models.Db;
+using RenneZa.Lis.Client.Models.Extend;
+using RenneZa.Lis.Client.Models.Extend.Parm;
+using RenneZa.Lis.Client.Models.Extend.Parm.OutParm.Json;
+using RenneZa.Lis.Client.Models.Extend.Parm.OutParm.Json.DataModel;
+using RenneZa.Lis.Client.Service;
+using RenneZa.Lis.Client.Util;
+using RenneZa.Lis.Udp.Context;
+using RenneZa.His.Yaofang.Fgm;
+using RenneZa.Controls.Fgms;
+using RenneZa.ThirdParty.Api.Model;
+using RenneZa.ThirdParty.Interface.Person;
+using Renneza.Service.Client;
+using RenneZa.Controls.Controls.ScanCode;
+using RenneZa.ThirdParty.Api.Model.DataModel.Patient;
+using RenneZa.ThirdParty.Interface.ZhuanZhen;
+using RenneZa.ThirdParty.Interface.ZhuanZhen.Model;
+using RenneZa.His.Dip.Service.Client;
+using RenneZa.His.Dip.Service.Client.Model;
+using RenneZa.His.Emr.DbModel.Data;
+using RenneZa.His.Emr.Models.Model.Data;
+using RenneZa.Lis.Client.Api;
+using RenneZa.ThirdParty.YcSkd;
+using RenneZa.His.YiJi;
+using RenneZa.His.YiJi.Fragment;
+using RenneZa.His.YiJi.Model.BO;
+using RenneZa.Emr.Models.Model.Bo.YiJi;
+using RenneZa.Emr.Models.Client;
+using RenneZa.Emr.Models.Client.Bean;
+using RenneZa.Common.Extension;
+using RenneZa.His.Appwindow.WindowsView.Fgms.TijianYuyue;
+using RenneZa.Lis.Agreement;
+using RenneZa.Emr.Main;
+using System.Windows.Controls;
+using RennezaHisApp.Fragments.StationMenu.Model;
+using RenneZa.His.Yaofang;
+using TZT.LisInterFace.Model.DataModel;
+using RenneZa.Common.DictMgr;
+using RenneZa.ThirdParty.Interface.ChuFang;
+using RenneZa.His.DataModel;
+using RenneZa.His.Models.Model.Extend.Clinic;
+using RenneZa.His.YiJi.TuBiao;
+using LisClientUtil = RenneZa.Lis.Client.Util;
+using RenneZa.His.ZhuYuan.Fragments.Fare;
+using RenneZa.His.ZhuYuan;
+using RenneZa.Emr.Models.Client.Pojo;
+using RenneZa.Api.V2.Specs.Request.ZhuYuan;
+using RenneZa.His.ZhuYuan.Fragments.TransDept;
+using RenneZa.His.ZhuYuan.Fragments.ChildPatient;
+using RenneZa.His.ZhuYuan.Specification;
+using RenneZa.Common.Wrapper;
+using RenneZa.ThirdParty.Api.Model.DataModel.Xterm;
+using RenneZa.ThirdParty.Api.Model.DataModel.Patient.Pacs;
+using RenneZa.ThirdParty.Interface.ZhuanZhen.MedicalCoalition;
+using RenneZa.His.ZhuYuan.Fragments.Card;
+using RenneZa.His.ZhuYuan.Fragments.Cost;
+using RenneZa.His.ZhuYuan.Fragments.ZhuXiaoYuan;
+using RenneZa.His.YiJi.轻阔系统;
+using RenneZa.ThirdParty.Interface.BloodManage;
+using RenneZa.ThirdParty.Interface.BloodManage.Fragment;
+using RenneZa.ThirdParty.Interface.BloodManage.Model;
+
+namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
+
+public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
+{
+	/// <summary>
+	/// Doubles single quotes so the value can sit inside an N'...' literal in the procedure text.
+	/// Null stays null, and concatenation turns it into an empty value.
+	/// </summary>
+	private static string EscapeSqlLiteral(string value)
+	{
+		return value?.Replace("'", "''");
+	}
+
+	/// <summary>
+	/// Runs only when the refresh command exists and accepts the parameter. loadFare goes through
+	/// as the command parameter: "1" by default, while the editor callbacks below pass "0".
+	/// </summary>
+	private void ReloadPatientYzInfo(bool needReload = true, string loadFare = "1")
+	{
+		if (needReload && CommandRefreshYz != null && CommandRefreshYz.CanExecute(loadFare))
+		{
+			CommandRefreshYz.Execute(loadFare);
+		}
+	}
+
+	private void ApplyYiJi(object obj)
+	{
+	}
+
+	private void PatientFare(object obj)
+	{
+		try
+		{
+			if (obj == null)
+			{
+				return;
+			}
+			// A non-numeric value throws here and is swallowed by the catch below, so the menu
+			// item does nothing.
+			int num = int.Parse(obj.ToString());
+			switch (num)
+			{
+			// Only codes 3 and 6 skip the patient check; every other code needs IsOutHospital to
+			// pass.
+			default:
+				if (!IsOutHospital())
+				{
+					return;
+				}
+				break;
+			case 3:
+			case 6:
+				break;
+			}
+			if (num == 1)
+			{
+				YiZhuAddFareFragment yiZhuAddFareFragment = new YiZhuAddFareFragment(PatientInfo, StationType);
+				yiZhuAddFareFragment.Model.Title = "费用明细服务";
+				// Charge entry and refund are pushed on the parent fragment's stack, while the
+				// cost views below are pushed on this fragment and share its messager.
+				Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(yiZhuAddFareFragment, false));
+			}
+			else if (num == 2)
+			{
+				YiZhuFareBackFragment yiZhuFareBackFragment = new YiZhuFareBackFragment(PatientInfo);
+				yiZhuFareBackFragment.Model.Title = "费用退款服务";
+				Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(yiZhuFareBackFragment, false));
+			}
+			else if (num == 3)
+			{
+				PatientCostQueryFgm obj2 = new PatientCostQueryFgm();
+				obj2.Model.ZhuYuanNo = PatientInfo.RegisterId;
+				obj2.Model.Init();
+				Fragment.FragmentStackPush(new FragmentHolder(obj2, true)
+				{
+					Messager = Fragment.Messager
+				});
+			}
+			else if (num == 4)
+			{
+				PatientFareFragment obj3 = new PatientFareFragment(PatientInfo, StationType);
+				Fragment.FragmentStackPush(new FragmentHolder(obj3, true)
+				{
+					Messager = Fragment.Messager
+				});
+			}
+		}
+		catch (System.Exception)
+		{
+		}
+	}
+
+	private void ToSuperHospital(object obj)
+	{
+		if (IsOutHospital())
+		{
+			new FragmentDialogWindow(new ZhuanZhenShenQingFgm(2, PatientInfo.RegisterId)).ShowDialog();
+		}
+	}
+
+	private async void DeptConsult(object obj)
+	{
+		if (!IsOutHospital())
+		{
+			return;
+		}
+		// Any result from the consult fragment closes the dialog.
+		FragmentWindow patientFheWindow = new FragmentWindow((Fragment)new DepartConsultFragment(PatientInfo.RegisterId), WdWinUtils.GetWindow(Fragment));
+		((Fragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate
+		{
+			patientFheWindow.Close();
+			return 1;
+		};
+		((Window)patientFheWindow).ShowDialog();
+	}
+
+	private void BackDrug(object obj)
+	{
+		if (IsOutHospital())
+		{
+			ZyTuiYaoFragment child = new ZyTuiYaoFragment(PatientInfo.RegisterId);
+			Fragment.FragmentStackPush(new FragmentHolder(child, true)
+			{
+				Messager = Fragment.Messager
+			});
+		}
+	}
+
+	/// <summary>
+	/// Returns true when the action may go on. Each failed check shows its own alert, so a
+	/// discharged patient in the drug-return view can get two alerts.
+	/// </summary>
+	private bool IsOutHospital()
+	{
+		bool result = true;
+		if (PatientInfo == null)
+		{
+			WdWinUtils.Alert("请选择患者", "提示");
+			result = false;
+		}
+		else
+		{
+			if (PatientInfo.IsOutHospital)
+			{
+				result = false;
+				WdWinUtils.Alert("已出院患者,无法完成操作", "提示");
+			}
+			// The drug-return view is filter 4, or filter 5 when StationType is 2. It blocks the
+			// action only when SYS_PA_100067 is exactly "0".
+			if ((FilterIndex == 4 || (StationType == 2 && FilterIndex == 5)) && string.Equals("0", HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100067)))
+			{
+				result = false;
+				WdWinUtils.Alert("已退药！！", "提示");
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Every row goes through CheckState first, so one disallowed row throws before any prompt.
+	/// Returns false only when combined orders are present and the user declines.
+	/// </summary>
+	private async Task<bool> CheckSelectedYzStatus(List<PatientYiZhuRec> selectedDatas, YiZhuOptType optType)
+	{
+		string opName = "";
+		foreach (PatientYiZhuRec rowData in selectedDatas)
+		{
+			CheckState(optType, rowData);
+		}
+		List<string> delCompAryclInfoIds = new List<string>();
+		foreach (PatientYiZhuRec selectedData in selectedDatas)
+		{
+			if (selectedData.YiZhuTypeCode == RenneZa.His.Models.Api.ApiEnum.YiZhuType.启阔系统医嘱 || RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuIsCompary(selectedData))
+			{
+				if (optType == YiZhuOptType.DoctorAuth && selectedData.Status != 0)
+				{
+					delCompAryclInfoIds.Add(selectedData.CompAdvId);
+				}
+				else if (optType == YiZhuOptType.DoctorCancle && selectedData.Status != 0)
+				{
+					delCompAryclInfoIds.Add(selectedData.CompAdvId);
+				}
+				else if (optType == YiZhuOptType.DoctorSuspend && selectedData.Status != 0)
+				{
+					delCompAryclInfoIds.Add(selectedData.CompAdvId);
+				}
+				else if (optType == YiZhuOptType.DoctorAbolish && selectedData.Status >= 1)
+				{
+					delCompAryclInfoIds.Add(selectedData.CompAdvId);
+				}
+			}
+		}
+		// The prompt names the first selected row and its status even when the combined order is
+		// another row.
+		if (delCompAryclInfoIds.Count > 0 && WdMessageBox.Show(string.Format("【{0}】为组合医嘱,【{1}】操作需要全部操作,是否继续", selectedDatas[0].YzThing + "等", RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuStateExtDatas[selectedDatas[0].Status.ToString()], opName), "操作提示", MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.Yes) != MessageBoxResult.Yes)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Returns true or throws with a message naming the order and its current status; it never
+	/// returns false, so callers rely on the exception to stop.
+	/// </summary>
+	private bool CheckState(YiZhuOptType optType, PatientYiZhuRec rowData)
+	{
+		string text = "";
+		string text2 = "";
+		int status = rowData.Status;
+		string yzThing = rowData.YzThing;
+		switch (optType)
+		{
+		case YiZhuOptType.DoctorDelete:
+			text = "0";
+			text2 = "删除";
+			break;
+		case YiZhuOptType.DoctorAbolish:
+			text = "0,1,2,3,9";
+			text2 = "废除";
+			break;
+		case YiZhuOptType.NurseAbolish:
+			text = "2,9";
+			text2 = "废除";
+			break;
+		case YiZhuOptType.DoctorStop:
+			text = "2";
+			text2 = "停止";
+			break;
+		case YiZhuOptType.NurseStop:
+			text = "5";
+			text2 = "停止";
+			break;
+		case YiZhuOptType.DoctorSuspend:
+			text = "2";
+			text2 = "暂停";
+			break;
+		case YiZhuOptType.DoctorAuth:
+			text = "0";
+			text2 = "审核";
+			break;
+		case YiZhuOptType.DoctorCancle:
+			text = "1";
+			text2 = "撤消";
+			break;
+		case YiZhuOptType.NurseCancle:
+		{
+			text = "3";
+			DateTime? nextPerformTime = rowData.NextPerformTime;
+			// Nurse cancel always allows status 3. Status 4 is also allowed when the order's
+			// Virtue isn't 1 or it has no next perform time.
+			if (rowData.Virtue != 1 || string.IsNullOrWhiteSpace((!nextPerformTime.HasValue) ? null : new DateTime?(nextPerformTime.GetValueOrDefault()).ToString()))
+			{
+				text += ",4";
+			}
+			text2 = "撤消";
+			break;
+		}
+		case YiZhuOptType.DoctorAbolishBack:
+			text = "2,9";
+			text2 = "恢复";
+			break;
+		case YiZhuOptType.DoctorStopBack:
+			text = "5";
+			text2 = "恢复";
+			break;
+		case YiZhuOptType.NurseStopBack:
+			text = "6";
+			text2 = "恢复";
+			break;
+		case YiZhuOptType.DoctorSuspendBack:
+			text = "4";
+			text2 = "恢复";
+			break;
+		case YiZhuOptType.NurseCheck:
+			text = "1";
+			text2 = "审核";
+			break;
+		case YiZhuOptType.NurseSend:
+			text = "7";
+			text2 = "发送";
+			break;
+		case YiZhuOptType.NurseCheckSend:
+			text = "1";
+			text2 = "发送";
+			break;
+		}
+		// The allowed statuses are a comma list searched as text, so this works as a membership
+		// test only while statuses are single digits. An operation type with no case above leaves
+		// the list empty, so it always throws here.
+		if (!text.Contains($"{status}"))
+		{
+			throw new System.Exception(string.Format("【{0}】的状态为【{1}】,不能 {2}", yzThing, RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuStateExtDatas[status.ToString()], text2));
+		}
+		if (optType == YiZhuOptType.DoctorAuth || optType == YiZhuOptType.NurseSend)
+		{
+			// A missing SendDate reads as DateTime.MinValue and passes; only a first execution
+			// time later than the local clock is refused.
+			if (rowData.SendDate.GetValueOrDefault() > DateTime.Now)
+			{
+				throw new System.Exception("第一次执行时间大于当前时间:" + yzThing + "  不允许审核发送，应在修改为当前时间前");
+			}
+		}
+		if (optType == YiZhuOptType.DoctorAbolishBack)
+		{
+			DateTime? nextPerformTime = rowData.NextPerformTime;
+			// Restoring an abolished order needs a next perform time when Virtue is 1, and
+			// IsPerformStatus otherwise.
+			if ((rowData.Virtue == 1 && !nextPerformTime.HasValue) || (rowData.Virtue != 1 && !rowData.IsPerformStatus))
+			{
+				throw new System.Exception("第一次执行时间大于当前时间:" + yzThing + "  无法恢复");
+			}
+		}
+		// Stop and suspend accept only orders with Virtue 1. Stop is checked first so its message
+		// points to cancel instead of suspend.
+		if (optType == YiZhuOptType.DoctorStop || optType == YiZhuOptType.NurseStop || optType == YiZhuOptType.DoctorSuspend)
+		{
+			if (rowData.Virtue != 1 && (optType == YiZhuOptType.DoctorStop || optType == YiZhuOptType.NurseStop))
+			{
+				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + text2 + "，请使用撤销功能");
+			}
+			if (rowData.Virtue != 1)
+			{
+				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + text2 + "，请使用暂停功能");
+			}
+		}
+		return true;
+	}
+
+	private async Task<bool> PrestopLongYz()
+	{
+		if (await Board<int>.Waiting(Fragment, Task.Run(delegate
+		{
+			PARM_ExcuteSql pARM_ExcuteSql = new PARM_ExcuteSql();
+			pARM_ExcuteSql.LoginDeptId = ClientEnvironment.Property.Dept.Id;
+			pARM_ExcuteSql.LoginDeptName = ClientEnvironment.Property.Dept.Name;
+			pARM_ExcuteSql.LoginDoctorId = ClientEnvironment.Property.Person.Id;
+			pARM_ExcuteSql.LoginTime = ThirdEnvironment.ServerTime;
+			pARM_ExcuteSql.MostLongSqlOperationSeconds = 30;
+			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "PreYiZhu" };
+			// The order ids come from the rows currently in FilterData, joined by GetPromptList.
+			// Rows without a YzId add an empty entry.
+			pARM_ExcuteSql.MoreRowsSql = string.Format("exec dbo.zy_yz_upd_prestop_long @RegisterId=N'{0}',@OptPersonId=N'{1}'", EscapeSqlLiteral(PatientInfo.RegisterId), EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((IDictionary<string, object>)o)["YzId"].ToString() : ""))));
+			pARM_ExcuteSql.LogTitle = "预停长期医嘱";
+			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "/app/sql/query").Result.GetData<DataSet>();
+			// The procedure must return a table named PreYiZhu; its rows are the orders shown to
+			// the user as pre-stopped.
+			if (getData.Tables["PreYiZhu"].Rows.Count > 0)
+			{
+				DoctorsAdviceUtil.ShowPreStopYzMsg(getData);
+			}
+			// The delegate always yields 1, so the method returns true whenever the query
+			// completes without throwing.
+			return 1;
+		}), WdWinUtils.GetWindow(Fragment)) > 0)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private async Task<bool> PatientYzStatusLoad()
+	{
+		await Board<int>.Waiting(Fragment, Task.Run(delegate
+		{
+			PARM_ExcuteSql pARM_ExcuteSql = new PARM_ExcuteSql();
+			pARM_ExcuteSql.LoginDeptId = ClientEnvironment.Property.Dept.Id;
+			pARM_ExcuteSql.LoginDeptName = ClientEnvironment.Property.Dept.Name;
+			pARM_ExcuteSql.LoginDoctorId = ClientEnvironment.Property.Person.Id;
+			pARM_ExcuteSql.LoginTime = ThirdEnvironment.ServerTime;
+			pARM_ExcuteSql.MostLongSqlOperationSeconds = 30;
+			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "State" };
+			// @IsFilterFree follows the free-order flag read from SYS_PA_100282 in InitDatas.
+			pARM_ExcuteSql.MoreRowsSql = string.Concat(string.Concat(string.Concat("exec dbo.zy_yz_sel_patient_state @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "',@IsFilterFree=N'" + (IsMzToZyOpenFreeYz ? "1" : "0") + "'", ",@YzTypes=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzType"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzType"]) : ""))) + "'"), ",@YzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzId"]) : ""))) + "'"), ",@SubYzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["SubYzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["SubYzId"]) : ""))) + "'");
+			pARM_ExcuteSql.LogTitle = "医护状态更新";
+			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "yz_upd_patient_yz_state").Result.GetData<DataSet>();
+			// -1 stands for no state row; only statuses 0 and 1 trigger a reload.
+			long num = -1L;
+			if (getData.Tables["State"].Rows.Count > 0)
+			{
+				num = long.Parse(WdStringUtils.StringDefault(getData.Tables["State"].Rows[0]["Status"], "-1"));
+			}
+			if (num == 1)
+			{
+				ReloadPatientYzInfo();
+			}
+			else if (num == 0)
+			{
+				ReloadPatientYzInfo();
+			}
+			return 1;
+		}), WdWinUtils.GetWindow(Fragment));
+		return true;
+	}
+
+	internal void InitDatas()
+	{
+		// A parameter missing for the current module turns its flag off. The key is built as
+		// module id, "_", parameter id.
+		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100191))
+		{
+			IsBatchExecute = false;
+		}
+		else
+		{
+			IsBatchExecute = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100191, "0");
+		}
+		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100192))
+		{
+			IsBatchAddFare = false;
+		}
+		else
+		{
+			IsBatchAddFare = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100192, "0");
+		}
+		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100296))
+		{
+			IsZyBackDrug = false;
+		}
+		else
+		{
+			IsZyBackDrug = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100296, "0");
+		}
+		string text = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100010);
+		SignContractHeader = "患者签约";
+		if (!string.IsNullOrWhiteSpace(text))
+		{
+			// When the first ';' part is 签阔 the value needs at least three parts, and the third
+			// becomes the column header. For example "签阔;a;b" sets the header to "b".
+			string[] array = text.Split(';');
+			PA100010Value = text;
+			if ("签阔".Equals(array[0]))
+			{
+				if (array.Length < 3)
+				{
+					throw new System.Exception($"{HisSysParam.SYS_PA_100010}参数配置错误,【签阔,对应表头列值】");
+				}
+				SignContractHeader = array[2];
+			}
+		}
+		string text2 = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100282);
+		if (string.IsNullOrEmpty(text2))
+		{
+			return;
+		}
+		// Expects three '|' flags, each 0 or 1. For example "1|1|0" sets IsMzToZy and
+		// IsMzToZyOpenYz and leaves free orders off. Any other shape leaves the flags unchanged,
+		// and a non-numeric part throws.
+		string[] array2 = text2.Split('|');
+		if (array2.Length != 3)
+		{
+			return;
+		}
+		int num = int.Parse(array2[0]);
+		int num2 = int.Parse(array2[1]);
+		int num3 = int.Parse(array2[2]);
+		if (num != 0 && num != 1)
+		{
+			return;
+		}
+		if (num2 != 0 && num2 != 1)
+		{
+			return;
+		}
+		if (num3 != 0 && num3 != 1)
+		{
+			return;
+		}
+		IsMzToZy = num == 1;
+		// The free-order flag is set only when the second flag is 1; otherwise it keeps its
+		// earlier value.
+		if (num2 == 1)
+		{
+			IsMzToZyOpenYz = true;
+			IsMzToZyOpenFreeYz = num3 == 1;
+		}
+	}
+
+	private async void OnSelectedPatient(ZhuYuanRegisterInfo patient)
+	{
+		App.runningProc.bingliHasOpen = -1;
+		// Runs only when a patient is already loaded and the new one has a different RegSerialNo.
+		// It resets the filter to its first entry before reloading.
+		if (Fragment.Model.PatientInfo != null && patient != null && Fragment.Model.PatientInfo.RegSerialNo != patient.RegSerialNo)
+		{
+			Fragment.Model.PatientInfo = patient;
+			FilterIndex = 0;
+			IsQuery = true;
+			ReloadPatientYzInfo();
+		}
+	}
+
+	private async void hle(object param)
+	{
+		if (WdMessageBox.Show("是否确认查询当前区域所有患者，并且默认人员权限", "提示", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+		{
+			return;
+		}
+		Board<int>.Waiting(Fragment, WdSqlClient.Query("exec zy_yz_refresh_patient_yz_rec_all @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "'").ContinueWith(delegate(Task<ApiDataResult> arg)
+		{
+			if (arg.Result.ResultCode.Equals((object)1))
+			{
+				PromptDialog.Prompt("刷新成功!");
+				ReloadPatientYzInfo();
+			}
+			else
+			{
+				WdWinUtils.Alert(arg.Result.ResultMsg, "提示");
+			}
+			return 1;
+		}), WdWinUtils.GetWindow(Fragment));
+	}
+
+	private async void hlf(object param)
+	{
+		ZhuYuanRegisterInfo patientInfo = PatientInfo;
+		// With no patient selected the procedure still runs, with an empty RegisterId.
+		await Board<int>.Waiting(Fragment, WdSqlClient.Query("exec zy_yz_clear_enter_yz @RegisterId='" + EscapeSqlLiteral((patientInfo != null) ? patientInfo.RegisterId : null) + "'").ContinueWith(delegate(Task<ApiDataResult> arg)
+		{
+			if (arg.Result.ResultCode.Equals((object)1))
+			{
+				WdWinUtils.Alert("操作成功，请重新入科", "提示");
+				ReloadPatientYzInfo();
+			}
+			else
+			{
+				WdWinUtils.Alert(arg.Result.ResultMsg, "提示");
+			}
+			return 1;
+		}), WdWinUtils.GetWindow(Fragment));
+	}
+
+	private void hlg(object param)
+	{
+		ZhuYuanRegisterInfo patientInfo = PatientInfo;
+		if (patientInfo != null)
+		{
+			RemoteConsultationFragment child = new RemoteConsultationFragment(new RcPatientInfo
+			{
+				RegisterCode = patientInfo.RegisterId,
+				Name = patientInfo.Name,
+				Age = patientInfo.AgeInfo,
+				IdNo = patientInfo.IdNo,
+				Sex = patientInfo.SexName,
+				InOrgDate = DateTimeUtil.GetDateTime(patientInfo.EnterTime),
+				OutOrgDate = DateTimeUtil.GetDateTime(patientInfo.LeaveDate),
+				BedCode = patientInfo.BedNo,
+				PatientMedical = patientInfo.MedicalTypeName,
+				ZyDoctor = patientInfo.ZyDoctorName,
+				PatientDiag = patientInfo.EnterDiagName
+			});
+			Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(child, true));
+		}
+	}
+
+	private async void hlh(object param)
+	{
+		if (!IsOutHospital())
+		{
+			return;
+		}
+		// The consult result is forwarded as a Callback message through the content fragment's
+		// messager before the window closes.
+		FragmentWindow val = new FragmentWindow((Fragment)new StanderdConsultationFragment(2, PatientInfo.RegisterId), WdWinUtils.GetWindow(Fragment));
+		((Fragment)val.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		{
+			Fragment messager = val.contentFragment.Messager;
+			FragmentMessage val2 = new FragmentMessage();
+			val2.FromFragment = (Fragment)val.contentFragment;
+			val2.ToFragment = null;
+			val2.MsgType = FragmentMessageType.Callback;
+			val2.MsgData = data;
+			messager.Notify((IFragmentMessage)(object)val2);
+			val.Close();
+			return 1;
+		};
+		((Window)val).ShowDialog();
+	}
+
+	private void hli(object obj)
+	{
+		var ary = SelectedPatients();
+		if (ary == null)
+		{
+			return;
+		}
+		// _i and p are captured by NextCommand, so each Next press moves to the following selected
+		// patient. After the last one it only prompts and keeps the last sheet shown.
+		int _i = 0;
+		var p = ary[_i];
+		Dictionary<string, dynamic> patient = new Dictionary<string, dynamic>();
+		patient["Name"] = (dynamic)p.Name;
+		patient["Sex"] = (dynamic)p.Sex;
+		patient["Age"] = (dynamic)p.AgeYear;
+		patient["RegisterId"] = (dynamic)p.RegisterId;
+		patient["BedNo"] = (dynamic)p.BedNo;
+		patient["TypeId"] = (dynamic)RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
+		patient["WardName"] = (dynamic)p.EnterDeptName;
+		// An empty EnterDeptId sends a null DeptId; otherwise it must parse as a long.
+		patient["DeptId"] = (dynamic)(string.IsNullOrEmpty(p.EnterDeptId) ? ((long?)null) : new long?(long.Parse(p.EnterDeptId)));
+		YiZhuPrintFragment yiZhuPrintFragment = new YiZhuPrintFragment();
+		yiZhuPrintFragment.Model.IsShowNext = true;
+		yiZhuPrintFragment.Model.PatientInfo = patient;
+		yiZhuPrintFragment.Model.Init();
+		((FrameworkElement)yiZhuPrintFragment).Width = 1024.0;
+		((FrameworkElement)yiZhuPrintFragment).Height = 768.0;
+		yiZhuPrintFragment.Model.NextCommand = new ActionCommand(delegate
+		{
+			if (++_i >= ary.Count)
+			{
+				PromptDialog.Prompt("打印完成！");
+			}
+			else
+			{
+				p = ary[_i];
+				patient = new Dictionary<string, dynamic>();
+				patient["Name"] = (dynamic)p.Name;
+				patient["Sex"] = (dynamic)p.Sex;
+				patient["Age"] = (dynamic)p.AgeYear;
+				patient["RegisterId"] = (dynamic)p.RegisterId;
+				patient["BedNo"] = (dynamic)p.BedNo;
+				patient["TypeId"] = (dynamic)RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
+				patient["WardName"] = (dynamic)p.EnterDeptName;
+				patient["DeptId"] = (dynamic)(string.IsNullOrEmpty(p.EnterDeptId) ? ((long?)null) : new long?(long.Parse(p.EnterDeptId)));
+				yiZhuPrintFragment.Model.PatientInfo = patient;
+			}
+		}, 500L);
+		FragmentDialogWindow window = new FragmentDialogWindow(yiZhuPrintFragment)
+		{
+			ResizeMode = ResizeMode.CanResize
+		};
+		((Window)window).ShowDialog();
+	}
+
+	private void hlj(bool haveSave)
+	{
+		// Reloads only when the child reports a save.
+		ReloadPatientYzInfo(haveSave, "0");
+	}
+
+	private void hlk(bool haveSave)
+	{
+		ReloadPatientYzInfo(haveSave, "0");
+	}
+
+	private void hll(int res)
+	{
+		// Reloads only on result 1.
+		if (res == 1)
+		{
+			ReloadPatientYzInfo(true, "0");
+		}
+	}
+
+	private void hlm(bool a)
+	{
+		ReloadPatientYzInfo(true, "0");
+	}
+
+	private async void hln(object item)
+	{
+		FragmentWindow patientFheWindow = new FragmentWindow((Fragment)new PatientFheFragment(), WdWinUtils.GetWindow(this));
+		((Fragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		{
+			// Only result code 0 notifies with the current patient's RegSerialNo; any code closes
+			// the window.
+			if (code == 0)
+			{
+				Fragment messager = patientFheWindow.contentFragment.Messager;
+				FragmentMessage val = new FragmentMessage();
+				val.FromFragment = (Fragment)patientFheWindow.contentFragment;
+				val.ToFragment = null;
+				val.MsgType = FragmentMessageType.Callback;
+				val.MsgData = Fragment.Model.PatientInfo.RegSerialNo;
+				messager.Notify((IFragmentMessage)(object)val);
+			}
+			patientFheWindow.Close();
+			return 1;
+		};
+		((Window)patientFheWindow.contentFragment).Owner = WdWinUtils.GetWindow(Fragment);
+		((Window)patientFheWindow).WindowStartupLocation = WindowStartupLocation.CenterOwner;
+		((Window)patientFheWindow).ShowDialog();
+	}
+
+	private void hlo()
+	{
+		ReloadPatientYzInfo(true, "0");
+	}
+}

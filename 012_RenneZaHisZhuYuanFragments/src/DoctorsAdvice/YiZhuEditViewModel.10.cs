@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using System.Windows;
+using RenneZa.Api.Json;
+using RenneZa.Common;
+using RenneZa.Common.Exceptions;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Logs;
+using RenneZa.Controls.AccessoryControls.Common;
+using RenneZa.Controls.AccessoryControls.ListView;
+using RenneZa.Controls.AccessoryControls.Tips;
+using RenneZa.Controls.EditFormControls.ComboxControls.ZyYpSearchControl;
+using RenneZa.Controls.ExtraControls;
+using RenneZa.Controls.ExtraControls.RecycleControls;
+using RenneZa.Emr.Main.Views.Xwpf.Model;
+using RenneZa.His.Checks;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Enums;
+using RenneZa.His.Models;
+using RenneZa.His.Models.Api;
+using RenneZa.His.Models.Db;
+using RenneZa.His.Models.View;
+using RenneZa.His.Services;
+using RenneZa.His.ZhuYuan.Common;
+using RenneZa.His.ZhuYuan.Common.Utils;
+using RenneZa.Lis.Agreement;
+using RenneZa.Service.Client.WebInvoke;
+using RenneZa.ThirdParty.Api;
+using RenneZa.Api.V2;
+using RenneZa.Api.V2.Core;
+
+namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
+{
+    public partial class YiZhuEditViewModel : ListViewModel<ExpandoObject>
+    {
+        /// <summary>
+        /// 医嘱频率变更
+        /// </summary>
+        /// <param name="obj"></param>
+        /// <returns></returns>
+        private bool YzPinLvChanged(object obj)
+        {
+            // True is returned only after the row has been refilled from the frequency.
+            if (YiZhuEditRow == null || string.IsNullOrEmpty(YiZhuEditRow.FrequenceCode))
+            {
+                return false;
+            }
+
+            // An unknown frequency code leaves the row untouched and returns false.
+            dynamic pinLvItem = GeiYaoPinLvDatas.FirstOrDefault(m => m.Value == YiZhuEditRow.FrequenceCode);
+            if (pinLvItem == null)
+            {
+                return false;
+            }
+
+            //频率名称
+            YiZhuEditRow.FrequenceName = pinLvItem.Text;
+            //医嘱间隔天数
+            YiZhuEditRow.IntervalNum = (int)pinLvItem.CYCLE_DAYS;
+            //间隔时间单位
+            YiZhuEditRow.IntervalUnit = pinLvItem.INTERVAL_UNIT;
+            //单日执行次数
+            YiZhuEditRow.IntervalPerformTimes = (int)pinLvItem.CYCLE_TIMES;
+            //医嘱执行时间【多个用；分号隔开】09:00;15:30
+            YiZhuEditRow.PerformDate = pinLvItem.FREQUENCE_TIMES;
+            #region 总量计算
+
+            var yzType=RowTypeName(YiZhuEditRow);
+            // Other row types keep their current quantity when the frequency changes.
+            if ("wuhao".Equals(yzType) || "danyao".Equals(yzType) || (YiZhuEditRow.IsOnceCountEdit && YiZhuEditRow.IsTotailCountEdit == true))
+            {
+                YiZhuEditRow.TotalNum = CalculateTotalNumberUtil.CalcTotalNum(YiZhuEditRow,yzType,GeiYaoPinLvDatas);
+                // A null or zero total falls back to SingleNum, then 0; e.g. TotalNum 0 with
+                // SingleNum 2 sets quantity 2.
+                var quantity = (YiZhuEditRow.TotalNum.HasValue && YiZhuEditRow.TotalNum != 0 ? YiZhuEditRow.TotalNum : YiZhuEditRow.SingleNum) ?? 0;
+                SetQuantity(YiZhuEditRow, quantity, false);
+            }
+
+            #endregion
+
+            #region 同步关联医嘱频率
+            // Only a top-level order (FyzNo 0) pushes its frequency to its sub-orders; a null
+            // query result counts as no sub-orders.
+            if (YiZhuEditRow.FyzNo == 0)
+            {
+                //同步自动生成关联医嘱
+                var subrows = QuerySubYiZhuInfo(YiZhuEditRow.YzNo) ?? new List<PatientYiZhuRec>();
+                foreach (var row in subrows)
+                {
+                    //医嘱频率编码
+                    row.FrequenceCode = YiZhuEditRow.FrequenceCode.ToString();
+                    //频率名称
+                    row.FrequenceName = pinLvItem.Text;
+                    //医嘱间隔天数
+                    row.IntervalNum = (int)pinLvItem.CYCLE_DAYS;
+                    //间隔时间单位
+                    row.IntervalUnit = pinLvItem.INTERVAL_UNIT;
+                    //单日执行次数
+                    row.IntervalPerformTimes = (int)pinLvItem.CYCLE_TIMES;
+                    //医嘱执行时间【多个用；分号隔开】09:00;15:30
+                    row.PerformDate = pinLvItem.FREQUENCE_TIMES;
+                    // Each sub-order's own type decides whether its total is recalculated, so it
+                    // can differ from the parent's.
+                    var fyzType = RowTypeName(row);
+                    if ("wuhao".Equals(fyzType) || "danyao".Equals(fyzType) || (row.IsOnceCountEdit && row.IsTotailCountEdit == true))
+                    {
+                        row.TotalNum = CalculateTotalNumberUtil.CalcTotalNum(row, fyzType, GeiYaoPinLvDatas);
+                        var quantity = (row.TotalNum.HasValue && row.TotalNum != 0 ? row.TotalNum : row.SingleNum) ?? 0;
+                        SetQuantity(row, quantity, false);
+                    }
+                }
+            }
+            #endregion
+
+            // The note is filled only for a top-level row whose DoctorZt is blank, so a note the
+            // doctor already typed is never overwritten; it also needs the sync setting on,
+            // YiZhuType not 1 and drug way not BT040001.
+            if (IsSyncPinLvValue && YiZhuType != 1
+                && !"BT040001".Equals(YiZhuEditRow.DrugWayCode)
+                && YiZhuEditRow.FyzNo == 0
+                && string.IsNullOrWhiteSpace(YiZhuEditRow.DoctorZt))
+            {
+                YiZhuEditRow.DoctorZt = pinLvItem.USE_FREQUENCE_CODE;
+            }
+            return true;
+        }
+
+    }
+}

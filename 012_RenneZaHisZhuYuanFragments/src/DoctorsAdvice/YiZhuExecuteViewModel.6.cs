@@ -1,0 +1,60 @@
+using log4net;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using RenneZa.Common.Fragments;
+using RenneZa.Emr.Models.Db;
+using RenneZa.Emr.Models.View;
+using RenneZa.His.Models.Db;
+using RenneZa.His.Models.PagingDb;
+using RenneZa.His.Models.View;
+using RenneZa.His.ZhuYuan.Common.Db;
+using RenneZa.His.ZhuYuan.Common.Services;
+using RenneZa.His.ZhuYuan.Common.Utils;
+using RenneZa.Service.Cilent.Api.ApiDataExchange;
+
+namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
+{
+    public partial class YiZhuExecuteViewModel: ListViewModel<ExpandoObject>
+    {
+        public YiZhuExecuteViewModel()
+        {
+            log = LogManager.GetLogger(typeof(YiZhuExecuteViewModel));
+        }
+
+        private void CalcSelectedMoney()
+        {
+            decimal money = 0;
+            foreach (var yzRow in YiZhuInfoDatas.ToList().FindAll(a=>a.IsPs == false) ?? new List<PatientYiZhuRec>())
+            {
+                decimal times = 1;
+                if (((int)YzType.药品).ToString().Equals(yzRow.Virtue))
+                {
+                    //药品
+                    if (string.IsNullOrWhiteSpace(yzRow.FrequenceCode))
+                    {
+                        continue;
+                    }
+                    dynamic freq = GyPinLvDatas.FirstOrDefault(v => ((dynamic)v).id == yzRow.FrequenceCode);
+                    if (freq != null)
+                    {
+                        var cs = (int)freq.timeFreq;
+                        var interval = (int)freq.fixTime;
+                        var measure = (string)freq.measuTime;
+                        times = CalculateTotalNumberUtil.GetPlCs(cs, interval, measure);
+                        if (times < 1) times = 1;
+                    }
+                }
+
+                decimal itemMoney = 0;
+                foreach (ZyYzCostRecExt x in yzRow.YzFareDatas)
+                {
+                    itemMoney += x.Quantity * x.Price * times;
+                }
+                money += itemMoney;
+            }
+            PatientFareInfo = $"费用：{money}";
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
+{
+    using System.Windows;
+    using System.Windows.Controls;
+    using Common.Fragments;
+    using Renneza.Service.Client;
+    using Common.Model.Request;
+    using RenneZa.ThirdParty.Api;
+    using RenneZa.His.DBService;
+    using RenneZa.His.Models.YiJi;
+    using RenneZa.His.ZhuYuan.Activitys.PatientInfo;
+    using RenneZa.His.ZhuYuan.ToolPages;
+    using RenneZa.Common;
+    public partial class PatientFenChuangFgm : DialogFragmentModal
+    {
+        public static int MODULE_ID = 802002;
+        
+        public PatientFenChuangFgm()
+        {
+            // The markup creates Model as the DataContext, so it stays null until this returns and
+            // must precede setting ModuleId.
+            InitializeComponent();
+            Model.ModuleId = MODULE_ID;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Model.View;
+using RenneZa.Models.Controls;
+
+namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
+{
+    /// <summary>
+    /// PatientInfoFgm.xaml 的交互逻辑
+    /// </summary>
+    public partial class PatientInfoFgm2 : DialogFragmentModal
+    {
+        public static int MODULE_ID = 802031;
+
+        public PatientInfoFgm2()
+        {
+            InitializeComponent();
+            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            // This hands the named ybPanel Grid to the model. It must follow InitializeComponent,
+            // which creates both.
+            Model.YBPanel = ybPanel;
+        }
+    }
+}

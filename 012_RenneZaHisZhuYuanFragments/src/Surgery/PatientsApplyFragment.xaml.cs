@@ -1,0 +1,45 @@
+using System.Dynamic;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common;
+using RenneZa.His.Models;
+using RenneZa.ModalityLink.Ri;
+using RenneZa.ModalityLink.Utils.LisDatas;
+using RenneZa.NetCoreApi.V2.Models.Doctor.Request;
+using RenneZa.Wss.Entity;
+using RenneZa.Wss.Services;
+using WdMessageBox = RenneZa.Controls.Views.Dialog.WdMessageBox;
+using RenneZa.NetCoreApi.Services;
+using RenneZa.Api.V2;
+using Renneza.Service.Client;
+using System.Windows.Controls.Primitives;
+using RenneZa.Controls.Panels.Layout;
+using RenneZa.Emr;
+using WdBizTools.Core;
+
+namespace RenneZa.His.ZhuYuan.Fragments.Surgery
+{
+    /// <summary>
+    /// PatientsApplyFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class PatientsApplyFragment : FragmentList
+    {
+        public PatientsApplyFragment()
+        {
+            InitializeComponent();
+            // Model and ApplyFgt exist only after InitializeComponent, so the view model is handed
+            // the fragment and the detail panel here.
+            Model.Fragment = this;
+            Model.ApplyInfoFragment = ApplyFgt;
+        }
+
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            // Data loads when the fragment is loaded, after the base handler runs, not in the
+            // constructor.
+            Model.InitData();
+        }
+    }
+}

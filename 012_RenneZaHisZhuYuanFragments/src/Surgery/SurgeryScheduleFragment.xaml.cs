@@ -1,0 +1,27 @@
+using RenneZa.Common.Fragments;
+using RenneZa.His.Models.Db;
+
+namespace RenneZa.His.ZhuYuan.Fragments.Surgery
+{
+    /// <summary>
+    ///     手术室排班	HIS.901020
+    /// </summary>
+    public partial class SurgeryScheduleFragment
+    {
+        public static int MODULE_ID = 901020;
+
+        public SurgeryScheduleFragment()
+        {
+            InitializeComponent();
+
+            Model.ModuleId = MODULE_ID;
+            Model.Fragment = this;
+        }
+
+        public SurgeryScheduleFragment(ZySurgerySchedule surgerySchedule, bool isAddOrUpdate) : this()
+        {
+            // A null schedule skips InitData, so the model gets no schedule, mode or commands.
+            if (surgerySchedule != null) Model.InitData(surgerySchedule, isAddOrUpdate);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common;
+using RenneZa.Common.Command;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Controls;
+using RenneZa.Common.Event;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Model.PrintModel;
+using RenneZa.Common.Util;
+using RenneZa.Common.View;
+using RenneZa.Controls;
+using RenneZa.Controls.Excel;
+using System.Windows.Forms;
+using RenneZa.Common.Repository;
+using RenneZa.Common.Services;
+using RenneZa.ThirdParty.Api;
+using RenneZa.His.Models;
+
+namespace RenneZa.His.ZhuYuan.Fragments
+{
+    public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
+    {
+
+    }
+}

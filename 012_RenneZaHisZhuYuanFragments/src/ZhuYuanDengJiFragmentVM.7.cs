@@ -1,0 +1,77 @@
+using System;
+using System.Net.Sockets;
+using System.Windows;
+using RenneZa.Api.V2.Methods;
+using RenneZa.Common;
+using RenneZa.Common.Api;
+using RenneZa.Common.Api.ResultObject;
+using RenneZa.Common.Apis;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Interaction;
+using RenneZa.Controls;
+using RenneZa.His.Common.Domain;
+using RenneZa.His.Common.Extensions;
+using RenneZa.His.Common.RuleMaster;
+using RenneZa.His.ZhuYuan.ViewModels;
+using RenneZa.His.ZhuYuan.Fragments;
+using ApiResultCode = RenneZa.Common.Api.ResultObject.ApiResultCode;
+using ApiResultObject = RenneZa.Common.Api.ResultObject.ApiResultObject;
+using RenneZa.Emr.Common;
+using RenneZa.Emr.Models.Archives;
+
+namespace RenneZa.His.ZhuYuan.Fragments
+{
+  public partial class ZhuYuanDengJiFragmentVM : ModalViewModel
+  {
+    #region Persistence
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private void bfp(dynamic model)
+    {
+      NewInfo();
+      PatientName = model.PatientName;
+      Sex = model.Sex;
+      // DateTime.Parse uses the current culture and throws if the referral's birthday is null or
+      // not a date, so nothing after this line is applied.
+      BirthDay = DateTime.Parse(model.BirthDay);
+      ParticipantTelecom = model.xianganti;
+      Address = model.xianzhuzhi;
+      Remark = model.Remark;
+      RuYuanZhenDuanCode = model.huanzheZHenDuan;
+      RuYuanZhenDuan = model.hzrydmc;
+      IDNumber = model.IDNumber;
+      if (!string.IsNullOrEmpty(model.yishengzhenduan))
+      {
+        // The doctor is matched by display name, not id; the first equal name wins, and with no
+        // match the doctor fields are left as they are.
+        foreach (var i in Domain.DoctorMapLong)
+          if (string.Equals(i.Value, model.yishengzhenduan))
+          {
+            ZhuYuanDoctorId = i.Key.ToString();
+            ZhuYuanDoctor = i.Value.ToString();
+            break;
+          }
+      }
+
+      if (!string.IsNullOrEmpty(model.keshi))
+      {
+        // The department is matched by name in the same way. With no match, the department fields
+        // are not changed.
+        foreach (var i in Domain.KeShiMap)
+          if (string.Equals(i.Value, model.keshi))
+          {
+            RuYuanKeShi = i.Key.ToString();
+            RuYuanKeShiName = i.Value.ToString();
+            break;
+          }
+      }
+      if (!string.IsNullOrEmpty(model.IsFromYiSheng))
+      {
+      }
+      // The form is switched into referral mode only after all referral fields are filled.
+      Mode = DengJiType.ZhuanZhen;
+      IsZhuanZhen = true;
+      ZhuanZhenNo = model.campName;
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Ui;
+using RenneZa.His.Adapter;
+using RenneZa.His.Adapter.Parser;
+using RenneZa.His.Common;
+using RenneZa.His.Models.Db.YiJi;
+using RenneZa.His.YiJi.ViewModel;
+using RenneZa.Lis.Menu.Fragments;
+using RenneZa.Service.Client;
+using RenneZa.Controls.Component;
+using RenneZa.DocView;
+using RenneZa.His.Cache;
+using RenneZa.His.Common.LIS;
+using RenneZa.His.Models.Db.Emulate;
+using RenneZa.His.Models.Db.Patient;
+using RenneZa.His.YiJi.Common;
+using RenneZa.His.YiJi.Pages;
+using RenneZa.Lis;
+using RenneZa.Lis.Models.Db;
+using RenneZa.Lis.Valid;
+using RenneZa.Lis.Menu.Pages;
+using RenneZa.Lis.Fragments;
+using RenneZa.Lis.Listener;
+using Renneza.Service.Client;
+using RenneZa.Common.Util;
+using RenneZa.His.Common.Models.Sys;
+
+
+namespace RenneZa.His.YiJi.Fragments.LIS
+{
+    public partial class LisViewModel : ListViewModel<object>
+    {
+        #region Command Methods
+
+        //重发指令
+        public async void ShowVisitDatePanel()
+        {
+            if (SelectedCheck != null && PatientInfo != null)
+            {
+                // With no create date, the picker starts at the current time.
+                DateTime dateTime = (SelectedCheck.CreateDate ?? DateTime.Now);
+                // The id is copied now so the callback acts on the request selected when the panel
+                // opened, even if the selection changes before confirming.
+                long applyId = SelectedCheck.Id;
+
+                var datePanel = new DatePickerPanel("预约时间", "确定", dateTime);
+                datePanel.IsShowLongTime = true;
+                datePanel.Task = async (date) =>
+                {
+                    await ServiceRequestV2.Post("/LisPageControler/checkAgianYjApply")
+                        .Add("czy", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Add("applyId", applyId)
+                        .Add("checkTime", DateTimeUtil.DateTimeToLongTimeStamp(date))
+                        .RequestAsync("", true);
+                    // Rows are updated only after the post completes. If it throws, no row is
+                    // changed. Every row with this id is updated, not just the selected one.
+                    foreach (dynamic item in CheckList.FindAll(a => applyId == ((dynamic)a).Id))
+                    {
+                        item.CreateDate = date;
+                    }
+                };
+                // Nothing is sent until the picker's callback runs.
+                Fragment.FragmentStackPush(new FragmentHolder(datePanel));
+            }
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+
+namespace RenneZa.His.YiJi.Fragments.PACS
+{
+    public partial class PacsViewer : FragmentModal
+    {
+        /// <summary>
+        /// The view model comes from the XAML DataContext, so this only loads the markup.
+        /// </summary>
+        public PacsViewer()
+        {
+            InitializeComponent();
+        }
+    }
+}

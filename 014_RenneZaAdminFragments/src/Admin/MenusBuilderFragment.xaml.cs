@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Helpers;
+using RenneZa.Common.Dialogs;
+
+namespace RenneZa.Admin.Fragments.Admin
+{
+    /// <summary>
+    /// MenusBuilderFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class MenusBuilderFragment : Fragment
+    {
+        public MenusBuilderFragment()
+        {
+            InitializeComponent();
+            // Model is created by InitializeComponent, so this call must follow it.
+            Model.OnInitialized();
+        }
+
+        private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            // GetIndex is zero-based; adding one numbers the rows from one.
+            e.Row.Header = e.Row.GetIndex() + 1;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using RenneZa.Common.BaseForm;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls;
+
+namespace RenneZa.Admin.Fragments.RA
+{
+    /// <summary>
+    /// Interaction logic for CommentAssistanceFragment.xaml
+    /// </summary>
+    public partial class CommentAssistanceFragment : DialogFragmentModal
+    {
+        /// <summary>
+        /// CommentAssistanceFragmentVM
+        /// </summary>
+        internal CommentAssistanceFragmentVM Model;
+        /// <summary>
+        /// The XAML creates the view model as DataContext, so InitializeComponent must run before
+        /// it is used.
+        /// </summary>
+        public CommentAssistanceFragment()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using RenneZa.Common.BaseForm;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls;
+
+namespace RenneZa.Admin.Fragments.RA
+{
+    /// <summary>
+    /// Interaction logic for EditAssistanceFragment.xaml
+    /// </summary>
+    public partial class EditAssistanceFragment : DialogFragmentModal
+    {
+        /// <summary>
+        /// EditAssistanceFragmentVM
+        /// </summary>
+        internal EditAssistanceFragmentVM Model;
+        /// <summary>
+        /// The XAML creates the view model as DataContext, so InitializeComponent must run before
+        /// it is used.
+        /// </summary>
+        public EditAssistanceFragment()
+        {
+            InitializeComponent();
+        }
+    }
+}

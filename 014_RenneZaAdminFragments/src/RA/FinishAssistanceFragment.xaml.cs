@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using RenneZa.Common.BaseForm;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls;
+
+namespace RenneZa.Admin.Fragments.RA
+{
+    /// <summary>
+    /// Interaction logic for FinishAssistanceFragment.xaml
+    /// </summary>
+    public partial class FinishAssistanceFragment : DialogFragmentModal
+    {
+        /// <summary>
+        /// FinishAssistanceFragmentVM
+        /// </summary>
+        internal FinishAssistanceFragmentVM Model;
+        /// <summary>
+        /// The XAML creates the view model as DataContext, so InitializeComponent must run before
+        /// it is used.
+        /// </summary>
+        public FinishAssistanceFragment()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Dynamic;
+using System.Linq;
+using System.Threading.Tasks;
+using Renneza.Service.Client;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.His.Common;
+using RenneZa.His.Models.Model;
+using RenneZa.His.Models.View;
+
+namespace RenneZa.His.YaoFang.Fragments
+{
+public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
+{
+  protected async void OnGetStoreList(string patientCode, string patientId)
+  {
+    try
+    {
+      this.Loading?.Show((string) null);
+      DateTimeUtil.CheckDateSpanLimit(this.BeginDate, this.EndDate, 2);
+      // Widens the range to the start of BeginDate and the end of EndDate so both days are
+      // included whole.
+      DateTime from = DateTimeUtil.DateTimeToStart(new DateTime?(this.BeginDate));
+      DateTime to = DateTimeUtil.DateTimeToEnd(new DateTime?(this.EndDate));
+      long userId = 0;
+      int operationFilter = SysConstant.ControlKuFangType;
+      // Operation filter 1 restricts the list to the current user and 2 to the current department;
+      // any other value, or IsControlKuFang off, sends operationId 0.
+      if (SysConstant.IsControlKuFang && operationFilter == 1)
+        userId = RenneZa.His.Common.His.his.UserId;
+      else if (SysConstant.IsControlKuFang && operationFilter == 2)
+        userId = RenneZa.His.Common.His.his.DepartmentIdInt;
+      string commitUser = this.FaYaoRenYuanName;
+      List<YaoFangPrescription> prescriptions = await ServiceRequestV2.Get("/prescription/queryMedicationPrescriptionList").Arg("patientCode", (object) patientCode).Arg("patientId", (object) patientId).Arg("isUnSubmit", (object) (this.FaYaoState ? "1" : "0")).Arg("uku", (object) this.YaoFangCode).Arg("deptId", (object) this.KaiDanKeShiCode).Arg("beginTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(from)).ToString()).Arg("endTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(to)).ToString()).Arg("searchKey", (object) this.SearchKey).Arg("operationFilter", (object) operationFilter).Arg("operationId", (object) userId).Arg("commitUser", (object) ("".Equals(commitUser) ? "" : commitUser)).RequestList<YaoFangPrescription>("医嘱-药房发药获取药品条码信息异常");
+      this.PrescriptionDatas = new ObservableCollection<YaoFangPrescription>((IEnumerable<YaoFangPrescription>) prescriptions);
+      if (prescriptions?.Count > 0)
+      {
+        this.PrescriptionRow = prescriptions[0];
+        if (string.IsNullOrEmpty(patientCode))
+          this.PrescriptionRow.GzHealthPatientCode = patientCode;
+      }
+      else
+        this.PrescriptionRow = new YaoFangPrescription();
+      WdWinUtils.Alert(this.Messager, $"获取发药单列表成功共\"{prescriptions?.Count ?? 0}\"条", IconType.Success, "药房发药");
+    }
+    catch (Exception ex)
+    {
+      WdWinUtils.Alert(this.Messager, ex.Message, IconType.Error, "药房发药");
+    }
+    finally
+    {
+      this.Loading.Hide();
+    }
+  }
+
+  protected async Task OnPrescriptionChange(object obj)
+  {
+    try
+    {
+      this.Loading?.Show((string) null);
+      // Cleared first so a failed or empty load never leaves the lines or codes of the previous
+      // order on screen.
+      this.PrescriptionDetailDatas = (List<ZyYaoFangPrescriptionDetail>) null;
+      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      YaoFangPrescription prescriptionRow = this.PrescriptionRow;
+      if (prescriptionRow != null && !string.IsNullOrEmpty(prescriptionRow.PrescriptNo))
+      {
+        List<ZyYaoFangPrescriptionDetail> source = await ServiceRequestV2.Get("/prescription/queryZyPrescriptionDetail").Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).RequestList<ZyYaoFangPrescriptionDetail>("医嘱-药房发药获取药品条码信息异常");
+        foreach (ZyYaoFangPrescriptionDetail yaoFangPrescriptionDetail in source)
+          HisUtils.GetYbMatchItemByCode(yaoFangPrescriptionDetail.ItemCode, (object) yaoFangPrescriptionDetail, RenneZa.His.Common.His.his.IsShowCountryInfo, RenneZa.His.Common.His.his.IsShowCountryInfo, 0);
+        if (this.IsShowMerged)
+        {
+          // Lines with identical values in every key field collapse into one with their Amount
+          // summed, e.g. two lines of 2 and 3 become one of 5; lines differing in any key field,
+          // such as DrugBatchNo, stay separate.
+          List<ZyYaoFangPrescriptionDetail> list = source.GroupBy(m => new
+          {
+            m.PrescriptNo,
+            m.ItemCode,
+            m.ItemName,
+            m.Unit,
+            m.Dosage,
+            m.DosageUnit,
+            m.Frequency,
+            m.Usage,
+            m.Sample,
+            m.SampleUnit,
+            m.Supplier,
+            m.DrugBatchNo,
+            m.Executor,
+            m.CreatedTime,
+            m.Mo,
+            m.SupplierInvoiceCost,
+            m.MedicationGroupNo
+          }).Select(group =>
+          {
+            // A merged row is a new object holding only the key fields and the summed Amount, so
+            // Id and anything set on the source lines by the lookup above are not carried over.
+            ZyYaoFangPrescriptionDetail prescriptionDetail = new ZyYaoFangPrescriptionDetail()
+            {
+              PrescriptNo = group.Key.PrescriptNo,
+              ItemCode = group.Key.ItemCode,
+              ItemName = group.Key.ItemName,
+              Unit = group.Key.Unit,
+              Dosage = group.Key.Dosage,
+              DosageUnit = group.Key.DosageUnit,
+              Frequency = group.Key.Frequency,
+              Usage = group.Key.Usage,
+              Sample = group.Key.Sample,
+              SampleUnit = group.Key.SampleUnit,
+              Supplier = group.Key.Supplier,
+              DrugBatchNo = group.Key.DrugBatchNo,
+              Executor = group.Key.Executor,
+              CreatedTime = group.Key.CreatedTime,
+              Mo = group.Key.Mo,
+              SupplierInvoiceCost = group.Key.SupplierInvoiceCost,
+              MedicationGroupNo = group.Key.MedicationGroupNo,
+              Amount = group.Sum(x => x.Amount)
+            };
+            return prescriptionDetail;
+          }).ToList();
+          this.PrescriptionDetailDatas = new List<ZyYaoFangPrescriptionDetail>((IEnumerable<ZyYaoFangPrescriptionDetail>) list);
+        }
+        else
+          this.PrescriptionDetailDatas = source;
+        if (source?.Count > 0)
+          this.PrescriptionDetailRow = source[0];
+        // Evaluated on the unmerged lines, whichever view is shown.
+        this.IsJmyp = this.HaveDrugJs(source);
+        // Orders carrying GzHealthPatientCode start code binding automatically once their lines
+        // are loaded.
+        if (!string.IsNullOrWhiteSpace(prescriptionRow.GzHealthPatientCode))
+          this.OnCommandSubmit((object) null);
+      }
+    }
+    catch (Exception ex)
+    {
+      WdWinUtils.Alert(this.Messager, ex.Message, IconType.Error, "药房发药");
+    }
+    finally
+    {
+      this.Loading?.Hide();
+    }
+  }
+
+  protected async Task OnPrescriptionDetailChange(object obj)
+  {
+    try
+    {
+      this.Loading?.Show((string) null);
+      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      // Trace codes are loaded only when FaYaoState is false and UseTracingCode is true.
+      if (!(this.FaYaoState || !this.UseTracingCode))
+      {
+        YaoFangPrescription prescriptionRow = this.PrescriptionRow;
+        if (prescriptionRow != null && !string.IsNullOrEmpty(prescriptionRow.PrescriptNo))
+        {
+          ZyYaoFangPrescriptionDetail detailRow = this.PrescriptionDetailRow;
+          // The selected line must belong to the selected order, so a line left over from a
+          // previously selected order never drives the query.
+          if (detailRow != null && prescriptionRow.PrescriptNo.Equals(detailRow.PrescriptNo))
+          {
+            List<YfTracingCode> yfTracingCodeList = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) detailRow.Id).RequestList<YfTracingCode>("医嘱-药房发药获取药品条码信息异常");
+            this.YfTracingCodeDatas = yfTracingCodeList;
+          }
+        }
+      }
+    }
+    catch (Exception)
+    {
+    }
+    finally
+    {
+      this.Loading?.Hide();
+    }
+  }
+
+  /// <summary>
+  /// Starts trace code binding for the selected order, using the lines currently loaded for it.
+  /// </summary>
+  private async void OnCommandSubmit(object obj)
+  {
+    YaoFangPrescription prescriptionRow = this.PrescriptionRow;
+    if (prescriptionRow == null)
+      return;
+    List<ZyYaoFangPrescriptionDetail> detailDatas = this.PrescriptionDetailDatas;
+    if (detailDatas == null || detailDatas.Count == 0)
+    {
+      WdWinUtils.Alert(this.Messager, "请先选择详情数据", IconType.Error, "药房发药");
+      return;
+    }
+    // The loaded lines must belong to the selected order, since the order can change while its
+    // lines are still loading.
+    if (!prescriptionRow.PrescriptNo.Equals(detailDatas[0].PrescriptNo))
+    {
+      WdWinUtils.Alert(this.Messager, "请先选择详情数据", IconType.Error, "药房发药");
+      return;
+    }
+    try
+    {
+      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      // Unlike the per-line query, rowId is empty here, so the request is not tied to a single
+      // line.
+      List<YfTracingCode> yfTracingCodes = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) "").RequestList<YfTracingCode>("医嘱-药房发药获取药品条码信息异常");
+      List<YfTracingCode> codeDatas = this.TracingBindingOrRepeat(prescriptionRow.PatientCode, prescriptionRow.Name, this.PrescriptionDetailDatas, yfTracingCodes);
+      // A null result leaves the list cleared above.
+      if (codeDatas != null)
+        this.YfTracingCodeDatas = codeDatas;
+    }
+    catch (Exception ex)
+    {
+      WdWinUtils.Alert(this.Messager, ex.Message, IconType.Error, "药房发药");
+    }
+  }
+}
+}

@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Command;
+using RenneZa.Common.Controls;
+using RenneZa.Common.Excel;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Interface;
+using RenneZa.Common.Presenters;
+using RenneZa.Common.Utils;
+using RenneZa.Controls.Excel;
+using RenneZa.His.Common.Model;
+using RenneZa.His.YaoKu.Win;
+using RenneZa.WebApi;
+using Newtonsoft.Json;
+using RenneZa.His.Models.Model;
+using RenneZa.His.YaoKu.Models;
+using RenneZa.His.Common.Win;
+using RenneZa.His.CommonController;
+using RenneZa.CloudPrint.CloudPrint;
+using RenneZa.His.Models.Db;
+using RenneZa.His.CommonController.Be.Client;
+
+namespace RenneZa.His.YaoKu.Fragments
+{
+    /// <summary>
+    /// 库存分析
+    /// </summary>
+    [DesignTimeVisible(false)]
+    public partial class KuCunFenXiFragment : FragmentList
+    {
+        public static int MODULE_ID = 401800;
+
+        private List<dynamic> places;
+
+        internal KuCunFenXiViewModel Model;
+        internal RadioButton RbExpire;
+        internal RadioButton RbLeftStock;
+        internal PaginationStatus psPage;
+        internal PaginationControl Pagination2;
+        internal DataGrid Grid;
+
+        public KuCunFenXiFragment()
+        {
+            InitializeComponent();
+            // Model is created inside InitializeComponent, so ModuleId can only be set after that
+            // call. Moving this line above it would hit a null Model.
+            this.Model.ModuleId = MODULE_ID;
+        }
+
+        /// <summary>
+        /// Builds the view in code and sets the DataContext to a new view model. Grid is added to
+        /// root last so DockPanel's default LastChildFill gives it the space between the option bar
+        /// and the pager.
+        /// </summary>
+        public void InitializeComponent()
+        {
+            Model = new KuCunFenXiViewModel();
+            DataContext = Model;
+
+            RbExpire = new RadioButton();
+            RbLeftStock = new RadioButton();
+            var options = new StackPanel { Orientation = Orientation.Horizontal };
+            options.Children.Add(RbExpire);
+            options.Children.Add(RbLeftStock);
+
+            psPage = new PaginationStatus();
+            Pagination2 = new PaginationControl();
+            Pagination2.PageIndexChanged += Pagination_PageIndexChanged;
+            var pager = new DockPanel();
+            DockPanel.SetDock(psPage, Dock.Left);
+            DockPanel.SetDock(Pagination2, Dock.Right);
+            pager.Children.Add(psPage);
+            pager.Children.Add(Pagination2);
+
+            Grid = new DataGrid();
+            Grid.LoadingRow += DataGrid_LoadingRow;
+
+            var root = new DockPanel();
+            DockPanel.SetDock(options, Dock.Top);
+            DockPanel.SetDock(pager, Dock.Bottom);
+            root.Children.Add(options);
+            root.Children.Add(pager);
+            root.Children.Add(Grid);
+            Content = root;
+        }
+
+        /// <summary>
+        /// 界面加载后,会调用
+        /// </summary>
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            // The base handler runs first, then this screen's own data setup.
+            base.OnFragmentLoaded(sender, e);
+            InitializeData();
+        }
+
+        private async void InitializeData()
+        {
+        }
+
+        /// <summary>
+        /// 初始化命令
+        /// </summary>
+        protected override void InitialCommand()
+        {
+            base.InitialCommand();
+            Model.CommandDetail = new ActionCommand(OnCommandDetail);
+            Model.CommandSumDetail= new ActionCommand(OnCommandSumDetail);
+            Model.CommandSumReset = new ActionCommand(OnCommandSumReset);
+
+            Model.CommandRefresh = new ActionCommand(OnCommandRefresh);
+            Model.CommandStorage = new ActionCommand(OnCommandStorage);
+            Model.CommandBranch = new ActionCommand(OnCommandBranch);
+            Model.CommandFrozen = new ActionCommand(OnCommandFrozen);
+            Model.CommandReset = new ActionCommand(OnCommandReset);
+            Model.CommandBarCode = new ActionCommand(OnCommandBarCode);
+            Model.CommandPeriod = new ActionCommand(OnCommandPeriod);
+            Model.CommandExcel = new ActionCommand(OnCommandExcel);
+            Model.CommandPrint = new ActionCommand(OnCommandPrint);
+            Model.CommandStopUse = new ActionCommand(OnCommandStopUse);
+            Model.CommandStopRecord = new ActionCommand(OnStopRecord);
+            Model.CommandProcurePlane = new ActionCommand(OnCommandProcurePlane);
+            Model.CommandContainerNumber = new ActionCommand(ContainerNumber);
+            
+        }
+
+
+        private async void OnCommandPrint(object obj)
+        {
+            var result = await this.Model.CommandPrintActivate(null);
+        }
+
+
+        /// <summary>
+        /// 导出excel
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandExcel(object obj)
+        {
+            // Exports the data grid built in InitializeComponent.
+            ExcelExport.ExportExcel(this, Grid, "选择文件夹");
+        }
+
+        //刷新
+        private async void OnCommandRefresh(object obj)
+        {
+            var result = await this.Model.CommandRefreshActivate(obj);
+        }
+
+        /// <summary>
+        /// 明细查询
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandDetail(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchDetail());
+        }
+
+        /// <summary>
+        /// 汇总明细查询
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandSumDetail(object obj) {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchSumDetail());
+        }
+
+        /// <summary>
+        /// 汇总重查
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandSumReset(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchSumReset());
+        }
+
+
+        //入库单
+        private void OnCommandStorage(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchStorage());
+        }
+
+        //出库单
+        private void OnCommandBranch(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchBranch());
+        }
+
+        //冻结单
+        private void OnCommandFrozen(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchFrozen());
+        }
+
+        /// <summary>
+        /// 零值清理
+        /// </summary>
+        /// <param name="obj"></param>
+        private async void OnCommandReset(object obj)
+        {
+            var result = await this.Model.CommandResetActivate(sender: obj);
+        }
+        //批号查询
+        private void OnCommandPeriod(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchPeriod());
+        }
+        //条码查询
+        private void OnCommandBarCode(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchBarCode());
+        }
+
+        /// <summary>
+        /// 停用
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandStopUse(object obj)
+        {
+            var type = 0;
+            // A null parameter parses as "0", so stop-use runs with type 0. A parameter that is
+            // not an integer ends the command silently, and no stop-use search runs.
+            if (!int.TryParse(obj?.ToString() ?? "0", out type))
+            {
+                return;
+            }
+            this.Model.ConfirmSelectedItem(t => t.OnSearchStopUse(type));
+        }
+
+
+        /// <summary>
+        /// 停用记录
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnStopRecord(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnSearchStopRecord());
+        }
+
+        /// <summary>
+        /// 生成订货计划
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnCommandProcurePlane(object obj)
+        {
+            var items = Model.Items;
+            // A null or empty item list only shows a warning, and no plan fragment is opened.
+            if (items == null || items.Count == 0)
+            {
+                Messager?.Warning("请先查询数据");
+                return;
+            }
+
+            // Builds one plan line per DrugCode. When several listed rows share a code, the first
+            // row's price, money, package unit and manufacturer are used and the rest are dropped.
+            // Two rows with codes A and A, then B, give a plan of two lines.
+            var list = new List<YkProcurePlaneDetailExt>();
+            //重复药品不添加
+            foreach (var item in items)
+            {
+                //先去重
+                List<YkProcurePlaneDetailExt> repertDrugCode = list.Where(m => m.DrugCode == item.DrugCode).ToList();
+
+                if (repertDrugCode == null || repertDrugCode.Count == 0)
+                {
+                    var drugs = new YkProcurePlaneDetailExt()
+                    {
+                        DrugCode = item.DrugCode,
+                        Price = item.Price,
+                        Money = item.Money,
+                        PackageUnit = item.PackageUnit,
+                        Manufacturer = item.Manufacturer
+                    };
+                    list.Add(drugs);
+                }
+            }
+            // The plan fragment gets only the deduplicated copies, not the grid rows themselves.
+            var compent = new ProcurePlaneFragment(list);
+            FragmentStackPush(new FragmentHolder(compent), -1);
+        }
+
+        /// <summary>
+        /// 药柜编号管理
+        /// </summary>
+        /// <param name="obj"></param>
+        private void ContainerNumber(object obj)
+        {
+            this.Model.ConfirmSelectedItem(t => t.OnContainerNumberSearch());
+        }
+    }
+}

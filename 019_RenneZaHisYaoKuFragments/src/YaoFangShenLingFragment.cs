@@ -1,0 +1,39 @@
+using System.Windows;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Models;
+using RenneZa.Controls;
+using RenneZa.His.Common;
+using RenneZa.Controls.Commands;
+using RenneZa.Controls.Converters;
+
+namespace RenneZa.His.YaoKu.Fragments
+{
+    /// <summary>
+    /// YaoFangShenLingFragment.xaml 的交互逻辑
+    /// </summary>
+    [System.ComponentModel.DesignTimeVisible(false)]
+    public partial class YaoFangShenLingFragment : FragmentList
+    {
+        internal YaoFangShenLingViewModel Model;
+        //统计药品金额
+        private void OnCommandStatistics(object obj)
+        {
+            // Totals start from zero on each run, so a null Items list stores zero totals.
+            decimal totalCost = 0m, totalRetail = 0m;
+            if (Model.Items != null)
+            {
+                foreach (dynamic item in Model.Items)
+                {
+                    // MEASURE_UNIT is taken as the whole-number quantity, e.g. 3 at 2.50 gives
+                    // 7.50; a null or non-integer value throws here.
+                    item.PURCHASE_AMOUNT = long.Parse(string.Format("{0}", item.MEASURE_UNIT)) * decimal.Parse(string.Format("{0}", item.PURCHASE_PRICE));
+                    item.RETAIL_AMOUNT = long.Parse(string.Format("{0}", item.MEASURE_UNIT)) * decimal.Parse(string.Format("{0}", item.RETAIL_PRICE));
+                    totalCost += item.PURCHASE_AMOUNT;
+                    totalRetail += item.RETAIL_AMOUNT;
+                }
+            }
+            Model.TotalCost = totalCost;
+            Model.TotalRetail = totalRetail;
+        }
+    }
+}

@@ -1,0 +1,169 @@
+using System.CodeDom.Compiler;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Extension;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Helper;
+using RenneZa.Common.Model.Base;
+using RenneZa.Common.Model.View;
+using RenneZa.Controls.Excel;
+using RenneZa.Controls.Extension;
+using RenneZa.Controls.Interfaces;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Helper;
+using RenneZa.His.Common.Model;
+using RenneZa.His.Common.UI;
+using RenneZa.His.Common.UI.Print;
+using RenneZa.His.Common.UI.Print.Template;
+using RenneZa.His.Common.UI.Yunda;
+using RenneZa.His.Models;
+
+namespace RenneZa.His.YaoKu.Fragments
+{
+    public partial class YaoPinChuKuFragment : FragmentList
+    {
+        #region Properties
+
+        static YaoPinChuKuFragment()
+        {
+            MODULE_ID = 401100;
+        }
+
+        #endregion
+        #region Layout
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+
+            Model = new YaoPinChuKuViewModel();
+            DataContext = Model;
+
+            GridEditable = new DataGrid();
+            GridEditable.LoadingRow += DataGrid_LoadingRow;
+
+            GridReadonly = new DataGrid();
+            GridReadonly.LoadingRow += DataGrid_LoadingRow;
+
+            var root = new Grid();
+            root.Children.Add(GridEditable);
+            root.Children.Add(GridReadonly);
+            Content = root;
+        }
+
+        #endregion
+        #region Command
+
+        #region 编辑状态下：刷新
+        private async void OnCommandRefresh(object obj)
+        {
+            var items = await Model.GetYaoPinRiKuList();
+            Model.Items = new BindingCollection<YaoPinRiKu829>
+            {
+                IsNotifyPropertyChanged = false,
+                Data = new ObservableCollection<YaoPinRiKu829>(items)
+            };
+            // The blank row at index 0 is where a new slip is entered.
+            Model.Items.AddAt0(new YaoPinRiKu829
+            {
+                IsEditable = true,
+                IsItemEditable = true,
+                IsItemSave = true,
+            });
+            SetReadOnlyItems();
+            // Cleared after the reload so the added blank row does not count as an edit.
+            Model.IsDirty = false;
+        }
+
+        #endregion
+
+        #region 预览
+
+        private void OnCommandPrint(object obj)
+        {
+            Model.ShowMessage("预览出库单", IconType.Warning);
+        }
+
+        #endregion
+
+        #region 导出数据
+
+        private void OnCommandExcel(object obj)
+        {
+            // Exports whichever grid matches the current mode.
+            ExcelExport.ExportExcel(this, Model.IsEditable ? GridEditable : GridReadonly, $"药品出库列表", false);
+        }
+        #endregion
+
+        #region 执行方法
+
+        private async void DoCommit(bool isSave)
+        {
+            //判断账户是否状态存货状态
+            if (SdkHelper.UsedParamCheckAccountState())
+            {
+                var result = await LibSdkHelper.GetHttpClient().CheckAccountState(Model.RootViewModel.User.USER_CODE);
+                // A state of 2 stops the commit before Selected is touched or anything is sent;
+                // the check runs only when SdkHelper enables it.
+                if (result.Data == 2)
+                {
+                    this.ShowMessage("有人正在对会计账目进行结账处理，系统被禁止操作。");
+                    return;
+                }
+            }
+
+            // The flag is set on the selected entity itself, so it stays set even when the request
+            // fails.
+            Model.Selected.IsSave = isSave;
+            var entitySave = Model.Selected;
+
+            var httpResult = await Model.InsertOrUpdateHMRk(entitySave);
+            if (httpResult.Code == 200)
+            {
+                // When not saving, C_YW_FLAG picks between the void and confirm notices.
+                this.ShowMessage(isSave ? "出库单保存成功" : (bool)entitySave.C_YW_FLAG ? "出库单已作废" : "出库单已确认");
+                Refresh();
+
+                // Reloads always put a blank entry row first, so one item means no slips are
+                // listed.
+                if (Model.Items.Count == 1)
+                {
+                    RootFragment.OnCommandFocus(this);
+                }
+            }
+            else if (httpResult.Code == -2)
+            {
+                // Codes other than 200, -2 and -4 end without any notice.
+                WdMessageBox.ShowWarning($"保存失败：单据已修改，请重新打开界面再确认保存。");
+                return;
+            }
+            else if (httpResult.Code == -4)
+            {
+                WdMessageBox.ShowWarning($"保存失败：单位与药品库存单位不匹配，不能出库。");
+                return;
+            }
+        }
+        #endregion
+        #endregion
+              
+        #region
+        protected override bool OnFocusMoveOutside()
+        {
+            this.OnCommandAdd(null);
+            return true;
+        }
+
+        protected override void OnExecuteDel(object selectedItem)
+        {
+            base.OnExecuteDel(selectedItem);
+            // Placement is enabled only once the list is empty.
+            this.Model.IsEnablePlace = this.Model.Items.Count == 0;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using System;
+using System.Windows.Controls;
+using RenneZa.Common.Controls;
+using RenneZa.His.Models;
+using RenneZa.His.Common;
+using RenneZa.Controls;
+using RenneZa.Controls.SimpleEvents;
+using RenneZa.His.YaoKu.Core;
+using System.Windows;
+
+namespace RenneZa.His.YaoKu.Fragments
+{
+    /// <summary>
+    /// 药品调拨界面
+    /// </summary>
+    public partial class YaoPinDiaoBoFragment : FragmentList
+    {
+        private void OnCommandStatistics(object obj)
+        {
+            decimal amount = 0;
+            decimal amount2 = 0;
+            if (this.Model.Items != null)
+            {
+                foreach (dynamic d in this.Model.Items)
+                {
+                    // QTY must format as a whole number, or long.Parse throws, including on null.
+                    // Example: QTY 3 at FPPRICE 2.50 gives FPAMOUNT 7.50.
+                    d.FPAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.FPPRICE));
+                    d.LSAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.LSPRICE));
+                    amount += d.FPAMOUNT;
+                    amount2 += d.LSAMOUNT;
+                }
+            }
+            // When Items is null, both totals are set to zero.
+            this.Model.TotalCost = amount;
+            this.Model.TotalRetail = amount2;
+        }
+    }
+}

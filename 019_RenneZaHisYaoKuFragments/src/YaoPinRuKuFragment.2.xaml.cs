@@ -1,0 +1,56 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.Dto;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Controls;
+using RenneZa.His.Common.Dto.Kc;
+using RenneZa.His.Common.Dto.YpCz;
+using RenneZa.His.Common.Dto.YpCzYf;
+using RenneZa.His.Common.Dto.YpKc;
+using RenneZa.His.Common.Service;
+namespace RenneZa.His.YaoKu.Fragments {
+    /// <summary>
+    /// 药品入库
+    /// </summary>
+    [System.ComponentModel.DesignTimeVisible(false)]
+    public partial class YaoPinRuKuFragment : FragmentList {
+        private void OnCommandUnitChanged(dynamic obj) {
+            if (obj?.isPackageUnit == true) {
+                obj.IsEnabled = false;
+                int fct = NumberUtil.ToInt(obj.fct);
+                if (DynamicUtil.HasProperty(obj, "PackageText") && !string.IsNullOrEmpty(obj.PackageText?.ToString())) {
+                    object text = NumberUtil.GetInt(obj.OriginalText);
+                    object oldText = NumberUtil.GetInt(obj.OriginalOldText);
+                    // Stored package values are used only while Unit equals PackageUnit. Otherwise
+                    // both fields fall back to the original values.
+                    if (string.Equals(obj.Unit, obj.PackageUnit)) {
+                        var packageText = NumberUtil.GetInt(obj.PackageText, 0);
+                        // A PackageText of zero counts as absent and leaves the original values in
+                        // place. A zero PackageOldText likewise keeps the original old value.
+                        if (packageText != 0) {
+                            text = packageText;
+                            var packageOldText = NumberUtil.GetInt(obj.PackageOldText, 0);
+                            oldText = packageOldText != 0 ? packageOldText : oldText;
+                        }
+                    }
+                    obj.Text = string.Format("{0}", text);
+                    obj.OldText = string.Format("{0}", oldText);
+                } else {
+                    // With no stored package values, both quantities are rescaled by fct. For
+                    // example, 3 with fct 10 becomes 30 here, and the else branch divides instead.
+                    if (string.Equals(obj.Unit, obj.PackageUnit)) {
+                        obj.Text = string.Format("{0}", NumberUtil.GetInt(obj.Text) * fct);
+                        obj.OldText = string.Format("{0}", NumberUtil.GetInt(obj.OldText) * fct);
+                    } else {
+                        obj.Text = string.Format("{0}", NumberUtil.GetInt(obj.Text) / fct);
+                        obj.OldText = string.Format("{0}", NumberUtil.GetInt(obj.OldText) / fct);
+                    }
+                }
+                obj.IsEnabled = true;
+            }
+        }
+    }
+}

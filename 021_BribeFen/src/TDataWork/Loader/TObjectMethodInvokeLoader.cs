@@ -1,0 +1,53 @@
+using Newtonsoft.Json;
+
+using System;
+using System.Text;
+
+namespace BribeFen.TDataWork.Loader
+{
+    /// <summary>
+    /// Holds an object id, a method name and the arguments as a single raw string. Each is stored
+    /// under its JSON key.
+    /// </summary>
+    public class TObjectMethodInvokeLoader : ITDataLoader
+    {
+        [JsonProperty("object_id")]
+        public String ObjectId
+        {
+            get
+            {
+                return this.GetString("object_id");
+            }
+            set
+            {
+                this.SetValue(value, "object_id");
+            }
+        }
+
+        [JsonProperty("method_name")]
+        public String MethodName
+        {
+            get
+            {
+                return this.GetString("method_name");
+            }
+            set
+            {
+                this.SetValue(value, "method_name");
+            }
+        }
+
+        [JsonProperty("args")]
+        public String Args
+        {
+            get
+            {
+                return this.GetString("args");
+            }
+            set
+            {
+                this.SetValue(value, "args");
+            }
+        }
+    }       
+}

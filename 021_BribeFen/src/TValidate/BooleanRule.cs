@@ -1,0 +1,68 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+
+namespace BribeFen.TValidate
+{
+    public class BooleanRule : BribeFen.TValidate.TGetFieldValueRule
+    {
+        [JsonProperty("value")]
+        public bool Value
+        {
+            get
+            {
+                return GetBool("value");
+            }
+            set
+            {
+                SetValue(value, "value");
+            }
+        }
+
+        public override TRuleResult<T> Run<T>(TRuleContext<T> context)
+        {
+            // Only eq is supported. Any other code is accepted when the rule is built and throws
+            // on its first run.
+            if (this.Rule == "eq")
+            {
+                return Eq(context);
+            }
+            throw new Exception("不支持规则：" + this.Rule + "，表示的方法！");
+        }
+
+        private TRuleResult<T> Eq<T>(TRuleContext<T> context) where T : System.Collections.Generic.IDictionary<string, object>
+        {
+            object obj;
+
+            var b1 = TryGetFieldValue(context, out obj);
+
+            // Parses the value's text, so true, "True" and "false" all work. A missing or
+            // unparsable value fails the rule with null data.
+            var b2 = bool.TryParse(obj?.ToString(), out var val);
+            if (!b1 || !b2)
+            {
+                return TRuleResult<T>.New(this, context, null, false);
+            }
+
+            var b = val == this.Value;
+            return TRuleResult<T>.New(this, context, val, b);
+        }
+
+        public static BooleanRule Create(BribeFen.TValidate.TRuleValidation context, string ruleCode, string fieldType, string json)
+        {
+            var jObj = (JObject)JsonConvert.DeserializeObject(json);
+            var vg = jObj?.Value<JObject>("value_getter");
+            // ValueGetter is typed as the abstract TFuncRuleBase, which Json.NET cannot
+            // instantiate. The getter is therefore removed before deserializing and built through
+            // the factory.
+            jObj.Remove("value_getter");
+            var rule = jObj.ToObject<BooleanRule>();
+            if (vg != null)
+            {
+                rule.ValueGetter = BribeFen.TValidate.TRuleFactory.CreateRule(context, vg) as BribeFen.TValidate.TFuncRuleBase;
+            }
+            return rule;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using RenneZa.Main.Windows;
+using System.Windows;
+using System.Windows.Controls;
+using RenneZa.Common.BaseControl;
+using RenneZa.Controls.Util;
+using RenneZa.Common.Fragments;
+
+namespace RenneZa.Main.Fragments
+{
+    /// <summary>
+    /// ChangeToHospitalFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class ChangeToHospitalFragment : FragmentList
+    {
+        private MainWindow window;
+
+        public ChangeToHospitalFragment(MainWindow window)
+        {
+            InitializeComponent();
+            this.window = window;
+            // Model is created by the XAML DataContext, so it exists only after
+            // InitializeComponent.
+            this.Model.Fragment = this;
+        }
+
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+
+            // Data is loaded here, using the window passed in, rather than in the constructor.
+            Model.InitDatas(window);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using RenneZa.His.Models.Dictionaries;
+using RenneZa.Api.V2.His.Api.Auto;
+
+namespace RenneZa.Api.V2.His.Api
+{
+    /// <summary>
+    /// Adds nothing; every member comes from GyDictZhenLiaoInfoAutoApi.
+    /// </summary>
+    public class GyDictZhenLiaoInfoApi : GyDictZhenLiaoInfoAutoApi
+    {
+    }
+}

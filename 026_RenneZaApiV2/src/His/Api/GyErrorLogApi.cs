@@ -1,0 +1,12 @@
+using RenneZa.Api.V2.His.Api.Auto;
+using RenneZa.Api.v2.Swagger;
+
+namespace RenneZa.Api.V2.His.Api
+{
+    /// <summary>
+    /// Adds nothing; every member comes from GyErrorLogAutoApi.
+    /// </summary>
+    public class GyErrorLogApi : GyErrorLogAutoApi
+    {
+    }
+}

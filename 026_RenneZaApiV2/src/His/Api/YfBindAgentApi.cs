@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Renneza.Service.Client;
+
+namespace RenneZa.Api.V2.His.Api
+{
+    public class YfBindAgentApi
+    {
+        /// <summary>
+        /// Awaits the post and returns no result.
+        /// </summary>
+        public static async Task Save(int type, string id, string name, string phone, string idNo)
+        {
+            // Each key may appear once; a repeated key in this initializer throws at runtime.
+            Dictionary<object, object> valueMap = new Dictionary<object, object>
+            {
+                {"type",type},
+                {"id",id},
+                {"name",name},
+                {"phone",phone },
+                {"idNo",idNo }
+            };
+            await ServiceRequestV2.Post("/his/static-data/hisapi/yiaol/agent-agreement/save")
+                .AddDataValues(valueMap, false, false)
+                .RequestAsync("", true, 1);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using RenneZa.Api.V2.His.Api.Auto;
+using RenneZa.His.Models.Db;
+using cm = RenneZa.Api.V2.Messages.CommonMessage;
+namespace RenneZa.Api.V2.His.Api
+{
+    /// <summary>
+    /// 住院床位字典API
+    /// </summary>
+    public class ZyDictBedApi : ZyDictBedAutoApi
+    {
+    }
+
+}

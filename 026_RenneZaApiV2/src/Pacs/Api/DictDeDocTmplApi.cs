@@ -1,0 +1,17 @@
+using RenneZa.Pacs.Models.Db;
+
+using Renneza.Service.Client;
+using Renneza.Service.Client.Utils;
+
+using RenneZa.Api.V2.Pacs.SimpleServiceClient;
+using RenneZa.Api.V2.Pacs.Api.Auto;
+
+namespace RenneZa.Api.V2.Pacs.Api
+{
+    /// <summary>
+    /// Adds no members; everything comes from DictDeDocTmplAutoApi.
+    /// </summary>
+    public class DictDeDocTmplApi : DictDeDocTmplAutoApi
+    {
+    }
+}

@@ -1,0 +1,38 @@
+using RenneZa.Common.Fragments;
+using System.Windows;
+using RenneZa.Api.V2;
+using RenneZa.Common.Win.Styles;
+using log4net;
+using RenneZa.His.Common.Models.Patient;
+using System.Windows.Controls;
+using RenneZa.His.Common.Models;
+using RenneZa.His.Common;
+using Newtonsoft.Json;
+using System.Windows.Input;
+
+namespace RenneZa.His.WeiHu.Fragments
+{
+    /// <summary>
+    /// Interaction logic for CostTypeDictMgrFgm.xaml
+    /// </summary>
+    public partial class CostTypeDictMgrFgm : FragmentModal
+    {
+        public CostTypeDictMgrFgm()
+        {         
+            InitializeComponent();
+            // Model is the XAML resource, assigned only inside InitializeComponent, so Init must
+            // come after it.
+            Model.Init();
+        }
+        private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // ThirdDictId is the selected row's Key; when no row is selected, nothing is copied.
+            if (!string.IsNullOrEmpty(this.Model.ThirdDictId))
+            {
+                Model.DssName = Model.ThirdDictMap[Model.ThirdDictId];
+                Model.DssFylxbm = Model.ThirdDictId;
+            }
+
+        }
+    }
+}

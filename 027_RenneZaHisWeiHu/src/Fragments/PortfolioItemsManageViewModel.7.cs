@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Dynamic;
+using System.Linq;
+using System.Threading.Tasks;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Dbs;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Interfaces;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Base;
+using RenneZa.His.Common.Service.Client;
+using RenneZa.His.Common.Support;
+using RenneZa.His.Common.TrackPath;
+using RenneZa.His.Models.Db;
+using Renneza.Service.Client;
+
+namespace RenneZa.His.WeiHu.Fragments
+{
+    public partial class PortfolioItemsManageViewModel : ListViewModel<ExpandoObject>
+	{
+		private async Task LoadItemDetailsByItemKey(string itemKey)
+		{
+			try
+			{
+				List<GyDictZtDetail> list = await Renneza.Service.Client.ServiceRequestV2.Get("/dicts/details").Arg("itemKey", (object)itemKey).RequestList<GyDictZtDetail>("按名称取组套明细集合");
+				ItemDetailDatas = new ObservableCollection<dynamic>();
+				decimal num = 0m;
+				foreach (GyDictZtDetail item in list ?? new List<GyDictZtDetail>())
+				{
+					long? num2 = item.Quantity;
+					dynamic obj = (from f in ZhenLiaoDatas
+					where f.ProjectCode == item.ProjectCode
+					select f).FirstOrDefault();
+					dynamic val = new ExpandoObject();
+					// Unmatched lines keep only code and quantity and add nothing to the total.
+					if (obj == null)
+					{
+						val.ProjectCode = item.ProjectCode;
+						val.Quantity = num2;
+						val.NewProject = false;
+					}
+					else
+					{
+						try
+						{
+							// Price is rounded to two decimals before multiplying, e.g. quantity 3
+							// at 12.345 becomes 3 × 12.35 = 37.05.
+							val.Price = num2 * decimal.Parse(obj.OriginalPrice.ToString("0.00"));
+						}
+						catch (Exception)
+						{
+							IMessager messager = base.Messager;
+							if (messager != null)
+							{
+								messager.Warning($"提示：目前在【走费项目】管理中没有找到名称为【{obj.SpecificationUnit}】其匹配的项目 ，\n仅以单价0.00导入组套明细！");
+							}
+							// An unreadable price still adds the line, at zero, so the package
+							// keeps every item.
+							val.Price = 0;
+						}
+						val.ProjectCode = obj.ProjectCode;
+						val.SpecificationUnit = obj.SpecificationUnit;
+						val.OriginalPrice = obj.OriginalPrice;
+						val.Quantity = num2;
+						val.Category = obj.Category;
+						val.NewProject = true;
+						num += val.Price;
+					}
+					ItemDetailDatas.Add(val);
+				}
+				// A first row is selected only when the total is positive. Empty or all-zero
+				// packages leave the selection unchanged.
+				if (num > 0m)
+				{
+					ItemDetailRow = ItemDetailDatas[0];
+				}
+				TotalMoney = num;
+			}
+			catch (Exception ex)
+			{
+				IMessager messager2 = base.Messager;
+				if (messager2 != null)
+				{
+					messager2.Send(ex.Message, IconType.Error);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Dynamic;
+using System.Runtime.CompilerServices;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class BelvoVanShouFeiViewModelNew : ListViewModel<ExpandoObject>
+    {
+        public object YaoPinDgRowItem { get; set; }
+
+        #region Reactives
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnInputChange(object obj)
+        {
+            try
+            {
+                dynamic item = YaoPinDgRowItem;
+
+                // Only lines flagged "1" are limit-checked; a null flag skips the check but the
+                // amount is still recalculated.
+                if ("1".Equals(item.hasUnqty?.ToString()))
+                {
+                    // A non-integer maxUnqty or unqty makes int.Parse throw, so neither the amount
+                    // nor the total is updated.
+                    if (int.Parse(item.maxUnqty.ToString()) < int.Parse(item.unqty.ToString()))
+                    {
+                        Messager.Warning(string.Format("药品({0})已拆零,不能再次拆零", item.maxUnqty));
+                        item.dosage = item.maxUnqty;
+                    }
+                }
+
+                item.jzje = NumberUtil.Multiply(item.pricer.ToString(), item.unqty.ToString());
+
+                CalcTotalMoeny();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+        #endregion
+    }
+}

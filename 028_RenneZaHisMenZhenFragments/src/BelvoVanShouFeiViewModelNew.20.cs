@@ -1,0 +1,221 @@
+using HandyControl.Data;
+using HandyControl.Tools.Extension;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Linq;
+using System.Printing;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using RenneZa.Admin;
+using RenneZa.AnYang.Printing;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.Controls;
+using RenneZa.Controls.Data;
+using RenneZa.Emr.View;
+using RenneZa.Emr.Control.Data;
+using RenneZa.His.Common;
+using RenneZa.His.Models;
+using RenneZa.His.MenZhen.ViewModel;
+using RenneZa.His.PrintPreview;
+using RenneZa.His.ThirdParty;
+using RenneZa.His.ThirdParty.Types;
+using RenneZa.His.YiBao;
+using RenneZa.His.YiBao.Data;
+using RenneZa.His.YiBao.Types;
+using RenneZa.PrintLib.Adapters;
+using RenneZa.PrintLib.Data.Models;
+using RenneZa.PrintLib.PrintControl;
+using YiBao.Ybba.Demo;
+using YiBao.Ybba.Demo.Infra;
+using ChinaInvoice.Net;
+using static RenneZa.His.Common.HisPrivilege;
+using RenneZa.His.Models.Db;
+using RenneZa.ThirdParty.Api;
+using RenneZa.HisAdmin.Models.Db;
+using System.Data;
+using RenneZa.Common.Util.SqlUtil;
+using RenneZa.Adapters.Models;
+using RenneZa.Common.Data;
+using RenneZa.His.ThirdParty.Service;
+using RenneZa.His.YiBao.Api;
+using RenneZa.CSTDocView;
+using RenneZa.His.MenZhen.Util;
+using Renneza.Service.Client;
+using System.Windows.Forms;
+using System.Security.Cryptography;
+using Newtonsoft.Json.Linq;
+using HCView;
+using RenneZa.HCView.UI;
+using RenneZa.Calling.Core;
+using RenneZa.Api.JZJK;
+using RenneZa.DyHospital;
+using HandyControl.Controls;
+using static RenneZa.His.Common.HisCache;
+using static RenneZa.His.MenZhen.ViewModel.YaoPinUsageModel;
+using RenneZa.YiBaoSL.Core.Types;
+using static RenneZa.His.YiBao.Util.MedicareConverter;
+using RenneZa.His.YiBao.Util;
+using System.Dynamic;
+using Microsoft.Extensions.Caching.Memory;
+using RenneZa.HisMR.DocView;
+using RenneZa.Workbench.Controls;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class BelvoVanShouFeiViewModelNew : ListViewModel<ExpandoObject>
+    {
+        /// <summary>
+        /// Exceptions cannot reach the async void caller, so every failure ends up as a warning,
+        /// and the finally always hides the loading indicator.
+        /// </summary>
+        public async void LoadData()
+        {
+            try
+            {
+
+                IsEditYLZH = His.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100365, "", false) == "是";
+                Loading?.Show();
+                // The lookups below read from the local cache, so they must wait until it has
+                // finished loading.
+                await HisCache.HisLocalCacheUtil.WaitCacheLoaded(Loading);
+                IsOutline = His.IsOutline;
+                IsShowNonlocalYb = His.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100166, "", false) == "是";
+                YaoPinDgDatas = new ObservableCollection<ExpandoObject>();
+                // 药房
+                var dic1 = HisCache.HisLocalCacheUtil.YaoFangDatas(true, false);
+                YaoFangCombox = dic1;
+
+                // 病人类型
+                var dic19 = HisCache.HisLocalCacheUtil.HospitalYiBaoDatas();
+                if (IsOutline)
+                {
+                    // When offline, rows whose insurance flag equals 2 are dropped. A flag that is
+                    // not numeric throws and ends the load.
+                    BingRenType = dic19?.FindAll(x => Convert.ToInt32(dicHelper.Parse(x, dicHelper.Col("保险类型标志"))) != 2).ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("医保类型")), x => dicHelper.Parse(x, dicHelper.Col("医保类型")));
+                }
+                else
+                {
+                    // The type name serves as both key and text. A repeated name makes
+                    // ToDictionary throw, which skips every lookup after this one.
+                    BingRenType = dic19?.ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("医保类型")), x => dicHelper.Parse(x, dicHelper.Col("医保类型")));
+                }
+                // Index 0 selects the first patient type, so the list must not be empty when
+                // bound.
+                BingRenTypeIndex = 0;
+                // 性别
+                var dic20 = HisCache.HisLocalCacheUtil.LoadTableData("PUB_SEX_DIC_V", new Dictionary<string, object>
+                {
+                    { "SKIN_TEST_SITE", 1121 }
+
+                }, "DISP_INDEX");
+                XingBie = dic20.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("XINGBIE_ID")), k => dicHelper.Parse(k, dicHelper.Col("XINGBIE")));
+                // 开单科室(所内部门)
+
+                KaiDanKeShiDatas = HisCache.HisLocalCacheUtil.DepartmentDatas(true);
+                // 接诊科室(临床科室)
+                JieDanKeShiDatas = HisCache.HisLocalCacheUtil.DepartmentDatas(false);
+                JieDanDept = JieDanKeShiDatas.ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("BUMEN_ID")), x => dicHelper.Parse(x, dicHelper.Col("BUMEN")));
+                DoctorStyle = "DOCTOR_TEST";
+                KaiDanDoctorDatas = HisCache.HisLocalCacheUtil.DoctorDatas(true, false);
+                JieDanDoctorDatas = HisCache.HisLocalCacheUtil.DoctorDatas(false, false);
+                var ypUsage = HisLocalCacheUtil.LoadTableData("HIS_YP_USAGE_DIC_V", null);
+                // Copies NAME into VALUE on every usage row before the rows are bound.
+                ypUsage.ForEach(x => dicHelper.Set(x, "VALUE", dicHelper.Parse(x, "NAME")));
+                YaoPinUnitDatas = ypUsage;
+                YaoPinUnit = ypUsage.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("USAGE_ID")), k => dicHelper.Parse(k, dicHelper.Col("NAME")));
+                // 费用类型
+                var feiYongListData = HisCache.HisLocalCacheUtil.LoadTableData("HIS_CHARGE_ITEM_CLASS_DIC_V", null);
+                FeiYongType = feiYongListData.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("ITEM_CLASS_ID")), k => dicHelper.Parse(k, dicHelper.Col("ITEM_CLASS")));
+                // 病历类型
+                var bilileixing = HisCache.HisLocalCacheUtil.LoadTableData("PUB_SEX_DIC_V", new Dictionary<string, object>
+                {
+                    { "SKIN_TEST_SITE", 22 }
+                }, "DISP_INDEX");
+                JiuZhenTypeDatas = bilileixing.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("REP_TYPE_ID")), k => dicHelper.Parse(k, dicHelper.Col("REP_TYPE")));
+
+                // 初始化样式
+                IllnessItemStyle = "DISEASE";
+                // Sorted by ICD10 code, with ties broken by name. If the cache returns null, this
+                // stays null.
+                IllnessDatas = HisCache.HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(x => dicHelper.Parse(x, dicHelper.Col("ICD10"))).ThenBy(x => dicHelper.Parse(x, dicHelper.Col("ICD10_NAME"))).ToList();
+
+                // The column count and the item style change together: 16 columns with
+                // "BelvoVanShouFeiTwo" and 14 with "BelvoVanShouFeiThree".
+                if (His.HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, "是", His.his.IsShowCountryInfo ? "是" : "否", false))
+                {
+                    ColumnCount = 16;
+                    NameItemStyle = "BelvoVanShouFeiTwo";
+                }
+                else
+                {
+                    ColumnCount = 14;
+                    NameItemStyle = "BelvoVanShouFeiThree";
+                }
+                string fileName = AppDomain.CurrentDomain.BaseDirectory + FileName;
+                if (!File.Exists(fileName))
+                {
+                    // File.Create returns an open stream that blocks other readers, so it is
+                    // closed at once; otherwise the ReadAllLines call below would fail on a first
+                    // run.
+                    File.Create(fileName)?.Close();
+                }
+                var str = File.ReadAllLines(fileName);
+                BelvoVanHistoryDatas = new ObservableCollection<BelvoVanModel>();
+                // Each line of the history file holds one JSON BelvoVanModel. A blank line
+                // deserializes to null and is skipped. A malformed line throws, which ends the
+                // whole load in the catch.
+                foreach (var item in str)
+                {
+                    var data = JsonConvert.DeserializeObject<BelvoVanModel>(item);
+                    if (data != null)
+                    {
+                        BelvoVanHistoryDatas.Add(data);
+                    }
+                }
+                NewRowFocus = true;
+                GetInvoiceNumber();
+            }
+            catch (Exception ex)
+            {
+                Messager.Warning("初始化加载数据失败!" + ex.Message);
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
+        }
+        public async void InitYiLiaoCode()
+        {
+            try
+            {
+                // A missing patient type or a flag that is not numeric throws here and is reported
+                // by the catch.
+                int insuranceType = int.Parse(BingRenTypeItem.YIBAO_TYPE_FLAG);
+                // The institution code is only fetched when IsYbPatient returns false for this
+                // type.
+                if (!YBCommUtil.IsYbPatient(insuranceType))
+                {
+                    var resData = await ServiceRequestV2.Get("sl.internal.hospitalYiLiaoCode").Arg("query.hospitalCode", His.his.HospitalCode).RequestAsync("", true);
+                    if (resData != null)
+                    {
+                        // A null response leaves YiLiaoCode unchanged. A response with null Data
+                        // sets it to null.
+                        YiLiaoCode = resData.Data?.ToString();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Messager.Warning("加载医疗机构代码失败:" + ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using RenneZa.His.Common;
+using RenneZa.His.Common.HisCache;
+using RenneZa.Common.Util;
+using RenneZa.His.MenZhen.Util;
+using RenneZa.His.MenZhen.ViewModel;
+using RenneZa.His.Models.Request;
+using RenneZa.Api.V2.His.Api;
+using RenneZa.Util;
+using RenneZa.Common.Util.IDNO;
+using RenneZa.His.Common.Util;
+using RenneZa.Common.Fragments;
+using System.Windows.Forms;
+using Renneza.Service.Client;
+using RenneZa.ThirdParty.Api;
+using RenneZa.His.Models.Response.InsuranceMacaoHengQin;
+using System.Net.Http;
+using RenneZa.ThirdParty.Interface;
+using RenneZa.ThirdParty.Interface.ModelRequest;
+using RenneZa.ThirdParty;
+using RenneZa.His.Models.Response.InsuranceCs;
+using RenneZa.His.Models.Request.InsuranceCs;
+using RenneZa.ThirdParty.Api.GzHealthCode.Response;
+using RenneZa.ThirdParty.Api.GzHealthCode;
+
+namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
+{
+    public partial class PatientInfoViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// 广州健康码验证方法
+        /// </summary>
+        public async void VerifyGzHealthCode()
+        {
+            try
+            {
+                // IsVerified is set only after verification returns; if it throws, the catch shows
+                // the message and neither the flag, the map nor Zjhm changes.
+                HealthCodeVerifyResponse healthCodeVerifyResponse = await HealthCodeUtil.HealthCodeVerify("284900000100");
+                isVerified = true;
+                // The response is kept under its ID number, so a later lookup by that number finds
+                // this result.
+                HealthCodeUtil.IdNoHealthCodeMap[healthCodeVerifyResponse.IdNumber] = healthCodeVerifyResponse;
+
+                // When editing, the ID number field is never replaced; the verification is still
+                // recorded above.
+                if (!IsEditing)
+                {
+                    // Ask only when a different ID number is already entered; an empty field or
+                    // the same number is filled in without a prompt.
+                    if (!string.IsNullOrWhiteSpace(Zjhm) && !healthCodeVerifyResponse.IdNumber.Equals(Zjhm))
+                    {
+                        if (WdWinUtils.WinConfirm("身份证读取成功，是否使用此身份证信息？", "提示"))
+                        {
+                            Zjhm = healthCodeVerifyResponse.IdNumber;
+                        }
+                    }
+                    else
+                    {
+                        Zjhm = healthCodeVerifyResponse.IdNumber;
+                    }
+                }
+            }
+            catch (System.Exception ex)
+            {
+
+                WdWinUtils.Alert(ex.Message, "提示");
+            }
+        }
+
+        public async void LoadViewData(object patientInfo, string deptCode, string zhenShiCode, int optType)
+        {
+
+            this.patientInfo = patientInfo;
+            this._deptCode = deptCode;
+            this._zhenShiCode = zhenShiCode;
+            this.OptType = optType;
+            this.IsEditing = optType == 2;
+
+            try
+            {
+
+
+                ShowHHMMSS = "1".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100364, "0", false));
+
+
+                InitRequiredFeilds();
+
+
+                // Every code list below is read from the local cache, so loading must finish
+                // first.
+                await HisCache.HisLocalCacheUtil.WaitCacheLoaded(Loading);
+
+
+
+
+
+                IsExeYb = HisConfiguration.GetBoolConfig(HisSysParam.SYS_MZ_INSURANCE_EXE_WITH_PI);
+                Loading?.Show();
+                BrlxDict = CommDataCache.BingRenType?.ToDictionary(i => i, i => i);
+                SexDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.SEX).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+
+                ZjlxDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.ID_CARD_TYPE).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+
+
+
+                ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_PARTICIPANT).ToDictionary(i => i.Key, i => i.Value);
+
+                CountryList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_COUNTRY).ToDictionary(i => i.Key, i => i.Value);
+                if (CountryList != null && CountryList.Count > 0)
+                {
+                    CountryCode = "156";
+                }
+
+                EthnicGroupCodeList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_ETHNIC_GROUP).ToDictionary(i => i.Key, i => i.Value);
+                DiagTypeDict = new Dictionary<object, object>();
+                foreach (string fzlx in CommDataCache.DiagTypeDict.Keys)
+                {
+                    DiagTypeDict[fzlx] = CommDataCache.DiagTypeDict[fzlx];
+                }
+
+                // An empty list makes First() throw; the catch shows the error and all later
+                // defaults are skipped.
+                SelDiagTypeValue = DiagTypeDict.First().Key.ToString();
+                ZhiYeDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.ZHI_YE).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                // Index and value both point at the first entry so the selection and its value
+                // agree.
+                SelZhiYeIndex = 0;
+                SelZhiYeValue = ZhiYeDict.First().Key.ToString();
+                HunYinDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HUN_YIN).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                NldwDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.NLDW).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                Csrq = DateTimeUtil.GetNowDate(DateTimeUtil.DateFormatShort);
+                // The onset date carries the time only when the parameter read into ShowHHMMSS is
+                // "1".
+                FaBingRiQi = ShowHHMMSS ? DateTimeUtil.GetNowDate(DateTimeUtil.DateFormatLong) : DateTimeUtil.GetNowDate(DateTimeUtil.DateFormatShort);
+                ChangeDjlxDict("2");
+
+
+                IsYiMiaoShow = true;
+                //AH为阿克苏地区疾病诊断样式
+                if (His.his.HospitalCode.StartsWith(HospitalVersion.AKESU_AH))
+                {
+                    IllnessItemStyle = "Icd_MC_Country_AH";
+                    IllnessItemStyleDgv = "Dgv_ICD_MC";
+                    ICDHeader = "诊断编码";
+                    ICDNameHeader = "诊断名称";
+                    ICDCountryHeader = "国编编码";
+                    ICDNameCountryHeader = "诊断名称";
+                }
+                else
+                {
+                    IllnessItemStyle = "Icd_MC_Country";
+                    IllnessItemStyleDgv = "Dgv_ICD_MC_Country_Name";
+                    ICDHeader = "西医编码";
+                    ICDNameHeader = "诊断名称";
+                    ICDCountryHeader = "国编编码";
+                    ICDNameCountryHeader = "诊断名称";
+                }
+
+                string addressModel = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100104, "广州");
+                AddressList = HisLocalCacheUtil.FindAddressByLevel(addressModel);
+
+                // Any operation other than adding loads the existing visit before the remaining
+                // fields are set.
+                if (optType != PatientInfoWindow.ADD)
+                {
+                    await InitPatientInfo();
+                    if (optType == PatientInfoWindow.JIE_ZHEN)
+                    {
+                        MzRegisterInfoApi.GetById(
+                            this.patientInfo.brid.ToString()
+                            , 1, His.his.HospitalCode);
+                    }
+                }
+                else
+                {
+                    // The parameter is 1-based and the index 0-based: "1" gives 0, "3" gives 2. An
+                    // unparsable value gives 0, and values of 0 or below are kept unchanged.
+                    int.TryParse(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100184, "1", false), out int selBrIndex);
+                    if (selBrIndex > 0) selBrIndex -= 1;
+                    SelBrlxIndex = selBrIndex;
+                }
+
+                IsShowYiShiTong = "1".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100204, "2", false));
+
+                // Only illnesses with a PyCodeBZ are kept, ordered by code and then by that
+                // column.
+                IllnessDatasBZ = HisLocalCacheUtil.FindIllnessDatas().FindAll(i => !string.IsNullOrWhiteSpace(i.PyCodeBZ)).OrderBy(i => i[HisCacheColumn.CODE]).ThenBy(i => i[HisCacheColumn.PY_CODE_BZ]).ToList();
+                IsShowYZ = His.his.HospitalCode.StartsWith(HospitalVersion.JIAXING_YZ);
+            }
+            catch (Exception e)
+            {
+                ShowErrorMsg(e);
+            }
+            finally
+            {
+                // Runs on success and on error, so the loader never stays visible.
+                Loading?.Hide();
+            }
+
+        }
+
+    }
+}

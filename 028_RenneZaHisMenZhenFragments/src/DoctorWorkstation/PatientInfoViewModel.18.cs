@@ -1,0 +1,155 @@
+using System;
+using System.Dynamic;
+using System.Runtime.CompilerServices;
+using RenneZa.His.MenZhen.Main.Models;
+using RenneZa.Calling.Core;
+using RenneZa.Calling.Core.Utils;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Code.EntityMapper;
+using RenneZa.His.Common;
+using RenneZa.His.MenZhen.API;
+using RenneZa.His.MenZhen.Extension;
+using RenneZa.His.Models;
+using RenneZa.His.YiBao.Model;
+using System.Linq;
+using RenneZa.His.YiBao.Enums;
+using RenneZa.His.YiBao.Util;
+using RenneZa.His.MenZhen.VO;
+using RenneZa.Admin;
+using RenneZa.Admin.Models;
+using RenneZa.Admin.Extension;
+using RenneZa.His.YiBao.Service;
+using RenneZa.DocView.Parser;
+using RenneZa.His.Business.YbDisease;
+using RenneZa.His.API.YibaoAPI.Response;
+using RenneZa.His.API.Enums;
+using RenneZa.Emr.EmrView;
+using RenneZa.His.MenZhen.Containers;
+using Renneza.Service.Client.Emr;
+using RenneZa.Emr.View.Util;
+using RenneZa.ThirdParty.Api.GzHealthCode;
+using static RenneZa.His.MenZhen.Constants.MsgConstant;
+using static RenneZa.His.MenZhen.Constants.TransferRequestType;
+using RenneZa.Api.V2;
+using RenneZa.Api.V2.AppendDatas;
+
+namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
+{
+    /// <summary>
+    /// 病人信息修改ViewModel
+    /// </summary>
+    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    {
+        /// <summary>
+        /// 身份证号发生改变处理事件
+        /// </summary>
+        /// <param name="value">身份证号</param>
+        public async void OnIDNoChanged(string value)
+        {
+            // An empty ID only clears the health-code data; the age, birth date and sex already
+            // shown are left unchanged.
+            if (String.IsNullOrWhiteSpace(value))
+            {
+                AreaCommanHealth = null;
+            }
+            else
+            {
+                var result = HisUtils.CheckIdentityCardNumber(value);
+                // Age, birth date, age unit and sex are filled only from an ID that passes the
+                // check. A failed check clears the health-code data and keeps the other fields.
+                if (result.IsSuccess == true)
+                {
+                    string ageUnit;
+                    SickAge = HisUtils.GetBrAge(result.BirthDate, out ageUnit);
+                    Csrq = DateTime.Parse(result.BirthDate);
+                    // FindIndex gives -1 when no age unit key matches.
+                    SelNldwIndex = NldwDict.ToList().FindIndex(x => x.Key.AsString() == ageUnit);
+                    // Matching uses Contains, so the first key that contains the sex text is
+                    // selected.
+                    SelSexIndex = SexDict.ToList().FindIndex(it => it.Key.AsString().Contains(result.Sex));
+
+                    // Earlier registrations are loaded only when adding a new entry.
+                    if (OptType == PatientInfoWindow.ADD)
+                    {
+                        await LatelyTreatmentRegistInfo();
+                    }
+                }
+                else
+                {
+                    AreaCommanHealth = null;
+                }
+
+                // This lookup runs whether or not the ID passed the check, but never while
+                // editing. It queries by Zjhm, not by the passed value.
+                if (((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).IsGuiZhouHealthCode && IsEditing == false)
+                {
+                    var response = await HealthCodeUtil.FindGzHealthCodeById(Zjhm);
+                    if (response != null)
+                    {
+                        SickName = response.Name;
+                        // A health-code answer overrides the sex taken from the ID.
+                        SelSexIndex = SexDict.ToList().FindIndex(it => it.Key.AsString().Contains(response.Sex));
+                        Jtdz = response.Address;
+                        Lxdh = response.Mobilephone;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 按病人类型读取医保病人信息并获取历史登记信息
+        /// </summary>
+        private async void OnBridVerify()
+        {
+            int patientType = int.Parse(SelBrlxValue);
+            try
+            {
+                var isYbPatient = YBCommUtil.IsYbPatient(patientType);
+
+                if (isYbPatient == true)
+                {
+                    var context = new YBContext
+                    {
+                        [Constants.SearchType.TYPE] = IsNonlocalYb ? Constants.SearchType.YWLJ : Constants.SearchType.QBSS
+                    };
+                    ybPatientInfo = YBService.New(patientType, context, true)
+                        .Input(InputProperty.XZ, Constants.SearchType.YWLJ)
+                        .Input(InputProperty.IS_DIAG_VALID, true)
+                        .GetPatient(null, null);
+
+                    SickName = ybPatientInfo.Name;
+                    SelSexIndex = SexDict.ToList().FindIndex(x => x.Key.AsString().Contains(ybPatientInfo.Sex));
+                    // The certificate type is set to ID card because Zjhm is filled from the
+                    // insured patient's ID.
+                    SelZjlxIndex = ZjlxDict.ToList().FindIndex(x => x.Key.AsString().Contains("身份证"));
+                    Csrq = ybPatientInfo.BirthDay;
+                    Zjhm = ybPatientInfo.IDNo;
+                    Jtdz = ybPatientInfo.Address;
+                    // The contact is copied only when it is a valid phone number; otherwise the
+                    // current phone stays.
+                    if (string.IsNullOrWhiteSpace(ybPatientInfo.Contact) == false
+                        && HisUtils.IsPhoneNo(ybPatientInfo.Contact) == true)
+                    {
+                        Lxdh = ybPatientInfo.Contact;
+                    }
+                    YiLiaoZhenHao = ybPatientInfo.CardCode;
+
+                    ChronicDiseaseCode = ybPatientInfo.ChronicDiseaseCode;
+                    ChronicDiseaseName = ybPatientInfo.ChronicDiseaseName;
+                    dynamic chronicDiseaseOption = new ExpandoObject();
+                    chronicDiseaseOption.Key = ChronicDiseaseCode;
+                    chronicDiseaseOption.Value = ChronicDiseaseName;
+                    SelChronicDisease = chronicDiseaseOption;
+
+                    await LatelyTreatmentRegistInfo();
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any failure in the lookup or the history load ends up here, and fields already
+                // set keep their new values.
+                WdWinUtils.Alert(ex.Message, "医保接口电子凭证登记");
+            }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Controls;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Models;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Models;
+using RenneZa.His.Common.Web.Apis;
+using RenneZa.His.Cost.Dialog;
+using RenneZa.His.HisWeb.Server.Apis;
+using RenneZa.His.MenZhen.Apis;
+using RenneZa.His.MenZhen.Dialog;
+using RenneZa.His.MenZhen.Dialog.BingLi;
+using RenneZa.His.MenZhen.Service;
+using RenneZa.His.MenZhen.Service.YuYue;
+using RenneZa.His.MenZhen.ViewModel;
+using RenneZa.His.Models;
+using RenneZa.His.Models.BingLi;
+using RenneZa.His.Models.ChuFang;
+using RenneZa.His.YiBao;
+using RenneZa.His.YiBao.Apis;
+using RenneZa.Models;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// Skips entry 0, the primary diagnosis, and joins the rest with "|". With secondary
+        /// entries (A01, Cold) and (B02, Flu) the results are "A01|B02" and "Cold|Flu". With one or
+        /// no entries, both outputs stay "".
+        /// </summary>
+        private void GetQtDiag(dynamic IcdList, out string qtDiagCode, out string qtDiagName)
+        {
+            qtDiagCode = "";
+            qtDiagName = "";
+            if(IcdList.Count > 1)
+            {
+                for (var i = 1; i < IcdList.Count; i++)
+                {
+                    // A separator is added only once something non-blank has been written, so
+                    // blank leading entries add no leading "|".
+                    if (!string.IsNullOrWhiteSpace(qtDiagCode) || !string.IsNullOrWhiteSpace(qtDiagName))
+                    {
+                        qtDiagCode += "|";
+                        qtDiagName += "|";
+                    }
+                    qtDiagName += IcdList[i].QT_DIAG_NAME;
+                    qtDiagCode += IcdList[i].QT_DIAG_CODE;
+                }
+            }
+        }
+
+        internal async void UndoYz(List<MzYzRecViewModel> yzLst)
+        {
+            // The check runs before the confirmation, so a failed check warns and returns without
+            // asking the user.
+            var yjRes = YjIsRegister(yzLst, out var msg);
+            if (!yjRes)
+            {
+                WarningBox(msg);
+                return;
+            }
+            var sb = new StringBuilder();
+            foreach (var item in yzLst)
+            {
+                sb.Append(item.MzYzRecId);
+            }
+            if (MessageBoxYesNo("作废医嘱"))
+            {
+                var res = await HisYzService.UndoYz(sb.ToString());
+                // Only status 1 reloads the order list. Any other status shows the returned
+                // message.
+                if (res.Status == 1)
+                {
+                    MzMainFragment.BMzMainFragment.LoadYzList();
+                }
+                else
+                {
+                    ErrorBox("作废医嘱失败" + res.Msg);
+                }
+            }
+        }
+
+        private bool YjIsRegister(List<MzYzRecViewModel> yzLst,out string msg)
+        {
+            msg = "";
+            return true;
+        }
+    }
+}

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using RenneZa.Calling.Core.Model;
+using RenneZa.Common.Fragments;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
+    {
+        public List<CallingItem> RefreshCallingDisplay()
+        {
+            // FindAll returns new lists, so filtering leaves HouZhenDatas itself unchanged.
+            var datas = HouZhenDatas;
+            if (IsFilterDept && FilterDepts?.Count > 0 && datas != null)
+            {
+                // Each department id narrows the list further, so a row stays only if it matches
+                // every id, and an id that does not parse as a long empties the list.
+                foreach (var deptId in FilterDepts) datas = datas.FindAll(delegate (dynamic it) {
+                    long deptId2;
+                    return long.TryParse(deptId, out deptId2) && it.clinicdeptid == deptId2;
+                });
+            }
+            // Callers get null, not an empty list, when nothing is waiting or the filter removed
+            // every row.
+            if (datas == null || datas.Count == 0) return null;
+
+            List<CallingItem> items = new List<CallingItem>();
+            foreach (dynamic item in datas)
+            {
+                long id;
+                // A row whose clinicregid cannot convert to long is skipped, so one bad row does
+                // not stop the display.
+                try { id = (long)item.clinicregid; } catch { continue; }
+                // -1 stands in when no patient is current, so no row is left out unless its id is
+                // -1.
+                if (id != (CurrentPatient?.Id ?? -1))
+                {
+                    items.Add(new CallingItem()
+                    {
+                        Id = id,
+                        Name = item.patientname,
+                        Sex = item.patientsex,
+                        Age = item.clinicbornday + item.patientage,
+                        IdNo = (item.patientcardtype?.ToString() == "1") ? (item.patientcardid) : ("")
+                    });
+                }
+            }
+            return items;
+        }
+
+        internal async Task<object> SaveCallInfo(int Status = 0)
+        {
+            dynamic data = null;
+            var list = await GetItemData();
+            if (list != null && list.Length > 0)
+            {
+            }
+            return data;
+        }
+
+        // ================科室选择========================
+        public Dictionary<object, object> DeptDict
+        {
+            get { return (Dictionary<object, object>)GetValue("deptDict"); }
+            set { SetValue(value, "deptDict"); }
+        }
+
+        // ==========================诊室选择===========================
+        public Dictionary<object, object> ZhenShiDict
+        {
+            get { return (Dictionary<object, object>)GetValue("zhenShiDict"); }
+            set { SetValue(value, "zhenShiDict"); }
+        }
+
+        // ========================病人类型
+        public Dictionary<object, object> BrlxDict
+        {
+            get { return (Dictionary<object, object>)GetValue("brlxDict"); }
+            set { SetValue(value, "brlxDict"); }
+        }
+
+        // ==========================性别
+        public Dictionary<object, object> SexDict
+        {
+            get { return (Dictionary<object, object>)GetValue("sexDict"); }
+            set { SetValue(value, "sexDict"); }
+        }
+
+        public Dictionary<object, object> RecKindDic
+        {
+            get { return (Dictionary<object, object>)GetValue("recKindDic"); }
+            set { SetValue(value, "recKindDic"); }
+        }
+
+        public Dictionary<object, object> ZjlxDict
+        {
+            get { return (Dictionary<object, object>)GetValue("zjlxDict"); }
+            set { SetValue(value, "zjlxDict"); }
+        }
+
+        // ==================选中的科室
+        public string SelKeShiValue
+        {
+            get { return GetString("SelKeShiValue"); }
+            set
+            {
+                // The value is stored before the change handler runs, so the handler reads the new
+                // department.
+                SetValue(value, "SelKeShiValue");
+                // While rooms are loading, no department change is fired.
+                if (!string.IsNullOrWhiteSpace(value) && !isLoadZhenShi)
+                {
+                    KeShiChange(value);
+                }
+            }
+        }
+        public int SelKeShiIndex
+        {
+            get { return GetInt("SelKeShiIndex"); }
+            set { SetValue(value, "SelKeShiIndex"); }
+        }
+
+        public int SelZhenShiIndex
+        {
+            get { return GetInt("SelZhenShiIndex"); }
+            set { SetValue(value, "SelZhenShiIndex"); }
+        }
+
+        // ================选中的诊室
+        public string SelZhenShiValue
+        {
+            get { return GetString("SelZhenShiValue"); }
+            set
+            {
+                SetValue(value, "SelZhenShiValue");
+                if (!string.IsNullOrWhiteSpace(value))
+                {
+                    ZhenShiChange(value);
+                }
+            }
+        }
+
+        // ==================开始时间
+        public DateTime StartTime
+        {
+            get { return GetDateTime("StartTime"); }
+            set { SetValue(value, "StartTime"); }
+        }
+
+        // ================结束时间
+        public DateTime EndTime
+        {
+            get { return GetDateTime("EndTime"); }
+            set { SetValue(value, "EndTime"); }
+        }
+
+        // 查询的关键字
+        public string QueryKey
+        {
+            get { return GetString("QueryKey"); }
+            // Setting the key filters the waiting list at once, after storing it so the filter
+            // sees the new text.
+            set { SetValue(value, "QueryKey"); FilterHouZhenDatas(); }
+        }
+
+        // ===============候诊列表======================
+        public List<object> HouZhenList { get { return (List<object>)GetValue("HouZhenList"); } set { SetValue(value, "HouZhenList"); } }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using System.Windows;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common;
+using RenneZa.His.MenZhen.Entrances;
+using RenneZa.His.Models;
+using RenneZa.His.YiBao.Yb616;
+using System.Windows.Controls;
+using RenneZa.His.Common.Entrances;
+using RenneZa.Admin.Models;
+using RenneZa.His.YiBao.Yb615;
+using RenneZa.His.Common.JieSuan.YiBaoPublic;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+	public partial class DoctorWorkstationViewModel : ListViewModel<object>
+	{
+		private bool IsQueryMatch(dynamic t)
+		{
+			// Matching is case-sensitive; the upper-cased pinyin check lets an upper-case query
+			// match pinyin stored in lower case.
+			return t["患者姓名"].ToString().Contains(QueryKey) || t["就诊号码"].ToString().Contains(QueryKey) || t["拼音"].ToString().Contains(QueryKey) || t["拼音"].ToString().ToUpper().Contains(QueryKey);
+		}
+
+		private void ApplyQuery(dynamic val)
+		{
+			RunQueryText(val, true);
+		}
+
+		private void HideReport()
+		{
+			// Collapsed, unlike Hidden, also frees the panel's layout space.
+			ReportVis = Visibility.Collapsed;
+		}
+	}
+}

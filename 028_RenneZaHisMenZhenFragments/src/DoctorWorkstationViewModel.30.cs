@@ -1,0 +1,98 @@
+using System;
+using System.Threading.Tasks;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common.Utils;
+using RenneZa.Common.Args;
+using RenneZa.Common;
+using RenneZa.His.Common.Viewers;
+using System.Windows;
+using RenneZa.His.Admin;
+using RenneZa.Response;
+using RenneZa.Common.Models;
+using RenneZa.Common.Utils;
+using RenneZa.His.MenZhen.Dialogs;
+using RenneZa.His.Common.Services;
+using RenneZa.His.Models;
+using RenneZa.His.Common;
+using RenneZa.His.YiJi.Viewers;
+using RenneZa.His.Models.Args;
+using RenneZa.ThirdParty.Api.Services;
+using RenneZa.ThirdParty.Interface.Args;
+using RenneZa.His.Common.Clinics;
+using RenneZa.ThirdParty.Api;
+using RenneZa.His.YiJi.Clinic;
+using RenneZa.Api.V2;
+using RenneZa.His.Common.Viewers.NoticeList;
+using RenneZa.Api.V2.Responses;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
+    {
+        public async Task Load(dynamic val, int dgvType)
+        {
+            // The selection updates first, so it changes even when nothing is loaded below.
+            UpdateSelected(val);
+
+            // Only grid types 1 and 2 with a non-null entry trigger a load; any other call just
+            // updates the selection.
+            if ((dgvType == 1 || dgvType == 2) && val != null)
+            {
+                try
+                {
+                    Loading?.Show("加载中...");
+
+                    // Tab 8 and any index above 9 load nothing, but the indicator still shows and
+                    // hides.
+                    if (MainTabIndex == 0)
+                    {
+                        // val is dynamic, so a missing member fails at run time and lands in the
+                        // catch below.
+                        await Fragment.Refresh(val.SearchParams.Clone());
+                    }
+                    else if (MainTabIndex == 1)
+                    {
+                        await Fragment.LoadMedicalAdvice(val);
+                    }
+                    else if (MainTabIndex == 2)
+                    {
+                        await LoadExamItem(val);
+                    }
+                    else if (MainTabIndex == 3)
+                    {
+                        await Fragment.LoadTransfusion(val);
+                    }
+                    else if (MainTabIndex == 4)
+                    {
+                        await Fragment.LoadOther(val);
+                    }
+                    else if (MainTabIndex == 5)
+                    {
+                        await Fragment.LoadClinicList(val);
+                    }
+                    else if (MainTabIndex == 6)
+                    {
+                        Fragment.LoadPrescriptions(val);
+                    }
+                    else if (MainTabIndex == 7)
+                    {
+                        await LoadChufang(val);
+                    }
+                    else if (MainTabIndex == 9)
+                    {
+                        Fragment.LoadHistory(val);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // The error is not rethrown, so awaiting callers always complete normally.
+                    Messager.Error(ex.Message);
+                }
+                finally
+                {
+                    Loading.Hide();
+                }
+            }
+        }
+    }
+}

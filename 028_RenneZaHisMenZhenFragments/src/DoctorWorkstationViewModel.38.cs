@@ -1,0 +1,77 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using RenneZa.Admin;
+using RenneZa.Admin.DTO.Dtos;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls.Contrl;
+using RenneZa.DocView.DocViewModels;
+using RenneZa.DocView.Enums;
+using RenneZa.Emr.View.Encounter;
+using RenneZa.Emr.View.EncounterRecord;
+using RenneZa.His.Api;
+using RenneZa.Component.Common;
+using RenneZa.ThirdParty.Client;
+using RenneZa.ThirdParty.Client.Model;
+using RenneZa.ThirdParty.Interface.Model;
+using System.Xaml;
+using RenneZa.DocView;
+using Renneza.Service.Client;
+using DoctorWorkStationListScreen = RenneZa.His.MenZhen.Fragments.Params.DoctorWorkStationListScreen;
+using RenneZa.Component.Common.Fragments;
+using RenneZa.Component.Common.Utils;
+using RenneZa.His.Api.Enums;
+using RenneZa.His.Api.Helpers;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
+    {
+        public async Task OpenPatientDoc(dynamic patient)
+        {
+            // With no patient, open a blank editor for document id 0L instead of loading a record.
+            if (patient == null)
+            {
+                await MzDocView.EditDoc(0L, 1);
+                return;
+            }
+
+            await this.LoadPatientDoc(patient);
+        }
+
+        public async void PatientTabChange(object obj)
+        {
+            // Tabs are matched by their exact caption text, so renaming a caption stops that tab's
+            // refresh.
+            if ("病人列表".Equals(obj))
+            {
+                YiZhuList?.ForEach(m => { });
+            }
+            if("执行管理".Equals(obj))
+            {
+                var yiJiList = await GetYiJiList();
+                // A null or empty execution list skips the loop.
+                if (yiJiList?.Count>0)
+                {
+                    yiJiList.ForEach(m => { });
+                }
+            }
+
+        }
+
+        public async void SelectNavItemClick()
+        {
+            dynamic current = null;
+            // Tab 1 reads the waiting-list selection and tab 2 the finished-list one; any other
+            // tab, or no selection, leaves current null and the click does nothing.
+            if (PatientTabIndex == 1)
+                current = SelectedJiuZhenItem;
+            else if (PatientTabIndex == 2)
+                current = SelectedJieSuJiuZhenItem;
+            if (current == null) return;
+
+            await ShowViewCond(current);
+        }
+    }
+}

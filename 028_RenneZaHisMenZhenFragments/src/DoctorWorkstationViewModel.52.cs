@@ -1,0 +1,71 @@
+using System;
+using RenneZa.Common.Fragments;
+using RenneZa.Admin;
+using RenneZa.His.Models;
+using RenneZa.Api.V2;
+using RenneZa.His.Common;
+using RenneZa.Calling.Core;
+using Newtonsoft.Json;
+using System.Windows;
+using RenneZa.ThirdParty.Api;
+using RenneZa.ThirdParty.Api.Exceptions;
+using RenneZa.ThirdParty.Interface;
+using Application = System.Windows.Application;
+using RenneZa.Controls;
+using RenneZa.Calling.Core.Api;
+using RenneZa.Service.Interface;
+using System.Linq.Expressions;
+using RenneZa.His.Screen;
+using RenneZa.Emr.View;
+using HCView.Controls;
+using RenneZa.DocView;
+using RenneZa.His.MenZhen.Dialogs;
+using RenneZa.His.YiJi;
+using RenneZa.His.YiBao;
+using RenneZa.His.Core;
+using System.Windows.Controls;
+using RenneZa.Common.Dialogs;
+using RenneZa.His.MenZhen.Services;
+using System.Printing;
+using System.Drawing.Printing;
+using System.Drawing.Imaging;
+using RenneZa.Calling;
+using RenneZa.Calling.Core.Views;
+using RenneZa.His.MenZhenService;
+using System.Net.Http.Headers;
+using System.Net.Http;
+using AxgregLib;
+using RenneZa.Common.Models.RIS;
+using RenneZa.Common.Models.PACS;
+using RenneZa.App.IO;
+using RenneZa.His.Inpatient.Windows;
+using System.Web;
+using RenneZa.His.MenZhen.Windows.CheckResultViews;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// Returns void, so the caller neither waits for the queue reload nor sees its exceptions.
+        /// </summary>
+        private async void AddPateint(object pateint)
+        {
+            // The patient object becomes the dialog's DataContext, so the dialog's bindings read
+            // from it.
+            var dialog = new AddOrderDialog()
+            {
+                DataContext = pateint
+            };
+
+            // Modal: execution stops here until the dialog closes.
+            var result = dialog.ShowDialog();
+            // ShowDialog returns null or false when cancelled or closed, so only a confirmed
+            // dialog reloads the queue.
+            if (result.HasValue && result.Value == true)
+            {
+                await this.GetQueueing();
+            }
+        }
+    }
+}

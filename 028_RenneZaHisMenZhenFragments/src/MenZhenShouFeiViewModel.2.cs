@@ -1,0 +1,531 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+using RenneZa.Api.V2;
+using RenneZa.Admin.Config;
+using RenneZa.His.Common;
+using RenneZa.Common.Command;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.Common.Windows;
+using RenneZa.His.MenZhen.Command;
+using RenneZa.His.MenZhen.ViewModel;
+using RenneZa.His.Models;
+using RenneZa.His.Models.Db;
+using RenneZa.His.Models.Model;
+using RenneZa.His.Common.Login;
+using RenneZa.His.YiBao.Sdk;
+using RenneZa.His.YiBao.Service;
+using RenneZa.His.YiJi.Helper;
+using RenneZa.His.YiBao.Util;
+using RenneZa.His.MenZhen.Define;
+using RenneZa.His.MenZhen.Fragments.Define;
+using RenneZa.His.YiBao.Model;
+using RenneZa.His.Common.Util;
+using RenneZa.His.MenZhen.IView;
+using RenneZa.His.MenZhen.Service;
+using RenneZa.His.GzHealth;
+using RenneZa.His.GzHealth.Models;
+using RenneZa.Common;
+using RenneZa.His.Common.Service;
+using RenneZa.His.MenZhen.Define.Doctor;
+using RenneZa.His.MenZhen.Utils;
+using RenneZa.Emr.View.OperationRecord;
+using RenneZa.DocView.IView;
+using RenneZa.His.Common.Model;
+using RenneZa.His.Common.Control.BrandStyle;
+using RenneZa.His.Common.Control.HcPrescription;
+using RenneZa.ThirdParty;
+using RenneZa.His.MenZhen.Model;
+using RenneZa.His.MenZhen.Control;
+using RenneZa.Common.UserControls.YXWindow;
+using RenneZa.His.Api.V2.Models;
+using RenneZa.His.Common.Service.Models;
+using RenneZa.His.YKService.Models;
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class MenZhenShouFeiViewModel : ListViewModel<dynamic>
+    {
+        public ActionCommand CommandExtract
+        {
+            get { return (ActionCommand)GetValue(); }
+            set { SetValue(value); }
+        }
+        public ActionCommand CheckedChangeCommand
+        {
+            get { return (ActionCommand)GetValue(); }
+            set { SetValue(value); }
+        }
+        public ActionCommand CommandMenu
+        {
+            get { return (ActionCommand)GetValue(); }
+            set { SetValue(value); }
+        }
+
+        public ICommand CommandChargedPrint
+        {
+            get { return (ICommand)GetValue(); }
+            set { SetValue(value); }
+        }
+
+        public ICommand CommandCopyIdNo
+        {
+            get
+            {
+                return new ActionCommand((obj) =>
+                {
+                   
+                }, 500);
+            }
+        }
+
+        /// <summary>
+        /// Only fee rows marked IsAdd can be deleted by double-click. Other rows, or no selection,
+        /// return without a prompt.
+        /// </summary>
+        internal void DataGrid_OnMouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+           try
+            {
+                if (SelFareItem == null) return;
+
+                if (!SelFareItem.IsAdd) return;
+
+                if (!WdWinUtils.WinConfirm("确认删除【" + SelFareItem.ItemName)) return;
+
+                FareList.Remove(SelFareItem);
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert(ex.Message);
+            }
+ 
+        }
+
+        
+        public ICommand CommandQuantityChanged
+        {
+            get
+            {
+                return new ActionCommand((obj) => {  });
+            }
+        }
+
+
+
+
+        public override async void OnCommandRefresh(dynamic parameter)
+        {
+            // The parameter must be "patientCode,patientId". Without a comma, res[1] throws, and
+            // in this async void handler that exception is not caught here.
+            var  res = parameter.Split(',');
+            string patientCode = res[0];
+            string patientId = res[1];
+            LoadSettlementPatient(1, patientCode);
+        }
+
+        internal async void OnCommandQuery(dynamic obj)
+        {
+           
+        }
+
+
+        internal async void OnCommandReadYBCard(dynamic obj)
+        {
+           
+        }
+
+        internal async void GzHealthCodeVerify(dynamic obj)
+        {
+           
+        }
+
+        internal async void OnCommandSettlement(dynamic obj)
+        {
+            
+        }
+
+        private async void ToSettlementView(Dictionary<string, dynamic> param)
+        {
+            
+        }
+
+        private async void ZiFeiSettlementSucc(Dictionary<string, dynamic> param)
+        {
+          
+        }
+         
+        private async Task LoadYzDatasPrint(string flowNo)
+        {
+           
+        }
+
+        private YBMenZhenPatient GetYBMenZhenPatient(Dictionary<string, dynamic> param)
+        {
+            return new YBMenZhenPatient()
+            {
+                YiBaoDjId = param[KeyConst.KEY_YIBAO_DJID].ToString(),
+                YBPayType = param[KeyConst.KEY_YB_PAYTYPE].ToString(),
+                InsureType = param[KeyConst.KEY_INSURE_TYPE].ToString(),
+                YBJieSuanId = param[KeyConst.KEY_YIBAO_JSID].ToString(),
+                GeRenCode = param[KeyConst.KEY_YB_GRBH].ToString(),
+                AreaType = NumberUtil.ToInt(param[KeyConst.KEY_YIBAO_AREATYPE].ToString())
+            };
+        }
+
+        private void AddSelectedRow(dynamic rowItem)
+        {
+            if (FareList == null) return;
+
+            WdWinUtils.Alert("当前无待收费项目");
+        }
+
+
+        private async void SetYbParam(dynamic itemObj, string itemId, string medCodeType)
+        {
+            FormulaQueryService formulaQueryService = FormulaQueryService.New(this.AdmissionContext);
+            formulaQueryService.SetFormula(itemId, ItemType.APPEND_MEDICINE_CALCULATION_RULES, param =>
+            {
+                // Earlier TianJia rows for this item are removed first, so entering the rule again
+                // replaces them instead of adding duplicates. ToList copies the matches so
+                // FareList can be changed inside ForEach.
+                FareList.Where(jj => jj.ItemId == itemId && jj.ItemFlag == YbItemFlag.TianJia).ToList().ForEach(jj => FareList.Remove(jj));
+                var modelParam = MedicineDataSource.FilterByItemIdType(param, modelList: itemObj);
+                // 获取用户输入数据
+                var inputParam = WdWinUtils.MessageBox(modelParam, this.Sender as IView);
+                // A cancelled dialog returns null, but the old TianJia rows have already been
+                // removed by then.
+                if (inputParam == null)
+                    return null;
+                List<MzSettCostViewModel> models = new List<MzSettCostViewModel>();
+                foreach (var oo in inputParam)
+                {
+                    // Input rows without an ItemId are skipped and never become fee rows.
+                    if (string.IsNullOrWhiteSpace(oo.ItemId))
+                        continue;
+                    MzSettCostViewModel fareItem = new MzSettCostViewModel();
+                    fareItem.DateValue = oo.Code;  // 医保服务项目编码
+
+                    fareItem.ItemId = oo.Id;  // 本院收费项目ID
+                    fareItem.ItemCode = oo.ItemCode;     // 本院收费项目编码
+
+                    fareItem.IsCanEdit = false;
+                    fareItem.Status = 0;
+                    // Each generated row is charged as one unit and cannot be edited.
+                    fareItem.Num = 1;
+                    fareItem.Tjr = LoginInfo.EmpId.ToString();
+                    fareItem.ChargeDate = DateTime.Now;
+                    fareItem.CompanyId = LoginInfo.CompanyId;
+                    fareItem.ItemName = oo.Name;
+                    fareItem.ItemType = Convert.ToInt32(oo.Type).ToString();
+                    fareItem.YpLx = oo.YpLx;
+                    fareItem.YpXs = oo.YpXs;
+                    fareItem.Unit = oo.Unit;
+                    models.Add(fareItem);
+                }
+
+                EntityList<MzSettCostViewModel> newfaremodels = new EntityList<MzSettCostViewModel>(models); 
+                // The lookup runs after the TianJia rows are removed, so De2 is copied from a
+                // remaining row with the same ItemId. If there is no such row, De2 is left unset.
+                var firstFareModel = FareList.FirstOrDefault(dd => dd.ItemId == itemId);
+                if (firstFareModel != null)
+                    newfaremodels.ToList().ForEach(dd => dd.De2 = firstFareModel.De2);
+                Wd.ModelUtil.ModelConvertHelper<MzSettCostViewModel>.MergeToCollection(FareList, newfaremodels);
+                FareList.ToList().ForEach(dd => {  });
+
+                ShowFareInfo();
+                // The empty string marks a completed entry, unlike the null returned on cancel.
+                return "";
+            });
+        }
+
+        private void AfterAddRowData()
+        {
+            // The entry box is cleared and refocused so the next item can be typed right away.
+            YzThing = "";
+            YzThingFocus = true;
+        }
+
+
+        private bool VerificationDatas()
+        {
+            return true;
+        }
+
+        private decimal GetTotalAmount()
+        {
+            if (FareList == null || FareList.Count == 0)
+                return 0;
+            decimal totalAmount = 0;
+            // Returns the sum of Num × Price, for example 2 × 15.50 + 1 × 8.00 = 39.00. A null or
+            // empty list gives 0.
+            FareList.ToList().ForEach(detail => totalAmount += detail.Num * detail.Price);
+            return totalAmount;
+        }
+
+        private decimal GetRealTotalAmount()
+        {
+            if (FareList == null || FareList.Count == 0)
+                return 0;
+            decimal totalAmount = 0;
+            // Same sum as GetTotalAmount but with De3 in place of Price, for example 2 × 12.00 + 1
+            // × 8.00 = 32.00.
+            FareList.ToList().ForEach(detail => totalAmount += detail.Num * detail.De3);
+            return totalAmount;
+        }
+
+        private MzPrescriptionViewModel GetFirstCheckChuFang()
+        {
+            if (ChuFangList == null || ChuFangList.Count == 0)
+                return null;
+            // Returns the first selected prescription in list order, or null when none is
+            // selected.
+            foreach (MzPrescriptionViewModel viewModel in ChuFangList)
+            {
+                if (viewModel.isSelect)
+                    return viewModel;
+            }
+            return null;
+        }
+
+        internal void OnCommandExtract(dynamic obj)
+        {
+            try
+            {
+                // A non-numeric SelBrlxValue throws FormatException, which the catch below shows
+                // as an alert.
+                int selBrlxId = int.Parse(SelBrlxValue);
+                // Patient types that are not insurance types return silently.
+                if (!YBCommUtil.IsYbPatient(selBrlxId))
+                    return;
+
+                // isNonLocal
+                var param = new YBContext();
+                param[KeyConst.KEY_YB_FWJG_BDADM] = IsNonlocalYb ? KeyConst.VALUE_YES : KeyConst.VALUE_NO;
+                YBService.New(selBrlxId, param)
+                    .Input(InputProperty.AreaType, KeyConst.VALUE_YES)
+                    .Input(InputProperty.ShowErrorMsg, true)
+                    .GetPatient(null, null);
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert(ex.Message);
+            }
+        }
+
+        internal void OnCheckedChangeCommand(dynamic obj)
+        {
+            if (SelChuFangItem == null) return;
+
+            // OnCommandMenu sets isMenuCheck while it changes checks in bulk, so per-item fare
+            // loading is skipped during that time.
+            if (isMenuCheck) return;
+
+            try
+            {
+                // In separate-charge mode only one prescription may be selected. All checks and
+                // their fares are cleared, and the current one is re-checked because the ForEach
+                // also unchecked it.
+                if (!isChuFangHeBingShouFei && SelChuFangItem.isSelect)
+                {
+                    // 重置已选择其他选项为默认值
+                    ChuFangList.ToList().ForEach(kk => { kk.isSelect = false; });
+                    RemoveChuFangFare();
+                    SelChuFangItem.isSelect = true;
+                }
+
+                if (SelChuFangItem.isSelect)
+                {                    
+                    LoadChuFangFare();
+                }
+                else
+                {
+                    RemoveChuFangFare();
+                }
+            }
+            catch (Exception e)
+            {
+                // On failure the checkbox is flipped back so it matches the fee rows actually
+                // loaded.
+                SelChuFangItem.isSelect = !SelChuFangItem.isSelect;
+                WdWinUtils.Alert(e.Message);
+            }
+        }
+
+        internal void OnCommandMenu(dynamic obj)
+        {
+            if (obj == null)
+                return;
+            // Select-all and clear-all are allowed only when prescriptions are charged together.
+            if (!isChuFangHeBingShouFei)
+            {
+                Messager.Info("当前处方为分开收费,无法操作!");
+                return;
+            }
+            // isMenuCheck must be reset before LoadChuFangFare or RemoveChuFangFare runs, so later
+            // single-item checks are handled again.
+            isMenuCheck = true;
+            var chufanglist = ChuFangList;
+            if (chufanglist != null)
+                chufanglist.ToList().ForEach(aa => {  });
+            isMenuCheck = false;
+            try
+            {
+                // 全选
+                if (Equals(obj, KeyConst.VALUE_YES))
+                {
+                    LoadChuFangFare();
+                }
+                else
+                {
+                    RemoveChuFangFare();
+                }
+            }
+            catch (Exception e)
+            {
+                SelChuFangItem.isSelect = !SelChuFangItem.isSelect;
+                WdWinUtils.Alert(e.Message);
+            }
+        }
+
+        internal async void OnChargedPrint(dynamic obj)
+        {
+            if (SelectPatientId != 0 && HaveChargePatientList != null)
+            {
+                // A paid record must match both the selected patient and the current Id.
+                var myp = (from p in HaveChargePatientList
+                           where p.PatientId == SelectPatientId
+                           where p.Id == Id
+                           select p).FirstOrDefault();
+                if (myp == null)
+                {
+                    Application.Current.Dispatcher.Invoke(delegate
+                    {
+                        WdWinUtils.Alert("没有找到当前病人的收费数据!");
+                    });
+                    return;
+                }
+                SettlementData sd = new SettlementData();
+                sd.PatientInfo = myp.Patient;
+
+                // This local FareList hides the property, so the on-screen fee list is not changed
+                // by the reprint.
+                ObservableCollection<MzSettCostViewModel> FareList = await mzSetDataSource.GetFareInfo(myp.Id);
+
+                sd.FareList = new ObservableCollection<MzSettCostViewModel>();
+                foreach (MzSettCostViewModel fare in FareList)
+                {
+                    // Rows without Tjr print the patient's doctor name instead.
+                    if (String.IsNullOrEmpty(fare.Tjr))
+                        fare.Tjr = sd.PatientInfo.DoctorName;
+
+                    sd.FareList.Add(fare);
+                }
+
+                sd.FPInfo = await SettlementService.New().GetInvoiceInfoByBillId(myp.Id);
+                sd.GhType = myp.GhType;
+                sd.SettleTime = myp.SettleTime;
+                // A paid record without invoice data is not printed.
+                if (sd.FPInfo == null)
+                {
+                    Application.Current.Dispatcher.Invoke(delegate
+                    {
+                        WdWinUtils.Alert("没有找到下当前病人的发票数据，您当前选择的病人可能是医保病人，请先收费！");
+                    });
+                    return;
+                }
+                PrintCommandsVM printCommand = new PrintCommandsVM(LoginInfo.CompanyId);
+                // The insurance print flow is used for either insurance card type. Its patient
+                // data is fetched by the invoice Id, not the bill Id.
+                if (EnvContext.GetReadCardType() == (int)CardType.Medicare || EnvContext.GetReadCardType() == (int)CardType.TMedicaleCard)
+                {
+                    YBMenZhenPatient YbmzPatient = await SettlementService.New().GetPatientInfoById(sd.FPInfo.Id);
+                    MedicarePrintFlow mzPrint = new MedicarePrintFlow(sd, YbmzPatient, printCommand);
+
+                    YbWdWinUtils.PrintYbBill(mzPrint, null);
+                }
+                else
+                {
+                    PrintFlow mzPrint = new PrintFlow(sd, printCommand);
+                    WdWinUtils.PrintMzBill(mzPrint, null);
+                }
+            }
+        }
+
+        internal async void Init()
+        {
+        }
+
+        private async Task LoadSettlementPatient(int index = 0, string patientCode = "")
+        {
+            EntityList<dynamic> _patientList = new EntityList<dynamic>();
+
+
+
+            JieSuanPatientList = _patientList;
+        }
+
+        private bool JieSuanSelChangeBefore(dynamic val)
+        {
+            return true;
+        }
+
+        private async void JieSuanSelChange(dynamic val)
+        {
+           
+        }
+
+        private void ClearView()
+        {
+            ChuFangList = null;
+            HaveChargePatientList = null;
+            JieSuanPatientList = null;
+            FareList = null;
+            YiLiaoZhenHao = string.Empty;
+            Brxm = string.Empty;
+            Zjhm = string.Empty;
+            Jtdz = string.Empty;
+            // The dropdowns are reset to their first entry (index 0), not cleared.
+            SelBrlxIndex = 0;
+            SelSexIndex = 0;
+            SelNldwIndex = 0;
+        }
+
+        private async void LoadChuFangFare(string patientCode = "")
+        {
+           
+        }
+
+        private void ShowFareInfo()
+        {
+            if (FareList == null || FareList.Count() == 0)
+            {
+                TjFmtStr = "";
+                return;
+            }
+
+            decimal totalAmount = 0;
+            FareList.ToList().ForEach(detail => totalAmount += detail.Num * detail.Price);
+            // The total uses Price, like GetTotalAmount. For example, 3 rows totalling 45.50
+            // display as 共3项费用, 总计费用为45.50元.
+            TjFmtStr = string.Format("统计:共{0}项费用, 总计费用为{1}元", FareList.Count, totalAmount);
+        }
+
+        private void RemoveChuFangFare()
+        {
+            if (ChuFangList == null || ChuFangList.Count == 0)
+                return;
+            if (FareList == null || FareList.Count == 0)
+                return;
+            // Removes fee rows whose ItemId equals the Id of any prescription in the list,
+            // selected or not. ToList copies so rows can be removed while looping.
+            ChuFangList.ToList().ForEach(cf => FareList.Where(ii => ii.ItemId == cf.Id).ToList().ForEach(ii => FareList.Remove(ii)));
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows;
+using Newtonsoft.Json;
+using RenneZa.Api;
+using RenneZa.Api.Common;
+using RenneZa.Common;
+using RenneZa.Common.Cache;
+using RenneZa.Common.Extensions;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Helper;
+using RenneZa.Common.Models;
+using RenneZa.Common.Tools;
+using RenneZa.Common.WPF;
+using RenneZa.Controls.WPF;
+using RenneZa.Controls.WPF.Utilities;
+using RenneZa.Controls.WPF.Controls;
+using RenneZa.DocView;
+using RenneZa.Emr.View;
+using RenneZa.His.Common;
+using RenneZa.His.Common.Helper;
+using RenneZa.His.Common.Models;
+using RenneZa.His.Common.Navigations;
+using RenneZa.His.Common.Profiles;
+using RenneZa.His.Common.ViewModels;
+using RenneZa.His.Models;
+using RenneZa.His.MenZhen.ViewModel;
+using RenneZa.Utility;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class NurseWorkstationViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// 获取频率的分子值
+        /// </summary>
+        /// <param name="plCode">频率代码</param>
+        /// <returns></returns>
+        private decimal GetPlCount(string plCode)
+        {
+            var model = PinLvDatas.FirstOrDefault(k => ((dynamic)k).plCode == plCode);
+
+            if (model == null)
+            {
+                // An unknown frequency code counts as one dose.
+                return 1;
+            }
+            else
+            {
+                return this.GetPlCount(System.Convert.ToInt32(((dynamic)model).plTimes),
+                     System.Convert.ToInt32(((dynamic)model).plSpace), ((dynamic)model).plUnits);
+            }
+        }
+
+        private decimal GetPlCount(int plTimes, int plSpace, string spaceUnit)
+        {
+            // A zero spacing counts as 1 so the divisions below cannot divide by zero.
+            if (plSpace == 0)
+            {
+                plSpace = 1;
+            }
+
+            // A unit other than the three below leaves the count at 1.
+            decimal num = 1;
+            if ("天".Equals(spaceUnit))
+            {
+                // Example: plSpace 8, plTimes 1 gives 24 / 8 * 1 = 3.
+                num = 24m / plSpace * plTimes;
+            }
+            else if ("周".Equals(spaceUnit))
+            {
+                num = (decimal)plTimes / plSpace;
+            }
+            else if ("月".Equals(spaceUnit))
+            {
+                // Example: plTimes 1, plSpace 4 gives 1 / 28, which rounds up to 1.
+                num = (decimal)plTimes / (plSpace * 7);
+            }
+
+
+            // Rounds up, so any fraction counts as a whole dose, e.g. 0.25 becomes 1. A zero
+            // plTimes gives 0.
+            return Math.Ceiling(num);
+        }
+
+
+        /// <summary>
+        /// 打印医嘱单
+        /// </summary>
+        /// <param name="obj"></param>
+        private void PrintYzShuYeDan(object obj)
+        {
+            try
+            {
+                this.Reporter.Print(false);
+            }
+            catch (Exception ex)
+            {
+                // A print failure is shown to the user and not rethrown.
+                WdWinUtils.Alert(ex.Message, "操作失败");
+            }
+        }
+    }
+
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows;
+using RenneZa.Common.Command;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.His.Common;
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.MenZhen.Util;
+using Renneza.Service.Client;
+using Renneza.Service.Client.Network;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class NurseWorkstationViewModel : ListViewModel<object>
+    {
+        private async void Load()
+        {
+            DateSpanDatas = new Dictionary<object, object>
+            {
+                {1,"今天" },
+                {2,"明天" },
+                {3,"最近三天" },
+                {4,"最近一周" },
+                {5,"最近一个月" },
+                {6,"最近三个月" },
+                {7,"最近半年" },
+                {8,"本院区" }
+            };
+
+            TypeIndex = 0;
+            try
+            {
+                // The drug route and frequency lists below are read from the cache, so they must
+                // only be read after this wait completes.
+                await HisLocalCacheUtil.WaitCacheLoaded(Loading);
+                TuJinDatas = CommDataCache.DrugWayList;
+                GyTuJinMap = TuJinDatas?.ToDictionary(v => v, v => v);
+                //门诊静脉用药：查询excuteRouteId为静脉注射、静脉滴入、静脉推注的记录
+                var findAll = TuJinDatas.FindAll(i =>
+                {
+                    var via = "";
+                    var name = "";
+                    // Only null falls back to the second field; an empty wmd_ext_1 does not fall
+                    // back and the drug is skipped.
+                    via = i.wmd_ext_1 ?? i.wmd_drugattribute; //途径
+                    name = i.wmd_name ?? i.wmd_description; //名称
+                    if (string.IsNullOrEmpty(via))
+                        return false;
+                    // The pattern is anchored with $, so the route must end with one of the three
+                    // intravenous phrases.
+                    if (!Regex.IsMatch(via, "(静脉注射)$|(静脉滴入)$|(静脉推注)$"))
+                        return false;
+
+                    //所有输液
+                    if (Regex.IsMatch(name, "氯化钠注射液|葡萄糖注射液|林格氏注射液|碳酸氢钠|复方电解质"))
+                        return true;
+                    //所有注射
+                    return false;
+                });
+                // With no matching route the search would have no route codes to send, so loading
+                // stops here and the message is shown.
+                if ((findAll?.Count ?? 0) == 0)
+                    throw new Exception("药品配置中无静脉注射路径，请联系管理员");
+                // These hospital codes are sent as infusionAwyCodeList in every search.
+                infusionAwyCodeList = new List<string>();
+                foreach (var item in findAll)
+                {
+                    infusionAwyCodeList.Add(item.HospitalCode);
+                }
+                PinLvDatas = CommDataCache.FrequenceList;
+                GyPinLvMap = PinLvDatas?.ToDictionary(v => v, v => v);
+
+                var deptData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
+
+                dynamic fi = (dynamic)new System.Dynamic.ExpandoObject();
+                fi.HospitalCode = "";
+                fi.Name = "dept";
+
+                DeptMap = deptData?.ToDictionary(v => v, v => v);
+                SelectedIndex = 0;
+                TaCtlIndex = 1;
+                IsLoaded = true;
+
+                var address = NetUtils.AddressRowByCurrentUrl();
+                string dataAddress = address?.Name ?? "";
+                // If there is no address the name is empty, so IsTransfusionRec is false.
+                IsTransfusionRec = dataAddress.Contains("demo");
+            }
+            catch (Exception e1)
+            {
+                WdWinUtils.Alert(e1.Message);
+            }
+            // Commands are created outside the try, so they exist even when loading fails;
+            // LoadData then returns at once because IsLoaded stays false.
+            CommandSearch = new ActionCommand(LoadData, 500);
+            YzCheckedCommand = new ActionCommand(OnYzCheckedCommand);
+            CommandPrintSelect = new ActionCommand(PrintYzShuYeDan, 500);
+            CommandPishi = new ActionCommand(OnCommandPishi, 500);
+        }
+
+        private async void LoadData(object arg1)
+        {
+            if (IsLoaded == false)
+                return;
+            try
+            {
+                Loading?.Show();
+                var patientDatas = await Renneza.Service.Client.ServiceRequestV2
+                    .Post("welcomePart_doctor.welcomePart_doctor.getDischargePatientInfo")
+                    .Json()
+                    .Add("infusionAwyCodeList", infusionAwyCodeList)
+                    .Add("startTime", BeginTime.ToString(DateTimeUtil.DateFormatStart))
+                    .Add("endTime", EndTime.ToString(DateTimeUtil.DateFormatEnd))
+                    .Add(HisLocalCacheUtil.HospitalCode, ((Common.His)Common.His.his).HospitalCode)
+                    .RequestList<ExpandoObject>(HttpContentType.PatientRead);
+                PatientDatas = patientDatas;
+                // The filter is reapplied to each newly loaded list.
+                FilterPatients();
+            }
+            catch (Exception e)
+            {
+                Messager?.Warning(e.Message);
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
+        }
+    }
+}

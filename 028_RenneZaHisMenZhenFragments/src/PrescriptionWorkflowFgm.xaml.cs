@@ -1,0 +1,174 @@
+using System;
+using System.Windows.Controls;
+using RenneZa.His.Models;
+using RenneZa.Admin.Models;
+using RenneZa.His.Common;
+using RenneZa.His.YiBao;
+using RenneZa.Common.Command;
+using RenneZa.Service.Client;
+using RenneZa.Common.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls.Component;
+using RenneZa.Common.Http;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using RenneZa.DocView;
+using RenneZa.Emr.View;
+using RenneZa.His.YiJi;
+using System.Windows;
+using RenneZa.Common.ViewModel;
+using RenneZa.Calling.Core;
+using RenneZa.His.Common.Users;
+using RenneZa.Api.V2.Models;
+using RenneZa.ThirdParty.Api.PrepaymentInfo.Service;
+using RenneZa.ThirdParty.Api.Drugs;
+using RenneZa.Api.V2.Services;
+namespace RenneZa.His.MenZhen.Fragments
+{
+    using His = RenneZa.His.Common.His;
+
+    /// <summary>
+    /// 门诊开立处方
+    /// Interaction logic for PrescriptionWorkflowFgm.xaml
+    /// </summary>
+    public class PrescriptionWorkflowFgm : FragmentList, System.Windows.Markup.IComponentConnector
+    {
+        internal PrescriptionWorkflowVM Model;
+        internal System.Windows.Controls.ComboBox CboxRxType;
+        internal System.Windows.Controls.ComboBox CboxMzType;
+        internal RenneZa.Controls.Component.SearchBox SeaBoxDrug;
+        internal RenneZa.Controls.Component.SearchBox CboxRxUsedWay;
+        internal RenneZa.Controls.Component.SearchBox CboxRxFrqu;
+
+        private bool _contentLoaded;
+
+        //加载当前界面上下文
+        public PrescriptionWorkflowFgm()
+        {
+            this.InitializeComponent();
+
+            // 为MVVM项目中PrescriptionWorkflowVM设置当前执行上下文为当前界面
+            this.Model.CurrFgm = this;
+        }
+        /// <summary>
+        /// 初始化事件
+        /// </summary>
+        protected override void InitialCommand()
+        {
+            base.InitialCommand();
+
+            this.Model.CommandSave = new ActionCommand(this.Model.OnCommandSave, 500);
+            this.Model.CommandAgain = new ActionCommand(this.Model.OnCommandAgain, 500);
+            this.Model.CommandAddDrug = new ActionCommand(this.Model.OnCommandAddDrug, 500);
+            this.Model.CommandDeleteDrug = new ActionCommand(this.Model.OnCommandDeleteDrug, 500);
+            this.Model.CommandExtract = new ActionCommand(this.Model.OnCommandExtract, 500);
+            this.Model.CommandQuery = new ActionCommand(this.Model.OnCommandQuery, 500);
+            this.Model.CommandPreVerification = new ActionCommand(this.Model.OnCommandPreVerification, 500);
+            this.Model.CommandElectronicSignature = new ActionCommand(this.Model.OnCommandElectronicSignature, 500);
+            this.Model.CommandUpload = new ActionCommand(this.Model.OnCommandUpload, 500);
+            this.Model.CommandOneClickUpload = new ActionCommand(this.Model.OnCommandOneClickUpload, 500);
+            this.Model.CommandRevokeUpload = new ActionCommand(this.Model.OnCommandRevokeUpload, 500);
+            this.Model.CommandAuditSearch = new ActionCommand(this.Model.OnCommandAuditSearch, 500);
+            this.Model.CommandRetrieveMedicineSearch = new ActionCommand(this.Model.OnCommandRetrieveMedicineSearch, 500);
+            this.Model.CommandPrint = new ActionCommand(this.Model.OnCommandPrint, 500);
+            this.Model.CommandSaveDrug = new ActionCommand(this.Model.OnCommandSaveDrug, 500);
+            this.Model.CommandDelPrescription = new ActionCommand(this.Model.OnCommandDelPrescription, 500);
+
+        }
+        /// <summary>
+        /// 页面加载时初始化
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        protected override void OnFragmentLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            //界面需要绑定确定的数据，在调用页面组建赋值时报错。现将绑定数据放到界面上
+            this.Model.Init();
+        }
+
+
+        /// <summary>
+        /// 窗口值
+        /// </summary>
+        public void SetData()
+        {
+            if (!His.his.HospitalCode.StartsWith("413025PLA9230141"))
+            {
+                SeaBoxDrug.DataSource = this.Model.OpenYiZhuViewDatas;
+                this.Model.IsAllowedChooseDoctor = true;
+                return;
+            }
+            else
+            {
+                SeaBoxDrug.ServiceId = "WDHIS_OPEN_YB_DRUG_GET_LIST";
+                SeaBoxDrug.RequestParamsStr = this.Model.ReqYiBaoYaoPinParam;
+                this.Model.IsAllowedChooseDoctor = !His.his.HospitalCode.StartsWith("811898686041");//医务人员开立工作站选医生处方开立不需要；
+
+            }
+
+            //门诊开立处方，已经处在医生界面，不需要调用接口去找
+            this.Model.KaiDanDoctorValue = His.his.DoctorIdString;
+            this.Model.KaiDanDoctorText = His.his.UserName;
+            this.Model.KaiDanKeShiCode = His.his.DepartmentId;
+            this.Model.KaiDanKeShiName = His.his.DepartmentName;
+            this.Model.KaiDanDoctorYbCode = His.his.UserYbCode;
+            this.Model.JieDanDoctorValue = His.his.DoctorIdString;
+            this.Model.JieDanDoctorText = His.his.UserName;
+            this.Model.JieDanKeShiValue = His.his.DepartmentId;
+            this.Model.JieDanKeShiText = His.his.DepartmentName;
+        }
+
+
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+            {
+                return;
+            }
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/RenneZa.His.MenZhen;component/fragments/prescriptionworkflowfgm.xaml", System.UriKind.Relative);
+
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes")]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily")]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
+        {
+            switch (connectionId)
+            {
+                case 1:
+                    this.Model = ((RenneZa.His.MenZhen.Fragments.PrescriptionWorkflowVM)(target));
+                    return;
+                case 2:
+                    this.CboxRxType = ((System.Windows.Controls.ComboBox)(target));
+                    return;
+                case 3:
+                    this.CboxMzType = ((System.Windows.Controls.ComboBox)(target));
+                    return;
+                case 4:
+                    this.SeaBoxDrug = ((RenneZa.Controls.Component.SearchBox)(target));
+                    return;
+                case 5:
+                    this.CboxRxUsedWay = ((RenneZa.Controls.Component.SearchBox)(target));
+                    return;
+                case 6:
+                    this.CboxRxFrqu = ((RenneZa.Controls.Component.SearchBox)(target));
+                    return;
+            }
+            this._contentLoaded = true;
+        }
+    }
+}

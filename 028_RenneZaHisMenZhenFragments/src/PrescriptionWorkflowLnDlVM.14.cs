@@ -1,0 +1,47 @@
+using System;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
+using RenneZa.His.Common;
+using Renneza.Service.Client;
+using Newtonsoft.Json;
+using RenneZa.His.Models.Db;
+
+namespace RenneZa.His.MenZhen.Fragments
+{
+    public partial class PrescriptionWorkflowLnDlVM : ListViewModel<Object>
+    {
+        /// <summary>
+        /// This is async void, so an exception escaping it would be raised on the UI context rather
+        /// than to a caller; the catch below shows it in a dialog instead.
+        /// </summary>
+        public async void OnLoad()
+        {
+            try
+            {
+                Loading?.Show(WdStrings.LOADING);
+                dynamic regResp = await ServiceRequestV2.Get("prescription-workflow/list/for-ln-dl")
+                 .Arg("pageSize", PageSize.ToString())
+                 .Arg("pageIndex", PageIndex.ToString())
+                .Arg("pat_type", BingRenTypeItem.PatTypeId?.ToString())
+                .Arg("queryKey", QueryKey)
+                .Arg("start", StartTime.ToString(DateTimeUtil.DateFormatStart))
+                .Arg("end", EndTime.ToString(DateTimeUtil.DateFormatEnd))
+                .Arg("hospitalCode", ((Common.His)Common.His.his).HospitalCode)
+                .ExecAsync();
+
+                PageTotal = regResp.GetTotal();
+                RegisterList = regResp.GetRecordList<YbTyGrxx01>();
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert(ex.Message, "异常");
+            }
+            finally
+            {
+                // Runs after both success and failure, so the loading indicator is hidden either
+                // way.
+                Loading?.Hide();
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Runtime.CompilerServices;
+using System.Dynamic;
+using BribeFen.TDataWork;
+using RenneZa.Common;
+using RenneZa.Common.Servers;
+using RenneZa.HIS.ThirdParty;
+using BribeFen.ExpressionEngine;
+using RenneZa.HIS.DAL;
+using RenneZa.Common.Util;
+using BribeFen.ExpressionEngine.TExpression;
+using RenneZa.CommonModel.Fee;
+using Renneza.His.Models.Materials;
+using BribeFen;
+using RenneZa.Controls.Messages;
+using System.Windows;
+using RenneZa.HIS.YiBaoSZ.Models;
+using RenneZa.CommonModel.DataWork;
+using RenneZa.CommonModel.Patient;
+using RenneZa.HIS.YiBaoSZ.DTO.InParam;
+using Renneza.Service.Model;
+
+namespace RenneZa.ThirdParty.Interface.GxDip
+{
+	/// <summary>
+	/// 广西药品追溯验码
+	/// </summary>
+    public class CheckAuthWorker : ITDataWorker
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Run(TDataWorkContext context)
+        {
+            var authData = context["GxDipAuth"];
+            // Shczy_AuthCheck names the service operation. The value stored under GxDipAuth in the
+            // context is passed to it as-is, in whatever shape it has.
+            GxDipApi.CallService("Shczy_AuthCheck", authData);
+        }
+    }
+}

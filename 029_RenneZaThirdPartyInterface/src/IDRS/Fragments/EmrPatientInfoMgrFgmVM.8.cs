@@ -1,0 +1,9 @@
+using RenneZa.Common.Fragments;
+
+
+namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
+{
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    {
+    }
+}

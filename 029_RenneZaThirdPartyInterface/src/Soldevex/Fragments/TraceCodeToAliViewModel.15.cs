@@ -1,0 +1,41 @@
+using Microsoft.CSharp.RuntimeBinder;
+using PatientKingWeb.Properties;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using RenneZa.ThirdParty.Api;
+using RenneZa.Common.Extensions;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common.Clients.Tittle;
+using RenneZa.His.Models;
+using RenneZa.His.Models.Views.Mz;
+using RenneZa.His.Models.Views.Mz.Fee;
+using RenneZa.BribeFen;
+using RenneZa.BribeFen.Extensions;
+using RenneZa.BribeFen.BribeFen.R4.Pub;
+using RenneZa.BribeFen.RenneZa.R4.Pub;
+using ViewResult = RenneZa.Common.Fragments.ViewResult;
+using RenneZa.ThirdParty.Interface.soldevex.Helpers;
+using RenneZa.Api.V2.His.Api;
+
+namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
+{
+    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    {
+        /// <summary>
+        /// patient is dynamic, so a missing BrryId, Sfzh or writable ret member throws
+        /// RuntimeBinderException at run time rather than failing to compile.
+        /// </summary>
+        private async Task UploadTracingCodeToPatient(dynamic patient)
+        {
+            var data = new Dictionary<string, object>();
+            data.Add("patient_id", patient.BrryId);
+            data.Add("id_card", patient.Sfzh);
+            // If the awaited call throws, ret is not assigned and keeps its earlier value.
+            patient.ret = await AliHealthTraceCodeApi.UpdatePatientStatus(data);
+        }
+
+        public class UploadTracingCodeResult
+        { }
+    }
+}

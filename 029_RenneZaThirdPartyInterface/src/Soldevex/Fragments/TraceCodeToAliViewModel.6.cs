@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Extensions;
+using RenneZa.Common.FilterClass;
+using RenneZa.Common.Fragments;
+using RenneZa.HisApiClient;
+using RenneZa.His.Common;
+using RenneZa.His.Models;
+using RenneZa.Soldevex;
+using RenneZa.ThirdParty.Api;
+using RenneZa.ThirdParty.Api.Ali;
+using RenneZa.ThirdParty.Api.Common;
+using RenneZa.ThirdParty.Api.Ys;
+using RenneZa.ThirdParty.Interface.Adaptor;
+using RenneZa.ThirdParty.Interface.Common;
+using RenneZa.BribeFen.Model.Ali;
+using RenneZa.BribeFen.Proxy;
+using RenneZa.BribeFen.Proxy.Ys;
+
+namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
+{
+    public partial class TraceCodeToAliViewModel : ListViewModel<System.Object>
+    {
+        /// <summary>
+        /// Runs as async void, so every failure must be caught here. The finally block always hides
+        /// the loading indicator.
+        /// </summary>
+        public async void SaveAsCommand(object param)
+        {
+            Loading?.Show();
+            try
+            {
+                dynamic patient = Patient;
+                if (patient == null) throw new System.Exception("未选择病人信息无法上传！");
+                dynamic selectedRec = SelectedRec;
+                if (selectedRec == null) throw new System.Exception("未选择处方！");
+                string clinicNo = patient.clinicNo;
+                // A prescription for a different patient is rejected before anything is uploaded.
+                if (!clinicNo.Equals(selectedRec.clinicNo)) throw new System.Exception("处方与病人信息不一致！");
+
+                UploadTracingCodeResult uploadResult = null;
+                uploadResult = await UploadTracingCode(patient, selectedRec);
+                if (uploadResult.CallSuccess)
+                {
+                    // The upload result is shown before the write-back, so the user sees it even
+                    // if writing to the hospital system fails.
+                    WdMessageBox.Alert(uploadResult.ShowMsg,"提示");
+                    // With no successful codes, nothing is written back and the prescription's
+                    // state stays unchanged.
+                    if (uploadResult.SuccessList?.Count > 0)
+                    {
+                        try
+                        {
+                            bool noError = uploadResult.NoError;
+                            await SendToHis(patient, selectedRec, uploadResult.SuccessList, noError, true);
+                            // 2 means every code succeeded and 1 means only some did. The state is
+                            // not set if the write-back throws.
+                            selectedRec.downFlag = noError ? 2 : 1;
+
+                            List<object> recList = RecList;
+                            if (recList.FindAll(p => ((dynamic)p).downFlag != 2)?.Count == recList.Count)
+                            {
+                                await SaveAsFile(patient);
+                            }
+                            WdMessageBox.Alert(Messager, "回传成功！", IconType.Ok, "提示");
+                        }
+                        catch (Exception)
+                        {
+
+                            WdMessageBox.Alert(Messager, "回写溯源码异常！", IconType.Ok, "提示");
+                        }
+                    }
+                }
+                else
+                {
+                    WdMessageBox.Alert("上传溯源码失败！","提示");
+                }
+               
+            }
+            catch(Exception e)
+            {
+                WdMessageBox.Alert(Messager, e.Message, IconType.Cancel, "提示");
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
+        }
+    }
+}

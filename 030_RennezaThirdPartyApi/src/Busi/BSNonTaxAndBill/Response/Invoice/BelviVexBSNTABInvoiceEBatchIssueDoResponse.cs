@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using System;
+
+namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.Invoice
+{
+    /// <summary>
+    /// 【ePAYBOOK-INVOICE】【ePAYBOOK开票】响应参数
+    /// </summary>
+    [Serializable]
+    public class BelviVexBSNTABInvoiceEBatchIssueDoResponse : WdBSTABReponse
+    {
+    }
+}

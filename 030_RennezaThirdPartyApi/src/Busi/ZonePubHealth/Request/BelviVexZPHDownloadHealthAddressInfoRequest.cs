@@ -1,0 +1,39 @@
+using System.Xml.Serialization;
+using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Request.Base;
+using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Response;
+using RenneZa.ThirdParty.Api.Util;
+
+namespace RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Request
+{
+    /// <summary>
+    /// PMA_SDK 01.3.1 下载健康住户地址信息 请求类
+    /// </summary>
+    [System.Serializable]
+    [XmlRoot(ElementName = "body")]
+    public class BelviVexZPHDownloadHealthAddressInfoRequest : ZPHReqBase<BelviVexZPHDownloadHealthAddressInfoResponse>
+    {
+        /// <summary>
+        /// XmlIgnore keeps the service name out of the serialized body element.
+        /// </summary>
+        [XmlIgnore]
+        public override string ServiceName => "PMA_SDK_DOWNLOADHEALTHADDRESSINFO";
+
+        #region 业务参数
+        private string p_IORDER;
+        /// <summary>
+        /// 类型代码
+        /// </summary>
+        [XmlElement(ElementName = "IORDER")]
+        public string IORDER { get => p_IORDER; set => p_IORDER = value; }
+        #endregion
+
+        /// <summary>
+        /// Base checks run first; IORDER is then the one field this request requires.
+        /// </summary>
+        public override void Validate()
+        {
+            base.Validate();
+            RequestValidator.ValidateRequired("IORDER", this.IORDER);
+        }
+    }
+}

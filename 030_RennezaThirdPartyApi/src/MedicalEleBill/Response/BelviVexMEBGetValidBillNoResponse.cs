@@ -1,0 +1,30 @@
+using RenneZa.ThirdParty.Api.Core;
+using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
+using Newtonsoft.Json;
+
+namespace RenneZa.ThirdParty.Api.MedicalEleBill.Response
+{
+    /// <summary>
+    /// 获取医院可用发票段
+    /// </summary>
+    public class BelviVexMEBGetValidBillNoResponse : WdMEBResponse
+    {
+        /// <summary>
+        /// 响应报文体对象
+        /// </summary>
+        [JsonIgnore]
+        public ValidBillNoRspData RspData
+        {
+            // Null when the call failed. Otherwise Data.Message is parsed again on every read, so
+            // keep the result instead of reading it twice.
+            get
+            {
+                if(this.IsError)
+                {
+                    return null;
+                }
+                return JsonNewtonsoft.FromJSON<ValidBillNoRspData>(this.Data.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+using RenneZa.Common.Fragments;
+using RenneZa.His.Common;
+using RenneZa.Common.Command;
+using RenneZa.BribeFen.Constants;
+
+namespace RenneZa.BribeFen.Fragments.His
+{
+    /// <summary>
+    /// 用户登录表单
+    /// </summary>
+    public partial class UserLogin : FragmentModal
+    {
+        /// <summary>
+        /// The view model UserLoginVM is created by the XAML DataContext, not in this constructor.
+        /// </summary>
+        public UserLogin()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using RenneZa.Common.Fragments;
+using RenneZa.Emr.View.Fragments;
+
+namespace RenneZa.BribeFen.Fragments.TCodeBuilder
+{
+    public partial class TCodeBuilderMgrFgm : FragmentModal
+    {
+        public TCodeBuilderMgrFgm()
+        {
+            InitializeComponent();
+            // Model is assigned by InitializeComponent, so Init must follow it.
+            Model.Init();
+        }
+    }
+}
