@@ -14,5 +14,10 @@ namespace RenneZa.DataBase
         OrclDb,
         Oledb,
         SqlLiteDb,
+        FireBird,
+        // The names the connection-string callers use for the kinds above.
+        SqlServer = SqlDb,
+        Oracle = OrclDb,
+        Access = Oledb,
     }
 }

@@ -59,7 +59,7 @@ namespace RenneZa.DataBase.SqlDb{
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void BeginTrans(){
-            cmd.CommandText = "START TRANSACTION";
+            cmd.CommandText = "BEGIN TRANSACTION";
             cmd.ExecuteNonQuery();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -126,7 +126,7 @@ namespace RenneZa.DataBase.SqlDb{
             {
                 paramName = "@v" + i.ToString();
                 paramVal = param != null && param.Length > i ? param[i] : paramVal;
-                sql = sql.Remove(nextIndex, 1).Insert(nextIndex, "@v" + i);
+                sql = sql.Remove(nextIndex, 2).Insert(nextIndex, "@v" + i);
                 cmd.Parameters.Add(new SQLiteParameter(paramName, paramVal));
                 nextIndex = sql.IndexOf("{}");
             }
