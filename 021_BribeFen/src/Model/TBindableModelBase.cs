@@ -23,6 +23,13 @@ namespace BribeFen.Model {
 		public void SetValue(string key, object value) => base.SetValue(value, key);
 
 		/// <summary>
+		/// The (value, key) form the property setters write. Without it a string value binds to
+		/// SetValue(key, value) above and lands under its own text as the key.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetValue(string value, string propertyName) => base.SetValue(value, propertyName);
+
+		/// <summary>
 		/// Gets the specified property's value.
 		/// </summary>
 		/// <param name="key">The name of the property used for data-binding.</param>

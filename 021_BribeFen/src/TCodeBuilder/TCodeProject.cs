@@ -58,7 +58,7 @@ namespace BribeFen.TCodeBuilder
         {
             // The stored value is cast directly. Anything other than a List<TCodeTable> under
             // "Tables" throws InvalidCastException.
-            get => (List<TCodeTable>)((TModelBase)this).GetValue("Tables");
+            get => (List<TCodeTable>)GetValue("Tables");
             set => SetValue(value, "Tables");
         }
 
@@ -80,7 +80,7 @@ namespace BribeFen.TCodeBuilder
         {
             // Same direct cast as Tables. The store key "SqlProjects" must stay in step with the
             // setter.
-            get => (List<TCodeSqlProject>)((TModelBase)this).GetValue("SqlProjects");
+            get => (List<TCodeSqlProject>)GetValue("SqlProjects");
             set => SetValue(value, "SqlProjects");
         }
 
@@ -102,7 +102,7 @@ namespace BribeFen.TCodeBuilder
         {
             // Same direct cast as Tables. Only List<TCodeFile> may be stored under
             // "TemplateFiles".
-            get => (List<TCodeFile>)((TModelBase)this).GetValue("TemplateFiles");
+            get => (List<TCodeFile>)GetValue("TemplateFiles");
             set => SetValue(value, "TemplateFiles");
         }
 

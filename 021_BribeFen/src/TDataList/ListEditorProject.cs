@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Text;
+using BribeFen.Model;
 using BribeFen.TDataDriver;
 using BribeFen.TDataWork;
 using BribeFen.TDataWork.Model;

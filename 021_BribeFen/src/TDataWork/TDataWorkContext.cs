@@ -129,6 +129,29 @@ namespace BribeFen.TDataWork
             }
             return map;
         }
+        /// <summary>
+        /// The entry under dataId as T; default(T) when the context has no such entry. The cast
+        /// throws if the entry is of another type.
+        /// </summary>
+        public T ValueOf<T>(String dataId)
+        {
+            return SourceData.ContainsKey(dataId) ? (T)this[dataId] : default(T);
+        }
+
+        /// <summary>
+        /// The values of the parameter fields read from the data item under dataId, keyed by field
+        /// code: a field the item lacks, or a missing item, gives null.
+        /// </summary>
+        public T ValueOf<T>(String dataId, List<TParamsField> paramsFields)
+        {
+            IDictionary<String, Object> item = ValueOf<IDictionary<String, Object>>(dataId);
+            Dictionary<String, Object> map = new Dictionary<string, object>();
+            foreach (TParamsField field in paramsFields)
+            {
+                map[field.Code] = item != null && item.ContainsKey(field.Code) ? item[field.Code] : null;
+            }
+            return (T)(object)map;
+        }
         public Boolean ExistsCache(String cacheId)
         {
             return CacheMap.ContainsKey(cacheId);

@@ -182,7 +182,7 @@ namespace BribeFen.TDataWork
             // 载入编译库
             WorkDriverManager manager = new WorkDriverManager();
             // The converter type list is loaded here, before any JSON is read below.
-            Assembly ass = Assembly.Load("BribeFen.TDataWork");
+            Assembly ass = Assembly.Load("BribeFen");
             manager.LoadWork("conv", ass.GetType("BribeFen.TDataWork.TEncodingConvertor"), "", Encoding.UTF8);
             BribeFen.Model.TConverterTypeList.Load(manager.FindDict("conv"), true);
 

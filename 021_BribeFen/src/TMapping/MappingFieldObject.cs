@@ -12,6 +12,11 @@ namespace BribeFen.TMapping
 	/// </summary>
 	public class MappingFieldObject : TModelBase
 	{
+		/// <summary>
+		/// Control type whose config is a SearchBoxCtrlConf, the name CtrlConfJsonConverter reads.
+		/// </summary>
+		public const string Ctrl_Type_Croup = "SearchBox";
+
 		#region 基本属性
 
 		/// <summary>

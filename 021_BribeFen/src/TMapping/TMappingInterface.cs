@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using BribeFen.Model;
 using Newtonsoft.Json.Linq;
-using BribeFen.TMapping.CtrlConf;
 using BribeFen.Utils;
 
 namespace BribeFen.TMapping

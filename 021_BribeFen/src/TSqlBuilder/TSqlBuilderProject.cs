@@ -339,7 +339,7 @@ namespace BribeFen.TSqlBuilder
             }
             context.AliasMap = maps;
 
-            var sql = "SELECT\n$1";
+            var sql = "SELECT\n";
             foreach (var df in DataFieldList)
             {
                 var text = "";
@@ -507,7 +507,7 @@ namespace BribeFen.TSqlBuilder
         /// <summary>
         /// The file holds a JSON array with one project per element.
         /// </summary>
-        public static List<TSqlBuilderProject> FromFile(string file, List<TDatabase> databases)
+        public static List<TSqlBuilderProject> FromFile(string file, List<TDatabase> databases = null)
         {
             string json = ProjectUtil.ReadFile(file, null, null);
             List<TSqlBuilderProject> ps = new List<TSqlBuilderProject>();

@@ -24,6 +24,11 @@ namespace BribeFen.TSqlBuilder
         /// </summary>
         public void SetValue(string key, object value) => base.SetValue(value, key);
 
+        /// <summary>
+        /// The (value, key) form the property setters write; see TBindableModelBase.
+        /// </summary>
+        protected void SetValue(string value, string propertyName) => base.SetValue(value, propertyName);
+
         public object GetValue(string key) => base.GetValue(key);
 
         public abstract string BuildSelectSql(TDbDataField dbDataField, object context);

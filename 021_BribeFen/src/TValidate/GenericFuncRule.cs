@@ -51,6 +51,16 @@ namespace BribeFen.TValidate {
             }
         }
 
+        /// <summary>
+        /// Run as a rule on its own, it passes when the function gives a value; the value is the
+        /// result's field data.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override TRuleResult<T> Run<T>(TRuleContext<T> context) {
+            var pass = TryInvoke(context, out var value);
+            return TRuleResult<T>.New(this, context, value, pass);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private decimal Years(DateTime begin, DateTime end) {
             // Counts completed 12-month steps that do not pass end. A span of 11 months gives 0
@@ -81,7 +91,7 @@ namespace BribeFen.TValidate {
             object ret = null;
             // Only "#field:" paths and "#now" are recognised. Any other text yields null.
             if (arg.StartsWith("#field:")) {
-                var path = arg.Substring(6);
+                var path = arg.Substring("#field:".Length);
                 if (string.IsNullOrEmpty(fieldType)) {
                     ret = context.GetFieldValue(path);
                 } else {

@@ -51,6 +51,23 @@ namespace BribeFen.TValidate
             }
         }
 
+        /// <summary>
+        /// Used as a value getter: Arg1 picks the branch as in Run, and the chosen branch gives the
+        /// value, by its own function when it is one, else as the field data of its result.
+        /// </summary>
+        public override bool TryInvoke<T>(TRuleContext<T> context, out object result)
+        {
+            var branch = Arg1.Run(context).IsPass ? Arg2 : Arg3;
+            if (branch is TFuncRuleBase func)
+            {
+                return func.TryInvoke(context, out result);
+            }
+
+            var ret = branch.Run(context);
+            result = ret.FieldData;
+            return ret.IsPass;
+        }
+
         public static TRuleBase Create(TRuleValidation context, string json)
         {
             var job = (JObject) JsonConvert.DeserializeObject(json);

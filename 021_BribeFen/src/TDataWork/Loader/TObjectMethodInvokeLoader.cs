@@ -49,5 +49,14 @@ namespace BribeFen.TDataWork.Loader
                 this.SetValue(value, "args");
             }
         }
+
+        /// <summary>
+        /// Calls MethodName on the context entry ObjectId with Args; the method's result is the
+        /// loaded data.
+        /// </summary>
+        public override Object Load(TDataWorkContext context)
+        {
+            return BribeFen.Builder.TMethodInvokeBuilder.Invoke(context, this.ObjectId, this.MethodName, this.Args);
+        }
     }       
 }

@@ -317,6 +317,16 @@ namespace BribeFen.TDataWork.Model
         /// <summary>
         /// 获取字段值
         /// </summary>
+        /// <summary>
+        /// The (value, key) form the string setters above write. Without it a string value binds to
+        /// SetValue(key, value) and lands under its own text as the key.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void SetValue(string value, string propertyName)
+        {
+            base.SetValue(value, propertyName);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object GetValue(string key)
         {
@@ -343,8 +353,18 @@ namespace BribeFen.TDataWork.Model
         {
             // Each entry is read with this class's own JSON names, so the text must use the same
             // property names as the attributes above.
+            try
+            {
             Properties = JsonConvert.DeserializeObject<List<TDataField>>(TLang.Text(10662));
             FieldTypes = JsonConvert.DeserializeObject<List<TDataField>>(TLang.Text(20764));
+            }
+            catch (JsonException)
+            {
+                // Both texts are hidden strings, and TLang gives only the entry number, which is no
+                // JSON list: the lists then start empty instead of failing the type's start-up.
+                Properties = new List<TDataField>();
+                FieldTypes = new List<TDataField>();
+            }
         }
     }
 }

@@ -4,8 +4,8 @@ using BribeFen.Builder;
 namespace BribeFen.TDataWork.Pusher
 {
     /// <summary>
-    /// Holds the object id, method name and argument expression as settings. This class defines no
-    /// Push of its own.
+    /// Holds the object id, method name and argument expression as settings, and calls the method
+    /// when pushed.
     /// </summary>
     public class TObjectMethodInvokePusher : ITDataPusher
     {
@@ -37,6 +37,14 @@ namespace BribeFen.TDataWork.Pusher
         {
             get { return GetString("args"); }
             set { SetValue(value, "args"); }
+        }
+
+        /// <summary>
+        /// Calls MethodName on the context entry ObjectId with Args; the result is not kept.
+        /// </summary>
+        public override void Push(TDataWorkContext context)
+        {
+            TMethodInvokeBuilder.Invoke(context, ObjectId, MethodName, Args);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace BribeFen.TDataWork.Worker
             var err = "";
             for (var i = 0; i < objList.Count; i++)
             {
-                IDictionary<String, Object> obj = objList[i];
+                IDictionary<String, Object> obj = objList[i] as IDictionary<String, Object>;
                 // Null rows are skipped and produce no errors.
                 if (obj != null)
                 {

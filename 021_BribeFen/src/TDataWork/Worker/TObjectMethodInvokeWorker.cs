@@ -65,5 +65,18 @@ namespace BribeFen.TDataWork.Worker
                 SetValue(value, "target_data_id");
             }
         }
+
+        /// <summary>
+        /// Calls MethodName on the context entry ObjectId with Args and stores the result under
+        /// TargetDataId; with no TargetDataId the result is dropped.
+        /// </summary>
+        public override void Run(TDataWorkContext context)
+        {
+            var result = BribeFen.Builder.TMethodInvokeBuilder.Invoke(context, ObjectId, MethodName, Args);
+            if (!string.IsNullOrEmpty(TargetDataId))
+            {
+                context[TargetDataId] = result;
+            }
+        }
     }
 }
