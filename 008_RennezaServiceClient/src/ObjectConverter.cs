@@ -24,9 +24,9 @@ namespace Renneza.Service.Client
             {
                 if (_object is DateTime)
                 {
-                    // Dates use CONST.DateFormat_Long, other values use their own ToString, and
+                    // Dates use DateTimeUtil.DateFormatLong, other values use their own ToString, and
                     // null gives an empty string.
-                    result = ((DateTime)_object).ToString(CONST.DateFormat_Long);
+                    result = ((DateTime)_object).ToString(RenneZa.Common.Util.DateTimeUtil.DateFormatLong);
                 }
                 else {
                     result = _object.ToString();

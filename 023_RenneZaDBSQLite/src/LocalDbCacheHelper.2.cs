@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using log4net;
 using RenneZa.DataBase.Base;
-using RenneZa.DataBase.Extend;
 using RenneZa.DataBase.SqlDb;
 using Renneza.Service.Client.Data;
 using System.Runtime.CompilerServices;
@@ -42,7 +41,7 @@ namespace RenneZa.DB.SQLite
                         if (StringTable.StringTable.ol99ukmDA(2422).Equals(otemp.DbTableType.ToString())
                             || StringTable.StringTable.ol99ukmDA(2378).Equals(otemp.DbTableType.ToString()))
                         {
-                            if (!string.IsNullOrEmpty(DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(2518))))
+                            if (!string.IsNullOrEmpty(DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(2518))))
                             {
                                 // Definitions with this attribute set get no table work here. A
                                 // duplicate TableName throws, and the outer catch then skips every
@@ -57,7 +56,7 @@ namespace RenneZa.DB.SQLite
                                 if (NotDropTables.Contains(otemp.TableName))
                                 {
                                     var sql = string.Format(ptTempSql, otemp.TableName);
-                                    if (db.ExeSqlForDataSet(sql).Rows.Count == 0)
+                                    if (Convert.ToInt64(db.ExeSqlForDataSet(sql).Rows[0][0]) == 0)
                                     {
                                         db.ExecuteCreateSql(otemp.Type);
                                     }
@@ -110,11 +109,11 @@ namespace RenneZa.DB.SQLite
                         dynamic localData = new ExpandoObject();
                         localData.TableName = otemp.TableName;
                         localData.Type = otemp.Type.ToString();
-                        localData.Attr1 = DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(3204));
-                        localData.Attr2 = DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(3228));
-                        localData.Attr3 = DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(3252));
-                        localData.Attr4 = DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(3276));
-                        localData.Attr5 = DataUtil.GetAttributeValue(otemp, StringTable.StringTable.ol99ukmDA(3300));
+                        localData.Attr1 = DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(3204));
+                        localData.Attr2 = DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(3228));
+                        localData.Attr3 = DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(3252));
+                        localData.Attr4 = DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(3276));
+                        localData.Attr5 = DataUtil.DynamicValueByKey(otemp, StringTable.StringTable.ol99ukmDA(3300));
                         localDbDatas.Add(localData);
                     }
                 }

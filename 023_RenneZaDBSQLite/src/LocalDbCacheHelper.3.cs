@@ -241,7 +241,7 @@ namespace RenneZa.DB.SQLite
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<object> QueryTableDatas(string tableName, Dictionary<string, object> whereMap, string order,string dbFileName="")
+        public static List<object> QueryTableDatas(string tableName, Dictionary<string, object> whereMap = null, string order = "",string dbFileName="")
         {
             // A given file name is passed with the flag set. Otherwise the default database from
             // DbName() is used.
@@ -260,12 +260,12 @@ namespace RenneZa.DB.SQLite
                 StringBuilder sb = new StringBuilder();
                 foreach (var item in whereMap == null ? new Dictionary<string, object>() : whereMap)
                 {
-                    sb.Append(" and " + item.Key + " =@" + item.Key + " ");
+                    sb.Append(" " + item.Key + " =@" + item.Key + " and");
                 }
                 if (sb.Length > 0)
                 {
                     sb.Length -= 3;
-                    sql = string.Format("{0} {1} {2} {3} ", sql, sb, string.IsNullOrEmpty(order) ? "" : " order by ", order);
+                    sql = string.Format("{0} where {1} {2} {3} ", sql, sb, string.IsNullOrEmpty(order) ? "" : " order by ", order);
 
                 }
 

@@ -85,7 +85,7 @@ namespace RenneZa.DB.SQLite
                 {
                     var ctrlValue = "普通".Equals(ctrlType) ? userCode.ToString() : deptCode;
                     paramDic = new Dictionary<string, dynamic>() { { "hospitalCode", hospitalCode }, { "ctrlType", ctrlType }, { "ctrlValue", ctrlValue } };
-                    List<dynamic> specialControlList = db.ExeSqlForDynamic("QrySpecialConrolDatas", paramDic);
+                    List<dynamic> specialControlList = db.ExeSqlForDynamic(FindExecuteSqlById("QrySpecialConrolDatas"), paramDic);
                     Dictionary<string, dynamic> specialControlDic = new Dictionary<string, dynamic>();
                     foreach (var item in specialControlList)
                     {
@@ -99,13 +99,13 @@ namespace RenneZa.DB.SQLite
                         // type filling the apply-item slot.
                         if (specialControlDic.ContainsKey(item.S_HOSPITALDEPTCODE + bussTypeForSpData + item.I_BUSSINESSCODE + item.ORDERGROUP + item.S_ROLECODE))
                         {
-                            item["SPECIALCONTROLAPPLY"] = specialControlDic[item.S_HOSPITALDEPTCODE + bussTypeForSpData + item.I_BUSSINESSCODE + item.ORDERGROUP + item.S_ROLECODE];
+                            ((IDictionary<string, object>)item)["SPECIALCONTROLAPPLY"] = specialControlDic[item.S_HOSPITALDEPTCODE + bussTypeForSpData + item.I_BUSSINESSCODE + item.ORDERGROUP + item.S_ROLECODE];
                         }
                         else
                         {
                             // Set explicitly so every row carries the field whenever a control
                             // type is given.
-                            item["SPECIALCONTROLAPPLY"] = null;
+                            ((IDictionary<string, object>)item)["SPECIALCONTROLAPPLY"] = null;
                         }
                     }
                 }

@@ -15,7 +15,7 @@ namespace RenneZa.DB.SQLite
             {
                 ["id"] = id
             };
-            var list = QueryTableDatas("select * from EXECUTE_SQL_ALL where id=@id", pars, "", "");
+            var list = QueryDatas("select * from EXECUTE_SQL_ALL where id=@id", pars, "");
             // A missing record returns an empty string, never null.
             if (list == null || list.Count == 0)
             {
@@ -23,9 +23,8 @@ namespace RenneZa.DB.SQLite
             }
             // Only the first row is used when several share the id.
             dynamic temp = list[0];
-            // Null fields after ALIAS become empty segments, so the dots stay in place:
-            // "A..S.T.C.Q".
-            string result = temp.ALIAS.ToString() + "." + temp.DATABASE_NAME?.ToString() + "." + temp.SCHEMA_NAME?.ToString() + "." + temp.TABLE_NAME?.ToString() + "." + temp.COLUMN_NAME?.ToString() + "." + temp.EXECUTE_SQL?.ToString();
+            // Callers run the result as SQL, so only the statement text is returned.
+            string result = temp.EXECUTE_SQL?.ToString() ?? "";
             log.Info(id);
             return result;
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RenneZa.DataBase.Base;
 using log4net;
-using RenneZa.DataBase.Helper;
 using Renneza.Service.Client;
 namespace RenneZa.DB.SQLite
 {

@@ -6,11 +6,8 @@ namespace RenneZa.DB.SQLite
 {
 	public partial class LocalDbCacheHelper
 	{
-		private static readonly ILog log;
 
-		private static readonly Dictionary<string, object> cacheMap;
 
-		private static readonly Dictionary<string, object> emptyDataLoadMap;
 
 		private static List<object> DBInitDatas;
 
@@ -35,7 +32,6 @@ namespace RenneZa.DB.SQLite
 			}
 		}
 
-		public static bool IsAllowLocalOutLine;
 
 		private static string fileName;
 
@@ -96,7 +92,6 @@ namespace RenneZa.DB.SQLite
 			}
 		}
 
-		private static readonly List<string> NotDropTables;
 
 		/// <summary>
 		/// The name is read from the string table on each call, not held in a field.

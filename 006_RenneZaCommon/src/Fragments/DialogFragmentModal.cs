@@ -1,7 +1,6 @@
 using System;
 using RenneZa.Common.Command;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Fragments.CtrlScope;
 using RenneZa.Common.Helper;
 
 namespace RenneZa.Common.Fragments

@@ -1,4 +1,3 @@
-using RenneZa.Common.DependenceProperty;
 using RenneZa.Common.Model;
 
 namespace RenneZa.Common.Fragments

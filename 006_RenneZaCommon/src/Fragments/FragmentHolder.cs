@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using RenneZa.Common.Command;
-using RenneZa.Common.DependencyObjects;
 using RenneZa.Common.Interfaces;
 
 namespace RenneZa.Common.Fragments

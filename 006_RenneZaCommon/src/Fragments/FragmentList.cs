@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using RenneZa.Common.DependencyObjects;
 using RenneZa.Common.Command;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Constant;

@@ -11,11 +11,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return GetString("");
+                return GetString();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
 
                 // A message over 100 characters turns the detail view on, for example 101
                 // characters. A shorter message never turns it back off.
@@ -35,11 +35,11 @@ namespace RenneZa.Common.Fragments
             // box.
             get
             {
-                return (bool)(GetValue("") ?? true);
+                return (bool)(GetValue() ?? true);
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 
@@ -50,11 +50,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return GetBool("");
+                return GetBool();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
         /// <summary>
@@ -65,11 +65,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return (ICommand)GetValue("");
+                return (ICommand)GetValue();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 
@@ -81,11 +81,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return (ICommand)GetValue("");
+                return (ICommand)GetValue();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 
@@ -96,11 +96,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return GetString("");
+                return GetString();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 
@@ -111,11 +111,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return (ICommand)GetValue("");
+                return (ICommand)GetValue();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 
@@ -124,11 +124,11 @@ namespace RenneZa.Common.Fragments
         {
             get
             {
-                return GetBool("");
+                return GetBool();
             }
             set
             {
-                SetValue(value, "");
+                SetValue(value);
             }
         }
 

@@ -9,7 +9,7 @@ namespace RenneZa.Common.Model
     /// Model whose properties are backed by the KeyValues dictionary through the caller-name
     /// helpers. It also marks the first field with errors in a validation pass for focus.
     /// </summary>
-    public class DictionaryModel : ValidateModel
+    public partial class DictionaryModel : ValidateModel
     {
         private Dictionary<string, object> dw;
         /// <summary>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.Attribute;
 namespace RenneZa.Common.Model
 {
     /// <summary>

@@ -11,7 +11,7 @@ namespace RenneZa.Common.Util
         {
             Sm4Context ctx = new Sm4Context();
             ctx.IsPadding = true;
-            ctx.Mode = isEncrypt ? Sm4OpMode.ENCRYPT : Sm4OpMode.DECRYPT;
+            ctx.Mode = isEncrypt ? Sm4OpMode.SM4_ENCRYPT : Sm4OpMode.SM4_DECRYPT;
             SM4 sm4 = new SM4();
             if (isEncrypt)
             {

@@ -4,6 +4,9 @@ using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -86,6 +89,41 @@ namespace Renneza.Service.Client.Network
         }
 
         /// <summary>
+        /// 获取线路主机IP，取不到时返回主机名
+        /// </summary>
+        /// <param name="address">线路（AddressJsons中的一项）</param>
+        /// <returns></returns>
+        public static string GetHostIp(ExpandoObject address)
+        {
+            dynamic row = address;
+            string host = new Uri((string)row.url).Host;
+            try
+            {
+                IPAddress ip = Dns.GetHostAddresses(host).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+                return ip?.ToString() ?? host;
+            }
+            catch (SocketException)
+            {
+                return host;
+            }
+        }
+
+        /// <summary>
+        /// 探测线路地址，返回响应毫秒数，超时返回-1
+        /// </summary>
+        /// <param name="address">主机、主机:端口或url</param>
+        /// <returns></returns>
+        public static async Task<double> IsConnectAsync(string address)
+        {
+            string host = address.Contains("://") ? new Uri(address).Host : address.Split(':')[0];
+            using (var ping = new Ping())
+            {
+                PingReply reply = await ping.SendPingAsync(host, 1000);
+                return reply.Status == IPStatus.Success ? reply.RoundtripTime : -1;
+            }
+        }
+
+        /// <summary>
         /// 初始化配置文件
         /// </summary>
         /// <returns></returns>
@@ -104,10 +142,10 @@ namespace Renneza.Service.Client.Network
             }
             foreach (dynamic item in JsonConvert.DeserializeObject<List<ExpandoObject>>(result))
             {
-                // Every entry starts with def false and an empty url, and groupIds becomes an
-                // array split on commas.
+                // Every entry starts with def false and its url taken from ApiUrl, and groupIds
+                // becomes an array split on commas.
                 item.def = false;
-                item.url = "";
+                item.url = item.ApiUrl;
                 item.groupIds = item.groupIds.Split(',');
                 groups.Add(item);
             }
@@ -131,14 +169,14 @@ namespace Renneza.Service.Client.Network
             {
                 bool has = false;
 
-                string vr = item.groupIds.ToString();
+                string[] vr = item.groupIds;
 
-                if (vr.Equals(group))
+                if (vr.Contains(group))
                 {
                     has = true;
                 }
 
-                if ("0".Equals(vr))
+                if (vr.Contains("0"))
                 {
                     def.Add(item);
                 }
@@ -164,7 +202,7 @@ namespace Renneza.Service.Client.Network
         /// 获取当前请求地址对应的主键
         /// </summary>
         /// <returns></returns>
-        public static ExpandoObject AddressRowByCurrentUrl()
+        public static dynamic AddressRowByCurrentUrl()
         {
             string apiUrl = GetApiUrl();
             List<ExpandoObject> groups = AddreeSettings();

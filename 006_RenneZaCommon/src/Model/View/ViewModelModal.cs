@@ -3,7 +3,6 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Modules;
 namespace RenneZa.Common.Model.View
 {
     /// <summary>
