@@ -1,4 +1,5 @@
 using RenneZa.Common;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.Db
 {
@@ -134,5 +135,11 @@ namespace RenneZa.His.Models.Db
 		public BaseHospitalType()
 		{
 		}
+
+	    [JsonProperty]
+	    public string HospitalTypeCode { get => GetString(); set => SetValue(value); }
+
+	    [JsonProperty]
+	    public string HospitalTypeName { get => GetString(); set => SetValue(value); }
 	}
 }

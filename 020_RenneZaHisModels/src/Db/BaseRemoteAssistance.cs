@@ -208,6 +208,19 @@ namespace RenneZa.His.Models.Db
             get { return (int?)GetValue("CONN_STATUS"); }
             set { SetValue(value, "CONN_STATUS"); }
         }
+
+        /// <summary>
+        /// Names of the query filters the assistance list accepts.
+        /// </summary>
+        public static class __
+        {
+            public const string Begin = "begin";
+            public const string End = "end";
+            public const string HospCode = "hospCode";
+            public const string UserId = "userId";
+            public const string Stauts = "status";
+            public const string Key = "key";
+        }
     }
 
 }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using RenneZa.Common.Attribute;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
 

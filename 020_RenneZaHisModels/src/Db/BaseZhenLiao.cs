@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using RenneZa.Common.Attribute;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using RenneZa.Common.Core.Attribute;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Model;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using RenneZa.Common.Core.Attribute;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Model;

@@ -55,5 +55,14 @@ namespace RenneZa.His.Models.Db
             set { this.SetValue(value, "ITEM_TYPE"); }
         }
         public GyDictDrugWayBindItem() : base() { }
+
+        [JsonProperty]
+        public string BindCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long? InDeptId { get => GetValue<long?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ChargeWayCode { get => GetString(); set => SetValue(value); }
     }
 }

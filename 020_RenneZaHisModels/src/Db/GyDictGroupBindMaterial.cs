@@ -43,5 +43,20 @@ namespace RenneZa.His.Models.Db
             set { this.SetValue(value, "CREATE_DATE"); }
         }
         public GyDictGroupBindMaterial() : base() { }
+
+        [JsonProperty]
+        public string Item_Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Item_Name { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Item_Spec { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Over_Rate { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Rela_Num { get => GetString(); set => SetValue(value); }
     }
 }

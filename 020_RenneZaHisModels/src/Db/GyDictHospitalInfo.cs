@@ -168,5 +168,15 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string ChangeCode { get { return GetString("ChangeCode"); } set { SetValue(value, "ChangeCode"); } }
 
+        [JsonProperty]
+        public string MedinsType { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// The stored value of a field by its name, or defaultValue when the record holds none.
+        /// </summary>
+        public object TryGetDynamicData(string name, object defaultValue)
+        {
+            return GetValue(name) ?? defaultValue;
+        }
     }
 }

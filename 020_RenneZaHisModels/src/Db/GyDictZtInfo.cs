@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
-using RenneZa.His.Models.HisView;
 
 namespace RenneZa.His.Models.Db
 {
@@ -175,5 +174,16 @@ namespace RenneZa.His.Models.Db
             set { this.SetValue(value, "LISEQUIPMENT"); } 
         }
 
+        [JsonProperty]
+        public string ChargeClass { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ExecDept { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PackPyCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PackWbCode { get => GetString(); set => SetValue(value); }
     }
 }

@@ -202,5 +202,29 @@ namespace RenneZa.His.Models.Db
         {
             ModuleGuard.Initialize();
         }
+
+        [JsonProperty]
+        public string F_BMYY { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_HideID { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_YLXH { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_jgdm { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_jgmc { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_jjlx { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_memo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string F_title { get => GetString(); set => SetValue(value); }
     }
 }

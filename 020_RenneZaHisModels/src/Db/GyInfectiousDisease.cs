@@ -1,12 +1,7 @@
-using RenneZa.Common.Caching;
 using RenneZa.Common.Converter;
-using RenneZa.Common.Cryptography;
-using RenneZa.Common.Extention;
 using RenneZa.Common.Model;
 using Newtonsoft.Json;
 using System;
-using RenneZa.Common.Attributes;
-using RenneZa.Common.Helpers;
 using Newtonsoft.Json.Converters;
 
 namespace RenneZa.His.Models.Db

@@ -16,8 +16,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long Id
         {
-            get { return GetLong(null); }
-            set { SetValue(value, null); }
+            get { return GetLong(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -26,8 +26,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long Pid
         {
-            get { return GetLong(null); }
-            set { SetValue(value, null); }
+            get { return GetLong(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -36,8 +36,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string Name
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -50,8 +50,8 @@ namespace RenneZa.His.Models.Db
             // The cast unboxes, so the store must hold a boxed bool or null under this key; any
             // other stored type throws InvalidCastException. The JSON form is set by
             // JavaBoolConvert.
-            get { return (bool?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (bool?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -62,8 +62,8 @@ namespace RenneZa.His.Models.Db
         {
             // Only a boxed long or null unboxes to long?; a boxed int throws even when its value
             // would fit.
-            get { return (long?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (long?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -72,8 +72,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long UserId
         {
-            get { return GetLong(null); }
-            set { SetValue(value, null); }
+            get { return GetLong(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -83,8 +83,8 @@ namespace RenneZa.His.Models.Db
         public int? UseRange
         {
             // Likewise, a boxed long stored under this key throws when read back as int?.
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -96,8 +96,8 @@ namespace RenneZa.His.Models.Db
         {
             // The JSON form of this date comes from JavaDateTimeConvert, not from Json.NET's
             // default date handling.
-            get { return (DateTime?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (DateTime?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -106,8 +106,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string HospitalCode
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -116,8 +116,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long? OrderNo
         {
-            get { return (long?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (long?)GetValue(); }
+            set { SetValue(value); }
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long Id
         {
-            get { return GetLong(null); }
-            set { SetValue(value, null); }
+            get { return GetLong(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -26,8 +26,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public long TemplateId
         {
-            get { return GetLong(null); }
-            set { SetValue(value, null); }
+            get { return GetLong(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -36,8 +36,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string ZhuSu
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -46,8 +46,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string BingShi
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -56,8 +56,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string JiWangShi
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -66,8 +66,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string TiJian
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -76,8 +76,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string ChuLi
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -86,8 +86,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string HospitalCode
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -100,8 +100,8 @@ namespace RenneZa.His.Models.Db
             // Only a boxed bool or null can be read back through this cast, and JavaBoolConvert
             // sets its JSON form. Nothing ties this flag to GuoMingShi, so either may be set
             // without the other.
-            get { return (bool?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (bool?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -110,8 +110,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string GuoMingShi
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -122,8 +122,8 @@ namespace RenneZa.His.Models.Db
         {
             // Only a boxed decimal or null unboxes here; a double in the store throws
             // InvalidCastException, so values must be set as decimal.
-            get { return (decimal?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (decimal?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -134,8 +134,8 @@ namespace RenneZa.His.Models.Db
         {
             // The stored value must be a boxed int for this cast; a long or short in the store
             // throws. The same holds for HuXi, XueYang and the blood-pressure fields.
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -144,8 +144,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public int? HuXi
         {
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -154,8 +154,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public int? XueYang
         {
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -166,8 +166,8 @@ namespace RenneZa.His.Models.Db
         {
             // Kept as text, unlike the other vital signs, so any string is accepted and a numeric
             // comparison needs parsing first.
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -176,8 +176,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string CanHouXueTang
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -188,8 +188,8 @@ namespace RenneZa.His.Models.Db
         {
             // No check keeps XueYaDi below XueYaGao, and PingJunYa is stored as given rather than
             // worked out from them.
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -198,8 +198,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public int? XueYaGao
         {
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -208,8 +208,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public int? PingJunYa
         {
-            get { return (int?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (int?)GetValue(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -220,8 +220,8 @@ namespace RenneZa.His.Models.Db
         public DateTime? RecDate
         {
             // As in MzCaseTemplate, the JSON date form comes from JavaDateTimeConvert.
-            get { return (DateTime?)GetValue(null); }
-            set { SetValue(value, null); }
+            get { return (DateTime?)GetValue(); }
+            set { SetValue(value); }
         }
 
         /// <summary>

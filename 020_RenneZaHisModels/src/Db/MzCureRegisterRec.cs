@@ -15,8 +15,8 @@ namespace RenneZa.His.Models.Db
         public string SerialNo
         {
             // The text is stored as given; the pattern in the summary is not checked here.
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -25,8 +25,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string FlowNo
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -35,8 +35,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string YzCode
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string PsResult
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -55,8 +55,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string PsDrugBatchNo
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -65,8 +65,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string PsNurseId
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -75,8 +75,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string PsNurseName
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -85,8 +85,8 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string HospitalCode
         {
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
     
         /// <summary>
@@ -97,8 +97,8 @@ namespace RenneZa.His.Models.Db
         {
             // Status is a string, so the states are compared as text such as "1", not as numbers;
             // nothing here limits it to the three listed values or enforces their order.
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace RenneZa.His.Models.Db
         {
             // Also text; counting executions needs parsing, and an empty or non-numeric value is
             // accepted.
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -120,8 +120,8 @@ namespace RenneZa.His.Models.Db
         public string DeptId
         {
             // Held as a string, unlike the long ids in the template classes.
-            get { return GetString(null); }
-            set { SetValue(value, null); }
+            get { return GetString(); }
+            set { SetValue(value); }
         }
 
         /// <summary>

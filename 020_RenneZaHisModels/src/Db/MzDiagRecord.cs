@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using RenneZa.Common.Model;
+using RenneZa.Common.Converter;
 
 namespace RenneZa.His.Models.Db
 {
@@ -94,5 +95,38 @@ namespace RenneZa.His.Models.Db
             set { SetValue(value,"diagnosisType"); }
         }
 
+        [JsonProperty]
+        public string DiagBasiBasId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DiagType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Disease { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int DiseaseDict { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DocId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string EnumMzDiagType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime ExecTime { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string KsId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MainzdFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MzId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Status { get => GetString(); set => SetValue(value); }
     }
 }

@@ -363,5 +363,11 @@ namespace RenneZa.His.Models.Db
             get { return GetString("HEALTH_GUIDE"); }
             set { SetValue(value, "HEALTH_GUIDE"); }
         }
+
+        [JsonProperty]
+        public string Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int JzConf { get => GetInt(); set => SetValue(value); }
     }
 }

@@ -561,5 +561,66 @@ namespace RenneZa.His.Models.Db
             get => this.GetString("OtherDiagnosisCode"); 
             set => SetValue(value, "OtherDiagnosisCode");
         }
+
+        [JsonProperty]
+        public decimal Amt { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long DeptId { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DeptName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DiseaseParsing { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long DoctorId { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DoctorName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IcdCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IcdName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime OprDate { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long OprId { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OprName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int OprType { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ReceiveDeptName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long RecipeNo { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Tag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal TotAmt { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Type { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string VisitDate { get => GetString(); set => SetValue(value); }
     }
 }

@@ -431,5 +431,50 @@ namespace RenneZa.His.Models.Db
             get { return (int?)GetValue("GESO_VAL"); }
             set { SetValue(value, "GESO_VAL"); }
         }
+
+        [JsonProperty]
+        public string AppointmentTypeCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Bah { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string BalanceNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Blh { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Czy { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Hzh { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IdentifyTypeCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string InvoiceNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Ksdm { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OprId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OprName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SexCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string StateCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YbDkType { get => GetString(); set => SetValue(value); }
     }
 }

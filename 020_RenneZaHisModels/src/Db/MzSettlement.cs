@@ -522,5 +522,32 @@ namespace RenneZa.His.Models.Db
             get { return GetString(); }
             set { SetValue(value); }
         }
+
+        [JsonProperty]
+        public string CostAmountSelfFunded { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string FlowNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Bz { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Fppc { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string JiesuanNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Kh { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Zjhm { get => GetString(); set => SetValue(value); }
+
+        /// <summary>Request node and field names of a settlement sent to the server.</summary>
+        public const string TABLE_NAME = "mz_settlement";
+        public const string INVOICE_SEQ = "invoiceSeq";
+        public const string OPERATOR = "operator";
+        public const string OPERATOR_NAME = "operatorName";
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.Db
 {
@@ -472,5 +473,14 @@ namespace RenneZa.His.Models.Db
 
             set => SetValue(value, "FROM_FLAG");
         }
+
+        [JsonProperty]
+        public string FeeCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string FeeName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal? PlanPrice { get => GetValue<decimal?>(); set => SetValue(value); }
     }
 }

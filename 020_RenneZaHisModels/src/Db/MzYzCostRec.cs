@@ -245,5 +245,8 @@ namespace RenneZa.His.Models.Db
             get { return (bool?)GetValue("isLongPrescription"); }
             set { SetValue(value, "isLongPrescription"); }
         }
+
+        [JsonProperty]
+        public string FyzCode { get => GetString(); set => SetValue(value); }
     }
 }

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 namespace RenneZa.His.Models.Db
 {
     /// <summary>
@@ -275,5 +276,17 @@ namespace RenneZa.His.Models.Db
         public MzYzRec() {
             cJxwT5Abi5ieaPFhYb.VGBw0HDkD6ecRxNgrT.Q8VTS9Kzl3PlD();
         }
+
+        [JsonProperty]
+        public string FlowCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long GroupYzCode { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int GroupYzCodeType { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string state { get => GetString(); set => SetValue(value); }
     }
 }

@@ -248,5 +248,8 @@ namespace RenneZa.His.Models.Db
         public PwDrugDetail()
         {
         }
+
+        [JsonProperty]
+        public string YzThing { get => GetString(); set => SetValue(value); }
     }
 }

@@ -1,11 +1,8 @@
 using System;
 using System.Text;
 using RenneZa.Common;
-using RenneZa.Common.Attr;
 using RenneZa.Common.Converter;
-using RenneZa.Common.IDataReaderExtension;
 using RenneZa.Common.Model;
-using RenneZa.Common.Extension;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.Db

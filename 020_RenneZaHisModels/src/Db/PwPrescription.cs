@@ -346,5 +346,8 @@ namespace RenneZa.His.Models.Db
             get { return base.GetString("SignDigest"); }
             set { this.SetValue(value, "SignDigest"); }
         }
+
+        [JsonProperty]
+        public string MdtrtId { get => GetString(); set => SetValue(value); }
     }
 }

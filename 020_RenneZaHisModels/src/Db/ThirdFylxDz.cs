@@ -1,5 +1,4 @@
 using System.Text;
-using RenneZa.Common.Base;
 using RenneZa.Common.Model;
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using System.Text;
-using RenneZa.Common.Base;
 using RenneZa.Common.Model;
 using Newtonsoft.Json;
 
@@ -63,6 +62,9 @@ namespace RenneZa.His.Models.Db
 		[JsonProperty]
 		public string NewAddrVersion { get { return base.GetString("new_addr_version"); } set { SetValue(value, "new_addr_version"); } }
 		#endregion
+
+	    [JsonProperty]
+	    public string Ncc { get => GetString(); set => SetValue(value); }
 	}
 	#endregion
 }

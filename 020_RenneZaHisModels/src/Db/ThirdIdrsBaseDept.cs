@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using RenneZa.Common.Base;
 using RenneZa.Common.Model;
 using Newtonsoft.Json;
 

@@ -46,5 +46,7 @@ namespace RenneZa.His.Models.Db
 
 		#endregion Model
 
+	    [JsonProperty]
+	    public string FromCode { get => GetString(); set => SetValue(value); }
 	}
 }

@@ -41,7 +41,7 @@ namespace RenneZa.His.Models.Db
         public int? DoctorId
         {
             
-            get { return GetValue("DOCTOR_ID"); }
+            get { return (int?)GetValue("DOCTOR_ID"); }
             set { SetValue(value, "DOCTOR_ID"); }
         }
 

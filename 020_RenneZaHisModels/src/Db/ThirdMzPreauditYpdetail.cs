@@ -72,7 +72,7 @@ namespace RenneZa.His.Models.Db
         [Newtonsoft.Json.JsonProperty]
         public decimal? Ypje
         {
-            get { return GetValue("YPJE"); }
+            get { return (decimal?)GetValue("YPJE"); }
             set { SetValue(value, "YPJE"); }
         }
      

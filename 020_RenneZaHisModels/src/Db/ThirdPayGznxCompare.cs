@@ -77,7 +77,7 @@ namespace RenneZa.His.Models.Db
         public int? TransAmount
         {
          
-            get { return GetValue("TRANS_AMOUNT"); }
+            get { return (int?)GetValue("TRANS_AMOUNT"); }
             set { SetValue(value,"TRANS_AMOUNT"); }
         }
 
@@ -85,7 +85,7 @@ namespace RenneZa.His.Models.Db
         public int? ServiceCharge
         {
           
-            get { return GetValue("SERVICE_CHARGE"); }
+            get { return (int?)GetValue("SERVICE_CHARGE"); }
             set { SetValue(value, "SERVICE_CHARGE"); }
         }
 
@@ -93,7 +93,7 @@ namespace RenneZa.His.Models.Db
         public int? PayAmount
         {
             
-            get { return GetValue("PAY_AMOUNT"); }
+            get { return (int?)GetValue("PAY_AMOUNT"); }
             set { SetValue(value, "PAY_AMOUNT"); }
         }
 
@@ -101,7 +101,7 @@ namespace RenneZa.His.Models.Db
         public int? JfAmount
         {
         
-            get { return GetValue("JF_AMOUNT"); }
+            get { return (int?)GetValue("JF_AMOUNT"); }
             set { SetValue(value, "JF_AMOUNT"); }
         }
 
@@ -109,7 +109,7 @@ namespace RenneZa.His.Models.Db
         public int? Settlement
         {
             
-            get { return GetValue("SETTLEMENT"); }
+            get { return (int?)GetValue("SETTLEMENT"); }
             set { SetValue(value, "SETTLEMENT"); }
         }
 

@@ -1,5 +1,6 @@
-using RenneZa.Common.DbModels;
 using Newtonsoft.Json;
+using System;
+using RenneZa.Common.Converter;
 
 namespace RenneZa.His.Models.Db
 {
@@ -275,5 +276,103 @@ namespace RenneZa.His.Models.Db
         {
 
         }
+
+        [JsonProperty]
+        public string BigType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime CreationDate { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DailyFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Description { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DosageStep { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ExempFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string FeeFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string FeiLeiCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Flags { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HaveNDiffPriceType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HistoryFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HospCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IntlCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsFloatPrice { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsInternet { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Modifier { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime ModifyDate { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string NormalDose { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OpState { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OrgCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PriceFloat { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string QingFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SelfLimitedPay { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SmallType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SpecFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string StockFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TempSaveZlCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Type { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string WhoFlag { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string WholeName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YlSign { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ZlId { get => GetString(); set => SetValue(value); }
     }
 }

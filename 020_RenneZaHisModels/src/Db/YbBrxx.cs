@@ -124,6 +124,9 @@ namespace RenneZa.His.Models.Db
             get { return GetLong(); }
             set { SetValue(value); }
         }
+
+        [JsonProperty]
+        public int ValueNo { get => GetInt(); set => SetValue(value); }
     }
 
     /// <summary>

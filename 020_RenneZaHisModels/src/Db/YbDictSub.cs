@@ -105,10 +105,18 @@ namespace RenneZa.His.Models.Db
             // The JSON form of this flag comes from JavaBoolConvert, not the default bool
             // handling. Being bool?, null stays distinct from both the enabled and disabled
             // states.
-            get { return base.GetValue("IsUse"); }
+            get { return (bool?)base.GetValue("IsUse"); }
             set { SetValue(value, "IsUse"); }
         }
        
 
+        [JsonProperty]
+        public string YCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YlTypeName { get => GetString(); set => SetValue(value); }
     }
 }

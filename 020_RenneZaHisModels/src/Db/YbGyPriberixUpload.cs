@@ -51,7 +51,7 @@ namespace RenneZa.His.Models.Db
         {
             // 0 and -1 are the only codes named here. Keep readers in step if another value is
             // added.
-            get { return base.GetValue("Status"); }
+            get { return (int?)base.GetValue("Status"); }
             set { SetValue(value, "Status"); }
         }
 
@@ -73,7 +73,7 @@ namespace RenneZa.His.Models.Db
         {
             // This is nullable, unlike MzOrZy, so an upload record can exist with no uploader ID
             // set.
-            get { return base.GetValue("UserId"); }
+            get { return (long?)base.GetValue("UserId"); }
             set { SetValue(value, "UserId"); }
         }
 
@@ -96,7 +96,7 @@ namespace RenneZa.His.Models.Db
         {
             // JavaDateTimeConvert governs how this date is written and read in JSON. Changing the
             // converter changes the format other sides must parse.
-            get { return base.GetValue("UploadDate"); }
+            get { return (DateTime?)base.GetValue("UploadDate"); }
             set { SetValue(value, "UploadDate"); }
         }
 

@@ -41,7 +41,7 @@ namespace RenneZa.His.Models.Db
         {
             // 0 is an outpatient registration application and 1 a hospital application. Any other
             // value has no meaning defined here.
-            get { return base.GetValue("ApplyKind"); }
+            get { return (int?)base.GetValue("ApplyKind"); }
             set { SetValue(value, "ApplyKind"); }
         }
 
@@ -62,7 +62,7 @@ namespace RenneZa.His.Models.Db
         public int? UploadStatus
         {
             // This uses the same 0 normal / -1 abnormal codes as Status in YbGyPriberixYkCaiGouUpload.
-            get { return base.GetValue("UploadStatus"); }
+            get { return (int?)base.GetValue("UploadStatus"); }
             set { SetValue(value, "UploadStatus"); }
         }
 
@@ -85,7 +85,7 @@ namespace RenneZa.His.Models.Db
         {
             // The JSON date format comes from JavaDateTimeConvert, the same converter as the other
             // upload records.
-            get { return base.GetValue("UploadTime"); }
+            get { return (DateTime?)base.GetValue("UploadTime"); }
             set { SetValue(value, "UploadTime"); }
         }
 
@@ -95,7 +95,7 @@ namespace RenneZa.His.Models.Db
        [JsonProperty]
         public long? UserId
         {
-            get { return base.GetValue("UserId"); }
+            get { return (long?)base.GetValue("UserId"); }
             set { SetValue(value, "UserId"); }
         }
        

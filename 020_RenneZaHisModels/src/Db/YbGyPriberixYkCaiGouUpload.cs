@@ -41,7 +41,7 @@ namespace RenneZa.His.Models.Db
         {
             // 0 means normal and -1 abnormal. Being int?, null is a third state, separate from
             // both.
-            get { return base.GetValue("Status"); }
+            get { return (int?)base.GetValue("Status"); }
             set { SetValue(value, "Status"); }
         }
 
@@ -61,7 +61,7 @@ namespace RenneZa.His.Models.Db
        [JsonProperty]
         public long? UserId
         {
-            get { return base.GetValue("UserId"); }
+            get { return (long?)base.GetValue("UserId"); }
             set { SetValue(value, "UserId"); }
         }
 
@@ -74,7 +74,7 @@ namespace RenneZa.His.Models.Db
         {
             // This uses JavaDateTimeConvert, like the other upload tables, so dates serialise the
             // same way across them.
-            get { return base.GetValue("UploadTime"); }
+            get { return (DateTime?)base.GetValue("UploadTime"); }
             set { SetValue(value, "UploadTime"); }
         }
        

@@ -1,7 +1,6 @@
 namespace RenneZa.His.Models.Db
 {
     using Common.Converter;
-    using Common.Extension;
     using Common.Model;
     using Newtonsoft.Json;
     using System;

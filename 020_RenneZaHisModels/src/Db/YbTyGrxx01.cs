@@ -323,5 +323,35 @@ namespace RenneZa.His.Models.Db
             get { return (DateTime?)GetValue("CreateDate"); }
             set { SetValue(value, "CreateDate"); }
         }
+
+        [JsonProperty]
+        public string AddPsnDc { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Code { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrgBilId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Idcard { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MdtrtSetlIds { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PatientId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PatientName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegBilType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegisterAlId { get => GetString(); set => SetValue(value); }
     }
 }

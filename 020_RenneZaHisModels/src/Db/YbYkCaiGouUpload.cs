@@ -26,7 +26,7 @@ namespace RenneZa.His.Models.Db
         /// </summary>
         [JsonProperty]
         /// 上传状态
-        public Int32? Status { get => GetValue();set => SetValue(value); }
+        public Int32? Status { get => (int?)GetValue();set => SetValue(value); }
 
         
         [JsonProperty]
@@ -35,7 +35,7 @@ namespace RenneZa.His.Models.Db
         
         [JsonProperty]
         /// 上传用户Id
-        public Int64? UserId { get => GetValue();set => SetValue(value); }
+        public Int64? UserId { get => (long?)GetValue();set => SetValue(value); }
         
         /// <summary>
         /// Read and written as a Java timestamp through the converter, not as ISO date text.
@@ -43,7 +43,7 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         [JsonConverter(typeof(JavaDateTimeConvert))]
         /// 上传时间
-        public DateTime? UploadTime { get => GetValue();set => SetValue(value); }
+        public DateTime? UploadTime { get => (DateTime?)GetValue();set => SetValue(value); }
         
     }
 }

@@ -39,11 +39,11 @@ namespace RenneZa.His.Models.Db
         
         [JsonProperty]
         /// 上传状态
-        public Int32? Status { get => GetValue();set => SetValue(value); }
+        public Int32? Status { get => (int?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// 上传用户Id
-        public Int64? UserId { get => GetValue();set => SetValue(value); }
+        public Int64? UserId { get => (long?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// 上传用户名称
@@ -52,7 +52,7 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         [JsonConverter(typeof(JavaDateTimeConvert))]
         /// 上传时间
-        public DateTime? UploadTime { get => GetValue();set => SetValue(value); }
+        public DateTime? UploadTime { get => (DateTime?)GetValue();set => SetValue(value); }
                                      	
         /// <summary>
         /// These five InvChg fields record the stock-change upload with its own id, status, user
@@ -64,11 +64,11 @@ namespace RenneZa.His.Models.Db
         
         [JsonProperty]
         /// InvChgUploadStatus
-        public Int32? InvChgUploadStatus { get => GetValue();set => SetValue(value); }
+        public Int32? InvChgUploadStatus { get => (int?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// InvChgUploadUserId
-        public Int64? InvChgUploadUserId { get => GetValue();set => SetValue(value); }
+        public Int64? InvChgUploadUserId { get => (long?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// InvChgUploadUserName
@@ -80,7 +80,7 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         [JsonConverter(typeof(JavaDateTimeConvert))]
         /// InvChgUploadTime
-        public DateTime? InvChgUploadTime { get => GetValue();set => SetValue(value); }
+        public DateTime? InvChgUploadTime { get => (DateTime?)GetValue();set => SetValue(value); }
         
         /// <summary>
         /// Stored as a string here but as a long on YbZyCostDetail.UploadId, so matching the two

@@ -42,23 +42,23 @@ namespace RenneZa.His.Models.Db
         /// </summary>
         [JsonProperty]
         /// 自费比列
-        public decimal? SelfpayProp { get => GetValue();set => SetValue(value); }
+        public decimal? SelfpayProp { get => (decimal?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// 全自费金额/项目个人自付金额
-        public decimal? FulamtOwnpayAmt { get => GetValue();set => SetValue(value); }
+        public decimal? FulamtOwnpayAmt { get => (decimal?)GetValue();set => SetValue(value); }
 
         [JsonProperty]
         /// 超限价自付金额
-        public decimal? OverlmtAmt { get => GetValue();set => SetValue(value); }
+        public decimal? OverlmtAmt { get => (decimal?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// 先行自付金额
-        public decimal? PreselfpayAmt { get => GetValue();set => SetValue(value); }
+        public decimal? PreselfpayAmt { get => (decimal?)GetValue();set => SetValue(value); }
         
         [JsonProperty]
         /// 符合政策范围金额
-        public decimal? InscpScpAmt { get => GetValue();set => SetValue(value); }
+        public decimal? InscpScpAmt { get => (decimal?)GetValue();set => SetValue(value); }
 
         [JsonProperty]
         /// 收费项目等级

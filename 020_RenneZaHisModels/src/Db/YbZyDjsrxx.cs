@@ -23,45 +23,45 @@ namespace RenneZa.His.Models.Db
             // separate method at run time. New properties should copy this shape exactly,
             // attribute included.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string HospitalCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Grbm
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string YlType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Code
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -69,9 +69,9 @@ namespace RenneZa.His.Models.Db
         public string Name
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -79,9 +79,9 @@ namespace RenneZa.His.Models.Db
         public string Value
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -90,36 +90,36 @@ namespace RenneZa.His.Models.Db
         public string YbDjlsh
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string GroupId
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string GroupName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string ValueCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
     }
 }

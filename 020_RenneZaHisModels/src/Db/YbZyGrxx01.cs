@@ -18,18 +18,18 @@ namespace RenneZa.His.Models.Db
         public string HisRegCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string HospitalCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         /// <summary>
@@ -40,27 +40,27 @@ namespace RenneZa.His.Models.Db
         public int MedicalTypeCode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetInt(null);
+            get => GetInt();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public int HisBusType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetInt(null);
+            get => GetInt();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string PsnNo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -68,9 +68,9 @@ namespace RenneZa.His.Models.Db
         public string PsnCertType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -78,36 +78,36 @@ namespace RenneZa.His.Models.Db
         public string Certno
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string PsnName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Sex
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Nationality
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -123,9 +123,9 @@ namespace RenneZa.His.Models.Db
             // InvalidCastException if the stored object is anything other than a boxed DateTime,
             // such as a date string.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => (DateTime?)GetValue(null);
+            get => (DateTime?)GetValue();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -137,9 +137,9 @@ namespace RenneZa.His.Models.Db
         public string Age
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -150,18 +150,18 @@ namespace RenneZa.His.Models.Db
             // 12.5 held as double, throws InvalidCastException instead of converting. A null from
             // GetValue gives null.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => (decimal?)GetValue(null);
+            get => (decimal?)GetValue();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Insuretype
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -169,9 +169,9 @@ namespace RenneZa.His.Models.Db
         public string PsnType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -179,18 +179,18 @@ namespace RenneZa.His.Models.Db
         public string InsuplcAdmdvs
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string EmpName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
@@ -199,9 +199,9 @@ namespace RenneZa.His.Models.Db
             // The same exact-type rule applies here: only a boxed int or null unboxes to int?, so
             // a stored long or short throws.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => (int?)GetValue(null);
+            get => (int?)GetValue();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         /// <summary>
@@ -212,90 +212,90 @@ namespace RenneZa.His.Models.Db
         public string Rc1
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc2
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc3
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc4
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc5
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc6
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc7
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc8
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc9
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
         [JsonProperty]
         public string Rc10
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => GetString(null);
+            get => GetString();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
 
 
@@ -309,9 +309,9 @@ namespace RenneZa.His.Models.Db
         public DateTime? CreateDate
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => (DateTime?)GetValue(null);
+            get => (DateTime?)GetValue();
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetValue(value, null);
+            set => SetValue(value);
         }
     }
 }

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Text;
-using RenneZa.Common.Attrs;
-using RenneZa.Common.Attrs.Converter;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
 

@@ -98,5 +98,8 @@ namespace RenneZa.His.Models.Db
 			// call in any constructor added here.
 			InitProperty();
         }
+
+        [JsonProperty]
+        public int ValueNo { get => GetInt(); set => SetValue(value); }
     }
 }

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using RenneZa.Common.Converter;
-using RenneZa.Common.Enums;
 using RenneZa.Common.Model;
 
 namespace RenneZa.His.Models.Db

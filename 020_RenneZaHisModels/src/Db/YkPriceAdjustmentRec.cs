@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Newtonsoft.Json;
-using RenneZa.Common.Attr;
 using RenneZa.Common.Model;
 using RenneZa.Common.Converter;
     namespace RenneZa.His.Models.Db

@@ -99,5 +99,17 @@ namespace RenneZa.His.Models.Db
 			get { return GetDateTime(DateTime.Now,"CreateDate"); }
 			set { SetValue(value, "CreateDate"); }
 		}
+
+	    [JsonProperty]
+	    public string DocumentNumber { get => GetString(); set => SetValue(value); }
+
+	    [JsonProperty]
+	    public string GoodsNumber { get => GetString(); set => SetValue(value); }
+
+	    [JsonProperty]
+	    public string Manufacturer { get => GetString(); set => SetValue(value); }
+
+	    [JsonProperty]
+	    public string SupervisorId { get => GetString(); set => SetValue(value); }
 	}
 }

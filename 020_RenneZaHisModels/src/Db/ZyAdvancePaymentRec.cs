@@ -1,4 +1,3 @@
-using RenneZa.His.Models.Wiki;
 using RenneZa.Common.Model;
 using Newtonsoft.Json;
 using System;

@@ -3,7 +3,6 @@ using System;
 using RenneZa.Common;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
-using RenneZa.Extend.View;
 
 namespace RenneZa.His.Models.Db
 {

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using System;
-using RenneZa.Common.Attribute;
 using RenneZa.Common.Converter;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Model;
 
 namespace RenneZa.His.Models.Db

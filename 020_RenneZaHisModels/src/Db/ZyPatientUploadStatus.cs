@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using RenneZa.Common.Attributes;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
 

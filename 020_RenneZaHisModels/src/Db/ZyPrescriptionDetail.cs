@@ -543,5 +543,13 @@ namespace RenneZa.His.Models.Db
                 SetValue(value, "special_usage");
             }
         }
+
+        [JsonProperty]
+        public string Frequency { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// Response node holding the detail rows of the patient cost-detail and audit queries.
+        /// </summary>
+        public const string GET_PRESCRIPTION_DETAIL = "zy_prescription_detail";
     }
 }

@@ -1177,5 +1177,15 @@ namespace RenneZa.His.Models.Db
             get { return GetString(nameof(IdNoType)); }
             set { this.SetValue(value, nameof(IdNoType)); }
         }
+
+        /// <summary>
+        /// 主键, kept under "Id" as ZyRegisterInfoModel.Id is.
+        /// </summary>
+        [JsonProperty]
+        public long? Id
+        {
+            get { return GetValue<long?>(nameof(Id)); }
+            set { SetValue(value, nameof(Id)); }
+        }
     }
 }

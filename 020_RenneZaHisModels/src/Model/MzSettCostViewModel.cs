@@ -1,5 +1,6 @@
 using RenneZa.Common;
 using RenneZa.His.Models.Db;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.Model
 {
@@ -231,5 +232,28 @@ namespace RenneZa.His.Models.Model
         }
         
 
+        [JsonProperty]
+        public string ClinicSlipCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal De3 { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HjTotalCost { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool IsYb { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ItemId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal Num { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Tjr { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TotalCost { get => GetString(); set => SetValue(value); }
     }
 }

@@ -1,5 +1,7 @@
 using Newtonsoft.Json;
 using RenneZa.His.Models.Db;
+using System;
+using RenneZa.Common.Converter;
 
 namespace RenneZa.His.Models.Model
 {
@@ -83,5 +85,96 @@ namespace RenneZa.His.Models.Model
             set { SetValue(value, "IsDispart"); }
         }
 
+        [JsonProperty]
+        public decimal ActuallyAmount { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal Aumont { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string CityLevel { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string CreatDoctorName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime CreatTime { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string FareShowName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string GhopId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsGhFee { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int IsLisPro { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool IsLockHistory { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool IsPs { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime Kdate { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MzYzCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MzYzRecViewModel { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int NdType { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Number { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OrderStatus { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProjectCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RecStatus { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RecipeType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Status { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TordaViobId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzCostId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long? YzRecDbId { get => GetValue<long?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzRecId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzRecTordaViobId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzSn { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YzTypeCode { get => GetString(); set => SetValue(value); }
     }
 }

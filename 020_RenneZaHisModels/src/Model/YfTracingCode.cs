@@ -79,5 +79,194 @@ namespace RenneZa.His.Models.Model
         public YfTracingCode()
         {
         }
+
+        [JsonProperty]
+        public int? AccQty { get => GetValue<int?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Administration { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string AttribInd { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string BarCode1 { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string BePh { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string BedNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public double BindPercentage { get => GetDouble(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string CertificateNumber { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DepCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DepName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DispId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DistUserId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrugCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrugContainer { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrugType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string EntireCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Fdacode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Frequency { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Gmp { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string GmpName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IS_SPEC { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsEnable { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsSpecialDrug { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Model { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Mrn { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string NewPrice { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OrderNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string OverdueTime { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PH { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int? PackNum { get => GetValue<int?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PatId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PatName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdFormCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdFormName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdLicNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdOrgCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdOrgName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdercAliasAddress { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProdercAllias { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductTime { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductionAddress { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Qty { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegistrationCerName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string RegistrationCerNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int ScanCount { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SerialIndex { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SinDoseText { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Spec { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SputumSCCMDR { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string StoCodeAccepted { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string StoCodeAcceptedHigh { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string StoCon { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TotalCnt { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TraceStateDesc { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string UnqualDeclaration { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public long ValidEnd { get => GetLong(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Visitid { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YwryId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ZS { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ZsUpCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ZxbzsmCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ZylBmFormat { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ita_qty { get => GetString(); set => SetValue(value); }
     }
 }

@@ -18,7 +18,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public decimal? Advances
 		{
-			get { return GetValue(nameof(Advances)); }
+			get { return (decimal?)GetValue(nameof(Advances)); }
 			set { SetValue(value, nameof(Advances)); }
 		}
 		[JsonProperty]
@@ -45,7 +45,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? BedId
 		{
-			get { return GetValue(nameof(BedId)); }
+			get { return (long?)GetValue(nameof(BedId)); }
 			set { SetValue(value, nameof(BedId)); }
 		}
 
@@ -53,7 +53,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? DeptOpRecType
 		{
-			get { return GetValue(nameof(DeptOpRecType)); }
+			get { return (int?)GetValue(nameof(DeptOpRecType)); }
 			set { SetValue(value, nameof(DeptOpRecType)); }
 		}
 
@@ -106,7 +106,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? ZyDoctorIdLong
 		{
-			get { return GetValue(nameof(ZyDoctorIdLong)); }
+			get { return (long?)GetValue(nameof(ZyDoctorIdLong)); }
 			set { SetValue(value, nameof(ZyDoctorIdLong)); }
 		}
 
@@ -170,7 +170,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaDateTimeConvert))]
 		public DateTime? BirthDate
 		{
-			get { return GetValue(nameof(BirthDate)); }
+			get { return (DateTime?)GetValue(nameof(BirthDate)); }
 			set { SetValue(value, nameof(BirthDate)); }
 		}
 		[JsonProperty]
@@ -288,7 +288,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaDateTimeConvert))]
 		public DateTime? ChuYuanDate
 		{
-			get { return GetValue(nameof(ChuYuanDate)); }
+			get { return (DateTime?)GetValue(nameof(ChuYuanDate)); }
 			set { SetValue(value, nameof(ChuYuanDate)); }
 		}
 
@@ -307,7 +307,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? KzrDoctorId
 		{
-			get { return GetValue(nameof(KzrDoctorId)); }
+			get { return (long?)GetValue(nameof(KzrDoctorId)); }
 			set { SetValue(value, nameof(KzrDoctorId)); }
 		}
 
@@ -315,21 +315,21 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? ZrDoctorId
 		{
-			get { return GetValue(nameof(ZrDoctorId)); }
+			get { return (long?)GetValue(nameof(ZrDoctorId)); }
 			set { SetValue(value, nameof(ZrDoctorId)); }
 		}
 
 		[JsonProperty]
 		public long? ZzDoctorId
 		{
-			get { return GetValue(nameof(ZzDoctorId)); }
+			get { return (long?)GetValue(nameof(ZzDoctorId)); }
 			set { SetValue(value, nameof(ZzDoctorId)); }
 		}
 
 		[JsonProperty]
 		public long? SxDoctorId
 		{
-			get { return GetValue(nameof(SxDoctorId)); }
+			get { return (long?)GetValue(nameof(SxDoctorId)); }
 			set { SetValue(value, nameof(SxDoctorId)); }
 		}
 
@@ -375,7 +375,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IsPuerpera
 		{
-			get { return GetValue(nameof(IsPuerpera)); }
+			get { return (bool?)GetValue(nameof(IsPuerpera)); }
 			set { SetValue(value, nameof(IsPuerpera)); }
 		}
 
@@ -388,21 +388,21 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? AgeMonth
 		{
-			get { return GetValue(nameof(AgeMonth)); }
+			get { return (int?)GetValue(nameof(AgeMonth)); }
 			set { SetValue(value, nameof(AgeMonth)); }
 		}
 
 		[JsonProperty]
 		public int? AgeDay
 		{
-			get { return GetValue(nameof(AgeDay)); }
+			get { return (int?)GetValue(nameof(AgeDay)); }
 			set { SetValue(value, nameof(AgeDay)); }
 		}
 
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfJrlj
 		{
-			get { return GetValue(nameof(IfJrlj)); }
+			get { return (bool?)GetValue(nameof(IfJrlj)); }
 			set { SetValue(value, nameof(IfJrlj)); }
 		}
 		[JsonProperty]
@@ -447,7 +447,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? PatientId
 		{
-			get { return GetValue(nameof(PatientId)); }
+			get { return (long?)GetValue(nameof(PatientId)); }
 			// Whichever of Id and PatientId is assigned last decides Id. Newtonsoft assigns
 			// members in the order the JSON lists them, so a payload that lists Id after PatientId
 			// keeps its own Id, while one that lists PatientId last replaces it.
@@ -547,7 +547,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaDateTimeConvert))]
 		public DateTime? InqzDate
 		{
-			get { return GetValue(nameof(InqzDate)); }
+			get { return (DateTime?)GetValue(nameof(InqzDate)); }
 			set { SetValue(value, nameof(InqzDate)); }
 		}
 
@@ -608,13 +608,13 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? QjNum
 		{
-			get { return GetValue(nameof(QjNum)); }
+			get { return (int?)GetValue(nameof(QjNum)); }
 			set { SetValue(value, nameof(QjNum)); }
 		}
 		[JsonProperty]
 		public int? SuccNum
 		{
-			get { return GetValue(nameof(SuccNum)); }
+			get { return (int?)GetValue(nameof(SuccNum)); }
 			set { SetValue(value, nameof(SuccNum)); }
 		}
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
@@ -633,13 +633,13 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? Autopsy
 		{
-			get { return GetValue(nameof(Autopsy)); }
+			get { return (int?)GetValue(nameof(Autopsy)); }
 			set { SetValue(value, nameof(Autopsy)); }
 		}
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public int? IfSjbl
 		{
-			get { return GetValue(nameof(IfSjbl)); }
+			get { return (int?)GetValue(nameof(IfSjbl)); }
 			set { SetValue(value, nameof(IfSjbl)); }
 		}
 		[JsonProperty]
@@ -666,14 +666,14 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? BabyBirthWeight
 		{
-			get { return GetValue(nameof(BabyBirthWeight)); }
+			get { return (int?)GetValue(nameof(BabyBirthWeight)); }
 			set { SetValue(value, nameof(BabyBirthWeight)); }
 		}
 
 		[JsonProperty]
 		public int? BabyWeight
 		{
-			get { return GetValue(nameof(BabyWeight)); }
+			get { return (int?)GetValue(nameof(BabyWeight)); }
 			set { SetValue(value, nameof(BabyWeight)); }
 		}
 
@@ -728,7 +728,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IsAllergy
 		{
-			get { return GetValue(nameof(IsAllergy)); }
+			get { return (bool?)GetValue(nameof(IsAllergy)); }
 			set { SetValue(value, nameof(IsAllergy)); }
 		}
 
@@ -742,7 +742,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? DaysRinpFlag31
 		{
-			get { return GetValue(nameof(DaysRinpFlag31)); }
+			get { return (bool?)GetValue(nameof(DaysRinpFlag31)); }
 			set { SetValue(value, nameof(DaysRinpFlag31)); }
 		}
 
@@ -820,42 +820,42 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public double? Sxpzred
 		{
-			get { return GetValue(nameof(Sxpzred)); }
+			get { return (double?)GetValue(nameof(Sxpzred)); }
 			set { SetValue(value, nameof(Sxpzred)); }
 		}
 
 		[JsonProperty]
 		public double? SxpzsmAll
 		{
-			get { return GetValue(nameof(SxpzsmAll)); }
+			get { return (double?)GetValue(nameof(SxpzsmAll)); }
 			set { SetValue(value, nameof(SxpzsmAll)); }
 		}
 
 		[JsonProperty]
 		public double? SxpzBlood
 		{
-			get { return GetValue(nameof(SxpzBlood)); }
+			get { return (double?)GetValue(nameof(SxpzBlood)); }
 			set { SetValue(value, nameof(SxpzBlood)); }
 		}
 
 		[JsonProperty]
 		public double? SxpzallBlood
 		{
-			get { return GetValue(nameof(SxpzallBlood)); }
+			get { return (double?)GetValue(nameof(SxpzallBlood)); }
 			set { SetValue(value, nameof(SxpzallBlood)); }
 		}
 
 		[JsonProperty]
 		public double? Sxpzother
 		{
-			get { return GetValue(nameof(Sxpzother)); }
+			get { return (double?)GetValue(nameof(Sxpzother)); }
 			set { SetValue(value, nameof(Sxpzother)); }
 		}
 
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? Ryqjwyzl
 		{
-			get { return GetValue(nameof(Ryqjwyzl)); }
+			get { return (bool?)GetValue(nameof(Ryqjwyzl)); }
 			set { SetValue(value, nameof(Ryqjwyzl)); }
 		}
 
@@ -876,7 +876,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? Blight
 		{
-			get { return GetValue(nameof(Blight)); }
+			get { return (bool?)GetValue(nameof(Blight)); }
 			set { SetValue(value, nameof(Blight)); }
 		}
 
@@ -911,14 +911,14 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfAdvantage
 		{
-			get { return GetValue(nameof(IfAdvantage)); }
+			get { return (bool?)GetValue(nameof(IfAdvantage)); }
 			set { SetValue(value, nameof(IfAdvantage)); }
 		}
 
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfDifficulty
 		{
-			get { return GetValue(nameof(IfDifficulty)); }
+			get { return (bool?)GetValue(nameof(IfDifficulty)); }
 			set { SetValue(value, nameof(IfDifficulty)); }
 		}
 
@@ -939,35 +939,35 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfWz
 		{
-			get { return GetValue(nameof(IfWz)); }
+			get { return (bool?)GetValue(nameof(IfWz)); }
 			set { SetValue(value, nameof(IfWz)); }
 		}
 
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfJz
 		{
-			get { return GetValue(nameof(IfJz)); }
+			get { return (bool?)GetValue(nameof(IfJz)); }
 			set { SetValue(value, nameof(IfJz)); }
 		}
 
 		[JsonProperty, JsonConverter(typeof(JavaBoolConvert))]
 		public bool? IfYnqk
 		{
-			get { return GetValue(nameof(IfYnqk)); }
+			get { return (bool?)GetValue(nameof(IfYnqk)); }
 			set { SetValue(value, nameof(IfYnqk)); }
 		}
 
 		[JsonProperty]
 		public double? Blscore
 		{
-			get { return GetValue(nameof(Blscore)); }
+			get { return (double?)GetValue(nameof(Blscore)); }
 			set { SetValue(value, nameof(Blscore)); }
 		}
 
 		[JsonProperty]
 		public long? QcDoctorId
 		{
-			get { return GetValue(nameof(QcDoctorId)); }
+			get { return (long?)GetValue(nameof(QcDoctorId)); }
 			set { SetValue(value, nameof(QcDoctorId)); }
 		}
 
@@ -988,7 +988,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty, JsonConverter(typeof(JavaDateTimeConvert))]
 		public DateTime? QcDate
 		{
-			get { return GetValue(nameof(QcDate)); }
+			get { return (DateTime?)GetValue(nameof(QcDate)); }
 			set { SetValue(value, nameof(QcDate)); }
 		}
 
@@ -1051,7 +1051,7 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public long? BldAmt
 		{
-			get { return GetValue(nameof(BldAmt)); }
+			get { return (long?)GetValue(nameof(BldAmt)); }
 			set { SetValue(value, nameof(BldAmt)); }
 		}
 
@@ -1079,28 +1079,28 @@ namespace RenneZa.His.Models.Model
 		[JsonProperty]
 		public int? HuliLv1
 		{
-			get { return GetValue(nameof(HuliLv1)); }
+			get { return (int?)GetValue(nameof(HuliLv1)); }
 			set { SetValue(value, nameof(HuliLv1)); }
 		}
 
 		[JsonProperty]
 		public int? HuliLv2
 		{
-			get { return GetValue(nameof(HuliLv2)); }
+			get { return (int?)GetValue(nameof(HuliLv2)); }
 			set { SetValue(value, nameof(HuliLv2)); }
 		}
 
 		[JsonProperty]
 		public int? HuliLv3
 		{
-			get { return GetValue(nameof(HuliLv3)); }
+			get { return (int?)GetValue(nameof(HuliLv3)); }
 			set { SetValue(value, nameof(HuliLv3)); }
 		}
 
 		[JsonProperty]
 		public int? HuliLv0
 		{
-			get { return GetValue(nameof(HuliLv0)); }
+			get { return (int?)GetValue(nameof(HuliLv0)); }
 			set { SetValue(value, nameof(HuliLv0)); }
 		}
 

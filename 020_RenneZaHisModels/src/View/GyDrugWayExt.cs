@@ -1,7 +1,5 @@
 using RenneZa.His.Models.Db;
 using Newtonsoft.Json;
-using RenneZa.His.Models.DbBusiness;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.Models.View

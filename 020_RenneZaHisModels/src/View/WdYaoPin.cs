@@ -1,6 +1,8 @@
 using System.Text;
 using Newtonsoft.Json;
-using RenneZa.Common.ExtensionMethod;
+using System;
+using RenneZa.Common.Converter;
+using System.Collections.Generic;
 namespace RenneZa.His.Models.View
 {
     public class WdYaoPin:AttributeBaseModel
@@ -376,5 +378,105 @@ namespace RenneZa.His.Models.View
 		/// </summary>
 		[JsonProperty]
 		public string SoldevexDrugId   { get { return this.GetString("SoldevexDrugId"); } set { this.SetValue(value, "SoldevexDrugId"); } }
+
+        [JsonProperty]
+        public string AssistCost { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool Checked { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Credence { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HasDictate { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string HisFinanceCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int InPrice { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool IsEnable { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsNhiBxsyZfbl { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string IsZiFeiYao { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string LastModifyOperatorId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime? LastModifyTime { get => GetValue<DateTime?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool MaDC_Id { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ModifyTime { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int OldSoldevexDrugId { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Operator { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductionUnit { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProjCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PsYear { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public double SellRatio { get => GetDouble(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SplitTime { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Standard { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string UsabilitySign { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string WareHouse_Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Warehouse { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YiBaoType { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string YpId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int YsBindJiaChenglv { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int YsBindWuliaoCodeJc { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string uuid { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// A copy holding its own store with the same values; listeners of this object are not
+        /// carried over.
+        /// </summary>
+        public object Clone()
+        {
+            return new WdYaoPin { KeyValues = new Dictionary<string, object>(KeyValues) };
+        }
     }
 }

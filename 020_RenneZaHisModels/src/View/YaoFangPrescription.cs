@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Paging;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.View
 {
@@ -144,5 +143,29 @@ namespace RenneZa.His.Models.View
             get { return _PrescriptionDetails; }
             set { _PrescriptionDetails = value; }
         }
+
+        [JsonProperty]
+        public List<ZyYaoFangPrescriptionDetail> Details { get => GetValue<List<ZyYaoFangPrescriptionDetail>>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int DetailsCount { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int FyStatus { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Id { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MemoryIds { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MemoryNames { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TraceNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int VerifyYzy { get => GetInt(); set => SetValue(value); }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using RenneZa.His.Models.Db;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.View
 {
@@ -40,5 +41,14 @@ namespace RenneZa.His.Models.View
             }
         }
         #endregion
+
+        [JsonProperty]
+        public string ApplyNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public List<ZyPrescriptionDetailExt> ChuFangDetailsDatas { get => GetValue<List<ZyPrescriptionDetailExt>>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string WardIo { get => GetString(); set => SetValue(value); }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Paging;
 
 namespace RenneZa.His.Models.View
 {

@@ -1,6 +1,4 @@
-using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Paging;
 
 namespace RenneZa.His.Models.View
 {

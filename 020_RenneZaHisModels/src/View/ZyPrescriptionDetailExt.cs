@@ -1,4 +1,7 @@
 using RenneZa.His.Models.Db;
+using Newtonsoft.Json;
+using System;
+using RenneZa.Common.Converter;
 
 namespace RenneZa.His.Models.View
 {
@@ -117,5 +120,60 @@ namespace RenneZa.His.Models.View
             get { return GetString("ProductBatch"); }
             set { this.SetValue(value, "ProductBatch"); }
         }
+
+        [JsonProperty]
+        public int ChnFlag { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime CreateTime { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int Days { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Depart { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Distributing { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal DoseNum { get => GetDecimal(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int DrugFlag { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrugInstruction { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string LongNameWithSpec { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PackSpec { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductSpec { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ProductUnit { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool SelectedState { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SelfMenu { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SkinTestResult { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TraceCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string TradeCode { get => GetString(); set => SetValue(value); }
     }
 }

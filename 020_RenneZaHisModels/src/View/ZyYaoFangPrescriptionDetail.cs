@@ -1,4 +1,5 @@
 using RenneZa.His.Models.Db;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.Models.View
 {
@@ -40,5 +41,41 @@ namespace RenneZa.His.Models.View
         /// store, so it holds only what was assigned on this instance.
         /// </summary>
         public int MaxBackCoun { get { return maxBackCount; } set { maxBackCount = value; } }
+
+        [JsonProperty]
+        public long? Amount { get => GetValue<long?>(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string CreatedTime { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DosageUnit { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string DrugBatchNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Executor { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string MedicationGroupNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Mo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string PatientCode { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Sample { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SampleUnit { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Supplier { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string SupplierInvoiceCost { get => GetString(); set => SetValue(value); }
     }
 }
