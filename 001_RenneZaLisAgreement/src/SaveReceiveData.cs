@@ -39,16 +39,16 @@ namespace RenneZa.Lis.Agreement
             string ErrorMsg = "";
             try
             {
-                var result = ServiceRequestV2
+                dynamic result = ServiceRequestV2
                     .Post(SAVE_PACKET)
                     .Json()
                     .AddDataValues(equpiData)
                     .Request()
                     .ResponseEntity
                     .One();
-                // Only a result that tests true contributes its reason; otherwise the returned
+                // Only a result that is present contributes its reason; otherwise the returned
                 // message stays empty.
-                if (result)
+                if (result != null)
                 {
                     ErrorMsg = result.reason;
                 }
@@ -80,7 +80,7 @@ namespace RenneZa.Lis.Agreement
                  basePath = AppDomain.CurrentDomain.BaseDirectory;
             }
             var strFilePath = Path.Combine(basePath, strImagePath);
-            if (!File.Exists(strFilePath))
+            if (!System.IO.File.Exists(strFilePath))
             {
                 log.Error("图片存储路径不存在");
                 return "";
@@ -106,7 +106,7 @@ namespace RenneZa.Lis.Agreement
                 try
                 {
                     var data = serviceRequest.Request(FileConstant.FILE_REQUEST_URL);
-                    reason = data.ResponseEntity.One().reason;
+                    reason = ((dynamic)data.ResponseEntity.One()).reason;
                     if (!string.IsNullOrEmpty(reason))
                         break;
                 }

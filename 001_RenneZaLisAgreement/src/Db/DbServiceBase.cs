@@ -40,7 +40,7 @@ namespace RenneZa.Lis.Agreement.Db
             }
             else if (connectStr.Contains("firebi"))
             {
-                dbType = DbType.SqlServer;
+                dbType = DbType.FireBird;
             }
 
             switch (dbType)

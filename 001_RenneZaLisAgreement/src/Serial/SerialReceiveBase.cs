@@ -166,6 +166,21 @@ namespace RenneZa.Lis.Agreement.Serial
                     byte[] btTemp = new byte[serialPort.ReadBufferSize];
 
                     int iRecLen = serialPort.Read(btTemp, 0, btTemp.Length);
+                    ReceiveBytes(btTemp, iRecLen);
+                }
+            }
+            catch (Exception)
+            { }
+        }
+
+        /// <summary>
+        /// Frames one read of iRecLen bytes from the port and hands each whole packet to ReadReceived.
+        /// </summary>
+        protected void ReceiveBytes(byte[] btTemp, int iRecLen)
+        {
+            try
+            {
+                {
                     bool isWrite = false;
                     // Three modes are chosen by which flags were set (0xFF means unset). With no
                     // flags, each read is a packet. With all flags, handshake framing is used.
@@ -417,7 +432,7 @@ namespace RenneZa.Lis.Agreement.Serial
         private void InitializeTimerBegin()
         {
             // Answers the begin handshake at once with BeginReply.
-            serialPort.Write(new[] { BeginReply }, 0, 1);
+            SerialResponse(new[] { BeginReply });
         }
 
         private void BeginWrite(object sender, ElapsedEventArgs e)
@@ -427,7 +442,7 @@ namespace RenneZa.Lis.Agreement.Serial
 
         private void InitializeTimerEnd()
         {
-            serialPort.Write(new[] { EndReply }, 0, 1);
+            SerialResponse(new[] { EndReply });
         }
 
         private void EndWrite(object sender, ElapsedEventArgs e)
