@@ -4,15 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Util;
-using RenneZa.Controls.MaterialDesign;
-using RenneZa.DB.Entity;
 using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Model;
 using System.Collections.Generic;
 using RenneZa.DB.SQLite;
 using Newtonsoft.Json;
-using RenneZa.DB.Main;
 using System.Windows.Controls.Primitives;
 using System.Collections;
 using System.Timers;
@@ -143,7 +140,7 @@ namespace RenneZa.Controls.Component
                         dynamic k = GetValue(v, tt[0]);
                         if (k != null)
                         {
-                            r += NumberUtil.GetDecimal(k.ToString());
+                            r += NumberUtil.ToDecimal(k.ToString());
                         }
                     }
                     // The sum keeps decimal's default formatting, with no fixed number of places.
@@ -158,7 +155,7 @@ namespace RenneZa.Controls.Component
                         dynamic k = GetValue(v, tt[0]);
                         if (k != null)
                         {
-                            r += NumberUtil.GetDecimal(k.ToString());
+                            r += NumberUtil.ToDecimal(k.ToString());
                             n++;
                         }
                     }
@@ -187,7 +184,7 @@ namespace RenneZa.Controls.Component
                         dynamic k2 = GetValue(v, value);
                         if (k2 != null)
                         {
-                            d[k] += NumberUtil.GetDecimal(k2.ToString());
+                            d[k] += NumberUtil.ToDecimal(k2.ToString());
                         }
 
                     }

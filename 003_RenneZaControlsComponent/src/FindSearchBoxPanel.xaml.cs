@@ -14,29 +14,22 @@ namespace RenneZa.Controls.Component
     {
         private Func<object, Task> actionTask;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Func<object, Task> ActionTask 
         {
             get => actionTask;
             set => actionTask = value;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String ValuePath { set => Model.ValuePath = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String DisplayPath { set => Model.DisplayPath = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String SelectedValue { set => Model.SelectedValue = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int MaxColumn { set => Model.MaxColumn = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String ShowStyle { set => Model.ShowStyle = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Object> Items { set => Model.Items = value; }
 
 

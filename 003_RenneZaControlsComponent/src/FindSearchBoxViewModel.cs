@@ -8,7 +8,6 @@ namespace RenneZa.Controls.Component
 {
     public class FindSearchBoxViewModel : ModalViewModel
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String Name 
         {
            // Never returns null: an unset name reads as an empty string.
@@ -16,28 +15,24 @@ namespace RenneZa.Controls.Component
            set => SetString(value, "Name");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string DisplayPath
         {
             get =>  GetString("DisplayPath");
             set =>  SetString(value, "DisplayPath");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ValuePath
         {
             get => GetString("ValuePath");
             set => SetString(value, "ValuePath");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Object SelectedValue
         {
             get => GetValue("SelectedValue");
             set => SetValue(value, "SelectedValue");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Object> Items
         {
             // The stored value must be a List<Object>. Any other type makes this cast throw.
@@ -45,21 +40,18 @@ namespace RenneZa.Controls.Component
             set => SetValue(value, "Items");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public dynamic SelectedItem
         {
             get => GetValue("SelectedItem");
             set => SetValue(value, "SelectedItem");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String ShowStyle
         {
             get => GetString("ShowStyle");
             set => SetValue(value, "ShowStyle");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Int32 MaxColumn
         {
             get => GetInt("MaxColumn");

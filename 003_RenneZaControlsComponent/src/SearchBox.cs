@@ -8,25 +8,13 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Collections;
 
-using Xceed.Wpf.Toolkit.Core;
-using Xceed.Wpf.Toolkit.Core.Utilities;
-using Xceed.Wpf.Toolkit;
 
 using RenneZa.Common.Controls;
-using RenneZa.Common.Models;
 using RenneZa.Common.Command;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Controls.ColumnSettings;
-using RenneZa.Common.Configs;
-using RenneZa.Common.Models.ACL;
-using RenneZa.DB.Common;
 using RenneZa.DB.SQLite;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using RenneZa.Common.Controls.Forms;
 using Newtonsoft.Json;
-using RenneZa.Common.Helpers.CDFPTools;
-using RenneZa.Common.Exceptions;
 
 namespace RenneZa.Controls.Component
 {

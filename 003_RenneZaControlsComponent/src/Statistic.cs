@@ -13,14 +13,12 @@ namespace RenneZa.Controls.Component
         private StatisticType type;
         private String property;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StatisticType Type 
         {
             get => type;
             set => type = value;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public String Property
         {
             get => property;

@@ -120,9 +120,9 @@ namespace RenneZa.Controls.Component
                 this.AddError("请选择一项！", "SelectedItem");
                 return false;
             }
-            // ResultMode.No accepts any item, Type requires Type == 1, and Node requires Type ==
+            // ResultMode.All accepts any item, Type requires Type == 1, and Node requires Type ==
             // 0. Any other mode returns false.
-            if (ResultMode == ResultMode.No ||
+            if (ResultMode == ResultMode.All ||
                (ResultMode == ResultMode.Type && SelectedItem.Type == 1) ||
                (ResultMode == ResultMode.Node && SelectedItem.Type == 0))
                 return base.Validate();
@@ -254,16 +254,7 @@ namespace RenneZa.Controls.Component
     /// <summary>
     /// TreeDialogFragment.xaml 的交互逻辑
     /// </summary>
-    public partial class TreeDialogFragment : FragmentModal
+    public partial class TreeDialogFragment
     {
-
-
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        public TreeDialogFragment()
-        {
-            InitializeComponent();
-        }
     }
 }

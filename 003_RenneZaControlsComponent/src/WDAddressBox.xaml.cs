@@ -8,9 +8,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.WDAttribute;
-using RenneZa.Common.WDEnum;
-using RenneZa.Common.WDMonitor.ViewModel;
 
 namespace RenneZa.Controls.Component
 {

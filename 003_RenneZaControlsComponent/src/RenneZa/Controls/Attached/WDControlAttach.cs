@@ -9,7 +9,7 @@ using RenneZa.Controls.Behavior;
 
 namespace RenneZa.Controls.Attached
 {
-    public class WDControlAttach
+    public static class WDControlAttach
     {
         public static readonly DependencyProperty AutoOpenProperty = DependencyProperty.RegisterAttached(
             "AutoOpen", typeof(bool), typeof(WDControlAttach),
@@ -113,7 +113,7 @@ namespace RenneZa.Controls.Attached
         /// earlier one. For a ComboBox, focusing it opens the drop-down through its GotFocus
         /// handler, and closing then runs the callback.
         /// </summary>
-        public static void OnDropDownClosedCallback(UIElement sender, Action callback)
+        public static void OnDropDownClosedCallback(this UIElement sender, Action callback)
         {
             _actions[sender] = callback;
             if (sender is ComboBox)
