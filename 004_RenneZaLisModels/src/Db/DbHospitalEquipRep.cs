@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using RenneZa.Lis.Models.Common;
 
 namespace RenneZa.Lis.Models.Db
 {

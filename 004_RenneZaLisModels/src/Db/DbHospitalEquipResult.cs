@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using RenneZa.Lis.Models.Common;
 
 namespace RenneZa.Lis.Models.Db
 {

@@ -1,4 +1,3 @@
-using RenneZa.Extensions.Json;
 using Newtonsoft.Json;
 
 namespace RenneZa.Lis.Models.Db

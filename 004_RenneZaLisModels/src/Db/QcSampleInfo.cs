@@ -1,5 +1,4 @@
 using System;
-using RenneZa.Extensions.Json;
 using Newtonsoft.Json;
 
 namespace RenneZa.Lis.Models.Db

@@ -8,6 +8,13 @@ namespace RenneZa.Emr.Models.Db {
     /// not the property name, decides which stored value is used.
     /// </summary>
     public class PatientDiagnosisRec : DictionaryModel {
+        /// <summary>The argument and body names of the diagnosis query and save calls.</summary>
+        public static class Fields {
+            public const string PatientId = "patientId";
+            public const string IsRuYuanDiag = "isRuYuanDiag";
+            public const string Items = "items";
+        }
+
         [JsonProperty]
         public long Id {
             get { return GetLong("ID"); }

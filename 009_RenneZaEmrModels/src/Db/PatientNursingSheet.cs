@@ -1,7 +1,6 @@
 using System;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utile;
 using Newtonsoft.Json;
 
 namespace RenneZa.Emr.Models.Db

@@ -74,7 +74,7 @@ namespace RenneZa.Api.V2.Emr.Api
                .RequestAsync();
             // Unlike ListTest, rows are first read as dictionaries and passed through
             // ParseCameCaseList before becoming BabyBtModel.
-            return response.List<Dictionary<string, object>>("list").ParseCameCaseList<BabyBtModel>();
+            return DbDataConvert.ParseCameCaseList<BabyBtModel>(response.List<Dictionary<string, object>>("list"));
         }
 
         /// <summary>

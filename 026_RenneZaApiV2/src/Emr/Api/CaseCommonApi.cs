@@ -5,8 +5,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.Pacs.Api;
-using RenneZa.Api.V2.Pacs.Service;
-using RenneZa.Common.Encryption;
 using RenneZa.Pacs.Models;
 using System.IO;
 using RenneZa.Common;
@@ -52,7 +50,7 @@ namespace RenneZa.Api.V2.Emr.Api
                 .Add("thirdPath", thirdPath)
                 .RequestAsync();
             // The id of the stored file is taken from the upload response.
-            return result.One();
+            return result.One<string>();
         }
 
         /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
-using RenneZa.Model;
-using Renneza.Service.Framework.Extend;
-using Renneza.Service.Framework;
 using Renneza.Service.Client;
 
 namespace RenneZa.Api.V2.Emr.Api
@@ -24,7 +21,7 @@ namespace RenneZa.Api.V2.Emr.Api
             var result = (await ServiceRequestV2.Get(WdService.WdCenter).Arg("PatientId", patientId.ToString()).Arg("DocId", docId.ToString())
                 .Arg("FromTmpl", fromTmpl ? "1" : "0")
                 .RequestAsync());
-            var doc = result.One();
+            dynamic doc = result.One();
 
             //v3.3.0.4 FromTmpl=1,则需要从模板中获取DocContent
             if (fromTmpl)

@@ -40,7 +40,7 @@ namespace RenneZa.Api.V2.Emr.Api
 
         public async static Task Edit(Dictionary<string, object> postData)
         {
-            await ServiceRequestV2.Put(ServiceUrlEmr.CaseInfoPut).Json().AddDataValues(postData, canBeEmpty: true).RequestAsync();
+            await ServiceRequestV2.Put(ServiceUrlEmr.CaseInfoPut).Json().AddDataValues(postData).RequestAsync();
         }
 
         public async static Task<int?> GetVersion(long patientId, int docId)
@@ -118,7 +118,7 @@ namespace RenneZa.Api.V2.Emr.Api
             postData[ApiParams.IsSaveBase64] = 1;
             postData[ApiParams.ResultDataZip] = datas;
 
-            await ServiceRequestV2.Put(ServiceUrlEmr.CaseInfoUpdateContent).Json().AddDataValues(postData, canBeEmpty: true).RequestAsync();
+            await ServiceRequestV2.Put(ServiceUrlEmr.CaseInfoUpdateContent).Json().AddDataValues(postData).RequestAsync();
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace RenneZa.Api.V2.Emr.Api
                     .Get(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51498))
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(394), hospCode)
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(834), patientId.ToString())
-                    .RequestAsync(queryLog: true)) //完成查询请求操作
-                .List<CaseType>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138), autoThrow: true); //返回的结果解析为CaseType类的列表
+                    .RequestAsync()) //完成查询请求操作
+                .List<CaseType>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138)); //返回的结果解析为CaseType类的列表
         }
 
         /// <summary>
@@ -38,12 +38,12 @@ namespace RenneZa.Api.V2.Emr.Api
         public static async Task Edit(Dictionary<string, object> data)
         {
             // Edit and Delete use the same address, and the verb, PUT or DELETE, picks the
-            // operation. Unlike the Save calls, this body build passes autoThrow.
+            // operation.
             await ServiceRequestV2
                 .Put(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51436)) //设置需要请求的url
                 .Json() //设置请求数据为json类型
-                .AddDataValues(data, true, autoThrow: true) //添加请求体参数
-                .RequestAsync(queryLog: true); //完成查询请求操作
+                .AddDataValues(data, true) //添加请求体参数
+                .RequestAsync(); //完成查询请求操作
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace RenneZa.Api.V2.Emr.Api
                 .Delete(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51436)) //删除url下指定资源
                 .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(834), patientId.ToString()) //设置url参数
                 .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51482), typeId.ToString()) //设置url参数
-                .RequestAsync(queryLog: true); //完成查询请求操作
+                .RequestAsync(); //完成查询请求操作
         }
     }
 }

@@ -27,22 +27,21 @@ namespace RenneZa.Api.V2.Emr.Api
                     .Get(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51554))
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(394), hospCode)
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(834), patientId.ToString())
-                    .RequestAsync(queryLog: true)) //完成查询请求操作
-                .One<ChanChengRec>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138), autoThrow: true); //返回的结果解析为Model.ChanChengRec类的实例对象
+                    .RequestAsync()) //完成查询请求操作
+                .One<ChanChengRec>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138)); //返回的结果解析为Model.ChanChengRec类的实例对象
         }
 
         /// <param name="data"></param>
         /// <returns></returns>
         public static async Task<string> Save(ChanChengRec data)
         {
-            // The service's reply is read back as one string and returned. The body build does not
-            // pass autoThrow; only the reply parse does.
+            // The service's reply is read back as one string and returned.
             return (await ServiceRequestV2
                     .Post(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51610))
                     .Json() //设置请求数据为json类型
                     .AddDataValues(data, true) //添加请求体参数
-                    .RequestAsync(queryLog: true)) //完成查询请求操作
-                .One<string>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138), autoThrow: true); //返回的结果解析为String类的实例对象
+                    .RequestAsync()) //完成查询请求操作
+                .One<string>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138)); //返回的结果解析为String类的实例对象
         }
     }
 }

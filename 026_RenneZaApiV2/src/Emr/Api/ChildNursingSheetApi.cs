@@ -26,8 +26,8 @@ namespace RenneZa.Api.V2.Emr.Api
                     .Get(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51676))
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(394), hospCode)
                     .Arg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(834), patientId.ToString())
-                    .RequestAsync(queryLog: true)) //完成查询请求操作
-                .List<ChildNursingSheet>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138), autoThrow: true); //返回的结果解析为ChildNursingSheet类的实例列表
+                    .RequestAsync()) //完成查询请求操作
+                .List<ChildNursingSheet>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(138)); //返回的结果解析为ChildNursingSheet类的实例列表
         }
 
         /// <param name="data"></param>
@@ -40,7 +40,7 @@ namespace RenneZa.Api.V2.Emr.Api
                 .Post(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51752)) //设置需要请求的url
                 .Json() //设置请求数据为json类型
                 .AddDataValues(data, true) //添加请求体参数
-                .RequestAsync(queryLog: true); //完成查询请求操作
+                .RequestAsync(); //完成查询请求操作
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace RenneZa.Api.V2.Emr.Api
                 .Json() //设置请求数据为json类型
                 .Add(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2076), id, false) //添加请求体参数
                 .Add(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(48772), cancel ? btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1478) : btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1472), false) //添加请求体参数
-                .RequestAsync(queryLog: true); //完成查询请求操作
+                .RequestAsync(); //完成查询请求操作
         }
     }
 }

@@ -6,7 +6,6 @@ using Renneza.Service.Client;
 using RenneZa.Common;
 using RenneZa.Api.V2.Emr.Api.Auto;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Api.V2.Emr.Models;
 
 namespace RenneZa.Api.V2.Emr.Api
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Renneza.Service.Client;
-using RenneZa.Api.V2.Common;
 using RenneZa.Common;
 using RenneZa.Emr.Models.Db;
 

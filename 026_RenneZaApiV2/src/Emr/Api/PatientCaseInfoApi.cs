@@ -102,7 +102,7 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<List<dynamic>> ListPatientChuYuanDiag(Dictionary<string, object> queryData)
         {
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListPatientChuYuanDiag").Json().AddDataValues(queryData).RequestAsync().Dynamics();
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListPatientChuYuanDiag").Json().AddDataValues(queryData).RequestAsync()).Dynamics();
         }
         /// <summary>
         /// 仅病案
@@ -136,7 +136,7 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<List<dynamic>> ListSurgery(Dictionary<string, object> queryData)
         {
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListSurgery").Json().AddDataValues(queryData).RequestAsync().Dynamics();
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListSurgery").Json().AddDataValues(queryData).RequestAsync()).Dynamics();
         }
         /// <summary>
         /// 仅病案
@@ -161,7 +161,7 @@ namespace RenneZa.Api.V2.Emr.Api
             
             // Posts to the same "ListHQMS" path as ListHQMSByPage, but without the size and page
             // keys.
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListHQMS").Json().AddDataValues(queryData).RequestAsync().Dynamics();
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListHQMS").Json().AddDataValues(queryData).RequestAsync()).Dynamics();
         }
         /// <summary>
         /// 查询患者医保手术信息
@@ -187,7 +187,7 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<List<PatientCostRec>> ListCost(Dictionary<string, object> queryData)
         {
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListCost").Json().AddDataValues(queryData).RequestAsync().List<PatientCostRec>();
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListCost").Json().AddDataValues(queryData).RequestAsync()).List<PatientCostRec>();
         }
         /// <summary>
         /// 统计转科
@@ -196,7 +196,7 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<List<dynamic>> ListZhuanKe(Dictionary<string, object> queryData)
         {
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListZhuanKe").Json().AddDataValues(queryData).RequestAsync().Dynamics();
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/ListZhuanKe").Json().AddDataValues(queryData).RequestAsync()).Dynamics();
 
         }
         /// <summary>
@@ -208,7 +208,7 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // The id goes into the URL path rather than a query argument. For example, id 42
             // requests "/Api/PatientCaseInfo/GetCase/42".
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetCase/" + id).RequestAsync().One<PatientCaseModel>();
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetCase/" + id).RequestAsync()).One<PatientCaseModel>();
         }
         /// <summary>
         /// 修改病案
@@ -260,10 +260,10 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // Query arguments are passed as strings, so the numeric id is converted with ToString
             // first.
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientBedInfo")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientBedInfo")
                 .Arg("hospCode", hospCode)
                 .Arg("patientId", patientId.ToString())
-                .RequestAsync().One();
+                .RequestAsync()).One();
         }
 
         /// <summary>
@@ -278,12 +278,12 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // The admission date is sent with a fixed pattern: 24-hour clock, whole seconds, and
             // any fraction of a second dropped.
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/FindPatientZhuYuanRecord")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/FindPatientZhuYuanRecord")
                 .Arg("hospCode", hospCode)
                 .Arg("idNo", idNo)
                 .Arg("zhuYuanNo", zhuYuanNo)
                 .Arg("ryDate", ryDate.ToString("yyyy-MM-dd HH:mm:ss"))
-                .RequestAsync().Dynamics();
+                .RequestAsync()).Dynamics();
         }
         /// <summary>
         /// 查询患者费用明细
@@ -295,11 +295,11 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // The bool is sent as "1" for true and "0" for false. It defaults to "1" when the
             // caller omits it.
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientCost")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientCost")
                 .Arg("hospCode", hospCode)
                 .Arg("patientCode", patientCode)
                 .Arg("isUse2", isUse2 ? "1" : "0")
-                .RequestAsync().List<PatientCostRec>();
+                .RequestAsync()).List<PatientCostRec>();
         }
         /// <summary>
         /// 查询患者drg分组器费用明细
@@ -310,11 +310,11 @@ namespace RenneZa.Api.V2.Emr.Api
         public static async Task<List<dynamic>> ListPatientDRGCost( string hospCode, string patientCode, int ybId)
         {
             // ybId is sent as its decimal text, for example 3 becomes "3".
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientDRGCost")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientDRGCost")
                 .Arg("hospCode", hospCode)
                 .Arg("patientCode", patientCode)
                 .Arg("ybId", ybId.ToString())
-                .RequestAsync().Dynamics();
+                .RequestAsync()).Dynamics();
         }
         /// <summary>
         /// 查询患者出院处方
@@ -324,10 +324,10 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<dynamic> ListPatientChuYuanChuFang(string hospCode, string patientCode)
         {
-            var list=await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientChuYuanChuFang")
+            var list=(await ServiceRequestV2.Get("/Api/PatientCaseInfo/ListPatientChuYuanChuFang")
                 .Arg("hospCode", hospCode)
                 .Arg("patientCode", patientCode)
-                .RequestAsync().Dynamics();
+                .RequestAsync()).Dynamics();
             // Only the first row is returned. An empty result gives null, so callers must check
             // for it.
             return list.FirstOrDefault();
@@ -340,9 +340,9 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<dynamic> GetPatientDipInfo(string hospCode, string patientCode)
         {
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientDipInfo")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientDipInfo")
                 .Arg("hospCode", hospCode)
-                .Arg("patientCode", patientCode).RequestAsync().One();
+                .Arg("patientCode", patientCode).RequestAsync()).One();
         }
         /// <summary>
         /// 获取病人基本信息
@@ -352,9 +352,9 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<dynamic> GetPatientDrgInfo(string hospCode, string patientCode)
         {
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientDrgInfo")
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientDrgInfo")
                 .Arg("hospCode", hospCode)
-                .Arg("patientCode", patientCode).RequestAsync().One();
+                .Arg("patientCode", patientCode).RequestAsync()).One();
         }
         /// <summary>
         /// 查询患者护理天数
@@ -363,8 +363,8 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <returns></returns>
         public static async Task<dynamic> FindPatientNursingDays(long patientId)
         {
-            return await ServiceRequestV2.Get("/Api/PatientCaseInfo/FindPatientNursingDays")
-                .Arg("patientId", patientId.ToString()).RequestAsync().One();
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/FindPatientNursingDays")
+                .Arg("patientId", patientId.ToString()).RequestAsync()).One();
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace RenneZa.Api.V2.Emr.Api
             // begin and end go into the JSON body as DateTime values, so their text form comes
             // from the JSON serialization, not from a fixed pattern as in
             // FindPatientZhuYuanRecord. The result is read from the "Data" field as a string.
-            return await ServiceRequestV2.Post("/Api/PatientCaseInfo/FindMaxYbCostDetailNo").Json()
+            return (await ServiceRequestV2.Post("/Api/PatientCaseInfo/FindMaxYbCostDetailNo").Json()
                 .AddDataValues(new Dictionary<string, object>()
                 {
                     { "hospCode", hospCode },
@@ -385,7 +385,7 @@ namespace RenneZa.Api.V2.Emr.Api
                     { "end", end },
                     { "detailNo", detailNo }
                 })
-                .RequestAsync("").One<string>("Data");
+                .RequestAsync("")).One<string>("Data");
         }
       
         /// <summary>

@@ -43,7 +43,7 @@ namespace RenneZa.Api.V2.Emr.Api
             var result = await ServiceRequestV2
                 .Post("api/PatientCaseQcRec/Query/ListDoctorWarn").Json()
                 .AddDataValues(queryData)
-                .RequestAsync(throwExcIfNotOk: true);
+                .RequestAsync(checkResult: true);
             return result.Dynamics();
         }
 
@@ -69,7 +69,7 @@ namespace RenneZa.Api.V2.Emr.Api
         public static async Task Lock(long id)
         {
             await ServiceRequestV2
-                .Put("api/PatientCaseQcRec/Lock/" + id.ToString()).RequestAsync(throwExcIfNotOk: true);
+                .Put("api/PatientCaseQcRec/Lock/" + id.ToString()).RequestAsync(checkResult: true);
         }
 
         public static async Task Unlock(long patientId, long zyDoctorId, long lockRecId)
@@ -79,13 +79,13 @@ namespace RenneZa.Api.V2.Emr.Api
             await ServiceRequestV2
                 .Put("api/PatientCaseQcRec/Unlock").Arg("patientId", patientId.ToString())
                 .Arg("zyDoctorId", zyDoctorId.ToString()).Arg("lockRecId", lockRecId.ToString())
-                .RequestAsync(throwExcIfNotOk: true);
+                .RequestAsync(checkResult: true);
         }
 
         public static async Task ApplyUnlock(long id)
         {
             await ServiceRequestV2
-                .Put("api/PatientCaseQcRec/ApplyUnlock/" + id.ToString()).RequestAsync(throwExcIfNotOk: true);
+                .Put("api/PatientCaseQcRec/ApplyUnlock/" + id.ToString()).RequestAsync(checkResult: true);
         }
     }
 }

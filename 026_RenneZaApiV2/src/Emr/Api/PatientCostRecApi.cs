@@ -19,8 +19,8 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // The patient id is the only filter and goes in the path. Rows are per-department cost
             // summaries for that patient.
-            var result = await ServiceRequestV2.Get("api/PatientCostRec/Query/ListByPatientId/" + patientId.ToString()).RequestAsync(throwExcIfNotOk: true);
-            return result.List<PatientCostRec>(true);
+            var result = await ServiceRequestV2.Get("api/PatientCostRec/Query/ListByPatientId/" + patientId.ToString()).RequestAsync(checkResult: true);
+            return result.List<PatientCostRec>(isHis: true);
         }
     }
 }

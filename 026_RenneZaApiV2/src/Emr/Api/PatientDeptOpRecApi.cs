@@ -19,8 +19,8 @@ namespace RenneZa.Api.V2.Emr.Api
         {
             // Only the patient id is sent, in the path, with no paging or date range, so all that
             // patient's order records come back in one call.
-            var result = await ServiceRequestV2.Get("api/PatientDeptOpRec/Query/ListByPatientId/" + patientId.ToString()).RequestAsync(throwExcIfNotOk: true);
-            return result.List<PatientDeptOpRec>(true);
+            var result = await ServiceRequestV2.Get("api/PatientDeptOpRec/Query/ListByPatientId/" + patientId.ToString()).RequestAsync(checkResult: true);
+            return result.List<PatientDeptOpRec>(isHis: true);
         }
     }
 }

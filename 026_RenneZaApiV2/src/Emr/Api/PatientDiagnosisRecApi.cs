@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.Api.V2.Common;
 using RenneZa.Common;
 
 using RenneZa.Emr.Models.Db;
@@ -82,7 +81,7 @@ namespace RenneZa.Api.V2.Emr.Api
             var jsonDic = new Dictionary<string, object>
             {
                 { PatientDiagnosisRec.Fields.PatientId, patientId },
-                { HisConsumeDrugRec.Fields.Items, list },
+                { PatientDiagnosisRec.Fields.Items, list },
                 { PatientDiagnosisRec.Fields.IsRuYuanDiag, isRuyuanDiag ? 1 : 0 }
             };
             // The response body is not read. The task completes once the request returns.

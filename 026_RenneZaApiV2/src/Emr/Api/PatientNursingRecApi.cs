@@ -5,11 +5,8 @@ using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.Common;
-using RenneZa.Common.Data;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.Config;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Store;
 
 namespace RenneZa.Api.V2.Emr.Api
 {

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Api.Base;
 using Newtonsoft.Json.Linq;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Dto;
-using RenneZa.Api.Base.Connectivity;
 
 namespace RenneZa.Api.V2.Emr.Api
 {

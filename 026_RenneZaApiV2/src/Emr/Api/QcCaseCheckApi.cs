@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.HttpParam;
 using RenneZa.Emr.Models.Model;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Param;
 using RenneZa.Api.V2.Emr.Api.Auto;
 using Renneza.Service.Client.Data;
 

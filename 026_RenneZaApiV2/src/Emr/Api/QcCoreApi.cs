@@ -1,11 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using RenneZa.Common.ExtMethod;
-using RenneZa.Pacs.Models.DbV2;
-using RenneZa.Pacs.Models.Request;
-using RenneZa.Pacs.Models.UxData;
-using RenneZa.Service.Client.Data;
-using RenneZa.Service.Client.WebApi;
 
 namespace RenneZa.Api.V2.Emr.Api
 {

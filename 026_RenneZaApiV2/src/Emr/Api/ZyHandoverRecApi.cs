@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Common;
-using RenneZa.Emr.Models.DbEnums;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Service.Client.Constant;
 
 namespace RenneZa.Api.V2.Emr.Api
 {

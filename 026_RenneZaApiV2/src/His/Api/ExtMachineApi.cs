@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.Emr.Models.ElectronicCase;
 using Renneza.Service.Client.Data;
 
 namespace RenneZa.Api.V2.His.Api

@@ -1,9 +1,6 @@
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dictionaries;
-using RenneZa.Api.v2.Swagger;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.data.query;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System;

@@ -1,4 +1,3 @@
-using RenneZa.His.Models.Dictionaries;
 using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.Api.V2.His.Api

@@ -1,11 +1,9 @@
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.His.Models.Db;
-using RenneZa.Common.data.query;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System;
-using RenneZa.His.Models.Dictionaries;
 
 namespace RenneZa.Api.V2.His.Api
 {

@@ -1,5 +1,4 @@
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Api.v2.Swagger;
 
 namespace RenneZa.Api.V2.His.Api
 {

@@ -45,7 +45,7 @@ namespace RenneZa.Api.V2.His.Api
         public static async Task HospitalCharged(string hospitalCode, string lastYear, string contractDate = "") 
         {
             // The contract date is sent even when left at its empty default.
-            await ServiceRequestV2.Post(url: "V2/GyHospAuthorization/authTime")
+            await ServiceRequestV2.Post("V2/GyHospAuthorization/authTime")
                 .Add("hospCode", hospitalCode)
                 .Add("contractDate", contractDate)
                 .Add("lastYear", lastYear)
@@ -58,7 +58,7 @@ namespace RenneZa.Api.V2.His.Api
         /// </summary>
         public static async Task HospitalExpandDay(string hospitalCode, int days)
         {
-            await ServiceRequestV2.Post(url: $"V2/GyHospAuthorization/expandDay")
+            await ServiceRequestV2.Post($"V2/GyHospAuthorization/expandDay")
                 .Add("hospCode", hospitalCode)
                 .Add("days", days)
                 .RequestAsync();

@@ -19,7 +19,7 @@ namespace RenneZa.Api.V2.His.Api
         public static async Task<GyHospitalDipInfo> GetHospitalDipInfo(string hospCode)
         {
             // The hospital code forms part of the route path, not a query value.
-            var result = await ServiceRequestV2.Get(url: $"V2/webapi/GyHospitalDipInfo/hiddenHospPasswordByCode/{hospCode}")
+            var result = await ServiceRequestV2.Get($"V2/webapi/GyHospitalDipInfo/hiddenHospPasswordByCode/{hospCode}")
             .RequestAsync();
             // The record is read from the response's "hospitalDipInfo" field.
             return result.One<GyHospitalDipInfo>("hospitalDipInfo", true);

@@ -9,9 +9,6 @@ using Renneza.Service.Client.Data;
 using RenneZa.His.Models.Db;
 
 
-using RenneZa.His.Models.Db.Bases;
-using RenneZa.His.Models.Entities;
-using RenneZa.His.Models.Entities.Export;
 using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.Api.V2.His.Api
@@ -24,7 +21,7 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task Save(List<GyHospitalExportJob> data)
 		{
 			await Renneza.Service.Client.ServiceRequestV2
-			    .Put(109495 /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJobs@@*/)
+			    .Put(109495.t() /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJobs@@*/)
 			    .Json()
 			    .AddDataValues(data)
 				.RequestAsync();
@@ -33,7 +30,7 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task Edit(GyHospitalExportJob data)
 		{
 			await Renneza.Service.Client.ServiceRequestV2
-			    .Put(109520 /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/$@@*/)
+			    .Put(109520.t() /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/$@@*/)
 			    .Json()
 			    .AddDataValues(data)
 				.RequestAsync();
@@ -42,7 +39,7 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task Audit(GyHospitalExportJob data)
 		{
 			await Renneza.Service.Client.ServiceRequestV2
-			    .Put(109515 /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/{id}/audit@@*/)
+			    .Put(109515.t() /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/{id}/audit@@*/)
 			    .Json()
 			    .AddDataValues(data)
 				.RequestAsync();
@@ -50,14 +47,14 @@ namespace RenneZa.Api.V2.His.Api
 
 		/// <summary>
 		/// Fetches the entries of one parent job; mainId goes as a string path argument and each
-		/// row is built by CreateDbDynamic.
+		/// row is read as a GyHospitalExportJob.
 		/// </summary>
 		public static async Task<List<GyHospitalExportJob>> List(long mainId)
 		{
 			return (await Renneza.Service.Client.ServiceRequestV2
-			    .Get(109510 /*@@yRenneza_Api$api/bmother/his/inner/gyHospitalExportJobs/{hospitalExportJobMainId}@@*/)
-			    .Arg(243 /*@@hospitalExportJobMainId@@*/, ((mainId)).ToString())
-				.RequestAsync()).List(RenneZa.His.Models.Db.GyHospitalExportJob.CreateDbDynamic, true);
+			    .Get(109510.t() /*@@yRenneza_Api$api/bmother/his/inner/gyHospitalExportJobs/{hospitalExportJobMainId}@@*/)
+			    .Arg(243.t() /*@@hospitalExportJobMainId@@*/, ((mainId)).ToString())
+				.RequestAsync()).List<GyHospitalExportJob>();
 		}
 
 		/// <summary>
@@ -67,9 +64,9 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task<List<object>> GetSourceFeilds(string sheetName,string hospitalCode)
 		{
 			var rest = (await Renneza.Service.Client.ServiceRequestV2
-			    .Get(109506 /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/columns@@*/)
-			    .Arg(49 /*@@hospitalCode@@*/,hospitalCode)
-				.Arg(238 /*@@sheetName@@*/,sheetName)
+			    .Get(109506.t() /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJob/columns@@*/)
+			    .Arg(49.t() /*@@hospitalCode@@*/,hospitalCode)
+				.Arg(238.t() /*@@sheetName@@*/,sheetName)
 				.RequestAsync()).Dynamics();
 			
 			return rest;	

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Renneza.Service.Client;
-using Renneza.Service.Client.Comanders;
 using Renneza.Service.Client.Data;
 
 
 using RenneZa.His.Models.Db;
 
 
-using RenneZa.His.Models.Db.Bases;
-using RenneZa.His.Models.Entities;
-using RenneZa.His.Models.Entities.Export;
 using RenneZa.Api.V2.His.Api.Auto;
 
 
@@ -27,11 +23,11 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task<Paged<GyHospitalExportJobMain>> List(Dictionary<string,object> queryData, int size, int page)
 		{
 			var req = new Renneza.Service.Client.ReqV2()
-			.Api(109324 /*@@yRenneza_Api$api/bmother/his/inner/gyHospitalExportJobMains@@*/)
+			.Api(109324.t() /*@@yRenneza_Api$api/bmother/his/inner/gyHospitalExportJobMains@@*/)
 		    .Json()
 			.AddDataValues(queryData)
-			.Add(4265 /*@@size@@*/,size)
-			.Add(4253 /*@@page@@*/,page);
+			.Add(4265.t() /*@@size@@*/,size)
+			.Add(4253.t() /*@@page@@*/,page);
 
 			return await req.ListPage<GyHospitalExportJobMain>();	
 		}
@@ -42,7 +38,7 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task<Object> Save(Dictionary<string,object> param)
 		{
 			return await Renneza.Service.Client.ServiceRequestV2
-			    .Post(109218 /*@@yRenneza_Api$api/bmother/his/demo/blasttest@@*/)
+			    .Post(109218.t() /*@@yRenneza_Api$api/bmother/his/demo/blasttest@@*/)
 			    .Json()
 			    .AddDataValues(param)
 				.RequestAsync();
@@ -54,7 +50,7 @@ namespace RenneZa.Api.V2.His.Api
 		public static async Task Edit(GyHospitalExportJobMain data)
 		{
 			await Renneza.Service.Client.ServiceRequestV2
-			    .Post(109419 /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJobMain/{id}@@*/)
+			    .Post(109419.t() /*@@yRenneza_Api$api/bmother/his/gyHospitalExportJobMain/{id}@@*/)
 			    .Json()
 			    .AddDataValues(data)
 				.RequestAsync();

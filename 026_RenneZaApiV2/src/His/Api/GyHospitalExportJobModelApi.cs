@@ -5,9 +5,6 @@ using Renneza.Service.Client.Data;
 using RenneZa.His.Models.Db;
 
 
-using RenneZa.His.Models.Db.Bases;
-using RenneZa.His.Models.Entities;
-using RenneZa.His.Models.Entities.Export;
 using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.Api.V2.His.Api

@@ -12,10 +12,10 @@ namespace RenneZa.Api.V2.His.Api
         /// </summary>
         public static async Task<List<dynamic>> ListUserOpDept(string hospCode, long userId)
         {
-            return await ServiceRequestV2.Get(ApiConstValue.SelectUserManageDept)
+            return (await ServiceRequestV2.Get(ApiConstValue.SelectUserManageDept)
                 .Arg(ApiConstValue.HospCode, hospCode)
                 .Arg(ApiConstValue.UserId, userId.ToString())
-                .RequestAsync()
+                .RequestAsync())
                 .Dynamics();
         }
 
@@ -25,11 +25,11 @@ namespace RenneZa.Api.V2.His.Api
         /// </summary>
         public static async Task<List<dynamic>> ListDeptDoctorByOp(string hospCode, long deptId, int type)
         {
-            return await ServiceRequestV2.Get(ApiConstValue.SelectDeptDoctorByOp)
+            return (await ServiceRequestV2.Get(ApiConstValue.SelectDeptDoctorByOp)
                 .Arg(ApiConstValue.HospCode, hospCode)
                 .Arg(ApiConstValue.DeptId, deptId.ToString())
                 .Arg(ApiConstValue.Type, type.ToString())
-                .RequestAsync()
+                .RequestAsync())
                 .Dynamics();
         }
     }

@@ -16,8 +16,8 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task<List<dynamic>> ListDuiZhang(Dictionary<string, object> queryData)
         {
-            return await ServiceRequestV2.Post(ApiConstValue.YbDuiZhang).Json().AddDataValues(queryData)
-                .RequestAsync().Dynamics();
+            return (await ServiceRequestV2.Post(ApiConstValue.YbDuiZhang).Json().AddDataValues(queryData)
+                .RequestAsync()).Dynamics();
         }
 
         /// <summary>

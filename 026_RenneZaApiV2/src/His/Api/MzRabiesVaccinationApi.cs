@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Query;
         
 namespace RenneZa.Api.V2.His.Api
 {

@@ -372,11 +372,11 @@ namespace RenneZa.Api.V2.His.Api
         {
             // Unlike every other call in this class, this one posts to a HospitalHenan route
             // written with the full RenneZa.Api.V2 prefix, passes two extra flags to
-            // AddDataValues, and sets autoThrow with a one-minute timeout, so its wait and failure
+            // AddDataValues, and checks the result with a one-minute timeout, so its wait and failure
             // behaviour can differ from the RaldaVioYb calls.
             var res = await ServiceRequestV2.Post("/RenneZa.Api.V2/His/HospitalHenan/ListDuiZhang").Json()
                 .AddDataValues(queryData, false, true)
-                .RequestAsync("", autoThrow: true, timeoutMinutes: 1);
+                .SetTimeout(60).RequestAsync("", checkResult: true);
             // Dynamics is called with false here, while the GET calls above use the default
             // overload; keep the two in step if the result shape changes.
             return res.Dynamics(false);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Api;
 using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.Api.V2.His.Api
@@ -18,7 +17,7 @@ namespace RenneZa.Api.V2.His.Api
 				.Arg("patientId", patientId?.ToString())
 				.Arg("registerId", registerId)
 				.RequestAsync();
-			return resultV2.List<YbPatientBloodRec>(true);
+			return resultV2.List<YbPatientBloodRec>(isHis: true);
 		}
 	}
 }

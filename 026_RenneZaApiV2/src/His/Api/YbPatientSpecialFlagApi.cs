@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Attr;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api.Auto;
 

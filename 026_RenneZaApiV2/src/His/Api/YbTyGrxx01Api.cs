@@ -1,6 +1,5 @@
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Attr;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api.Auto;
 

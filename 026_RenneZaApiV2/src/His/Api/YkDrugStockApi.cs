@@ -6,10 +6,6 @@ using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
-using RenneZa.Common.Enums;
-using RenneZa.Common.Models;
-using RenneZa.Common.Db;
 using RenneZa.Common.Util;
 
 namespace RenneZa.Api.V2.His.Api

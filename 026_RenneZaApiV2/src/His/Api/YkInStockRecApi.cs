@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ModelBase = RenneZa.Common.Models.ModelBase;
 using RenneZa.Common;
 using RenneZa.Common.Helper;
 using Renneza.Service.Client;

@@ -15,9 +15,9 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task Save(YkInventoryDetail data)
         {
-            await ServiceRequestV2.Post(25334)
+            await ServiceRequestV2.Post(25334.t())
                 .Json()
-                .AddDataValues(data, ignoreNullValue: true)
+                .AddDataValues(data, removeNull: true)
                 .RequestAsync();
         }
 
@@ -30,9 +30,9 @@ namespace RenneZa.Api.V2.His.Api
         {
             // The list is wrapped under a "list" key, so the body is an object with one property,
             // not a bare array.
-            await ServiceRequestV2.Post(25410)
+            await ServiceRequestV2.Post(25410.t())
                 .Json()
-                .AddDataValues(new Dictionary<string, object>() { { "list", list } }, ignoreNullValue: true)
+                .AddDataValues(new Dictionary<string, object>() { { "list", list } }, removeNull: true)
                 .RequestAsync();
         }
 
@@ -46,9 +46,9 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task Clear(string hospCode, long inventoryId, long? storeId)
         {
-            // StoreId is nullable and is added without the ignoreNullValue flag the other calls
+            // StoreId is nullable and is added without the removeNull flag the other calls
             // pass.
-            await ServiceRequestV2.Post(25122)
+            await ServiceRequestV2.Post(25122.t())
                 .Json()
                 .Add("HospCode", hospCode)
                 .Add("InventoryId", inventoryId)
@@ -63,9 +63,9 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task<List<object>> ListPanDianDetail(Dictionary<string, object> queryData)
         {
-            var res = await ServiceRequestV2.Post(25226)
+            var res = await ServiceRequestV2.Post(25226.t())
                 .Json()
-                .AddDataValues(queryData, ignoreNullValue: true)
+                .AddDataValues(queryData, removeNull: true)
                 .RequestAsync();
             // Rows come back as List<object>, not typed YkInventoryDetail, so callers depend on
             // the field names the service returns.
@@ -81,9 +81,9 @@ namespace RenneZa.Api.V2.His.Api
         {
             // This is the only call sent as Put, and it passes the whole record, not just a
             // status.
-            await ServiceRequestV2.Put(25498)
+            await ServiceRequestV2.Put(25498.t())
                  .Json()
-                 .AddDataValues(data, ignoreNullValue: true)
+                 .AddDataValues(data, removeNull: true)
                  .RequestAsync();
         }
     }

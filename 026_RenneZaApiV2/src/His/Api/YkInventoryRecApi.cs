@@ -6,7 +6,6 @@ using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using System.Threading.Tasks;
-using RenneZa.Api.V2.BaseApis;
 
 namespace RenneZa.Api.V2.His.Api
 {

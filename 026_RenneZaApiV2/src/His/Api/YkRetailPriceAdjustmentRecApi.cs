@@ -1,12 +1,9 @@
 using System;
 using System.Net.Http;
 using System.Collections.Generic;
-using RenneZa.Common.Http;
-using RenneZa.Common.Paging;
 using RenneZa.Common.Util;
 using RenneZa.His.Models;
 using System.Threading.Tasks;
-using Renneza.Common.Model;
 using RenneZa.Api.V2.His.Api.Auto;
 using Renneza.Service.Client;
 

@@ -25,7 +25,7 @@ namespace RenneZa.Api.V2.His.Api
                     .Arg(cm.A_REGISTER_ID, registerId).RequestAsync();
             // Response rows arrive as dictionaries and are mapped onto ZyAdvancePaymentRecModel,
             // with '_' passed as the separator for splitting the keys.
-            return rep.List<Dictionary<string, object>>().ParseCameCaseList<ZyAdvancePaymentRecModel>('_');
+            return DbDataConvert.ParseCameCaseList<ZyAdvancePaymentRecModel>(rep.List<Dictionary<string, object>>(), '_');
         }
 
         //交款

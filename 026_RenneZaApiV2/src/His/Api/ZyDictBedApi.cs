@@ -1,6 +1,5 @@
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.His.Models.Db;
-using cm = RenneZa.Api.V2.Messages.CommonMessage;
 namespace RenneZa.Api.V2.His.Api
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.His.Models.Db;
-using cm= RenneZa.Api.V2.Messages.CommonMessage;
 namespace RenneZa.Api.V2.His.Api
 {
     /// <summary>

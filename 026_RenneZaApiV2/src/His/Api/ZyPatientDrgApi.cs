@@ -1,7 +1,6 @@
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api.Auto;
 using dbAttr = RenneZa.His.Models.Db;
-using cm = RenneZa.Api.V2.Messages.CommonMessage;
 namespace RenneZa.Api.V2.His.Api
 {
     /// <summary>

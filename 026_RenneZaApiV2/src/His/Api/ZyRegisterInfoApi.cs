@@ -689,7 +689,7 @@ namespace RenneZa.Api.V2.His.Api
             var aa = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.ListZyPatientYbCostProps)
                 .Arg("hospCode", hospCode).Arg("registerId", registerId).RequestAsync();
 
-            var list = aa.Dynamics(false);
+            List<dynamic> list = aa.Dynamics(false);
             // Null is returned when the backend gives no row list. An empty list gives an empty
             // dictionary, so callers must handle both cases.
             if (list == null)

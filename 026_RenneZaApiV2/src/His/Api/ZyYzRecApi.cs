@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Exceptions;
-using RenneZa.Common.Models;
-using RenneZa.Pacs.Models.Inputs;
 using RenneZa.Common;
 
 namespace RenneZa.Api.V2.His.Api

@@ -1,9 +1,7 @@
 using RenneZa.Pacs.Models.Db;
 
 using Renneza.Service.Client;
-using Renneza.Service.Client.Utils;
 
-using RenneZa.Api.V2.Pacs.SimpleServiceClient;
 using RenneZa.Api.V2.Pacs.Api.Auto;
 
 namespace RenneZa.Api.V2.Pacs.Api

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using RenneZa.Emr.Models.Db;
 using Renneza.Service.Client;
-using fuck;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto
 {

@@ -1,10 +1,8 @@
 #pragma warning disable
 
 using RenneZa.Common;
-using RenneZa.Api.V2.Common;
 using System;
 using System.Threading.Tasks;
-using RenneZa.Emr.Models.Request;
 using RenneZa.Emr.Models.Db;
 using Renneza.Service.Client;
 namespace RenneZa.Api.V2.Emr.Api.Auto 
@@ -23,8 +21,8 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 			// Sends the whole record as the JSON body to the collection path. Update uses the same
 			// path, so only POST versus PUT tells the two apart.
 			await ServiceRequestV2.Post("case-history-contents")
-				.Json().AddDataValues(data, excludeProperories: false)
-				.RequestAsync(requestV2:true);
+				.Json().AddDataValues(data)
+				.RequestAsync();
 		}
 
 		/// <summary>
@@ -34,8 +32,8 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 		public async static Task Update(CaseHistoryContent data)
 		{
 			await ServiceRequestV2.Put("case-history-contents")
-				.Json().AddDataValues(data, excludeProperories: false)
-				.RequestAsync(requestV2:true);
+				.Json().AddDataValues(data)
+				.RequestAsync();
 		}
 
 		/// <summary>
@@ -47,7 +45,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 			// The id is appended to the path without escaping. A null id leaves the bare
 			// collection path with a trailing slash.
 			await ServiceRequestV2.Delete("case-history-contents/" + id?.ToString())
-				.RequestAsync(requestV2:true);
+				.RequestAsync();
 		}
 
 		/// <summary>

@@ -1,10 +1,8 @@
 #pragma warning disable
 
 using RenneZa.Common;
-using RenneZa.Api.V2.Common;
 using System;
 using System.Threading.Tasks;
-using RenneZa.Emr.Models.Request;
 using RenneZa.Emr.Models.Db;
 using Renneza.Service.Client;
 namespace RenneZa.Api.V2.Emr.Api.Auto 
@@ -21,8 +19,8 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 		public async static Task Insert(CaseInfo data)
 		{
 			await ServiceRequestV2.Post("case-infos")
-				.Json().AddDataValues(data, excludeProperories: false)
-				.RequestAsync(requestV2:true);
+				.Json().AddDataValues(data)
+				.RequestAsync();
 		}
 
 		/// <summary>
@@ -33,8 +31,8 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 		{
 			// Same body as Insert. Only the HTTP method differs.
 			await ServiceRequestV2.Put("case-infos")
-				.Json().AddDataValues(data, excludeProperories: false)
-				.RequestAsync(requestV2:true);
+				.Json().AddDataValues(data)
+				.RequestAsync();
 		}
 
 		/// <summary>
@@ -49,7 +47,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto
 			await ServiceRequestV2.Delete("case-infos")
 							  .Arg("patient_id", patientId.ToString())
 							  .Arg("doc_id", docId.ToString())
-				.RequestAsync(requestV2:true);
+				.RequestAsync();
 		}
 
 		/// <summary>

@@ -8,7 +8,6 @@ using RenneZa.Common.Model;
 
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
-using static RenneZa.Api.V2.CommonApi;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto
 {

@@ -1,7 +1,6 @@
 using Renneza.Service.Client;
 using System;
 using System.Threading.Tasks;
-using RenneZa.Common.Extensions;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto

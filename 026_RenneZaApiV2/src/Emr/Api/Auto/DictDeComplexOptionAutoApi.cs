@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Request;
-using RenneZa.Emr.Models.Response;
 using Renneza.Service.Client;
 using System.Threading.Tasks;
 

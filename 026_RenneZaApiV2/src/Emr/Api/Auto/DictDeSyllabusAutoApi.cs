@@ -2,7 +2,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 using Newtonsoft.Json;
-using RenneZa.Api.V2.Comm;
 using Renneza.Service.Client;
 using RenneZa.Emr.Models.Db;
 

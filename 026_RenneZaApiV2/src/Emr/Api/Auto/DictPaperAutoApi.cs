@@ -1,10 +1,8 @@
 using System;
-using RenneZa.Common.Session;
 using RenneZa.Common;
 using RenneZa.Common.Helper;
 using Renneza.Service.Client;
 using System.Threading.Tasks;
-using static RenneZa.Common.Base;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto//DictPaper
 {
@@ -19,7 +17,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto//DictPaper
 		/// <param name="data">实体</param>
 		public static async Task Insert(RenneZa.Emr.Models.Db.DictPaper data)
 		{
-			await ServiceRequestV2.Post(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yinUzcODJ")).Json().AddDataValues(data, propertiesShift: false).RequestAsync();
+			await ServiceRequestV2.Post(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yinUzcODJ")).Json().AddDataValues(data, useCamelCase: false).RequestAsync();
 		}
 
 		/// <summary>
@@ -30,7 +28,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto//DictPaper
 		{
 			// Same base value as Insert; only the HTTP verb, PUT instead of POST, tells an update
 			// from an add.
-			await ServiceRequestV2.Put(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yinUzcODJ")).Json().AddDataValues(data, propertiesShift: false).RequestAsync();
+			await ServiceRequestV2.Put(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yinUzcODJ")).Json().AddDataValues(data, useCamelCase: false).RequestAsync();
 		}
 
 		/// <summary>

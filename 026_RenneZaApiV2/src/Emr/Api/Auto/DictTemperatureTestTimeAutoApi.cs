@@ -1,10 +1,8 @@
 using System;
-using RenneZa.Common.Session;
 using RenneZa.Common;
 using RenneZa.Common.Helper;
 using Renneza.Service.Client;
 using System.Threading.Tasks;
-using static RenneZa.Common.Base;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto//DictTemperatureTestTime
 {
@@ -19,7 +17,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto//DictTemperatureTestTime
 		/// <param name="data">实体</param>
 		public static async Task Insert(RenneZa.Emr.Models.Db.DictTemperatureTestTime data)
 		{
-			await ServiceRequestV2.Post(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yisqunZNB")).Json().AddDataValues(data, propertiesShift: false).RequestAsync();
+			await ServiceRequestV2.Post(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yisqunZNB")).Json().AddDataValues(data, useCamelCase: false).RequestAsync();
 		}
 
 		/// <summary>
@@ -30,7 +28,7 @@ namespace RenneZa.Api.V2.Emr.Api.Auto//DictTemperatureTestTime
 		{
 			// Shares Insert's base value; PUT versus POST is the only difference between update
 			// and add.
-			await ServiceRequestV2.Put(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yisqunZNB")).Json().AddDataValues(data, propertiesShift: false).RequestAsync();
+			await ServiceRequestV2.Put(ItemBase.az4qjLF46za("JWoCmGES2ZYNrWtY8yisqunZNB")).Json().AddDataValues(data, useCamelCase: false).RequestAsync();
 		}
 
 		/// <summary>

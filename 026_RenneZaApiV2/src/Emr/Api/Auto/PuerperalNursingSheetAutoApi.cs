@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using RenneZa.Emr.Models.Db;
 using Renneza.Service.Client;
-using RenneZa.His.Models.Result;
 
 namespace RenneZa.Api.V2.Emr.Api.Auto
 {

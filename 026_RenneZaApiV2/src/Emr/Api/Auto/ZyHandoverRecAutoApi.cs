@@ -2,8 +2,6 @@ using System.Threading.Tasks;
 using RenneZa.Emr.Models.Db;
 using Renneza.Service.Client;
 using RenneZa.Emr.Models;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Configs.Models;
 
 
 

@@ -1,7 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ApiV2;
-using RenneZa.His.BLL.Const;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 

@@ -3,9 +3,6 @@ using Newtonsoft.Json;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using RenneZa.Common.EntLib;
-using RenneZa.Common.Basic;
-using RenneZa.Common.Models;
 using System.Threading.Tasks;
 
 namespace RenneZa.Api.V2.His.Api.Auto

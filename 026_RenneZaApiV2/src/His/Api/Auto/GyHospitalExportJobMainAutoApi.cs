@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Renneza.Service.Client;
-using RenneZa.Common.Models.Box.V2;
-using RenneZa.Common.Model.Db.Box;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.Api.V2.His.Api.Auto

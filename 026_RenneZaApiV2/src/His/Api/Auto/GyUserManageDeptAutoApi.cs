@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.Common.Controllers;
 using RenneZa.His.Models.Db;
 
 

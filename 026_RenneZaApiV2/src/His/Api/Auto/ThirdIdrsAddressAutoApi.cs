@@ -31,7 +31,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
 
         public static async Task<ThirdIdrsAddress> Get(object id)
         {
-            return (await ServiceRequestV2.Get("ThirdIdrsAddress/" + id).RequestAsync()).One<ThirdIdrsAddress>(true);
+            return (await ServiceRequestV2.Get("ThirdIdrsAddress/" + id).RequestAsync()).One<ThirdIdrsAddress>(isHis: true);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
         /// </summary>
         public static async Task<ThirdIdrsBaseDept> Get(string hospitalCode,string deptCode)
         {
-            return (await ServiceRequestV2.Get("ThirdIdrsBaseDept").Arg("hospitalCode", hospitalCode).Arg("deptCode", deptCode).RequestAsync()).One<ThirdIdrsBaseDept>(true);
+            return (await ServiceRequestV2.Get("ThirdIdrsBaseDept").Arg("hospitalCode", hospitalCode).Arg("deptCode", deptCode).RequestAsync()).One<ThirdIdrsBaseDept>(isHis: true);
         }
     }
 }

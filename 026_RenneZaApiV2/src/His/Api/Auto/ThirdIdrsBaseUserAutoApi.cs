@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.Common.Extensions;
 using RenneZa.Common;
 
 namespace RenneZa.Api.V2.His.Api.Auto

@@ -45,7 +45,7 @@ namespace RenneZa.Api.V2.His.Api.Auto {
 		/// <param name="hisDictCode">HisDictCode</param>
 		public static async Task<ThirdIdrsDictMapping> Get(string hisDictId, string hisDictCode) {
 			var response = await ServiceRequestV2.Get("api/v2/His_Api/ThirdIdrsDictMapping").Arg("hisDictId", hisDictId).Arg("hisDictCode", hisDictCode).RequestAsync();
-			return response.One<ThirdIdrsDictMapping>(true);
+			return response.One<ThirdIdrsDictMapping>(isHis: true);
 		}
 
 	}

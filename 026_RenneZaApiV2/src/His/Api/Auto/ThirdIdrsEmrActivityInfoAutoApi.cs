@@ -43,7 +43,7 @@ namespace RenneZa.Api.V2.His.Api.Auto {
 		/// <param name="id">Id</param>
 		public static async Task<ThirdIdrsEmrActivityInfo> Get(object id) {
 			var response = await ServiceRequestV2.Get("api/v2/His_Api/ThirdIdrsEmrActivityInfo/" + id).RequestAsync();
-			return response.One<ThirdIdrsEmrActivityInfo>(true);
+			return response.One<ThirdIdrsEmrActivityInfo>(isHis: true);
 		}
 
 	}

@@ -5,7 +5,6 @@ using Renneza.Service.Client;
 using Newtonsoft.Json.Linq;
 
 using RenneZa.Common.Extension;
-using RenneZa.Service.Models.Extension;
 
 namespace RenneZa.Api.V2.His.Api.Auto
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Renneza.Service.Client;
 
 using RenneZa.Common;
-using RenneZa.Common.Db;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.Api.V2.His.Api.Auto

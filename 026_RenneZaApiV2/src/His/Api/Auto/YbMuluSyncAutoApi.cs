@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using RenneZa.Common.Utility;
 
 namespace RenneZa.Api.V2.His.Api.Auto
 {

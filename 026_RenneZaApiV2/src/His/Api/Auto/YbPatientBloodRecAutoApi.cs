@@ -2,10 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Exceptions;
-using RenneZa.Common.Models;
-using RenneZa.Pacs.Models.Inputs;
 
 namespace RenneZa.Api.V2.His.Api.Auto
 {

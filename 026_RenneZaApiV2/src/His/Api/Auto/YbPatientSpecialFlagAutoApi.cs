@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Common;
-using RenneZa.Api.V2.His.Api.Model;
 using RenneZa.Common;
 
 

@@ -1,6 +1,5 @@
 using System;
 using RenneZa.His.Models.Db;
-using RenneZa.Common.Driver;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 

@@ -2,9 +2,6 @@ using RenneZa.His.Models.Db;
 using System;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using Renneza.HttpApi;
-using RenneZa.Common.ServiceModels;
-using Renneza.Service.Models.V1;
 
 namespace RenneZa.Api.V2.His.Api.Auto
 {

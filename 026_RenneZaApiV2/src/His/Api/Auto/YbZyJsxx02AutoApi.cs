@@ -2,11 +2,8 @@ namespace RenneZa.Api.V2.His.Api.Auto
 {
 	using System;
 	using RenneZa.Common;
-	using RenneZa.Common.Extensions;
-	using RenneZa.Api.V2.His.Helpers;
 	using RenneZa.His.Models.Db;
 	using Renneza.Service.Client;
-	using RenneZa.His.Models.Base;
 	using System.Threading.Tasks;
 
 	/// <summary>
@@ -23,7 +20,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
 			await ServiceRequestV2
 				.Post("/his/api/ybZyJsxx02")
 				.Json()
-				.AddDataValues(data: data, ignoreKey: true, trim: false)
+				.AddDataValues(data)
 				.RequestAsync();
 		}
 		/// <summary>
@@ -36,7 +33,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
 			await ServiceRequestV2
 				.Put("/his/api/ybZyJsxx02")
 				.Json()
-				.AddDataValues(data: data, ignoreKey: true, trim: false)
+				.AddDataValues(data)
 				.RequestAsync();
 		}
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using System.Linq.Expressions;
 using RenneZa.His.Models.Db;
-using RenneZa.V2;
 using Renneza.Service.Client;
 /// <summary>
 /// 药剂室入库记录接口 api

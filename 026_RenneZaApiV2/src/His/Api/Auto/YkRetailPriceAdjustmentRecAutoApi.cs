@@ -2,8 +2,6 @@ namespace RenneZa.Api.V2.His.Api.Auto
 {
     using System.Threading.Tasks;
     using RenneZa.Common;
-    using RenneZa.Common.Extend;
-    using RenneZa.Api.V2.His.Requester;
     using RenneZa.His.Models.Db;
     using Renneza.Service.Client;
     public partial class YkRetailPriceAdjustmentRecAutoApi

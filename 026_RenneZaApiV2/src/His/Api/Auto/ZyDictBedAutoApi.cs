@@ -1,5 +1,4 @@
 using RenneZa.Common.Helper;
-using RenneZa.Common.Extention;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 using Renneza.Service.Client;

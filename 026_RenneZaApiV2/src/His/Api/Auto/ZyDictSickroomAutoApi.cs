@@ -24,7 +24,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
         }
         public static async Task<ZyDictSickroom> Get(object id)
         {
-            return (await ServiceRequestV2.Get("his://zydictsickroom/" + id).RequestAsync()).One<ZyDictSickroom>(true);
+            return (await ServiceRequestV2.Get("his://zydictsickroom/" + id).RequestAsync()).One<ZyDictSickroom>(isHis: true);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
         }
         public static async Task<ZyPatientDip> Get(object id)
         {
-            return (await ServiceRequestV2.Get("his://zypatientdip/" + id).RequestAsync()).One<ZyPatientDip>(true);
+            return (await ServiceRequestV2.Get("his://zypatientdip/" + id).RequestAsync()).One<ZyPatientDip>(isHis: true);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
 using System.Threading.Tasks;
-using RenneZa.Common.Tools;
 namespace RenneZa.Api.V2.His.Api.Auto
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using Renneza.Service.Client;
 using RenneZa.Pacs.Models.Db;
-using RenneZa.Common.Entity;
-using RenneZa.Common.Linq;
 using System.Threading.Tasks;
 
 namespace RenneZa.Api.V2.Pacs.Api.Auto
@@ -36,7 +34,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
 		/// <returns>申请单检查详情数据</returns> 
 		public static async Task<ApplyStudyDetailInfo> Get(object id)
 		{
-			return (await ServiceRequestV2.Get("/audsi/" + id?.ToString()).RequestAsync()).One<ApplyStudyDetailInfo>(true);
+			return (await ServiceRequestV2.Get("/audsi/" + id?.ToString()).RequestAsync()).One<ApplyStudyDetailInfo>(isHis: true);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using Renneza.Service.Client;
 using RenneZa.Pacs.Models.Db;
-using RenneZa.Common.Entity;
-using RenneZa.Common.Linq;
 using System.Threading.Tasks;
 
 namespace RenneZa.Api.V2.Pacs.Api.Auto
@@ -38,7 +36,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
 		/// <returns>申请单检查数据</returns> 
 		public static async Task<ApplyStudyInfo> Get(object id)
 		{
-			return (await ServiceRequestV2.Get("/aasi/" + id?.ToString()).RequestAsync()).One<ApplyStudyInfo>(true);
+			return (await ServiceRequestV2.Get("/aasi/" + id?.ToString()).RequestAsync()).One<ApplyStudyInfo>(isHis: true);
 		}
 	}
 }

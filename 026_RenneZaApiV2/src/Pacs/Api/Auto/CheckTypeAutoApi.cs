@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using RenneZa.Pacs.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Pacs.Models;
-using RenneZa.Pacs.Models.View;
 using Renneza.Service.Client;
 namespace RenneZa.Api.V2.Pacs.Api.Auto
 {

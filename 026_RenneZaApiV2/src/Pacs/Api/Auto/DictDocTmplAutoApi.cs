@@ -1,6 +1,4 @@
-using RenneZa.Config.V2;
 using RenneZa.Pacs.Models.Db;
-using RenneZa.Pacs.Models.ModelExtends;
 using System.Threading.Tasks;
 using System;
 using System.Linq.Expressions;
@@ -9,7 +7,6 @@ using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Transactions;
 using Renneza.Service.Client;
-using RennezaHis.BaseLib.Json;
 
 namespace RenneZa.Api.V2.Pacs.Api.Auto 
 {

@@ -2,7 +2,6 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
 {
     using System;
     using System.Threading.Tasks;
-    using RenneZa.Common.Http;
     using RenneZa.Pacs.Models.Db;
     using Renneza.Service.Client;
     using Newtonsoft.Json;

@@ -2,12 +2,7 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.Api.V2.Pacs.Api.Args;
-using RenneZa.Api.V2.Pacs.Api.Enums;
-using RenneZa.Common.Datas;
-using RenneZa.Pacs.Models.Arg;
 using RenneZa.Pacs.Models.Db;
-using RenneZa.Common.Models;
 using RenneZa.Common;
 
 namespace RenneZa.Api.V2.Pacs.Api.Auto

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Newtonsoft.Json;
 using RenneZa.Common;
-using Renneza.Service.Infrastructure;
 using RenneZa.Pacs.Models.Db;
 
 namespace RenneZa.Api.V2.Pacs.Api.Auto

@@ -44,7 +44,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
 		public static async Task<PacsPatientInfo> Get(object id)
 		{
 			var result = await ServiceRequestV2.Get("/v2/Pacs/PacsPatientInfo/" + id?.ToString()).RequestAsync();
-			return result.One<PacsPatientInfo>(true);
+			return result.One<PacsPatientInfo>(isHis: true);
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
 			// With a null id the concatenation adds nothing, so the request reaches the bare
 			// collection path rather than one record.
 			var result = await ServiceRequestV2.Get("/v2/Pacs/PacsUploadFile/" + id?.ToString()).RequestAsync();
-			return result.One<PacsUploadFile>(true);
+			return result.One<PacsUploadFile>(isHis: true);
 		}
 	}
 }

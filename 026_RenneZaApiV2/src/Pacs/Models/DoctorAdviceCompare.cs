@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using RenneZa.Common.Model;
+
+namespace RenneZa.Pacs.Models.Db
+{
+    /// <summary>
+    /// Mapping of a doctor's order to an examination.
+    /// The fields the clients key on are declared and sent; any other field the service sends
+    /// is kept in KeyValues under its own name for reading.
+    /// </summary>
+    public class DoctorAdviceCompare : DictionaryModel
+    {
+        /// <summary>主键</summary>
+        [JsonProperty]
+        public long Id { get => GetLong(nameof(Id)); set => SetValue(value, nameof(Id)); }
+    }
+}

@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using RenneZa.Common.Model;
+
+namespace RenneZa.Pacs.Models.Db
+{
+    /// <summary>
+    /// Film annotation template.
+    /// The fields the clients key on are declared and sent; any other field the service sends
+    /// is kept in KeyValues under its own name for reading.
+    /// </summary>
+    public class FilmAnnotationTmpl : DictionaryModel
+    {
+        /// <summary>主键</summary>
+        [JsonProperty]
+        public long Id { get => GetLong(nameof(Id)); set => SetValue(value, nameof(Id)); }
+        /// <summary>医院代码</summary>
+        [JsonProperty]
+        public string HospitalCode { get => GetString(nameof(HospitalCode)); set => SetValue(value, nameof(HospitalCode)); }
+    }
+}
