@@ -14,6 +14,11 @@ namespace RenneZa.His.Common
         public static readonly string HospitalCode = nameof(HospitalCode);
 
         /// <summary>
+        /// 搜索框按空格开始搜索
+        /// </summary>
+        public static readonly string SpaceSearch = nameof(SpaceSearch);
+
+        /// <summary>
         /// 机构代码
         /// </summary>
         public static readonly string PointOrgCode = nameof(PointOrgCode);

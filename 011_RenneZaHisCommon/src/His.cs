@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Method;
-using RenneZa.His.Models.Dao;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.DbUtil;
-using RenneZa.His.Models.DTO;
-using RenneZa.His.Models.ViewModel;
 using Renneza.Service.Client.Network;
 
 namespace RenneZa.His.Common

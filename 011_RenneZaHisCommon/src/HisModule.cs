@@ -6,6 +6,11 @@ namespace RenneZa.His.Common
     public class HisModule
     {
         /// <summary>
+        /// 医技申请取医嘱数据的类别（住院，同 AreaRecognizeEachOther 的 mzOrZy "2"）
+        /// </summary>
+        public static readonly string YiJi = "2";
+
+        /// <summary>
         /// 是否处理特殊的会计小敏参数
         /// </summary>
         /// <param name="moduleId">当前模块</param>
@@ -28,10 +33,10 @@ namespace RenneZa.His.Common
         /// </summary>
         /// <param name="moduleId">当前模块</param>
         /// <param name="paramId">系统参数ID</param>
-        /// <param name="value">可能值</param>
+        /// <param name="value">可能值（开关参数省略时为 "1"）</param>
         /// <param name="defaultValue">默认值</param>
         /// <param name="isEncrypt">是否加密</param>
-        public static bool HaveHisParam(int moduleId, int paramId, string value, string defaultValue = "", bool isEncrypt = false)
+        public static bool HaveHisParam(long moduleId, int paramId, string value = "1", string defaultValue = "", bool isEncrypt = false)
         {
             // A null or blank value never matches, even when the stored parameter is blank too.
             if (string.IsNullOrWhiteSpace(value))
@@ -47,7 +52,7 @@ namespace RenneZa.His.Common
         /// <summary>
         /// HIS系统参数
         /// </summary>
-        public static string HisParam(int moduleId, int paramId, string defaultValue = "", bool isEncrypt = false)
+        public static string HisParam(long moduleId, int paramId, string defaultValue = "", bool isEncrypt = false)
         {
             // Any failure, including decryption, returns defaultValue rather than throwing.
             try
@@ -62,7 +67,7 @@ namespace RenneZa.His.Common
                 {
                     // This key must match the one SetHisParam passes to EncryptDes, or stored
                     // values cannot be read back.
-                    return val.DecodeDES("renneza.his");
+                    return DeEncryption.DecodeDES(val, "renneza.his");
                 }
                 return val;
             }
@@ -82,7 +87,7 @@ namespace RenneZa.His.Common
         {
             if (isEncrypt)
             {
-                value = value.EncryptDes("renneza.his");
+                value = DeEncryption.EncryptDes(value, "renneza.his");
             }
             // SysParam must already exist here; an existing entry is overwritten.
             if (His.his.SysParam.ContainsKey(paramId.ToString()))

@@ -422,5 +422,11 @@ namespace RenneZa.His.Common
         /// ascending order.
         /// </summary>
         public static readonly int SYS_PA_100371 = 100371;
+
+        /// <summary>
+        /// Names under which a PACS apply request carries the values of SYS_PA_100069 and SYS_PA_100241.
+        /// </summary>
+        public static readonly string SysParams = "SysParams";
+        public static readonly string JuhuaSysPars = "JuhuaSysPars";
     }
 }

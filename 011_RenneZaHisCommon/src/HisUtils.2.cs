@@ -1,10 +1,8 @@
-using Renneza.Dataprivider;
 using Renneza.Service.Client;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models;
-using RenneZa.Models.Fees;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -15,17 +13,17 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Windows;
 using SqlSugar;
-using TemplatePrint;
 using Newtonsoft.Json.Linq;
-using RenneZa.Service.Client.Models;
 
 namespace RenneZa.His.Common
 {
-    public class HisUtils
+    public partial class HisUtils
     {
+#if false // repeats HisUtils.cs's fields, built there once
         private static List<object> DEPT_LIST;
 
         private static List<HisCache.CachedDoctor> DoctorList;
+#endif
 
         public static async Task<DateTime> ServiceDateTime()
         {
@@ -124,7 +122,7 @@ namespace RenneZa.His.Common
                 return "";
             if (DoctorList == null)
                 DoctorList = HisLocalCacheUtil.LoadDoctorList(His.his.HospitalCode);            
-            var doctor = DoctorList.Find(x => x.Id == id);
+            var doctor = DoctorList.Find(x => x.Id.ToString() == id);
             if (doctor != null)
                 return doctor.Name;
             return id; //找不到则打印Id;
@@ -178,6 +176,7 @@ namespace RenneZa.His.Common
             return id;
         }
 
+#if false // calls an API layer that stands nowhere in the project (Api.Query, Api.ZhuYuan.*, His.his.UserInfo/OrgName, HisWindow); `Api` here is the namespace RenneZa.His.Common.Api, so the method cannot bind; it has no caller
         /// <summary>
         /// 传入挂号Id
         /// </summary>
@@ -367,5 +366,6 @@ namespace RenneZa.His.Common
             }
             return map;
         }
+#endif
     }
 }

@@ -44,24 +44,24 @@ namespace RenneZa.His.Common
                     // A positive patient type wins; for example, 3 is compared as "3". Otherwise
                     // GetYbCode supplies the type.
                     var _ybType = patientYbCode > 0 ? patientYbCode.ToString() : GetYbCode();
-                    dynamic ybData = ybMatchData.FirstOrDefault(x => DataUtil.ConvertString(x, "Code") == code && DataUtil.ConvertString(x, "YbCode") == _ybType);
+                    dynamic ybData = ybMatchData.FirstOrDefault(x => DataUtil.DynamicValueByKey(x, "Code") == code && DataUtil.DynamicValueByKey(x, "YbCode") == _ybType);
                     if (ybData != null)
                     {
-                        settingItem.YbMatchCode = DataUtil.ConvertString(ybData, "YbMatchCode");
-                        settingItem.YbMatchName = DataUtil.ConvertString(ybData, "YbMatchName");
-                        settingItem.YbSetting = DataUtil.ConvertString(ybData, "YbSetting");
+                        settingItem.YbMatchCode = DataUtil.DynamicValueByKey(ybData, "YbMatchCode");
+                        settingItem.YbMatchName = DataUtil.DynamicValueByKey(ybData, "YbMatchName");
+                        settingItem.YbSetting = DataUtil.DynamicValueByKey(ybData, "YbSetting");
                         if (isSettingYbCode)
                         {
-                            settingItem.YbCode = DataUtil.ConvertString(ybData, "YbCode");
+                            settingItem.YbCode = DataUtil.DynamicValueByKey(ybData, "YbCode");
                         }
                         if (isSettingYbName)
                         {
-                            settingItem.YbName = DataUtil.ConvertString(ybData, "YbName");
+                            settingItem.YbName = DataUtil.DynamicValueByKey(ybData, "YbName");
                         }
                         // Falls back to the row's YbName even when isSettingYbName is false.
                         if (string.IsNullOrEmpty(settingItem.YbMatchName))
                         {
-                            settingItem.YbMatchName = DataUtil.ConvertString(ybData, "YbName");
+                            settingItem.YbMatchName = DataUtil.DynamicValueByKey(ybData, "YbName");
                         }
                     }
                 }

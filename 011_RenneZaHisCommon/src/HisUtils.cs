@@ -12,10 +12,8 @@ using System.Windows;
 using System.Windows.Shell;
 using RenneZa.Common;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Enums;
 using RenneZa.His.Common.Util;
 using RenneZa.DB;
-using RenneZa.Models;
 using Renneza.Service.Client;
 using RenneZa.Common.Converter;
 using RenneZa.His.Common.HisCache;
@@ -506,7 +504,7 @@ namespace RenneZa.His.Common
                 return false;
             }
 
-            int ageValue = age.ToInt();
+            int ageValue = NumberUtil.ToInt(age);
             // Accepts whole numbers 1 to 200 inclusive. Zero is rejected.
             if (ageValue <= 0 || ageValue > 200)
             {
@@ -602,7 +600,7 @@ namespace RenneZa.His.Common
 
                 // Duplicate codes make ToDictionary throw, and then every call returns "#".
                 Dictionary<string, string> allSex = SexList
-                    .ToDictionary(k => k.Code, v => v.Name);
+                    .ToDictionary(k => k.Id, v => v.Name);
                 if (string.IsNullOrWhiteSpace(val))
                 {
                     return "#";
@@ -677,31 +675,31 @@ namespace RenneZa.His.Common
                 return;
             }
 
-            int ybcode = YbCodeConstant.XichangCode.ToInt();
+            int ybcode = NumberUtil.ToInt(YbCodeConstant.XichangCode);
             if (settingItem != null)
             {
 
                 // patientYbCode is an int, so its decimal text is tested. "61" is checked before
                 // "620" and "622". Any other prefix, including the default 0, keeps XichangCode.
                 if (patientYbCode.ToString().StartsWith("61"))
-                    ybcode = YbCodeConstant.CaiyuanCode.ToInt();
+                    ybcode = NumberUtil.ToInt(YbCodeConstant.CaiyuanCode);
                 else if (patientYbCode.ToString().StartsWith("620"))
-                    ybcode = YbCodeConstant.NingyuanCode.ToInt();
+                    ybcode = NumberUtil.ToInt(YbCodeConstant.NingyuanCode);
                 else if (patientYbCode.ToString().StartsWith("622"))
                     if (string.IsNullOrEmpty(patientYbCode.ToString()))
                     {
-                        ybcode = YbCodeConstant.XichangCode.ToInt();
+                        ybcode = NumberUtil.ToInt(YbCodeConstant.XichangCode);
                     }
                     else
                     {
-                        ybcode = YbCodeConstant.TongDeCode.ToInt();
+                        ybcode = NumberUtil.ToInt(YbCodeConstant.TongDeCode);
                     }
             }
             else
             {
                 // Without a settingItem, the code comes from the system parameter or the hospital
                 // code prefix.
-                ybcode = HisUtils.GetYbCode().ToInt();
+                ybcode = NumberUtil.ToInt(HisUtils.GetYbCode());
             }
 
             var req = ServiceRequestV2
@@ -802,7 +800,7 @@ namespace RenneZa.His.Common
 
             var obj = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
-                ?.Find(f => f.Id.ToInt() == id.ToInt()); 
+                ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id)); 
             if (obj != null)
             {
                 return obj.JobCode ?? defultValue;
@@ -827,7 +825,7 @@ namespace RenneZa.His.Common
 
             var findObj = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
-                ?.Find(f => f.Id.ToInt() == id.ToInt());
+                ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
             if (findObj != null)
             {
                 return findObj.IdNo ?? defultValue;
@@ -852,7 +850,7 @@ namespace RenneZa.His.Common
 
             var obj = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
-                ?.Find(f => f.Id.ToInt() == id.ToInt());
+                ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
             if (obj != null)
             {
                 return obj.CertificateCode ?? defultValue;
@@ -872,7 +870,7 @@ namespace RenneZa.His.Common
             // when nothing matches.
             return HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
-                ?.Find(f => f.Id.ToInt() == id.ToInt());
+                ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
         }
 
         /// <summary>
@@ -885,7 +883,7 @@ namespace RenneZa.His.Common
             // Exact, case-sensitive match on the account. Returns null when nothing matches.
             return HisLocalCacheUtil
                .LoadDoctorList(His.his.HospitalCode)
-               ?.Find(f => f.UserAccount == userAccount);
+               ?.Find(f => f.UserAcct == userAccount);
         }
 
         /// <summary>
@@ -916,7 +914,7 @@ namespace RenneZa.His.Common
 
             var obj = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
-                ?.Find(f => f.Id.ToInt() == id.ToInt());
+                ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
             if (obj != null)
             {
                 return obj.Name ?? defultValue;

@@ -1,4 +1,3 @@
-using RenneZa.His.Model;
 using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
@@ -6,12 +5,10 @@ using System;
 using System.Security.AccessControl;
 using System.Windows.Threading;
 using System.Windows.Controls;
-using RenneZa.Models;
 using System.Runtime.CompilerServices;
 using RenneZa.Controls;
 using Renneza.Service.Client;
 using SqlSugar;
-using DrectFileDownLoad;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 

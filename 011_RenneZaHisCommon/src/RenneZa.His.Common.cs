@@ -12,13 +12,10 @@ using System.Windows.Documents;
 
 using RenneZa.Common;
 using RenneZa.Common.Util;
-using RenneZa.Models.Common;
-using RenneZa.Models.Model;
 using RenneZa.Api.V2;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Models.Model;
 using Newtonsoft.Json;
-using RenneZa.His.Common.Util.Shebao;
 
 using log4net;
 using Newtonsoft.Json.Serialization;
@@ -30,12 +27,8 @@ using System.Web;
 using RenneZa.Controls;
 using System.Data.Common;
 using System.Net.Http;
-using RenneZa.Api.V1.Client;
-using RenneZa.Api.V2.Client;
 using System.Windows.Interop;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Models.Db.hebingbingqu;
-using RenneZa.His.Common.client.dto.request;
 using Xceed.Wpf.Toolkit;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -141,7 +134,7 @@ namespace RenneZa.His.Common
 		public static string FindDeptName( string id )
 		{
 			return LocalCachedQuery<HisCache.CachedDepartment>.New().Query()
-				?.Find( dict => dict.Code == id )?.Name?.ToString();
+				?.Find( dict => dict.Id.ToString() == id )?.Name?.ToString();
 		}
 
 		/*
@@ -195,7 +188,7 @@ namespace RenneZa.His.Common
 				var dateTime = DateTime.UtcNow.ToLocalTime();
 				if (HisSession.sWDate == null)
 				{
-                    if (dateTime.Subtract(DateTimeUtil.ConvertToDateTime(updateTime.GetValueOrDefault())).TotalDays <= 30 && File.Exists(HisUtils.GetFullPath(HisSession.DocInfo.SignFile.HashedFileName)))
+                    if (dateTime.Subtract(DateTimeUtil.ConvertLongToDateTime(updateTime.GetValueOrDefault())).TotalDays <= 30 && File.Exists(HisUtils.GetFullPath(HisSession.DocInfo.SignFile.HashedFileName)))
                         return string.Format("{0}{1}{2}", Utils.ExeLocation().Replace("CDSS", "RenneZa_HIS_UI_v3"), HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH).ToString(), HisSession.DocInfo.SignFile.HashedFileName);
 				}
 				else
@@ -204,7 +197,7 @@ namespace RenneZa.His.Common
 					// lastupdatetime is in milliseconds since 1970. Times TicksPerMillisecond plus
 					// the epoch offset gives ticks, so 1000 ms adds 10,000,000 ticks. The cached
 					// file is reused only within 30 days and only if it exists.
-					if ( lastest_lastupdatetime != null && new DateTime( lastest_lastupdatetime.GetValueOrDefault()*TimeSpan.TicksPerMillisecond +DateTimeUtil._JAN_1ST_1970_MS ).ToLocalTime().Date.Subtract( dateTime.Date ).TotalDays <= 30 && File.Exists( HisUtils.GetFullPath( HisSession.sWDate.Source.HashedFileName as string ) ) )
+					if ( lastest_lastupdatetime != null && new DateTime( lastest_lastupdatetime.GetValueOrDefault()*TimeSpan.TicksPerMillisecond +new DateTime(1970, 1, 1).Ticks ).ToLocalTime().Date.Subtract( dateTime.Date ).TotalDays <= 30 && File.Exists( HisUtils.GetFullPath( HisSession.sWDate.Source.HashedFileName as string ) ) )
 					{
 						HisSession.DoctorQmImageUpdateTime[userId] = updateTime;
 						return string.Format( "{0}{1}{2}", Utils.ExeLocation().Replace( "CDSS", "RenneZa_HIS_UI_v3" ), HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH), HisSession.sWDate.Source.HashedFileName );

@@ -56,6 +56,23 @@ public class SysConstant
     public static readonly char SplitChar = '|';
 
     /// <summary>
+    /// Separators of an item-name style ("key:name=value|..."), as SearchBoxColumnStyleUtils writes it.
+    /// </summary>
+    public static readonly char ToChar = ':';
+    public static readonly char VALUE_CHAR = '=';
+
+    /// <summary>
+    /// Minutes a downloaded common-data snapshot stays fresh; also the step by which an old change
+    /// date is moved forward.
+    /// </summary>
+    public static int MaxCacheCommonDataTime = 30;
+
+    /// <summary>
+    /// Minutes within which a change date counts as current for an incremental cache download.
+    /// </summary>
+    public static int RealSpan = 60;
+
+    /// <summary>
     /// Relative path, so it resolves against the process current directory, which can differ from
     /// the executable's folder.
     /// </summary>
@@ -330,10 +347,20 @@ public class SysConstant
     /// <summary>
     /// 系统主服务
     /// </summary>
-    public static string HisMain;
+    public static string HisMain = "RenneZa.Main.exe";
 
     /// <summary>
-    /// Like HisMain, these entries have no initial value and stay null until set.
+    /// 公共库文件（启动时缺失则下载，更新检查从中加载）
+    /// </summary>
+    public static string CommonLibName = "RenneZa.Common.dll";
+
+    /// <summary>
+    /// 更新程序
+    /// </summary>
+    public static string RennezaUpdate = "RennezaUpdate.exe";
+
+    /// <summary>
+    /// These entries have no initial value and stay null until set.
     /// </summary>
     public static string HisSelfHelp;
 
@@ -367,7 +394,7 @@ public class SysConstant
     /// <summary>
     /// 系统管理员账号
     /// </summary>
-    public static string AdminUser;
+    public static string AdminUser = "admin";
 
     /// <summary>
     /// 系统设置存放目录

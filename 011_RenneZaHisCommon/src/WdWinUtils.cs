@@ -57,7 +57,7 @@ public class WdWinUtils
     /// 信息提醒-仅适用新的Message提示方式
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static void Alert(IMessager messager, string msg, IconType iconType = IconType.Warn, string title = "操作提示")
+    public static void Alert(IMessager messager, string msg, IconType iconType = IconType.Warning, string title = "操作提示")
     {
         // A null messager falls back to the blocking window, and iconType is then ignored.
         if (messager == null) { Alert(msg, title); return; }

@@ -41,11 +41,11 @@ namespace RenneZa.ThirdParty.Api
 			get{ return disableTrace;}
 		}
 
-		public abstract T Execute<T>(IWdRequest<T> request) where T : WdResponse;
+		public abstract T Execute<T>(IWdRequest<T> request) where T : WdResponse, new();
 
 		/// <summary>
 		/// Lets subclasses build a failed response of the caller's type instead of throwing.
 		/// </summary>
-		protected abstract T createErrorResponse<T>(string errCode, string errMsg);
+		protected abstract T createErrorResponse<T>(string errCode, string errMsg) where T : WdResponse, new();
 	}
 }

@@ -11,6 +11,6 @@ namespace RenneZa.ThirdParty.Api
         /// <typeparam name="T"></typeparam>
         /// <param name="request"></param>
         /// <returns></returns>
-        T Execute<T>(IWdRequest<T> request) where T : WdResponse;
+        T Execute<T>(IWdRequest<T> request) where T : WdResponse, new();
     }
 }

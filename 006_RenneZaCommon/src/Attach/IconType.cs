@@ -27,6 +27,10 @@ namespace RenneZa.Common.Attach
         Branch,
         Frozen,
         Manage,
-        Settings
+        Settings,
+        forward,
+        backlist,
+        forwardlist,
+        arrowfourway
     }
 }

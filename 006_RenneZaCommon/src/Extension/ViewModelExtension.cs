@@ -1,3 +1,4 @@
+using System;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Model.View;
 
@@ -21,6 +22,24 @@ namespace RenneZa.Common.Extension
             model.Message = model.ErrorMessage;
             model.MessageType = IconType.Warning;
             return false;
+        }
+
+        /// <summary>
+        /// Shows the text in the model's message bar.
+        /// </summary>
+        public static void ShowMessage(this ViewModelModule model, string message, IconType type = IconType.Info)
+        {
+            model.Message = message;
+            model.MessageType = type;
+        }
+
+        /// <summary>
+        /// Shows the exception's message in the model's message bar, after the title when one is given.
+        /// </summary>
+        public static void ShowMessage(this ViewModelModule model, Exception ex, string title = null, IconType type = IconType.Error)
+        {
+            model.Message = (title == null ? "" : title + "：") + ex.GetMessage();
+            model.MessageType = type;
         }
     }
 }

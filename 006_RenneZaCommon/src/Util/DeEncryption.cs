@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -102,6 +103,34 @@ public class DeEncryption
         catch (Exception)
         {
             return pToEncrypt;
+        }
+    }
+
+    /// <summary>
+    /// Base64 text, DES-encrypted (key and IV: the key's first 8 chars) GZip data, back to UTF-8 text;
+    /// null, empty or text not in that form is returned as given.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string Decompress(string str, string key)
+    {
+        if (string.IsNullOrEmpty(str))
+        {
+            return str;
+        }
+        try
+        {
+            byte[] array = Convert.FromBase64String(str);
+            using DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+            dESCryptoServiceProvider.Key = Encoding.ASCII.GetBytes(key.Substring(0, 8));
+            dESCryptoServiceProvider.IV = dESCryptoServiceProvider.Key;
+            byte[] zipped = dESCryptoServiceProvider.CreateDecryptor().TransformFinalBlock(array, 0, array.Length);
+            using GZipStream gZipStream = new GZipStream(new MemoryStream(zipped), CompressionMode.Decompress);
+            using StreamReader streamReader = new StreamReader(gZipStream, Encoding.UTF8);
+            return streamReader.ReadToEnd();
+        }
+        catch (Exception)
+        {
+            return str;
         }
     }
 

@@ -95,6 +95,17 @@ namespace RenneZa.Common.Util
             return result;
         }
         /// <summary>
+        /// 转int?类型：null、DBNull 或非整数文本为 null
+        /// </summary>
+        /// <param name="obj"></param>
+        /// <returns></returns>
+        public static int? GetAsInteger(object obj)
+        {
+            if (obj == null || obj is DBNull)
+                return null;
+            return int.TryParse(obj.ToString(), out int result) ? result : (int?)null;
+        }
+        /// <summary>
         /// 转long类型
         /// </summary>
         /// <param name="obj"></param>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using Newtonsoft.Json;
 
 namespace Renneza.Service.Client.Data
 {
@@ -14,6 +15,21 @@ namespace Renneza.Service.Client.Data
         public static Boolean IsNull(Object obj)
         {
             return obj == null || obj.ToString().Trim().Length == 0;
+        }
+
+        /// <summary>
+        /// The data as an ExpandoObject with the same fields (nested objects as ExpandoObject, arrays as
+        /// List&lt;object&gt;, as Dynamics() builds rows): an ExpandoObject is given back as is, a string is
+        /// read as JSON, anything else (JToken, dictionary, object) goes through its JSON form.
+        /// </summary>
+        public static dynamic ConvertToDynamic(Object data)
+        {
+            if (data == null || data is ExpandoObject)
+            {
+                return data;
+            }
+            string json = data as string ?? JsonConvert.SerializeObject(data);
+            return JsonConvert.DeserializeObject<ExpandoObject>(json);
         }
 
         /// <summary>

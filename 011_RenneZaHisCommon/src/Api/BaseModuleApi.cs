@@ -46,10 +46,10 @@ namespace RenneZa.His.Common.Api
             {
                 // Parameters are filtered by both module and hospital; argument names are sent
                 // exactly as written, including the upper-case HOSP_CODE.
-                return (await ServiceRequestV2.Get("/api/v1/BaseModuleReport/ListParams")
+                return DbDataConvert.ParseCameCaseList<BaseModuleParamsModel>((await ServiceRequestV2.Get("/api/v1/BaseModuleReport/ListParams")
                                                    .Arg("HOSP_CODE",hospCode)
                                                    .Arg("module_id", moduleId).RequestAsync())
-                                                   .List<Dictionary<string, object>>("data").ParseCameCaseList<BaseModuleParamsModel>('_');
+                                                   .List<Dictionary<string, object>>("data"), '_');
             }
             catch (Exception)
             {
@@ -67,10 +67,10 @@ namespace RenneZa.His.Common.Api
         {
             try
             {
-                return (await ServiceRequestV2.Get("/api/v1/BaseModuleReport/List")
+                return DbDataConvert.ParseCameCaseList<BaseModuleReportModel>((await ServiceRequestV2.Get("/api/v1/BaseModuleReport/List")
                                                    .Arg("code", code)
                                                    .Arg("module_id", moduleId).RequestAsync())
-                                                   .List<Dictionary<string, object>>("data").ParseCameCaseList<BaseModuleReportModel>('_');
+                                                   .List<Dictionary<string, object>>("data"), '_');
             }
             catch (Exception)
             {

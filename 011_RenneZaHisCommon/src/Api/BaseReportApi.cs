@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Common.Api.Auto;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 

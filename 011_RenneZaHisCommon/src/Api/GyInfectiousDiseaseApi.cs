@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Common.Api.Auto;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using RenneZa.His.Common.Utils;
 
 namespace RenneZa.His.Common.Converter
 {

@@ -3,20 +3,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using WdWinUtils = RenneZa.Common.Utils.WinUtils;
-using WdStrUtils = RenneZa.Common.Utils.StringUtils;
 using RenneZa.Controls;
-using RenneZa.Common.Services;
 using RenneZa.Common.Command;
-using RenneZa.Common.Services.Api;
-using RenneZa.Common.Model.Api;
 using RenneZa.Api.V2;
-using RenneZa.Controls.Converter;
 using Newtonsoft.Json;
 using RenneZa.Common.Model.View;
 using RenneZa.Common;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Model.Enums;
 
 namespace RenneZa.His.Common.Fragments
 {

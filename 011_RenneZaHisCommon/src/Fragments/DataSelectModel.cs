@@ -144,9 +144,9 @@ namespace RenneZa.His.Common.Fragments
                 item.IsSelected = false;
                 // Copies the caller's columns into fixed names, so filtering and lookup work
                 // whatever the source columns are called; the caller's items are changed in place.
-                item.CHARGENO = DataUtil.GetValue(item, idProp);
-                item.NAME = DataUtil.GetValue(item, nameProp);
-                item.Dept = DataUtil.GetValue(item, deptProp);
+                item.CHARGENO = DataUtil.DynamicValueByKey(item, idProp);
+                item.NAME = DataUtil.DynamicValueByKey(item, nameProp);
+                item.Dept = DataUtil.DynamicValueByKey(item, deptProp);
                 item.OperateText = "Add";
             }
             FilterDatas();
@@ -215,7 +215,7 @@ namespace RenneZa.His.Common.Fragments
                     item.OperateText = "Remove";
                     item.IsSelected = true;
                     //复制一份加入已选列表
-                    dynamic copyItem = DataUtil.Clone(item);
+                    dynamic copyItem = DataUtil.DynamicClone(item);
                     copyItem.ParentId = item.Id;
                     // On the copy, IsSelected only marks the highlighted row in the chosen list,
                     // so it starts unmarked.

@@ -15,18 +15,11 @@ using RenneZa.Common.Converter;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
-using RenneZa.His.Common.AppInfo;
-using RenneZa.His.Common.CommonClass;
-using RenneZa.His.Common.Dialog;
 using RenneZa.His.Common.Fragments.Schedule;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisClass;
-using RenneZa.His.Common.Pager;
-using RenneZa.His.Common.Reports;
-using RenneZa.His.Common.Service.Client;
-using RenneZa.His.Models.NB;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
+using Constant = RenneZa.Common.Constant;
 
 namespace RenneZa.His.Common.Fragments
 {
@@ -462,14 +455,14 @@ namespace RenneZa.His.Common.Fragments
                 var cell = CurrentCell;
                 if (cell.Column == null)
                 {
-                    WdWinUtils.Alert(Messager, "列信息为空，暂不能设置", Constant.IconType.warning);
+                    WdWinUtils.Alert(Messager, "列信息为空，暂不能设置", Constant.IconType.Warning);
                     return;
                 }
                 int index = cell.Column.DisplayIndex + 1;
                 IDictionary<string, object> item = (dynamic)cell.Item;
                 if (!item.ContainsKey("DOCTOR_CODE") || !item.ContainsKey($"D{index}") || string.IsNullOrEmpty(item[$"D{index}"]?.ToString()))
                 {
-                    WdWinUtils.Alert(Messager, "排班表ID为空，暂不能设置", Constant.IconType.warning);
+                    WdWinUtils.Alert(Messager, "排班表ID为空，暂不能设置", Constant.IconType.Warning);
                     return;
                 }
                 string scheduleCode = item[$"D{index}"].ToString();
@@ -503,7 +496,7 @@ namespace RenneZa.His.Common.Fragments
             }
             catch(Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, Constant.IconType.warning);
+                WdWinUtils.Alert(Messager, e.Message, Constant.IconType.Warning);
                 Console.WriteLine(e.Message);
             }
             finally

@@ -1,7 +1,6 @@
 using RenneZa.Common.Fragments;
 using System.Windows.Controls;
 using RenneZa.His.Common.Fragments.Schedule;
-using RenneZa.Common.WindowsExtension;
 using System.Windows.Input;
 
 namespace RenneZa.His.Common.Fragments

@@ -3,7 +3,6 @@ using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Model;
 using RenneZa.His.Models;
-using RenneZa.Models;
 
 namespace RenneZa.His.Common.Fragments
 {

@@ -8,9 +8,9 @@ using System.Linq;
 using Renneza.Service.Client;
 using System.Windows.Controls;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Core;
 using RenneZa.Common.Util;
 using log4net;
+using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.Common.Fragments
 {

@@ -1,22 +1,9 @@
 using System.Windows;
-using WdWinUtils = RenneZa.Common.Utils.WinUtils;
-using WdStrUtils = RenneZa.Common.Utils.StringUtils;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Api;
-using RenneZa.Common.Model.Enums;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
-using RenneZa.Controls.Converter;
-using RenneZa.Controls.Excel;
-using RenneZa.Controls.Toast;
-using RenneZa.His.Manager;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Req;
-using RenneZa.His.Models.Rsp;
-using RenneZa.His.Models.Views;
-using RenneZa.His.Utils;
 
 namespace RenneZa.His.Common.Fragments
 {

@@ -9,14 +9,9 @@ using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.Control;
-using RenneZa.Common.Extentions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.His.Common.Model;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Common.Model;
-using RenneZa.Service.Enterprise;
 
 namespace RenneZa.His.Common.Fragments
 {

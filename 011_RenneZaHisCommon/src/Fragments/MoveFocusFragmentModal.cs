@@ -84,7 +84,7 @@ namespace RenneZa.His.Common.Fragments
                         // Left leaves a TextBox only when the caret is at position 0, so arrows
                         // still edit text. Handled keeps the TextBox from also acting on the key.
                         e.Handled = true;
-                        this.MoveFocusToPrevious(() => OnFocusMoveOutside());
+                        FocusUtil.MoveFocusToPrevious(this, () => OnFocusMoveOutside());
                         return;
                     }
 
@@ -97,7 +97,7 @@ namespace RenneZa.His.Common.Fragments
                         // Right leaves a TextBox only when the caret is past the last character,
                         // for example index 5 in "hello".
                         e.Handled = true;
-                        this.MoveFocusToNext(() => OnFocusMoveOutside());
+                        FocusUtil.MoveFocusToNext(this, () => OnFocusMoveOutside());
                         return;
                     }
 

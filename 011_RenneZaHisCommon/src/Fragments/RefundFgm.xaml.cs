@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Model.View;
 
 namespace RenneZa.His.Common.Fragments

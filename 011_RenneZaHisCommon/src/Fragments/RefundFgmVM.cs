@@ -5,8 +5,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Common.Common;
-using RenneZa.His.Common.Interface;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.Common.Fragments
@@ -62,7 +60,7 @@ namespace RenneZa.His.Common.Fragments
         {
             // BuzType 0 lists SysConstant.MZ pay types, and any other value lists SysConstant.ZY.
             // As async void, this returns at the first await, and callers cannot catch its errors.
-            var OptList = await BasePayTypeApi.List(his.his.HospitalCode, BuzType == 0 ? SysConstant.MZ : SysConstant.ZY);
+            var OptList = await BasePayTypeApi.List(His.his.HospitalCode, BuzType == 0 ? SysConstant.MZ : SysConstant.ZY);
 
             // ToDictionary throws on a duplicate PayCode. With an empty list, SelPayType stays
             // null because the default pair's key is null.

@@ -10,6 +10,11 @@ namespace RenneZa.His.Common.Fragments
     /// </summary>
     public partial class ReportMgtFragment : FragmentList
     {
+        /// <summary>
+        /// The view model, declared as the resource "Model" in the XAML.
+        /// </summary>
+        private ReportMgtModel Model => (ReportMgtModel)Resources["Model"];
+
         public ReportMgtFragment()
         {
             // Also sets the Model field from the XAML resource, so nothing may use Model before

@@ -10,12 +10,9 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dto;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common.Api.Auto;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.YB.Util;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.Common.Fragments
@@ -29,19 +26,19 @@ namespace RenneZa.His.Common.Fragments
         //主表
         public List<GyHospitalExportJobMain> GyHospitalExportJobMainList
         {
-            get => GetValue("GyHospitalExportJobMainList", (List<GyHospitalExportJobMain>)null);
+            get => GetValue<List<GyHospitalExportJobMain>>("GyHospitalExportJobMainList");
             set => SetValue(value, "GyHospitalExportJobMainList");
         }
         //当前主表
         public GyHospitalExportJobMain SelectGyHospitalExportJobMain
         {
-            get => GetValue("SelectGyHospitalExportJobMain", (GyHospitalExportJobMain)null);
+            get => GetValue<GyHospitalExportJobMain>("SelectGyHospitalExportJobMain");
             set => SetValue(value, "SelectGyHospitalExportJobMain");
         }
         //sheet子表
         public List<GyHospitalExportJob> GyHospitalExportJobList
         {
-            get => GetValue("GyHospitalExportJobList", (List<GyHospitalExportJob>)null);
+            get => GetValue<List<GyHospitalExportJob>>("GyHospitalExportJobList");
             set => SetValue(value, "GyHospitalExportJobList");
         }
         /// <summary>
@@ -58,7 +55,7 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public GyHospitalExportJob SelectGyHospitalExportJob
         {
-            get => GetValue("SelectGyHospitalExportJob", (GyHospitalExportJob)null);
+            get => GetValue<GyHospitalExportJob>("SelectGyHospitalExportJob");
             set => SetValue(value, "SelectGyHospitalExportJob");
         }
 
@@ -97,7 +94,7 @@ namespace RenneZa.His.Common.Fragments
 
         public Dictionary<object, object> AuditStatusList
         {
-            get => GetValue("AuditStatusList", (Dictionary<object, object>)null);
+            get => GetValue<Dictionary<object, object>>("AuditStatusList");
             set => SetValue(value, "AuditStatusList");
         }
 
@@ -109,24 +106,24 @@ namespace RenneZa.His.Common.Fragments
 
         public List<ExportFields> ExportFieldList
         {
-            get => GetValue("ExportFieldList", (List<ExportFields>)null);
+            get => GetValue<List<ExportFields>>("ExportFieldList");
             set => SetValue(value, "ExportFieldList");
         }
 
         public List<object> ExportRows
         {
-            get => GetValue("ExportRows", (List<object>)null);
+            get => GetValue<List<object>>("ExportRows");
             set => SetValue(value, "ExportRows");
         }
 
         public List<object> HospitalDatas
         {
-            get => GetValue("HospitalDatas", (List<object>)null);
+            get => GetValue<List<object>>("HospitalDatas");
             set => SetValue(value, "HospitalDatas");
         }
         public Dictionary<object, object> HospitalDataMap
         {
-            get => GetValue("HospitalDataMap", (Dictionary<object, object>)null);
+            get => GetValue<Dictionary<object, object>>("HospitalDataMap");
             set => SetValue(value, "HospitalDataMap");
         }
 
@@ -143,7 +140,7 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public ICommand CommandUpload
         {
-            get => GetValue("CommandUpload", (ICommand)null);
+            get => GetValue<ICommand>("CommandUpload");
             set => SetValue(value, "CommandUpload");
         }
 
@@ -152,7 +149,7 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public ICommand CommandCheck
         {
-            get => GetValue("CommandCheck", (ICommand)null);
+            get => GetValue<ICommand>("CommandCheck");
             set => SetValue(value, "CommandCheck");
         }
 
@@ -161,7 +158,7 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public ICommand CommandStartDownLoad
         {
-            get => GetValue("CommandStartDownLoad", (ICommand)null);
+            get => GetValue<ICommand>("CommandStartDownLoad");
             set => SetValue(value, "CommandStartDownLoad");
         }
 
@@ -170,7 +167,7 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public ICommand CommandExport
         {
-            get => GetValue("CommandExport", (ICommand)null);
+            get => GetValue<ICommand>("CommandExport");
             set => SetValue(value, "CommandExport");
         }
 
@@ -179,13 +176,13 @@ namespace RenneZa.His.Common.Fragments
         /// </summary>
         public ICommand CommandQuery
         {
-            get => GetValue("CommandQuery", (ICommand)null);
+            get => GetValue<ICommand>("CommandQuery");
             set => SetValue(value, "CommandQuery");
         }
 
         public ICommand GenerateSqlCommand
         {
-            get => GetValue("GenerateSqlCommand", (ICommand)null);
+            get => GetValue<ICommand>("GenerateSqlCommand");
             set => SetValue(value, "GenerateSqlCommand");
         }
         #endregion

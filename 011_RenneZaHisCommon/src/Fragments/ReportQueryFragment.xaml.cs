@@ -69,7 +69,7 @@ namespace RenneZa.His.Common.Fragments
             }
             catch (Exception ex)
             {
-                this.Model.ShowErrorMsg("子报表打开失败，" + ex.Message, RenneZa.Common.Constant.IconType.error);
+                this.Model.ShowErrorMsg("子报表打开失败，" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 

@@ -9,16 +9,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Xml;
-using WdWinUtils = RenneZa.Common.Helper.WinUtil;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Config.SpecialForm;
-using RenneZa.His.Common.Controls;
 using RenneZa.His.Common.Fragments.Report;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.ViewModel;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Models.Db;
 

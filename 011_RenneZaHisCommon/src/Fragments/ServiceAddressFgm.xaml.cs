@@ -29,9 +29,9 @@ namespace RenneZa.His.Common.Fragments
         /// <summary>
         /// Saves the selected gateway's addresses, starts the client picked by softType and shuts
         /// this one down. A softType of -1 keeps the saved group ids. Any value outside 0 to 7, -1
-        /// included, saves without restarting anything.
+        /// included, saves without restarting anything; the default 8 is for the HIS main, which only saves.
         /// </summary>
-        public void ChangeNetwork(int softType)
+        public void ChangeNetwork(int softType = 8)
         {
             var address = Model.Address;
             if (address == null) return;

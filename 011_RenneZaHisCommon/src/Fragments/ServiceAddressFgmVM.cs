@@ -50,7 +50,7 @@ namespace RenneZa.His.Common.Fragments
             catch (Exception ex)
             {
 
-                ShowErrorMsg("服务配置异常，请联系系统管理员", RenneZa.Common.Constant.IconType.Information);
+                ShowErrorMsg("服务配置异常，请联系系统管理员", RenneZa.Common.Constant.IconType.Info);
                 Console.WriteLine(ex.Message);
             }
 

@@ -15,13 +15,10 @@ using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Log;
 using RenneZa.His.Models;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Network;
 using static RenneZa.His.Common.HisCache.HisLocalCacheUtil;
-using RenneZa.Api.V2.BasicDictionary.Api;
-using RenneZa.Api.V2.WorkloadStatistics.Api;
 
 namespace RenneZa.His.Common.Fragments
 {

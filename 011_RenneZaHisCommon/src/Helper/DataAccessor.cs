@@ -40,9 +40,9 @@ namespace RenneZa.His.Common.Helper
             var ret = ServiceRequestV2.Post("api/persistent/find")
                 .Json()
                 .IgnoreTimeCheck()
-                .Add("sql", sql, encode: false)
-                .Add("data", temp, encode: false)
-                .Add("params", param, encode: false)
+                .Add("sql", sql, useCamelCase: false)
+                .Add("data", temp, useCamelCase: false)
+                .Add("params", param, useCamelCase: false)
                 .Request().ResponseEntity.List<Dictionary<string, object>>("Data");
             // Column types come only from the first non-null row. A value that is null there gives
             // a string column.
@@ -120,9 +120,9 @@ namespace RenneZa.His.Common.Helper
             // conversion.
             var ret = ServiceRequestV2.Post("api/persistent/scalar")
                 .Json()
-                .Add("sql", sql, encode: false)
-                .Add("params", param, encode: false)
-                .Add("data", temp, encode: false)
+                .Add("sql", sql, useCamelCase: false)
+                .Add("params", param, useCamelCase: false)
+                .Add("data", temp, useCamelCase: false)
                 .Request().ResponseEntity.One<object>("Data");
             return ret;
         }

@@ -15,9 +15,8 @@ namespace RenneZa.His.Common.Helper
         public PrintReportControlEx()
         {
             InitializeComponent();
-            // The report object is created from its COM class id at runtime, so that component
-            // must be registered on the machine.
-            PrintViewer.Report = (GridppReport)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("F75F8B37-0E1F-49E5-8CE2-B8D4DE956E75")));
+            // The report object is the engine's coclass (GridppReportClass).
+            PrintViewer.Report = new GridppReportClass();
         }
 
         /// <summary>

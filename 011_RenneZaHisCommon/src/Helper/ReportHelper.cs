@@ -14,9 +14,7 @@ using System.Xml.Linq;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.Util;
-using RenneZa.Common.WDJScript;
 using RenneZa.Controls;
-using RenneZa.Controls.Extend;
 
 namespace RenneZa.His.Common.Helper
 {

@@ -11,6 +11,14 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         public readonly string TABLE_NAME;
 
+        /// <summary>
+        /// 手术字典分组：手术级别、切口等级、愈合等级、麻醉方式
+        /// </summary>
+        public static readonly string DictTypeOp_LV = "OP_LV";
+        public static readonly string DictTypeOp_INCISION_LV = "OP_INCISION_LV";
+        public static readonly string DictTypeOp_HEALING_LV = "OP_HEALING_LV";
+        public static readonly string DictTypeOp_ANESTHESIAS_EXC = "OP_ANESTHESIAS_EXC";
+
         public int GroupId { get; set; }
 
         public string Id { get; set; }

@@ -9,22 +9,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Api.V2;
-using RenneZa.Common.Config;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Ini;
 using RenneZa.Common.Model;
-using RenneZa.Controls.Windows.Views;
 using RenneZa.DB.SQLite;
-using RenneZa.Models.HisModels.DiZhiModels;
-using RenneZa.Models.HisModels.JiaoFeiModels;
-using RenneZa.Models.HisModels.JiCaiLists;
-using RenneZa.Models.HisModels.YaoFangLists;
-using RenneZa.Models.HisModels.YaoPinJianShuModel;
-using RenneZa.Models.HisModels.YaoPinModels;
-using RenneZa.Models.HisModels.YiJiModels;
-using RenneZa.Models.HisModels.YiLiaoLeiBieModels;
-using RenneZa.Models.HisModels.YiZuModel;
-using RenneZa.Models.HisModels.Zhongxitongji;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.Common.HisCache

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.His.Common.Interfaces;
 using System.Threading.Tasks;
-using RenneZa.His.Common.Entitys;
 
 namespace RenneZa.His.Common.HisCache
 {
@@ -13,7 +11,7 @@ namespace RenneZa.His.Common.HisCache
         /// <summary>
         /// 等待缓存初始化完成以及正在进行的刷新结束。
         /// </summary>
-        private static async Task WaitCacheLoaded(RenneZa.Common.Interfaces.ILoading loading = null)
+        public static async Task WaitCacheLoaded(RenneZa.Common.Interfaces.ILoading loading = null)
         {
             loading?.Show("正在等待本地缓存加载完成");
             // Polls each second with no timeout; never returns while init stays incomplete.

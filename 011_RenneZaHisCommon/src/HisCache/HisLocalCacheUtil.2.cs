@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using RenneZa.His.Common.RenneZaApiUtil;
-using RenneZa.His.Models.RenneZaApiModel;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.Common.HisCache {
     public partial class HisLocalCacheUtil {

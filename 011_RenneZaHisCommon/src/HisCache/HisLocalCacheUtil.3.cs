@@ -19,14 +19,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.Dto;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Util;
 using RenneZa.DB.SQLite;
 using RenneZa.His.Common.Util;
-using RenneZa.Service.Client;
-using RenneZa.Service.Clients;
-using RenneZa.WPFCommon;
 
 namespace RenneZa.His.Common.HisCache
 {
@@ -421,6 +417,7 @@ namespace RenneZa.His.Common.HisCache
             }).ConfigureAwait(false);
         }
 
+#if false // repeats HisLocalCacheUtil.11.cs's waits on IsInitComplete/IsRefreshing, which LoadCacheDatas sets; built there once
         /// <summary>
         /// 等待基础数据加载完成
         /// </summary>
@@ -471,6 +468,7 @@ namespace RenneZa.His.Common.HisCache
             }
         }
 
+#endif
         /// <summary>
         /// 获取医生列表
         /// </summary>

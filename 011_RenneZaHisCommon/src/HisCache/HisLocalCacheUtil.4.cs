@@ -128,7 +128,7 @@ namespace RenneZa.His.Common.HisCache
             {
                 return all.FindAll(o =>
                 {
-                    return (o as GyDictDrugInfo).STATUS == (int)CommonStatus.DataStatus.Effective;
+                    return ((dynamic)o).STATUS == (int)CommonStatus.DataStatus.Effective;
                 }).ToDictionary(o => ((dynamic)o).TRACING_CODE, o => o);
             }
             return new Dictionary<object, object>();

@@ -9,6 +9,7 @@ namespace RenneZa.His.Common.HisCache
     /// </summary>
     public partial class HisLocalCacheUtil
     {
+#if false // repeats HisLocalCacheUtil.cs's table names and cache lists, built there once
         /// <summary>
         /// These table names have no initializer and stay null until assigned; PackageSettingMap
         /// needs Project_Unit set first.
@@ -64,6 +65,7 @@ namespace RenneZa.His.Common.HisCache
         public static List<object> YbMatchCacheDatas = new List<object>();
         public static List<object> IllnessDatas = new List<object>();
         public static List<object> CityAddressDatas = new List<object>();
+#endif
         public static string Mz_Flag = "门诊";
         public static string Zy_Flag = "住院";
         public static string Hj_Flag = "后勤";
@@ -89,8 +91,8 @@ namespace RenneZa.His.Common.HisCache
                 string bigUnit = x.bigUnit;
                 // FirstOrDefault takes the first unit row with a matching name and gives null when
                 // none matches.
-                var smallItem = base_pj_unit_data.FirstOrDefault(item => item.pj_unit_name == unit);
-                var bigItem = base_pj_unit_data.FirstOrDefault(item => item.pj_unit_name == bigUnit);
+                var smallItem = base_pj_unit_data.FirstOrDefault((dynamic item) => item.pj_unit_name == unit);
+                var bigItem = base_pj_unit_data.FirstOrDefault((dynamic item) => item.pj_unit_name == bigUnit);
 
                 if (smallItem != null && bigItem != null)
                 {

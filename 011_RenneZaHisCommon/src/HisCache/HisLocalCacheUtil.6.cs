@@ -40,7 +40,7 @@ namespace RenneZa.His.Common.HisCache
         /// One map holds the lists keyed by code or tag and the bool load flags keyed by fixed
         /// names.
         /// </summary>
-        ConcurrentDictionary<string, object> CacheDictionary = new ConcurrentDictionary<string, object>();
+        ConcurrentDictionary<string, object> CacheDictionary = HisCommonHelper.CacheDictionary;
 
         #region 通用字典表和自定义下拉方法
 

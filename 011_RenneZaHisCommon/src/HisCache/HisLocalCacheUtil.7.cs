@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.His.Common.Util;
-using RenneZa.His.DbProvider;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.Common.HisCache

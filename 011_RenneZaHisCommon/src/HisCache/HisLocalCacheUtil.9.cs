@@ -2,17 +2,12 @@ using Newtonsoft.Json;
 using RenneZa.Common.Util;
 using RenneZa.DB.SQLite;
 using RenneZa.His.Common.Util;
-using RenneZa.Service.Client;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Net.Http;
 using System.Threading.Tasks;
-using RenneZa.Controls.Config;
 using RenneZa.Common;
-using RenneZa.Controls.Wpf.Common;
-using RenneZa.Controls.Wpf;
-using Renneza.Common.Config;
 
 namespace RenneZa.His.Common.HisCache
 {
@@ -61,13 +56,13 @@ namespace RenneZa.His.Common.HisCache
                 }
                 else
                 {
-                    string endTime = LocalDbCacheHelper.QueryTableDatas("Option",
+                    string endTime = ((dynamic)LocalDbCacheHelper.QueryTableDatas("Option",
                         new Dictionary<string, object>()
                             {
                                     { "HisID", "SERVER_TIME" }
-                            })[0].ToString();
+                            })[0]).HisValue.ToString();
                     DateTime endDate = DateTimeUtil.ConvertLongToDateTime(long.Parse(endTime));
-                    DateTime nowDate = DateTimeUtil.GetNowDate("clientTime");
+                    DateTime nowDate = DateTimeUtil.GetNowDate();
                     if (nowDate < endDate || (nowDate - endDate).TotalDays > 3)
                     {
                         // Caught below, so the user sees this message and IsInitComplete stays

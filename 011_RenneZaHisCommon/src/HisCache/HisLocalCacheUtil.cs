@@ -118,6 +118,7 @@ namespace RenneZa.His.Common.HisCache
         #endregion
 
         #region 变量
+#if false // repeats HisLocalCacheUtil.5.cs's flags ("门诊", "住院", "后勤", the values LocalDbCacheHelper compares), built there once
         //门诊库存查询过滤条件
         private static readonly string Mz_Flag = " (ninventory>0 or (bpositive=1 and nattribute=4))";
 
@@ -126,6 +127,7 @@ namespace RenneZa.His.Common.HisCache
 
         //急救统计查询参数
         private static readonly string Hj_Flag = " (bEmergency=1 or (bPositive=1 and from1.cCompound=1 and nattribute=4)) ";
+#endif
 
         //医院联网还是断网是否加载完成
         private static bool isOutLine = false;

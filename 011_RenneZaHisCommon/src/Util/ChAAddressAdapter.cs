@@ -19,7 +19,7 @@ namespace RenneZa.His.Common.Util
         /// </summary>
         public WDAddress FindAddressById(string id)
         {
-            var adrs = LocalDbCacheHelper.QueryTableDatas(Table, new Dictionary<string, object>() { { "UID", id } }, "UID",SysConstant.StaticDbFilePath());
+            List<dynamic> adrs = LocalDbCacheHelper.QueryTableDatas(Table, new Dictionary<string, object>() { { "UID", id } }, "UID",SysConstant.StaticDbFilePath());
             if (adrs == null || adrs.Count == 0)
                 return null;
 
@@ -46,7 +46,7 @@ namespace RenneZa.His.Common.Util
             else
                 sql += "Name LIKE '%" + safeName + "%' " ;
 
-            var adrs = LocalDbCacheHelper.QueryDatas(sql, new Dictionary<string, object>(),SysConstant.StaticDbFilePath());
+            List<dynamic> adrs = LocalDbCacheHelper.QueryDatas(sql, new Dictionary<string, object>(),SysConstant.StaticDbFilePath());
             // When several rows match, only the first one returned is used.
             if (adrs == null || adrs.Count == 0)
                 return null;
@@ -78,7 +78,7 @@ namespace RenneZa.His.Common.Util
                     return new List<WDAddress>();
                 sql = sql + " AND ParentID = " + parentId.ToString(CultureInfo.InvariantCulture) + "";
             }
-            var adrs = LocalDbCacheHelper.QueryDatas(sql,new Dictionary<string, object>(), SysConstant.StaticDbFilePath());
+            List<dynamic> adrs = LocalDbCacheHelper.QueryDatas(sql,new Dictionary<string, object>(), SysConstant.StaticDbFilePath());
             var adrList = new List<WDAddress>();
             // A null result also yields an empty list, so callers never get null.
             if(null != adrs)

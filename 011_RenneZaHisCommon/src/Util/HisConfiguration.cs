@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Common.DB;
 using RenneZa.DB.SQLite;
-using RenneZa.His.Models.Exceptions;
 
 namespace RenneZa.His.Common.Util
 {

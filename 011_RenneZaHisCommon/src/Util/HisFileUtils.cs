@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
-using RenneZa.Api.Extensions;
 using RenneZa.Common.Model;
 using RenneZa.His.Common.DB;
 using RenneZa.DB.SQLite;

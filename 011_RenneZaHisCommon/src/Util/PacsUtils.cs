@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using RenneZa.His.Common.Model;
 using log4net;
 namespace RenneZa.His.Common.Util
 {

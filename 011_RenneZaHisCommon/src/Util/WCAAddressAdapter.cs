@@ -90,7 +90,7 @@ namespace RenneZa.His.Common.Util
                 parameters.Add("@pid", pId);
             }
 
-            var datas = LocalDbCacheHelper.QueryDatas(sqlCommand, parameters, SysConstant.StaticDbFilePath());
+            List<dynamic> datas = LocalDbCacheHelper.QueryDatas(sqlCommand, parameters, SysConstant.StaticDbFilePath());
 
             List<WDAddress> adrList = new List<WDAddress>();
             // Callers always get a list, empty when the query yields nothing.

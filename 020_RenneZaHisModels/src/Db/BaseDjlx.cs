@@ -59,5 +59,26 @@ namespace RenneZa.His.Models.Db
             get { return (long?) GetValue("ORDER_NO"); }
             set { SetValue(value, "ORDER_NO"); }
         }
+        /// 分类
+        [JsonProperty]
+        public string member
+        {
+            get { return GetString("MEMBER"); }
+            set { SetValue(value, "MEMBER"); }
+        }
+        /// 备注
+        [JsonProperty]
+        public string remark
+        {
+            get { return GetString("REMARK"); }
+            set { SetValue(value, "REMARK"); }
+        }
+        /// 对照标志
+        [JsonProperty]
+        public string convid
+        {
+            get { return GetString("CONVID"); }
+            set { SetValue(value, "CONVID"); }
+        }
     }
 }

@@ -526,6 +526,16 @@ namespace RenneZa.His.Models.Db
         }
 
         /// <summary>
+        /// 医保结算id
+        /// </summary>
+        [JsonProperty]
+        public string YbJiesuanId
+        {
+            get { return GetString(nameof(YbJiesuanId)); }
+            set { SetValue(value, nameof(YbJiesuanId)); }
+        }
+
+        /// <summary>
         /// Leaves every entry unset. Values arrive only through the setters, which Newtonsoft.Json
         /// also calls when deserialising.
         /// </summary>

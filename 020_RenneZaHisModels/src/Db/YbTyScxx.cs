@@ -118,5 +118,44 @@ namespace RenneZa.His.Models.Db
             get { return (bool?)GetValue(nameof(IsShow)); }
             set { SetValue(value, nameof(IsShow)); }
         }
+        /// <summary>
+        /// HIS 项目/诊断编码（诊断为 "编码1-编码2"）
+        /// </summary>
+        [JsonProperty]
+        public string HisProperty
+        {
+            get { return GetString(nameof(HisProperty)); }
+            set { SetValue(value, nameof(HisProperty)); }
+        }
+        /// <summary>
+        /// 项目类型标志
+        /// </summary>
+        [JsonProperty]
+        public string XmType
+        {
+            get { return GetString(nameof(XmType)); }
+            set { SetValue(value, nameof(XmType)); }
+        }
+        /// <summary>
+        /// 属性类别
+        /// </summary>
+        [JsonProperty]
+        public int? YbProperty
+        {
+            get { return (int?)GetValue(nameof(YbProperty)); }
+            set { SetValue(value, nameof(YbProperty)); }
+        }
+        [JsonProperty]
+        public string OtherPayMoney
+        {
+            get { return GetString(nameof(OtherPayMoney)); }
+            set { SetValue(value, nameof(OtherPayMoney)); }
+        }
+        [JsonProperty]
+        public string Uploader
+        {
+            get { return GetString(nameof(Uploader)); }
+            set { SetValue(value, nameof(Uploader)); }
+        }
     }
 }

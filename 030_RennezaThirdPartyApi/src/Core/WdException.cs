@@ -34,6 +34,16 @@ namespace RenneZa.ThirdParty.Api.Core
         {
         }
 
+        /// <summary>
+        /// Carries the code and message that the clients copy into their error responses.
+        /// </summary>
+        public WdException(string errorCode, string errorMsg)
+            : base(errorMsg)
+        {
+            this.errorCode = errorCode;
+            this.errorMsg = errorMsg;
+        }
+
         public string ErrorCode
         {
             get { return errorCode; }

@@ -265,7 +265,7 @@ namespace RenneZa.ThirdParty.Api.GzHealthCode
                 demo["JobText"] = reqResult.WorkUnit;
 
                 await ServiceRequestV2.Post("Api/VisitCard/TakeGzHealthCodeChk").Json()
-                    .AddDataValues(demo, sourceAPP: false, sourceMethod: false).RequestAsync();
+                    .AddDataValues(demo).RequestAsync();
             }
             catch (Exception ex)
             {
@@ -297,7 +297,7 @@ namespace RenneZa.ThirdParty.Api.GzHealthCode
                 // Name and certificate fields are not sent on update, so the backend keeps the
                 // values it already has for them.
                 await ServiceRequestV2.Post("Api/VisitCard/UpdateGzCodeInfo").Json()
-                    .AddDataValues(demo, sourceAPP: false, sourceMethod: false).RequestAsync();
+                    .AddDataValues(demo).RequestAsync();
             }
             catch (Exception ex)
             {

@@ -37,8 +37,8 @@ namespace RenneZa.ThirdParty.Api.MedicalEleBill
         /// <summary>
         /// A missing Data, or any Result other than "S0000", counts as an error.
         /// </summary>
-        public bool IsError { get { return (Data == null || !Data.Result.Equals("S0000")); } }
-        public bool Success { get { return !IsError; } }
+        public override bool IsError { get { return (Data == null || !Data.Result.Equals("S0000")); } }
+        public override bool Success { get { return !IsError; } }
 
         /// <summary>
         /// Data.Message must hold a JSON object, or parsing throws. Returns "" when there is no raw

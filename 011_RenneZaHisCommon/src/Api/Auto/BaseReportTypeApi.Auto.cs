@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Api.V2;
-using Renneza.Utils.WdHttp;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.Common.Api.Auto

@@ -5,10 +5,7 @@ using System.Windows.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.Api;
-using RenneZa.His.Models.Api;
-using RenneZa.His.Models.Api.Parameter;
 using System.Text.RegularExpressions;
-using RenneZa.Common.Proxy;
 
 namespace RenneZa.His.Common.Fragments.ID {
     public class EditInfectiousDiseaseFgmVM : ModalViewModel {

@@ -39,7 +39,7 @@ namespace RenneZa.His.Common.Fragments.Params
             {
                 // Members are read late-bound at runtime, so the selected object must expose Name,
                 // Code and Remark. ModuleName is never taken from it.
-                SetProperty(value as dynamic, "SelectedParam");
+                SetValue(value, "SelectedParam");
                 // Going through the public setters runs their validation, so a null selection
                 // clears all three fields and marks Name and Code invalid.
                 Name = (value as dynamic)?.Name;

@@ -312,7 +312,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("加载目录异常（接口服务异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("加载目录异常（接口服务异常）" + e.Message, IconType.Error);
             }
 
         }
@@ -361,7 +361,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 catch (Exception e)
                 {
 
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）", IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）", IconType.Error);
                     Console.WriteLine(e.Message);
                 }
             };
@@ -375,7 +375,7 @@ namespace RenneZa.His.Common.Fragments.Params
         {
             if (SelectedItem == null)
             {
-                ShowErrorMsg("请先选择要编辑的【模块】", IconType.ERROR);
+                ShowErrorMsg("请先选择要编辑的【模块】", IconType.Error);
                 return;
             }
             // The module's stored fields come from the tree item's Data, and its Id is used for
@@ -409,7 +409,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 catch (Exception e)
                 {
 
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）", IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）", IconType.Error);
                     Console.WriteLine(e.Message);
                 }
             };
@@ -425,13 +425,13 @@ namespace RenneZa.His.Common.Fragments.Params
             // A null selection is treated as the root, which cannot be deleted.
             if (SelectedItem == null)
             {
-                ShowErrorMsg("不允许删除【根节点】", IconType.ERROR);
+                ShowErrorMsg("不允许删除【根节点】", IconType.Error);
                 return;
             }
             // Only modules without children can be deleted.
             if (SelectedItem.Children.Count > 0)
             {
-                ShowErrorMsg("请先删除【子节点】", IconType.ERROR);
+                ShowErrorMsg("请先删除【子节点】", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("确认要删除模块【" + SelectedItem.Name + "】") != MessageBoxResult.Yes)
@@ -447,7 +447,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
             }
 
         }
@@ -474,7 +474,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("加载功能参数异常（可能HIS服务故障，功能参数接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("加载功能参数异常（可能HIS服务故障，功能参数接口异常）" + e.Message, IconType.Error);
             }
         }
         /// <summary>
@@ -485,7 +485,7 @@ namespace RenneZa.His.Common.Fragments.Params
         {
             if (SelectedItem == null || Param == null)
             {
-                ShowErrorMsg("请先选择要删除的【功能参数】", IconType.ERROR);
+                ShowErrorMsg("请先选择要删除的【功能参数】", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("确认要删除代码为【" + Param.Name + "】") != MessageBoxResult.Yes)
@@ -499,14 +499,14 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
             }
         }
         private void OnEditParamCommand(Object obj)
         {
             if (SelectedItem == null || Param == null)
             {
-                ShowErrorMsg("请先选择要编辑的【功能参数】", IconType.ERROR);
+                ShowErrorMsg("请先选择要编辑的【功能参数】", IconType.Error);
                 return;
             }
             EditParamsFragment fmt = new EditParamsFragment();
@@ -532,7 +532,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 catch (Exception e)
                 {
 
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
                     Console.WriteLine(e.Message);
                 }
             };
@@ -542,7 +542,7 @@ namespace RenneZa.His.Common.Fragments.Params
         {
             if (SelectedItem == null)
             {
-                ShowErrorMsg("请先选择要添加【功能参数】的模块", IconType.ERROR);
+                ShowErrorMsg("请先选择要添加【功能参数】的模块", IconType.Error);
                 return;
             }
             EditParamsFragment fmt = new EditParamsFragment();
@@ -556,7 +556,7 @@ namespace RenneZa.His.Common.Fragments.Params
                     // module.
                     if (ParamsList?.Exists(p => model.Code.Equals(p.Code)) ?? false)
                     {
-                        ShowErrorMsg("已经存在相同的参数代码", IconType.ERROR);
+                        ShowErrorMsg("已经存在相同的参数代码", IconType.Error);
                         return;
                     }
                     await BaseModuleParamsAutoApi.Insert(new BaseModuleParams
@@ -572,7 +572,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 catch (Exception e)
                 {
 
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
                     Console.WriteLine(e.Message);
                 }
             };
@@ -615,7 +615,7 @@ namespace RenneZa.His.Common.Fragments.Params
             {
                 // A report code can only be removed once no printers are listed under it for this
                 // module.
-                ShowErrorMsg("请先删除该报表下的所有服务【打印机】", IconType.ERROR);
+                ShowErrorMsg("请先删除该报表下的所有服务【打印机】", IconType.Error);
                 return;
             }
             try
@@ -627,7 +627,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("删除报表失败" + e.Message, IconType.ERROR);
+                ShowErrorMsg("删除报表失败" + e.Message, IconType.Error);
             }
 
         }
@@ -644,12 +644,12 @@ namespace RenneZa.His.Common.Fragments.Params
             // Count 1 means only the placeholder entry added in LoadReport(WDTreeItem) is present.
             if(ModuleReportCodeMap==null||ModuleReportCodeMap.Count==1)
             {
-                ShowErrorMsg("该模块下没有配置任何报表",IconType.ERROR);
+                ShowErrorMsg("该模块下没有配置任何报表",IconType.Error);
                 return;
             }
             if(string.IsNullOrEmpty(ModuleReportCode))
             {
-                ShowErrorMsg("请选择报表", IconType.ERROR);
+                ShowErrorMsg("请选择报表", IconType.Error);
                 return;
             }
             EditModuleReportFragment fmt = new EditModuleReportFragment();
@@ -662,7 +662,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 // code.
                 if (ReportList.Exists(rp => model.ReportCode.Equals(rp.ReportCode)))
                 {
-                    ShowErrorMsg("打印机代码已经存在", IconType.ERROR);
+                    ShowErrorMsg("打印机代码已经存在", IconType.Error);
                     return;
                 }
                 try
@@ -683,7 +683,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 }
                 catch (Exception e)
                 {
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
                 }
 
 
@@ -702,7 +702,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("加载配置打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("加载配置打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.Error);
             }
 
         }
@@ -749,7 +749,7 @@ namespace RenneZa.His.Common.Fragments.Params
         {
             if (Report == null)
             {
-                ShowErrorMsg("请选择要编辑的打印机", IconType.ERROR);
+                ShowErrorMsg("请选择要编辑的打印机", IconType.Error);
                 return;
             }
             EditModuleReportFragment fmt = new EditModuleReportFragment();
@@ -764,7 +764,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 // The same uniqueness rule applies, excluding the printer being edited by its Id.
                 if (ReportList.Exists(rp => model.ReportCode.Equals(rp.ReportCode) && !rp.Id.Equals(Report.Id)))
                 {
-                    ShowErrorMsg("打印机代码已经存在", IconType.ERROR);
+                    ShowErrorMsg("打印机代码已经存在", IconType.Error);
                     return;
                 }
                 try
@@ -783,7 +783,7 @@ namespace RenneZa.His.Common.Fragments.Params
                 }
                 catch (Exception e)
                 {
-                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.ERROR);
+                    ShowErrorMsg("模块操作异常（可能HIS服务故障，模块接口异常）" + e.Message, IconType.Error);
                 }
 
 
@@ -794,13 +794,13 @@ namespace RenneZa.His.Common.Fragments.Params
         {
             if (SelectedItem == null || Report == null)
             {
-                ShowErrorMsg("请先选择要设置为默认的打印机", IconType.ERROR);
+                ShowErrorMsg("请先选择要设置为默认的打印机", IconType.Error);
                 return;
             }
             // A null IsDefault counts as not default.
             if (Report.IsDefault ?? false)
             {
-                ShowErrorMsg("当前打印机已经是默认打印机", IconType.ERROR);
+                ShowErrorMsg("当前打印机已经是默认打印机", IconType.Error);
                 return;
             }
             try
@@ -813,14 +813,14 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("设置默认打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("设置默认打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.Error);
             }
         }
         private async void OnDeleteReportCommand(object obj)
         {
             if (SelectedItem == null || Report == null)
             {
-                ShowErrorMsg("请选择要删除的打印机", IconType.ERROR);
+                ShowErrorMsg("请选择要删除的打印机", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("确认要删除打印配置【" + Report.ReportName + "】") != MessageBoxResult.Yes)
@@ -835,7 +835,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("删除打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.ERROR);
+                ShowErrorMsg("删除打印机异常（可能HIS服务故障，打印机接口异常）" + e.Message, IconType.Error);
             }
         }
         private async void OnSaveReportCodeCommand(object obj)
@@ -856,7 +856,7 @@ namespace RenneZa.His.Common.Fragments.Params
             }
             catch (Exception e)
             {
-                ShowErrorMsg("保存报表失败" + e.Message, IconType.ERROR);
+                ShowErrorMsg("保存报表失败" + e.Message, IconType.Error);
             }
 
         }

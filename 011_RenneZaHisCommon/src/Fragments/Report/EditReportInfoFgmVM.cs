@@ -6,14 +6,12 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.Api.Auto;
 using RenneZa.His.Common.Api;
 using System;
-using RenneZa.His.Models.SerializationModel;
-using RenneZa.His.Models.Extension;
 using RenneZa.His.Models;
+using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.His.Common.Fragments.Report
 {
@@ -109,7 +107,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception e)
             {
-                this.ShowMessage("初始化过程出现异常" + e.Message);
+                this.ShowErrorMsg("初始化过程出现异常" + e.Message);
             }
         }
         /// <summary>

@@ -162,7 +162,7 @@ public void Init(string script, bool isRoot)
             }
             catch (Exception ex)
             {
-                this.ShowMessage("初始化失败：" + ex.Message, IconType.Error);
+                this.ShowErrorMsg("初始化失败：" + ex.Message, IconType.Error);
 
             }
         }

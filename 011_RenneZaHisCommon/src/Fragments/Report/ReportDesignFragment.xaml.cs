@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.IOC;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Command;
@@ -10,13 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Axgrdes6Lib;
 using gregn6Lib;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Model;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Client.Extensions;
-using RenneZa.Service.Client.Interface;
-using RenneZa.Common.Http;
 
 namespace RenneZa.His.Common.Fragments.Report
 {
@@ -109,7 +104,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 {
                     Id = ReportId,
                     UpdateTime = DateTime.Now,
-                    UpdateUserId = His.HisData.UserId,
+                    UpdateUserId = His.his.UserId,
                     ReportContent = content
                 });
                 // The local copy changes only after Update succeeds, so a failed save leaves
@@ -147,7 +142,7 @@ namespace RenneZa.His.Common.Fragments.Report
                     {
                         Id = ReportId,
                         UpdateTime = DateTime.Now,
-                        UpdateUserId = His.HisData.UserId,
+                        UpdateUserId = His.his.UserId,
                         Script = content
                     });
                     ReportInfo.Script = content;
@@ -183,7 +178,7 @@ namespace RenneZa.His.Common.Fragments.Report
                     {
                         Id = ReportId,
                         UpdateTime = DateTime.Now,
-                        UpdateUserId = His.HisData.UserId,
+                        UpdateUserId = His.his.UserId,
                         QueryConf = content
                     });
                     ReportInfo.QueryConf = content;

@@ -336,7 +336,7 @@ namespace RenneZa.His.Common.Fragments.Report{
                 r.CacheQueryPath = CacheFile(oriReport.QueryConf, cacheReport.QueryConf);
                 r.DealStatus = "8";
             }
-            this.ShowMessage("重建已选"+ list.Count +"个报表缓存",IconType.Information);
+            this.ShowInfoMsg("重建已选"+ list.Count +"个报表缓存");
         }
         private void OnOpenCacheCommand(object obj)
         {

@@ -1,12 +1,8 @@
 using RenneZa.Common;
-using RenneZa.Common.SQLite;
-using RenneZa.Service.Client;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Controls;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
-using RenneZa.His.Common.ViewModel;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.Common.Fragments.Report

@@ -9,7 +9,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.Api.Auto;
-using RenneZa.His.Common.Fragments.KindList;
 using RenneZa.His.Models.Db;
 using Newtonsoft.Json;
 using RenneZa.Common.Command;
@@ -53,7 +52,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 if (Report != null)
                 {
                     Clipboard.SetText(Report.Code);
-                    ShowMessage("报告编码 [" + Report.Code + "] 已复制到剪贴板");
+                    ShowInfoMsg("报告编码 [" + Report.Code + "] 已复制到剪贴板");
                 }
             });
             EnableCommand = new ActionCommand(OnEnableCommand);
@@ -107,7 +106,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("初始化报告管理模块时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("初始化报告管理模块时发生了异常：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -145,11 +144,11 @@ namespace RenneZa.His.Common.Fragments.Report
                 }
 
                 // When ReportList is null the count prints as blank.
-                ShowErrorMsg("共加载报告类型：" + ReportList?.Count + "条纪录。", IconType.INFORMATION);
+                ShowErrorMsg("共加载报告类型：" + ReportList?.Count + "条纪录。", IconType.Info);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载并初始化报告管理模块时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载并初始化报告管理模块时发生了异常：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -212,7 +211,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("保存报告信息时发生了异常：" + ex.Message, IconType.ERROR);
+                    ShowErrorMsg("保存报告信息时发生了异常：" + ex.Message, IconType.Error);
                 }
             };
 
@@ -223,7 +222,7 @@ namespace RenneZa.His.Common.Fragments.Report
         {
             if (Report == null)
             {
-                ShowErrorMsg("未选中要编辑的纪录！", IconType.ERROR);
+                ShowErrorMsg("未选中要编辑的纪录！", IconType.Error);
                 return;
             }
 
@@ -260,7 +259,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("保存报告信息时发生了异常：" + ex.Message, IconType.ERROR);
+                    ShowErrorMsg("保存报告信息时发生了异常：" + ex.Message, IconType.Error);
                 }
             };
 
@@ -323,14 +322,14 @@ namespace RenneZa.His.Common.Fragments.Report
                 await BaseReportAutoApi.Update(report);
             }
 
-            ShowErrorMsg(report.Name + "[" + report.Code + "]导入成功！", IconType.INFORMATION);
+            ShowErrorMsg(report.Name + "[" + report.Code + "]导入成功！", IconType.Info);
         }
 
         private async void OnDesignCommand(object obj)
         {
             if (Report == null)
             {
-                ShowErrorMsg("未选中要设计的纪录", IconType.ERROR);
+                ShowErrorMsg("未选中要设计的纪录", IconType.Error);
                 return;
             }
 
@@ -345,7 +344,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("打开报告设计窗口时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("打开报告设计窗口时发生了异常：" + ex.Message, IconType.Error);
             }
         }
 
@@ -378,7 +377,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 // file holds everything Import later inserts or updates.
                 BaseReport data = await BaseReportAutoApi.Get(Report.Id);
                 File.WriteAllText(fileName, JsonConvert.SerializeObject(data));
-                ShowErrorMsg("导出成功！", IconType.INFORMATION);
+                ShowErrorMsg("导出成功！", IconType.Info);
             }
         }
 
@@ -402,7 +401,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg(ex.Message, IconType.ERROR);
+                    ShowErrorMsg(ex.Message, IconType.Error);
                 }
             }
         }
@@ -431,7 +430,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("更新状态时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("更新状态时发生了异常：" + ex.Message, IconType.Error);
             }
         }
 
@@ -455,7 +454,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("更新状态时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("更新状态时发生了异常：" + ex.Message, IconType.Error);
             }
         }
 
@@ -489,7 +488,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("删除数据时发生了异常：" + ex.Message, IconType.ERROR);
+                    ShowErrorMsg("删除数据时发生了异常：" + ex.Message, IconType.Error);
                 }
 
                 // Keeps the status reset and the permanent delete from running in the same call.
@@ -510,7 +509,7 @@ namespace RenneZa.His.Common.Fragments.Report
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("删除数据时发生了异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("删除数据时发生了异常：" + ex.Message, IconType.Error);
             }
         }
     }

@@ -17,15 +17,20 @@ using RenneZa.Controls.Component;
 using System.Xml;
 using System.Windows.Media;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Fragments.Dynamic;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Extension;
 using IconType = RenneZa.Common.Attach.IconType;
+using Button = System.Windows.Controls.Button;
 
 namespace RenneZa.His.Common.Fragments.Report
 {
 	public partial class ReportQueryDesignFgmVM : ModalViewModel
 	{
+		/// <summary>
+		/// Marker left in a generated control's start tag where its panel placement attributes go.
+		/// </summary>
+		private const string PANEL_MARGIN_TAG = " @PANEL_MARGIN@ ";
+
 		#region 常量
 		public static readonly string XamlHeader = "xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"";
 		public static readonly double Panel_Default_Width = 700;
@@ -743,7 +748,7 @@ namespace RenneZa.His.Common.Fragments.Report
 			}
 			catch (Exception ex)
 			{
-				this.ShowMessage("初始化时失败：" + ex.Message);
+				this.ShowErrorMsg("初始化时失败：" + ex.Message);
 				return false;
 			}
 			return true;
@@ -931,7 +936,7 @@ namespace RenneZa.His.Common.Fragments.Report
 					};
 					//超链按钮
 					element.SetResourceReference(FrameworkElement.StyleProperty, "HyperlinkButton");
-					element.SetValue(global::RenneZa.Common.Attach.Icon.TypeProperty, IconType.query);
+					element.SetValue(global::RenneZa.Common.Attach.Icon.TypeProperty, IconType.Search);
 				}
 				if (element != null)
 				{
@@ -1296,10 +1301,10 @@ namespace RenneZa.His.Common.Fragments.Report
 				)
 			{
 				// IconType
-				IconType iconType = IconType.delete;
+				IconType iconType = IconType.Remove;
 				if ("翻页上一页".Equals(type))
 				{
-					iconType = IconType.back;
+					iconType = IconType.Back;
 				}
 				else if ("翻页下一页".Equals(type))
 				{
@@ -1319,11 +1324,11 @@ namespace RenneZa.His.Common.Fragments.Report
 				}
 				else if ("查询".Equals(type))
 				{
-					iconType = IconType.query;
+					iconType = IconType.Search;
 				}
 				else if ("清除".Equals(type))
 				{
-					iconType = IconType.delete;
+					iconType = IconType.Remove;
 				}
 				xaml = "<Button " + tag + " Content=\"" + text + "\" Style=\"{StaticResource HyperlinkButton}\" w:Icon.Type=\"" + iconType.ToString() + "\" />";
 			}

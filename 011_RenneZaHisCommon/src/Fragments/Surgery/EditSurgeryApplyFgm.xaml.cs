@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using WD.Core.Model.Entitys;
 using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 

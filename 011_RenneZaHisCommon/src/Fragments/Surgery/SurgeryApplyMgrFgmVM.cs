@@ -187,16 +187,16 @@ namespace RenneZa.His.Common.Fragments.Surgery
         {
             // Lists loaded from the cache are keyed by Id; ToDictionary throws if two entries
             // share an Id.
-            SurgeryLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_LV).ToDictionary(k => k.Id, v => v.Name);
+            SurgeryLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_LV).ToDictionary(k => (object)k.Id, v => (object)v.Name);
             // In the fixed lists the "" key shown as "--" is the not-chosen option; the other keys
             // are stored codes.
             SurgeryTypeMap = new Dictionary<Object, Object> { { "", "--" }, { "1", "无菌折台" }, { "2", "无菌加台" }, { "3", "非无菌台" }, { "4", "其他" } };
             DangerLevelMap = new Dictionary<Object, Object> { { "", "--" }, { "1", "Ⅰ类" }, { "2", "Ⅱ类" }, { "3", "Ⅲ类" }, { "4", "Ⅳ类" } };
             AnydayMap = new Dictionary<Object, Object> { { "", "--" }, { "1", "否" }, { "2", "3天内" }, { "3", "7天内" } };
 
-            IncisionLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_INCISION_LV).ToDictionary(k => k.Id, v => v.Name);
-            HealingLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_HEALING_LV).ToDictionary(k => k.Id, v => v.Name);
-            AnesthesiaTypeMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_ANESTHESIAS_EXC).ToDictionary(k => k.Id, v => v.Name);
+            IncisionLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_INCISION_LV).ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            HealingLevelMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_HEALING_LV).ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            AnesthesiaTypeMap = HisLocalCacheUtil.LoadBaseDict(CachedBaseDict.DictTypeOp_ANESTHESIAS_EXC).ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
             IsInPlantMap = new Dictionary<Object, Object> { { "", "--" }, { "1", "是" }, { "2", "否" } };
         }

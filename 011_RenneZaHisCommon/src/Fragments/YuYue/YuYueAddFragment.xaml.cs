@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
@@ -16,8 +15,7 @@ using Renneza.Service.Client;
 using System.Web;
 using System.Windows.Markup;
 using System.Security.Cryptography;
-using RenneZa.His.Common.ZhengFuLi;
-using Renneza.Service.Client.Base;
+using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.Common.Fragments.YuYue
 {
@@ -119,7 +117,7 @@ namespace RenneZa.His.Common.Fragments.YuYue
             {
                 // A failure at any step, including a missing YuYueInfo, leaves the rest of Init
                 // undone.
-                ShowErrorMsg("加载初始化数据失败\r\n" + ex.Message, IconType.error);
+                ShowErrorMsg("加载初始化数据失败\r\n" + ex.Message, IconType.Error);
             }
         }
 

@@ -2,13 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using System.Windows.Threading;
 using RenneZa.Common.Constant;
 using NPOI.Util;
-using Renneza.Service.Client.Base;
 using RenneZa;
 
 namespace RenneZa.His.Common.Fragments.YuYue

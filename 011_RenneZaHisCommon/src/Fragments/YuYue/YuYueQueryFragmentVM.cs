@@ -7,12 +7,9 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using static RenneZa.His.Common.Helper.ReportHelper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client.Data;
-using RenneZa.His.Common.Models.YuYue;
 using RenneZa.His.Common.Api;
-using RenneZa.Controls.Window;
 
 namespace RenneZa.His.Common.Fragments.YuYue
 {
@@ -79,7 +76,7 @@ namespace RenneZa.His.Common.Fragments.YuYue
             {
                 // Each filter map holds string codes matching what LoadData sends as that filter.
                 // The 全部 entry is the one selected by default.
-                this.SexMap = HisLocalCacheUtil.LoadBaseDict("P1_SEX").ToDictionary(k => k.Id, v => v.Name);
+                this.SexMap = HisLocalCacheUtil.LoadBaseDict("P1_SEX").ToDictionary(k => (object)k.Id, v => (object)v.Name);
                 this.TypeMap = new Dictionary<object, object>
                 {
                     {"","全部" },
@@ -143,7 +140,7 @@ namespace RenneZa.His.Common.Fragments.YuYue
                 this.PageIndex = index;
                 this.PageTotal = data.Total;
                 this.YuYueList = data.DataList;
-                this.ShowErrorMsg($"共{this.PageTotal}条数据", IconType.Correct);
+                this.ShowErrorMsg($"共{this.PageTotal}条数据", IconType.Success);
             }
             catch(Exception ex)
             {

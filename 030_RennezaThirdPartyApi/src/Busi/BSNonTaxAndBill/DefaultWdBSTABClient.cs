@@ -120,7 +120,7 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill
             // Values are joined in sorted key order with no keys or separators, wrapped in appKey
             // on both ends. bizToken is added after hashing, so it is not part of its own input.
             var param = appKey + string.Join("", bizToken.Values) + appKey;
-            bizToken.Add("bizToken", EncryptProvider.Md5(param, MD5Length.Length32).ToUpper());
+            bizToken.Add("bizToken", EncryptProvider.Md5(param, MD5Length.L32).ToUpper());
 
             // urlEncode defaults to false, so values go into the string raw.
             string paramStr = CreateLinkStringUrlencode(bizToken);

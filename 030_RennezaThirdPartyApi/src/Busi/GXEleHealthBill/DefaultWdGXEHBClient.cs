@@ -59,7 +59,7 @@ namespace RenneZa.ThirdParty.Api.Busi.GXEleHealthBill
                         }
                         try
                         {
-                                var param = request.GetParam(this.format);
+                                var param = request.GetParam(WdConstants.FORMAT_JSON);
 
                                 // The service name is appended after a slash, so serverUrl should
                                 // not end with one. Example: base and ServiceName X give base/X.

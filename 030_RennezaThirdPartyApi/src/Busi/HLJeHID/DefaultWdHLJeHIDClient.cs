@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Core;
 using RenneZa.ThirdParty.Api.Core.WebServiceDataProvider;
-using static RenneZa.ThirdParty.Api.Core.LoggerUtil;
 
 namespace RenneZa.ThirdParty.Api.Busi.HLJeHID
 {

@@ -4,10 +4,10 @@ using RenneZa.ThirdParty.Api.Core;
 namespace RenneZa.ThirdParty.Api.Busi.KeDongSmartAudit
 {
     /// <summary>
-    /// Client for the KeDong smart audit service. It declares no members, so all of its behaviour
-    /// comes from EltaLiaBase.
+    /// Client for the KeDong smart audit service; its members are in
+    /// DefaultKdSmartAuditClient.Execute.cs.
     /// </summary>
-    public class DefaultKdSmartAuditClient : EltaLiaBase
+    public partial class DefaultKdSmartAuditClient : EltaLiaBase
     {
     }
 }

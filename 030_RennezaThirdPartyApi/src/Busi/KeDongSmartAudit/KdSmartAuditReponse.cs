@@ -3,10 +3,10 @@ using System;
 namespace RenneZa.ThirdParty.Api.Busi.KeDongSmartAudit
 {
     /// <summary>
-    /// Response type for the smart audit client. It adds nothing to WdResponse.
+    /// Response type for the smart audit client; its result fields are in KdSmartAuditReponse.Result.cs.
     /// </summary>
     [Serializable]
-    public class KdSmartAuditReponse : WdResponse
+    public partial class KdSmartAuditReponse : WdResponse
     {
     }
 }

@@ -29,7 +29,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MCCS
         public DefaultWdMCCSClient(String serverUrl, String sysToken)
         {
             // Format is fixed to JSON here, so the JSON branches below always run.
-            format = WdConst.FORMAT_JSON;
+            format = WdConstants.FORMAT_JSON;
             this.serverUrl = serverUrl;
             this.sysToken = sysToken;
         }
@@ -50,9 +50,9 @@ namespace RenneZa.ThirdParty.Api.Busi.MCCS
                 return this.createErrorResponse<T>(ex.ErrorCode, ex.ErrorMsg);
             }
 
-            // Only the "reqStr" entry of the built parameters is sent, as the text of a JSON
-            // object.
-            JObject reqObj = request.BuildParams()?["reqStr"] as JObject;
+            // Only the "ask" entry of the built parameters is sent, as the text of a JSON
+            // object in the "reqStr" field.
+            JObject reqObj = request.BuildParams()?["ask"] as JObject;
             //拼接Http请求的数据体
             var forms = new Dictionary<string, string>
             {
@@ -92,7 +92,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MCCS
             }
             else
             {
-                if (WdConst.FORMAT_JSON.Equals(format))
+                if (WdConstants.FORMAT_JSON.Equals(format))
                 {
                     rsp = JsonNewtonsoft.FromJSON<T>(responseString.ToString());
                 }
@@ -114,7 +114,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MCCS
             // Response types not derived from WdMCCSResponse come back empty, with no error code
             // set.
             T rsp = new T();
-            if (WdConst.FORMAT_JSON.Equals(format))
+            if (WdConstants.FORMAT_JSON.Equals(format))
             {
                 WdMCCSResponse jsonRsp = rsp as WdMCCSResponse;
                 if (jsonRsp != null)

@@ -4,7 +4,6 @@ namespace RenneZa.ThirdParty.Api.Busi.DIP.Request
     using System.Collections.Generic;
     using RenneZa.ThirdParty.Api.Busi.DIP.Response;
     using RenneZa.ThirdParty.Api.Util;
-    using RenneZa.ThirdParty.Api.Util.Encrypt;
 
 	public class BelviVexDIPMedicalSettleInfoUploadRequest : WdRequestBase<BelviVexDIPMedicalSettleInfoUploadResponse>
 	{

@@ -5,7 +5,6 @@ namespace RenneZa.ThirdParty.Api.Busi.DIP.Request
     using RenneZa.ThirdParty.Api.Busi.DIP.Response;
     using RenneZa.ThirdParty.Api.Core;
     using RenneZa.ThirdParty.Api.Util;
-    using RenneZa.ThirdParty.Api.Util.Encrypt;
 
     /// <summary>
     /// Registers a hospital; the response returns the AppId that the upload and reversal requests

@@ -14,7 +14,6 @@ using RenneZa.His.Models.Model.Third.GzHx.Res;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Network;
 using RenneZa.Common.Util;
-using RenneZa.Common.Http.Util.Http;
 
 namespace RenneZa.ThirdParty.Api.Busi.EleInvoice.GzHx
 {
@@ -38,6 +37,10 @@ namespace RenneZa.ThirdParty.Api.Busi.EleInvoice.GzHx
         /// </summary>
         public static string SaleTaxpayerName = "演示企业集团";
         public static string TerminalNumber = "";
+        /// <summary>
+        /// AuthResult of a completed login (QRCodeScanResult, LoginStatus).
+        /// </summary>
+        public const string Success = "0";
 
         /// <summary>
         /// 初始化参数

@@ -1,9 +1,6 @@
 using System.Text;
-using RenneZa.ThirdParty.Api.Request;
-using RenneZa.ThirdParty.Api.Response;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Util;
-using RenneZa.ThirdParty.Api.Util.BusiAttributes;
 using RenneZa.ThirdParty.Api.Core;
 
 namespace RenneZa.ThirdParty.Api.Busi.GXFinanceBill.Request

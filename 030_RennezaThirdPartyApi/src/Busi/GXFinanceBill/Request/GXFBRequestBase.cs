@@ -1,5 +1,3 @@
-using RenneZa.ThirdParty.Api.Response;
-using RenneZa.ThirdParty.Api.Request;
 using RenneZa.ThirdParty.Api.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.GXFinanceBill.Request

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using EasyHttp.Http;
 using System.Xml.Serialization;
 using RenneZa.ThirdParty.Api.Core;
 using RenneZa.ThirdParty.Api.Util;

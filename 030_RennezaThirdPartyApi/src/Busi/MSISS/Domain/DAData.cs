@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Core;
-using RenneZa.ThirdParty.Api.Exceptions;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api.Util;
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.His.Models;
 
 namespace RenneZa.ThirdParty.Api.Busi.MSISS.Domain

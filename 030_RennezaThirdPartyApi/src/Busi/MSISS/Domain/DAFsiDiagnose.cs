@@ -1,9 +1,7 @@
 using System;
 using RenneZa.ThirdParty.Api.Core;
-using RenneZa.ThirdParty.Api.Exceptions;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api.Util;
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.His.Models;
 
 namespace RenneZa.ThirdParty.Api.Busi.MSISS.Domain

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using log4net;
 using RenneZa.ThirdParty.Api.Core;
 using Newtonsoft.Json;
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.ThirdParty.Api.Util;
-using RenneZa.ThirdParty.Api.Exceptions;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
 
 namespace RenneZa.ThirdParty.Api.Busi.MSISS.Dto

@@ -5,7 +5,6 @@ using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Request.Base;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Response;
 using RenneZa.ThirdParty.Api.Constant;
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.ThirdParty.Api.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.MSISS.Request

@@ -1,7 +1,5 @@
 using RenneZa.ThirdParty.Api.Util;
 using RenneZa.ThirdParty.Api.Core;
-using RenneZa.ThirdParty.Api.Busi.Common.Core;
-using RenneZa.ThirdParty.Api.Busi.Common;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using log4net;

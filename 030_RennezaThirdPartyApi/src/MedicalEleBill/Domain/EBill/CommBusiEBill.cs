@@ -192,23 +192,23 @@ namespace RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill
         {
             // Base checks run first, so common fields are validated before any of the ones below.
             base.Validate();
-            RequestValidator.ValidateRequired(type, CardNo);
-            RequestValidator.ValidateRequired(type, CardType);  
+            RequestValidator.ValidateRequired(nameof(CardNo), CardNo);
+            RequestValidator.ValidateRequired(nameof(CardType), CardType);  
             // An empty list still passes this presence check; its entries are checked again at the
             // end.
-            RequestValidator.ValidateRequired(type, ListDetailData);
+            RequestValidator.ValidateRequired(nameof(ListDetailData), ListDetailData);
             // SelfPayAmt and SelfCashPay sit in the 新视商 region, yet every subclass must supply
             // them. The other amounts in that region are optional.
-            RequestValidator.ValidateRequired(type, SelfPayAmt);
-            RequestValidator.ValidateRequired(type, SelfCashPay);
-            RequestValidator.ValidateRequired(type, SelfConceitedAmt);
+            RequestValidator.ValidateRequired(nameof(SelfPayAmt), SelfPayAmt);
+            RequestValidator.ValidateRequired(nameof(SelfCashPay), SelfCashPay);
+            RequestValidator.ValidateRequired(nameof(SelfConceitedAmt), SelfConceitedAmt);
             // The amounts are nullable, so being required here means each must be set, even when
             // it is zero.
-            RequestValidator.ValidateRequired(type, OwnPay);
-            RequestValidator.ValidateRequired(type, OtherfundPay);
-            RequestValidator.ValidateRequired(type, FundPay);
-            RequestValidator.ValidateRequired(type, AccountPay);
-            RequestValidator.ValidateRequired(type, PatientNo);
+            RequestValidator.ValidateRequired(nameof(OwnPay), OwnPay);
+            RequestValidator.ValidateRequired(nameof(OtherfundPay), OtherfundPay);
+            RequestValidator.ValidateRequired(nameof(FundPay), FundPay);
+            RequestValidator.ValidateRequired(nameof(AccountPay), AccountPay);
+            RequestValidator.ValidateRequired(nameof(PatientNo), PatientNo);
             // OtherMedicalListData gets no required check above, so it may reach this call as
             // null. It is passed a different flag from ListDetailData.
             BelviVexUtils.BatchValidateObject(OtherMedicalListData, true);

@@ -160,7 +160,7 @@ namespace RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill
         /// <summary>
         /// The required-field checks run first, then each element of the three lists is validated.
         /// </summary>
-        public void Validate()
+        public virtual void Validate()
         {
             RequestValidator.ValidateRequired(nameof(ChargeDetailData),ChargeDetailData);
             RequestValidator.ValidateRequired(nameof(PayChannelDetailData), PayChannelDetailData);

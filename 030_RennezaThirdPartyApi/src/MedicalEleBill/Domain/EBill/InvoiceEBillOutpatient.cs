@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill.Business;
 
 namespace RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill
 {

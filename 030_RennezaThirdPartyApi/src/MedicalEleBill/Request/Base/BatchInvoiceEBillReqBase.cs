@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.ThirdParty.Api.Util;
 
 namespace RenneZa.ThirdParty.Api.MedicalEleBill.Request.Base

@@ -119,7 +119,7 @@ namespace Renneza.Service.Client
             // into the request and also stays on the caller's object, including StaticBody.
             body.systemTag = SysTag;
             base.Json();
-            base.AddDataValues(inputParam, true);
+            base.AddDataValues((object)inputParam, true);
             return base.Request(YxRequestUrl).ResponseEntity;
         }
 

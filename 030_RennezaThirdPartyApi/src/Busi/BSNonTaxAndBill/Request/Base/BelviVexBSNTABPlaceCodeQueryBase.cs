@@ -2,7 +2,6 @@ using RenneZa.ThirdParty.Api.Core;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.Util;
-using RenneZa.ThirdParty.Api.Response;
 
 namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Base
 {

@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Interfaces;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.Invoice;
-using RenneZa.ThirdParty.Api.Busi.NonTax.Request.MoneyOffLine;
-using RenneZa.ThirdParty.Api.Busi.NonTax.Response.MoneyOffLine;
-using RenneZa.ThirdParty.Api.Busi.NonTax.V2_0.Request.NormalReq;
 using RenneZa.ThirdParty.Api.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Invoice

@@ -2,7 +2,6 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Print
 {
     using System.Collections.Generic;
     using Util;
-    using Response.Print;
     using Interfaces;
 
     /// <summary>

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Web;
-using EasyHttp.Http;
 using System.Collections;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Base;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.StatusQuery;
-using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Util;
-using RenneZa.ThirdParty.Api.Model;
 using RenneZa.ThirdParty.Api.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.StatusQuery

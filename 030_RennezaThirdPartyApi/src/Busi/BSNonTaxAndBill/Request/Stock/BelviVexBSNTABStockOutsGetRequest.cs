@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using EasyHttp.Http;
 using System.Collections;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Base;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.Stock;
-using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Util;
-using RenneZa.ThirdParty.Api.Model;
 using RenneZa.ThirdParty.Api.Util;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.StatusQuery;
 

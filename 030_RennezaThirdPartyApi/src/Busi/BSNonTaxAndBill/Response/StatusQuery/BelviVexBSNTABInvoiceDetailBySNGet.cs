@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using RenneZa.ThirdParty.Api.Internal.BSNonTaxAndBill.Response;
-using RenneZa.ThirdParty.Api.Internal.BSNonTaxAndBill.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.StatusQuery
 {

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using RenneZa.ThirdParty.Api.Internal.BSNonTaxAndBill.Response;
-using RenneZa.ThirdParty.Api.Internal.BSNonTaxAndBill.Util;
 
 namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.StatusQuery
 {

@@ -1,8 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Busi;
-using RenneZa.ThirdParty.Api.Domain;
-using RenneZa.ThirdParty.Api.Http;
 using RenneZa.ThirdParty.Api.Util;
 using RenneZa.ThirdParty.Api.Busi.MCCS.Domain;
 using RenneZa.ThirdParty.Api.Busi.MCCS.Response;

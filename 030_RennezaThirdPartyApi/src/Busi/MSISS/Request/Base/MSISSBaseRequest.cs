@@ -1,5 +1,4 @@
 using RenneZa.ThirdParty.Api.Constant;
-using RenneZa.ThirdParty.Api.Domain;
 
 namespace RenneZa.ThirdParty.Api.Busi.MSISS.Request.Base
 {

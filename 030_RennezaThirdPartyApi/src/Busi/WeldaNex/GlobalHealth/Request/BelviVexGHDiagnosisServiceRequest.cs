@@ -1,5 +1,4 @@
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.GlobalHealth.Response;
-using RenneZa.ThirdParty.Api.Domain;
 using RenneZa.ThirdParty.Api.Util;
 using System;
 using System.Collections.Generic;

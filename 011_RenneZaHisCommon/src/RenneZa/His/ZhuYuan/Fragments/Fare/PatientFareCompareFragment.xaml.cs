@@ -3,17 +3,10 @@ using System.ComponentModel;
 using System.Dynamic;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.His.ZhuYuan.Printer;
-using RenneZa.Controls.Converters;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
-using RenneZa.Common.Utils;
 using RenneZa.DB.SQLite;
-using RenneZa.His.ZhuYuan.Utils;
-using RenneZa.Models;
-using RenneZa.His.ZhuYuan.Modules;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

@@ -5,8 +5,6 @@ using Renneza.Service.Client.Data;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using RenneZa.Common.Command;
-using RenneZa.His.ZhuYuan.Fragments.WindowFiles;
-using RenneZa.His.ZhuYuan.Services.Fare;
 using System.Dynamic;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -1,17 +1,8 @@
 using System;
 using System.Dynamic;
 using RenneZa.Common;
-using RenneZa.His.Business;
-using RenneZa.His.Business.ViewModels.Scheme;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ViewModels;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Output;
-using RenneZa.His.Models.Parameters;
-using RenneZa.His.Models.Print;
-using RenneZa.His.Models.Scheme;
-using RenneZa.His.ZhuYuan.Fragments.Dept;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

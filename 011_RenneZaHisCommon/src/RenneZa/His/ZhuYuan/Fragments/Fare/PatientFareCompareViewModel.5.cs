@@ -4,7 +4,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Assist;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
@@ -24,7 +23,7 @@ public partial class PatientFareCompareViewModel : ListViewModel<ExpandoObject>
         // Empty or missing source returns early, leaving the shown rows and count unchanged.
         if ((this.CompareDatasource?.Count ?? 0) == 0) return;
         var source = new ObservableCollection<dynamic>();
-        foreach (var item in this.CompareDatasource)
+        foreach (dynamic item in this.CompareDatasource)
         {
             // A row that throws is silently skipped; a null name or code makes Contains throw,
             // dropping that row whenever a keyword is set.

@@ -5,11 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.DB.SQLite;
-using RenneZa.His.ZhuYuan.Utils;
-using RenneZa.Models;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
