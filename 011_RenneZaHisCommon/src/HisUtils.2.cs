@@ -12,7 +12,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using System.Windows;
-using SqlSugar;
 using Newtonsoft.Json.Linq;
 
 namespace RenneZa.His.Common

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 using RenneZa.Controls;
 using Renneza.Service.Client;
-using SqlSugar;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 

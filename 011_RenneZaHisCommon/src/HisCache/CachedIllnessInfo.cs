@@ -1,6 +1,5 @@
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models;
-using SqlSugar;
 
 namespace RenneZa.His.Common.HisCache
 {

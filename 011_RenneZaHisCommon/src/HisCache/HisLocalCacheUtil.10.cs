@@ -1,7 +1,6 @@
 using log4net;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
-using SqlSugar;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using log4net;
 using log4net.Repository.Hierarchy;
 using Newtonsoft.Json;
-using SqlSugar;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using log4net;
 using Newtonsoft.Json;
-using SqlSugar;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -19,8 +19,8 @@ namespace RenneZa.His.Common.HisCache
         {
             string returnjson = string.Empty;
 
-            // Reply data arrives deflate-compressed.
-            returnjson = GzipUtils.DecompressString((await ServiceRequestV2.Get($"{HisParameters.Instance.HisCacheApiUrl}{suburl}").Arg("cacheType", cacheType).RequestAsync("", true, 1)).Data.ToString(), "deflate");
+            // Reply data arrives as Base64 text of gzip-compressed UTF-8 JSON.
+            returnjson = GzipUtils.DecompressString((await ServiceRequestV2.Get($"{HisParameters.Instance.HisCacheApiUrl}{suburl}").Arg("cacheType", cacheType).RequestAsync("", true, 1)).Data.ToString(), "UTF-8");
 
             List<dynamic> models = new List<dynamic>();
             // A JSON "null" reply yields null here, so an empty list is used and callers never

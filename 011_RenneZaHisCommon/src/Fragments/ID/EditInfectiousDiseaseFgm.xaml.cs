@@ -8,7 +8,7 @@ namespace RenneZa.His.Common.Fragments.ID
     /// <summary>
     /// 传染病登记
     /// </summary>
-    public partial class EditInfectiousDiseaseFgm : MoveFocusFragmentModal
+    public partial class EditInfectiousDiseaseFgm : AutoFocusFragmentModal
     {
         /// <summary>
         /// Same instance declared as Model in the XAML DataContext, so it is the object all

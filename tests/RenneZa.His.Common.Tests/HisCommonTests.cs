@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Threading.Tasks;
+using RenneZa.Common.Model;
+using RenneZa.Common.Network;
+using RenneZa.Common.Util;
+using RenneZa.DB.SQLite;
+using RenneZa.His.Common.Helper;
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.Common.Util;
+using Renneza.Service.Client.Network;
+using Xunit;
+
+namespace RenneZa.His.Common.Tests
+{
+    // One class: the jobs share the session (His.his), the local databases and the server line,
+    // so they run in turn. Windows (alerts) do not load under Mono, so only logic is driven here.
+    public class HisCommonTests : IDisposable
+    {
+        private readonly LoopbackServer server = new LoopbackServer();
+
+        public HisCommonTests()
+        {
+            AppConfig.Config.ApiUrl = server.Url;
+            NetUtils.SetApiUrl("");
+            His.his.HospitalCode = "H01";
+            His.his.HospitalName = "Test Hospital";
+            His.his.SysParam = new Dictionary<string, object>();
+            HisConfiguration.InitializeConfig("his_test");
+        }
+
+        public void Dispose() => server.Dispose();
+
+        private static string Ok(string result) => "{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":" + result + "}";
+
+        [Fact]
+        public void Settings_SetReadBackTypedAndDelete_RaiseChangeOnlyOnChange()
+        {
+            foreach (var key in new[] { "printer", "copies", "preview" }) HisConfiguration.DelConfig(key);
+            var changes = new List<string>();
+            HisConfiguration.OnHisConfigurationChanged = a => changes.Add(a.Mode + ":" + a.Key + "=" + a.NewValue);
+            try
+            {
+                HisConfiguration.SetConfig("printer", "it's A4");
+                HisConfiguration.SetConfig("printer", "it's A4");
+                HisConfiguration.SetConfig("copies", 3);
+                HisConfiguration.SetConfig("preview", true);
+
+                Assert.Equal("it's A4", HisConfiguration.GetConfig("printer", ""));
+                Assert.Equal(3, HisConfiguration.GetIntConfig("copies"));
+                Assert.True(HisConfiguration.GetBoolConfig("preview"));
+                Assert.Equal(10, HisConfiguration.GetIntConfig("missing"));
+
+                HisConfiguration.DelConfig("printer");
+                Assert.Equal("none", HisConfiguration.GetConfig("printer", "none"));
+                Assert.Equal(new[] { "Set:printer=it's A4", "Set:copies=3", "Set:preview=True", "Delete:printer=" }, changes);
+            }
+            finally
+            {
+                HisConfiguration.OnHisConfigurationChanged = null;
+            }
+        }
+
+        [Fact]
+        public void Parameters_EncryptedValueIsStoredHiddenAndReadBack_SwitchDefaultsToOne()
+        {
+            HisModule.SetHisParam(HisSysParam.SYS_PA_100069, "http://pacs/apply", true);
+            HisModule.SetHisParam(HisSysParam.SYS_PA_100228, "1");
+
+            Assert.NotEqual("http://pacs/apply", His.his.SysParam[HisSysParam.SYS_PA_100069.ToString()]);
+            Assert.Equal("http://pacs/apply", HisModule.HisParam(102000, HisSysParam.SYS_PA_100069, "", true));
+            Assert.True(HisModule.HaveHisParam(102000, HisSysParam.SYS_PA_100069, "http://pacs/apply", "", true));
+            Assert.True(HisModule.HaveHisParam(990000L, HisSysParam.SYS_PA_100228));
+            Assert.Equal("dflt", HisModule.HisParam(102000, HisSysParam.SYS_PA_100241, "dflt"));
+            Assert.False(HisModule.HaveHisParam(102000, HisSysParam.SYS_PA_100241));
+        }
+
+        [Fact]
+        public async Task DictionaryTable_FilledFromServer_QueriedWithLocalCachedQuery()
+        {
+            // "2378"/"2422"/"2518" are 023's stable texts for its hidden definition keys: a local,
+            // cached table whose rows are downloaded under its key.
+            IDictionary<string, object> def = new ExpandoObject();
+            def["AllowLocal"] = "2378"; def["DbTableType"] = "2422"; def["2518"] = "1";
+            def["TableName"] = HisLocalCacheUtil.Department; def["DtoType"] = "dept"; def["Type"] = "-";
+            LocalDbCacheHelper.InitializeDb(new List<object> { def });
+            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.Department);
+            LocalDbCacheHelper.ExecutSql("CREATE TABLE " + HisLocalCacheUtil.Department + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, ParentId INTEGER, bopen INTEGER)");
+            server.Routes["/QUERY_DATA_V2_BYENTITY_ASYNCdept"] = Ok("[{\"Id\":11,\"Name\":\"内科\",\"ParentId\":1,\"bopen\":1},"
+                + "{\"Id\":12,\"Name\":\"外科\",\"ParentId\":1,\"bopen\":1},{\"Id\":13,\"Name\":\"停用科\",\"ParentId\":1,\"bopen\":0}]");
+
+            Assert.Equal(2, await HisLocalCacheUtil.CheckDateAndDown(HisLocalCacheUtil.Department));
+
+            var open = LocalCachedQuery<CachedDepartment>.New().Query();
+            Assert.Equal(new[] { "内科", "外科" }, open.ConvertAll(d => d.Name));
+            // the local table keys the rows itself (1, 2, 3 in download order)
+            Assert.Equal("外科", LocalCachedQuery<CachedDepartment>.New().Where("Id", 2).QueryOne().Name);
+            Assert.Equal("内科", HisUtils.FindDeptName("1"));
+        }
+
+        [Theory]
+        [InlineData(-1, false)]  // client clock before the stored server time
+        [InlineData(4, false)]   // more than three days past it
+        [InlineData(2, true)]
+        public async Task LeaseCheck_RefusesClocksOutsideThreeDaysAfterServerTime(int daysSinceServerTime, bool passes)
+        {
+            server.Routes["/His/Cache/TableDatas"] = Ok("[]");
+            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS Option");
+            LocalDbCacheHelper.ExecutSql("CREATE TABLE Option (HisID TEXT, HisValue TEXT)");
+            LocalDbCacheHelper.ExecutSql("insert into Option(HisID, HisValue) values('SERVER_TIME', @t)",
+                new Dictionary<string, object> { { "t", DateTimeUtil.DateTimeToLongTimeStamp(DateTime.Now.AddDays(-daysSinceServerTime)).ToString() } });
+            HisLocalCacheUtil.IsOutLineRuning = true;
+
+            try { await HisLocalCacheUtil.CacheInitData("all"); }
+            catch (Exception) { } // the refusal is shown in a window, which Mono cannot load
+
+            Assert.Equal(passes, HisLocalCacheUtil.IsInitComplete);
+        }
+
+        [Fact]
+        public void ReportData_BuiltFromItsSqlThroughTheServer()
+        {
+            // ReportHelper itself holds a WPF window and cannot load under Mono; these are the
+            // steps its BuildReportData runs: the report's script, its SQL run by the server, the XML.
+            server.Routes["/api/v1/BaseReport/FindScriptById/42"] = Ok("{\"records\":\"<report><dataSource/></report>\"}");
+            server.Routes["/api/persistent/find"] = Ok("{\"Data\":[{\"name\":\"阿莫西林\",\"qty\":3},{\"name\":\"A&B\",\"qty\":1.5}]}");
+
+            Assert.Equal("<report><dataSource/></report>", RenneZa.His.Common.Api.BaseReportApi.GetScript(42));
+            var table = new DataAccessor().Find("select name, qty from drug where dept = @dept", null,
+                new Dictionary<string, object> { { "dept", "11" }, { "at", new DateTime(2024, 3, 5) } });
+            var report = new ReportBuilder();
+            report.FillData(table);
+            report.AddParam("title", "<药品清单>");
+            var xml = report.BuildReportDataXml();
+
+            Assert.Contains("\"sql\":\"select name, qty from drug where dept = @dept\"", server.RequestBody);
+            Assert.Contains("\"dept\":\"11\"", server.RequestBody);
+            Assert.Contains("\"at\":\"Date(", server.RequestBody);
+            Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\"?><NewDataSet><Xml><Data><root><result><name>阿莫西林</name><qty>3</qty></result>"
+                + "<result><name>A&amp;B</name><qty>1.5</qty></result></root></Data><title><![CDATA[<药品清单>]]></title></Xml></NewDataSet>", xml);
+        }
+    }
+}
