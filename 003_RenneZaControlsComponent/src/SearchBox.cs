@@ -460,6 +460,17 @@ namespace RenneZa.Controls.Component
             DependencyProperty.Register("IsEditable", typeof(bool), typeof(SearchBox), new PropertyMetadata(true));
 
         /// <summary>
+        /// PackageNo (set from XAML; the box only keeps it)
+        /// </summary>
+        public bool PackageNo
+        {
+            get { return (bool)GetValue(PackageNoProperty); }
+            set { SetValue(PackageNoProperty, value); }
+        }
+        public static readonly DependencyProperty PackageNoProperty =
+            DependencyProperty.Register("PackageNo", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
+
+        /// <summary>
         /// 编辑框失去焦点返回时，不再重新显示panel
         ///由于编辑框使用了触发器，会在第二次获得焦点时重新弹出panel，这里暂时通过设定PanelReturn与CloseTime来判断返回方式，判断除窗口以外的返回方式
         /// </summary>

@@ -10,6 +10,11 @@ namespace RenneZa.His.Common;
 public class WdWinUtils
 {
     /// <summary>
+    /// 是否确认的标题
+    /// </summary>
+    public const string YesOrNo = "请确认";
+
+    /// <summary>
     /// 确认或者取消
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -155,6 +155,7 @@ namespace RenneZa.Admin.Fragments
         /// </summary>
         public void Init()
         {
+            CommandAttribute.Bind(this);
             LoadData();
         }
 

@@ -24,7 +24,7 @@ namespace RenneZa.Admin.Fragments
             var builder = Notifier.Builder(string.Format("click...{0}", e.Device), "ABCD", (Common.Constant.IconType)values.GetValue(count++ % values.Length), 3000);
             // count was already advanced by count++ above, so count - 1 gives back the index just
             // used.
-            if((Common.Constant.IconType)values.GetValue((count - 1) % values.Length) == Common.Constant.IconType.INFO)
+            if((Common.Constant.IconType)values.GetValue((count - 1) % values.Length) == Common.Constant.IconType.Info)
             {
                 // Only INFO notifications get the confirm and cancel buttons.
                 builder.Button("确定", new Action(delegate ()

@@ -3,17 +3,9 @@ using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Api.V2;
-using RenneZa.Common.CAHttpServices.Request;
-using RenneZa.Common.CommonTypeServices;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Dialogs;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Navigator;
-using RenneZa.Common.Pages;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Builders;
-using RenneZa.Controls.panels;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 

@@ -109,7 +109,7 @@ namespace RenneZa.Admin.Fragments
             {
                 return;
             }
-            string str = DeEncryption.DecryptDES(row.unused_urls, "DES_KEY_PLACEHOLDER");
+            string str = DeEncryption.DecodeDES(row.unused_urls, "DES_KEY_PLACEHOLDER");
             if (string.IsNullOrWhiteSpace(str))
             {
                 return;

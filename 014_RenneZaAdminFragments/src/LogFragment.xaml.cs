@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.AppConfig;
 using RenneZa.Common.Model.View;
 
 namespace RenneZa.Admin.Fragments
@@ -18,11 +17,11 @@ namespace RenneZa.Admin.Fragments
             {
                 WaitMessage = "正在加载……";
                 Log = "这是日志";
-                ShowErrorMsg("日志为空", Common.Constant.IconType.WARN);
+                ShowErrorMsg("日志为空", Common.Constant.IconType.Warning);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("错误：" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("错误：" + ex.Message, Common.Constant.IconType.Error);
             }
             finally
             {

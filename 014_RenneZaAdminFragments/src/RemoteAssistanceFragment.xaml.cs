@@ -4,12 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Models;
-using RenneZa.His.Common.Models;
-using RenneZa.Models;
-using RenneZa.Service;
-using RenneZa.Service.Client;
-using RenneZa.Utils;
 
 namespace RenneZa.Admin.Fragments
 {

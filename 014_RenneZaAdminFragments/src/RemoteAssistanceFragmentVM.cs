@@ -26,7 +26,6 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Log;
 
 namespace RenneZa.Admin.Fragments
 {
@@ -206,6 +205,11 @@ namespace RenneZa.Admin.Fragments
 
         public void Init()
         {
+            AddCommand = new RenneZa.Common.Command.ActionCommand(OnAddCommand);
+            ScoreCommand = new RenneZa.Common.Command.ActionCommand(OnScoreCommand);
+            DeleteCommand = new RenneZa.Common.Command.ActionCommand(OnDeleteCommand);
+            CopyCodeCommand = new RenneZa.Common.Command.ActionCommand(OnCopyCodeCommand);
+            StartCommand = new RenneZa.Common.Command.ActionCommand(OnStartCommand);
             LoadData();
         }
 

@@ -161,6 +161,9 @@ namespace RenneZa.Admin.Fragments
 
         public void Init()
         {
+            RejectCommand = new RenneZa.Common.Command.ActionCommand(OnRejectCommand);
+            StartCommand = new RenneZa.Common.Command.ActionCommand(OnStartCommand);
+            FinishCommand = new RenneZa.Common.Command.ActionCommand(OnFinishCommand);
             LoadData();
         }
         
@@ -186,7 +189,7 @@ namespace RenneZa.Admin.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg($"查询失败：{e.Message}", IconType.ICON_ERROR);
+                ShowErrorMsg($"查询失败：{e.Message}", IconType.Error);
             }
         }
 
@@ -199,14 +202,14 @@ namespace RenneZa.Admin.Fragments
         {
             if (Assistance == null)
             {
-                ShowErrorMsg("未选择需要驳回的请求",IconType.ICON_ERROR);
+                ShowErrorMsg("未选择需要驳回的请求",IconType.Error);
                 return;
             }
             
             // Only status 0 can be rejected. The reject form writes status 2.
             if (Assistance.Status != 0)
             {
-                ShowErrorMsg("只有处理中的请求才能驳回", IconType.ICON_ERROR);
+                ShowErrorMsg("只有处理中的请求才能驳回", IconType.Error);
                 return;
             }
 
@@ -238,7 +241,7 @@ namespace RenneZa.Admin.Fragments
                 }
                 catch (Exception e)
                 {
-                    ShowErrorMsg("驳回失败：" + e.Message, IconType.ICON_ERROR);
+                    ShowErrorMsg("驳回失败：" + e.Message, IconType.Error);
                 }
             };
 
@@ -251,7 +254,7 @@ namespace RenneZa.Admin.Fragments
             {
                 if (Assistance == null)
                 {
-                    ShowErrorMsg("未选择需要处理的请求",IconType.ICON_ERROR);
+                    ShowErrorMsg("未选择需要处理的请求",IconType.Error);
                     return;
                 }
 
@@ -470,7 +473,7 @@ namespace RenneZa.Admin.Fragments
         {
             if (Assistance == null)
             {
-                ShowErrorMsg("未选择需要处理的请求", IconType.ICON_ERROR);
+                ShowErrorMsg("未选择需要处理的请求", IconType.Error);
                 return;
             }
 
@@ -503,7 +506,7 @@ namespace RenneZa.Admin.Fragments
                 }
                 catch (Exception e)
                 {
-                    ShowErrorMsg("会诊失败：" + e.Message, IconType.ICON_ERROR);
+                    ShowErrorMsg("会诊失败：" + e.Message, IconType.Error);
                 }
             };
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.AppConfig;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
@@ -22,7 +21,7 @@ namespace RenneZa.Admin.Fragments
             // cache has finished loading.
             await HisLocalCacheUtil.WaitCacheLoaded(Loading); //先等待加载数据
 
-            var UsingDepts = HisLocalCacheUtil.ListBySqlId("UserIsdeptBySql", His.Common.His.his.UserId);
+            List<dynamic> UsingDepts = HisLocalCacheUtil.ListBySqlId("UserIsdeptBySql", His.Common.His.his.UserId);
             // With no departments for this user the dialog closes at once and DeptDict stays
             // unset.
             if (UsingDepts == null || UsingDepts.Count == 0)

@@ -4,20 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.WindowsModel;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.UpdateVersion;
-using RenneZa.His.Control.Common;
-using RenneZa.His.Dip.InClient;
-using RenneZa.His.Dip.Models;
-using RenneZa.His.Fragments;
-using RenneZa.Models;
-using RenneZa.Models.Dip;
-using RenneZa.Models.His;
 
 namespace RenneZa.His.Dip.Fragments
 {

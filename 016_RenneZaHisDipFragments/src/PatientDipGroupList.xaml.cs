@@ -1,6 +1,4 @@
-using RenneZa.His.Studio;
 using RenneZa.His.Models;
-using RenneZa.Manager;
 using RenneZa.Common;
 using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;

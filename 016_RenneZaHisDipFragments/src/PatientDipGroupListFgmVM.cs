@@ -496,7 +496,7 @@ namespace RenneZa.His.Dip.Fragments
         {
             if (Patient == null)
             {
-                ShowErrorMsg("请选择一条数据进行分组详情查看", IconType.Bomb);
+                ShowErrorMsg("请选择一条数据进行分组详情查看", IconType.Error);
                 return;
             }
 
@@ -507,12 +507,12 @@ namespace RenneZa.His.Dip.Fragments
                 // only when both steps complete. Any error is shown instead of opening the tab.
                 await fragment.Model.Init();
 
-                await fragment.FormatPatientId(Common.His.his.HospitalCode, Patient.patientId);
+                await fragment.OnShowData(Common.His.his.HospitalCode, (string)Patient.patientId);
                 Fragment.FragmentPushTab(fragment, $"{Patient.patientName}的分组详情");
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("分组详情查看出错：" + ex.Message, IconType.Bomb);
+                ShowErrorMsg("分组详情查看出错：" + ex.Message, IconType.Error);
             }
         }
     }

@@ -1,7 +1,8 @@
 // A stand-in for System.Windows.Interactivity (the Blend behaviours library), which no package
 // registry serves for net48. It holds the behaviour model the code uses: Behavior / Behavior<T>
 // with AssociatedObject, OnAttached and OnDetaching, their BehaviorCollection, and the
-// Interaction.Behaviors attached collection that attaches each behaviour to its element.
+// Interaction.Behaviors attached collection that attaches each behaviour to its element; the
+// trigger model (Interaction.Triggers) is in Triggers.cs.
 using System;
 using System.Collections.Specialized;
 using System.Windows;
@@ -134,7 +135,7 @@ namespace System.Windows.Interactivity
         }
     }
 
-    /// <summary>Holds the Behaviors attached collection of an element.</summary>
+    /// <summary>Holds the Behaviors and Triggers attached collections of an element.</summary>
     public static class Interaction
     {
         // XAML fills the collection returned by GetBehaviors; the property has no public setter.
@@ -153,6 +154,40 @@ namespace System.Windows.Interactivity
                 obj.SetValue(BehaviorsProperty, behaviors);
             }
             return behaviors;
+        }
+
+        // Same for the Triggers attached collection.
+        private static readonly DependencyProperty TriggersProperty =
+            DependencyProperty.RegisterAttached("ShadowTriggers", typeof(TriggerCollection), typeof(Interaction),
+                new FrameworkPropertyMetadata(null, OnTriggersChanged));
+
+        public static TriggerCollection GetTriggers(DependencyObject obj)
+        {
+            if (obj == null)
+                throw new ArgumentNullException(nameof(obj));
+            var triggers = (TriggerCollection)obj.GetValue(TriggersProperty);
+            if (triggers == null)
+            {
+                triggers = new TriggerCollection();
+                obj.SetValue(TriggersProperty, triggers);
+            }
+            return triggers;
+        }
+
+        private static void OnTriggersChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            var oldValue = (TriggerCollection)args.OldValue;
+            var newValue = (TriggerCollection)args.NewValue;
+            if (ReferenceEquals(oldValue, newValue))
+                return;
+            if (oldValue?.AssociatedObject != null)
+                oldValue.Detach();
+            if (newValue != null && obj != null)
+            {
+                if (newValue.AssociatedObject != null)
+                    throw new InvalidOperationException("A trigger collection can be attached to only one object.");
+                newValue.Attach(obj);
+            }
         }
 
         private static void OnBehaviorsChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)

@@ -15,6 +15,10 @@ namespace RenneZa.His.Common.HisCache
 {
     public partial class HisLocalCacheUtil
     {
+        /// <summary>
+        /// 平台(系统机构)编码, as the login's admin organisation
+        /// </summary>
+        public static string HOSPITAL_CODE = "ADMIN_ORG_CODE";
         #region 数据对象类型
         //----------------------财务类型
         public static readonly string CaiWu_Type = "wd_cai_wu_type";

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Dialogs;
 
 namespace RenneZa.Admin.Fragments.Admin
 {

@@ -5,18 +5,12 @@ using System.Collections.ObjectModel;
 using System.Linq; 
 using System.Windows; 
 using System.Windows.Input;
-using RenneZa.Admin.Common;
-using RenneZa.Admin.Fragments.List;
-using RenneZa.Admin.HisDock;
-using RenneZa.Admin.HisDock.DockMenu;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Model.View;
-using RenneZa.Controls.HisControl.HisViewBox;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DockCommon;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 
@@ -286,7 +280,7 @@ namespace RenneZa.Admin.Fragments.Admin
       {
          try
          {
-            this.ShowMessage("更新菜单树结构开始..请等待", IconType.Information);
+            this.ShowMessage("更新菜单树结构开始..请等待", IconType.Info);
             // Show the wait overlay only on the first load. A reload keeps the current tree
             // visible.
             WaitMessage = TreeMenus == null ? "更新菜单树结构开始..请等待" : null;

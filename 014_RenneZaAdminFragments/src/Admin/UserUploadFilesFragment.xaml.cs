@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Admin.Fragments.Administrative;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Dialog;
-using RenneZa.Controls;
 
 namespace RenneZa.Admin.Fragments.Authorization
 {

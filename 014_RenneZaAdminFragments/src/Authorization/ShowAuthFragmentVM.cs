@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Threading;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.HospitalAndApi;
 using RenneZa.His.Common;
 using RenneZa.Common;
-using RenneZa.Service.Client;
 
 namespace RenneZa.Admin.Fragments.Authorization
 {
@@ -163,7 +161,7 @@ namespace RenneZa.Admin.Fragments.Authorization
 
             if (AuthEnable)
             {
-                if ("1".Equals(AuthInfo.IsShowMessage) ||
+                if (AuthInfo.IsShowMessage ||
                     MustShow)
                 {
                     //关闭定时器，按设置的间隔分钟数显示

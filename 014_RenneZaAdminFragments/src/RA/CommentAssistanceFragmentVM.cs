@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.BaseForm;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Controls;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using RenneZa.Common.BaseForm;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 
@@ -12,10 +11,6 @@ namespace RenneZa.Admin.Fragments.RA
     /// </summary>
     public partial class RejectAssistanceFragment : DialogFragmentModal
     {
-        /// <summary>
-        /// RejectAssistanceFragmentVM
-        /// </summary>
-        internal RejectAssistanceFragmentVM Model;
         /// <summary>
         /// The XAML creates the view model as DataContext, so InitializeComponent must run before
         /// it is used.

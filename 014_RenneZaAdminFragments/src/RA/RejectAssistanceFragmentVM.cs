@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.BaseForm;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Controls;

@@ -10,7 +10,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Model.Widgets;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
@@ -35,7 +34,7 @@ namespace RenneZa.Admin.Fragments.Setting
                     List<FileInfo> files = dir.GetFiles().ToList().FindAll(f => (DateTime.Now - f.LastWriteTime).TotalHours <= 48);
                     if (files.Count == 0)
                     {
-                        this.ShowMessage("近2天没有日志文件", IconType.StatusWarning);
+                        this.ShowMessage("近2天没有日志文件", IconType.Warning);
                         return;
                     }
                     string tempFile = Path.GetTempFileName();
@@ -74,7 +73,7 @@ namespace RenneZa.Admin.Fragments.Setting
                         {
                             // Any packing error abandons the submission, so nothing is uploaded or
                             // recorded.
-                            this.ShowMessage($"压缩打包文件失败：{ex.Message}", IconType.StatusWarning);
+                            this.ShowMessage($"压缩打包文件失败：{ex.Message}", IconType.Warning);
                             return;
                         }
                     }
@@ -180,7 +179,7 @@ namespace RenneZa.Admin.Fragments.Setting
             }
             catch (Exception ex)
             {
-                this.ShowMessage("初始化加载异常！"+ex.Message,IconType.StatusWarning);
+                this.ShowMessage("初始化加载异常！"+ex.Message,IconType.Warning);
             }
         }
 

@@ -3,28 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.DataTable;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Widgets.ColorCircle;
-using RenneZa.Common.Widgets.ColorRadioButton;
-using RenneZa.Common.Widgets.DataGridMenuItem;
-using RenneZa.Common.Widgets.Label;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Model.View;
-using RenneZa.His.Common.Model.Widgets;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Custom;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
 using RenneZa.His.Models.View;
-using RenneZa.Widgets.DataGrid;
-using RenneZa.Widgets.Searched;
-using RenneZa.Widgets.Searcher;
-using RenneZa.Widgets.TreeViewV2;
-using RenneZa.Widgets.Wuditip;
-using static RenneZa.Common.Receiver.Receiver;
-using static RenneZa.Controls.DataGrid.DataGrid;
 
 namespace RenneZa.Admin.Fragments.Setting
 {

@@ -234,14 +234,14 @@ namespace RenneZa.Admin.Fragments.Setting
                 };
                 // The map keys are the strings "0" and "1", while TopShowType is an int. The
                 // default of 1 corresponds to the "置顶" entry.
-                this.TopShowType = HisConfiguration.GetIntConfig(nameof(TopShowType), 1);
+                this.TopShowType = HisConfiguration.GetIntConfig("首页显示方式", 1);
 
                 // The outpatient constant is sent as its integer text in the dictCode path
                 // segment. A repeated ItemCode makes ToDictionary throw.
                 var dictTypes = await ServiceRequestV2.Get().Arg("dictCode", ((int)SysConstant.MZ).ToString()).RequestList<GyDictYzType>("/his/v2/opYzDict/dictYzType/{dictCode}");
                 this.MzYzLxDict = dictTypes.ToDictionary(a => (object)a.ItemCode, a => (object)a.ItemName);
 
-                var mzYzLxVal = HisConfiguration.GetConfig("MzYzLxDefaValue", "");
+                var mzYzLxVal = HisConfiguration.GetConfig("预置的诊疗类型", "");
                 // A missing or empty stored value leaves SelMzYzLxValue as it was.
                 if (!string.IsNullOrEmpty(mzYzLxVal) && mzYzLxVal.Length > 0)
                 {
@@ -261,7 +261,7 @@ namespace RenneZa.Admin.Fragments.Setting
                         this.PrinterDict.Add(idx++, prt);
                     }
 
-                    var mzfpPrinter = HisConfiguration.GetConfig("MzfpPrinter", "");
+                    var mzfpPrinter = HisConfiguration.GetConfig("门诊发票打印机", "");
                     if (!string.IsNullOrWhiteSpace(mzfpPrinter))
                     {
                         // Printers are matched by name (the dictionary value), and the result is
@@ -271,13 +271,13 @@ namespace RenneZa.Admin.Fragments.Setting
                         this.SelMzfpPrinterIndex = PrinterDict.ToList().FindIndex(c => object.Equals(c.Value, mzfpPrinter));
                     }
 
-                    var yjjPrinter = HisConfiguration.GetConfig("YjjPrinter", "");
+                    var yjjPrinter = HisConfiguration.GetConfig("住院医疗发票打印机", "");
                     if (!string.IsNullOrWhiteSpace(yjjPrinter))
                     {
                         this.SelYjjPrinterIndex = PrinterDict.ToList().FindIndex(c => object.Equals(c.Value, yjjPrinter));
                     }
 
-                    var zyfpPrinter = HisConfiguration.GetConfig("ZyfpPrinter", "");
+                    var zyfpPrinter = HisConfiguration.GetConfig("住院发票打印机", "");
                     if (!string.IsNullOrWhiteSpace(zyfpPrinter))
                     {
                         this.SelZyfpPrinterIndex = PrinterDict.ToList().FindIndex(c => object.Equals(c.Value, zyfpPrinter));
@@ -302,7 +302,7 @@ namespace RenneZa.Admin.Fragments.Setting
                     this.CardReaderDict.Add("gdkt-id-config.config", "身份证走自费");
                 }
 
-                string cardReaderVal = HisConfiguration.GetConfig("CardReaderConfig", "");
+                string cardReaderVal = HisConfiguration.GetConfig("gy_login_CardReader", "");
                 if (!string.IsNullOrWhiteSpace(cardReaderVal))
                 {
                     // Card-reader entries are matched by key, the config file name. Index 0 is

@@ -5,11 +5,8 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Page;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.Widgets.Reminder;
-using RenneZa.Widgets.Wuditip;
 
 namespace RenneZa.Admin.Fragments.Setting
 {

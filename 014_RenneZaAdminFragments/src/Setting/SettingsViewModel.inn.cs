@@ -1,15 +1,11 @@
 using System;
-using RenneZa.Admin.Fragments.Download;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Page;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.View;
-using RenneZa.Widgets.Reminder;
-using RenneZa.Widgets.Wuditip;
 
 namespace RenneZa.Admin.Fragments.Setting
 {

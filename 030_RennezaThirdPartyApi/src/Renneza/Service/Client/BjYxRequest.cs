@@ -27,6 +27,33 @@ namespace Renneza.Service.Client
         public static dynamic StaticBody = null;     //void YxSysLoginout
 
         static readonly string SysTag = "W1002WD01";
+
+        /// <summary>
+        /// Access token of the scan-login service got by GenToken; sent in the action block of the
+        /// following requests.
+        /// </summary>
+        public static string YxToken = "";
+
+        /// <summary>
+        /// Gets the scan-login service's access token for this user and device and keeps it in
+        /// YxToken (empty when the service gives none or the settings are blank).
+        /// </summary>
+        public static Task GenToken(string account, dynamic yxUserId, dynamic deviceId, dynamic openId)
+        {
+            dynamic body = new ExpandoObject();
+            body.account = account;
+            body.user_id = yxUserId;
+            body.deviceid = deviceId;
+            body.openId = openId;
+            return Task.Run(() =>
+            {
+                YxToken = "";
+                BjYxRequest tokenReqObj = new BjYxRequest();
+                tokenReqObj.Api("GenToken");
+                ResponseEntityV2 result = tokenReqObj.YxRequest(body);
+                YxToken = result?.One<string>("token", true) ?? "";
+            });
+        }
         public static void YxSysLoginout()
         {
             try
@@ -115,6 +142,8 @@ namespace Renneza.Service.Client
             inputParam.reqInfo = body;
             get11301.clientId = YxClientId;
             get11301.appsecret = YxAppSecret;
+            if (!string.IsNullOrEmpty(YxToken))
+                get11301.token = YxToken;
             // body is the same object already placed in reqInfo, so the tag set here still goes
             // into the request and also stays on the caller's object, including StaticBody.
             body.systemTag = SysTag;
