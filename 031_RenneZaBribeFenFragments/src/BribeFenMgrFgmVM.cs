@@ -1,7 +1,5 @@
 using RenneZa.Common.Fragments;
 using BribeFen.TDataDriver;
-using BribeFen.TDataWork.Components;
-using RenneZa.Common.Models;
 
 namespace RenneZa.BribeFen.Fragments
 {

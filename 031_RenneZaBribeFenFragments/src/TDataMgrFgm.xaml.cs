@@ -83,7 +83,7 @@ namespace RenneZa.BribeFen.Fragments
                 }
                 else
                 {
-                    bt.Type = Common.Controls.ImageButtonType.Normal;
+                    bt.Type = Common.Controls.ImageButtonType.None;
                 }
 
                 if (!string.IsNullOrEmpty(command.ImagePath))

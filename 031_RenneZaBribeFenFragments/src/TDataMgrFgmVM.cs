@@ -17,9 +17,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Dialog;
-using RenneZa.Emr.Write.Fragment.Editor.Shape.Widget;
-using RenneZa.Emr.Write.Fragment.FileContent.Shape.Widget;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.BribeFen.Fragments.TDataWork;
@@ -27,7 +24,6 @@ using RenneZa.BribeFen.Fragments.TDataWork.Command;
 using RenneZa.BribeFen.Fragments.TDataWork.Loader;
 using RenneZa.BribeFen.Fragments.TDataWork.Worker;
 using RenneZa.BribeFen.Utils;
-using Renneza.Service.Client.Dialog;
 using Renneza.Service.Client.Network;
 using BribeFen.Model;
 using BribeFen.TDataDriver;
@@ -57,13 +53,13 @@ namespace RenneZa.BribeFen.Fragments
         public TDataMgrFgmVM() : base()
         {
             Items = new ObservableCollection<object>();
-            SearchCommand = new ActionCommand(this.OnSearchCommand, delayMilliSeconds: 500);
-            CommandPage = new ActionCommand(this.OnCommandPage, delayMilliSeconds: 500);
-            ReloadCommand = new ActionCommand(this.OnReloadCommand, delayMilliSeconds: 500);
-            InterfaceCommand = new ActionCommand(this.OnInterfaceCommand, delayMilliSeconds: 500);
-            ReloadProjectCommand = new ActionCommand(this.OnReloadProjectCommand, delayMilliSeconds: 500);
-            NetworkConfigCommand = new ActionCommand(this.OnNetworkConfigCommand, delayMilliSeconds: 500);
-            DebugCommand = new ActionCommand(this.OnDebugCommand, delayMilliSeconds: 500);
+            SearchCommand = new ActionCommand(this.OnSearchCommand, minInterval: 500);
+            CommandPage = new ActionCommand(this.OnCommandPage, minInterval: 500);
+            ReloadCommand = new ActionCommand(this.OnReloadCommand, minInterval: 500);
+            InterfaceCommand = new ActionCommand(this.OnInterfaceCommand, minInterval: 500);
+            ReloadProjectCommand = new ActionCommand(this.OnReloadProjectCommand, minInterval: 500);
+            NetworkConfigCommand = new ActionCommand(this.OnNetworkConfigCommand, minInterval: 500);
+            DebugCommand = new ActionCommand(this.OnDebugCommand, minInterval: 500);
         }
 
         /// <summary>

@@ -17,7 +17,6 @@ using BribeFen.TDataDriver;
 using BribeFen.TDataWork;
 using BribeFen.TDataList;
 using RenneZa.BribeFen.Utils;
-using BribeFen.Utils.Serializer;
 using BribeFen.Utils;
 using RenneZa.His.Common;
 using BribeFen.TDataWork.Model;
@@ -192,7 +191,7 @@ namespace RenneZa.BribeFen.Fragments
 
         private void OnOpenProjectCommand(object obj)
         {
-            var file = FileUtils.OpenFile(inDir: DesignProjectFile, filter: "工作流模板文件|*.twp.json");
+            var file = FileUtils.OpenFile(fileName: DesignProjectFile, filter: "工作流模板文件|*.twp.json");
             if (string.IsNullOrEmpty(file))
             {
                 // A cancelled file picker clears the project list but keeps the previous file and

@@ -10,7 +10,6 @@ using BribeFen.TDataWork.Model;
 using BribeFen.Utils;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.BribeFen.Fragments.Worker;
 
 namespace RenneZa.BribeFen.Fragments.Emr
 {

@@ -4,7 +4,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.His.Common;
 using RenneZa.Emr.View;
-using WFC;
 using HC.View;
 using System.Windows;
 

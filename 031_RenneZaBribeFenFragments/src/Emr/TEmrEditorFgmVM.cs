@@ -2,18 +2,14 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Constant;
 using System.Windows.Input;
-using RenneZa.BribeFen.Constants;
 using RenneZa.His.Models;
 using RenneZa.Common.Command;
-using WFC.API;
-using WFC.Core;
 using BribeFen.TDataList;
 using Newtonsoft.Json;
 using BribeFen.Utils;
 using RenneZa.BribeFen.Utils;
 using HC.View;
 using EMRView;
-using RenneZa.BribeFen.Fragments.Worker;
 using RenneZa.Emr.View;
 
 namespace RenneZa.BribeFen.Fragments.Emr

@@ -1,5 +1,4 @@
 using HC.View;
-using WFC;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.Common.Command;
-using RenneZa.BribeFen.Constants;
 
 namespace RenneZa.BribeFen.Fragments.His
 {

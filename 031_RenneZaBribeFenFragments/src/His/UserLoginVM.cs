@@ -101,7 +101,7 @@ namespace RenneZa.BribeFen.Fragments.His
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"登录失败(错误消息:{ex.Message}", IconType.Warn);
+                ShowErrorMsg($"登录失败(错误消息:{ex.Message}", IconType.Warning);
             }
         }
 

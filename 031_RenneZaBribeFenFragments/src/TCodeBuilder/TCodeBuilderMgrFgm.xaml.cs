@@ -1,6 +1,5 @@
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.View.Fragments;
 
 namespace RenneZa.BribeFen.Fragments.TCodeBuilder
 {

@@ -23,6 +23,9 @@ namespace RenneZa.BribeFen.Fragments.TCodeBuilder
 {
     public class TCodeBuilderMgrFgmVM : ModalViewModel
     {
+        /// <summary>Caption of the confirmations this page asks.</summary>
+        private const string title = "操作确认";
+
         public TCodeBuilderMgrFgmVM()
         {
             Projects = new();
@@ -333,7 +336,7 @@ namespace RenneZa.BribeFen.Fragments.TCodeBuilder
                         var path = template.Render(context).Replace("[END]", "");
                         //模板
                         template = Scriban.Template.Parse(ProjectUtil.ReadFile(templateFile.File));
-                        var result = template.Render(context).Replace("&gt;", ">").Replace("&lt;", ">");
+                        var result = template.Render(context).Replace("&gt;", ">").Replace("&lt;", "<");
                         // The output path is TargetDir joined by a backslash to the rendered name.
                         // An existing file of that name is overwritten, and the write throws if
                         // the folder does not exist.
@@ -347,7 +350,7 @@ namespace RenneZa.BribeFen.Fragments.TCodeBuilder
             }
             catch (Exception er)
             {
-                ShowErrorMsg("构建代码失败:" + er.Message, Common.Constant.IconType.Fail);
+                ShowErrorMsg("构建代码失败:" + er.Message, Common.Constant.IconType.Error);
             }
         }
 
@@ -378,7 +381,7 @@ namespace RenneZa.BribeFen.Fragments.TCodeBuilder
             }
             if (string.IsNullOrEmpty(ProjectFile)) { return; }
             FileUtils.Save(ProjectFile, JsonConvert.SerializeObject(Projects, Newtonsoft.Json.Formatting.Indented));
-            ShowErrorMsg("项目保存至:" + ProjectFile, Common.Constant.IconType.Fail);
+            ShowErrorMsg("项目保存至:" + ProjectFile, Common.Constant.IconType.Error);
         }
         void OnImportProjectCommand(object obj)
         {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.BribeFen.Models.Dto.Pusher;
 
 namespace RenneZa.BribeFen.Fragments.TDataWork
 {

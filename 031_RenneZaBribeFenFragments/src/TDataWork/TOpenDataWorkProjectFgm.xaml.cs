@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Provider;
 using RenneZa.BribeFen.Utils;
 
 namespace RenneZa.BribeFen.Fragments.TDataWork
@@ -65,7 +64,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             FilePath = FileUtils.OpenFile("", "请选择TSoft项目文件：BribeFen.Json", "文件(*.Json)|*.Json");
             if (string.IsNullOrEmpty(FilePath))
             {
-                ShowErrorMsg("选择文件为空！", IconType.ERROR);
+                ShowErrorMsg("选择文件为空！", IconType.Error);
                 return;
             }
 
@@ -76,6 +75,9 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
 
     public partial class TOpenDataWorkProjectFgm : DialogFragmentModal
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public TOpenDataWorkProjectFgmVM Model => (TOpenDataWorkProjectFgmVM)Resources["Model"];
+
         public TOpenDataWorkProjectFgm() : base()
         {
             InitializeComponent();

@@ -12,9 +12,7 @@ using BribeFen.TSqlBuilder;
 using BribeFen.TDataDriver;
 using BribeFen.TDataWork.Model;
 using RenneZa.His.Common;
-using BribeFen.TSqlBuilder.IDAL;
 using System.Windows.Controls.Primitives;
-using RenneZa.BribeFen.Winform;
 
 namespace RenneZa.BribeFen.Fragments.TDataWork
 {

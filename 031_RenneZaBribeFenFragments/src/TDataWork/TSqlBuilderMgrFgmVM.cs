@@ -16,7 +16,6 @@ using BribeFen.Utils;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.View;
 using RenneZa.His.Common;
 using RenneZa.BribeFen.Utils;
 

@@ -2,7 +2,9 @@ using BribeFen.Model;
 using BribeFen.TMapping;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Renneza.Service.Client;
 using RenneZa.His.Common;
 
 namespace RenneZa.BribeFen.Fragments.TMapping
@@ -56,7 +58,26 @@ namespace RenneZa.BribeFen.Fragments.TMapping
             param["key"] = key;
             // The hospital code is read from the shared His settings on every call.
             param["HOSPITAL_CODE"] = RenneZa.His.Common.His.his.HospitalCode;
-            return null;
+            // The search form's values (copied into the context by the search work) go along,
+            // without replacing the keys above.
+            if (this.context.SearchParams != null)
+            {
+                foreach (var kv in this.context.SearchParams)
+                {
+                    if (!param.ContainsKey(kv.Key))
+                    {
+                        param[kv.Key] = kv.Value;
+                    }
+                }
+            }
+            // The base table's query service answers with the page's rows and the total count.
+            string api = this.context.BaseTable.QueryApi;
+            return Task.Run(() =>
+            {
+                var result = ServiceRequestV2.Post(api).Json().AddDataValues(param).Request().ResponseEntity;
+                return new TPaged<IDictionary<string, object>>(result.TotalRecord(),
+                    result.Dynamics()?.Select(row => (IDictionary<string, object>)row).ToList() ?? new List<IDictionary<string, object>>());
+            });
         }
 
         /// <summary>
@@ -66,10 +87,22 @@ namespace RenneZa.BribeFen.Fragments.TMapping
         /// <returns></returns>
         public Task<List<IDictionary<string, object>>> Save(List<IDictionary<string, object>> list)
         {
+            // Each row goes to the base table's save service with the interface and table codes, as
+            // List sends them; a failed request ends the save with its error.
+            string api = this.context.BaseTable.SaveApi;
+            string code = this.context.Interface.Code;
+            string tableCode = this.context.BaseTable.MappingTableCode;
             return Task.Run(() =>
             {
                 foreach (IDictionary<string, object> item in list)
                 {
+                    ServiceRequestV2.Post(api).Json().AddDataValues(new Dictionary<string, object>
+                    {
+                        { "code", code },
+                        { "mapping_table_code", tableCode },
+                        { "HOSPITAL_CODE", RenneZa.His.Common.His.his.HospitalCode },
+                        { "data", item }
+                    }).Request();
                 }
                 return list;
             });

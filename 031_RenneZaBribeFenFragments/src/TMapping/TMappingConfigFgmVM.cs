@@ -13,13 +13,10 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.WDDriver.Fragments;
 using RenneZa.His.Common;
-using RenneZa.BribeFen.Fragments.TDataList;
 using RenneZa.BribeFen.Fragments.TDataWork;
 using RenneZa.BribeFen.Fragments.TWpfView;
 using RenneZa.BribeFen.Utils;
-using RenneZa.BribeFen.Utils.TGeneratedCode.Model;
 using static BribeFen.TDataDriver.WorkDriver;
-using static BribeFen.TDataWork.MapToBase.TDataExcelViewGenerater;
 
 namespace RenneZa.BribeFen.Fragments.TMapping
 {
@@ -314,7 +311,7 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                 }
                 catch (Exception e)
                 {
-                    e.Message.Alert("提示");
+                    WdWinUtils.Alert(e.Message, "提示");
                 }
             };
             dialog.ShowDialog();
@@ -404,7 +401,7 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                 }
                 catch (Exception e)
                 {
-                    e.Message.Alert("提示");
+                    WdWinUtils.Alert(e.Message, "提示");
                 }
             };
             dialog.ShowDialog();

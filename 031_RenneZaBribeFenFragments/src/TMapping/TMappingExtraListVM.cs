@@ -6,7 +6,7 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using static Resources.StringTable;
+using StringTable = Resources.StringTable;
 
 namespace RenneZa.BribeFen.Fragments.TMapping {
 	/// <summary>
@@ -24,26 +24,26 @@ namespace RenneZa.BribeFen.Fragments.TMapping {
 		/// getter holds.
 		/// </summary>
 		public List<dynamic> ExtraList {
-			get => (List<object>)this.GetValue(GetString(26148));
-			set => this.SetValue(value, GetString(26148));
+			get => (List<object>)this.GetValue(StringTable.GetString(26148));
+			set => this.SetValue(value, StringTable.GetString(26148));
 		}
 		public dynamic SelectedExtra {
-			get => this.GetValue(GetString(26170));
-			set => this.SetValue(value, GetString(26170));
+			get => this.GetValue(StringTable.GetString(26170));
+			set => this.SetValue(value, StringTable.GetString(26170));
 		}
 		public ICommand AddDictCommand {
-			get => (ICommand)this.GetValue(GetString(25994));
-			set => this.SetValue(value, GetString(25994));
+			get => (ICommand)this.GetValue(StringTable.GetString(25994));
+			set => this.SetValue(value, StringTable.GetString(25994));
 		}
 		public ICommand DeleteDictCommand {
-			get => (ICommand)this.GetValue(GetString(26026));
-			set => this.SetValue(value, GetString(26026));
+			get => (ICommand)this.GetValue(StringTable.GetString(26026));
+			set => this.SetValue(value, StringTable.GetString(26026));
 		}
 		private void OnDeleteDictCommand(object obj) {
 			if(this.SelectedExtra == null) {
 				return;
 			}
-			if(WdWinUtils.AskYesNo(GetString(18120), GetString(18134)) != MessageBoxResult.Yes) {
+			if(WdWinUtils.AskYesNo(StringTable.GetString(18120), StringTable.GetString(18134)) != MessageBoxResult.Yes) {
 				return;
 			}
 			this.ExtraList.Remove(this.SelectedExtra);
@@ -53,7 +53,7 @@ namespace RenneZa.BribeFen.Fragments.TMapping {
 		}
 		private void OnAddDictCommand(object obj) {
 			dynamic newExtra = new ExpandoObject();
-			newExtra.Key = GetString(26210);
+			newExtra.Key = StringTable.GetString(26210);
 			this.ExtraList.Add(newExtra);
 			this.ExtraList = new List<object>(this.ExtraList);
 			// Selected after the list swap, so the new item is already in the bound list.

@@ -10,6 +10,9 @@ namespace RenneZa.BribeFen.Fragments.TMapping
     /// </summary>
     public partial class TMappingMgrFgm : FragmentModal
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public TMappingMgrFgmVM Model => (TMappingMgrFgmVM)Resources["Model"];
+
         public TMappingMgrFgm()
         {
             this.InitializeComponent();

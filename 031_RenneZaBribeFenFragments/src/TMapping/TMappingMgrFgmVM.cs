@@ -17,7 +17,6 @@ using RenneZa.Common.WDDriver;
 using RenneZa.Common.WDDriver.Fragments;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.BribeFen.Model;
 using RenneZa.BribeFen.Utils;
 using BribeFen.TDataDriver;
 using BribeFen.TMapping;

@@ -1,14 +1,12 @@
 using System;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ViewModel;
 using RenneZa.Common.Constant;
 using System.Collections.Generic;
 using RenneZa.BribeFen.Fragments.TTask;
 using BribeFen.TTask;
 using RenneZa.Common.Command;
 using System.Windows.Input;
-using BribeFen.TModel;
 using RenneZa.BribeFen.Fragments.TMapping;
 
 namespace RenneZa.BribeFen.Fragments.TTask

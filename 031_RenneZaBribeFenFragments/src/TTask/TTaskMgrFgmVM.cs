@@ -216,7 +216,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
                 // If any earlier step throws, the catch below ends Init, so the scheduler is
                 // started only after all configuration has loaded.
                 factory = new global::Quartz.Impl.StdSchedulerFactory();
-                scheduler = factory.GetScheduler();
+                scheduler = factory.GetScheduler().Result;
                 scheduler.Start();
                 LoadData(0);
             }
@@ -245,6 +245,17 @@ namespace RenneZa.BribeFen.Fragments.TTask
                     { "end",end },
                     { "his_code",RenneZa.His.Common.His.his.HospitalCode }
                 };
+                // The interface's list work runs with these under its search loader's parameter
+                // id; the loader's paged result fills the task list.
+                TDataWorker listWork = ConfigInterface.Works.Find(w => w.Code.Equals(ConfigInterface.ListWorkId));
+                TDataWorker searchWork = ConfigInterface.Works.Find(w => w.Code.Equals(ConfigInterface.ListSearchWorkId));
+                var loader = (RenneZa.BribeFen.Fragments.TDataWork.Loader.TRequestServiceLoader)searchWork.Loaders.Find(l => l.Code.Equals(ConfigInterface.ListSearchLoaderId));
+                var context = NewContext(ConfigInterface, loader.ParamDataId, searchParams);
+                listWork.Run(context);
+                var paged = (global::BribeFen.Model.TPaged<object>)context[loader.DataId];
+                PageIndex = index;
+                PageTotal = paged.Total;
+                TaskList = paged.DataList?.Select(task => TTaskInfo.FromObject(task)).ToList() ?? new List<TTaskInfo>();
             }
             catch (Exception e)
             {
@@ -346,6 +357,46 @@ namespace RenneZa.BribeFen.Fragments.TTask
                     ShowErrorMsg("操作执行失败：" + e.Message, IconType.Error);
                 }
             });
+        }
+
+        /// <summary>
+        /// 任务作业列表（LoadTaskJobs 的结果）
+        /// </summary>
+        public List<TTaskJob> TaskJobs
+        {
+            get { return (List<TTaskJob>)GetValue(); }
+            set { SetValue(value); }
+        }
+
+        /// <summary>
+        /// 查询任务作业: runs the config interface's LOAD_JOB command (the counterpart of
+        /// SAVE_JOB) with the filter as the selected item, and turns the rows its start work loads
+        /// into TaskJobs. Errors go to the caller.
+        /// </summary>
+        /// <param name="param">TASKID, TASKBEGIN, TASKEND</param>
+        public void LoadTaskJobs(Dictionary<string, object> param)
+        {
+            TDataCommand command = ConfigInterface?.Commands.Find(c => c.Code.Equals("LOAD_JOB"));
+            TDataWorker work = command == null ? null : ConfigInterface.Works.Find(w => w.Code.Equals(command.StartWorkId));
+            if (null == work)
+            {
+                throw new Exception("接口未配置");
+            }
+            var context = NewContext(ConfigInterface, ConfigInterface.SelectedItemDataId, param);
+            work.Run(context);
+            object loaded = context[work.Loaders.First().DataId];
+            var rows = loaded is global::BribeFen.Model.TPaged<object> paged ? paged.DataList : (loaded as IEnumerable<object>)?.ToList();
+            // FromObject parses the job's dates and counts from text, so each value is given as
+            // text.
+            TaskJobs = rows?.Select(row =>
+            {
+                IDictionary<string, object> text = new System.Dynamic.ExpandoObject();
+                foreach (var kv in (IDictionary<string, object>)row)
+                {
+                    text[kv.Key] = kv.Value?.ToString();
+                }
+                return TTaskJob.FromObject(text);
+            }).ToList() ?? new List<TTaskJob>();
         }
 
         /// <summary>
@@ -525,7 +576,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
         /// 按照设定要求执行
         /// </summary>
         /// <param name="context"></param>
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // "CODE" is set on the trigger, not the job. MergedJobDataMap combines both maps, so
             // the task Id is found here.
@@ -543,6 +594,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
             // task runs, so the first save may already hold later state.
             Instance.SaveTaskJob(taskJob);
             Instance.RunTaskJob(taskInfo, taskJob);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         /// <summary>
         /// 运行任务作业
@@ -555,6 +607,8 @@ namespace RenneZa.BribeFen.Fragments.TTask
             TDataWorker tdw = itf.Works.Find(w => w.Code.Equals(task.WorkFile));
             TTaskWorker tw = tdw.Workers.Find(w => w is TTaskWorker) as TTaskWorker;
             var context = NewContext(itf);
+            // The task worker finds the interface it pages and runs by its code in the context.
+            TaskProject.Interfaces.ForEach(i => context[i.Code] = i);
             // The window is the whole day of Begin shifted by DaysOffset. For example, Begin at D
             // 10:30 with DaysOffset -1 gives BEGIN_DATE D-1 00:00:00 and END_DATE D-1 23:59:59.
             context["BEGIN_DATE"] = job.Begin?.Date.AddDays(task.DaysOffset);
@@ -578,10 +632,10 @@ namespace RenneZa.BribeFen.Fragments.TTask
             {
                 job.End = DateTime.Now;
                 // The counts are taken in finally, so a failed run (Status 2) still records the
-                // items finished before the error. Items with any status other than SUCCESS or
-                // ERROR are in neither count.
-                job.SuccessCount = tw.TaskItems.FindAll(ti => "SUCCESS".Equals(ti.Status)).Count;
-                job.FailCount = tw.TaskItems.FindAll(ti => "ERROR".Equals(ti.Status)).Count;
+                // items finished before the error. Items with any status other than 成功 or 错误
+                // (as TTaskWorker marks them) are in neither count.
+                job.SuccessCount = tw.TaskItems.FindAll(ti => "成功".Equals(ti.Status)).Count;
+                job.FailCount = tw.TaskItems.FindAll(ti => "错误".Equals(ti.Status)).Count;
             }
             //记录结果文件
             try
@@ -611,7 +665,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
             try
             {
                 //中断调度
-                if (scheduler.CheckExists(new JobKey(taskInfo.Name, taskInfo.Id)))
+                if (scheduler.CheckExists(new JobKey(taskInfo.Name, taskInfo.Id)).Result)
                 {
                     // Only the trigger is removed. Quartz deletes a non-durable job once it has no
                     // triggers, and JobBuilder here builds a non-durable job.

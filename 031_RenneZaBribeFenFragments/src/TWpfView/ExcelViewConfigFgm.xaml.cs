@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Common.ViewModel;
 using RenneZa.BribeFen.Fragments.TTask;
 using BribeFen.TDataDriver;
 using System;

@@ -14,7 +14,6 @@ using BribeFen.TMapping;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.BribeFen.Utils;
 
 namespace RenneZa.BribeFen.Fragments.TWpfView
@@ -237,7 +236,7 @@ namespace RenneZa.BribeFen.Fragments.TWpfView
                     ColumnWidths = "";
                     for (int i = 0; i < ColumnCount; i++)
                     {
-                        int columnWidth = sheet.GetColumnWidth(i);
+                        int columnWidth = (int)sheet.GetColumnWidth(i);
                         ColumnWidths = ColumnWidths + "," + columnWidth;
                     }
                     // This drops the leading comma added by the first append.
@@ -584,15 +583,6 @@ namespace RenneZa.BribeFen.Fragments.TWpfView
             // This rebuilds the preview and the bound and unbound field lists, so Fragment must
             // already be set.
             OnBuildPanelCommand(null);
-        }
-    }
-
-    public class FieldCellConf : FieldCell
-    {
-        public bool IsSelected
-        {
-            get => GetBool();
-            set => SetValue(value);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Loader
             }
             if ("cache_doctor".Equals(LocalCacheType))
             {
-                List<dynamic> doctors = DB.SQLite.LocalDbCacheHelper.QueryTableDatas(HisLocalCacheUtil.Hospital_Doctor);
+                List<dynamic> doctors = DB.SQLite.LocalDbCacheHelper.QueryTableDatas(HisLocalCacheUtil.Doctor_Info);
                 var list = new List<object>();
                 doctors?.ForEach(doctor =>
                 {
@@ -73,7 +73,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Loader
             }
             if ("cache_dept".Equals(LocalCacheType))
             {
-                List<dynamic> depts = DB.SQLite.LocalDbCacheHelper.QueryTableDatas(HisLocalCacheUtil.Hospital_Dept);
+                List<dynamic> depts = DB.SQLite.LocalDbCacheHelper.QueryTableDatas(HisLocalCacheUtil.Department);
                 var list = new List<object>();
                 depts?.ForEach(dept =>
                 {
@@ -91,7 +91,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Loader
             if ("cache_syscfg".Equals(LocalCacheType))
             {
                 // This is returned as it is, not wrapped in a list like the other types.
-                return His.Common.His.his.SysParam;
+                return RenneZa.His.Common.His.his.SysParam;
             }
             return null;
         }

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using BribeFen.TDataDriver;
 using BribeFen.TDataWork;
 using BribeFen.TDataWork.WorkXml;
-using RenneZa.Common.LocalCache;
-using RenneZa.Common.WDDriver.Fragments;
 using RenneZa.His.Common;
 
 namespace RenneZa.BribeFen.Fragments.TDataWork.Pusher

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using BribeFen.Class;
 using BribeFen.Model;
 using BribeFen.TDataWork;
 using BribeFen.TDataWork.Model;
@@ -29,20 +28,20 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
         public string GroupField { get => GetString(); set => this.SetValue(value); }
 
         [JsonProperty("group_mappings")]
-        public Dictionary<string, string> GroupMappings { get => GetValue(); set => this.SetValue(value); }
+        public Dictionary<string, string> GroupMappings { get => (Dictionary<string, string>)GetValue(); set => this.SetValue(value); }
 
         [JsonProperty("select_mappings")]
-        public Dictionary<string, List<TKeyValue<string, string>>> SelectMappings { get => GetValue(); set => this.SetValue(value); }
+        public Dictionary<string, List<TKeyValue<string, string>>> SelectMappings { get => (Dictionary<string, List<TKeyValue<string, string>>>)GetValue(); set => this.SetValue(value); }
 
         /// <summary>
         /// 获取或设置工作节点选择映射列表
         /// </summary>
-        public List<TKeyValue<string, string>> WorkerSelectMappings { get => GetValue(); set => this.SetValue(value); }
+        public List<TKeyValue<string, string>> WorkerSelectMappings { get => (List<TKeyValue<string, string>>)GetValue(); set => this.SetValue(value); }
 
         /// <summary>
         /// 获取或设置选择映射字段的定义列表
         /// </summary>
-        public List<TDataField> SelectMappingFields { get => GetValue(); set => this.SetValue(value); }
+        public List<TDataField> SelectMappingFields { get => (List<TDataField>)GetValue(); set => this.SetValue(value); }
 
         public override void Run(TDataWorkContext context)
         {

@@ -180,7 +180,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
                 }
                 catch (Exception e)
                 {
-                    fgm.Model.ShowErrorMsg("内部错误:" + e.Message, IconType.ERROR);
+                    fgm.Model.ShowErrorMsg("内部错误:" + e.Message, IconType.Error);
                 }
             };
             fgm.ActionSubmited = (model) =>

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using BribeFen.Class;
 using BribeFen.Model;
 using BribeFen.TDataWork;
 
@@ -20,7 +19,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
         public string DataId { get => GetString(); set => this.SetValue(value); }
 
         [JsonProperty("data_field_mappings")]
-        public List<TKeyValue<string, string>> DataFieldMappings { get => GetValue(); set => this.SetValue(value); }
+        public List<TKeyValue<string, string>> DataFieldMappings { get => (List<TKeyValue<string, string>>)GetValue(); set => this.SetValue(value); }
 
         public override void Run(TDataWorkContext context)
         {
