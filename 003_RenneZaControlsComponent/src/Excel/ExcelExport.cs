@@ -20,7 +20,7 @@ namespace RenneZa.Controls.Excel
         /// Asks where to save (the name offered is fileName, .xlsx added when it has no extension)
         /// and writes the grid there. Nothing is written when the user cancels.
         /// </summary>
-        public static void ExportExcel(DependencyObject owner, DataGrid dataGrid, string fileName = null, bool HasTitle = false)
+        public static void ExportExcel(this DependencyObject owner, DataGrid dataGrid, string fileName = null, bool HasTitle = false)
         {
             if (string.IsNullOrWhiteSpace(fileName))
                 fileName = DateTime.Now.ToString("yyyyMMddHHmmss");

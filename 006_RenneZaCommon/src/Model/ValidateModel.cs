@@ -166,10 +166,10 @@ namespace RenneZa.Common.Model
         /// 校验
         /// </summary>
         /// <param name="valid">通过</param>
-        /// <param name="error">错误</param>
+        /// <param name="error">错误（不给时为"输入有误"）</param>
         /// <param name="propertyName">属性名</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Validate(System.Func<bool> valid, string error, [CallerMemberName]string propertyName = null)
+        public void Validate(System.Func<bool> valid, string error = "输入有误", [CallerMemberName]string propertyName = null)
         {
             if (valid())
             {

@@ -67,6 +67,24 @@ namespace Renneza.Service.Client.Data
 
 
         /// <summary>
+        /// The field's value of a row (a dictionary such as the rows of Dynamics(), or an object's public
+        /// property) as text; a null item, a missing field or a null value give "".
+        /// </summary>
+        public static string GetItemValue(object item, string key)
+        {
+            object value = null;
+            if (item is IDictionary<string, object> dict)
+            {
+                dict.TryGetValue(key, out value);
+            }
+            else if (item != null)
+            {
+                value = item.GetType().GetProperty(key)?.GetValue(item);
+            }
+            return value?.ToString() ?? "";
+        }
+
+        /// <summary>
         /// Returns "" when the key is missing or data is not a dictionary, and null when the stored
         /// value is null.
         /// </summary>

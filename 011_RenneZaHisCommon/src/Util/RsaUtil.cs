@@ -56,6 +56,28 @@ namespace RenneZa.His.Common.Util
             }
         }
 
+        /// <summary>
+        /// 字节转小写十六进制字符串 (two digits a byte)
+        /// </summary>
+        public static string ToHexString(byte[] bytes)
+        {
+            var sb = new StringBuilder(bytes.Length * 2);
+            foreach (byte b in bytes)
+                sb.Append(b.ToString("x2"));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// 加载base64的私钥(PKCS#8) for signing; algorithm names the caller's signature scheme
+        /// (e.g. "SHA256withRSA") and does not change the key.
+        /// </summary>
+        public static RSACryptoServiceProvider LoadPrivateKey(string privateKey, string algorithm)
+        {
+            if (string.IsNullOrEmpty(privateKey))
+                throw new ArgumentException("The privateKey cannot be null", nameof(privateKey));
+            return CreateRsaProviderFromPrivateKey(Convert.FromBase64String(privateKey));
+        }
+
         //解析公钥
         private static RSACryptoServiceProvider CreateRsaProviderFromPublicKey(byte[] x509Key)
         {
@@ -250,6 +272,15 @@ namespace RenneZa.His.Common.Util
                     DQ = ReadInteger(reader),
                     InverseQ = ReadInteger(reader)
                 };
+                // ReadInteger drops leading zeros; the key import needs D as long as the modulus
+                // and the other CRT values half as long.
+                int half = (parameters.Modulus.Length + 1) / 2;
+                parameters.D = PadLeft(parameters.D, parameters.Modulus.Length);
+                parameters.P = PadLeft(parameters.P, half);
+                parameters.Q = PadLeft(parameters.Q, half);
+                parameters.DP = PadLeft(parameters.DP, half);
+                parameters.DQ = PadLeft(parameters.DQ, half);
+                parameters.InverseQ = PadLeft(parameters.InverseQ, half);
 
                 return parameters;
             }
@@ -286,6 +317,15 @@ namespace RenneZa.His.Common.Util
             }
 
             return binr.ReadBytes(length);
+        }
+
+        private static byte[] PadLeft(byte[] value, int length)
+        {
+            if (value.Length >= length)
+                return value;
+            byte[] padded = new byte[length];
+            Buffer.BlockCopy(value, 0, padded, length - value.Length, value.Length);
+            return padded;
         }
 
         // 分块处理（兼容Java端RSA分块加密）

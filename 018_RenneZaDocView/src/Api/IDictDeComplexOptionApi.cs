@@ -10,5 +10,7 @@ namespace RenneZa.DocView.Api
         /// Options are fetched per data element, keyed by the string deId.
         /// </summary>
         Task<List<DictDeComplexOption>> List(string deId);
+
+        Task Insert(DictDeComplexOption data);
     }
 }

@@ -1,11 +1,8 @@
-using EMRDAL;
 using EMRView;
 using System;
 using System.Text;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Emr.Model;
-using RenneZa.Emr.VM.Fragments;
 
 namespace RenneZa.DocView.Fragments
 {

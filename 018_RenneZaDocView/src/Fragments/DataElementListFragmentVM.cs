@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Linq;
 using RenneZa.Common.Command;
 using RenneZa.DocView.ViewModels;
-using RenneZa.DocView.Services;
 using RenneZa.DocView.Models;
 using RenneZa.Common.Constant;
 using System.Threading.Tasks;
@@ -147,7 +146,7 @@ namespace RenneZa.DocView.Fragments
                 // The count covers type nodes and elements alike, including rows not attached to
                 // the tree.
                 Message = $"共加载数据元目录：{DEList.Count.ToString()}条";
-                MessageLevel = IconType.Ok;
+                MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {

@@ -6,9 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ModuleService;
 using RenneZa.DocView.Models;
-using RenneZa.Common.View;
 using RenneZa.DocView.Common;
 using RenneZa.Common.Model.View;
 
@@ -19,6 +17,9 @@ namespace RenneZa.DocView.Fragments
     /// </summary>
     public partial class DataElementMgrFragment : FragmentModal
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public DataElementMgrFragmentVM Model => (DataElementMgrFragmentVM)Resources["Model"];
+
         public static int MODULE_ID = 903001;
 
         public DataElementMgrFragment()
@@ -76,7 +77,7 @@ namespace RenneZa.DocView.Fragments
             // Value items can only be added under a data element.
             if (Model.SelectedDataElement == null || !(Model.SelectedElement is DataElement))
             {
-                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_5054, IconType.ERROR);
+                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_5054, IconType.Error);
                 return;
             }
 
@@ -85,7 +86,7 @@ namespace RenneZa.DocView.Fragments
             if (de != null &&
                 !DocSysParam.HospitalCode.Equals(de.HospCode))
             {
-                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4520, IconType.ERROR);
+                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4520, IconType.Error);
                 return;
             }
 
@@ -105,7 +106,7 @@ namespace RenneZa.DocView.Fragments
                 (Model.SelectedElement is DataElementType) &&
                 !DocSysParam.HospitalCode.Equals(Model.SelectedElement.HospCode))
             {
-                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4520, IconType.ERROR);
+                Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4520, IconType.Error);
                 return;
             }
 
@@ -128,7 +129,7 @@ namespace RenneZa.DocView.Fragments
             {
                 if (!DocSysParam.HospitalCode.Equals(Model.SelectedElement.HospCode))
                 {
-                    Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4578, IconType.ERROR);
+                    Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4578, IconType.Error);
                     return;
                 }
 
@@ -148,7 +149,7 @@ namespace RenneZa.DocView.Fragments
             {
                 // Reached when nothing is selected or the selection is not a type.
                 Model.Message = PublicResources.ShowErrorMsg_4604;
-                Model.MessageLevel = IconType.ERROR;
+                Model.MessageLevel = IconType.Error;
             }
         }
 
@@ -161,7 +162,7 @@ namespace RenneZa.DocView.Fragments
             {
                 if (!DocSysParam.HospitalCode.Equals(Model.SelectedElement.HospCode))
                 {
-                    Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4578, IconType.ERROR);
+                    Model.ShowErrorMsg(PublicResources.ShowErrorMsg_4578, IconType.Error);
                     return;
                 }
 
@@ -179,7 +180,7 @@ namespace RenneZa.DocView.Fragments
             else
             {
                 Model.Message = PublicResources.ShowErrorMsg_4604;
-                Model.MessageLevel = IconType.ERROR;
+                Model.MessageLevel = IconType.Error;
             }
 
         }

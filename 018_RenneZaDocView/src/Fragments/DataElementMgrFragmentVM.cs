@@ -415,7 +415,7 @@ namespace RenneZa.DocView.Fragments
                 ElementList.Clear();
                 ElementList = type.Children;
                 // The count is of flat rows, type groups and elements together.
-                this.ShowMessage($"共加载{DEList.Count}条数据。", IconType.Success);
+                this.ShowErrorMsg($"共加载{DEList.Count}条数据。", IconType.Success);
             }
             catch (Exception ex)
             {
@@ -962,7 +962,7 @@ namespace RenneZa.DocView.Fragments
                         await Api().DictDeComplexOptionApi.Insert(new DictDeComplexOption() 
                         {
                            Idx=0,
-                           Pid=long.Parse(SelectedElement.Id),
+                           DeId=long.Parse(SelectedElement.Id),
                            Name=item.Name
                         });
                         break;

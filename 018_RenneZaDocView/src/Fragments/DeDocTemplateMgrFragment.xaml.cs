@@ -41,7 +41,7 @@ namespace RenneZa.DocView.Fragments
             // ParentModule and ModuleId must be set before LoadData runs.
             this.Model.ParentModule = param["parentPart"].ToString();
             this.Model.ModuleId = MODULE_ID;
-            await this.Model.LoadData();
+            await this.Model.LoadData(this.Model.RootId);
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace RenneZa.DocView.Fragments
                     // Setting SelectedElement also loads the template list for that node.
                     SelectedElement = ElementList.First();
                 }
-                this.ShowMessage("检索到：" + DEList.Count.ToString() + "个模板。", IconType.Info);
+                this.ShowErrorMsg("检索到：" + DEList.Count.ToString() + "个模板。", IconType.Info);
             }
             catch (Exception e)
             {

@@ -1,5 +1,4 @@
 using EMRView;
-using HC.Model;
 using HC.View;
 using System.Windows;
 using System.Windows.Input;
@@ -19,6 +18,10 @@ namespace RenneZa.DocView.Fragments
         /// Shared instance, created once by the static constructor.
         /// </summary>
         public static DocFinder Instance { get; private set; }
+
+        /// <summary>Command parameters: search toward the start; replace every match.</summary>
+        private const string FindCommandStr = "Forward";
+        private const string ReplaceCommandStr = "ReplaceAll";
 
         private Window m_Window;
 
@@ -149,7 +152,7 @@ namespace RenneZa.DocView.Fragments
                 ShowErrorMsg("没有找到相应的内容！");
                 return;
             }
-            ShowErrorMsg();
+            ShowErrorMsg("");
         }
         public void ShowFinder()
         {

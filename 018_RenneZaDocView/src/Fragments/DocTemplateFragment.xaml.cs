@@ -57,7 +57,7 @@ namespace RenneZa.DocView.Fragments
                 {
                     // The dragged row goes in the first argument and the target category in the
                     // second.
-                    this.Model.AddType(bltmpl, node);
+                    this.Model.MoveTemplate(bltmpl, node);
                 }
                 e.Handled = true;
             }
@@ -119,7 +119,7 @@ namespace RenneZa.DocView.Fragments
         {
             if (this.Model.SelectedType == null)
             {
-                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.警告);
+                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             long pid = this.Model.SelectedType.Id;
@@ -130,7 +130,7 @@ namespace RenneZa.DocView.Fragments
             List<long> sysRoots = new List<long>() {-2, -3, -4 };
             if (!(isSys || sysRoots.Contains(pid) || DocSysParam.HospitalCode.Equals(this.Model.SelectedType.HospCode)))
             {
-                Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.禁止);
+                Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             EditDocTypeFragment page = new EditDocTypeFragment();
@@ -148,7 +148,7 @@ namespace RenneZa.DocView.Fragments
         {
             if (this.Model.SelectedType == null)
             {
-                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.警告);
+                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
 
@@ -157,7 +157,7 @@ namespace RenneZa.DocView.Fragments
             List<long> sysRoots = new List<long>() { -2, -3, -4 };
             if (!(isSys || sysRoots.Contains(pid) || DocSysParam.HospitalCode.Equals(this.Model.SelectedType.HospCode)))
             {
-                Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.禁止);
+                Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
 
@@ -176,7 +176,7 @@ namespace RenneZa.DocView.Fragments
         {
             if (this.Model.SelectedTemplate == null && this.Model.SelectedType == null)
             {
-                Model.ShowErrorMsg("请选选中节点!", RenneZa.Common.Constant.IconType.警告);
+                Model.ShowErrorMsg("请选选中节点!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
 
@@ -191,7 +191,7 @@ namespace RenneZa.DocView.Fragments
             {
                 isType = this.Model.SelectedTemplate.IsType;
                 id = this.Model.SelectedTemplate.Id;
-                pid = this.Model.SelectedTemplate.Pid;
+                pid = this.Model.SelectedTemplate.Pid.ToString();
                 name = this.Model.SelectedTemplate.Name;
                 // For a template, the parent name comes from the selected category rather than
                 // from the template.
@@ -200,7 +200,7 @@ namespace RenneZa.DocView.Fragments
                 // system roots.
                 if (!DocSysParam.HospitalCode.Equals(this.Model.SelectedTemplate.HospCode))
                 {
-                    Model.ShowErrorMsg("禁止操作系统文档模板!", RenneZa.Common.Constant.IconType.禁止);
+                    Model.ShowErrorMsg("禁止操作系统文档模板!", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
             }
@@ -209,7 +209,7 @@ namespace RenneZa.DocView.Fragments
                 isType = true;
                 isRefresh = true;
                 id = this.Model.SelectedType.Id;
-                pid = this.Model.SelectedType.Pid;
+                pid = this.Model.SelectedType.Pid.ToString();
                 name = this.Model.SelectedType.Name;
                 // Parent can be null for a top-level category, which leaves the parent name null.
                 pName = this.Model.SelectedType.Parent?.Name;
@@ -218,12 +218,12 @@ namespace RenneZa.DocView.Fragments
                 List<long> sysRoots = new List<long>() { -1, -2, -3, -4 };
                 if (sysRoots.Contains(this.Model.SelectedType.Id))
                 {
-                    Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.禁止);
+                    Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 if (!DocSysParam.HospitalCode.Equals(this.Model.SelectedType.HospCode))
                 {
-                    Model.ShowErrorMsg("禁止操作系统文档模板!", RenneZa.Common.Constant.IconType.禁止);
+                    Model.ShowErrorMsg("禁止操作系统文档模板!", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
             }
@@ -306,12 +306,12 @@ namespace RenneZa.DocView.Fragments
         {
             if (this.Model.SelectedType == null)
             {
-                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.警告);
+                Model.ShowErrorMsg("请选择父节点!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             if (this.Model.SelectedTemplate == null || "False".Equals(this.Model.SelectedTemplate.IsType))
             {
-                Model.ShowErrorMsg("请选择模板!", RenneZa.Common.Constant.IconType.警告);
+                Model.ShowErrorMsg("请选择模板!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             // The id is captured before the await, so the submit callback copies content from the
@@ -326,7 +326,7 @@ namespace RenneZa.DocView.Fragments
                 List<long> sysRoots = new List<long>() { -2, -3, -4 };
                 if (!(isSys || sysRoots.Contains(selectedTypeId) || DocSysParam.HospitalCode.Equals(this.Model.SelectedType.HospCode)))
                 {
-                    Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.禁止);
+                    Model.ShowErrorMsg("禁止操作系统节点!", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 EditDocInfoFragment page = new EditDocInfoFragment(this.Model.ParentModule);

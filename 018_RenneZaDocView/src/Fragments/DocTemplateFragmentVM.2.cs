@@ -1,4 +1,3 @@
-using Prism.Commands;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -7,32 +6,19 @@ using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Http;
 using RenneZa.Common.Util;
 using RenneZa.DocView.Common;
 using RenneZa.DocView.Models;
 using RenneZa.DocView.ViewModels;
-using RenneZa.EmrCommon;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.Fragments;
-using RenneZa.Emr.View.ViewModels;
-using RenneZa.Models.Common;
-using RenneZa.Models.Controls.BLView;
-using RenneZa.Models.Emr;
-using RenneZa.Models.Structure;
-using RenneZa.Models.Views;
 using RenneZa.Controls;
-using RenneZa.Controls.WD;
 using RenneZa.DocView.Api;
-using RenneZa.Emr.View.Common;
-using RenneZa.EMREditor;
-using RenneZa.EMREditor.Controls;
 
 namespace RenneZa.DocView.Fragments
 {
     public partial class DocTemplateFragmentVM : DocViewBaseViewModel
     {
-private async void AddTemplate(EditBLFragmentVM model, string content = null)
+public async void AddTemplate(EditBLFragmentVM model, string content = null)
         {
             // SelectedType and TypePath are read once, before the await, so the later SelectType
             // call refreshes the category the template was added under. SelectedType must be
@@ -99,7 +85,7 @@ private async void AddTemplate(EditBLFragmentVM model, string content = null)
 
         }
 
-        private async void AddBLType(BingLiTemplateType parent, EditBLTypeFragmentVM model)
+        internal async void AddType(BingLiTemplateType parent, EditBLTypeFragmentVM model)
         {
             var type = new BingLiTemplateType();
             type.Name = model.Name;
@@ -169,7 +155,7 @@ private async void AddTemplate(EditBLFragmentVM model, string content = null)
                 ShowErrorMsg("添加失败：" + exp.Message, IconType.Error);
             }
         }
-        private async void EditBLType(DictDocTmpl type, EditBLTypeFragmentVM model)
+        internal async void EditType(DictDocTmpl type, EditBLTypeFragmentVM model)
         {
             try
             {

@@ -1,28 +1,16 @@
 using RenneZa.Common;
-using RenneZa.Common.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Util;
-using RenneZa.DocView.DocEditorView;
-using RenneZa.DocView.SelCateGoryDlg;
-using RenneZa.Emr.DocView.Constant;
 using RenneZa.Controls;
 using RenneZa.DocView.ViewModels;
 using HC.View;
-using HC.View.DataStructure;
-using HC.Win32;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Prism.Commands;
-using Prism.Regions;
 using System;
 using System.Security;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Emr.View;
-using RenneZa.DocView.OutChart;
-using RenneZa.Emr.DocView.ViewModels;
-using RenneZa.Emr.DAL.Dto;
-using RenneZa.Emr.DocView.DocEditorView;
 using System.Collections.Generic;
 
 namespace RenneZa.DocView.Fragments
@@ -34,7 +22,7 @@ namespace RenneZa.DocView.Fragments
         /// Runs as async void, so callers cannot await it; every failure, including a member
         /// missing on the dynamic template, is reported only through the catch below.
         /// </summary>
-        private async void CmdSaveBasisSetting(dynamic template, EditBLFragmentVM model)
+        internal async void EditTemplate(dynamic template, EditBLFragmentVM model)
         {
             try
             {

@@ -15,8 +15,9 @@ using RenneZa.DocView.ViewModels;
 
 namespace RenneZa.DocView.Fragments
 {
-    public class DocTemplateFragmentVM : DocViewBaseViewModel
+    public partial class DocTemplateFragmentVM : DocViewBaseViewModel
     {
+#if false // repeat: the template tree is loaded by LoadData (DocTemplateFragmentVM.cs)
         private async Task getWordList()
         {
             WaitMessage = "正在获取模板...";
@@ -77,23 +78,24 @@ namespace RenneZa.DocView.Fragments
                 BLList.FindAll(a => a.IsPrivate == 1).ForEach(a => user.Children.Add(a));
 
                 Message = "成功获取模板" + data.Count + "个！";
-                MessageLevel = IconType.YES;
+                MessageLevel = IconType.Success;
             }
             catch (Exception e)
             {
                 Message = "错误：" + e.Message;
-                MessageLevel = IconType.WARNING;
+                MessageLevel = IconType.Warning;
             }
             finally
             {
                 WaitMessage = null;
             }
         }
+#endif
 
         /// <summary>
         /// Returns null on failure, after showing the error, so callers must check for null.
         /// </summary>
-        private async Task<object> LoadTemplate(long tId)
+        internal async Task<object> LoadTemplate(long tId)
         {
             try
             {
@@ -102,7 +104,7 @@ namespace RenneZa.DocView.Fragments
             }
             catch (Exception e)
             {
-                this.ShowErrorMsg(string.Format("加载模板（editorsn={0}）错误：{1}", tId, e.Message), IconType.ERROR);
+                this.ShowErrorMsg(string.Format("加载模板（editorsn={0}）错误：{1}", tId, e.Message), IconType.Error);
             }
             finally
             {
@@ -111,6 +113,7 @@ namespace RenneZa.DocView.Fragments
             return null;
         }
 
+#if false // repeat: the template list is loaded by LoadTemplateList (DocTemplateFragmentVM.cs)
         private async void RefreshTmplList(BingLiTemplateType type)
         {
             // The first matching tag wins, so the order of these checks decides the type. If no
@@ -152,8 +155,9 @@ namespace RenneZa.DocView.Fragments
             catch (Exception e)
             {
                 this.Message = "错误：" + e.Message;
-                this.MessageLevel = IconType.WARNING;
+                this.MessageLevel = IconType.Warning;
             }
         }
+#endif
     }
 }

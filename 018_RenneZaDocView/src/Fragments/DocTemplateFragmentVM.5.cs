@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using RenneZa.Common.Actions;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Http;
-using RenneZa.Common.UserInfo;
 using RenneZa.DocView.Api;
-using RenneZa.DocView.Controls;
-using RenneZa.DocView.Tools;
 using RenneZa.DocView.ViewModels;
 
 namespace RenneZa.DocView.Fragments
@@ -26,20 +21,20 @@ namespace RenneZa.DocView.Fragments
                 // A type with no HospCode is rejected before any server call.
                 if (string.IsNullOrEmpty(type.HospCode))
                 {
-                    ShowErrorMsg("科室模板暂不支持发布到服务器！", Common.Constant.IconType.报错);
+                    ShowErrorMsg("科室模板暂不支持发布到服务器！", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 var detail = await GetTemplateDetail(template.doc_id);
                 // A null hosp_code fails dynamic binding here and is reported through the catch.
                 if (!template.hosp_code.Equals(type.HospCode))
                 {
-                    ShowErrorMsg("当前模板不属于该单位，暂不支持发布到服务器！", Common.Constant.IconType.报错);
+                    ShowErrorMsg("当前模板不属于该单位，暂不支持发布到服务器！", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 // The null-conditional lets a detail with no TypeName pass this check.
                 if ("科室常用词".Equals(detail.TypeName?.ToString()))
                 {
-                    ShowErrorMsg("科室常用词类目暂不支持发布到服务器！", Common.Constant.IconType.报错);
+                    ShowErrorMsg("科室常用词类目暂不支持发布到服务器！", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 if (WdMessageBox.AskYesNo($"确定要发布 “{template.doc_name}” 模板到服务器 “{type.Name}” 吗？", "发布确认") == MessageBoxResult.Yes)
@@ -81,14 +76,14 @@ namespace RenneZa.DocView.Fragments
                     obj.Add("type_name", detail.TypeName);
                     obj.Add("is_used", 1);
                     await api.Edit(obj);
-                    ShowErrorMsg($"科室模板上传更新成功！", Common.Constant.IconType.成功);
+                    ShowErrorMsg($"科室模板上传更新成功！", RenneZa.Common.Constant.IconType.Success);
                     // Reloads SelectedType, which may differ from the target type.
                     LoadTemplateList(SelectedType);
                 }
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("科室模板上传更新失败：" + ex.Message, Common.Constant.IconType.报错);
+                ShowErrorMsg("科室模板上传更新失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
     }

@@ -2,19 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Controls.Constant;
-using RenneZa.Controls.Controlls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
-using RenneZa.Controls.Windows;
-using RenneZa.DocView.Constant;
-using RenneZa.Common.IO;
 using RenneZa.DocView.ViewModels;
 using RenneZa.DocView.Models;
-using RenneZa.DocView.Constant.Enum;
 using RenneZa.DocView.Common;
-using RenneZa.DocView.Constant.Const;
-using RenneZa.DocView.Windows;
 
 namespace RenneZa.DocView.Fragments
 {
@@ -28,7 +20,7 @@ namespace RenneZa.DocView.Fragments
 		{
             if (SelectedTemplate == null && SelectedType==null)
             {
-                ShowErrorMsg("请选择要删除的模板或者病理类型", IconType.WARNING);
+                ShowErrorMsg("请选择要删除的模板或者病理类型", IconType.Warning);
                 return;
             }
             bool isType = false;
@@ -38,16 +30,16 @@ namespace RenneZa.DocView.Fragments
             // When both are set, the selected template wins over the selected type.
             if (SelectedTemplate !=null)
             {
-                // isType is true only when IsType equals EntityConstant.Type_Fragment; only then
+                // isType is true only when the template is a category (IsType); only then
                 // are the existence and empty checks applied.
-                isType = Cyroto.Common.Constants.EntityConstant.Type_Fragment.Equals(SelectedTemplate.IsType);
+                isType = SelectedTemplate.IsType;
                 Id = SelectedTemplate.Id;
                 Pid = SelectedTemplate.Pid;
                 postMsg = SelectedTemplate.Name;
                 // Records owned by another hospital code are refused before anything else happens.
                 if (!DocSysParam.HospitalCode.Equals(SelectedTemplate.HospCode))
                 {
-                    ShowErrorMsg("无权操作此数据，基础数据只能由院内管理员进行管理", IconType.ERROR);
+                    ShowErrorMsg("无权操作此数据，基础数据只能由院内管理员进行管理", IconType.Error);
                     return;
                 }
             }
@@ -59,7 +51,7 @@ namespace RenneZa.DocView.Fragments
                 postMsg = SelectedType.Name;
                 if (!DocSysParam.HospitalCode.Equals(SelectedType.HospCode))
                 {
-                    ShowErrorMsg("无权操作此数据，基础数据只能由院内管理员进行管理", IconType.ERROR);
+                    ShowErrorMsg("无权操作此数据，基础数据只能由院内管理员进行管理", IconType.Error);
                     return;
                 }
             }
@@ -69,14 +61,14 @@ namespace RenneZa.DocView.Fragments
                 nowType = FindType(Id);
                 if (nowType == null)
                 {
-                    ShowErrorMsg("你要删除的病理类型不存在，不能删除", IconType.ERROR);
+                    ShowErrorMsg("你要删除的病理类型不存在，不能删除", IconType.Error);
                     return;
                 }
                 // Only an empty category can be deleted, so no child is left behind under a
                 // removed parent.
                 if (nowType.Children.Count > 0)
                 {
-                    ShowErrorMsg("你要删除分类下还有子分类或片段，不能删除", IconType.WARNING);
+                    ShowErrorMsg("你要删除分类下还有子分类或片段，不能删除", IconType.Warning);
                     return;
                 }
             }
@@ -88,7 +80,7 @@ namespace RenneZa.DocView.Fragments
             {
                 // The server delete comes first; if it throws, the tree is left unchanged.
                 await Api().DictDocTmplApi.Delete(Id);
-                ShowErrorMsg("删除成功", IconType.INFO);
+                ShowErrorMsg("删除成功", IconType.Info);
                 BingLiTemplateType parent = null;
                 if (nowType != null)
                 {
@@ -115,7 +107,7 @@ namespace RenneZa.DocView.Fragments
             catch (Exception exc)
             {
                 Message = "删除发生错误:" + exc.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 

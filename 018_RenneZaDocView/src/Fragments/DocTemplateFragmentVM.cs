@@ -1,18 +1,14 @@
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.DocView.Common;
 using RenneZa.DocView.Models;
-using RenneZa.DocView.Services.Doc;
 using RenneZa.DocView.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using RenneZa.Controls.Dialogs;
-using RenneZa.DocView.View;
 using System.Threading.Tasks;
 
 namespace RenneZa.DocView.Fragments
@@ -229,6 +225,7 @@ namespace RenneZa.DocView.Fragments
             await LoadData();
         }
 
+#if false // repeat: AddType stands in DocTemplateFragmentVM.2.cs on the program's template API
         internal async void AddType(BingLiTemplateType parent, EditBLTypeFragmentVM model)
         {
 
@@ -254,7 +251,9 @@ namespace RenneZa.DocView.Fragments
             SelectType(newType);
             parent.IsExpanded = IsExpanded;
         }
+#endif
 
+#if false // repeat: EditType stands in DocTemplateFragmentVM.2.cs on the program's template API
         internal async void EditType(DictDocTmpl type, EditBLTypeFragmentVM model)
         {
             var newValue = model.BuildModel(true);
@@ -271,6 +270,7 @@ namespace RenneZa.DocView.Fragments
             var nnm = BLTypes.Search(t => t.Id.Equals(type.Id));
             nnm.SetValue(newValue.Name, nameof(newValue.Name));
         }
+#endif
 
         /// <summary>
         /// Walks up through Parent links. A null type ends the walk with 0.
@@ -399,6 +399,7 @@ namespace RenneZa.DocView.Fragments
             return BLList.Find(type => type.Id.Equals(id));
         }
 
+#if false // repeat: AddTemplate stands in DocTemplateFragmentVM.2.cs on the program's template API
         public async void AddTemplate(EditBLFragmentVM model, string content = null)
         {
             var newType = model.BuildModel();
@@ -442,7 +443,9 @@ namespace RenneZa.DocView.Fragments
             LoadTemplateList(SelectedType);
             SelectTemplate(newType.Id);
         }
+#endif
 
+#if false // repeat: LoadTemplate stands in DocTemplateFragmentVM.4.cs on the program's template API
         /// <summary>
         /// TemplateType 2 returns the XML template. Any other value returns the template record, so
         /// callers must handle both shapes as object.
@@ -460,7 +463,9 @@ namespace RenneZa.DocView.Fragments
             }
 
         }
+#endif
 
+#if false // repeat: EditTemplate stands in DocTemplateFragmentVM.3.cs on the program's template API
         internal async void EidtTemplate(object template, EditBLFragmentVM model)
         {
 
@@ -498,11 +503,13 @@ namespace RenneZa.DocView.Fragments
                 SelectType(SelectedType);
             }
         }
+#endif
 
         private void OnCopyFromHospitalCommand(object obj)
         {
         }
 
+#if false // called nowhere; written for a template record (DictTypeId, UpdateBy) the program's API does not have
         public async void MoveTemplate(object t, BingLiTemplateType type)
         {
             // t must expose a DictDocTmpl property. Only the category id and audit fields change
@@ -513,6 +520,7 @@ namespace RenneZa.DocView.Fragments
             ((DictDocTmpl)data).UpdateDate = DateTime.Now;
             await _docService.UpdateTemplate(t);
         }
+#endif
 
         public override string GetParentModule()
         {

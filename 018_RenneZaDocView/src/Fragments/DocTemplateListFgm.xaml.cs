@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Service;
 using RenneZa.DocView.Common;
 using RenneZa.DocView.Models;
 
@@ -332,7 +331,7 @@ namespace RenneZa.DocView.Fragments
                 // A failed query is shown as a message instead of being thrown, and TemplateList
                 // keeps its previous contents.
                 Message = "加载模板失败：" + e.Message;
-                MessageLevel = RenneZa.Common.Constant.IconType.ERROR;
+                MessageLevel = RenneZa.Common.Constant.IconType.Error;
             }
         }
 
@@ -348,7 +347,7 @@ namespace RenneZa.DocView.Fragments
             catch (Exception e)
             {
                 Message = "打开选择窗体失败：" + e.Message;
-                MessageLevel = RenneZa.Common.Constant.IconType.ERROR;
+                MessageLevel = RenneZa.Common.Constant.IconType.Error;
             }
             finally
             {

@@ -187,7 +187,7 @@ namespace RenneZa.DocView.Fragments
                     StandardTypeId = z;
                 }
                 Message = "读取完成！";
-                MessageLevel = RenneZa.Common.Constant.IconType.Information;
+                MessageLevel = RenneZa.Common.Constant.IconType.Info;
             }
             catch (Exception ex)
             {

@@ -97,7 +97,7 @@ namespace RenneZa.DocView.Fragments
 
                 if (IsReadOnly)
                 {
-                    ShowErrorMsg("切换完成,您可以开始编辑.编辑完成后别忘了保存哦!", IconType.Imp);
+                    ShowErrorMsg("切换完成,您可以开始编辑.编辑完成后别忘了保存哦!", IconType.Info);
                 }
             }
             catch (Exception ex)
@@ -106,7 +106,7 @@ namespace RenneZa.DocView.Fragments
                 // A failure in any fetch lands here. The editor keeps whatever was set before the
                 // failing step.
                 Message = "获取病历模板页脚数据异常:" + ex.Message;
-                MessageLevel = IconType.Err;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -158,7 +158,7 @@ namespace RenneZa.DocView.Fragments
                     Bottom = (int)paper.MarginBottom
                 });
 
-                ShowErrorMsg("修改成功!", IconType.Succ);
+                ShowErrorMsg("修改成功!", IconType.Success);
 
                 // The flag is cleared only after a successful update, so a failed save can be
                 // retried.
@@ -166,7 +166,7 @@ namespace RenneZa.DocView.Fragments
             }
             catch (Exception error)
             {
-                ShowErrorMsg(string.Format("修改发生错误:{0}", error.Message), IconType.Err);
+                ShowErrorMsg(string.Format("修改发生错误:{0}", error.Message), IconType.Error);
             }
         }
 

@@ -8,7 +8,6 @@ using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 
-using RenneZa.DocView.Item;
 
 namespace RenneZa.DocView.Fragments
 {

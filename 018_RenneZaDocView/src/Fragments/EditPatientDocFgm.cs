@@ -54,7 +54,7 @@ namespace RenneZa.DocView.Fragments
             Model.EmrVM.FragmentVM = Model;
             Model.EmrVM.ReadOnly = PreviewMode;
             Model.EmrVM.ShowToolBar = !PreviewMode;
-            Model.ExportPDFCommand = new Common.Command.ActionCommand(this.OnExportPDFCommand);
+            Model.ExportPDFCommand = new RenneZa.Common.Command.ActionCommand(this.OnExportPDFCommand);
         }
 
         public async Task EditDoc(long docId, int docIdx = 1)
@@ -181,7 +181,7 @@ namespace RenneZa.DocView.Fragments
             {
                 iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(f);
                 // Each image is scaled to fit within A4 with its aspect ratio kept.
-                image.ScaleToFit(iTextSharp.text.PageSize.A4);
+                image.ScaleToFit(iTextSharp.text.PageSize.A4.Width, iTextSharp.text.PageSize.A4.Height);
                 doc.Add(image);
             }
 

@@ -19,7 +19,6 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
-using RenneZa.DocView.Models.Params;
 
 namespace RenneZa.DocView.Fragments
 {
@@ -446,7 +445,7 @@ namespace RenneZa.DocView.Fragments
                 }
                 catch (Exception e)
                 {
-                    this.ShowMessage("获取模板元素发生错误，请重试：" + e.Message, IconType.Warning);
+                    this.ShowErrorMsg("获取模板元素发生错误，请重试：" + e.Message, IconType.Warning);
                 }
             }
             catch (Exception e)
@@ -658,7 +657,7 @@ namespace RenneZa.DocView.Fragments
                     // A stored orientation of 1 becomes Portrait, and any other value becomes
                     // Landscape. OnSaveAsTemplateCommand writes 1 for the default PaperOrientation
                     // value and 2 otherwise.
-                    m["orientation"] = _tplContent.Orientation == 1 ? PaperOrientation.Portrait : PaperOrientation.Landscape;
+                    m["orientation"] = _tplContent.Orientation == 1 ? HC.View.PaperOrientation.Portrait : HC.View.PaperOrientation.Landscape;
                     m["marginL"] = _tplContent.Left;
                     m["marginB"] = _tplContent.Bottom;
                     m["marginT"] = _tplContent.Top;
@@ -783,7 +782,7 @@ namespace RenneZa.DocView.Fragments
             try
             {
                 await Init();
-                await EmrVM.EditDocument(docId, docIdx, isRefreshMacro: true);
+                await EmrVM.EditDocument(docId, docIdx, reSyncMacro: true);
                 // The view is marked as changed before Save, so the refreshed document is treated
                 // as modified.
                 EmrVM.EmrView.IsChanged = true;
@@ -832,7 +831,7 @@ namespace RenneZa.DocView.Fragments
                     // The restored content is marked as changed so that it counts as unsaved until
                     // the user saves it.
                     EmrVM.EmrView.IsChanged = true;
-                    ShowErrorMsg("恢复成功！", IconType.Successful);
+                    ShowErrorMsg("恢复成功！", IconType.Success);
                     OnCancelErrCommand(null);
                 }
                 catch (Exception e)

@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
-using RenneZa.Common.Net;
-using RenneZa.Emr.Model.Authentications;
 using RenneZa.Common.Model;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Model.Document;
-using RenneZa.Common.Extensions;
 
 namespace RenneZa.DocView.Fragments
 {

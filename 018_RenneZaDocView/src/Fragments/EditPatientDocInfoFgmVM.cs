@@ -417,7 +417,7 @@ namespace RenneZa.DocView.Fragments
             catch (Exception ex)
             {
                 Message = "加载失败!" + ex.Message;
-                MessageLevel = IconType.Differ;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -504,7 +504,7 @@ namespace RenneZa.DocView.Fragments
             catch (Exception e)
             {
                 Message = "加载失败!" + e.Message;
-                MessageLevel = IconType.Differ;
+                MessageLevel = IconType.Error;
             }
             finally
             {

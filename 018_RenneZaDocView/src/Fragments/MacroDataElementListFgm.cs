@@ -29,7 +29,7 @@ namespace RenneZa.DocView.Fragments
 
         public DictDeMacro SelectedMacroDeItem
         {
-            get => GetValue(nameof(SelectedMacroDeItem));
+            get => (DictDeMacro)GetValue(nameof(SelectedMacroDeItem));
             set
             {
                 SetValue(value, nameof(SelectedMacroDeItem));
@@ -136,12 +136,12 @@ namespace RenneZa.DocView.Fragments
                 // over.
                 MacroDeItems = new ObservableCollection<DictDeMacro>(list);
                 Message = $"成功加载{list.Count}个特殊元素宏";
-                MessageLevel = IconType.SUCCESS;
+                MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {
                 Message = $"加载特殊元素宏失败:{ex.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
             finally
             {

@@ -54,8 +54,11 @@ namespace RenneZa.DocView.Fragments
     /// <summary>
     /// PageHeaderFooterMgrFragment.xaml 的交互逻辑
     /// </summary>
-    public partial class PageHeaderFooterMgrFragment : Common.Fragments.FragmentModal
+    public partial class PageHeaderFooterMgrFragment : RenneZa.Common.Fragments.FragmentModal
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public PageHeaderFooterMgrFragmentVM Model => (PageHeaderFooterMgrFragmentVM)Resources["Model"];
+
         /// <summary>
         /// 模块Id
         /// </summary>

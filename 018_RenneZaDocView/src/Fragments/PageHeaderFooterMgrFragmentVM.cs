@@ -122,12 +122,12 @@ namespace RenneZa.DocView.Fragments
                 PageHeaderFooterList.Add(header);
                 PageHeaderFooterList.Add(footer);
                 Message = $"加载成功，页眉页脚共计{list.Count}个";
-                MessageLevel = IconType.success;
+                MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {
                 Message = "出现异常，信息：" + ex.Message;
-                MessageLevel = IconType.error;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -145,20 +145,20 @@ namespace RenneZa.DocView.Fragments
         {
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("请选中要编辑的项", IconType.warning);
+                ShowErrorMsg("请选中要编辑的项", IconType.Warning);
                 return;
             }
 
             if (EmrVM.ReadOnly)
             {
-                ShowErrorMsg("编辑器为只读，请求取消编辑保护后操作", IconType.warning);
+                ShowErrorMsg("编辑器为只读，请求取消编辑保护后操作", IconType.Warning);
                 return;
             }
 
             // Entries from another institution can be shown but never saved, edited or deleted.
             if (!DocSysParam.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("不能修改其他机构数据", IconType.error);
+                ShowErrorMsg("不能修改其他机构数据", IconType.Error);
                 return;
             }
 
@@ -175,11 +175,11 @@ namespace RenneZa.DocView.Fragments
                     param.Add("Content", emrVM.GetContentBytes());
                     param.Add("UpdateTime", DateTime.Now);
                     await Api().DictDocHeaderFooterApi.Edit(param);
-                    ShowErrorMsg("保存成功", IconType.success);
+                    ShowErrorMsg("保存成功", IconType.Success);
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("保存失败，信息：" + ex.Message, IconType.error);
+                    ShowErrorMsg("保存失败，信息：" + ex.Message, IconType.Error);
                 }
             }
         }
@@ -201,13 +201,13 @@ namespace RenneZa.DocView.Fragments
         {
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("请先点选要删除的项", IconType.warning);
+                ShowErrorMsg("请先点选要删除的项", IconType.Warning);
                 return;
             }
 
             if (!DocSysParam.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("不能修改其他机构数据", IconType.error);
+                ShowErrorMsg("不能修改其他机构数据", IconType.Error);
                 return;
             }
 
@@ -244,7 +244,7 @@ namespace RenneZa.DocView.Fragments
             catch (Exception ex)
             {
                 Message = "删除失败" + ex.Message;
-                MessageLevel = IconType.error;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -286,14 +286,14 @@ namespace RenneZa.DocView.Fragments
                 // Both markers are removed wherever they occur before the format goes to the
                 // editor. The stored PageFormat on the item keeps them.
                 EmrVM.EmrView.PageNoFormat = SelectedPHFItem.PageFormat.Replace("第：", "").Replace("[总共]", "");
-                ShowErrorMsg("加载成功", IconType.success);
+                ShowErrorMsg("加载成功", IconType.Success);
             }
             catch (Exception ex)
             {
                 EmrVM.ReadOnly = true;
                 Console.WriteLine(ex.StackTrace);
                 Message = "出现异常，信息：" + ex.Message;
-                MessageLevel = IconType.error;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -363,7 +363,7 @@ namespace RenneZa.DocView.Fragments
                 catch (Exception ex)
                 {
                     Message = "出现异常，信息：" + ex.Message;
-                    MessageLevel = IconType.error;
+                    MessageLevel = IconType.Error;
                 }
                 finally
                 {
@@ -380,13 +380,13 @@ namespace RenneZa.DocView.Fragments
         {
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("请选中要编辑的项", IconType.warning);
+                ShowErrorMsg("请选中要编辑的项", IconType.Warning);
                 return;
             }
 
             if (!DocSysParam.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("不能修改其他机构数据", IconType.error);
+                ShowErrorMsg("不能修改其他机构数据", IconType.Error);
                 return;
             }
 
@@ -456,7 +456,7 @@ namespace RenneZa.DocView.Fragments
                 catch (Exception ex)
                 {
                     Message = "出现异常，信息：" + ex.Message;
-                    MessageLevel = IconType.error;
+                    MessageLevel = IconType.Error;
                 }
                 finally
                 {

@@ -1,6 +1,5 @@
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
-using RenneZa.DocView.Fragments.Models;
 using RenneZa.DocView.ViewModels;
 
 namespace RenneZa.DocView.Fragments

@@ -1,4 +1,3 @@
-using CToolKit;
 using EMRView;
 using HC.View;
 using Newtonsoft.Json;
@@ -23,8 +22,6 @@ using RenneZa.DocView.Common;
 using RenneZa.DocView.Models;
 using RenneZa.DocView.ViewModels;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.ExportWord;
-using RenneZa.DocView.Ui;
 
 namespace RenneZa.DocView.Fragments
 {
@@ -139,7 +136,7 @@ namespace RenneZa.DocView.Fragments
                     { "SignContent", WDEmrViewVM.GetEmptyTemplateBase64String() },
                     { "SyncSignContent", WDEmrViewVM.GetEmptyTemplateBase64String() },
                     { "PaperCode", _paper.Code },
-                    { "PaperOrientation", _paper.Orientation == PaperOrientation.Vertical ? 1 : 2 },
+                    { "PaperOrientation", _paper.Orientation == HC.View.PaperOrientation.Vertical ? 1 : 2 },
                     { "PaperMarginLeft", _paper.MarginLeft },
                     { "PaperMarginRight", _paper.MarginRight },
                     { "PaperMarginTop", _paper.MarginTop },
@@ -181,7 +178,7 @@ namespace RenneZa.DocView.Fragments
                 // A document with no version is on its first save, which counts as submitting for
                 // approval.
                 if (!DocVersion.HasValue) msg = "提交审批成功";
-                this.FragmentVM.ShowErrorMsg(msg, IconType.Ok);
+                this.FragmentVM.ShowErrorMsg(msg, IconType.Success);
           
                 // Data is true after a successful save and false after a failed one.
                 this.OnCallbackEvent?.Invoke(new CallbackEventArgs
@@ -271,7 +268,7 @@ namespace RenneZa.DocView.Fragments
 
             PaperInfo _paper = new PaperInfo(dynContent.PaperCode.ToString());
             _paper.Code = dynContent.PaperCode.ToString();
-            _paper.Orientation = dynContent.PaperOrientation == 1 ? PaperOrientation.Vertical : PaperOrientation.Horizontal;
+            _paper.Orientation = dynContent.PaperOrientation == 1 ? HC.View.PaperOrientation.Vertical : HC.View.PaperOrientation.Horizontal;
             _paper.MarginLeft = dynContent.PaperMarginLeft;
             _paper.MarginRight = dynContent.PaperMarginRight;
             _paper.MarginTop = dynContent.PaperMarginTop;
@@ -295,7 +292,7 @@ namespace RenneZa.DocView.Fragments
             // Loading and resync writes are not counted as user edits.
             this.EmrView.IsChanged = _OldChanged;
 
-            this.FragmentVM.ShowErrorMsg("加载成功", IconType.Ok);
+            this.FragmentVM.ShowErrorMsg("加载成功", IconType.Success);
           
         }
 
@@ -435,7 +432,7 @@ namespace RenneZa.DocView.Fragments
             aTraverse.Areas = new HashSet<SectionArea> { SectionArea.Page };
             HCCustomItem vItem = null;
             EMRView.DeItem vDeItem = null;
-            aTraverse.Process = (aData, aItemNo, aTags, aDomainStack, aStop) =>
+            aTraverse.Process = (HCCustomData aData, int aItemNo, int aTags, Stack<HCDomainNode> aDomainStack, ref bool aStop) =>
             {
                 vItem = aData.Items[aItemNo];
                 if (vItem.StyleNo < HCStyle.Null)
@@ -915,7 +912,9 @@ namespace RenneZa.DocView.Fragments
             /// <summary>
             /// 保存或提交
             /// </summary>
-            OnSave = 1
+            OnSave = 1,
+
+            OnClose = 2
         }
     }
 

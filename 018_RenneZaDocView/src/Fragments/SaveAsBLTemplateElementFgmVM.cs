@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Constant;
-using RenneZa.Common.DialogResult;
 using RenneZa.DocView.Api;
 using RenneZa.DocView.Common;
 
@@ -22,7 +21,7 @@ namespace RenneZa.DocView.Fragments
         {
             Title = "保存到";
 
-            ResultMode = Controls.Component.ResultMode.线性展示;
+            ResultMode = Controls.Component.ResultMode.All;
             IsOnlyShowFilterItem = false;
             TreeList = new System.Collections.ObjectModel.ObservableCollection<Controls.Component.WDTreeItem>();
         }

@@ -20,7 +20,7 @@ namespace RenneZa.DocView.Fragments
         public SaveAsBLTemplateFgmVM()
         {
             Title = "另存为";
-            ResultMode = ResultMode.Single;
+            ResultMode = ResultMode.All;
             IsOnlyShowFilterItem = false;
             TreeList = new System.Collections.ObjectModel.ObservableCollection<WDTreeItem>();
         }

@@ -1,8 +1,6 @@
 using HC.View;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.DataHandler;
-using RenneZa.Common.View;
 
 namespace RenneZa.DocView.Fragments
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Common.Data.Model;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 

@@ -8,10 +8,7 @@ using RenneZa.Common.Model.View;
 using RenneZa.Common.Fragments;
 using RenneZa.DocView.Api;
 using System.Windows;
-using RenneZa.Common.Data;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.Api;
-using RenneZa.Common.Utils;
 
 namespace RenneZa.DocView.Fragments
 {
@@ -60,7 +57,7 @@ namespace RenneZa.DocView.Fragments
             {
                 Model =
                 {
-                    ResultMode = ResultMode.BranchOnly,
+                    ResultMode = ResultMode.Type,
                     IsOnlyShowFilterItem = false
                 }
             };

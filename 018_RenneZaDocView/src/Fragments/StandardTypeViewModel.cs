@@ -1,6 +1,4 @@
-using RenneZa.Common.Data.Model;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.DataHandler;
 using RenneZa.DocView.Fragments;
 
 namespace RenneZa.DocView.Fragments

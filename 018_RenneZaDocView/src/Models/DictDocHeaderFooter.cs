@@ -8,7 +8,7 @@ namespace RenneZa.DocView.Models
     /// <summary>
     /// 页眉页脚
     /// </summary>
-    public class DictDocHeaderFooter : Common.Model.DictionaryModel
+    public class DictDocHeaderFooter : RenneZa.Common.Model.DictionaryModel
     {
         [JsonProperty]
         public long Id

@@ -6,7 +6,7 @@ namespace RenneZa.DocView.Models
     /// <summary>
     /// 患者文档实体
     /// </summary>
-    public class DocInfo : Common.Model.DictionaryModel
+    public class DocInfo : RenneZa.Common.Model.DictionaryModel
     {
         /// <summary>
         /// 就诊患者ID

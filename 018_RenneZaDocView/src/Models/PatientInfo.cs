@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Model;
-using RenneZa.Emr.Models;
 
 namespace RenneZa.DocView.Models
 {

@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace RenneZa.DocView.ViewModels
 {
-    using Common.Fragments;
+    using RenneZa.Common.Fragments;
     using RenneZa.DocView.Api;
 
     public abstract class DocViewBaseViewModel : ModalViewModel

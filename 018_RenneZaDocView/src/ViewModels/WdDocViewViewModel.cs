@@ -1,5 +1,4 @@
 using EMRView;
-using HC.Model;
 using HC.View;
 using RenneZa.DocView.Fragments;
 using RenneZa.DocView.Models;
@@ -13,18 +12,11 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Emr.View;
-using RenneZa.DocView.Entities;
 using System.Linq;
 using System.Data;
-using RenneZa.Common.Models;
-using EMREntity.Entities;
-using EMREntity;
-using RenneZa.Common.Service;
-using EMREntity.Base;
 using System.Drawing;
-using RenneZa.DocView.IService;
-using Prism.Events;
-using RenneZa.Common.Event;
+using RenneZa.Common.Constant;
+using RenneZa.Common.Command;
 
 namespace RenneZa.DocView.ViewModels
 {
@@ -44,6 +36,15 @@ namespace RenneZa.DocView.ViewModels
         {
             get { return _ParentModule; }
             private set { _ParentModule = value; }
+        }
+
+        public WdDocViewViewModel(WDEmrView view, string parentModule)
+            : base(view)
+        {
+            WDEmrView = view;
+            ParentModule = parentModule;
+            InsertMacroDECommand = new ActionCommand(OnInsertMacroDECommand);
+            InsertDataElementCommand = new ActionCommand(OnInsertDataElementCommand);
         }
 
         private ICommand _InsertMacroDECommand;
@@ -241,7 +242,7 @@ namespace RenneZa.DocView.ViewModels
                         }
                         InsertDeItem(iDeItem.Id, iDeItem.Name, selectDict1);
                         break;
-                    case DataElementMode.时间范围:
+                    case DataElementMode.日期: case DataElementMode.数值: case DataElementMode.文本:
                         DataElement deItem1 = fgm.Model.SelectedDataElement;
                         IDictionary<string, string> dict = new Dictionary<string, string>();
                         // Types other than date and text keep the STDATETIME element type.
