@@ -147,6 +147,11 @@ namespace RenneZa.His.Common
 
 		public string GzWomanChildUrl { get; set; }
 
+		/// <summary>
+		/// 是否妇幼医院 (the signed-in hospital is a women's and children's hospital)
+		/// </summary>
+		public bool IsSydeLiaWomanChild { get; set; }
+
 		public string GzWomanChildSysToken { get; set; }
 
 		public string GzWomanChildHospitalToken { get; set; }

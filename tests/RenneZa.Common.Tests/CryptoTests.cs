@@ -29,6 +29,25 @@ namespace RenneZa.Common.Tests
         }
 
         [Fact]
+        public void Decompress_DecryptsAndUnzipsElseGivesInputBack()
+        {
+            var zipped = new System.IO.MemoryStream();
+            using (var gz = new System.IO.Compression.GZipStream(zipped, System.IO.Compression.CompressionMode.Compress))
+            {
+                byte[] text = Encoding.UTF8.GetBytes("[\"5101\",\"5102\"]");
+                gz.Write(text, 0, text.Length);
+            }
+            using var des = new DESCryptoServiceProvider { Key = Encoding.ASCII.GetBytes("areakey1"), IV = Encoding.ASCII.GetBytes("areakey1") };
+            byte[] plain = zipped.ToArray();
+            string data = Convert.ToBase64String(des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+
+            Assert.Equal("[\"5101\",\"5102\"]", DeEncryption.Decompress(data, "areakey1-long"));
+            Assert.Equal(data, DeEncryption.Decompress(data, "otherkey"));
+            Assert.Equal("5101", DeEncryption.Decompress("5101", "areakey1"));
+            Assert.Null(DeEncryption.Decompress(null, "areakey1"));
+        }
+
+        [Fact]
         public void Aes_EcbAndCbcRoundTripAndWrongKeyFails()
         {
             const string key = "0123456789abcdef";

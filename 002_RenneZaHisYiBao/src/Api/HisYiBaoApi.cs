@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using System.Web;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Enums;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Entity;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using Renneza.Service.Client;
@@ -36,7 +33,7 @@ namespace RenneZa.His.YiBao.Api
             // is made.
             long patientIdL = long.Parse(patientId);
 
-            var list = await YbPatientDiagApi.List(His.his.HospitalCode, patientIdL);
+            var list = await YbPatientDiagApi.List(His.his.HospitalCode, patientIdL, null);
 
             if (list != null && list.Any())
             {

@@ -17,5 +17,10 @@ namespace RenneZa.His.YiBao.Exceptions
         /// </summary>
         public bool IsCancel { get; internal set; }
 
+        public YBException(string message, YBContext context) : base(message)
+        {
+            _context = context;
+        }
+
     }
 }

@@ -1,5 +1,4 @@
 using RenneZa.Common;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 namespace RenneZa.His.YiBao.Fragments

@@ -1,8 +1,6 @@
 using RenneZa.Common;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments

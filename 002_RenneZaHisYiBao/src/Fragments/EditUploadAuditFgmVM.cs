@@ -1,40 +1,20 @@
 using System;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Form;
-using RenneZa.Common.Model.Query;
-using RenneZa.Common.Process;
-using RenneZa.Common.User;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Models.ViewModel;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Consts;
-using RenneZa.His.YiBao.Webapi;
-using License = RenneZa.Common.Model.License;
 using System.Linq.Expressions;
 using RenneZa.Common.Model;
-using RenneZa.Api.V2.Model;
 using RenneZa.Api.V2;
-using BribeFen.Api;
-using RenneZa.Common.Connection;
 using RenneZa.Common;
 using System.Net.Http;
 using System.Windows;
 using RenneZa.Common.Model.View;
-using RenneZa.Api.V2.Util;
 using ICSharpCode.SharpZipLib.Zip;
 using RenneZa.Common.Constant;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Models.Db;
 using NPOI.HSSF.UserModel;
-using RenneZa.Common.View;
 using System.Windows.Controls;
-using RenneZa.Service.Client.BelviVex;
-using RenneZa.Service.Client.Model.JobModel;
-using RenneZa.Service.Client;
-using RenneZa.Service.Client.Model.WxSystemModel;
-using RenneZa.Service.Client.Util;
-using RenneZa.His.Models.ViewModel;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -15,7 +15,7 @@ namespace RenneZa.His.YiBao.Fragments
             Title = "编辑诊疗项目信息";
         }
 
-        public object Data
+        public dynamic Data
         {
             get { return GetValue("Data"); }
             set

@@ -6,12 +6,9 @@ using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.UiElements;
 
 using RenneZa.His.Common;
-using RenneZa.His.Common.Daos;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Utils;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Interface;
 using System.Windows.Threading;
@@ -74,7 +71,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             try
             {
-                YBService.New(int.Parse(YBType), YBPanelVM?.NewContext(), true).Interface.RefreshYDData(YiDiDuiZhangItem);
+                YBService.New(int.Parse(YBType), YBPanelVM?.NewContext(), true).Interface.YiDiReversal(YiDiDuiZhangItem);
                 WdWinUtils.Alert("医保设置已经保存完成", "提示");
             }
             catch (Exception ex)

@@ -12,7 +12,6 @@ using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
 using HisContext = RenneZa.His.Common.His;
 

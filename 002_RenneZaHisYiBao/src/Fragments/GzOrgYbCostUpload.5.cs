@@ -10,7 +10,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Dcwh;
 using HisEnv = RenneZa.His.Common.His;
 
 namespace RenneZa.His.YiBao.Fragments

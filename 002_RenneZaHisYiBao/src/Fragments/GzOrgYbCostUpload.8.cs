@@ -2,13 +2,10 @@ using RenneZa.His.YiBao;
 using RenneZa.His.Common;
 using System;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.Serialize;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
 using System.Windows;
 using log4net;
-using RenneZa.BaseDictionary;
-using RenneZa.CommonModel.Models;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -25,6 +22,7 @@ namespace RenneZa.His.YiBao.Fragments
             return await YbComm.ServiceCallAsync(context, costUploadData);
         }
 
+#if false // repeat: BuildMzInfoYd0 is built from GzOrgYbCostUpload.cs
         /// <summary>
         /// The out-of-area variant builds exactly what BuildMzInfo builds.
         /// </summary>
@@ -32,5 +30,6 @@ namespace RenneZa.His.YiBao.Fragments
         {
             return await BuildMzInfo(patient);
         }
+#endif
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Dynamic;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments

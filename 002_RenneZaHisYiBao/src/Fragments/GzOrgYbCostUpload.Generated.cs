@@ -7,7 +7,6 @@ using RenneZa.His.Common;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using System.Windows.Controls;
-using BribeFen.DB;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Newtonsoft.Json;

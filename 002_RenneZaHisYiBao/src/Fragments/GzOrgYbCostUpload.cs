@@ -5,22 +5,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Controls.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Consts;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisException;
-using RenneZa.His.Common.HisImpl;
-using RenneZa.His.Controls.TableGrid;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Vo;
-using RenneZa.His.TopToolBarNs;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Plugin;
-using RenneZa.His.YiBao.Model.Task;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Utils;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -88,6 +77,7 @@ namespace RenneZa.His.YiBao.Fragments
             return detail;
         }
 
+#if false // repeat: BuildInfo0 is built from GzOrgYbCostUpload.5.cs
         /// <summary>
         /// The builder is chosen from the e-voucher status. A non-200 result throws with the
         /// response text. When either issuccess or isopen matches the value, BuildInfoYd is used,
@@ -104,6 +94,7 @@ namespace RenneZa.His.YiBao.Fragments
             bool dzpzt = dzpz.Response.issuccess == StringTable.StringLookup.Lookup(265252) || dzpz.Response.isopen == StringTable.StringLookup.Lookup(265252);
             return dzpzt ? await BuildInfoYd(patient) : await BuildMzInfo(patient);
         }
+#endif
 
         private async Task<YBUploadCostDetail> BuildMzInfo(dynamic patient)
         {
@@ -300,6 +291,7 @@ namespace RenneZa.His.YiBao.Fragments
             return detail;
         }
 
+#if false // repeat: BuildInfoYd0 is built from GzOrgYbCostUpLoad.6.cs
         /// <summary>
         /// Builds the inpatient-format record. Diagnoses here is never null, unlike in BuildMzInfo.
         /// </summary>
@@ -419,6 +411,7 @@ namespace RenneZa.His.YiBao.Fragments
             return await YdUtils.BuildZYInfo(ctx, patient, ybCostProperties, rootinfo);
             #endregion
         }
+#endif
 
         /// <summary>
         /// Like BuildMzInfo, but it loads its fund properties with a different query and gates on a

@@ -6,17 +6,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.His.Common.Client.yb;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Emr.Client;
-using RenneZa.His.Emr.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Codes.person;
-using RenneZa.His.YiBao.HuaXin;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.person;
-using RenneZa.His.YiBao.RequestData;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -1,21 +1,9 @@
 using System;
 using Newtonsoft.Json;
-using RenneZa.YiBao.Net;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.DataAccess;
-using RenneZa.Light.Service.Business;
-using RenneZa.YiBao.NetUtils;
 using System.Runtime;
-using RenneZa.YiBao;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Extend;
-using RenneZa.His.YiBao.Net;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.NetUtils;
-using RenneZa.EmrModels.DataModels;
-using RenneZa.EmrModels;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Entity;
 
 namespace RenneZa.His.YiBao.Fragments
 {

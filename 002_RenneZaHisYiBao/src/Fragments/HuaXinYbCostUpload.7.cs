@@ -1,13 +1,8 @@
-using HuaXin.Web.Clients.YBClient;
 using System;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.BLL;
 using RenneZa.BribeFen;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.Common.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.WebApi;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -5,11 +5,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.Document;
 using RenneZa.Common.Fragments;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
-using TS.Extension;
 namespace RenneZa.His.YiBao.Fragments
 {
     public partial class InsuranceUploadViewModel : ListViewModel<object>

@@ -8,21 +8,11 @@ using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Controller;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Biz;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Controls.Yibao;
-using RenneZa.His.YiBao.Comps;
 using RenneZa.Emr.Models;
-using YiBao.Full.Invoker;
-using Yibao.Full.Wrapper.Event;
-using Yibao.Full.Wrapper.Global;
-using Yibao.Full.Wrapper.Model;
-using RenneZa.His.Models.Business;
-using RenneZa.His.Models.Business.Mapper;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -8,12 +8,8 @@ using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
 
 using RenneZa.Common;
-using RenneZa.Common.Api;
-using RenneZa.Common.DataAccess;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
-using RenneZa.Controls.Button;
 using RenneZa.Api.V2;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;

@@ -7,22 +7,13 @@ using System.Windows.Forms;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Clinic;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using RenneZa.Api.V2.DataModels.Catalog;
-using RenneZa.His.Common.MDTrans;
 using RenneZa.His.Models;
-using RenneZa.Common.Processing;
 using RenneZa.Common;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.Models.Constant;
-using RenneZa.Api.V2.DataModels.Patient;
 using RenneZa.His.YiBao.Plug.GuiZhou;
-using RenneZa.His.YiBao.Util.Http;
-using RenneZa.His.YiBao.Plug.GuiZhou.InPatient;
-using RenneZa.His.Models.DTOs.Response;
 
 namespace RenneZa.His.YiBao.Fragments
 {

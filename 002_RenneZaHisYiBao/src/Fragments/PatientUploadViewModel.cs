@@ -6,9 +6,6 @@ using RenneZa.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.BIZ.Impl;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.BIZ.Impl.QX_WSJK.Service;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.BIZ.Impl.Service;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
 using Renneza.Service.Client.Data;
 

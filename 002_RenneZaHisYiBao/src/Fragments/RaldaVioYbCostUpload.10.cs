@@ -1,20 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using RenneZa.Dictionary;
-using RenneZa.His.Common.Model;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Abstracts;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.DBAccess;
-using RenneZa.His.YiBao.Inf;
-using RenneZa.His.YiBao.Invoke;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Dict;
-using RenneZa.Interface;
-using RenneZa.Model;
-using RenneZa.Service.Client;
-using RenneZa.WebApi;
-using RenneZaFrame.DB;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -8,7 +8,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Promise;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Fragments

@@ -7,13 +7,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Base.Model;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Common.API;
-using RenneZa.His.YiBao.MiddleBase;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Service;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -5,18 +5,13 @@ using System.Threading.Tasks;
 using RenneZa.Api.V2.Common;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Response;
 using RenneZa.Controls;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Controls;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.LocalDb;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models.Config;
-using RenneZa.Service.Client.WebHttp;
 
 
 namespace RenneZa.His.YiBao.Fragments

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Abstractions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Models.Db;

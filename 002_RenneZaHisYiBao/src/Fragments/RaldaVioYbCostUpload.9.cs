@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Db.EnumType;
-using RenneZa.His.YiBao.CallBack;
-using RenneZa.His.YiBao.Config;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.YbClient;
-using RenneZa.His.YiBao.Yun;
-using RenneZa.His.YiBao.Yun.BaseParam;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YiBao.Fragments

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.DataProvider;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments
@@ -202,6 +201,7 @@ namespace RenneZa.His.YiBao.Fragments
             return data;
         }
 
+#if false // repeat: BuildInfo0 is built from RaldaVioYbCostUpload.7.cs
         /// <summary>
         /// Stricter variant: each operator must resolve through GetOpUser. One unmapped operator
         /// aborts the whole upload with an error. Anesthesia gets no fallback when the lookup
@@ -296,6 +296,7 @@ namespace RenneZa.His.YiBao.Fragments
 
             return data;
         }
+#endif
         /// <summary>
         /// Outpatient variant: no diagnoses or surgeries, a different option name and API code, and
         /// the raw cost rows are returned without a summary.

@@ -10,10 +10,7 @@ using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Controls;
-using RenneZa.His.DbMapping;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WebApiProxy;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments

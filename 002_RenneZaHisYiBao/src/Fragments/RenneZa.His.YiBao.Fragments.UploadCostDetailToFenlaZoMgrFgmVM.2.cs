@@ -6,15 +6,11 @@ namespace RenneZa.His.YiBao.Fragments
 {
     using Model;
 
-    using ProtocolData.职工生育保险标准清单;
 
     using RenneZa.Common.Fragments;
     using RenneZa.Emr.Models;
     using RenneZa.His.Common;
     using RenneZa.His.Common.HisCache;
-    using RenneZa.His.Common.PubConstant;
-    using RenneZa.His.Common.PublicCommon;
-    using RenneZa.His.YiBao.Common;
 
     using System;
     using System.Collections.Generic;

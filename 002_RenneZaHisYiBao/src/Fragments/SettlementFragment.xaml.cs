@@ -6,15 +6,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common;
-using RenneZa.Api.V2.Callback;
 using RenneZa.His.YiBao.Service;
 using RenneZa.Api.V2;
 using RenneZa.Common.Controls;
-using RenneZa.Controls.NotificationMessage.Growls;
 using RenneZa.Controls.Excel;
 using RenneZa.Controls;
 using RenneZa.Common.Constant;
-using BribeFen.Log;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YiBao.Fragments {
@@ -59,6 +56,7 @@ namespace RenneZa.His.YiBao.Fragments {
             get => GetString(); set => SetValue(value);
         }
 
+#if false // repeat: Init0 is built from YiBaoSettlementViewModel.8.cs
         /// <summary>
         /// Sets up the choice lists in order: the area list from the configured insurance type,
         /// then the insurance types for classification "1", then the clearing types. Only after
@@ -105,6 +103,7 @@ namespace RenneZa.His.YiBao.Fragments {
             this.Fragment.ViewModel.ClrNumber = "";
 
         }
+#endif
 
         private void OnSearchCommand(object obj) {
 

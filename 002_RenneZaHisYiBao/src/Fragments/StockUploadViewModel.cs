@@ -6,7 +6,6 @@ using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Config;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
 using RenneZa.Common;

@@ -2,8 +2,6 @@ namespace RenneZa.His.YiBao.Fragments
 {
     using RenneZa.Api.V2.His;
     using RenneZa.Api.V2.His.Api;
-    using RenneZa.Api.V2.His.Apis.InpatientFee;
-    using RenneZa.Api.V2.His.Models.InpatientFee;
     using RenneZa.Common.Fragments;
     using RenneZa.Emr.Models.Db;
     using RenneZa.Emr.Models.Model;

@@ -11,30 +11,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using BribeFen.HisWebService;
-using RenneZa.Common.BackendApi;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Pages;
-using RenneZa.Common.Themes.Messages;
 using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DBQuery.DAOImpl;
-using RenneZa.His.Common.DBQuery.DTO;
-using RenneZa.His.Common.DBQuery.IDAO;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models;
-using RenneZa.His.Pages;
-using RenneZa.His.YiBao.DataAdapters;
-using RenneZa.His.YiBao.DataAdapters.InNewWork;
-using RenneZa.His.YiBao.DataAdapters.InParamLocalWork;
-using RenneZa.His.YiBao.DataAdapters.OutNewWork;
-using RenneZa.His.YiBao.DataAdapters.Result;
-using RenneZa.His.YiBao.DataTypes.NetworkOut;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Pages.ZhongShan;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.DataTypes.NetworkOut;
 namespace RenneZa.His.YiBao.Fragments
 {
     public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage

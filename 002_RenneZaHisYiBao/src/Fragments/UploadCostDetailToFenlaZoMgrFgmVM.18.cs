@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Dos;
 using RenneZa.His.YiBao.Model;
 using static RenneZa.His.Common.His;
 

@@ -11,6 +11,7 @@ namespace RenneZa.His.YiBao.Fragments
 
     public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
+#if false // repeat: adminfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         /// <summary>
         /// One set of field names per record kind. HashSet gives constant-time Contains and keeps
         /// only one copy of a name listed twice, so duplicates do not change membership. Its
@@ -43,7 +44,9 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(228776), Strings.Lookup(169586), Strings.Lookup(228796), Strings.Lookup(228818),
             Strings.Lookup(228838), Strings.Lookup(228860), Strings.Lookup(204340), Strings.Lookup(131424)
         };
+#endif
 
+#if false // repeat: adminfo_default_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         /// <summary>
         /// Every entry here is also in adminfo_fields, so these 23 names are a subset of its 88. A
         /// name added here without also adding it there breaks that subset.
@@ -57,6 +60,7 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(227908), Strings.Lookup(228112), Strings.Lookup(227680), Strings.Lookup(227962),
             Strings.Lookup(227562), Strings.Lookup(227812), Strings.Lookup(227266)
         };
+#endif
 
         private HashSet<string> coursrinfo_fields = new HashSet<string>
         {
@@ -104,6 +108,7 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(230800), Strings.Lookup(230828), Strings.Lookup(167932), Strings.Lookup(131424)
         };
 
+#if false // repeat: rescinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         private HashSet<string> rescinfo_fields = new HashSet<string>
         {
             Strings.Lookup(230850), Strings.Lookup(149902), Strings.Lookup(200370), Strings.Lookup(227150),
@@ -114,6 +119,7 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(231146), Strings.Lookup(231178), Strings.Lookup(231190), Strings.Lookup(231220),
             Strings.Lookup(231256), Strings.Lookup(200330), Strings.Lookup(131424)
         };
+#endif
 
         private HashSet<string> dieinfo_fields = new HashSet<string>
         {
@@ -124,12 +130,14 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(194002), Strings.Lookup(228400), Strings.Lookup(205048), Strings.Lookup(131424)
         };
 
+#if false // repeat: dscginfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         private HashSet<string> dscginfo_fields = new HashSet<string>
         {
             Strings.Lookup(231488), Strings.Lookup(194028), Strings.Lookup(231510), Strings.Lookup(231296),
             Strings.Lookup(231542), Strings.Lookup(231582), Strings.Lookup(231604), Strings.Lookup(200392),
             Strings.Lookup(231628), Strings.Lookup(231646), Strings.Lookup(231678), Strings.Lookup(131424)
         };
+#endif
 
         /// <summary>
         /// preopsummary_fields, preopdiscuss_fields and opfirstnote_fields open with the same seven
@@ -209,6 +217,7 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(379248)
         };
 
+#if false // repeat: ZyServiceIds is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         /// <summary>
         /// These are lists, not sets: Contains scans the list item by item, and a repeated id would
         /// be kept twice. Lookup(210122) and Lookup(210154) appear in all three service id lists.
@@ -220,12 +229,15 @@ namespace RenneZa.His.YiBao.Fragments
             Strings.Lookup(313484), Strings.Lookup(192180), Strings.Lookup(314272), Strings.Lookup(210122),
             Strings.Lookup(210154)
         };
+#endif
 
+#if false // repeat: MzServiceIds is built from UploadCostDetailToFenlaZoMgrFgmVM.cs
         private List<string> MzServiceIds = new List<string>()
         {
             Strings.Lookup(312728), Strings.Lookup(209304), Strings.Lookup(313162), Strings.Lookup(210122),
             Strings.Lookup(210154), Strings.Lookup(314406)
         };
+#endif
 
         private List<string> YjServiceIds = new List<string>()
         {

@@ -1,12 +1,10 @@
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.DataAccess;
 using RenneZa.His.YiBao.Model;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.DataAccess;
 using RenneZa.His.Common;
 using Newtonsoft.Json.Linq;
 

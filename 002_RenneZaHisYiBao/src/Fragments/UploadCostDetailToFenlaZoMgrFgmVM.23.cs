@@ -4,21 +4,16 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 
-using RenneZa.Common.Utils;
 using RenneZa.Common;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.His;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Api.Base.Argument;
-using RenneZa.Api.V2.His.Api.Base.Result;
 
 using RenneZa.His.Models;
-using RenneZa.His.Models.Fragments;
 
 
-using RenneZa.His.YiBao.Log;
 using RenneZa.His.YiBao.Model;
 
 using System.Windows;
@@ -26,13 +21,11 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 
 using Microsoft.Win32;
-using RenneZa.Service.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using Formatting = Newtonsoft.Json.Formatting;
 
-using RenneZa.Common.Views;
 
 namespace RenneZa.His.YiBao.Fragments
 {

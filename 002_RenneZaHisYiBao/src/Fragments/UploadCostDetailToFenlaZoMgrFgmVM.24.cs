@@ -39,6 +39,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+#if false // repeat: GetDynamicMember0 is built from UploadCostDetailToFenlaZoMgrFgmVM.11.cs
         private static object GetDynamicMember(object target, string memberName)
         {
             var site = CallSite<Func<CallSite, object, object>>.Create(
@@ -46,6 +47,7 @@ namespace RenneZa.His.YiBao.Fragments
                     new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
             return site.Target(site, target);
         }
+#endif
 
         /// <summary>
         /// The first argument is bound as a static type, so the member is called on the type itself

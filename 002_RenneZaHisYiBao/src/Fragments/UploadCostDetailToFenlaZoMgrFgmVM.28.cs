@@ -7,11 +7,8 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Bl;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Utils;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -6,9 +6,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Messages;
-using RenneZa.His.YiBao.Complexes.GuiZhou;
-using RenneZa.His.YiBao.Fragments.Views;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 

@@ -7,28 +7,14 @@ using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json;
 using NPOI.SS.UserModel;
-using RenneZa.Api.V2.Business.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Managers;
-using RenneZa.Common.Tools;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Converters;
-using RenneZa.Controls.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Tools;
-using RenneZa.His.Common.Windows;
-using RenneZa.His.Common.Windows.BusinessDialogs.Doctors;
-using RenneZa.His.DbManager;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
-using RenneZa.Service.Client;
-using GarvaRix.Fragments;
-using GarvaRix.Model;
-using GarvaRix.Windows;
 
 namespace RenneZa.His.YiBao.Fragments {
     /// <summary>

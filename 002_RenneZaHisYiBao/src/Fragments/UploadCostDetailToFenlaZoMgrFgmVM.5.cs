@@ -2,23 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneZa.Api.V2.Dic;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.His.Api.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Enums.Local;
-using RenneZa.His.Common.EventsArgs;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.DbClientInterface;
-using RenneZa.His.DbClientInterface.SqlModel;
-using RenneZa.His.Factory.PatientProcessContainer;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.DbView;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.YiBaoApi;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -1,9 +1,3 @@
-using Lib.extend;
-using Lib.crypt;
-using Lib.data;
-using Lib.ui;
-using Lib.util;
-using Lib.Bo;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -20,40 +14,18 @@ using RenneZa.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Json;
-using RenneZa.Common.Service;
 using RenneZa.His.Common;
 using RenneZa.Emr.Models;
 
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.ViewModel;
 
-using RenneZa.Service.Client;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Common.Service.Model;
-using BribeFen.TSforJava;
-using RenneZa.His.YiBao.Model.FenlaZo;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.Models.ViewModel.Finance;
-using RenneZa.Common.RoutedCommand;
-using RenneZa.Common.Extensions;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Model;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
-using RenneZa.His.Models.ViewModel.Finance.Income3307;
-using RenneZa.His.Models.Constant;
-using RenneZa.His.Models.ViewModel.Finance.Income331401;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Sys.Api;
-using RenneZa.His.Models.ViewModel.Pat;
-using RenneZa.His.Models.Enum;
-using RenneZa.His.Models.V2.Constant;
-using RenneZa.His.Models.ViewModel.Finance.XianJIn;
 using RenneZa.His.Models.View;
-using RenneZa.His.Models.ViewModel.Finance1329;
-using RenneZa.Device.PrintPreview;
-using RenneZa.His.Models.ViewModel.FeeChargeOP;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -1,20 +1,13 @@
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
-using BribeFen.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.YBInterface;
-using RenneZa.Interface;
-using RenneZa.His.Controls;
 using System.Net.Sockets;
-using RenneZa.His.YiBao.YBMetadata;
 using RenneZa.His.Common;
 using RenneZa.Controls;
 using ICSharpCode.SharpZipLib.Zip;
 using RenneZa.Common.Interfaces;
-using RenneZa.Api.V2.Models;
 using RenneZa.Api.V2;
 using Microsoft.Win32;
 
@@ -101,18 +94,23 @@ namespace RenneZa.His.YiBao.Fragments
             "ipt_chro_dis_iner_date",
         };
 
+#if false // repeat: coursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> coursrinfo_fields = new HashSet<string>
         {
             "cure_proc_name",
             "cure_proc_content",
         };
+#endif
 
+#if false // repeat: fstcoursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> fstcoursrinfo_fields = new HashSet<string>
         {
             "cure_proc_name",
             "cure_proc_content",
         };
+#endif
 
+#if false // repeat: oprninfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> oprninfo_fields = new HashSet<string>
         {
             "oprn_oprt_name",
@@ -125,6 +123,7 @@ namespace RenneZa.His.YiBao.Fragments
             "shan_lvl",
             "end_time",
         };
+#endif
 
         private readonly HashSet<string> rescinfo_fields = new HashSet<string>
         {
@@ -142,12 +141,14 @@ namespace RenneZa.His.YiBao.Fragments
             "ethn_plc_csld_info",
         };
 
+#if false // repeat: dieinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> dieinfo_fields = new HashSet<string>
         {
             "deth_date",
             "moricd",
             "risomot_undt",
         };
+#endif
 
         private readonly HashSet<string> dscginfo_fields = new HashSet<string>
         {
@@ -164,12 +165,15 @@ namespace RenneZa.His.YiBao.Fragments
             "medinst_tran_appy_info",
         };
 
+#if false // repeat: preopsummary_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> preopsummary_fields = new HashSet<string>
         {
             "sgt_name",
             "sgt_date",
         };
+#endif
 
+#if false // repeat: preopdiscuss_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> preopdiscuss_fields = new HashSet<string>
         {
             "disc_time",
@@ -178,33 +182,43 @@ namespace RenneZa.His.YiBao.Fragments
             "apy_incs_name",
             "apy_incs_name"
         };
+#endif
 
+#if false // repeat: opfirstnote_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> opfirstnote_fields = new HashSet<string>
         {
             "dise_name",
             "oprn_oprt_name",
             "oprn_oprt_code"
         };
+#endif
 
+#if false // repeat: notessupdoctor_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> notessupdoctor_fields = new HashSet<string>
         {
             "asstr_cont",
             "back_emp_name",
             "back_time",
         };
+#endif
 
+#if false // repeat: cont_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> cont_fields = new HashSet<string>
         {
             "rec_seq",
             "surg_dr_code",
             "surg_dr_name",
         };
+#endif
 
+#if false // repeat: admrecord_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         private readonly HashSet<string> admrecord_fields = new HashSet<string>
         {
             "iptdiag_chfctom_icd_code",
         };
+#endif
 
+#if false // repeat: drord_item_type_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// Keys are the numeric type codes as strings, "1" to "10". An integer code has to be
         /// turned into its string form before the lookup, or it will not be found.
@@ -222,6 +236,7 @@ namespace RenneZa.His.YiBao.Fragments
             { "9", "化验费(中药费)" },
             { "10", "手术床位费" }
         };
+#endif
 
         /// <summary>
         /// A Dictionary initializer would throw on a repeated key, but this List keeps repeats, so
@@ -252,12 +267,15 @@ namespace RenneZa.His.YiBao.Fragments
             "1406_SavePvpmInfo",
         };
 
+#if false // repeat: YjServiceIds is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// This starts empty, so anything that walks it does nothing unless ids are added at run
         /// time.
         /// </summary>
         private readonly List<string> YjServiceIds = new List<string>();
+#endif
 
+#if false // repeat: gei_yao is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// A repeated key makes the Dictionary initializer throw ArgumentException, and that fails
         /// construction of the whole view model, so each route name must appear once.
@@ -277,7 +295,9 @@ namespace RenneZa.His.YiBao.Fragments
             {"喷雾","0580"},
             {"注射室注射","0622"},
         };
+#endif
 
+#if false // repeat: gei_yao_dict is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// This has fewer keys than gei_yao. "吸" and "嚼服" resolve there but are absent here, so a
         /// lookup on them here gets no value.
@@ -295,7 +315,9 @@ namespace RenneZa.His.YiBao.Fragments
             {"喷雾","喷雾"},
             {"注射室注射","注射室注射"},
         };
+#endif
 
+#if false // repeat: jx_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// Several forms share one code, for example "胶丸剂", "散剂" and "片剂" all give "011". Some keys
         /// are whole drug names rather than form names, and a lookup needs the exact full string.
@@ -340,6 +362,8 @@ namespace RenneZa.His.YiBao.Fragments
             {"燕窝蜂蜜冲剂","017"},
 
         };
+#endif
+#if false // repeat: frqu_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
         /// <summary>
         /// Keys are lower-case and the default comparer is case-sensitive, so "QD" or "Bid" will
         /// not be found.
@@ -353,6 +377,7 @@ namespace RenneZa.His.YiBao.Fragments
             {"st","立即"},
             {"prn","需要时"},
         };
+#endif
 
         private List<string> ValidZyServiceIds;
         private List<string> ValidMzServiceIds;

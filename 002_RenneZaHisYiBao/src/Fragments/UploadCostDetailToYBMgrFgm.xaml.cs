@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 using ICSharpCode.SharpZipLib.Zip;
 
-using RenneZa.His.Entities;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 

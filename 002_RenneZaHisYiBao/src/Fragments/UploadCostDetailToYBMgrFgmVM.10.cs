@@ -1,25 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using RenneZa.Common.Context;
-using RenneZa.Common.Consts;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using Newtonsoft.Json;
 using System.Dynamic;
 using System.IO.Compression;
-using RenneZa.His.YiBao.ViewModels;
-using RenneZa.Common.Recal;
-using RenneZa.His.YiBao.DataSource;
-using RenneZa.His.YiBao.Models;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Utils.Logger;
 using System.Threading.Tasks;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.CloudPrint.Api;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -4,18 +4,14 @@ using System.Linq;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisStorage;
-using RenneZa.His.YiBao.Bridge.ZhongYuanAnHui.Plug;
 using RenneZa.His.YiBao.Dip.HljYxDip;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common.Constant;
 using RenneZa.Api.V2.His.Api.Auto;
 using Renneza.Service.Client.Data;
-using RenneZa.Common.Http;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.His.Common.Extension;
 
 namespace RenneZa.His.YiBao.Fragments
 {

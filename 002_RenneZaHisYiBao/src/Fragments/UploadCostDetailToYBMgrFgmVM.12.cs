@@ -2,36 +2,14 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.V2.His.Api.YbApi;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Controls;
-using RenneZa.Control.Utils;
-using RenneZa.His.YiBao.Core.Converter;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.Models.Models;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.Utils.YbUtils;
-using RenneZa.His.Common.Extensions;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.Utils;
-using RenneZa.His.Models.Models.YbModel;
-using RenneZa.His.Common.Models.YbModel;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Basic.Emr.Dialogs.Platform;
-using Renneza.His.Emr.Print;
-using RenneZa.His.Common.YBService.YbProcess;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Common.ResultModels;
-using RenneZa.His.Enums;
-using RenneZa.His.Models.ViewModels.Response.Register;
-using Renneza.Service.Remote.Extensions;
-using RenneZa.His.YiBao.Views.YBMgr;
-using RenneZa.His.Models.ViewModels.YbViewModel;
-using RenneZa.Control.UserControls;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -2,21 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Utils;
-using RenneZa.Common.Component;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Component;
-using RenneZa.His.Models.Dictionary;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Models;
-using RenneZa.His.Models.Query;
-using RenneZa.His.YiBao.Component;
-using RenneZa.Emr.Models.Param;
-using RenneZa.Emr.Models.Models;
 
 namespace RenneZa.His.YiBao.Fragments
 {

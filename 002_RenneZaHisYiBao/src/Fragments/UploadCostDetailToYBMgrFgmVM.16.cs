@@ -5,15 +5,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
-using RenneZa.His.Controls;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Dip.HljYxDip;
-using RenneZa.His.YiBao.Dto;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.YbApis;
-using RenneZa.His.YiBao.Config;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.EntryLib.Entry;
 using Renneza.Service.Client.Data;
 
 namespace RenneZa.His.YiBao.Fragments

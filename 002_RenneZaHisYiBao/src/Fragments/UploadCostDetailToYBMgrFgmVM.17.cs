@@ -14,7 +14,6 @@ using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Service.Client.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {

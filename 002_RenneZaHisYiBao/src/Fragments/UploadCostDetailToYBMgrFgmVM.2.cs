@@ -16,7 +16,9 @@ namespace RenneZa.His.YiBao.Fragments
     {
         private UploadCostDetailToYBMgrFgm boundFragment;
 
+#if false // repeat: CaseUploadApi is built from UploadCostDetailToYBMgrFgmVM.3.cs
         public CaseUploadApi CaseUploadApi { get; set; }
+#endif
 
         /// <summary>
         /// 业务-使用时的病人信息

@@ -7,12 +7,8 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Controller.Command;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Service.YiBao;
-using RenneZa.His.Service.YiBao.Model;
-using RenneZa.His.Service.YiBao.Service.Operator;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 

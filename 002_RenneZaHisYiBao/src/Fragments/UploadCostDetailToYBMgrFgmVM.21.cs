@@ -1,15 +1,6 @@
-using AI;
-using Devcorp.Controls.Design;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneZa.Api.Model;
-using RenneZa.BLL.V2;
-using RenneZa.Common.Extentions;
-using RenneZa.Common.Manager;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.V2;
-using RenneZa.Models.V2;
-using RenneZa.Models.V2.Constants;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -2,15 +2,11 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Newtonsoft.Json;
-using RenneZa.His.Common.Extension;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Common.Inpatien;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using YB.model;
 
 namespace  RenneZa.His.YiBao.Fragments
 {

@@ -9,20 +9,11 @@ using System.Windows.Input;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.Wpf;
-using RenneZa.Common.XF;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dict;
-using RenneZa.His.YiBao.Bll;
-using RenneZa.His.YiBao.Controls.Enums;
 using RenneZa.His.YiBao.Dip.HljYxDip;
-using RenneZa.His.YiBao.Dl;
-using RenneZa.His.YiBao.Dl.Dict;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
-using RenneZa.His.YiBao.Rule;
-using RenneZa.His.YiBao.Taax;
 using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.YiBao.Fragments
@@ -231,6 +222,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region 基础方法
 
+#if false // repeat: Init0 is built from UploadCostDetailToYBMgrFgmVM.11.cs
         /// <summary>
         /// Sets up the filter maps, the doctor list and the commands, then loads the insurance
         /// panel. The region check near the end must run after AuditCommand is first assigned,
@@ -324,6 +316,7 @@ namespace RenneZa.His.YiBao.Fragments
             // Runs last, after YBContext is set, and uses the logged-in user's YbId.
             InitYbPanel(his.User.YbId);
         }
+#endif
 
 
 
@@ -346,6 +339,7 @@ namespace RenneZa.His.YiBao.Fragments
 
 
 
+#if false // repeat: LoadData0 is built from UploadCostDetailToYBMgrFgmVM.12.cs
         /// <summary>
         /// Errors are caught here and shown in a message box, so they do not escape this async void
         /// method. The finally block always clears IsBusy, even when the query fails.
@@ -378,6 +372,7 @@ namespace RenneZa.His.YiBao.Fragments
             catch (Exception ex) { MsgBox.WriteError(ex); }
             finally { this.IsBusy = false; }
         }
+#endif
 
         public Dictionary<string, object> BuildQueryData()
         {

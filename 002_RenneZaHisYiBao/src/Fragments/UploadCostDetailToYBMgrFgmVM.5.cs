@@ -6,41 +6,22 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using RenneZa.Common;
-using RenneZa.Common.ClsTable;
-using RenneZa.Common.Configs;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Window;
-using RenneZa.Controls.CommandEx;
 using RenneZa.Controls.Component;
 using RenneZa.Controls.Excel;
-using RenneZa.EMR.Service;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Service;
-using RenneZa.His.DAL;
 using RenneZa.His.Models;
-using RenneZa.Models.Zszy.V1;
-using RenneZa.Service;
-using RenneZa.Web.Api.Im.Sign.Dto;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using RenneZa.Common.Logger;
-using RenneZa.Common.Utils.Extenstions;
-using RenneZa.His.Models.Expand;
-using RenneZa.His.Models.Pub;
-using RenneZa.His.YiBao.CommuServices.PJRS;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.YiBao.Plug.LiaoNing;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Setting;
-using RenneZa.His.YiBao.Setting.Fragments;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -630,6 +611,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region 计算护理天数
 
+#if false // repeat: CalculateHuLiDays0 is built from UploadCostDetailToYBMgrFgmVM.10.cs
         public static async Task<dynamic> CalculateHuLiDays(string zhuYuanNo)
         {
             var data = await CommunicationService.GetReq(zhuYuanNo);
@@ -684,6 +666,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
             };
         }
+#endif
         #endregion
         #region 切换状态相关
 

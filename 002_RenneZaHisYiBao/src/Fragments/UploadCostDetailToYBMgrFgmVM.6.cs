@@ -5,21 +5,10 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.His.YiBao.Model;
 using System.Xml.Serialization;
-using BribeFen.Xml;
 using BribeFen;
-using IcdCenter.Model;
 using RenneZa.Common;
-using RenneZa.Controls.DataGrid;
-using RenneZa.Controls.Extension;
-using RenneZa.Controls.Converter;
-using RenneZa.His.Common.Param;
-using RenneZa.Common.HisRpc;
 using System.Windows;
-using RenneZa.Controls.DataGrid.DataColumn;
-using RenneZa.Common.Com;
-using RenneZa.Common.Param;
 using RenneZa.His.YiBao.Service;
-using Renneza.Service.Client.Request.Hospital.v1;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -12,13 +12,15 @@ namespace RenneZa.His.YiBao.Fragments
 		/// Holds the item the cost records are compared against; its two methods take a record and
 		/// return whether one field of the record matches one field of model.
 		/// </summary>
-		private sealed class CostModelHolder
+		private sealed partial class CostModelHolder
 		{
+#if false // repeat: model is built from UploadCostDetailToYBMgrFgmVM.8.cs
 			/// <summary>
 			/// Must be set before any Matches method runs. If it is null, reading its member throws
 			/// RuntimeBinderException rather than returning false.
 			/// </summary>
 			public object model;
+#endif
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public CostModelHolder()

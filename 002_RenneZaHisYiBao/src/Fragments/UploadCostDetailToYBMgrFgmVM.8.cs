@@ -11,7 +11,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// <summary>
         /// 保存当前记录，供列表筛选使用
         /// </summary>
-        private sealed class CostModelHolder
+        private sealed partial class CostModelHolder
         {
             /// <summary>
             /// Read on every test, so replacing it changes later filter results without rebuilding

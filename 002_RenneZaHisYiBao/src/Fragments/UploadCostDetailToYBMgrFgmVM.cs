@@ -19,31 +19,19 @@ using BribeFen;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Converter;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.Mgr;
-using RenneZa.Common.Utils;
-using RenneZa.His.Api2_3.Models;
-using RenneZa.His.Api2_3.Service;
-using RenneZa.His.YiBao.Dialogs;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.His.YiBao.Utils.ZhuanYuanBeiAn;
-using RenneZa.His.YiBao.Utils.ZhuanYuanBeiAn.GzOrg;
-using RennezaService.Client;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YiBao.Base;
-using RenneZa.His.YiBao.Interfaces;
-using RenneZa.His.YiBao.Utils.Interface;
-using RenneZa.His.YiBao.Utils.HeFei;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.YiBao.Fragments {
     public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage {
         public static readonly string AddressRegex;
+#if false // repeat: boundFragment is built from UploadCostDetailToYBMgrFgmVM.2.cs
         private UploadCostDetailToYBMgrFgm boundFragment;
+#endif
         private string hospitalCity = null;
         private Dictionary<object, object> keShiDictionary = null;
         private YBContextVM ybContext;

@@ -164,7 +164,7 @@ namespace RenneZa.His.YiBao.Fragments {
         /// </summary>
         private async void OnSaveCommand(Object obj) {
             if (this.SettingsInfo == null) {
-                base.ShowErrorMsg("配置参数为空，无法保存！", IconType.ERROR);
+                base.ShowErrorMsg("配置参数为空，无法保存！", IconType.Error);
             } else {
                 try {
                     dynamic json = JsonConvert.SerializeObject(this.SettingsInfo);
@@ -185,7 +185,7 @@ namespace RenneZa.His.YiBao.Fragments {
                         commandSubmit.Execute(null);
                     }
                 } catch (Exception ex) {
-                    base.ShowErrorMsg("保存参数项时报错-" + ex.Message, IconType.ERROR);
+                    base.ShowErrorMsg("保存参数项时报错-" + ex.Message, IconType.Error);
                 }
             }
         }

@@ -5,18 +5,12 @@ using System.Linq;
 using Renneza.Service.Client;
 
 using RenneZa.Common;
-using RenneZa.Common.Utilities;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Base;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.General;
-using RenneZa.His.Models.Other;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.General;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Model.Surgery;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -9,20 +9,10 @@ using RenneZa.Api.V2;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Service;
-using RenneZa.His.YiBao.Driver;
-using RenneZa.Common.Api.Models;
-using RenneZa.Common.Api.Providers;
-using RenneZa.Common.Api.Services;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Request;
-using RenneZa.His.Models.Constant;
-using RenneZa.His.YiBao.Driver.DebugMock;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.YiBao.Fragments
 {

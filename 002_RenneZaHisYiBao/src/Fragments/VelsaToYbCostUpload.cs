@@ -10,7 +10,6 @@ using RenneZa.Api.V2;
 using Newtonsoft.Json;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Model;
-using RenneZa.LodopDesign;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -18,6 +17,7 @@ namespace RenneZa.His.YiBao.Fragments
     {
         public Dictionary<object, object> UserMap { get; set; }
         public static Dictionary<string, object> DefaultValues = new Dictionary<string, object>();
+#if false // repeat: CostMap is built from VelsaToYbCostUpload.6.cs
         private static Dictionary<string, string> CostMap = new Dictionary<string, string>
         {
             {"1001","0101"},
@@ -36,6 +36,7 @@ namespace RenneZa.His.YiBao.Fragments
             {"1034","0211"},
 
         };
+#endif
 
         public VelsaToYbCostUpload()
         {

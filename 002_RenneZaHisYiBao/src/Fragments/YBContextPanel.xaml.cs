@@ -1,7 +1,5 @@
 using BribeFen;
 using System.Windows;
-using RenneZa.Controls.CommonControls;
-using RenneZa.Common.Models;
 using RenneZa.Common.Fragments;
 using System.Windows.Controls;
 using RenneZa.His.YiBao.Model;
@@ -18,7 +16,6 @@ namespace RenneZa.His.YiBao.Fragments
         public static readonly DependencyProperty ModelProperty = DependencyProperty.Register("Model", typeof(YBContextVM), typeof(YBContextPanel), new PropertyMetadata());
         public YBContextPanel()
         {
-            InitializeComponent();
         }
 
         public YBContextVM Model

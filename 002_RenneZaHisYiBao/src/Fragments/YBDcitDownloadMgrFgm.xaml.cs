@@ -4,16 +4,6 @@ using System.Windows.Threading;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Property;
-using RenneZa.Controls.Window;
-using RenneZa.Controls.Window.Model;
-using RenneZa.Controls.Window.Tools;
-using RenneZa.Controls.Window.Windows;
-using RenneZa.Models;
-using RenneZa.His.Common.Config;
-using RenneZa.His.Emr.Common;
-using RenneZa.His.Emr.Common.Message;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments

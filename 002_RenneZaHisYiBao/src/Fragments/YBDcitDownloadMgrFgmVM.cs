@@ -164,7 +164,7 @@ namespace RenneZa.His.YiBao.Fragments
                         count = CountryHospitalList.Count;
                         break;
                 }
-                ShowErrorMsg($"查询成功,共查询到{count}条数据", RenneZa.Common.Constant.IconType.Ok);
+                ShowErrorMsg($"查询成功,共查询到{count}条数据", RenneZa.Common.Constant.IconType.Success);
             }
             catch (Exception ex)
             {

@@ -7,14 +7,7 @@ using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Controls.Window.Model;
-using RenneZa.His.Common.Config;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.DbUtil;
-using RenneZa.Models;
-using RenneZa.His.Common.Bll;
-using RenneZa.Models.DB.His;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -1,13 +1,8 @@
 using RenneZa.Common;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Common.View;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Service.Client;
-using RenneZa.Service.Client.Model.HisModel;
 
 namespace RenneZa.His.YiBao.Fragments {
     public partial class YBPatientListFgm : DialogFragmentModal

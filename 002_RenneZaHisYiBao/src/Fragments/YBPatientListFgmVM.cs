@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Fragments
             // check below.
             if (SelectedDataItem == null)
             {
-                ShowErrorMsg("请选择本次业务参保信息", IconType.ICON_ERROR);
+                ShowErrorMsg("请选择本次业务参保信息", IconType.Error);
             }
             // base.Validate always runs first, so its errors are still recorded when nothing is
             // selected.

@@ -161,7 +161,7 @@ namespace RenneZa.His.YiBao.Fragments
             // non-numeric value still throws FormatException out of the command.
             if (string.IsNullOrWhiteSpace(this.CostType) || !YBCommUtil.IsYbPatient(int.Parse(this.CostType)))
             {
-                ShowErrorMsg("请选择医保挂号类型", IconType.ERROR);
+                ShowErrorMsg("请选择医保挂号类型", IconType.Error);
                 return;
             }
 
@@ -188,7 +188,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (this.Patient == null)
             {
-                ShowErrorMsg("请选择要删除的慢病处方记录", IconType.ERROR);
+                ShowErrorMsg("请选择要删除的慢病处方记录", IconType.Error);
                 return;
             }
 
@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("慢病处方记录作废异常：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("慢病处方记录作废异常：" + ex.Message, IconType.Error);
             }
         }
 
@@ -292,7 +292,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("加载数据异常：" + ex.Message, IconType.ERROR);
+                this.ShowErrorMsg("加载数据异常：" + ex.Message, IconType.Error);
             }
             finally
             {

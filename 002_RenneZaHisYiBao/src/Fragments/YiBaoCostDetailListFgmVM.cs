@@ -414,7 +414,7 @@ namespace RenneZa.His.YiBao.Fragments
                     String fileName = fileDialog.FileName;
                     // Encoding.UTF8 writes a byte-order mark ahead of the text.
                     File.WriteAllLines(fileName, costLines, Encoding.UTF8);
-                    ShowErrorMsg("成功保存至" + fileName, IconType.OK);
+                    ShowErrorMsg("成功保存至" + fileName, IconType.Success);
                 }
             }catch(Exception e)
             {

@@ -11,11 +11,11 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api;
+using RenneZa.His.YiBao.Api;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -10,12 +10,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.Models.HealthCareModel.InsuranceRunModel;
-using RenneZa.His.Models.HealthCareModel.InsuranceReportModel;
-using RenneZa.His.Models.HealthCareModel.InsuranceStatementModelEx;
-using RenneZa.His.Models.HealthCareModel.InsuranceStatementModel;
-using RenneZa.His.Models.HealthCareModel.PublicHealthModel;
-using RenneZa.His.Models.HealthCareModel.InsuranceBusinessModel;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -31,7 +25,7 @@ namespace RenneZa.His.YiBao.Fragments
             // cannot throw.
             if (!int.TryParse(YBType, out ybType) || ybType <= 0)
             {
-                ShowErrorMsg("您需要对账的医保类型获取失败，无法获取医保对账信息。", IconType.ICON_EXCLAMATION);
+                ShowErrorMsg("您需要对账的医保类型获取失败，无法获取医保对账信息。", IconType.Warning);
                 return;
             }
             Loading?.Show("正在医保对账……");

@@ -5,11 +5,6 @@ using System.Linq;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Dialogs;
-using RenneZa.His.Common.MyExtention;
-using RenneZa.His.Common.Statics;
-using RenneZa.Service.Client;
-using RenneZa.Service.Models;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -290,6 +285,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region Methods
 
+#if false // repeat: Init is built from YiBaoDuiZhangFgm.xaml.cs
         /// <summary>
         /// Async void, so callers cannot await it. Properties after the first await are set later,
         /// and exceptions are reported here instead of reaching the caller.
@@ -357,8 +353,10 @@ namespace RenneZa.His.YiBao.Fragments
                 MsgBox.Err("医保对账 Init 异常:", ex);
             }
         }
+#endif
 
 
+#if false // calls a framework the program does not have (医保医院服务V2, New.YiBao, MsgBox); the page's commands run Search, DuiZhangYBActive and YBResults
         private void OnSearchCommand(object obj)
         {
             LoadJieSuanData();
@@ -420,8 +418,10 @@ namespace RenneZa.His.YiBao.Fragments
             #endregion
 
         }
+#endif
 
 
+#if false // calls a framework the program does not have (医保医院服务V2, New.YiBao, MsgBox); the page's commands run Search, DuiZhangYBActive and YBResults
         private async void OnDuiZhangCommand(object obj)
         {
             try
@@ -455,8 +455,10 @@ namespace RenneZa.His.YiBao.Fragments
                 MsgBox.Err("异地对账失败", ex);
             }
         }
+#endif
 
 
+#if false // calls a framework the program does not have (医保医院服务V2, New.YiBao, MsgBox); the page's commands run Search, DuiZhangYBActive and YBResults
         private async void OnMxDuiZhangCommand(object obj)
         {
             try
@@ -482,6 +484,7 @@ namespace RenneZa.His.YiBao.Fragments
                 MsgBox.Err("异地对账失败", ex);
             }
         }
+#endif
 
 
         #endregion

@@ -7,18 +7,14 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Api.V2.His.Api.Core;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.ControlEx;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Api.V2.His.Api.Patient;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Emr.Common;
 
 namespace RenneZa.His.YiBao.Fragments
 {

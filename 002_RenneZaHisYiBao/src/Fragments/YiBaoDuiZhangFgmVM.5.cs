@@ -13,7 +13,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Service;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Service;
 using CSharpBinder = Microsoft.CSharp.RuntimeBinder.Binder;

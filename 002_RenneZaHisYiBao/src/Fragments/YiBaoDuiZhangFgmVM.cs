@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.DbOper;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
@@ -17,9 +16,11 @@ namespace RenneZa.His.YiBao.Fragments
     public partial class YiBaoDuiZhangFgmVM : ModalViewModel
     {
         private YiBaoDuiZhangFgm currentFragment;
+#if false // repeat: Begin, End and IsHaveRefund are built from YiBaoDuiZhangFgm.vm.cs
         public DateTime Begin { get; set; }
         public DateTime End { get; set; }
         public bool IsHaveRefund { get; set; }
+#endif
         private YBContextVM YBPanelVM;
         public YiBaoDuiZhangFgm Fragment
         {
@@ -55,14 +56,14 @@ namespace RenneZa.His.YiBao.Fragments
             // May they span 1 April to 14 May.
             this.End = end.AddDays(-1);
 
-            this.SearchCommand = new ActionCommand(this.OnSearchCommand, 500);
-            this.DuiZhangCommand = new ActionCommand(this.OnDuiZhangCommand, 500);
+            this.SearchCommand = new ActionCommand(o => this.Search(), 500);
+            this.DuiZhangCommand = new ActionCommand(o => this.DuiZhangYBActive(), 500);
             this.CommandReversal = new ActionCommand(this.OnCommandReversal, 500);
-            this.MxDuiZhangCommand = new ActionCommand(this.OnMxDuiZhangCommand, 500);
+            this.MxDuiZhangCommand = new ActionCommand(o => this.YBResults(), 500);
             this.CommandYDReversal = new ActionCommand(this.OnCommandYDReversal, 500);
-            this.MxDuiZhangYDCommand = new ActionCommand(this.OnMxDuiZhangYDCommand, 500);
-            this.SearchReversalCommand = new ActionCommand(this.OnSearchReversalCommand, 500);
-            this.ExportCommand = new ActionCommand(this.OnExportCommand, 500);
+            this.MxDuiZhangYDCommand = new ActionCommand(o => this.YBResultYDs(), 500);
+            this.SearchReversalCommand = new ActionCommand(o => this.Duizhang(), 500);
+            this.ExportCommand = new ActionCommand(o => this.OutExcel(), 500);
         }
         public ICommand SearchCommand
         {
@@ -235,7 +236,7 @@ namespace RenneZa.His.YiBao.Fragments
                 this.SetValue(value);
             }
         }
-        public List<object> MxJieSuanYDList
+        public List<dynamic> MxJieSuanYDList
         {
             get
             {
@@ -257,7 +258,7 @@ namespace RenneZa.His.YiBao.Fragments
                 this.SetValue(value);
             }
         }
-        public List<object> GsMxJieSuanList
+        public List<dynamic> GsMxJieSuanList
         {
             get
             {
@@ -301,7 +302,7 @@ namespace RenneZa.His.YiBao.Fragments
                 this.SetValue(value);
             }
         }
-        public List<object> YBResultAllList
+        public List<dynamic> YBResultAllList
         {
             get
             {

@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Fragments
             // Set before Init so the model already holds this fragment.
             Model.Fragment = this;
 
-            Model.Init();
+            Model.LoadDictionaries();
         }
 
         /// <summary>

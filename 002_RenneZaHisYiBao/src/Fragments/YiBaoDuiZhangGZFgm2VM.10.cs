@@ -10,11 +10,8 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Emr;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Service;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -24,7 +21,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// As an async void method, nothing awaits it, so every failure must be handled by the
         /// catch below rather than by a caller.
         /// </summary>
-        private async void LoadDictionaries()
+        internal async void LoadDictionaries()
         {
             PanelLoader panelLoader = new PanelLoader
             {
@@ -94,7 +91,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg(StringTable.StringLookup.Lookup(394594) + ex.Message, IconType.Warn0326Error);
+                ShowErrorMsg(StringTable.StringLookup.Lookup(394594) + ex.Message, IconType.Error);
             }
             finally
             {

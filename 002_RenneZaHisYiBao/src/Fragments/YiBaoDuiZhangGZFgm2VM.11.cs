@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Context;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
-using RenneZa.His.Common.WinCtrl;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 
@@ -59,13 +57,13 @@ namespace RenneZa.His.YiBao.Fragments {
         public async void Query() {
             // These checks run before the loading box is shown, so returning here needs no Hide.
             if (JieSuanList == null || JieSuanList.Count==0) {
-                ShowErrorMsg("对账信息为空", IconType.警示);
+                ShowErrorMsg("对账信息为空", IconType.Warning);
                 return;
             }
 
             // Settlements with clearing type "0" (monthly) are refused before any request is sent.
             if (string.Equals(QingSuanType, "0")) {
-                ShowErrorMsg("清算类型为月度清算的数据,不能发起对账清算", IconType.警示);
+                ShowErrorMsg("清算类型为月度清算的数据,不能发起对账清算", IconType.Warning);
                 return;
             }
 
@@ -155,7 +153,7 @@ namespace RenneZa.His.YiBao.Fragments {
                 // Rejects zero, negative and non-numeric insured regions before the int.Parse
                 // below can throw.
                 if (!int.TryParse(YBType, out int index) || index <= 0) {
-                    ShowErrorMsg("参保地区不正确", IconType.警示);
+                    ShowErrorMsg("参保地区不正确", IconType.Warning);
                     return;
                 }
                 Loading?.Show("请求获取数据中,请稍等...");

@@ -136,7 +136,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         private void OnSearchCommand(object obj)
         {
-            LoadJieSuanData();
+            DoSearch();
         }
 
         private void IsFilterChange(bool isCheck)

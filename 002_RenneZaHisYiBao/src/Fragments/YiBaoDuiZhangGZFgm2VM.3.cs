@@ -7,12 +7,7 @@ using RenneZa.His.YiBao.Service;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Dialog;
-using RenneZa.His.Wpf.Core;
 using System.Dynamic;
-using RenneZa.Controls.Pagination;
-using RenneZa.HIS.WPF.Helpers;
-using RenneZa.His.YiBao.Reports;
 using System.Windows.Forms;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 
@@ -82,6 +77,7 @@ namespace RenneZa.His.YiBao.Fragments
                 WdWinUtils.Alert(ex.Message, "撤销提醒");
             }
         }
+#if false // calls a framework the program does not have (_DialogManager, DialogParam, YBDateRange, WpfCommonExHelper, INPOIExportHelper); the page's commands run QueryYBZongZhangYD, YiDiDuiZhangQuery and Export
         /// <summary>
         /// 医保门诊异地取消
         /// </summary>
@@ -119,6 +115,8 @@ namespace RenneZa.His.YiBao.Fragments
                 }
             });
         }
+#endif
+#if false // calls a framework the program does not have (_DialogManager, DialogParam, YBDateRange, WpfCommonExHelper, INPOIExportHelper); the page's commands run QueryYBZongZhangYD, YiDiDuiZhangQuery and Export
         /// <summary>
         /// 医保 缴费取消 
         /// </summary>
@@ -157,6 +155,8 @@ namespace RenneZa.His.YiBao.Fragments
                 }
             });
         }
+#endif
+#if false // calls a framework the program does not have (_DialogManager, DialogParam, YBDateRange, WpfCommonExHelper, INPOIExportHelper); the page's commands run QueryYBZongZhangYD, YiDiDuiZhangQuery and Export
         /// <summary>
         /// 医保导出
         /// </summary>
@@ -231,5 +231,6 @@ namespace RenneZa.His.YiBao.Fragments
                 INPOIExportHelper.ToExcel(dataTable);
             });
         }
+#endif
     }
 }

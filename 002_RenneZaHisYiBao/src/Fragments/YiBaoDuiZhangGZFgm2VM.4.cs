@@ -2,12 +2,8 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using BribeFen.Helper;
-using RenneZa.Apis.YiBao.YiDengJi;
-using RenneZa.Apis.YiBao.YiDuiZhang;
 using RenneZa.Common.Fragments;
 using System.Windows.Controls;
-using RenneZa.Models.YiBao;
 
 namespace RenneZa.His.YiBao.Fragments
 {

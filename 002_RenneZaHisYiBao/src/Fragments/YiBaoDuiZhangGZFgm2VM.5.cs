@@ -7,25 +7,11 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utility;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.DataDict;
-using RenneZa.His.YiBao.Utility;
-using RenneZa.Models;
-using RenneZa.Models.Base;
-using RenneZa.Models.Operation;
-using RenneZa.Models.Query;
-using RenneZa.Models.View;
-using RenneZaHIS.Core.BLL;
-using YiBao_Service_Unified;
 using RenneZa.Api.V2;
 using Renneza.Service.Client;
-using RenneZa.His.YiBao.Common;
-using RenneZa.Models.Params;
-using RenneZa.Base;
 using System.Linq.Expressions;
-using YiBao.Models;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 
@@ -35,7 +21,7 @@ namespace RenneZa.His.YiBao.Fragments
     {
         #region 附加属性
 
-        public override string Title
+        public new string Title
         {
             get
             {
@@ -46,7 +32,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// <summary>
         /// The dialog size is returned as text, for example "800" wide by "600" high.
         /// </summary>
-        public override string ModalWidth
+        public string ModalWidth
         {
             get
             {
@@ -54,7 +40,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
-        public override string ModalHeight
+        public string ModalHeight
         {
             get
             {
@@ -63,8 +49,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
         #endregion
 
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             /// <summary>
             /// A null name marks each argument as positional.

@@ -7,8 +7,7 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class YiBaoDuiZhangGZFgm2VM : ModalViewModel
     {
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             /// <summary>
             /// Checks the three conditions in order on a runtime-bound record. Any member missing

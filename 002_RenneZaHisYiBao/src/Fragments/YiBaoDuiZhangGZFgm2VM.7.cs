@@ -14,31 +14,14 @@ using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.DomainTask;
 using RenneZa.Api.V2.Messages;
-using RenneZa.Api.V2.Security;
-using RenneZa.Api.V2.Services;
 using RenneZa.Common;
-using RenneZa.Common.AttachProperties;
 using RenneZa.Common.Controls;
-using RenneZa.Common.DynamicDialog;
-using RenneZa.Common.DynamicWindow;
-using RenneZa.Common.EnumUI;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Logger;
-using RenneZa.Common.Models.Local;
-using RenneZa.Common.Models.Online;
-using RenneZa.Common.Service;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Utils.ClrEx;
-using RenneZa.Common.Windows;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.VMs;
 using RenneZa.His.Models;
-using RenneZa.His.ServiceCommon;
-using RenneZa.His.YiBao.Entity;
 using log4net;
 
 #endregion
@@ -95,11 +78,13 @@ namespace RenneZa.His.YiBao.Fragments
                 return toBool.Target(toBool, compare.Target(compare, typeof(string), first, second));
             }
 
+#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.5.cs
             private static CSharpArgumentInfo Arg(CSharpArgumentInfoFlags flags)
             {
                 // A null name makes the argument positional.
                 return CSharpArgumentInfo.Create(flags, null);
             }
+#endif
 
             private static CallSite<Func<CallSite, object, bool>> CreateBoolConvert()
             {

@@ -8,17 +8,19 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.MessageCenter;
 
 namespace RenneZa.His.YiBao.Fragments
 {
     public partial class YiBaoDuiZhangGZFgm2VM : ModalViewModel
     {
+#if false // repeat: ctor() is built from YiBaoDuiZhangGZFgm2VM.cs
         public YiBaoDuiZhangGZFgm2VM()
         {
 
         }
+#endif
 
+#if false // belongs to a platform-file export the program does not have (SftlbmFilter, PrintCommand, HisApp, MessageCenter2); SearchCommand is a command, not dates
         public YiBaoDuiZhangGZFgm2VM(string filePath, string sftlbm, string beginDate, string endDate)
         {
             SftlbmFilter = sftlbm;
@@ -48,9 +50,9 @@ namespace RenneZa.His.YiBao.Fragments
 
 
         }
+#endif
 
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             private static readonly ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>> memberSites =
                 new ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>>();

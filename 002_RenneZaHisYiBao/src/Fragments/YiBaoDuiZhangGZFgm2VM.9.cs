@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.Controls;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Fragments
@@ -16,12 +15,13 @@ namespace RenneZa.His.YiBao.Fragments
         /// Reads settlement-record members through dynamic binding and turns them into decimals or
         /// flag results. Every call site is static, so all instances share them.
         /// </summary>
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             private static readonly object SiteLock = new object();
             private static readonly Dictionary<int, CallSite<Func<CallSite, object, object>>> MemberSites = new Dictionary<int, CallSite<Func<CallSite, object, object>>>();
+#if false // repeat: numberSite is built from YiBaoDuiZhangGZFgm2VM.8.cs
             private static CallSite<Func<CallSite, Type, object, object>> numberSite;
+#endif
             private static CallSite<Func<CallSite, object, decimal>> decimalSite;
             private static CallSite<Func<CallSite, Type, object, string, object>> stringSite;
             private static CallSite<Func<CallSite, object, object>> notSite;

@@ -4,9 +4,7 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Api;
-using RenneZa.His.Models.YiBao;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -17,10 +15,12 @@ namespace RenneZa.His.YiBao.Fragments
 	{
 		private YiBaoDuiZhangGZFgm2 reconciliationFragment;
 		private YBContextVM YBPanelVM;
+#if false // repeat: IsHaveRefund is built from YiBaoDuiZhangGZFgm2VM.2.cs
 		/// <summary>
 		 /// 是否查询到退款数据
 		/// </summary>
 		public bool IsHaveRefund{ get; set; }
+#endif
 		/// <summary>
 		/// This is a plain field with no change notification, unlike the properties stored through
 		/// SetValue.
@@ -42,14 +42,14 @@ namespace RenneZa.His.YiBao.Fragments
 			// Every command is built here, so reading a command property after construction never
 			// returns an unset value.
 			SearchCommand = new ActionCommand(this.OnSearchCommand,500);
-			DuiZhangCommand = new ActionCommand(this.OnDuiZhangCommand,500);
+			DuiZhangCommand = new ActionCommand(o => this.Query(),500);
 			CommandReversal = new ActionCommand(this.OnCommandReversal,500);
-			MxDuiZhangCommand = new ActionCommand(this.OnMxDuiZhangCommand,500);
+			MxDuiZhangCommand = new ActionCommand(o => this.QueryYBZongZhang(),500);
 			
 			CommandYDReversal = new ActionCommand(this.OnCommandYDReversal,500);
-			MxDuiZhangYDCommand = new ActionCommand(this.OnMxDuiZhangYDCommand,500);
-			SearchReversalCommand = new ActionCommand(this.OnSearchReversalCommand, 500);
-			ExportCommand=new ActionCommand(this.OnExportCommand, 500);
+			MxDuiZhangYDCommand = new ActionCommand(o => this.QueryYBZongZhangYD(),500);
+			SearchReversalCommand = new ActionCommand(o => this.YiDiDuiZhangQuery(), 500);
+			ExportCommand=new ActionCommand(o => this.Export(), 500);
 			
 		}
 		/// <summary>
@@ -224,7 +224,7 @@ namespace RenneZa.His.YiBao.Fragments
 		/// <summary>
 		/// 已选中收费项目
 		/// </summary>
-		public object SelYBResultItem
+		public dynamic SelYBResultItem
 		{
 			get{return GetValue("SelYBResultItem");}
 			set{

@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Fragments
     public partial class YiBaoDuiZhangGZFgm2VM : ModalViewModel
     {
         [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             /// <summary>
             /// The member names come from lookup keys. These sites are static, so each is bound
@@ -132,10 +132,12 @@ namespace RenneZa.His.YiBao.Fragments
                     new[] { Arg(CSharpArgumentInfoFlags.None) }));
             }
 
+#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.5.cs
             private static CSharpArgumentInfo Arg(CSharpArgumentInfoFlags flags)
             {
                 return CSharpArgumentInfo.Create(flags, null);
             }
+#endif
         }
     }
 }

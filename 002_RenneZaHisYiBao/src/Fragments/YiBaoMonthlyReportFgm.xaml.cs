@@ -188,7 +188,7 @@ public partial class YiBaoMonthlyReportFgm
         // Columns come only from the result, since auto-generation is off; clearing stops columns
         // from an earlier query piling up.
         dgInfo.Columns.Clear();
-        dgInfo.ItemsSource = reslt.DataList;
+        dgInfo.ItemsSource = (System.Collections.IEnumerable)reslt.DataList;
         foreach (var item in reslt.ShowFields)
         {
             dgInfo.Columns.Add(new DataGridTextColumn { Header = item.Value, Binding = new System.Windows.Data.Binding(item.Key) });

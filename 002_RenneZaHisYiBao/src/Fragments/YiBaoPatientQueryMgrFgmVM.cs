@@ -8,18 +8,13 @@ using System.Windows.Input;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
-using RenneZa.Common.Interface;
-using RenneZa.Service.Client;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
-using RenneZa.His.WinTool;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Utils;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.Controller;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -210,7 +205,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("初始化異常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("初始化異常：" + e.Message, IconType.Error);
             }
             finally
             {
@@ -232,7 +227,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // before any service is created.
                 if (YBType == null || !int.TryParse(YBType, out intType) || intType <= 0)
                 {
-                    ShowErrorMsg("请选择“医保区域”！", IconType.ERROR);
+                    ShowErrorMsg("请选择“医保区域”！", IconType.Error);
                     return;
                 }
                 YBZhuYuanPatientQueryParams param = new YBZhuYuanPatientQueryParams();
@@ -250,11 +245,11 @@ namespace RenneZa.His.YiBao.Fragments
                 // LoadType is set only after a successful query. "1" enables the admission and
                 // discharge undo commands.
                 LoadType = "1";
-                ShowErrorMsg(string.Format("查询成功！共查询数据数量：{0}", QueryResult.PatientList.Count), IconType.SUCCESS);
+                ShowErrorMsg(string.Format("查询成功！共查询数据数量：{0}", QueryResult.PatientList.Count), IconType.Success);
             }
             catch (Exception e)
             {
-                ShowErrorMsg("查询异常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("查询异常：" + e.Message, IconType.Error);
             }
         }
         /// <summary>
@@ -268,7 +263,7 @@ namespace RenneZa.His.YiBao.Fragments
                 int intType;
                 if (YBType == null || !int.TryParse(YBType, out intType) || intType <= 0)
                 {
-                    ShowErrorMsg("请选择“医保区域”！", IconType.ERROR);
+                    ShowErrorMsg("请选择“医保区域”！", IconType.Error);
                     return;
                 }
                 YBZhuYuanPatientQueryParams param = new YBZhuYuanPatientQueryParams();
@@ -282,11 +277,11 @@ namespace RenneZa.His.YiBao.Fragments
                 // "2" marks a settlement list, which is the only state in which
                 // OnJieSuanUndoCommand proceeds.
                 LoadType = "2";
-                ShowErrorMsg(string.Format("查询成功！共查询数据数量：{0}", QueryResult.PatientList.Count), IconType.SUCCESS);
+                ShowErrorMsg(string.Format("查询成功！共查询数据数量：{0}", QueryResult.PatientList.Count), IconType.Success);
             }
             catch (Exception e)
             {
-                ShowErrorMsg("查询异常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("查询异常：" + e.Message, IconType.Error);
             }
         }
 
@@ -306,12 +301,12 @@ namespace RenneZa.His.YiBao.Fragments
             // The checks run in a fixed order: list type, selected row, user confirmation, then
             // service setup. No insurance call is made until all of them pass.
             if (!"1".Equals(LoadType)){
-                ShowErrorMsg("请先查询住院登记！", IconType.ERROR);
+                ShowErrorMsg("请先查询住院登记！", IconType.Error);
                 return;
             }
             if (YBPatient == null)
             {
-                ShowErrorMsg("请选择需撤销登记的病人！", IconType.ERROR);
+                ShowErrorMsg("请选择需撤销登记的病人！", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("是否确认执行病人（" + YBPatient.PatientName + "）的医保撤销住院登记操作？", "确认") != MessageBoxResult.Yes)
@@ -341,19 +336,19 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("医保撤销住院登记操作执行异常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("医保撤销住院登记操作执行异常：" + e.Message, IconType.Error);
             }
         }
         private void OnDeleteChuYuanCommand(object obj)
         {
             if (!"1".Equals(LoadType))
             {
-                ShowErrorMsg("请先查询住院登记！", IconType.ERROR);
+                ShowErrorMsg("请先查询住院登记！", IconType.Error);
                 return;
             }
             if (YBPatient == null)
             {
-                ShowErrorMsg("请选择需撤销登记的病人！", IconType.ERROR);
+                ShowErrorMsg("请选择需撤销登记的病人！", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("是否确认执行病人（" + YBPatient.PatientName + "）的医保撤销出院登记操作？", "确认") != MessageBoxResult.Yes)
@@ -379,19 +374,19 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("医保撤销出院登记操作执行异常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("医保撤销出院登记操作执行异常：" + e.Message, IconType.Error);
             }
         }
         private void OnJieSuanUndoCommand(object obj)
         {
             if (!"2".Equals(LoadType))
             {
-                ShowErrorMsg("请先查询住院结算！", IconType.ERROR);
+                ShowErrorMsg("请先查询住院结算！", IconType.Error);
                 return;
             }
             if (YBPatient == null)
             {
-                ShowErrorMsg("请选择需撤销结算登记的病人！", IconType.ERROR);
+                ShowErrorMsg("请选择需撤销结算登记的病人！", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("是否确认执行病人（" + YBPatient.PatientName + "）住院结算撤销操作？", "确认") != MessageBoxResult.Yes)
@@ -413,7 +408,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("住院结算撤销操作执行异常：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("住院结算撤销操作执行异常：" + e.Message, IconType.Error);
             }
         }
 
@@ -427,14 +422,14 @@ namespace RenneZa.His.YiBao.Fragments
             int intType;
             if (YBType == null || !int.TryParse(YBType, out intType) || intType <= 0)
             {
-                ShowErrorMsg("請選擇“醫保區域”！", IconType.ERROR);
+                ShowErrorMsg("請選擇“醫保區域”！", IconType.Error);
                 return null;
             }
             YBService YBService = YBService.New(intType, YBPanelVM.NewContext(), true);
             YBPatient Patient = YBService.GetPatient();
             if (Patient == null)
             {
-                ShowErrorMsg("醫保病人信息獲取不到，請先查詢最新信息！", IconType.ERROR);
+                ShowErrorMsg("醫保病人信息獲取不到，請先查詢最新信息！", IconType.Error);
                 return null;
             }
             else
@@ -443,7 +438,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // confirmed. The panel's patient Id must equal the row's YiBaoPatientId.
                 if (!Patient.Id.Equals(YBPatient.YiBaoPatientId))
                 {
-                    ShowErrorMsg("查詢的病人信息與當前病人信息不一致，不進行操作！\r查詢病人編號：" + YBPatient.YiBaoPatientId + "\r當前病人編號：" + Patient.Id + "\r當前病人姓名：" + YBPatient.PatientName + "！", IconType.ERROR);
+                    ShowErrorMsg("查詢的病人信息與當前病人信息不一致，不進行操作！\r查詢病人編號：" + YBPatient.YiBaoPatientId + "\r當前病人編號：" + Patient.Id + "\r當前病人姓名：" + YBPatient.PatientName + "！", IconType.Error);
                     return null;
                 }
                 // These values are written onto the selected row object itself, so they stay on

@@ -180,7 +180,7 @@ namespace RenneZa.His.YiBao.Fragments
                 PageTotal = pageData.Total;
                 ProjectList = pageData.DataList;
                 // If DataList is null, the count shows as blank rather than throwing.
-                ShowErrorMsg("共查询" + ProjectList?.Count + "项", IconType.Successful);
+                ShowErrorMsg("共查询" + ProjectList?.Count + "项", IconType.Success);
             }
             catch (Exception ex)
             {

@@ -4,8 +4,6 @@ using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.Common;
 using RenneZa.Common.Util;
-using ExtensionMethods.String;
-using RenneZa.His.BLL;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Api;
 using RenneZa.His.YiBao.Model;
@@ -13,10 +11,6 @@ using RenneZa.His.YiBao.Service;
 using RenneZa.Common.Constant;
 using RenneZa.His.Models.Db;
 using System.Threading.Tasks;
-using RenneZa.Common.Dlg.SimpleDlg;
-using RenneZa.His.Common.Dlg;
-using RenneZa.Common.Dlg;
-using RenneZa.His.DAL;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -148,7 +142,7 @@ namespace RenneZa.His.YiBao.Fragments
                 try
                 {
                     await HisYiBaoApi.QingSuanSave(param, record, ybDataList, new List<Dictionary<string, object>>());
-                    ShowErrorMsg("结算成功!", IconType.成功);
+                    ShowErrorMsg("结算成功!", IconType.Success);
                 }
                 catch (Exception exMy)
                 {

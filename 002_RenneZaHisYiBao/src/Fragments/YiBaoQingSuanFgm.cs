@@ -3,35 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using RenneZa.Common.Annotations;
-using RenneZa.Common.DataBase;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Managers;
-using RenneZa.Common.Models;
-using RenneZa.Common.ViewModels;
 using RenneZa.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Bean;
 using RenneZa.Emr;
-using RenneZa.His.Models.Statistic;
-using RenneZa.His.Models.Pay;
-using RenneZa.His.YiBao.Bean;
-using RenneZa.His.Models.Cri;
-using BribeFen.EntLib.Common.Data;
-using RenneZa.His.Models.Bean.Pay;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Grfwpt;
-using RenneZa.Common.Helpers;
-using BribeFen.EntLib.Common.Configuration;
-using BribeFen.EntLib.Common.Data.Common;
 using RenneZa.Emr.Models;
-using Net = RenneZa.Api.V2.Net;
 using Newtonsoft.Json;
 using RenneZa.His.Common;
 using System.Windows.Markup;
-using static RenneZa.Common.Controls.PathIconControl;
-using RenneZa.His.Models.DataStatistics;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -55,7 +35,7 @@ namespace RenneZa.His.YiBao.Fragments
             this.Model.Init();
         }
 
-        public override void PostParams(dynamic type)
+        public void PostParams(dynamic type)
         {
             // A null or non-NameValueCollection argument becomes an empty collection, which leaves
             // clearing enabled.

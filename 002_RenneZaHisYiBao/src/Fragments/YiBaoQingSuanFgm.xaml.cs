@@ -6,12 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using RenneZa.Common;
-using RenneZa.Common.Bean.Db;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.UiControls;
 using RenneZa.Controls;
-using RenneZa.Common.Control;
 using RenneZa.Common.Fragments;
 using System.Windows.Media.Animation;
 using RenneZa.His.Models;
@@ -19,27 +16,15 @@ using RenneZa.His.Common;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2;
 using Newtonsoft.Json;
-using static RenneZa.His.Models.Db.HisDoctor;
-using RenneZa.His.Models.Views;
-using RenneZa.His.Models.Dtos;
 using System.Net.NetworkInformation;
 using System.Linq;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Utils;
 using RenneZa.His.Models.Db;
 using System.Net.Http.Headers;
 using System.Net.Http;
 
-using RenneZa.Pad.Fragments;
-using RenneZa.Api.V2.His.Api.Views;
-using RenneZa.Api.V2.Consts;
-using RenneZa.Api.V2.His.Api.Sub;
-using RenneZa.His.Models.Dtos.Yb;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Api.V2.His.HealthCard.Yb.Sub;
-using RenneZa.His.Common.HealthCard.YbJsdModel;
-using RenneZa.His.Common.Utils;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -157,7 +142,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // The list is assigned before the totals are parsed, so if a parse fails the new
                 // records show while the totals keep their earlier values.
                 JieSuanList = JieSuanData;
-                ShowErrorMsg(string.Format("查询成功，共查询到{0}条结算记录", JieSuanList.Count), IconType.SUCCESS);
+                ShowErrorMsg(string.Format("查询成功，共查询到{0}条结算记录", JieSuanList.Count), IconType.Success);
 
                 // Each record adds totalCost plus deyCost; records of 100 + 20 and 50 + 0 give
                 // 170. Decimal.Parse throws on a null, empty or non-numeric field, which aborts

@@ -4,19 +4,13 @@ using System.Linq;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.ExtendMethod;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.Controls;
 using RenneZa.Controls.Excel;
-using RenneZa.Emr.Models.DataModels;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Config;
-using RenneZa.His.YiBao.Controls;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Services.Api;
 
 namespace RenneZa.His.YiBao.Fragments
 {

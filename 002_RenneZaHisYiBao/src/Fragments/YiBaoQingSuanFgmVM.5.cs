@@ -4,19 +4,15 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
-using RenneZa.His.Models.Med;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.Api.V2;
 using RenneZa.His.Models.View;
-using RenneZa.Api.V2.Constants;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.YiBao.Api;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Constant;
 using Newtonsoft.Json.Linq;
@@ -26,7 +22,7 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class YiBaoQingSuanFgmVM : ModalViewModel
     {
-        public override async void OnLoaded()
+        public async void OnLoaded()
         {
             YBResultList = null;
             YBQingSuanParam ybParam = new YBQingSuanParam();

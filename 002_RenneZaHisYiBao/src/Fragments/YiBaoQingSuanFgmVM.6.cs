@@ -86,7 +86,7 @@ namespace RenneZa.His.YiBao.Fragments
                     await HisYiBaoApi.QingSuanUndo(YBType, SelQingSanRecItem.SerialNumber.ToString());
                 }
                 //提示清算操作成功
-                ShowErrorMsg("清算撤销操作已完成!", IconType.Done);
+                ShowErrorMsg("清算撤销操作已完成!", IconType.Success);
                 SearchCommand.Execute(null);
             }
             catch (Exception ex)

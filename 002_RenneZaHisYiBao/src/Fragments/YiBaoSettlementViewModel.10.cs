@@ -1,21 +1,12 @@
 using System;
 using System.Threading.Tasks;
-using RenneZa.His.Services;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Command;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Views;
-using RenneZa.Common.Commands;
-using RenneZa.His.Controls.ExcelGridView;
-using RenneZa.Common.DataGrids;
 using RenneZa.Common;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Controls;
 using System.Windows;
-using Hospital.Common.DataConvert.ModelConvert;
-using Hospital.Common.OperatingTable;
 
 namespace RenneZa.His.YiBao.Fragments
 {

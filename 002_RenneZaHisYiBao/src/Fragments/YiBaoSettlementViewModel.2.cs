@@ -6,15 +6,11 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Xml.Serialization;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.Common.Models;
-using RenneZa.Common.Commands;
 
 using Models = RenneZa.His.Models;
 using Services = Renneza.Service.Client;
 using RenneZa.Common;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ServiceReferenceHelper;
 using System.IO;
 using System.Security.Cryptography;
 using Renneza.Service.Client;

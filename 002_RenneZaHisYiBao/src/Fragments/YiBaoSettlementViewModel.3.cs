@@ -5,17 +5,11 @@ using RenneZa.His.Common;
 using Newtonsoft.Json;
 using RenneZa.Common;
 using System.Web.Services.Protocols;
-using RenneZa.Model;
 using System.Xml.Serialization;
 using RenneZa.Controls;
-using RenneZa.His.YiBao.Entity;
-using RenneZa.His.YiBao.Utils;
 using log4net;
-using RenneZa.Controls.Adorners;
-using RenneZa.Controls.Views;
 using System.Windows.Controls;
 using System.Windows;
-using RenneZa.His.YiBao.Models;
 
 namespace RenneZa.His.YiBao.Fragments
 {

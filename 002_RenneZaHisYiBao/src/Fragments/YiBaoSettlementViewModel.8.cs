@@ -12,10 +12,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.GuangZhou.ApiWrapper;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Entity;
-using RenneZa.His.YiBao.Entity.BO.Outpatient.GZ;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Fragments {

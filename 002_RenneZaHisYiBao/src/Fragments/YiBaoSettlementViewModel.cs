@@ -7,17 +7,11 @@ using System.Windows.Input;
 
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.Yibao;
 using RenneZa.Controls;
-using RenneZa.Controls.VM;
-using RenneZa.Common.Printing;
 
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.NarModels;
-using RenneZa.His.Common.DbMapping;
-using RenneZa.Service.Client;
 using TW = System.Threading.Tasks.Task;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;

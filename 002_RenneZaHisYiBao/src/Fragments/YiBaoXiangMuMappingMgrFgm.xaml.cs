@@ -5,10 +5,7 @@ using RenneZa.His.Common;
 using RenneZa.Controls;
 using System.Windows.Threading;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Delegates;
-using RenneZa.His.YiBao.TingZhenSvc;
 using RenneZa.Common;
-using RenneZa.People.Person.FileCrop.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {

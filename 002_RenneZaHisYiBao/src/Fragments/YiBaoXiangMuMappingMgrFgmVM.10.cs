@@ -11,15 +11,11 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Navigation;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Dao;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Views;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -1,10 +1,7 @@
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Delegates;
-using RenneZa.His.YiBao.TingZhenSvc;
 using RenneZa.Common;
-using RenneZa.People.Person.FileCrop.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {

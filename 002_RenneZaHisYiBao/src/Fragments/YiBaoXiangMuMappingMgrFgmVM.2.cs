@@ -5,13 +5,8 @@ using System.Windows.Forms;
 using RenneZa.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common;
-using RenneZa.Controls.Common;
-using RenneZa.HIS.WebReference;
-using RenneZa.Model;
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;
-using RenneZa.HIS.WinForm.Model;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments

@@ -5,22 +5,16 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.IO;
 using Microsoft.CSharp.RuntimeBinder;
-using WD = RenneZa.His.YiBao.WebDictData;
 
 
 using RenneZa.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 
-using RenneZa.His.Controls.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Messages;
-using RenneZa.Models;
 
 using RenneZa.Api.V2;
-using YBWebService;
-using HZHWebService;
 
 
 namespace RenneZa.His.YiBao.Fragments

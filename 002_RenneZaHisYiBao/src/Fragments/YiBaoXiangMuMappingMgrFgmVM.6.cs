@@ -7,17 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Microsoft.CSharp.RuntimeBinder;
-using BribeFen.Bll;
-using BribeFen.Models;
-using BribeFen.Service.Client;
-using RenneZa.Common.ExpandData;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.HisExpandData;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Yibao;
 using RenneZa.His.Models;
-using RenneZa.Mvvm;
 
 namespace RenneZa.His.YiBao.Fragments
 {

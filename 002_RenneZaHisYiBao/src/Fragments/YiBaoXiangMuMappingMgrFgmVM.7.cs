@@ -8,23 +8,17 @@ using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.Common;
-using RenneZa.Common.Bindings;
-using RenneZa.Common.Events;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.WDDriver.Api;
 using RenneZa.Common.WDDriver.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.ViewModel;
 
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common.Constant;
 using RenneZa.His.YiBao;
-using BribeFen.TUIControl;
 using RenneZa.His.YiBao.Api;
-using RenneZa.Emr.Api;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -181,7 +175,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 if (postDataList.Count == 0)
                 {
-                    this.ShowMessage("医保项目已添加，请勿重复添加", IconType.Question);
+                    this.ShowMessage("医保项目已添加，请勿重复添加", IconType.Info);
                     return;
                 }
                 parent.IsList = true;
@@ -239,7 +233,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 if (postDataList.Count == 0)
                 {
-                    this.ShowMessage("该手术项目已添加，请勿重复添加", IconType.Question);
+                    this.ShowMessage("该手术项目已添加，请勿重复添加", IconType.Info);
                     return;
                 }
                 parent.IsList = true;
@@ -295,7 +289,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 if (postDataList.Count == 0)
                 {
-                    this.ShowMessage("该诊断项目已添加，请勿重复添加", IconType.Question);
+                    this.ShowMessage("该诊断项目已添加，请勿重复添加", IconType.Info);
                     return;
                 }
                 parent.IsList = true;
@@ -352,7 +346,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 if (postDataList.Count == 0)
                 {
-                    this.ShowMessage("该门外诊统筹已添加，请勿重复添加", IconType.Question);
+                    this.ShowMessage("该门外诊统筹已添加，请勿重复添加", IconType.Info);
                     return;
                 }
                 parent.IsList = true;

@@ -7,24 +7,15 @@ using RenneZa.Common.Fragments;
 using RenneZa.Api.V2;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Dictionary;
 using RenneZa.His.YiBao.Model;
 using Renneza.Service.Client.Data;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Api.Resp;
 using BribeFen.TDataDriver;
-using RenneZa.Common.Utils;
 using RenneZa.Common.Constant;
-using RenneZa.His.YiBao.Request;
-using RenneZa.His.YiBao.Response;
-using RenneZa.His.YiBao.Response.BaseResponse;
-using BribeFen.TDataDriver.iMatic;
 using RenneZa.Controls;
 using System.Windows.Controls;
 using RenneZa.Api.V2.His;
-using RenneZa.His.YiBao.Windows.XiangMuMapping;
 using System.Threading;
-using RenneZa.His.YiBao.Dictionary.YBClass;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -71,7 +62,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"查询出错:{ex.Message}", IconType.Abnormal);
+                ShowErrorMsg($"查询出错:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -79,7 +70,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
-        protected override async void Page_change(int index)
+        protected async void Page_change(int index)
         {
             WdProgress.Start(Thread.CurrentThread.ManagedThreadId, WaitMessage = "加载中");
             try
@@ -99,7 +90,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"查询出错:{ex.Message}", IconType.Abnormal);
+                ShowErrorMsg($"查询出错:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -158,19 +149,19 @@ namespace RenneZa.His.YiBao.Fragments
                                 switch (((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.Code)
                                 {
                                     case "0":
-                                        ShowSuccessMsg("上传成功", IconType.Accept);
+                                        ShowSuccessMsg("上传成功", IconType.Success);
                                         // This blocks the worker thread for one second after each
                                         // success, so 10 successful items take at least 10
                                         // seconds.
                                         System.Threading.Tasks.Task.Delay(1000).Wait();
                                         break;
                                     default:
-                                        ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.ErrMsg}", IconType.Abnormal);
+                                        ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.ErrMsg}", IconType.Error);
                                         break;
                                 }
                                 break;
                             default:
-                                ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Abnormal);
+                                ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Error);
                                 break;
                         }
                     }
@@ -180,7 +171,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg($"上传出错:{ex.Message}", IconType.Abnormal);
+                    ShowErrorMsg($"上传出错:{ex.Message}", IconType.Error);
                 }
                 finally
                 {
@@ -226,16 +217,16 @@ namespace RenneZa.His.YiBao.Fragments
                                 switch (((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.Code)
                                 {
                                     case "0":
-                                        ShowSuccessMsg("上传成功", IconType.Accept);
+                                        ShowSuccessMsg("上传成功", IconType.Success);
                                         System.Threading.Tasks.Task.Delay(1000).Wait();
                                         break;
                                     default:
-                                        ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.ErrMsg}", IconType.Abnormal);
+                                        ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp2.Resp)).Resp.ErrMsg}", IconType.Error);
                                         break;
                                 }
                                 break;
                             default:
-                                ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Abnormal);
+                                ShowErrorMsg($"上传失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Error);
                                 break;
                         }
                     }
@@ -243,7 +234,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg($"上传出错:{ex.Message}", IconType.Abnormal);
+                    ShowErrorMsg($"上传出错:{ex.Message}", IconType.Error);
                 }
                 finally
                 {
@@ -281,13 +272,13 @@ namespace RenneZa.His.YiBao.Fragments
                         switch ((UploadResponse)Api.JsonUtil.ParseObject<UploadResponse>(resp.Resp))
                         {
                             case UploadResponse.Succeeded:
-                                ShowSuccessMsg("审核成功", IconType.Accept);
+                                ShowSuccessMsg("审核成功", IconType.Success);
                                 // This blocks the worker thread for one second per successfully
                                 // audited item.
                                 Task.Delay(1000).Wait();
                                 break;
                             default:
-                                ShowErrorMsg($"审核失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Abnormal);
+                                ShowErrorMsg($"审核失败:{((ResponseBase)Api.JsonUtil.ParseObject<ResponseBase>(resp.Resp)).Resp.ErrMsg}", IconType.Error);
                                 break;
                         }
                     }
@@ -295,7 +286,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg($"审核出错:{ex.Message}", IconType.Abnormal);
+                    ShowErrorMsg($"审核出错:{ex.Message}", IconType.Error);
                 }
                 finally
                 {
@@ -304,9 +295,11 @@ namespace RenneZa.His.YiBao.Fragments
             });
            
         }
+#if false // repeat: ctor() is built from YiBaoXiangMuMappingMgrFgmVM.cs
         public YiBaoXiangMuMappingMgrFgmVM()
         {
 
         }
+#endif
     }
 }

@@ -6,20 +6,9 @@ using BribeFen.TDataDriver;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Software;
 using RenneZa.Controls;
-using RenneZa.Controls.Waiting;
-using RenneZa.Emr.Common;
-using RenneZa.Emr.Models.Domain.Panelcfg;
-using RenneZa.Emr.Models.Orm.Panelcfg;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.info.HS000001;
-using RenneZa.His.Models.info.SY001021;
-using RenneZa.His.Models.info.WX000006;
-using RenneZa.His.Models.Orm.Panels.MC;
-using RenneZa.Service.Client;
-using Item = RenneZa.Service.Client.Item;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -12,12 +12,9 @@ using RenneZa.Common.Constant;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao;
-using RenneZa.Common.Interface;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
-using RenneZa.Api.Model;
 using RenneZa.His.YiBao.Api;
-using RenneZa.Api.V2.His.Model;
 using RenneZa.Api;
 
 namespace RenneZa.His.YiBao.Fragments
@@ -33,7 +30,7 @@ namespace RenneZa.His.YiBao.Fragments
             // not been shown yet.
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("目前没有可操作数据!", IconType.Information);
+                this.ShowMessage("目前没有可操作数据!", IconType.Info);
                 return;
             }
             try
@@ -55,7 +52,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     if (items.Count == 0)
                     {
-                        this.ShowMessage("目前没有可操作的数据!", IconType.Information);
+                        this.ShowMessage("目前没有可操作的数据!", IconType.Info);
                         return;
                     }
                 }
@@ -138,7 +135,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("目前没有可操作数据!", IconType.Information);
+                this.ShowMessage("目前没有可操作数据!", IconType.Info);
                 return;
             }
             try
@@ -154,7 +151,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                 if (items.Count == 0)
                 {
-                    this.ShowMessage("目前没有可操作的数据!", IconType.Information);
+                    this.ShowMessage("目前没有可操作的数据!", IconType.Info);
                     return;
                 }
 
@@ -222,7 +219,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("目前没有可操作数据!", IconType.Information);
+                this.ShowMessage("目前没有可操作数据!", IconType.Info);
                 return;
             }
             try
@@ -235,7 +232,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                 if (items.Count == 0)
                 {
-                    this.ShowMessage("目前没有可操作的数据!", IconType.Information);
+                    this.ShowMessage("目前没有可操作的数据!", IconType.Info);
                     return;
                 }
 

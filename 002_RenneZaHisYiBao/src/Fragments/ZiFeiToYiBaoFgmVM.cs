@@ -5,8 +5,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Model;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.Models.Custom;
-using RenneZa.Service.Client.Model.HisModel;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.Common;
-using RenneZa.Common.Printing;
 using System.Windows.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.His.Common;

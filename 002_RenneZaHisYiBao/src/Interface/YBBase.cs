@@ -32,7 +32,7 @@ namespace RenneZa.His.YiBao.Interface
 
         public virtual bool Validate(YBValidateType type, object data)
         {
-            if (type == YBValidateType.ValidateBeforeZhuYuanDengJi)
+            if (type == YBValidateType.ZhuYuanPatientInfo)
             {
                 // The context is read first so that every exception below can carry it.
                 YBContext context = GetContext();

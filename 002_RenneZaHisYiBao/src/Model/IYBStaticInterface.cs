@@ -31,7 +31,8 @@ namespace RenneZa.His.YiBao.Model
     }
     public enum YBValidateType
     {
-        ZhuYuanPatientInfo
+        ZhuYuanPatientInfo,
+        ZhuYuanDengJi
     }
 
     /// <summary>

@@ -118,7 +118,7 @@ namespace RenneZa.His.YiBao.Model
         /// <summary>
         /// 诊断列表
         /// </summary>
-        public List<object> DiagList;
+        public List<dynamic> DiagList;
         /// <summary>
         /// 医保病人信息
         /// </summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Web;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.YiBao.Model

@@ -32,6 +32,18 @@ namespace RenneZa.His.YiBao.Model {
             }
         }
         
+        /// <summary>The default group (the person's own data, not a disease).</summary>
+        public bool IsDefault { get; set; }
+
+        /// <summary>A group kept only for storage, not offered as a disease.</summary>
+        public bool IsStorage { get; set; }
+
+        /// <summary>病种名称</summary>
+        public string BingZhong { get; set; }
+
+        /// <summary>病种编码</summary>
+        public string BingZhongCode { get; set; }
+
         public YBPatientGroup() {
             this.sourceData = new System.Collections.Generic.Dictionary<string, object>();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RenneZa.Api.V2;
-using RenneZa.Common.Json;
 using Map = System.Collections.Generic.Dictionary<string, string>;
 
 namespace RenneZa.His.YiBao.Model

@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Model
         /// <summary>
         /// 病例属性
         /// </summary>
-        public Object CaseInfo { get; set; }
+        public dynamic CaseInfo { get; set; }
 
         /// <summary>
         /// 特殊病信息

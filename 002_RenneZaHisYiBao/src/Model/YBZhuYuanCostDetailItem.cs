@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Common;
 
 namespace RenneZa.His.YiBao.Model
 {
@@ -167,9 +166,19 @@ namespace RenneZa.His.YiBao.Model
         public string ChuYuanDaiYaoFlag = "";
 
         /// <summary>
-        /// 医院出费日期yyyyMMdd hh:mm:ss
+        /// 医院出费日期 yyyy-MM-dd HH:mm:ss
         /// </summary>
         public string ChuFangDate = "";
+
+        /// <summary>
+        /// 项目归类编码: the HIS code the patient's insurance properties are matched on
+        /// </summary>
+        public string ItemGCode { get; set; }
+
+        /// <summary>
+        /// 定价标志: the item type flag taken from the matching insurance property
+        /// </summary>
+        public string FixedPriceFlag { get; set; }
 
         // 扩展字段
         [JsonExtensionData]

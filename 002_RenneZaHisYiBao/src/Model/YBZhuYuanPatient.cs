@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using RenneZa.His.YiBao.HEIBDownLoad;
 using System.Windows.Markup;
 
 namespace RenneZa.His.YiBao.Model
@@ -541,6 +540,12 @@ namespace RenneZa.His.YiBao.Model
             get { return _DiagnosisList; }
             set { _DiagnosisList = value; }
         }
+
+        /// <summary>
+        /// 费用明细: the stay's cost lines handed to the insurance commands; empty until a caller
+        /// fills it.
+        /// </summary>
+        public List<YBZhuYuanCostDetailItem> Details { get; set; } = new List<YBZhuYuanCostDetailItem>();
 
         public string PatientId
         {

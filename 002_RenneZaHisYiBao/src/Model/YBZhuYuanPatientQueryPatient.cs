@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao.Model
         /// <summary>
         /// 结果数据
         /// </summary>
-        public object ResultData { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return wtl; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { wtl = value; } }
+        public dynamic ResultData { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return wtl; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { wtl = value; } }
 
         /// <summary>
         /// All three added properties start null until set.

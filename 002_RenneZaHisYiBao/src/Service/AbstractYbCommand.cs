@@ -1,11 +1,6 @@
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Log;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Dialogs;
-using RenneZa.Controls.Util;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;

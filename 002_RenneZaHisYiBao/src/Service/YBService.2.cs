@@ -1,9 +1,5 @@
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.DataCenter;
-using RenneZa.His.YiBao.DataCenter.Request;
-using RenneZa.His.YiBao.DataCenter.Response;
-using RenneZa.His.YiBao.DataCenter.Response.JieKouBao;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
@@ -14,21 +10,10 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Common.Validaters.Fys;
-using RenneZa.His.YiBao.DataCenter.Response.YiBaoGov;
-using RenneZa.His.YiBao.DataCenter.Response.DaLian;
 using Newtonsoft.Json;
 using RenneZa.Controls;
-using System.Web.Services;
-using RenneZa.His.Common.SoftStart;
 using System.Windows;
-using RenneZa.His.YiBao.Methods.BuilderOut;
-using RenneZa.Emr.Models.MedicalRecord;
 using RenneZa.Emr.Models;
-using RenneZa.Api.V2.His.Api.PatientCost;
-using RenneZa.Api.V2.His.Api.PatientCost.Validate.Ybs;
-using RenneZa.Api.V2.His.Common.Validaters.Ybs;
-using RenneZa.Api.V2.His.Common.Validaters;
 using System.Data;
 using DataTable = System.Data.DataTable;
 
@@ -324,13 +309,13 @@ namespace RenneZa.His.YiBao.Service
 
                 // The cached patient must exist and have an info group; otherwise the exception is
                 // wrapped as YBException below.
-                YBPatientGroup patientProperties = ybPatient.Groups.Find(x => x.Code == YBPatientGroup.InfoCode);
+                YBPatientGroup patientProperties = ybPatient.Groups.Find(x => x.Id == ybPatient.Id);
 
                 patientGroup.Add(patientProperties.Properties);
 
                 // Only the first property for each key is kept, so when the insurer output and the
                 // patient info share a key, the order in Properties decides which value survives.
-                patientGroup.Properties = patientGroup.Properties.GroupBy(y => y.Key).Select(z => z.FirstOrDefault()).ToList();
+                patientGroup.Properties = patientGroup.Properties.GroupBy(y => y.Code).Select(z => z.FirstOrDefault()).ToList();
 
                 var inputGroups = this.Context.GetData<List<YBInputPropertyGroup>>(YBDataProperty.YBInputParameters);
 
@@ -593,66 +578,9 @@ namespace RenneZa.His.YiBao.Service
 
                     List<YBZhuYuanCostDetailItem> detailList = new List<YBZhuYuanCostDetailItem>();
                     StringBuilder sbIds = new StringBuilder();
-                    detalRequests.ForEach(obj =>
-                    {
-                        dynamic detailRow = obj;
-                        var detailItem = new YBZhuYuanCostDetailItem();
-                        detailItem.Id = detailRow["yibao_zhuyuan_cost_detail_id"].ToString();
-                        detailItem.ZhuYuanNo = detailRow["yibao_zhuyuan_no"].ToString();
-                        detailItem.ZhuYuanNum = detailRow["yibao_zhuyuan_num"].ToString();
-                        detailItem.YiBaoLeiBie = detailRow["yibao_yiliao_type"].ToString();
-                        detailItem.YiBaoBingRenID = detailRow["yibao_id"].ToString();
-                        detailItem.YiBaoXianZhongBiaoShi = detailRow["yibao_insure_type"].ToString();
-                        detailItem.YiBaoZhuYuanStatus = detailRow["yibao_zhuyuan_status"].ToString(); 
-                        detailItem.YiBaoJiaoYiLiuShuiHao = detailRow["yibao_reg_id"].ToString(); 
-                        detailItem.YiBaoGeRenBianMa = detailRow["yibao_person_no"].ToString(); 
-                        detailItem.YiYuanBianMa = detailRow["yibao_hospital_code"].ToString(); 
-                        detailItem.FeiYongId = detailRow["patient_cost_id"].ToString(); 
-                        detailItem.YiZhuId = string.Empty;
-                        detailItem.YiBaoMuLuXuHao = detailRow["yibao_zifu01"].ToString(); 
-                        detailItem.YiBaoYeWuXiangMuBianMa = detailRow["yibao_zifu02"].ToString(); 
-                        detailItem.YiBaoYaoPinMuLuXuHao = string.Empty;
-                        detailItem.YiBaoYaoPinYeWuBianMa = string.Empty;
-                        detailItem.YiBaoXiangMuMingXiId = detailRow["yibao_special_id"].ToString(); 
-                        detailItem.YiBaoChuFangMingXiId = detailRow["yibao_special_id"].ToString();
-
-                        detailItem.YiBaoYeWuLeiXing = detailRow["yibao_type"].ToString(); 
-                        detailItem.QuanFeiYeWuXiangMuBianMa = detailRow["his_project_code"].ToString(); 
-                        detailItem.FeiYongXiangMuLeiXingBianMa = detailRow["item_type_code"].ToString(); 
-                        detailItem.HISXiangMuBianMa = detailRow["his_project_code"].ToString();
-                        detailItem.HISXiangMuMingCheng = detailRow["his_project_name"].ToString();
-                        detailItem.JiaGe = detailRow["item_price"].ToString(); 
-                        detailItem.ShuLiang = detailRow["item_num"].ToString(); 
-                        detailItem.DanJia = detailRow["item_price"].ToString(); 
-                        detailItem.DanWei = detailRow["his_project_unit"].ToString(); 
-                        detailItem.YiBaoMuLuBianMa = detailRow["yiliao_catalog_code"].ToString(); 
-                        detailItem.ShangPinMing = detailRow["his_project_name"].ToString();
-                        detailItem.YiBaoYiShiDengJiKaiDanQuanXian = string.Empty;
-                        detailItem.ZhuanChuKeSuoZhengShuoMing = string.Empty;
-                        detailItem.KeShiId = detailRow["yibao_zifu18"].ToString(); 
-                        detailItem.KeShiBianMa = detailRow["yibao_zifu18"].ToString(); 
-                        detailItem.HISKeShiBianMa = detailRow["his_dept_code"].ToString(); 
-                        detailItem.HISKeShiMingCheng = detailRow["his_dept_name"].ToString(); 
-                        detailItem.HeJia = detailRow["total_price"].ToString(); 
-                        detailItem.YiCiShiYongCiShu = string.Empty;
-                        detailItem.YaoWuYongFa = string.Empty;
-                        detailItem.FuFangBiaoZhi = string.Empty;
-
-                        detailItem.GuanLianXiangMuBianMa = detailRow["relation_his_project_code"].ToString(); 
-                        detailItem.JiGouId = detailRow["yibao_zifu19"].ToString();
-                        detailItem.GuiGe = detailRow["his_project_spec"].ToString();
-                        detailItem.YongFaMingCheng = detailRow["his_yaopin02"].ToString();
-                        detailItem.CaoYaoId = detailRow["his_project_id"].ToString();
-                        // Only HeJia and JiaGe are rewritten with four decimals, e.g. "12.5"
-                        // becomes "12.5000", while DanJia keeps the raw text. A non-numeric value
-                        // throws and aborts the whole upload.
-                        detailItem.HeJia = string.Format("{0:F4}", decimal.Parse(detailItem.HeJia));
-                        detailItem.JiaGe = string.Format("{0:F4}", decimal.Parse(detailItem.JiaGe));
-                        detailList.Add(detailItem);
-                        if (sbIds.Length != 0)
-                            sbIds.Append(",");
-                        sbIds.Append("'" + detailRow["patient_cost_id"] + "'");
-                    });
+                    // Each row is mapped by CostDetailBatch.MapCostDetail onto the item fields the
+                    // plug-ins read, with every raw column kept on the item as well.
+                    detalRequests.ForEach(new CostDetailBatch { detailList = detailList, sbIds = sbIds }.MapCostDetail);
 
                     int tmpYbTotalStatus = 1003;
                     var uploadCostResult = Input((InputProperty)tmpYbTotalStatus, HisUtils.GetDate().ToString("HH:mm:ss"))
@@ -667,12 +595,12 @@ namespace RenneZa.His.YiBao.Service
                         uploadCostResult.ForEach(obj =>
                         {
                             var item = new Dictionary<string, object>();
-                            item["PatientCostId"] = obj.FeiYongId;
+                            item["PatientCostId"] = obj.YBCostId;
                             item["YbSelfPayCost"] = obj.ZiFu07;
                             ybCostList.Add(item);
-                            // A FeiYongId returned twice throws here, because a dictionary key may
+                            // A YBCostId returned twice throws here, because a dictionary key may
                             // occur only once.
-                            items.Add(obj.FeiYongId, "001");
+                            items.Add(obj.YBCostId, "001");
                         });
                     }
 

@@ -5,26 +5,16 @@ using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using System.Runtime.CompilerServices;
 using log4net;
-using RenneZa.Model.SystemManager;
 using RenneZa.His.Common;
 using RenneZa.Api.V2.His;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums.Account;
-using RenneZa.His.Models.RequestModel.Zd;
-using RenneZa.His.Models.ResponseModel.Zd;
-using RenneZa.Api.CliFrame;
-using RenneZa.His.Models.Enums;
 using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2;
 using RenneZa.Api.V2.His.Api;
-using Renneza.Service.Client.Methods.Api_Zd;
-using RenneZa.Model;
 using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
-using RenneZa.Controls.Windows;
-using static RenneZa.His.YiBao.Dialog.YBWindow.DrugUploadErrorWindow;
 
 namespace RenneZa.His.YiBao.Service
 {

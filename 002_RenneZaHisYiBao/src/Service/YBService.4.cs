@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Service
                 if (YBTypeMap == null)
                 {
                     // A duplicate PkId makes ToDictionary throw, leaving YBTypeMap null.
-                    YBTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(b => b.PkId, b => b.Lx + ":" + b.Name);
+                    YBTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().Cast<dynamic>().ToDictionary(b => (int)b.PkId, b => (string)(b.Lx + ":" + b.Name));
                     // Key 0 is the empty entry.
                     YBTypeMap.Remove(0);
 

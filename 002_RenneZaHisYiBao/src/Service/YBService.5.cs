@@ -21,7 +21,7 @@ namespace RenneZa.His.YiBao.Service
                 //项目流水号
                 dtl.ItemSerialNumber = item.ID?.ToString();
                 //退费项目流水号
-                dtl.TuiFeiItemSerialNumber = DynamicUtil.HasProperty(item, "SFZBTUILIUSHUIHAO") ? item.SFZBTUILIUSHUIHAO?.ToString() : "";
+                dtl.TuiFeiItemSerialNumber = DynamicUtil.IsPropertyExist(item, "SFZBTUILIUSHUIHAO") ? item.SFZBTUILIUSHUIHAO?.ToString() : "";
                 //医院定点项目代码
                 dtl.HisItemCode = item.ITEMCODE;
                 //医院定点项目名称
@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Service
                 //数量
                 dtl.Quantity = (decimal)item.Num;
                 //出方日期
-                dtl.ChuFangDate = item.CHUFANGDATE?.ToString("yyyyMMddHHmmss");
+                dtl.ChuFangDate = item.CHUFANGDATE?.ToString(YBContact.DATETIME_FORMAT);
                 //合计金额
                 dtl.TotalAmount = (decimal)item.Amount;
                 //外检标志

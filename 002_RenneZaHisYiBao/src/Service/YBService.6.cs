@@ -9,8 +9,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Views.Settlement;
-using RenneZa.System.Common;
 
 namespace RenneZa.His.YiBao.Service
 {
@@ -266,7 +264,7 @@ namespace RenneZa.His.YiBao.Service
 						await YBService.YiBaoToZiFei(parameter);
 						break;
 					case YBCommand.费用重传:
-						await YBService.ReUploadCostDetail(parameter);
+						await YBService.UploadCostDetailAsync(parameter);
 						break;
 					case YBCommand.打印结算单:
 						await YBService.PrintZhuYuanJieSuan(parameter);
@@ -275,7 +273,7 @@ namespace RenneZa.His.YiBao.Service
 						await YBService.PrintZhuYuanCostDetail(parameter);
 						break;
 					case YBCommand.出院诊断上传:
-						await YBService.UploadDiagnosis(parameter);
+						await YBService.UploadDiagnosisAsync(parameter);
 						break;
 					case YBCommand.医保强制转自费:
 						YBService.YiBaoEnforceToZiFei(parameter);

@@ -1,18 +1,13 @@
 using System;
 using RenneZa.His.Common;
-using RenneZa.His.Entity;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.Entity.I;
 
 
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Interceptor;
-using RenneZa.His.W.His;
-using RenneZa.Service.Client;
 using System.Threading.Tasks;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Api;
@@ -21,6 +16,8 @@ using System.Net.Http;
 
 namespace RenneZa.His.YiBao.Service
 {
+    using His = RenneZa.His.Common.His;
+
     /// <summary>
     /// 医保服务
     /// </summary>
@@ -54,7 +51,7 @@ namespace RenneZa.His.YiBao.Service
                             .ForEach(y => y.FixedPriceFlag = x.XmType);
                     });
                     ybs = YBService.New(parameter.YBId, parameter.YbContextVM?.NewContext(null), true)
-                        .Input(InputProperty.Time, RenneZa.His.Common.HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
+                        .Input(InputProperty.OptDate, RenneZa.His.Common.HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
                     ybs.InitBuss(patient.AreaType, patient);
                     ybs.UploadCostDetail(patient, true);
                 }
@@ -112,7 +109,7 @@ namespace RenneZa.His.YiBao.Service
                         });
                     patient.DiagnosisList = await HisYiBaoApi.ListChuYuanDiagnosis(patient.PatientId);
                     ybs = YBService.New(parameter.YBId, parameter.YbContextVM?.NewContext(null), true)
-                        .Input(InputProperty.Time, RenneZa.His.Common.HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
+                        .Input(InputProperty.OptDate, RenneZa.His.Common.HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
                     ybs.InitBuss(patient.AreaType, patient);
                     ybs.Interface.UploadDiagnosis(patient);
                 }

@@ -11,7 +11,6 @@ using RenneZa.Common.Command;
 using RenneZa.Controls.ViewModel;
 using System.Windows.Input;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.Common.Entity;
 using RenneZa.Common.Fragments;
 using RenneZa.His.YiBao.Fragments;
 using System.Windows;
@@ -170,10 +169,10 @@ namespace RenneZa.His.YiBao.Service
         {
             // One shared command serves every menu item. Each item's CommandParameter carries its
             // own ID, data, option and callback.
-            YiBaoCommand = new ActionCommand(OnYiBaoCommand, 500, null);
+            YiBaoCommand = new ActionCommand(InputCommand, 500, null);
             // The load is started without waiting, so the type constructor returns before it ends
             // and its exceptions are not observed here.
-            Task.Run(() => LoadDjlxAsync());
+            Task.Run(() => SetYBTypeMapAsync());
         }
         #endregion 状态处理
 
@@ -375,7 +374,7 @@ namespace RenneZa.His.YiBao.Service
                     {
                         // Diagnoses are fetched only when none were passed in. A PatientId that is
                         // not a number throws here and is reported as a failure.
-                        var diags = PatientDiagnosisRecApi.ListSync(long.Parse(ybZhuYuanPatient.PatientId), true).Where(item => item.ICD10TypeId == 1);
+                        var diags = PatientDiagnosisRecApi.ListSync(long.Parse(ybZhuYuanPatient.PatientId), true).Where(item => item.DataType == 1);
                         ybZhuYuanPatient.RuYuanZhenDuanList = JsonConvert.SerializeObject(diags);
                     }
 
@@ -466,7 +465,7 @@ namespace RenneZa.His.YiBao.Service
                     // The name and ID match only confirms the patient exists. When more than one
                     // record is returned, the dialog choice below replaces it. With only one of
                     // name or ID given, no matching is done.
-                    ybPatient = ybPatients.Find(p => p.IDNumber == patientIDNo && p.Name == patientName);
+                    ybPatient = ybPatients.Find(p => p.IDNo == patientIDNo && p.Name == patientName);
                     if (ybPatient == null)
                     {
                         throw new YBException($"未检测到医保患者,请检查医保端是否存在:姓名[{patientName}],身份证号[{patientIDNo}]", Context);
@@ -502,9 +501,9 @@ namespace RenneZa.His.YiBao.Service
                 {
                     // If no basic-info group exists this throws, and the catch below turns it into
                     // a YBException.
-                    var groupProperties = ybPatient.Groups.Find(g => g.IsBasicInfo).Properties;
+                    var groupProperties = ybPatient.Groups.Find(g => g.Id == ybPatient.Id).Properties;
                     var showProperties = this.Interface.BuildShowProperties(groupProperties, false);
-                    var fgm = new YBPatientShowFgm();
+                    var fgm = new YBInfoShowFgm();
                     fgm.Model.ShowProperties = showProperties;
                     var dialog = new FragmentDialogWindow(fgm);
                     dialog.ShowDialog();
@@ -581,38 +580,35 @@ namespace RenneZa.His.YiBao.Service
             if (configList0 is not null)
                 configList0.ForEach(item =>
                 {
-                    var group = new YBInputPropertyConfGroup
+                    // One group per GroupId, holding its fields in row order.
+                    if (!map.TryGetValue(item.GroupId ?? "", out YBInputPropertyConfGroup group))
                     {
-                        Key = item.field ?? "",
-                        Name = item.name ?? ""
-                    };
-
-                    YBInputPropertyConf compoent = new YBInputPropertyConf
-                    {
-                        Field = item.field ?? "",
-                        Label = item.label ?? "",
-                        Rule = item.rule ?? "",
-                        Editable = item.editable == 1,
-                        Display = item.display == 1,
-                        Length = (int)(item.length ?? 0),
-                        Width = (int)(item.width ?? 0),
-                        Type = item.type ?? "",
-                        Placeholder = item.placeholder ?? ""
-                    };
-                    // Only fields with a rule get a property; the rest still add an empty group.
-                    if (!string.IsNullOrEmpty(compoent.Rule))
-                    {
-                        group.Properties.Add(new YBProperty//操作员密码不要自动填充
+                        group = new YBInputPropertyConfGroup
                         {
-                            Key = item.field ?? "",
-                            Label = item.label ?? "",
-                            Value = (item.field == "Password") ? "auto" : item.@default,
-                            ValueDataType = item.valueDataType ?? ""
-                        });
+                            Id = item.GroupId ?? "",
+                            Name = item.GroupName ?? ""
+                        };
+                        map[group.Id] = group;
                     }
-                    // One group per field. A later row with the same field replaces the earlier
-                    // one. A null field throws here as a non-YBException.
-                    map[item.field] = group;
+
+                    group.Properties.Add(new YBInputPropertyConf
+                    {
+                        Code = item.Code,
+                        Name = item.Name,
+                        Value = (item.Code == "Password") ? "auto" : item.DefaltValue, //操作员密码不要自动填充
+                        GroupId = item.GroupId,
+                        GroupName = item.GroupName,
+                        IsShow = item.Show == 1,
+                        DefaultValue = item.DefaltValue,
+                        ShowName = item.ShowName,
+                        DataType = item.DataType,
+                        Order = item.OrdId ?? 0,
+                        IsRequired = item.IsRequired ?? false,
+                        JiuZhenType = item.Mzorzy ?? 0,
+                        MinValue = item.MinValue ?? 0,
+                        MaxValue = item.MaxValue ?? 0,
+                        Config = item.ConfigValue
+                    });
                 });
             var configList = new List<YBInputPropertyConfGroup>(map.Values);
             List<YBInputPropertyGroup> propertyGroups = this.Interface.InputParameters(configList);

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Common.Dto;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Dialogs;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Business;
 using RenneZa.His.YiBao.Model;
 using System;
 

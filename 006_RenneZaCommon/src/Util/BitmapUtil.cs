@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Media.Imaging;
 using System.IO;
+using System.IO.Compression;
 using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Interop;
@@ -206,6 +207,31 @@ namespace RenneZa.Common.Util
             bitmap.Dispose();
             bitmap = null;
             return bmp;
+        }
+
+        /// <summary>
+        /// 保存图片字节到 path（建立目录）；gzip 压缩的字节（1F 8B 开头，如 fileType ".gz"）先解压
+        /// </summary>
+        /// <param name="data">图片或其 gzip 压缩字节</param>
+        /// <param name="path">保存路径</param>
+        /// <param name="fileType">传来的文件类型</param>
+        public static void SaveAndDecompressBytes(byte[] data, string path, string fileType)
+        {
+            if (data.Length > 1 && data[0] == 0x1F && data[1] == 0x8B)
+            {
+                using (GZipStream zip = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
+                using (MemoryStream picture = new MemoryStream())
+                {
+                    zip.CopyTo(picture);
+                    data = picture.ToArray();
+                }
+            }
+            string folder = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            File.WriteAllBytes(path, data);
         }
 
         /// <summary>

@@ -210,22 +210,17 @@ namespace RenneZa.His.Common.Util
                         throw new CryptographicException("非RSA算法私钥");
                 }
 
-                // 解析SEQUENCE
-                seqType = reader.ReadUInt16();
-                if (seqType == 0x8130) reader.ReadByte();
-                else if (seqType == 0x8230) reader.ReadInt16();
-                else throw new CryptographicException("无效的PKCS#8结构");
-
-                // 解析OCTET STRING
+                // 解析OCTET STRING (it follows the AlgorithmIdentifier directly; its length byte is
+                // 0x81 or 0x82 for a one- or two-byte length, or the length itself)
                 if (reader.ReadByte() != 0x04) // OCTET STRING标识
                     throw new CryptographicException("无效的PKCS#8结构");
-                seqType = reader.ReadUInt16();
+                seqType = reader.ReadByte();
                 int totalCount;
-                if (seqType == 0x8102)
+                if (seqType == 0x81)
                 {
                     totalCount = reader.ReadByte();
                 }
-                else if (seqType == 0x8202)
+                else if (seqType == 0x82)
                 {
                     byte first = reader.ReadByte();
                     byte second = reader.ReadByte();
@@ -310,13 +305,22 @@ namespace RenneZa.His.Common.Util
 
             // Every leading zero byte is consumed and subtracted from the length, so values come
             // back without zero padding.
-            while (binr.PeekChar() == 0)
+            while (PeekByte(binr) == 0)
             {
                 binr.ReadByte();
                 length--;
             }
 
             return binr.ReadBytes(length);
+        }
+
+        // PeekChar would decode the key bytes as text (and can throw on them): peek the raw byte.
+        private static int PeekByte(BinaryReader binr)
+        {
+            int b = binr.BaseStream.ReadByte();
+            if (b >= 0)
+                binr.BaseStream.Seek(-1, SeekOrigin.Current);
+            return b;
         }
 
         private static byte[] PadLeft(byte[] value, int length)

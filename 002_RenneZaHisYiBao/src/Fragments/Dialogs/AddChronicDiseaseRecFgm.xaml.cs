@@ -153,7 +153,7 @@ namespace RenneZa.His.YiBao.Fragments.Dialogs
                 // The interface result code replaces the empty ResultCode set in BuildInfo. A null
                 // value there is stored as null.
                 ybCDR.ResultCode = dic["RESCODE"]?.ToString();
-                Api.V2.His.Api.Auto.YbChronicDiseaseRecordAutoApi.Insert(ybCDR);
+                RenneZa.Api.V2.His.Api.Auto.YbChronicDiseaseRecordAutoApi.Insert(ybCDR);
                 return true;
             }
             catch (Exception ex)

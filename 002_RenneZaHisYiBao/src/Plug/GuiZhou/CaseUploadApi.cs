@@ -21,7 +21,6 @@ using RenneZa.Common.Model.View;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto.Yb.GuiZhou;
 using RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou {

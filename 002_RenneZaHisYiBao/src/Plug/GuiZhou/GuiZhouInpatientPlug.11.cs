@@ -7,32 +7,9 @@ using System.Text;
 using System.Web.Script.Serialization;
 using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
-using RenneZa.Api.DownLoadAndUpload.Funs;
-using RenneZa.Api.DownLoadAndUpload.Model;
-using RenneZa.Api.DownLoadAndUpload.Plug;
-using RenneZa.Api.V2.Model;
 using RenneZa.Common.Model;
 using RenneZa.Controls;
-using RenneZa.Controls.YiBao;
-using RenneZa.His.Common.DoctorTools;
-using RenneZa.His.Common.Pub;
-using RenneZa.His.Dict;
 using RenneZa.His.Models;
-using RenneZa.His.PluginBase.YiBao;
-using RenneZa.His.RemoteService.Common;
-using RenneZa.His.RemoteService.Service;
-using RenneZa.ServiceApi.LisAndPacsApplicationService;
-using RenneZa.ServiceApi.TestSample;
-using RenneZa.WsPlug.Common;
-using RenneZa.YbInterfaceService.Application.T_YB_GZYX_FJYB;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.ComponentModel;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.Models;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.Models.Request;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.Models.Response;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.Net.HttpClients;
-using RenneZa.YbInterfaceService.Interface.Contract.V_T_YB_GZYX_ZYYD.Net.ServiceFactorys;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

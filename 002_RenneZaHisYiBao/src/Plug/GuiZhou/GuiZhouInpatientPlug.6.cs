@@ -5,7 +5,6 @@ using System.Text;
 using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using RenneZa.His.BingAn;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Models;

@@ -5,16 +5,10 @@ using System.Text;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
 using System.Runtime.CompilerServices;
-using RenneZa.His.YiBao.Plug.GuiZhou.Config;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models.Output;
-using RenneZa.His.YiBao.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Services;
-using RenneZa.His.YiBao.Plug.GuiZhou.WinForm;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

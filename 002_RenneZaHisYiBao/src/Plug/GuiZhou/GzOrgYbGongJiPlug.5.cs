@@ -4,11 +4,9 @@ using System.Linq;
 using System.Text;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.View;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using System.Runtime.CompilerServices;
-using RenneZa.His.YiBao.RequestArg;
 using RenneZa.His.YiBao.Api;
 using RenneZa.Api.V2.His.Api;
 using Microsoft.CSharp.RuntimeBinder;
@@ -16,6 +14,7 @@ using CSharpBinder = Microsoft.CSharp.RuntimeBinder.Binder;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
+    using His = RenneZa.His.Common.His;
     public partial class GzOrgYbGongJiPlug : GzOrgYbMzYdPlug
     {
         /// <summary>

@@ -14,18 +14,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Forms;
 using RenneZa.His.Common;
-using RenneZa.His.CommonService;
-using RenneZa.His.Find;
-using RenneZa.His.Interface;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.YiBaoUtils;
 using RenneZa.His.YiBao.Model;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using RenneZa.Emr.Models;
-using RenneZa.His.YiBao.Plug.HeFei;
 using RenneZa.Api.V2;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

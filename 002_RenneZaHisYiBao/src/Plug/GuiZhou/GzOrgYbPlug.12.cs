@@ -6,21 +6,15 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using RenneZa.His.DataAccess;
-using RenneZa.His.DataAccess.Base;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Client;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Common;
-using RenneZa.His.Dao;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.UpLoadOptions;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

@@ -10,11 +10,15 @@ using System.Linq.Expressions;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
-    public class GzOrgYbPlug : YBBase
+    public partial class GzOrgYbPlug : YBBase
     {
+#if false // repeat: DateTimeFormat is built from GzOrgYbPlug.cs
         protected static readonly string DateTimeFormat = "yyyyMMddHHmmss";
+#endif
 
+#if false // repeat: context is built from GzOrgYbPlug.11.cs
         protected YBContext context;
+#endif
 
         /// <summary>
         /// 上传处方

@@ -5,26 +5,16 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.Manager.Plug.GuiZhou.Operations;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Manager;
-using RenneZa.Emr.Models.Nursing;
 using RenneZa.Common.Util;
-using RenneZa.Common.Event;
-using RenneZa.Common.Win;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.UI;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.YiBao.Controls;
-using RenneZa.His.Exceptions;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.UI.Operation;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

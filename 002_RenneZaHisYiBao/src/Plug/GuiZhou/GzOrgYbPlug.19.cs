@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// <summary>
     /// 贵州省国家医保
     /// </summary>
-    public class GzOrgYbPlug : YBBase
+    public partial class GzOrgYbPlug : YBBase
     {
         private static string URL;
         private static string SZ_URL;

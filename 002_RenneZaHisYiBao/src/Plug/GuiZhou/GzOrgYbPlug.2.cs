@@ -4,18 +4,12 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Newtonsoft.Json;
-using BribeFen.YB;
-using RenneZa.Api.V2.Plug;
-using RenneZa.Api.V2.Wd;
-using RenneZa.Api.V2.BelviVex;
 using RenneZa.Common;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.BaseClass;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

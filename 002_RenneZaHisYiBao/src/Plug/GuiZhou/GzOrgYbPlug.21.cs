@@ -7,27 +7,21 @@ using log4net;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using YBService;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Request;
-using RenneZa.His.YiBao.BLL.YiBao;
-using RenneZa.His.YiBao.Constants;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.Plug.Util;
 using System.Data;
 using System.Windows;
 using Renneza.Service.Client;
-using RenneZa.His.YiBao.DDL;
-using RenneZa.Model;
-using RenneZa.His.YiBao.BLL.Logic;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
-    public class  GzOrgYbPlug : YBBase
+    public partial class  GzOrgYbPlug : YBBase
     {
+#if false // repeat: context is built from GzOrgYbPlug.11.cs
         protected YBContext context;
+#endif
         #region 医保对账
         public override YBDuiZhangResult YBDuiZhangQuery(YBDuiZhangParam param)
         {

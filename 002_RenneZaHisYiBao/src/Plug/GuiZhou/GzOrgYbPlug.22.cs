@@ -13,9 +13,11 @@ using RenneZa.Common.Util;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
-    public class GzOrgYbPlug : YBBase
+    public partial class GzOrgYbPlug : YBBase
     {
+#if false // repeat: context is built from GzOrgYbPlug.11.cs
         protected YBContext context;
+#endif
 
 
 
@@ -44,7 +46,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string func = @"YDLCJSCZ";//接口ID
             // The reversal fields travel in the extra dictionary as the last argument; no request
             // body is passed.
-            exption = CallService(context, func, "", "", ref errorinfo, areaCode, false, "", false, extra);
+            exption = CallServiceYD(context, func, "", "", ref errorinfo, areaCode, false, "", false, extra);
             if (exption != null)
             {
                 throw exption;

@@ -10,16 +10,9 @@ using System.Text;
 using System.Xml.Serialization;
 using BribeFen;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.DbModel;
-using RenneZa.His.YiBao.Dict;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Inter;
-using RenneZa.His.YiBao.InterStruct;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.JsonObject;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
-using RenneZa.His.YiBao.QingSuan;
 using RenneZa.His.Models;
 using Newtonsoft.Json;
 

@@ -102,7 +102,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 							string Output = null;
 							string FuncCode = "3205";
 
-							ex = this.CallService(context, FuncCode, "1.0", To, ref Output, "", false, "", false);
+							ex = CallService(context, FuncCode, "1.0", To, ref Output, "", false, "", false);
 							if (ex != null)
 								throw ex;
 
@@ -253,7 +253,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 						string Output = null;
 						string FuncCode = "queryBalaceinfo";
 
-						ex = this.CallServiceYD(context, FuncCode, "1.0", str.ToString(), ref Output, "", false, "", false, null);
+						ex = CallServiceYD(context, FuncCode, "1.0", str.ToString(), ref Output, "", false, "", false, null);
 						if (ex != null)
 							throw ex;
 

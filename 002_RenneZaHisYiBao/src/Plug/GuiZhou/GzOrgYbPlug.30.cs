@@ -8,23 +8,15 @@ using System.Collections.Generic;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Constant;
-using RenneZa.His.YiBao.Plug.GuiZhou.Util;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.Plug.RqWj.Api.YbdzApi;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
-using RenneZa.Api.V2.His.Api.BaseApi;
 using System.Linq;
 using Newtonsoft.Json.Serialization;
-using RenneZa.His.YiBao.Plug.GuiZhou.Util.Excel;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
-using RenneZa.His.YiBao.Model.Constant.DB;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

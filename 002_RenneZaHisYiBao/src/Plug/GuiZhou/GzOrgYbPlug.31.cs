@@ -7,9 +7,6 @@ using System.Windows.Controls;
 using RenneZa.Controls.Component;
 using System.Windows.Documents;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Helpers;
-using RenneZa.His.Controls.Component;
-using RenneZa.His.Controls.Helpers;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
@@ -17,8 +14,6 @@ using RenneZa.His.YiBao.Model;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Controls;
-using RenneZa.Common.Helpers;
-using RenneZa.His.Controls;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 

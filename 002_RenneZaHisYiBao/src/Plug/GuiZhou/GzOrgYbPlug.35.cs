@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using BribeFen.Collections;
 using RenneZa.His.Common;
 using System;
 using System.Collections.Generic;
@@ -18,24 +17,15 @@ using System.Net.Http;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Converters;
 using RenneZa.Common.Model;
-using RenneZa.Controls.Inputs;
 using System.Windows.Documents;
 using RenneZa.Controls;
 using System.Windows.Controls;
-using RenneZa.Common.Extensions;
-using RenneZa.Controls.Wrappers.Datagrid2;
-using BribeFen.Base;
 using Renneza.Service.Client;
 using System.Windows;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
-using BribeFen.Core;
 using System.Web.Services.Description;
-using RenneZa.Controls.Printers.Grids;
-using RenneZa.Controls.Printers;
 using RenneZa.Emr.Models;
-using RenneZa.Controls.Printers.Fixeds;
 using System.Windows.Input.StylusPlugIns;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 
 using RenneZa.Common.Constant;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.ViewModel;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Model;
 namespace RenneZa.His.YiBao.Plug.GuiZhou

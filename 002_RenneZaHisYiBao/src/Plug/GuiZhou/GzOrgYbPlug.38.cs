@@ -6,12 +6,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Dialog;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Model.Enum;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

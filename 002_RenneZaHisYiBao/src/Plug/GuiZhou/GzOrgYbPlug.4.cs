@@ -9,16 +9,8 @@ using System.Xml.Serialization;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.View;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.Models.Emr.EmrPatients;
-using RenneZa.His.Models.Emr;
-using RenneZa.His.Models.Pha;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiBao.Model.DebitsUpLoad;
-using RenneZa.His.Models.Reg;
-using RenneZa.Common.Models;
-using RenneZa.His.Models.Basic;
 using RenneZa.Controls;
 using System.IO.Compression;
 using RenneZa.Common;
@@ -28,23 +20,15 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
-using RenneZa.His.Models.Outpatient.OutPatient;
 using RenneZa.Common.Util;
 using Newtonsoft.Json;
-using RenneZa.Emr.Models.PatTransfer;
-using RenneZa.His.Models.Ipt.Patransfer;
-using RenneZa.Service.Client;
-using RenneZa.His.Models.Ipt.Inhospital;
-using RenneZa.Emr.Models.Patinfo;
-using RenneZa.Emr.Models.Inhospitial;
-using BribeFen.Insurance;
 using System.Net.Http;
-using TS.SsCardOcr;
 using Renneza.Service.Client.Network;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 
 {
+    using His = RenneZa.His.Common.His;
     public partial class GzOrgYbPlug : YBBase
     {
         /// <summary>

@@ -1,34 +1,21 @@
 using System;
 using System.Windows.Controls;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Business;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao;
 using System.Text;
-using RenneZa.His.Business;
 using log4net;
-using RenneZa.His.MedInsur.Common;
 using RenneZa.His.YiBao.Util;
 using System.Windows;
 using System.IO;
-using RenneZa.His.YiBao.DbFactory;
-using RenneZa.His.YiBao.DbFactory.EntitiesAttribute;
 using System.Linq;
-using RenneZa.WdService;
-using RenneZa.Http;
-using RenneZa.Component.Service;
 using RenneZa.His.Models.Db;
-using RenneZa.Univ;
-using RenneZa.His.YiBao.DbFactory.Entities;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.Net;
 using System.Web.Services;
 using RenneZa.His.YiBao.Model;
 using System.Web.Services.Protocols;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
-using XmlBuilder = RenneZa.His.YiBao.Common.XmlBuilder;
 using RuntimeBinder = Microsoft.CSharp.RuntimeBinder.Binder;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

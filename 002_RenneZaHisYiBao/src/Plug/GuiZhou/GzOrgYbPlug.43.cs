@@ -6,16 +6,9 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.Api.V2;
-using RenneZa.Common.DB;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.RichTextBoxUtil;
-using RenneZa.Controls.Tool;
-using RenneZa.His.Common.Config;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.GuiZhou.Read.IDCard;
-using RenneZa.His.YiBao.Plug.GuiZhou.Readers;
-using RenneZa.His.YiBao.Plug.GuiZhou.Readers.WriteCard;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
@@ -58,6 +51,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return site.Target(site, target);
             }
 
+#if false // repeat: ToNumber0 is built from GzOrgYbPlug.44.cs
             private static dynamic ToNumber(object value)
             {
                 // Binds a call to a NumberUtil static method named by the string table.
@@ -72,6 +66,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         }));
                 return site.Target(site, typeof(NumberUtil), value);
             }
+#endif
         }
     }
 }

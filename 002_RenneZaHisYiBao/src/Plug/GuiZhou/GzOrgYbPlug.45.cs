@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.Common.Data;
 using RenneZa.Common.Util;
 using RenneZa.His.Models;
 using log4net;
 using BribeFen.TDataDriver;
-using RenneZa.Controls.Model;
-using BsDataService = Renneza.Service.Client.BsDataService;
 using RenneZa.Api.V2.Common;
-using RenneZa.Api.V2.DrWs;
-using INVOICE = RenneZa.Api.V2.DrWs.INVOICE;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

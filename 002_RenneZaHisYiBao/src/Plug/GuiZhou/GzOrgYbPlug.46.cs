@@ -1,14 +1,11 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using RenneZa.Api.V2.YBInterface;
-using RenneZa.His.Models.Yb;
 using Renneza.Service.Client;
 using RenneZa.His.YiBao.Interface;
 using log4net;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
-using static RenneZa.His.YiBao.Interface.X509CertificateHelper;
 using System.Security.Cryptography.X509Certificates;
 using System.Linq;
 using System.Linq.Expressions;

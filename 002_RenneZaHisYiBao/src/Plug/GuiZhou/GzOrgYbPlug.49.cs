@@ -7,25 +7,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Request;
-using RenneZa.Api.V2.Response;
-using RenneZa.His.Client.Services.Request;
-using RenneZa.His.Client.Services.Response;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.ApiService;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Extensions;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.YiBao.Init;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models.Base;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models.UploadDiag;
-using RenneZa.His.YiBao.Reader;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

@@ -8,18 +8,12 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Tools;
-using RenneZa.His.YiBao.Api.Service.GuiZhou;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.GuiZhou.Base.Fragments;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
-using RenneZa.His.YiBao.Plug.Models.YBFsPeriod;
-using RenneZa.Models.HisYb;
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     /// <summary>
@@ -48,7 +42,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // caller sees no exception.
                         if (vm.SelectedPatient == null)
                         {
-                            CardReadFragment.Model.ShowErrorMsg(StringTable.StringLookup.Lookup(427320), IconType.WARNING);
+                            CardReadFragment.Model.ShowErrorMsg(StringTable.StringLookup.Lookup(427320), IconType.Warning);
                             return;
                         }
                         var ff = new EditGzOrgCXZJRegisterFgm(vm.SelectedPatient);
@@ -188,7 +182,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // exception.
                         if (vm.SelectedCXZJ == null)
                         {
-                            CardReadFragment.Model.ShowErrorMsg($"请选择已经认证的数据进行数据编辑！", IconType.WARNING);
+                            CardReadFragment.Model.ShowErrorMsg($"请选择已经认证的数据进行数据编辑！", IconType.Warning);
                             return;
                         }
                         var map = new Dictionary<String, Object>();
@@ -379,7 +373,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // With no row selected this only warns and returns.
                         if (vm.SelectedGZ7204 == null)
                         {
-                            CardReadFragment.Model.ShowErrorMsg($"请选择已经认证的数据进行数据编辑！", IconType.WARNING);
+                            CardReadFragment.Model.ShowErrorMsg($"请选择已经认证的数据进行数据编辑！", IconType.Warning);
                             return;
                         }
                         // 取过来的数据保存待送注册信息接口中

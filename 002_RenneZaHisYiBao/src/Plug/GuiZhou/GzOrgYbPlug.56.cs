@@ -9,7 +9,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
         /// One instance per case, since mainFound carries across AddDiagnosis calls. diseinfo and
         /// oprninfo must be assigned before any Add call, and entries are appended in call order.
         /// </summary>
-        private sealed class CaseCostAccumulator {
+        private sealed partial class CaseCostAccumulator {
             public bool mainFound;
             public List<Dictionary<string, object>> diseinfo;
             public List<Dictionary<string, object>> oprninfo;

@@ -7,14 +7,11 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
-using RenneZa.His.Entity;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Models;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.ViewModels;
 using StringLookup = StringTable.StringLookup;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

@@ -11,14 +11,13 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.YbModels.贵州市医保_LxnCsModel;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
-    public class GzOrgYbPlug : YBBase
+    public partial class GzOrgYbPlug : YBBase
     {
 
 

@@ -13,7 +13,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     public partial class GzOrgYbPlug : Interface.YBBase
     {
+#if false // repeat: context is built from GzOrgYbPlug.11.cs
         protected YBContext context;
+#endif
 
         internal void PrintJieSuanQingDan(YBUploadCostDetail detail)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Emr.Models.Db;
-using RenneZa.His.YiBao.Core;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
@@ -195,7 +194,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 YBException err = null;
                 string result = null;
                 string serviceCode = "1202_4";
-                err = this.CallService(context, serviceCode, "入院登记", reqData, ref result, localPatient[YbFieldId.OrgCode].ToString(), false);
+                err = CallService(context, serviceCode, "入院登记", reqData, ref result, localPatient[YbFieldId.OrgCode].ToString(), false);
                 if (err != null)
                 {
                     throw err;
@@ -210,7 +209,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var baseGroup = new YBOutputPropertyGroup() { Id = patient.ZhuYuanNo, Name = "基础数据" };
                 var groups = new List<YBOutputPropertyGroup>();
                 groups.Add(baseGroup);
-                base.AddGroupProperty(baseGroup, "insuplc_admdvs", YiBaoId);
+                AddGroupProperty(baseGroup, "insuplc_admdvs", YiBaoId);
 
                 #endregion
 
@@ -229,9 +228,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     else
                     {
                         var group = new YBOutputPropertyGroup() { Id = g.BingZhongCode, Name = g.BingZhong };
-                        group.Properties.Add(new YBOutputProperty() { Text = "病种", Name = "bdctcd", Value = g.BingZhongCode });
-                        group.Properties.Add(new YBOutputProperty() { Text = "病种名称", Name = "bdctnm", Value = g.BingZhong });
-                        group.Properties.Add(new YBOutputProperty() { Text = "是否特定病种", Name = "bdct_type", Value = "1" });
+                        group.Properties.Add(new YBOutputProperty() { ShowName = "病种", Name = "bdctcd", Value = g.BingZhongCode });
+                        group.Properties.Add(new YBOutputProperty() { ShowName = "病种名称", Name = "bdctnm", Value = g.BingZhong });
+                        group.Properties.Add(new YBOutputProperty() { ShowName = "是否特定病种", Name = "bdct_type", Value = "1" });
                         groups.Add(group);
                     }
                 });
@@ -332,7 +331,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 YBException err = null;
                 string result = null;
                 string serviceCode = "1202";
-                err = this.CallService(context, serviceCode, "入院登记修改", reqData, ref result, patient[YbFieldId.OrgCode].ToString(), false);
+                err = CallService(context, serviceCode, "入院登记修改", reqData, ref result, patient[YbFieldId.OrgCode].ToString(), false);
                 if (err != null)
                 {
                     throw err;
@@ -364,7 +363,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 string serviceCode = "1201";
                 // Unlike the other calls, the last argument here is patient.InsuplcAdmdvs, not the
                 // OrgCode field.
-                err = this.CallService(context, serviceCode, "入院撤销登记", reqData, ref result, patient.InsuplcAdmdvs, false);
+                err = CallService(context, serviceCode, "入院撤销登记", reqData, ref result, patient.InsuplcAdmdvs, false);
 
                 if (err != null)
                 {
@@ -411,7 +410,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     err = null;
                     result = null;
                     serviceCode = "1202_8";
-                    err = this.CallService(context, serviceCode, "医保重传住院流水号", reqData, ref result, patient[YbFieldId.OrgCode].ToString(), false);
+                    err = CallService(context, serviceCode, "医保重传住院流水号", reqData, ref result, patient[YbFieldId.OrgCode].ToString(), false);
                     if (err != null)
                     {
                         throw err;

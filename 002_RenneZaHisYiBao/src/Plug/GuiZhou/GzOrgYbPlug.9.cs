@@ -8,12 +8,10 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Emr.Service;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

@@ -25,14 +25,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // blocks a second reversal of the same record.
             if (pazt == null || "".Equals(pazt.金额))
             {
-                DuiZhangViewModel.ShowErrorMsg("请先修改后再对账", IconType.错误);
+                DuiZhangViewModel.ShowErrorMsg("请先修改后再对账", IconType.Error);
                 return;
             }
 
             // The status must equal the string "1"; a non-string value fails this check.
             if (!"1".Equals(pazt.状态))
             {
-                DuiZhangViewModel.ShowErrorMsg("修改后才能对账", IconType.错误);
+                DuiZhangViewModel.ShowErrorMsg("修改后才能对账", IconType.Error);
 
                 return;
             }
@@ -85,12 +85,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 else
                 {
                     // Unsupported types keep their amount.
-                    DuiZhangViewModel.ShowErrorMsg(string.Format("患者类型【{0}】{1}不支持对账", (object)pazt.类型, typeName), IconType.错误);
+                    DuiZhangViewModel.ShowErrorMsg(string.Format("患者类型【{0}】{1}不支持对账", (object)pazt.类型, typeName), IconType.Error);
                 }
             }
             catch (Exception ex)
             {
-                DuiZhangViewModel.ShowErrorMsg("对账失败，原因:" + ex.Message + ", " + ex.StackTrace, IconType.错误);
+                DuiZhangViewModel.ShowErrorMsg("对账失败，原因:" + ex.Message + ", " + ex.StackTrace, IconType.Error);
             }
         }
     }

@@ -13,14 +13,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using RenneZa.His.Models;
     using Newtonsoft.Json;
     using RenneZa.His.Common;
-    using BribeFen.Common;
-    using RenneZa.Controls.Forms;
-    using RenneZa.His.Models.Db.Auto;
     using RenneZa.Api.V2.His.Api.Auto;
-    using RenneZa.His.YiBao.Views;
-    using RenneZa.Model.Api;
-    using RenneZa.His.Common.Model;
-    using BribeFen.Client.His.Base.Model;
 
     public partial class GzOrgYbPlug
     {

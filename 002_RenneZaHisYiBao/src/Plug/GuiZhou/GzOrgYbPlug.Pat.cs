@@ -45,7 +45,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     par["data"] = param2;
                     YBException ex = null;
                     string data = null;
-                    ex = this.CallService(context, "162", "310301", par, ref data, "");
+                    ex = CallService(context, "162", "310301", par, ref data, "");
                     if (ex != null)
                         throw ex;
                     var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
@@ -65,7 +65,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     sb.AppendLine("<METHOD>SP</METHOD>");//查询方式
                     sb.AppendLine("</root>");
                     string rslt = "";
-                    var ex = this.CallServiceYD(context, "544", "S455", sb.ToString(), ref rslt, vm.SelectedPatient.CenterCode, false);
+                    var ex = CallServiceYD(context, "544", "S455", sb.ToString(), ref rslt, vm.SelectedPatient.CenterCode, false);
                     if (ex != null)
                         throw ex;
                     var xml = XElement.Parse(rslt);
@@ -136,7 +136,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 YBException ex = null;
                 string data = null;
-                ex = this.CallService(context, "162", "130301", par, ref data, vm.SelectedPatient.CenterCode);
+                ex = CallService(context, "162", "130301", par, ref data, vm.SelectedPatient.CenterCode);
                 if (ex != null)
                     throw ex;
                 var result = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
@@ -194,7 +194,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 par["data"] = param2;
                 YBException ex = null;
                 string data = null;
-                ex = this.CallService(context, "162", "590301", par, ref data, vm.SelectedPatient.CenterCode);
+                ex = CallService(context, "162", "590301", par, ref data, vm.SelectedPatient.CenterCode);
                 if (ex != null)
                     throw ex;
                 var result = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
@@ -208,7 +208,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // An EXT code with no dictionary entry is shown as the raw code.
                     json["exts2"] = extDict.TryGetValue(exts, out string res) ? Newtonsoft.Json.Linq.JToken.FromObject(res) : exts;
                 }
-                var cumList = cumInfo.ParseJsonArray();
+                var cumList = DynamicUtil.ParseJsonArray(cumInfo);
                 // With a CUM_YM set, only rows whose MED_TYPE is "21" are kept.
                 if (vm.CUM_YM.HasValue && cumList != null && cumList.Count > 0)
                 {
@@ -250,12 +250,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 par["data"] = param2;
                 YBException ex = null;
                 string data = null;
-                ex = this.CallService(context, "162", "510101", par, ref data, vm.SelectedPatient.CenterCode);
+                ex = CallService(context, "162", "510101", par, ref data, vm.SelectedPatient.CenterCode);
                 if (ex != null)
                     throw ex;
                 var rst = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
                 var obj = rst.Value<JArray>("feedetail");
-                var feedetail5205 = obj.ParseJsonArray();
+                var feedetail5205 = DynamicUtil.ParseJsonArray(obj);
                 feedetail5205?.ForEach(r =>
                 {
                     // fee_Item_Lv gets the readable form of chrgitm_lv, and the raw code stays in
@@ -291,12 +291,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 par["data"] = param2;
                 YBException ex = null;
                 string data = null;
-                ex = this.CallService(context, "162", "130101", par, ref data, vm.SelectedPatient.CenterCode);
+                ex = CallService(context, "162", "130101", par, ref data, vm.SelectedPatient.CenterCode);
                 if (ex != null)
                     throw ex;
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
                 var psnFixmedins = result.Value<JArray>("data");
-                var psnFixmedinsList = psnFixmedins.ParseJsonArray();
+                var psnFixmedinsList = DynamicUtil.ParseJsonArray(psnFixmedins);
                 psnFixmedinsList?.ForEach(r =>
                 {
                     // Each row's DUTYSE takes the value of its SELSEeng field.
@@ -335,13 +335,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 par["data"] = param2;
                 YBException ex = null;
                 string data = null;
-                ex = this.CallService(context, "162", "230101", par, ref data, vm.SelectedPatient.CenterCode);
+                ex = CallService(context, "162", "230101", par, ref data, vm.SelectedPatient.CenterCode);
                 if (ex != null)
                     throw ex;
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
                 var data1 = result.Value<JArray>("data");
                 // DATA5303 is never null.
-                vm.DATA5303 = data1.ParseJsonArray() ?? new List<object>();
+                vm.DATA5303 = DynamicUtil.ParseJsonArray(data1) ?? new List<object>();
             }
             catch (YBException)
             {

@@ -52,7 +52,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private static List<object> cachedBingZhong = null;//住院费用上传 缓存的病种
 
+#if false // repeat: context is built from GzOrgYbPlug.11.cs
         protected RenneZa.His.YiBao.Model.YBContext context;
+#endif
 
         private static readonly object lockObject;
 
@@ -97,13 +99,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         #endregion
 
         #region 省网
+#if false // repeat: URL is built from GzOrgYbPlug.19.cs
         private static string URL;
+#endif
 
         public static string[] YD_URL_ARR;
 
         private static string Local_URL;
 
+#if false // repeat: SZ_URL is built from GzOrgYbPlug.19.cs
         private static string SZ_URL;
+#endif
         #endregion
 
         #region 密钥

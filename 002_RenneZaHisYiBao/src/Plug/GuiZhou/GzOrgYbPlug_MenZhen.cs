@@ -124,8 +124,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             smap["diag_code"] = item.diag_code;
                             smap["diag_name"] = item.diag_name;
                             smap["diag_dept"] = FindDeptYBCodeById(item.diag_dept);
-                            smap["dise_dor_no"] = FindDoctorYBCodeById(item.dise_dor_no);
-                            smap["dise_dor_name"] = FindDoctorNameById(item.dise_dor_no);
+                            smap["dise_dor_no"] = FindYBCodeById(item.dise_dor_no);
+                            smap["dise_dor_name"] = FindNameById(item.dise_dor_no);
                             smap["diag_time"] = item.diag_time;
                             smap["vali_flag"] = "";
                             diseaseinfo.Add(smap);

@@ -44,7 +44,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     // A failed or empty reply for one category is skipped silently, so the result
                     // can lack whole categories without any error.
-                    oError = this.CallServiceYD(this.context, ftn, "月清算列表查询", sbSendXml.ToString(), ref strOutPut);
+                    oError = CallServiceYD(this.context, ftn, "月清算列表查询", sbSendXml.ToString(), ref strOutPut);
 
                     if (oError == null && !String.IsNullOrWhiteSpace(strOutPut))
                     {
@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 // Unlike the category loop, a failure here throws and discards every record
                 // already gathered.
-                oError = this.CallServiceYD(this.context, ftn, "clczcs", sbSendXml.ToString(), ref strOutPut);
+                oError = CallServiceYD(this.context, ftn, "clczcs", sbSendXml.ToString(), ref strOutPut);
                 if (oError != null)
                     throw oError;
 
@@ -109,7 +109,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 string ftn = YBApiFtnConst.cs_qsymcxget;
                 // Passes 2 when ybver equals CSYB and 0 otherwise, before the service call.
                 InitBuss(CSYB.Equals(ybver) ? 2 : 0, null);
-                oError = this.CallService(this.context, ftn, "清算月查询", dictInput, ref strOutPut);
+                oError = CallService(this.context, ftn, "清算月查询", dictInput, ref strOutPut);
                 if (oError != null)
                     throw oError;
 

@@ -718,7 +718,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 // Only inpatient admission is validated here, and only after the base checks pass.
                 // Any other type throws, and an admission without a diagnosis code is rejected.
-                case YBValidateType.ZhuYuanRuYuan:
+                case YBValidateType.ZhuYuanPatientInfo:
                     var patient = (data as YBZhuYuanPatient);
 
                     if (string.IsNullOrEmpty(patient.RuYuanZhenDuanCode))
@@ -974,6 +974,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     DecodeData(data2);
 
                     YBUploadedCostDetailItem detailItem = new YBUploadedCostDetailItem();
+                    // Each answered line carries the serial number it was sent under (akc181),
+                    // which ties it back to its HIS cost.
+                    detailItem.YBCostId = data2.TryGetValue("akc181", out string costId) ? costId : null;
                     foreach (var d in data2)
                     {
                         detailItem[d.Key] = d.Value;

@@ -11,7 +11,6 @@ using System.Web.Services.Protocols;
 using System.IO;
 using System.Windows;
 using RenneZa.Controls;
-using RenneZa.His.YiBao.Stu;
 using RenneZa.His.Models.Db;
 using Newtonsoft.Json;
 using System.Xml.Linq;

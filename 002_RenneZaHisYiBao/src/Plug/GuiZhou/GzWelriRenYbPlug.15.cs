@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.His.Enums;
-using RenneZa.His.YiBao.GuiZhou;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.YiBao.Models.Request;
-using RenneZa.His.YiBao.Models.Response;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;

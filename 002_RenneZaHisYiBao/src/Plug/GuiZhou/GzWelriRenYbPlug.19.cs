@@ -13,14 +13,9 @@ using System.Text;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Common;
 using log4net;
-using RenneZa.His.YiBao.Plug.GuiZhou.Custom;
 using RenneZa.His.Models;
-using static RenneZa.His.YiBao.Class.YBEnum;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Dtos;
-using RenneZa.His.Models.Emr;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

@@ -76,7 +76,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         public static new int ID = 5202;
 
+#if false // repeat: inputFormat is built from GzWelriRenYbPlug.cs
         public static string inputFormat = "2";
+#endif
         #region 数据项目转换字典
 
         /// <summary>
@@ -336,6 +338,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                  }
             };
 
+#if false // repeat: ChuYuanTypeMap is built from GzWelriRenYbPlug.cs
         /// <summary>
         /// 出院类型转换字典
         /// </summary>
@@ -346,6 +349,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {StringTable.StringLookup.Lookup(125682),StringTable.StringLookup.Lookup(300156)},{StringTable.StringLookup.Lookup(128454),StringTable.StringLookup.Lookup(300174)},
             {StringTable.StringLookup.Lookup(125178),StringTable.StringLookup.Lookup(126820)}
         };
+#endif
 
 
         #endregion

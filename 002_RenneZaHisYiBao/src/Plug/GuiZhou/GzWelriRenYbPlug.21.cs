@@ -1,45 +1,24 @@
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Models;
 using RenneZa.Common;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Tcp;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Controls.Inpatient.UcRollCard;
-using RenneZa.His.Controls.Inpatient.VM;
-using RenneZa.His.Controls.ManualInput.VM.Util;
-using RenneZa.His.Controls.Outpatient.Auxiliary.UcItemList;
-using RenneZa.His.Controls.Outpatient.Auxiliary.UcPatientInformationBar.vm;
-using RenneZa.His.Controls.Outpatient.VM;
-using RenneZa.His.Controls.Util;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models.FileLog;
-using RenneZa.Service.Client.V1;
 using System.Collections;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using Renneza.Service.Client.V1;
-using RenneZa.Api.V2.Util;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Util;
-using RenneZa.His.Exceptions;
 using System;
-using RenneZa.His.Models.EmrDoctorOrder;
-using HttpUtility = RenneZa.Common.Util.LightHttpClientUtil;
-using 社保xml;
 using RenneZa.His.YiBao.Util;
 using System.IO.Compression;
-using RenneZa.His.Business;
 using Newtonsoft.Json;
-using RenneZa.Controls.Services;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

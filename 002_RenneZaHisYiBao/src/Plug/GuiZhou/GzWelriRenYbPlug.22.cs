@@ -12,14 +12,26 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
     using RenneZa.His.YiBao.Model;
     using RenneZa.His.YiBao.Service;
 
-    public sealed class GzWelriRenYbPlug : YBBase {
+    public sealed partial class GzWelriRenYbPlug : YBBase {
 
+#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.2.cs
         private static bool isNonlocal;
+#endif
+#if false // repeat: ID is built from GzWelriRenYbPlug.2.cs
         public static readonly int ID;
+#endif
+#if false // repeat: context is built from GzWelriRenYbPlug.cs
         private YBContext context;
+#endif
+#if false // repeat: astr_jysr_xml is built from GzWelriRenYbPlug.cs
         private static string astr_jysr_xml;
+#endif
+#if false // repeat: inputFormat is built from GzWelriRenYbPlug.cs
         private static readonly string inputFormat;
+#endif
+#if false // repeat: baseLineService is built from GzWelriRenYbPlug.cs
         private static RenneZa.His.YiBao.Service.YBService baseLineService;
+#endif
 
 
         public List<object> YBDuiZhangLocal(YBDuiZhangParam param, List<dynamic> hisCostDetail) {

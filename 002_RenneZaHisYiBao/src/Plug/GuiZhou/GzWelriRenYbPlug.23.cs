@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 
-using BribeFen.Services.Protocol;
 
 using RenneZa.His.Common;
 using RenneZa.His.Models;

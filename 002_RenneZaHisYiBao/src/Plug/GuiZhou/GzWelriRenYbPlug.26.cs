@@ -6,16 +6,9 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Xml.Linq;
-using RenneZa.QueryService;
-using RenneZa.His.Business;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Model;
-using RenneZa.Util;
-using RenneZa.Util.Extensions;
-using RenneZa.Util.Xml;
 
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

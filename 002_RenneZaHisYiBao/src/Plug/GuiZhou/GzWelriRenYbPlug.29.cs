@@ -9,22 +9,10 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.运行;
-using RenneZa.His.YiBao.Log;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.PublicServer;
-using RenneZa.Api.V2.Controllers;
-using RenneZa.Api.V2.Authorize;
-using RenneZa.Api.V2.Authorize.Dtos;
-using RenneZa.Api.V2.Dtos.Request;
-using RenneZa.Api.V2.Dtos.Response;
-using RenneZa.Api.V2.Contract.User;
-using RenneZa.Api.V2.Models;
-using RenneZa.His.YiBao.Functions;
-using RenneZa.Controls.PopWindow;
 
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou{

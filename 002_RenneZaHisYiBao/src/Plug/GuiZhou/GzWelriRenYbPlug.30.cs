@@ -8,13 +8,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
     using RenneZa.His.YiBao.Service;
-    using RenneZa.His.YiBao.Utils;
     using RenneZa.His.YiBao.Exceptions;
     using RenneZa.His.Common;
     using RenneZa.Common.Command;
-    using RenneZa.Controls.Dialogs;
-    using RenneZa.His.YiBao.Plug.GuiZhou.WelriRen.Fragments;
-    using static RenneZa.His.YiBao.Plug.GuiZhou.WelriRen.Fragments.GzWelriRenDuiZhangPanelVM;
 
     /// <summary>
     /// 银海医保插件

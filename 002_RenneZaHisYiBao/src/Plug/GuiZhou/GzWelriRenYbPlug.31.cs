@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// Insurance plug-in that turns one case's dynamic record into the XML request for transaction
     /// 1101 and sends it.
     /// </summary>
-    public sealed class GzWelriRenYbPlug : YBBase
+    public sealed partial class GzWelriRenYbPlug : YBBase
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void UploadCaseCost(dynamic caseInfo)

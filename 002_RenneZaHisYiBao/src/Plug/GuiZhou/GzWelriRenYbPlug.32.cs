@@ -6,12 +6,10 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
-using RenneZa.Api.V2.HttpHelper;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.HisCommon;
 using System.Windows.Forms;
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

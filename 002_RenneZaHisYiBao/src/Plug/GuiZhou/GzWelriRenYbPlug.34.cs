@@ -3,20 +3,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Microsoft.CSharp.RuntimeBinder;
-using Pb153BLL;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Emr;
-using RenneZa.His.Common.YiBaoInterface;
-using RenneZa.His.Common.YiBaoModel;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou.WelriRen;
-using RenneZa.His.YiBao.Plug.GuiZhou.WelriRen.Model.Out;
-using RenneZa.Utils;
-using RenneZa.ViewModel;
-using Unit = RenneZa.His.YiBao.Plug.GuiZhou.WelriRen.Model.Out.Unit;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
@@ -33,6 +24,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(297774), typeof(GzWelriRenYbPlug),
                         new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
 
+#if false // repeat: ToDecimal0 is built from GzWelriRenYbPlug.39.cs
             internal decimal ToDecimal(object d)
             {
                 // Throws RuntimeBinderException when d is null or its type lacks that member.
@@ -40,6 +32,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // The decimal cast also binds at runtime on the rounded result.
                 return (decimal) NumberUtil.Roun(amount);
             }
+#endif
 
             internal decimal PassThrough(decimal d)
             {

@@ -9,32 +9,17 @@ using log4net;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
-using RenneZa.Common.YiBao;
-using RenneZa.His.Business;
-using RenneZa.His.Common.Common;
-using RenneZa.His.Dal;
-using RenneZa.His.Dal.SqlServer;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Function.WelriRen.Interface;
-using RenneZa.His.YiBao.Function.WelriRen.Manager;
-using RenneZa.His.YiBao.Function.WelriRen.Model;
-using RenneZa.His.YiBao.Function.WelriRen.Service;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Api.V2;
 using RenneZa.His.YiBao.Interface;
-using YBPlug.GuiZhouCzyb;
-using YBPlug.GuiZhouCzyb.Sc;
-using IDAL = RenneZa.His.YiBao.Function.WelriRen.Interface.IDAL;
 using Binder = Microsoft.CSharp.RuntimeBinder.Binder;
-using RenneZa.Models;
-using RenneZa.Service.Client;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable CheckNamespace
 namespace RenneZa.His.YiBao.Plug.GuiZhou {
     public sealed partial class GzWelriRenYbPlug : YBBase {
         [Serializable]
-        private sealed class AmountCalculator {
+        private sealed partial class AmountCalculator {
             /// <summary>
             /// There is one call site per name key, shared by all instances, so each field's lookup
             /// is bound once and reused across records.
@@ -42,7 +27,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
             private static readonly ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>> MemberReadSites =
                 new ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>>();
 
+#if false // repeat: numberSite is built from GzWelriRenYbPlug.39.cs
             private static CallSite<Func<CallSite, Type, object, object>> numberSite;
+#endif
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal decimal CalculateAmount(object d) {
@@ -74,6 +61,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                 return site.Target(site, target);
             }
 
+#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.40.cs
             private static object ToNumber(object value) {
                 if (numberSite == null) {
                     // The site is built on first use and then reused. The IsStaticType flag on the
@@ -85,6 +73,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                 }
                 return numberSite.Target(numberSite, typeof(NumberUtil), value);
             }
+#endif
         }
     }
 }

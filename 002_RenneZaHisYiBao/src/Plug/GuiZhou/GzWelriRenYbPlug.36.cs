@@ -11,8 +11,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// </summary>
     public sealed partial class GzWelriRenYbPlug : YBBase
     {
-        [Serializable]
-        private sealed class AmountCalculator {
+        private sealed partial class AmountCalculator {
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal decimal ToDecimal2(object d) {
                 // Call sites are built once and cached on the outer class, so later calls reuse

@@ -13,8 +13,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// Turns one cost record into a single formatted line: four fields, the sum of seven
         /// converted amounts, then one last field.
         /// </summary>
-        [System.Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal string BuildReport(object row)

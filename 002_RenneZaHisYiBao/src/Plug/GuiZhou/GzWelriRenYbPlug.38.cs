@@ -1,21 +1,9 @@
 using System.Windows;
-using RenneZa.Common.Core;
-using RenneZa.Common.Entity;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Json;
-using RenneZa.Common.Util.Log;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Framework.Models.GuiZhou;
-using RenneZa.His.YiBao.Framework.Models.GuiZhou.GzAhModels;
-using RenneZa.His.YiBao.Framework.Models.GuiZhou.WelriRen.InParam;
-using RenneZa.His.YiBao.Framework.Models.GuiZhou.WelriRen.OutPut;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.Common.Service;
 using Renneza.Service.Client;
-using RenneZa.His.YiBao.Wrapper.BaoCheng;
 using System.Net.Http;
-using RenneZa.Common.Util.Xml;
-using RenneZa.His.Common.PlugIn.ShenBao;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
@@ -24,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// </summary>
     public sealed partial class GzWelriRenYbPlug : YBBase
     {
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             /// <summary>
             /// Members of d are bound at runtime, so a missing field name fails only when this

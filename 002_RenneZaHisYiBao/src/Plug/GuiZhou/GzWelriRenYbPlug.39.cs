@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// Reads amounts from dynamically typed records through runtime-bound call sites. Member
         /// and method names come from StringTable ids, so they are resolved only at run time.
         /// </summary>
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             private const int NumberMethodNameId = 195506;
 

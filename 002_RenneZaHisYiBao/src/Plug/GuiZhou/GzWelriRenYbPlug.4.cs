@@ -7,7 +7,6 @@ using RenneZa.His.Common;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug;
-using RenneZa.Services.Renneza;
 using System.Xml.Linq;
 using RenneZa.Common.Util;
 namespace RenneZa.His.YiBao.Plug.GuiZhou

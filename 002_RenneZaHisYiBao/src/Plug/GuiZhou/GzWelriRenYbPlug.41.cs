@@ -11,8 +11,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// </summary>
     public sealed partial class GzWelriRenYbPlug : YBBase
     {
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             /// <summary>
             /// Reads a member of d, whose name comes from the string table, passes it to a

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.Common.Model;
 using RenneZa.Common.Util;
 using System.Web.UI;
 using Newtonsoft.Json;
@@ -15,8 +14,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     public sealed partial class GzWelriRenYbPlug : YBBase
     {
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -6,32 +6,17 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.His.Common.Control;
-using RenneZa.His.Common.Models;
-using RenneZa.His.YiBao.Common.Util;
-using RenneZa.His.YiBao.JIechu;
-using RenneZa.His.YiBao.JieKou;
-using RenneZa.His.YiBao.Log;
-using RenneZa.His.YiBao.MoNi;
-using RenneZa.His.YiBao.Pages.YiYaoDian;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Api.Base;
-using RenneZa.Api.Client;
-using RenneZa.Api.Entities.HIS;
-using RenneZa.Api.Entities.YFGL;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Entities;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Util.Model;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     public sealed partial class GzWelriRenYbPlug : YBBase
     {       
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
             private const int NumberUtilMethodKey = 195506;
 
@@ -113,6 +98,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return invokeSite.Target(invokeSite, typeof(NumberUtil), member);
             }
 
+#if false // repeat: Add0 is built from GzWelriRenYbPlug.37.cs
             private static object Add(ref CallSite<Func<CallSite, object, object, object>> site, object left, object right)
             {
                 if (site == null)
@@ -125,6 +111,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 return site.Target(site, left, right);
             }
+#endif
 
             private static decimal ToDecimal(ref CallSite<Func<CallSite, object, decimal>> site, object value)
             {

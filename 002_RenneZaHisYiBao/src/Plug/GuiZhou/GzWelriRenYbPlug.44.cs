@@ -42,6 +42,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return string.Format(format, args);
             }
 
+#if false // repeat: GetDynamicMember0 is built from GzWelriRenYbPlug.45.cs
             private static object GetDynamicMember(object target, string name)
             {
                 // A new call site is built on every call, so no binding is reused between records,
@@ -51,6 +52,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         new CSharpArgumentInfo[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
                 return site.Target(site, target);
             }
+#endif
 
             private static object InvokeNumberUtil(object value)
             {

@@ -6,16 +6,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using System.Linq.Expressions;
     using System.Runtime.CompilerServices;
     using RenneZa.Common.Cache;
-    using RenneZa.Common.Data;
     using RenneZa.Common.Util;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.DataStruct;
-    using RenneZa.His.Common.Exception;
-    using RenneZa.His.Common.MessageHandle;
     using RenneZa.His.Models;
-    using RenneZa.His.YiBao.Common;
     using RenneZa.His.YiBao.Interface;
-    using RenneZa.His.YiBao.Service.GuiZhou;
 
     public sealed partial class GzWelriRenYbPlug : YBBase
     {
@@ -24,10 +18,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// NumberUtil call, subtraction and conversion is bound at run time through call sites
         /// cached in PlugCallSites.
         /// </summary>
-        [Serializable]
-        private sealed class AmountCalculator
+        private sealed partial class AmountCalculator
         {
+#if false // repeat: NumberUtilMethodKey is built from GzWelriRenYbPlug.43.cs
             private const int NumberUtilMethodKey = 195506;
+#endif
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal decimal ConvertFieldToDecimal(object d)

@@ -9,31 +9,15 @@ using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Yb;
 
-using RenneZa.Models.Social;
-using RenneZa.Models.Comm;
-using RenneZa.Models.Reg.yb;
-using RenneZa.Models.Skeleton.MessageBox;
 
 using RenneZa.His.Common;
-using RenneZa.His.Dao;
-using RenneZa.Models.Cs;
 using RenneZa.Common.Util;
-using RenneZa.Controls.MessageBox;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.Models;
-using RenneZa.His.Common.Print;
-using RenneZa.Emr.Models.Rp;
-using RenneZa.Emr.Models.Ord;
-using RenneZa.Api.V2.Lab;
-using RenneZa.Models.Fee;
-using CsBill = RenneZa.Models.Cs.Bill;
 using BribeFen;
-using RenneZa.Models.Other;
-using RenneZa.Emr.Models.Lab;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
@@ -79,6 +63,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return site.Target(site, target);
             }
 
+#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.40.cs
             private static object ToNumber(object value)
             {
                 // IsStaticType makes the first argument the NumberUtil type rather than an
@@ -93,6 +78,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         }));
                 return site.Target(site, typeof(NumberUtil), value);
             }
+#endif
         }
     }
 }

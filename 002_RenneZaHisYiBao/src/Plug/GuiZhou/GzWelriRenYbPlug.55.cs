@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Constant;
-using RenneZa.Common.View;
 using RenneZa.Common;
-using RenneZa.His.YiBao.Plug.GuiZhou.Controls;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
 using System.Linq;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Exceptions;
@@ -14,18 +11,13 @@ using RenneZa.His.YiBao.Exceptions;
 using System.Dynamic;
 using System.Text;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.Model.E;
 using System.Web;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.Common.Services;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.HIS.YB;
 using RenneZa.Common.Util;
 using System.IO;
 using System.IO.Compression;
-using RenneZa.His.YiBao.Plug.GuiZhou.Utils;
-using RenneZa.His.YiBao.Plug.GuiZhou.Service;
 
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
@@ -83,7 +75,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // other value runs it with neither branch taking effect.
                 if ("2".Equals(DuiZhangPanelVM.STMT_RSLT))
                 {
-                    this.DuiZhangViewModel.ShowErrorMsg("医保未发现对应医疗对账结果!", IconType.error);
+                    this.DuiZhangViewModel.ShowErrorMsg("医保未发现对应医疗对账结果!", IconType.Error);
                     return;
                 }
                 if ("9".Equals(DuiZhangPanelVM.STMT_RSLT))

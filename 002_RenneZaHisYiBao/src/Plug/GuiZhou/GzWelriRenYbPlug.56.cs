@@ -6,33 +6,11 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using RenneZa.Common.Constant;
-using RenneZa.Common.DialogInterface;
-using RenneZa.Common.DialogService;
-using RenneZa.Common.Dialogs.Alert;
-using RenneZa.Common.Dialogs.OperateResult;
-using RenneZa.Common.Dialogs.Progress;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Handlers;
-using RenneZa.Common.MyMsgBox;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Dialogs.YBFragments;
-using RenneZa.Core.Utils.Decimals;
-using RenneZa.Core.Utils.Dicts;
-using RenneZa.Core.Utils.Writer;
-using RenneZa.Emr.Services.Server;
 using RenneZa.His.Common;
-using RenneZa.His.Entities;
-using RenneZa.His.Models.YBHospitalClearing;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models;
-using static RenneZa.Core.Constant.Buchongbao.Clrtype;
-using static RenneZa.Core.Constant.Med.Insutype;
-using RenneZa.Common.HospitalAdapter;
-using RenneZa.Common.Utils.His;
-using RenneZa.His.YiBao.Plug.GuiZhou.PrintModels;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Core.Repository;
 
 #endregion
 

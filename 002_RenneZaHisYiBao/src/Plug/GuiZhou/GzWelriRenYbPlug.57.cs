@@ -6,20 +6,15 @@ using System.Text;
 using System.Linq;
 using RenneZa.Common.Util;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Connect;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Plug.GuiZhou.Util;
-using RenneZa.Service.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.YiBao.Plug.GuiZhou.Model;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Model;
 using RenneZa.His.Models;
-using RenneZa.His.WebApi.Model;
-using RenneZa.His.YiBao.Dialog;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
@@ -17,11 +14,8 @@ using System.Xml.Linq;
 using RenneZa.His.Common;
 using System.Windows.Forms;
 using NPOI.SS.Formula.Functions;
-using RenneZa.His.YiBao.Plug.GuiZhou.constant;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
 using System.Windows.Documents;
-using RenneZa.His.YiBao.Plug.GuiZhou.Dialog;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {

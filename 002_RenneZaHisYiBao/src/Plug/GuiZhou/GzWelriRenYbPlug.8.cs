@@ -8,7 +8,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using RenneZa.His.Models;
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
-    using RenneZa.His.YiBao.Common;
 
     /// <summary>
     /// 银海医保服务适配

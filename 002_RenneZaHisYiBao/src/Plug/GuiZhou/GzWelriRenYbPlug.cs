@@ -5,7 +5,6 @@ using System.Text;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.WelriRen.Fragments;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou
@@ -15,26 +14,36 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// </summary>
     sealed public partial class GzWelriRenYbPlug : YBBase
     {
+#if false // repeat: ID is built from GzWelriRenYbPlug.2.cs
         public static readonly int ID = 201129901;
+#endif
 
+#if false // repeat: DateFormat is built from GzWelriRenYbPlug.2.cs
         private static readonly string DateFormat = "yyyyMMdd";
+#endif
 
+#if false // repeat: DateTimeFormat is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// The date digits run straight into the hour, and colons appear only inside the time, so
         /// values must be parsed and written with this exact pattern.
         /// </summary>
         private static readonly string DateTimeFormat = "yyyyMMddHH:mm:ss";
+#endif
 
+#if false // repeat: hisCode is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// This is read once per process, and falls back to "0933" when "HisBm" is not set, so a
         /// changed setting needs a restart.
         /// </summary>
         private static readonly string hisCode = GlobalData.GetSetting("HisBm", "0933");
+#endif
 
+#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// false=医保账户支付，true=非医保账户支付
         /// </summary>
         private static bool isNonlocal = false;
+#endif
 
         private YBContext context;
 
@@ -63,6 +72,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private static readonly string inputFormat = File.ReadAllText(Environment.CurrentDirectory + @"\Plug\GuiZhou\WelriRen\YbFun\YinHayb_Jsr_入参格式.xml", Encoding.Default);
 
+#if false // repeat: ShowFieldMap is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// 医保到费用 显示的字段信息
         /// </summary>
@@ -73,7 +83,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {"sfzfdz", "自付段"},
             {"sfbfb", "支付比例"},
         };
+#endif
 
+#if false // repeat: FieldValueMap is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// 医保到费用，固定值转换
         /// </summary>
@@ -96,6 +108,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
             },
         };
+#endif
 
         /// <summary>
         /// 医院端入院方式与医保端出院方式 映射关系
@@ -117,14 +130,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
         #region 对账接口
 
+#if false // repeat: DUI_ZHANG_MODE is built from GzWelriRenYbPlug.2.cs
         /// <summary>
         /// This is also read once; it defaults to "readHtml" when unset.
         /// </summary>
         private static readonly string DUI_ZHANG_MODE = GlobalData.GetSetting("GzWelrirenDuizhengType", "readHtml");
+#endif
         /// <summary>
         /// data 对账的数据来源 服务类
         /// </summary>
         private static YBService baseLineService;
+#if false // repeat: DUI_ZHANG_RESULT_MAP is built from GzWelriRenYbPlug.2.cs
         private static readonly Dictionary<string, string> DUI_ZHANG_RESULT_MAP = new Dictionary<string, string>()
         {
             { "01",  "国家立项药品无文件批文"},
@@ -138,6 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             { "10",  "其他原因"},
             { "11",  "国家管控药品未留存备案双签单"},
         };
+#endif
 
         #endregion 对账接口
     }

@@ -6,9 +6,7 @@ using RenneZa.His.YiBao.Interface;
 using System.Xml.Linq;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Tools;
 using System.Runtime.CompilerServices;
-using RenneZa.His.YiBao.Common;
 
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou

@@ -5,21 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Adapter.Kpml.Impl.Kpml;
-using Adapter.Kpml;
 using Newtonsoft.Json;
-using Com.Renneza.Model.Kpml.GuiZhou;
-using Com.Renneza.Model.Kpml;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Base;
-using RenneZa.His.Common.Hook.Pos;
 using RenneZa.His.Common.Util;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
-using RenneZa.Models;
 using RenneZa.His.Models;
-using RenneZa.His.Core.Database;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments

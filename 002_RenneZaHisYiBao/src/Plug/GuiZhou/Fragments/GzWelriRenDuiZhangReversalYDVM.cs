@@ -16,6 +16,7 @@ using RenneZa.Common.Command;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Lists out-of-province settlement records for one insurance type and a day or month, and
     /// reverses a selected record through the Guizhou plug.

@@ -1,5 +1,4 @@
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Models.Bussiness.Register;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg

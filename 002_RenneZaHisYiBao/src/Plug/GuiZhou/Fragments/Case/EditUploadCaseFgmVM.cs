@@ -1,13 +1,9 @@
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Pagination;
-using RenneZa.Data.Sql;
-using RenneZa.His.Api.V2.Base.Dict.Models;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.Logger;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,17 +11,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Resources;
-using RenneZa.His.Common.HisUtil;
-using RenneZa.Api.V2.Base.ICD.ProcessBizInfo;
 using RenneZa.Api.V2;
-using RenneZa.His.Api.V2.Operation.Operation.Models;
-using RenneZa.His.Common.Db;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.His.Models.Emr;
 
 
-using RenneZa.Api.V2.Operation;
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {
     public class EditUploadCaseFgmVM : ModalViewModel

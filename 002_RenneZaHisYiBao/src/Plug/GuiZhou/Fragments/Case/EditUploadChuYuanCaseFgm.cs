@@ -4,7 +4,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common;
-using RenneZa.His.YiBao.Common.Ctrls;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
     public class EditUploadChuYuanCaseFgmVM : ModalViewModel {

@@ -3,25 +3,17 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.PlatformApi;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Api.YBPlatformApi;
 using RenneZa.His.YiBao.Api;
 using System.Web.Script.Serialization;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.Api.V2;
-using RenneZa.His.YiBao.Api.CoreProxys;
-using RenneZa.His.YiBao.Api.CoreProxys.A2;
 using System.Web;
 using System.Windows.Resources;
-using RenneZa.His.YiBao.Api.CoreProxys.Models;
-using RenneZa.His.YiBao.Client;
-using RenneZa.His.YiBao.Api.CoreProxys.CaseHomeUploadModels;
 using RenneZa.His.Models;
 using System.Windows.Threading;
 using RenneZa.His.Common;
 using System.Web.Services.Protocols;
-using RenneZa.His.YiBao.Plug.GuiZhou.Server;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {
@@ -99,13 +91,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             private set { YbContext = value; }
         }
 
+#if false // repeat: SettingsCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand SettingsCommand { get { return (System.Windows.Input.ICommand)GetValue("SettingsCommand"); } set { SetValue(value, "SettingsCommand"); } }
+#endif
 
+#if false // repeat: UpdateStatusCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand UpdateStatusCommand { get { return (System.Windows.Input.ICommand)GetValue("UpdateStatusCommand"); } set { SetValue(value, "UpdateStatusCommand"); } }
+#endif
+#if false // repeat: DebugCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand DebugCommand { get { return (System.Windows.Input.ICommand)GetValue("DebugCommand"); } set { SetValue(value, "DebugCommand"); } }
+#endif
+#if false // repeat: ExcelCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand ExcelCommand { get { return (System.Windows.Input.ICommand)GetValue("ExcelCommand"); } set { SetValue(value, "ExcelCommand"); } }
+#endif
+#if false // repeat: SellectAllCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand SellectAllCommand { get { return (System.Windows.Input.ICommand)GetValue("SellectAllCommand"); } set { SetValue(value, "SellectAllCommand"); } }
+#endif
+#if false // repeat: CleanCommand is built from UploadCaseHomeToYBMgrFgmVM.cs
         public System.Windows.Input.ICommand CleanCommand { get { return (System.Windows.Input.ICommand)GetValue("CleanCommand"); } set { SetValue(value, "CleanCommand"); } }
+#endif
     }
 
 

@@ -12,9 +12,7 @@ using System.Data;
 
 using RenneZa.Common.Fragments;
 using RenneZa.Common;
-using RenneZa.Common.Framework;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Dictionary;
 using RenneZa.His.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.Emr.Models.Db;

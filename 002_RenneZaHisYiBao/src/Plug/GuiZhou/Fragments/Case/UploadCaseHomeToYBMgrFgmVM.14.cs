@@ -12,15 +12,10 @@ using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.His.Common.Yibao.GuiZhou;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.Util;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Emr.Models.Model;
-using Control = RenneZa.Controls.Control;
-using RenneZa.His.Common.Yibao;
-using BribeFen.YiBao.Bean.GuiZhou;
 using RenneZa.Api.V2;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case

@@ -15,7 +15,7 @@ using HisApp = RenneZa.His.Common.His;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {
-	public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+	public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
 	{
 		public async Task<YBUploadCostDetail> BuildMzInfo3()
 		{

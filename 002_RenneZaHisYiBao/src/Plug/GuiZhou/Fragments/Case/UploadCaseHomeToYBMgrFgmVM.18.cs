@@ -5,28 +5,17 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisCache.CachedDataLoading;
-using RenneZa.His.YiBao.Common;
 using Renneza.Service.Client.Data;
 using System.Linq;
-using RenneZa.Common.ExtensionMethod;
 using RenneZa.Common;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Common;
-using RenneZa.Common.Util.Export;
 using Renneza.Service.Client;
-using RenneZa.Common.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Util;
 using ICSharpCode.SharpZipLib.Zip;
-using DataObject.BaseClass;
-using Log4Yans.Util;
-using RenneZa.Helper;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.SocketApi.Models;
-using RenneZa.Common.ExtensionMethod.Result;
-using RenneZa.His.YiBao.Plug.GuiZhou.Plug;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {

@@ -10,26 +10,15 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.ZhenTiaoChu;
-using RenneZa.His.Models.ZhenYan;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Api.V2.V101;
-using RenneZa.His.YiBao.Api.V2.V201;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.YiBao.GuizhongYi;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case;
-using RenneZa.Logger;
-using RenneZa.Models.CodeLib;
-using Renneza.Service.Client.core.api.admission;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
-	public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+	public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
     {
         static UploadCaseHomeToYBMgrFgmVM()
         {
@@ -368,6 +357,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             this.Fragment.tbR.Text = WnHttp.ToJsonString(x, Newtonsoft.Json.Formatting.None);
         }
 
+#if false // repeat: BuildInfo0 is built from UploadCaseHomeToYBMgrFgmVM.14.cs
         /// <summary>
         /// Builds a row template from the context patient He, not from the server row. Several
         /// fields are set twice, and the later value stays: PatientType ends as "0" and
@@ -441,6 +431,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.DischargeMsg = "0";
             return ret;
         }
+#endif
         /// <summary>
         /// Outpatient variant of BuildInfo without diagnosis, department, address or location
         /// fields. PatientType likewise ends as "0".
@@ -496,6 +487,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.PatientType = "0";
             return ret;
         }
+#if false // repeat: BuildInfo30 is built from UploadCaseHomeToYBMgrFgmVM.12.cs
         async Task<YBUploadCostDetail> BuildInfo3(dynamic patient)
         {
             // Ten seconds are added before taking Year and Month. A discharge at 23:59:55 on a
@@ -540,6 +532,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
             return ret;
         }
+#endif
         /// <summary>
         /// True once end is on or after the first birthday. Born on the 10th, the same month a year
         /// later gives false on the 9th and true on the 10th. Born on Feb 29, Feb 28 of the next
@@ -562,6 +555,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             }
             return true;
         }
+#if false // repeat: BuildInfo3Yd0 is built from UploadCaseHomeToYBMgrFgmVM.13.cs
         /// <summary>
         /// Year, Month and Age come from the discharge time with no ten second shift. IsInTown
         /// depends only on the area code starting with 520100.
@@ -594,6 +588,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
             return ret;
         }
+#endif
 
         /// <summary>
         /// Amounts and the settlement time come from Divide.PatientDivide, not from the row's top

@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
     /// <summary>
     /// 【上传】患者病历之首页列表
     /// </summary>
-    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
     {
 		public async Task YBUpload(object param)
 		{

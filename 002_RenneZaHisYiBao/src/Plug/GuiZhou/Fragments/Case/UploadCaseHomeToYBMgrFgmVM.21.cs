@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         /// Runs as async void, so the whole body sits inside the try; an exception escaping it
         /// could not be observed by the command's caller.
         /// </summary>
-        private async void PrintCommand(object obj)
+        private async void PrintCaseReport(object obj)
         {
             // True only when the command parameter equals the looked-up string; the flag is passed
             // straight through to PrintAsync.

@@ -43,7 +43,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 // null patient would throw. The looked-up member must convert to int at runtime.
                 if (this.Patient == null || YBCommUtil.IsZiFei((int)GetDynamicMember((object)this.Patient, StringTable.StringLookup.Lookup(384460))))
                 {
-                    ShowErrorMsg(StringTable.StringLookup.Lookup(250992), IconType.WARN);
+                    ShowErrorMsg(StringTable.StringLookup.Lookup(250992), IconType.Warning);
                     return;
                 }
 
@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 // runtime.
                 if (!InvokeTextMember(StringTable.StringLookup.Lookup(804), StringTable.StringLookup.Lookup(212564), memberValue))
                 {
-                    ShowErrorMsg(StringTable.StringLookup.Lookup(437298), IconType.WARN);
+                    ShowErrorMsg(StringTable.StringLookup.Lookup(437298), IconType.Warning);
                     return;
                 }
 

@@ -8,7 +8,7 @@ using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {
-    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
     {
         public async void UploadData()
         {
@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             }
             if (patientList == null || patientList.Count == 0)
             {
-                ShowErrorMsg("请选择数据", IconType.Warn);
+                ShowErrorMsg("请选择数据", IconType.Warning);
                 return;
             }
 

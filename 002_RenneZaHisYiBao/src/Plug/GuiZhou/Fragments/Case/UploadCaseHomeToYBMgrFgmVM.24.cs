@@ -3,14 +3,11 @@ using System.Linq;
 using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Control;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.View;
-using RenneZa.His.YiBao.ViewModel.Operation;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
 

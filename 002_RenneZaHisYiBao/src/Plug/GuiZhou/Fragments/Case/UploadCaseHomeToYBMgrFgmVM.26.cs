@@ -3,20 +3,10 @@ using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models.Service;
-using RenneZa.His.Common.DbModels.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Base;
-using RenneZa.His.YiBao.Plug.GuiZhou.API;
-using RenneZa.His.YiBao.Plug.GuiZhou.YBBLL;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models.Db;
 using RenneZa.His.YiBao.Model;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models.Fragments;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models.Api;
 using log4net;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
@@ -24,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
     /// <summary>
     /// 住院病人病历信息采集查询界面 UploadCaseHomeToYBMgrPageViewModel
     /// </summary>
-    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+    public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
     {
     }
 }

@@ -7,20 +7,16 @@ using System.Windows.Controls;
 using System.Windows;
 using RenneZa.Common.Constant;
 using log4net;
-using RenneZa.Common.Models;
-using RenneZa.His.Common.Service;
-using RenneZa.Controls.Controls;
 using RenneZa.His.Common;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {
-  public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<dynamic>
+  public partial class UploadCaseHomeToYBMgrFgmVM : ListViewModel<object>
   {
       private void CopyPatientField(object dynamicClass)
       {

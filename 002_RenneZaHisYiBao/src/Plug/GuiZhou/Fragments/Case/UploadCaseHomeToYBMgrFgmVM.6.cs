@@ -5,16 +5,8 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.Controls;
-using RenneZa.His.Entity.Server.Queries;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Common.Entity;
-using RenneZa.His.YiBao.Api.GuiZhou;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Entity.Server.ManageQueries;
-using YiBaoUpload.Common;
-using RenneZa.His.Entity.Server;
-using RenneZa.Utils;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {

@@ -8,10 +8,8 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
-using RenneZa.Service.Client;
 
 using RenneZa.Controls;
-using RenneZa.Controls.UploadControls;
 
 using RenneZa.His.YiBao.Model;
 

@@ -13,9 +13,6 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.YbEnumMaps;
-using RenneZa.Models.Db;
-using RenneZa.Windows;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 {

@@ -4,16 +4,11 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using BribeFen.Bass.Util;
-using BribeFen.LocalData;
 using System.Data.OleDb;
-using RenneZa.His.YiBao.Plug.GuiZhou.Models;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.View;
 using RenneZa.Common.Util;
 using RenneZa.Common.Command;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.UtilEx;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
 
@@ -33,8 +28,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         /// </summary>
         static Dictionary<String, String> CostMap = new Dictionary<String, String>();
 
+#if false // repeat: Begin is built from UploadCase.HomeToYBMgrFgm.cs
         public DateTime? Begin { get; set; }
+#endif
+#if false // repeat: End is built from UploadCase.HomeToYBMgrFgm.cs
         public DateTime? End { get; set; }
+#endif
         public ICommand SettingsCommand
         {
             get;
@@ -70,17 +69,21 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             set;
         }
 
+#if false // repeat: IsShowDebug is built from UploadCaseHomeToYBMgrFgmVM.2.cs
         public bool IsShowDebug
         {
             get;
             set;
         }
+#endif
 
+#if false // repeat: CopyCommand is built from UploadCaseHomeToYBMgrFgmVM.2.cs
         public ICommand CopyCommand
         {
             get;
             set;
         }
+#endif
 
         public UploadCaseHomeToYBMgrFgmVM():base()
         {

@@ -9,16 +9,7 @@ using RenneZa.Common.Config;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.YiBao.Common.Util;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Svc;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Svc.Impl;
-using RenneZa.Svcs;
-using RenneZa.Svcs.Entity;
-using RenneZa.Svcs.Entity.MZDJ;
-using RenneZa.Svcs.His;
-using RenneZa.Svcs.YB.GzOrg;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

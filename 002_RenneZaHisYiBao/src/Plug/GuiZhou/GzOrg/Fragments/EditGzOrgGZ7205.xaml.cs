@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Model;
 using RenneZa.Controls;
 

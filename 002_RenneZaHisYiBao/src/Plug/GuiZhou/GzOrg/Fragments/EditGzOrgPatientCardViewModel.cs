@@ -1,20 +1,10 @@
 using Newtonsoft.Json;
 using System;
-using RenneZa.AscConvert;
-using RenneZa.ControlService.Client;
-using RenneZa.Common.AtLogs;
-using RenneZa.Common.Extend;
-using RenneZa.Controls.Message;
 using System.Windows;
-using RenneZa.Common.Models;
-using RenneZa.Common.MyData;
 using RenneZa.Common;
-using RenneZa.His.YiBao.SII.Models;
 using RenneZa.Controls;
-using RenneZa.Common.Class;
 using RenneZa.Common.Base;
 using RenneZa.Common.Fragments;
-using BribeFen.Update.Extension;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
     public partial class EditGzOrgPatientCardViewModel : ModalViewModel

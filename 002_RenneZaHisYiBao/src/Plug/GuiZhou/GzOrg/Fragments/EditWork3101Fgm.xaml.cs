@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
     public class EditWork3101FgmVM: ModalViewModel {

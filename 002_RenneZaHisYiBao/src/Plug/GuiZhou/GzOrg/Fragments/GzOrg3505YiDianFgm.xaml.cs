@@ -4,21 +4,9 @@ using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
 using RenneZa.Api.V2;
-using RenneZa.App;
-using RenneZa.His.YiBao.Dto.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Interface.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Plug.GuiZhou.GuiYiConst;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Service;
-using RenneZa.YiBao.Plug.GuiZhou.GuiYiConst;
-using TransactionalLock = RenneZa.App.Workers.TransactionalLock;
-using RenneZa.His.YiBao.Common;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Security.Policy;
-using RenneZa.Set.Models;
-using RenneZa.His.YiBao.Dto.Plug.GuiZhou.GzOrg.NetModel;
-using static RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Service.GzOrgGyCommon;
-using RenneZa.Interactivity;
 using System.Windows.Forms;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

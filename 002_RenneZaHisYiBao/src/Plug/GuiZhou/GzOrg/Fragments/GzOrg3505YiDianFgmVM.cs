@@ -7,7 +7,6 @@ using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Log;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -7,12 +7,8 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.His.Api;
 using System.Windows.Documents;
-using RenneZa.Common.Models.Biz;
-using RenneZa.Common.Models;
 using RenneZa.Common;
-using RenneZa.His.Models.ViewModels;
 using RenneZa.Controls;
-using RenneZa.Common.Services;
 using System.Windows;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -2,25 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneZa.Api.V2.Model;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Controls.DianDian.Forms;
-using RenneZa.Common.Controls.YiDian;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Common.Cache;
-using RenneZa.His.Common.Constant;
-using RenneZa.His.Common.DataInteroperation;
-using RenneZa.His.Common.DataInteroperation.SettingManager;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Models;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzCommon;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzShengCenter.Common;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzShengCenter.Data;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzShengCenter.ServiceClient;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzShengCenter.Views;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -12,12 +12,9 @@ using Microsoft.CSharp.RuntimeBinder;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using RenneZa.Common;
-using RenneZa.Common.Api.Model.V1.DicItem;
-using RenneZa.Common.Api.Model.V1.His;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using static RenneZa.Common.Api.Model.V2.DicTransfer;
 using RuntimeBinder = Microsoft.CSharp.RuntimeBinder.Binder;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common.Driver;
-using RenneZa.His.YiBao.GuiZhou.Common.Zy耗材退费上传3505;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
-    public partial class GzOrgListViewModel : ListViewModel<dynamic>
+    public partial class GzOrgListViewModel : ListViewModel<object>
     {
         #region 方法
         /// <summary>

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Base;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Data;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
-    public partial class GzOrgListViewModel : ListViewModel<dynamic>
+    public partial class GzOrgListViewModel : ListViewModel<object>
     {
         /// <summary>
         /// Keeps only the listed fields for display. Each read is bound at runtime, so a row

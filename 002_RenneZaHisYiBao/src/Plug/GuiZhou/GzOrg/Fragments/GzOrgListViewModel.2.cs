@@ -8,13 +8,10 @@ using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Win;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.GzOrg;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using static RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.YbApiNewClient;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -6,13 +6,12 @@ using System.Threading.Tasks;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.His.YiBao.Plug;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Func;
 using RenneZa.His.Common;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
-    public partial class GzOrgListViewModel : ListViewModel<dynamic>
+    public partial class GzOrgListViewModel : ListViewModel<object>
     {
         private sealed partial class AsyncStates
         {

@@ -3,17 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.Model.Views;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.Config;
 using RenneZa.His.Models;
-using RenneZa.His.Data;
-using RenneZa.Service.Client;
 using RenneZa.Common.Model;
-using RenneZa.His.YiBao.Note;
 using RenneZa.His.Common;
 using System.Data;
-using RenneZa.His.YiBao.Config.DataAccess;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -1,17 +1,12 @@
 using System;
 using System.Linq;
 using System.Text;
-using RenneZa.His.Common.LoadData;
-using RenneZa.His.Entity.Manager;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Security.Cryptography;
 using RenneZa.Controls;
-using RenneZa.Entity.Manager;
-using RenneZa.His.Models.Manager;
 using RenneZa.His.Common;
-using RenneZa.Common.Converters;
 using BribeFen;
 using RenneZa.Emr.Models;
 using RenneZa.Common;

@@ -3,24 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.YiBao.DataServices;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.Completion.Interfaces;
-using RenneZa.His.YiBao.Common.Interfaces;
-using static RenneZa.Emr.Models.Public.PublicCons;
 using RenneZa.Common;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Util;
-using RenneZa.Controls.IControls.Tables;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.His.Api;
 using BribeFen;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Emr.Models;
-using RenneZa.His.Models.Exts;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -6,20 +6,13 @@ using RenneZa.His.YiBao.Api;
 using RenneZa.His.Models;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common.Constant;
-using BribeFen.Service.Common;
-using BribeFen.Common;
-using RenneZa.Common.Models;
-using static RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments.Ters3210VM;
-using RenneZa.Common.Enumerators;
 using log4net;
 using Microsoft.Win32;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
-using RenneZa.His.YiBao.Exporter;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
-    public partial class GzOrgListViewModel : ListViewModel<dynamic>
+    public partial class GzOrgListViewModel : ListViewModel<object>
     {
         public async Task StrikeBalanceAsync(dynamic rec)
         {

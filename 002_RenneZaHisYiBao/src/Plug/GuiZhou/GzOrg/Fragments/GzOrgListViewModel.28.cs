@@ -9,13 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows;
 
-using RenneZa.Controls.Buttons;
-using RenneZa.Controls.Converter;
-using RenneZa.Controls.DataGrids;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Compents;
 using RenneZa.Common.Util;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
@@ -26,10 +22,7 @@ using Newtonsoft.Json.Linq;
 using System.Security.Policy;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Models;
-using RenneZa.Common.NPOI;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisCache.Local;
-using RenneZa.Common.Constant.YiBao;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments { 
 	public partial class GzOrgListViewModel : ListViewModel<object> {

@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
     /// <summary>
     /// 3505退费查询
     /// </summary>
-    public partial class GzOrgListViewModel : ListViewModel<dynamic>
+    public partial class GzOrgListViewModel : ListViewModel<object>
     {
         /// <summary>
         /// A row passes only when tag, refund state and key all match; an empty DrugKey matches

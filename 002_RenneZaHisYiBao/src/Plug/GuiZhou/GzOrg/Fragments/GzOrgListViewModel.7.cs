@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Services;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

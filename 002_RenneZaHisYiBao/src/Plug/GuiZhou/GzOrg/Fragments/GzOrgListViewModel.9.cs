@@ -1,24 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Threading;
-using RenneZa.Api.V2.Api.Clients;
-using RenneZa.Api.V2.Domain;
 using RenneZa.Common;
-using RenneZa.Common.Authentication;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Domain.Private.GzOrg;
-using RenneZa.His.YiBao.Extensions;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.CustomActivities;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.UpLoad.ChronicDisease;
-using RenneZa.His.YiBao.Plug.GuiZhou.Utils;
-using RenneZa.His.YiBao.Plug.GuiZhou.ZzSsk.CustomActivities;
-using RenneZa.His.YiBao.Plug.GuiZhou.ZzSsk.UpLoad.ChronicDisease;
-using RenneZa.His.YiBao.Protocols;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -4,31 +4,14 @@ using NPOI.HSSF.Util;
 using System;
 using System.Collections.Generic;
 using RenneZa.Common.Command;
-using RenneZa.Common.Dialogs;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.DataGridHelper;
-using RenneZa.Funcs.Common;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Messages;
 using System.Windows;
 using RenneZa.His.Common;
-using New.YiBao.ViewModel;
 using Newtonsoft.Json;
 using RenneZa.Common;
-using RenneZa.Common.Collections;
 using Newtonsoft.Json.Linq;
-using RenneZa.Common.Bases;
-using ExcelSimpleHelper;
-using WindowsHelper.ExcelHelper;
-using RenneZa.Common.JsonConvert;
 using System.Windows.Input;
-using RenneZa.Common.Wnd;
-using RenneZa.Common.Sqls;
-using RenneZa.Common.Decryptions;
-using ExcelSimpleHelper.Core;
-using RenneZa.Funcs.FuncDbs;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models;
-using RenneZa.Common.Jsons;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -1,9 +1,7 @@
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Classes;
 using RenneZa.Common.Fragments;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using RenneZa.Common.Logs;
 
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

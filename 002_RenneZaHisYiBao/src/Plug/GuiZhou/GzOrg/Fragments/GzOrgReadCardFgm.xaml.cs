@@ -4,12 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Newtonsoft.Json;
-using Com.Renneza.Model.Kpml;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Base;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Models;
 using RenneZa.His.YiBao.Plug.GuiZhou.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -14,7 +14,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using static RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.GzOrgNow;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

@@ -7,7 +7,6 @@ using RenneZa.Common.Util;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using System.Collections.Generic;
-using RenneZa.His.Models.ViewModels;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 

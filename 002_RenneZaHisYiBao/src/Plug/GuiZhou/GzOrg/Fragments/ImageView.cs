@@ -1,6 +1,5 @@
 using System.Windows;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuiZhou.Wrapper;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {

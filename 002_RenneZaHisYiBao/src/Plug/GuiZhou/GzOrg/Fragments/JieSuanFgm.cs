@@ -8,7 +8,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Validators;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
 using W = System.Windows;

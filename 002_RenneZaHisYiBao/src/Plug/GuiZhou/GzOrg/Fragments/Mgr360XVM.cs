@@ -7,17 +7,13 @@ using System.Windows.Input;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Api.V2.His.Service;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Models.ViewModels.ZLSX;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.ViewModels.ZyPatientFzff;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments

@@ -7,9 +7,6 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Enums;
-using RenneZa.His.Models.Common;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Classes;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
@@ -82,7 +79,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             // 1 检查文件是否存在
             if (string.IsNullOrEmpty(UploadFile) || !File.Exists(UploadFile))
             {
-                ShowErrorMsg("请选择要上传的文件", IconType.WARNING);
+                ShowErrorMsg("请选择要上传的文件", IconType.Warning);
                 return;
             }
 
@@ -97,12 +94,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // A null result leaves UploadResult null, and the message then shows only its
                 // prefix.
                 UploadResult = JsonObject?.ToString();
-                ShowErrorMsg("上传成功！返回结果：\n" + JsonObject?.ToString(), IconType.WARNING);
+                ShowErrorMsg("上传成功！返回结果：\n" + JsonObject?.ToString(), IconType.Warning);
             }
             catch (Exception ex)
             {
                 // 弹框： 操作出错，....
-                ShowErrorMsg("上传操作出错，请稍后再试" + ex.Message, IconType.WARNING);
+                ShowErrorMsg("上传操作出错，请稍后再试" + ex.Message, IconType.Warning);
             }
         }
         /// <summary>
@@ -127,7 +124,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             // 1 检查流水号和文件名
             if (string.IsNullOrEmpty(file_qury_no) || string.IsNullOrEmpty(filename))
             {
-                ShowErrorMsg("流水号或文件名不能为空！", IconType.WARNING);
+                ShowErrorMsg("流水号或文件名不能为空！", IconType.Warning);
                 return;
             }
 
@@ -137,12 +134,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 var plug = (GzOrgYbPlug)YBService.New(GzOrgYbPlug.ID, true).Interface;
                 // Any return value is ignored; only an exception counts as a failed download.
                 plug.Call9102(file_qury_no, filename);
-                ShowErrorMsg("下载成功！", IconType.WARNING);
+                ShowErrorMsg("下载成功！", IconType.Warning);
             }
             catch (Exception ex)
             {
                 // 弹框： 操作出错，....
-                ShowErrorMsg("下载操作出错，请稍后再试" + ex.Message, IconType.WARNING);
+                ShowErrorMsg("下载操作出错，请稍后再试" + ex.Message, IconType.Warning);
             }
         }
     }

@@ -4,17 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using RenneZa.His.Models;
-using RenneZa.Common.DataBind;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Common.Entrys;
-using RenneZa.His.YiBao.Controls.Listviews;
 using static RenneZa.His.YiBao.Common.CommonDelegate<object>;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.MedicalRecord;
-using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.VMs;
-using static RenneZa.His.YiBao.Common.YBUtils;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 

@@ -7,11 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using NPOI.HSSF.UserModel;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Enums;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.RadioHeader;
-using RenneZa.Controls.Toast;
 using RenneZa.His.Common;
 
 #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
-using RenneZa.Api.V2.His.Models;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 
@@ -28,7 +27,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
             } catch (Exception ex) {
                 // Not rethrown, so TracingCodeList stays unset and the next call retries the
                 // query.
-                ShowErrorMsg("调用出错:" + ex.Message, IconType.Warn);
+                ShowErrorMsg("调用出错:" + ex.Message, IconType.Warning);
             }
         }
     }

@@ -6,9 +6,6 @@ using System.Windows.Input;
 
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.DAL;
-using RenneZa.Common.UI;
-using RenneZa.Common.UI.Dialog;
 using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;

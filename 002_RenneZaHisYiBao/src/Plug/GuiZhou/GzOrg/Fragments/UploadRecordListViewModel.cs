@@ -18,6 +18,7 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
+    using His = RenneZa.His.Common.His;
     using static StringTable.StringLookup;
 
     /// <summary>

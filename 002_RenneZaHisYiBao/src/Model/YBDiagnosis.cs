@@ -1,0 +1,60 @@
+using System;
+
+namespace RenneZa.His.YiBao.Model
+{
+    /// <summary>
+    /// 医保诊断信息：one diagnosis of a stay as it is sent to the insurance centre.
+    /// </summary>
+    public class YBDiagnosis
+    {
+        /// <summary>
+        /// HIS诊断记录ID
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// 诊断类别
+        /// </summary>
+        public string Type { get; set; }
+
+        /// <summary>
+        /// 诊断名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// ICD编码
+        /// </summary>
+        public string ICDCode { get; set; }
+
+        /// <summary>
+        /// 入院病情
+        /// </summary>
+        public string InStatus { get; set; }
+
+        /// <summary>
+        /// 出院情况
+        /// </summary>
+        public string DischargedStatus { get; set; }
+
+        /// <summary>
+        /// 诊断日期
+        /// </summary>
+        public DateTime Date { get; set; }
+
+        /// <summary>
+        /// 主诊断标志
+        /// </summary>
+        public string MaindiagFlag { get; set; }
+
+        /// <summary>
+        /// 病种编码（医保）
+        /// </summary>
+        public string DiseaseCode { get; set; }
+
+        /// <summary>
+        /// DRG上传标志
+        /// </summary>
+        public string UploadDrgFlag { get; set; }
+    }
+}

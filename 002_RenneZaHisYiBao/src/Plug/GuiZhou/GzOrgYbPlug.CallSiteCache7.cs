@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou
+{
+    public partial class GzOrgYbPlug
+    {
+        /// <summary>
+        /// Holder of the dynamic call sites the GzOrgYbPlug pieces create on first use and reuse after.
+        /// </summary>
+        private static class CallSiteCache7
+        {
+            internal static CallSite<Func<CallSite, object, bool>> PrimaryTestCall004;
+            internal static CallSite<Func<CallSite, Type, object, object>> PrimaryTypeCall005;
+            internal static CallSite<Func<CallSite, object, object>> PrimaryUnaryCall007;
+        }
+    }
+}
