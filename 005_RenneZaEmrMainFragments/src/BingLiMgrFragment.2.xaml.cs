@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
 using RenneZa.Emr.Main.Controls;
 using RenneZa.Emr.Main.Fragments.BingLi;
 

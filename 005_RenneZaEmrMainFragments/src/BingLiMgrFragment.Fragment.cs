@@ -1,12 +1,7 @@
-using Prism;
-using Prism.Events;
 using System;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
-using RenneZa.Emr.Main.Services;
 
 namespace RenneZa.Emr.Main.Fragments
 {

@@ -11,10 +11,8 @@ using Fragment = RenneZa.Common.Fragments.Fragment;
 using RenneZa.Common.Constant;
 using System.Windows.Controls;
 using HC.View;
-using Xceed.Wpf.AvalonDock.Controls;
 using Xceed.Wpf.AvalonDock.Layout;
 using System.Collections.Generic;
-using Xceed.Wpf.AvalonDock.Layout.Serialization;
 
 namespace RenneZa.Emr.Main.Fragments {
   public partial class BingLiMgrFragmentV2 : TabControlFragmentV2 {
@@ -94,7 +92,7 @@ namespace RenneZa.Emr.Main.Fragments {
           IsAutoFloat = CaseOpenModeSettingFgmVM.FLOAT.Equals(mode);
           IsUseWindow = CaseOpenModeSettingFgmVM.USE_WINDOW.Equals(mode);
           //提醒需要重新打开
-          Model.ShowErrorMsg("配置已经更改！病历以新设置再次打开后生效", IconType.INFO);
+          Model.ShowErrorMsg("配置已经更改！病历以新设置再次打开后生效", IconType.Info);
         }
       };
       IsAutoFloat = CaseOpenModeSettingFgmVM.FLOAT.Equals(mode);

@@ -226,7 +226,7 @@ namespace RenneZa.Emr.Main.Fragments
                     TryDoAddItemAction(type, () =>
                     {
                         var fragment = new LisPacsViewerFragment();
-                        fragment.ViewModel.ApplySource = ApplySource.Inhos;
+                        fragment.ViewModel.ApplySource = ApplySource.ZhuYuan;
                         fragment.ViewModel.Init(type.Patient.Info.PatientCode);
                         this.Fragment.AddItem(type.Patient.Name + "检查检验", this, type, fragment);
                     });
@@ -474,7 +474,7 @@ namespace RenneZa.Emr.Main.Fragments
                         ["StartPageNo"] =frag.Model.PageStart,
 
                         ["StandardTypeName"]= frag.Model.StandardTypeName,
-                        ["IsFinishe"]= !patient.Info.IsMyPatient()? 1 : 0,
+                        ["IsFinishe"]= !PatientUtil.IsMyPatient(patient.Info)? 1 : 0,
                         ["IsFinishWithPrint"]= EmrSystem.EmrIsFinishWithPrint,
                     };
                     await CaseInfoApi.Edit(dict);
@@ -693,7 +693,7 @@ namespace RenneZa.Emr.Main.Fragments
                     {
                         dict["Idx"] = idx;
                     }
-                    dict["IsFinishe"] = patient.Info.IsMyPatient() ? 1 : 0;
+                    dict["IsFinishe"] = PatientUtil.IsMyPatient(patient.Info) ? 1 : 0;
                     dict["StandardTypeName"] = model.StandardTypeName;
                     dict["IsFinishWithPrint"] = EmrSystem.EmrIsFinishWithPrint;
                     dict["IsQualityControl"] = EmrCommon.IsQualityControlEnable ? 1 : 0;

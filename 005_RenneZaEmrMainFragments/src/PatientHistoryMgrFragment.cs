@@ -1,11 +1,8 @@
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Model;
-using RenneZa.Common.Event;
 using RenneZa.Common;
-using RenneZa.Common.Fragments.Forms;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
-using RenneZa.Common.ExceptionCenter;
 using System.Windows;
 
 

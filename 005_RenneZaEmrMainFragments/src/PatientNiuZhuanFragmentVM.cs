@@ -16,6 +16,8 @@ using RenneZa.Api.V2.Emr.Api;
 
 namespace RenneZa.Emr.Main.Fragments
 {
+    using DateSpanType = RenneZa.Emr.Main.Fragments.HuanZhe.DateSpanType;
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// View model for the inpatient list. It builds the search filters, loads patients, and shows
     /// only the operations that fit the selected patient.
@@ -578,7 +580,7 @@ namespace RenneZa.Emr.Main.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载失败." + ex.Message, IconType.exclamation);
+                ShowErrorMsg("加载失败." + ex.Message, IconType.Warning);
             }
             finally
             {
@@ -645,7 +647,7 @@ namespace RenneZa.Emr.Main.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载数据错误：" + ex.Message, IconType.exclamation);
+                ShowErrorMsg("加载数据错误：" + ex.Message, IconType.Warning);
             }
         }
 
@@ -771,7 +773,7 @@ namespace RenneZa.Emr.Main.Fragments
                                 }
                                 catch (Exception ex)
                                 {
-                                    ShowErrorMsg("交班失败:" + ex.Message, IconType.exclamation);
+                                    ShowErrorMsg("交班失败:" + ex.Message, IconType.Warning);
                                 }
 
                             }
@@ -801,7 +803,7 @@ namespace RenneZa.Emr.Main.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("转入科室失败:" + ex.Message, IconType.exclamation);
+                ShowErrorMsg("转入科室失败:" + ex.Message, IconType.Warning);
             }
         }
     }

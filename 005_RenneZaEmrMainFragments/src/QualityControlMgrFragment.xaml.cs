@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
-using RenneZa.Emr.Models.BingLi;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments

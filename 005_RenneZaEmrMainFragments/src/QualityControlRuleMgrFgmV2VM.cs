@@ -152,7 +152,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         }
         catch(Exception e)
         {
-            ShowErrorMsg("加载数据失败，原因：" + e.Message, IconType.ERROR);
+            ShowErrorMsg("加载数据失败，原因：" + e.Message, IconType.Error);
         }
         finally
         {
@@ -170,7 +170,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         }
         catch(Exception e)
         {
-            ShowErrorMsg("加载数据失败，原因：" + e.Message, IconType.ERROR);
+            ShowErrorMsg("加载数据失败，原因：" + e.Message, IconType.Error);
         }
     }
     
@@ -185,7 +185,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         }
         catch(Exception e)
         {
-            ShowErrorMsg("加载规则数据失败，原因：" + e.Message, IconType.ERROR);
+            ShowErrorMsg("加载规则数据失败，原因：" + e.Message, IconType.Error);
         }
     }
 
@@ -201,7 +201,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         //如果没选择规则则报错返回
         if (Rule == null)
         {
-            ShowErrorMsg("请选择待删除规则！", IconType.ERROR);
+            ShowErrorMsg("请选择待删除规则！", IconType.Error);
             return;
         }
         
@@ -220,7 +220,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         }
         catch(Exception e)
         {
-            ShowErrorMsg("删除规则失败，原因：" + e.Message, IconType.ERROR);
+            ShowErrorMsg("删除规则失败，原因：" + e.Message, IconType.Error);
         }
     }
 
@@ -230,7 +230,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         //如果没选择规则则报错返回
         if (Rule == null)
         {
-            ShowErrorMsg("请选择待删除规则！", IconType.ERROR);
+            ShowErrorMsg("请选择待删除规则！", IconType.Error);
             return;
         }
         
@@ -272,7 +272,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         }
         catch(Exception e)
         {
-            ShowErrorMsg("编辑规则失败，原因：" + e.Message, IconType.ERROR);
+            ShowErrorMsg("编辑规则失败，原因：" + e.Message, IconType.Error);
         }
     }
 
@@ -303,7 +303,7 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
             }
             catch(Exception e)
             {
-                ShowErrorMsg("添加规则失败，原因：" + e.Message, IconType.ERROR);
+                ShowErrorMsg("添加规则失败，原因：" + e.Message, IconType.Error);
             }
         }
     }

@@ -272,6 +272,12 @@ namespace Renneza.Service.Client
                 }
 
                 HttpResponseMessage response = null;
+                // An arg whose name stands in the path as {name} fills that place and leaves the query.
+                foreach (var key in QueryParams.Keys.Where(k => ApiPath.Contains("{" + k + "}")).ToList())
+                {
+                    ApiPath = ApiPath.Replace("{" + key + "}", Uri.EscapeDataString(QueryParams[key]));
+                    QueryParams.Remove(key);
+                }
                 var q = "";
                 int qIndex = ApiPath.IndexOf("?", StringComparison.Ordinal);
                 if (qIndex != -1)
@@ -408,6 +414,11 @@ namespace Renneza.Service.Client
 
                 tmp.cacheKey = "";
                 string url = baseUrl + (string.IsNullOrEmpty(ApiPath) ? "" : "/" + ApiPath.TrimStart('/')) + q;
+                if (ApiPath.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || ApiPath.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                {
+                    // A whole address as the api goes there as it stands.
+                    url = ApiPath + q;
+                }
                 if (METHOD_POST.Equals(Method) || METHOD_PUT.Equals(Method))
                 {
                     tmp.cacheKey = url;

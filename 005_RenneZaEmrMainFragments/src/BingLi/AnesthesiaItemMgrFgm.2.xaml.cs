@@ -1,9 +1,5 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.LookupPicker;
-using RenneZa.Emr.Models.M_Settings;
-using RenneZa.Emr.View.Case;
 using RenneZa.His.Common;
-using RenneZa.Ws.Base.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

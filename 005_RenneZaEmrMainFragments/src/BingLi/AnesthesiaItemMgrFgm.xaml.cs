@@ -3,21 +3,20 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common.Fragments;
-using RenneZa.Emr.Main.Dialogs;
-using RenneZa.Emr.Main.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.Emr.Models;
 using RenneZa.Api.V2.His.Api.Auto;
-using BribeFen.ProgDriver;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using RenneZa.Common.Fragments;
     /// <summary>
     /// AnesthesiaItemMgrFgm.xaml 的交互逻辑
     /// </summary>
     public partial class AnesthesiaItemMgrFgm : FragmentModal
     {
 
+#if false // repeats the constructor, built once from the fuller AnesthesiaItemMgrFgm.2.xaml.cs
         /// <summary>
         /// The view model is declared in XAML as FragmentModal.Model, so it exists once
         /// InitializeComponent returns.
@@ -26,5 +25,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             InitializeComponent();
         }
+#endif
     }
 }

@@ -7,22 +7,12 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Xaml.Data;
-using RenneZa.Emr.Main.Xaml.Data.FlowDocument;
-using RenneZa.Emr.Main.Xaml.Data.MultimediaElement;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models; 
 using RenneZa.His.Models.Db; 
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
 using BribeFen.TDataDriver;
-using BribeFen.TDataDriver.DataCore;
-using BribeFen.TDataDriver.WorkDriver; 
-using BribeFen.ViewDriver;
-using BribeFen.ViewDriver.Core;
-using BribeFen.ProgDriver;
-using RenneZa.Emr.Main.Dialogs;
-using RenneZa.Emr.Main.Utils;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -67,7 +57,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             catch (Exception ex)
             {
 
-                ShowErrorMsg("初始化术式ICD时发生错误：" + ex.Message, IconType.Wiki); ;
+                ShowErrorMsg("初始化术式ICD时发生错误：" + ex.Message, IconType.Info); ;
             }
         }
 

@@ -1,7 +1,6 @@
 using System.Dynamic;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Xaml.Data;
 using RenneZa.His.Common.Fragments;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

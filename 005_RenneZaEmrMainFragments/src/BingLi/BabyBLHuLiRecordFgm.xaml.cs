@@ -4,12 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.His.Dto;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Bindings;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Utility;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

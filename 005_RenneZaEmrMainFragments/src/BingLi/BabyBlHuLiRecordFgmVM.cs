@@ -9,13 +9,10 @@ using RenneZa.Api.V2.Emr.Api.Auto;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Model.Fragment;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Emr.Main.Fragments.BingLiMgr;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Util;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.Emr.Main.Constant;
@@ -514,7 +511,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (SelectedHuLi == null)
             {
-                ShowErrorMsg("请选择记录", IconType.Exclamation);
+                ShowErrorMsg("请选择记录", IconType.Warning);
                 return;
             }
             // A signed entry can only be edited when CanEdit allows it.
@@ -567,14 +564,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     await BabyNursingSheetApi.Save(HuLiInfo);
                     IsEdit = false;
-                    ShowMessage("保存成功", IconType.Done);
+                    ShowMessage("保存成功", IconType.Success);
                     // Passes the saved Id. For a new entry that is 0, which selects the last
                     // entry.
                     LoadData(BabyInfoMgrVM.SelectedBaby.No, HuLiInfo.Id);
                 }
                 catch (System.Exception e)
                 {
-                    ShowErrorMsg("保存失败:" + e.Message, IconType.Exclamation);
+                    ShowErrorMsg("保存失败:" + e.Message, IconType.Warning);
                 }
             }
         }

@@ -5,10 +5,8 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.Emr.Models.Db;
-using RenneZa.His.DeptModels;
 using System.Runtime.CompilerServices;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Base.Api;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {

@@ -1,6 +1,5 @@
 using RenneZa.Emr.Models.Db;
 using RenneZa.Controls;
-using YJClientProxy;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

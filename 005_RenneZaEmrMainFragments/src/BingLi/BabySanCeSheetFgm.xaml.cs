@@ -11,7 +11,6 @@ using RenneZa.Controls;
 using RenneZa.Controls.Attached;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.DTO;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {
     /// <summary>

@@ -897,7 +897,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             try
             {
                 await BabyTemperatureSheetApi.Save(testDbData);
-                ShowErrorMsg("测量保存成功", IconType.Succes);
+                ShowErrorMsg("测量保存成功", IconType.Success);
             }
             catch (Exception e)
             {
@@ -913,7 +913,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             try
             {
                 await BabyTemperatureSheetApi.Save(testDbData);
-                ShowErrorMsg("测量保存成功", IconType.Succes);
+                ShowErrorMsg("测量保存成功", IconType.Success);
             }
             catch (Exception e)
             {
@@ -938,7 +938,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
             await BabyTemperatureSheetAutoApi.Delete(TestInfo.Id);
-            ShowErrorMsg("测量删除成功", IconType.Succes);
+            ShowErrorMsg("测量删除成功", IconType.Success);
             BabyInfoMgrVM.LoadBabyData(BabyInfoMgrVM.SelectedBabyId);
         }
 

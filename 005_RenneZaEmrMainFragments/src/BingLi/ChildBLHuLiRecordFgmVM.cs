@@ -19,6 +19,7 @@ using EmrSystem = RenneZa.Emr.Main.Constant.EmrSystem;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     ///     儿童护理记录单
     /// </summary>
@@ -337,7 +338,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (IsEdit)
             {
-                this.ShowMessage("编辑状态，请先保存当前护理记录单！", IconType.Warn);
+                this.ShowMessage("编辑状态，请先保存当前护理记录单！", IconType.Warning);
                 return;
             }
             HuLiDate = DateTime.Now;
@@ -362,7 +363,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             if (IsEdit)
             {
-                this.ShowMessage("编辑状态，请先保存当前护理记录单！", IconType.Warn);
+                this.ShowMessage("编辑状态，请先保存当前护理记录单！", IconType.Warning);
                 return;
             }
             // Reference comparison: the form is reloaded only when switching to another entry.
@@ -402,7 +403,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // Edit mode ends before LoadData, so the reload can refill the form through
                 // SelectedHuLi.
                 IsEdit = false;
-                this.ShowMessage("保存成功", IconType.Succ);
+                this.ShowMessage("保存成功", IconType.Success);
                 // The sync runs only after a successful save. Its own failure is reported but does
                 // not undo the save.
                 SyncToTiWen(HuLiInfo);

@@ -1,8 +1,6 @@
 using System.Windows;
 using RenneZa.Common;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Controls.FormDesign2.Models;
-using RenneZa.BribeFen.Common.Data;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -2,11 +2,7 @@ using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Emr.Main.LookupPicker;
-using RenneZa.Emr.Models.M_Settings;
-using RenneZa.Emr.View.Case;
 using RenneZa.His.Common;
-using RenneZa.Ws.Base.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Constants;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -1,18 +1,15 @@
-using BribeFen.Models;
 using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Emr.Main.Constants;
 using RenneZa.His.Common;
-using RenneZa.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SK = RenneZa.His.Common.ConstantKs;
 
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Dialog view model for a linked newborn. Times is checked by a caller-supplied callback that
     /// throws to reject a value.

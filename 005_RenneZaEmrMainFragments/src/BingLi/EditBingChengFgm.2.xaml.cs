@@ -4,6 +4,7 @@ using System.Windows.Controls;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+#if false // repeats EditBingChengFgm, built once from EditBingChengFgm.xaml.cs
     /// <summary>
     /// EditBingChengFgm.xaml 的交互逻辑
     /// </summary>
@@ -19,6 +20,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             Model.ModuleId = MODULE_ID;
         }
     }
+#endif
 
     public class EditYbDiagFgmVM : RenneZa.Common.Fragments.ModalViewModel
     {

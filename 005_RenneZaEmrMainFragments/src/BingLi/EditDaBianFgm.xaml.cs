@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Toast;
 using RenneZa.Emr.Models;
 using RenneZa.BribeFen;
 

@@ -5,20 +5,10 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using System.Security.Cryptography;
 using RenneZa.Common.Model;
-using RenneZa.Common.Toast;
-using RenneZa.His.Common.Constants;
-using RenneZa.Common.Model.Backpagedata;
 using RenneZa.His.Models;
 using Newtonsoft.Json.Linq;
-using RenneZa.Emr.Main.Fragments.Shiyong;
-using RenneZa.Controls.Tip;
-using RenneZa.WebService;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Dip;
-using RenneZa.Api.V2.Interface.His.Dip;
 using RenneZa.Emr.Models;
-using BribeFen.Log;
-using HCView.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

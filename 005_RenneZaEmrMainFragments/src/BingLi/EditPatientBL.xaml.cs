@@ -1,16 +1,9 @@
 using Microsoft.Win32;
-using Prism.Commands;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Windows;
-using RenneZa.Emr.Main.Common;
-using RenneZa.Emr.Main.Controls.Common;
-using RenneZa.Emr.Main.Dialogs;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
-using RenneZa.Emr.Main.Service;
 using RenneZa.Emr.View;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.MessageBox;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Api.V2.Emr.Api.Auto;
-using RenneZa.Binding.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
@@ -14,9 +13,7 @@ using RenneZa.Common.Constant;
 using System.IO;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Emr.Main.ViewModel.WDA;
 using RenneZa.Emr.Main.Model;
-using RenneZa.Json;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

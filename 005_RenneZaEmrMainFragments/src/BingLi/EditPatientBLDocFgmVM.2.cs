@@ -1,6 +1,5 @@
 using HC.View;
 using Newtonsoft.Json;
-using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,20 +18,11 @@ using RenneZa.Common.Converter;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.WebApiClient.Db;
-using RenneZa.Emr.View.WebApiClient.Model;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao;
-using RenneZa.Api.V2.InternalApi.V4;
-using RenneZa.Api.V2.InternalApi.V4.Dto;
-using RenneZa.ThirdParty.API;
 using Xceed.Wpf.AvalonDock.Layout;
 using EMRView;
-using RenneZa.His.Common.Models;
 using RenneZa.His;
-using RenneZa.His.YiBao.YiBaoProject;
-using ObviTor.YunFu.YiBao;
-using RenneZa.Emr.WebApiClient;
 using RenneZa.His.Models;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
@@ -710,12 +700,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // the editor.
                     EmrVM.EmrView.LoadFromFile(RestoreErrPath);
                     EmrVM.EmrView.IsChanged = true;
-                    ShowErrorMsg("恢复成功，注意点击保存按钮", IconType.success);
+                    ShowErrorMsg("恢复成功，注意点击保存按钮", IconType.Success);
                     OnCancelErrCommand(null);
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("恢复失败,你当前病历内容过多，或者当前病历内容过于复杂，请联系软件开发服务商。" + ex.Message, IconType.error);
+                    ShowErrorMsg("恢复失败,你当前病历内容过多，或者当前病历内容过于复杂，请联系软件开发服务商。" + ex.Message, IconType.Error);
                 }
             }
         }

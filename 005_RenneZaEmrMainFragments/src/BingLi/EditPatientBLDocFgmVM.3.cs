@@ -12,24 +12,17 @@ using Newtonsoft.Json;
 
 
 
-using RenneZa.Emr.Main.MsgBoxCenter;
 using RenneZa.Emr.Main.Fragments.BingLi;
 
-using Prism.Commands;
 using System.Windows.Forms;
-using RenneZa.Emr.Main.Fragments.Renneza;
-using RenneZa.Emr.Main.Tools;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Common;
 using RenneZa.Emr.Models.Db;
 using HC.View;
-using RenneZa.Emr.Main.Fragments.Doc.PatientOptions;
 using Renneza.Service.Client;
 using RenneZa.BribeFen;
 using System.Net.Http;
 using RenneZa.ThirdParty.Interface;
 using RenneZa.ThirdParty.Api;
-using RenneZa.BribeFen.Schema2_0;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -10,16 +10,13 @@ using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Util.Net.Request;
-using RenneZa.Emr.Models.Constant;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.Model;
-using RenneZa.Emr.View.Sys;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
 	public partial class EditPatientBLDocFgmVM : ModalViewModel
 	{
 		/// <summary>
@@ -155,7 +152,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			}
 			catch (Exception ex)
 			{
-				this.ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(140416) + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+				this.ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(140416) + ex.Message, RenneZa.Common.Constant.IconType.Error);
 			}
 		}
 
@@ -183,7 +180,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			}
 			catch (Exception ex)
 			{
-				this.ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(140442) + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+				this.ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(140442) + ex.Message, RenneZa.Common.Constant.IconType.Error);
 			}
 		}
 	}

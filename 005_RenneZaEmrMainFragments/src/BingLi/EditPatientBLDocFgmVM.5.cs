@@ -6,17 +6,13 @@ using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.His;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Assistant;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Models.Api.His;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Dto;
-using RenneZa.Emr.Models.Dto.Engine;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
@@ -98,7 +94,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         }
                         catch (Exception ex)
                         {
-                            this.ShowMessage($"插入小模版失败：{ex.Message}", IconType.Information);
+                            this.ShowMessage($"插入小模版失败：{ex.Message}", IconType.Info);
                         }
                     }
                 }

@@ -5,19 +5,7 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
-using RenneZa.Emr.ClientCore.Enum;
-using RenneZa.Emr.ClientCore.Models;
-using RenneZa.Emr.ClientCore.WebApi;
-using RenneZa.Emr.Common.Constant;
-using RenneZa.Emr.Common.Model;
-using RenneZa.HIS.Common.Helper;
-using RenneZa.His.Common.Api.Dto;
-using RenneZa.His.Common.Api.Ret;
-using RenneZa.Infrastructure.Utility.Helper;
 using RenneZa.Emr.View;
-using static EMRView.BLLHelper;
-using static EMRView.DLLGlobal;
-using RenneZa.ThirdParty.Helper;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -81,7 +69,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // A null list and an empty one both end here with a warning, and nothing is inserted.
             if (dataList == null || dataList.Count == 0)
             {
-                this.ShowMessage("当前病人无在院状态医嘱", IconType.警告);
+                this.ShowMessage("当前病人无在院状态医嘱", IconType.Warning);
                 return;
             }
             // A null obj skips this branch and builds the table.

@@ -1,16 +1,11 @@
-using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Models;
-using RenneZa.Emr.Main.Views;
 using HC.View;
-using RenneZa.Common.ViewModel;
 using System.Threading.Tasks;
-using RenneZa.Emr.Main.Utilites;
 using EMRView;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -6,31 +6,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     using Common.Fragments;
     using Common.Helper;
     using Emr.Models;
-    using Emr.Models.Evt.Deca;
     using Emr.View;
     using EMRView;
     using HC.View;
     using Models;
-    using MVVM;
     using Newtonsoft.Json;
-    using PartialClass;
-    using Prism.Events;
-    using Services;
     using System;
     using System.Collections.Generic;
     using System.Windows;
     using ViewModel;
-    using ViewModel.SelectItem;
     using RenneZa.Api.V2.Emr.Api;
-    using RenneZa.Controls.Control.Popups;
-    using RenneZa.His.Common.Constant;
     using RenneZa.His.Common.Helper;
-    using RenneZa.His.Common.Services;
     using BingLiSystemSettings = Main.Fragments.BingLiSystemSettings;
-    using CompanyCode = His.Models.Constant.CompanyCode;
-    using ServicePath = His.Common.ServicePath;
-    using Setting = His.Common.Setting;
-    using UserAuth = His.Common.UserAuth;
     using WdWinUtils = His.Common.WdWinUtils;
 
     /// <summary>

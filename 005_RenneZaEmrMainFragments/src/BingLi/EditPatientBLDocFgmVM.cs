@@ -1,35 +1,17 @@
 using HC.View;
-using HC.Void;
-using Prism.Commands;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Emr.Common.Api;
-using RenneZa.Emr.Main.Enums;
-using RenneZa.Emr.Main.iViews.Dialog;
-using RenneZa.Emr.Main.iViews.Fgm;
-using RenneZa.Emr.Main.iViews.Fgm.BingLi;
-using RenneZa.Emr.Main.iViews.Wpf;
-using RenneZa.Emr.Main.Utils;
-using RenneZa.Emr.Main.Utils.Extention;
 using RenneZa.Emr.Main.ViewModel;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Enums;
 using RenneZa.Emr.Models.Model;
-using RenneZa.His.Common.Cache;
-using RenneZa.His.Main.Api;
-using RenneZa.His.Main.Common;
-using RenneZa.His.Main.Utils;
 using RenneZa.His.Models;
-using RenneZa.ThirdParty.Core;
-using RenneZa.Wpf.Controls;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Emr.Common.Api.EmrServer;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -1,20 +1,13 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Emr.Models.Db;
 using System.Windows;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Emr.Model;
 using RenneZa.Common.Command;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Controls.DataGrid;
-using RenneZa.Common.Enum;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
-using RenneZa.His.Common.Constant;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Views;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -3,13 +3,8 @@ using System.Linq;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ThirdParty;
-using RenneZa.His.YiJi;
-using RenneZa.Tools;
 using RenneZa.Common.Constant;
 using RenneZa.Api.V2;
-using RenneZa.Common.ThirdParty;
-using BribeFen.Models;
 
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

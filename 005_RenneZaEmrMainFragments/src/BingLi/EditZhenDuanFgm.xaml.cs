@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using Prism.Commands;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Model.EntityFramework;
-using RenneZa.Emr.Core;
-using RenneZa.Emr.Models.Db.Temporary;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 using RenneZa.Controls.Component;

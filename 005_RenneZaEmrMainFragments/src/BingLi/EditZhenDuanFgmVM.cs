@@ -1,13 +1,9 @@
 using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
-using RenneZa.Emr.Main.Entities;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Emr.Models.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

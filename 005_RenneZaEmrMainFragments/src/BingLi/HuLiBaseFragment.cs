@@ -16,6 +16,7 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 护理文书基类
     /// </summary>

@@ -1,21 +1,10 @@
 using RenneZa.Common.Fragments;
-using Prism.Commands;
 using RenneZa.Common.Command;
 using System.Windows.Input;
 using RenneZa.Api.V2.Emr.Api;
 using Newtonsoft.Json;
-using Prism.Unity;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
-using RenneZa.Emr.Models.Event;
-using RenneZa.Common.Event;
-using Prism.Events;
 using System.Collections.Generic;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Model.View;
-using RenneZa.Api.V2.Renneza.Api;
-using RenneZa.Emr.Models.Emrr.Param.DataTransform;
-using HCView.UserControls;
 using System.Text;
 using System;
 

@@ -6,16 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using RenneZa.Common.Model.View;
-using RenneZa.Emr.Models.DaTiDaAn;
-using RenneZa.Emr.Models.YongYao;
-using RenneZa.Emr.Models.YongYao;
-using RenneZa.Emr.View.Clients;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Models.Enums;
-using RenneZa.Wpf.Common.Controls;
-using RenneZa.Wpf.Common.Views;
-using static RenneZa.Controls.Component.CommonPrint;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

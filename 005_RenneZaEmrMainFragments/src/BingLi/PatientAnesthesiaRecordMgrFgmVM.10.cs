@@ -4,21 +4,17 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models.YiJi;
-using RenneZa.Common.ViewModels;
 using RenneZa.Controls;
-using RenneZa.Controls.DataGrid;
-using RenneZa.Emr.Main.Fragments.BingLi.Controls;
-using RenneZa.His.Common.Consts;
-using RenneZa.Service.Client;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
     {
+#if false // repeats the constructor, built once from the fuller PatientAnesthesiaRecordMgrFgmVM.cs
         public PatientAnesthesiaRecordMgrFgmVM()
         {
         }
+#endif
 
         private void Fgm_DataSourceChanged(object sz)
         {

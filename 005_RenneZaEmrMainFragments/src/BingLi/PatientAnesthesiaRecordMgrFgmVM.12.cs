@@ -1,33 +1,15 @@
-using RenneZa.Emr.Models.Consts;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Messaging;
-using RenneZa.Common.ViewModels;
-using RenneZa.Emr.Main.Common;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Constrants;
-using RenneZa.His.Models.Common;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.YiBao.Units;
-using RenneZa.Controls.Commands;
 using Newtonsoft.Json;
 using RenneZa.Api.V2;
-using RenneZa.Emr.Common.CliniPath.Enums.Version2;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Common.DocView;
-using RenneZa.Emr.ViewModels.Apply;
-using RenneZa.Emr.Views.Apply;
-using RenneZa.Emr.Views.GuanLi;
-using RenneZa.His.Api;
 using RenneZa.Emr.Models.Db;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Events;
-using RenneZa.Emr.Main.Fragments.Attach;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -4,14 +4,8 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.HuLiXinXi.JiLu.DaTiDaAn;
-using RenneZa.Emr.Models.SheZhi.YongYao;
-using RenneZa.Emr.Models.YongYao;
-using RenneZa.Emr.View.Clients;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Enums;
 using RenneZa.BribeFen;
-using RenneZa.Wpf.Common.Controls;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -25,10 +19,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #endregion
 
+#if false // repeats CurrentShuZhongColumn, built once in PatientAnesthesiaRecordMgrFgmVM.2.cs
         /// <summary>
         /// This holds the header text of the clicked grid column, or "" when no column applies.
         /// </summary>
         public string CurrentShuZhongColumn { get; set; } = "";
+#endif
 
         #endregion
 

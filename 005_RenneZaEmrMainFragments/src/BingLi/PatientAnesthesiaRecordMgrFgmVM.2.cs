@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Input;
 using RenneZa.Common.Controls;
 using RenneZa.Emr.Main.ViewModel;
-using RenneZa.Emr.Main.ViewModel.HuLi;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;

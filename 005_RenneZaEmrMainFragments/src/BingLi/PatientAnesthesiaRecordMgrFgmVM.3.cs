@@ -1,14 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using RenneZa.Emr.Common;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Util;
-using RenneZa.Emr.View.Dialog;
 using RenneZa.His.Common;
-using RenneZa.Emr.Provider.Util;
 using Newtonsoft.Json;
-using RenneZa.Emr.Main.Service;
 
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -1,23 +1,15 @@
 using System;
-using System.Ext;
 using System.Windows;
 using System.Runtime.CompilerServices;
 
-using Prism.Commands;
-using Prism.Mvvm;
 
 using RenneZa.Common;
 using RenneZa.Common.Util;
-using RenneZa.Common.Tool;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
-using RenneZa.Emr.Main.Framework;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Serivce;
 
 using RenneZa.Controls;
-using RenneZa.Controls.Models;
-using RenneZa.Emr.Serivce.Sdk;
 using Newtonsoft.Json;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -2,23 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Newtonsoft.Json;
-using RenneZa.Common.AttachedProperty;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Interface;
-using RenneZa.Common.Nodes;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.YiJi;
-using RenneZa.His.Common.Controls.PatientDetailControls;
-using RenneZa.His.Common.Defs;
-using RenneZa.His.Common.Service.Iface;
-using RenneZa.His.Models.Emr;
-using RenneZa.His.Models.Price;
-using RenneZa.His.YiBao.Service.Iface;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Units;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
@@ -31,7 +20,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (SelectedYongYao == null)
             {
-                ShowErrorMsg("无选中项目", IconType.WARNING);
+                ShowErrorMsg("无选中项目", IconType.Warning);
                 return;
             }
 
@@ -61,7 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (SelectedShuZhong == null)
             {
-                ShowErrorMsg("无选中项目", IconType.WARNING);
+                ShowErrorMsg("无选中项目", IconType.Warning);
                 return;
             }
 
@@ -69,7 +58,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // type throws here.
             if (!SelectedShuZhong.type.Equals("1"))
             {
-                ShowErrorMsg("分类不能修改!", IconType.WARNING);
+                ShowErrorMsg("分类不能修改!", IconType.Warning);
                 return;
             }
 

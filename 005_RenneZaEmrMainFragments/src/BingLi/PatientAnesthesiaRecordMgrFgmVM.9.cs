@@ -1,25 +1,16 @@
-using HCView;
-using Prism.Commands;
-using Prism.Mvvm;
 using System;
 using System.Collections.Generic;
-using RenneZa.Api.V2.AnthesRec;
 using RenneZa.Common.Constant;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Response;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Client;
-using RenneZa.His.Common.Collections;
 using System.Windows;
-using RenneZa.Emr.Main.Dialog;
 using System.Linq;
 using log4net;
 using Newtonsoft.Json;
 using RenneZa.His.Common.HisCache;
 using Microsoft.Win32;
 using RenneZa.Controls;
-using RenneZa.Emr.Main.Controllers.Print;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -7,20 +7,12 @@ using System.Collections.Generic;
 using RenneZa.His.Common.Helper;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models;
-using RenneZa.His.YiJi.YunChuang;
-using RenneZa.Emr.Main.Utils;
 using RenneZa.Common;
-using RenneZa.Common.Utils;
-using RenneZa.Emr.Main.Helpers;
-using Renneza.His.Plugin.Print;
-using RenneZa.Emr.Main.Fragments.HuLi;
-using Renneza.His.DAL.Model;
 using Xceed.Wpf.AvalonDock.Layout;
-using static RenneZa.His.Common.Enums;
-using RenneZa.His.Common.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
     {
         /// <summary>

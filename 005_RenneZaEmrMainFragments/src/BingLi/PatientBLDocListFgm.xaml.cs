@@ -10,7 +10,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Emr.Core;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
 using RenneZa.Emr.Models.Db;
 

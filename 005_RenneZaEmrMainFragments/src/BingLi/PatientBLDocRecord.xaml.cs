@@ -3,33 +3,20 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 
-using Prism;
 using RenneZa.Controls;
 using RenneZa.Common;
-using RenneZa.Common.CtlLogic;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.Helpers;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Model.Entity;
-using RenneZa.Common.Model.Systems;
-using RenneZa.Events;
 
 using Xceed.Wpf.AvalonDock.Layout;
 
 using RenneZa.His.Common;
-using RenneZa.His.YiJi;
-using RenneZa.Service.Client;
 
 
 using RenneZa.His.Models;
-using RenneZa.Models.Systems;
 
-using RenneZa.Emr.Main.Forms;
-using RenneZa.Emr.Main.Printers;
 
 using RenneZa.Emr.View;
 using RenneZa.Emr.Models;
-using RenneZa.BribeFen.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
-using RenneZa.Control.Document.VM;
-using RenneZa.Emr.Main.Emr;
 using RenneZa.Emr.View;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -4,9 +4,7 @@ using RenneZa.Emr.Models.Db;
 using System.Collections.Generic;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
 using System.Collections.ObjectModel;
 using RenneZa.Common.Command;
 using System.Windows.Input;
@@ -15,9 +13,6 @@ using RenneZa.Common.Model.View;
 using RenneZa.Common.Constant;
 using System.Windows.Data;
 using System.ComponentModel;
-using RenneZa.His.Common.Constant;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.Enum;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -102,12 +97,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 this.DataList = new ObservableCollection<CaseType>(list);
                 // The count is taken after the removal, so it matches the items shown.
                 this.Message = $"得到数据{list.Count}条";
-                this.MessageLevel = IconType.redio;
+                this.MessageLevel = IconType.Info;
             }
             catch (Exception e)
             {
                 this.Message = $"异常错误。{e.Message}";
-                this.MessageLevel = IconType.error;
+                this.MessageLevel = IconType.Error;
             }
             finally
             {
@@ -126,7 +121,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // document is selected.
             if (SelectedDataItem == null)
             {
-                this.ShowErrorMsg("请至您要选择的文档", IconType.warning);
+                this.ShowErrorMsg("请至您要选择的文档", IconType.Warning);
             }
 
             return base.Validate() && SelectedDataItem != null;

@@ -26,11 +26,9 @@ using System.IO;
 
 using System.Windows.Forms;
 
-using RenneZa.Emr.Common;
 
 using Newtonsoft.Json;
 
-using RenneZa.His.Requests.API;
 
 using RenneZa.Emr.Models;
 
@@ -38,11 +36,9 @@ using RenneZa.His.Common;
 
 using RenneZa.His.Models;
 
-using RenneZa.Service.Client;
 
 
 
-using ss;
 
 using KEYHWND = System.UInt32;
 
@@ -50,18 +46,12 @@ using gregn6Lib;
 
 
 
-using TelerikGrid = Telerik.Windows.Controls.RadGridView;
-
-using TelerikButton = Telerik.Windows.Controls.RadButton;
-
-using TelerikTools = Telerik.Windows.Controls.RadToolTipService;
-
-using TelerikMenu = Telerik.Windows.Controls.RadMenu;
-
-using TelerikMenuItem = Telerik.Windows.Controls.RadMenuItem;
 
 
-using RenneZa.Emr.Controls;
+
+
+
+
 
 using RenneZa.Common.Controls;
 
@@ -71,28 +61,21 @@ using RenneZa.Common.Controls;
 
 
 
-using HCView.CSTypes;
 
-using Telerik.Windows.Controls;
 
 
 using IOPath = System.IO.Path;
 
 using DragEventArgs = System.Windows.DragEventArgs;
 
-using RenneZa.His.YiJi;
 
 
 
 
-using RenneZa.His.YiJi.TypeSafety;
-
-using RenneZa.His.YiJi.Common;
-
-using RenneZa.His.YiJi.Services.DIP;
 
 
-using Telerik.Windows.Controls.GridView;
+
+
 
 using System.IO.Compression;
 

@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Controls.View.Input;
-using RenneZa.Emr.Main.Fragments.JiBingQingGuan;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

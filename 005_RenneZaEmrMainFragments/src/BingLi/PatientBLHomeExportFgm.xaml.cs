@@ -6,27 +6,15 @@ using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Helper;
-using RenneZa.Emr.Main.Controls.SystemCtrls;
-using RenneZa.Emr.Main.Models;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.View.BingLi.Common;
 using RenneZa.His.Common;
-using RenneZa.His.Common.BingLi;
-using RenneZa.His.Common.JieSuan;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.YiJi;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.HNYiBao;
-using RenneZa.ThirdParty.Api.QingHaiSheng;
-using RenneZa.ThirdParty.Api.SiChuanSheng;
-using RenneZa.ThirdParty.Api.SiChuanSheng.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
-    public partial class PatientBLHomeExportFgmVM : ListViewModel<dynamic>
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
         /// <summary>
         /// 转换为湖南花钱明细，根据费用

@@ -4,16 +4,9 @@ using System;
 using System.Windows.Forms;
 using RenneZa.Api.V2;
 using RenneZa.ThirdParty.Api;
-using RenneZa.Api.V2.Dtos;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Prism;
-using RenneZa.Emr.Common;
-using RenneZa.Emr.Common.Fragments;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Service;
-using RenneZa.BribeFen.Common.Cpms;
-using RenneZa.BribeFen.Common.Es;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

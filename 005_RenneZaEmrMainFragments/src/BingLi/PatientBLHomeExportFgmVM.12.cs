@@ -7,9 +7,7 @@ using Newtonsoft.Json;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Prisms;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Win.Fragments;
 using RenneZa.Emr.Main.Properties;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

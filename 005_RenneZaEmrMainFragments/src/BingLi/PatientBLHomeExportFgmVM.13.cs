@@ -2,23 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.View.Util;
-using RenneZa.Models;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.WPF.Converter;
 using System.Net.Http;
 using System.Windows;
-using Prism.Interactivity.InteractionRequest;
-using RenneZa.Common.WPF;
-using RenneZa.Controls.UserControls;
-using RenneZa.Emr.Main.Fragments.BingCheng;
-using RenneZa.Emr.Models.Template;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Emr.Main.Fragments.YiJi;
-using RenneZa.Common.Http.V2;
 using RenneZa.Common.Util;
-using RenneZa.ThirdParty.Api.Model;
 using RenneZa.ThirdParty.Api;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {

@@ -2,16 +2,8 @@ using Microsoft.CSharp.RuntimeBinder;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Api.V2;
-using RenneZa.Controls.Dialog;
-using RenneZa.Controls.ViewModels;
-using RenneZa.Emr.Main.Fragments.ChaXun;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.ViewModels;
-using RenneZa.His.YiJi;
-using RenneZa.His.YiJi.Unity;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.Api.V2;
-using RenneZa.ThirdParty.Api.V2;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -14,24 +14,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
     using RenneZa.Common;
     using RenneZa.Common.Converter;
-    using RenneZa.Common.Event;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Helpers;
-    using RenneZa.Controls.Windows;
-    using RenneZa.Controls.Winforms;
-    using RenneZa.Emr.Download.Models;
-    using RenneZa.Emr.Interface;
-    using RenneZa.Emr.ModifyTemplate;
     using RenneZa.Emr.Models;
-    using RenneZa.Emr.View.Windows;
     using RenneZa.His.Common;
     using RenneZa.His.Common.HisCache;
     using RenneZa.His.Models.Db;
-    using RenneZa.His.YiJi.Pages.Doctor;
-    using RenneZa.Models.StaticCache;
     using RenneZa.ThirdParty.Interface;
     using RenneZa.ThirdParty.Interface.WnDip;
-    using RenneZa.Tools.Helper;
 
     /// <summary>
     /// 医生病历管理

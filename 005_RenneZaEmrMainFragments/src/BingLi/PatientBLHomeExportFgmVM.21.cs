@@ -7,10 +7,7 @@ using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
 using Newtonsoft.Json;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.ViewModels.Dictionary;
 using RenneZa.His.Common;
-using RenneZa.Common.Forms;
-using RenneZa.Common.Fractory;
 using RenneZa.Api.V2;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -2,47 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using QueryData = RenneZa.Api.V2.Emr.Entities.PatientCaseInfo.QueryData;
 
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Emr.Entities.PatientCaseInfo;
-using RenneZa.Api.V2.He.Api;
-using RenneZa.Api.V2.He.Entities.PatientInfo;
-using RenneZa.Emr.Main.YiJi_V1;
-using RenneZa.Emr.Main.YiJi_V1.Sp;
 using RenneZa.His.Common;
-using ST.Pe.Util;
 using RenneZa.Common;
-using RenneZa.Driver;
-using ST.Core.Common.Method;
 using Microsoft.Win32;
-using RenneZa.Api.V2.Emr.Entities.CaseInfo;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Threading;
-using Microsoft.Office.Interop.Excel;
-using ST.Core.Common.Enum;
 using System.Windows;
-using RenneZa.Emr.Controls.Components;
-using ST.WinFormUI.Controls;
-using HLMS.SMK;
-using RenneZa.Api.V1.His.Entitys.YiBao;
 using System.Net.Http;
-using RenneZa.Api.V2.His.Entities.YiBao;
 using System.IO.Compression;
-using RenneZa.BribeFen.HIS.CommService_Net;
-using RenneZa.Common.Dialogs;
-using RenneZa.Api.Common;
-using RenneZa.HIS.NewWork.Dialogs;
 using System.Data.SqlClient;
 using System.Data.Common;
 using System.Data.OleDb;
-using RenneZaYB.NewHealHelper;
-using RenneZa.HIS.NewWork.DialogsCommon;
-using RenneZaYB.HealCommService;
-using RenneZa.Api.V2.He.Entities.YiBao;
 using RenneZa.His.YiBao;
-using Common;
-using RenneZa.StandardData;
 using RenneZa.His.Dip;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
@@ -52,7 +24,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     /// <summary>
     /// 病例信息
     /// </summary>
-    public partial class PatientBLHomeExportFgmVM : ListViewModel<dynamic>
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
         private const string FieldSeparator = "<field separator>";
         private const string QuoteMark = "<quote mark>";

@@ -7,16 +7,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using Microsoft.Win32;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Messages;
-using RenneZa.Emr.Models.Models;
-using RenneZa.Emr.Views.Controls;
-using RenneZa.HCView;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Models;
-using RenneZa.BribeFen.Models;
 using RenneZa.BribeFen.Utils;
 using Renneza.Service.Client;
 

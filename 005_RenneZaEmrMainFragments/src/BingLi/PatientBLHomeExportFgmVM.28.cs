@@ -12,34 +12,17 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     using RenneZa.Common.Interfaces;
     using RenneZa.Common.Constant;
     using RenneZa.Common.Converter;
-    using RenneZa.Common.Excel;
 
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Cfg;
-    using RenneZa.His.Common.Db;
     using RenneZa.His.Common.HisCache;
-    using RenneZa.His.Common.Model;
     using RenneZa.His.Common.Util;
-    using RenneZa.His.Common.V2.His;
 
-    using RenneZa.Common.V2;
     using Newtonsoft.Json;
     using System.Threading.Tasks;
     using Newtonsoft.Json.Linq;
     using RenneZa.Api.V2.His.Api;
     using RenneZa.His.Models.Db;
-    using RenneZa.Api.V2.Service;
-    using RenneZa.Api.V2.His.Api.SocialSecurityAdjuster;
-    using RenneZa.His.Models.Constants;
-    using RenneZa.ThirdParty.Api.SocialSecurity.Result;
-    using RenneZa.His.Models.Service.Request.DataProvider;
-    using RenneZa.ThirdParty.Models;
     using RenneZa.ThirdParty.Api;
-    using RenneZa.ThirdParty.Models.Constant;
-    using RenneZa.Api.V2.His.Api.AlgorithmService;
-    using RenneZa.His.Common.Util.SocialSecurity.Ybsb;
-    using RenneZa.His.Common.Util.SocialSecurity;
-    using RenneZa.His.Models.Constants.SocialSecurity;
 
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Emr.Models;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Common.Utils;
 using Renneza.Service.Client.Data;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;

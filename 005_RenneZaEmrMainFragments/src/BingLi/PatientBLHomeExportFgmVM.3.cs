@@ -1,16 +1,5 @@
-using RenneZa.Api.V2.Models.RM;
-using RenneZa.Common.Business;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.CustomWindow;
-using RenneZa.DataAccess;
-using RenneZa.Emr.Main.Fragments.BingShi;
-using RenneZa.Emr.Main.Models.SQL;
-using RenneZa.Emr.Model.Model.Business;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Extensions;
-using RenneZa.His.Models.RM.Piping;
-using RenneZa.His.Models.ViewModel.Business;
-using RenneZa.BribeFen.Ebilling;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,19 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Serialization;
 using Newtonsoft.Json.Linq;
-using RenneZa.Common.Log;
-using RenneZa.CommonUtil;
-using RenneZa.CommonUtil.Maps;
-using RenneZa.Emr.Main.Utils;
-using RenneZa.Emr.Models.Business;
 using RenneZa.Common.Constant;
-using RenneZa.Emr.Main.Fragments.ButtonInfos.ZhuYuan.BingLi;
-using RenneZa.Emr.Main.ViewModels;
-using RenneZa.Emr.Main.Utils.ZYN043;
-using BingLi.Esign.V2.Fragments;
-using RenneZa.CommonUtil.Models.Device;
-using RenneZa.Aio.V2;
-using RenneZa.CommonUtil.Models.PisesListJson;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -164,7 +141,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (detail.Count == 0)
             {
-                ShowErrorMsg("无可导出的病案首页", IconType.Infomation);
+                ShowErrorMsg("无可导出的病案首页", IconType.Info);
                 return;
             }
 
@@ -252,7 +229,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 var uri = new Uri(filePath1);
                 this.OpenUri(uri);
             }
-            ShowErrorMsg("已完成病案首页的导出", IconType.Infomation);
+            ShowErrorMsg("已完成病案首页的导出", IconType.Info);
         }
 
         /// <summary>
@@ -268,7 +245,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (detail.Count == 0)
             {
-                ShowErrorMsg("无可导出的中医医治状态表", IconType.Infomation);
+                ShowErrorMsg("无可导出的中医医治状态表", IconType.Info);
                 return;
             }
 
@@ -330,7 +307,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var uri = new Uri(filePath1);
             this.OpenUri(uri);
 
-            ShowErrorMsg("已完成中医医治状态表的导出", IconType.Infomation);
+            ShowErrorMsg("已完成中医医治状态表的导出", IconType.Info);
 
         }
 
@@ -365,7 +342,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // 导出单据pdf
             await RequestHuaShi(patient, queryData);
 
-            ShowErrorMsg("导出成功！", IconType.Infomation);
+            ShowErrorMsg("导出成功！", IconType.Info);
         }
 
         /// <summary>
@@ -381,7 +358,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (detail.Count == 0)
             {
-                ShowErrorMsg("无可导出的病案首页", IconType.Infomation);
+                ShowErrorMsg("无可导出的病案首页", IconType.Info);
                 return null;
             }
 
@@ -576,7 +553,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (detail.Count == 0)
             {
-                ShowErrorMsg("无可导出的病案首页", IconType.Infomation);
+                ShowErrorMsg("无可导出的病案首页", IconType.Info);
                 return null;
             }
 
@@ -680,7 +657,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             });
 
             // Shown only when the POST completes without throwing.
-            ShowErrorMsg("上传提交成功！", IconType.Infomation);
+            ShowErrorMsg("上传提交成功！", IconType.Info);
 
             return null;
         }

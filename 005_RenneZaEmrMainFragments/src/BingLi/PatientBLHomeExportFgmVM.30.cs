@@ -4,29 +4,21 @@ using System.Windows;
 using System.Windows.Documents;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Emr.Main.Util;
 using RenneZa.Emr.Models;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
-using RenneZa.Emr.Constant;
 using System.Windows.Controls;
 using RenneZa.His.Common;
-using RenneZa.Emr.Common;
 using RenneZa.Api.V2.His.Api;
 using MessageBox = System.Windows.MessageBox;
 using RenneZa.Api.V2;
 using Microsoft.Win32;
-using RenneZa.Controls.MsgBox;
-using RenneZa.Api.V2.Models;
 using System.IO;
 using System.IO.Compression;
-using RenneZa.Common.Utils;
 using RenneZa.Api;
-using RenneZa.Emr.View.Views.BingLi;
-using RenneZa.His.Common.BingAn;
-using RenneZa.Api.V2.Models.BingAn;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {
+    using His = RenneZa.His.Common.His;
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object> {
 
         /// <summary>
@@ -34,11 +26,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         /// </summary>
         private async void UploadDrg() {
             if (Patient == null) {
-                this.ShowErrorMsg("请先选择病人", Constant.IconType.Error);
+                this.ShowErrorMsg("请先选择病人", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             if (string.IsNullOrEmpty(Patient.InpNo)) {
-                this.ShowErrorMsg("病人住院号为空", Constant.IconType.Error);
+                this.ShowErrorMsg("病人住院号为空", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // Only an explicit Yes continues. Any other answer cancels with nothing logged or
@@ -61,7 +53,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                     Console.WriteLine(ex.Message);
                 }
             } catch (Exception ex) {
-                this.ShowErrorMsg("上传失败" + ex.Message, Constant.IconType.Error);
+                this.ShowErrorMsg("上传失败" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -143,7 +135,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                 }
 
             } catch (Exception ex) {
-                this.ShowErrorMsg("导出失败" + ex.Message, Constant.IconType.Error);
+                this.ShowErrorMsg("导出失败" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -165,7 +157,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                     string exportZhiLiaoDir = $"{exportDir}/医嘱_{prefix}";
                 }
             } catch (Exception ex) {
-                this.ShowErrorMsg("导出失败" + ex.Message, Constant.IconType.Error);
+                this.ShowErrorMsg("导出失败" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -214,7 +206,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             }
             // Only the success count is reported. Failures surface only through the per-patient
             // alerts.
-            WdWinUtils.Alert($"成功导出{success}个", $"{this.FunctionName}", Constant.IconType.Tip);
+            WdWinUtils.Alert($"成功导出{success}个", $"{this.FunctionName}", RenneZa.Common.Constant.IconType.Info);
         }
     }
 }

@@ -4,13 +4,12 @@ using System.Linq;
 using System.Windows;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.BribeFen;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
-    public partial class PatientBLHomeExportFgmVM : ListViewModel<dynamic>
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
         /// <summary>
         /// Exports each checked patient, or the current one when none is checked; failures are

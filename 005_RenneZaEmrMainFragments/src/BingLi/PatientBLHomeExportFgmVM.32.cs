@@ -1,46 +1,18 @@
 using System;
 using System.Windows;
-using RenneZa.Api.V2.Base;
-using RenneZa.Api.V2.Base.Api.Auto;
 using RenneZa.Common;
-using RenneZa.Common.ResLoader;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.Api;
 using RenneZa.Common.Base;
-using RenneZa.Common.ChineseSot;
-using RenneZa.Common.Compatible.RecordBook;
 using RenneZa.Common.Config;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Controls.Collection;
-using RenneZa.Common.Controls.Dialog;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.IO.Excel;
-using RenneZa.Common.Views;
-using RenneZa.Emr.Main.Business;
-using RenneZa.Emr.Main.Business.HospitalDip;
 using RenneZa.Emr.Main.Constant;
-using RenneZa.Emr.Main.Controls.Wrapper;
-using RenneZa.Emr.Main.Fragments.Dialogs;
-using RenneZa.Emr.Main.Models.Db;
-using RenneZa.Emr.Main.Utils;
-using RenneZa.Emr.Main.Views;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.General;
-using RenneZa.His.Models.Wrapper;
-using RenneZa.His.YiJi.Fragments.Base;
-using RenneZa.His.YiJi.Utils;
 using RenneZa.BribeFen;
 
-using static RenneZa.Emr.Main.Constant.DataConstant;
-using RenneZa.His.YiJi.Api.Api;
-using RenneZa.Emr.Main.Controls.Wrapper.Dip;
-using RenneZa.Common.IO.Zip;
-using RenneZa.Common.Dips;
-using RenneZa.Emr.Main.Business.Aggregates;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -221,7 +221,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             else
             {
-                this.ShowErrorMsg($"共选择{ selectList.Count }条数据", IconType.Information);
+                this.ShowErrorMsg($"共选择{ selectList.Count }条数据", IconType.Info);
             }
             // The current page is reloaded so the rows show their new DIP status.
             this.LoadData(this.PageIndex);

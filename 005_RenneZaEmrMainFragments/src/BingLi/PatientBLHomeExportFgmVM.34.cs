@@ -3,58 +3,15 @@ using System;
 using System.IO.Compression;
 using System.Windows;
 using RenneZa.Api.V2.Common;
-using RenneZa.Api.V2.Common.Api.StoE;
-using RenneZa.Api.V2.Common.SaveEmrLog;
-using RenneZa.Api.V2.Common.SaveEmrLog.RelateToOption;
-using RenneZa.Api.V2.Common.SaveEmrLog.SubjectOption;
-using RenneZa.Api.V2.Common.SaveEmrLog.Type;
-using RenneZa.Api.V2.Common.Service;
-using RenneZa.Api.V2.Common.Service.Category;
-using RenneZa.Api.V2.Common.Service.Types;
-using RenneZa.Api.V2.Common.Service.Types.Category;
-using RenneZa.Api.V2.Common.Utils;
-using RenneZa.Api.V2.EmrData;
-using RenneZa.Api.V2.EmrData.Api.Auto;
-using RenneZa.Api.V2.EmrData.Api.Relation;
-using RenneZa.Api.V2.EmrData.Models;
-using RenneZa.Api.V2.Entity;
 using RenneZa.Api.V2.His;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Api.V2.Os;
-using RenneZa.Api.V2.Os.Api.Relation;
-using RenneZa.Api.V2.Os.Models;
-using RenneZa.Api.V2.System;
 using RenneZa.Common;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Constant.PageProject;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Logs;
 using RenneZa.Controls;
-using RenneZa.Controls.Converters;
-using RenneZa.Controls.Models;
-using RenneZa.Controls.Table;
-using RenneZa.Controls.Table.Sort;
-using RenneZa.Controls.Utils;
-using RenneZa.Controls.ViewModels;
-using RenneZa.Emr.Controls.Utils;
-using RenneZa.Emr.Main.Environment;
-using HCView;
-using RenneZa.Emr.Main.Fragments.BingLi.pm;
-using RenneZa.Emr.Main.Fragments.BingLi.pm.chr;
-using RenneZa.Emr.Main.Fragments.Common;
-using RenneZa.Emr.Main.Fragments.ShouShu;
-using RenneZa.Emr.Main.Fragments.ShouShu.fh;
-using RenneZa.Emr.Main.Fragments.ShouShu.wf;
-using RenneZa.Emr.Main.Fragments.YiJi;
-using RenneZa.Emr.Main.Fragments.YiJi.wgj;
-using RenneZa.Emr.Main.Files.Win;
-using RenneZa.Emr.Main.Fragments.ShouShu.Param;
-using RenneZa.Emr.Main.Fragments.ShouShu.QuXiao;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Views;
 using RenneZa.His.YiBao.Model;
 using RenneZa.ThirdParty.Api.Busi.DIP.Response;
 using RenneZa.ThirdParty.Api.Busi.DIP.Request;
@@ -124,7 +81,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // stored record stays as it was.
                 if(settleQC.Status == 0)
                 {
-                    ShowErrorMsg("没有质控错误信息", IconType.Right);
+                    ShowErrorMsg("没有质控错误信息", IconType.Success);
                     return;
                 }
 

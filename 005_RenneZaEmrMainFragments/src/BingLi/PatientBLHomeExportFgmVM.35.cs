@@ -8,27 +8,9 @@ using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Database;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.View.API.WebServiceReference;
-using RenneZa.Emr.View.Article.DocTemplate;
-using RenneZa.Emr.View.Article.EmrDbDataSetTableAdapters;
-using RenneZa.Emr.View.Article.KBArticle;
-using RenneZa.Emr.View.Article.KBArticle.Dao.Parse;
-using RenneZa.Emr.View.Article.KBArticle.Modal;
-using RenneZa.Emr.View.Article.KBArticle.Sys.Component;
-using RenneZa.Emr.View.Article.KBArticle.Sys.Core;
-using RenneZa.Emr.View.Article.KBDocument;
-using RenneZa.Emr.View.Articles.KBArticle;
-using RenneZa.Emr.View.ArticleTemplateMgt;
-using RenneZa.Emr.Wcf.ObjHelpers;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Dip.Api.CD;
-using RenneZa.His.Models.Api.MainPage;
-using RenneZa.His.Models.Api.Report;
-using RenneZa.His.Models.Db.EMR;
-using RenneZa.ThirdParty.Api.CdHclPdfGenerate;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

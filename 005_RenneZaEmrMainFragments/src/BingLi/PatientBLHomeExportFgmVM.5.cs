@@ -1,5 +1,3 @@
-using HCView;
-using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -14,30 +12,15 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Forms;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Busi;
-using RenneZa.Api.V2.Busi.Model;
-using RenneZa.Api.V2.Busi.Response;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
-using RenneZa.ConfigChange.NewParams;
 using RenneZa.Controls;
-using RenneZa.Emr.Main.Utils.ExcelUtils;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Utils;
-using RenneZa.Emr.View.Utils;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Queue.Impl;
-using RenneZa.His.Zyjs.Activities;
 using Renneza.Service.Client;
-using RenneZa.Settlement.View;
 using RenneZa.ThirdParty.Interface.WnDip;
 using ListBox = System.Windows.Controls.ListBox;
-using MessageBox = RenneZa.Settlement.View.MessageBox;
-using MessageBoxImage = RenneZa.Settlement.View.MessageBoxImage;
-using MessageBoxResult = RenneZa.Settlement.View.MessageBoxResult;
-using Pagination = RenneZa.Emr.View.Utils.Pagination;
 using SettleQCResp = RenneZa.ThirdParty.Api.Busi.DIP.Domain.Resp.SettleQCResp;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -13,12 +13,8 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Api.V2;
 using RenneZa.Emr.Main.Fragments.DIP;
-using RenneZa.Emr.Main.Fragments.User;
 using RenneZa.Emr.Models;
-using RenneZa.His.Dip.Models;
-using RenneZa.His.YiBao.Models;
 using RenneZa.BribeFen;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -2,21 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Renneza.Service.Client;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisEvent.BasePatient;
-using RenneZa.His.Common.HisEvent.HisInterface.DataObject.SingleInterface.BasePatient;
-using RenneZa.Models;
-using RenneZa.Models.Constants;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Api.Busi.DIP.Domain.Resp;
-using RenneZa.ThirdParty.Api.Busi.DIP.Services;
-using RenneZa.Emr.Main.Models;
-using RenneZa.Emr.Main.Utils;
 using RenneZa.Common.Constant;
-using RenneZa.His.YiJi.Pojo.Dto;
-using RenneZa.His.YiJi.Services;
 using RenneZa.Common.Fragments;
 using BribeFen.TDataWork;
 using RenneZa.BribeFen.Utils;
@@ -25,21 +15,10 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 using Newtonsoft.Json;
-using RenneZa.Emr.Main.Filters;
-using HCView;
-using HCView.Data;
 using Renneza.Common;
-using RenneZa.Emr.Main.FrameWork;
-using RenneZa.Emr.Main.StartViews.Delegate;
-using RenneZa.Emr.View.Views;
-using RenneZa.Emr.View.Views.His;
 using System.Web;
 using System.Linq.Expressions;
 using RenneZa.Common.Helper;
-using RenneZa.His.YiBao.Pojo.Dto.ReqDeom;
-using RenneZa.His.YiBao.Pojo.Dto.RespDemo;
-using RenneZa.WindowsUI.Controls;
-using RenneZa.His.YiBao.Services;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -113,7 +92,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             catch (Exception e)
             {
-                this.ShowErrorMsg("导出失败：" + e.Message, IconType.ICON_WARN);
+                this.ShowErrorMsg("导出失败：" + e.Message, IconType.Warning);
             }
         }
 
@@ -163,7 +142,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             catch (Exception e)
             {
-                this.ShowErrorMsg("导出失败：" + e.Message, IconType.ICON_WARN);
+                this.ShowErrorMsg("导出失败：" + e.Message, IconType.Warning);
             }
         }
 

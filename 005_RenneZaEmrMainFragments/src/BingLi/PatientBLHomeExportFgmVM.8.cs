@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Forms;
 using RenneZa.Common;
-using RenneZa.Common.Collections;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Emr.Main.DataSources;
-using RenneZa.Emr.Main.Forms;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.View;
 using RenneZa.His.Models;
@@ -13,7 +10,7 @@ using RenneZa.BribeFen;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
-    public partial class PatientBLHomeExportFgmVM : ListViewModel<dynamic>
+    public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
     }
 }

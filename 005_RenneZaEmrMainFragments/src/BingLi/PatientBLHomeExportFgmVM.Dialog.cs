@@ -1,6 +1,5 @@
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.UIInfo;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,14 +9,6 @@ using System.Collections;
 
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.ThirdParty.Api.V3.Service;
-using RenneZa.Common.Dialogs;
-using RenneZa.Controls.Dialogs;
-using RenneZa.Controls.Models.Sys;
-using RenneZa.Common.Services;
-using RenneZa.His.Models.Common;
-using RenneZa.His.Models.Surgical;
-using RenneZa.His.YiBao.Models;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -12,23 +12,12 @@ using BribeFen.TValidate;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Controls.Common;
-using RenneZa.Emr.Common;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Request;
-using RenneZa.Emr.Models.Request.BingLi;
-using RenneZa.Emr.Models.Request.Common;
-using RenneZa.Emr.Models.Request.ZhuYuan;
-using RenneZa.Emr.View.Common.Multiple;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Dip.HljYxDip;
-using RenneZa.His.YiJi.EmrIntegrationService.EmrTreatmentIndexResources;
-using RenneZa.Service.Client;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.Common;
-using XmlHelper = RenneZa.BribeFen.Common.XmlHelper;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -4,23 +4,19 @@ using System.Linq;
 using System.Printing;
 using System.Windows;
 using Newtonsoft.Json;
-using RenneZa.ApiControllers.V1.PatientRecord;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Fragments.Common;
 using RenneZa.Emr.Models.Db;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.Common.Helper;
 using HC.View;
 using System.Printing.Interop;
-using Prism.Commands;
 using System.Collections;
 using System.Collections.Specialized;
 using BribeFen.TValidate;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

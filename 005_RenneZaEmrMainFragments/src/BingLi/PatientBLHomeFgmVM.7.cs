@@ -11,13 +11,12 @@ using RenneZa.Common.Model;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.BribeFen.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class PatientBLHomeFgmVM : ModalViewModel
     {
         //生成预览

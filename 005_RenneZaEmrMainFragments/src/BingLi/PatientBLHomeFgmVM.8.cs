@@ -4,12 +4,7 @@ using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Constant;
-using RenneZa.Emr.Main.Views.MainFragments;
-using RenneZa.Emr.Main.Views.MedicalCaseFunction;
 using RenneZa.Emr.Models.Model;
-using RenneZa.His.Models.Common.Emr;
-using RenneZa.His.Models.Constant;
-using RenneZa.Service.Client.Api.Common;
 using RenneZa.BribeFen;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

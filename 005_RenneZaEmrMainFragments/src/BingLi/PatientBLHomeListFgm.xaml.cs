@@ -1,22 +1,11 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Common.BaseWindows;
-using RenneZa.Common.M_Kit;
-using RenneZa.Common.PagedResult;
-using RenneZa.Emr.Main.WD_BLL;
-using RenneZa.Emr.Main.WD_Inter;
 using RenneZa.Emr.Models;
-using RenneZa.Common.Extensions;
 using RenneZa.Controls;
-using RenneZa.Controls.Extensions;
-using RenneZa.Emr.View.Fragments.BingLi;
-using RenneZa.IDT.Toolkits;
 using Newtonsoft.Json;
-using Prism.Commands;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
-using Utils;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

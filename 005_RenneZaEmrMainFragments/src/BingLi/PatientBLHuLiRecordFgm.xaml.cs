@@ -6,10 +6,7 @@ using System.Windows.Data;
 using RenneZa.Common;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Interface;
-using RenneZa.Emr.Main.PatientBingLi;
 using RenneZa.Emr.Main.ViewModel;
-using RenneZa.Emr.Models.View;
 
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -19,11 +19,9 @@ using RenneZa.His.Common.Helper;
 using RenneZa.Emr.Models.Db;
 using Newtonsoft.Json;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Emr.Views.BingLi;
 using System.Data;
 using static RenneZa.Emr.Main.Fragments.BingLiSystemSettings.HuLiTemplateMgrFragmentVM;
 using static RenneZa.His.Common.His;
-using Renneza.Service.Client.Core;
 using RenneZa.Api.V2.Emr.Api.Auto;
 using log4net;
 
@@ -372,7 +370,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 await PatientNursingSheetApi.Save(HuLiInfo);
                 IsEdit = false;
-                this.ShowMessage("保存成功", IconType.Infomation);
+                this.ShowMessage("保存成功", IconType.Info);
                 // The chart is synced only after the save succeeds; a sync failure is reported by
                 // SyncToTiWen and the save still stands.
                 SyncToTiWen(HuLiInfo);

@@ -5,17 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.His.Dto;
-using RenneZa.Api.V2.Public.Dto;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Bindings;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
-using RenneZa.Emr.Main.Utility;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.View.Utility;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -103,7 +98,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             catch (Exception e)
             {
                 Message = "获取数据失败: " + e.Message;
-                MessageLevel = IconType.wd_gantanhao;
+                MessageLevel = IconType.Warning;
             }
             finally
             {

@@ -1,4 +1,3 @@
-using Prism.Commands;
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -7,10 +6,7 @@ using System.Windows;
 using RenneZa.His.Models;
 using RenneZa.Emr.Models;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.TUCListBox;
-using RenneZa.Emr.Main.Models;
 using BribeFen;
-using RenneZa.Emr.Main.EmrBLL;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.Emr.Web;
 using System.Drawing.Printing;
-using RenneZa.Emr.Main.Models;
-using RenneZa.Emr.Main.Common.Helper;
-using RenneZa.Emr.Main.Fragments.BingLiBingan;
-using RenneZa.Emr.Models.Customize;
-using RenneZa.Models;
 using System.Windows;
-using RenneZa.Emr.Api;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

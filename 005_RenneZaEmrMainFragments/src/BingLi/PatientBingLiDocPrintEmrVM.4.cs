@@ -9,7 +9,6 @@ using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Network;
 using RenneZa.Emr.Main.Constant;
-using RenneZa.Emr.Main.Fragments.BingLi.Print;
 using RenneZa.Emr.Main.Model;
 using RenneZa.His.Common;
 

@@ -1,6 +1,4 @@
-using EMREditor.EmrDocHelper;
 using HC.View;
-using PatFileFormat;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,18 +7,9 @@ using System.Windows.Controls;
 using RenneZa.His.Common;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Emr.Main.Model;
-using RenneZa.His.Models.Emr.Main;
-using RenneZa.Emr.Main.Droplist;
-using RenneZa.Emr.Main.Plugins;
-using RenneZa.Emr.Main.Services;
-using EMREditor.ActionLog;
 using RenneZa.Common.Util;
-using RenneZa.Common.Services;
 using System.Text;
 using RenneZa.Common.Constant;
-using RenneZa.Emr.Main.Model.Emr.Activity;
-using RenneZa.Emr.View.Document;
-using RenneZa.Emr.View.Controls;
 using RenneZa.Emr.View;
 using RenneZa.Api.V2.Emr;
 
@@ -49,7 +38,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // that entry is not at index 0.
                 if (emrDoc != null && this.DocList.IndexOf(emrDoc) != 0)
                 {
-                    FragmentVM.ShowErrorMsg($"当前文档已修改，请先保存后再打印!", IconType.Warn);
+                    FragmentVM.ShowErrorMsg($"当前文档已修改，请先保存后再打印!", IconType.Warning);
                     return;
                 }
 

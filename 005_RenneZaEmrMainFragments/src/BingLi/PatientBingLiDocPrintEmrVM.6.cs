@@ -1,21 +1,12 @@
-using HCView;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneZa.Api.V2.Services;
 using RenneZa.Common;
-using RenneZa.Common.Val;
-using RenneZa.Emr.Main.Events;
-using RenneZa.Emr.Main.Fragments.Templates;
 using RenneZa.Emr.Main.Model;
-using RenneZa.Emr.Main.Val;
-using RenneZa.Emr.Main.Views;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
-using RenneZa.Models;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

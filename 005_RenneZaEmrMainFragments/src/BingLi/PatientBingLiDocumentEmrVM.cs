@@ -1,7 +1,5 @@
-using HC.Model;
 using HC.View;
 using EMRView;
-using MenuItemModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -23,19 +21,16 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models.Emr;
 using RenneZa.Controls;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.XmlNodeData;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Emr;
 using Renneza.Service.Client;
-using DeData = RenneZa.Emr.View.XmlNodeData.DeData;
 using DeItem = EMRView.DeItem;
 using DeGroup = EMRView.DeGroup;
 using DeTable = EMRView.DeTable;
+using DeData = RenneZa.Emr.View.XmlNodeData.DeData;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -13,14 +13,11 @@ using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.His;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.Fragments.BingLi;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Helper;
-using RenneZa.Models.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -303,7 +300,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"查询诊疗记录信息异常：{ex.Message}", IconType.Failure);
+                ShowErrorMsg($"查询诊疗记录信息异常：{ex.Message}", IconType.Error);
             }
             
         }
@@ -492,7 +489,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (ChanChengInfo == null)
             {
-                ShowErrorMsg("数据为空", IconType.Failure);
+                ShowErrorMsg("数据为空", IconType.Error);
                 return;
             }
             ChanChengInfo.UpdateUserId =  His.his.UserId;
@@ -554,7 +551,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Signed checks cannot be deleted; the signature has to be cleared first.
             if (SelectedCheck == null || !string.IsNullOrEmpty(SelectedCheck.SignUserName))
             {
-                ShowErrorMsg("请选择未签名的记录", IconType.Failure);
+                ShowErrorMsg("请选择未签名的记录", IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("是否确认删除该数据", "询问") != MessageBoxResult.Yes)
@@ -573,7 +570,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (SelectedCheck == null)
             {
-                ShowErrorMsg("请选择记录", IconType.Failure);
+                ShowErrorMsg("请选择记录", IconType.Error);
                 return;
             }
             SelectedCheck.UpdateUserId = His.his.UserId;
@@ -596,7 +593,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (CheckInfo == null)
             {
-                ShowErrorMsg("数据为空", IconType.Failure);
+                ShowErrorMsg("数据为空", IconType.Error);
                 return;
             }
             // Keep the saved object so it can be reselected after the list is replaced.
@@ -637,7 +634,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (DataInfo == null)
             {
-                ShowErrorMsg("病历数据为空", IconType.Failure);
+                ShowErrorMsg("病历数据为空", IconType.Error);
                 return;
             }
             var data = new ChanChengRec();
@@ -655,7 +652,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"保存失败：{ex.Message}", IconType.Failure);
+                ShowErrorMsg($"保存失败：{ex.Message}", IconType.Error);
             }
         }
         #endregion

@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Collections;
-using RenneZa.Controls.Model;
 using RenneZa.BribeFen.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.Emr.Models.Model;

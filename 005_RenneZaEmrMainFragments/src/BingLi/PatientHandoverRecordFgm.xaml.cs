@@ -1,5 +1,4 @@
 using RenneZa.Common.Model.View;
-using RenneZa.Emr.Main.ViewModels.Bingli;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

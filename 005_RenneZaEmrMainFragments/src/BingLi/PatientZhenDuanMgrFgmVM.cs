@@ -13,13 +13,9 @@ using System.Windows;
 using System.Windows.Input;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.His.Common;
-using RenneZa.His.Common.CDaemon;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Editor;
-using RenneZa.Controls.ViewModels;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
@@ -184,13 +180,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             // ToDictionary throws if the cached list holds two entries with the same Id.
             var zhuenDuanTypeMap = HisLocalCacheUtil.LoadBaseDict("061");
-            ZhuenDuanTypeMap = zhuenDuanTypeMap.ToDictionary(k => k.Id, v => v.Name);
+            ZhuenDuanTypeMap = zhuenDuanTypeMap.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
             var ruYuanBingQingMap = HisLocalCacheUtil.LoadBaseDict("031");
-            RuYuanBingQingMap = ruYuanBingQingMap.ToDictionary(k => k.Id, v => v.Name);
+            RuYuanBingQingMap = ruYuanBingQingMap.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
             var zhiLiaoResultTypeMap = HisLocalCacheUtil.LoadBaseDict("033");
-            ZhiLiaoResultTypeMap = zhiLiaoResultTypeMap.ToDictionary(k => k.Id, v => v.Name);
+            ZhiLiaoResultTypeMap = zhiLiaoResultTypeMap.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
             // Keyed by bool so an upload flag can be shown directly as its label.
             UploadTypeMap = new Dictionary<object, object> { { false, "待上传" }, { true, "已上传" } };

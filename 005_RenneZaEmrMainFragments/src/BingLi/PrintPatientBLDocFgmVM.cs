@@ -1,4 +1,3 @@
-using RenneZa.Common.Utils;
 using System.Net.Http;
 using RenneZa.Common;
 using RenneZa.Common.Model;
@@ -7,22 +6,14 @@ using RenneZa.His.Common;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Interface;
 using System.Net.Http.Headers;
-using RenneZa.Interface;
 using RenneZa.Controls.Component;
 using System.Windows;
-using RenneZa.Emr.Common;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Model.View;
-using RenneZa.Api.V2.Common.Api;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Model.Enum;
-using RenneZa.Api.V2.Emr.Print;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Page;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Models.Model.Bl;
-using RenneZa.Emr.Main.Fragments.JianHuZuo.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

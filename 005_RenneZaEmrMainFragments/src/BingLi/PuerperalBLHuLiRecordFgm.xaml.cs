@@ -5,11 +5,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using RenneZa.Common.Model.HSLJL;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.HSLJL;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

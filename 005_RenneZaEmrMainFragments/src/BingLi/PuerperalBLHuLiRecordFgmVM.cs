@@ -13,7 +13,6 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Constant;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Printer;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
@@ -22,6 +21,7 @@ using RenneZa.His.Common.HisCache;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// View model for the puerperal nursing record screen. It lists, adds, edits, signs and deletes
     /// entries, and builds a print preview of the whole record or a continuation from a chosen row.

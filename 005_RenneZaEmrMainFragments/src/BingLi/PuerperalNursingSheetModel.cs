@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Common.Model.HSLJL;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Model.Ext;
-using RenneZa.Emr.Models.Ext.SF;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -10,30 +10,16 @@ using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Constant.Json;
-using RenneZa.Common.Constant.Params;
-using RenneZa.Common.Constant.Path;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
-using RenneZa.Common.Tools;
 using RenneZa.Common.Validation;
-using RenneZa.Controls.Internal.FileHelper;
-using RenneZa.Controls.Loading;
-using RenneZa.Emr.Main.Control;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Emr.Main.Tools;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Dip;
-using RenneZa.His.Dip.Tools;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.Params;
-using RenneZa.BribeFen.Result;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Base;
 using static RenneZa.His.Common.His;
-using static RenneZa.Controls.DialogHelper.Message;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

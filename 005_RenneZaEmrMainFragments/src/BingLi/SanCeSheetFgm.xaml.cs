@@ -8,35 +8,15 @@ using RenneZa.Emr.Models.Model;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Controls.Component.Event;
 using RenneZa.Common.Model.View;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Common.Model;
-using RenneZa.Api.V2.Bl.Api;
-using RenneZa.Interface;
 using RenneZa.His.Common;
-using RenneZa.Emr.Main.Fragments.WenShu;
-using RenneZa.Common.Page;
-using RenneZa.Api.V2.File.Api;
-using RenneZa.Api.V2.Emr.Print;
-using RenneZa.Emr.Models.Model.Print;
 using Axgregn6Lib;
-using RenneZa.Common.Utils;
 using RenneZa.Common.Converter;
-using RenneZa.Emr.Models.Model.Report;
-using RenneZa.Api.V2.Bl.Evaluate;
-using RenneZa.Common.Image;
-using RenneZa.Emr.Main.Common;
 using System.Windows.Resources;
 using RenneZa.Controls.Attached;
-using RenneZa.Bribefen;
 using System.Windows.Media.Effects;
-using RenneZa.Emr.Models.Model.Display;
-using RenneZa.Emr.Models.Model.Enum;
-using RenneZa.Emr.Models.Db.Bl;
-using RenneZa.Emr.Models.Model.Bl;
-using RenneZa.Emr.Main.Fragments.JianHuZuo;
-using RenneZa.Emr.Main.Fragments.JianHuZuo.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

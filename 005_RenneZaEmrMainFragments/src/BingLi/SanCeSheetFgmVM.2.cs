@@ -2,48 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using RenneZa.Common.Util.Log;
-using RenneZa.Controls.Views;
-using RenneZa.Emr.Main.Service;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.Const;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Models.Model.Api.Response;
-using RenneZa.Emr.Models.Model.YongYao;
-using RenneZa.Emr.Service.Client.Default;
-using RenneZa.Emr.Service.Client.ThirdParty.V2;
-using RenneZa.Emr.Service.Interface;
-using RenneZa.Emr.Service.Interface.ThirdParty.V2;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.Util;
 using Xceed.Wpf.AvalonDock.Layout;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Yiji.HuLi.Service;
-using RenneZa.His.Common.Service;
 using System.Printing;
-using RenneZa.Emr.Models.Model.HuLi;
-using RenneZa.Emr.Models.Model.ThirdParty;
 using System.Linq.Expressions;
-using RenneZa.Common.Util.Helper;
-using RenneZa.Emr.Service.Client.ThirdParty;
-using RenneZa.Common.Util.Exception;
 using Microsoft.Win32;
-using RenneZa.His.Common.Services;
-using FendeZa.HisClient.View.His;
-using RenneZa.Emr.Service.Client.Default.HuLi;
-using RenneZa.Emr.Service.Interface.Default.HuLi;
-using RenneZa.Common.TellaVex;
-using RenneZa.Common.TellaVex.Excel;
-using RenneZa.Common.TellaVex.XmlFile;
 using System.Windows;
-using RenneZa.Common.TellaVex.SysUtils;
-using RenneZa.Commom.TellaVex.SysUtils;
-using RenneZa.Emr.Main.Window;
 using RenneZa.Common.Util;
-using AELC.services.ServerForm;
-using RenneZa.Emr.Main.Manager.Chart.Sheet;
-using RenneZa.Emr.Main.InterFace;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -134,6 +104,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #region 生命周期
 
+#if false // repeats Init with an empty body; built once from the fuller SanCeSheetFgmVM.4.cs
         /// <summary>
         /// 界面initialized事件
         /// </summary>
@@ -147,6 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             #endregion
         }
+#endif
 
         #endregion
 

@@ -2,21 +2,13 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using RenneZa.Common.Extendtions;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Fragments.Card0603;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Printer;
-using RenneZa.Emr.View.ViewExtends;
 using RenneZa.His.Common;
-using RenneZa.His.Dip.Proxies;
 using RenneZa.BribeFen.Utils;
 using Newtonsoft.Json.Linq;
-using ReportPageModel = RenneZa.Emr.Main.Emr.BingLiReportSystem.PageModel;
-using RenneZa.Emr.Main.Emr.BingLiReportSystem;
-using static RenneZa.His.Dip.Proxies.EmrSystemProvider;
 using RenneZa.Emr.Main.Constant;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

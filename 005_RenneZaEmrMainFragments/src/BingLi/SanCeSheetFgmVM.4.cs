@@ -1,30 +1,17 @@
 using HC.View;
 using Newtonsoft.Json;
-using BribeFen.DataTable;
-using BribeFen.DataTable.Driver;
 using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Models.Models;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.MVVM;
-using RenneZa.Common.Print.PGInfo;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Dialog;
-using RenneZa.Emr.Common.DAO;
-using RenneZa.Emr.Common.DAO.DictDao;
 using RenneZa.Emr.Main.Commons;
-using RenneZa.Emr.Main.Fragments.PingGu;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Util.RedisUtil;
-using RenneZa.His.Common.Util.RenneZaCommon;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.ThirdParty.Api;
@@ -39,20 +26,15 @@ using System.Windows.Media;
 using BribeFen;
 using BribeFen.TDataWork;
 using BribeFen.TDataWork.Worker;
-using RenneZa.Emr.Main.Utils;
 using Point = System.Drawing.Point;
-using RenneZa.Emr.Commands.Models.Command;
 using System.Windows.Input;
-using RenneZa.YiJi.ViewModels.Fragments;
-using static RenneZa.Emr.Common.Constant.BrmbConstants;
-using static RenneZa.Emr.Models.Constant.EmrTempConstants;
 using Rg = System.Text.RegularExpressions.Regex;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class SanCeSheetFgmVM : ModalViewModel
     {
-        private async void Init()
+        public async void Init()
         {
             // IsInited is set only at the end, so a run that stops early at the empty time-slot
             // check leaves it false and Init can run again.
@@ -90,7 +72,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // LoadData is not called.
             if (tmpTestTime == null || tmpTestTime.Count == 0)
             {
-                ShowErrorMsg("字典加载异常，请联系管理员维护数据", IconType.Warn);
+                ShowErrorMsg("字典加载异常，请联系管理员维护数据", IconType.Warning);
                 TestTimeList = null;
                 return;
             }

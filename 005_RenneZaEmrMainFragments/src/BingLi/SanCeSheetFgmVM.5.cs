@@ -7,60 +7,18 @@ using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Command;
-using RenneZa.Controls.Editor.Snap;
-using RenneZa.Controls.Editor.Bribefen;
-using RenneZa.Controls.GroupBox;
-using RenneZa.Controls.ImageView;
-using RenneZa.Controls.InkCanvasFG;
-using RenneZa.Controls.Movable;
-using RenneZa.Emr.Main.Dal;
-using RenneZa.Emr.Main.Single;
-using RenneZa.Emr.Main.ToolBar.Dal;
-using RenneZa.Emr.Models.Dal;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Global;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.Comment.CreateEmr;
-using RenneZa.Emr.View.Document;
-using RenneZa.Emr.View.InkCanvasFG;
-using RenneZa.Emr.View.Bribefen;
-using RenneZa.GjApi;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.YiJi.Dal.Pa;
-using RenneZa.Logger;
-using RenneZa.TsApi;
-using RenneZa.Common.Utility;
 using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
-using Prism.Regions;
-using AxgregnAPI;
 using Newtonsoft.Json.Linq;
 using RenneZa.Api.V2;
-using RenneZa.Emr.Main.Img.Printer;
-using RenneZa.EmrApi;
-using RenneZa.Emr.View.Controls.Window.PrintSet;
-using RenneZa.Emr.BLL.Images;
-using HCView;
-using RenneZaApi.Api;
-using RenneZaApi.Api.model;
-using RenneZa.Emr.Main.Fragments.YanShi;
-using RenneZa.Emr.Main.Dal.YanShi;
-using RenneZa.Emr.Main.Fragments.BingLi.Set;
-using RenneZa.Emr.View.Comment;
-using RenneZa.Emr.Main.Fragments.YanShi.Report;
-using RenneZa.Common.Utility.Wpf;
-using RenneZa.Emr.Main.Fragments.XueZhuang;
-using RenneZa.Emr.Main.YiJi.Pa;
-using RenneZa.Emr.Main.YiJi.PaAdd;
-using RenneZa.Wpf.Common;
-using RenneZa.Emr.Main.Fragments.YiZhu;
-using RenneZa.Emr.Main.Dal.YiZhu;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class SanCeSheetFgmVM : ModalViewModel
     {
         /// <summary>

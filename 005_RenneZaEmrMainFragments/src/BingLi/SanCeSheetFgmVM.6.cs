@@ -68,7 +68,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var shiDuanData = "";
             // Builds "'a','b'". The leading comma is dropped below. An empty list stays "".
             timeList.ForEach(m => {
-                shiDuanData += ",'" + m.TestName + "'";
+                shiDuanData += ",'" + m.Time + "'";
             });
             if (!string.IsNullOrEmpty(shiDuanData)) {
                 shiDuanData = shiDuanData.Substring(1, shiDuanData.Length - 1);
@@ -203,18 +203,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 timeList.ForEach(testTime => {
                     // A missing reading becomes 0, and 0 formatted with "#.#" prints as empty, so
                     // the two cannot be told apart. 36.8 prints as "36.8", 37 as "37".
-                    temperatureString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.Bt ?? 0:#.#}'";
-                    jiangWenString += $",'{(dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.CoolingWay == "1" ? "■" : "")}'";
-                    maiBoString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.Pulse}'";
-                    eventString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.Event}'";
-                    xinLvString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.HeartBeat}'";
+                    temperatureString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Bt ?? 0:#.#}'";
+                    jiangWenString += $",'{(dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.CoolingWay == "1" ? "■" : "")}'";
+                    maiBoString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Pulse}'";
+                    eventString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Event}'";
+                    xinLvString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.HeartBeat}'";
                     // Each time slot adds three entries here: the not-tested marker, then
                     // hide-temperature-point and hide-pulse-point. The report must read this list
                     // in triples.
-                    noTestString += $",'{(dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.NoTest == true ? "■" : "")}'";
+                    noTestString += $",'{(dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.NoTest == true ? "■" : "")}'";
                     //是否显示体温和脉搏斜点
-                    noTestString += $",'{((dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.Bt == null || !showData) ? "■" : "")}'";
-                    noTestString += $",'{((dataMap.GetValueOrDefault(everyDay + "_" + testTime.TestTimeId)?.Pulse == null || !showData) ? "■" : "")}'";
+                    noTestString += $",'{((dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Bt == null || !showData) ? "■" : "")}'";
+                    noTestString += $",'{((dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Pulse == null || !showData) ? "■" : "")}'";
                 });
 
                 //底部信息

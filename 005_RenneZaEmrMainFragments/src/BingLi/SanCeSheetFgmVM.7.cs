@@ -11,6 +11,7 @@ using RenneZa.His.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class SanCeSheetFgmVM : ModalViewModel
     {
         private async void BtnDel()

@@ -1,33 +1,18 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Controls.Component.Form;
 using RenneZa.Common.Controls;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Model;
 using RenneZa.Common;
-using RenneZa.Interface;
 using RenneZa.His.Common;
 using System.Windows;
-using RenneZa.His.Common.Control;
-using RenneZa.Common.Page;
-using RenneZa.Emr.Models.Model.Print;
-using RenneZa.Api.V2.Emr.Print;
 using RenneZa.Common.Fragments;
 using System.Collections;
-using RenneZa.Bribefen;
 using Newtonsoft.Json.Linq;
-using RenneZa.Controls.Component.Table;
-using RenneZa.Emr.Main.Fragments.WenShu;
 using System.Windows.Documents;
-using RenneZa.Emr.Models.Db.Rules;
-using RenneZa.Controls.Component.Editor;
-using RenneZa.Api.V2.Inner;
 using System.Windows.Input;
-using RenneZa.Emr.Models.Model.Display;
-using RenneZa.Emr.Models.Db.Bl;
-using RenneZa.Emr.Models.Db.YiZhu;
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class SanCeSheetFgmVM : ModalViewModel

@@ -7,30 +7,16 @@ using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using System.Collections.Generic;
-using RenneZa.Emr.Main.HisObj;
 using System.Windows;
 using System.Printing;
-using RenneZa.Emr.Main.Helper;
-using RenneZa.Emr.Models.Enums;
 using System.Windows.Controls;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Models.Patient;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Api.Import;
 using Newtonsoft.Json;
-using RenneZa.Emr.Models.Dic;
 using RenneZa.His.Common.Helper;
-using RenneZa.Emr.Models.Enums.Note;
 using RenneZa.Common.Config;
 using Renneza.Service.Client;
-using RenneZa.His.YiJi;
 using RenneZa.His.Models;
-using BribeFen.Business.Entities.Models;
-using BribeFen.Core;
-using RenneZa.Controls.ViewModels;
-using RenneZa.Emr.Main.Views.Control;
-using RenneZa.ThirdParty.Api.Business.Bc;
-using RenneZa.Emr.Api.Import._31N.Enums;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Models.DTO.A5;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi { 
     /// <summary>

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using RenneZa.Common.Service;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Models.DTO;
-using RenneZa.Emr.Service.Handler;
-using RenneZa.Emr.Models.Regulars;
-using RenneZa.Emr.Service.Api;
 using System.Collections.ObjectModel;
 using RenneZa.Emr.Models.Db;
 using System.Windows.Controls;
@@ -24,7 +19,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public SaveAsBLTemplateElementFgmVM()
         {
             base.Title = "是否保存为模板元素";
-            base.ResultMode = ResultMode.None;
+            base.ResultMode = ResultMode.All;
             base.IsOnlyShowFilterItem = false;
             base.TreeList = new ObservableCollection<WDTreeItem>();
         }

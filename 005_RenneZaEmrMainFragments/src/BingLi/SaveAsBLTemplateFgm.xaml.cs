@@ -6,7 +6,6 @@ using RenneZa.Controls.Component;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Utils;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

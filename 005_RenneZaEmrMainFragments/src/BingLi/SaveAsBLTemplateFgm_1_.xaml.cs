@@ -8,7 +8,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Validation;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 
@@ -19,7 +18,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public SaveAsBLTemplateFgmVM()
         {
             this.Title = "另存登记单";
-            this.ResultMode = ResultMode.Single;
+            this.ResultMode = ResultMode.Node;
             this.IsOnlyShowFilterItem = false;
             this.TreeList = new ObservableCollection<WDTreeItem>();
         }

@@ -2,31 +2,15 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Models.Api;
-using Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
-using Prism.Unity;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Services;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Helper;
-using RenneZa.Emr.Main.UI;
 using System.Windows.Controls.Primitives;
-using RenneZa.Emr.HC.Builders;
 using RenneZa.Common;
 using System.Windows.Threading;
-using HCView;
-using HCView.UserControls;
-using RenneZa.Emr.HC.Util;
 using RenneZa.Controls;
-using Prism.Events;
-using RenneZa.Common.Event;
 using RenneZa.Common.Command;
 using System.Drawing.Imaging;
-using Gma.QrCodeNet.Encoding;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

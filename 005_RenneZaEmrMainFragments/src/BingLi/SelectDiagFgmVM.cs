@@ -3,24 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.Emr.Api;
-using Prism.Commands;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Model;
-using HCView;
-using HCView.UserControls;
-using RenneZa.Api.V2.Renneza.Api;
 using RenneZa.Common.Helper;
 using Newtonsoft.Json;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common.Models;
-using RenneZa.Common.Services;
-using RenneZa.Emr.Models.Emrr;
 using RenneZa.His.Common;
 using RenneZa.Common.Command;
-using RenneZa.BribeFen.Common;
-using RenneZa.BribeFen.Core.Biz.Model;
 using RenneZa.His.Common.HisCache;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

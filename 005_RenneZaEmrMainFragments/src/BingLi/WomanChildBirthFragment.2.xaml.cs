@@ -6,19 +6,11 @@ using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.Emr.Models;
 using RenneZa.Common.Interfaces;
-using RenneZa.Controls.Models;
 using RenneZa.His.Models;
 using Microsoft.Win32;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Command;
-using RenneZa.Emr.Common.Template;
-using RenneZa.Emr.Controls.General;
-using RenneZa.Emr.Controls.BingLi;
-using RenneZa.Emr.Models.BingLi;
 using RenneZa.Common;
 using Newtonsoft.Json.Linq;
-using RenneZa.Emr.Models.ChengDu;
-using RenneZa.Emr.Controls;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {

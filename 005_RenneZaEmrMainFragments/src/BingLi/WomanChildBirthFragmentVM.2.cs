@@ -2,18 +2,10 @@ using System;
 using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.Utils;
 using RenneZa.Emr.Main.Model;
-using RenneZa.Emr.Models.DictWomanChild;
-using RenneZa.Common.Windows;
 using System.Windows;
-using RenneZa.Emr.Webapi.V1;
 using Newtonsoft.Json;
-using RenneZa.His.Models.Entities.DictWomanChild;
-using RenneZa.Emr.Models.Models;
-using RenneZa.Emr.Models.Entities;
 using Microsoft.CSharp.RuntimeBinder;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi

@@ -4,22 +4,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
-using RenneZa.Control;
 using RenneZa.Emr.Main.Model;
-using RenneZa.Api.V2.Unit.Api;
-using RenneZa.HIS.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiJi;
 using Renneza.Service.Client;
-using RenneZa.ExeEnv;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class WomanChildBirthFragmentVM : ModalViewModel
     {
         /// <summary>

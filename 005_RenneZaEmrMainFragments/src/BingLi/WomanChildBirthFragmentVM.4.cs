@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using RenneZa.Common.Context;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main.Model;
 using RenneZa.His.Common;
@@ -16,6 +14,7 @@ using static RenneZa.Common.Util.DateTimeUtil;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
 	public partial class WomanChildBirthFragmentVM : ModalViewModel
 	{
 

@@ -1,8 +1,6 @@
-using HCView;
 using Renneza.Service.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Prism.Regions;
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -13,7 +11,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao;
 using RenneZa.His.Models;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.ThirdParty.Api;
@@ -30,6 +27,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
+    using His = RenneZa.His.Common.His;
     public partial class WomanChildBirthFragmentVM : ModalViewModel
     {
         /// <summary>

@@ -135,7 +135,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     if ("InPatient".Equals(BusType))
                     {
                         //获取该病人的诊断列表
-                        await PatientDiagnosisRecApi.List(PatientId.Value, isOutPatient: false);
+                        await PatientDiagnosisRecApi.List(PatientId.Value, false);
                         //向gms查询数据
                         foreach (var zd in await ServiceRequestV2
                             .Get("Renneza.Gms.Patient.Diagnosis.API/PatientDiagnosis/GetDiagByPatientId")
@@ -149,11 +149,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                     else
                     {
-                        var dataList = await PatientDiagnosisRecApi.List(PatientId.Value, isOutPatient: false);
+                        var dataList = await PatientDiagnosisRecApi.List(PatientId.Value, false);
                         // Falls back to outpatient records only when the first query returns none.
                         if (!dataList.Any())
                         {
-                            dataList = await PatientDiagnosisRecApi.List(PatientId.Value, isOutPatient: true);
+                            dataList = await PatientDiagnosisRecApi.List(PatientId.Value, true);
                         }
                         // The JSON round trip copies each record into a DiagnosisItem by matching
                         // property names; fields with no matching name are dropped.

@@ -13,7 +13,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Main.ViewModel;
-using RenneZa.Emr.Models.Consts;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
@@ -239,7 +238,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // The count includes the four added folders. For example, 10 server records report
                 // 14.
                 Message = $"成功加载{ret.Count}条数据";
-                MessageLevel = IconType.Succeed;
+                MessageLevel = IconType.Success;
             }
             catch (Exception e)
             {

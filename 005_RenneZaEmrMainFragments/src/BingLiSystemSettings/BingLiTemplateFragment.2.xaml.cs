@@ -9,29 +9,20 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using RenneZa.Controls;
 using RenneZa.Controls.Excel;
-using RenneZa.Controls.Utils;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Emr.Main.Dialogs;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Event;
-using RenneZa.Emr.Main.Fragments.CaseDataSource;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.BribeFen;
 using RenneZa.Common.Controls;
-using RenneZa.Emr.View.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments.Report;
-using RenneZa.His.Common.Fragments.Scheme;
 using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.Emr.Api.Auto;
-using BribeFen.Common;
-using BribeFen.Logging;
-using RenneZa.Common.Controls.Dialog;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
@@ -143,7 +134,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if(Model.SelectedType == null)
             {
-                this.Model.ShowErrorMsg("请先选择父级！", IconType.INFOMATION);
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
                 return;
             }
 
@@ -156,7 +147,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             List<long> publicIds = new List<long> { -2, -3, -4 };
             if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
             {
-                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.ERROR);
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
                 return;
             }
 
@@ -181,7 +172,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (Model.SelectedType == null)
             {
-                this.Model.ShowErrorMsg("请先选择父级！", IconType.INFOMATION);
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
                 return;
             }
 
@@ -190,7 +181,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             List<long> publicIds = new List<long> { -2, -3, -4 };
             if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
             {
-                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.ERROR);
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
                 return;
             }
 
@@ -211,7 +202,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (Model.SelectedTemplate == null && Model.SelectedType == null)
             {
-                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.INFOMATION);
+                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.Info);
                 return;
             }
             // A selected template row takes priority over the selected category. typeName is then
@@ -229,7 +220,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 
                 if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedTemplate.HospCode))
                 {
-                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.ERROR);
+                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.Error);
                     return;
                 }
             }
@@ -246,12 +237,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // allowed.
                 if (new List<long> { -1, -2, -3, -4 }.Contains(Model.SelectedType.Id))
                 {
-                    this.Model.ShowErrorMsg("公共分类无法编辑", IconType.ERROR);
+                    this.Model.ShowErrorMsg("公共分类无法编辑", IconType.Error);
                     return;
                 }
                 else if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedType.HospCode))
                 {
-                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.ERROR);
+                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.Error);
                     return;
                 }
             }
@@ -372,12 +363,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (Model.SelectedType == null)
             {
-                this.Model.ShowErrorMsg("请先选择父级！", IconType.INFOMATION);
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
                 return;
             }
             if (Model.SelectedTemplate == null || "true".Equals(Model.SelectedTemplate.IsType))
             {
-                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.INFOMATION);
+                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.Info);
                 return;
             }
 
@@ -395,7 +386,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             List<long> publicIds = new List<long> { -2, -3, -4 };
             if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
             {
-                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.ERROR);
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
                 return;
             }
 

@@ -6,18 +6,16 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Api.V2.Emr.Api.Auto;
-using RenneZa.Banana;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.View.Widget.BingLi;
-using RenneZa.Emr.View.Widget.Fragments;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
+    using His = RenneZa.His.Common.His;
     public partial class BingLiTemplateFragmentVM:ModalViewModel
     {
         #region Actions
@@ -27,7 +25,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // A selected template takes precedence over the selected category.
             if (SelectedTemplate== null && SelectedType == null)
             {
-                ShowErrorMsg("请先选中模板", IconType.WARNING);
+                ShowErrorMsg("请先选中模板", IconType.Warning);
                 return;
             }
             bool isType = false;
@@ -72,7 +70,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 if (type.Children.Count>0)
                 {
-                    ShowErrorMsg("没有清空子节点无法删除", IconType.WARNING);
+                    ShowErrorMsg("没有清空子节点无法删除", IconType.Warning);
                     return;
                 }
             }
@@ -81,7 +79,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 try
                 {
                     await DictCaseTmplAutoApi.Delete(id);
-                    ShowErrorMsg("删除成功", IconType.OK);
+                    ShowErrorMsg("删除成功", IconType.Success);
                     BingLiTemplateType parent = null;
                     // A deleted category is removed from its parent's Children so the tree updates
                     // without a full reload.
@@ -115,7 +113,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 {
                     // On failure the tree and selection are left unchanged.
                     Message = "删除时发送错误" + ee.Message;
-                    MessageLevel = IconType.ERROR;
+                    MessageLevel = IconType.Error;
                 }
             }
         }

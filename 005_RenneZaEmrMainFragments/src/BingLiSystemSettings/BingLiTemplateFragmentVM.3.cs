@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using RenneZa.Emr.Main.Models;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Emr.Main.Constant;
@@ -13,11 +12,10 @@ using RenneZa.Common.Util;
 using RenneZa.Api.V2;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Emr.Main.EmrApi;
-using RenneZa.Emr.Main.EmrApiQuery;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
+    using His = RenneZa.His.Common.His;
     public partial class BingLiTemplateFragmentVM : ModalViewModel
     {
         private async void CommitBLSetting(string content, EditBLFragmentVM model)
@@ -79,7 +77,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 
                 await DictCaseTmplApi.Add(data);
 
-                ShowErrorMsg("保存成功！", IconType.INFORMATION);
+                ShowErrorMsg("保存成功！", IconType.Info);
 
                 // Refresh runs only after Add succeeds. On failure the catch reports the error and
                 // the tree is left as it was.
@@ -88,7 +86,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"保存失败！错误信息：{ex.Message}", IconType.ERROR);
+                ShowErrorMsg($"保存失败！错误信息：{ex.Message}", IconType.Error);
             }
         }
         
@@ -145,7 +143,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 
                 await RenneZa.Api.V2.Emr.Api.Auto.DictCaseTmplAutoApi.Insert(blType);
 
-                ShowErrorMsg("保存成功！", IconType.INFORMATION);
+                ShowErrorMsg("保存成功！", IconType.Info);
                 
                 blType.Id = blType.Id;
                 // The local tree is changed only after Insert succeeds, so a failed insert leaves
@@ -158,7 +156,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"保存失败！错误信息：{ex.Message}", IconType.ERROR);
+                ShowErrorMsg($"保存失败！错误信息：{ex.Message}", IconType.Error);
             }
         }
         
@@ -204,11 +202,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
 
                 LoadTemplateList(SelectedType);
-                ShowErrorMsg("修改成功！", IconType.INFORMATION);
+                ShowErrorMsg("修改成功！", IconType.Info);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"修改失败！错误信息：{ex.Message}", IconType.ERROR);
+                ShowErrorMsg($"修改失败！错误信息：{ex.Message}", IconType.Error);
             }
         }
     }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.View.Fragments;
 using SysClts = System.Collections;
-using RenneZa.Emr.View.Views;
 using SysDr = System.Drawing;
 using RenneZa.Api.V2.Emr.Api;
 
@@ -58,7 +56,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 param.Add("VisitCount", 0);
                 param.Add("IsActive", 1);
                 await DictCaseTmplApi.Edit(param);
-                this.ShowErrorMsg("已发布病历模板", Common.Constant.IconType.Tips);
+                this.ShowErrorMsg("已发布病历模板", Common.Constant.IconType.Info);
                 // Reached only when Edit succeeds, so a failed publish leaves the list
                 // unrefreshed.
                 this.LoadTemplateList(this.SelectedType);

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Emr.Main.Fragments.EMR;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 
@@ -387,13 +386,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     }
                     else
                     {
-                        ShowInfoMsg("删除成功", RenneZa.Common.Constant.IconType.NONE);
+                        ShowInfoMsg("删除成功", RenneZa.Common.Constant.IconType.None);
                         SelectType(null);
                     }
                 }
                 else
                 {
-                    ShowInfoMsg("删除失败", RenneZa.Common.Constant.IconType.NONE);
+                    ShowInfoMsg("删除失败", RenneZa.Common.Constant.IconType.None);
                 }
             }
             else
@@ -402,11 +401,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // by the employee whose EmpId they carry.
                 if (!SelectedTemplate.IsPrivate && !Context.Instance.LoginContext.ContainsRoleCode(Context.Instance.BingLiMaintain))
                 {
-                    ShowErrorMsg("权限不足，不能删除此病历", RenneZa.Common.Constant.IconType.DENY);
+                    ShowErrorMsg("权限不足，不能删除此病历", RenneZa.Common.Constant.IconType.Error);
                 }
                 else if (SelectedTemplate.IsPrivate && SelectedTemplate.EmpId != Context.Instance.LoginContext.Emp.Id)
                 {
-                    ShowErrorMsg("权限不足，不能删除此病历", RenneZa.Common.Constant.IconType.DENY);
+                    ShowErrorMsg("权限不足，不能删除此病历", RenneZa.Common.Constant.IconType.Error);
                 }
                 else
                 {
@@ -415,11 +414,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     {
                         // Only the local list is trimmed, and the tree is not reloaded.
                         TemplateList.Remove(SelectedTemplate);
-                        ShowInfoMsg("删除成功", RenneZa.Common.Constant.IconType.NONE);
+                        ShowInfoMsg("删除成功", RenneZa.Common.Constant.IconType.None);
                     }
                     else
                     {
-                        ShowInfoMsg("删除失败", RenneZa.Common.Constant.IconType.NONE);
+                        ShowInfoMsg("删除失败", RenneZa.Common.Constant.IconType.None);
                     }
                 }
             }
@@ -453,7 +452,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 var isDisable = !RenneZa.His.Common.His.his.HospitalCode.Equals(SelectedTemplate.HospCode);
                 if (isDisable)
                 {
-                    ShowErrorMsg("非本院区不能修改本院区创建的病历", RenneZa.Common.Constant.IconType.DENY);
+                    ShowErrorMsg("非本院区不能修改本院区创建的病历", RenneZa.Common.Constant.IconType.Error);
                 }
                 // Tabs are cached per template Id, so opening the same template again brings its
                 // existing tab forward instead of creating a second one.
@@ -496,7 +495,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // rejected, while title 2 or 6 passes.
                 if ((title & 6) == 0)
                 {
-                    ShowErrorMsg("类型不支持中医诊断设置", RenneZa.Common.Constant.IconType.DENY);
+                    ShowErrorMsg("类型不支持中医诊断设置", RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
             }
@@ -527,7 +526,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // either way.
             if (blockid > 0)
             {
-                ShowInfoMsg("添加成功，请编辑模板。", RenneZa.Common.Constant.IconType.NONE);
+                ShowInfoMsg("添加成功，请编辑模板。", RenneZa.Common.Constant.IconType.None);
                 var frag = new EditBLFragment(new EditBLFragmentVM
                 {
                     Id = blockid.ToString(),
@@ -599,7 +598,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 {
                     if ((title & 6) == 0)
                     {
-                        ShowErrorMsg("类型不支持中医诊断设置", RenneZa.Common.Constant.IconType.DENY);
+                        ShowErrorMsg("类型不支持中医诊断设置", RenneZa.Common.Constant.IconType.Error);
                         return;
                     }
                 }

@@ -3,8 +3,6 @@ using RenneZa.Common.Model.View;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Emr.Main.Model;
-using RenneZa.Common.Model.Binding;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using System.Windows;
 using System.Windows.Controls;

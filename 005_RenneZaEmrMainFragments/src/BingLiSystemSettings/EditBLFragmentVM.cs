@@ -1,18 +1,15 @@
 #region using
 
-using Shared.Emr.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.DbModel;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Emr.Main.Controls;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.View.Manager;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
@@ -298,12 +295,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 
                 // Reached only when every request above has finished without throwing.
                 Message = "加载成功";
-                MessageLevel = Common.Constant.IconType.Right;
+                MessageLevel = Common.Constant.IconType.Success;
             }
             catch (Exception ex)
             {
                 Message = "加载数据异常：" + ex.Message;
-                MessageLevel = Common.Constant.IconType.Wrong;
+                MessageLevel = Common.Constant.IconType.Error;
             }
             finally
             {
@@ -332,7 +329,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "加载数据异常：" + ex.Message;
-                MessageLevel = Common.Constant.IconType.Wrong;
+                MessageLevel = Common.Constant.IconType.Error;
             }
             finally
             {

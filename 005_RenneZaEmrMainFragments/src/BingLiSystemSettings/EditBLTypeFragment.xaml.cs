@@ -1,15 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Attributes;
 using RenneZa.Common.Command;
-using RenneZa.Common.Constant.Enums;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Emr.Main.Factory;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.DD;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings

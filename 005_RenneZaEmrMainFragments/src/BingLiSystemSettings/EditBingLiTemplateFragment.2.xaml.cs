@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Attributes;
-using RenneZa.Common.Constant.Enums;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Factory;
 using RenneZa.Emr.Main.ViewModel;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings

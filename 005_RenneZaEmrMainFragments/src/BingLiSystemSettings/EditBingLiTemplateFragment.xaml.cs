@@ -1,4 +1,3 @@
-using Prism.Events;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -1,20 +1,14 @@
 using System;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Model;
 using System.Collections.Generic;
 using RenneZa.Common.Model.View;
-using RenneZa.Api.V2.Emr.Model;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
 using System.Windows.Input;
-using RenneZa.Common.Enum;
-using RenneZa.His.Common.Constant;
 using RenneZa.Common.Constant;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Extensions;
 using RenneZa.Emr.Main.Model;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings

@@ -1,7 +1,5 @@
 using System.Windows;
 using RenneZa.Emr.Models.Db;
-using HCView.Control;
-using RenneZa.Emr.View.Util;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Fragments.BingLiSystemSettings.ViewModels;
 using System.Windows.Media;
 using RenneZa.Common.Fragments;
 

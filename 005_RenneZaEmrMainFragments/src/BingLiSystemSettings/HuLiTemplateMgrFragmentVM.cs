@@ -424,11 +424,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // DataList always starts with the three fixed folders, so subtracting 3 leaves the
                 // number of templates loaded. For example, 12 templates give 15 entries and
                 // "共12条".
-                this.ShowMessage("加载成功，共" + (DataList.Count - 3) + "条记录", IconType.SUCCESS);
+                this.ShowMessage("加载成功，共" + (DataList.Count - 3) + "条记录", IconType.Success);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载失败：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载失败：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -493,12 +493,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // is sent.
             if (string.IsNullOrEmpty(TemplateInfo.Name))
             {
-                ShowErrorMsg("请输入名称", IconType.ERROR);
+                ShowErrorMsg("请输入名称", IconType.Error);
                 return;
             }
             if (string.IsNullOrEmpty(TemplateInfo.Content))
             {
-                ShowErrorMsg("请设置模板内容", IconType.ERROR);
+                ShowErrorMsg("请设置模板内容", IconType.Error);
                 return;
             }
             try
@@ -515,7 +515,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("保存失败：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("保存失败：" + ex.Message, IconType.Error);
             }
         }
 
@@ -525,7 +525,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // rejected.
             if (SelectedTemplate == null || SelectedTemplate.Type == 0)
             {
-                ShowErrorMsg("请选择左侧目录左侧", IconType.ERROR);
+                ShowErrorMsg("请选择左侧目录左侧", IconType.Error);
                 return;
             }
             TemplateInfo = new DictNursingTmpl();
@@ -542,7 +542,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if (SelectedTemplate == null)
             {
                 Message = "请选择待删除的项目";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
                 return;
             }
             // Deletion only goes ahead on an explicit Yes.
@@ -558,7 +558,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("删除失败：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("删除失败：" + ex.Message, IconType.Error);
             }
         }
 

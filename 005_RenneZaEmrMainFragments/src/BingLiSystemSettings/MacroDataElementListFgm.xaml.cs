@@ -10,12 +10,8 @@ using System.Windows.Input;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Constant.Enums;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Emr.Main.Factory;
-using RenneZa.Emr.Models.DD;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
@@ -103,7 +99,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception e)
             {
                 Message = "发生错误," + e.Message;
-                MessageLevel = IconType.Failed;
+                MessageLevel = IconType.Error;
             }
             finally
             {

@@ -2,11 +2,9 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.DD;
 using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings

@@ -10,15 +10,14 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Dialog;
 using RenneZa.Emr.Main.ViewModel;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Util;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 页眉页脚管理的视图模型
     /// </summary>
@@ -164,13 +163,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                
                 // The count is the raw list size, and 0 when the API returns null.
                 Message = $"获取到{data?.Count ?? 0}个页眉页脚";
-                MessageLevel = IconType.INFO;
+                MessageLevel = IconType.Info;
 
             }
             catch (Exception e)
             {
                 Message = $"发生异常{e.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -189,20 +188,20 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             //判断选中的应用表单
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("您没有选中可保存的页眉页脚", IconType.WARN);
+                ShowErrorMsg("您没有选中可保存的页眉页脚", IconType.Warning);
                 return;
             }
             
             if (EmrVM.ReadOnly)
             {
-                ShowErrorMsg("病程处于只读状态，您无法保存", IconType.WARN);
+                ShowErrorMsg("病程处于只读状态，您无法保存", IconType.Warning);
                 return;
             }
             // The template's hospital code must equal the current hospital's. A null code on the
             // template is rejected.
             if (!His.his.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。", IconType.ERROR);
+                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。", IconType.Error);
                 return;
             }
             // Content is written only when the sender is the document view model. Any other sender
@@ -217,11 +216,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                         {"content",wdEmr.GetContentBytes()},
                         {"update_time",DateTime.Now }
                     });
-                    ShowErrorMsg($"当前页眉页脚保存成功", IconType.INFO);
+                    ShowErrorMsg($"当前页眉页脚保存成功", IconType.Info);
                 }
                 catch (Exception exp)
                 {
-                    ShowErrorMsg($"保存发生异常 :{exp.Message}", IconType.ERROR);
+                    ShowErrorMsg($"保存发生异常 :{exp.Message}", IconType.Error);
                 }
             }
           
@@ -248,13 +247,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             //判断选中的应用表单
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("您没有选中可编辑的页眉页脚",IconType.WARN);
+                ShowErrorMsg("您没有选中可编辑的页眉页脚",IconType.Warning);
                 return;
             }
           
             if (!His.his.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。",IconType.ERROR);
+                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。",IconType.Error);
                 return;
             }
             // Nothing is sent unless the user answers Yes.
@@ -289,7 +288,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception e)
             {
                 Message = $"删除发生异常{e.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
            
         }
@@ -327,7 +326,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 EmrVM.SetContent(base64String, null, null);
                ((HC.View.HCView)EmrVM.EmrView).PageNoFormat = SelectedPHFItem.PageFormat.Replace("$(PAGENO)","第 {PAGENO} 页")
                     .Replace("$(PAGECOUNT)","共 {PAGECOUNT} 页");
-                ShowErrorMsg("编辑页眉页脚", IconType.INFO);
+                ShowErrorMsg("编辑页眉页脚", IconType.Info);
             }
             catch (Exception e)
             {
@@ -335,7 +334,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 EmrVM.ReadOnly = true;
                 Console.WriteLine(e.StackTrace);
                 Message = $"发生异常{e.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -402,7 +401,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception e)
             {
                 Message = $"发生异常{e.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -419,12 +418,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (SelectedPHFItem == null || SelectedPHFItem.Type == PHFType.Type)
             {
-                ShowErrorMsg("你没有选中编辑的对象", IconType.WARN);
+                ShowErrorMsg("你没有选中编辑的对象", IconType.Warning);
                 return;
             }
             if (!His.his.HospitalCode.Equals(SelectedPHFItem.HospCode))
             {
-                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。", IconType.ERROR);
+                ShowErrorMsg("这个页眉页脚属于其他医院,您无权保存。", IconType.Error);
                 return;
             }          
 
@@ -496,7 +495,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception e)
             {
                 Message = $"发生异常{e.Message}";
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
             finally
             {

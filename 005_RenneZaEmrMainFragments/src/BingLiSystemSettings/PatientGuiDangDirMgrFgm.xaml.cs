@@ -7,10 +7,8 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Common;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.Ctrl;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
@@ -157,7 +155,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // Save stays disabled after a failed load, so defaults or partial data cannot be
                 // written back.
                 SaveCommand.Executable = false;
-                ShowErrorMsg("体温单三测时间加载失败：" + ex.Message, Constant.IconType.Error);
+                ShowErrorMsg("体温单三测时间加载失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -185,12 +183,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     }
 
                     await DictTemperatureTestTimeApi.Save(this.TestTimes);
-                    this.ShowErrorMsg("保存成功！", Constant.IconType.Correct);
+                    this.ShowErrorMsg("保存成功！", RenneZa.Common.Constant.IconType.Success);
                     return;
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("病历配置：保存体温单三测配置失败：" + ex.Message, Constant.IconType.Error);
+                    ShowErrorMsg("病历配置：保存体温单三测配置失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
                 }
             }
             finally

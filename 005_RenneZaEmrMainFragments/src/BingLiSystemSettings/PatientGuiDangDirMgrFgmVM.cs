@@ -10,16 +10,9 @@ using RenneZa.Common.Command;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common.Api.Base.D;
 using RenneZa.Api.V2.Emr.Api.Auto;
-using RenneZa.Api.V2.Sync;
-using RenneZa.Emr.WpfPages;
 using RenneZa.His.Common;
-using RenneZa.Api.V2.Emr.Api.Base;
 using RenneZa.Api.V2;
-using RenneZa.His.Common.Script;
-using RenneZa.His.Common.WebService;
-using RenneZa.Api.V2.Api;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
@@ -98,7 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载失败：" + ex.Message, type: RenneZa.Common.Constant.IconType.Error);
+                ShowErrorMsg("加载失败：" + ex.Message, msgLevel: RenneZa.Common.Constant.IconType.Error);
             }
         }
         public void OnSelectedItem(WDTreeItem element)
@@ -143,7 +136,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // server's current state.
             if (this.SelectedItem.Children.Count>0)
             {
-                ShowErrorMsg("请先删除其子目录", type: RenneZa.Common.Constant.IconType.Error);
+                ShowErrorMsg("请先删除其子目录", msgLevel: RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // The cheap local checks run first, so the server is asked for a record count only for
@@ -151,7 +144,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             var cnt= await CaseArchiveApi.CountByDirId(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,long.Parse(SelectedItem.ID));
             if (cnt>0)
             {
-                this.ShowErrorMsg("已有病历归档到该目录下，不可删除", type: RenneZa.Common.Constant.IconType.Error);
+                this.ShowErrorMsg("已有病历归档到该目录下，不可删除", msgLevel: RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // Confirmation comes last, after every refusal, so the user is asked only when the
@@ -169,14 +162,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (this.SelectedItem == null)
             {
-                this.ShowErrorMsg("请选择目录", type: RenneZa.Common.Constant.IconType.Error);
+                this.ShowErrorMsg("请选择目录", msgLevel: RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // The root has no Data and no numeric PID, so editing must stop here before those are
             // read.
             if ("0".Equals(this.SelectedItem.ID))
             {
-                this.ShowErrorMsg("根目录不能修改", type: RenneZa.Common.Constant.IconType.Error);
+                this.ShowErrorMsg("根目录不能修改", msgLevel: RenneZa.Common.Constant.IconType.Error);
                 return;
             }
 
@@ -214,7 +207,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // The root may be chosen here, and a folder added under it gets Pid 0.
             if (this.SelectedItem == null)
             {
-                this.ShowErrorMsg("请选择类型", type: RenneZa.Common.Constant.IconType.Error);
+                this.ShowErrorMsg("请选择类型", msgLevel: RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             EditTreeItemFgm fgm = new EditTreeItemFgm();

@@ -5,10 +5,8 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Common;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.View.Ctrl;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings

@@ -9,11 +9,8 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Dto;
-using RenneZa.Emr.Views.Fragments;
 using RenneZa.His.Common;
 using RenneZa.Api;
-using RenneZa.Emr.Main.Models;
 using RenneZa.Api.V2;
 using RenneZa.Api.V2.Emr;
 using RenneZa.Api.V2.Emr.Api;
@@ -184,7 +181,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 this.ElementList = root.Children;
                 // The count includes categories as well as elements.
                 Message = $"系统中已经存在数据元数：{DEList.Count}";
-                MessageLevel = IconType.OK;
+                MessageLevel = IconType.Success;
             }
             catch (Exception exp)
             {

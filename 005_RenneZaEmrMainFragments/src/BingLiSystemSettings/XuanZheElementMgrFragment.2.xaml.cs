@@ -75,7 +75,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if(Model.SelectedDataElement==null)
             {
                 Model.Message = "请先选择数据元";
-                Model.MessageLevel = RenneZa.Common.Constant.IconType.ErrorMsg;
+                Model.MessageLevel = RenneZa.Common.Constant.IconType.Error;
                 return;
             }
             var frag = new EditDataElementItemFragment();
@@ -110,7 +110,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             else
             {
                 Model.Message = "请选择一个大类";
-                Model.MessageLevel = RenneZa.Common.Constant.IconType.ErrorMsg;
+                Model.MessageLevel = RenneZa.Common.Constant.IconType.Error;
             }
         }
 
@@ -129,7 +129,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             else
             {
                 Model.Message = "请选择一个大类";
-                Model.MessageLevel = RenneZa.Common.Constant.IconType.ErrorMsg;
+                Model.MessageLevel = RenneZa.Common.Constant.IconType.Error;
             }
         }
     }

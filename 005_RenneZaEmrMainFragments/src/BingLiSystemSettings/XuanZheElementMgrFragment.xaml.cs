@@ -11,7 +11,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Main.Manager.Report;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
@@ -200,12 +199,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 ElementList = root.Children;
 
                 Message = "查询数据成功，数量：" + count.Count;
-                MessageLevel = IconType.INFO;
+                MessageLevel = IconType.Info;
             }
             catch (Exception ex)
             {
                 Message = "获取页面设置列表失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
             finally
             {
@@ -313,7 +312,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "获取项目详情失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -408,7 +407,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "保存数据元失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -435,7 +434,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "新增数据词类型项失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -444,7 +443,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if (SelectedDataElementItem == null)
             {
                 Message = "请选中需要删除的数据项";
-                MessageLevel = IconType.WARN;
+                MessageLevel = IconType.Warning;
                 return;
             }
             MessageBoxResult result = MessageBox.Show($"确定删除选中项？", "删除提示", MessageBoxButton.YesNo);
@@ -457,13 +456,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 await DictDeListItemApi.Delete(SelectedDataElementItem.DeId, SelectedDataElementItem.Idx);
 
                 Message = "删除成功";
-                MessageLevel = IconType.WARN;
+                MessageLevel = IconType.Warning;
                 LoadDataElementItem(SelectedDataElement);
             }
             catch (Exception ex)
             {
                 Message = "删除数据类型项失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
         /// <summary>
@@ -508,7 +507,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "数据类型项下移动失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -552,7 +551,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "新增类型失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -583,7 +582,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "新增数据元失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -630,7 +629,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "新增数据元失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
 
@@ -639,7 +638,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if (SelectedElement == null)
             {
                 Message = "请选中需要删除的项目";
-                MessageLevel = IconType.WARN;
+                MessageLevel = IconType.Warning;
                 return;
             }
             if (SelectedElement is DataElementType type)
@@ -648,7 +647,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // local tree are counted.
                 if (type.Children.Count > 0)
                 {
-                    ShowErrorMsg("文件夹不空不能删除", IconType.WARN);
+                    ShowErrorMsg("文件夹不空不能删除", IconType.Warning);
                     return;
                 }
             }
@@ -679,7 +678,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             catch (Exception ex)
             {
                 Message = "删除数据元失败：" + ex.Message;
-                MessageLevel = IconType.ERROR;
+                MessageLevel = IconType.Error;
             }
         }
     }

@@ -3,21 +3,10 @@ using System.Dynamic;
 using System.Linq;
 using RenneZa.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.DataAccess;
-using RenneZa.His.DataAccess;
-using RenneZa.His.Dip.Macro;
 using System.Windows;
 using System.Windows.Controls;
-using Prism.Events;
 using RenneZa.Common;
-using Prism.Commands;
-using RenneZa.BribeFen.DataAccess.Models;
-using RenneZa.Emr.Models.Business;
-using RenneZa.Emr.Module.Hcjbxx;
-using RenneZa.Common.Fragments.Other;
-using RenneZa.CommonModels;
 using Newtonsoft.Json;
-using RenneZa.Emr.Main.Businesses;
 using RenneZa.Emr.Main.Fragments.BingLi;
 
 namespace RenneZa.Emr.Main.Fragments.DIP

@@ -1,20 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
-using BribeFen.TSys.ORMachine.ORFactory;
-using BribeFen.TSys.ORMachine.ORTable;
 using BribeFen.TDataDriver;
-using BribeFen.TSys.Public;
-using Renneza.Emr.Models.Tables;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Models;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.BribeFen;
-using RenneZa.Emr.Models.Constant;
-using RenneZa.Emr.Utils;
-using RenneZa.Emr.Models.Collections;
-using Renneza.Emr.Models.ViewModels;
 using RenneZa.Common.Constant;
 using System.Linq;
 

@@ -10,25 +10,17 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.View.Fragments.DIP;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Api.Busi.DIP.Request;
 using RenneZa.ThirdParty.Api.Busi.DIP.Response;
-using RenneZa.Emr.Main.Translates;
-using RenneZa.Api.V2.Ins.Api;
-using RenneZa.Api.V2.Ins.Api.Dip;
-using RenneZa.Api.V2.Ins.Model.Request.Dip;
-using RenneZa.Api.V2.Ins.Model.Response.Dip;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.Ext;
-using RenneZa.ThirdParty.Api.Busi.DIP.Entities;
-using RenneZa.Api.V2.Ins.Model.Response.Settlement;
 using Renneza.Service.Client.Data;
 using BribeFen.TDataDriver;
 
 namespace RenneZa.Emr.Main.Fragments.DIP
 {
+    using His = RenneZa.His.Common.His;
     public partial class PatientDIPMgrFgmVM : ListViewModel<object>
     {
         public async Task ImportDipData(List<IDictionary<string, object>> patients)

@@ -8,24 +8,11 @@ using System.Windows.Input;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Mvvm;
-using RenneZa.Emr.Main.BizLocal;
-using RenneZa.Emr.Main.Event;
-using RenneZa.Emr.Main.Fragments.DIP.Event;
-using RenneZa.Emr.Main.Hosps;
-using RenneZa.Emr.Main.ViewBank;
-using RenneZa.Emr.Main.Wins.Patient;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.LocalEntity.Print;
-using RenneZa.His.Common.PrintReal;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Query;
-using RenneZa.His.YiJi.Hosps;
-using RenneZa.His.YiJi.Hosps.ConfigField;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Converter;
 
@@ -108,7 +95,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("发生异常：" + ex.Message, IconType.DANGER);
+                ShowErrorMsg("发生异常：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -149,7 +136,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
             catch (Exception e)
             {
-                ShowErrorMsg($"查询发生异常:{e.Message}", IconType.DANGER);
+                ShowErrorMsg($"查询发生异常:{e.Message}", IconType.Error);
             }
             finally
             {
@@ -162,7 +149,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
         {
             if (null == Patient)
             {
-                ShowErrorMsg("当前无选中病人", IconType.DANGER);
+                ShowErrorMsg("当前无选中病人", IconType.Error);
                 return;
             }
             // Nothing is deleted unless the user answers Yes.
@@ -180,7 +167,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"删除发生异常：{ex.Message}", IconType.DANGER);
+                ShowErrorMsg($"删除发生异常：{ex.Message}", IconType.Error);
             }
         }
         #endregion

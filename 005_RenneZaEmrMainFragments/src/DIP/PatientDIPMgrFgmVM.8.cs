@@ -6,37 +6,14 @@ using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Navigation;
-using RenneZa.Common.Services;
-using RenneZa.Common.Services.Models;
-
-using RenneZa.Common.Services.Attr;
-using Prism.Commands;
 
 
-using RenneZa.Controls.Controles;
-using RenneZa.Emr.Models.Constant;
-using RenneZa.Controls.Controles.Model;
-using RenneZa.Common.Models;
-using RenneZa.Emr.Main.Localization;
-using RenneZa.Controls.Controles.Interface;
-using RenneZa.Controls.Controles.Extension;
 
-using RenneZa.Controls.Controles.Utility.Extension;
+
 using RenneZa.His.Common;
 using RenneZa.His.Models.Model;
-using RenneZa.Emr.Models.Models;
-using RenneZa.Emr.Main.Fragments.Emr.WorkAuth;
-using RenneZa.Emr.Models.Constant.Emr;
-using RenneZa.Emr.Main.PopuWins;
-using RenneZa.Emr.Main.PopuWins.Model;
-using RenneZa.Log;
 using System.Threading.Tasks;
-using RenneZa.Emr.Models.Constant.File;
-using RenneZa.Controls.Controles.ContextMenus;
-using RenneZa.IO.Extension;
 using BribeFen.TDataDriver;
-using BribeFen.TDataDriver.WorkDriver;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2.His.Api.Auto;
 using Newtonsoft.Json.Linq;
@@ -358,7 +335,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 			}
 			else
 			{
-				ShowErrorMsg($"本次上传成功{datas.Count}人", IconType.OK);
+				ShowErrorMsg($"本次上传成功{datas.Count}人", IconType.Success);
 			}
 			// Reloads the page so the new upload status shows.
 			LoadData(PageIndex);

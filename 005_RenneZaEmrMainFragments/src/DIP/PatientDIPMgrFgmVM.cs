@@ -3,28 +3,24 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BribeFen.TDataDriver;
-using BribeFen.TDataDriver.Parameters;
 using System.Windows.Input;
 using System.Data;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Message;
-using RenneZa.Controls.Message;
 using RenneZa.Emr.Models.Model;
 using RenneZa.BribeFen;
 using RenneZa.Common.Util;
-using RenneZa.Common.Message.Request;
 using RenneZa.His.Models.Model;
 using RenneZa.Api.V2;
 using System.Windows.Controls;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Dip;
-using RenneZa.His.Dip.Messages;
 using System.Collections.Concurrent;
 using RenneZa.Emr.Models;
 using RenneZa.Common.Converter;
 using System.Data.Common;
+using MessageBox = System.Windows.MessageBox;
 
 namespace RenneZa.Emr.Main.Fragments.DIP
 {

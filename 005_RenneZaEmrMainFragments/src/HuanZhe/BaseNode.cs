@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Media;
-using RenneZa.Common.Binding;
 using RenneZa.Common.Model;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe

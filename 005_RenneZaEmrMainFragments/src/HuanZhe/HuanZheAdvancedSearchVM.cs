@@ -1,4 +1,3 @@
-using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -184,7 +183,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                 // PREFER_LEVEL goes through ToString and int.Parse, so the cached value only has
                 // to print as an integer. The added -1 entry matches SelectedPatientType = -1.
-                PatientTypeList = patientLevelRight.ToDictionary(k => (int)int.Parse(k.PREFER_LEVEL.ToString()), v => (string)v.PREFER_NAME);
+                PatientTypeList = patientLevelRight.Cast<dynamic>().ToDictionary(k => (int)int.Parse(k.PREFER_LEVEL.ToString()), v => (string)v.PREFER_NAME);
                 SelectedPatientType = -1;
 
                 var bingQingCodeList = HisLocalCacheUtil.LoadBaseDict("BQLX");
@@ -199,7 +198,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 // On failure, lists assigned before the throw keep their new values and later ones
                 // keep their old values.
                 Message = "初始化警告信息，原因：" + e.Message;
-                MessageLevel = Common.Constant.IconType.Error;
+                MessageLevel = RenneZa.Common.Constant.IconType.Error;
             }
             finally
             {

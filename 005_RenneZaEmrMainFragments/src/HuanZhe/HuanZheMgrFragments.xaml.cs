@@ -9,35 +9,16 @@ using RenneZa.Emr.Main.ViewModel;
 using System.Windows;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Common.Attach;
-using RenneZa.Emr.Main.AuthCodes;
-using ComLib.Service.Client.Data;
 using RenneZa.Common.Controls;
 using RenneZa.His.Common;
-using RenneZa.Common.Windows;
-using RenneZa.Emr.Main.Fragments.VerifyPassword;
 using System.Windows.Input;
-using ComLib.Service.Common.Utilities;
-using RenneZa.His.Common.Beans;
-using RenneZa.Emr.Main.Fragments.TongYong;
-using System.Print;
-using RenneZa.Emr.Main.Fragments.JingKa;
-using RenneZa.Emr.Main.Fragments.TongYong.ChaoZuoFunc;
-using RenneZa.Emr.Main.Fragments.CaseParts.MultiPlatform;
-using RenneZa.His.Common.UIInterface;
-using RenneZa.Emr.Main.Fragments.CaseOperation;
-using RenneZa.Emr.Main.Fragments.CaseOperation.CaseTools;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
-using RenneZa.Emr.Main.Fragments.CaseParts;
-using RenneZa.Emr.Main.Fragments.YiZou;
-using RenneZa.Common.Print;
-using RenneZa.ThirdParty.Api.JianKangYunDangAn;
-using RenneZa.His.YiBao.Cmnhs1122;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
-using RenneZa.Common.Plugin.MultiPlatform;
 using RenneZa.Emr.Main.Fragments.DIP;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
+    using His = RenneZa.His.Common.His;
     public partial class HuanZheMgrFragments : FragmentList
     {
         /// <summary>
@@ -101,7 +82,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             ParentFragment?.FragmentStackPush(new FragmentHolder(page, false), -1);
             page.ActionSubmited = (model) =>
             {
-                Model.LoadData(0, model);
+                Model.LoadData(0, model as HuanZheAdvancedSearchVM);
             };
         }
 
@@ -118,13 +99,13 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 BingLiDocNode bingLiDocNode = (obj as TreeViewItem).DataContext as BingLiDocNode;
                 if (bingLiDocNode != null)
                 {
-                    Model.DoOperation(bingLiDocNode, "open");
+                    Model.LoadNodeDetail(bingLiDocNode, HuanZheMgrOperation.OPEN);
                     return;
                 }
                 DocTypeNode child = ((obj as TreeViewItem).DataContext as DocTypeNode);
                 if (child != null)
                 {
-                    Model.DoOperation(child, "open");
+                    Model.LoadNodeDetail(child, HuanZheMgrOperation.OPEN);
                     return;
                 }
                 PatientNode patient = ((obj as TreeViewItem).DataContext as PatientNode);
@@ -137,7 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 BaseNode node = ((obj as TreeViewItem).DataContext as BaseNode);
                 if (node != null)
                 {
-                    Model.DoOperation(node, "open");
+                    Model.LoadNodeDetail(node, HuanZheMgrOperation.OPEN);
                     return;
                 }
             }
@@ -334,7 +315,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     IsShowQianZi = false;
                     IsShowCancelQianZi = false;
                     // The rights list may hold either a user id or a doctor id, so both are tried.
-                    if (HasPower(His.UserId.ToString()) || HasPower(His.DoctorIdString))
+                    if (HasPower(His.his.UserId.ToString()) || HasPower(His.his.DoctorIdString))
                     {
                         IsShowDelete = true;
                         if (IsQianZi)
@@ -360,7 +341,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     {
                         // Approval items need a signed document and a doctor accepted by the
                         // patient's CanApprovalBy.
-                        if (this.Patient.CanApprovalBy(His.DoctorId))
+                        if (this.Patient.CanApprovalBy(His.his.DoctorId))
                         {
                             if (Info.AuditUserId == null)
                             {
@@ -381,7 +362,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     IsShowSeparator3 = true;
                     // Posts 1 and 3 always get the insert items. Post 2 gets them only when the
                     // parent type has AllowDoctor. IsShowInsertRiChang also needs StandardId 1.
-                    if((GetParent().Info.AllowDoctor && His.DoctorPostId == 2) ||  (His.DoctorPostId == 1)|| (His.DoctorPostId == 3))
+                    if((GetParent().Info.AllowDoctor && His.his.DoctorPostId == 2) ||  (His.his.DoctorPostId == 1)|| (His.his.DoctorPostId == 3))
                     {
                         IsShowInsertFromTemplate = true;
                         IsShowInsertEmpty = true;
@@ -392,7 +373,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     }
                 }
                 // Move and save-as depend only on being the creator, not on PatientStatus.
-                if (His.UserId == Info.CreateUserId)
+                if (His.his.UserId == Info.CreateUserId)
                 {
                     IsShowMove = true;
                     IsShowSaveAs = true;
@@ -440,7 +421,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         {
             if (isApproval)
             {
-                Info.AuditUserId = His.UserId;
+                Info.AuditUserId = His.his.UserId;
             }
             else
             {

@@ -2,22 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Request;
-using RenneZa.Api.V2.Response.HuanZheMgr;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Window;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Main.View;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using Renneza.Service.Client.Data;
-using RenneZa.His.YiJi.Operator;
-using RenneZa.Emr.Main.Fragments.HuLi;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 医生端-患者病情管理
     /// </summary>
@@ -228,6 +222,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             qc.Add("IsMyZZ", IsMyZz ? 1 : 0);
             return qc;
         }
+#if false // repeat of ListPatient and LoadData(int, ...), built once from the fuller HuanZheMgrVM.8.cs
         /// <summary>
         /// 获取患者列表
         /// </summary>
@@ -301,6 +296,8 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             #endregion
         }
 
+#endif
+#if false // repeats LoadData(PatientNode), built once from the fuller HuanZheMgrVM.8.cs
         /// <summary>
         /// 加载节点详情
         /// </summary>
@@ -311,7 +308,9 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             // Always completes with true and loads nothing.
             return true;
         }
+#endif
         #region 加载节点"病历"对应病人详情数据
+#if false // repeats LoadNodeDetail(BaseNode), built once from the fuller HuanZheMgrVM.8.cs
         /// <summary>
         /// 加载节点"病历"对应病人详情数据
         /// </summary>
@@ -329,6 +328,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             }
             return true;
         }
+#endif
         /// <summary>
         /// 打开指定子节点
         /// </summary>
@@ -339,7 +339,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             {
                 // The node is expanded before it is opened and selected only afterwards.
                 childNode.IsExpanded = true;
-                DoOperation(childNode, HuanZheMgrOperation.OPEN);
+                LoadNodeDetail(childNode, HuanZheMgrOperation.OPEN);
                 childNode.IsSelected = true;
             }
         }
@@ -405,7 +405,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             object[] objs = obj as object[];
             object sender = objs[0];
             string option = objs[1] as string;
-            DoOperation(sender, option);
+            LoadNodeDetail(sender, option);
         }
 
         /// <summary>

@@ -2,32 +2,15 @@ using Newtonsoft.Json;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.DialogUtils;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Emr.Main.Dao;
-using RenneZa.Emr.Main.Dao.Api;
-using RenneZa.Emr.Main.Dao.Db;
-using RenneZa.Emr.Main.DataModels;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Emr.Main.Fragments.Account;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Main.Fragments.BingLi.QuXian;
-using RenneZa.Emr.Main.Fragments.FileMgr;
-using RenneZa.Emr.Main.Fragments.HuDui;
-using RenneZa.Emr.Main.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Widget;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Base.Callback;
-using RenneZa.His.YiBao.Ds.Callback;
-using RenneZa.His.YiJi.DataModels.Chufang;
-using RenneZa.His.YiJi.Dict;
-using RenneZa.His.YiJi.Dto;
-using RenneZa.His.YiJi.Nursing;
-using RenneZa.His.YiJi.Renew;
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
     public partial class HuanZheMgrVM : ListViewModel<object>, ILoadNodeDetail

@@ -1,4 +1,3 @@
-using Prism.Events;
 using System;
 using Renneza.Service.Client;
 using System.Windows;
@@ -7,32 +6,7 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Network;
-using RenneZa.Controls.AttachedProperty;
-using RenneZa.Controls.Dialog;
-using RenneZa.Emr.Common.AutoMap;
-using RenneZa.Emr.Common.Constant.Api;
-using RenneZa.Emr.Common.Constant.Api.EmissionPara;
-using RenneZa.Emr.Common.Event;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Main.Common.Util;
-using RenneZa.Emr.Models.Constant;
-using RenneZa.Emr.Models.Entity;
-using RenneZa.Emr.View.Fragments.AdvanceSearch;
-using RenneZa.Emr.View.Fragments.BingLi;
-using RenneZa.Emr.View.Fragments.FuZhuJiLu;
-using RenneZa.Emr.View.Fragments.HuanZhe;
-using RenneZa.Emr.View.Fragments.Home;
-using RenneZa.Emr.View.Fragments.MenuTree;
-using RenneZa.Emr.View.Fragments.Print;
-using RenneZa.Emr.View.Fragments.Print.Models;
-using RenneZa.Emr.View.Fragments.Upload;
-using RenneZa.Emr.Main.Helpers;
-using RenneZa.Emr.Main.Service;
-using RenneZa.Emr.ThirdParty.Common;
-using RenneZa.Emr.Models.Constant.Api;
-using static RenneZa.Emr.Common.Event.ProcessEvent;
-using RenneZa.Emr.View.Fragments.ShenHe;
-using HCView;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
@@ -56,19 +30,19 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     // When the node operation succeeds, the method returns early and OperateEvent
                     // is not raised. When it fails, the warning is shown and OperateEvent is still
                     // raised.
-                    if (await DoOperattionBLDoc(doc, option))
+                    if (await ExecuteNodeOption(doc, option))
                         return;
                     ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
                 }
                 if (sender is DocTypeNode type)
                 {
-                    if (await DoOperationDocType(type, option))
+                    if (await HandleOpetation(option, type))
                         return;
                     ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
                 }
                 if (sender is PatientNode pat)
                 {
-                    if (await DoOperationPatient(pat, option))
+                    if (await OnBingLiAddNode(option, pat))
                         return;
                     ShowErrorMsg($"文书查询操作{option}失败", IconType.Warning);
                 }
@@ -77,11 +51,11 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             }
             catch (ServerException se)
             {
-                ShowErrorMsg($"病人查询{option}: {se.Message}", IconType.Exclamation);
+                ShowErrorMsg($"病人查询{option}: {se.Message}", IconType.Warning);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"病人查询{option}: {ex.Message}", IconType.Exclamation);
+                ShowErrorMsg($"病人查询{option}: {ex.Message}", IconType.Warning);
             }
             finally
             {

@@ -4,21 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Emr.Api.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Main.Fragments.Sign;
 using RenneZa.His.Common;
-using RenneZa.Emr.Libs;
-using RenneZa.Emr.Main.Doc.EditIndex;
-using RenneZa.Emr.Main.EditIndex;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Fragments.BingCheng;
-using RenneZa.Emr.Main.RenneZaTabMainWindowExtends;
-using RenneZa.Emr.Main.Fragments.AnalysisRecord;
-using RenneZa.Emr.Main.Fragments.PatientVitalSigns;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {

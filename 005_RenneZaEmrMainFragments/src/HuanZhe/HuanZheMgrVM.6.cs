@@ -2,17 +2,12 @@ using System;
 using System.Threading.Tasks;
 using RenneZa.Emr.Models;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Fragments.HuanZheSystemSettings;
 using System.Windows;
-using HCView;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Main.Dialogs;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.Emr.Api.Auto;
-using RenneZa.Emr.Models.V2.Emr.BingLi;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Fragments.BingLiManage;
 using RenneZa.His.Common;
 using RenneZa.Common.Model;
 using RenneZa.Common.Constant;
@@ -91,20 +86,20 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     break;
                 case "终止":
                     if (WdWinUtils.AskYesNo($"你确定要终止 {patient.Name} 的病历书写吗？",
-                        caption: "终止病历") != MessageBoxResult.Yes)
+                        title: "终止病历") != MessageBoxResult.Yes)
                         return true;
 
                     await PatientInfoApi.Pause(patient.Id);
-                    this.ShowErrorMsg("终止病历完成", IconType.Information);
+                    this.ShowErrorMsg("终止病历完成", IconType.Info);
                     this.LoadData(0, null);
                     break;
                 case "交班":
                     if (WdWinUtils.AskYesNo($"你确定将 {patient.Name} 的老数据转可病历吗？",
-                        caption: "交班操作") != MessageBoxResult.Yes)
+                        title: "交班操作") != MessageBoxResult.Yes)
                         return true;
 
                     await PatientInfoApi.JiaoBan(patient.Id);
-                    this.ShowErrorMsg("将病人转换为老数据完成", IconType.Information);
+                    this.ShowErrorMsg("将病人转换为老数据完成", IconType.Info);
                     this.LoadData(0, null);
                     break;
                 case "转科":

@@ -5,15 +5,14 @@ using Newtonsoft.Json;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Components.Caches;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.ObjectDefine;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
+    using His = RenneZa.His.Common.His;
     public partial class HuanZheMgrVM : ListViewModel<object>, ILoadNodeDetail
     {
         /// <summary>
@@ -37,7 +36,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
 
@@ -57,7 +56,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "取消签字":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("只有上级医师才可以取消签字", IconType.Warn);
+                        ShowErrorMsg("只有上级医师才可以取消签字", IconType.Warning);
                         return true;
                     }
                     await CaseInfoApi.Sign(doc.Patient.Id, doc.Id.ToString(), true);
@@ -67,12 +66,12 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "审核":
                     if (doc.Patient.CanApprovalBy(His.his.DoctorId) == false)
                     {
-                        ShowErrorMsg("当前病历不是您的或您的下级医师的病历", IconType.Warn);
+                        ShowErrorMsg("当前病历不是您的或您的下级医师的病历", IconType.Warning);
                         return true;
                     }
                     if (doc.IsApproval)
                     {
-                        ShowErrorMsg("当前病历已经被审核，无需重复审核", IconType.Warn);
+                        ShowErrorMsg("当前病历已经被审核，无需重复审核", IconType.Warning);
                         return true;
                     }
                     if (WdWinUtils.AlertConfirm("确定要对【" + doc.Title + "】标记为审核状态么？审核后将无法进行编辑。",
@@ -85,12 +84,12 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "取消审核":
                     if (doc.Patient.CanApprovalBy(His.his.DoctorId) == false)
                     {
-                        ShowErrorMsg("审核失败，当前病历已经被取消审核。可能审核人不在签字权限范围内", IconType.Warn);
+                        ShowErrorMsg("审核失败，当前病历已经被取消审核。可能审核人不在签字权限范围内", IconType.Warning);
                         return true;
                     }
                     if (doc.IsApproval == false)
                     {
-                        ShowErrorMsg("当前病历还未审核，不能取消审核。可能审核人不在签字权限范围内", IconType.Warn);
+                        ShowErrorMsg("当前病历还未审核，不能取消审核。可能审核人不在签字权限范围内", IconType.Warning);
                         return true;
                     }
                     await CaseInfoApi.Audit(doc.Patient.Id, doc.Id.ToString(), true);
@@ -99,7 +98,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "删除":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
                     if (WdWinUtils.AskYesNo("确定要删除病历【" + doc.Title + "】么？", "提醒") != MessageBoxResult.Yes)
@@ -113,7 +112,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "还原":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
 
@@ -123,7 +122,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     // Null asks the server for its default placement. A directory is chosen only
                     // when the patient has no child node with TypeId 0.
                     int? dirId = null;
-                    if (doc.Patient.Children.ToList().Find(t => t.Info.TypeId == 0) == null)
+                    if (doc.Patient.Children.ToList().Find(t => t.Info.DirId == 0) == null)
                     {
                         var dlg = new PatientBLDocTypeListFgm();
                         dlg.Model.LoadData(doc.Patient.HospCode, doc.Patient.Id);
@@ -146,7 +145,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "上移":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
 
@@ -159,14 +158,14 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     if (index <= 0)
                         return true;
 
-                    MoveDocUp(parent0, doc, index);
+                    MoveBingLiDocAsync(parent0, index, doc);
 
 
                     break;
                 case "下移":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
 
@@ -180,19 +179,19 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     // Moving down is done by moving the next sibling up into this slot. For
                     // example, with the doc at index 2, the sibling at 3 moves to 2 and the doc
                     // ends at 3.
-                    MoveDocUp(parent, parent.Children[index2 + 1], index2 + 1);
+                    MoveBingLiDocAsync(parent, index2 + 1, parent.Children[index2 + 1]);
 
                     break;
                 case "移动":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
                     // Signed records keep their directory.
                     if (doc.IsQianZi)
                     {
-                        ShowErrorMsg("当前病历已签字，无法移动", IconType.Warn);
+                        ShowErrorMsg("当前病历已签字，无法移动", IconType.Warning);
                         return true;
                     }
                     var parent4 = doc.Parent as DocTypeNode;
@@ -243,7 +242,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 case "另存为模板":
                     if (isAllowAll == false)
                     {
-                        ShowErrorMsg("您没有权限进行此操作", IconType.Warn);
+                        ShowErrorMsg("您没有权限进行此操作", IconType.Warning);
                         return true;
                     }
                     var dlg5 = new PatientBLDocTypeListFgm();

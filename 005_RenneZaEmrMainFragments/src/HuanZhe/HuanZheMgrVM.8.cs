@@ -28,7 +28,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 // Entries with empty Content are dropped. A null result stays null and falls
                 // through to the empty-list branch, so NursingRecConfis is set to a list whenever
                 // the call succeeds.
-                findAll = findAll?.FindAll((PatientNursingRecConf o) => o.Content.Length > 0);
+                findAll = findAll?.FindAll((PatientNursingRecConf o) => o.Conf?.Length > 0);
                 if (findAll?.Count > 0)
                 {
                     NursingRecConfis = findAll;
@@ -50,7 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         /// <param name="index"></param>
         /// <param name="advanced"></param>
         /// <returns></returns>
-        private async Task<Paged<PatientModel>> ListPatient(int index, HuanZheAdvancedSearchVM advanced)
+        protected virtual async Task<Paged<PatientModel>> ListPatient(int index, HuanZheAdvancedSearchVM advanced)
         {
             return await PatientInfoApi.List(BuildQueryData(advanced), PageSize, index);
         }
@@ -59,7 +59,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         /// 查询 患者基本信息
         /// </summary>
         /// <returns></returns>
-        public async void Search(int index, HuanZheAdvancedSearchVM advanced)
+        public async void LoadData(int index = 0, HuanZheAdvancedSearchVM advanced = null)
         {
             if (!Loaded)
             {
@@ -248,7 +248,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         Parent = patient,
                         Patient = patient
                     });
-                    if (CanEditHuLi(patient.Info))
+                    if (CanEditHuLi(patient.Info, null))
                     {
                         DocTypeNode info2 = new DocTypeNode
                         {

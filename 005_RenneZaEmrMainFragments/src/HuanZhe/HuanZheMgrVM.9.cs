@@ -1,20 +1,12 @@
 using System;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Api.V2.Models;
 using RenneZa.Common;
-using RenneZa.Common.Binding;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ItemContainers;
 using RenneZa.Common.Model;
 using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.Dialogs;
-using RenneZa.HcView.EmrData;
-using RenneZa.His.Common.Services;
 using RenneZa.BribeFen;
-using ICommandV2 = RenneZa.Common.Binding.ICommandV2;
-using MessageBox = SkyCloud.Wpf.Toolkit.MessageBox;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using RenneZa.Api.Api.ZhuYuanYiZhuPrint.Dtos;
 using RenneZa.Common.Command;
 using RenneZa.Common.Model;
 using System.Collections.Generic;
@@ -9,87 +8,22 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using RenneZa.Common.Converter;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Window;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Main.Fragments.PatSta;
-using RenneZa.Emr.Main.Fragments.TonJi;
-using RenneZa.Emr.Main.Fragments.LiuFengGaiRu;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
-using RenneZa.Api.Api.HLMNGAPI;
-using RenneZa.Api.Api.HLMNGAPI.Dtos;
-using RenneZa.Api.Api.HLMNGEMRAPP;
-using RenneZa.Api.Api.HLMNGEMRAPP.Dtos;
 using RenneZa.Emr.Main.Dao;
-using RenneZa.His.Common.Signal;
-using RenneZa.Emr.Main.View;
 using RenneZa.His.Common.Util;
-using GalaSoft.MvvmLight.Threading;
-using RenneZa.Common.Extensions;
 using RenneZa.Common;
-using RenneZa.Common.AuthorityControl;
-using RenneZa.Common.Service;
-using RenneZa.Common.SessionManage;
-using RenneZa.Common.View.RichTextBoxControl;
-using RenneZa.Controls.Control;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Model;
-using RenneZa.HLMNG.SJSJChiLu.ManualDataCollection;
-using RenneZa.HLMNG.SJSJChiLu.Models.Db;
-using RenneZa.HLMNG.SJSJChiLu.Models.Model;
-using RenneZa.HLMNG.SJSJChiLu.QiTaHuLiZiLiao;
-using RenneZa.His.Common.Model;
 using RenneZa.BribeFen;
 using Microsoft.Win32;
-using Prism.Commands;
 using RenneZa.Common.Model.View;
-using RenneZa.Emr.Main.Fragments.QCJC;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.Dto;
-using RenneZa.Emr.Models.Enum;
-using RenneZa.Emr.Models.Model.Linq;
-using RenneZa.Emr.Main.Fragments.TonJi.QCLogReport;
-using RenneZa.Emr.Main.Fragments.XueZhi;
-using RenneZa.His.Common.Util.QueryDialog;
-using RenneZa.His.Common.YiZhuMoreView;
 using RenneZa.His.Models;
-using RenneZa.Emr.Main.Api;
-using RenneZa.His.Models.Entity;
-using RenneZa.HLMNG.SJSJChiLu.OrderPrint;
 using System.Collections;
 using System.Linq;
-using RenneZa.His.Common.Context;
-using RenneZa.Emr.Main.Fragments.Word;
-using RenneZa.Emr.Models.Dto.Word;
-using RenneZa.His.Common.Core;
-using RenneZa.His.Common.Enum;
-using RenneZa.His.Common.Lis.Dtos;
-using RenneZa.His.Common.Router;
-using RenneZa.His.Common.Service;
-using RenneZa.His.Common.View.PageDialogInput;
-using RenneZa.His.Common.View.PageUC;
-using RenneZa.His.Common.View.WordPageUC;
-using RenneZa.His.Common.XHTML.Convert;
-using RenneZa.His.Dip.DipResultApi;
-using RenneZa.His.Dip.DipResultApi.Dtos;
 using RenneZa.His.YiBao;
-using RenneZa.MNGapi.Dto.WardChangeAduitApply;
-using RenneZa.MNGapi.Dto.WardPatientList;
-using RenneZa.MongoYiBao.Model;
-using HCView;
-using RenneZa.Emr.Main.Fragments.YianguanliFromYiBao.View;
-using RenneZa.His.Common.DataSet.Models;
-using RenneZa.Emr.Main.Utils;
-using RenneZa.Emr.Models.Dto.BingLi;
-using RenneZa.Emr.Models.Dto.ShuJuShangBao;
-using RenneZa.Emr.Models.Enum.ZhiKongDan;
-using RenneZa.Emr.Models.EnumWay;
-using RenneZa.Emr.Models.Extensions;
-using RenneZa.Emr.Models.ModelInterface;
-using RenneZa.Emr.Models.ModelUtils;
-using RenneZa.Emr.Notice;
-using RenneZa.His.Common.Core.MenuLog;
-using MzBase = RenneZa.Emr.Models.Dto.MzBase;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
@@ -152,7 +86,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             SelectedPatientState = PatientState.在院患者;
             SelectedQCFilterMode = QCFilterMode.申请归档;
             SelectDateSpanType = DateSpanType.全部;
-            OpenSearchCommand = new ActionCommand(OpenSearch, 500, null);
+            OpenSearchCommand = new ActionCommand(OnChangeCommand, 500, null);
             OperateCommand = new ActionCommand(OnOperateCommand, 500, null);
             RefreshCommand = new ActionCommand(OnRefreshCommand, 500, null);
             CommandPage = new ActionCommand(OnCommandPage, 500, null);
@@ -537,7 +471,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         {
             InitTitleConfig();//初始化病区信息显示
 
-            InitRecConfig();//执行需放在Init前面，初始化病历里权限会用到
+            LoadRecConfig();//执行需放在Init前面，初始化病历里权限会用到
             string authCfg = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100313);
             // A missing or empty setting enables all three flags. Otherwise each flag is a plain
             // substring test. For example, "主任,主治" gives IsMyKzr false, IsMyZr true and IsMyZz
@@ -560,6 +494,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             Loaded = true;
         }
 
+#if false // repeats loading NursingRecConfis, built once from LoadRecConfig (HuanZheMgrVM.8.cs)
         /// <summary>
         /// 加载节点信息
         /// </summary>
@@ -599,5 +534,6 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 NursingRecConfis.AddRange(NursingConfisList);
             }
         }
+#endif
     }
 }

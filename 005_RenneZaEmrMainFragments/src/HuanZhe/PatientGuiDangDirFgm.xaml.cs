@@ -27,7 +27,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         public PatientGuiDangDirFgmVM()
         {
             Title = "病历归档分类目录";
-            ResultMode = ResultMode.SINGLE;
+            ResultMode = ResultMode.Node;
             IsOnlyShowFilterItem = false;
             TreeList = new ObservableCollection<WDTreeItem>();
             // On by default, so Validate demands a record type unless a caller turns this off.
@@ -91,7 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         Data = data,
                     };
                     return item;
-                });
+                }, "0");
 
                 BingLiTypeList = HisLocalCacheUtil.LoadGroupData("CaseArchiveDirType");
             }

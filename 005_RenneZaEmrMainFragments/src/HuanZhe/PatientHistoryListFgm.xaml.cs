@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Common.Doc;
-using RenneZa.Emr.Main.Services;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
@@ -68,7 +66,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             // When the advanced search is submitted, the current page reloads with its criteria.
             huanZheAdvancedSearchFragment.ActionSubmited = (model) =>
             {
-                Model.LoadData(Model.PageIndex,model);
+                Model.LoadData(Model.PageIndex,model as HuanZheAdvancedSearchVM);
             };
         }
 
@@ -83,13 +81,13 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 var patient = (item.DataContext as BingLiDocNode);
                 if (patient != null)
                 {
-                    Model.DoOperation(patient);
+                    Model.LoadNodeDetail(patient, HuanZheMgrOperation.OPEN);
                     return;
                 }
                 var docType = (item.DataContext as DocTypeNode);
                 if (docType != null)
                 {
-                    Model.DoOperation(docType);
+                    Model.LoadNodeDetail(docType, HuanZheMgrOperation.OPEN);
                     return;
                 }
                 // Checks run in order and the first match wins. A patient node returns here
@@ -102,7 +100,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 var baseNode = (item.DataContext as BaseNode);
                 if (baseNode != null)
                 {
-                    Model.DoOperation(baseNode);
+                    Model.LoadNodeDetail(baseNode, HuanZheMgrOperation.OPEN);
                     return;
                 }
 

@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Emr.Main.ViewModel;
-using RenneZa.Emr.Models.CommonEntities;
 using RenneZa.Common.Attach;
-using RenneZa.Emr.Main.Fragments.TongYong;
-using ComLib.Service.Client.Data;
-using RenneZa.Emr.Main.AuthCodes;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {

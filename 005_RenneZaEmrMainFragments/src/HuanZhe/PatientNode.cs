@@ -8,7 +8,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe {
 	/// Tree node for one patient. Its title, overtime warning and menu flags are fixed once, when
 	/// the node is constructed.
 	/// </summary>
-	public class PatientNode : BaseNode {
+	public partial class PatientNode : BaseNode {
 		public PatientNode() {
 			IsLoaded = false;
 			Children = new ObservableCollection<DocTypeNode>();
@@ -27,7 +27,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe {
 			var zyDoctorName = "";
 			// If the doctor id is not in the map, the name is left empty rather than failing.
 			if (HuanZheMgrVM.Domain.DoctorMap.ContainsKey(patient.ZyDoctorId)) {
-				zyDoctorName = HuanZheMgrVM.Domain.DoctorMap[patient.ZyDoctorId];
+				zyDoctorName = HuanZheMgrVM.Domain.DoctorMap[patient.ZyDoctorId]?.ToString();
 			}
 
 			// The order here sets the placeholders: {0} name, {1} bed, {2} sex, {3} age, {4}

@@ -59,7 +59,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             // page.
             frg.ActionSubmited = (model) =>
             {
-                Model.LoadData(Model.PageIndex, model);
+                Model.LoadData(Model.PageIndex, model as HuanZheAdvancedSearchVM);
             };
         }
 
@@ -76,15 +76,15 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 // but a PatientNode never opens a record.
                 if (obj is BingLiDocNode bingLiNode)
                 {
-                    Model.DoOperation(bingLiNode, "OpenEmr");
+                    Model.LoadNodeDetail(bingLiNode, HuanZheMgrOperation.OPEN);
                 }
                 else if (obj is DocTypeNode docTypeNode)
                 {
-                    Model.DoOperation(docTypeNode, "OpenEmr");
+                    Model.LoadNodeDetail(docTypeNode, HuanZheMgrOperation.OPEN);
                 }
                 else if (!(obj is PatientNode) && obj is BaseNode baesNode)
                 {
-                    Model.DoOperation(baesNode, "OpenEmr");
+                    Model.LoadNodeDetail(baesNode, HuanZheMgrOperation.OPEN);
                 }
             }
         }

@@ -7,18 +7,8 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
     using System.Linq;
     using RenneZa.Common.Model;
     using RenneZa.Common.Model.View;
-    using RenneZa.Controls.Wpf.UI;
-    using RenneZa.Controls.Wpf.Utils;
-    using RenneZa.Emr.GuiEntity;
-    using RenneZa.Emr.Models.Dip;
-    using RenneZa.Emr.Models.YiDuBase;
-    using RenneZa.Emr.Repository;
-    using RenneZa.Emr.Repository.Dip;
     using RenneZa.His.Common;
     using RenneZa.His.Common.HisCache;
-    using RenneZa.Common.Event;
-    using RenneZa.Emr.Models.PublicHealth;
-    using RenneZa.Emr.Repository.BingLiCore;
     using System;
 
     public class PatientZhuanKeFgmVM : ModalViewModel

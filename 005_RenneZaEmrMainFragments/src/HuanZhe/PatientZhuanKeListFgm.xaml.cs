@@ -9,11 +9,9 @@ using System.Collections.ObjectModel;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Logging;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 using RenneZa.Common.Validation;
-using MetroWindow = RenneZa.Common.Controls.MetroWindow;
 using RenneZa.His.Common.HisCache;
 
 namespace RenneZa.Emr.Main.Fragments.HuanZhe

@@ -6,7 +6,6 @@ using System.Text;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.Api.V2.His.Api;
 using System.Dynamic;

@@ -8,7 +8,6 @@ using RenneZa.Common.Model;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
 using RenneZa.Emr.Main.Controls;
-using RenneZa.His.Common.Client;
 
 namespace RenneZa.Emr.Main.Fragments.QualityControl
 {
@@ -43,7 +42,7 @@ namespace RenneZa.Emr.Main.Fragments.QualityControl
             catch (Exception ex)
             {
                 Message = "加载病程文档标准失败" + ex.Message;
-                MessageLevel = IconType.error;
+                MessageLevel = IconType.Error;
             }
             finally
             {

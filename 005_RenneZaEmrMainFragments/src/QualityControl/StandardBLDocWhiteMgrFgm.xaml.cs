@@ -1,22 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using HCView;
 using Newtonsoft.Json;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Notification;
-using RenneZa.Common.Utils;
-using RenneZa.Emr.Common;
-using RenneZa.Emr.Common.Doc;
-using RenneZa.Emr.Main.DocModel;
 using RenneZa.Emr.Main.Fragments.QualityControl;
-using RenneZa.Emr.Main.Services;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Model;
-using Xceed.Wpf.AvalonDock.Controls;
 
 namespace RenneZa.Emr.Main.Fragments.QualityControl
 {

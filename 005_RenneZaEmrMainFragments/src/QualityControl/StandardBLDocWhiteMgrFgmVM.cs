@@ -14,6 +14,7 @@ using RenneZa.Api.V2.Emr.Api.Auto;
 
 namespace RenneZa.Emr.Main.Fragments.QualityControl
 {
+    using His = RenneZa.His.Common.His;
     public class StandardBLDocWhiteMgrFgmVM : ModalViewModel
     {
         public ICommand RefreshCommand

@@ -34,6 +34,12 @@ namespace RenneZa.Emr.Models.Db
             }
         }
         /// <summary>
+        /// 是否结构(表格)病历, as on CaseType
+        /// </summary>
+        [JsonProperty]
+        [JsonConverter(typeof(JavaBoolConvert))]
+        public bool IsXd { get { return GetBool(nameof(IsXd)); } set { SetValue(value, nameof(IsXd)); } }
+        /// <summary>
         /// 病历定义编号
         /// </summary>
         [JsonProperty]

@@ -137,6 +137,15 @@ namespace RenneZa.Emr.Models.Db {
             set { SetValue(value, "IS_UPLOAD_CASE"); }
         }
 
+        /// <summary>
+        /// 是否主诊断
+        /// </summary>
+        [JsonProperty]
+        public bool IsZhuZhenDuan {
+            get { return GetBool("IS_ZHU_ZHEN_DUAN"); }
+            set { SetValue(value, "IS_ZHU_ZHEN_DUAN"); }
+        }
+
         [JsonProperty]
         public int? Idx {
             get { return (int?)GetValue("Idx"); }

@@ -46,6 +46,11 @@ namespace RenneZa.ThirdParty.Api.Core.WebServiceDataProvider
         }
 
         /// <summary>
+        /// The method's parameter names, in order (the names this[name] takes).
+        /// </summary>
+        public string[] ParameterNames => parameters.Select(p => p.Name).ToArray();
+
+        /// <summary>
         /// The argument values of the last call, in the method's parameter order.
         /// </summary>
         public object[] ParameterValues { get; private set; }

@@ -35,7 +35,7 @@ namespace RenneZa.Emr.Main.Controls
             {
                 Model =
                 {
-                    ResultMode = ResultMode.ONLY_SELECTED,
+                    ResultMode = ResultMode.Node,
                     IsOnlyShowFilterItem = false
                 }
             };

@@ -52,7 +52,7 @@ namespace RenneZa.Emr.Main.Dao
         public void PatientCostTypeMapInit()
         {
             if (_PatientCostTypeMap == null)
-                _PatientCostTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k=>k.PatientCostTypeCode, v => v.PatientCostTypeName);
+                _PatientCostTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().Cast<dynamic>().ToDictionary(k=>(object)k.PatientCostTypeCode, v => (object)v.PatientCostTypeName);
             PatientCostTypeMap = _PatientCostTypeMap;
         }
         #endregion

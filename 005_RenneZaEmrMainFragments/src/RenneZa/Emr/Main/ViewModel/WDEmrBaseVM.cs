@@ -8,20 +8,22 @@ using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Message;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.View.ViewModel;
-using RenneZa.Emr.View.Worker;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 
 namespace RenneZa.Emr.Main.ViewModel
 {
+    using RenneZa.Emr.View;
+    using RenneZa.Common.Command;
+    using PaperInfo = RenneZa.DocView.Models.PaperInfo;
+    using System.Drawing.Printing;
+    using PaperOrientation = HC.View.PaperOrientation;
     /// <summary>
     /// 病历视图模型
     /// </summary>
@@ -48,6 +50,23 @@ namespace RenneZa.Emr.Main.ViewModel
             }
         }
         #endregion
+        /// <summary>
+        /// Binds the view model to a record view: the element-insert commands, the document
+        /// worker of the view's editor and an empty cache of select-element domains.
+        /// </summary>
+        public WDEmrBaseVM(RenneZa.Emr.View.WDEmrView view)
+            : base(view)
+        {
+            WDEmrView = view;
+            DeDomainCache = new Dictionary<string, DataTable>();
+            CaseDocWorker = new BribeFen.Fragments.Emr.TEmrCaseDocWorker(view.HCEmrView);
+            InsertMacroDECommand = new ActionCommand(OnInsertMacroDECommand);
+            InsertDataElementCommand = new ActionCommand(OnInsertDataElementCommand);
+            InsertListDataTableCommand = new ActionCommand(OnInsertListDataTableCommand);
+            InsertDeEquationCommand = new ActionCommand(OnInsertDeEquationCommand);
+            InsertYinYongDECommand = new ActionCommand(OnInsertYinYongDECommand);
+            InsertDiagSelectCommand = new ActionCommand(OnInsertDiagSelectCommand);
+        }
 
         #region 字段
         /// <summary>
@@ -305,7 +324,7 @@ namespace RenneZa.Emr.Main.ViewModel
                         );
                     break;
                 // 插入数据元信息
-                case DataElementMode.信息:
+                case DataElementMode.文本: case DataElementMode.数值: case DataElementMode.日期:
                     DataElement selectedDataElement4 = fragment.Model.SelectedDataElement;
                     Dictionary<string, string> propsMsg = new Dictionary<string, string>();
 
@@ -857,7 +876,7 @@ namespace RenneZa.Emr.Main.ViewModel
             {
                 _view.ActiveSection.PaperSize = paper.Size;
                 _view.ActiveSection.PaperOrientation = paper.Orientation;
-                if (paper.Size != PaperSize.Custom)
+                if (paper.Size != PaperKind.Custom)
                 {
                     if (paper.Orientation == PaperOrientation.Portrait)
                     {
