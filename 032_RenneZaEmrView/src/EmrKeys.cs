@@ -96,6 +96,38 @@ namespace EMRView
     }
 }
 
+namespace EMRView
+{
+    /// <summary>Data element codes of the elements the editor inserts itself: 103 the formula, 88 the diagnosis choice.</summary>
+    public static class DeCode
+    {
+        public const string Code103 = "103";
+        public const string Code88 = "88";
+    }
+
+    /// <summary>Names of those elements.</summary>
+    public static class DeName
+    {
+        public const string Nam103 = "计算公式";
+    }
+
+    /// <summary>Texts those elements show when inserted.</summary>
+    public static class DeText
+    {
+        public const string Text103 = "计算公式";
+    }
+}
+
+namespace RenneZa.Emr.View.XmlNodeData
+{
+    /// <summary>Keys of the record's form data.</summary>
+    public static class DeData
+    {
+        /// <summary>The runtime (calculated) element values.</summary>
+        public const string RUNTIMEKEY = "RuntimeData";
+    }
+}
+
 namespace RenneZa.Emr.View
 {
     using EMRView;

@@ -123,7 +123,8 @@ namespace RenneZa.Emr.View
         /// Inserts a data element at the caret: its id in DeProp.Index, its name in DeProp.Name,
         /// the given properties, and the text (the name when no text is given).
         /// </summary>
-        public DeItem InsertDeItem(string id, string name, IDictionary<string, string> props, string text = null)
+        /// The trailing flag of the formula insert has no element kind of its own in the engine.
+        public DeItem InsertDeItem(string id, string name, IDictionary<string, string> props, string text = null, bool isFormula = false)
         {
             var item = new DeItem(text ?? name);
             item[DeProp.Index] = id;
@@ -153,7 +154,7 @@ namespace RenneZa.Emr.View
         }
 
         /// <summary>Calls proc for every item of the areas (table cells included).</summary>
-        public void TraverseElement(TraverseItemEventHandle proc, HashSet<SectionArea> areas, int tag)
+        public void TraverseElement(TraverseItemEventHandle proc, HashSet<SectionArea> areas, int tag = 0)
         {
             _view.TraverseItem(new WDItemTraverse { Areas = areas, Tag = tag, Process = proc });
         }

@@ -2,11 +2,6 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Ry;
-using RenneZa.Json;
-using RenneZa.JsonParse;
-using RenneZa.Log;
-using RenneZa.Util;
 
 using Renneza.Service.Client;
 namespace RenneZa.ThirdParty.Interface.Dao

@@ -1,5 +1,4 @@
 using RenneZa.His.Common;
-using RenneZa.Log;
 using RenneZa.ThirdParty.Interface.EInvoiceUpload.Plug.GuiZhou;
 using RenneZa.ThirdParty.Interface;
 using RenneZa.ThirdParty.Interface.EInvoiceUpload.Interface;

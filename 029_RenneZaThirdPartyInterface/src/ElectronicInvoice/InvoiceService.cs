@@ -10,6 +10,7 @@ using RenneZa.Common.Util;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 三方电子发票服务
     /// </summary>

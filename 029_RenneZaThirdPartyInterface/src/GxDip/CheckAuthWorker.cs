@@ -2,22 +2,9 @@ using System.Runtime.CompilerServices;
 using System.Dynamic;
 using BribeFen.TDataWork;
 using RenneZa.Common;
-using RenneZa.Common.Servers;
-using RenneZa.HIS.ThirdParty;
-using BribeFen.ExpressionEngine;
-using RenneZa.HIS.DAL;
 using RenneZa.Common.Util;
-using BribeFen.ExpressionEngine.TExpression;
-using RenneZa.CommonModel.Fee;
-using Renneza.His.Models.Materials;
 using BribeFen;
-using RenneZa.Controls.Messages;
 using System.Windows;
-using RenneZa.HIS.YiBaoSZ.Models;
-using RenneZa.CommonModel.DataWork;
-using RenneZa.CommonModel.Patient;
-using RenneZa.HIS.YiBaoSZ.DTO.InParam;
-using Renneza.Service.Model;
 
 namespace RenneZa.ThirdParty.Interface.GxDip
 {

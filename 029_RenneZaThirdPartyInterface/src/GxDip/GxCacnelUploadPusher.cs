@@ -2,9 +2,6 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using BribeFen.TDataWork;
-using RenneZa.Common.Servers;
-using RenneZa.HIS.ThirdParty;
-using RenneZa.HIS.YiBaoSZ.DTO.InParam;
 
 namespace RenneZa.ThirdParty.Interface.GxDip
 {

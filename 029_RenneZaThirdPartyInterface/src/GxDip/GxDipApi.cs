@@ -23,7 +23,6 @@ using RenneZa.His.Common;
 using RenneZa.BribeFen.Utils;
 using RenneZa.BribeFen.Fragments;
 using BribeFen.TDataWork;
-using BribeFen.TDataBase;
 namespace RenneZa.ThirdParty.Interface.GxDip
 {
     public class GxDipApi : ModalViewModel

@@ -6,7 +6,7 @@ namespace RenneZa.ThirdParty.Interface.GxDip
 {
     public class GxShowlUploadPusher: global::BribeFen.TDataWork.ITDataPusher
     {
-        public override void Push( BribeFen.TDataWork.TDataWorkContext context )
+        public override void Push( global::BribeFen.TDataWork.TDataWorkContext context )
         {
             var context_data = context[ "medicalexpenseid" ] as IDictionary<string, object>;
             if( context_data == null || string.IsNullOrEmpty( Tag ) )

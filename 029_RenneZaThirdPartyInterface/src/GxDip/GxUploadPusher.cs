@@ -7,7 +7,7 @@ namespace RenneZa.ThirdParty.Interface.GxDip
 {
     public class GxUploadPusher: global::BribeFen.TDataWork.ITDataPusher
     {
-        public override void Push( BribeFen.TDataWork.TDataWorkContext context )
+        public override void Push( global::BribeFen.TDataWork.TDataWorkContext context )
         {
             var context_data = context[ "MAIN_VALUES" ] as IDictionary<string, object>;
             if( context_data == null )

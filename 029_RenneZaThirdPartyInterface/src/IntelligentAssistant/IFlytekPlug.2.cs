@@ -6,7 +6,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Windows;
 using Newtonsoft.Json;
-using RenneZa.ThirdParty.Interface.IntelligentAssistant.Models;
 using Renneza.Service.Client;
 
 namespace RenneZa.ThirdParty.Interface.IntelligentAssistant

@@ -6,28 +6,9 @@ using System.Net.Http;
 using System.Windows;
 using RenneZa.His.Common;
 using Renneza.Service.Client;
-using RenneZa.His.Models.Views;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
-using RenneZa.BaseFunctionExpandBLL;
 using System.Data;
-using RenneZa.His.Business;
-using RenneZa.His.Models.ViewModels.Drug.Drugrecipe;
-using RenneZa.BAUtil;
-using Renneza.Service.Client.ApiServices;
-using Common;
-using RenneZa.ControlsLibrary.Controls;
-using System.Net.Http.Formatting;
-using OOder = BribeFen.WebUI.WebControls.TableOptSet.Order;
-using RenneZa.His.Models.ViewModels.Doctor.Doctoradvice;
-using RenneZa.His.Models.ViewModels.Drug.Drugadvice;
-using BribeFen.WebUI.WebControls.TableOptSet;
-using RenneZa.His.Models.ViewModels.Sys.User;
-using RenneZa.His.Models.ViewModels.Register.Patientregisted;
-using RenneZa.His.Models.ViewModels.Doctor.Doctorpatientlist;
-using RenneZa.His.Models.ViewModels.Doctor.Doctorvisit;
-using RenneZa.His.Models.ViewModels.Doctor.Doctorwork;
-using RenneZa.His.Common.Common;
 
 namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
 {

@@ -1,23 +1,15 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using RenneZa.ThirdParty.Api.IntelligentAssistant;
 using RenneZa.Common.Util;
-using RenneZa.ThirdParty.Models.IntelligentAssistant;
 using RenneZa.Common;
-using RenneZa.ThirdParty.Models.IntelligentAssistant.Gout;
-using RenneZa.Common.Configuration;
-using RenneZa.Common.Log;
-using RenneZa.His.Sql;
 using System.Net.Http.Headers;
-using RenneZa.His.Sql.Helper;
-using RenneZa.ThirdParty.Interface.CommonProgress;
 
 namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
 {
     /// <summary>
     /// 讯飞智能审方接口
     /// </summary>
-    public class IFlytekPlug
+    public partial class IFlytekPlug
     {
         #region 方法
 

@@ -4,7 +4,6 @@ using BribeFen;
 using RenneZa.Common;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
-using RenneZa.Common.Log;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 

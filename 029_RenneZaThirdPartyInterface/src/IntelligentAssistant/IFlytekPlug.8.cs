@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RenneZa.Common.Stream;
 using Renneza.Service.Client;
 using System.Windows;
 using RenneZa.His.Common;

@@ -8,6 +8,7 @@ using Renneza.Service.Client;
 
 namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
 {
+    using His = RenneZa.His.Common.His;
     public partial class IFlytekPlug
     {
         #region 住院

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.HisModel.Sys.Logging;
 using Renneza.Service.Client;
 using HisContext = RenneZa.His.Common.His;
 

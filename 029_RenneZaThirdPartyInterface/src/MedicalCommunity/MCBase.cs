@@ -1,16 +1,14 @@
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.BribeFen;
-using BribeFen.BLL.Sys;
 using log4net;
-using RenneZa.ThirdParty.Api.YGT;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity
 {
     /// <summary>
     /// Base for platform plugins: only Init must be written.
     /// </summary>
-    public abstract class MCBase: IMCInterface
+    public abstract partial class MCBase: IMCInterface
     {
         /// <summary>
         /// Left to each plugin to set itself up.

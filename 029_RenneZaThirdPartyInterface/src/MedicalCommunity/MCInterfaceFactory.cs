@@ -21,12 +21,12 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
             try
             {
                 //如果渭宁平台启用，采用维宁的插件类
-                bool isYswnEnable = "是".Equals(HisParam(HisSysParam.SYS_PA_100356, "否"));
+                bool isYswnEnable = "是".Equals(HisParam(ModuleUtil.MODULE_ID, HisSysParam.SYS_PA_100356, "否"));
 
                 bool isAIEnable = false;
                 // The setting is split on ';' and only its first part decides whether AI audit is
                 // on, e.g. "是;x" turns it on.
-                var para100355 = HisParam(HisSysParam.SYS_PA_100355)?.Split(';');
+                var para100355 = HisParam(ModuleUtil.MODULE_ID, HisSysParam.SYS_PA_100355)?.Split(';');
                 if (para100355 != null && para100355.Length > 0)
                 {
                     isAIEnable = para100355[0] == "是"; 

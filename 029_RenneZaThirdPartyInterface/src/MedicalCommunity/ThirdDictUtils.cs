@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using RenneZa.BribeFen;
 using Renneza.Service.Client;
 using RenneZa.His.Common;
-using BribeFen.BLL.Sys;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity
 {

@@ -38,3 +38,28 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
 
     }
 }
+
+namespace RenneZa.ThirdParty.Interface.MedicalCommunity
+{
+    /// <summary>The STATUS values of the medical-community service's replies (CHSS).</summary>
+    public static class WebApiStatus
+    {
+        /// <summary>The failure status, "-1", which the plug's other calls check by value.</summary>
+        public const string ERROR = "-1";
+    }
+}
+
+namespace RenneZa.ThirdParty.Interface.MedicalCommunity
+{
+    /// <summary>The medical-community platforms system parameter 100327 names (its second field).</summary>
+    public static class MCConstant
+    {
+        public const string MC_CODE_SD = "SD";
+    }
+
+    /// <summary>The AI audit service's paths, under its address (system parameter 100355).</summary>
+    public static class HisServices
+    {
+        public const string POST_PRESCRIPTION = "postPrescription";
+    }
+}

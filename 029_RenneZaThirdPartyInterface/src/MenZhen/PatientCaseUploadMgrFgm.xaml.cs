@@ -18,9 +18,9 @@ using Newtonsoft.Json.Linq;
 
 namespace RenneZa.ThirdParty.Interface.MenZhen
 {
+    using His = RenneZa.His.Common.His;
     public partial class PatientCaseUploadMgrFgm : FragmentModal
     {
-        internal PatientCaseUploadMgrFgmVM Model;
         public PatientCaseUploadMgrFgm()
         {
             InitializeComponent();
@@ -131,7 +131,7 @@ namespace RenneZa.ThirdParty.Interface.MenZhen
                     dynamic data = new ExpandoObject();
                     data.systemCode = SystemCode;
                     data.hospitalName = His.his.HospitalName;
-                    work.AddNode(node, data);
+                    node.FillData(data);
                 });
             });
 

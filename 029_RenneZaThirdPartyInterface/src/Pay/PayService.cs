@@ -68,7 +68,7 @@ namespace RenneZa.ThirdParty.Interface.Pay
                 model.Fee = fee;
                 model.AutoPay = true;
 
-                OrderModel order = Interface.Order(model);
+                OrderModel order = Interface.CreateOrder(model);
                 // Despite its name, error holds the order number, which the payment and the result
                 // polling reuse.
                 error = order.No?.ToString();
@@ -155,7 +155,7 @@ namespace RenneZa.ThirdParty.Interface.Pay
                 await Task.Delay(Interface.QuerySpan);
                 try
                 {
-                    result = Interface.QueryResult(model);
+                    result = Interface.ResultQuery(model);
                     break;
                 }
                 catch (Exception)
@@ -215,7 +215,7 @@ namespace RenneZa.ThirdParty.Interface.Pay
                 model.MachineId = machineId;
                 model.AutoPay = false;
                 await Task.Delay(100);//让窗口加载完成
-                var order = Interface.Order(model);
+                var order = Interface.CreateOrder(model);
                 string orderNo = order.No?.ToString();
                 result.OrderNo = orderNo;
                 // Without the window the given authCode is used directly; an authCode of "pay"
@@ -270,7 +270,7 @@ namespace RenneZa.ThirdParty.Interface.Pay
                             await Task.Delay(5000);
                             try
                             {
-                                success = Interface.QueryResult(queryModel);
+                                success = Interface.ResultQuery(queryModel);
                                 break;
                             }
                             catch (Exception)

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using BribeFen;
-using BribeFen.Common.Util;
-using BribeFen.Common.Extension;
-using BribeFen.Common.Util.BeanUtils;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Extension;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao;
-using RenneZa.SmartAudit.Client;
-using RenneZa.SmartAudit.Client.ModelMappers;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.SmartAudit.V1_Interface;
 using System.Threading.Tasks;
 using RenneZa.His.Models.Model;
 

@@ -1,5 +1,4 @@
 using BribeFen;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.SmartAudit.Dao;
@@ -10,9 +9,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using Renneza.Service.Client.WebSvr;
-using RenneZa.His.Models.Base;
-using SqlSugar;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit
 {
@@ -53,13 +49,13 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
                         }
                         // A cache entry must match both the item's HIS code and this visit's
                         // medical type; the first match wins.
-                        dynamic mm = medMap.FirstOrDefault(einner => Renneza.Service.Client.Data.DataUtil.GetValue(einner, "hiscode") == yzCost.HisCode
-                            && Renneza.Service.Client.Data.DataUtil.GetValue(einner, "medicaltypecode") == medTypeCode);
+                        dynamic mm = medMap.FirstOrDefault(einner => Renneza.Service.Client.Data.DataUtil.DynamicValueByKey(einner, "hiscode") == yzCost.HisCode
+                            && Renneza.Service.Client.Data.DataUtil.DynamicValueByKey(einner, "medicaltypecode") == medTypeCode);
 
                         // Both fields are overwritten together, so an item missing only its name
                         // also gets its code replaced, or blanked when no cache entry matches.
-                        yzCost.DrugCode = mm == null ? "" : Renneza.Service.Client.Data.DataUtil.GetValue(mm, "drugcode");
-                        yzCost.DrugName = mm == null ? "" : Renneza.Service.Client.Data.DataUtil.GetValue(mm, "labelname");
+                        yzCost.DrugCode = mm == null ? "" : Renneza.Service.Client.Data.DataUtil.DynamicValueByKey(mm, "drugcode");
+                        yzCost.DrugName = mm == null ? "" : Renneza.Service.Client.Data.DataUtil.DynamicValueByKey(mm, "labelname");
                     }
                 }
                 return Interface.MzYaoPinJianCha(patientInfo, smartAudit);

@@ -12,7 +12,6 @@ using System.Dynamic;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.SmartAudit.Dao;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.DataStruct;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
@@ -59,10 +58,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
                     eachMedicalOrder.issueFlag = yzCost.CostCategoryId;
                     eachMedicalOrder.feeCategoryId = yzCost.CostCategoryId;
                     eachMedicalOrder.classification = "6";
-                    eachMedicalOrder.oldItemCode = matchYb != null ? DataUtil.GetValue(matchYb, "Lsbm") : "";
-                    eachMedicalOrder.oldItemName = matchYb != null ? DataUtil.GetValue(matchYb, "Lsmc") : "";
+                    eachMedicalOrder.oldItemCode = matchYb != null ? DataUtil.DynamicValueByKey(matchYb, "Lsbm") : "";
+                    eachMedicalOrder.oldItemName = matchYb != null ? DataUtil.DynamicValueByKey(matchYb, "Lsmc") : "";
                     eachMedicalOrder.orderName = "";
-                    dynamic chargeLevel = matchYb != null ? DataUtil.GetValue(matchYb, "Level") : "";
+                    dynamic chargeLevel = matchYb != null ? DataUtil.DynamicValueByKey(matchYb, "Level") : "";
                     // No match or an empty level gives "3". A, B and C map to "1", "2" and "3";
                     // any other level is passed through unchanged.
                     if (string.IsNullOrEmpty(chargeLevel))

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Dao;
-using RenneZa.ThirdParty.Interface.SmartAudit.Model.Http;
-using RenneZa.ThirdParty.Interface.SmartAudit.Model.Request;
-using RenneZa.ThirdParty.Interface.SmartAudit.Config;
 using Newtonsoft.Json;
 using System.Dynamic;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common;
 

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.ThirdParty.Api.Models;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit
 {

@@ -6,11 +6,11 @@ namespace RenneZa.ThirdParty.Interface.Soldevex
     using System.Text;
     using System.Threading;
     using System.Threading.Tasks;
+    using RenneZa.His.Common;
+    using RenneZa.Common.Util;
     using Top.Api;
     using Top.Api.Request;
     using Top.Api.Response;
-    using RenneZa.His.Common;
-    using RenneZa.Common.Util;
 
     public class AliSoldevexApiUtil
     {

@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using BribeFen.Common.Log;
 
 namespace RenneZa.ThirdParty.Interface.Utils
 {

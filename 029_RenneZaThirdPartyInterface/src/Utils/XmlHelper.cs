@@ -121,7 +121,7 @@ namespace RenneZa.ThirdParty.Interface.Utils
         /// <param name="xmlString"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string RemoveXMLNamespaces(string xmlString)
+        public static string RemoveXMLNamespaces(this string xmlString)
         {
             string fixedXmlString = "";
             try

@@ -82,9 +82,9 @@ namespace RenneZa.ThirdParty.Interface.WnDip
             ShowModel = json.Value<string>("显示方式");
 
             // Defaults come from the logged-in session. SetDoctor can override them later.
-            DeptName = HIS.DepartmentName;
-            DoctorName = HIS.UserName;
-            DeptCode = HIS.DepartmentId;
+            DeptName = HIS.his.DepartmentName;
+            DoctorName = HIS.his.UserName;
+            DeptCode = HIS.his.DepartmentId;
         }
 
         public void SetPatientInfo(string patientId, string visitId, string patientName)
@@ -105,7 +105,7 @@ namespace RenneZa.ThirdParty.Interface.WnDip
         {
             try
             {
-                string s = "WnDip?hospital=" + HIS.HospitalCode + "&authcode=" + AuthCode + "&view=PageHome";
+                string s = "WnDip?hospital=" + HIS.his.HospitalCode + "&authcode=" + AuthCode + "&view=PageHome";
                 System.Windows.Clipboard.SetText(s);
                 WdWinUtils.Alert("复制成功\n" + s, "提示");
             }

@@ -27,7 +27,6 @@ namespace RenneZa.ThirdParty.Interface.YST
     /// </summary>
     public partial class HealthInfoFragment : FragmentModal
     {
-        internal HealthInfoViewModel Model;
         public HealthInfoFragment(BelviVexZPHPersonalHealthDocResponse dynamic)
         {
             // Runs first so the XAML-built tree exists before the title and the record are set.

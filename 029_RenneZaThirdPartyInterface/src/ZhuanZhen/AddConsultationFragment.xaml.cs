@@ -9,7 +9,6 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
     /// </summary>
     public partial class AddConsultationFragment : DialogFragmentModal
     {
-        internal AddConsultationViewModel Model;
 
         public AddConsultationFragment(RcPatientInfo patientInfo)
         {

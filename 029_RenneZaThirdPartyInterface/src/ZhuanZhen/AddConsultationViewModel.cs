@@ -11,9 +11,6 @@ using RenneZa.ThirdParty.Interface.ZhuanZhen.Utils;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Util;
-using SqlSugar;
-using BribeFen.His.Models.TSHis;
 
 namespace RenneZa.ThirdParty.Interface.ZhuanZhen
 {
@@ -164,7 +161,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
             var request = ZyOpenPlatformUtil.RequestForGet(ZyApi.queryConsultationHospItal, parameters);
             try
             {
-                var result = await request.RequestAsync(ZyOpenPlatformUtil.RequestUrl, apiVersion: 2);
+                var result = await request.RequestAsync(ZyOpenPlatformUtil.RequestUrl, type: 2);
                 var list = result.List<dynamic>("Body");
                 if (list?.Count > 0)
                 {
@@ -204,7 +201,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
 
                 var request = ZyOpenPlatformUtil.RequestForGet(ZyApi.queryConsultationDept, parameters);
 
-                var result = await request.RequestAsync(ZyOpenPlatformUtil.RequestUrl, apiVersion: 2);
+                var result = await request.RequestAsync(ZyOpenPlatformUtil.RequestUrl, type: 2);
                 var list = result.List<dynamic>("Body");
                 if (list?.Count > 0)
                 {
@@ -298,7 +295,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 var request = ServiceRequestV2.Post(ZyApi.addConsultation).Json();
                 request.AddDataValues((object)parameter, false, false);
 
-                await ZyOpenPlatformUtil.RequestForPost(request).RequestAsync(ZyOpenPlatformUtil.RequestUrl, apiVersion: 2);
+                await ZyOpenPlatformUtil.RequestForPost(request).RequestAsync(ZyOpenPlatformUtil.RequestUrl, type: 2);
 
                 // Only reached when the post did not throw; on any failure the form stays open
                 // with the entered data.

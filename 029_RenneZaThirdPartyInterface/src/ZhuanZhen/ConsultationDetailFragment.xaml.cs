@@ -8,7 +8,6 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
     /// </summary>
     public partial class ConsultationDetailFragment : DialogFragmentModal
     {
-        internal ConsultationDetailViewModel Model;
 
         public ConsultationDetailFragment(string id)
         {

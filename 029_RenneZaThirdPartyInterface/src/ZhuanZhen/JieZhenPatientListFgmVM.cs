@@ -9,8 +9,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Controls;
-using RenneZa.ThirdParty.Interface.Util;
+using RenneZa.His.Client.Sql;
 using RenneZa.ThirdParty.Interface.Utils;
 
 namespace RenneZa.ThirdParty.Interface.ZhuanZhen
@@ -129,7 +128,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 // ToDictionary throws on a duplicate CODE. The exception skips the date and
                 // command setup below, leaving both commands unset.
                 var sexDatas = HisLocalCacheUtil.LoadGroupData("SEX_CODE");
-                SexDatas = sexDatas.ToDictionary(k => k.CODE, v => v.NAME);
+                SexDatas = sexDatas.Cast<dynamic>().ToDictionary(k => k.CODE, v => v.NAME);
 
                 // The default range covers the last seven days up to now.
                 BeginDate = DateTime.Now.AddDays(-7);

@@ -211,7 +211,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
 
             string id = detail.id;
             ConsultationDetailFragment fragment = new ConsultationDetailFragment(id);
-            Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment, interceptBackward: true), -1);
+            Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment), -1);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using RenneZa.His.Yb.Hbyx.DataBase;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 
 namespace RenneZa.ThirdParty.Interface.EInvoiceUpload.Interface

@@ -1,7 +1,6 @@
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.Log;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 
 using Renneza.Service.Client;
@@ -11,6 +10,7 @@ using System.Collections.Generic;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Static calls to the central service. The Save methods push one invoice per settlement kind,
     /// and the Get methods read invoices or fee-type mappings back.
@@ -29,7 +29,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
             ZyYjjElectronicInvoice model = new ZyYjjElectronicInvoice();
             // Inpatient models hold JsId as a long, so JsID goes through ToLong. The outpatient
             // model takes JsID without conversion.
-            model.JsId = invoice.JsID.ToLong();
+            model.JsId = NumberUtil.ToLong(invoice.JsID);
             model.HospitalCode = invoice.HospitalCode;
             model.BatchCode = invoice.BatchCode;
             model.No = invoice.No;
@@ -40,13 +40,13 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
             model.PictureUrl = invoice.PictureUrl;
             model.PictureNetUrl = invoice.PictureNetUrl;
             model.CreateUser = invoice.CreateUser;
-            model.Status = invoice.Status.ToInt();
+            model.Status = NumberUtil.ToInt(invoice.Status);
 
             try
             {
                 // The three Save methods differ only in model type and in the number passed to
                 // Post.
-                var response = ServiceRequestV2.Post(10195).Json().AddDataValues(model).Request();
+                var response = ServiceRequestV2.Post(StringTable.Get(10195)).Json().AddDataValues(model).Request();
                 // A false Status becomes an exception carrying the service's message, so a failed
                 // post never shows up as a false return value.
                 if (!response.Status)
@@ -72,7 +72,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         public static bool SaveZyInvoiceToService(InvoiceTable invoice)
         {
             ZyElectronicInvoice model = new ZyElectronicInvoice();
-            model.JsId = invoice.JsID.ToLong();
+            model.JsId = NumberUtil.ToLong(invoice.JsID);
             model.HospitalCode = invoice.HospitalCode;
             model.BatchCode = invoice.BatchCode;
             model.No = invoice.No;
@@ -83,11 +83,11 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
             model.PictureUrl = invoice.PictureUrl;
             model.PictureNetUrl = invoice.PictureNetUrl;
             model.CreateUser = invoice.CreateUser;
-            model.Status = invoice.Status.ToInt();
+            model.Status = NumberUtil.ToInt(invoice.Status);
 
             try
             {
-                var response = ServiceRequestV2.Post(10194).Json().AddDataValues(model).Request();
+                var response = ServiceRequestV2.Post(StringTable.Get(10194)).Json().AddDataValues(model).Request();
                 if (!response.Status)
                 {
                     throw new Exception(response.ResponseEntity.Message);
@@ -121,11 +121,11 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
             model.PictureUrl = invoice.PictureUrl;
             model.PictureNetUrl = invoice.PictureNetUrl;
             model.CreateUser = invoice.CreateUser;
-            model.Status = invoice.Status.ToInt();
+            model.Status = NumberUtil.ToInt(invoice.Status);
 
             try
             {
-                var response = ServiceRequestV2.Post(10193).Json().AddDataValues(model).Request();
+                var response = ServiceRequestV2.Post(StringTable.Get(10193)).Json().AddDataValues(model).Request();
                 if (!response.Status)
                 {
                     throw new Exception(response.ResponseEntity.Message);
@@ -144,7 +144,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         /// </summary>
         public static List<ThirdFylxDz> GetFareTypeMatchCode(string type)
         {
-            var response = ServiceRequestV2.Get(10192)
+            var response = ServiceRequestV2.Get(StringTable.Get(10192))
                 .Arg("type", type)
                 .Request()
                 .ResponseEntity.List<ThirdFylxDz>("data", true);
@@ -155,7 +155,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         {
             // Lookups filter by the current His.his.HospitalCode, while the saves above send the
             // invoice's own HospitalCode.
-            var response = ServiceRequestV2.Get(10191)
+            var response = ServiceRequestV2.Get(StringTable.Get(10191))
                 .Arg("hisJsID", hisJsID)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()
@@ -165,7 +165,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
 
         public static ZyElectronicInvoice GetZyInvoiceFromService(string hisJsID)
         {
-            var response = ServiceRequestV2.Get(10190)
+            var response = ServiceRequestV2.Get(StringTable.Get(10190))
                 .Arg("hisJsID", hisJsID)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()
@@ -175,7 +175,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
 
         public static ZyYjjElectronicInvoice GetZyYjjInvoiceFromService(string hisJsID)
         {
-            var response = ServiceRequestV2.Get(10189)
+            var response = ServiceRequestV2.Get(StringTable.Get(10189))
                 .Arg("hisJsID", hisJsID)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()
@@ -192,7 +192,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         {
             // Returns the whole response entity without checking Status, so the caller must
             // inspect success and message itself.
-            var result = ServiceRequestV2.Get(10188)
+            var result = ServiceRequestV2.Get(StringTable.Get(10188))
                 .Arg("hisJsID", settId)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()
@@ -208,7 +208,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         /// <returns></returns>
         public static ResponseEntityV2 GetZyElectronicInvoiceData(string settId)
         {
-            var result = ServiceRequestV2.Get(10187)
+            var result = ServiceRequestV2.Get(StringTable.Get(10187))
                 .Arg("hisJsID", settId)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()
@@ -225,7 +225,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao
         /// <returns></returns>
         public static ResponseEntityV2 GetZyYjjElectronicInvoiceData(string settId)
         {
-            var result = ServiceRequestV2.Get(10186)
+            var result = ServiceRequestV2.Get(StringTable.Get(10186))
                 .Arg("hisJsID", settId)
                 .Arg("hospitalCode", His.his.HospitalCode)
                 .Request()

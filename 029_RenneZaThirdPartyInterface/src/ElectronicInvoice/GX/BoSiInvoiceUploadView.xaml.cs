@@ -1,23 +1,16 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.HyControls;
-using System.ServiceModel;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
-using RenneZa.WpfControls;
 using RenneZa.Common.Fragments;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Models;
 using RenneZa.Common;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuangXi;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.His.Common;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuangXi.Model;
 using System.CodeDom.Compiler;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuangXi.Dao;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.GX;
 
@@ -73,10 +72,14 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface
         }
 
 
-        public abstract string GetMzInvoiceNo();
-        public abstract string GetZyInvoiceNo();
-        public abstract InvoiceTable MzGuaHaoKaiPiao(InvoiceInfo invoice);
-        public abstract InvoiceTable MzGuaHaoUndo(ReturnInvoiceInfo invoice);
+        /// <summary>
+        /// No plug-in numbers its invoices itself (IsUseInvoiceNo is false by default), so the
+        /// default gives "".
+        /// </summary>
+        public virtual string GetMzInvoiceNo() => "";
+        public virtual string GetZyInvoiceNo() => "";
+        public virtual InvoiceTable MzGuaHaoKaiPiao(InvoiceInfo invoice) => throw new Exception("这个功能没实现");
+        public virtual InvoiceTable MzGuaHaoUndo(ReturnInvoiceInfo invoice) => throw new Exception("这个功能没实现");
         public abstract InvoiceTable MzJieSuanKaiPiao(InvoiceInfo invoice);
         public abstract InvoiceTable MzJieSuanUndo(ReturnInvoiceInfo invoice);
         public abstract void MzPrintInvoice(InvoiceInfo invoice, bool isShowPreview = false);

@@ -11,9 +11,6 @@ using System.Windows;
 using Newtonsoft.Json;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
-using RenneZa.Controls.Combobox;
-using RenneZa.Controls.FormatControl;
-using RenneZa.ThirdParty.Interface.IDRS.Log;
 using RenneZa.His.YiBao.Util;
 namespace RenneZa.ThirdParty.Interface.IDRS.Api
 {

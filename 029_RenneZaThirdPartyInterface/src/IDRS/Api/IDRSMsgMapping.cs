@@ -5,10 +5,8 @@ using System.Threading.Tasks;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Extention;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.Models;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Api
 {

@@ -100,7 +100,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载数据失败：" + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+                ShowErrorMsg("加载数据失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -127,11 +127,11 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     }
                 }
                 this.DeptList = deptList;
-                this.ShowErrorMsg($"成功获取【{DeptList?.Count}】条！", RenneZa.Common.Constant.IconType.OK);
+                this.ShowErrorMsg($"成功获取【{DeptList?.Count}】条！", RenneZa.Common.Constant.IconType.Success);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("获取数据失败：" + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+                ShowErrorMsg("获取数据失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -149,7 +149,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             // A row without DEPT_NAME counts as no selection.
             if (this.DeptInfo == null || this.DeptInfo.DEPT_NAME == null)
             {
-                this.ShowErrorMsg("请先选中一条药品目录！", RenneZa.Common.Constant.IconType.ERROR);
+                this.ShowErrorMsg("请先选中一条药品目录！", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
 
@@ -168,7 +168,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("科室数据删除失败：" + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+                ShowErrorMsg("科室数据删除失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -211,7 +211,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 
             if (selectedList == null || selectedList.Any() == false)
             {
-                this.ShowErrorMsg("并未选中任何一条药品目录！", RenneZa.Common.Constant.IconType.ERROR);
+                this.ShowErrorMsg("并未选中任何一条药品目录！", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
 
@@ -277,7 +277,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("药品目录成功上传失败：" + ex.Message, RenneZa.Common.Constant.IconType.ERROR);
+                ShowErrorMsg("药品目录成功上传失败：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {

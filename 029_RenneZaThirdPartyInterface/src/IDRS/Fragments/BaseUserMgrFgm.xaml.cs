@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {

@@ -3,18 +3,11 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
-using RenneZa.His.Manager;
-using RenneZa.His.Model;
-using bribefen;
 using RenneZa.Controls;
 using RenneZa.Api.V2;
 using Newtonsoft.Json;
 using RenneZa.Common;
-using RenneZa.Common.Model.Converters;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Model;
-using RenneZa.Services.Client.UserService;
-using RenneZa.Services.Client.YiBao;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {

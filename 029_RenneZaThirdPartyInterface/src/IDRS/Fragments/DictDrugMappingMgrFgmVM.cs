@@ -13,9 +13,6 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
     using RenneZa.Common.Command;
     using RenneZa.Common.Constant;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Services;
-    using RenneZa.Controls.Controls;
-    using RenneZa.Controls.Utils;
     using RenneZa.His.Common;
     using RenneZa.His.Models.Db;
 

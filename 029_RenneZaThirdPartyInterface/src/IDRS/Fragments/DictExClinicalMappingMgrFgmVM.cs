@@ -260,7 +260,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 			}
 			catch (Exception e)
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(34642) + e.Message, IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(34642) + e.Message, IconType.Error);
 			}
 			finally
 			{
@@ -278,11 +278,11 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 				List<object> list = await ThirdIdrsDictCheckMappingApi.List(RenneZa.His.Common.His.his.HospitalCode, IsMapping ? btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(126) : btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(120));
 				CheckList = list;
 				// If CheckList is null, string.Format writes the null count as an empty string.
-				ShowErrorMsg(string.Format(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96716), CheckList?.Count), IconType.INFO);
+				ShowErrorMsg(string.Format(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96716), CheckList?.Count), IconType.Info);
 			}
 			catch (Exception e)
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96740) + e.Message, IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96740) + e.Message, IconType.Error);
 			}
 			finally
 			{
@@ -307,7 +307,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 			// would be updated can be deleted.
 			if (Check == null || InvokeStatic(typeof(string), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(14344), GetMember((object)Check, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(34146))))
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97454), IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97454), IconType.Error);
 				return;
 			}
 			// Nothing is removed unless the user answers Yes.
@@ -326,7 +326,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 			}
 			catch (Exception e)
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96924) + e.Message, IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96924) + e.Message, IconType.Error);
 			}
 			finally
 			{
@@ -339,7 +339,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 			// A row and a code are both required. DictCheckName may be empty.
 			if (Check == null || string.IsNullOrEmpty(DictCheckCode))
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97614), IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97614), IconType.Error);
 				return;
 			}
 			try
@@ -368,7 +368,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 			}
 			catch (Exception e)
 			{
-				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97586) + e.Message, IconType.ERROR);
+				ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(97586) + e.Message, IconType.Error);
 			}
 			finally
 			{

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using RenneZa.ThirdParty.Api.Logs;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {

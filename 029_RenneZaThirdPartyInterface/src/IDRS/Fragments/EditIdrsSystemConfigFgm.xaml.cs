@@ -2,10 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.General;
-using RenneZa.Common.Integrations.YiYuLite;
-using RenneZa.Common.Windows;
-using RenneZa.ThirdParty.Interface.General;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {

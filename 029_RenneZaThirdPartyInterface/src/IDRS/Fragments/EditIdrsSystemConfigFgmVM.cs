@@ -331,13 +331,13 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             try
             {
                 var item = GetData();
-                var config = DbDataConvert.ToOne<ThirdIdrsSystemConfig>(item);
+                ThirdIdrsSystemConfig config = DbDataConvert.ParseCamelCase<ThirdIdrsSystemConfig>(item);
                 // An empty or whitespace hospital code means no record was loaded for this
                 // hospital. The row is then stamped with the current hospital and inserted.
                 // Otherwise the loaded code is kept and the row is updated.
-                if (string.IsNullOrWhiteSpace(config.HOSPITAL_CODE))
+                if (string.IsNullOrWhiteSpace(config.HospitalCode))
                 {
-                    config.HOSPITAL_CODE = His.his.HospitalCode;
+                    config.HospitalCode = His.his.HospitalCode;
                     await ThirdIdrsSystemConfigApi.Insert(config);
                 }
                 else

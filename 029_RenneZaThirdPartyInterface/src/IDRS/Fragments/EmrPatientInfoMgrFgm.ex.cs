@@ -3,44 +3,20 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
     using System;
     using System.Collections.Generic;
     using System.Windows;
-    using RenneZa.Api.V2.Models;
     using RenneZa.Common;
-    using RenneZa.Common.Commands;
-    using RenneZa.ThirdParty.Interface.IDRS.Views;
     using RenneZa.Common.Fragments;
     using RenneZa.Controls;
-    using RenneZa.Controls.Messagebox;
-    using RenneZa.Service.Client.Framework;
     using RenneZa.His.Common.Helper;
-    using RenneZa.His.Common.Helper.Printing;
-    using RenneZa.His.Common.Manager;
-    using RenneZa.Common.Contrals;
     using System.Security.Cryptography.X509Certificates;
     using System.Security.Cryptography;
     using System.Windows.Controls;
-    using System.Printing;
-    using RenneZa.ThirdParty.Api.Model.Request;
-    using RenneZa.ThirdParty.Api.Model.Req;
-    using RenneZa.ThirdParty.Api.Model.Response;
-    using RenneZa.ThirdParty.Api.Model.Resp;
     using RenneZa.Common.Helper;
-    using RenneZa.His.Common.Params;
     using Newtonsoft.Json;
-    using RenneZa.ThirdParty.Interface.IDRS.Model;
     using RenneZa.His.Models;
-    using RenneZa.ThirdParty.Interface.IDRS.Models;
     using RenneZa.ThirdParty.Api;
-    using RenneZa.Controls.Model;
-    using RenneZa.His.Models.Table;
     using RenneZa.Api.V2;
-    using RenneZa.Api.V2.Model;
-    using RenneZa.Api.V2.Model.Common;
-    using RenneZa.Api.V2.Model.XNLocalHospital;
-    using RenneZa.ThirdParty.Interface.IDRS.ViewModels;
-    using RenneZa.ThirdParty.Interface.IDRS.Models.JlEmr;
-    using RenneZa.ThirdParty.Interface.IDRS.ViewModels.EMR;
 
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<Object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         #region Command
 

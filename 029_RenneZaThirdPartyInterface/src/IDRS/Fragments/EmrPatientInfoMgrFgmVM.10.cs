@@ -10,20 +10,18 @@ using RenneZa.Common;
 using RenneZa.Common.Base;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.Model;
-using RenneZa.Utils;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments;
+using His = RenneZa.His.Common.His;
 
 /// <summary>
 /// 患者信息管理Fragment
 /// </summary>
-public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
 {
 	/// <summary>
 	/// Name-to-code cache filled from address lookups. It stays null until the first lookup returns
@@ -99,11 +97,11 @@ public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
 			PageIndex = index;
 			PageTotal = paged.Total;
 			PatientList = dataList;
-			ShowErrorMsg(string.Format(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96716), PatientList?.Count), IconType.成功);
+			ShowErrorMsg(string.Format(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96716), PatientList?.Count), IconType.Success);
 		}
 		catch (Exception ex)
 		{
-			ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96740) + ex.Message, IconType.失败);
+			ShowErrorMsg(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(96740) + ex.Message, IconType.Error);
 		}
 		finally
 		{

@@ -8,11 +8,9 @@ using RenneZa.ThirdParty.Interface.IDRS.Api;
 using RenneZa.Api.V2.His.Api;
 using System.Windows.Threading;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Models.ThirdIdrs;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Constant;
 using static RenneZa.ThirdParty.Interface.IDRS.Api.IDRSApi;
-using RenneZa.His.YiBao.Dialog;
 using System.Collections;
 using Newtonsoft.Json;
 using HisContext = RenneZa.His.Common.His;
@@ -38,7 +36,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                 ShowErrorMsg("该患者没有门诊或住院登记信息", IconType.Error);
                 return;
             }
-            ThirdIdrsEmrPatientInfo ep = DbDataConvert.ToObject<ThirdIdrsEmrPatientInfo>(patient);
+            ThirdIdrsEmrPatientInfo ep = DbDataConvert.ParseCamelCase<ThirdIdrsEmrPatientInfo>(patient);
             // Cache key is the outpatient register id when present, else the inpatient one: mz
             // "A1", zy "B2" gives "A1"; mz empty gives "B2".
             var x = string.IsNullOrEmpty(ep.HisMzRegisterId) ? ep.HisZyRegisterId : ep.HisMzRegisterId;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
 using System.Windows.Markup;
-using RenneZa.Api.V2.Common.Services;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
@@ -15,7 +14,7 @@ using Renneza.Service.Client.Data;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         private async Task FillRegisteredAddrCodes(Dictionary<string, object> data)
         {
@@ -92,7 +91,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     if (new FragmentDialogWindow(fgm2, null).ShowDialog().GetValueOrDefault())
                     {
                         dynamic data = fgm2.Model.GetData();
-                        ThirdIdrsEmrPatientInfo entity = DbDataConvert.ToEntity<ThirdIdrsEmrPatientInfo>(data);
+                        ThirdIdrsEmrPatientInfo entity = DbDataConvert.ParseCamelCase<ThirdIdrsEmrPatientInfo>(data);
                         // A new id is made on every save, so saving the same patient twice gives
                         // two rows.
                         entity.Id = SnowflakeTool.NextId().ToString();
@@ -109,7 +108,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("发生错误：" + ex.Message, IconType.失败);
+                ShowErrorMsg("发生错误：" + ex.Message, IconType.Error);
             }
             finally
             {

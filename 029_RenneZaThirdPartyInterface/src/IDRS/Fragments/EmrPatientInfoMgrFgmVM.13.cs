@@ -7,7 +7,7 @@ using RenneZa.His.Common;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         /// <summary>
         /// 删除归档的病历

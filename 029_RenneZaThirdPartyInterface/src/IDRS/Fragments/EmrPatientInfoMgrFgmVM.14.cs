@@ -1,9 +1,6 @@
 using System;
 using System.Text;
-using RenneZa.Common.Tools;
-using RenneZa.ThirdParty.Interface.IDRS.IApi;
 using System.Windows;
-using RenneZa.His.IApi;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Interface.IDRS.Fragments;
 using Renneza.Service.Client.Data;
@@ -16,7 +13,7 @@ using RenneZa.Common.Util;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         #region Commands
 
@@ -41,7 +38,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     return;
                 }
 
-                ThirdIdrsEmrPatientInfo item = DbDataConvert.Convert<ThirdIdrsEmrPatientInfo>(fgm.Model.GetData());
+                ThirdIdrsEmrPatientInfo item = DbDataConvert.ParseCamelCase<ThirdIdrsEmrPatientInfo>(fgm.Model.GetData());
                 // The entry takes the patient's Id, so an existing Id means update, while a
                 // missing one gets a new Snowflake id and an insert.
                 item.Id = Patient.Id;

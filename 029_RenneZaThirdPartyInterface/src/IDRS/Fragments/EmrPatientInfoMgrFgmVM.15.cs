@@ -3,18 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dtos;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Jiao;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.DataAccess.Dao;
-using RenneZa.His.DataAccess.Dao.Manager;
-using RenneZa.His.Dtos;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.Models;
-using RenneZa.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.ThirdParty.Interface.IDRS.Api;
 using RenneZa.Api.V2.His.Api;
@@ -40,7 +33,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                 //如果ID属性为空，说明是新曾加记录
                 if (string.IsNullOrEmpty(p.Id))
                 {
-                    ThirdIdrsEmrPatientInfo info = DbDataConvert.FromDataRow<ThirdIdrsEmrPatientInfo>(p);
+                    ThirdIdrsEmrPatientInfo info = DbDataConvert.ParseCamelCase<ThirdIdrsEmrPatientInfo>(p);
                     info.Id = SnowflakeTool.NextId().ToString();
                     info.HospitalCode = his.HospitalCode;
                     info.OperatorId = his.DoctorId.ToString();

@@ -7,9 +7,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
-using RenneZa.Controls.Utils;
 using RenneZa.His.Common;
-using RenneZa.ThirdParty.Api.Models;
 using RenneZa.BribeFen;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments {

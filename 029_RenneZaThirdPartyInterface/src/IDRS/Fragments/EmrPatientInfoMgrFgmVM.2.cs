@@ -10,25 +10,17 @@ using RenneZa.His.Models.Db;
 using RenneZa.Common.Helper;
 using RenneZa.Common;
 using RenneZa.Common.Model;
-using RenneZa.His.Models.ExtraModel;
 using RenneZa.Controls;
-using RenneZa.Controls.Helper;
 using RenneZa.His.Common.Utils;
-using static RenneZa.Common.Helper.AuthorizerHelper;
-using RenneZa.His.Utility;
 using System.Windows;
 
 using BribeFen;
-using BribeFen.WebControls.Web;
-using RenneZa.His.Models.Fakabu;
 using RenneZa.His.YiBao;
-using RenneZa.Controls.Brushes;
-using RenneZa.Service;
 using System.Text.RegularExpressions;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : RenneZa.Common.Fragments.ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : RenneZa.Common.Fragments.ListViewModel<dynamic>
     {
         /// <summary>
         /// 当前选择项目名称
@@ -106,8 +98,8 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
         /// </summary>
         public Dictionary<string, ThirdIdrsDictLabMapping> LabMappings
         {
-            get { return gfg; }
-            private set { gfg = value; }
+            get { return _labMappings; }
+            private set { _labMappings = value; }
         }
 
         public async void Init()
@@ -178,84 +170,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 
         #region 地址编码/名称处理
         
-        /// <summary>
-        /// 提取addrName中所有可能的关键词（按#、空格和制表符分隔）
-        /// </summary>
-        private List<string> ExtractAllAddrKeywords(string addrName)
-        {
-            List<string> keywords = new List<string>();
-            
-            if (string.IsNullOrEmpty(addrName))
-                return keywords;
-            
-            // 按#和空格分割
-            string[] parts = addrName.Split(new[] { '#' ,' ','\t'});
-            
-            for (int i = 0; i < parts.Length; i++)
-            {
-                string part = parts[i].Trim();
-                if (part.Length >= 2) // 至少两个字符
-                {
-                    // 匹配省、市、区关键词
-                    if (part.EndsWith("省") || part.EndsWith("市") || part.EndsWith("区"))
-                    {
-                        // 省市区街道长度最大为15所以可以此处排序后的第一个可适当长度可放到最前面
-                        if(part.Length<=7)
-                        {
-                            // Inserting at the front puts later segments ahead of earlier ones.
-                            // "广东省#广州市#天河区#中山路" gives 中山路, 天河区, 广州市, 广东省, so the most specific
-                            // part is queried first.
-                            keywords.Insert(0, part);
-                            continue;
-                        }
-                        
-                    }
 
-                    // A part ending in 省, 市 or 区 that is longer than 7 characters falls through to
-                    // these checks instead of being dropped.
-                    if (part.EndsWith("路") || part.EndsWith("村"))
-                    {
-                        // 省市区街道长度最大为15所以可以此处排序后的第一个可适当长度可放到最前面
-                        if (part.Length <= 15)
-                        {
-                            keywords.Insert(0, part);
-                            continue;
-                        }
-
-                    }
-                    
-                    if (part.EndsWith("小区") || part.EndsWith("花园"))
-                    {
-                        keywords.Insert(0, part);
-                    }
-                }
-            }
-            
-            // 如果没有找到匹配的关键词，至少返回原名称
-            if (keywords.Count == 0)
-            {
-                // A non-empty name always yields at least one keyword, so the caller gets null
-                // only for a null or empty name.
-                keywords.Add(addrName.Trim());
-            }
-            
-            return keywords;
-        }
-
-        /// <summary>
-        /// 通过身份证生成默认地址代码
-        /// </summary>
-        private string GenerateDefaultAddrCode(string idCard)
-        {
-            // 提取身份证前6位作为地址代码
-            if (!string.IsNullOrEmpty(idCard) && idCard.Length >= 6)
-            {
-                // The six-character prefix plus six zeros gives 12 characters, e.g. "123456…"
-                // becomes "123456000000".
-                return idCard.Substring(0, 6) + "000000"; // 补足省市区代码
-            }
-            return "110101000000"; // 默认北京市
-        }
 
         /// <summary>
         /// 通过身份证提取地址名称

@@ -8,14 +8,11 @@ using RenneZa.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Utils;
 using RenneZa.ThirdParty.Interface.IDRS.Api;
-using RenneZa.ThirdParty.Interface.IDRS.ViewModels;
-using RenneZa.ThirdParty.Interface.Dep;
-using RenneZa.ThirdParty.Interface.IDRS.TDMspi;
 using System.Windows;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         /// <summary>
         /// 上传结构化字段命令

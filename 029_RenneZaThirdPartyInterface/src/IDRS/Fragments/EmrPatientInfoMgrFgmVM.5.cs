@@ -4,7 +4,7 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         #region 缓存患者信息
         /// <summary>

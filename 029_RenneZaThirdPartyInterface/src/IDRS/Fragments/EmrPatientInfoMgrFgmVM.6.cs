@@ -5,17 +5,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Utils.Aop;
-using RenneZa.ThirdParty.Api.Dao;
-using RenneZa.ThirdParty.Api.Service;
-using RenneZa.ThirdParty.Interface.IDRS.Fragments.Hsv.EmrPatientInfoMgrFgm;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM: ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM: ListViewModel<dynamic>
     {
         public async Task AutoUploadCall()
         {

@@ -5,22 +5,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Dao;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Controls;
-using RenneZa.Controls.CustomeEventArgs;
-using RenneZa.ThirdParty.Interface.DbContext;
-using RenneZa.ThirdParty.Interface.EMR.Model;
-using RenneZa.ThirdParty.Interface.IDRS.Dao;
-using RenneZa.ThirdParty.Interface.IDRS.Model;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
     /// <summary>
     /// 病历列表管理类
     /// </summary>
-    public class EmrPatientInfoMgrFgmVM : ListViewModel<Object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         private EmrOutpatiResultDbContext ds = new EmrOutpatiResultDbContext();
 

@@ -3,7 +3,7 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
     }
 }

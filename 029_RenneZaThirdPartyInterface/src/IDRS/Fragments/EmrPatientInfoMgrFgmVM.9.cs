@@ -75,10 +75,6 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 
         }
         /// <summary>
-        /// 映射数据
-        /// </summary>
-        protected Dictionary<string,RenneZa.His.Models.Db.ThirdIdrsDictLabMapping> LabMappings;
-        /// <summary>
         /// Returns a prefix of the first address record's Ncc: 2 characters for a province, 4 for a
         /// city, 6 for a county. For example, "123456" gives "12", "1234" and "123456". Returns
         /// null for an empty addrName, an unmatched name or no record. An Ncc shorter than the

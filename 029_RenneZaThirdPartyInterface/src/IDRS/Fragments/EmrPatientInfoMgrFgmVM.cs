@@ -9,7 +9,7 @@ using RenneZa.His.Models.Db;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {
-    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<object>
+    public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
         /// <summary>
         /// Being static readonly, this can only be assigned during type initialization and holds
@@ -45,19 +45,8 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 
         private static readonly Dictionary<string, string> YiBaoToIdrs_StructuredFields;
 
-        /// <summary>
-        /// This cache belongs to one instance, unlike the user and doctor lists below, which every
-        /// instance shares.
-        /// </summary>
-        private Dictionary<string, DetailCache> detailCache = new Dictionary<string, DetailCache>();
 
         private Dictionary<string, ThirdIdrsDictLabMapping> _labMappings;
-
-        private readonly object _addrLock = new object();
-
-        private Dictionary<string, string> _addrNameToCode;
-
-        private Dictionary<string, string> _addrCodeToName;
 
         private static List<CachedUser> _cachedUser;
 

@@ -5,10 +5,9 @@ using RenneZa.Common;
 using RenneZa.Common.Base;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Model;
-using RenneZa.Utils;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments;
+using His = RenneZa.His.Common.His;
 
 /// <summary>
 /// 电子处方病历

@@ -3,10 +3,7 @@ using System.Windows.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Controls.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Backstage;
-using RenneZa.His.Models.Clinic;
 
 namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 {

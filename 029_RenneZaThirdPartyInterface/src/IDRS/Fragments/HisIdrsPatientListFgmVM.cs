@@ -5,7 +5,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Utils;
 using RenneZa.His.Common;
 using Renneza.Service.Client.Data;
 
@@ -60,7 +59,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("HOSPITAL0017：出现错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("HOSPITAL0017：出现错误：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -80,12 +79,12 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     { "begin",Begin},
                     { "end",End},
                     { "keywords",Keywords},
-                }, 9999);
+                }, 9999, 1);
                 // The whole list is replaced, so the grid shows only the latest query's results.
                 DataList = result.DataList;
             }
             catch (Exception ex) {
-                ShowErrorMsg("自动查询数据出错：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("自动查询数据出错：" + ex.Message, IconType.Error);
             }
         }
         /// <summary>

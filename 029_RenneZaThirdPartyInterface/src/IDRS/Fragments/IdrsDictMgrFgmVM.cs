@@ -333,7 +333,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             else
             {
-                foreach (var item in list)
+                foreach (dynamic item in list)
                 {
                     // Rows without a third-party code or name fall back to the hospital code or
                     // name.

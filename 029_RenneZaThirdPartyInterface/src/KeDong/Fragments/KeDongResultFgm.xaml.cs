@@ -57,7 +57,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong.Fragments
 			{
 				// The JSON uses the "field", "message" and "name" keys from ViolationItem.
 				Clipboard.SetText(JsonConvert.SerializeObject(this.ViolationItems, Formatting.Indented));
-				ShowErrorMsg("复制成功!", IconType.Yes);
+				ShowErrorMsg("复制成功!", IconType.Success);
 			}
 			catch (Exception ex)
 			{

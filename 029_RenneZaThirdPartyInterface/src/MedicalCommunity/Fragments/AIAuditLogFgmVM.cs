@@ -46,10 +46,10 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Fragments
             try
             {
                 dynamic result = await ServiceRequestV2.Get("ThirdParty/GetAIAuditLog")
-                    .Query("HospitalNo", PatientInfo?.HospitalNo?.ToString())
-                    .Query("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
-                    .CompletedAsync();
-                AuditList = result.ToList<dynamic>();
+                    .Arg("HospitalNo", PatientInfo?.HospitalNo?.ToString())
+                    .Arg("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                    .RequestAsync();
+                AuditList = result.List<dynamic>();
                 // With no records, SelAudit and ZDXX keep their previous values.
                 if (AuditList != null && AuditList.Count > 0)
                 {

@@ -9,8 +9,6 @@ using System.Threading.Tasks;
 using RenneZa.ThirdParty.Interface.IDRS.Api;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Fragments;
 using RenneZa.ThirdParty.Interface.Utils;
-using RenneZa.ThirdParty.Interface.ZkGhd.Utils;
-using RenneZa.ThirdPartyApi.MedicalCommunity;
 using Renneza.Service.Client;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
@@ -103,7 +101,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg
                 wMedicalRecord.HospitalName = RenneZa.His.Common.His.his.HospitalName;
                 wMedicalRecord.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 wMedicalRecord.DepartmentCode = medications[0]?.DeptCode;
-                wMedicalRecord.DepartmentName = HisUtils.GetDeptName(medications[0]?.DeptCode);
+                wMedicalRecord.DepartmentName = HisUtils.FindDeptNameById(medications[0]?.DeptCode);
                 List<YpxxListItem> memberBrFormItems = new List<YpxxListItem>();
                 foreach (var Medication in medications)
                 {
@@ -219,7 +217,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg
             ResponseEntityV2 response = null;
             try
             {
-                response = await ServiceRequestV2.Post("config:AIParse:Address").AddParam("AI_PARSE_RESULT", result.data).Execute().ToResponseAsync();
+                response = await ServiceRequestV2.Post("config:AIParse:Address").Add("AI_PARSE_RESULT", result.data).RequestAsync();
             }
             catch (Exception ex)
             {

@@ -24,7 +24,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments
     {
         public OrderModel PayData
         {
-            get => GetValue();
+            get => (OrderModel)GetValue();
             set => SetValue(value);
         }
         public string PayBarCode

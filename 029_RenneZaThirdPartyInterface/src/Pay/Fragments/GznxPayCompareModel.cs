@@ -11,7 +11,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common;
 using Renneza.Service.Client;
 using System.Windows.Input;
-using RenneZa.Common.Extensions;
 
 namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
     public class GznxPayCompareModel : ListViewModel<ExpandoObject> {
@@ -118,8 +117,8 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
         async internal void LoadComapreDatas() {
             try {
                 Loading?.Show();
-                var bDate = DateTimeUtil.DateFormatString(this.Begin, BribeFen.TEntity.Query.DateFormat.IOS);
-                var eDate = DateTimeUtil.DateFormatString(this.End, BribeFen.TEntity.Query.DateFormat.IOS);
+                var bDate = DateTimeUtil.DateFormatString(this.Begin, DateTimeUtil.DateFormatShort);
+                var eDate = DateTimeUtil.DateFormatString(this.End, DateTimeUtil.DateFormatShort);
 
                 var list = await ServiceRequestV2.Post("General/ThirdInterface/Pay/GznxPay/Records/ListHisRecordsInThird")
                             .Add("BDate", bDate)
@@ -204,10 +203,10 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
                     if (moneyValue > 0) {
                         var list = await ServiceRequestV2.Post("General/ThirdInterface/Pay/GznxPay/GetPayResultFromBank")
                                 .Add("payOrderNo", item.MainOrderNo)
-                                .Add("hospitalId", RenneZa.His.Common.WebApiConfig.HospitalId)
+                                .Add("hospitalId", RenneZa.His.Common.His.his.HospitalCode)
                                 .Add("transDate", item.TransDate)
                                 .RequestAsync();
-                        var one = list.One();
+                        dynamic one = list.One();
                         payResult.BankPayStatus = one.payStatus;
                         payResult.BankDiffentReason = one.diffResult;
                         var bankAcctData = one.bankAcctData;
@@ -229,7 +228,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
                                 .Add("mainOrderNo", item.MainOrderNo)
                                 .Add("transDate", item.TransDate)
                                 .RequestAsync();
-                        var one = list.One();
+                        dynamic one = list.One();
                         // Only "SUCCESS" maps to TRADE_SUCCESS. Any other or missing tradeStatus
                         // shows as WAIT_BUYER_PAY, so both values stay keys of PayStatusMap.
                         payResult.BankPayStatus = "SUCCESS".Equals(one.tradeStatus) ? "TRADE_SUCCESS" : "WAIT_BUYER_PAY";

@@ -1,5 +1,4 @@
 using System;
-using SqlSugar;
 using RenneZa.Common.Model;
 
 namespace RenneZa.ThirdParty.Interface.Pay.Model

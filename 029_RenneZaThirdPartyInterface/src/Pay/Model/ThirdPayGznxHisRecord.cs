@@ -1,4 +1,3 @@
-using SqlSugar;
 using RenneZa.Common.Model;
 
 namespace RenneZa.ThirdParty.Interface.Pay.Model

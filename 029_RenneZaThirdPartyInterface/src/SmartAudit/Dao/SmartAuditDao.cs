@@ -10,7 +10,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Dao
     /// Each call is a GET named after its method, carrying its own arguments plus hosCode read from
     /// the global His instance.
     /// </summary>
-    public class SmartAuditDao
+    public partial class SmartAuditDao
     {
         /// <summary>
         /// 门诊病人登记信息智能审方

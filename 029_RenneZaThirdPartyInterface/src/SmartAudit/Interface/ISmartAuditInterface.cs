@@ -39,6 +39,25 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Interface
 
         bool SignIn();
 
+        // The calls SmartAuditService makes; SmartAuditBase routes each to the hook above that
+        // does its work, so a plug-in only overrides the hooks.
+        //门诊用药登记
+        System.Threading.Tasks.Task<bool> RegisterPrescription(object patientInfo, System.Collections.Generic.List<object> drugs);
+        //住院费用登记
+        System.Threading.Tasks.Task<bool> RegisterWholePayList(object patientInfo, System.Collections.Generic.List<object> drugs);
+        //住院预结算
+        System.Threading.Tasks.Task<bool> PreWorkflowSettlement();
+        //门诊处方审查
+        bool MzYaoPinJianCha(object patientInfo, object smartAudit);
+        //门诊用药审查（登记结果）
+        bool SmartAuditInterface(object patientInfo, object serverResult);
+        //医嘱审查
+        bool AuditMedicalOrder(object patientInfo, object medicalOrders);
+        //病例审查
+        bool AuditCase(object patientInfo, object audit);
+        //住院结算合理用药
+        bool OnValidateByDbAsync(object patientInfo, object extendInfo);
+
        
     }
 }

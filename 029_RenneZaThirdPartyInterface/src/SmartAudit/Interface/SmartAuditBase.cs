@@ -8,7 +8,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Interface
     /// <summary>
     /// 智能审方接口基类
     /// </summary>
-    public abstract class SmartAuditBase : ISmartAuditInterface
+    public abstract partial class SmartAuditBase : ISmartAuditInterface
     {
         /// <summary>
         /// 初始化

@@ -6,13 +6,8 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using Renneza.Service.Client.Data;
-using TopSdk.Top.Api.Domain;
-using TopSdk.Top.Api.Response;
-using Renneza.Service.Client.Util;
 using RenneZa.Common.Util;
-using System.Web.Services.Description;
 using System.Windows;
-using RenneZa.Common.Models;
 using RenneZa.BribeFen;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments

@@ -8,7 +8,7 @@ using RenneZa.His.Models;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         public async Task QueryDataList(dynamic patient)
         {

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<Object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         public async override Task List()
         {

@@ -4,7 +4,7 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-	public partial class TraceCodeToAliViewModel : ListViewModel<object>
+	public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
 	{
 		private async Task UploadTraceCode(dynamic rec)
 		{

@@ -1,26 +1,16 @@
 using Microsoft.CSharp.RuntimeBinder;
-using PatientKingWeb.Properties;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.ThirdParty.Api;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Clients.Tittle;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Views.Mz;
-using RenneZa.His.Models.Views.Mz.Fee;
 using RenneZa.BribeFen;
-using RenneZa.BribeFen.Extensions;
-using RenneZa.BribeFen.BribeFen.R4.Pub;
-using RenneZa.BribeFen.RenneZa.R4.Pub;
-using ViewResult = RenneZa.Common.Fragments.ViewResult;
-using RenneZa.ThirdParty.Interface.soldevex.Helpers;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// patient is dynamic, so a missing BrryId, Sfzh or writable ret member throws

@@ -3,18 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using BribeFen.EntLib5.Data;
 
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Sdks;
 using System.Net.Http;
-using RenneZa.Common.Context;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object> 
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic> 
     {
         /// <summary>
         /// 载入药品追溯码

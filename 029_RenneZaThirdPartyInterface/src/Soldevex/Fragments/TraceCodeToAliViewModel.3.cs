@@ -6,11 +6,10 @@ using System.Runtime.CompilerServices;
 using RenneZa.His.Models;
 using BribeFen;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Soldevex;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool FilterItem(dynamic r)

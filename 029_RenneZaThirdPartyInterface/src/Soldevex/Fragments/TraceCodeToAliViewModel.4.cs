@@ -6,7 +6,7 @@ using RenneZa.ThirdParty.Api;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         public async void UpLoadTraceItems()
         {
@@ -63,7 +63,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                     if (RecList.FindAll(p => Convert.ToString(p?.GetType().GetProperty("cuploadtraceresult")) == "2")?.Count == RecList.Count)
                     {
                         await RefreshFromPayStateWithoutThirdPay(Patient);
-                        WdMessageBox.Alert(Messager, "病人已缴费完成", Common.Constant.IconType.Progress, "提示");
+                        WdMessageBox.Alert(Messager, "病人已缴费完成", Common.Constant.IconType.Info, "提示");
                     }
 
                 }

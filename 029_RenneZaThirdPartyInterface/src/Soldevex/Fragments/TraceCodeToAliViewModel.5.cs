@@ -1,30 +1,19 @@
 using Newtonsoft.Json;
-using BribeFen.Vin.Sj.Fragments.DataGridFragment;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Soldevex.Models;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Models;
-using RenneZa.ThirdParty.Api.Requests;
-using RenneZa.ThirdParty.Api.Responses;
-using RenneZa.ThirdParty.Interface.Soldevex.Windows;
-using RenneZa.ThirdParty.Interface.Parameters;
-using RenneZa.ThirdParty.Interface.Service;
-using RenneZa.ThirdParty.Interface.Shared;
-using RenneZa.ThirdParty.Interface.Shared.Ins.AliYun;
 using Renneza.Service.Client;
 using System;
 using System.Linq;
-using RenneZa.His.Soldevex.SubWin.Request;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     /// <summary>
     /// 医保追溯码列表ViewModel
     /// </summary>
-    public class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         private async void ContinueUpload()
         {

@@ -2,26 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.FilterClass;
 using RenneZa.Common.Fragments;
-using RenneZa.HisApiClient;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.Soldevex;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Ali;
 using RenneZa.ThirdParty.Api.Common;
-using RenneZa.ThirdParty.Api.Ys;
-using RenneZa.ThirdParty.Interface.Adaptor;
-using RenneZa.ThirdParty.Interface.Common;
-using RenneZa.BribeFen.Model.Ali;
-using RenneZa.BribeFen.Proxy;
-using RenneZa.BribeFen.Proxy.Ys;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<System.Object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// Runs as async void, so every failure must be caught here. The finally block always hides
@@ -64,12 +53,12 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                             {
                                 await SaveAsFile(patient);
                             }
-                            WdMessageBox.Alert(Messager, "回传成功！", IconType.Ok, "提示");
+                            WdMessageBox.Alert(Messager, "回传成功！", IconType.Success, "提示");
                         }
                         catch (Exception)
                         {
 
-                            WdMessageBox.Alert(Messager, "回写溯源码异常！", IconType.Ok, "提示");
+                            WdMessageBox.Alert(Messager, "回写溯源码异常！", IconType.Success, "提示");
                         }
                     }
                 }
@@ -81,7 +70,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             }
             catch(Exception e)
             {
-                WdMessageBox.Alert(Messager, e.Message, IconType.Cancel, "提示");
+                WdMessageBox.Alert(Messager, e.Message, IconType.Error, "提示");
             }
             finally
             {

@@ -6,7 +6,7 @@ using RenneZa.ThirdParty.Api;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         public async void Save()
         {

@@ -3,23 +3,18 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Models.Data;
 using RenneZa.His.Models;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Models;
 using RenneZa.Common;
 using RenneZa.His.Common;
-using RenneZa.ThirdParty.Api.Model.Data;
-using RenneZa.ThirdParty.Api.Client;
-using RenneZa.Api.V2.ThirdParty.Models;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     /// <summary>
     /// 阿里健康追溯码上传
     /// </summary>
-    public partial class TraceCodeToAliViewModel : ListViewModel<object>
+    public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// 加载窗口时执行

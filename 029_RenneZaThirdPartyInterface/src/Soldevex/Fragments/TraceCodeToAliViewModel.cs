@@ -6,14 +6,10 @@ using RenneZa.Common.Fragments;
 using RenneZa.BribeFen;
 using RenneZa.Common.Command;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Fragments;
 using System.Windows;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Entities;
 using Renneza.Service.Client.Data;
 using System.Windows.Input;
-using RenneZa.His.Common.Models;
-using RenneZa.ThirdParty.Interface.Open.Click;
 using RenneZa.His.Common;
 using Newtonsoft.Json.Linq;
 

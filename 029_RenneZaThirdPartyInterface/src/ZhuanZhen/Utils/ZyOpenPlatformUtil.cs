@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using Org.BouncyCastle.Security;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.Models;
+using RenneZa.His.Common.Util;
 using Renneza.Service.Client;
 
 namespace RenneZa.ThirdParty.Interface.ZhuanZhen.Utils

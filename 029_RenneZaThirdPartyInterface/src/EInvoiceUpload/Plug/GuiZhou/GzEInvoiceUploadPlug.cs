@@ -1,6 +1,5 @@
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.Log;
 using RenneZa.ThirdParty.Interface.EInvoiceUpload.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 

@@ -7,14 +7,12 @@ using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
-using RenneZa.ThirdParty.Api.MedicalEleBill.Cons;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Request;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Response;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill;
 using System.Runtime.CompilerServices;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Const;
 using Renneza.Service.Client;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
@@ -55,19 +53,19 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             // The settlement ID is the business number, which ties the platform's bill to this
             // settlement.
             request.InvoiceEBillOutpatientData.BusNo = baseJieSuan.JieSuanID;
-            request.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.Out_Patient_Bil;
+            request.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.MenZhen;
             request.InvoiceEBillOutpatientData.Payer = baseJieSuan.Collect;
             // Dates are parsed and rewritten with one fixed pattern, so the platform gets a single
             // format whatever form the settlement stores.
-            request.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.ParseDateTime(baseJieSuan.DateTime).ToString(DateTimeUtil.time_yyyy_MM_dd_HH_mm_ss);
+            request.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.GetDateTime(baseJieSuan.DateTime).ToString(DateTimeUtil.DateFormatLong);
             request.InvoiceEBillOutpatientData.PlaceCode = mzPlaceCode;
             request.InvoiceEBillOutpatientData.Payee = baseJieSuan.KpOption;
             request.InvoiceEBillOutpatientData.Author = baseJieSuan.Operator;
             request.InvoiceEBillOutpatientData.Checker = baseJieSuan.Checker;
-            request.InvoiceEBillOutpatientData.TotalAmt = NumberUtil.ParseDecimal(baseJieSuan.JsTotalFeesAmt);
+            request.InvoiceEBillOutpatientData.TotalAmt = NumberUtil.ToDecimal(baseJieSuan.JsTotalFeesAmt);
             // The same source field feeds both TotalAmt and toatalAmt, so the two always hold the
             // same value after this call.
-            toatalAmt = NumberUtil.ParseDecimal(baseJieSuan.JsTotalFeesAmt);
+            toatalAmt = NumberUtil.ToDecimal(baseJieSuan.JsTotalFeesAmt);
             request.InvoiceEBillOutpatientData.Remark = baseJieSuan.MemoTxt;
             request.InvoiceEBillOutpatientData.AlipayCode = baseJieSuan.AlipayCode;
             request.InvoiceEBillOutpatientData.WeChatOrderNo = baseJieSuan.WechatBillNo;
@@ -84,7 +82,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             request.InvoiceEBillOutpatientData.MedCareTypeCode = baseJieSuan.MedCareTypeCode;
             request.InvoiceEBillOutpatientData.MedicalCareType = baseJieSuan.MedicalCareType;
             request.InvoiceEBillOutpatientData.MedicalInsuranceID = baseJieSuan.MedicalInsuranceID;
-            request.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.ParseDateTime(baseJieSuan.ConsultationDateTime).ToString(DateTimeUtil.time_yyyy_MM_dd_HH_mm_ss);
+            request.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.GetDateTime(baseJieSuan.ConsultationDateTime).ToString(DateTimeUtil.DateFormatLong);
             request.InvoiceEBillOutpatientData.PatientCategory = baseJieSuan.PatientCategory;
             request.InvoiceEBillOutpatientData.PatientCategoryCode = baseJieSuan.PatientCategoryCode;
             request.InvoiceEBillOutpatientData.PatientNo = baseJieSuan.PatientNo;
@@ -94,23 +92,23 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             request.InvoiceEBillOutpatientData.CaseNumber = baseJieSuan.CaseNumber;
             request.InvoiceEBillOutpatientData.ICD = baseJieSuan.ICD;
             request.InvoiceEBillOutpatientData.SpecialDiseasesName = baseJieSuan.SpecialDiseasesName;
-            request.InvoiceEBillOutpatientData.AccountPay = NumberUtil.ParseDecimal(baseJieSuan.AccountPay);
-            request.InvoiceEBillOutpatientData.FundPay = NumberUtil.ParseDecimal(baseJieSuan.FundPay);
-            request.InvoiceEBillOutpatientData.OtherfundPay = NumberUtil.ParseDecimal(baseJieSuan.OtherfundPay);
-            request.InvoiceEBillOutpatientData.OwnPay = NumberUtil.ParseDecimal(baseJieSuan.OwnPay);
-            request.InvoiceEBillOutpatientData.SelfConceitedAmt = NumberUtil.ParseDecimal(baseJieSuan.SelfConceitedAmt);
-            request.InvoiceEBillOutpatientData.SelfPayAmt = NumberUtil.ParseDecimal(baseJieSuan.SelfPayAmt);
-            request.InvoiceEBillOutpatientData.SelfCashPay = NumberUtil.ParseDecimal(baseJieSuan.SelfCashPay);
-            request.InvoiceEBillOutpatientData.CashPay = NumberUtil.ParseDecimal(baseJieSuan.CashPay);
-            request.InvoiceEBillOutpatientData.CashRecharge = NumberUtil.ParseDecimal(baseJieSuan.CashRecharge);
-            request.InvoiceEBillOutpatientData.CashRefund = NumberUtil.ParseDecimal(baseJieSuan.CashRefund);
-            request.InvoiceEBillOutpatientData.OwnAcBalance = NumberUtil.ParseDecimal(baseJieSuan.OwnAcBalance);
-            request.InvoiceEBillOutpatientData.ReimbursementAmt = NumberUtil.ParseDecimal(baseJieSuan.ReimbursementAmt);
+            request.InvoiceEBillOutpatientData.AccountPay = NumberUtil.ToDecimal(baseJieSuan.AccountPay);
+            request.InvoiceEBillOutpatientData.FundPay = NumberUtil.ToDecimal(baseJieSuan.FundPay);
+            request.InvoiceEBillOutpatientData.OtherfundPay = NumberUtil.ToDecimal(baseJieSuan.OtherfundPay);
+            request.InvoiceEBillOutpatientData.OwnPay = NumberUtil.ToDecimal(baseJieSuan.OwnPay);
+            request.InvoiceEBillOutpatientData.SelfConceitedAmt = NumberUtil.ToDecimal(baseJieSuan.SelfConceitedAmt);
+            request.InvoiceEBillOutpatientData.SelfPayAmt = NumberUtil.ToDecimal(baseJieSuan.SelfPayAmt);
+            request.InvoiceEBillOutpatientData.SelfCashPay = NumberUtil.ToDecimal(baseJieSuan.SelfCashPay);
+            request.InvoiceEBillOutpatientData.CashPay = NumberUtil.ToDecimal(baseJieSuan.CashPay);
+            request.InvoiceEBillOutpatientData.CashRecharge = NumberUtil.ToDecimal(baseJieSuan.CashRecharge);
+            request.InvoiceEBillOutpatientData.CashRefund = NumberUtil.ToDecimal(baseJieSuan.CashRefund);
+            request.InvoiceEBillOutpatientData.OwnAcBalance = NumberUtil.ToDecimal(baseJieSuan.OwnAcBalance);
+            request.InvoiceEBillOutpatientData.ReimbursementAmt = NumberUtil.ToDecimal(baseJieSuan.ReimbursementAmt);
             request.InvoiceEBillOutpatientData.BalancedNumber = baseJieSuan.BalancedNumber;
             request.InvoiceEBillOutpatientData.EBillRelateNo = baseJieSuan.EBillRelateNo;
             // The channel details are built from ReimbursementAmt and OwnPay, parsed from the same
             // fields used above, so they agree with the amounts sent in the header.
-            request.InvoiceEBillOutpatientData.PayChannelDetailData = GetPayChannelDetailList(NumberUtil.ParseDecimal(baseJieSuan.ReimbursementAmt), NumberUtil.ParseDecimal(baseJieSuan.OwnPay));
+            request.InvoiceEBillOutpatientData.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToDecimal(baseJieSuan.ReimbursementAmt), NumberUtil.ToDecimal(baseJieSuan.OwnPay));
             // Charge details and list details are built from the same detail rows, so both views
             // describe one set of fees.
             request.InvoiceEBillOutpatientData.ChargeDetailData = GetChargeDetail(detail, 1);

@@ -14,6 +14,7 @@ using RenneZa.ThirdParty.Api.Busi.EleInvoice.Bw;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Electronic invoice plug-in registered under ID 5202. Every issue, void and re-query goes
     /// through BwEleInvoiceRequest.
@@ -58,7 +59,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             string[] array = initParam.Replace(" ", "").Split(';');
             // The request client gets its parameter, hospital name and tax number before base.Init
             // runs.
-            BwEleInvoiceRequest.InitParam(array[2], His.Instance.HospitalName, His.Instance.HospitalTIN);
+            BwEleInvoiceRequest.InitParam(array[2], His.his.HospitalName, His.his.HospitalTIN);
             return base.Init();
         }
         #endregion
@@ -123,8 +124,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 requrest.OrderNo = bchargingno;
                 // The order time is the time of sending, not the time of settlement.
                 requrest.OrderDateTime = DateTime.Now.ToString(DateTimeUtil.DateFormatLong);
-                requrest.TaxNo = His.Instance.HospitalTIN;
-                requrest.SellerName = His.Instance.HospitalName;
+                requrest.TaxNo = His.his.HospitalTIN;
+                requrest.SellerName = His.his.HospitalName;
                 requrest.Drawer = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_kaiheren;
                 requrest.Payee = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_shoukuanren;
                 requrest.Checker = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_fuheren;
@@ -149,7 +150,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             return new InvoiceTable
             {
                 JsID = invoice.JieSuanID,
-                HospitalCode = His.Instance.HospitalCode,
+                HospitalCode = His.his.HospitalCode,
                 BatchCode = res.SerialNo,
                 No = res.InvoiceNo,
                 CheckCode = res.OrderNo,
@@ -158,7 +159,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 QRCode = res.PdfUrl,
                 PictureUrl = res.PdfUrl,
                 PictureNetUrl = res.PdfUrl,
-                CreateUser = His.Instance.UserId.ToString(),
+                CreateUser = His.his.UserId.ToString(),
                 Status = "1"
             };
         }
@@ -187,7 +188,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             return new InvoiceTable
             {
                 JsID = invoice.JieSuanID,
-                HospitalCode = His.Instance.HospitalCode,
+                HospitalCode = His.his.HospitalCode,
                 BatchCode = res.SerialNo,
                 No = res.InvoiceNo,
                 CheckCode = res.OrderNo,
@@ -196,7 +197,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 QRCode = res.PdfUrl,
                 PictureUrl = res.PdfUrl,
                 PictureNetUrl = res.PdfUrl,
-                CreateUser = His.Instance.UserId.ToString(),
+                CreateUser = His.his.UserId.ToString(),
                 Status = "0",
             };
         }
@@ -272,8 +273,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 var requrest = new BwInvoicingRequest();
                 requrest.OrderNo = bchargingno;
                 requrest.OrderDateTime = DateTime.Now.ToString(DateTimeUtil.DateFormatLong);
-                requrest.TaxNo = His.Instance.HospitalTIN;
-                requrest.SellerName = His.Instance.HospitalName;
+                requrest.TaxNo = His.his.HospitalTIN;
+                requrest.SellerName = His.his.HospitalName;
                 requrest.Drawer = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_kaiheren;
                 requrest.Payee = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_shoukuanren;
                 requrest.Checker = zhuyuanxiao_fei_dan.zhuyuanxiao_fei_dan_fuheren;
@@ -292,7 +293,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             return new InvoiceTable
             {
                 JsID = invoice.JieSuanID,
-                HospitalCode = His.Instance.HospitalCode,
+                HospitalCode = His.his.HospitalCode,
                 BatchCode = res.SerialNo,
                 No = res.InvoiceCode,
                 CheckCode = res.OrderNo,
@@ -301,7 +302,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 QRCode = res.PdfUrl,
                 PictureUrl = res.PdfUrl,
                 PictureNetUrl = res.PdfUrl,
-                CreateUser = His.Instance.UserId.ToString(),
+                CreateUser = His.his.UserId.ToString(),
                 Status = "1"
             };
 
@@ -378,7 +379,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 detail.GoodsName = item.chargedetailname;
                 // The project code is translated through GetProjCode, and mzOrZy selects how it is
                 // translated.
-                detail.GoodsCode = GetProjCode(item.chargeprojcode.ToString(), mzOrZy);
+                detail.GoodsCode = GetChargeCode(item.chargeprojcode.ToString(), mzOrZy);
                 detail.GoodsQuantity = item.chargenum.ToString();
                 detail.GoodsPrice = item.chargeprice.ToString();
                 // Lines are sent tax-free: tax is "0" and the rate is "0.00". Because of this, the

@@ -3,7 +3,6 @@ using System.Web;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
-using RenneZa.Common.StringExtention;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Request;
@@ -11,7 +10,6 @@ using RenneZa.ThirdParty.Interface.Utils;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Response;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Common;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
 {

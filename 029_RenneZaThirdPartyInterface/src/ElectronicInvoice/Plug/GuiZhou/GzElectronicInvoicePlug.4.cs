@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
@@ -51,19 +50,19 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             BelviVexMEBInvEBillHospitalizedRequest belviVexMEBInvEBillHospitalizedRequest = new BelviVexMEBInvEBillHospitalizedRequest();
             InvEBillHospitalized inv = new InvEBillHospitalized();
             inv.BusNo = ds1.ZHYHXM;
-            inv.BusTypeData = MEBBusTypeEnum.MedicalHospitalized;
+            inv.BusTypeData = MEBBusTypeEnum.ZhuYuan;
 
             inv.Payer = ds1.ZHYHXM;
-            inv.BusDateTime = DateTimeUtil.DealStrTime(ds1.CLSJ).ToString("yyyy-MM-dd HH:mm:ss");
+            inv.BusDateTime = DateTimeUtil.GetDateTime(ds1.CLSJ).ToString("yyyy-MM-dd HH:mm:ss");
             inv.PlaceCode = zyPlaceCode; //医疗机构编码
             inv.Payee = ds1.ZHSKY;
             inv.Author = ds1.ZHFHY; //复核人
             inv.Checker = ds1.AH_MZDA_BZ; //开票人
             // Math.Round defaults to banker's rounding, so 10.125 becomes 10.12 and 10.135 becomes
             // 10.14.
-            inv.TotalAmt = Math.Round(NumberUtil.GetDec(ds1.HJZFY), 2);
+            inv.TotalAmt = Math.Round(NumberUtil.ToDecimal(ds1.HJZFY), 2);
             // The same rounded total is kept on the instance as well as on the request.
-            toatalAmt = Math.Round(NumberUtil.GetDec(ds1.HJZFY), 2);
+            toatalAmt = Math.Round(NumberUtil.ToDecimal(ds1.HJZFY), 2);
             inv.Remark = ds1.ZHBZ;
             inv.AlipayCode = ds1.BH_ZSSJSFS_DBR2; //支付宝凭据码
             inv.WeChatOrderNo = ds1.BH_ZSSJSFS_SHR; //微信订单号
@@ -88,7 +87,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             inv.HospitalNo = ds1.BH_ZSSJSFS; //住院号
             inv.VisitNo = ds1.BH_ZSSJSFS; //就诊号
             // Consultation date is the discharge date column, the same value as OutHospitalDate.
-            inv.ConsultationDate = DateTimeUtil.DealStrTime(ds1.CYRQ).ToString(Constant.FORMAT_DATE); //就诊日期
+            inv.ConsultationDate = DateTimeUtil.GetDateTime(ds1.CYRQ).ToString(DateTimeUtil.DateFormatShort); //就诊日期
             inv.PatientId = ds1.JZKH; //就诊卡号
             inv.PatientNo = ds1.BH_ZSSJSFS; //病案号
             inv.Sex = ds1.XBMC; //性别
@@ -97,24 +96,24 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             inv.BedNo = ds1.BQMC; //病床号
             inv.CaseNumber = ds1.AH_MZDA_BZ; //病案号
             inv.ICD = ds1.BH_ZSSJSFS_DBR1; //疾病编码
-            inv.InHospitalDate = DateTimeUtil.DealStrTime(ds1.RYRQ).ToString(Constant.FORMAT_DATE); //住院日期
-            inv.OutHospitalDate = DateTimeUtil.DealStrTime(ds1.CYRQ).ToString(Constant.FORMAT_DATE); //出院日期
+            inv.InHospitalDate = DateTimeUtil.GetDateTime(ds1.RYRQ).ToString(DateTimeUtil.DateFormatShort); //住院日期
+            inv.OutHospitalDate = DateTimeUtil.GetDateTime(ds1.CYRQ).ToString(DateTimeUtil.DateFormatShort); //出院日期
             // TotalDays keeps fractions, so a stay parsed as 08:00 on one day to 20:00 two days
             // later gives 2.5 days, not 2.
-            inv.HospitalDays = (DateTimeUtil.DealStrTime(ds1.CYRQ) - DateTimeUtil.DealStrTime(ds1.RYRQ)).TotalDays;
+            inv.HospitalDays = (DateTimeUtil.GetDateTime(ds1.CYRQ) - DateTimeUtil.GetDateTime(ds1.RYRQ)).TotalDays;
             inv.PayMentVoucherData = new List<PayMentVoucher>();
-            inv.AccountPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //账户支付
-            inv.FundPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //统筹基金支付
-            inv.OtherfundPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //其他支付
-            inv.OwnPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //	本人实际支付
-            inv.SelfConceitedAmt = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //	本人自费金额
-            inv.SelfPayAmt = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //本人自付金额
-            inv.SelfCashPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //	本人现金支付
-            inv.CashPay = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //	本次现金支付金额
-            inv.CashRecharge = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //交账本人现金（充值）
-            inv.CashRefund = Math.Round(NumberUtil.GetDec(ds1.ZFZFY), 2); //交账本人现金（找零）
-            inv.OwnAcBalance = Math.Round(NumberUtil.GetDec(ds1.ZHYE), 2); //本次账户结余金额
-            inv.ReimbursementAmt = Math.Round(NumberUtil.GetDec(ds1.GRBXJE), 2); //个人报销(垫付)金额
+            inv.AccountPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //账户支付
+            inv.FundPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //统筹基金支付
+            inv.OtherfundPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //其他支付
+            inv.OwnPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //	本人实际支付
+            inv.SelfConceitedAmt = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //	本人自费金额
+            inv.SelfPayAmt = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //本人自付金额
+            inv.SelfCashPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //	本人现金支付
+            inv.CashPay = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //	本次现金支付金额
+            inv.CashRecharge = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //交账本人现金（充值）
+            inv.CashRefund = Math.Round(NumberUtil.ToDecimal(ds1.ZFZFY), 2); //交账本人现金（找零）
+            inv.OwnAcBalance = Math.Round(NumberUtil.ToDecimal(ds1.ZHYE), 2); //本次账户结余金额
+            inv.ReimbursementAmt = Math.Round(NumberUtil.ToDecimal(ds1.GRBXJE), 2); //个人报销(垫付)金额
             inv.BalancedNumber = ds1.RYJS_DJH;
             // No other medical list is sent with this bill.
             inv.OtherMedicalListData = null;
@@ -122,7 +121,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             inv.IsArrears = ds1.BH_ZSSJSFS_QSBZY; // 欠费标志
             inv.ArrearsReason = ds1.BH_ZSSJSFS_ZYZH; // 欠费原因
             // Uses the unrounded amounts, unlike the rounded payment fields above.
-            inv.PayChannelDetailData = GetPayChannelDetail(NumberUtil.GetDec(ds1.GRBXJE), NumberUtil.GetDec(ds1.ZFZFY));
+            inv.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToDecimal(ds1.GRBXJE), NumberUtil.ToDecimal(ds1.ZFZFY));
 
             // Charge details and list details are built from the same rows with the same argument,
             // so they stay in step.

@@ -65,10 +65,10 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             {
                 ChargeDetail detail = new ChargeDetail
                 {
-                    ChargeCode = GetCharge_Code(x.p_code.ToString(), mzOrZy),
+                    ChargeCode = GetChargeCode(x.p_code.ToString(), mzOrZy),
                     ChargeName = x.p_name,
                     Unit = "次",
-                    Amt = NumberUtil.Round(x.f_money),
+                    Amt = NumberUtil.GetAmount(x.f_money),
                     SelfAmt = 0,
                     Remark = x.f_spec,
                 };

@@ -1,27 +1,14 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using RenneZa.His.Entity;
-using RenneZa.BribeFen.Model.Entity;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using Newtonsoft.Json.Linq;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.His.ThirdPartyInterface;
-using RenneZa.Common.Api.Mapper;
 using RenneZa.Common.Util;
-using RenneZa.Common.Api.Enum;
 using System.Runtime.CompilerServices;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Request;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Response;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
-using RenneZa.ThirdParty.Interface.Entity;
-using RennezaGuiZhouSdk.Api;
-using RenneZa.His.ThirdPartyInterface.ElectronicInvoice;
-using RenneZa.Common.Util.XmlToJson;
-using RenneZa.Common.Util.XmlToJson.XLing;
-using RenneZa.HIS.Dynamic.Api;
-using RenneZa.HIS.Dynamic.Attribute;
-using RenneZa.His.YiBao.YiBaoSDK.miscellaneousStruct;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
 {
@@ -42,7 +29,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 ListDetail item = new ListDetail
                 {
                     ListDetailNo = detail.序号,
-                    ChargeCode = GenerateFeeTypeCode(detail.费用类别代码.ToString(), mzOrZy),
+                    ChargeCode = GetChargeCode(detail.费用类别代码.ToString(), mzOrZy),
                     ChargeName = detail.费用类别名称,
                     PrescribeCode = detail.医生开立项目代码,
                     ListTypeCode = detail.细目类别代码,
@@ -50,7 +37,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                     Code = detail.项目代码,
                     Name = detail.项目名称,
                     Form = detail.剂型名称,
-                    Specification = SubString(detail.规格描述?.ToString(), 20),
+                    Specification = SubSpecification(detail.规格描述?.ToString(), 20),
                     Unit = detail.计价单位,
                     Std = NumberUtil.ToDecimal(detail.单价),
                     Number = NumberUtil.ToDecimal(detail.数量),

@@ -4,11 +4,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
     using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
     using Newtonsoft.Json;
     using log4net;
-    using RenneZa.ThirdParty.Interface.ElectronicInvoice.Business;
     using System.Collections.Generic;
-    using RenneZa.ThirdParty.Api.Interface.Data;
     using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-    using RenneZa.ThirdParty.Api.Interface.Log;
 
     public partial class GzElectronicInvoicePlug : InvoiceBase
     {
@@ -26,7 +23,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 payList.Add(
                     new PayChannelDetail()
                     {
-                        PayChannelCodeEnum = MEBPayChannelEnum.OtherGuahao,
+                        PayChannelCodeEnum = MEBPayChannelEnum.YiBaoZhiFu,
                         PayChannelValue = reimbursementAmt
                     });
             }
@@ -37,7 +34,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 payList.Add(
                     new PayChannelDetail
                     {
-                        PayChannelCodeEnum = MEBPayChannelEnum.XJ,
+                        PayChannelCodeEnum = MEBPayChannelEnum.XianJin,
                         PayChannelValue = ownPay
                     });
             }

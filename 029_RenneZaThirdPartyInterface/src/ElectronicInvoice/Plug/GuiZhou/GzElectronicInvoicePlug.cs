@@ -6,7 +6,6 @@ using RenneZa.His.Common;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.Utils;
-using RenneZa.ThirdParty.PlugsInterface;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Models.T_BIZ_MAIN_INVOICEEB;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
@@ -53,12 +52,12 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             BelviVexMEBInvEBillHospitalizedRequest request = new BelviVexMEBInvEBillHospitalizedRequest();
             InvEBillHospitalized invEBillHospitalized = new InvEBillHospitalized();
             invEBillHospitalized.BusNo = invInfo.JieSuanNo;
-            invEBillHospitalized.BusTypeData = MEBBusTypeEnum.住院预结算;
+            invEBillHospitalized.BusTypeData = MEBBusTypeEnum.ZhuYuan;
 
             invEBillHospitalized.Payer = invInfo.Payer;
             // invInfo is dynamic, so every member read below is bound at runtime. A misspelled or
             // absent column fails only when this line runs, not at compile time.
-            invEBillHospitalized.BusDateTime = DateTimeUtil.GetDateTime10(invInfo.BusTime).ToString("yyyy-MM-dd HH:mm:ss");
+            invEBillHospitalized.BusDateTime = DateTimeUtil.GetDateTime(invInfo.BusTime).ToString("yyyy-MM-dd HH:mm:ss");
             invEBillHospitalized.PlaceCode = zyPlaceCode;
 
             invEBillHospitalized.Payee = invInfo.Payee;
@@ -67,10 +66,10 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
 
             // Math.Round uses round-half-to-even by default, so an exactly representable 10.125
             // becomes 10.12, not 10.13.
-            invEBillHospitalized.TotalAmt = Math.Round(NumberUtil.Format2Double(invInfo.EbillAmount), 2);
+            invEBillHospitalized.TotalAmt = Math.Round(NumberUtil.ToDecimal(invInfo.EbillAmount), 2);
             // Also stored in the instance field toatalAmt, so each call overwrites it with this
             // settlement's total.
-            toatalAmt = Math.Round(NumberUtil.Format2Double(invInfo.EbillAmount), 2);
+            toatalAmt = Math.Round(NumberUtil.ToDecimal(invInfo.EbillAmount), 2);
 
             invEBillHospitalized.Remark = invInfo.Remark;
             invEBillHospitalized.AlipayCode = invInfo.AlipayCode;
@@ -96,7 +95,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             invEBillHospitalized.LeaveCategoryCode = invInfo.LeaveCategoryCode;
             invEBillHospitalized.HospitalNo = invInfo.HospitalNo;
             invEBillHospitalized.VisitNo = invInfo.VisitNo;
-            invEBillHospitalized.ConsultationDate = DateTimeUtil.GetDateTime10(invInfo.FirstVisitDate).ToString("yyyy-MM-dd");
+            invEBillHospitalized.ConsultationDate = DateTimeUtil.GetDateTime(invInfo.FirstVisitDate).ToString("yyyy-MM-dd");
             invEBillHospitalized.PatientId = invInfo.PatientId;
             invEBillHospitalized.PatientNo = invInfo.PatientNo;
             invEBillHospitalized.Sex = invInfo.Sex;
@@ -105,31 +104,31 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             invEBillHospitalized.BedNo = invInfo.BedNo;
             invEBillHospitalized.CaseNumber = invInfo.CaseNumber; //病例号
             invEBillHospitalized.ICD = invInfo.ICD;
-            invEBillHospitalized.InHospitalDate = DateTimeUtil.GetDateTime10(invInfo.InHospitalDate).ToString("yyyy-MM-dd");
-            invEBillHospitalized.OutHospitalDate = DateTimeUtil.GetDateTime10(invInfo.OutHospitalDate).ToString("yyyy-MM-dd");
+            invEBillHospitalized.InHospitalDate = DateTimeUtil.GetDateTime(invInfo.InHospitalDate).ToString("yyyy-MM-dd");
+            invEBillHospitalized.OutHospitalDate = DateTimeUtil.GetDateTime(invInfo.OutHospitalDate).ToString("yyyy-MM-dd");
             // TotalDays is a double, fractional if the two dates carry different times of day.
             // Admission on the 1st and discharge on the 5th at the same clock time gives 4.0.
-            invEBillHospitalized.HospitalDays = (DateTimeUtil.GetDateTime10(invInfo.OutHospitalDate) - DateTimeUtil.GetDateTime10(invInfo.InHospitalDate)).TotalDays;
+            invEBillHospitalized.HospitalDays = (DateTimeUtil.GetDateTime(invInfo.OutHospitalDate) - DateTimeUtil.GetDateTime(invInfo.InHospitalDate)).TotalDays;
 
             invEBillHospitalized.PayMentVoucherData = new List<PayMentVoucher>();
 
-            invEBillHospitalized.AccountPay = Math.Round(NumberUtil.Format2Double(invInfo.DgAccount), 2);
-            invEBillHospitalized.FundPay = Math.Round(NumberUtil.Format2Double(invInfo.BalancedAmount), 2);
-            invEBillHospitalized.OtherfundPay = Math.Round(NumberUtil.Format2Double(invInfo.OtherAmount), 2);
-            invEBillHospitalized.OwnPay = Math.Round(NumberUtil.Format2Double(invInfo.SelfPayAmount), 2);
-            invEBillHospitalized.SelfConceitedAmt = Math.Round(NumberUtil.Format2Double(invInfo.SelfConceitedAmt), 2);
-            invEBillHospitalized.SelfPayAmt = Math.Round(NumberUtil.Format2Double(invInfo.DgOwnAmount), 2);
-            invEBillHospitalized.SelfCashPay = Math.Round(NumberUtil.Format2Double(invInfo.PrzffAmount), 2);
-            invEBillHospitalized.CashPay = Math.Round(NumberUtil.Format2Double(invInfo.XjAmount), 2);
-            invEBillHospitalized.CashRecharge = Math.Round(NumberUtil.Format2Double(invInfo.XjczAmount), 2);
-            invEBillHospitalized.CashRefund = Math.Round(NumberUtil.Format2Double(invInfo.TkAmount), 2);
-            invEBillHospitalized.OwnAcBalance = Math.Round(NumberUtil.Format2Double(invInfo.YdxAmount), 2);
-            invEBillHospitalized.ReimbursementAmt = Math.Round(NumberUtil.Format2Double(invInfo.Najeamt), 2);
+            invEBillHospitalized.AccountPay = Math.Round(NumberUtil.ToDecimal(invInfo.DgAccount), 2);
+            invEBillHospitalized.FundPay = Math.Round(NumberUtil.ToDecimal(invInfo.BalancedAmount), 2);
+            invEBillHospitalized.OtherfundPay = Math.Round(NumberUtil.ToDecimal(invInfo.OtherAmount), 2);
+            invEBillHospitalized.OwnPay = Math.Round(NumberUtil.ToDecimal(invInfo.SelfPayAmount), 2);
+            invEBillHospitalized.SelfConceitedAmt = Math.Round(NumberUtil.ToDecimal(invInfo.SelfConceitedAmt), 2);
+            invEBillHospitalized.SelfPayAmt = Math.Round(NumberUtil.ToDecimal(invInfo.DgOwnAmount), 2);
+            invEBillHospitalized.SelfCashPay = Math.Round(NumberUtil.ToDecimal(invInfo.PrzffAmount), 2);
+            invEBillHospitalized.CashPay = Math.Round(NumberUtil.ToDecimal(invInfo.XjAmount), 2);
+            invEBillHospitalized.CashRecharge = Math.Round(NumberUtil.ToDecimal(invInfo.XjczAmount), 2);
+            invEBillHospitalized.CashRefund = Math.Round(NumberUtil.ToDecimal(invInfo.TkAmount), 2);
+            invEBillHospitalized.OwnAcBalance = Math.Round(NumberUtil.ToDecimal(invInfo.YdxAmount), 2);
+            invEBillHospitalized.ReimbursementAmt = Math.Round(NumberUtil.ToDecimal(invInfo.Najeamt), 2);
             invEBillHospitalized.BalancedNumber = invInfo.BalancedNumber;
 
             // These two amounts are passed unrounded, whereas ReimbursementAmt and OwnPay above
             // hold the same values rounded to 2 decimals.
-            invEBillHospitalized.PayChannelDetailData = PayChannelDetailData(NumberUtil.Format2Double(invInfo.Najeamt), NumberUtil.Format2Double(invInfo.SelfPayAmount));
+            invEBillHospitalized.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToDecimal(invInfo.Najeamt), NumberUtil.ToDecimal(invInfo.SelfPayAmount));
 
             invEBillHospitalized.ChargeDetailData = GetChargeDetail(otherMedicalList, 2);
             // The TAB_1 rows go only into ChargeDetailData, and this list is sent empty on

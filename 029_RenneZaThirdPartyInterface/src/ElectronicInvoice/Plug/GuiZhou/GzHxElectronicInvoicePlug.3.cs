@@ -3,21 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using RenneZa.Api.V2.V20181114.Domains;
-using RenneZa.Api.V2.V20181114.Services;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Net;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Db.Extension.Result;
 using RenneZa.His.Models;
-using RenneZa.His.Models.DbTable;
-using RenneZa.ThirdParty.Api.Invoice2.Domain;
-using RenneZa.ThirdParty.Api.Invoice2.Dto.Request;
-using RenneZa.ThirdParty.Api.J;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Api.MedicalEleBill.Dto;
-using RenneZa.ThirdParty.Api.Utils;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.Utils;
@@ -84,7 +74,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             {
                 var chargeDetail = new ChargeDetail
                 {
-                    ChargeCode = GetChargeCodeValue(temp.colname.ToString(), mzOrZy),
+                    ChargeCode = GetChargeCode(temp.colname.ToString(), mzOrZy),
                     ChargeName = temp.name,
                     Unit = "盒",
                     Amt = NumberUtil.ToDecimal(temp.amt),

@@ -2,13 +2,8 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenneZa.Common;
 using RenneZa.His.Models.Model.Third.GzHx.Req;
-using RenneZa.His.Models.Model.Third.GzHx.Rsp;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
-using RenneZa.ThirdParty.Api.MedicalEleBill.DomainIn;
-using RenneZa.ThirdParty.Api.MedicalEleBill.DomainOut;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Cache;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Common.BizCode;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
 
@@ -90,14 +85,14 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             if (reimbursementAmt != 0)
             {
                 var detail = new PayChannelDetail();
-                detail.PayChannelCodeEnum = MEBPayChannelEnum.MEDInsCard;
+                detail.PayChannelCodeEnum = MEBPayChannelEnum.YiBaoZhiFu;
                 detail.PayChannelValue = reimbursementAmt;
                 r.Add(detail);
             }
             if (ownPay != 0)
             {
                 var detail = new PayChannelDetail();
-                detail.PayChannelCodeEnum = MEBPayChannelEnum.Cash;
+                detail.PayChannelCodeEnum = MEBPayChannelEnum.XianJin;
                 detail.PayChannelValue = ownPay;
                 r.Add(detail);
             }

@@ -1,15 +1,10 @@
 using System;
 using RenneZa.Common;
-using RenneZa.His.Common.Authentication;
-using RenneZa.His.Common.DbHelper;
 using RenneZa.His.Models.Model.Third.GzHx.Res;
 using RenneZa.BribeFen;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Api.Busi.EleInvoice.GzHx;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Api.Model;
-using RenneZa.ThirdParty.Api.Sql;
-using RenneZa.ThirdParty.Api.Tool;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou

@@ -178,7 +178,5 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             };
             return resp;
         }
-
-        private decimal? toatalAmt;
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using RenneZa.His.Common;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Api.MedicalEleBill.InputPara;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
@@ -24,7 +23,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             if (reimbursementAmt != 0)
             {
                 var reimbursement = new PayChannelDetail();
-                reimbursement.PayChannelCodeEnum = MEBPayChannelEnum.国家基金支付;
+                reimbursement.PayChannelCodeEnum = MEBPayChannelEnum.YiBaoZhiFu;
                 reimbursement.PayChannelValue = reimbursementAmt;
                 payChannelDetail.Add(reimbursement);
             }
@@ -33,7 +32,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             if (ownPay != 0)
             {
                 var personal = new PayChannelDetail();
-                personal.PayChannelCodeEnum = MEBPayChannelEnum.个人自付金额;
+                personal.PayChannelCodeEnum = MEBPayChannelEnum.XianJin;
                 personal.PayChannelValue = ownPay;
                 payChannelDetail.Add(personal);
             }

@@ -6,12 +6,9 @@ using System.Runtime.CompilerServices;
 using RenneZa.Api.V2.His;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.Http;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Request.Inpatient;
-using RenneZa.His.Models.Request.Outpatient;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Request;
@@ -19,7 +16,6 @@ using RenneZa.ThirdParty.Api.MedicalEleBill.Response;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Requset;
 using RenneZa.ThirdParty.Interface.Utils;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
@@ -53,7 +49,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             // or any other value d stays null and is passed on as null to GetMzOtherInfo.
             if (string.Equals(o.JZLSH?.ToString(), "1"))
             {
-                d = YbMzJsxx02Api.GetIsjsxxs(RenneZa.His.Common.His.his.HospitalCode, invoice.JieSuanID, o.JZLSH?.ToString());
+                d = YbMzJsxx02Api.ListPatientYbJsxx02(RenneZa.His.Common.His.his.HospitalCode, invoice.JieSuanID, o.JZLSH?.ToString());
             }
             var invoiceTable = new InvoiceTable();
 
@@ -65,12 +61,12 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             // underscore, such as "JS001_H01", so the same serial from two hospitals yields
             // different numbers.
             bill.InvoiceEBillOutpatientData.BusNo = string.Format("{0}_{1}", o.JSLSH, RenneZa.His.Common.His.his.HospitalCode);
-            bill.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.HIS;
+            bill.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.MenZhen;
             bill.InvoiceEBillOutpatientData.Payer = o.JSLSH;
             bill.InvoiceEBillOutpatientData.PayerType = 1;
             // The settlement date is sent as "yyyy-MM-dd HH:mm:ss", while the consultation date
             // below keeps only the day.
-            bill.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.ToDateTime(o.JSRQ?.ToString()).ToString("yyyy-MM-dd HH:mm:ss");//交易时间
+            bill.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.GetDateTime(o.JSRQ?.ToString()).ToString("yyyy-MM-dd HH:mm:ss");//交易时间
             bill.InvoiceEBillOutpatientData.PlaceCode = placeCode;//开票点编码
             // The operator CZY fills payee, author and checker alike.
             bill.InvoiceEBillOutpatientData.Payee = o.CZY;
@@ -96,8 +92,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             bill.InvoiceEBillOutpatientData.MedicalCareType = o.W_YBLXBM;
             bill.InvoiceEBillOutpatientData.MedicalInsuranceID = o.W_YBDM;
             bill.InvoiceEBillOutpatientData.MedicalCareAreaCode = RenneZa.His.Common.His.his.YBCenterCode;
-            bill.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.ToDateTime(o.CKSJ?.ToString()).ToString("yyyy-MM-dd");
-            bill.InvoiceEBillOutpatientData.PatientCategory = HisUtils.MapHisKey(o.W_BRLBDM?.ToString());//病人类别
+            bill.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.GetDateTime(o.CKSJ?.ToString()).ToString("yyyy-MM-dd");
+            bill.InvoiceEBillOutpatientData.PatientCategory = HisUtils.FindMedicalTypeName(o.W_BRLBDM?.ToString());//病人类别
             bill.InvoiceEBillOutpatientData.PatientCategoryCode = o.W_BRLBDM;
             bill.InvoiceEBillOutpatientData.PatientNo = o.W_JZLSH;
             bill.InvoiceEBillOutpatientData.PatientId = o.W_BRID;

@@ -12,7 +12,6 @@ using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Interface.Busi.WinService.Bridge;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
@@ -24,7 +23,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
     /// <summary>
     /// 开票插件模块
     /// </summary>
-    public class HljElectronicInvoicePlug : InvoiceBase
+    public partial class HljElectronicInvoicePlug : InvoiceBase
     {
         /// <summary>调用医院发票信息接口开票返回开票信息</summary>
         /// <param name="invoice"></param>
@@ -59,7 +58,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             req.Payer = billInfo.PAYERNAME;
             // TOTALDATE is sent as a 14-digit year-to-second string in yyyyMMddHHmmss form;
             // INSDATE below uses the same format.
-            req.BusDateTime = DateTimeUtil.StrToDateTime(billInfo.TOTALDATE?.ToString()).ToString("yyyyMMddHHmmss");
+            req.BusDateTime = DateTimeUtil.GetDateTime(billInfo.TOTALDATE?.ToString()).ToString("yyyyMMddHHmmss");
             req.PlaceCode = placeCode;
             req.Payee = billInfo.BILLUSERNAME;
             req.Drawee = billInfo.DRAWEE;
@@ -68,13 +67,13 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             req.IdCardNo = billInfo.IDCARDNO;
             req.CardType = "A";
             req.CardNo = billInfo.MCARD;
-            req.Amt = NumberUtil.StrToDecimalOrZeroAndSeparatorConvert(billInfo.TOTALAMOUNT);
-            req.OwnAcBalance = NumberUtil.StrToDecimalOrZeroAndSeparatorConvert(billInfo.OWNAMOUNT);
+            req.Amt = NumberUtil.ToDecimal(billInfo.TOTALAMOUNT);
+            req.OwnAcBalance = NumberUtil.ToDecimal(billInfo.OWNAMOUNT);
             // The category name is looked up from MTYPE, while CategoryCode sends the raw MTYPE
             // value.
-            req.Category = HisUtils.GetMTypeName(billInfo.MTYPE?.ToString());
+            req.Category = HisUtils.FindMedicalTypeName(billInfo.MTYPE?.ToString());
             req.CategoryCode = billInfo.MTYPE;
-            req.InHospitalDate = DateTimeUtil.StrToDateTime(billInfo.INSDATE?.ToString()).ToString("yyyyMMddHHmmss");
+            req.InHospitalDate = DateTimeUtil.GetDateTime(billInfo.INSDATE?.ToString()).ToString("yyyyMMddHHmmss");
             req.HospitalNo = billInfo.ZYNO;
                 req.VisitNo = billInfo.INSNO;
                 req.PatientId = billInfo.PATID;
@@ -85,7 +84,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             List<PayChannelDetail> reqPayChannelDetailsList = new List<PayChannelDetail>();
             // The single self-pay channel carries the whole TOTALAMOUNT, parsed the same way as
             // Amt, so the channel total always equals the voucher amount.
-            PayChannelDetail payChannelDetail = new PayChannelDetail { PayChannelCodeEnum = MEBPayChannelEnum.SelfMoney, PayChannelValue = NumberUtil.StrToDecimalOrZeroAndSeparatorConvert(billInfo.TOTALAMOUNT) };
+            PayChannelDetail payChannelDetail = new PayChannelDetail { PayChannelCodeEnum = MEBPayChannelEnum.XianJin, PayChannelValue = NumberUtil.ToDecimal(billInfo.TOTALAMOUNT) };
             reqPayChannelDetailsList.Add(payChannelDetail);
             req.PayChannelDetail = reqPayChannelDetailsList;
             req.AccountName = "";

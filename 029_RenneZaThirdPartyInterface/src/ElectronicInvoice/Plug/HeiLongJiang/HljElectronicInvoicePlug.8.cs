@@ -4,9 +4,7 @@ using System.Dynamic;
 using System.Linq;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.ThirdParty.Api.DynamicLinkLibrary;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Api.MedicalEleBill.Enum;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang

@@ -1,21 +1,8 @@
 using RenneZa.Common.Util;
-using RenneZa.Controls.Toast;
-using RenneZa.His.Common.Common;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.Patinets.Business.Reg;
-using RenneZa.His.Common.WebServices.Common;
-using RenneZa.His.Common.WebServices.IEntity;
-using RenneZa.Model.DrugsDispending;
-using RenneZa.ThirdParty.Api.MedicalEleBill.Api;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Entity.HeiLongJiang.Param;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using System.Collections.Generic;
 using RenneZa.Common;
-using RenneZa.His.DbModels;
-using RenneZa.His.Models.ViewModel.Charge;
-using RenneZa.Service;
-using RenneZa.ThirdParty.Api.ElectronicInvoice.HeiLongJiang.Api;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
 {
@@ -44,7 +31,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
                 l.ListDetailNo = detail.VISITDETAIL_CODE;
                 // ToString is called on the dynamic value, so a null charge code or spec throws
                 // here rather than passing null on.
-                l.ChargeCode = GetMedicareChargeCode(detail.MZ_CHARGE_CODE.ToString(), mzOrZy);
+                l.ChargeCode = GetChargeCode(detail.MZ_CHARGE_CODE.ToString(), mzOrZy);
                 l.ChargeName = detail.MZ_CHARGE_NAME;
                 l.PrescribeCode = detail.MZ_PRESCRIBLES_CODE;
                 l.ListTypeCode = detail.DISCIPLINE_KIND_CODE;
@@ -52,7 +39,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
                 l.Code = detail.YBSTD_CODE;
                 l.Name = detail.YBSTD_NAME;
                 l.Form = detail.PHARMACEUTICAL_FORM_CODE;
-                l.Specification = GetValue(detail.YBSTD_SPEC.ToString(), 20);
+                l.Specification = SubSpecification(detail.YBSTD_SPEC.ToString(), 20);
                 l.Unit = detail.YBSTD_QTY_UNIT;
                 l.Std = NumberUtil.ToDecimal(detail.MZ_CHARGE_STEP_PRICE);
                 l.Number = NumberUtil.ToDecimal(detail.MZ_PRESDETAIL_CNT);

@@ -2,9 +2,7 @@ using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Data;
-using RenneZa.Api.Third.HeiLongJiang;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Busi.BusiUtil;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Invoice;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.Invoice;
@@ -51,16 +49,16 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang {
             req.TicketData.PayerTel = billData.telphone;        //付款方联系电话 
             // The bill time is parsed and then re-formatted as yyyyMMdd, e.g. a time on 5 March
             // 2024 becomes "20240305".
-            req.TicketData.Date = DateTimeUtil.ConverStringToDateTime(billData.billtime?.ToString()).ToString("yyyyMMdd");     //开票日期 
+            req.TicketData.Date = DateTimeUtil.GetDateTime(billData.billtime?.ToString()).ToString("yyyyMMdd");     //开票日期 
             req.TicketData.Author = billData.usrname;     //开票人
             req.TicketData.BillCode = mzBillCode;    //票据分类编码
-            req.TicketData.TotalAmt = NumberUtil.GetDecimal(billData.actpaymny);    //汇总总金额 
+            req.TicketData.TotalAmt = NumberUtil.ToDecimal(billData.actpaymny);    //汇总总金额 
             // Kept equal to TotalAmt, both read from actpaymny, so the instance copy matches what
             // was sent.
-            this.toatalAmt = NumberUtil.GetDecimal(billData.actpaymny);
+            this.toatalAmt = NumberUtil.ToDecimal(billData.actpaymny);
             req.TicketData.RecMode = "1";      //开票方式  0是收款，1付款，不填默认是1
             req.TicketData.Memo = billData.otherpaymny;       //备注 
-            req.TicketData.ExtendInfos = G6Ticket(billData);  //代表人身份证件类型为例：如果发票内容中含有我的姓名，我想在发票中除了输入体现姓名外，还想输入身份证号，那么这个时候我就要新增一个字段叫身份证号，表达式：ExtendInfos=[{ name:"身份证号",content:"身份证号号码"}]
+            req.TicketData.ExtendInfos = GetMzExtendInfos(billData);  //代表人身份证件类型为例：如果发票内容中含有我的姓名，我想在发票中除了输入体现姓名外，还想输入身份证号，那么这个时候我就要新增一个字段叫身份证号，表达式：ExtendInfos=[{ name:"身份证号",content:"身份证号号码"}]
             req.TicketData.NoticeInfos = null; //通知公告信息
             req.TicketData.ItemDetails = GetChargeDetail(fees, 1);      //项目明细
             req.TicketData.AssistInfos = null;            //辅助信息

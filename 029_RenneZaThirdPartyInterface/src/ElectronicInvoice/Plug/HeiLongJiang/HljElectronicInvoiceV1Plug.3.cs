@@ -44,7 +44,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             req.WriteoffReason = invoice.Reason;//发票作废原因:1操作失误2发票丢失3被税务征收4发票内容不全或填写错误5客户要求退货6发票毁坏9其他
             
             // The request is logged before the call, so it is on record even if Execute throws.
-            BiiLogger.Log(ID, "发票作废入参", req.GetParam(), "");
+            BiiLogger.Log(ID, "发票作废入参", req.GetParam("json"), "");
             var result = new DefaultWdBSTABClient(appId, appkey, url, agencyCode, regionCode).Execute(req);
             // Logged before the success check, so refused calls are recorded too.
             BiiLogger.Log(ID, "发票作废出参", result.ReqBody, result.ResBody);
@@ -85,7 +85,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             req.BillNo = invoice.InvoiceTable.No;//发票号码
             req.SourceType = "2";//票样类型:1POS打印2A4版
             try{
-                BiiLogger.Log(ID, "发票下载入参", req.GetParam(), "");
+                BiiLogger.Log(ID, "发票下载入参", req.GetParam("json"), "");
                 var result = new DefaultWdBSTABClient(appId, appkey, url, agencyCode, regionCode).Execute(req);
                 BiiLogger.Log(ID, "发票下载出参", result.ReqBody, result.ResBody);
                 if (!result.Success)

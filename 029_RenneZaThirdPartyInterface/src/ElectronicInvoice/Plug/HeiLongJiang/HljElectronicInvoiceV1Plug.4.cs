@@ -54,7 +54,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             request.TicketData.PayerTel = jiesuanInfo.TelNo;
             // A null endTime passes a null string into the timestamp conversion instead of failing
             // here.
-            request.TicketData.Date = DateTimeUtil.DateTimeToTimeStamp(jiesuanInfo.endTime?.ToString()).ToString();
+            request.TicketData.Date = DateTimeUtil.DateTimeToLongTimeStamp(DateTimeUtil.GetDateTime(jiesuanInfo.endTime?.ToString())).ToString();
             request.TicketData.Author = jiesuanInfo.Master;
             request.TicketData.BillCode = zyBillCode;
             request.TicketData.TotalAmt = NumberUtil.ToDecimal(jiesuanInfo.payMoney);
@@ -63,7 +63,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             toatalAmt = NumberUtil.ToDecimal(jiesuanInfo.payMoney);
             request.TicketData.RecMode = "1";
             request.TicketData.Memo = jiesuanInfo.eledNote;
-            request.TicketData.ExtendInfos = GetZyExtendInfo(jiesuanInfo);
+            request.TicketData.ExtendInfos = GetZyExtendInfos(jiesuanInfo);
             request.TicketData.NoticeInfos = null;
             request.TicketData.ItemDetails = GetChargeDetail(mxInfo, 2);
             request.TicketData.AssistInfos = null;
@@ -72,12 +72,12 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             InvoiceTable yonghu = new InvoiceTable();
             // The request is logged before sending, so the payload stays recorded even if Execute
             // throws.
-            BiiLogger.Log(this.ID, "医院端开具发票接口：参数", JsonConvert.SerializeObject(request), "");
+            BiiLogger.Log(ID, "医院端开具发票接口：参数", JsonConvert.SerializeObject(request), "");
             BelviVexBSNTABInvoiceEIssueDoResponse response = ((IEltaLia)new DefaultWdBSTABClient(appId, appkey, url, agencyCode, regionCode)).Execute(request);
             // The request and response bodies are logged before Success is checked, so failed
             // calls keep both bodies; a null response would throw here instead of reaching the
             // check.
-            BiiLogger.Log(this.ID, "医院端开具发票接口：请求结果", response.ReqBody, response.ResBody);
+            BiiLogger.Log(ID, "医院端开具发票接口：请求结果", response.ReqBody, response.ResBody);
             if (!response.Success)
             {
                 throw new Exception(string.Format("发票生成失败，错误信息：[{0}]{1}", response.ErrorCode, response.ErrMsg));

@@ -11,10 +11,10 @@ using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Invalidate;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.Invalidate;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.StatusQuery;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Response.StatusQuery;
-using RenneZa.ThirdParty.Interface.Payment.Interface;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
 {
+    using His = RenneZa.His.Common.His;
     public partial class HljElectronicInvoiceV1Plug : InvoiceBase
     {
         #region "BSNTABInvoiceWriteOffDoExecute 住院作废"

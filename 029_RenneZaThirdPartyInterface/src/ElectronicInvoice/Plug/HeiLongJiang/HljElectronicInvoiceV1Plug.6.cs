@@ -6,18 +6,9 @@ using RenneZa.Api.V2;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.Service.Client;
-using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.InterFace;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Models;
-using RenneZa.ThirdParty.Interface.Models;
-using RenneZa.ThirdParty.Interface.Models.Domain;
-using RenneZa.Common.Enums;
-using RenneZa.Common.Log;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Text;
-using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain.BSOperatorInvoice;
 using RenneZa.ThirdParty.Api;
 using RenneZa.Controls;
 #endregion
@@ -98,7 +89,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             // The argument is dynamic, so this call and the ToString(format) on its result are
             // bound at run time. TTL carries the Zyjssj value re-formatted as "yyyy-MM-dd
             // HH:mm:ss", while the ZYJSSJ entry above stays blank.
-            infoItem.InfoValue = DateTimeUtil.Get_yyyy_MM_dd_HH_mm_ss_Date(settlement.Zyjssj?.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+            infoItem.InfoValue = DateTimeUtil.GetDateTime(settlement.Zyjssj?.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
             list.Add(infoItem);
             infoItem = new ExtendInfo();
             infoItem.InfoName = "KH";

@@ -4,11 +4,7 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain;
-using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Application;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Domain;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Infrastructure;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Util;
 using RenneZa.His.Common;
 using RenneZa.Common;
 
@@ -99,8 +95,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             extendInfo = new ExtendInfo();
             extendInfo.InfoName = "其他费用";
             // Unlike the other entries, this value goes through a string into
-            // HisUtils.TryToDecimal; the ?. passes null instead of throwing when Qtsfje is null.
-            extendInfo.InfoValue = HisUtils.TryToDecimal(settlement.Qtsfje?.ToString());
+            // NumberUtil.ToDecimal; the ?. passes null instead of throwing when Qtsfje is null.
+            extendInfo.InfoValue = RenneZa.Common.Util.NumberUtil.ToDecimal(settlement.Qtsfje?.ToString()).ToString();
             extendInfos.Add(extendInfo);
 
             return extendInfos;

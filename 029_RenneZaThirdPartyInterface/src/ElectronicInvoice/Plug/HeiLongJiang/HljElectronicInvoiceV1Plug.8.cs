@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenneZa.ThirdParty.Api.NonTaxAndBill;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain;
 using RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
@@ -9,9 +8,6 @@ using RenneZa.His.Models;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.Common.Util;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Dao.HIS.Interface;
-using RenneZa.ThirdParty.Api.YiBao;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.ChiFeng.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.Fragments;
 
@@ -27,11 +23,11 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             foreach (var i in detailList)
             {
                 ItemDetail t = new ItemDetail();
-                t.ItemCode = this.GetItemsCode(i.FEEITEM_CODE.ToString(), mzOrZy);
+                t.ItemCode = this.GetChargeCode(i.FEEITEM_CODE.ToString(), mzOrZy);
                 t.Unit = "次";
                 // Each charge is rounded before it is summed, so any leftover rounding ends up in
                 // the balancing line.
-                t.Amt = RenneZa.Common.Util.NumberUtil.Round(i.TOTAL_AMOUNT);
+                t.Amt = RenneZa.Common.Util.NumberUtil.GetAmount(i.TOTAL_AMOUNT);
                 items.Add(t);
             }
 
@@ -120,8 +116,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             // A value of 1 picks the clinic printer. Any other value picks the inpatient printer.
             // Both default to an empty name.
             var PrinterName = mzOrZy == 1 ?
-             RenneZa.His.Common.Util.HisConfiguration.GetConfig<string>(His.SystemParams.ParamsSet.CLINIC_INVOICE_PRINTNAME, "")
-             : RenneZa.His.Common.Util.HisConfiguration.GetConfig<string>(His.SystemParams.ParamsSet.INVOICE_PRINTNAME, "");
+             RenneZa.His.Common.Util.HisConfiguration.GetConfig("门诊发票打印机", "")
+             : RenneZa.His.Common.Util.HisConfiguration.GetConfig("住院发票打印机", "");
             if (isShowPreview)
             {
                 ImageShowPrintFgm imageShowPrintFgm = new ImageShowPrintFgm(base64Img, PrinterName);
@@ -147,7 +143,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
                     System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms);
                     bitmap.Save(path1);
                 }
-                PrintServiceUtil.Install(PrinterName).StartPrint(System.Drawing.Image.FromFile(path1), "1");
+                RenneZa.His.Common.PrintServiceUtil.Install(PrinterName).StartPrint(System.Drawing.Image.FromFile(path1), "1");
             }
             
         }

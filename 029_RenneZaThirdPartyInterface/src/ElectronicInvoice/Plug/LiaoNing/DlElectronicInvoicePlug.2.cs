@@ -6,7 +6,6 @@ using System.Linq;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.Service.Client;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
@@ -39,7 +38,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             }
             // The next invoice number comes from the HIS service and is raised to at least 6000000
             // when lower or unparsable.
-            int sxh = NumberUtil.ToInt(ServiceRequestV2.Get("HisService").RequestOne<string>("GetDlElectronicInvoiceNo").Result);
+            int sxh = NumberUtil.ToInt(Renneza.Service.Client.ServiceRequestV2.Get("HisService").RequestOne<string>("GetDlElectronicInvoiceNo").Result);
             if (sxh < 6000000)
             {
                 sxh = 6000000;
@@ -48,7 +47,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             List<sfxx_mx> detailList = GetListDetai(list, 1, sxh);
             // One summary row per item group, all sharing the same number; JE sums price times
             // quantity, e.g. details 10×2 and 5×1 under one item give 25.
-            var xmJeInfoArr = detailList.GroupBy(e => e.XM).Select(e => new { XM1 = e.Key, JE = e.Sum(n => n.DJ * n.SL) }).ToList();
+            var xmJeInfoArr = detailList.GroupBy(e => e.XM1).Select(e => new { XM1 = e.Key, JE = e.Sum(n => n.DJ * n.SL) }).ToList();
             List<sfxx> mainList = new List<sfxx>();
             foreach (var item in xmJeInfoArr)
             {
@@ -56,7 +55,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 main.SXH = sxh;
                 main.YWLSH = busNo;
                 main.SFXM = item.XM1;
-                DateTime djsj = (DateTime)DateTimeUtil.ToDateTime(caseInfo.DjSj);
+                DateTime djsj = (DateTime)DateTimeUtil.GetDateTime(caseInfo.DjSj);
                 main.YY = djsj.Year;
                 main.MM = djsj.Month;
                 main.RI = djsj.Day;
@@ -72,7 +71,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 main.JFFS = "";
                 main.SKR = (string)caseInfo.OperStaff;
                 main.KPR = RenneZa.His.Common.His.his.UserName;
-                main.BZ = (string)GetPayWay(caseInfo);
+                main.BZ = (string)GetMzExtendInfos(caseInfo);
                 main.DWBM = this.placeCode;
                 main.CZBS = "120";
                 main.JFRQ = djsj.ToString("yyyy-MM-dd HH:mm:ss");

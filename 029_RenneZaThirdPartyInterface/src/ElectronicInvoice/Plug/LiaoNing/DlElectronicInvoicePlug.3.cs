@@ -3,15 +3,9 @@ using System.Linq;
 using System.Text;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.Controls;
-using RenneZa.Model.ViewModel.ElectronicInvoiceViewModel.ViewModel;
-using RenneZa.Model.ViewModel.BasicDictionary.ViewModel;
-using RenneZa.Model.Local;
 using Renneza.Service.Client;
 using RenneZa.His.Common;
-using RenneZa.Model.ViewModel.Emr.Print.ViewModel;
-using RenneZa.Model.ViewModel.EmrMongoDB.ViewModel;
 using RenneZa.Common.Util;
-using RenneZa.Model.ViewModel.Emr.Sis.ViewModel;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
 {
@@ -23,10 +17,9 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
         /// </summary>
         private string GetMzExtendInfos(dynamic settlement)
         {
-            // The ?. keeps a null member from throwing on ToString; the value still goes through
-            // GetStringValue before it is appended.
-            var extendInfos = HisUtils.GetStringValue(settlement.extendInfos?.ToString());
-            var yllxdm = HisUtils.GetStringValue(settlement.yllxdm?.ToString());
+            // The ?. keeps a null member from throwing on ToString; a null value is appended as "".
+            var extendInfos = settlement.extendInfos?.ToString() ?? "";
+            var yllxdm = settlement.yllxdm?.ToString() ?? "";
             var zffsdm = settlement.zffsdm;
 
             string text = "";
@@ -85,7 +78,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 .Append(extendInfos).Append("]]></extend>")
                 .Append(yllxdm).Append("]]></extend>").Append("]]></extend>").Append("]]></extend>")
                 .Append(settlement.fyfl + "").Append("]]></extend>")
-                .Append(NumberUtil.Subtract(settlement.sureAmt, settlement.fycount))
+                .Append((NumberUtil.ToDecimal(settlement.sureAmt) - NumberUtil.ToDecimal(settlement.fycount)))
                 .Append("]]></extend>").Append("]]></extend>").Append("]]></extend>").Append("]]></extend>")
                 .Append("]]></extend>").Append("]]></extend>").Append("]]></extend>").Append("]]></extend>")
                 .Append(settlement.otherPayway).Append("]]></extend>").Append("]]></extend>")

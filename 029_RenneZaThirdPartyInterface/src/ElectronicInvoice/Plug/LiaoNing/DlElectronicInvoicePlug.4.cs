@@ -30,8 +30,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 {
                     SXH = iSXH,
                     XMBM = (string)item.ITEM_CODE.ToString(),
-                    XMMC = GetSubStr(item.ITEM_NAME?.ToString(), 30),
-                    GG = GetSubStr(item.SPECS?.ToString(), 30),
+                    XMMC = SubString(item.ITEM_NAME?.ToString(), 30),
+                    GG = SubString(item.SPECS?.ToString(), 30),
                     JLDW = (string)item.UNIT.ToString(),
                     DJ = NumberUtil.ToDecimal(item.PRICE),
                     SL = NumberUtil.ToDecimal(item.SL),

@@ -8,7 +8,6 @@ using RenneZa.His.Common;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Util;
 using SqlSugar;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
@@ -33,8 +32,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 throw new Exception("获取结算数据失败！");
             }
 
-            dynamic jsData = resultJsData.One("JS", true);
-            List<dynamic> jsMxData = resultJsData.List("JSMX", true);
+            dynamic jsData = resultJsData.One<dynamic>("JS", true);
+            List<dynamic> jsMxData = resultJsData.List<dynamic>("JSMX", true);
             // A missing settlement or detail set stops the invoice before any sequence number is
             // taken.
             if (jsData == null || jsMxData == null)
@@ -51,7 +50,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             // The sequence number is taken only after the duplicate check, so a rejected business
             // number does not use one up. Every header row shares this one value, and it is
             // returned as both batch code and invoice number.
-            int sxh = NumberUtil.ToInt(ServiceRequestV2.Get("商业电脑发票流水号").RequestOne<string>("NEXT", "SKEY").Result);
+            int sxh = NumberUtil.ToInt(ServiceRequestV2.Get("商业电脑发票流水号").Arg("key", "SKEY").RequestOne<string>("NEXT").Result);
             // Values below 6000000 are raised to it. For example, 1234 becomes 6000000, while
             // 6000001 is kept as is.
             if (sxh < 6000000)
@@ -62,7 +61,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             List<sfxx_mx> mtmList = GetListDetai(jsMxData, 2, sxh);
             //按项目累计合并金额
             var temp = mtmList
-                    .GroupBy(x => x.XM)
+                    .GroupBy(x => x.XM1)
                     .Select(x => new
                     {
                         //以分组的元素构造成员
@@ -77,7 +76,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 his.SXH = sxh;
                 his.YWLSH = busNo;
                 his.SFXM = dynamicInvoice.XM1;
-                DateTime temptime = DateTimeUtil.GetServerTime();
+                DateTime temptime = HisUtils.GetServerTime().Result;
                 his.YY = temptime.Year;
                 his.MM = temptime.Month;
                 his.RI = temptime.Day;
@@ -98,7 +97,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 his.JFFS = "";
                 his.SKR = jsData.WJD;
                 his.KPR = RenneZa.His.Common.His.his.UserName;
-                his.BZ = RenneZaString.Get(jsData, "BZ");
+                his.BZ = Renneza.Service.Client.Data.DataUtil.DynamicValueByKey(jsData, "BZ");
                 his.DWBM = this.placeCode;
 
                 // This matches the Status "2" set on the returned invoice.

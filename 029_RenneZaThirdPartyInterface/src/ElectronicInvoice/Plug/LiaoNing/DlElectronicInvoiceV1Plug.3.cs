@@ -3,11 +3,7 @@ using RenneZa.Common.Util;
 using System;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Common;
-using RenneZa.HisModel;
-using RenneZa.Model.Businesses;
 using RenneZa.His.Models;
-using RenneZa.HisModel.DataTable;
-using RenneZa.His.Models.Businesses;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
@@ -16,18 +12,10 @@ using RenneZa.ThirdParty.Api.MedicalEleBill.Response;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Request;
 using RenneZa.ThirdParty.Interface.Utils;
 using Newtonsoft.Json;
-using RenneZa.ThirdParty.Api.Enum;
-using RenneZa.ThirdParty.Api.Domain;
-using RenneZa.ThirdParty.Interface.Enum;
 using RenneZa.ThirdParty.Api.Util;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
-using RenneZa.Node.Core.Request.YiBao;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
-using RenneZa.ThirdParty.Api.Request;
-using RenneZa.ThirdParty.Api.Response;
-using RenneZa.BribeFen.Attributes;
-using RenneZa.Node.Core.Utilis;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
 using Renneza.Service.Client;
 
@@ -81,7 +69,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
 
             #region "基本信息"
             invoiceData.BusNo = JIESUAN_C.JIESUANZY_IP; //就诊号
-            invoiceData.BusTypeData = MEBBusTypeEnum.Inp;
+            invoiceData.BusTypeData = MEBBusTypeEnum.ZhuYuan;
             invoiceData.Payer = JIESUAN_C.YONGHUXM_C; //付款人
             // Formatted down to the millisecond, giving 17 digits from year to milliseconds.
             invoiceData.BusDateTime = DateTimeUtil.GetDateTime(JIESUAN_C.PRINT_DATE).ToString("yyyyMMddHHmmssfff"); //开票时间
@@ -91,9 +79,9 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             invoiceData.Checker = JIESUAN_C.Checker;
             // Math.Round on decimal rounds half to even by default, so 12.345 becomes 12.34 and
             // 12.355 becomes 12.36. Every amount below is rounded the same way.
-            invoiceData.TotalAmt = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.ZFY_XIAOJI), 2);
+            invoiceData.TotalAmt = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.ZFY_XIAOJI), 2);
             // toatalAmt is given the same rounded total that is sent as TotalAmt.
-            toatalAmt = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.ZFY_XIAOJI), 2);
+            toatalAmt = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.ZFY_XIAOJI), 2);
             // The \n puts JIESUAN_NO on its own line, above the fixed fee note.
             invoiceData.Remark = string.Format("本机构科室ID{0}\n截止开票时医疗费总额（不含个人支付部分）；个人支付", JIESUAN_C.JIESUAN_NO);
             invoiceData.AlipayCode = JIESUAN_C.AlipayCode;
@@ -136,22 +124,22 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             // This is set to an empty list, not left null, so the request always carries the
             // voucher collection.
             invoiceData.PayMentVoucherData = new List<PayMentVoucher>();
-            invoiceData.AccountPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.ZHFY_XIAOJI), 2); //总账户支付
-            invoiceData.FundPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.JJZF_XIAOJI), 2);   //统筹基金支付
-            invoiceData.OtherfundPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.GWY_XIAOJI), 2); //其他基金支付
-            invoiceData.OwnPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.XJZF_XIAOJI), 2);  //现金支付
-            invoiceData.SelfConceitedAmt = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.ZICXX_XIAOJI), 2);
-            invoiceData.SelfPayAmt = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.SelfPayAmt), 2); //个人自付金额
-            invoiceData.SelfCashPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.SelfCashPay), 2);  //个人现金自付小计（由选医疗机构填写）
-            invoiceData.CashPay = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.CashPay), 2);  //机构现金支付金额	（根据登记管理的机构基本信息确认）
-            invoiceData.CashRecharge = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.CashRecharge), 2);  //现金充值金额
-            invoiceData.CashRefund = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.CashRefund), 2);  //现金退费金额(患者取药/取款退出金额、医疗中使用现金的退款)
-            invoiceData.OwnAcBalance = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.ZHZF_XIAOJI), 2);  //个人账户余额	（医疗机构出示的电子医疗账户余额）
-            invoiceData.ReimbursementAmt = Math.Round(NumberUtil.GetDecimal(JIESUAN_C.BAOXIAO_XIAOJI), 2);  //报销金额（扣除个人影响后医保报销金额）
+            invoiceData.AccountPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.ZHFY_XIAOJI), 2); //总账户支付
+            invoiceData.FundPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.JJZF_XIAOJI), 2);   //统筹基金支付
+            invoiceData.OtherfundPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.GWY_XIAOJI), 2); //其他基金支付
+            invoiceData.OwnPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.XJZF_XIAOJI), 2);  //现金支付
+            invoiceData.SelfConceitedAmt = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.ZICXX_XIAOJI), 2);
+            invoiceData.SelfPayAmt = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.SelfPayAmt), 2); //个人自付金额
+            invoiceData.SelfCashPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.SelfCashPay), 2);  //个人现金自付小计（由选医疗机构填写）
+            invoiceData.CashPay = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.CashPay), 2);  //机构现金支付金额	（根据登记管理的机构基本信息确认）
+            invoiceData.CashRecharge = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.CashRecharge), 2);  //现金充值金额
+            invoiceData.CashRefund = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.CashRefund), 2);  //现金退费金额(患者取药/取款退出金额、医疗中使用现金的退款)
+            invoiceData.OwnAcBalance = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.ZHZF_XIAOJI), 2);  //个人账户余额	（医疗机构出示的电子医疗账户余额）
+            invoiceData.ReimbursementAmt = Math.Round(NumberUtil.ToDecimal(JIESUAN_C.BAOXIAO_XIAOJI), 2);  //报销金额（扣除个人影响后医保报销金额）
             invoiceData.BalancedNumber = JIESUAN_C.BalancedNumber; //平衡单号
             invoiceData.OtherMedicalListData = null;
             // Unlike the amounts above, these two values are passed in unrounded.
-            invoiceData.PayChannelDetailData = GetPayChannelDetail(NumberUtil.GetDecimal(JIESUAN_C.BAOXIAO_XIAOJI), NumberUtil.GetDecimal(JIESUAN_C.XJZF_XIAOJI), JIESUAN_C.PayType?.ToString());  //支付渠道详情
+            invoiceData.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToDecimal(JIESUAN_C.BAOXIAO_XIAOJI), NumberUtil.ToDecimal(JIESUAN_C.XJZF_XIAOJI), JIESUAN_C.PayType?.ToString());  //支付渠道详情
             invoiceData.EBillRelateNo = JIESUAN_C.EBillRelateNo;
             invoiceData.IsArrears = JIESUAN_C.SfQiannf; //是否欠费
             invoiceData.ArrearsReason = JIESUAN_C.QForResult;

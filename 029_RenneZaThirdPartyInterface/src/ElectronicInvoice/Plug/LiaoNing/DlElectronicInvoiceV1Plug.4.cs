@@ -9,10 +9,7 @@ using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.Utils;
-using RenneZa.His.YiBao;
 using RenneZa.His.Common.Util;
-using RenneZa.BribeFen.Util;
-using RenneZa.ThirdParty.Api.Ident.Domain;
 using System.Runtime.CompilerServices;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
@@ -66,8 +63,8 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             {
                 var chargeDetailmodel = new ChargeDetail
                 {
-                    ChargeCode = Conver(row.ITEM_CODE.ToString(), mzOrZy),
-                    ChargeName = ConverName(row.ITEM_CODE.ToString(), mzOrZy),
+                    ChargeCode = GetChargeCode(row.ITEM_CODE.ToString(), mzOrZy),
+                    ChargeName = GetChargeName(row.ITEM_CODE.ToString(), mzOrZy),
                     Unit = "项",
                     Amt = NumberUtil.ToDecimal(row.COST),
                     Remark = row.MEMO,

@@ -1,13 +1,9 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using RenneZa;
-using RenneZa.Common.Tools;
 using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
-using RenneZa.ThirdParty.Common;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-using RenneZa.ThirdParty.Interface.MedicalEleBill;
-using YIBaoApi;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
 {

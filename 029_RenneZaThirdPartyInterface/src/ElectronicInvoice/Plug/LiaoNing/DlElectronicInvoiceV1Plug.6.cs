@@ -2,7 +2,6 @@ using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
 using SqlSugar;
 using Newtonsoft.Json;
 using RenneZa.Api;
-using RenneZa.ThirdParty.Interface.Common;
 using System.Data.SqlTypes;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing

@@ -4,14 +4,7 @@ using RenneZa.ThirdParty.Api.MedicalEleBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.Domain;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-using RenneZa.Common.UI.ChargeCenterJLDRMH;
-using RenneZa.ThirdParty.Interface.YiBao.DlYiBaoService;
-using RenneZa.Common.ControlUtil;
-using RenneZa.ThirdParty.Interface.YiBao;
 using RenneZa.Common.Util;
-using RenneZa.Common.Abstracts;
-using RenneZa.Common.ComParam;
-using RenneZa.ThirdParty.Interface.YiBao.DlInPlugBase.Model.商品.请求;
 using System.Runtime;
 
 
@@ -48,21 +41,21 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 listDetails.Add(new ListDetail()
                 {
                     ListDetailNo = s.ListDetailNo,
-                    ChargeCode = GetChargItemCode(s.ChargeItemID.ToString(), mzOrZy),
-                    ChargeName = GetChargItemName(s.ChargeItemID.ToString(), mzOrZy),
+                    ChargeCode = GetChargeCode(s.ChargeItemID.ToString(), mzOrZy),
+                    ChargeName = GetChargeName(s.ChargeItemID.ToString(), mzOrZy),
                     PrescribeCode = s.PrescriptionID,
                     ListTypeCode = s.ListTypeCode,
                     ListTypeName = s.ListTypeName,
                     Code = s.ItemID,
                     Name = s.ItemName,
                     Form = s.HisDrugForm,
-                    Specification = CutString(s.Spec?.ToString(), 20),
+                    Specification = SubSpecification(s.Spec?.ToString(), 20),
                     Unit = s.Unit,
-                    Std = NumberUtil.SetDecial(s.Price),
-                    Number = NumberUtil.SetDecial(s.Amount),
-                    Amt = NumberUtil.SetDecial(s.TotAmount),
-                    SelfAmt = NumberUtil.SetDecial(s.BusAmount, 0),
-                    Remark = mzOrZy == 1 ? string.Format("{0}%", NumberUtil.SetDecial(s.MzSelfRatio, 0) * 100) : string.Format("{0}%", NumberUtil.SetDecial(s.ZySelfRatio, 0) * 100),
+                    Std = NumberUtil.ToDecimal(s.Price),
+                    Number = NumberUtil.ToDecimal(s.Amount),
+                    Amt = NumberUtil.ToDecimal(s.TotAmount),
+                    SelfAmt = NumberUtil.ToDecimal(s.BusAmount, 0),
+                    Remark = mzOrZy == 1 ? string.Format("{0}%", NumberUtil.ToDecimal(s.MzSelfRatio, 0) * 100) : string.Format("{0}%", NumberUtil.ToDecimal(s.ZySelfRatio, 0) * 100),
                     Chrgtype = s.Chrgtype,// 费用类型              
                     SortNo = i
                 });

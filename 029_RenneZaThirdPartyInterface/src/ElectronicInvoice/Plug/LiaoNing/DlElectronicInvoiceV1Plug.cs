@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Interface;
-using RenneZa.ThirdParty.Interface.Entity;
 using RenneZa.Common.Util;
 using RenneZa.ThirdParty.Interface.Utils;
 using System.Windows.Controls;
@@ -15,7 +14,6 @@ using RenneZa.ThirdParty.Api.MedicalEleBill.Domain.EBill;
 using RenneZa.ThirdParty.Api.MedicalEleBill.CusEnums;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Dao;
 using RenneZa.His.Common;
-using RenneZa.Controls.Utils;
 using Newtonsoft.Json.Linq;
 
 namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
@@ -59,11 +57,11 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             //h3/单据唯一编号/S/20
             request.InvoiceEBillOutpatientData.BusNo = jsInfo.JsJsh;
             //h3/单据类型/N
-            request.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.OUTPAT;
+            request.InvoiceEBillOutpatientData.BusTypeData = MEBBusTypeEnum.MenZhen;
             //h3/结算人员姓名/S/40
             request.InvoiceEBillOutpatientData.Payer = jsInfo.JsName;
             //h3/结算日期/S/10
-            request.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.Parse(jsInfo.JsSj).ToString("yyyy-MM-dd");
+            request.InvoiceEBillOutpatientData.BusDateTime = DateTimeUtil.GetDateTime(jsInfo.JsSj).ToString("yyyy-MM-dd");
             //h3/开票方编码/S/30
             request.InvoiceEBillOutpatientData.PlaceCode = RenneZa.His.Common.His.his.FpTzh;
             //h3/开票人姓名/S/40
@@ -73,9 +71,9 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             //h3/复核人姓名/S/40
             request.InvoiceEBillOutpatientData.Checker = jsInfo.JsChecker;
             //h3/总金额/N
-            request.InvoiceEBillOutpatientData.TotalAmt = NumberUtil.ToNumber(jsInfo.JsZje);
+            request.InvoiceEBillOutpatientData.TotalAmt = NumberUtil.ToDecimal(jsInfo.JsZje);
             // The total is also kept in the toatalAmt field, with the same value as TotalAmt.
-            toatalAmt = NumberUtil.ToNumber(jsInfo.JsZje);
+            toatalAmt = NumberUtil.ToDecimal(jsInfo.JsZje);
             //h3/备注信息/S/400
             request.InvoiceEBillOutpatientData.Remark = string.Format("共{0}条医嘱费用", jsInfo.JsZs);
             request.InvoiceEBillOutpatientData.AlipayCode = jsInfo.JsAlipayCode;
@@ -99,7 +97,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             request.InvoiceEBillOutpatientData.MedicalInsuranceID = jsInfo.JsMedicalInsuranceID;
             request.InvoiceEBillOutpatientData.MedicalCareAreaCode = jsInfo.JsMedicalCareAreaCode;
             //h3/就诊日期/S
-            request.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.Parse(jsInfo.JsJzrq).ToString("yyyyMMdd");
+            request.InvoiceEBillOutpatientData.ConsultationDate = DateTimeUtil.GetDateTime(jsInfo.JsJzrq).ToString("yyyyMMdd");
             //h3/患者类别/S
             request.InvoiceEBillOutpatientData.PatientCategory = jsInfo.JsPatientSource;
             request.InvoiceEBillOutpatientData.PatientCategoryCode = jsInfo.JsPatientCategoryCode;
@@ -118,36 +116,36 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
             //h3/特殊病种名称/S/100
             request.InvoiceEBillOutpatientData.SpecialDiseasesName = jsInfo.JsSpecialDiseasesName;
             //h3/账户使用金额/N
-            request.InvoiceEBillOutpatientData.AccountPay = NumberUtil.ToNumber(jsInfo.JsYhzhzfje);
+            request.InvoiceEBillOutpatientData.AccountPay = NumberUtil.ToDecimal(jsInfo.JsYhzhzfje);
             //h3/其它基金使用金额/N
-            request.InvoiceEBillOutpatientData.OtherfundPay = NumberUtil.ToNumber(jsInfo.JsQtjjzfje);
+            request.InvoiceEBillOutpatientData.OtherfundPay = NumberUtil.ToDecimal(jsInfo.JsQtjjzfje);
             //h3/个人自负金额/N
-            request.InvoiceEBillOutpatientData.OwnPay = NumberUtil.ToNumber(jsInfo.JsGrzfje);
+            request.InvoiceEBillOutpatientData.OwnPay = NumberUtil.ToDecimal(jsInfo.JsGrzfje);
             //h3/自费金额/N
-            request.InvoiceEBillOutpatientData.SelfConceitedAmt = NumberUtil.ToNumber(jsInfo.JsZfje);
+            request.InvoiceEBillOutpatientData.SelfConceitedAmt = NumberUtil.ToDecimal(jsInfo.JsZfje);
             //h3/自付金额/N
-            request.InvoiceEBillOutpatientData.SelfPayAmt = NumberUtil.ToNumber(jsInfo.JsZffje);
+            request.InvoiceEBillOutpatientData.SelfPayAmt = NumberUtil.ToDecimal(jsInfo.JsZffje);
             //h3/现金支付金额/N
-            request.InvoiceEBillOutpatientData.SelfCashPay = NumberUtil.ToNumber(jsInfo.JsXjzfje);
+            request.InvoiceEBillOutpatientData.SelfCashPay = NumberUtil.ToDecimal(jsInfo.JsXjzfje);
             //h3/现金支付部分金额/N
-            request.InvoiceEBillOutpatientData.CashPay = NumberUtil.ToNumber(jsInfo.JsXjzffbjje);
+            request.InvoiceEBillOutpatientData.CashPay = NumberUtil.ToDecimal(jsInfo.JsXjzffbjje);
             //h3/账户充值金额/N
-            request.InvoiceEBillOutpatientData.CashRecharge = NumberUtil.ToNumber(jsInfo.JsXjcz);
+            request.InvoiceEBillOutpatientData.CashRecharge = NumberUtil.ToDecimal(jsInfo.JsXjcz);
             //h3/账户退款金额/N
-            request.InvoiceEBillOutpatientData.CashRefund = NumberUtil.ToNumber(jsInfo.JsXjthfbjje);
+            request.InvoiceEBillOutpatientData.CashRefund = NumberUtil.ToDecimal(jsInfo.JsXjthfbjje);
             //h3/账户余额/N
-            request.InvoiceEBillOutpatientData.OwnAcBalance = NumberUtil.ToNumber(jsInfo.JsZhye);
+            request.InvoiceEBillOutpatientData.OwnAcBalance = NumberUtil.ToDecimal(jsInfo.JsZhye);
             //h3/报销金额/N
-            request.InvoiceEBillOutpatientData.ReimbursementAmt = NumberUtil.ToNumber(jsInfo.JsBxje);
+            request.InvoiceEBillOutpatientData.ReimbursementAmt = NumberUtil.ToDecimal(jsInfo.JsBxje);
             //h3/结余编号/S/30
             request.InvoiceEBillOutpatientData.BalancedNumber = jsInfo.JsJybh;
             // The pay channel detail is built from the reimbursement amount, the paid amount and
             // the channel code. A null channel code is passed on as null rather than "null".
-            request.InvoiceEBillOutpatientData.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToNumber(jsInfo.JsBxje), NumberUtil.ToNumber(jsInfo.JsPayAmt), jsInfo.JsPayChannelCode?.ToString());
+            request.InvoiceEBillOutpatientData.PayChannelDetailData = GetPayChannelDetail(NumberUtil.ToDecimal(jsInfo.JsBxje), NumberUtil.ToDecimal(jsInfo.JsPayAmt), jsInfo.JsPayChannelCode?.ToString());
             //h3/EBill必填相关号/S/30
             request.InvoiceEBillOutpatientData.EBillRelateNo = jsInfo.JsEBillRelateNo;
             //h3/基金支付金额/N
-            request.InvoiceEBillOutpatientData.FundPay = Math.Round(NumberUtil.ToNumber(jsInfo.JsJjzfje), 2);
+            request.InvoiceEBillOutpatientData.FundPay = Math.Round(NumberUtil.ToDecimal(jsInfo.JsJjzfje), 2);
             //h3/项目分类明细
             request.InvoiceEBillOutpatientData.ChargeDetailData = GetChargeDetail(lstMx, 1);
             //h3/项目明细

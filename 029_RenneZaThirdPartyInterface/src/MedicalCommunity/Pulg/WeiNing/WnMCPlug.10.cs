@@ -1,10 +1,6 @@
 using System;
 using System.Windows;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.MC20200324;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.MC20200503;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.MC20200616;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.MC20200724;
 using RenneZa.ThirdParty.Interface.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
@@ -29,7 +25,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
             {
                 JBXX xml = new JBXX();
                 //代表病人基本信息 
-                xml = getJBXX(patientInfo, type, buzType);
+                xml = getPatientInfo(patientInfo, type, buzType);
                 XML = XmlHelper.Serialize<JBXX>(xml, false).RemoveXMLNamespaces();
             }
             catch (Exception e)

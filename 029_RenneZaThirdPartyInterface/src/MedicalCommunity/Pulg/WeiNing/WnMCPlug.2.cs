@@ -9,7 +9,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.BribeFen;
 using System.Windows;
-using RenneZa.BLL;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing;
 using RenneZa.Api.V2;
 using RenneZa.Controls;
@@ -39,12 +38,12 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                     LoginXML = XmlHelper.RemoveXMLNamespaces(XmlHelper.Serialize(getLoginInfo(), false));
                 }
 
-                string Check_ApplyInfo = getPatientInfoStr(patient, 0, buzType);
+                string Check_ApplyInfo = getPatientInfoXML(patient, 0, buzType);
                 string modelXml = "";
                 string modelXml2 = "";
                 if (buzType == 1)
                 {//住院申请是必填：申请入院号、病区代码、床位号、申请人及 申请时间
-                    modelXml2 = getZYInfoStr(patient);
+                    modelXml2 = getAdmissionInfoXML(patient);
                 }
                 else
                 {

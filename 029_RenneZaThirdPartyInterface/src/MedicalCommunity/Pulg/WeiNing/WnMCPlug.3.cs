@@ -6,12 +6,7 @@ using System.Text;
 using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Interface;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.YiBao.Models.Inpatient;
-using RenneZa.His.YiBao.Models.Outpatient.Request;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiBao.Util.Model.Input;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
 using RenneZa.ThirdParty.Interface.Utils;
 
@@ -49,14 +44,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                     LoginXML = getXMLstr(model);
                 }
 
-                string ItemsMaster = GetItemsMaster((dynamic)patient, 0, buzType);
+                string ItemsMaster = getPatientInfoXML((dynamic)patient, 0, buzType);
                 string CYTXX = "";
                 string HJXX = "";
                 // Only buzType 1 is treated as inpatient; every other value takes the outpatient
                 // path.
                 if (buzType == 1)
                 {
-                    HJXX  = getZYHJInfo((dynamic)patient);
+                    HJXX  = getAdmissionInfoXML((dynamic)patient);
                 }
                 else
                 {

@@ -41,12 +41,12 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                     DLSJ dlxx= getLoginInfo();
                     LoginXML = getXMLstr(dlxx);
                 }
-                String patientXml = getXMLstr(patient, 1, buzType);
+                String patientXml = getPatientInfoXML(patient, 1, buzType);
                 String jzjbsjXML = "";
 
                 if (buzType == 1)
                 {
-                    jzjbsjXML = Convert(patient);//住院
+                    jzjbsjXML = getAdmissionInfoXML(patient);//住院
                 }
                 else
                 {
@@ -54,7 +54,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                     jzjbsjXML = getXMLstr(outpatient);
                 }
 
-                List<ZDXX> diags= Convert(diagnosis, buzType);
+                List<ZDXX> diags= getZDXX(diagnosis, buzType);
                 string zdxxXml = "";
                 // An empty list adds no diagnosis elements.
                 foreach (ZDXX item in diags) {

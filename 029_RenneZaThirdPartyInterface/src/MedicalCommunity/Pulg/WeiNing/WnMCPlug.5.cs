@@ -4,34 +4,14 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 using Renneza.Service.Client;
-using RenneZa.Common.Entity;
 using RenneZa.His.Common;
-using RenneZa.He.Utility.DataWapping;
 using RenneZa.BribeFen;
-using RenneZa.His.HisWinLib.MedicalRecords;
-using RenneZa.His.Models.MedicalRecord;
-using BribeFen.Common;
 using RenneZa.His.YiBao;
-using RenneZa.Merge.Adcd.Service;
-using RenneZa.Merge.Adcd.Service.His;
-using RenneZa.Merge.Adcd.Service.MedicalRecords;
-using RenneZa.Merge.Adcd.Service.SqlSugarModel;
-using RenneZa.Merge.Adcd.Service.System;
-using RenneZa.Merge.Adcd.Service.YiBao;
-using YiBaoDataSales.Into;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.RepModel;
 using RenneZa.ThirdParty.Interface.Utils;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using RenneZa.His.Common.Domain;
-using RenneZa.His.Models.PlatformSystemModel;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.AliPay;
-using RenneZa.ThirdParty.Api.Comonn;
-using RenneZa.ThirdParty.Api.Po.AliPay;
-using RenneZa.ThirdParty.Api.Po.Comonn;
-using RenneZa.Merge.Adcd.Service.Comonn;
 using Newtonsoft.Json;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
@@ -71,14 +51,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 }
 
                 //业务主要数据信息   
-                string BRJBXX = getBaseInfo(patient, 0, buzType);
+                string BRJBXX = getPatientInfoXML(patient, 0, buzType);
 
                 #region 区分业务获取处方信息
                 // buzType 1 sends the patient-info block with the _ZY business code; any other
                 // value sends a newly constructed MZJZXX block.
                 if (buzType == 1)
                 {
-                    BRJBXXXMLstr = getBrJBXXInfo(patient);
+                    BRJBXXXMLstr = getAdmissionInfoXML(patient);
                 }
                 else
                 {
@@ -87,7 +67,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 }
 
                 //获取处方明细--多条处方明细
-                List<ZDXX> doctorAdvices = getPresInfos(dictData["PresDetails"], buzType);
+                List<ZDXX> doctorAdvices = getZDXX(dictData["PresDetails"], buzType);
                 string CFMXmxXMLstr = "";
                 foreach (ZDXX med in doctorAdvices)
                 {
@@ -98,7 +78,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 #endregion
 
                 //给平台提交信息
-                string platformXML = getHospPlatformObj(dictData["HospPlatform"], patient, buzType);
+                string platformXML = getPrescriptionXML(dictData["HospPlatform"], patient, buzType);
 
                 if (buzType == 1)
                 {
@@ -144,8 +124,8 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
         {
             try
             {
-                // Sign-out sends CODE_TC with empty business XML and no login block.
-                CHSS RET_INFO = XmlHelper.Deserialize<CHSS>(Marshal.PtrToStringAnsi(XTFW_JKHS(new StringBuilder(WnBuzCode.CODE_TC), new StringBuilder(""))));
+                // Sign-out sends CODE_LOGOUT with empty business XML and no login block.
+                CHSS RET_INFO = XmlHelper.Deserialize<CHSS>(Marshal.PtrToStringAnsi(XTFW_JKHS(new StringBuilder(WnBuzCode.CODE_LOGOUT), new StringBuilder(""))));
                 if (RET_INFO.STATUS == WebApiStatus.ERROR)
                 {
                     WdWinUtils.WinConfirm("调用医保数据签退接口异常，原因：" + RET_INFO.MSG + "，请联系管理员。", "提示");

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using RenneZa.ThirdParty.Api.WeiNing.KMS;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Models;

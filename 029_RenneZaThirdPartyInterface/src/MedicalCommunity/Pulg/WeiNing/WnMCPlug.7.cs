@@ -12,17 +12,12 @@ using RenneZa.Controls;
 using System.Windows;
 using System.Net.Http.Headers;
 using System.Security.Policy;
-using RenneZa.ThirdParty.Interface.Msg;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.Model._900;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.DrugHellper;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.BaseService;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.CommonMethods;
-using RenneZa.ThirdParty.Interface.Security;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 医联 格式交换
     /// </summary>

@@ -1,6 +1,5 @@
 using RenneZa.ThirdParty.Interface.MedicalCommunity;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
-using RenneZa.ThirdParty.Interface.Model;
 using RenneZa.ThirdParty.Interface.Utils;
 using RenneZa.His.Common;
 

@@ -1,16 +1,12 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
-using BribeFen.NetApp.Pub;
 using RenneZa.His.Common;
-using RenneZa.ThirdParty.Interface.Model;
 using log4net;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
 using System.Windows.Forms;
 using System.Linq;
 using RenneZa.His.Common.HisCache;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.EZDZBLL;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.CXDZBLL;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
 {
@@ -76,9 +72,9 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 // The indexer throws if the sex code is missing from CD2006, and ToDictionary
                 // throws on duplicate codes; either way the catch below returns a partly filled
                 // record. Dynamic keys only match a code of the same runtime type.
-                if (baseinfo.YNXBDM != null) baseinfo.YNXBMC = HisLocalCacheUtil.LoadBaseDict("CD2006").ToDictionary(t => (dynamic)t.code, t => t.fullValue)[baseinfo.YNXBDM];
+                if (baseinfo.YNXBDM != null) baseinfo.YNXBMC = HisLocalCacheUtil.LoadBaseDict("CD2006").ToDictionary(t => (dynamic)t.Id, t => t.Name)[baseinfo.YNXBDM];
                 // Same lookup rule as above, against CD0004, for the ID-type name.
-                if (baseinfo.YNZJLXDM != null) baseinfo.YNZJLXMC = HisLocalCacheUtil.LoadBaseDict("CD0004").ToDictionary(t => (dynamic)t.code, t => t.fullValue)[baseinfo.YNZJLXDM];
+                if (baseinfo.YNZJLXDM != null) baseinfo.YNZJLXMC = HisLocalCacheUtil.LoadBaseDict("CD0004").ToDictionary(t => (dynamic)t.Id, t => t.Name)[baseinfo.YNZJLXDM];
                 // The visit type is 6 for buzType 1 and 2 for every other layout.
                 baseinfo.JZLXDM = buzType == 1 ? "6" : "2";
                 baseinfo.KLXDM = "01";

@@ -3,11 +3,9 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using RenneZa.His.Common;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Model;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.Model.Dto;
 using RenneZa.ThirdParty.Interface.Utils;
 using log4net;
 using System.Text;
-using RenneZa.His.Common.Rpc.Register;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
 {
@@ -41,7 +39,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 var jx = His.Common.HisCache.HisLocalCacheUtil.LoadBaseDict(("药剂"));
                 // ToDictionary throws on a duplicate code, which aborts Init; a null load result
                 // leaves the map null.
-                jxMap = jx?.ToDictionary(k => k.Code, v => v.Name);
+                jxMap = jx?.ToDictionary(k => k.Id, v => v.Name);
                 var units = His.Common.HisCache.HisLocalCacheUtil.LoadTableData(His.Common.HisCache.HisLocalCacheUtil.Project_Unit, null, "");
                 unitMap = units?.ToDictionary(k => k, v => v);
             }
@@ -121,14 +119,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 {
                     LoginXML = XmlHelper.RemoveXMLNamespaces(XmlHelper.Serialize(this.getLoginInfo(), false));
                 }
-                string info = this.sendPostCommand(patient, 1, buzType);
+                string info = this.getPatientInfoXML(patient, 1, buzType);
                 if (buzType == 1)
                 {
                     // Because patient is dynamic, a missing IsSelf member fails at run time and
                     // lands in the general catch.
                     businessCode = patient.IsSelf != null ? WnBuzCode.CODE_JBXX_ZY : WnBuzCode.CODE_ZY_RYDJ;
 
-                    string CardId = this.getCardId(patient);
+                    string CardId = this.getAdmissionInfoXML(patient);
                     // The closing tags are appended here, so info must end inside an open body
                     // element.
                     k = "<![CDATA[" + LoginXML + "]]>" + info + CardId + "</body></message>";//插入门诊挂号号码

@@ -5,10 +5,9 @@ using RenneZa.Common.Base;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.Model;
-using RenneZa.Utils;
 
 namespace RenneZa.HisCnecRecord.Fragments;
+using His = RenneZa.His.Common.His;
 
 /// <summary>
 /// 电子处方病历

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RenneZa.ThirdParty.Api.Busi.WDIIP.Domain;
 using RenneZa.His.Common;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
@@ -40,7 +39,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
             DefaultWdMSISSClient client = new DefaultWdMSISSClient(serverUrl, apiKey, header, signNo);
             BelviVexMSISSDetailApproveHalfwayRequest request = new BelviVexMSISSDetailApproveHalfwayRequest()
             {
-                Data = InitDAData(model_insuinfo, cfDetailList, cfList, disList, "", 1)
+                Data = GetDAData(model_insuinfo, cfDetailList, cfList, disList, "", 1)
             };
 
             BelviVexMSISSDetailApproveHalfwayResponse response = client.Execute(request);

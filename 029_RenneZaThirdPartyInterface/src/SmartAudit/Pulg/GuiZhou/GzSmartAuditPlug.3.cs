@@ -6,18 +6,11 @@ using System;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api.Busi.MSISS;
 using RenneZa.His.Common;
-using RenneZa.Common.Data;
-using RenneZa.Api.Framework.Util;
 using RenneZa.His.YiBao.Util;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Utils;
-using RenneZa.Common.Logger;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Response;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Domain;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.Api.Framework.Constants;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 {
@@ -50,7 +43,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
             String signNo = this.GetSignNo();
             DefaultWdMSISSClient belviVex = new DefaultWdMSISSClient(serverUrl, apiKey, reqHeader, signNo);
             BelviVexMSISSDetailApproveBeforeRequest wdRequest = new BelviVexMSISSDetailApproveBeforeRequest();
-            wdRequest.Data = CreateDAData(grxx01, projectBeans, hospitalCode, statements, YbConstant.MedType.ZY, 2);
+            wdRequest.Data = GetDAData(grxx01, projectBeans, hospitalCode, statements, YbConstant.MedType.ZY, 2);
             BelviVexMSISSDetailApproveBeforeResponse response = belviVex.Execute(wdRequest);
             if (response.IsError)
             {

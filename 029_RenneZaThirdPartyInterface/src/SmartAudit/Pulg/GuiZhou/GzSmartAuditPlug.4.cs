@@ -3,16 +3,13 @@ using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.His.BllClient;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Wrapper;
 using RenneZa.ThirdParty.Api.Busi.MSISS;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Request;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Response;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.YibaoApi.Service;
 
 using HisDb = RenneZa.His.Models.Db;
 
@@ -48,7 +45,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 
             BelviVexMSISSDetailApproveBeforeRequest req = new BelviVexMSISSDetailApproveBeforeRequest
             {
-                Data = BuildDAData(grxx, simpleList, payList, yljszbExtList, "", 2)
+                Data = GetDAData(grxx, simpleList, payList, yljszbExtList, "", 2)
             };
 
             var resp = wdMSISSClient.Execute(req);

@@ -5,10 +5,6 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Service;
-using RenneZa.ThirdParty.Api.Config;
-using RenneZa.ThirdParty.Api.Dto.Input.SmartAudit;
-using RenneZa.ThirdParty.Api.Dto.Output.SmartAudit;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
@@ -28,8 +24,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 			{
 				patien.PatnId = ybPatientInfo.PatientCode;
 				patien.PatnName = ybPatientInfo.PatientName;
-				patien.Gend = NumberUtil.GetInt(ybPatientInfo.Sex).ToString();
-				patien.Brdy = DateTimeUtil.Format(ybPatientInfo.BirthDate).ToString(DateTimeUtil.DateFormatShort);
+				patien.Gend = NumberUtil.ToInt(ybPatientInfo.Sex).ToString();
+				patien.Brdy = DateTimeUtil.GetDateTime(ybPatientInfo.BirthDate).ToString(DateTimeUtil.DateFormatShort);
 				patien.PoolArea = ybPatientInfo.Address;
 				patien.CurrMdtrtId = jiuZhenInfo.OutPatientNo;
 				var fsiEncounterDtos = new List<DAFsiEncounter>();
@@ -47,8 +43,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
                     fsiEncounter.WardareaCodg = jiuZhenInfo.PointOrgCode;
 					fsiEncounter.WardNo = jiuZhenInfo.DepartWardCode;
 					fsiEncounter.BedNo = jiuZhenInfo.BedNo;
-					fsiEncounter.AdmDate =  DateTimeUtil.Format(jiuZhenInfo.AdmissionTime).ToString(DateTimeUtil.DateFormatLong);
-					fsiEncounter.DscgDate =  DateTimeUtil.Format(jiuZhenInfo.DischargeTime).ToString(DateTimeUtil.DateFormatLong);
+					fsiEncounter.AdmDate =  DateTimeUtil.GetDateTime(jiuZhenInfo.AdmissionTime).ToString(DateTimeUtil.DateFormatLong);
+					fsiEncounter.DscgDate =  DateTimeUtil.GetDateTime(jiuZhenInfo.DischargeTime).ToString(DateTimeUtil.DateFormatLong);
 					fsiEncounter.DscgMainDiseCodg = jiuZhenInfo.MainDoseCode;
 					fsiEncounter.DscgMainDiseName = jiuZhenInfo.MainDoseName;
 					var fsiDiagnoseDtos = new List<DAFsiDiagnose>();
@@ -68,7 +64,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 							fsiDiagnose.DiseCodg = diagRec.Icd;
 							fsiDiagnose.DiseName = diagRec.IcdName;
 							// Outpatient diagnoses carry the visit's admission time as their date.
-							fsiDiagnose.DiseDate =  DateTimeUtil.Format(jiuZhenInfo.AdmissionTime).ToString(DateTimeUtil.DateFormatLong);
+							fsiDiagnose.DiseDate =  DateTimeUtil.GetDateTime(jiuZhenInfo.AdmissionTime).ToString(DateTimeUtil.DateFormatLong);
 							fsiDiagnoseDtos.Add(fsiDiagnose);
 							i++;
 						}
@@ -84,22 +80,22 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 							fsiDiagnose.DiasSrtNo = diag.DiasSrtNo;
 							fsiDiagnose.DiseCodg = diag.DiseCodg;
 							fsiDiagnose.DiseName = diag.DiseName;
-							fsiDiagnose.DiseDate =  DateTimeUtil.Format(diag.DiseDate).ToString(DateTimeUtil.DateFormatLong);
+							fsiDiagnose.DiseDate =  DateTimeUtil.GetDateTime(diag.DiseDate).ToString(DateTimeUtil.DateFormatLong);
 							fsiDiagnoseDtos.Add(fsiDiagnose);
 						}
 					}
 					fsiEncounter.FsiDiagnoseDtos = fsiDiagnoseDtos;
 					// A null DoctorId passes null to the lookup rather than throwing.
-					fsiEncounter.DrCodg = HisUtils.GetDoctorCode(jiuZhenInfo.DoctorId?.ToString());
-					fsiEncounter.AdmDeptCodg = HisUtils.GetDeptCode(jiuZhenInfo.AdmDeptId?.ToString());
-					fsiEncounter.AdmDeptName = HisUtils.GetDeptName(jiuZhenInfo.AdmDeptId?.ToString());
+					fsiEncounter.DrCodg = HisUtils.FindJobNumberById(jiuZhenInfo.DoctorId?.ToString());
+					fsiEncounter.AdmDeptCodg = HisUtils.FindDeptYBCodeById(jiuZhenInfo.AdmDeptId?.ToString());
+					fsiEncounter.AdmDeptName = HisUtils.FindDeptNameById(jiuZhenInfo.AdmDeptId?.ToString());
 
-                    fsiEncounter.DscgDeptCodg = HisUtils.GetDeptCode(jiuZhenInfo.DeptId?.ToString());
-                    fsiEncounter.DscgDeptName = HisUtils.GetDeptName(jiuZhenInfo.DeptId?.ToString());
+                    fsiEncounter.DscgDeptCodg = HisUtils.FindDeptYBCodeById(jiuZhenInfo.DeptId?.ToString());
+                    fsiEncounter.DscgDeptName = HisUtils.FindDeptNameById(jiuZhenInfo.DeptId?.ToString());
 
                     fsiEncounter.MedMdtrtType = jiuZhenInfo.OutPatientType;
                     fsiEncounter.MedType = jiuZhenInfo.PatientTypeValue;
-					fsiEncounter.FsiOrderDtos = GetFsiOrderList(dateilLst);
+					fsiEncounter.FsiOrderDtos = GetMzOrderDtos(dateilLst);
 					fsiEncounter.MatnStas = jiuZhenInfo.PregnancyTerm;
 					// dateilLst must be a List<dynamic> at runtime or the cast throws. An empty
 					// list gives "0"; amounts 12.5 and 7.5 give "20.0".
@@ -108,9 +104,9 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 					fsiEncounter.SelfpayAmt = "0";
 					fsiEncounter.AcctPayamt = "0";
 					fsiEncounter.MaAmt = "0";
-					fsiEncounter.SetlTotlNum = NumberUtil.GetInt(jiuZhenInfo.SetlTotlNum).ToString();
+					fsiEncounter.SetlTotlNum = NumberUtil.ToInt(jiuZhenInfo.SetlTotlNum).ToString();
 
-					fsiEncounter.InsuType =Insurance(ybPatientInfo.PatientInsuranceType);
+					fsiEncounter.InsuType =GetInsuType(ybPatientInfo.PatientInsuranceType);
 					// The insurer-paid amount is the whole fee total, matching the four zeroed pay
 					// amounts above. This line must stay after MedfeeSumamt is set.
 					fsiEncounter.HifpPayAmt = fsiEncounter.MedfeeSumamt;

@@ -3,15 +3,11 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RenneZa.Common.Entity;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Blls;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.Util;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 {
@@ -31,43 +27,43 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 				DAFsiOrder.RxId = SnowflakeTool.NextId().ToString();
 				DAFsiOrder.RxNo = yz.医嘱ID;
 				DAFsiOrder.GrpNo = yz.医嘱组号;
-				DAFsiOrder.LongDrordFlag = NumberUtil.StrToInt(yz.长期医嘱标志).ToString();
-				DAFsiOrder.HilistType = this.ChangeHilistType(yz.项目类型?.ToString());
-				DAFsiOrder.ChrgType = this.ChangeChrgType(yz.收费类别?.ToString());
+				DAFsiOrder.LongDrordFlag = NumberUtil.ToInt(yz.长期医嘱标志).ToString();
+				DAFsiOrder.HilistType = this.GetHilistType(yz.项目类型?.ToString());
+				DAFsiOrder.ChrgType = this.GetChrgType(yz.收费类别?.ToString());
 				DAFsiOrder.DrordBhvr = yz.医嘱行为;
 				DAFsiOrder.HilistCode = yz.医保编码;
 				DAFsiOrder.HilistName = yz.医保名称;
 				DAFsiOrder.HilistDosForm = "";
-				DAFsiOrder.HilistLv = this.ChangeLv(yz.收费等级?.ToString());
-				DAFsiOrder.HilistPric = NumberUtil.StrToDouble(yz.医保价格).ToString();
-				DAFsiOrder.Lv1HospItemPric = NumberUtil.StrToDouble(yz.一级医院价格).ToString();
-				DAFsiOrder.Lv2HospItemPric = NumberUtil.StrToDouble(yz.二级医院价格).ToString();
-				DAFsiOrder.Lv3HhospItemPric = NumberUtil.StrToDouble(yz.三级医院价格).ToString();
+				DAFsiOrder.HilistLv = this.GetHilistLv(yz.收费等级?.ToString());
+				DAFsiOrder.HilistPric = NumberUtil.ToDouble(yz.医保价格).ToString();
+				DAFsiOrder.Lv1HospItemPric = NumberUtil.ToDouble(yz.一级医院价格).ToString();
+				DAFsiOrder.Lv2HospItemPric = NumberUtil.ToDouble(yz.二级医院价格).ToString();
+				DAFsiOrder.Lv3HhospItemPric = NumberUtil.ToDouble(yz.三级医院价格).ToString();
 				DAFsiOrder.HilistMemo = string.IsNullOrEmpty(yz.医保备注?.ToString()) ? "" : yz.医保备注.ToString();
 				DAFsiOrder.HosplistCode = yz.项目编码;
 				DAFsiOrder.HosplistName = yz.项目名称;
 				DAFsiOrder.HosplistDosform = string.IsNullOrEmpty(yz.剂型?.ToString()) ? "" : yz.剂型.ToString();
-				DAFsiOrder.Cnt = NumberUtil.StrToDouble(yz.数量).ToString();
-				DAFsiOrder.Pric = NumberUtil.StrToDouble(yz.价格).ToString();
+				DAFsiOrder.Cnt = NumberUtil.ToDouble(yz.数量).ToString();
+				DAFsiOrder.Pric = NumberUtil.ToDouble(yz.价格).ToString();
 				// Only the total is rounded to two places, for example 12.3456 becomes "12.35".
 				// Count and price are passed through unrounded.
-				DAFsiOrder.SumAmt = Math.Round(NumberUtil.StrToDouble(yz.实收金额), 2).ToString();
+				DAFsiOrder.SumAmt = Math.Round(NumberUtil.ToDouble(yz.实收金额), 2).ToString();
 				// An empty source stays "" rather than becoming a number, so a missing amount
 				// stays distinct from zero.
-				DAFsiOrder.OwnpayAmt = string.IsNullOrEmpty(yz.自负费用?.ToString()) ? "" : NumberUtil.StrToDouble(yz.自负费用).ToString();
-				DAFsiOrder.SelfpayAmt = string.IsNullOrEmpty(yz.自费费用?.ToString()) ? "" : NumberUtil.StrToDouble(yz.自费费用).ToString();
+				DAFsiOrder.OwnpayAmt = string.IsNullOrEmpty(yz.自负费用?.ToString()) ? "" : NumberUtil.ToDouble(yz.自负费用).ToString();
+				DAFsiOrder.SelfpayAmt = string.IsNullOrEmpty(yz.自费费用?.ToString()) ? "" : NumberUtil.ToDouble(yz.自费费用).ToString();
 				// Whitespace-only values become "" here, but the memo and dosage form above only
 				// blank out null or empty values.
 				DAFsiOrder.Spec = string.IsNullOrWhiteSpace(yz.规格?.ToString()) ? "" : yz.规格;
 				DAFsiOrder.SpecUnt = string.IsNullOrWhiteSpace(yz.规格单位?.ToString()) ? "" : yz.规格单位;
-				DAFsiOrder.DrordBegnDate = DateTimeUtil.ToDateTime(yz.开嘱时间).ToString(DateTimeUtil.DateFormatLong);
+				DAFsiOrder.DrordBegnDate = DateTimeUtil.GetDateTime(yz.开嘱时间).ToString(DateTimeUtil.DateFormatLong);
 				DAFsiOrder.DrordStopDate = "";
-				DAFsiOrder.DrordDeptCodg = HisUtils.GetDeptCode(yz.开嘱科室ID?.ToString());
-				DAFsiOrder.DrordDeptName = HisUtils.GetDeptName(yz.开嘱科室ID?.ToString());
-				DAFsiOrder.DrordDrCodg = HisUtils.GetDoctorCode(yz.开嘱医生ID?.ToString());
-				DAFsiOrder.DrordDrName = HisUtils.GetDoctorName(yz.开嘱医生ID?.ToString());
+				DAFsiOrder.DrordDeptCodg = HisUtils.FindDeptYBCodeById(yz.开嘱科室ID?.ToString());
+				DAFsiOrder.DrordDeptName = HisUtils.FindDeptNameById(yz.开嘱科室ID?.ToString());
+				DAFsiOrder.DrordDrCodg = HisUtils.FindJobNumberById(yz.开嘱医生ID?.ToString());
+				DAFsiOrder.DrordDrName = HisUtils.FindDoctorNameById(yz.开嘱医生ID?.ToString());
 				DAFsiOrder.DrordDrProfttl = "";
-				DAFsiOrder.CurrDrordFlag = NumberUtil.StrToInt(yz.医嘱状态).ToString();
+				DAFsiOrder.CurrDrordFlag = NumberUtil.ToInt(yz.医嘱状态).ToString();
 				list.Add(DAFsiOrder);
 			}
 			return list;

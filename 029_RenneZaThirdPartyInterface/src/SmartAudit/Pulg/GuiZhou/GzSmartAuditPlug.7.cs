@@ -13,6 +13,7 @@ using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 {
+    using His = RenneZa.His.Common.His;
     public partial class GzSmartAuditPlug : SmartAuditBase
     {
         /// <summary>

@@ -4,7 +4,6 @@ using log4net;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Beans;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.Busi.MSISS;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Domain;
@@ -17,6 +16,7 @@ using RenneZa.ThirdParty.Interface.Utils;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
 {
+    using His = RenneZa.His.Common.His;
     public partial class GzSmartAuditPlug : SmartAuditBase
     {
         private string serverUrl;
@@ -52,7 +52,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
             var key = GetSignNo();
             var client = new DefaultWdMSISSClient(serverUrl, apiKey, header, key);
             var req = new BelviVexMSISSDetailApproveBeforeRequest();
-            req.Data = Build(patientInsu, penList, recdataList, diagList, "0", 1);
+            req.Data = GetDAData(patientInsu, penList, recdataList, diagList, "0", 1);
 
             var response = client.Execute<BelviVexMSISSDetailApproveBeforeResponse>(req);
             // An error is only shown, not returned. When no result list comes back, billing still

@@ -7,7 +7,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RenneZa.ThirdParty.Interface.YiBao;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Dto;
 using BribeFen;

@@ -10,28 +10,16 @@ using RenneZa.His.YiBao;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.ThirdParty.Api.Manager;
 using RenneZa.ThirdParty.Api.Common;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Dto.Common;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Dto;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Req;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Resp;
 using RenneZa.ThirdParty.Api.Busi.MSISS;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
-using RenneZa.Common.HttpHelper;
-using RenneZa.Common.Windows.Media.Video;
-using BribeFen.Common.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
-using RenneZa.ThirdParty.Interface.SmartAudit.Types;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.Common.Fragments;
 using RenneZa.ThirdParty.Interface.SmartAudit.Model;
-using RenneZa.Service.Client;
-using RenneZa.ThirdParty.Api.Busi.MSISS.EntRpcModel;
-using RenneZa.His.YiBao.Plug;
-using RenneZa.ThirdParty.Interface.SmartAudit.Attribute;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {

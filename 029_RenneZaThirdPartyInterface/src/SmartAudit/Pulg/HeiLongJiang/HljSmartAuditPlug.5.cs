@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using RenneZa.Common;
 using RenneZa.Common.Util;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.SmartAudit.Models;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {
@@ -27,7 +26,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                 {"admId",ybPatientInfo.CJFS},//入院登记流水号
                 {"cardNo",ybPatientInfo.BRGMSFZH},//身份证号
                 {"age",NumberUtil.ToInt(ybPatientInfo.CSRQ).ToString()},//年龄
-                {"admDatetime",DateTimeUtil.ToDateTime(ybPatientInfo.KZRQ).ToString(DateTimeUtil.DateFormatShort)},//医疗业务日期
+                {"admDatetime",DateTimeUtil.GetDateTime(ybPatientInfo.KZRQ).ToString(DateTimeUtil.DateFormatShort)},//医疗业务日期
                 {"patName",ybPatientInfo.BRXM},//病人姓名
                 {"balanceType",jiuZhenInfo.JSDH?.ToString()},  //结算单号
                 {"encounterDtos",GetEncounterDtos(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst, trigScen, mzOrZy)},

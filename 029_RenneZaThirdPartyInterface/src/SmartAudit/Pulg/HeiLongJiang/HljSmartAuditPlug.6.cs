@@ -8,13 +8,13 @@ using System.Linq;
 using System.Collections.Generic;
 using Renneza.Service.Client; 
 using System.Net.Security;
-using RenneZa.ThirdParty.Interface.SmartAudit.Entity;
 using Newtonsoft.Json.Linq;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.YiBao;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {
+    using His = RenneZa.His.Common.His;
     public partial class HljSmartAuditPlug : SmartAuditBase
     {
         /// <summary>
@@ -34,8 +34,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                 ["mdtrtId"] = jiuZhenInfo.MdtrtId, //就诊ID
                 ["mdtrtDateTime"] = jiuZhenInfo.RgsTime,  //挂号时间
                 ["medType"] = jiuZhenInfo.MedType, //就医类型
-                ["admTime"] = DateTimeUtil.ToDateTime(jiuZhenInfo.AdmTime).ToString(DateTimeUtil.DateFormatLong), //入院时间
-                ["dscgTime"] = DateTimeUtil.ToDateTime(jiuZhenInfo.DscgTime).ToString(DateTimeUtil.DateFormatLong), //出院时间
+                ["admTime"] = DateTimeUtil.GetDateTime(jiuZhenInfo.AdmTime).ToString(DateTimeUtil.DateFormatLong), //入院时间
+                ["dscgTime"] = DateTimeUtil.GetDateTime(jiuZhenInfo.DscgTime).ToString(DateTimeUtil.DateFormatLong), //出院时间
                 ["admDwardCode"] = jiuZhenInfo.EnwardCode, //入院科室编码
                 ["dscgWardCode"] = jiuZhenInfo.OutWardCode,//出院时间病区编码
             };
@@ -58,7 +58,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                     dic["diagCode"] = mzDiag.Icd; //诊断代码
                     dic["diagName"] = mzDiag.IcdName; //诊断名称
                     // Outpatient diagnoses all take the visit's AdmTime as their date.
-                    dic["diag_pre_time"] = DateTimeUtil.ToDateTime(jiuZhenInfo.AdmTime).ToString(DateTimeUtil.DateFormatLong); // 诊断入院前发生日期
+                    dic["diag_pre_time"] = DateTimeUtil.GetDateTime(jiuZhenInfo.AdmTime).ToString(DateTimeUtil.DateFormatLong); // 诊断入院前发生日期
                     inDiagList.Add(dic);
                     ord++;
                 }
@@ -78,7 +78,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                     dic["diagCodeType"] = dInfo.diag_dept; //诊断类别码表
                     dic["diagCode"] = dInfo.diag_code; //诊断代码
                     dic["diagName"] = dInfo.diag_name; //诊断名称
-                    dic["diag_pre_time"] = DateTimeUtil.ToDateTime(dInfo.diag_time).ToString(DateTimeUtil.DateFormatLong); //诊断时间
+                    dic["diag_pre_time"] = DateTimeUtil.GetDateTime(dInfo.diag_time).ToString(DateTimeUtil.DateFormatLong); //诊断时间
                     inDiagList.Add(dic);
                 }
             }

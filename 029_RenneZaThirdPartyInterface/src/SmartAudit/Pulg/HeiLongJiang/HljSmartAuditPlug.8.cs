@@ -51,7 +51,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                     {"warningflag" , string.IsNullOrEmpty(detial.WarningFlag?.ToString()) ? "0" : detial.WarningFlag},/*警示标志*/
                     {"antiugentflag" , string.IsNullOrEmpty(detial.AntiugentFlag?.ToString()) ? "0" : detial.AntiugentFlag},/*抗菌（限定/非限定）使用标志*/
 
-                    {"opertime" , DateTimeUtil.ToDateTime(detial.OperTime).ToString(DateTimeUtil.DateFormatLong)},/*创建时间*/
+                    {"opertime" , DateTimeUtil.GetDateTime(detial.OperTime).ToString(DateTimeUtil.DateFormatLong)},/*创建时间*/
                     {"updateTime" , ""},/*最后更新时间*/
 
                     {"departmentcode" , HisUtils.GetDeptCode(detial.ExecDept?.ToString())},  /*科室代码*/

@@ -2,26 +2,18 @@ using System;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Dto;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Dto.Req;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Constant;
-using RenneZa.His.Models.Dto.Resp;
-using RenneZa.His.Models.Exceptions;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Models.HljRaldaVio;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using System.Windows;
 using RenneZa.Common;
 using System.Windows.Controls;
-using RenneZa.ThirdParty.Api.Busi.MS.Dto.Req;
-using RenneZa.ThirdParty.Api.Busi.MS.Dto.Resp;
-using RenneZa.ThirdParty.Interface.HisYiBao.Pulg.HeiLongJiang;
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {
     public partial class HljSmartAuditPlug : SmartAuditBase

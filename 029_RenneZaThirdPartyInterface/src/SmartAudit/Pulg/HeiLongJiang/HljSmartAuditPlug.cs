@@ -11,17 +11,10 @@ using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Model;
 using RenneZa.His.Models.Db;
-using RenneZa.ThirdParty.Api.Busi.MediMarking.Dto;
-using RenneZa.ThirdParty.Interface.Medical.Pulg.HeiLongJiang;
-using RenneZa.ThirdParty.Interface.Medical.Interface.Business;
-using RenneZa.ThirdParty.Interface.Medical.Model;
-using RenneZa.ThirdParty.Interface.MedInsu.Interface;
-using RenneZa.ThirdParty.Interface.Medical.Pulg;
-using RenneZa.His.YiBao.Model.HeiLongJiang;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {
-    public class HljSmartAuditPlug : SmartAuditBase
+    public partial class HljSmartAuditPlug : SmartAuditBase
     {
         private RaldaVioYbPlug raldaVioYbPlug;
 

@@ -7,11 +7,7 @@ using BribeFen;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.SubDb;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.KeDong;
-using RenneZa.ThirdParty.Interface.SmartAudit.API.KeDong;
-using RenneZa.ThirdParty.Interface.SmartAudit.GlobalStaticMethod;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Model;
 
@@ -19,6 +15,13 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.KeDong
 {
 	public class KeDongSmartAuditPlug : SmartAuditBase
 	{
+		/// <summary>
+		/// Nothing to set up: the plug keeps no connection or sign-in of its own.
+		/// </summary>
+		public override void Init()
+		{
+		}
+
 		/// <summary>
 		/// Gathers the outpatient's registration details from patientInfo into one keyed record.
 		/// </summary>

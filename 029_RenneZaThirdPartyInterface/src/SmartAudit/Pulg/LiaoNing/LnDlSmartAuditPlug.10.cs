@@ -1,12 +1,9 @@
 using RenneZa.His.Models.Db;
-using RenneZa.ThirdParty.Interface.Model;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.His.YiBao.WebService;
 using RenneZa.His.YiBao;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing

@@ -2,26 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using RenneZa.ThirdParty.Api.Busi.MitaVelHis;
-using RenneZa.ThirdParty.Api.Busi.MitaVelHis.Req;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Busi.MitaVelHis.Resp;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Constants;
-using RenneZa.ThirdParty.Api.Busi.MitaVelHis.Output;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
-using RenneZa.ThirdParty.Interface.SmartAudit.Bean;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.ThirdParty.Api.DYUtils;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Dto;
-using RenneZa.ThirdParty.Api.Busi.MSISS.Req;
 using RenneZa.ThirdParty.Api.Busi.MSISS;
 using RenneZa.His.Models.Db;
-using static RenneZa.Common.Messages.DialogMessager;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.His.YiBao.Api.Request.MSISS;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
@@ -14,7 +13,6 @@ using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using System.Resources;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.Common.Fragments;
-using RenneZa.ThirdParty.Interface.SmartAudit.Plug.LiaoNing;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 {

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Plug.LiaoNing;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Utils;
 using RenneZa.ThirdParty.Api.Busi.MSISS.Dto;
-using RenneZa.ThirdParty.Interface.SmartAudit.Entitys;
-using RenneZa.ThirdParty.Interface.SmartAudit.Enums;
 using RenneZa.ThirdParty.Interface.SmartAudit.Fragments;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.SmartAudit.Utils;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 {

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.Common.Model.ViewModel;
 using RenneZa.Common.Util;
 using System.Runtime.CompilerServices;
 
@@ -22,7 +21,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 // Gender and birth date call ToString directly on the util results, so these two
                 // lines depend on those results not being null.
                 patientDtos.Gend = (string)RenneZa.Common.Util.NumberUtil.NoSNull(ybPatientInfo.gend).ToString();
-                patientDtos.Brdy = (string)RenneZa.Common.Util.DateTimeUtil.DateValue(ybPatientInfo.brdy).ToString(RenneZa.Common.Util.DateTimeUtil.DateFormatShort); //生日
+                patientDtos.Brdy = (string)RenneZa.Common.Util.DateTimeUtil.GetDateTime(ybPatientInfo.brdy).ToString(RenneZa.Common.Util.DateTimeUtil.DateFormatShort); //生日
                 patientDtos.Poolarea = (string)ybPatientInfo.poolarea?.ToString();
                 patientDtos.CurrMdtrtId = (string)jiuZhenInfo.mdtrt_id?.ToString();
                 patientDtos.FsiEncounterDtos = getFsiEncounterDtos(ybPatientInfo,jiuZhenInfo,dateilLst,diagRecLst, trigScen, infno, mzOrZy);

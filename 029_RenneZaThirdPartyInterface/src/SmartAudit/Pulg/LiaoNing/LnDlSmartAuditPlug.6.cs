@@ -7,11 +7,8 @@ using System.Net.NetworkInformation;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.SmartAudit.Ln;
 using RenneZa.ThirdParty.Interface.SmartAudit.Model;
-using RenneZa.ThirdParty.Interface.YiBao.Pulg.LiaoNing;
 using RenneZa.Common.Util;
-using RenneZa.Common.Net;
 using RenneZa.His.YiBao.Plug.LiaoNing;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
@@ -38,14 +35,14 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             fsiEncounterDtos.OutSetlFlag =
                 string.Equals(ybPatientInfo.mdtrt_stas + "", "0") ? "0" : "1";
 
-            fsiEncounterDtos.AdmDate = DateTimeUtil.ToDateTime(jiuZhenInfo.RegTime).ToString(DateTimeUtil.DateFormatLong);
+            fsiEncounterDtos.AdmDate = DateTimeUtil.GetDateTime(jiuZhenInfo.RegTime).ToString(DateTimeUtil.DateFormatLong);
             fsiEncounterDtos.DscgDeptName =
                 RenneZa.His.Common.HisUtils.GetDeptName(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.DscgDeptCodg =
                 new VelsaToYbPlug().GetDeptCode(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.SetlTotlnum = NumberUtil.ToInt(jiuZhenInfo.CardNo).ToString();
 
-            fsiEncounterDtos.DscgDate = DateTimeUtil.ToDateTime(jiuZhenInfo.OutTime).ToString(DateTimeUtil.DateFormatLong);
+            fsiEncounterDtos.DscgDate = DateTimeUtil.GetDateTime(jiuZhenInfo.OutTime).ToString(DateTimeUtil.DateFormatLong);
             fsiEncounterDtos.Wardno = ToStr(jiuZhenInfo.WbltNo);
             fsiEncounterDtos.MdtrtId = ToStr(jiuZhenInfo.MdtrtId);
             fsiEncounterDtos.AdmDeptName = RenneZa.His.Common.HisUtils.GetDeptName(jiuZhenInfo.InDeptId?.ToString());
@@ -95,7 +92,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                     diagnoseDto.DiseCodg = mid.Icd;
                     diagnoseDto.DiseName = mid.IcdName;
                     // Every diagnosis in this branch takes the registration time as its date.
-                    diagnoseDto.DiseDate = DateTimeUtil.ToDateTime(jiuZhenInfo.RegTime).ToString(DateTimeUtil.DateFormatLong); //诊断时间
+                    diagnoseDto.DiseDate = DateTimeUtil.GetDateTime(jiuZhenInfo.RegTime).ToString(DateTimeUtil.DateFormatLong); //诊断时间
                     diagnoseDto.Infno = infno;
                     diagnoseDto.TrigScen = trigScen;
                     diagnoseDtoList.Add(diagnoseDto);
@@ -117,7 +114,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                     diagnoseDto.DiseName = diag.DiseName;
                     // Every diagnosis in this branch takes the admission time as its date, not a
                     // date from the record.
-                    diagnoseDto.DiseDate = DateTimeUtil.ToDateTime(jiuZhenInfo.InTime).ToString(DateTimeUtil.DateFormatLong); //诊断时间
+                    diagnoseDto.DiseDate = DateTimeUtil.GetDateTime(jiuZhenInfo.InTime).ToString(DateTimeUtil.DateFormatLong); //诊断时间
                     diagnoseDto.Infno = infno;
                     diagnoseDto.TrigScen = trigScen;
                     diagnoseDtoList.Add(diagnoseDto);

@@ -3,24 +3,11 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common;
-using RenneZa.Common.IO;
-using RenneZa.Common.Log;
-using RenneZa.Common.Security;
 using RenneZa.Common.Util;
-using RenneZa.Common.Win32;
-using RenneZa.Controls.Tree;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Data;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.Service.Client;
-using RenneZa.Service.Interface;
-using RenneZa.Service.Model;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
-using RenneZa.ThirdParty.Interface.SmartAudit.Model.LiaoNing;
-using RenneZa.ThirdParty.Model.SmartAudit.LiaoNing;
-using RenneZa.Ui.Controls.Data;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 {
@@ -52,24 +39,24 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 // Dosage form, stop date and doctor title are always sent as empty strings.
                 dDto.HilistDosform = "";
                 dDto.HilistLv = GetHilistLv(item.HilistLv?.ToString());
-                dDto.HilistPric = NumberUtil.Int(item.HilistPric).ToString();
-                dDto.Lv1HospItemPric = NumberUtil.Int(item.Lv1HospItemPric).ToString();
-                dDto.Lv2HospItemPric = NumberUtil.Int(item.Lv2HospItemPric).ToString();
-                dDto.Lv3HospItemPric = NumberUtil.Int(item.Lv3HospItemPric).ToString();
+                dDto.HilistPric = NumberUtil.ToInt(item.HilistPric).ToString();
+                dDto.Lv1HospItemPric = NumberUtil.ToInt(item.Lv1HospItemPric).ToString();
+                dDto.Lv2HospItemPric = NumberUtil.ToInt(item.Lv2HospItemPric).ToString();
+                dDto.Lv3HospItemPric = NumberUtil.ToInt(item.Lv3HospItemPric).ToString();
                 dDto.HilistMemo = ObjToStr(item.HilistMemo);
                 dDto.HosplistCode = ObjToStr(item.HosplistCode);
                 dDto.HosplistName = ObjToStr(item.HosplistName);
                 dDto.HosplistDosform = ObjToStr(item.HosplistDosform);
-                dDto.Cnt = NumberUtil.Int(item.Cnt).ToString();
-                dDto.Pric = NumberUtil.Int(item.Pric).ToString();
-                dDto.Sumamt = Math.Round(NumberUtil.Int(item.Sumamt), 2).ToString();
-                dDto.OwnpayAmt = NumberUtil.Int(item.OwnpayAmt).ToString();
-                dDto.SelfpayAmt = NumberUtil.Int(item.SelfpayAmt).ToString();
+                dDto.Cnt = NumberUtil.ToInt(item.Cnt).ToString();
+                dDto.Pric = NumberUtil.ToInt(item.Pric).ToString();
+                dDto.Sumamt = Math.Round(NumberUtil.ToInt(item.Sumamt), 2).ToString();
+                dDto.OwnpayAmt = NumberUtil.ToInt(item.OwnpayAmt).ToString();
+                dDto.SelfpayAmt = NumberUtil.ToInt(item.SelfpayAmt).ToString();
                 // A null, empty or whitespace-only spec is sent as "无" rather than blank. SpecUnt
                 // below follows the same rule.
                 dDto.Spec = string.IsNullOrWhiteSpace(item.Spec?.ToString()) ? "无" : item.Spec;
                 dDto.SpecUnt = string.IsNullOrWhiteSpace(item.SpecUnt?.ToString()) ? "无" : item.SpecUnt;
-                dDto.DrordBegnDate = DateTimeUtil.GetDateValue(item.DrordBegnDate).ToString(DateTimeUtil.DateFormatLong);
+                dDto.DrordBegnDate = DateTimeUtil.GetDateTime(item.DrordBegnDate).ToString(DateTimeUtil.DateFormatLong);
                 dDto.DrordStopDate ="";
                 // The department code is mapped through DeptFunc, but the department name on the
                 // next line is looked up from the raw code. A new VelsaToYbPlug is built for
