@@ -16,13 +16,10 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Excel;
-using RenneZa.Controls.FilterDataGrid;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Db.Custom;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.Models;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -363,7 +360,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (string.IsNullOrEmpty(Model.DocumentNumber) == false)
                 {
                     Model.Message = $"正在加载中";
-                    Model.MessageLevel = IconType.Information;
+                    Model.MessageLevel = IconType.Info;
                     // The full wait overlay is shown only when nothing is loaded yet. Otherwise
                     // the message bar alone shows progress.
                     Model.WaitMessage = Model.Items == null ? "正在加载中" : null;

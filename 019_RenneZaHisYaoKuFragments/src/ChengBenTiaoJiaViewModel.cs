@@ -10,10 +10,8 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.YaoKu.Common;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.Service;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -47,7 +45,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 else
                 {
                     Message = "数据格式不正确！";
-                    MessageLevel = IconType.Warn;
+                    MessageLevel = IconType.Warning;
                 }
             }
         }

@@ -90,7 +90,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 Focus();
             }
             catch (System.Exception e) {
-                Model.ShowMessage(e, "初始化界面错误:", IconType.WARNING);
+                Model.ShowMessage(e, "初始化界面错误:", IconType.Warning);
             }
         }
 
@@ -108,7 +108,7 @@ namespace RenneZa.His.YaoKu.Fragments {
         private async void OnCommandRefresh(object obj) {
             try {
                 Model.Message = "正在查询...";
-                Model.MessageLevel = IconType.SUCCESS;
+                Model.MessageLevel = IconType.Success;
                 var index = (obj as int?) ?? 0;
                 // The blocking wait message only shows on the first load. Later refreshes keep the
                 // old rows visible.
@@ -140,7 +140,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                     return item;
                     }));
                 OnCommandSelected(null);
-                Model.ShowMessage(string.Format("数据加载成功，共有{0}条。", Model.Items.Count), IconType.INFOMATION);
+                Model.ShowMessage(string.Format("数据加载成功，共有{0}条。", Model.Items.Count), IconType.Info);
             }
             catch (Exception e) {
                 Model.ShowMessage(e);

@@ -1,23 +1,14 @@
-using EntityModel.Communications;
-using EntityModel.Ro.YaoKu;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Models;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Fragments;
-using RenneZa.HisModelsWeb;
-using RenneZa.Validation;
-using RenneZa.Interface;
-using RenneZa.ICService;
-using EntityModel.CustomException;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

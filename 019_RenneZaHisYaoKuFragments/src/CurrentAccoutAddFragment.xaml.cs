@@ -74,7 +74,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         public void InitDatas()
         {
-            HospitalCode = His.his.HospitalCode;
+            HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
             InitedFocus = true;
             CommandSubmit = new ActionCommand(AcceptSubmit, 500)
             {

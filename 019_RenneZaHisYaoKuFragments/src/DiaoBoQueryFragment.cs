@@ -19,11 +19,9 @@ namespace RenneZa.His.YaoKu.Fragments
     using RenneZa.Controls;
     using RenneZa.Controls.Component;
     using RenneZa.Controls.Excel;
-    using RenneZa.Controls.Print;
     using RenneZa.His.Common;
     using RenneZa.His.Common.HisCache;
     using Renneza.Service.Client.Data;
-    using Renneza.Service.Client.His.Model;
 
     [System.ComponentModel.DesignTimeVisible(false)]
     public partial class DiaoBoQueryFragment : FragmentList
@@ -48,8 +46,8 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 this.Model.WaitMessage = "加载基础数据..."; // 加载基础数据
-                this.Model.WsjCode = ((His)His.his).WsjCode; // 获取机构编码
-                this.Model.HospitalCode = ((His)His.his).HospitalCode; // 获取{医院编码}
+                this.Model.WsjCode = ((His)RenneZa.His.Common.His.his).WsjCode; // 获取机构编码
+                this.Model.HospitalCode = ((His)RenneZa.His.Common.His.his).HospitalCode; // 获取{医院编码}
 
                 // 出药方式
                 var waies = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
@@ -109,7 +107,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception ex)
             {
-                this.Model.ShowMessage(ex, "初始化日报表失败...", IconType.DANGER);
+                this.Model.ShowMessage(ex, "初始化日报表失败...", IconType.Error);
             }
         }
 
@@ -138,7 +136,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private async void OnCommandRefresh(object obj)
         {
             this.Model.Message = "正在查询日报信息...";
-            this.Model.MessageLevel = IconType.DEFAULT;
+            this.Model.MessageLevel = IconType.None;
             try
             {
                 // A page number passed as the command parameter is used; null, as on the first
@@ -152,8 +150,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 Dictionary<string, object> args = new Dictionary<string, object>
                 {
                     {"type", this.Model.QueryIndex.ToString() },
-                    {"med_dept_id",  ((His)His.his).HospitalCode }, // 医院
-                    {"wsjid",  ((His)His.his).WsjCode }, // 机构
+                    {"med_dept_id",  ((His)RenneZa.His.Common.His.his).HospitalCode }, // 医院
+                    {"wsjid",  ((His)RenneZa.His.Common.His.his).WsjCode }, // 机构
                     {"dateStart", DateTimeUtil.DateTimeToStart(this.Model.DateStart)},
                     {"dateEnd", DateTimeUtil.DateTimeToEnd(this.Model.DateEnd)},
                     {"place", this.Model.PlaceValue },
@@ -172,11 +170,11 @@ namespace RenneZa.His.YaoKu.Fragments
                 this.Model.PageTotal = records.Total;
                 this.Model.Items = new ObservableCollection<object>(records.DataList.Select(item => AppendHelpItem(item)));
                 OnCommandSelected(null);
-                this.Model.ShowMessage($"查询到[{this.Model.Items.Count}]条日报信息!", IconType.SUCCESS);
+                this.Model.ShowMessage($"查询到[{this.Model.Items.Count}]条日报信息!", IconType.Success);
             }
             catch (Exception ex)
             {
-                this.Model.ShowMessage(ex, null, IconType.WARNING);
+                this.Model.ShowMessage(ex, null, IconType.Warning);
             }
             finally
             {

@@ -5,9 +5,7 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Util;
 using RenneZa.ThirdParty.Interface;
-using static RenneZa.Common.Util.UtilityHelper;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

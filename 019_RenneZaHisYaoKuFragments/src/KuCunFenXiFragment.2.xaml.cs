@@ -3,11 +3,8 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.His.YaoKu.Fragments;
 using RenneZa.His.YaoKu.Fragments.FenXi;
-using RenneZa.His.YaoKu.Models;
 using RenneZa.Common;
-using RenneZa.His.YaoKu.Providers;
-using RenneZa.Service.Client;
-using RenneZa.His.YaoKu.DataLoaders;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -4,9 +4,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Data;
-using RenneZa.Common.Model.Define;
-using RenneZa.Controls.Helper;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 

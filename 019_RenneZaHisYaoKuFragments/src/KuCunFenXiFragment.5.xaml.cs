@@ -31,7 +31,7 @@ namespace RenneZa.His.YaoKu.Fragments
             var stock = new YkDrugStock();
             stock.DrugStockId = item.DrugStockId;
             stock.ExpiryDate = Convert.ToDateTime(date);
-            stock.UpdateLog = ((His)His.his).UserId.ToString() + "|" + DateTime.Now.ToString("yyyy-MM-dd") + "|" + Convert.ToDateTime(item.ExpiryDate).ToString("yyyy-MM-dd");
+            stock.UpdateLog = ((His)RenneZa.His.Common.His.his).UserId.ToString() + "|" + DateTime.Now.ToString("yyyy-MM-dd") + "|" + Convert.ToDateTime(item.ExpiryDate).ToString("yyyy-MM-dd");
             await YkDrugStockApi.UpdateExpiryDate(stock);
             // The row changes only after the service call returns. If the call throws, the old
             // values and message stay.
@@ -39,7 +39,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Rounds up, so an expiry 1.2 days ahead shows 2 and one 0.5 days past shows 0.
             item.ExpiryDays = Convert.ToInt32(Math.Ceiling((Convert.ToDateTime(date) - DateTime.Now).TotalDays));
             ((ViewModelModule)Model).Message = "系统提示：[药品库存]更改效期完毕！";
-            ((FragmentViewModel)Model).MessageLevel = IconType.Normal;
+            ((FragmentViewModel)Model).MessageLevel = IconType.None;
         }
 
         private async Task ChangeBarcode(string text)
@@ -52,7 +52,7 @@ namespace RenneZa.His.YaoKu.Fragments
             await YkDrugStockApi.UpdateBarCodeNo(stock);
             item.BarCodeNo = text;
             ((ViewModelModule)Model).Message = "系统提示：[药品库存]条码更新完毕！";
-            ((FragmentViewModel)Model).MessageLevel = IconType.Normal;
+            ((FragmentViewModel)Model).MessageLevel = IconType.None;
         }
     }
 }

@@ -11,14 +11,10 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Xaml;
-using RenneZa.Controls.FlexGridModule.Adapter;
-using RenneZa.Controls.FlexGridModule.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.Models.Api;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -59,7 +55,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Refreshes only after the post succeeds.
                 OnCommandRefresh(null);
                 Model.Message = "保存成功!";
-                Model.MessageLevel = IconType.Correct;
+                Model.MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {
@@ -81,7 +77,7 @@ namespace RenneZa.His.YaoKu.Fragments
             await YkDrugStockApi.UpdateDesText(item.Id, text);
             item.SendDescription = text;
             Model.Message = "保存成功!";
-            Model.MessageLevel = IconType.Correct;
+            Model.MessageLevel = IconType.Success;
         }
         /// <summary>
         /// 获取药品对应的采购计划明细

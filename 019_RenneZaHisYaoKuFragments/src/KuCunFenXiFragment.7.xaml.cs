@@ -6,27 +6,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.V2.Request;
-using RenneZa.Api.V2.Response;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Base;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
 using RenneZa.Controls.Excel;
-using RenneZa.Controls.Grid;
-using RenneZa.Controls.Loading;
-using RenneZa.Controls.Message;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.YbCode;
 using RenneZa.His.Models;
-using RenneZa.On.Prism.Contracts.RegionExtend;
-using RenneZa.Service.Client.Data;
-using Grid = RenneZa.Controls.Grid.Grid;
-using RenneZa.His.YaoKu.Forms;
+using Renneza.Service.Client.Data;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -175,7 +165,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Yields to the UI thread before the synchronous report work below.
                 await Task.Delay(100);
 
-                Model.MessageLevel = IconType.Loading;
+                Model.MessageLevel = IconType.Info;
 
                 var data = DataGridPlus.GetDataTableAtView(Grid);
                 // Printing needs at least one row. This message reaches the user through

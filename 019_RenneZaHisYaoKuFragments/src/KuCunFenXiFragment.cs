@@ -95,7 +95,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     // record after the reset.
                     this.OnCommandRefresh((object)null);
                     this.Model.Message = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(19234);
-                    this.Model.MessageLevel = RenneZa.Common.Constant.IconType.Information;
+                    this.Model.MessageLevel = RenneZa.Common.Constant.IconType.Info;
                 }
                 catch (Exception e)
                 {

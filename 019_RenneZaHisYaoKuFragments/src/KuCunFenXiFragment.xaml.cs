@@ -6,23 +6,11 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Excel;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
-using RenneZa.Common.Presenters;
-using RenneZa.Common.Utils;
 using RenneZa.Controls.Excel;
-using RenneZa.His.Common.Model;
-using RenneZa.His.YaoKu.Win;
-using RenneZa.WebApi;
 using Newtonsoft.Json;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YaoKu.Models;
-using RenneZa.His.Common.Win;
-using RenneZa.His.CommonController;
-using RenneZa.CloudPrint.CloudPrint;
 using RenneZa.His.Models.Db;
-using RenneZa.His.CommonController.Be.Client;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

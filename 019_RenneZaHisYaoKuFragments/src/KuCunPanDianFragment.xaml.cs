@@ -43,7 +43,7 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 //医院编码
-                Model.HospitalCode = His.his.HospitalCode;
+                Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 Model.Users = LocalCachedQuery<CachedUser>.New().Query()?.ToDictionary<CachedUser, object, object>(k => k.UserAcct, v => v.Name);
                 Model.States = HisLocalCacheUtil.LoadBaseDict(BaseDictTypeEnum.盘点状态.GetCode())?.ToDictionary<CachedBaseDict, object, object>(k => k.Id, v => v.Name);
                 Model.Places = HisLocalCacheUtil.YaoKuMap(false, false, "");
@@ -53,7 +53,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception ex)
             {
-                Model.ShowMessage(ex, "数据初始化错误", IconType.警告);
+                Model.ShowMessage(ex, "数据初始化错误", IconType.Warning);
             }
         }
 
@@ -84,7 +84,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // The location the user picked is sent both as lockBuddy and as ascOrDesc.
             await YkInventoryRecApi.SetPlace(new System.Collections.Generic.Dictionary<string, object>()
             {
-                {"hospitalCode", His.his.HospitalCode},
+                {"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
                 {"lockBuddy", item},
                 {"id", model.Id},
                 {"orderBy","lockBuddy desc,rackNo asc,levelNo asc,tray asc,lockCode asc" },
@@ -92,7 +92,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 {"check", check}
             });
             Model.Message = "设置成功!";
-            Model.MessageLevel = IconType.成功;
+            Model.MessageLevel = IconType.Success;
             OnCommandRefresh(null);
         }
 
@@ -107,12 +107,12 @@ namespace RenneZa.His.YaoKu.Fragments
             await YkInventoryRecApi.Save(new YkInventoryRec()
             {
                 InventoryName = pdName,
-                CreateUserId = His.his.HospitalCode + His.his.UserAccount,
-                HospitalCode = His.his.HospitalCode,
+                CreateUserId = RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount,
+                HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                 Id = 0
             });
             Model.Message = "新建成功!";
-            Model.MessageLevel = IconType.成功;
+            Model.MessageLevel = IconType.Success;
             OnCommandRefresh(null);
         }
         /// <summary>
@@ -133,14 +133,14 @@ namespace RenneZa.His.YaoKu.Fragments
             // name.
             model.InventoryName = pdName;
             Model.Message = "修改保存成功!";
-            Model.MessageLevel = IconType.成功;
+            Model.MessageLevel = IconType.Success;
         }
 
         /// <summary>
         /// 打印命令
         /// </summary>
         /// <param name="obj"></param>
-        private void OnCommandPrint(object obj) => Model.ShowMessage("暂未实现", IconType.错误);
+        private void OnCommandPrint(object obj) => Model.ShowMessage("暂未实现", IconType.Error);
 
         /// <summary>
         /// Excel命令
@@ -160,7 +160,7 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 Model.Message = "正在查询";
-                Model.MessageLevel = IconType.查询;
+                Model.MessageLevel = IconType.Info;
                 // A page number passed as the argument is used; null or any non-int argument
                 // reloads the current PageIndex.
                 var page = obj as int? ?? Model.PageIndex;
@@ -171,7 +171,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // created on the last selected day are included.
                 var list = await YkInventoryRecApi.List(new System.Collections.Generic.Dictionary<string, object>()
                 {
-                    {"hospitalCode", His.his.HospitalCode},
+                    {"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
                     {"beginDate", new DateTime?(Model.DateStart.Date).DateTimeToLongTimeStamp()},
                     {"endDate", new DateTime?(DateTimeUtil.DayToEnd(Model.DateEnd)).DateTimeToLongTimeStamp() }
                 }, Model.PageSize,page);
@@ -180,7 +180,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.PageIndex = page;
                 Model.PageTotal = list.Total;
                 Model.Items = new ObservableCollection<YkInventoryRec>(list.DataList);
-                Model.ShowMessage(string.Format("已加载{0}条记录", Model.Items.Count), IconType.成功);
+                Model.ShowMessage(string.Format("已加载{0}条记录", Model.Items.Count), IconType.Success);
             }
             catch (Exception ex)
             {
@@ -280,7 +280,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         // The refresh is not awaited, so its own load message can replace the
                         // success message shown next.
                         OnCommandRefresh(null);
-                        Model.ShowMessage("结转成功", IconType.成功);
+                        Model.ShowMessage("结转成功", IconType.Success);
                     }
                 }
                 else
@@ -337,11 +337,11 @@ namespace RenneZa.His.YaoKu.Fragments
                     // The row is removed locally only after the server delete succeeds; PageTotal
                     // stays as is until the next refresh.
                     Model.Items.Remove(model);
-                    Model.ShowMessage("库存盘点单 " + model.InventoryName + " 已删除!", IconType.成功);
+                    Model.ShowMessage("库存盘点单 " + model.InventoryName + " 已删除!", IconType.Success);
                 }
                 else
                 {
-                    Model.ShowMessage("库存盘点单 " + model.InventoryName + " 状态不是正在盘点无法删除!", IconType.错误);
+                    Model.ShowMessage("库存盘点单 " + model.InventoryName + " 状态不是正在盘点无法删除!", IconType.Error);
                 }
                 model = null;
             }

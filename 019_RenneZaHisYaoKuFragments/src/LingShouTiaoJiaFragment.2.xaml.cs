@@ -11,7 +11,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.MessageCenter;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
@@ -168,7 +167,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception e)
             {
-                Model.ShowMessage(e, "加载数据失败：", IconType.WARNING);
+                Model.ShowMessage(e, "加载数据失败：", IconType.Warning);
             }
             finally
             {
@@ -235,7 +234,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         private void OnCommandPrint(object obj)
         {
-            Model.ShowMessage("功能还未开发，敬请期待。", IconType.ERROR);
+            Model.ShowMessage("功能还未开发，敬请期待。", IconType.Error);
         }
 
         /// <summary>
@@ -331,7 +330,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (string.IsNullOrWhiteSpace(Model.PlaceValue))
             {
                 Model.SetError("请先选择药剂科!", "PlaceValue");
-                Model.ShowMessage(Model.ErrorMessage, IconType.ERROR);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Error);
                 return;
             }
 
@@ -362,17 +361,17 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (string.IsNullOrEmpty(Model.DocumentNumber)) return;
 
                 Model.Message = "正在读取数据...";
-                Model.MessageLevel = IconType.NORMAL;
+                Model.MessageLevel = IconType.None;
                 // The blocking wait overlay shows only when nothing is loaded yet; otherwise
                 // progress appears in the message line.
                 Model.WaitMessage = Model.Items == null ? "正在读取数据..." : null;
 
                 await NetworkLoadData(Model.DocumentNumber);
-                Model.ShowMessage($"共{Model.Items.Count}条药品记录", IconType.SUCCESS);
+                Model.ShowMessage($"共{Model.Items.Count}条药品记录", IconType.Success);
             }
             catch (Exception e)
             {
-                Model.MessageLevel = IconType.ERROR;
+                Model.MessageLevel = IconType.Error;
                 Model.Message = "药品数据读取异常，" + e.GetMessage();
             }
             finally
@@ -502,7 +501,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         Model.ClearError();
 
                         Model.Message = $"{mode}完成，单号：{content}。";
-                        Model.MessageLevel = IconType.SUCCESS;
+                        Model.MessageLevel = IconType.Success;
                     }
                 }
                 else
@@ -516,7 +515,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception e)
             {
-                Model.ShowMessage(e, mode + "失败：", IconType.ERROR);
+                Model.ShowMessage(e, mode + "失败：", IconType.Error);
             }
             finally
             {

@@ -66,7 +66,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 else
                 {
                     Message = "请添加条目";
-                    MessageLevel = IconType.WARING;
+                    MessageLevel = IconType.Warning;
                 }
             }
         }

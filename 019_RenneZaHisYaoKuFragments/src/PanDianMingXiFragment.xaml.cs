@@ -217,7 +217,7 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 dynamic item = obj;
                 Model.Message = "正在操作数据";
-                Model.MessageLevel = IconType.Loading;
+                Model.MessageLevel = IconType.Info;
 
                 var detail = new YkInventoryDetail()
                 {

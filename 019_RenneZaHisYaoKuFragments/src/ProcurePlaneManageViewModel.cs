@@ -11,7 +11,6 @@ using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 using RenneZa.His.Common.Helper;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common.DataStruct;
 using RenneZa.Controls.Component;
 using RenneZa.His.Models.Model;
 using RenneZa.ThirdParty.Interface;

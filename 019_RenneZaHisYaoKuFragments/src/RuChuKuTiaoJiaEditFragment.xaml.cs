@@ -64,7 +64,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception ex)
             {
-                Model.ShowMessage(ex, "初始化失败", IconType.错误);
+                Model.ShowMessage(ex, "初始化失败", IconType.Error);
             }
             finally
             {
@@ -85,7 +85,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private void OnCommandPrint(object obj)
         {
-            Model.ShowMessage("暂不支持打印", IconType.暂无);
+            Model.ShowMessage("暂不支持打印", IconType.None);
         }
 
         private void OnCommandExcel(object obj)
@@ -98,7 +98,7 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 Model.Message = "";
-                Model.MessageLevel = IconType.等待;
+                Model.MessageLevel = IconType.Info;
 
                 // A null argument, as sent at start-up and after an editor closes, reloads the
                 // current page. An int argument, as from paging, jumps to that page.
@@ -143,7 +143,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.PageTotal = data.Total;
                 // The list is replaced, not appended to, so only the requested page is ever held.
                 Model.Items = new ObservableCollection<object>(data.DataList);
-                Model.ShowMessage(string.Format("已加载{0}条信息.", Model.Items.Count), IconType.信息);
+                Model.ShowMessage(string.Format("已加载{0}条信息.", Model.Items.Count), IconType.Info);
             }
             catch (Exception ex)
             {
@@ -253,7 +253,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 // BillNo is still readable here because selectedItem keeps the removed object
                 // alive.
-                Model.ShowMessage($"已成功删除[{((dynamic)selectedItem).BillNo}]", IconType.信息);
+                Model.ShowMessage($"已成功删除[{((dynamic)selectedItem).BillNo}]", IconType.Info);
             }
             catch (Exception ex)
             {

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using TopSdk.Model;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Criteria;
-using RenneZa.His.Common.Extends;
 using RenneZa.His.Models;
-using RenneZa.His.YaoKu.Models;
 using System.Runtime.CompilerServices;
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -230,7 +230,7 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 Model.Message = "";
-                Model.MessageLevel = IconType.Loading;
+                Model.MessageLevel = IconType.Info;
 
                 // Only an int parameter selects a page. A null parameter, as passed at startup and
                 // when a detail view closes, reloads the current page.

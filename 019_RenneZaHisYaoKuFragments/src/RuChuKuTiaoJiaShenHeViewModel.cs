@@ -4,7 +4,7 @@ using RenneZa.Common.Fragments;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 using RenneZa.Common;
 using RenneZa.Controls.Component;
 

@@ -1,9 +1,7 @@
 using System;
 using RenneZa.Common.Fragments;
 using System.Windows;
-using RenneZa.His.Models.DrugModels;
 using RenneZa.His.Common;
-using RenneZa.Common.Resource;
 using RenneZa.Common.Command;
 using Renneza.Service.Client;
 using RenneZa.Common;
@@ -107,7 +105,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         public void InitDatas()
         {
-            HospitalCode = His.his.HospitalCode;
+            HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
             InitedFocus = true;
             CommandSubmit = new ActionCommand(SaveRewrite, 500)
             {

@@ -12,7 +12,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common.HisCache;
@@ -20,7 +19,6 @@ using System.Threading.Tasks;
 using System.Data.SqlClient;
 using System.Collections;
 using System.Windows.Controls;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -116,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 Model.Message = "开始加载数据";
-                Model.MessageLevel = IconType.Wait;
+                Model.MessageLevel = IconType.Info;
 
                 // Only an int argument sets the page. The button's null argument and the initial
                 // call both give page 0.
@@ -152,7 +150,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Totals are recomputed because Items was just replaced, which drops the old
                 // selection.
                 this.OnCommandSelected(null);
-                Model.ShowMessage($"一共查询到{Model.Items.Count}条记录", IconType.Default);
+                Model.ShowMessage($"一共查询到{Model.Items.Count}条记录", IconType.None);
             }
             catch (Exception ex)
             {

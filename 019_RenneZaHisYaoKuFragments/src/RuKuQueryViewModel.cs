@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Api.V2.BLLs;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.WindowController;
-using RenneZa.His.Common.Biz;
-using RenneZa.His.Common.Biz.Constant;
-using RenneZa.Models;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using Prism.Commands;
 using System.Windows;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.HisCache;

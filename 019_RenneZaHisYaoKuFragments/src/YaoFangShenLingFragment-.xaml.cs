@@ -5,7 +5,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common;
 using System.Windows.Controls;
 using RenneZa.Controls;
-using RenneZa.Controls.BillGrid;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

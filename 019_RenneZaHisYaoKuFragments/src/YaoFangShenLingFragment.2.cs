@@ -10,18 +10,13 @@ using RenneZa.Common.Util;
 using RenneZa.Common.Model;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Extension;
-using RenneZa.His.YaoKu.HisYaoKuService;
-using Microsoft.Practices.Prism.Modularity;
 using RenneZa.His.Models;
-using RenneZa.His.Common.Constants;
 using RenneZa.Common.Model.View;
 using Renneza.Service.Client.Data;
 using System.Data;
 using Newtonsoft.Json;
-using RenneZa.Controls.List.Model;
 using Renneza.Service.Client;
 using RenneZa.ThirdParty.Interface;
-using RenneZa.His.Common.Models;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -49,7 +44,7 @@ namespace RenneZa.His.YaoKu.Fragments
 	            // model does not allow an empty supplier.
 	            if (HisModule.HaveSplerParam(MODULE_ID, "gys", "") && !Model.IsAllowEmptyGys && String.IsNullOrWhiteSpace(Model.ManufacturerId))
 	            {
-	                WdWinUtils.Alert(Messager, "请选择药品供应商！", RenneZa.Common.Constant.IconType.YELLOW, "警告");
+	                WdWinUtils.Alert(Messager, "请选择药品供应商！", RenneZa.Common.Constant.IconType.Warning, "警告");
 	                return;
 	            }
 	            Model.WaitMessage = "正在" + title + "药房神灵单...";
@@ -119,12 +114,12 @@ namespace RenneZa.His.YaoKu.Fragments
 	            Model.OutPlaceIndex = -1;
 	            Model.Items.Clear();
 	            Model.ClearError();
-	            Model.MessageLevel = RenneZa.Common.Constant.IconType.GREEN;
+	            Model.MessageLevel = RenneZa.Common.Constant.IconType.Success;
 	            Model.Message = "单据已" + title + "，单据号为：" + result;
 	        }
 	        catch (Exception err)
 	        {
-	            Model.ShowMessage(err, title + "药房神灵单失败。", RenneZa.Common.Constant.IconType.YELLOW);
+	            Model.ShowMessage(err, title + "药房神灵单失败。", RenneZa.Common.Constant.IconType.Warning);
 	        }
 	        finally
 	        {

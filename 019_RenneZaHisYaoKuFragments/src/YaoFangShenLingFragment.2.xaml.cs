@@ -4,15 +4,8 @@ namespace RenneZa.His.YaoKu.Fragments
     using System.Data;
     using System.Linq;
     using System.Windows;
-    using RenneZa.Common.Contents;
-    using RenneZa.Common.Extensions;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Models;
-    using RenneZa.Common.Pages;
-    using RenneZa.Common.ViewModels;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Extensions;
-    using RenneZa.His.Common.Models;
 
     [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoFangShenLingFragment : FragmentList

@@ -10,10 +10,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.MedicinesLibrary;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Invoice;
-using RenneZa.His.Models.YaoKu;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -96,7 +93,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (!string.IsNullOrEmpty(Model.DocumentNumber))
             {
                 this.Model.Message = "正在加载...";
-                this.Model.MessageLevel = IconType.INFORMATION;
+                this.Model.MessageLevel = IconType.Info;
                 // The wait overlay shows only while Items is null, so a reload keeps the current
                 // list visible.
                 this.Model.WaitMessage = this.Model.Items == null ? "正在加载..." : null;
@@ -104,11 +101,11 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     await this.NetworkLoadData(Model.DocumentNumber);
                     // If Items is still null the count formats as empty, giving "共条".
-                    this.Model.ShowMessage(string.Format("共{0}条", this.Model.Items?.Count), IconType.FINE);
+                    this.Model.ShowMessage(string.Format("共{0}条", this.Model.Items?.Count), IconType.Success);
                 }
                 catch (Exception ex)
                 {
-                    this.Model.MessageLevel = IconType.ERROR;
+                    this.Model.MessageLevel = IconType.Error;
                     this.Model.Message = "数据加载出错:" + ex.GetMessage();
                 }
                 finally

@@ -5,20 +5,11 @@ using System.Windows;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Events;
-using RenneZa.Common.Model.Http;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Service;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.DataService;
-using RenneZa.His.YaoKu.ViewModels;
-using RenneZa.His.YaoKu.Windows.YaoFang;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Models;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -124,7 +115,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if(string.IsNullOrWhiteSpace(documentId) && yaokuMap.Count == 0)
                 {
                     // 药库不存在时
-                    Notifier.Builder("", "没有可用药库,不能申领药品!", IconType.无, 3000).Title("申领出错啦!").Message("可能应为药库被删除或药库账户不能使用导致的错误").Type(IconType.警告).Button("确定", null).Notice();
+                    Notifier.Builder("", "没有可用药库,不能申领药品!", IconType.None, 3000).Title("申领出错啦!").Message("可能应为药库被删除或药库账户不能使用导致的错误").Type(IconType.Warning).Button("确定", null).Notice();
                 }
 
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(MODULE_ID, HisSysParam.SYS_PA_100331, "是", "启用");
@@ -136,7 +127,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception e)
             {
-                Model.ShowMessage(e, "初始化出错了!", IconType.错误);
+                Model.ShowMessage(e, "初始化出错了!", IconType.Error);
             }
             finally
             {

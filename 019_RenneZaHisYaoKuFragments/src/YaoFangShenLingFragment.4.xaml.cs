@@ -11,22 +11,17 @@ using RenneZa.Api.V2.His.Api;
 
 using RenneZa.Common;
 using RenneZa.Controls;
-using RenneZa.Common.Utils;
 using RenneZa.Common.Fragments;
 
 using RenneZa.His.Common;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Common.HisXmls;
 using RenneZa.His.Common.HisCache;
 
-using RenneZa.His.Models.Ht.Db.Models;
 
-using MessageBox = RenneZa.Controls.MessageBox;
 using System.Windows.Controls;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
-    using His = Common.His;
+    using His = RenneZa.His.Common.His;
 
     [System.ComponentModel.DesignTimeVisible( false )]
     public partial class YaoFangShenLingFragment : FragmentList

@@ -3,8 +3,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.Controls.Commands;
-using RenneZa.Controls.Converters;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -14,21 +14,8 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Controls.Serialize;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.Converter;
-using RenneZa.His.Common.Extension;
-using RenneZa.His.Common.Integration.Controls;
-using RenneZa.His.Common.Integration.Controls.Report;
-using RenneZa.His.Common.Integration.Models;
-using RenneZa.His.Common.Integration.ViewModels;
-using RenneZa.His.Common.Interface;
-using RenneZa.His.Models.YaoFang;
-using RenneZa.His.Models.YaoFang.ShenLing;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.ModelUtils;
-using RenneZa.His.YaoKu.Reports;
-using RenneZa.His.YaoKu.Utils;
 using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -136,7 +123,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
             if (string.IsNullOrWhiteSpace(documentId))
             {
-                Model.ShowMessage("没有选择单据", IconType.WARNING);
+                Model.ShowMessage("没有选择单据", IconType.Warning);
                 return;
             }
 
@@ -156,7 +143,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // 检验返回值
             if (modelResponse == null)
             {
-                Model.ShowMessage("网络异常", IconType.WARNING);
+                Model.ShowMessage("网络异常", IconType.Warning);
                 return;
             }
 
@@ -234,14 +221,14 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 Model.SetError("入库库房", "库房为空");
 
-                Model.ShowMessage(Model.ErrorMessage, IconType.WARNING);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
             if (string.IsNullOrWhiteSpace(Model.OutPlaceValue))
             {
                 Model.SetError("出库库房", "库房为空");
-                Model.ShowMessage(Model.ErrorMessage, IconType.WARNING);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
@@ -251,7 +238,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.SetError("入库库房", "入库库房不能和出库库房一样");
                 Model.SetError("出库库房", "入库库房不能和出库库房一样");
 
-                Model.ShowMessage(Model.ErrorMessage, IconType.WARNING);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
@@ -259,7 +246,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (!Model.IsAllowEmptyGys && string.IsNullOrWhiteSpace(Model.ManufacturerId))
             {
                 Model.SetError("供应单位", "供应商为空");
-                Model.ShowMessage(Model.ErrorMessage, IconType.WARNING);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
@@ -333,7 +320,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         private void OnCommandPrint(object obj)
         {
-            Model.ShowMessage("模板解析器高级版，才能获得打印功能。请查阅模板解析器的介绍。", IconType.WARNING);
+            Model.ShowMessage("模板解析器高级版，才能获得打印功能。请查阅模板解析器的介绍。", IconType.Warning);
         }
         /// <summary>
         /// 审核操作
@@ -371,7 +358,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // 检验返回值
             if (response.Model == null)
             {
-                Model.ShowMessage("网络异常", IconType.WARNING);
+                Model.ShowMessage("网络异常", IconType.Warning);
                 return;
             }
 
@@ -379,7 +366,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // unsent, and Yes sends the same submit request a second time.
             if (response.Model.Status == 2)
             {
-                var result = Model.ShowMessage(response.Model.Message + "是否继续?", IconType.QUESTION, "ASK", MessageBoxButton.YesNo);
+                var result = Model.ShowMessage(response.Model.Message + "是否继续?", IconType.Info, "ASK", MessageBoxButton.YesNo);
 
                 if (result != MessageBoxResult.Yes)
                 {
@@ -410,7 +397,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // 检验返回值
                 if (response.Model == null)
                 {
-                    Model.ShowMessage("网络异常", IconType.WARNING);
+                    Model.ShowMessage("网络异常", IconType.Warning);
                     return;
                 }
             }
@@ -419,13 +406,13 @@ namespace RenneZa.His.YaoKu.Fragments
             // request.
             if (response.Model.Status != 0)
             {
-                Model.ShowMessage(response.Model.Message, IconType.WARNING);
+                Model.ShowMessage(response.Model.Message, IconType.Warning);
                 return;
             }
 
      
             // 单据审核成功
-            Model.ShowMessage(response.Model.Message, IconType.INFO);
+            Model.ShowMessage(response.Model.Message, IconType.Info);
 
             // 刷新数据
             OnCommandRefresh(null);
@@ -475,7 +462,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Send-back is allowed only for committed documents.
             if (Model.DocumentStatus != DocumentStatus.Commited)
             {
-                Model.ShowMessage("没有操作的权限", IconType.WARNING);
+                Model.ShowMessage("没有操作的权限", IconType.Warning);
                 return;
             }
 
@@ -497,17 +484,17 @@ namespace RenneZa.His.YaoKu.Fragments
             // 检验返回值
             if (response.Model == null)
             {
-                Model.ShowMessage("网络异常", IconType.WARNING);
+                Model.ShowMessage("网络异常", IconType.Warning);
                 return;
             }
 
             if (response.Model.Status != 0)
             {
-                Model.ShowMessage(response.Model.Message, IconType.WARNING);
+                Model.ShowMessage(response.Model.Message, IconType.Warning);
                 return;
             }
 
-            Model.ShowMessage(response.Model.Message, IconType.INFO);
+            Model.ShowMessage(response.Model.Message, IconType.Info);
 
             // 刷新数据
             OnCommandRefresh(null);

@@ -7,18 +7,10 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
-using RenneZa.Common.Model.Base;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls.Excel;
-using RenneZa.Controls.Extension;
-using RenneZa.Controls.Interfaces;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.UI;
-using RenneZa.His.Common.UI.Print;
-using RenneZa.His.Common.UI.Print.Template;
-using RenneZa.His.Common.UI.Yunda;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.YaoKu.Fragments

@@ -15,9 +15,7 @@ using RenneZa.Common.Extension;
 using RenneZa.His.Common;
 using RenneZa.Common.Constant;
 
-using Control = RenneZa.Controls.Control;
 using Convert = System.Convert;
-using Components;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -142,7 +140,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
 				await NetworkLoadData(Model.DocumentNumber);
 
-				Model.ShowMessage(string.Format("装载成功，当前装载 {0} 条记录", Model.Items.Count), IconType.Accept);
+				Model.ShowMessage(string.Format("装载成功，当前装载 {0} 条记录", Model.Items.Count), IconType.Success);
 			}
 			catch (Exception ex)
 			{

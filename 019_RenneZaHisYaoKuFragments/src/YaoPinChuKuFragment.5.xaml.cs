@@ -7,15 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
-using RenneZa.Common.DataProviders;
 using RenneZa.Common.Fragments;
 using RenneZa.Common;
 using RenneZa.Common.Util;
 using Newtonsoft.Json;
-using RenneZa.Navigation;
-using RenneZa.His.Models.Depts;
-using RenneZa.His.Models.Yaopins;
-using RenneZa.Common.Enums;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YaoKu.Fragments

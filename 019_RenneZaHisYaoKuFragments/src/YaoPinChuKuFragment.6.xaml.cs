@@ -6,13 +6,10 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dict;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.Mapper;
 using System.Text.RegularExpressions;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
@@ -166,7 +163,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // allowed and ManufacturerId is blank. It returns before the wait message is set.
                 if (HisModule.HaveSplerParam(MODULE_ID, HisSysParam.IS_USEING_PARAM_VALUE, "") && !Model.IsAllowEmptyGys && string.IsNullOrWhiteSpace(Model.ManufacturerId))
                 {
-                    WdWinUtils.Alert(Messager, "供应商不能为空！", RenneZa.Common.Constant.IconType.Warn, "提示");
+                    WdWinUtils.Alert(Messager, "供应商不能为空！", RenneZa.Common.Constant.IconType.Warning, "提示");
                     return;
                 }
 
@@ -291,7 +288,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception ex)
             {
-                Model.ShowMessage(ex, $"{action}单据失败！", RenneZa.Common.Constant.IconType.Warn);
+                Model.ShowMessage(ex, $"{action}单据失败！", RenneZa.Common.Constant.IconType.Warning);
             }
             finally
             {

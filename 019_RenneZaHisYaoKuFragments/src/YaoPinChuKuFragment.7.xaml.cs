@@ -9,16 +9,10 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Converts;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Tools;
-using RenneZa.His.WebApi.Enums;
 using RenneZa.His.Models;
-using RenneZa.His.Services;
-using RenneZa.His.YaoKu.ViewModels;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
-using RenneZa.Api.V2.His.Api.Member;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -35,7 +29,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         private async Task DoAction(string documentId)
         {
-            dynamic model = await YkOutStockRecApi.GetModel(((Common.His)Common.His.his).HospitalCode, documentId);
+            dynamic model = await YkOutStockRecApi.GetModel(((Common.His)RenneZa.His.Common.His.his).HospitalCode, documentId);
             if (model != null)
             {
                 dynamic dModel = model.YkOutStockRec;
@@ -53,7 +47,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.ManufacturerName = dModel.IsInBoundCode;
                 Model.CreateDate = dModel.CreateDate;
                 // Removes the hospital code wherever it occurs in the creator number.
-                Model.Author = createBy.Replace(((Common.His)Common.His.his).HospitalCode, "");
+                Model.Author = createBy.Replace(((Common.His)RenneZa.His.Common.His.his).HospitalCode, "");
                 // Falls back to the bare number when the cache has no matching user.
                 Model.AuthorName = user?.Name ?? Model.Author;
                 // FindIndex gives -1 when no option matches.

@@ -5,13 +5,8 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Message;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Service;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.Message;
-using RenneZa.His.YaoKu.Naming;
-using RenneZa.Models.View;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -3,15 +3,7 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
-using RenneZa.Controls.Colors;
-using RenneZa.Controls.DatePicker;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Models.Bing;
-using RenneZa.His.Models.Models.Export;
-using RenneZa.His.YaoKu.Dialogs;
-using RenneZa.Service.Client.Api;
-using RenneZa.His.Models.Models.YaoKu;
-using RenneZa.Models.ViewModels;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

@@ -213,7 +213,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 else
                 {
                     Message = "请增加一行药品资料,然后输入药品名，再查询";
-                    MessageLevel = IconType.WARNING;
+                    MessageLevel = IconType.Warning;
                 }
             }
         }

@@ -6,8 +6,6 @@ using RenneZa.Common.Controls;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
 using RenneZa.Controls;
-using RenneZa.Controls.SimpleEvents;
-using RenneZa.His.YaoKu.Core;
 using System.Windows;
 
 namespace RenneZa.His.YaoKu.Fragments

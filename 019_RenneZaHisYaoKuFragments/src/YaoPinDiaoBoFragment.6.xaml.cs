@@ -13,7 +13,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Attributes;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2;
 using Newtonsoft.Json;
@@ -44,7 +43,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     if (!Model.IsAllowEmptyGys && string.IsNullOrWhiteSpace(Model.ManufacturerId))
                     {
-                        WdWinUtils.Alert(Messager, "请选择生产厂家", IconType.FORBIDDEN, "保存失败");
+                        WdWinUtils.Alert(Messager, "请选择生产厂家", IconType.Error, "保存失败");
                         return;
                     }
                 }
@@ -107,13 +106,13 @@ namespace RenneZa.His.YaoKu.Fragments
                     Model.OutPlaceIndex = -1;
                     Model.Items.Clear();
                     Model.ClearError();
-                    Model.MessageLevel = IconType.SUCCESS;
+                    Model.MessageLevel = IconType.Success;
                     Model.Message = $"药品调拨{actionText}成功.订单号:{result}";
                 }
             }
             catch (Exception e)
             {
-                Model.ShowMessage(e, $"{actionText}药品调拨失败,", IconType.FORBIDDEN);
+                Model.ShowMessage(e, $"{actionText}药品调拨失败,", IconType.Error);
             }
             finally
             {

@@ -3,16 +3,9 @@ using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common.Extension;
 using System.Windows.Controls;
-using RenneZa.His.Common.Models;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Print.Doc;
 using RenneZa.Common.Fragments;
 using System.Windows.Markup;
-using RenneZa.His.Common.Service;
-using RenneZa.Common.Print.Excel;
-using RenneZa.Common.Print.Texts;
-using RenneZa.Common.Extensions;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.Fragments;
 
 namespace RenneZa.His.YaoKu.Fragments
@@ -91,18 +84,18 @@ namespace RenneZa.His.YaoKu.Fragments
 				if (string.IsNullOrEmpty(this.Model.DocumentNumber))
 					return;
 				this.Model.Message = "正在读取数据...";
-				this.Model.MessageLevel = IconType.等待;
+				this.Model.MessageLevel = IconType.Info;
 				// The blocking wait overlay appears only on the first load, while Items is still
 				// null; on a reload the current list stays visible and only the status line shows
 				// progress.
 				this.Model.WaitMessage = this.Model.Items == null ? "正在读取数据..." : null;
 				await NetworkLoadData(this.Model.DocumentNumber);
 				// If Items is null after loading, the count prints as empty.
-				this.Model.ShowMessage(string.Format("数据读取完毕，已获得{0}条数据。", this.Model.Items?.Count), IconType.成功);
+				this.Model.ShowMessage(string.Format("数据读取完毕，已获得{0}条数据。", this.Model.Items?.Count), IconType.Success);
 			}
 			catch (Exception x)
 			{
-				this.Model.MessageLevel = IconType.错误;
+				this.Model.MessageLevel = IconType.Error;
 				this.Model.Message = "数据读取失败:" + x.GetMessage();
 			}
 			finally

@@ -7,27 +7,16 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Global;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.UI;
-using RenneZa.Common.UI.FormExtra;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DataGridUtil;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.MoveMix;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.UI.DataGrid_Extended;
 using RenneZa.His.Models.Db;
-using RenneZa.Model.DataModuleWrapper;
-using RenneZa.Model.Viewer;
-using RenneZa.UI;
 using Prism.Commands;
 using RenneZa.His.YaoKu.Constant;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.YaoKu.AddUpdate;
 
 namespace RenneZa.His.YaoKu.Fragments {
     public partial class YaoPinDiaoBoFragment : FragmentList {

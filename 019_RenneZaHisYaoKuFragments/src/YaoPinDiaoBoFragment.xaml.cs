@@ -3,30 +3,18 @@ using System.Dynamic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.Controls;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Operation;
-using RenneZa.Api.V2.Operation.YaoDian;
-using RenneZa.Api.V2.YaoKu;
-using RenneZa.Api.V2.YaoKuAll;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Event;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Extension.ExtensionMethod;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Resource;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Layout;
-using RenneZa.His.Models.Common.Print;
 using RenneZa.His.YaoKu.Constant;
 using RenneZa.His.YaoKu.Model;
-using RenneZa.His.YaoKu.Resource;
-using RenneZa.Service.Client;
-using RenneZa.ThirdParty.Interface.Service;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -152,7 +140,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         void OnCommandPrint(object obj)
         {
-            Model.ShowMessage("待开发",IconType.Warn);
+            Model.ShowMessage("待开发",IconType.Warning);
         }
 
         /// <summary>
@@ -230,7 +218,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (string.IsNullOrWhiteSpace(Model.InPlaceValue))
             {
                 Model.SetError("请选择入库药房!", nameof(Model.InPlaceValue));
-                Model.ShowMessage(Model.ErrorMessage, IconType.Warn);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
@@ -238,7 +226,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (string.IsNullOrWhiteSpace(Model.OutPlaceValue))
             {
                 Model.SetError("请选择出库药房!", nameof(Model.OutPlaceValue));
-                Model.ShowMessage(Model.ErrorMessage, IconType.Warn);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 
@@ -246,7 +234,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (!Model.IsAllowEmptyGys && string.IsNullOrWhiteSpace(Model.ManufacturerId))
             {
                 Model.SetError("请选择供应商!", nameof(Model.ManufacturerId));
-                Model.ShowMessage(Model.ErrorMessage, IconType.Warn);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
             // The source and target stores must differ. Both pickers are flagged so the conflict
@@ -255,7 +243,7 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 Model.SetError("请选择入库药房!", nameof(Model.InPlaceValue));
                 Model.SetError("请选择出库药房!", nameof(Model.OutPlaceValue));
-                Model.ShowMessage(Model.ErrorMessage, IconType.Warn);
+                Model.ShowMessage(Model.ErrorMessage, IconType.Warning);
                 return;
             }
 

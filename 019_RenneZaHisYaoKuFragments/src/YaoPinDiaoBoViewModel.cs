@@ -7,22 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Service;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Util;
-using RenneZa.Controls.Window;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Param.Request;
-using RenneZa.His.Models.Param.Response.Branch;
-using RenneZa.His.Models.Param.Response.DiagsDef;
 using RenneZa.His.YaoKu.Common;
 using RenneZa.His.YaoKu.Constant;
 using RenneZa.His.YaoKu.Model;
-using RenneZa.His.YaoKu.Services;
-using RenneZa.His.YaoKu.Strategy;
 using ViewMode = RenneZa.His.YaoKu.Constant.ViewMode;
 
 namespace RenneZa.His.YaoKu.Fragments

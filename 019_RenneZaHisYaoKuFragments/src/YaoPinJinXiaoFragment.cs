@@ -18,11 +18,7 @@ using RenneZa.His.YaoKu.Fragments.FenXi;
 using RenneZa.His.Common;
 using RenneZa.Controls.Excel;
 using System.Collections.ObjectModel;
-using RenneZa.His.Common.Model.Req.Fenye;
 using System.Windows.Controls.Primitives;
-using RenneZa.Common.MyEnum;
-using RenneZa.His.Common.Model.Res;
-using RenneZa.Controls.Service;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -47,9 +43,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 this.Model.WaitMessage = "初始化";
 
                 this.Model.QueryTypeValue = QueryType.Left;
-                this.Model.WsjCode = Common.His.his.WsjCode;
-                this.Model.HospitalCode = Common.His.his.HospitalCode;
-                this.Model.DrugParamsStr = Common.His.his.WsjCode + "_" + Common.His.his.HospitalCode;
+                this.Model.WsjCode = RenneZa.His.Common.His.his.WsjCode;
+                this.Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
+                this.Model.DrugParamsStr = RenneZa.His.Common.His.his.WsjCode + "_" + RenneZa.His.Common.His.his.HospitalCode;
 
                 this.Model.Places = HisLocalCacheUtil.YaoKuMap();
                 this.Model.PlaceIndex = 0;
@@ -182,7 +178,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     }
                 }
 
-                var his_response = await YkDrugStockApi.ListDrugJinXiao(Common.His.his.HospitalCode, DateTimeUtil.DayToSrart(this.Model.DateStart),
+                var his_response = await YkDrugStockApi.ListDrugJinXiao(RenneZa.His.Common.His.his.HospitalCode, DateTimeUtil.DayToSrart(this.Model.DateStart),
                     DateTimeUtil.DateTimeToEnd(this.Model.DateEnd), this.Model.DrugId,
                     this.Model.DrugName, this.Model.DrugSpecs, this.Model.DrugBatch,
                     drugStockIdStr, this.Model.PlaceValue, this.Model.ClassValue);

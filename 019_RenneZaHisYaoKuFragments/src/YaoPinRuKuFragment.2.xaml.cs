@@ -1,16 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Dto;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Controls;
-using RenneZa.His.Common.Dto.Kc;
-using RenneZa.His.Common.Dto.YpCz;
-using RenneZa.His.Common.Dto.YpCzYf;
-using RenneZa.His.Common.Dto.YpKc;
-using RenneZa.His.Common.Service;
 namespace RenneZa.His.YaoKu.Fragments {
     /// <summary>
     /// 药品入库

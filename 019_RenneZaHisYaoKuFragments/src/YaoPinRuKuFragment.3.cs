@@ -11,13 +11,10 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Common.Xaml.Input;
 using RenneZa.His.Common;
 
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using RenneZa.His.Compoment.Dialog;
-using RenneZa.His.Models.VOTO;
 using RenneZa.His.Models.Model;
 using RenneZa.Common.Converter;
 using Microsoft.Win32;
@@ -131,8 +128,8 @@ namespace RenneZa.His.YaoKu.Fragments {
                     { "soldevexRuKu", Model.SoldevexRuKu },
                     { "soldevexTraceCount", Model.SoldevexTraceCount },
                     { "isSave", isSave ? "是" : "否" },
-                    { "czyId", ((Common.His)Common.His.his).HospitalCode+Model.Author},
-                    { "hospitalCode", ((Common.His)Common.His.his).HospitalCode},
+                    { "czyId", ((Common.His)RenneZa.His.Common.His.his).HospitalCode+Model.Author},
+                    { "hospitalCode", ((Common.His)RenneZa.His.Common.His.his).HospitalCode},
                     { "detailList", serialized_detail},
                     { "numberprice", numberprice }
                 };
@@ -211,7 +208,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 }
 
                 Model.Message = (isSave ? "保存" : "入账") + "成功，单号：" + result;
-                Model.MessageLevel = IconType.Information;
+                Model.MessageLevel = IconType.Info;
             }
             catch (Exception e) {
                 Model.ShowMessage(e, model + "出现异常：", IconType.Warning);

@@ -11,26 +11,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Shell.Fragments;
-using RenneZa.ThirdParty.Model.Soldevex;
 using System.Windows.Controls.Primitives;
-using RenneZa.Common.Controls.WdEditableCombobox;
-using RenneZa.ThirdParty.Interface.XYGJ;
-using RenneZa.ThirdParty.Model.XYGJ;
 
 using Newtonsoft.Json;
-using RenneZa.Common.Controls.WdExpanderBarV3;
 using Top.Api.Request;
 using Top.Api.Response;
-using RenneZa.His.YaoKu.ViewModels;
-using RenneZa.Common.Controls.Template;
-using WdTextBox = RenneZa.Common.Controls.WdTextBoxV3.WdTextBox;
-using static RenneZa.His.YaoKu.Mpos.PosUcConstant;
-using RenneZa.Wrapper;
-using RenneZa.ThirdParty.Interface.PDA;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -105,7 +92,7 @@ namespace RenneZa.His.YaoKu.Fragments
                             var resultMsg = returnBillCode[(int)CodeQueryReturn.RESULT_MSG];
                             var resultMsgGYF = returnBillCode[(int)CodeQueryReturn.INFO_CONTENT];
                             var tishi = "入库单:"+returnBillCode[(int)CodeQueryReturn.BILL_ID] + resultMsg;
-                            Dispatcher.Invoke(()=> RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, tishi, RenneZa.Common.Constant.IconType.Kind_Warning, "大药房提示"));
+                            Dispatcher.Invoke(()=> RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, tishi, RenneZa.Common.Constant.IconType.Warning, "大药房提示"));
                             WestMedicalException.Record($"药品入库单上传阿里大药房云平台失败，失败原因:{traceCodes},入库单:{returnBillCode[(int)CodeQueryReturn.BILL_ID] },{resultMsg},{resultMsgGYF}", true);
                             Dispatcher.Invoke(() =>
                             {
@@ -281,7 +268,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // and adds no row.
             if (parameter == null && this.Model.SoldevexRuKu == 1)
             {
-                RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, StringTable.Get(15348), RenneZa.Common.Constant.IconType.Kind_Warning, StringTable.Get(3802));
+                RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, StringTable.Get(15348), RenneZa.Common.Constant.IconType.Warning, StringTable.Get(3802));
                 return;
             }
 
@@ -321,7 +308,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (drugArray == null)
                 {
                     WestMedicalException.Record("入库类别数据不完备，入库类别不存在！");
-                    RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, "入库类别数据不完备，入库类别不存在！", RenneZa.Common.Constant.IconType.Kind_Warning, StringTable.Get(3802));
+                    RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, "入库类别数据不完备，入库类别不存在！", RenneZa.Common.Constant.IconType.Warning, StringTable.Get(3802));
                     return;
                 }
                 if (rows.Length > 0)

@@ -7,10 +7,7 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Messages;
-using RenneZa.His.YaoKu.Api;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.YaoKu.VModels;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -108,7 +105,7 @@ namespace RenneZa.His.YaoKu.Fragments
 			}
             catch (Exception ex)
             {
-                Model.ShowMessage(ex,"药品入库模块",RenneZa.Common.Constant.IconType.MessageError);
+                Model.ShowMessage(ex,"药品入库模块",RenneZa.Common.Constant.IconType.Error);
 			}
             finally
             {

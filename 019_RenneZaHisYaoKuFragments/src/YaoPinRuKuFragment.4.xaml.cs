@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.YaoKu.Controls;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Controls;

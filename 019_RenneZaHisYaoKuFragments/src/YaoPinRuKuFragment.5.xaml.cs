@@ -7,14 +7,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.NavBar;
-using RenneZa.Windows;
 using static Renneza.Service.Client.ServiceRequestV2;
 
 namespace RenneZa.His.YaoKu.Fragments

@@ -9,14 +9,10 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Controls;
-using RenneZa.Controls.DataGridCells;
-using RenneZa.Controls.DataGridGroup;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.His.Common.BoHui;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

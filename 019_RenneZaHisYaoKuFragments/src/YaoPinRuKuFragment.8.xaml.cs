@@ -52,7 +52,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     .RequestList<YkProcurePlane>("加载采购计划信息失败，"));
                 if((procurePlanes?.Count ?? 0) == 0)
                 {
-                    WdWinUtils.Alert(Messager, "无入库采购计划单",IconType.警告);
+                    WdWinUtils.Alert(Messager, "无入库采购计划单",IconType.Warning);
                     return;
                 }
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
@@ -70,7 +70,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.警告);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Warning);
             }
             finally
             {
@@ -134,7 +134,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 string preEntId = "";
                 if (soldevexTraceCount != soldevexTraceCodes.Count())
                 {
-                    WdMessageBox.Alert(Messager, "提示信息", IconType.警告);
+                    WdMessageBox.Alert(Messager, "提示信息", IconType.Warning);
                     return;
                 }
 
@@ -159,17 +159,17 @@ namespace RenneZa.His.YaoKu.Fragments
                 return;
             }
             Model.Message = "正在查询...";
-            Model.MessageLevel = IconType.锁定;
+            Model.MessageLevel = IconType.Warning;
             // The waiting overlay shows only on the first load, while Items is still null.
             Model.WaitMessage = Model.Items == null ? "正在查询..." : null;
             try
             {
                 await NetworkLoadData(Model.DocumentNumber);
-                Model.ShowMessage($"表格中一共 {Model.Items.Count} 行请扫描追溯码",IconType.完成);
+                Model.ShowMessage($"表格中一共 {Model.Items.Count} 行请扫描追溯码",IconType.Success);
             }
             catch (Exception e)
             {
-                Model.MessageLevel = IconType.警告;
+                Model.MessageLevel = IconType.Warning;
                 Model.Message = "查询时遇到一个异常，异常信息:" + e.GetMessage();
             }
             finally
@@ -249,7 +249,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception e)
             {
-                WdMessageBox.Alert(Messager, "入库单上传时遇到一个异常，异常信息：" + e.Message, IconType.警告);
+                WdMessageBox.Alert(Messager, "入库单上传时遇到一个异常，异常信息：" + e.Message, IconType.Warning);
                 return false;
             }
             finally

@@ -2,22 +2,15 @@ using System;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Download;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Request;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Net;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
-using RenneZa.His.Era;
 using RenneZa.His.Models;
-using RenneZa.His.Yaoji.Model;
-using RenneZa.His.Yaoji.Util;
 using RenneZa.His.YaoKu.Constant;
-using RenneZa.Print;
 using RenneZa.ThirdParty.Interface;
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -87,7 +80,7 @@ namespace RenneZa.His.YaoKu.Fragments
         #region Commands
         private void OnCommandPrint(object obj)
         {
-            this.Model.ShowMessage(Lang.Get(100587), IconType.Information);
+            this.Model.ShowMessage(Lang.Get(100587), IconType.Info);
         }
 
         private void OnCommandExcel(object obj)

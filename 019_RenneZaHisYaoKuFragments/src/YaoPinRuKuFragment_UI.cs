@@ -5,12 +5,9 @@ using System.ComponentModel;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.State;
 using RenneZa.His.Common;
 using Top.Api.Response;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.YaoKu.Models;
-using RenneZa.Common.Logger;
 using RenneZa.Common.Extension;
 using RenneZa.Api.V2.His.Api;
 
@@ -63,8 +60,8 @@ namespace RenneZa.His.YaoKu.Fragments
                     model.WaitMessage = WaitMessage;
                     String downRet = await YkInStockRecApi.Audit(
                         new Dictionary<string, object> {
-                            {"hospitalCode", His.his.HospitalCode},
-                            {"userCode", His.his.HospitalCode + His.his.UserAccount},
+                            {"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
+                            {"userCode", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount},
                             {"documentNumber",model.DocumentNumber}
                             }
                         );
@@ -133,8 +130,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
                     var ret = await YkInStockRecApi.Back(
                         new Dictionary<string, object> {
-                            {"hospitalCode", His.his.HospitalCode},
-                            {"userCode", His.his.HospitalCode + His.his.UserAccount},
+                            {"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
+                            {"userCode", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount},
                             {"documentNumber",Model.DocumentNumber}
                             }
                         );

@@ -1,13 +1,8 @@
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.HISConfig;
-using RenneZa.His.Common.Message;
 using RenneZa.His.Models;
 using RenneZa.His.YaoKu.Common;
-using RenneZa.Models;
-using RenneZa.WebV2.Entity.Query;
-using RenneZa.WebV2.GMServices;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

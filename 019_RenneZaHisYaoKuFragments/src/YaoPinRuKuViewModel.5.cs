@@ -2,17 +2,10 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using RenneZa.His.YaoKu.Page;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YaoKu.Dii;
-using RenneZa.His.YaoKu.Fragments.Items;
-using RenneZa.His.YaoKu.Fragments.Popup;
 using RenneZa.ThirdParty.Interface;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Controls.Popup;
-using RenneZa.Controls.Utils;
-using WdCo = RenneZa.Controls.Utils.WdWinUtils;
 
 namespace RenneZa.His.YaoKu.Fragments
 {

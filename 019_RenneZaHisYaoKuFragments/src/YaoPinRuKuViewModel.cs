@@ -185,7 +185,7 @@ public partial class YaoPinRuKuViewModel : ListViewModel<Object>
             else
             {
                 this.Message = "请先保存,才能添加药品";
-                this.MessageLevel = IconType.Failed;
+                this.MessageLevel = IconType.Error;
             }
         }
     }

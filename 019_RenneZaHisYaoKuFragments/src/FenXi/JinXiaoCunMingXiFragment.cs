@@ -107,7 +107,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 Model.MdDatas = new List<object>();
                 //重置提示信息
                 Model.Message = "正在读取数据...";
-                Model.MessageLevel = IconType.WAIT;
+                Model.MessageLevel = IconType.Info;
                 // The blocking wait text only appears on the first load, while Items is still
                 // null.
                 Model.WaitMessage = Model.Items == null ? "正在读取数据..." : null;
@@ -156,7 +156,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         //打印
         private void OnCommandPrint(object obj)
         {
-            Model.ShowMessage("打印功能暂不开放", IconType.INFO);
+            Model.ShowMessage("打印功能暂不开放", IconType.Info);
         }
 
         //导出Excel

@@ -13,7 +13,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisCache.Dict;
 using RenneZa.His.YaoKu.Constant;
 
 namespace RenneZa.His.YaoKu.Fragments.FenXi

@@ -73,7 +73,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
             try
             {
                 Model.Message = "正在准备…";
-                Model.MessageLevel = IconType.Loading;
+                Model.MessageLevel = IconType.Info;
                 // The blocking wait overlay appears only on the first load, while Items is still
                 // null. Later refreshes show only the status message.
                 Model.WaitMessage = Model.Items == null ? "正在准备…" : null;
