@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.Controls.Excel;
 

@@ -11,6 +11,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
     public partial class OverallRatingFragment : FragmentList
     {
         public static int MODULE_ID = 301100;
+        public OverallRatingViewMode Model => (OverallRatingViewMode)Resources["Model"];
 
         public OverallRatingFragment()
         {

@@ -178,7 +178,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             }
             catch (Exception eee)
             {
-                WdWinUtils.Alert(Messager, eee.Message, Constant.IconType.CUOWUTISHI);
+                WdWinUtils.Alert(Messager, eee.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -216,7 +216,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                     CfTotal = cfTotal;
                     UnauthorizedCount = noAuthCount;//未处理数量
                     UnsubmitCount = cfTotal - noAuthCount;
-                    WdWinUtils.Alert(Messager, ("本月门诊处方统计" + (noAuthCount>0?"出现未提交处方配伍审核数据":"") + "不完整，无法正确计算，请重新整理审核后再统计"), Constant.IconType.CUOWUTISHI);
+                    WdWinUtils.Alert(Messager, ("本月门诊处方统计" + (noAuthCount>0?"出现未提交处方配伍审核数据":"") + "不完整，无法正确计算，请重新整理审核后再统计"), RenneZa.Common.Constant.IconType.Error);
                     return;
                 }
                 HaveErrorData = false;

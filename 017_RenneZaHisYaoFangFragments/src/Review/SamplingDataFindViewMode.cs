@@ -9,9 +9,7 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Adorner;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.View;
 
@@ -300,18 +298,18 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                 string yfCode = YaoFangCode;
                 if (samplingCount < 1)
                 {
-                    WdWinUtils.Alert(Messager, "抽样数量不能小于1", IconType.error, Constants.ERR);
+                    WdWinUtils.Alert(Messager, "抽样数量不能小于1", IconType.Error, Constants.ERR);
                     return;
                 }
                 // BusTypeMap only holds 1 and 2, so 0 means no type was chosen.
                 if (busType == 0)
                 {
-                    WdWinUtils.Alert(Messager, "请选择抽样类型", IconType.error, Constants.ERR);
+                    WdWinUtils.Alert(Messager, "请选择抽样类型", IconType.Error, Constants.ERR);
                     return;
                 }
                 if (String.IsNullOrEmpty(yfCode))
                 {
-                    WdWinUtils.Alert(Messager, "请选择药房信息", IconType.error, Constants.ERR);
+                    WdWinUtils.Alert(Messager, "请选择药房信息", IconType.Error, Constants.ERR);
                     return;
                 }
                 if (!WdWinUtils.WinConfirm($"确定要抽取{QueryMonth}的{samplingCount}条数据，抽取完成后将重新抽取数据并覆盖原有抽取结果?", Constants.ERR))
@@ -376,7 +374,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.error, Constants.ERR);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Error, Constants.ERR);
             }
             finally
             {
@@ -411,7 +409,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.error, Constants.ERR);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Error, Constants.ERR);
             }
             finally
             {

@@ -9,10 +9,8 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.MsgBox;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Print;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
 
