@@ -20,7 +20,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             IDNumber = cardInfo.IDC;
             Address = cardInfo.Address;
             Clipboard.SetText(IDNumber);
-            base.ShowErrorMsg("身份证号码:" + IDNumber + "已复制到剪贴板", RenneZa.Common.Constant.IconType.Question);
+            base.ShowErrorMsg("身份证号码:" + IDNumber + "已复制到剪贴板", RenneZa.Common.Constant.IconType.Info);
             if (IsAutoOpenYiBao && YBCommUtil.IsYbPatient(AutoOpenPatientCostType))
             {
                 // int.Parse throws if the configured cost type is not a whole number.

@@ -73,7 +73,7 @@ return;
 }
 var cost = this.Cost;
 if (!cost.SettlementId.HasValue) {
-ShowErrorMsg("无结算记录，可直接进行退号", IconType.告警);
+ShowErrorMsg("无结算记录，可直接进行退号", IconType.Warning);
 return;
 }
 var msg = "";
@@ -206,7 +206,7 @@ cost.RowColor = "#ffcc33";
 }
 CostList = list;
 } catch (Exception ex) {
-ShowErrorMsg("查询出错:" + ex.Message, IconType.告警);
+ShowErrorMsg("查询出错:" + ex.Message, IconType.Warning);
 } finally {
 WaitMessage = null;
 }

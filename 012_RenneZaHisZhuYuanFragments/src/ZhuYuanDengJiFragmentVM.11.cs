@@ -98,13 +98,13 @@ namespace RenneZa.His.ZhuYuan.Fragments
                         WdWinUtils.Alert(errMsg, "保存出错");
                     }
                 }
-                ShowErrorMsg("登记成功!", IconType.done);
+                ShowErrorMsg("登记成功!", IconType.Success);
                 NewInfo();
                 ybZhuYuanPatient = null;
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("登记失败：" + ex.Message, IconType.error);
+                ShowErrorMsg("登记失败：" + ex.Message, IconType.Error);
             }
 
 

@@ -129,7 +129,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     CheckFuZhenYuYue();
                     if (!_IsBackRight)
                     {
-                        ShowErrorMsg("费用未支付！", IconType.Information);
+                        ShowErrorMsg("费用未支付！", IconType.Info);
                         return;
                     }
                 }
@@ -137,7 +137,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             //校验入院时间-过期重新选择
             if (DateTime.Now.Date > RuYuanDateTime.Date)
             {
-                ShowErrorMsg("登记时间不能小于当前时间", IconType.Information);
+                ShowErrorMsg("登记时间不能小于当前时间", IconType.Info);
                 return;
             }
             // A self-pay follow-up appointment is registered through the outpatient registration

@@ -351,6 +351,14 @@ namespace RenneZa.His.YiBao.Interface
             throw new NotImplementedException("医保没有实现该功能");
         }
 
+        /// <summary>
+        /// 本地结算：the clearing's local settlement report, for plug-ins that print one.
+        /// </summary>
+        public virtual void BLQingSuan(YBQingSuanResult param)
+        {
+            throw new NotImplementedException("医保没有实现该功能");
+        }
+
         public virtual List<object> GetYiDiDuiZhangData(IDictionary<string, object> data)
         {
             throw new NotImplementedException();

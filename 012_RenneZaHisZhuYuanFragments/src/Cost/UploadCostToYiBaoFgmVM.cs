@@ -182,7 +182,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("初始化费用上传医保申请页面错误:" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("初始化费用上传医保申请页面错误:" + ex.Message, IconType.Error);
             }
         }
 
@@ -206,7 +206,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载患者数据错误" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载患者数据错误" + ex.Message, IconType.Error);
             }
         }
 

@@ -79,7 +79,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("初始化预交金管理界面错误！" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("初始化预交金管理界面错误！" + ex.Message, Common.Constant.IconType.Error);
             }
             finally
             {
@@ -97,11 +97,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 CostList = await ZyAdvancePaymentRecApi.List(His.his.HospitalCode, ZhuYuanNo);
                 SumBalance();
-                ShowErrorMsg($"当前查询出{CostList?.Count}条记录！", Common.Constant.IconType.INFO);
+                ShowErrorMsg($"当前查询出{CostList?.Count}条记录！", Common.Constant.IconType.Info);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("查询已收费用记录错误！" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("查询已收费用记录错误！" + ex.Message, Common.Constant.IconType.Error);
             }
         }
 
@@ -247,7 +247,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("预交金缴纳失败！" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("预交金缴纳失败！" + ex.Message, Common.Constant.IconType.Error);
                 return;
             }
         }
@@ -260,21 +260,21 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             if (Cost == null)
             {
-                ShowErrorMsg("您未选择预交金条目", Common.Constant.IconType.ERROR);
+                ShowErrorMsg("您未选择预交金条目", Common.Constant.IconType.Error);
                 return;
             }
             // Status 0 is the only state that can be refunded. Any other value is treated as
             // voided.
             if (Cost.Status != 0)
             {
-                ShowErrorMsg("已作废的预交金条目不能进行退费操作", Common.Constant.IconType.ERROR);
+                ShowErrorMsg("已作废的预交金条目不能进行退费操作", Common.Constant.IconType.Error);
                 return;
             }
             // A deposit that has a settlement id has already been used in settlement and cannot be
             // refunded here.
             if (Cost.SettlementId != null)
             {
-                ShowErrorMsg("已结算的预交金条目不能进行退费操作", Common.Constant.IconType.ERROR);
+                ShowErrorMsg("已结算的预交金条目不能进行退费操作", Common.Constant.IconType.Error);
                 return;
             }
             if (WdWinUtils.AskYesNo("是否确定对本条预交金（" + Cost.Deposit + "）进行退费操作？") == System.Windows.MessageBoxResult.Yes)
@@ -303,7 +303,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("预交金退款失败！" + ex.Message, Common.Constant.IconType.ERROR);
+                    ShowErrorMsg("预交金退款失败！" + ex.Message, Common.Constant.IconType.Error);
                 }
             }
         }
@@ -339,12 +339,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 if (Cost == null)
                 {
-                    ShowErrorMsg("您未选择预交金条目", Common.Constant.IconType.ERROR);
+                    ShowErrorMsg("您未选择预交金条目", Common.Constant.IconType.Error);
                     return;
                 }
                 if (Cost.Status != 0)
                 {
-                    ShowErrorMsg("已作废的预交金条目不能打印收据", Common.Constant.IconType.ERROR);
+                    ShowErrorMsg("已作废的预交金条目不能打印收据", Common.Constant.IconType.Error);
                     return;
                 }
                 if (His.IsHospitalAdmin)
@@ -365,7 +365,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                         // Otherwise the dialog result is dropped and nothing is printed.
                         if (!"0".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100113, "", false)))
                         {
-                            ShowErrorMsg("您的打印配置只针对长期发票进行发票失效操作，不能使用临时票据", Common.Constant.IconType.ERROR);
+                            ShowErrorMsg("您的打印配置只针对长期发票进行发票失效操作，不能使用临时票据", Common.Constant.IconType.Error);
                             return;
                         }
 
@@ -407,7 +407,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("预交金打印失败！" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("预交金打印失败！" + ex.Message, Common.Constant.IconType.Error);
             }
         }
 
@@ -425,12 +425,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             if (PatientInfo.IsSettlement.GetValueOrDefault() == 1)
             {
-                ShowErrorMsg("该患者已结算，不能进行预交金操作！", Common.Constant.IconType.ERROR);
+                ShowErrorMsg("该患者已结算，不能进行预交金操作！", Common.Constant.IconType.Error);
                 return false;
             }
             if (PatientInfo.IsAudit.GetValueOrDefault())
             {
-                ShowErrorMsg("该患者已审核，不能进行预交金操作！", Common.Constant.IconType.ERROR);
+                ShowErrorMsg("该患者已审核，不能进行预交金操作！", Common.Constant.IconType.Error);
                 return false;
             }
             return true;
@@ -448,23 +448,23 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // failure and the list is not reloaded.
                 if (await ZyAdvancePaymentRecApi.CleanAdvance(His.his.HospitalCode, ZhuYuanNo) == 1)
                 {
-                    ShowErrorMsg("清除成功！", Common.Constant.IconType.INFO);
+                    ShowErrorMsg("清除成功！", Common.Constant.IconType.Info);
                     LoadData();
                 }
                 else
                 {
-                    ShowErrorMsg("清除失败！", Common.Constant.IconType.ERROR);
+                    ShowErrorMsg("清除失败！", Common.Constant.IconType.Error);
                 }
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("清除预交金错误！" + ex.Message, Common.Constant.IconType.ERROR);
+                ShowErrorMsg("清除预交金错误！" + ex.Message, Common.Constant.IconType.Error);
             }
         }
 
         private void PrintCallback(object printer)
         {
-            ShowErrorMsg("请设置打印机！", Common.Constant.IconType.INFO);
+            ShowErrorMsg("请设置打印机！", Common.Constant.IconType.Info);
         }
     }
 }

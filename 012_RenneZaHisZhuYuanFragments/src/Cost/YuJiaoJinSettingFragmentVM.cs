@@ -114,7 +114,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("初始化异常:" + ex.Message, IconType.Fail);
+                ShowErrorMsg("初始化异常:" + ex.Message, IconType.Error);
             }
             finally
             { WaitMessage = null; }
@@ -163,7 +163,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("BAD:" + ex.Message, IconType.Fail);
+                ShowErrorMsg("BAD:" + ex.Message, IconType.Error);
             }
         }
         #endregion
@@ -184,7 +184,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         private async void OnDeleteCommand(object obj)
         {
             if(Setting == null) {
-                ShowErrorMsg($"请先选择要操作的数据", IconType.Fail);
+                ShowErrorMsg($"请先选择要操作的数据", IconType.Error);
                 return;
             }
             var res= WdWinUtils.AskYesNo(($"是否要删除设置值：{Setting.TypeName}？"), "确认");
@@ -200,7 +200,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("操作失败：" + ex.Message, IconType.Fail);
+                ShowErrorMsg("操作失败：" + ex.Message, IconType.Error);
             }
         }
         /// <summary>
@@ -210,7 +210,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         {
             if (Setting == null)
             {
-                ShowErrorMsg($"请先选择要操作的数据", IconType.Fail);
+                ShowErrorMsg($"请先选择要操作的数据", IconType.Error);
                 return;
             }
             try
@@ -246,7 +246,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("操作失败：" + ex.Message, IconType.Fail);
+                ShowErrorMsg("操作失败：" + ex.Message, IconType.Error);
             }
         }
         /// <summary>
@@ -285,7 +285,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("操作失败：" + ex.Message, IconType.Fail);
+                ShowErrorMsg("操作失败：" + ex.Message, IconType.Error);
             }
         }
         #endregion

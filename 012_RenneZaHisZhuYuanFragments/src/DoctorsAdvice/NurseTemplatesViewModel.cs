@@ -134,7 +134,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.ImportSelectedRowImport();
                 return;
             }
-            base.Messager?.Send("请选常用医嘱明细", IconType.Prompt);
+            base.Messager?.Send("请选常用医嘱明细", IconType.Info);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,7 +8,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.MedicalSecDispa;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

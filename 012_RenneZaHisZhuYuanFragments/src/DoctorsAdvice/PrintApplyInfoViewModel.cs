@@ -184,7 +184,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("数据加载失败：" + ex.Message, IconType.Question);
+                ShowErrorMsg("数据加载失败：" + ex.Message, IconType.Info);
             }
         }
 

@@ -337,7 +337,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // get a skin test.
             if (newRow.Status > 4)
             {
-                WdWinUtils.Alert(Messager, "护士已发送，不可皮试", IconType.Hand);
+                WdWinUtils.Alert(Messager, "护士已发送，不可皮试", IconType.Error);
                 return;
             }
             List<RenneZa.His.ZhuYuan.Fragments.TryScreen.YizhuModel> yizhuList = new List<YizhuModel>();

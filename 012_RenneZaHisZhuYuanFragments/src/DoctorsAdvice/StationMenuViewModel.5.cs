@@ -5,7 +5,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     using System.Dynamic;
     using RenneZa.Common.Fragments;
     using RenneZa.His.Common;
-    using Print = RenneZa.Controls.Print;
 
     public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
     {

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Util.Extension;
 using RenneZa.Controls;
 
 

@@ -278,7 +278,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     }
                     // A duration of int.MaxValue with AutoClose(false) keeps the notice until
                     // CloseNotifier runs or another row is selected.
-                    builder = Notifier.Builder(giveAlertInfo, "药品" + (catName == "LM_HCXM" ? "耗材" : "药品") + "注意事项", IconType.Information, int.MaxValue).AutoClose(false);
+                    builder = Notifier.Builder(giveAlertInfo, "药品" + (catName == "LM_HCXM" ? "耗材" : "药品") + "注意事项", IconType.Info, int.MaxValue).AutoClose(false);
                     builder.Notice();
                 }
             }

@@ -339,7 +339,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // falls through to an append instead.
                 if (isInsert && YiZhuEditDatas.Count > 0 && YiZhuEditRow == null)
                 {
-                    ShowErrorMsg("请先选中1行医嘱!", IconType.Warn);
+                    ShowErrorMsg("请先选中1行医嘱!", IconType.Warning);
                     return;
                 }
 

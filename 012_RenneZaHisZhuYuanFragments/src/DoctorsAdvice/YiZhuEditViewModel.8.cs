@@ -101,7 +101,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // command.
                 if (yiZhuRow.FyzNo > 0)
                 {
-                    ShowErrorMsg("抗生素医嘱请至选择聚焦上下移动", IconType.WARNING);
+                    ShowErrorMsg("抗生素医嘱请至选择聚焦上下移动", IconType.Warning);
                     return;
                 }
                 bool isUpRow = "0".Equals(obj.ToString());
@@ -168,7 +168,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // left untouched.
             if (moveRow.SendDate != duiYingRow.SendDate)
             {
-                ShowErrorMsg("执行时间不一致，不能进行上下移动", IconType.WARNING);
+                ShowErrorMsg("执行时间不一致，不能进行上下移动", IconType.Warning);
                 return;
             }
             List<PatientYiZhuRec> moveRowSubDatas = QuerySubYiZhuInfo(duiYingRow.YzNo);
@@ -254,7 +254,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 if (yiZhuRow.Status > 0)
                 {
-                    ShowErrorMsg("医嘱已被执行，不能删除", IconType.WARNING);
+                    ShowErrorMsg("医嘱已被执行，不能删除", IconType.Warning);
                     return;
                 }
                 ObservableCollection<PatientYiZhuRec> yiZhuEditDatas = YiZhuEditDatas;
@@ -494,7 +494,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     yzRow.YzTypeCode = subYzDatas[0].YzTypeCode;
                     yzRow.ItemType = subYzDatas[0].ItemType;
-                    ShowErrorMsg("该医嘱为组套子医嘱项，医嘱类型不允许修改", IconType.WARNING);
+                    ShowErrorMsg("该医嘱为组套子医嘱项，医嘱类型不允许修改", IconType.Warning);
                     return;
                 }
                 yzRow.DoctorZt = this.ZyDoctorZhuTuo;
@@ -510,7 +510,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     yzRow.YzTypeCode = subYzDatas[0].YzTypeCode;
                     yzRow.ItemType = subYzDatas[0].ItemType;
-                    ShowErrorMsg("该医嘱为组套子医嘱项，医嘱类型不允许修改", IconType.WARNING);
+                    ShowErrorMsg("该医嘱为组套子医嘱项，医嘱类型不允许修改", IconType.Warning);
                     return;
                 }
                 yzRow.ItemType = 4;

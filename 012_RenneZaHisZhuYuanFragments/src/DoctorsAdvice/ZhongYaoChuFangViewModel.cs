@@ -669,32 +669,32 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // rebuilt only afterwards.
             if (string.IsNullOrEmpty(yzRow.ItemNames))
             {
-                WdWinUtils.Alert(Messager, "医嘱内容字段未检测到数据，请选择药品", IconType.Exclamation, "提醒");
+                WdWinUtils.Alert(Messager, "医嘱内容字段未检测到数据，请选择药品", IconType.Warning, "提醒");
                 return;
             }
 
             if (yzRow.ReceiveDeptId == 0)
             {
-                WdWinUtils.Alert(Messager, "接收科室未选择或录入", IconType.Exclamation, "提醒");
+                WdWinUtils.Alert(Messager, "接收科室未选择或录入", IconType.Warning, "提醒");
                 return;
             }
 
             if (yzRow.TotalNum == null)
             {
-                WdWinUtils.Alert(Messager, "总量未录入", IconType.Exclamation, "提醒");
+                WdWinUtils.Alert(Messager, "总量未录入", IconType.Warning, "提醒");
                 return;
             }
 
             if (string.IsNullOrEmpty(yzRow.DrugWayCode))
             {
-                WdWinUtils.Alert(Messager, "请未录入用药途径", IconType.Exclamation, "提醒");
+                WdWinUtils.Alert(Messager, "请未录入用药途径", IconType.Warning, "提醒");
                 return;
             }
 
             // Frequency is required only for long-term orders.
             if (IsLong && string.IsNullOrEmpty(yzRow.FrequenceCode))
             {
-                WdWinUtils.Alert(Messager, "命令为长期时，请选择频率", IconType.Exclamation, "提醒");
+                WdWinUtils.Alert(Messager, "命令为长期时，请选择频率", IconType.Warning, "提醒");
                 return;
             }
 
@@ -705,7 +705,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     FareRow = fareItem;
                     fareItem.NewZyRowFocus = true;
-                    WdWinUtils.Alert(Messager, "请录入费用项目名称", IconType.Exclamation, "提醒");
+                    WdWinUtils.Alert(Messager, "请录入费用项目名称", IconType.Warning, "提醒");
                     return;
                 }
 
@@ -713,7 +713,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     FareRow = fareItem;
                     fareItem.ZyRowShuLiangFocus = true;
-                    WdWinUtils.Alert(Messager, "请录入单次剂量", IconType.Exclamation, "提醒");
+                    WdWinUtils.Alert(Messager, "请录入单次剂量", IconType.Warning, "提醒");
                     return;
                 }
 
@@ -724,7 +724,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     fareItem.SingleNum = null;
                     FareRow = fareItem;
                     fareItem.ZyRowShuLiangFocus = true;
-                    WdWinUtils.Alert(Messager, "单次剂量为小于0的数据,请重新录入", IconType.Exclamation, "提醒");
+                    WdWinUtils.Alert(Messager, "单次剂量为小于0的数据,请重新录入", IconType.Warning, "提醒");
                     return;
                 }
 

@@ -68,7 +68,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
             catch (Exception err)
             {
-                WdWinUtils.Alert(Messager, StringPool.ol99ukmDA(25534) + err.Message, IconType.错误, StringPool.ol99ukmDA(6874));
+                WdWinUtils.Alert(Messager, StringPool.ol99ukmDA(25534) + err.Message, IconType.Error, StringPool.ol99ukmDA(6874));
             }
 
           

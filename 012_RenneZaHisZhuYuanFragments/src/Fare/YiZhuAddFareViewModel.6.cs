@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Tools;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.ZhuYuan.Model;
-using RenneZa.His.ZhuYuan.Tools;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

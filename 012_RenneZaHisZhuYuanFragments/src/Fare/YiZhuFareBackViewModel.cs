@@ -391,7 +391,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // FindAll never returns null, so this catches only an empty selection.
                 if (fareinfos?.Count == 0)
                 {
-                    ShowErrorMsg("请选择要设置的项目", IconType.fail);
+                    ShowErrorMsg("请选择要设置的项目", IconType.Error);
                     return;
                 }
                 var list = new List<object>();

@@ -11,7 +11,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
     using RenneZa.Api.V2.His.Api;
     using RenneZa.His.Common;
     using RenneZa.His.Dip;
-    using RenneZa.His.Models.ViewParams;
 
     /// <summary>
     /// Picker dialog listing registered inpatients by date range, operator, keywords and status;
@@ -63,7 +62,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载数据失败：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载数据失败：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -84,7 +83,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载数据失败：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载数据失败：" + ex.Message, IconType.Error);
             }
         }
 

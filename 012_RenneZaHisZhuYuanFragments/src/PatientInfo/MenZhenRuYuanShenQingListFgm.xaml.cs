@@ -64,7 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("加载数据发生异常：" + ex.Message, RenneZa.Common.Constant.IconType.Hand);
+                this.ShowErrorMsg("加载数据发生异常：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -100,12 +100,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 this.DataList = list;
                 // Also shown on success. With a null list, DataList becomes null and the count
                 // prints empty.
-                this.ShowErrorMsg("获取到 " + list?.Count, RenneZa.Common.Constant.IconType.Information);
+                this.ShowErrorMsg("获取到 " + list?.Count, RenneZa.Common.Constant.IconType.Info);
 
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("拉取数据发生异常：" + ex.Message, RenneZa.Common.Constant.IconType.Hand);
+                this.ShowErrorMsg("拉取数据发生异常：" + ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -140,7 +140,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         {
             if (SelectedDataItem == null)
             {
-                this.ShowErrorMsg("请选择门诊患者", RenneZa.Common.Constant.IconType.Hand);
+                this.ShowErrorMsg("请选择门诊患者", RenneZa.Common.Constant.IconType.Error);
             }
 
             // Base validation always runs, and a missing selection fails even when base validation

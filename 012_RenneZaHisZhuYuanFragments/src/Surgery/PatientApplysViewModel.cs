@@ -148,7 +148,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
                 SurgeryApplyDatas.Remove(surgeryApply);
                 WdMessageBox.Alert( value:  $"撤销成功");
             }
-            catch (Exception o) { WdMessageBox.Alert(Messager, o.Message, IconType.ERROR); }
+            catch (Exception o) { WdMessageBox.Alert(Messager, o.Message, IconType.Error); }
             finally { Loading?.Hide(); }
         }
     }

@@ -99,4 +99,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         private const string UploadCostDetailMethodName = "2301";
         private const string UploadCostDetailZYFYTZMethodName = "住院费用明细上传";
     }
+
+    /// <summary>
+    /// Field names of the centre's JSON replies (the refund/settlement query rows); each value is
+    /// the wire name itself.
+    /// </summary>
+    internal static class YBApiParamConst
+    {
+        public const string list = "list";
+        public const string psn_cert_no = "psn_cert_no";
+        public const string ovrp_crt_amt = "ovrp_crt_amt";
+        public const string hifp_pay = "hifp_pay";
+        public const string refd_setl_flag = "refd_setl_flag";
+        public const string acct_used_flag = "acct_used_flag";
+        public const string year_ice_bala = "year_ice_bala";
+        public const string detl_cnt = "detl_cnt";
+        public const string refd_ifmi_insu_amt = "refd_ifmi_insu_amt";
+        public const string refd_hifp_acct_amt = "refd_hifp_acct_amt";
+        public const string refd_ifmi_insu_subj_amt = "refd_ifmi_insu_subj_amt";
+        public const string set_stas = "set_stas";
+        public const string fixmedins_code = "fixmedins_code";
+    }
 }

@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         /// <param name="parameter"></param>
         /// <returns></returns>
-        public async Task ZyReg(YbParameter parameter)
+        public async Task ZyReg(YBCommandParameter parameter)
         {
             // A Data value that is not an ExpandoObject becomes null here and is rejected by the
             // null check below.

@@ -15,9 +15,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using RenneZa.His.Common;
     using RenneZa.Api.V2.His.Api.Auto;
 
-    public partial class GzOrgYbPlug
+    public partial class GzOrgYbPlug : IZyYb
     {
-        async Task IZyYb.ZyPatientZybaDelete(YBParameter parameter)
+        async Task IZyYb.ZyPatientZybaDelete(YBCommandParameter parameter)
         {
             dynamic paramData = parameter.Data as ExpandoObject;
             YBCallbackObject callback = new YBCallbackObject

@@ -4,9 +4,9 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
     /// <summary>
-    /// Adds nothing to ModalViewModel, and the dialog body is an empty grid.
+    /// The dialog's model; its members stand in EditGzOrgZhuanYuanBeiAnFgmVM.cs.
     /// </summary>
-    public class EditGzOrgZhuanYuanBeiAnFgmVM : ModalViewModel {
+    public partial class EditGzOrgZhuanYuanBeiAnFgmVM : ModalViewModel {
     }
 
     /// <summary>

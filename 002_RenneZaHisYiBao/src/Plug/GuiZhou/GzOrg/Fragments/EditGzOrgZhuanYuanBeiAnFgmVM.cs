@@ -21,7 +21,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
     /// or a new patient, saves the record locally by Insert or Update, deletes it, and fills the
     /// upload payload.
     /// </summary>
-    public class EditGzOrgZhuanYuanBeiAnFgmVM : ModalViewModel
+    public partial class EditGzOrgZhuanYuanBeiAnFgmVM : ModalViewModel
     {
         /// <summary>
         /// Stored in a plain field rather than through SetValue like the other properties. Init

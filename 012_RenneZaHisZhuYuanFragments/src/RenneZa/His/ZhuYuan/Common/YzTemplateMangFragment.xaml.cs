@@ -169,7 +169,7 @@ namespace RenneZa.His.ZhuYuan.Common
                 {
                     WdWinUtils.Alert(this.Messager,
                         $"您没有权限删除全院医嘱模板,请分配权限【{HisSysRight.SYS_Right_5000000020}】给您",
-                        IconType.ERROR,
+                        IconType.Error,
                         "提示");
                     return;
                 }
@@ -180,7 +180,7 @@ namespace RenneZa.His.ZhuYuan.Common
                 {
                     WdWinUtils.Alert(this.Messager,
                         $"您没有权限删除全科医嘱模板,请分配权限【{HisSysRight.SYS_Right_5000000021}】给您",
-                        IconType.ERROR,
+                        IconType.Error,
                         "提示");
                     return;
                 }

@@ -1,6 +1,5 @@
 using RenneZa.Common.Model;
 using RenneZa.His.ZhuYuan.Model;
-using RenneZa.His.Common.Model;
 
 namespace RenneZa.His.ZhuYuan.Model
 {

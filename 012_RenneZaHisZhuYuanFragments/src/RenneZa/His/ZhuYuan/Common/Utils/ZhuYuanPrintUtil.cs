@@ -4,7 +4,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.Util;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiJi.Fragments.YiZhu;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
