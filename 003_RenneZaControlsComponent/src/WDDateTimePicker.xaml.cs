@@ -33,6 +33,7 @@ namespace RenneZa.Controls.Component
               WDDateTimePicker picker = d as WDDateTimePicker;
               if (picker != null)
               {
+                  picker.SetCurrentValue(SelectedDateTimeProperty, e.NewValue);
                   if (picker.CanRefreshText)
                   {
                       picker.OnSetDate();
@@ -44,6 +45,51 @@ namespace RenneZa.Controls.Component
         {
             get { return (DateTime?)GetValue(SelectedDateProperty); }
             set { SetValue(SelectedDateProperty, value); }
+        }
+
+        /// <summary>
+        /// The same value as SelectedDate under the name some pages bind.
+        /// </summary>
+        public static readonly DependencyProperty SelectedDateTimeProperty =
+         DependencyProperty.Register("SelectedDateTime", typeof(DateTime?), typeof(WDDateTimePicker),
+          new PropertyMetadata((d, e) => ((WDDateTimePicker)d).SetCurrentValue(SelectedDateProperty, e.NewValue)));
+        public DateTime? SelectedDateTime
+        {
+            get { return (DateTime?)GetValue(SelectedDateTimeProperty); }
+            set { SetValue(SelectedDateTimeProperty, value); }
+        }
+
+        /// <summary>
+        /// Whether the pop-up offers the quick dates (去年, 上月, 上周, 昨天, 今天).
+        /// </summary>
+        public static readonly DependencyProperty IsShowSuggestDateProperty =
+         DependencyProperty.Register("IsShowSuggestDate", typeof(bool), typeof(WDDateTimePicker), new PropertyMetadata(true));
+        public bool IsShowSuggestDate
+        {
+            get { return (bool)GetValue(IsShowSuggestDateProperty); }
+            set { SetValue(IsShowSuggestDateProperty, value); }
+        }
+
+        /// <summary>
+        /// Caption shown before the fields (none when empty).
+        /// </summary>
+        public static readonly DependencyProperty TitleProperty =
+         DependencyProperty.Register("Title", typeof(string), typeof(WDDateTimePicker), new PropertyMetadata(null));
+        public string Title
+        {
+            get { return (string)GetValue(TitleProperty); }
+            set { SetValue(TitleProperty, value); }
+        }
+
+        /// <summary>
+        /// Display format of the full date and time set by pages; the picker keeps it.
+        /// </summary>
+        public static readonly DependencyProperty FormatShowFullProperty =
+         DependencyProperty.Register("FormatShowFull", typeof(string), typeof(WDDateTimePicker), new PropertyMetadata(null));
+        public string FormatShowFull
+        {
+            get { return (string)GetValue(FormatShowFullProperty); }
+            set { SetValue(FormatShowFullProperty, value); }
         }
 
         public static readonly DependencyProperty IsDateModeProperty =

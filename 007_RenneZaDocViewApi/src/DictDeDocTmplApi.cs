@@ -31,7 +31,7 @@ namespace RenneZa.DocView.Api
                 postData["fileId"] = resultId;
 
             }
-            await ServiceRequestV2.Post($"{ApiRoot}admin/api/dict_de_doc_tmpl/add")
+            await ServiceRequestV2.Post($"{ApiRoot}/admin/api/dict_de_doc_tmpl/add")
                 .Json().AddDataValues(postData)
                 .RequestAsync();
         }
@@ -47,14 +47,14 @@ namespace RenneZa.DocView.Api
                 postData["fileId"] = resultId;
 
             }
-            await ServiceRequestV2.Put($"{ApiRoot}admin/api/dict_de_doc_tmpl/update")
+            await ServiceRequestV2.Put($"{ApiRoot}/admin/api/dict_de_doc_tmpl/update")
               .Json().AddDataValues(postData)
               .RequestAsync();
         }
 
         public async Task<DictDeDocTmplContent> GetContent(object id)
         {
-            var result = (await ServiceRequestV2.Get($"{ApiRoot}admin/api/dict_de_doc_tmpl/getOne/{id}")
+            var result = (await ServiceRequestV2.Get($"{ApiRoot}/admin/api/dict_de_doc_tmpl/getOne/{id}")
               .RequestAsync()).One<DictDeDocTmplContent>();
             // A null IsZip counts as false, so the content returned inline is kept.
             if (result.IsZip.GetValueOrDefault())
@@ -70,7 +70,7 @@ namespace RenneZa.DocView.Api
 
         public async Task<List<DictDeDocTmpl>> List(string hospCode, int? type = null, long? deptId = null, long? userId = null, object pid = null)
         {
-            var result = (await ServiceRequestV2.Get($"{ApiRoot}admin/api/dict_de_doc_tmpl/list")
+            var result = (await ServiceRequestV2.Get($"{ApiRoot}/admin/api/dict_de_doc_tmpl/list")
               .Arg(nameof(hospCode), hospCode)
               .Arg(nameof(type), type?.ToString())
               .Arg(nameof(deptId), deptId?.ToString())
@@ -84,7 +84,7 @@ namespace RenneZa.DocView.Api
         public async Task Update(Dictionary<string, object> postData)
         {
             // Unlike Add and Edit, this never uploads content separately.
-            await ServiceRequestV2.Put($"{ApiRoot}admin/api/dict_de_doc_tmpl/update_all")
+            await ServiceRequestV2.Put($"{ApiRoot}/admin/api/dict_de_doc_tmpl/update_all")
                   .Json().AddDataValues(postData)
                   .RequestAsync();
         }

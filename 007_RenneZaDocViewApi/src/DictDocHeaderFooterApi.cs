@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.DocView.Api.Auto;
-using RenneZa.DocView.Api.Enumeration;
 using RenneZa.DocView.Models;
 using Renneza.Service.Client;
 

@@ -14,8 +14,8 @@ namespace RenneZa.DocView.Api
         public async new Task<object> GetPaper(
             object id)
         {
-            var configEntity = await ServiceRequestV2.Get($"{this.ApiRoot}dict-doc-tmpl-content/get-paper/{id}")
-                .RequestAsync("", isUseUrlPara: true);
+            var configEntity = await ServiceRequestV2.Get($"{this.ApiRoot}/dict-doc-tmpl-content/get-paper/{id}")
+                .RequestAsync("");
             var jsonResult = configEntity.One();           
             return jsonResult;
         }

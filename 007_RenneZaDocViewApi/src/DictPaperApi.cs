@@ -17,8 +17,8 @@ namespace RenneZa.DocView.Api
         /// </summary>
         public async new Task<List<DictPaper>> List()
         {
-            var configEntity = await ServiceRequestV2.Get($"{this.ApiRoot}dict-paper/list")
-                .RequestAsync("", isUseUrlPara: true);
+            var configEntity = await ServiceRequestV2.Get($"{this.ApiRoot}/dict-paper/list")
+                .RequestAsync("");
             var jsonList = configEntity.List<DictPaper>("data1");
             return jsonList;
 

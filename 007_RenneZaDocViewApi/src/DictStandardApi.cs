@@ -15,7 +15,7 @@ namespace RenneZa.DocView.Api
         /// </summary>
         public async Task<DictStandard> Get(string id)
         {
-            var res = await ServiceRequestV2.Get(ApiRoot + $"api/dict/doc/standard/" + id).RequestAsync();
+            var res = await ServiceRequestV2.Get(ApiRoot + $"/api/dict/doc/standard/" + id).RequestAsync();
             return res.One<DictStandard>();
         }
         /// <summary>
@@ -23,7 +23,7 @@ namespace RenneZa.DocView.Api
         /// </summary>
         public async Task<List<DictStandard>> List() 
         {
-            var res = await ServiceRequestV2.Get(ApiRoot + "api/dict/doc/standard/list").RequestAsync();
+            var res = await ServiceRequestV2.Get(ApiRoot + "/api/dict/doc/standard/list").RequestAsync();
             return res.List<DictStandard>();
         }
     }

@@ -11,11 +11,11 @@ namespace RenneZa.DocView.Api
 		{
             // HospitalCode and UserName get fallbacks when His reports null; the other values are
             // copied as given.
-            DocSysParam.HospitalCode = His.his.HospitalCode ?? "32";
-            DocSysParam.UserId = His.his.UserId;
-            DocSysParam.UserName = His.his.UserName ?? "";
-            DocSysParam.DepartmentIdInt = His.his.DepartmentIdInt;
-            DocSysParam.HospitalName = His.his.HospitalName;
+            DocSysParam.HospitalCode = HIS.his.HospitalCode ?? "32";
+            DocSysParam.UserId = HIS.his.UserId;
+            DocSysParam.UserName = HIS.his.UserName ?? "";
+            DocSysParam.DepartmentIdInt = HIS.his.DepartmentIdInt;
+            DocSysParam.HospitalName = HIS.his.HospitalName;
 
             // The cached factory is built even when online, but only registered when running
             // offline.

@@ -6,7 +6,6 @@ using RenneZa.DocView.Api.Cache;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using RenneZa.DocView.Api.Cache.提供接口;
 
 namespace RenneZa.DocView.Api
 {
@@ -24,7 +23,7 @@ namespace RenneZa.DocView.Api
         public async Task<object> FindDocContentByDocId(long patientId, int docId, bool fromTmpl = false,long? templateId =null)
         {
 			// When fromTmpl is false it is sent as an empty string, not "false".
-			ResponseEntityV2 asyncReturn这是强制转换方法21050315功能= await ServiceRequestV2.Get(ApiRoot + "p_对应任务xml").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("fromTmpl", fromTmpl ? "true" : "").RequestAsync("", true,1);
+			ResponseEntityV2 asyncReturn这是强制转换方法21050315功能= await ServiceRequestV2.Get(ApiRoot + "/p_对应任务xml").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("fromTmpl", fromTmpl ? "true" : "").RequestAsync("", true,1);
 			dynamic asyncResult = asyncReturn这是强制转换方法21050315功能.One();
 			if (fromTmpl) {
 				// Appending "" lets a null content compare as an empty string instead of throwing.
@@ -36,7 +35,8 @@ namespace RenneZa.DocView.Api
 				}
 				// This runs whether or not a download happened. A null templateId is cached under
 				// 0.
-				WdCachedDocViewApiFactory.Instance.CachedDictDocTmplContentApi.UpdateTmp(templateId.GetValueOrDefault(), asyncResult);
+				WdCachedDocViewApiFactory.Instance.CachedDictDocTmplContentApi.UpdateContent(
+templateId.GetValueOrDefault(), asyncResult);
 			} else {
 				if ("true".Equals(asyncResult.content + ""))
 				{

@@ -38,12 +38,12 @@ namespace RenneZa.DocView.Api
 			{
 				File.WriteAllText(tempFilePath, codeStr);
 
-				var res = await ServiceRequestV2.Post(ApiRoot + $"api/doc/file/upload").File()
+				var res = await ServiceRequestV2.Post(ApiRoot + $"/api/doc/file/upload").File()
 					.AddFile("File", tempFilePath)
 					.Add("secondPath",secondPath,false)
 					.Add("thirdPath",thirdPath,false).RequestAsync();
 
-				return res.One().FileId;
+				return ((dynamic)res.One()).FileId;
 			}
 			finally
 			{
@@ -53,7 +53,7 @@ namespace RenneZa.DocView.Api
 
 		public async Task<string> DownloadDocFile(string fileId)
 		{
-			var res = await ServiceRequestV2.Get(ApiRoot + $"api/doc/file/" + fileId).RequestAsync();
+			var res = await ServiceRequestV2.Get(ApiRoot + $"/api/doc/file/" + fileId).RequestAsync();
 
 			// Reverses the upload: Base64 to UTF-8 text, then decompress. Null Data makes
 			// FromBase64String throw.

@@ -11,6 +11,16 @@ namespace RenneZa.His.Common
         public static readonly string YiJi = "2";
 
         /// <summary>
+        /// HIS系统的数据工程文件 (a BribeFen project file beside the exe, named as the other .twf project files)
+        /// </summary>
+        public static readonly string HisSystem = "HisSystem.twf";
+
+        /// <summary>
+        /// 门诊收费医保结算"线上/线下"发票选择的本地设置键
+        /// </summary>
+        public const string MenZhen_ShouFei_YSMZ_IsOnlineInvoice = "MenZhen_ShouFei_YSMZ_IsOnlineInvoice";
+
+        /// <summary>
         /// 是否处理特殊的会计小敏参数
         /// </summary>
         /// <param name="moduleId">当前模块</param>

@@ -156,5 +156,24 @@ namespace RenneZa.His.Common
             return null;
         }
 
+        /// <summary>
+        /// Print data of one inpatient prescription: the patient's print fields (looked up by
+        /// registerId), the register id and inpatient number, and for type 1 every field of the
+        /// prescription reply (its "details" included). Errors reach the caller.
+        /// </summary>
+        public static async Task<Dictionary<string, object>> LoadZyChuFangData(object registerId, object inpatientNo, int type, dynamic prescription)
+        {
+            var patientInfo = await ZyRegisterInfoApi.GetModel(His.his.HospitalCode, registerId + "");
+            Dictionary<string, object> printData = BuildPatientPrintParams(patientInfo, DateTime.Now);
+            printData["patientRegisterId"] = registerId + "";
+            printData["patientZyCode"] = inpatientNo + "";
+            if (type == 1 && prescription is IDictionary<string, object> fields)
+            {
+                foreach (var field in fields)
+                    printData[field.Key] = field.Value;
+            }
+            return printData;
+        }
+
     }
 }

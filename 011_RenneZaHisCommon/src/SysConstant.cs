@@ -37,6 +37,10 @@ public class SysConstant
     public static readonly string YzGroupBegin;
     public static readonly string YzGroupMiddle;
     public static readonly string YzGroupOver;
+    /// <summary>
+    /// 单独医嘱(不成组)的父医嘱编码, as a new first order gets it
+    /// </summary>
+    public static readonly string YzGroupSolo = "0";
     public static readonly string XiYaoCode;
     public static readonly string ZhongChengYaoCode;
     public static readonly string ZhongYaoCode;
@@ -395,6 +399,33 @@ public class SysConstant
     /// 系统管理员账号
     /// </summary>
     public static string AdminUser = "admin";
+
+    /// <summary>
+    /// 医院编码的请求字段名
+    /// </summary>
+    public static readonly string HOSPITAL_CODE = "hospitalCode";
+
+    /// <summary>
+    /// 预约挂号必须确认收款的医院的编码前缀 (that hospital's code is not in the source: set per site)
+    /// </summary>
+    public static string HOSPITAL_CODE_renmetor = "renmetor";
+
+    /// <summary>
+    /// HIS费用类别中的药品(西药,中成药)类别, comma-separated, matched whole
+    /// </summary>
+    public static readonly string HISLIST_CATEGORY_YAOPIN = "1,2";
+
+    /// <summary>
+    /// HIS费用类别中的草药类别
+    /// </summary>
+    public static readonly string HISLIST_CATEGORY_CANCAI = "3";
+
+    /// <summary>
+    /// 医保目录类别: 西药中成药 / 中药饮片 / 医疗服务项目
+    /// </summary>
+    public static readonly string HILIST_TYPE_YAOPIN = "101";
+    public static readonly string HILIST_TYPE_CAOYAO = "102";
+    public static readonly string HILIST_TYPE_YILIAO = "201";
 
     /// <summary>
     /// 系统设置存放目录

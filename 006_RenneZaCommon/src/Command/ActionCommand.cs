@@ -50,6 +50,19 @@ namespace RenneZa.Common.Command
             this.canExecute = canExecute ?? this.canExecute;
         }
 
+        /// <summary>
+        /// Set by code (not bound by the view).
+        /// </summary>
+        public bool AssignedManually { get; set; }
+
+        /// <summary>
+        /// A new command with the same action, interval and executable state.
+        /// </summary>
+        public ActionCommand Copy()
+        {
+            return new ActionCommand(action, minInterval, canExecute) { AssignedManually = AssignedManually };
+        }
+
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using RenneZa.DocView.Models;
+using RenneZa.DocView.Api.Protection;
 
 #pragma warning disable CS1591
 namespace RenneZa.DocView.Api.Auto
@@ -48,7 +49,7 @@ namespace RenneZa.DocView.Api.Auto
 		{
 			var _result= await Renneza.Service.Client.ServiceRequestV2.Get(ApiRoot + 3768+id?.ToString())
 				.RequestAsync("", true, 1);
-			return _result.One<DictDeDocTmpl>(32,true);
+			return _result.One<DictDeDocTmpl>(ProtectedStrings.Get(32),true);
 		}
 	}
 }

@@ -29,9 +29,8 @@ namespace RenneZa.DocView.Api.Auto
         public async Task Insert(DictDeListItem data)
         {
             // Insert and Update send to the same address; only the method (POST here, PUT in
-            // Update) decides between adding and changing. ApiRoot is joined with no separator, so
-            // it must end with a slash.
-            await ServiceRequestV2.Post(this.ApiRoot + ("v1/model/dictdelistitem"))
+            // Update) decides between adding and changing.
+            await ServiceRequestV2.Post(this.ApiRoot + ("/v1/model/dictdelistitem"))
                 .Json()
                 .AddDataValues(data, true, false)
                 .RequestAsync();
@@ -48,7 +47,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // This sends the same address and body as Insert; PUT makes the back end treat it as a
             // change to an existing item.
-            await ServiceRequestV2.Put(this.ApiRoot + ("v1/model/dictdelistitem"))
+            await ServiceRequestV2.Put(this.ApiRoot + ("/v1/model/dictdelistitem"))
                 .Json()
                 .AddDataValues(data, true, false)
                 .RequestAsync();
@@ -66,7 +65,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // The item has a two-part key, so both DeId and Idx go as the query arguments de_id
             // and idx. Either one alone does not name a single item.
-            await ServiceRequestV2.Delete(this.ApiRoot + ("v1/model/dictdelistitem"))
+            await ServiceRequestV2.Delete(this.ApiRoot + ("/v1/model/dictdelistitem"))
                 .Arg("de_id", deId.ToString())
                 .Arg("idx", idx.ToString())
                 .RequestAsync();
@@ -82,7 +81,7 @@ namespace RenneZa.DocView.Api.Auto
         /// <param name="idx">DictDeListItem 实体的 Idx 属性值。</param>
         public async Task<DictDeListItem> Get(long deId, int idx)
         {
-            var rJson = await ServiceRequestV2.Get(this.ApiRoot + ("v1/model/dictdelistitem"))
+            var rJson = await ServiceRequestV2.Get(this.ApiRoot + ("/v1/model/dictdelistitem"))
                 .Arg("de_id", deId.ToString())
                 .Arg("idx", idx.ToString())
                 .RequestAsync();

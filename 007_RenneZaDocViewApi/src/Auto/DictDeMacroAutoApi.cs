@@ -30,7 +30,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // Insert and Update use the same address; the method, POST or PUT, decides between
             // adding and changing.
-            await ServiceRequestV2.Post(this.ApiRoot + ("v1/model/dictdemacro"))
+            await ServiceRequestV2.Post(this.ApiRoot + ("/v1/model/dictdemacro"))
                 .Json()
                 .AddDataValues(data, true, false)
                 .RequestAsync();
@@ -45,7 +45,7 @@ namespace RenneZa.DocView.Api.Auto
         /// <param name="data">要更新的数据实体</param>
         public async Task Update(DictDeMacro data)
         {
-            await ServiceRequestV2.Put(this.ApiRoot + ("v1/model/dictdemacro"))
+            await ServiceRequestV2.Put(this.ApiRoot + ("/v1/model/dictdemacro"))
                 .Json()
                 .AddDataValues(data, true, false)
                 .RequestAsync();
@@ -63,7 +63,7 @@ namespace RenneZa.DocView.Api.Auto
             // Unlike list items, the macro key is a single value placed in the path through
             // ToString, so its string form must be the id the back end expects. A null id adds
             // nothing, leaving the bare "v1/model/dictdemacro/" address.
-            await ServiceRequestV2.Delete(this.ApiRoot + ("v1/model/dictdemacro/") + (id != null ? id.ToString() : ""))
+            await ServiceRequestV2.Delete(this.ApiRoot + ("/v1/model/dictdemacro/") + (id != null ? id.ToString() : ""))
                 .RequestAsync();
             
             return ;
@@ -77,7 +77,7 @@ namespace RenneZa.DocView.Api.Auto
         public async Task<DictDeMacro> Get(object id)
         {
             // As in Delete, the id travels in the path, not as a query argument.
-            var rJson = await ServiceRequestV2.Get(this.ApiRoot + ("v1/model/dictdemacro/") + (id != null ? id.ToString() : ""))
+            var rJson = await ServiceRequestV2.Get(this.ApiRoot + ("/v1/model/dictdemacro/") + (id != null ? id.ToString() : ""))
                 .RequestAsync();
                         
             // As for list items, the entity comes from the "data" field of the reply.

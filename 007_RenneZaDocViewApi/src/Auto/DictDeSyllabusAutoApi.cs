@@ -26,9 +26,8 @@ namespace RenneZa.DocView.Api.Auto
 		/// <param name="data">数据实体</param>
 		public async Task Insert(DictDeSyllabus data)
 		{
-			// ApiRoot is joined with no separator added, so it must end in one for
-			// "DictDeSyllabus" to form its own path segment.
-			await ServiceRequestV2.Post(this.ApiRoot + "DictDeSyllabus")
+			// "DictDeSyllabus" is its own path segment under ApiRoot.
+			await ServiceRequestV2.Post(this.ApiRoot + "/DictDeSyllabus")
 				.Json()
 				.AddDataValues(data,true)
 				.RequestAsync();
@@ -42,7 +41,7 @@ namespace RenneZa.DocView.Api.Auto
 		{
 			// Same path and body as Insert; only PUT marks this as an update, so the key travels
 			// inside data.
-			await ServiceRequestV2.Put(this.ApiRoot + "DictDeSyllabus")
+			await ServiceRequestV2.Put(this.ApiRoot + "/DictDeSyllabus")
 				.Json()
 				.AddDataValues(data,true)
 				.RequestAsync();
@@ -54,7 +53,7 @@ namespace RenneZa.DocView.Api.Auto
 		/// <param name="id">主键</param>
 		public async Task Delete(object id)
 		{
-			await ServiceRequestV2.Delete(this.ApiRoot + "DictDeSyllabus/" + id)
+			await ServiceRequestV2.Delete(this.ApiRoot + "/DictDeSyllabus/" + id)
 				.RequestAsync();
 		}
 
@@ -65,7 +64,7 @@ namespace RenneZa.DocView.Api.Auto
 		/// <returns>获取结果</returns>
 		public async Task<DictDeSyllabus> Get(object id)
 		{
-			var result = await ServiceRequestV2.Get(this.ApiRoot + "DictDeSyllabus/" + id)
+			var result = await ServiceRequestV2.Get(this.ApiRoot + "/DictDeSyllabus/" + id)
 				.RequestAsync();
 			// The entity is read from the response's "data" field.
 			return result.One<DictDeSyllabus>("data",true);

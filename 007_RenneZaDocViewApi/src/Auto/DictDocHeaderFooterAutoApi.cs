@@ -26,7 +26,7 @@ namespace RenneZa.DocView.Api.Auto
 		/// <param name="data">数据实体</param>
 		public async Task Insert(DictDocHeaderFooter data)
 		{
-			await ServiceRequestV2.Post(this.ApiRoot + "DictDocHeaderFooter")
+			await ServiceRequestV2.Post(this.ApiRoot + "/DictDocHeaderFooter")
 				.Json()
 				.AddDataValues(data,true)
 				.RequestAsync();
@@ -40,7 +40,7 @@ namespace RenneZa.DocView.Api.Auto
 		{
 			// No key is sent in the path, so the record is identified from data; the verb is the
 			// only difference from Insert.
-			await ServiceRequestV2.Put(this.ApiRoot + "DictDocHeaderFooter")
+			await ServiceRequestV2.Put(this.ApiRoot + "/DictDocHeaderFooter")
 				.Json()
 				.AddDataValues(data,true)
 				.RequestAsync();
@@ -54,7 +54,7 @@ namespace RenneZa.DocView.Api.Auto
 		{
 			// The key goes into the path in its string form; a null key leaves the path ending in
 			// "DictDocHeaderFooter/".
-			await ServiceRequestV2.Delete(this.ApiRoot + "DictDocHeaderFooter/" + id)
+			await ServiceRequestV2.Delete(this.ApiRoot + "/DictDocHeaderFooter/" + id)
 				.RequestAsync();
 		}
 
@@ -65,7 +65,7 @@ namespace RenneZa.DocView.Api.Auto
 		/// <returns>获取结果</returns>
 		public async Task<DictDocHeaderFooter> Get(object id)
 		{
-			var result = await ServiceRequestV2.Get(this.ApiRoot + "DictDocHeaderFooter/" + id)
+			var result = await ServiceRequestV2.Get(this.ApiRoot + "/DictDocHeaderFooter/" + id)
 				.RequestAsync();
 			// The entity is read from the response's "data" field.
 			return result.One<DictDocHeaderFooter>("data",true);

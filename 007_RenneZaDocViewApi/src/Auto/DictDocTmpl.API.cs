@@ -2,7 +2,6 @@
 
 using System.Threading.Tasks;
 using RenneZa.DocView.Models;
-using RenneZa.His.Common;
 using Renneza.Service.Client;
 
 #endregion

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Runtime;
 using RenneZa.DocView.Models;
 using Renneza.Service.Client;
-using RenneZa.His.Common;
 
 
 namespace RenneZa.DocView.Api.Auto {

@@ -1,4 +1,4 @@
-using System; using Renneza.Service.Client; using RenneZa.DocView.Models; using RenneZa.HIS.Common.Core;using System.Threading.Tasks;
+using System; using Renneza.Service.Client; using RenneZa.DocView.Models;using System.Threading.Tasks;
 
 namespace RenneZa.DocView.Api.Auto
 {
@@ -25,7 +25,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // The whole history record is sent as the JSON body, and nothing about it goes into
             // the route.
-            await ServiceRequestV2.Post(ApiRoot + "DocHistory/").Json().AddDataValues(data).RequestAsync();
+            await ServiceRequestV2.Post(ApiRoot + "/DocHistory/").Json().AddDataValues(data).RequestAsync();
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // This uses the same route as Insert, so only the PUT verb marks the request as an
             // edit.
-            await ServiceRequestV2.Put(ApiRoot + "DocHistory/").Json().AddDataValues(data).RequestAsync();
+            await ServiceRequestV2.Put(ApiRoot + "/DocHistory/").Json().AddDataValues(data).RequestAsync();
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // A history entry is addressed by patient, document and history Ids together, always
             // all three, sent as query arguments rather than in the path.
-            await ServiceRequestV2.Delete(ApiRoot + "DocHistory/").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("historyId", historyId.ToString()).RequestAsync();
+            await ServiceRequestV2.Delete(ApiRoot + "/DocHistory/").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("historyId", historyId.ToString()).RequestAsync();
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // This uses the same three-part key as Delete, and the reply is read back as a single
             // DocHistory.
-            return (await ServiceRequestV2.Get(ApiRoot + "DocHistory/").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("historyId", historyId.ToString()).RequestAsync()).One<DocHistory>(validate: true);
+            return (await ServiceRequestV2.Get(ApiRoot + "/DocHistory/").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("historyId", historyId.ToString()).RequestAsync()).One<DocHistory>(isHis: true);
         }
     }
 }

@@ -1,4 +1,4 @@
-using System; using Renneza.Service.Client; using RenneZa.DocView.Models; using RenneZa.HIS.Common.Core;using System.Threading.Tasks;
+using System; using Renneza.Service.Client; using RenneZa.DocView.Models;using System.Threading.Tasks;
 
 namespace RenneZa.DocView.Api.Auto
 {
@@ -25,7 +25,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // Unlike DocHistory, this route has no trailing slash, and the attachment travels as
             // the JSON body.
-            await ServiceRequestV2.Post(ApiRoot + "DocHistoryContent").Json().AddDataValues(data).RequestAsync();
+            await ServiceRequestV2.Post(ApiRoot + "/DocHistoryContent").Json().AddDataValues(data).RequestAsync();
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // This uses the same route as Insert, so only the PUT verb marks the request as an
             // edit.
-            await ServiceRequestV2.Put(ApiRoot + "DocHistoryContent").Json().AddDataValues(data).RequestAsync();
+            await ServiceRequestV2.Put(ApiRoot + "/DocHistoryContent").Json().AddDataValues(data).RequestAsync();
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // The key is joined onto the path by string concatenation, so whatever id's ToString
             // returns is what the service receives.
-            await ServiceRequestV2.Delete(ApiRoot + "DocHistoryContent/" + id).RequestAsync();
+            await ServiceRequestV2.Delete(ApiRoot + "/DocHistoryContent/" + id).RequestAsync();
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace RenneZa.DocView.Api.Auto
         {
             // This uses the same single-key path as Delete, and the reply is read as one
             // DocHistoryContent.
-            return (await ServiceRequestV2.Get(ApiRoot + "DocHistoryContent/" + id).RequestAsync()).One<DocHistoryContent>(validate: true);
+            return (await ServiceRequestV2.Get(ApiRoot + "/DocHistoryContent/" + id).RequestAsync()).One<DocHistoryContent>(isHis: true);
         }
     }
 }

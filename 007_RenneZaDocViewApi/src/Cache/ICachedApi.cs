@@ -28,4 +28,25 @@ namespace RenneZa.DocView.Api.Cache
         object GetTmplContent(long id);
     }
 
+    /// <summary>
+    /// Macro values answered from the local store when offline.
+    /// </summary>
+    public interface ICachedDictDeMacroApi : IDictDeMacroApi
+    {
+    }
+
+    /// <summary>
+    /// Documents kept in the local store when offline.
+    /// </summary>
+    public interface ICachedDocInfoApi : IDocInfoApi
+    {
+    }
+
+    /// <summary>
+    /// Document bodies kept in the local store when offline.
+    /// </summary>
+    public interface ICachedDocContentApi : IDocContentApi
+    {
+    }
+
 }

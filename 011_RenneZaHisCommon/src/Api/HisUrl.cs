@@ -9,6 +9,11 @@ namespace RenneZa.His.Common
     public static class HisUrl
     {
         /// <summary>
+        /// 药房服务
+        /// </summary>
+        public const string YAOFANG = "yaofang";
+
+        /// <summary>
         /// The request path with its query values escaped when escapeQuery is set (a change date
         /// such as "2024-05-01 08:00:00" holds a blank), so the path can be sent as it is.
         /// </summary>

@@ -71,6 +71,11 @@ namespace RenneZa.His.Common.HisCache
 
         public static readonly string OL_Sys_Param = "ol_sys_param";
 
+        //----------------------药房容器(发药篮)
+        public static readonly string YaoFang_Container_Info = "yaofang_container_info";
+        //----------------------在途方式 (dictionary group)
+        public static readonly string NOTE_IO_WAY = "NOTE_IO_WAY";
+
         #region 预约模块缓存数据表
         public static readonly string OL_Group_Part_Info = "ol_group_part_info";
 
@@ -429,7 +434,7 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         /// <param name="groupId"></param>
         /// <returns></returns>
-        public static List<object> LoadGroupData(string groupId) { return LoadTableData(HisLocalCacheUtil.Dict_Group, new Dictionary<string, object> { { "cGroupId", groupId } }, "NLEVEL,SORT"); }
+        public static List<dynamic> LoadGroupData(string groupId) { return LoadTableData(HisLocalCacheUtil.Dict_Group, new Dictionary<string, object> { { "cGroupId", groupId } }, "NLEVEL,SORT"); }
 
         /// <summary>
         /// 领取
@@ -472,7 +477,7 @@ namespace RenneZa.His.Common.HisCache
         /// <param name="whereMap"></param>
         /// <param name="order"></param>
         /// <returns></returns>
-        public static List<object> LoadTableData(string tableName, Dictionary<string, object> whereMap = null, string order = "")
+        public static List<dynamic> LoadTableData(string tableName, Dictionary<string, object> whereMap = null, string order = "")
         {
             // Department, Doctor_Info and Hospital_User are always limited to bopen = 1,
             // overriding any bopen the caller set. A caller's dictionary is changed in place.
@@ -507,7 +512,7 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         /// <param name="tableName"></param>
         /// <returns></returns>
-        public static List<object> LoadTableAllData(string tableName)
+        public static List<dynamic> LoadTableAllData(string tableName)
         {
             return LocalDbCacheHelper.QueryTableDatas(tableName, new Dictionary<string, object>(), "", "");
         }

@@ -549,5 +549,18 @@ namespace RenneZa.His.Models.Db
         public const string INVOICE_SEQ = "invoiceSeq";
         public const string OPERATOR = "operator";
         public const string OPERATOR_NAME = "operatorName";
+        public const string IS_SETTLEMENT = "isSettlement";
+        public const string GUAZHANG_MONEY = "guaZhangMoney";
+        public const string PAY_WAY = "payWay";
+        public const string PAY_TYPENAME = "payTypeName";
+        public const string CHECK_PAY = "checkPay";
+        public const string SEX = "patientSex";
+        public const string ZYZTASSURANCEMENZ = "zyztassurancemenz";
+        public const string IS_FENJIE_ZF = "isFenjieZf";
+        public const string YUNLIANG6XSHYONGYAO = "yunliang6xshyongyao";
+        public const string YUNLIANG4XSHYONGYAO = "yunliang4xshyongyao";
+        public const string ZYJJZFBLZFHSTSYL = "zyjjzfblzfhstsyl";
+        public const string ZYJJZFBLZFHSTSZFTSYL = "zyjjzfblzfhstszftsyl";
+        public const string YB_REIMBURSE = "ybReimburse";
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using RenneZa.Common;
 using RenneZa.His.Models.Db;
 using Newtonsoft.Json;
@@ -255,5 +256,49 @@ namespace RenneZa.His.Models.Model
 
         [JsonProperty]
         public string TotalCost { get => GetString(); set => SetValue(value); }
+
+        /// <summary>行来源（"TianJia"：收费规则添加）</summary>
+        [JsonProperty]
+        public string ItemFlag { get => GetString(); set => SetValue(value); }
+
+        /// <summary>医保服务项目编码</summary>
+        [JsonProperty]
+        public string DateValue { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public bool IsCanEdit { get => GetBool(); set => SetValue(value); }
+
+        [JsonProperty]
+        public int Status { get => GetInt(); set => SetValue(value); }
+
+        /// <summary>操作（收费）时间</summary>
+        [JsonProperty]
+        [Newtonsoft.Json.JsonConverter(typeof(RenneZa.Common.Converter.JavaDateTimeConvert))]
+        public DateTime ChargeDate { get => GetDateTime(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ItemType { get => GetString(); set => SetValue(value); }
+
+        /// <summary>药品类型</summary>
+        [JsonProperty]
+        public string YpLx { get => GetString(); set => SetValue(value); }
+
+        /// <summary>药品形式</summary>
+        [JsonProperty]
+        public string YpXs { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public decimal De2 { get => GetDecimal(); set => SetValue(value); }
+
+        /// <summary>
+        /// 记下操作时间：ChargeDate 未设时取当前时间
+        /// </summary>
+        public void GetOperateTime()
+        {
+            if (ChargeDate == DateTime.MinValue)
+            {
+                ChargeDate = DateTime.Now;
+            }
+        }
     }
 }

@@ -1,9 +1,10 @@
+using RenneZa.Common.Model;
 namespace RenneZa.His.WeiHu.App_Start
 {
     /// <summary>
-    /// Adds nothing; all settings come from RenneZaBasicAppConfig.
+    /// Adds nothing; all settings come from AppConfig.
     /// </summary>
-    public class RenneZaAppConfig : RenneZaBasicAppConfig
+    public class RenneZaAppConfig : AppConfig
     {
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using RenneZa.Common;
-using RenneZa.His.WeiHu.Net;
 
 namespace RenneZa.His.WeiHu.CommonUtils
 {

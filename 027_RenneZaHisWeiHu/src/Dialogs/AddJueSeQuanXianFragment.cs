@@ -4,17 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
 using RenneZa.His.Models.Db;
-using RenneZa.Common.WdControls;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Converter;
 using RenneZa.His.Models.View;
-using RenneZa.His.Models.System.Tree;
-using RenneZa.His.Common.Api.Rights.ApplyRight;
 using RenneZa.Api.V2.Common;
-using RenneZa.His.Models.View.Drugs;
-using RenneZa.His.WeiHu.Presenter.YiZhuZiDian.Views;
 using RenneZa.His.WeiHu.Dialogs;
 
 #pragma warning disable
@@ -25,6 +19,9 @@ namespace RenneZa.His.WeiHu.Dialogs
 	/// </summary>
 	public partial class AddJueSeQuanXianFragment : DialogFragmentModal
 	{
+		/// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+		public AddJueSeQuanXianViewModal Model => (AddJueSeQuanXianViewModal)Resources["Model"];
+
 		public static int MODULE_ID = 206002;
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -6,19 +6,13 @@ using System.Runtime.CompilerServices;
 using RenneZa.Api.V2.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.System.Tree;
 using RenneZa.His.Models.View;
-using RenneZa.His.Common.Api.Rights.ApplyRight;
 using RenneZa.His.WeiHu.Fragments.YiZhuZiDian;
 using RenneZa.His.Common;
 using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using System.Windows.Input;
-using Renneza.Service.Client.Request;
-using Renneza.Service.Client.RequestHelper.Json;
-using Renneza.Service.Client.ResponseHelper;
 
 #pragma warning disable
 namespace RenneZa.His.WeiHu.Dialogs
@@ -304,7 +298,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 			catch (Exception ex)
 			{
 				Message = "获取权限列表失败：" + ex.Message;
-				MessageLevel = IconType.Information;
+				MessageLevel = IconType.Info;
 			}
 			finally
 			{

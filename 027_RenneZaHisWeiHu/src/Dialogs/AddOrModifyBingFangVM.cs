@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.RenneZa;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
@@ -49,12 +48,12 @@ namespace RenneZa.His.WeiHu.Dialogs
                 var model = DictRoom;
                 if (string.IsNullOrEmpty(model.SickRoomName))
                 {
-                    WdWinUtils.Alert(Messager, "病房名称不能为空,请先输入", IconType.Warn);
+                    WdWinUtils.Alert(Messager, "病房名称不能为空,请先输入", IconType.Warning);
                     return false;
                 }
                 if (!model.DeptId.HasValue)
                 {
-                    WdWinUtils.Alert(Messager, "科室不能为空,请先选择", IconType.Warn);
+                    WdWinUtils.Alert(Messager, "科室不能为空,请先选择", IconType.Warning);
                     return false;
                 }
                 // The server answers with the saved row's Id under "CommonResult".

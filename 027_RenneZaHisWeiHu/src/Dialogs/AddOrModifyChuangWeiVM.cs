@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.RenneZa;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
@@ -26,7 +25,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                 var model = DictBed;
                 if (string.IsNullOrEmpty(model.BedName))
                 {
-                    WdWinUtils.Alert(Messager, "(床)名称不能为空,请先输入", IconType.Warn);
+                    WdWinUtils.Alert(Messager, "(床)名称不能为空,请先输入", IconType.Warning);
                     return false;
                 }
                 var lastId = await ServiceRequestV2.Post("WeiHu/SaveBed")

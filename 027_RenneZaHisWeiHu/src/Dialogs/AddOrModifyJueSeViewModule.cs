@@ -3,7 +3,6 @@ namespace RenneZa.His.WeiHu.Dialogs
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using RenneZa.His.Models.Db;
-    using RenneZa.His.WeiHu.Table;
     using Renneza.Service.Client;
     using RenneZa.Common.Fragments;
     using RenneZa.His.Common;

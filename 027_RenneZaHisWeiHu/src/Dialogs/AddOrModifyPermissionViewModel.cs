@@ -5,7 +5,6 @@ namespace RenneZa.His.WeiHu.Dialogs
     using RenneZa.Common.Fragments;
     using RenneZa.His.Common;
     using RenneZa.His.Models.Db;
-    using RenneZa.His.WeiHu.Table;
     using Renneza.Service.Client;
 
     public class AddOrModifyPermissionViewModel : ModalViewModel

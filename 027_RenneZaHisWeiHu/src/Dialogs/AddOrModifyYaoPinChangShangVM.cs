@@ -8,9 +8,6 @@ using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisFilter;
-using RenneZa.His.Common.HisFilter.DbCondition;
-using RenneZa.His.Common.HisSetting;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 
@@ -39,7 +36,7 @@ namespace RenneZa.His.WeiHu.Dialogs
             // empty dictionary, but a Value that appears twice makes ToDictionary throw.
             YouXiaoZhuangTaiDatas = items.ToDictionary<object, object, object>(k => ((dynamic)k).Value, v => ((dynamic)v).Name);
             // The command is created here, so it is null until InitData has run.
-            CommandNameChanged = new ActionCommand(NameChanged, Milliseconds: 500);
+            CommandNameChanged = new ActionCommand(NameChanged, minInterval: 500);
         }
 
 
@@ -65,9 +62,9 @@ namespace RenneZa.His.WeiHu.Dialogs
                 var lsdate = DateTimeUtil.GetDateTime(wgdata.LicenceExpiryDate);
                 wgdata.LicenceExpiryDate = DateTimeUtil.DateTimeToEnd(lsdate);
                 //提交数据
-                var newid = await ServiceRequestV2.Post(HisContext.ApiBaseUrl)
+                var newid = await ServiceRequestV2.Post("api/hisbase/yaopinchangshang/add")
                     .Json().AddDataValues(wgdata)
-                    .RequestOne<String>("api/hisbase/yaopinchangshang/add");
+                    .RequestOne<String>();
                 // The id the server returns always replaces Id, including when editing.
                 wgdata.Id = newid;
                 return true;

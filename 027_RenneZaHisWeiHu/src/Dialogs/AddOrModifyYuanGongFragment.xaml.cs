@@ -5,7 +5,6 @@ using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Api.Request.Web;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 

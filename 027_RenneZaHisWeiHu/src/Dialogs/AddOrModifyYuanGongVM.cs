@@ -22,14 +22,10 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.WeiHu;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Interface.Model;
 using RenneZa.Common.Command;
-using RenneZa.Common.Dialogs;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Common.Views;
-using RenneZa.ThirdParty.Common;
 using RenneZa.Common.Constant;
 
 namespace RenneZa.His.WeiHu.Dialogs
@@ -970,7 +966,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     Messager?.Warning("职务不能为空");
                     return false;
                 }
-                int? dept = doctorInfo.Dept;
+                long? dept = doctorInfo.Dept;
                 if (!dept.HasValue)
                 {
                     Messager?.Warning("医师科室不能为空");
@@ -999,7 +995,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     body.Photo = null;
                 }
 
-                long num = await ServiceRequestV2.Post("/api/GyDict/Doctor/SaveOrUpdate").Json().AddDataValues(body, useEntity: true)
+                long num = await ServiceRequestV2.Post("/api/GyDict/Doctor/SaveOrUpdate").Json().AddDataValues(body)
                     .Add("optCode", null)
                     .RequestOne<long>("data");
                 // The service returns the record id in "data". It is written back only when
@@ -1047,7 +1043,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 
                 await ServiceRequestV2.Post("/api/GyDict/Doctor/ModifyDoctorExtendInfo")
                     .Json()
-                    .AddDataValues(body, useEntity: true)
+                    .AddDataValues(body)
                     .Add("optCode", null)
                     .RequestAsync();
 

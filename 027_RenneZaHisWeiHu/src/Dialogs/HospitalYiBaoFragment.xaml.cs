@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.His.WeiHu.ViewModels;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {
@@ -25,7 +24,7 @@ namespace RenneZa.His.WeiHu.Dialogs
             base.OnFragmentLoaded(sender, e);
             // Set before OnPageLoad so the view model can already reach this dialog while loading.
             this.Model.Fragment = this;
-            Model.OnPageLoad(hospitalYbInfo, hospitalCode);
+            Model.InitDatas(hospitalYbInfo, hospitalCode);
         }
 
         protected override bool OnFocusMoveOutside()

@@ -5,7 +5,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.Common;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using System.Collections.Generic;
@@ -146,7 +145,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     hospitalUseRec.YlType = hospitalYbInfo.YlType;
                     // long.Parse throws on non-numeric text, and that also ends the setup with no
                     // submit command.
-                    hospitalUseRec.OrderId = (long?)long.Parse(RenneZa.Common.Util.DynamicUtil.GetDynamicMemberValue(hospitalYbInfo, "OrderId", "2").ToString());
+                    hospitalUseRec.OrderId = (long?)long.Parse(RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(hospitalYbInfo, "OrderId", "2").ToString());
                     hospitalUseRec.YbParams1 = hospitalYbInfo.YbParams1;
                     hospitalUseRec.YbParams2 = hospitalYbInfo.YbParams2;
                     hospitalUseRec.YbParams3 = hospitalYbInfo.YbParams3;

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
 using System.Windows;
 
 namespace RenneZa.His.WeiHu.Dialogs

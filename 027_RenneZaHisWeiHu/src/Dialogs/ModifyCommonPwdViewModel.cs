@@ -5,8 +5,6 @@ using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.Models.Event;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {

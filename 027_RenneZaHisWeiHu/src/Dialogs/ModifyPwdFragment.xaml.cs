@@ -1,6 +1,5 @@
 using System;
 using RenneZa.Common.Fragments;
-using RenneZa.His.WeiHu.Dialogs.ViewModels;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Model.View;

@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.Models.Event;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {
@@ -93,8 +91,8 @@ namespace RenneZa.His.WeiHu.Dialogs
                 }
                 await Renneza.Service.Client.ServiceRequestV2.Post("M/GyDictUserInfo/UpdatePassword")
                      .Add("UserId", UserInfo.UserId)
-                     .Add("Password", RenneZa.Common.Util.DeEncryption.EncryptDes(NewPwd))
-                     .Add("OldPwd", RenneZa.Common.Util.DeEncryption.EncryptDes(OldPwd))
+                     .Add("Password", RenneZa.Common.Util.DeEncryption.EncryptDes(NewPwd, "<DESKEY>"))
+                     .Add("OldPwd", RenneZa.Common.Util.DeEncryption.EncryptDes(OldPwd, "<DESKEY>"))
 
                     .RequestAsync();
                 return true;

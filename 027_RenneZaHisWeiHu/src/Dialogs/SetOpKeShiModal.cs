@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using RenneZa.Common.Command;
-using RenneZa.Api.Org.Dept;
 using RenneZa.Common.Config;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Model.View;
@@ -13,8 +12,6 @@ using RenneZa.Common.Fragments;
 using System.Collections.Generic;
 using Renneza.Service.Client;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Api.Org.Doctor;
-using RenneZa.Api.Org.Room;
 
 namespace RenneZa.His.WeiHu.Dialogs {
     public class SetOpKeShiModal : ModalViewModel{

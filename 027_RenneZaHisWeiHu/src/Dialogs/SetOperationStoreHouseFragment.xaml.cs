@@ -12,7 +12,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.WeiHu.Model;
 using Renneza.Service.Client;
-using RenneZa.His.WeiHu.Core;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.WeiHu.Dialogs
@@ -194,7 +193,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     catch (Exception e)
                     {
                         Message = "保存失败; " + e.Message;
-                        MessageLevel = IconType.WARNING;
+                        MessageLevel = IconType.Warning;
                     }
                 });
 

@@ -13,6 +13,9 @@ namespace RenneZa.His.WeiHu.Dialogs
     /// </summary>
     public partial class SetRightPermissionsFragment : FragmentList
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public SetRihgtPermissionsModal Model => (SetRihgtPermissionsModal)Resources["Model"];
+
         public static int MODULE_ID = 203002;
 
         public SetRightPermissionsFragment(long userId, List<string> rightIds)

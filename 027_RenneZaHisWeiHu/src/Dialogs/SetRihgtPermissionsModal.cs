@@ -6,9 +6,7 @@ using System.Linq;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Entity;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Util.DocService.ExtMethod;
 using RenneZa.Controls.Component;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
@@ -82,7 +80,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                 Loading?.Show();
                 /* 初始化角色权限数据 */
                 OriDatas = await ServiceRequestV2.Get(UrlConst.AllRight).Arg("userId", 0)
-                       .RequestList<BaseRightExt>(QueryUrl);
+                       .RequestList<BaseRightExt>();
                 // 对每个item的IsSelected赋值,RightIds为已拥有的权限
                 foreach (var item in OriDatas)
                 {
@@ -100,7 +98,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                 // This runs after OriDatas is replaced, so a keyword typed during loading is still
                 // applied.
                 FilterDatas();
-                var data = await ServiceRequestV2.Get(UrlConst.ROLEMENU).RequestList<GyHosMenuSetting>(QueryUrl);
+                var data = await ServiceRequestV2.Get(UrlConst.ROLEMENU).RequestList<GyHosMenuSetting>();
                 data.ForEach(item =>
                 {
 

@@ -1,19 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 using Renneza.Service.Client;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Models.Event;
-using RenneZa.His.WeiHu.WinOpenDialog;
-using RenneZa.His.WeiHu.WinOpenPage;
 using RenneZa.His.Models;
-using RenneZa.Common.Controls.Tree;
-using RenneZa.Common.Model.PopWindow;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {

@@ -202,7 +202,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     // Ident is sorted as a number, so 2 comes before 10. A non-numeric Ident
                     // throws, and the catch below shows it as a warning.
                     PermissionDatas = new ObservableCollection<object>(
-                        list.OrderBy(a => long.Parse(a.Ident.ToString())).ToList()
+                        list.OrderBy((dynamic a) => long.Parse(a.Ident.ToString())).ToList()
                     );
                 }
             }
@@ -313,7 +313,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                         // On failure the message is shown inside the dialog, which stays open for
                         // another try.
                         Message = "操作失败：" + ex.Message;
-                        MessageLevel = IconType.error;
+                        MessageLevel = IconType.Error;
                     }
                 }, 500);
             }

@@ -6,7 +6,6 @@ using System.Dynamic;
 
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ExtendUtils;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {

@@ -6,19 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using log4net.Appender;
 using Renneza.Service.Client;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Log;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisRequest;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WeiHu.WinOpenDialog;
-using RenneZa.His.WeiHu.WinOpenPage;
 
 namespace RenneZa.His.WeiHu.Dialogs
 {
@@ -29,6 +22,8 @@ namespace RenneZa.His.WeiHu.Dialogs
     /// </summary>
     public partial class ViewFaPiaoUseFragment : DialogFragmentModal
     {
+        internal ViewFaPiaoUseViewModel Model;
+
         public static int MODULE_ID = 209002;
         public ViewFaPiaoUseFragment(long id)
         {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Component;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
@@ -58,9 +57,9 @@ namespace RenneZa.His.WeiHu.Fragments
                 // starts with 320680, otherwise "0".
                 bool hasParam = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, RenneZa.His.Common.His.his.HospitalCode.StartsWith("320680") ? "1" : "0", "0", false);
                 dynamic de = new ExpandoObject();
-                RenneZa.His.Common.Util.SearchBoxColumnStyleUtils.SearchBoxColumnStyleSet(de, "BingFangCWWH", hasParam, ModuleId);
-                ColumnCount = (int)de.ColumnCount;
-                NameItemStyle = de.NameItemStyle;
+                RenneZa.His.Common.Util.SearchBoxColumnStyleUtils.YzNameItemStyle(de, "BingFangCWWH", hasParam, ModuleId);
+                ColumnCount = (int)de.ItemTypeNum;
+                NameItemStyle = de.ItemNameStyle;
 
                 // This call is not awaited. LoadBingFangDatas shows the loading indicator and
                 // handles its own errors.

@@ -1,11 +1,8 @@
 using RenneZa.Common.Fragments;
 using System.Windows;
 using RenneZa.Api.V2;
-using RenneZa.Common.Win.Styles;
 using log4net;
-using RenneZa.His.Common.Models.Patient;
 using System.Windows.Controls;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Common;
 using Newtonsoft.Json;
 using System.Windows.Input;
@@ -17,6 +14,9 @@ namespace RenneZa.His.WeiHu.Fragments
     /// </summary>
     public partial class CostTypeDictMgrFgm : FragmentModal
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public CostTypeDictMgrFgmVM Model => (CostTypeDictMgrFgmVM)Resources["Model"];
+
         public CostTypeDictMgrFgm()
         {         
             InitializeComponent();

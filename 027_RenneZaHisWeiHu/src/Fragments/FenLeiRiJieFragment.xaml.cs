@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Api.V2;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Common.Api.V2;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -554,7 +554,7 @@ namespace RenneZa.His.WeiHu.Fragments
         // On a null result FeiYongDatas keeps its previous list.
         if (objs == null)
         {
-          ShowErrorMsg("获取数据失败", IconType.红叉);
+          ShowErrorMsg("获取数据失败", IconType.Error);
           return;
         }
 
@@ -563,7 +563,7 @@ namespace RenneZa.His.WeiHu.Fragments
       catch (Exception e)
       {
         this.Message = "处理异常：" + e.Message;
-        this.MessageLevel = IconType.对勾;
+        this.MessageLevel = IconType.Success;
       }
     }
 
@@ -594,7 +594,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         if (objs == null)
         {
-          ShowErrorMsg("获取数据失败", IconType.红叉);
+          ShowErrorMsg("获取数据失败", IconType.Error);
           return;
         }
 
@@ -607,7 +607,7 @@ namespace RenneZa.His.WeiHu.Fragments
       catch (Exception e)
       {
         this.Message = "处理异常：" + e.Message;
-        this.MessageLevel = IconType.对勾;
+        this.MessageLevel = IconType.Success;
       }
       finally
       {
@@ -641,7 +641,7 @@ namespace RenneZa.His.WeiHu.Fragments
     {
       if (CzyFeiYongSelItem == null)
       {
-        ShowErrorMsg("请先选中一行", IconType.红叉);
+        ShowErrorMsg("请先选中一行", IconType.Error);
         return;
       }
 
@@ -725,7 +725,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         if (objs == null)
         {
-          ShowErrorMsg("获取数据失败", IconType.红叉);
+          ShowErrorMsg("获取数据失败", IconType.Error);
           return;
         }
 
@@ -734,7 +734,7 @@ namespace RenneZa.His.WeiHu.Fragments
       catch (Exception e)
       {
         this.Message = "处理异常：" + e.Message;
-        this.MessageLevel = IconType.对勾;
+        this.MessageLevel = IconType.Success;
       }
     }
 
@@ -800,7 +800,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         if (!res.Status)
         {
-          ShowErrorMsg("获取时间失败", IconType.红叉);
+          ShowErrorMsg("获取时间失败", IconType.Error);
           return;
         }
 
@@ -981,7 +981,7 @@ namespace RenneZa.His.WeiHu.Fragments
    {
      if (CzyFeiYongSelItem == null)
      {
-       ShowErrorMsg("请先选中一行", IconType.红叉);
+       ShowErrorMsg("请先选中一行", IconType.Error);
        return;
      }
 
@@ -993,19 +993,19 @@ namespace RenneZa.His.WeiHu.Fragments
      {
        if (tempData.Status == 0)
        {
-         ShowErrorMsg("已经审核!", IconType.红叉);
+         ShowErrorMsg("已经审核!", IconType.Error);
          return;
        }
 
        if ((tempData.HzId != null) && (tempData.HzId != 0))
        {
-         ShowErrorMsg("已经进行汇总,不能进行审核操作", IconType.红叉);
+         ShowErrorMsg("已经进行汇总,不能进行审核操作", IconType.Error);
          return;
        }
      }
      else if (tempData.CheckStatus == 0)
      {
-       ShowErrorMsg("已经审核!", IconType.红叉);
+       ShowErrorMsg("已经审核!", IconType.Error);
        return;
      }
 
@@ -1091,7 +1091,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         if (!res.Status)
         {
-          ShowErrorMsg(res.Message, IconType.红叉);
+          ShowErrorMsg(res.Message, IconType.Error);
           return;
         }
 
@@ -1285,7 +1285,7 @@ namespace RenneZa.His.WeiHu.Fragments
       {
         if (CzyFeiYongSelItem == null)
         {
-          ShowErrorMsg("请先选中一行", IconType.红叉);
+          ShowErrorMsg("请先选中一行", IconType.Error);
           return;
         }
 
@@ -1297,13 +1297,13 @@ namespace RenneZa.His.WeiHu.Fragments
         {
           if (tempData.Status == 1)
           {
-            ShowErrorMsg("已审核,不能重复审核", IconType.红叉);
+            ShowErrorMsg("已审核,不能重复审核", IconType.Error);
             return;
           }
         }
         else if (tempData.CheckStatus == 1)
         {
-          ShowErrorMsg("已二级审核,不能重复审核", IconType.红叉);
+          ShowErrorMsg("已二级审核,不能重复审核", IconType.Error);
           return;
         }
 
@@ -1345,7 +1345,7 @@ namespace RenneZa.His.WeiHu.Fragments
       {
         if (CzyFeiYongSelItem == null)
         {
-          ShowErrorMsg("请先选中一行", IconType.红叉);
+          ShowErrorMsg("请先选中一行", IconType.Error);
           return;
         }
 
@@ -1354,7 +1354,7 @@ namespace RenneZa.His.WeiHu.Fragments
         // A record with Status 1 cannot be handed over from here.
         if (dayKnotRec.Status == 1)
         {
-          ShowErrorMsg("已审核,不可缴账", IconType.红叉);
+          ShowErrorMsg("已审核,不可缴账", IconType.Error);
           return;
         }
 

@@ -4,7 +4,6 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Component.Column;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.WeiHu.Dialogs;
@@ -112,7 +111,7 @@ namespace RenneZa.His.WeiHu.Fragments {
             // switched off, and IsEdit stays false.
             if (ProtectedStrings.Get(12018).Equals(obj.ToString())) {
                 if (string.IsNullOrWhiteSpace(HospitalInfo.HospitalCode)) {
-                    Messager?.Send(ProtectedStrings.Get(12030), IconType.Infomation_Default);
+                    Messager?.Send(ProtectedStrings.Get(12030), IconType.Info);
                     IsAddOrg = false;
                     return;
                 }
@@ -123,7 +122,7 @@ namespace RenneZa.His.WeiHu.Fragments {
             IsAddOrg = false;
             IsWeiShengJu = RenneZa.His.Common.His.his.Iswsj;
             if (string.IsNullOrEmpty(HospitalInfo.HospitalCode)) {
-                LoadOrganizationData(HospitalInfo.HospitalCode);
+                LoadHospitalInfo(HospitalInfo.HospitalCode);
                 return;
             }
             ClearError(null);

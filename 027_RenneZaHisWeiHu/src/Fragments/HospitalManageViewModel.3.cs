@@ -7,7 +7,6 @@ using RenneZa.His.Common.Enums;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WeiHu.Util;
 using NPOI.SS.Formula.Functions;
 using System.Windows;
 using RenneZa.ThirdParty.Api.Busi.MCCS;

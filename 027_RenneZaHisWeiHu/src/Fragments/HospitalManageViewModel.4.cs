@@ -4,14 +4,10 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WeiHu.EntryHelpFragment;
-using RenneZa.Service.Client;
 using System.Windows;
 using log4net;
-using RenneZa.Common.HTTP;
 using RenneZa.His.Models;
 using RenneZa.His.WeiHu.Dialogs;
-using RenneZa.Api.V2.Bo;
 using RenneZa.Common.Model.View;
 
 namespace RenneZa.His.WeiHu.Fragments
@@ -31,7 +27,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 TextInputPanel panel = new TextInputPanel("验证密码", "HIS系统维护登录密码", "");
                 // The lambda keeps this hospital, so a later change to HospitalInfo does not
                 // redirect the check.
-                panel.Task += input => VerifyCommonPassword(hospital, input);
+                panel.Task += input => SetCommonPassword(hospital, input);
                 Fragment.FragmentStackPush(new FragmentHolder(panel, false), -1);
                 return;
             }

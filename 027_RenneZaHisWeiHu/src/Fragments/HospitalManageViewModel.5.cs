@@ -65,7 +65,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 HospitalInfo = new GyDictHospitalInfo();
                 IsWeiShengJu = ((Common.His)Common.His.his).Iswsj;
                 CurrentOrgLevel = ((Common.His)Common.His.his).OrgLevel;
-                LoadOrgInfo(((Common.His)Common.His.his).HospitalCode, 1, true);
+                LoadOrgData(((Common.His)Common.His.his).HospitalCode, true, 1);
 
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
                 Loading?.Show(null);

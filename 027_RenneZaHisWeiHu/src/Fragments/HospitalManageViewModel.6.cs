@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Forms;
 using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 

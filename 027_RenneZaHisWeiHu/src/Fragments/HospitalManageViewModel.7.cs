@@ -12,7 +12,6 @@ using RenneZa.ThirdParty.Api.Busi.DIP;
 using RenneZa.ThirdParty.Api.Busi.DIP.Request;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Common.Messages;
 using RenneZa.His.Common;
 using RenneZa.ThirdParty.Api.Busi.ComLib.Enum;
 
@@ -78,7 +77,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         HospitalInfo = r.One<GyDictHospitalInfo>("HospitalInfo");
                     }
 
-                    Messager?.Send(tipMessage, IconType.SUCCESS);
+                    Messager?.Send(tipMessage, IconType.Success);
                     // Both flags are cleared before switching to tab 1, so the next call to Update
                     // returns early until IsAddOrg is set again.
                     IsAddOrg = false;
@@ -87,7 +86,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 catch (Exception ex)
                 {
-                    Messager?.Send(ex.Message, IconType.ERROR);
+                    Messager?.Send(ex.Message, IconType.Error);
                 }
             }
             catch (Exception ex)

@@ -10,11 +10,8 @@ using System.Dynamic;
 using RenneZa.His.Common;
 using RenneZa.Controls;
 using System.Windows;
-using RenneZa.His.Common.HisServices;
 using Microsoft.Win32;
 using RenneZa.His.Models.Db;
-using RenneZa.Api.V2.HttpReq.Medical;
-using RenneZa.His.UI.Util;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -61,7 +58,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 OrgDatas = new Dictionary<object, object>();
                 ParentCode = value;
 
-                LoadOrgInfo(value, 2, true);
+                LoadOrgData(value, true, 2);
 
                 if (!IsAddOrg)
                 {
@@ -70,7 +67,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     if (CurrentOrgLevel < 1
                         || (CurrentOrgLevel == 1 && string.Equals(His.Common.His.his.HospitalCode, value)))
                     {
-                        LoadOrganizationData(value);
+                        LoadHospitalInfo(value);
                     }
                 }
 
@@ -94,7 +91,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 SetValue(value, "QuXianValue");
                 ParentCode = value;
 
-                LoadOrgInfo(value, 3, false);
+                LoadOrgData(value, false, 3);
 
 
                 if (!IsAddOrg)
@@ -104,7 +101,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     if (CurrentOrgLevel < 2
                         || (CurrentOrgLevel == 2 && string.Equals(His.Common.His.his.HospitalCode, value)))
                     {
-                        LoadOrganizationData(value);
+                        LoadHospitalInfo(value);
                     }
                 }
 
@@ -133,7 +130,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // typed with stored data.
                 if (!IsAddOrg)
                 {
-                    LoadOrganizationData(value);
+                    LoadHospitalInfo(value);
                 }
             }
         }

@@ -6,23 +6,17 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using RenneZa.His.Common;
-using RenneZa.Common.Fragments.PageNav;
 using System.Dynamic;
 using RenneZa.Common.Command;
-using RenneZa.His.Common.Extend;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using RenneZa.Common.Util.Extension;
 using RenneZa.His.WeiHu.Dialogs;
-using Renneza.Service.Client.Vo;
 using Renneza.Service.Client;
 using Newtonsoft.Json;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Model;
-using RenneZa.Common.Fragments.DataEdit;
 using Renneza.Service.Client.Data;
-using RenneZa.His.Common.IdName;
 using SqlSugar;
 using RenneZa.Common.Util;
 using RenneZa.His.Models.Db;
@@ -162,7 +156,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     var idx = datas.IndexOf(RoleItem);
                     datas[idx] = row;
                 }
-                WdWinUtils.Alert(Messager, isAdd ? "添加成功" : "修改成功", IconType.Information, "info");
+                WdWinUtils.Alert(Messager, isAdd ? "添加成功" : "修改成功", IconType.Info, "info");
             };
             Fragment.FragmentStackPush(new FragmentHolder(dialog) { });
         }
@@ -211,7 +205,7 @@ namespace RenneZa.His.WeiHu.Fragments
             dlg.Model.Title = "添加权限";
             dlg.ActionSubmited = (vm) =>
             {
-                WdWinUtils.Alert(Messager, "保存成功", IconType.Information, "info");
+                WdWinUtils.Alert(Messager, "保存成功", IconType.Info, "info");
                 // After saving, the permissions are reloaded from the service.
                 LoadPermissionDataAsync();
             };

@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Dao;
-using RenneZa.His.Models.ViewModel;
 using RenneZa.Controls;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;

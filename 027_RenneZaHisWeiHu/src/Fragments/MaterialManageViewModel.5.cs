@@ -3,15 +3,10 @@ using System.Dynamic;
 
 using SqlSugar;
 
-using RenneZa.Common.Db;
-using RenneZa.Common.Dto;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Consts;
 using RenneZa.His.Models.View;
-using RenneZa.His.WeiHu.Help;
 
 namespace RenneZa.His.WeiHu.Fragments {
     public partial class MaterialManageViewModel : ListViewModel<ExpandoObject> {

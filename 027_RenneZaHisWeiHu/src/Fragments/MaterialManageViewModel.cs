@@ -6,23 +6,21 @@ using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.DocView;
-using RenneZa.His.Models.Joins;
-using RenneZa.His.Models.LisTran;
-using RenneZa.His.Models.Tables;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Common;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class MaterialManageViewModel : ListViewModel<ExpandoObject>
     {
         private Fragment fragment;
+#if false // repeat: ReqYiBaoMaterialParam is built from MaterialManageViewModel.2.cs
         /// <summary>
         /// Plain auto-property, unlike the SetValue-backed properties below, so bindings are not
         /// notified when it changes.
         /// </summary>
         public string ReqYiBaoMaterialParam { get; set; }
+#endif
 
         internal Fragment Fragment { get => fragment; set => fragment = value; }
         public bool IsWholeData { get => GetBool(); set => SetValue(value); }
@@ -87,8 +85,7 @@ namespace RenneZa.His.WeiHu.Fragments
         public Dictionary<object,object> HospitalYiBaoDatas { get => (Dictionary<object,object>)GetValue(); set => SetValue(value); }
 
         /// <summary>
-        /// Also copied into ReqYiBaoMaterialParam, which is a plain property and raises no change
-        /// notification of its own.
+        /// Also copied into ReqYiBaoMaterialParam.
         /// </summary>
         public string YiBaoType { get => GetString(); set { SetValue(value); ReqYiBaoMaterialParam = value; } }
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows;
 using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Wrap;
 using RenneZa.His.Common.HisCache;
 using RenneZa.DocView.Fragments;
 using RenneZa.His.Models.Db;

@@ -105,7 +105,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // LastNum must still equal the issued count Num.
                 if (detail.Num > detail.LastNum)
                 {
-                    Alert(Messager, "已使用的票据不能删除！", IconType.Warn);
+                    Alert(Messager, "已使用的票据不能删除！", IconType.Warning);
                     return;
                 }
 

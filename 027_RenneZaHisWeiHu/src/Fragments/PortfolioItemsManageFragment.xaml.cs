@@ -1,4 +1,3 @@
-using Demi.Standard.Extension;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
@@ -13,6 +12,9 @@ namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class PortfolioItemsManageFragment : FragmentList
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public PortfolioItemsManageViewModel Model => (PortfolioItemsManageViewModel)Resources["Model"];
+
         /// <summary>
         /// Module id assigned to the view model in the constructor.
         /// </summary>

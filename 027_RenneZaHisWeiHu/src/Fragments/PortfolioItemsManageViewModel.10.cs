@@ -4,13 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.Convert;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Tools;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Flyout;
-using RenneZa.Controls.Service2;
-using RenneZa.His.Common.API;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments

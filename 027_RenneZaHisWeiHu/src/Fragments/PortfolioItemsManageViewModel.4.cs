@@ -1,7 +1,5 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using Renneza.Service.Client;
-using RenneZa.His.Common.Contacts;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using System.Collections.Generic;

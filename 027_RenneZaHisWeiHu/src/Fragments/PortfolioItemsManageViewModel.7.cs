@@ -5,14 +5,9 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dbs;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Base;
-using RenneZa.His.Common.Service.Client;
-using RenneZa.His.Common.Support;
-using RenneZa.His.Common.TrackPath;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
 

@@ -6,14 +6,10 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using RenneZa.Api.V2;
-using RenneZa.Common.Containers;
-using RenneZa.Common.Tool;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.ParamSet.Models;
 using Renneza.Service.Client;
-using DataViewItem = RenneZa.ParamSet.Models.DataViewItem;
 namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class PortfolioItemsManageViewModel: RenneZa.Common.Fragments.ListViewModel<ExpandoObject>
@@ -88,7 +84,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 if (ItemDetailRow == null)
                 {
-                    Messager?.Send("请选套餐项目！", RenneZa.Common.Constant.IconType.Information);
+                    Messager?.Send("请选套餐项目！", RenneZa.Common.Constant.IconType.Info);
                     return;
                 }
 
@@ -156,7 +152,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, RenneZa.Common.Constant.IconType.Information);
+                Messager?.Send(ex.Message, RenneZa.Common.Constant.IconType.Info);
             }
         }
     }

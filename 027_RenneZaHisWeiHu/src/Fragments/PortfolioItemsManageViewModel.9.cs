@@ -6,7 +6,6 @@ using Renneza.Service.Client;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Response;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
@@ -54,7 +53,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 TotalMoney += newItem.amount_total_real;
                 ItemDetailDatas.Add(newItem);
 
-                Messager?.Send(UserMsg.GetResourceString("S_0045"), IconType.Information);
+                Messager?.Send(UserMsg.GetResourceString("S_0045"), IconType.Info);
             }
             catch (Exception e)
             {

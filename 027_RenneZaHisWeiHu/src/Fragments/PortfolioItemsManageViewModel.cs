@@ -8,10 +8,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Bll;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WeiHu.Models;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

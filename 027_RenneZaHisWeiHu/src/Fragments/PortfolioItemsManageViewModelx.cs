@@ -5,14 +5,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using RenneZa.Common.Api;
-using RenneZa.Common.Appium;
-using RenneZa.Common.Adapter;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using SqlSugar;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using Renneza.Service.Client;
@@ -412,7 +408,7 @@ namespace RenneZa.His.WeiHu.Fragments
         {
             if (PackageItemRow == null)
             {
-                Messager?.Send("需要添加项目明细的收费项目!", IconType.Question);
+                Messager?.Send("需要添加项目明细的收费项目!", IconType.Warning);
                 return;
             }
 
@@ -420,7 +416,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // of every detail added here.
             if (ZhenLiaoItem == null)
             {
-                Messager?.Send("无法获取默认的执行科室，请联系管理员!", IconType.Question);
+                Messager?.Send("无法获取默认的执行科室，请联系管理员!", IconType.Warning);
                 return;
             }
             string title = "添加套餐项目";
@@ -478,11 +474,11 @@ namespace RenneZa.His.WeiHu.Fragments
                 {
                     if (pack.Result.StatusCode == 200)
                     {
-                        Messager?.Send("保存成功！", IconType.Infomation);
+                        Messager?.Send("保存成功！", IconType.Info);
                     }
                     else
                     {
-                        Messager?.Send((string)pack.Result.Msg, IconType.Infomation);
+                        Messager?.Send((string)pack.Result.Msg, IconType.Info);
                     }
                 }
 
@@ -502,11 +498,11 @@ namespace RenneZa.His.WeiHu.Fragments
                 {
                     if (dd.Result.StatusCode == 200)
                     {
-                        Messager?.Send("保存成功！", IconType.Infomation);
+                        Messager?.Send("保存成功！", IconType.Info);
                     }
                     else
                     {
-                        Messager?.Send((string)dd.Result.Msg, IconType.Infomation);
+                        Messager?.Send((string)dd.Result.Msg, IconType.Info);
                     }
                 }
             }
@@ -531,7 +527,7 @@ namespace RenneZa.His.WeiHu.Fragments
         {  
             if (PackageItemRow == null)
             {
-                Messager?.Send("未选中发现需要删除的项目!", IconType.Question);
+                Messager?.Send("未选中发现需要删除的项目!", IconType.Warning);
                 return;
             }
             bool? confirm = await Messager?.Confirm($"确定要删除项目  {PackageItemRow.Name}  吗? ");
@@ -548,11 +544,11 @@ namespace RenneZa.His.WeiHu.Fragments
                     {
                         if (pack.Result.StatusCode == 200)
                         {
-                            Messager?.Send("删除成功！", IconType.Infomation);
+                            Messager?.Send("删除成功！", IconType.Info);
                         }
                         else
                         {
-                            Messager?.Send((string)pack.Result.Msg, IconType.Infomation);
+                            Messager?.Send((string)pack.Result.Msg, IconType.Info);
                             // Only a non-200 reply stops here and keeps the row. A null reply or a
                             // caught exception falls through to the local removal below.
                             return;
@@ -588,7 +584,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // The check is on the selected package, while the detail row deleted comes from obj.
             if (PackageItemRow == null)
             {
-                Messager?.Send("未选中发现需要删除的项目!", IconType.Question);
+                Messager?.Send("未选中发现需要删除的项目!", IconType.Warning);
                 return;
             }
             // obj is a detail row; XmName and Rkey are resolved at run time.
@@ -607,11 +603,11 @@ namespace RenneZa.His.WeiHu.Fragments
                     {
                         if (pack.Result.StatusCode == 200)
                         {
-                            Messager?.Send("删除成功！", IconType.Infomation);
+                            Messager?.Send("删除成功！", IconType.Info);
                         }
                         else
                         {
-                            Messager?.Send((string)pack.Result.Msg, IconType.Infomation);
+                            Messager?.Send((string)pack.Result.Msg, IconType.Info);
                         }
                     }
                     // The row is removed locally whenever the call does not throw, even on a
@@ -683,7 +679,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                     if (savedto.Result.StatusCode == 200)
                     {
-                        Messager?.Send("保存成功！", IconType.Infomation);
+                        Messager?.Send("保存成功！", IconType.Info);
                         //添加到集合
                         PackageItemRow = Renneza.Service.Client.Data.TransExp<HrmOrderInfoPackage, GyDictZtInfo>.Trans(model);
                         ItemSourse.Add(PackageItemRow);
@@ -738,7 +734,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }, "Xxjk/JyBmSb/");
                     if (savedto.Result.StatusCode == 200)
                     {
-                        Messager?.Send("保存成功！", IconType.Infomation);
+                        Messager?.Send("保存成功！", IconType.Info);
 
                         // Only the first ItemSourse entry with the same Rkey is updated, and only
                         // its Name, PackPyCode and PackWbCode.
@@ -1027,11 +1023,11 @@ namespace RenneZa.His.WeiHu.Fragments
                                     //增加最小组合明细
                                     if (result.Result.Code > 0)
                                     {
-                                        Messager?.Send("同步数据成功！", IconType.Infomation);
+                                        Messager?.Send("同步数据成功！", IconType.Info);
                                     }
                                     else
                                     {
-                                        Messager?.Send((string)result.Result.Msg, IconType.Infomation);
+                                        Messager?.Send((string)result.Result.Msg, IconType.Info);
                                     }
                                 }
 
@@ -1077,11 +1073,11 @@ namespace RenneZa.His.WeiHu.Fragments
                                                                                     (string)Id);
                                 if (a.Result.Code > 0)
                                 {
-                                    Messager?.Send("同步数据成功！", IconType.Infomation);
+                                    Messager?.Send("同步数据成功！", IconType.Info);
                                 }
                                 else
                                 {
-                                    Messager?.Send((string)a.Result.Msg, IconType.Infomation);
+                                    Messager?.Send((string)a.Result.Msg, IconType.Info);
                                 }
                             }
                         }

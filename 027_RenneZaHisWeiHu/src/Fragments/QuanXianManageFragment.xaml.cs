@@ -9,9 +9,7 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.DMS.WPF.Common;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Third;
 using RenneZa.His.Models.Db;
 using RenneZa.His.WeiHu.Dialogs;
 using Renneza.Service.Client;
@@ -21,6 +19,9 @@ namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class QuanXianManageFragment : FragmentList
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public QuanXianManageViewModel Model => (QuanXianManageViewModel)Resources["Model"];
+
         public static int MODULE_ID = 206003;
         public QuanXianManageFragment()
         {
@@ -70,7 +71,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // unchanged.
                 if (baseRights == null)
                 {
-                    WdWinUtils.Alert(Messager, "远程方法不存在", IconType.Err);
+                    WdWinUtils.Alert(Messager, "远程方法不存在", IconType.Error);
                     return;
                 }
                 // Sorted numerically, so "9" precedes "10"; a RightId long.Parse cannot read
@@ -79,7 +80,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                WdWinUtils.Alert(Messager, "系统异常:" + ex.Message, IconType.Exc);
+                WdWinUtils.Alert(Messager, "系统异常:" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -104,7 +105,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     var index = items.IndexOf(SelPermissionData);
                     items[index] = row;
                 }
-                WdWinUtils.Alert(Messager, isAdd ? "新增成功" : "修改成功", IconType.Suc);
+                WdWinUtils.Alert(Messager, isAdd ? "新增成功" : "修改成功", IconType.Success);
             };
             Fragment.FragmentStackPush(new FragmentHolder(f));
         }

@@ -4,6 +4,9 @@ namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class RiJieHuiZongFragment : FragmentList
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public RiJieHuiZongViewModule Model => (RiJieHuiZongViewModule)Resources["Model"];
+
         public static int MODULE_ID = 211000;
 
         public RiJieHuiZongFragment()

@@ -438,7 +438,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 // This call passes hide: false. The preview command passes hide: true for the same
                 // template.
-                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, hide: false);//预览打印
+                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, isShowPreview: true);//预览打印
             }
         }
 
@@ -579,7 +579,7 @@ namespace RenneZa.His.WeiHu.Fragments
                             {
                                 type = "day_knot_total_MZ";
                             }
-                           await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, hide: false);//预览打印
+                           await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, isShowPreview: true);//预览打印
                         }
 
                         // The end moves to one day ahead of now, and keeps the time of day, before
@@ -671,7 +671,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     {
                         type = "day_knot_total_detail_menzhen";
                     }
-                    await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, hide: true);//预览打印
+                    await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, isShowPreview: false);//预览打印
                 }
                 else
                 {
@@ -713,7 +713,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 {
                     type = "day_knot_total_MZ";
                 }
-                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, hide: true);//预览打印
+                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, type, ""), dic, isShowPreview: false);//预览打印
             }
         }, 500);
 

@@ -5,16 +5,10 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.WeiHu.Dialogs;
-using RenneZa.His.WeiHu.Lodop;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Model.Db;
-using RenneZa.Common.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.Controls.Component;
-using RenneZa.Common.Constants;
-using PropertyChanged;
-using RenneZa.His.Models.Constant;
 using RenneZa.Common.Model.View;
 
 namespace RenneZa.His.WeiHu.Fragments

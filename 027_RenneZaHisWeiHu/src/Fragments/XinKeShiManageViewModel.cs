@@ -200,7 +200,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                WdWinUtils.Alert(Messager, "初始化数据失败!" + ex.Message, IconType.Question, "SmartCaptain智能医生助手:温馨提示！");
+                WdWinUtils.Alert(Messager, "初始化数据失败!" + ex.Message, IconType.Warning, "SmartCaptain智能医生助手:温馨提示！");
             }
             finally
             {
@@ -426,7 +426,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg(ex.Message, IconType.Question);
+                ShowErrorMsg(ex.Message, IconType.Warning);
             }
             finally
             {
@@ -552,7 +552,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     catch (Exception eb)
                     {
-                        WdWinUtils.Alert(Messager, eb.Message, IconType.Question, "SmartCaptain智能医生助手:温馨提示！");
+                        WdWinUtils.Alert(Messager, eb.Message, IconType.Warning, "SmartCaptain智能医生助手:温馨提示！");
                     }
                     finally
                     {
@@ -588,7 +588,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     catch (Exception eb)
                     {
-                        ShowErrorMsg("删除失败！" + eb.Message, IconType.Question);
+                        ShowErrorMsg("删除失败！" + eb.Message, IconType.Warning);
                     }
                 });
             }
@@ -607,17 +607,17 @@ namespace RenneZa.His.WeiHu.Fragments
                     GyDictDeptInfo info = DeptInfo;
                     if (string.IsNullOrEmpty(info.Name))
                     {
-                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:科室名不能为空！", IconType.Question, "SmartCaptain智能医生助手:温馨提示！");
+                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:科室名不能为空！", IconType.Warning, "SmartCaptain智能医生助手:温馨提示！");
                         return;
                     }
                     if (string.IsNullOrEmpty(info.Code))
                     {
-                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:科室编码不能为空！", IconType.Question, "SmartCaptain智能医生助手:温馨提示！");
+                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:科室编码不能为空！", IconType.Warning, "SmartCaptain智能医生助手:温馨提示！");
                         return;
                     }
                     if (string.IsNullOrEmpty(info.YbCode))
                     {
-                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:医保类别编码不能为空！", IconType.Question, "SmartCaptain智能医生助手:温馨提示！");
+                        WdWinUtils.Alert(Messager, "SmartCaptain智能医生助手:医保类别编码不能为空！", IconType.Warning, "SmartCaptain智能医生助手:温馨提示！");
                         return;
                     }
 
@@ -693,7 +693,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     catch (Exception eb)
                     {
-                        ShowErrorMsg("保存失败：" + eb.Message, IconType.Question);
+                        ShowErrorMsg("保存失败：" + eb.Message, IconType.Warning);
                     }
                 });
             }

@@ -5,10 +5,7 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Db;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.WeiHu.Dialogs;
 

@@ -8,8 +8,7 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Db;
-using RenneZa.His.Models.Constant;
+using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.WeiHu.Dialogs;
 
@@ -104,7 +103,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 return new ActionCommand(t =>
                 {
-                    AddOrModifyYaoPinChangShangFragment fragment = new AddOrModifyYaoPinChangShangFragment();
+                    AddOrModifyYaoPinChangShangFragment fragment = new AddOrModifyYaoPinChangShangFragment(null);
                     fragment.Model.Title = "添加药剂供应商";
                     fragment.SubmitedAction =(supplierInfo)=> {
                         Messager?.Success("添加成功.");

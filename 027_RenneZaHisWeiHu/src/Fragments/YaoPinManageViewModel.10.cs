@@ -6,13 +6,8 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Core.Controls;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.PrereqCheckRule;
-using RenneZa.His.Controls;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Service.Client;
-using RenneZa.WdWidgets.Windows;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -5,13 +5,10 @@ using System.Dynamic;
 using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Sqlite;
 using RenneZa.Controls;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Parameters;
 using RenneZa.His.Models.View;
-using static RenneZa.His.Models.Db.ModelExtends;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -6,13 +6,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using RenneZa.Common;
-using RenneZa.Common.Enums;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Module;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.WeiHu.Model.Entities;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -20,7 +15,9 @@ namespace RenneZa.His.WeiHu.Fragments
     {
         #region 导入医疗费用编码对照
 
+#if false // repeat: YaoPinDataRow is built from YaoPinManageViewModel.cs
         DataRow YaoPinDataRow;
+#endif
         /// <summary>
         /// Runs as async void, so every error must be caught here. Otherwise it would escape to the
         /// UI thread.

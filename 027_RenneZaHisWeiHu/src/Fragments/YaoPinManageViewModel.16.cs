@@ -10,24 +10,14 @@ using System.Windows.Documents;
 using System.Windows.Threading;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Controls.Grid;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Single;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ViewModels.Common.Constant;
-using RenneZa.His.WeiHu.Constant;
-using RenneZa.His.WeiHu.Fragments.DrugManage;
-using RenneZa.His.WeiHu.Services;
-using RenneZa.HisCommon.Message;
 using Renneza.Service.Client;
-using static RenneZa.Common.Constant.GlobalConstants;
-using static RenneZa.His.WeiHu.Fragments.DrugManage.PaanFenLeiManagePanel;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Dynamic;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
-using RenneZa.His.Models.Utils;
 using RenneZa.His.Models.View;
 using W = RenneZa.His.WeiHu.Properties.Resources;
 

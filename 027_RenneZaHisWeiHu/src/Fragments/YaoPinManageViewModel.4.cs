@@ -13,7 +13,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.View;
-using RenneZa.UI.ExtModel;
 using Renneza.Service.Client;
 using RenneZa.Api.V2;
 using RenneZa.ThirdParty.Interface;
@@ -273,7 +272,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.information);
+                Messager?.Send(ex.Message, IconType.Info);
             }
         }
 
@@ -453,12 +452,12 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 else
                 {
-                    Messager?.Send("不具备管理员权限，无法新增药品信息!", IconType.error);
+                    Messager?.Send("不具备管理员权限，无法新增药品信息!", IconType.Error);
                 }
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
 
@@ -471,7 +470,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // disabled.
                 if ((!IsRootAdmin) && !"0".Equals(yaoPin.DisableSign))
                 {
-                    Messager?.Send("药品已停用,请联系管理员后再编辑!!", IconType.information);
+                    Messager?.Send("药品已停用,请联系管理员后再编辑!!", IconType.Info);
                     return;
                 }
                 IsEditing = true;
@@ -479,7 +478,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
 
@@ -490,7 +489,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 dynamic yaoPin = CheckYaoPinRowData(false);
                 if (!AuthorManager.CheckAuthor(AuthorKeys.YAO_PIN_ENABLE, true))
                 {
-                    Messager?.Send("不具备药品[启]用权限,请联系管理员后再操作!!", IconType.information);
+                    Messager?.Send("不具备药品[启]用权限,请联系管理员后再操作!!", IconType.Info);
                     return;
                 }
 
@@ -522,7 +521,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
 
         }
@@ -534,7 +533,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 if (!AuthorManager.CheckAuthor(AuthorKeys.YAO_PIN_ENABLE, true))
                 {
-                    Messager?.Send("不具备药品[启]用权限,请联系管理员后再操作!!", IconType.information);
+                    Messager?.Send("不具备药品[启]用权限,请联系管理员后再操作!!", IconType.Info);
                     return;
                 }
 
@@ -567,7 +566,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
 
@@ -578,7 +577,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 var yaoPin = CheckYaoPinRowData(false);
                 if (!AuthorManager.CheckAuthor(AuthorKeys.YAO_PIN_DISABLE, true))
                 {
-                    Messager?.Send("不具备药品[停]用权限,请联系管理员后再操作!!", IconType.information);
+                    Messager?.Send("不具备药品[停]用权限,请联系管理员后再操作!!", IconType.Info);
                     return;
                 }
 
@@ -592,7 +591,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
         public async void OnCommandSave(object obj)
@@ -717,7 +716,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
 
@@ -747,7 +746,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.error);
+                Messager?.Send(ex.Message, IconType.Error);
             }
         }
 
@@ -852,7 +851,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.information);
+                Messager?.Send(ex.Message, IconType.Info);
                 result = false;
             }
             return result;

@@ -7,21 +7,19 @@ using System.Windows;
 using RenneZa.Api.V2;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.HIS.Models;
-using RenneZa.HIS.Models.Page;
 using RenneZa.His.Common;
-using RenneZa.His.WeiHu.Properties.Resource;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
-    public class YaoPinManageViewModel : ListViewModel<ExpandoObject>
+    public partial class YaoPinManageViewModel : ListViewModel<ExpandoObject>
     {
+#if false // repeat: IsRootAdmin is built from YaoPinManageViewModel.cs, YiBaoDuiMaDatas from .2.cs, YiBaoYaoPinItem from .3.cs
         public bool IsRootAdmin { get; set; }
 
         public List<object> YiBaoDuiMaDatas { get; set; }
 
         public ExpandoObject YiBaoYaoPinItem { get; set; }
+#endif
 
         //医保库的药品是否已经添加关系 , 点击添加关系 医保库的药品列表   
 

@@ -1,18 +1,11 @@
 using System.Windows;
 using System.Windows.Input;
-using RenneZa.Api.V2.Enitty.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ViewModel;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Common.Views;
-using RenneZa.His.Common.Wrappers;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.Models.Req;
 using RenneZa.His.Models.View;
-using RenneZa.His.WeiHu.Views;
 using Renneza.Service.Client;
 using Microsoft.Win32;
 using SqlSugar;
@@ -21,18 +14,9 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Enitty;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Events;
-using RenneZa.Common.Fragments.Arg;
-using RenneZa.Common.Security;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Management;
-using RenneZa.His.Models.Enums.Arg;
-using RenneZa.His.Models.Req.Params;
-using RenneZa.His.WeiHu.Fragments.Params;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -289,7 +273,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception e)
             {
-                Messager.Send("数据异常！", IconType.Information);
+                Messager.Send("数据异常！", IconType.Info);
             }
         }
 

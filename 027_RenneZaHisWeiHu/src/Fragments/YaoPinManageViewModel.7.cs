@@ -2,15 +2,10 @@ using System.Collections.Generic;
 using System.Dynamic;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Models;
 using System.Windows;
-using RenneZa.Variables;
 using RenneZa.Controls;
-using RenneZa.Html;
-using RenneZa.His.Common.ViewModels;
 using RenneZa.Api;
 using System.Windows.Controls;
-using RenneZa.Models;
 
 namespace RenneZa.His.WeiHu.Fragments {
     /// <summary>

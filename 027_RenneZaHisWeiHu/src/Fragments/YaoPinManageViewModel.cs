@@ -7,13 +7,9 @@ using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utility;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.His.WeiHu.DataServices;
-using RenneZa.Service.Client;
-using static RenneZa.His.WeiHu.MainWindow;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -1,34 +1,12 @@
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.FastEyeApi.Api;
-using RenneZa.Api.Treatment.Api;
-using RenneZa.Common.Apis;
-using RenneZa.Common.Apis.Api;
 using RenneZa.Common.Command;
-using RenneZa.Common.Dialog;
-using RenneZa.Common.Exception;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Service;
-using RenneZa.Common.UC;
 using RenneZa.Controls;
-using RenneZa.His.Common.Dialogs;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Models.Api.V1.Request.StockApp;
-using RenneZa.His.Models.Api.V1.Request.XiTong;
-using RenneZa.His.Models.Api.V1.Request.YaoPin;
-using RenneZa.His.Models.Api.V1.Request.YaoPinAnYaoPinId;
-using RenneZa.His.Models.Api.V1.Response.StockApp;
-using RenneZa.His.Models.Api.V1.Response.XiTong;
-using RenneZa.His.Models.Api.V1.Response.YaoPin;
-using RenneZa.His.Models.Api.V1.Response.YaoPinId;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Entity.SaleModel;
-using RenneZa.Models.Api.V1.Response.Common;
-using RenneZa.Service.Client;
-using RenneZa.ThirdParty.Api.Sys;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

@@ -635,13 +635,13 @@ namespace RenneZa.His.WeiHu.Fragments
                 ServiceSql.New();
                 dynamic query = QueryData;
                 // Defaults to false when the filter was never set, and is sent as "1" or "0".
-                bool dzqzAsync = (bool)DynamicUtil.GetValue(query, "DzqzAsyncStatus", false);
+                bool dzqzAsync = (bool)DynamicUtil.TryGetDynamicData(query, "DzqzAsyncStatus", false);
                 ServiceRequestV2 request = ServiceRequestV2.Get("/api/Doctor/DoctorResourceManage/Query/OptUser/Paging/Info").Arg("IsDzqzAsync", dzqzAsync ? "1" : "0");
-                if (!string.IsNullOrWhiteSpace(DynamicUtil.GetValue(query, "Label", "")))
+                if (!string.IsNullOrWhiteSpace(DynamicUtil.TryGetDynamicData(query, "Label", "")))
                 {
                     request.Arg("Name", query.Label);
                 }
-                if (!string.IsNullOrWhiteSpace(DynamicUtil.GetValue(query, "Filter_IdCard", "")))
+                if (!string.IsNullOrWhiteSpace(DynamicUtil.TryGetDynamicData(query, "Filter_IdCard", "")))
                 {
                     request.Arg("IdNumber", query.Filter_IdCard);
                 }
@@ -650,7 +650,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // mapping below turns "1" into 1, "2" into 0, and everything else, including "0"
                 // and unparsable text, into -1.
                 int isUse = -1;
-                int.TryParse(DynamicUtil.GetValue(query, "IsUse", "0"), out isUse);
+                int.TryParse(DynamicUtil.TryGetDynamicData(query, "IsUse", "0"), out isUse);
                 if (isUse == 1 || isUse == 2)
                 {
                     isUse = isUse == 1 ? 1 : 0;
@@ -664,7 +664,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // A missing, unparsable or non-positive department is always sent as "0" rather
                 // than left out.
                 int dept = -1;
-                int.TryParse(DynamicUtil.GetValue(query, "Dept", "0"), out dept);
+                int.TryParse(DynamicUtil.TryGetDynamicData(query, "Dept", "0"), out dept);
                 if (dept > 0)
                 {
                     request.Arg("Dept", dept.ToString());
@@ -675,7 +675,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
 
                 int jobTitle = -1;
-                int.TryParse(DynamicUtil.GetValue(query, "JobTitle", "0"), out jobTitle);
+                int.TryParse(DynamicUtil.TryGetDynamicData(query, "JobTitle", "0"), out jobTitle);
                 if (jobTitle > 0)
                 {
                     request.Arg("JobTitle", jobTitle.ToString());
@@ -687,7 +687,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                 // Same mapping as IsUse: 1 stays 1, 2 becomes 0, and any other value becomes -1.
                 int isCzy = -1;
-                int.TryParse(DynamicUtil.GetValue(query, "IsCzy", "0"), out isCzy);
+                int.TryParse(DynamicUtil.TryGetDynamicData(query, "IsCzy", "0"), out isCzy);
                 if (isCzy == 1)
                 {
                     isCzy = 1;

@@ -18,30 +18,16 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.ActiproWindows.Controls.Editors;
-using RenneZa.Common.Attributes;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
-using RenneZa.DocView.RTF;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Dialogs;
-using RenneZa.His.Common.Extensions;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.State;
-using RenneZa.His.WeiHu.Controls;
 using RenneZa.His.WeiHu.Dialogs;
-using RenneZa.His.WeiHu.Dialogs.View;
-using RenneZa.His.WeiHu.View;
-using RenneZa.ThirdParty.Api.Models;
-using RenneZa.ThirdParty.Api.Providers.RenZheng;
 using RenneZa.ThirdParty.Interface;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Providers;
-using T = RenneZa.ThirdParty.Api.Models.T;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -154,7 +140,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // the list, cleared just above, stays empty.
                 if (!resp.result || resp.datas == null || resp.datas.Count == 0)
                 {
-                    Messager?.Send(resp.errmsg, IconType.INFO);
+                    Messager?.Send(resp.errmsg, IconType.Info);
                     return;
                 }
                 foreach (var item in resp.datas)
@@ -229,7 +215,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.INFO);
+                Messager?.Send(ex.Message, IconType.Info);
                 LogHelper.WriteToLog(nameof(LoadZhenLiaoDatas) + @" " + ex.StackTrace + @" " + ex.Message);
             }
         }
@@ -293,7 +279,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.INFO);
+                Messager?.Send(ex.Message, IconType.Info);
             }
         }
 
@@ -317,7 +303,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.INFO);
+                Messager?.Send(ex.Message, IconType.Info);
             }
         }
 
@@ -367,7 +353,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     ProviderMessage<object> resp = await HttpHelper.PostStringContent(httpPostData);
                     if (!resp.result)
                     {
-                        Messager?.Send(resp.errmsg, IconType.INFO);
+                        Messager?.Send(resp.errmsg, IconType.Info);
                         return;
                     }
                 }
@@ -383,7 +369,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             catch (Exception ex)
             {
-                Messager?.Send(ex.Message, IconType.INFO);
+                Messager?.Send(ex.Message, IconType.Info);
             }
         }
 
@@ -404,7 +390,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     WdZhenLiao zhenLiaoRow = CheckZhenLiaoRowData(true);
                     if (!"0".Equals(zhenLiaoRow.ValidSign?.ToString()))
                     {
-                        Messager?.Send(@"已对码药品数据不可编辑！", IconType.INFO);
+                        Messager?.Send(@"已对码药品数据不可编辑！", IconType.Info);
                         return;
                     }
                 }
@@ -436,7 +422,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 ProviderMessage<object> resp = await HttpHelper.PostStringContent(httpPostData, false);
                 if (!resp.result)
                 {
-                    Messager?.Send(resp.errmsg, IconType.INFO);
+                    Messager?.Send(resp.errmsg, IconType.Info);
                     return;
                 }
                 IsEditing = false;
@@ -461,7 +447,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 });
                 if (!resp.result)
                 {
-                    Messager?.Send(resp.errmsg, IconType.INFO);
+                    Messager?.Send(resp.errmsg, IconType.Info);
                     return;
                 }
                 // The local flag is toggled only after the server accepts the change. Any value
@@ -496,7 +482,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 });
                 if (!resp.result)
                 {
-                    Messager?.Send(resp.errmsg, IconType.INFO);
+                    Messager?.Send(resp.errmsg, IconType.Info);
                     return;
                 }
                 // Round-tripping through JSON turns resp.datas into a JSON token tree, so ZlId and
@@ -613,7 +599,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 if (showErrInfo)
                 {
-                    Messager?.Send(ex.Message, IconType.INFO);
+                    Messager?.Send(ex.Message, IconType.Info);
                 }
                 isOk = false;
             }

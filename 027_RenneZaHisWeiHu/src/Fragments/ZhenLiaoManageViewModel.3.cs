@@ -1,14 +1,13 @@
 using System;
 using System.Dynamic;
 using System.Linq;
-using RenneZa.Common.EventPool;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
     /// <summary>
     /// 对〈诊疗项目与医保对码目录〉进行管理的 ViewModel 类。
     /// </summary>
-    public partial class ZhenLiaoManageViewModel : Common.Fragments.ListViewModel<ExpandoObject>
+    public partial class ZhenLiaoManageViewModel : RenneZa.Common.Fragments.ListViewModel<ExpandoObject>
     {
         /// <summary>
         /// 将当前选中的医保诊疗项目，关联到对应的对码数据项。

@@ -4,16 +4,10 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
-using RenneZa.Common.DataAnnotations;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Mvvm;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Tools;
-using RenneZa.His.Common.ViewModels;
 using RenneZa.His.Models;
-using RenneZa.His.Models.db;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -103,14 +97,14 @@ namespace RenneZa.His.WeiHu.Fragments
                 if (curIndex + 1 < ZhenLiaoDatas.Count)
                     this.ZhenLiaoRow = ZhenLiaoDatas[curIndex + 1];
                 else
-                    Messager?.Send("已到达最后一项", IconType.Information);
+                    Messager?.Send("已到达最后一项", IconType.Info);
             }
             else if ("pre".Equals(next))
             {
                 if (curIndex != 0)
                     this.ZhenLiaoRow = ZhenLiaoDatas[curIndex - 1];
                 else
-                    Messager?.Send("已到达第一项", IconType.Information);
+                    Messager?.Send("已到达第一项", IconType.Info);
             }
         }
 

@@ -6,52 +6,22 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.Controls.Components;
-using RenneZa.Common.Controls.MenuIcons;
 using RenneZa.Common.Fragments;
 using RenneZa.DB.SQLite;
 using RenneZa.DocView;
-using RenneZa.FileSystem;
-using RenneZa.Helper;
-using RenneZa.Helper.ExcelTool;
-using RenneZa.Helper.StringTool;
-using RenneZa.HisMs.Forms.Entity;
-using RenneZa.Models;
-using RenneZa.Models.Ui;
-using RenneZa.Service.Client;
-using RenneZa.WebApiClient;
-using RenneZa.His.WeiHu.Api;
-using RenneZa.His.WeiHu.DataModels;
 using RenneZa.His.Common;
-using RenneZa.His.Common.HisHomes;
-using RenneZa.His.Common.Windows;
-using RenneZa.Common.Controls.Boot;
-using RenneZa.Controls.Boot;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Common.Windows.Param.YbReportParam;
 using RenneZa.His.Common.HisCache;
-using RenneZa.WebApiClient.controlEvent2023;
-using RenneZa.Models.Event;
-using RenneZa.Common.Helpers;
 using System.Runtime.Remoting.Messaging;
 using System.Timers;
 using NPOI.XSSF.UserModel;
-using RenneZa.Models.ReportModels;
 using RenneZa.Api.V2.His.Api;
 using System.Net.Mail;
-using RenneZa.Report.Client;
-using RenneZa.His.Common.Authors;
-using RenneZa.MaterialUI.Windows;
 using System.Windows.Forms;
 using System.Security;
-using RenneZa.His.Common.Table;
 using System.Net.NetworkInformation;
 using System.Drawing.Printing;
 using Microsoft.Win32;
-using static RenneZa.Common.Button2;
-using static RenneZa.WebApiClient.EnumState.EnumPa;
-using RenneZa.Report.Models;
-using RenneZa.Helper.SqlTool.param;
 
 namespace RenneZa.His.WeiHu.Fragments
 {
@@ -66,7 +36,7 @@ namespace RenneZa.His.WeiHu.Fragments
         /// Runs as async void, so exceptions after an await are caught only by the try/catch below.
         /// The caller does not wait for it to finish.
         /// </summary>
-        public override async void OnCreateView()
+        public async void OnCreateView()
         {
             // Every list below is read from the local cache, so it must be fully loaded first.
             await HisLocalCacheUtil.WaitCacheLoaded(Loading);

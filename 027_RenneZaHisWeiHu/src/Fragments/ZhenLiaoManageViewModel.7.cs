@@ -5,21 +5,11 @@ using System.Runtime.CompilerServices;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.DB.SQLite.Entitys;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Constant;
-using RenneZa.His.Common.Validators;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
-using RenneZa.Models;
-using RenneZa.Models.Attributes;
 using Renneza.Service.Client;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Utils;
-using RenneZa.Win.Database;
-using RenneZa.Win.Extensions;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

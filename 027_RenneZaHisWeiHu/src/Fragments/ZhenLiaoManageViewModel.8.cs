@@ -6,7 +6,6 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.WeiHu.Controls;
 using RenneZa.His.WeiHu.Dialogs;
 using RenneZa.His.WeiHu.Fragments;
 using Renneza.Service.Client;

@@ -2,23 +2,14 @@ using System;
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.V2.His.API;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Api.Manage;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.DB.SQLite.Db;
-using RenneZa.DB.SQLite.Util;
 using RenneZa.DocView;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.WeiHu.Fragments.HuShiLanEditDialog;
-using RenneZa.His.WeiHu.Fragments.MainMenu;
-using RenneZa.Interface;
-using RenneZa.ThirdParty.Api.Ehealth;
-using RenneZa.ThirdParty.Api.Ehealth.Param;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

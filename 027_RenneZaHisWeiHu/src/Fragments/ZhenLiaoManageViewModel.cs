@@ -14,10 +14,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Views;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Http.Res;
-using RenneZa.ThirdParty.Api.AnHui.Api;
-using RenneZa.ThirdParty.Api.AnHui.Model.Request;
-using RenneZa.ThirdParty.Models;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

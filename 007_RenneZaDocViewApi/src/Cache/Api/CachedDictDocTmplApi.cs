@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.DocView.Models;
+using RenneZa.DocView.Common;
 using HisCache = RenneZa.His.Common.HisCache;
 
 namespace RenneZa.DocView.Api.Cache.Api
@@ -59,10 +60,10 @@ namespace RenneZa.DocView.Api.Cache.Api
                 }
                 return dictTmplList.FindAll(c =>
                 {
-                    // Keeps templates whose code matches this instance's HospCode or the given
+                    // Keeps templates whose code matches the logged-in hospital or the given
                     // hospCode. object.Equals lets a null hospCode match templates with a null
                     // code without throwing.
-                    return HospCode.Equals(c.HospCode) || object.Equals(hospCode, c.HospCode);
+                    return object.Equals(DocSysParam.HospitalCode, c.HospCode) || object.Equals(hospCode, c.HospCode);
                 });
             }); 
         }

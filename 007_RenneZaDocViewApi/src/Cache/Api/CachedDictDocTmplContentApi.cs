@@ -44,9 +44,8 @@ namespace RenneZa.DocView.Api.Cache.Api
                 if (cached == null) {
                     return;
                 }
-                // content is dynamic, so the JsonConvert.ToString overload is picked from its
-                // runtime type.
-                cached.CONTENT = JsonConvert.ToString(content);
+                // Stored as JSON, the form GetTmplContent reads back.
+                cached.CONTENT = JsonConvert.SerializeObject(content);
                 HisCache.LocalCachedOperator<CachedDictDocTmplContent>.New().Update(cached);
             } catch (Exception) { }
         }

@@ -2,13 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.DocView.Api.Cache.Model;
 using RenneZa.DocView.Models;
-using RenneZa.His.Api.Params;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using RenneZa.JsonHttpClient;
-using RenneZa.His.Models.Template;
 using System.Dynamic;
-using RenneZa.His.Models;
 
 namespace RenneZa.DocView.Api.Cache.Api
 {
@@ -26,8 +20,8 @@ namespace RenneZa.DocView.Api.Cache.Api
             return Task.Run(() =>
             {
                 var c = RenneZa.His.Common.HisCache.LocalCachedQuery<CachedDocContent>.New()
-                .Where("PatientId", patientId)
-                .Where("DocId", docId)
+                .Where(nameof(CachedDocContent.PATIENT_ID), patientId)
+                .Where(nameof(CachedDocContent.DOC_ID), docId)
                 .QueryOne().Parse();
                 // An ExpandoObject lets template members be present or absent per call, so callers
                 // must read members dynamically.
@@ -72,6 +66,15 @@ namespace RenneZa.DocView.Api.Cache.Api
 
                 return (object)o;
             });
+        }
+
+        public Task<DocContent> Get(long patientId, int docId)
+        {
+            // The cached document body as saved; null when the document was never cached.
+            return Task.Run(() => RenneZa.His.Common.HisCache.LocalCachedQuery<CachedDocContent>.New()
+                .Where(nameof(CachedDocContent.PATIENT_ID), patientId)
+                .Where(nameof(CachedDocContent.DOC_ID), docId)
+                .QueryOne()?.Parse());
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using RenneZa.DocView.Models;
 using RenneZa.DocView.Api.Cache.Model;
 using RenneZa.His.Common.HisCache;
+using HisCache = RenneZa.His.Common.HisCache;
 using Newtonsoft.Json;
 using RenneZa.DocView.Common;
 using Newtonsoft.Json.Linq;
@@ -68,8 +69,8 @@ namespace RenneZa.DocView.Api.Cache.Api
             return Task.Run<DocInfo>(() =>
             {
                 var info = HisCache.LocalCachedQuery<CachedDocInfo>.New()
-                 .Where(nameof(CachedDocInfo.PatientId), patientId)
-                 .Where(nameof(CachedDocInfo.DocId), docId)
+                 .Where(nameof(CachedDocInfo.PATIENT_ID), patientId)
+                 .Where(nameof(CachedDocInfo.DOC_ID), docId)
                  .QueryOne();
                 if (info != null)
                 {

@@ -4,10 +4,7 @@ using Renneza.Service.Client;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Model.Data;
-using RenneZa.Common.Model.Vo.Request;
 using RenneZa.His.Common;
-using MessageBox = RenneZa.Controls.MessageBox;
 
 namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
 {

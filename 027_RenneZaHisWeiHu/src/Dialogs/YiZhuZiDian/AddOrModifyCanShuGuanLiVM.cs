@@ -27,7 +27,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
         /// </summary>
         public GyParameter ParameterItem
         {
-            get => GetValue();
+            get => (GyParameter)GetValue();
             set => SetValue(value);
         }
 

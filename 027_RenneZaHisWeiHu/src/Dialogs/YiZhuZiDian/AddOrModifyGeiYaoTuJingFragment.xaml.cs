@@ -6,8 +6,6 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Model.Data;
-using RenneZa.Common.Model.Vo.Request;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 

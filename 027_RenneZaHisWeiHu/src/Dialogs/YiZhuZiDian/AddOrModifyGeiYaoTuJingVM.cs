@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RenneZa.His.Common.Constants;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Fragments;
 

@@ -8,7 +8,9 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
     /// </summary>
     public partial class AddOrModifyYiZhuPinLvFragment : DialogFragmentModal
     {
+#if false // repeat: MODULE_ID is built from AddOrModifyYiZhuPinLvFragment.xaml.cs
         public static int MODULE_ID = 201001;
+#endif
 
         /// <summary>
         /// This constructor sets only the module id and loads no row data.

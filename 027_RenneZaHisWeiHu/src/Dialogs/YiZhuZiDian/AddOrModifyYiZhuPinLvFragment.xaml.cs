@@ -1,6 +1,5 @@
 using System.Windows;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WeiHu.Net;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian

@@ -7,8 +7,6 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Data;
-using RenneZa.Common.Model.Vo.Request;
 
 namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
 {
@@ -110,7 +108,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
                 // first.
                 if (string.IsNullOrEmpty(ShortCode))
                 {
-                    WdWinUtils.Alert(Messager, "简码不可为空", IconType.MB_ICON_WARNING, "系统提示");
+                    WdWinUtils.Alert(Messager, "简码不可为空", IconType.Warning, "系统提示");
                     return false;
                 }
 
@@ -151,7 +149,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
             {
                 // Every failure, including the checks above, ends here with an alert and a false
                 // result.
-                WdWinUtils.Alert(Messager, e.Message, IconType.MB_ICON_WARNING, "系统提示");
+                WdWinUtils.Alert(Messager, e.Message, IconType.Warning, "系统提示");
             }
             return false;
         }

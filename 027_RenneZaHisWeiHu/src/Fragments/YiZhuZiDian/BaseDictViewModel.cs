@@ -92,7 +92,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
         {
             if (BaseDictItem == null)
             {
-                WdWinUtils.Alert(Messager, "请选择条目", IconType.Information);
+                WdWinUtils.Alert(Messager, "请选择条目", IconType.Info);
                 return;
             }
             IsAddOrEdit = true;
@@ -124,12 +124,12 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                     // new values in the same row.
                     var index = datas.IndexOf(item);
                     datas[index] = dict;
-                    WdWinUtils.Alert(Messager, "修改成功", IconType.Information);
+                    WdWinUtils.Alert(Messager, "修改成功", IconType.Info);
                 }
                 else
                 {
                     datas.Add(dict);
-                    WdWinUtils.Alert(Messager, "添加成功", IconType.Information);
+                    WdWinUtils.Alert(Messager, "添加成功", IconType.Info);
                 }
                 // The reset happens only after a successful request. On failure the form stays
                 // open with optType kept, so the user can save again.
@@ -139,7 +139,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.Information);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Info);
             }
             finally
             {
@@ -166,11 +166,11 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                 Loading?.Show();
                 await ServiceRequestV2.Get("api/BaseDict/ResetCache")
                     .RequestAsync();
-                WdWinUtils.Alert(Messager, "执行成功", IconType.Information);
+                WdWinUtils.Alert(Messager, "执行成功", IconType.Info);
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.Information);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Info);
             }
             finally
             {
@@ -201,7 +201,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.Information);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Info);
             }
             finally
             {
@@ -227,7 +227,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, IconType.Information);
+                WdWinUtils.Alert(Messager, e.Message, IconType.Info);
             }
             finally
             {

@@ -13,7 +13,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Models.View;
-using RenneZa.His.WeiHu.Dialog;
 
 namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
 {

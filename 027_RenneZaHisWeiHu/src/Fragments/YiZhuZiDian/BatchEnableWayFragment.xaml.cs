@@ -11,6 +11,9 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
     /// </summary>
     public partial class BatchEnableWayFragment
     {
+        /// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+        public BatchEnableWayModel Model => (BatchEnableWayModel)Resources["Model"];
+
         public BatchEnableWayFragment()
         {
             InitializeComponent();

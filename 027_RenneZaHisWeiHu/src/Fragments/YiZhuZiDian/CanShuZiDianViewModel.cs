@@ -7,10 +7,8 @@ using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
-using RenneZa.Common.Commons;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Controls.Callback;
 using RenneZa.Controls.Component;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
@@ -192,7 +190,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             async obj =>
             {
                 var hos = await RenneZa.Api.V2.His.Api.GyDictHospitalInfoApi.Hospitals();
-                var itemsCtrl = new FindSearchBoxPanel("请选择医院", SearchUseType.COMMON)
+                var itemsCtrl = new FindSearchBoxPanel("请选择医院")
                 {
                     Items = hos,
                     ActionTask = async (rowData) =>

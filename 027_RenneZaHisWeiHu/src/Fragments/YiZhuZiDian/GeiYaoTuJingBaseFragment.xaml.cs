@@ -11,9 +11,7 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Validator;
 using RenneZa.His.Common;
-using RenneZa.His.Controls.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 
@@ -31,7 +29,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
         /// <summary>
         /// Every selection change replaces GyDrugWayShow, so the form follows the selected row.
         /// </summary>
-        public GyDrugWay GyDrugWayRow { get => (GyDrugWay)GetValue(); set { SetValue(value); GyDrugWayShow = Data.TransExp<GyDrugWay, GyDrugWay>.Trans(value); } }
+        public GyDrugWay GyDrugWayRow { get => (GyDrugWay)GetValue(); set { SetValue(value); GyDrugWayShow = Renneza.Service.Client.Data.TransExp<GyDrugWay, GyDrugWay>.Trans(value); } }
         public GyDrugWay GyDrugWayShow { get => (GyDrugWay)GetValue(); set => SetValue(value); }
         public Dictionary<Object, Object> UseRangeDatas { get => (Dictionary<Object, Object>)GetValue(); set => SetValue(value); }
         public Dictionary<Object, Object> DanJuTypeDatas { get => (Dictionary<Object, Object>)GetValue(); set => SetValue(value); }

@@ -5,15 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.CrossWindow;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Validator;
-using RenneZa.Common.View;
 using RenneZa.His.Common;
-using RenneZa.His.Controls.Fragments;
-using RenneZa.His.Controls.Ui;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Query;
 using RenneZa.DocView;
 using RenneZa.Common.Util;
 using System.Data;

@@ -51,7 +51,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
 
                 // Every new selection replaces the edit target, so switching rows discards unsaved
                 // edits in YiZhuPinLvShow.
-                YiZhuPinLvShow = Data.TransExp<GyDictFrequency, GyDictFrequency>.Trans(value);
+                YiZhuPinLvShow = Renneza.Service.Client.Data.TransExp<GyDictFrequency, GyDictFrequency>.Trans(value);
             }
         }
 

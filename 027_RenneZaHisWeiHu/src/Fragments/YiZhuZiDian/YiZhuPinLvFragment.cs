@@ -4,9 +4,7 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Models.Db;
-using RenneZa.Common.Utils;
 using RenneZa.His.WeiHu.Dialogs;
-using RenneZa.His.WeiHu.Presenter.YiZhuZiDian.Views;
 using RenneZa.His.Common;
 using RenneZa.Api.V2.Common;
 using RenneZa.His.Models.View;
@@ -21,6 +19,9 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
 	/// </summary>
 	public partial class YiZhuPinLvFragment : FragmentList
 	{
+		/// <summary>The view model declared in the fragment's resources (key "Model").</summary>
+		public YiZhuPinLvViewModel Model => (YiZhuPinLvViewModel)Resources["Model"];
+
 		public static int MODULE_ID = 201007;
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
