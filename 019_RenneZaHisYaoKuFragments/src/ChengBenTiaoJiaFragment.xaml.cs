@@ -449,13 +449,13 @@ namespace RenneZa.His.YaoKu.Fragments
                     Model.WaitMessage = $"正{actionName}中";
 
 
-                    List<Dictionary<string, object>> list = Model.Items.Select((Func<dynamic, IDictionary<string, object>>)(item =>
+                    List<Dictionary<string, object>> list = DbDataConvert.ParseCameCaseList<Dictionary<string, object>>(Model.Items.Select((Func<dynamic, IDictionary<string, object>>)(item =>
                     {
                         // The cast returns the same ExpandoObject, so this blanks kvColumns on the
                         // line objects in Items themselves.
                         item.kvColumns = null;
                         return (IDictionary<string, object>)item;
-                    })).ToList<IDictionary<string, object>>().ParseCameCaseList<Dictionary<string, object>>('_');
+                    })).ToList<IDictionary<string, object>>(), '_');
 
                     List<object> detailList = new List<object>();
                     list.ForEach(item =>

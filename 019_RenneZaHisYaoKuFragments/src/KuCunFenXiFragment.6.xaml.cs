@@ -21,7 +21,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// KuCunFenXiFragment.xaml 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class KuCunFenXiFragment : FragmentList
     {
         private async void UpdateJxStatus(int type, dynamic item)

@@ -25,7 +25,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// KuCunFenXiFragment.xaml 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class KuCunFenXiFragment : FragmentList
     {
         /// <summary>

@@ -184,6 +184,7 @@ namespace RenneZa.His.YaoKu.Fragments
             this.Model.ConfirmSelectedItem(t => t.OnSearchFrozen());
         }
 
+#if false // repeat: OnCommandReset is built from KuCunFenXiFragment.Event.cs (the fuller copy)
         /// <summary>
         /// 零值清理
         /// </summary>
@@ -192,6 +193,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             var result = await this.Model.CommandResetActivate(sender: obj);
         }
+#endif
         //批号查询
         private void OnCommandPeriod(object obj)
         {

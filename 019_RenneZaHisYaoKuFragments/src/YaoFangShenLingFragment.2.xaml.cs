@@ -7,7 +7,6 @@ namespace RenneZa.His.YaoKu.Fragments
     using RenneZa.Common.Fragments;
     using RenneZa.His.Common;
 
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoFangShenLingFragment : FragmentList
     {
         dynamic FillRowInfo(dynamic item)

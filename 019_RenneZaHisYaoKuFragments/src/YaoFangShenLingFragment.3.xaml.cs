@@ -18,7 +18,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// 药房申领单
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoFangShenLingFragment : FragmentList
     {
  

@@ -23,7 +23,6 @@ namespace RenneZa.His.YaoKu.Fragments
 {
     using His = RenneZa.His.Common.His;
 
-    [System.ComponentModel.DesignTimeVisible( false )]
     public partial class YaoFangShenLingFragment : FragmentList
     {
         public async Task GetYkTransferRecModel( string documentId )

@@ -9,7 +9,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoFangShenLingFragment.xaml 的交互逻辑
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoFangShenLingFragment : FragmentList
     {
         internal YaoFangShenLingViewModel Model;

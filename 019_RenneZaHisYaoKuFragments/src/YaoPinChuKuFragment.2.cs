@@ -14,7 +14,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     ///销售出库
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinChuKuFragment : FragmentList
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

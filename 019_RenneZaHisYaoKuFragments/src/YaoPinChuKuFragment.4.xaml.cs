@@ -11,7 +11,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// Interaction logic for YaoPinChuKuFragment.xaml
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinChuKuFragment : FragmentList
     {
     }

@@ -18,7 +18,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinChuKuFragment.xaml 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinChuKuFragment : FragmentList
     {
         /// <summary>

@@ -21,7 +21,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinChuKuFragment.xaml 的交互逻辑
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoPinChuKuFragment : FragmentList
     {
         /// <summary>

@@ -20,7 +20,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinChuKuFragment 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinChuKuFragment
     {
         /// <summary>

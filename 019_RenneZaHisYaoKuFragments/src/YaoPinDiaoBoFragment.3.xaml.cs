@@ -22,7 +22,6 @@ namespace RenneZa.His.YaoKu.Fragments
     using RenneZa.Common.Fragments;
     using RenneZa.Common.Util;
 
-    [DesignTimeVisible(false)]
     public partial class YaoPinDiaoBoFragment : FragmentList 
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

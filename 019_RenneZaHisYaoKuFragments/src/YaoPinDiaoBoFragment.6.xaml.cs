@@ -20,7 +20,6 @@ using Renneza.Service.Client.Data;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
-    [DesignTimeVisible(false)]
     public partial class YaoPinDiaoBoFragment : FragmentList
     {
         private async void Save(bool isSave)
@@ -68,7 +67,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     { "author",HisModule.his.HospitalCode+ Model.Author },
                     { "trankId",HisModule.his.HospitalCode},
                     { "madeFirm",Model.ManufacturerId},
-                    { "detailList",JsonConvert.SerializeObject(Model.Items.Select(it=>it as IDictionary<string,object>).ToList().ParseCameCaseList<Dictionary<string,object>>('_').Select(item=>{
+                    { "detailList",JsonConvert.SerializeObject(DbDataConvert.ParseCameCaseList<Dictionary<string,object>>(Model.Items.Select(it=>it as IDictionary<string,object>).ToList(), '_').Select(item=>{
                         var res=new Dictionary<string,object>();
                         foreach(var kv in item){
                             // DateTime values in item lines are sent as long timestamps. All other

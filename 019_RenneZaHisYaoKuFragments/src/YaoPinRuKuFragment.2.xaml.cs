@@ -8,7 +8,6 @@ namespace RenneZa.His.YaoKu.Fragments {
     /// <summary>
     /// 药品入库
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : FragmentList {
         private void OnCommandUnitChanged(dynamic obj) {
             if (obj?.isPackageUnit == true) {

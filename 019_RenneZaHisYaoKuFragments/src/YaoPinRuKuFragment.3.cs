@@ -25,7 +25,6 @@ namespace RenneZa.His.YaoKu.Fragments {
     /// <summary>
     /// 药品入库 。
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : FragmentList {
         /// <summary>
         /// Runs as async void, so every failure must be caught below. isSave true means "保存"

@@ -12,7 +12,6 @@ using System.Windows.Input;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
-    [DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : RenneZa.Common.Fragments.FragmentList
     {
         /// <summary>

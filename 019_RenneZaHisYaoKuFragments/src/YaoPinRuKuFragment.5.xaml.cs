@@ -19,7 +19,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinRuKuFragment.xaml 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : FragmentList, IComponentConnector
     {
         private async Task Tqgz(dynamic rowData)

@@ -19,7 +19,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinRuKuFragment.xaml 的交互逻辑
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : RenneZa.Common.Fragments.FragmentList
     {
         public async Task Init(long documentId) {

@@ -15,7 +15,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// 药品入库
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : FragmentList
     {
         /// <summary>

@@ -29,7 +29,6 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// YaoPinRuKuFragment.xaml 的交互逻辑
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment : FragmentList
     {
 
@@ -178,6 +177,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
         }
 
+#if false // repeat: UploadBill is built from YaoPinRuKuFragment.3.xaml.cs (the fuller copy; every caller passes its parameter order)
         public async Task<bool> UploadBill(string billId, DateTime createDate, string fromEntId, string traceCodes,string fromAddress, string toAddress, string sendBillId, string sendUserNeme, string fromRefEntId, bool isRedo)
         {
             AlibabaAlihealthDrugtraceTopYljgUploadinoutbillRequest req = new AlibabaAlihealthDrugtraceTopYljgUploadinoutbillRequest();
@@ -257,5 +257,6 @@ namespace RenneZa.His.YaoKu.Fragments
                 Loading?.Hide();
             }
         }
+#endif
     }
 }

@@ -13,7 +13,6 @@ using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
-    [DesignTimeVisible(false)]
     public partial class YaoPinRuKuFragment
     {
         /// <summary>

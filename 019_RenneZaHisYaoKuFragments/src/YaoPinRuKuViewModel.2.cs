@@ -9,7 +9,7 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// 药品入库视图模型
     /// </summary>
-    public partial class YaoPinRuKuViewModel : ListViewModel<object>
+    public partial class YaoPinRuKuViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// 入库按钮可用

@@ -16,7 +16,7 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// 药品入库
     /// </summary>
-    public partial class YaoPinRuKuViewModel : ListViewModel<object>
+    public partial class YaoPinRuKuViewModel : ListViewModel<dynamic>
     {
         internal void FillModelWithDrug(dynamic item, dynamic value)
         {

@@ -18,7 +18,7 @@ using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
-    public partial class YaoPinRuKuViewModel : ListViewModel<object>
+    public partial class YaoPinRuKuViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// 校验导入数据

@@ -12,7 +12,7 @@ using RenneZa.His.YaoKu.Constant;
 namespace RenneZa.His.YaoKu.Fragments
 {
 
-public partial class YaoPinRuKuViewModel : ListViewModel<Object>
+public partial class YaoPinRuKuViewModel : ListViewModel<dynamic>
 {
     public ICommand CommandSave
     {
