@@ -10,7 +10,6 @@ using RenneZa.Emr.Main.Fragments.HuanZhe;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Utils;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.Emr.Api;
 

@@ -7,6 +7,7 @@ namespace RenneZa.Emr.Main.Fragments
 public partial class QualityControlRuleMgrFgmV2 : FragmentModal
 {
     public static int MODULE_ID = 907003;
+    public QualityControlRuleMgrFgmV2VM Model => (QualityControlRuleMgrFgmV2VM)Resources["Model"];
     public QualityControlRuleMgrFgmV2()
     {
         // Must run first: it creates the Model resource that the following lines use.

@@ -57,11 +57,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (ICommand)GetValue(() => AddRuleCommand);
+            return (ICommand)GetValue();
         }
         set
         {
-            SetValue(value, () => AddRuleCommand);
+            SetValue(value);
         }
     }
     
@@ -72,11 +72,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (ICommand)GetValue(() => EditRuleCommand);
+            return (ICommand)GetValue();
         }
         set
         {
-            SetValue(value, () => EditRuleCommand);
+            SetValue(value);
         }
     }
         /// <summary>
@@ -86,11 +86,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (ICommand)GetValue(() => DeleteRuleCommand);
+            return (ICommand)GetValue();
         }
         set
         {
-            SetValue(value, () => DeleteRuleCommand);
+            SetValue(value);
         }
     }
     
@@ -101,11 +101,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (ICommand)GetValue(() => RefreshCommand);
+            return (ICommand)GetValue();
         }
         set
         {
-            SetValue(value, () => RefreshCommand);
+            SetValue(value);
         }
     }
     
@@ -116,11 +116,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (List<QcCaseCheckModel>)GetValue(() => RuleList);
+            return (List<QcCaseCheckModel>)GetValue();
         }
         set
         {
-            SetValue(value, () => RuleList);
+            SetValue(value);
         }
     }
 
@@ -131,11 +131,11 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
     {
         get
         {
-            return (QcCaseCheckModel)GetValue(() => Rule);
+            return (QcCaseCheckModel)GetValue();
         }
         set
         {
-            SetValue(value, () => Rule);
+            SetValue(value);
         }
     }
 

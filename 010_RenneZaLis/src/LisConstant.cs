@@ -292,5 +292,36 @@ namespace RenneZa.Lis
         /// </summary>
         public static readonly string EQUIP_RESULT_TO_QC = "7itLRsd4CnlxtpM1JcbCJUmU52Tjo/zUj8FzsavQKfQ=";
         public static readonly string EQUIP_RESULT_UPDATE = "aSbXWgofAxeF3DcjD6Z6owupO5K4un0qTipvDnpM3gI=";
+
+        /// <summary> 提示框标题 </summary>
+        public static readonly string APP_TITLE = "LIS";
+        /// <summary>
+        /// Reply and query field names the list requests read or send: rows, items, the list
+        /// node, paging and the total.
+        /// </summary>
+        public static readonly string DATAS = "datas";
+        public static readonly string DATA_ITEMS = "items";
+        public static readonly string KeyList = "list";
+        public static readonly string PAGE_NUMBER = "pageIndex";
+        public static readonly string PAGE_SIZE = "pageSize";
+        public static readonly string PAGE_TOTAL = "totalCount";
+        /// <summary> Column names of an imported order row (execution dept, patient name, patient index). </summary>
+        public static readonly string Execdept = "execdept";
+        public static readonly string PatientName = "patientName";
+        public static readonly string PatientIndex = "patientIndex";
+        /// <summary> Dictionary type ids: project type flags, the code valid flag and the explanation texts. </summary>
+        public static readonly string curProjectType = "curProjectType";
+        public static readonly string DICT_CODE_VALID_FLAG = "dictCodeValidFlag";
+        public static readonly string Explain = "explain";
+        /// <summary> Keys of requests that have no key above: dictionary rows by type, group changes, project settings, QC batches, serial numbers. </summary>
+        public static readonly string WD_DICT_TYPE_ID = "RenneZaLis/Dict/TypeId";
+        public static readonly string URL_GROUP_CHANGE = "RenneZaLis/Apply/GroupChange";
+        public static readonly string MACHINE_PROJECT_SETTING = "RenneZaLis/Project/MachineSetting";
+        public static readonly string QC_SAMPLE_BATCH_DATAS = "RenneZaLis/Qc/SampleBatch";
+        public static readonly string SerialNumberDatas = "RenneZaLis/Dict/SerialNumber";
+        /// <summary> Prefix of the barcodes the CRM issues (such a code is looked up in the CRM only). </summary>
+        public static string CRM_BARCODE_PREFIX = "T";
+        /// <summary> System parameter holding the password of the result file downloads (FILE_DOWNLOAD_PWD). </summary>
+        public static readonly string FILE_DOWNLOAD_PWD_KEY = "ResultPrintUrlPwd";
     }
 }

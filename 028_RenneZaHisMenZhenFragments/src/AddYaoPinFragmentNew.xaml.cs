@@ -4,10 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Util;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments {
     /// <summary>
@@ -34,7 +32,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e) {
             base.OnFragmentLoaded(sender, e);
-            Model.InitData((dynamic)yaoPinRow, unit);
+            Model.InitDatas((dynamic)yaoPinRow, unit);
         }
 
         protected override void OnCommandMoveFocus(object obj) {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -74,7 +72,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public string UtilItem
         {
-            get { return GetValue(); }
+            get { return GetString(); }
             set
             {
                 // Blank or non-integer text is dropped and the previous code stays, so "12" is

@@ -2,38 +2,21 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using RenneZa.Calling.Core;
-using RenneZa.Calling.Core.Events;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.MyExtension;
-using RenneZa.Common.UI;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
-using RenneZa.Controls.Model;
-using RenneZa.Emr.View.Entity;
-using RenneZa.Emr.View.Fragments;
-using RenneZa.Emr.View.Manager;
-using RenneZa.Emr.View.Util;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Event;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
 using RenneZa.Emr.View;
 using System.Dynamic;
 using Renneza.Service.Client.Data;
-using RenneZa.His.MenZhen.Helper;
-using RenneZa.His.MenZhen.Function;
-using RenneZa.Common.Entity;
-using RenneZa.Common.Log;
 using System.Data.OleDb;
 using RenneZa.Common.Config;
 using Renneza.Service.Client;
 using RenneZa.His.Common.Util;
 using System.Data;
-using RenneZa.His.Common.Entitys;
-using RenneZa.His.Common.Controls.Window;
-using RenneZa.His.MenZhen.Controls;
-using AxgregnLib;
 
 
 

@@ -8,8 +8,6 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class BelvoVanShouFeiViewModelNew : ListViewModel<ExpandoObject>
     {
-        public object YaoPinDgRowItem { get; set; }
-
         #region Reactives
 
         [MethodImpl(MethodImplOptions.NoInlining)]

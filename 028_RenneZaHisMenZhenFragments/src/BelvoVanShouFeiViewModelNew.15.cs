@@ -10,7 +10,6 @@ using RenneZa.His.Models.Model;
 using System.Dynamic;
 using RenneZa.His.Models;
 using Newtonsoft.Json;
-using RenneZa.Common.View;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 

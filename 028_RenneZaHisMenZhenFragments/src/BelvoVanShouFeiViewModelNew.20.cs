@@ -1,5 +1,3 @@
-using HandyControl.Data;
-using HandyControl.Tools.Extension;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
@@ -13,60 +11,27 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using RenneZa.Admin;
-using RenneZa.AnYang.Printing;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
-using RenneZa.Controls.Data;
 using RenneZa.Emr.View;
-using RenneZa.Emr.Control.Data;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.PrintPreview;
-using RenneZa.His.ThirdParty;
-using RenneZa.His.ThirdParty.Types;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Data;
-using RenneZa.His.YiBao.Types;
-using RenneZa.PrintLib.Adapters;
-using RenneZa.PrintLib.Data.Models;
-using RenneZa.PrintLib.PrintControl;
-using YiBao.Ybba.Demo;
-using YiBao.Ybba.Demo.Infra;
-using ChinaInvoice.Net;
-using static RenneZa.His.Common.HisPrivilege;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Api;
-using RenneZa.HisAdmin.Models.Db;
 using System.Data;
-using RenneZa.Common.Util.SqlUtil;
-using RenneZa.Adapters.Models;
-using RenneZa.Common.Data;
-using RenneZa.His.ThirdParty.Service;
 using RenneZa.His.YiBao.Api;
-using RenneZa.CSTDocView;
 using RenneZa.His.MenZhen.Util;
 using Renneza.Service.Client;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
-using HCView;
-using RenneZa.HCView.UI;
 using RenneZa.Calling.Core;
-using RenneZa.Api.JZJK;
-using RenneZa.DyHospital;
-using HandyControl.Controls;
-using static RenneZa.His.Common.HisCache;
-using static RenneZa.His.MenZhen.ViewModel.YaoPinUsageModel;
-using RenneZa.YiBaoSL.Core.Types;
-using static RenneZa.His.YiBao.Util.MedicareConverter;
 using RenneZa.His.YiBao.Util;
 using System.Dynamic;
-using Microsoft.Extensions.Caching.Memory;
-using RenneZa.HisMR.DocView;
-using RenneZa.Workbench.Controls;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -81,13 +46,13 @@ namespace RenneZa.His.MenZhen.Fragments
             try
             {
 
-                IsEditYLZH = His.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100365, "", false) == "是";
+                IsEditYLZH = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100365, "", false) == "是";
                 Loading?.Show();
                 // The lookups below read from the local cache, so they must wait until it has
                 // finished loading.
                 await HisCache.HisLocalCacheUtil.WaitCacheLoaded(Loading);
-                IsOutline = His.IsOutline;
-                IsShowNonlocalYb = His.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100166, "", false) == "是";
+                IsOutline = RenneZa.His.Common.His.IsOutline;
+                IsShowNonlocalYb = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100166, "", false) == "是";
                 YaoPinDgDatas = new ObservableCollection<ExpandoObject>();
                 // 药房
                 var dic1 = HisCache.HisLocalCacheUtil.YaoFangDatas(true, false);
@@ -149,7 +114,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 // The column count and the item style change together: 16 columns with
                 // "BelvoVanShouFeiTwo" and 14 with "BelvoVanShouFeiThree".
-                if (His.HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, "是", His.his.IsShowCountryInfo ? "是" : "否", false))
+                if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, "是", RenneZa.His.Common.His.his.IsShowCountryInfo ? "是" : "否", false))
                 {
                     ColumnCount = 16;
                     NameItemStyle = "BelvoVanShouFeiTwo";
@@ -203,7 +168,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // type.
                 if (!YBCommUtil.IsYbPatient(insuranceType))
                 {
-                    var resData = await ServiceRequestV2.Get("sl.internal.hospitalYiLiaoCode").Arg("query.hospitalCode", His.his.HospitalCode).RequestAsync("", true);
+                    var resData = await ServiceRequestV2.Get("sl.internal.hospitalYiLiaoCode").Arg("query.hospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestAsync("", true);
                     if (resData != null)
                     {
                         // A null response leaves YiLiaoCode unchanged. A response with null Data

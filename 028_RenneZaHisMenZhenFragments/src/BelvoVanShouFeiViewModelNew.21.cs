@@ -6,27 +6,14 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.Models;
-using RenneZa.His.MenZhen.Models.Bow;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Models.His;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using System.Dynamic;
 using System.Windows.Forms;
-using RenneZa.His.MenZhen.Consts;
 using RenneZa.His.Models.Model;
-using RenneZa.OpDb.Services;
-using RenneZa.His.Models.Enum;
-using RenneZa.His.YiBao.Enum;
-using RenneZa.Calling.Core.Api;
-using RenneZa.Calling.Core.Util;
-using RenneZa.Admin.Api;
-using RenneZa.Common.Api;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Consts;
-using RenneZa.His.Common.Service;
 using Newtonsoft.Json;
-using RenneZa.His.Common.Structs;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -43,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments
         public async Task BelvoVanBaoCun()
         {
             //判断用户是否管理员
-            if (His.IsHospitalAdmin)
+            if (RenneZa.His.Common.His.IsHospitalAdmin)
             {
                 // Admin accounts are refused outright, because the alert says pricing under them
                 // cannot be found by the charge query.
@@ -178,10 +165,10 @@ namespace RenneZa.His.MenZhen.Fragments
                 { "DeptName", this.BingRenTypeItem.Text },
                 { "ZhongLei", this.MenZhenValue },
                 { "CostSignFlag", 0 },
-                { "HospitalCode", His.his.HospitalCode },
+                { "HospitalCode", RenneZa.His.Common.His.his.HospitalCode },
                 { "FeeSign", 1 },
-                { "Operator", His.his.HospitalCode + His.his.UserAccount },
-                { "OperatorName", His.his.UserName },
+                { "Operator", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount },
+                { "OperatorName", RenneZa.His.Common.His.his.UserName },
                 { "BackSign", 0 },
                 { "Remark", "" },
                 { "Reserved", "" },
@@ -241,7 +228,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 ExecMoney = this.ChuFangJinE,
                 IsSettlement = 0,
                 PrescriptStatus = 1,
-                Operator = His.his.HospitalCode + His.his.UserAccount,
+                Operator = RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount,
                 RefundSign = 0,
                 YbCard = "",
                 MedicalTypeCode = NumberUtil.ToInt(this.BingRenTypeItem.Value),
@@ -251,7 +238,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 PersonCode = "",
                 YbRegisterCode = "",
                 PharmacyId = NumberUtil.ToLong(this.YaoFangValue, 0),
-                HospitalCode = His.his.HospitalCode,
+                HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                 RegisterId = mzRegisterInfo.RegisterId,
                 RegisterType = "",
                 Address = "",

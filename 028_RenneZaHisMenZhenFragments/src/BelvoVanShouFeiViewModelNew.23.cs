@@ -4,28 +4,22 @@ using System.Dynamic;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using Renneza.Common.MVVM;
 using Renneza.Service.Client;
 
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Model;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.His.MenZhen.Service;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.YiJi.Util;
 
-using RenneZa.His.YiBao.Constants;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
-using RenneZa.His.Common.Interface;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Constants;
-using RenneZa.His.common.models;
-using RenneZa.His.IServices;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -24,7 +21,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public List<dynamic> KaiDanKeShiDatas
         {
-            get => GetValue("KaiDanKeShiDatas");
+            get => (List<dynamic>)GetValue("KaiDanKeShiDatas");
             set => SetValue(value, "KaiDanKeShiDatas");
         }
         /// <summary>
@@ -49,7 +46,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public List<dynamic> JieDanDoctorDatas
         {
-            get => GetValue("JieDanDoctorDatas");
+            get => (List<dynamic>)GetValue("JieDanDoctorDatas");
             set => SetValue(value, "JieDanDoctorDatas");
         }
 
@@ -112,7 +109,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public List<dynamic> JieDanKeShiDatas
         {
-            get => GetValue("JieDanKeShiDatas");
+            get => (List<dynamic>)GetValue("JieDanKeShiDatas");
             set => SetValue(value, "JieDanKeShiDatas");
         }
 
@@ -121,7 +118,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> JieDanDept
         {
-            get => GetValue("JieDanDept");
+            get => (Dictionary<dynamic, dynamic>)GetValue("JieDanDept");
             set => SetValue(value, "JieDanDept");
         }
         /// <summary>
@@ -194,7 +191,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public List<dynamic> YaoFangCombox
         {
-            get => GetValue("YaoFangCombox");
+            get => (List<dynamic>)GetValue("YaoFangCombox");
             set => SetValue(value, "YaoFangCombox");
         }
         /// <summary>
@@ -219,7 +216,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> MenZhenTypeDatas
         {
-            get => GetValue("MenZhenTypeDatas");
+            get => (Dictionary<dynamic, dynamic>)GetValue("MenZhenTypeDatas");
             set => SetValue(value, "MenZhenTypeDatas");
         }
         /// <summary>

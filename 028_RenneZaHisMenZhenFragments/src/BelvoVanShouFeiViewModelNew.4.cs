@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
-using RenneZa.Common;
 using System.Dynamic;
 using System.Collections.ObjectModel;
 

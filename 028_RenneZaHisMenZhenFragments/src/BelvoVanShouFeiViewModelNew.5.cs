@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Models;
-using RenneZa.His.MenZhen.Callings;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -6,21 +6,11 @@ using System.Windows;
 using System.Windows.Input;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
-using RenneZa.Emr.ViewModel;
 using RenneZa.His.Common.Api;
-using RenneZa.His.Common.Extentions;
-using RenneZa.His.MenZhen.Service;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Errors;
-using RenneZa.His.YiBao.YBCallService;
-using RenneZa.His.YiJi.Views;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.ThirdParty.Interface.Service;
-using RenneZa.Windows;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

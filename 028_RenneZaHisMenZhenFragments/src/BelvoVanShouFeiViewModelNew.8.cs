@@ -3,23 +3,12 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Windows;
-using RenneZa.Api.V2.Models;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Mvvm.Commands;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.YiBao;
-using RenneZa.Models;
-using RenneZa.Common.Consts;
-using RenneZa.Common.Contracts;
-using RenneZa.Common.EventBus;
-using RenneZa.Common.Events;
-using RenneZa.Common.Mvvm;
-using RenneZa.Yb.Client;
-using RenneZa.Emr.View.Web;
-using RenneZa.Common.Help;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -5,19 +5,9 @@ using System.Linq;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
-using RenneZa.Common.Rest.Api;
-using RenneZa.Common.Rest.Model;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.ToolTips;
 using RenneZa.DocView.Fragments;
-using RenneZa.DocView.Model;
 using RenneZa.His.Common;
-using RenneZa.His.common;
 using RenneZa.His.Models;
-using RenneZa.His.MyControl;
-using RenneZa.His.YiBao.Shebao;
-using RenneZa.His.YiJi;
-using RenneZa.Manager.Rest.Api;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -7,19 +7,13 @@ using System.Windows;
 using System.Windows.Input;
 using RenneZa.Admin;
 using RenneZa.Common.Command;
-using RenneZa.Common.Controls.UserControls;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.dll;
-using RenneZa.Emr.View.UserControls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.YiBao;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiBao.View.Util;
-using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -31,33 +25,10 @@ namespace RenneZa.His.MenZhen.Fragments
         internal Fragment Fragment;
         public readonly string FileName;
         private string PatientBirthday;
-        private object PreRowItem = null;
+        private dynamic PreRowItem = null;
         private bool isHistoryData = false;
         private Action pendingAction;
         #region 公有属性
-
-        /// <summary>
-        /// 不可编辑医疗证号
-        /// </summary>
-        public bool IsEditYLZH { get; set; }
-        public ICommand CommandSaveCharge { get; set; }
-
-        public ICommand CommandSaveToCache { get; set; }
-
-        public ICommand CommandExtract { get; set; }
-
-        public ICommand CommandGenerate { get; set; }
-
-        public ICommand CommandReadIdCardInfo { get; set; }
-
-        public ICommand CommandAgain { get; set; }
-
-        public ICommand CommandInputChanged { get; set; }
-
-        public ICommand CommandDelRow { get; set; }
-        public ICommand CommandYzDeptChanged { get; set; }
-
-        public ICommand CommandGzHealthCodeRegister { get; set; }
 
         public BelvoVanShouFeiViewModelNew()
         {

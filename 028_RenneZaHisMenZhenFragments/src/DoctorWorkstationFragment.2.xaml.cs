@@ -11,13 +11,11 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.CdssCommon;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YiJi.Common;
 using static System.Collections.Specialized.BitVector32;
 using RenneZa.Common.Controls;
 

@@ -5,24 +5,10 @@ using System.Text;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Web.Apis;
-using RenneZa.His.Cost.Dialog;
-using RenneZa.His.HisWeb.Server.Apis;
-using RenneZa.His.MenZhen.Apis;
-using RenneZa.His.MenZhen.Dialog;
-using RenneZa.His.MenZhen.Dialog.BingLi;
-using RenneZa.His.MenZhen.Service;
-using RenneZa.His.MenZhen.Service.YuYue;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
-using RenneZa.His.Models.BingLi;
-using RenneZa.His.Models.ChuFang;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Apis;
-using RenneZa.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

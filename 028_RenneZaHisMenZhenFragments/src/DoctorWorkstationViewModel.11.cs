@@ -10,23 +10,11 @@ using Newtonsoft.Json;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.MenZhen.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.DocView.SDK;
-using RenneZa.DocView.SDK.Common;
-using RenneZa.DocView.SDK.Enums;
-using RenneZa.DocView.SDK.Model;
-using RenneZa.DocView.SDK.server;
-using RenneZa.DocView.SDK.Server;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plugs.JH370.YiBaoPlugHelps.YiBaoPut1;
-using RenneZa.ThirdParty.Interface.LIS;
-using RenneZa.ThirdParty.Interface.PACS;
 using RenneZa.ThirdParty.Interface.MellaTix;
-using YiBao.Fragments;
-using YiBao.Fragments.YuWang;
 using Ihis = RenneZa.His.Common.His;
 
 namespace RenneZa.His.MenZhen.Fragments

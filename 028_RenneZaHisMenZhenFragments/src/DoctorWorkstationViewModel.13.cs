@@ -9,16 +9,13 @@ using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Models;
 using RenneZa.His.MenZhen.Models;
-using RenneZa.His.MenZhen.ViewModels;
 using System.Windows.Threading;
-using RenneZa.Api.V2.Entities;
 using RenneZa.His.YiBao.Api;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class DoctorWorkstationViewModel : ListViewModel<dynamic>
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
 
         internal void RefreshJiezhenPatient(MzRegisterInfo mzRegisterInfo)

@@ -35,7 +35,7 @@ namespace RenneZa.His.MenZhen.Fragments
       var verify = AreaCommanUtil.CodeAnalyzePatientXX(jiuZhenItem.QrCode);
       if (verify.IsError)
       {
-        WdWinUtils.ShowMessage("二维码解析错误：" + verify.ErrMess);
+        WdWinUtils.Alert("二维码解析错误：" + verify.ErrMess);
         return;
       }
       HealthInfoFragment healthInfo = new HealthInfoFragment(verify);
@@ -133,7 +133,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
     private void InitCallingDisplay()
     {
-      var path = Wdpaths.UserCachePath + "/CallingConfig.txt";
+      var path = @"Data\屏显设置.txt";
       if (File.Exists(path))
       {
         // FilterDepts and the other settings are replaced only when the file exists; otherwise the

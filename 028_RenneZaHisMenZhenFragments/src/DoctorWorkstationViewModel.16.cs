@@ -6,7 +6,6 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Emr.View;
-using RenneZa.His.MenZhen.Service;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -2,24 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Extension;
-using RenneZa.Data;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Emr.Model.Doctor;
-using RenneZa.His.Emr.Model.YiJi;
-using RenneZa.His.MenZhen.Dataentry;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Common;
-using RenneZa.His.Models.HospitalSetting;
-using RenneZa.His.Models.PatientM;
-using RenneZa.His.Models.LayOut;
-using RenneZa.His.Models.Register;
-using RenneZa.His.Models.Register.Model;
-using RenneZa.His.Models.Register.Request;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -1,6 +1,4 @@
 using RenneZa.His.Common;
-using RenneZa.His.Models.HisModel;
-using RenneZa.His.WebService.Models;
 using System;
 using System.Linq;
 using System.Text;
@@ -8,15 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.PeopleService;
 using RenneZa.His.YiBao;
-using RenneZa.His.Models.ConstModel;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.MenZhenService;
-using static RenneZa.His.Models.F.FGhDoctor;
-using RenneZa.His.Models.enums;
-using static RenneZa.His.Common.dll_app;
-using RenneZa.His.Models.F;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -3,14 +3,8 @@ using System.Linq;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Entrances;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Yb616;
 using System.Windows.Controls;
-using RenneZa.His.Common.Entrances;
-using RenneZa.Admin.Models;
-using RenneZa.His.YiBao.Yb615;
-using RenneZa.His.Common.JieSuan.YiBaoPublic;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -3,38 +3,23 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Net.Http;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Enums;
-using RenneZa.Api.V2.SpRequestArgs;
-using RenneZa.Api.V2.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Admin.Fragments.Printer;
-using RenneZa.His.BaoGao.DeptStats;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Comm;
-using RenneZa.His.Common.Dialogs;
 using RenneZa.His.Common.Enums;
-using RenneZa.His.Common.Entity;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.FeiYongZongHe.Models;
 using RenneZa.His.MenZhen.Fragments.Model;
-using RenneZa.His.MenZhen.Views.Dialogs;
-using RenneZa.His.MenZhen.Views.Dialogs.DoctorStation;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.Api;
-using RenneZa.His.MenZhen.Views.Dialogs.Doctor;
-using RenneZa.His.MenZhen.Views.Dialogs.Muster;
 using RenneZa.His.MenZhen.ViewModel;
 using Renneza.Service.Client;
-using static RenneZa.His.Models.Const.MzCaseReport;
 
 namespace RenneZa.His.MenZhen.Fragments {
     /// <summary>
     /// 门诊医生站，视图模型
     /// </summary>
-    public partial class DoctorWorkstationViewModel : ListViewModel<dynamic> {
+    public partial class DoctorWorkstationViewModel : ListViewModel<object> {
 
 
 

@@ -6,10 +6,7 @@ using System.Linq;
 using System.Threading;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Lis.View;
-using RenneZa.His.MenZhen.Controls.Inspections;
 using RenneZa.His.Models;
-using RenneZa.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -2,21 +2,9 @@ using System;
 using RenneZa.Calling.Core.Model;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Command;
-using RenneZa.Controls.Util;
-using RenneZa.Emr.MEventMessages;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ViewModel;
-using RenneZa.His.Common.ViewModel.Resource;
-using RenneZa.His.Common.WaiChuang;
-using RenneZa.His.Emr.Model;
-using RenneZa.His.MenZhen.Docs;
 using RenneZa.His.Models;
-using RenneZa.Service.Client.FeiLei;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.V2;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.ThirdParty.Model;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

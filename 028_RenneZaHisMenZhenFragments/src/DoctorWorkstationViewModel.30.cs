@@ -1,29 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Utils;
-using RenneZa.Common.Args;
 using RenneZa.Common;
-using RenneZa.His.Common.Viewers;
 using System.Windows;
-using RenneZa.His.Admin;
-using RenneZa.Response;
-using RenneZa.Common.Models;
-using RenneZa.Common.Utils;
-using RenneZa.His.MenZhen.Dialogs;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.YiJi.Viewers;
-using RenneZa.His.Models.Args;
-using RenneZa.ThirdParty.Api.Services;
-using RenneZa.ThirdParty.Interface.Args;
-using RenneZa.His.Common.Clinics;
 using RenneZa.ThirdParty.Api;
-using RenneZa.His.YiJi.Clinic;
 using RenneZa.Api.V2;
-using RenneZa.His.Common.Viewers.NoticeList;
-using RenneZa.Api.V2.Responses;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -51,12 +51,12 @@ namespace RenneZa.His.MenZhen.Fragments
                 // reset, because the catch does not clear it.
                 isLoadZhenShi = true;
                 // ToDictionary throws on a duplicate department id, which aborts the whole load.
-                DeptDict = HisLocalCacheUtil.ListBySqlId("his.menZhen.division.dicByUserId", His.his.UserId).ToDictionary(obj => obj[0], obj => obj[1]);
+                DeptDict = HisLocalCacheUtil.ListBySqlId("his.menZhen.division.dicByUserId", RenneZa.His.Common.His.his.UserId).ToDictionary(obj => obj[0], obj => obj[1]);
                 // The login department is added when the user's department list lacks it, so it
                 // can still be selected.
-                if (!String.IsNullOrWhiteSpace(His.his.DepartmentId) && !DeptDict.Keys.Any(t => t.ToString().Equals(HisModule.HisApp.DepartmentId)))
+                if (!String.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.DepartmentId) && !DeptDict.Keys.Any(t => t.ToString().Equals(HisModule.HisApp.DepartmentId)))
                 {
-                    DeptDict.Add(His.his.DepartmentId, His.his.DepartmentName);
+                    DeptDict.Add(RenneZa.His.Common.His.his.DepartmentId, RenneZa.His.Common.His.his.DepartmentName);
                 }
                 int selIndex = -1;
                 if (DeptDict != null && DeptDict.Count > 0)
@@ -64,7 +64,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     selIndex = DeptDict.ToList().FindIndex(t => t.Key != null && t.Key.ToString().Equals(HisModule.HisApp.DepartmentId));
                     // If the login department is not found, the first department and index 0 are
                     // selected.
-                    this.SelKeShiValue = selIndex != -1 ? His.his.DepartmentId?.ToString() : (DeptDict?.First().Key.ToString());
+                    this.SelKeShiValue = selIndex != -1 ? RenneZa.His.Common.His.his.DepartmentId?.ToString() : (DeptDict?.First().Key.ToString());
                     this.SelKeShiIndex = selIndex == -1 ? 0 : selIndex;
                 }
                 KeShiChange(SelKeShiValue);
@@ -90,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (ZhuYanDeptDict != null && ZhuYanDeptDict.Count > 0)
                 {
                     isSelect = ZhuYanDeptDict.ToList().FindIndex(t => t.Key != null && t.Key.ToString().Equals(HisModule.HisApp.DepartmentId));
-                    SelZhuYanDeptValue = isSelect != -1 ? His.his.DepartmentId?.ToString() : (ZhuYanDeptDict?.First().Key.ToString());
+                    SelZhuYanDeptValue = isSelect != -1 ? RenneZa.His.Common.His.his.DepartmentId?.ToString() : (ZhuYanDeptDict?.First().Key.ToString());
                     SelZhuYanDeptIndex = isSelect == -1 ? 0 : isSelect;
                 }
                 this.InWayList = HisLocalCacheUtil.LoadBaseDict("IN_WAY").ToDictionary(obj => obj[0], obj => obj[1]);
@@ -147,7 +147,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
                 HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100010, "");
                 DoctorText = "";
-                DoctorSqlParam = $"{His.his.HospitalCode}_yyjb";
+                DoctorSqlParam = $"{RenneZa.His.Common.His.his.HospitalCode}_yyjb";
 
                 InitCallingDisplay();
                 // IsUseCalling is read only after InitCallingDisplay has run, so this line must
@@ -157,9 +157,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 BindPatientList(result);
                 // Only hospital codes with this prefix get these tabs and InitPw. A null
                 // HospitalCode throws here.
-                IsShowTabHGuid = His.his.HospitalCode.StartsWith("310027");
-                IsShowTabPFlow = His.his.HospitalCode.StartsWith("310027");
-                if (His.his.HospitalCode.StartsWith("310027"))
+                IsShowTabHGuid = RenneZa.His.Common.His.his.HospitalCode.StartsWith("310027");
+                IsShowTabPFlow = RenneZa.His.Common.His.his.HospitalCode.StartsWith("310027");
+                if (RenneZa.His.Common.His.his.HospitalCode.StartsWith("310027"))
                 {
                     InitPw();
                 }

@@ -1,34 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using RenneZa.Admin.Views;
 using RenneZa.Common;
-using RenneZa.Common.Configs;
-using RenneZa.Common.Dialogs;
-using RenneZa.Common.Tools.Extensions;
 using RenneZa.DocView;
 using RenneZa.DocView.Models;
-using RenneZa.Emr.View.list;
-using RenneZa.Emr.View.list.ViewModel;
-using RenneZa.His.Cashier.Model;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api.Resources.request;
-using RenneZa.His.MenZhen.Helper;
-using RenneZa.His.MenZhen.DoctorWorkstation;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.Help;
-using RenneZa.Service.Service.Result;
 using RenneZa.Common.Fragments;
-using RenneZa.His.MenZhen.Dialogs;
 using Microsoft.Win32;
-using RenneZa.OutpatientBasis.Api.domain;
-using RenneZa.His.Models.Consts;
-using RenneZa.His.MenZhen.Views;
-using RenneZa.His.Common.Domains;
-using RenneZa.His.MenZhen.DoctorWorkstation.MzChuFang;
-using RenneZa.Api.Models;
-using YhglDesktop.Yhgl3.Modules.ThirdParty;
 using System.Threading.Tasks;
 
 namespace RenneZa.His.MenZhen.Fragments {

@@ -8,18 +8,12 @@ using RenneZa.Api.V2;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.invoke;
-using RenneZa.ContantValue.Constant;
 using RenneZa.His.Common;
-using RenneZa.His.Common.NeiZhen.Models;
 using RenneZa.His.MenZhen.Models;
-using RenneZa.His.MenZhen.Windows;
-using RenneZa.His.YiJi.MzYz;
-using RenneZa.Papers.InitPaperData;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class DoctorWorkstationViewModel : ListViewModel<dynamic>
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
         public async Task OnLoadedAsync(dynamic val)
         {

@@ -3,13 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.DocView.Interface;
 using RenneZa.DocView.Models;
-using RenneZa.Imaging;
-using RenneZa.MeidcalDevice;
-using RenneZa.Service.Core;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common.FileSystem;
-using RenneZa.Emr.View.Views;
-using RenneZa.Emr.View.Utils;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2;
 

@@ -2,27 +2,12 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Admin;
-using RenneZa.Admin.DTO.Dtos;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Contrl;
-using RenneZa.DocView.DocViewModels;
-using RenneZa.DocView.Enums;
-using RenneZa.Emr.View.Encounter;
-using RenneZa.Emr.View.EncounterRecord;
-using RenneZa.His.Api;
-using RenneZa.Component.Common;
-using RenneZa.ThirdParty.Client;
-using RenneZa.ThirdParty.Client.Model;
-using RenneZa.ThirdParty.Interface.Model;
 using System.Xaml;
 using RenneZa.DocView;
 using Renneza.Service.Client;
 using DoctorWorkStationListScreen = RenneZa.His.MenZhen.Fragments.Params.DoctorWorkStationListScreen;
-using RenneZa.Component.Common.Fragments;
-using RenneZa.Component.Common.Utils;
-using RenneZa.His.Api.Enums;
-using RenneZa.His.Api.Helpers;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

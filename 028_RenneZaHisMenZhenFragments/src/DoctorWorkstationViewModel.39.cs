@@ -2,12 +2,8 @@ using Microsoft.Win32;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.API.V2.Models;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Api.V2.Hospital.Service;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.TestDev;
 using RenneZa.His.YiBao;
 using Renneza.Service.Client;
 

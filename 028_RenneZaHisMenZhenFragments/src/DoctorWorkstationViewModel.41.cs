@@ -1,35 +1,21 @@
 using System;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Mvvm;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Models.Analy.ReportQuery;
 using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Fragments;
-using RenneZa.His.MenZhen.WgDbClasses;
-using RenneZa.His.MenZhen.Fragments.Print;
-using RenneZa.His.MenZhen.Models.Print;
 using Renneza.Service.Client;
-using RenneZa.His.Models.JkSys;
 using Newtonsoft.Json;
 using System.Dynamic;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Utils;
 using RenneZa.Admin;
-using RennezaEmrView;
 using RenneZa.ThirdParty.Interface.JKSys;
 using WinForms = System.Windows.Forms;
-using RenneZa.ThirdParty.Api.Nuohua;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.ThirdParty.Api.UnionBioTech.Models;
-using RenneZa.ThirdParty.Api.UnionBioTech;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class DoctorWorkstationViewModel : ListViewModel<dynamic>
+    public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
         public async void LaunchJiuZhenDetail()
         {

@@ -8,24 +8,16 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extended;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Models;
 
 using RenneZa.DocView.Models;
 
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common;
-using RenneZa.His.InteractionDialog;
 
 using Renneza.Service.Client;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.WebService.Mz;
-using RenneZa.Emr.View.Fragments;
-using RenneZa.Controls.InteractionDialog;
 using RenneZa.ThirdParty.Interface.JWSys;
 using RenneZa.Emr.View;
-using RenneZa.His.Common.CallPatient;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
-using RenneZa.His.MenZhen.HisCodeConst;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

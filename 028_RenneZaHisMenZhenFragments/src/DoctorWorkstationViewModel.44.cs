@@ -74,7 +74,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     return;
                 }
 
-                List<dynamic> diagList = await ServiceRequestV2.Get("/pw/getDiagList").Add("jiuZhenId", jiuZhenId).Add("hospitalCode", His.his.HospitalCode).RequestAsync<dynamic>();
+                List<dynamic> diagList = await ServiceRequestV2.Get("/pw/getDiagList").Add("jiuZhenId", jiuZhenId).Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestAsync<dynamic>();
                 if (diagList == null || diagList.Count == 0)
                 {
                     Messager.Warning("请先录入诊断信息！");
@@ -121,22 +121,22 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                     PwDiseInfo pw=new PwDiseInfo();
                     pw.RegisterId = registerId;
-                    pw.HospitalCode = His.his.HospitalCode;
+                    pw.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                     pw.DiagType = diagType;
                     pw.MaindiagFlag = string.Equals(item.IsMain?.ToString(), "1") ? "1" : "0";
                     pw.DiagSrtNo = sortNo;
                     pw.DiagCode = item.DiagCode;
                     pw.DiagName = item.DiagName;
                     pw.DiagDept = item.DeptYBCode;
-                    pw.DiagDrNo = His.his.UserYbCode;
-                    pw.DiagDrName = His.his.UserName;
+                    pw.DiagDrNo = RenneZa.His.Common.His.his.UserYbCode;
+                    pw.DiagDrName = RenneZa.His.Common.His.his.UserName;
                     pw.DiagTime = prscTime;
                     pwDiseInfoList.Add(pw);
                     sortNo++;
                 }
                 PwPrescription pwPrescription=new PwPrescription();
                 pwPrescription.RegisterId = registerId;
-                pwPrescription.HospitalCode = His.his.HospitalCode;
+                pwPrescription.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 pwPrescription.RxNo = rxNo;
                 pwPrescription.MdtrtCertType = ybInfo.MdtrtCertType;
                 pwPrescription.MdtrtCertNo = ybInfo.MdtrtCertNo;
@@ -171,9 +171,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 // -------------------- 就诊信息保存 -------------------------
                 PwMdtrtInfo pwMdtrtInfo = new PwMdtrtInfo();
                 pwMdtrtInfo.RegisterId = registerId;
-                pwMdtrtInfo.HospitalCode = His.his.HospitalCode;
-                pwMdtrtInfo.FixmedinsName = His.his.PointOrgName;
-                pwMdtrtInfo.FixmedinsCode = His.his.PointOrgCode;
+                pwMdtrtInfo.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
+                pwMdtrtInfo.FixmedinsName = RenneZa.His.Common.His.his.PointOrgName;
+                pwMdtrtInfo.FixmedinsCode = RenneZa.His.Common.His.his.PointOrgCode;
                 pwMdtrtInfo.MedType = patient.JzType;
                 pwMdtrtInfo.OtpIptFlag = "1";
                 pwMdtrtInfo.PsnNo = ybInfo.PsnNo;
@@ -182,17 +182,17 @@ namespace RenneZa.His.MenZhen.Fragments
                 pwMdtrtInfo.Certno = ybInfo.Certno;
                 pwMdtrtInfo.PatnAge = NumberUtil.ToDecimal(ybInfo.Age);
                 pwMdtrtInfo.Gend =  SelSexValue;
-                pwMdtrtInfo.PrscDeptName = His.his.DepartmentName;
-                pwMdtrtInfo.PrscDeptCode = His.his.DepartmentId;
-                pwMdtrtInfo.DrCode = His.his.UserYbCode;
-                pwMdtrtInfo.PrscDrName = His.his.UserName;
+                pwMdtrtInfo.PrscDeptName = RenneZa.His.Common.His.his.DepartmentName;
+                pwMdtrtInfo.PrscDeptCode = RenneZa.His.Common.His.his.DepartmentId;
+                pwMdtrtInfo.DrCode = RenneZa.His.Common.His.his.UserYbCode;
+                pwMdtrtInfo.PrscDrName = RenneZa.His.Common.His.his.UserName;
                 pwMdtrtInfo.PrscDrCertType = "01";
-                pwMdtrtInfo.PrscDrCertNo = HisUtils.FindDoctorCardNoById(His.his.DoctorIdString, "");
+                pwMdtrtInfo.PrscDrCertNo = HisUtils.FindDoctorCardNoById(RenneZa.His.Common.His.his.DoctorIdString, "");
                 pwMdtrtInfo.DrProfttlCodg = "0001";
                 pwMdtrtInfo.DrProfttlName = "临床医师";
-                pwMdtrtInfo.DrDeptCode = His.his.DepartmentId;
-                pwMdtrtInfo.DrDeptName = His.his.DepartmentName;
-                pwMdtrtInfo.Caty = His.his.DepartmentId;
+                pwMdtrtInfo.DrDeptCode = RenneZa.His.Common.His.his.DepartmentId;
+                pwMdtrtInfo.DrDeptName = RenneZa.His.Common.His.his.DepartmentName;
+                pwMdtrtInfo.Caty = RenneZa.His.Common.His.his.DepartmentId;
                 pwMdtrtInfo.MdtrtTime = prscTime;
                 pwMdtrtInfo.DiseCodg = patient.Lclj_Diag_Code;
                 pwMdtrtInfo.DiseName = patient.Lclj_Diag_Name;
@@ -214,17 +214,17 @@ namespace RenneZa.His.MenZhen.Fragments
                 ybMenZhenPatient.BeginDate = prscTime;
                 ybMenZhenPatient.GeRenCode = ybInfo.PsnNo;
                 ybMenZhenPatient.InsureType = ybInfo.InsureType;
-                ybMenZhenPatient.DoctorYBCode = His.his.UserYbCode;
-                ybMenZhenPatient.DoctorName = His.his.UserName;
-                ybMenZhenPatient.DeptCode = His.his.DepartmentId;
-                ybMenZhenPatient.DeptYBCode = HisUtils.FindDeptYBCodeById(His.his.DepartmentId);
-                ybMenZhenPatient.DeptName = His.his.DepartmentName;
+                ybMenZhenPatient.DoctorYBCode = RenneZa.His.Common.His.his.UserYbCode;
+                ybMenZhenPatient.DoctorName = RenneZa.His.Common.His.his.UserName;
+                ybMenZhenPatient.DeptCode = RenneZa.His.Common.His.his.DepartmentId;
+                ybMenZhenPatient.DeptYBCode = HisUtils.FindDeptYBCodeById(RenneZa.His.Common.His.his.DepartmentId);
+                ybMenZhenPatient.DeptName = RenneZa.His.Common.His.his.DepartmentName;
                 ybMenZhenPatient["MdtrtCertType"] = ybInfo.MdtrtCertType;
                 ybMenZhenPatient["MdtrtCertNo"] = ybInfo.MdtrtCertNo;
                 // The audit runs only for insured patients, with the audit service enabled, in
                 // hospitals whose code starts with "01". int.Parse throws on a non-numeric type,
                 // and the catch below turns that into an alert.
-                if (YBCommUtil.IsYiBao(int.Parse(SelectedJiuZhenItem.YbType.ToString())) && SmartAuditService.IsUse() && His.his.HospitalCode.StartsWith("01"))
+                if (YBCommUtil.IsYiBao(int.Parse(SelectedJiuZhenItem.YbType.ToString())) && SmartAuditService.IsUse() && RenneZa.His.Common.His.his.HospitalCode.StartsWith("01"))
                 {
                     Loading.Show("正在智能审核处方信息...");
                     var smartAuditResult = await SmartAuditService.New().PresUpload(SelectedJiuZhenItem, PwDrugDetailList.ToList());
@@ -259,7 +259,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 pwMdtrtInfo.MdtrtId = ybMenZhenJieSuan.YiBaoDengJiId;
                 pwPrescription.Status = 1;
                 Loading?.Show("正在保存处方单信息...");
-                var saveRes = await ServiceRequestV2.Post("/pw/savePres").Json().Add("mdtrtInfo", pwMdtrtInfo).Add("pwPrescription", pwPrescription).Add("drugDetails", PwDrugDetailList.ToList()).Add("diagInfos", pwDiseInfoList).Add("hospitalCode", His.his.HospitalCode, false).RequestAsync();
+                var saveRes = await ServiceRequestV2.Post("/pw/savePres").Json().Add("mdtrtInfo", pwMdtrtInfo).Add("pwPrescription", pwPrescription).Add("drugDetails", PwDrugDetailList.ToList()).Add("diagInfos", pwDiseInfoList).Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode, false).RequestAsync();
                 if (!saveRes.Status)
                 {
                     // Throwing sends the server message to the alert in the catch block and skips

@@ -6,37 +6,22 @@ using System;
 using System.Linq;
 using System.Windows;
 using WD = RenneZa.His.Common.WdWinUtils;
-using ED = RenneZa.His.MenZhen.EpisodeData;
-using API = RenneZa.ThirdParty.Api.Api;
 using System.Windows.Controls;
 using RenneZa.His.YiBao;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.Common;
 using RenneZa.His.Common;
-using RenneZa.Common.Http;
 using RenneZa.Common.Fragments;
-using WN = RenneZa.His.Common.WdHttpHelper;
-using HC.Controls.WdPdfViewer;
-using RenneZa.His.Admin;
-using RenneZa.His.YiJi;
 using RenneZa.Controls;
 using System.Linq.Expressions;
 using FrmYzlsdc = RenneZa.His.MenZhen.View.FrmYzlsdc;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.His.Common.Extensions;
 using System.Windows.Media.Media3D;
 using Renneza.Service.Client;
 using RenneZa.Api.V2;
 using RenneZa.Calling.Core;
-using RenneZa.Calling.Core.Models;
-using RenneZa.RulesEngine.Services;
 using RenneZa.ThirdParty.Interface.IntelligentAssistant;
-using RenneZa.His.MenZhen.View;
 using YzzbSettingPage = RenneZa.His.YiZhu.Views.YzzbSettingPage;
-using RenneZa.His.YiZhu.Models;
-using AxgregnLib;
-using DT3.MRS.Core;
-using DT3.MRS.Core.DBClass;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

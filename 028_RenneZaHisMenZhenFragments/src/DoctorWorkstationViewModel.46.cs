@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using RenneZa.Common.Extentions;
 using RenneZa.Common.Fragments;
-using RenneZa.His.MenZhen.Enums;
-using RenneZa.His.Models.Entities;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -8,10 +8,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 
-using RenneZa.His.MenZhen.Views.DoctorWorkstation;
-using RenneZaClient.Common;
-using RenneZaModel;
-using static RenneZa.His.YiJi.YiJiConst;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -8,24 +8,13 @@ using RenneZa.Common;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.DocView.Models;
-using RenneZa.DocView.Views;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Separates;
-using RenneZa.His.Common.Windows;
-using RenneZa.His.MenZhen.Windows;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.YiJi.Separates;
-using RenneZa.His.YiJi.Windows;
 using RenneZa.Emr.View;
-using HCView;
 using RenneZa.Calling.Core;
 using RenneZa.ThirdParty.Api;
-using RenneZa.Models;
 using RenneZa.Api.V2;
-using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using RenneZa.Common.Constant;
-using RenneZa.Common.ExpandAPI;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Common;
-using RenneZa.His.Common.Fragments.Args;
-using RenneZa.His.Common.Models;
-using RenneZa.His.MenZhen.Constant;
 using RenneZa.His.MenZhen.Fragments.Model;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -16,12 +16,8 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing;
 using System.Collections.Concurrent;
-using RenneZa.His.Models.Emr;
-using HCView;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Api.V2.View;
 using System.Windows.Controls;
-using RenneZa.His.YiBao.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -90,12 +86,12 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             var paraDic=new Dictionary<string, object>();
             paraDic.Add("flowCode", flowCode);
-            paraDic.Add("hospitalCode", ((His)His.his).HospitalCode);
-            paraDic.Add("groupId",((His)His.his).DoctorId);
-            paraDic.Add("doctorName", ((His)His.his).UserName);
-            paraDic.Add("deptId", ((His)His.his).UserId);
-            paraDic.Add("deptName", ((His)His.his).UserName);
-            var departmentId=((His)His.his).DepartmentId;
+            paraDic.Add("hospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode);
+            paraDic.Add("groupId",((His)RenneZa.His.Common.His.his).DoctorId);
+            paraDic.Add("doctorName", ((His)RenneZa.His.Common.His.his).UserName);
+            paraDic.Add("deptId", ((His)RenneZa.His.Common.His.his).UserId);
+            paraDic.Add("deptName", ((His)RenneZa.His.Common.His.his).UserName);
+            var departmentId=((His)RenneZa.His.Common.His.his).DepartmentId;
             // A non-blank selected department takes the place of the user's default department.
             if(!string.IsNullOrWhiteSpace(SelKeShiValue))
                 departmentId=SelKeShiValue;

@@ -1,35 +1,13 @@
 using System;
 using System.Windows;
-using RenneZa.Admin.Models;
-using RenneZa.Base.Classes;
-using RenneZa.Base.Helpers;
 using RenneZa.Common.Fragments;
-using RenneZa.Gn6.Snapshot;
-using RenneZa.His.Admin;
-using RenneZa.His.Admin.Models.ViewModel;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Fragments.Doctor;
-using RenneZa.His.MenZhen.Fragments.CaseHistory;
-using RenneZa.His.MenZhen.Fragments.Doctor;
-using RenneZa.His.MenZhen.Fragments.Doctor.ChuFang;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao;
-using RenneZa.Models;
 using Renneza.Service.Client;
 using Parameter = RenneZa.Common.Parameter;
-using RenneZa.Service.Http.Client;
-using RenneZa.His.Fragments.Doctor.Views;
-using RenneZa.His.Common.Fragments.BaoShanYiKa;
-using RenneZa.His.MenZhen.Fragments.DiagAndTreat;
-using RenneZa.His.MenZhen.Fragments.DiagAndTreat.ViewModels;
-using RenneZa.MenZhen.Fragments.Doctor;
-using RenneZa.MenZhen.Views.Doctor.ChuFang;
-using RenneZa.MenZhen.Views.MenZhenZhuYuan;
-using RenneZa.MenZhen.ViewModels;
 
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -10,14 +10,10 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.MenZhen.Client.Fragments;
 using RenneZa.His.MenZhen.ViewModel;
-using HPemr.DataRef;
 using Renneza.Service.Client;
 using RenneZa.His.YiBao.Util;
-using RenneZa.ThirdParty.Interface.IntelligentAssistant;
 using RenneZa.ThirdParty.Interface.SmartAudit;
-using RenneZa.ThirdParty.Interface.MellaTix;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
 using RenneZa.ThirdParty.Interface.MedicalCommunity;
 

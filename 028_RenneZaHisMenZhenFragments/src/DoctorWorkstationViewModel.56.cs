@@ -12,31 +12,17 @@ namespace RenneZa.His.MenZhen.Fragments
     using System.Windows;
     using Microsoft.CSharp.RuntimeBinder;
     using Renneza.Service.Client;
-    using RenneZa.Admin.Views;
     using RenneZa.Api.V2;
-    using RenneZa.CACare;
-    using RenneZa.CACare.Common;
-    using RenneZa.Calling.Core.Vm;
     using RenneZa.Common;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Utility;
     using RenneZa.DocView;
     using RenneZa.Emr.View;
     using RenneZa.His.Common;
     using RenneZa.His.Common.Views;
-    using RenneZa.His.MenZhen.Enum;
-    using RenneZa.His.MenZhen.Extentions;
-    using RenneZa.His.MenZhen.Mg;
     using RenneZa.His.MenZhen.Models;
-    using RenneZa.His.MenZhen.UserControls;
-    using RenneZa.His.MenZhen.Utilities;
     using RenneZa.His.MenZhen.Views;
     using RenneZa.His.Models.Db;
     using RenneZa.His.YiBao;
-    using RenneZa.His.YiJi.ServerLib;
-    using RenneZa.His.YiJi.ServerLib.Server;
-    using RenneZa.His.YiJi.ServerLib.Server.ViewModel;
-    using RenneZaApi.Utils;
     using RenneZa.Controls;
 
     /// <summary>

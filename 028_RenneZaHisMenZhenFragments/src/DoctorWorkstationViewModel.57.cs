@@ -23,7 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             {
                 string ghMxId = SelectedHouZhenItem.GhMxId;
                 ResponseEntityV2 resp;
-                string kshCode = His.his.HospitalCode;
+                string kshCode = RenneZa.His.Common.His.his.HospitalCode;
 
                 resp = await ServiceRequestV2.Get("AlsaVio.HCPoolURL.MZOutpatient/GetTimingState")
                     .Arg("GhmxId", ghMxId)
@@ -72,9 +72,9 @@ namespace RenneZa.His.MenZhen.Fragments {
                     .Json()
                     .Add("pid", pid)
                     .Add("undoYzCodeList", undoYzCodeList)
-                    .Add("UserId", His.his.UserId)
-                    .Add("UserName", His.his.UserName)
-                    .Add("HospitalCode", His.his.HospitalCode)
+                    .Add("UserId", RenneZa.His.Common.His.his.UserId)
+                    .Add("UserName", RenneZa.His.Common.His.his.UserName)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
                 // A failed status is thrown so the catch shows the server message and the order
                 // list is not reloaded.
@@ -111,9 +111,9 @@ namespace RenneZa.His.MenZhen.Fragments {
                 var resp = await ServiceRequestV2.Post("AlsaVio.HCPoolURL.MZOutpatient/UseYzTemp")
                     .Json()
                     .Add("pid", pid)
-                    .Add("UserId", His.his.UserId)
-                    .Add("UserName", His.his.UserName)
-                    .Add("HospitalCode", His.his.HospitalCode)
+                    .Add("UserId", RenneZa.His.Common.His.his.UserId)
+                    .Add("UserName", RenneZa.His.Common.His.his.UserName)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .Add("model", templateInfo, true)
                     .RequestAsync();
                 // A failed import is thrown so the alert shows the server message.

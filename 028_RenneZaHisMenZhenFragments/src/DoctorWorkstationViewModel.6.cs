@@ -6,26 +6,13 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Calling.Core;
 using RenneZa.Common;
-using RenneZa.Common.Comparer;
-using RenneZa.Common.Comps.Select;
-using RenneZa.Common.Cons;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Http;
-using RenneZa.Common.Http.Enums;
-using RenneZa.Common.Http.Models;
 using RenneZa.Common.Util;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Cons;
-using RenneZa.His.Common.Events;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Windows;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Convert;
-using RenneZa.His.YiJi.Conver;
-using RenneZa.His.YiJi.Util;
-using RenneZa.Models.Db;
 using Medical = RenneZa.His.YiBao.Convert.Medical;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -10,8 +10,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.Common.Eventbus;
-using RenneZa.His.Common.Event;
 using System.Runtime.CompilerServices;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -4,7 +4,6 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Views;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Api;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform;

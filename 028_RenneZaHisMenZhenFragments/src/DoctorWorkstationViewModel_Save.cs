@@ -9,7 +9,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Fragments.Model;
-using RenneZa.His.MenZhen.Pw;
 using System.Threading.Tasks;
 using System.Windows;
 

@@ -1,5 +1,3 @@
-using RenneZa.Api.V2.Models;
-using RenneZa.His.Models.V2.Views;
 using System;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Models;

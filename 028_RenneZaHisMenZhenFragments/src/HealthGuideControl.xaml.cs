@@ -1,9 +1,4 @@
-using RenneZa.Admin;
-using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.ThirdParty.Model.Resp;
-using static RenneZa.Admin.AdminActionProxy;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -70,10 +70,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     Loading?.Show();
                     var obj = await ServiceRequestV2.Post("api/ApiHealthGuid/GrnerateHealthGuid").Json()
-                        .AddParam("Date", patientInfo.Date)
-                        .AddParam("GuidList", string.Join("|", list))
-                        .ExecuteAsync();
-                    if (obj.Successed)
+                        .Add("Date", patientInfo.Date)
+                        .Add("GuidList", string.Join("|", list))
+                        .RequestAsync();
+                    if (obj.Status)
                     {
                         Fragment.Messager.Success("保存成功");
                     }
@@ -145,8 +145,8 @@ namespace RenneZa.His.MenZhen.Fragments
             try
             { 
                 var r = await ServiceRequestV2.Get("api/ApiHealthGuid/GetHealthGuidList")
-                    .AddQuery("Date", this.patientInfo.Date)
-                    .ExecuteAsync();
+                    .Arg("Date", this.patientInfo.Date)
+                    .RequestAsync();
 
                 // Each load rebuilds the list as fresh copies of HealthGuidListInit, so checks
                 // from the previous patient never carry over. InitData must run first; otherwise

@@ -1,4 +1,3 @@
-using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Helper;
 using RenneZa.Common.Command;

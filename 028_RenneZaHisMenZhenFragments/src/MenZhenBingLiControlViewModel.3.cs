@@ -4,13 +4,8 @@ using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
 using System.Windows.Threading;
-using RenneZa.His.Common.Service;
-using RenneZa.His.Models.ViewModel;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Common.Extends;
-using RenneZa.Common.Services;
-using RenneZa.Common.Http.Socket;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 

@@ -1,12 +1,8 @@
 using RenneZa.His.Models;
-using RenneZa.Common.View;
 using RenneZa.His.Common.Fragments;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.His.Api.WebServiceAPI;
 using System.Runtime.CompilerServices;
 using RenneZa.Common.Util;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.YbInterface;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.MenZhen.Fragments {
@@ -22,14 +18,14 @@ namespace RenneZa.His.MenZhen.Fragments {
             chuFangItem.YBItemCode = c.YBMedicineCode;  //这里YBItemCode，YBItemName如果病人不是医保不给他传处方。因为国家有要求
             chuFangItem.YBItemName = c.YBMedicineName;
             chuFangItem.YBType = c.YBType; //1是药品目录，2是诊疗目录，4是医药机构内部目录
-            chuFangItem.UnitPrice = NumberUtil.GetDecimal(c.Rp);
-            chuFangItem.Quantity = NumberUtil.GetDecimal(c.Qty);   //这个数量要转换为医保机构对应的计价单位进行填写
+            chuFangItem.UnitPrice = NumberUtil.ToDecimal(c.Rp);
+            chuFangItem.Quantity = NumberUtil.ToDecimal(c.Qty);   //这个数量要转换为医保机构对应的计价单位进行填写
             // The total is computed here and not rounded, e.g. 2.50 × 4 = 10.00.
             chuFangItem.TotalAmount = chuFangItem.UnitPrice * chuFangItem.Quantity;
             chuFangItem.BaoZhuang = c.Packing;  //药品包装规格。比如一盒50片，50是这里的包装规格，盒是包装单位。
             chuFangItem.CountryYBCode = c.CountryYBCode;
             chuFangItem.FinanceCode = c.MainCode;
-            chuFangItem.HilistType = GetHiListType(c.Category);
+            chuFangItem.HilistType = GetHilistTypeByCategoryType(c.Category);
             // The ten attributes go into fixed slots, so reordering these assignments changes
             // which value each index carries.
             string[] strarr = new string[10];

@@ -1,4 +1,3 @@
-using HCView;
 using System;
 using RenneZa.His.Common;
 using System.Collections.Generic;
@@ -6,42 +5,18 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Admin;
-using RenneZa.Admin.User;
-using RenneZa.Calling.Core.FormCalling;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.DocView;
-using RenneZa.Emr.Edit;
-using RenneZa.His.Admin.Models.DbModel;
-using RenneZa.His.Common.At;
-using RenneZa.His.Common.Calling;
-using RenneZa.His.Common.Costomized;
-using RenneZa.His.Common.Handler;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Lconst;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Service;
 using RenneZa.His.Common.Util;
-using RenneZa.His.IdentityCard;
-using RenneZa.His.MenZhen.At;
-using RenneZa.His.MenZhen.CallBack;
 using RenneZa.His.MenZhen.Models;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.DbExtent;
-using RenneZa.His.TraumaOccupational.Util;
-using RenneZa.His.YiBao.Callback;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Interface.CommonInterface;
 using Newtonsoft.Json.Linq;
 using Renneza.Service.Client;
-using RenneZa.Calling.Core.ProgressCalling;
 using System.Windows.Forms;
-using RenneZa.Api.V2.Dto;
-using RenneZa.His.MenZhen.ViewModels;
-using RenneZa.Emr.View.ViewModels;
-using RenneZa.Emr.View.Fragments;
-using RenneZa.Print;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
     {
         private async void CreateBill(MzSettlement settModel, MzRegisterInfo regModel)
 		{
-			int.Parse(base.SelBrlxValue);
+			int.Parse(this.SelBrlxValue);
 			// Value throws InvalidOperationException when TotalMoney is null, before anything is
 			// issued or printed.
 			decimal num3 = settModel.TotalMoney.Value;
@@ -39,13 +39,13 @@ namespace RenneZa.His.MenZhen.Fragments
 				["GuaHaoHM"] = regModel.MzHm,
 				["GuaHaoXH"] = regModel.RegisterId,
 				["FaPiaoHM"] = settModel.InvoiceNo,
-				["BingRenLeiXing"] = base.Brlx[base.SelBrlxValue],
+				["BingRenLeiXing"] = this.Brlx[this.SelBrlxValue],
 				["BingZhongDM"] = settModel.MedicalTypeCode ?? 0,
 				["BeiZhu"] = (settModel.Remark ?? ""),
 				["DanYuan"] = "",
-				["KeShi"] = base.SelectedDept + "",
-				["JieSuanYuan"] = ((base.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (base.SelectedDoctor + "")),
-				["JieSuanFangShi"] = (base.SelectedPayType.PayName ?? ""),
+				["KeShi"] = this.SelectedDept + "",
+				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (this.SelectedDoctor + "")),
+				["JieSuanFangShi"] = (this.SelectedPayType.PayName ?? ""),
 				["MeiHuoYouHui"] = settModel.DiscountReduction,
 				["ZhengJuHM"] = "",
 				["GuaHaoBianHao"] = regModel.RegisterId,
@@ -53,8 +53,8 @@ namespace RenneZa.His.MenZhen.Fragments
 				["BrXm"] = settModel.PatientName,
 				["BrXb"] = settModel.PatientSex,
 				["BrNl"] = settModel.PatientAge,
-				["KeShi"] = base.SelectedDept + "",
-				["JieSuanYuan"] = ((base.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (base.SelectedDoctor + "")),
+				["KeShi"] = this.SelectedDept + "",
+				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (this.SelectedDoctor + "")),
 				["JingE"] = settModel.TotalMoney,
 				["BingZhongFenLei"] = "",
 				["QiTa"] = ""
@@ -113,7 +113,7 @@ namespace RenneZa.His.MenZhen.Fragments
 								}
 								else
 								{
-									MzReportUtil.MzFyFaPiaoPrint(dictionary, base.IsPreview);
+									MzReportUtil.MzFyFaPiaoPrint(dictionary, this.IsPreview);
 								}
 							}
 							catch (Exception ex2)
@@ -123,9 +123,9 @@ namespace RenneZa.His.MenZhen.Fragments
 						}
 					}
 					// The next invoice number is fetched only when one is already shown.
-					if (!string.IsNullOrEmpty(base.Fphm))
+					if (!string.IsNullOrEmpty(this.Fphm))
 					{
-						base.Fphm = await CommUtil.GetFPcode((short)SysConstant.MZ);
+						this.Fphm = await CommUtil.GetFPcode((short)SysConstant.MZ);
 					}
 				}
 			}
@@ -135,12 +135,12 @@ namespace RenneZa.His.MenZhen.Fragments
 			{
 				if (System.Windows.MessageBox.Show("是否要打印挂号小票？", "提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
 				{
-					MzReportUtil.MzGhXiaoPiaoPrint(dictionary, base.IsPreview);
+					MzReportUtil.MzGhXiaoPiaoPrint(dictionary, this.IsPreview);
 				}
 			}
 			else if (HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100020, "", false).Equals("2"))
 			{
-				MzReportUtil.MzGhXiaoPiaoPrint(dictionary, base.IsPreview);
+				MzReportUtil.MzGhXiaoPiaoPrint(dictionary, this.IsPreview);
 			}
 			base.Messager.Info("挂号成功");
 		}

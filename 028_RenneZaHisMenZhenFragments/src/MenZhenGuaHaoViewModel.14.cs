@@ -8,7 +8,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.TreeView;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Util;
@@ -57,12 +56,12 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 Sex = HisLocalCacheUtil.LoadBaseDict("XBBM");
                 SelectedSex = Sex?[0];
-                SexDict = Sex?.ToDictionary(it => (object)it.Ext1, it => (object)it.Name);
+                SexDict = Sex?.ToDictionary(it => (object)it.Id, it => (object)it.Name);
 
                 // Duplicate TYPE values make ToDictionary throw, which ends the load.
-                Brlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(it => it["TYPE"], it => it["NAME"]);
+                Brlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary<dynamic, object, object>(it => it["TYPE"], it => it["NAME"]);
                 SelBrlxValue = Brlx?.First().Key.ToString();
-                MzDgvBrlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(it => it["TYPE"], it => it["NAME"]);
+                MzDgvBrlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary<dynamic, object, object>(it => it["TYPE"], it => it["NAME"]);
 
                 Ghlx = HisLocalCacheUtil.LoadBaseDict("GHLX");
                 SelectedGhlx = Ghlx?[0];
@@ -70,23 +69,23 @@ namespace RenneZa.His.MenZhen.Fragments
                 Jzzt = HisLocalCacheUtil.LoadBaseDict("JZZT");
                 SelectedJzzt = Jzzt?[0];
 
-                var payTypes = await BasePayTypeApi.List(((His)His.his).HospitalCode, (int)SysConstant.MZ);
+                var payTypes = await BasePayTypeApi.List(((His)RenneZa.His.Common.His.his).HospitalCode, (int)SysConstant.MZ);
                 PayType = payTypes;
 
                 SelectedPayType = PayType?[0];
 
-                NationDict = HisLocalCacheUtil.LoadBaseDict("YHGJ").ToDictionary(it => it.Code, it => it.Name);
+                NationDict = HisLocalCacheUtil.LoadBaseDict("YHGJ").ToDictionary(it => it.Id, it => it.Name);
                 SelNation = NationDict?.First().Key;
 
                 CountryDict = HisLocalCacheUtil.LoadBaseDict("GJDQ")
-                    .ToDictionary(it => it.Code, it => it.Name);
+                    .ToDictionary(it => it.Id, it => it.Name);
                 // Keeps SelCountry unset when no country entries exist.
                 if (CountryDict != null && CountryDict.Count > 0)
                 {
                     SelCountry = "CHN";
                 }
 
-                MarryDict = HisLocalCacheUtil.LoadBaseDict("HYZK").ToDictionary(it => it.Code, it => it.Name);
+                MarryDict = HisLocalCacheUtil.LoadBaseDict("HYZK").ToDictionary(it => it.Id, it => it.Name);
                 SelMarrry = MarryDict?.First().Key;
 
 
@@ -99,7 +98,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     {
                         // Adds a pinyin code to each department row before listing it, so the list
                         // can be searched by pinyin.
-                        dd.NAMEPYM = PyWbCode.GetPy(dd.NAME, 9);
+                        dd.NAMEPYM = PyWbCode.getPyCode(dd.NAME, 9);
                         RegDeptList.Add(dd);
                     }
                 }
@@ -116,14 +115,14 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                 }
 
-                Jgid = ((His)His.his).HospitalCode;
+                Jgid = ((His)RenneZa.His.Common.His.his).HospitalCode;
 
 
                 var addressLevel = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100104, HisSysParam.VALUE_100104Default);
                 AddressList = HisLocalCacheUtil.FindAddressByLevel(addressLevel);
 
                 // 获取挂号费
-                RegisterFareItemList = await GyDictZtInfoApi.ListByFeeClassify("SF01", ((His)His.his).HospitalCode);
+                RegisterFareItemList = await GyDictZtInfoApi.ListByFeeClassify("SF01", ((His)RenneZa.His.Common.His.his).HospitalCode);
                 // Registration cannot proceed without a fee item, so an empty list throws and the
                 // catch closes the screen.
                 if (RegisterFareItemList == null || RegisterFareItemList.Count == 0)
@@ -134,24 +133,24 @@ namespace RenneZa.His.MenZhen.Fragments
                 RegisterFareItem = RegisterFareItemList[0];
 
                 //获取医院权限
-                RBtnResister = !His.IsHospitalAdmin;   // 挂号权限
-                RBtnReResister = !His.IsHospitalAdmin; // 退号权限
-                RBtnEditInfo = !His.IsHospitalAdmin;   //修改病人信息权限
+                RBtnResister = !RenneZa.His.Common.His.IsHospitalAdmin;   // 挂号权限
+                RBtnReResister = !RenneZa.His.Common.His.IsHospitalAdmin; // 退号权限
+                RBtnEditInfo = !RenneZa.His.Common.His.IsHospitalAdmin;   //修改病人信息权限
 
                 // Hospital admins get the three buttons disabled and fetch no invoice number.
-                if (!His.IsHospitalAdmin)
+                if (!RenneZa.His.Common.His.IsHospitalAdmin)
                 {
                     string fphm = await CommUtil.GetFPcode((short)SysConstant.MZ);
                     Fphm = fphm;
                 }
 
-                IllnessItemStyle = ((His)His.his).HospitalCode.StartsWith("36340100") ? "方水山" : "其他医院";
+                IllnessItemStyle = ((His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("36340100") ? "方水山" : "其他医院";
                 IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?
                     .OrderBy(item => DictConverter.FirstSpell(((dynamic)item)["NAME"].ToString()))
                     .ThenBy(item => DictConverter.ConvertString(item))
                     .ToList();
 
-                ZhiYeDict = HisLocalCacheUtil.LoadBaseDict("ZHIYE").ToDictionary(it => (object)it.Code, it => (object)$"{it.Name}({it.Code})");
+                ZhiYeDict = HisLocalCacheUtil.LoadBaseDict("ZHIYE").ToDictionary(it => (object)it.Id, it => (object)$"{it.Name}({it.Id})");
                 // The index and the value both point at the first occupation entry, so they stay
                 // consistent.
                 SelZhiYeIndex = 0;

@@ -12,69 +12,32 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.Views;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.ViewModel;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Runnable;
-using RenneZa.Common.Utils;
-using RenneZa.Compoments.Model;
-using RenneZa.Compoments.ModelView;
-using RenneZa.Compoments.ModelView.ClinicalMedication;
-using RenneZa.Controls.DataSource;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.SecurityEncrypt;
-using RenneZa.His.Common.Socket;
-using RenneZa.His.Common.Utils;
 using RenneZa.His.MenZhen;
-using RenneZa.His.MenZhen.Common;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.extfunc;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models.Constant;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 using RenneZa.ThirdParty.Api.GzHealthCode.Response;
 using RenneZa.His.YiBao.Util;
-using RenneZa.SqlLib;
-using RenneZa.His.YiJi;
-using RenneZa.His.Common.YiJi;
-using static RenneZa.His.YiJi.Constant.YiJiConsts;
-using Renneza.Lib4.Util;
 using Microsoft.Win32;
-using RenneZa.His.Models.Constant;
-using RenneZa.His.MenZhen.Constants;
 using System.Security.Policy;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
 using Renneza.Service.Client;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Entities;
 using Renneza.Service.Client.Data;
-using RenneZa.Models.Enums;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.Fragments.Simple;
-using RenneZa.Controls.Widget;
-using RenneZa.ThirdParty.Interface.ReadCard;
-using RenneZa.Admin.Extension;
-using RenneZa.Controls.MenuBar;
-using RenneZa.ThirdParty.Api.ReadCard;
-using RenneZa.ThirdParty.Interface.ReadCard.Model;
-using RenneZa.ThirdParty.Interface.ReadCard.Enums;
-using RenneZa.His.Models.Constant.IDCard;
-using Renneza.Lib4.Config;
-using RenneZa.ThirdParty.Api.BankReadCard;
-using RenneZa.Calling.Constants;
-using RenneZa.Calling.SignalR;
-using RenneZa.Calling.SignalR.Common.Model;
 using System.IO.Ports;
-using Renneza.Service.Client.Common;
+using RenneZa.Common.Interfaces;
 
 namespace RenneZa.His.MenZhen.Fragments {
     public partial class MenZhenGuaHaoViewModel : ListViewModel<object> {
@@ -120,7 +83,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                     this.Ylzh = "";
                 }
             } catch (Exception exception) {
-                Messager messager = this.Messager;
+                IMessager messager = this.Messager;
                 if (messager != null) {
                     messager.Error(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(87764) + exception.Message);
                 }
@@ -211,18 +174,17 @@ namespace RenneZa.His.MenZhen.Fragments {
                         // the general catch.
                         this.RegisterFareDetailList.ToList<object>().ForEach(delegate (object m)
                         {
-                            ViewModelModule registerFareItem = this.RegisterFareItem;
+                            GyDictZtInfo registerFareItem = this.RegisterFareItem;
                             string fieldName = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(88180);
-                            ModelView modelView = m as ModelView;
-                            string fareCode = ((modelView != null) ? modelView[fieldName]?.ToString() : null) ?? "";
+                            string fareCode = DataUtil.GetItemValue(m, fieldName);
                             object obj = ViewModelUtils.GetField(registerFareItem, fieldName, fareCode);
                             result.details.Add(new MzSettlementDetail
                             {
                                 FeeCode = ((obj != null) ? obj.ToString() : null),
-                                FeeName = registerFareItem["lyshfl_name"].ToString(),
-                                Price = decimal.Parse(registerFareItem["txxmdj"].ToString()),
+                                FeeName = ViewModelUtils.GetField(registerFareItem, "lyshfl_name", registerFareItem.Name).ToString(),
+                                Price = decimal.Parse(ViewModelUtils.GetField(registerFareItem, "txxmdj", "0").ToString()),
                                 PlanPrice = new decimal?(decimal.Parse("0")),
-                                Money = new decimal?(decimal.Parse(registerFareItem["txxmdj"].ToString()))
+                                Money = new decimal?(decimal.Parse(ViewModelUtils.GetField(registerFareItem, "txxmdj", "0").ToString()))
                             });
                         });
                     }
@@ -312,7 +274,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                     {
                         this.ybService.MenZhenJieSuanUndo(this.menZhenPatient);
                     }
-                    Messager messager = this.Messager;
+                    IMessager messager = this.Messager;
                     if (messager != null)
                     {
                         messager.Error(ex.Message);
@@ -366,7 +328,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                     this.RegisterFareDetailList = new ObservableCollection<object>(result);
                 }
             } catch (Exception exception) {
-                Messager messager = this.Messager;
+                IMessager messager = this.Messager;
                 if (messager != null) {
                     messager.Error(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(88126) + exception.Message);
                 }

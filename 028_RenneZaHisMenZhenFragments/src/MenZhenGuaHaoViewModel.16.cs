@@ -6,7 +6,6 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.Models.Controller;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 using Renneza.Service.Client;
 using RenneZa.His.Common.HisCache;
@@ -22,16 +21,16 @@ namespace RenneZa.His.MenZhen.Fragments
 			var idenRes = HisUtils.CheckIdentityCardNumber(Zjhm);
 			if(idenRes.IsSuccess) {
 				Csrq = DateTime.Parse(idenRes.BirthDate);
-				CachedBaseDict dict = Sex.FirstOrDefault(sex => sex.Value == idenRes.Sex);
+				CachedBaseDict dict = Sex.FirstOrDefault(sex => sex.Id == idenRes.Sex);
 				SelectedSex = dict ?? Sex?[0];
 
 				// GetBrAge sets the age unit through ref. The unit list is searched only for a
 				// positive unit; otherwise the first entry is used.
 				int ageUnit = 1;
 				dict = null;
-				Age = HisUtils.GetBrAge(Csrq, ref ageUnit);
+				Age = HisUtils.GetBrAge(Csrq, out ageUnit);
 				if(ageUnit > 0) {
-					dict = Nldw?.FirstOrDefault((nldw) => nldw.Value == ageUnit + "");
+					dict = Nldw?.FirstOrDefault((nldw) => nldw.Id == ageUnit + "");
 				}
 				SelectedNldw = dict ?? Nldw?[0];
 				MzJzRec rec = await ServiceRequestV2.Get(ControllerKey.GetMzJzRec)
@@ -54,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				HealthCodeVerifyResponse rec = await HealthCodeUtil.FindGzHealthCodeById(Zjhm);
 				if(rec != null) {
 					Brxm = rec.Name;
-					SelectedSex = Sex.FirstOrDefault(sex => sex.Value == idenRes.Sex);
+					SelectedSex = Sex.FirstOrDefault(sex => sex.Id == idenRes.Sex);
 					Jtdz = rec.Address;
 					Lxdh = rec.Mobilephone;
 				}
@@ -79,7 +78,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			SelectedJzzt = Jzzt == null ? null : Jzzt[0];
 			SelectedPayType = PayType == null ? null : PayType[0];
 			// Each cleared form gets a fresh invoice number.
-			string newFPhm = await CommUtil.GetFPcode(SysConstant.MZ);
+			string newFPhm = await CommUtil.GetFPcode((short)SysConstant.MZ);
 			Fphm = newFPhm;
 			IsRvisit = false;
 			SelectedDept =  null;
@@ -121,8 +120,8 @@ namespace RenneZa.His.MenZhen.Fragments
 					PageSize.ToString(),
 					PageIndex.ToString()
 				);
-				PageTotal = res.GetTotal();
-				MzRegisterList = res.GetResults<MzRegisterInfo>();
+				PageTotal = res.TotalRecord();
+				MzRegisterList = res.PageList<MzRegisterInfo>();
 			} catch(Exception e) {
 				Messager?.Error($"查询出错，消息:{e.Message}");
 			} finally {

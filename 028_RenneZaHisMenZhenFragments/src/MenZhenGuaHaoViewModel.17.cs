@@ -23,7 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // Throws if IsRevisit is null.
             IsRvisit = (bool)rgisterInfo.IsRevisit;
             Brxm = rgisterInfo.Name;
-            var Sexs = Sex.FirstOrDefault(s => s.Code.Equals(rgisterInfo.SexCode));
+            var Sexs = Sex.FirstOrDefault(s => s.Id.Equals(rgisterInfo.SexCode));
             SelectedSex = Sexs == null ? Sex?[0] : Sexs;
             Age = rgisterInfo.Age;
             CachedBaseDict nldw = null;
@@ -31,10 +31,10 @@ namespace RenneZa.His.MenZhen.Fragments
             // leaves SelectedNldw null rather than the first entry.
             if (!string.IsNullOrWhiteSpace(rgisterInfo.AgeUnit) && int.Parse(rgisterInfo.AgeUnit) > 0)
             {
-                nldw = Nldw?.FirstOrDefault(n => n.Code.Equals(rgisterInfo.AgeUnit));
+                nldw = Nldw?.FirstOrDefault(n => n.Id.Equals(rgisterInfo.AgeUnit));
             }
             SelectedNldw = nldw;
-            var zjlxs = Zjlx?.FirstOrDefault(s => s.Code.Equals(rgisterInfo.IdentifyTypeCode));
+            var zjlxs = Zjlx?.FirstOrDefault(s => s.Id.Equals(rgisterInfo.IdentifyTypeCode));
             SelectedZjlx = zjlxs == null ? Zjlx?[0] : zjlxs;
             Zjhm = rgisterInfo.IdentifyCode;
             Jtdz = rgisterInfo.Address;
@@ -60,11 +60,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 SelectedDoctor = null;
                 DoctorText = "";
             }
-            var ghlx = Ghlx?.FirstOrDefault(g => g.Code.Equals(rgisterInfo.RegType));
+            var ghlx = Ghlx?.FirstOrDefault(g => g.Id.Equals(rgisterInfo.RegType));
             SelectedGhlx = ghlx == null ? Ghlx?[0] : ghlx;
             Lxdh = rgisterInfo.Phone;
             Lxr = rgisterInfo.LinkMan;
-            var jzzt = Jzzt?.FirstOrDefault(j => j.Code.Equals(rgisterInfo.StateCode));
+            var jzzt = Jzzt?.FirstOrDefault(j => j.Id.Equals(rgisterInfo.StateCode));
             SelectedJzzt = jzzt == null ? Jzzt?[0] : jzzt;
             SelNation = rgisterInfo.NationCode;
             var index = ZhiYeDict.ToList().FindIndex(z => z.Key.Equals(rgisterInfo.PatientProfession));

@@ -4,41 +4,22 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.State;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Http;
 using RenneZa.DocView;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Views;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.Interface;
-using RenneZa.His.MenZhen.Views.Panels;
 using RenneZa.His.Models;
 using RenneZa.Api.V2;
-using WinFormsKeyboardHook;
-using RenneZa.ThirdParty.Enums;
 using RenneZa.His.YiBao.Api;
 using RenneZa.His.YiBao.Model;
 using Newtonsoft.Json;
-using static RenneZa.His.YiBao.Api.Service;
-using RenneZa.His.YiBao.Views;
 using RenneZa.Calling.Core;
 using RenneZa.Admin;
-using RenneZa.His.YiJi;
-using RenneZa.His.Common.Jump;
-using HCView;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Interface.WhiteReport.Request;
-using RenneZa.ThirdParty.Interface.WhiteReport.Response;
-using RenneZa.ThirdParty.Interface.WhiteReport;
-using RenneZa.Controls.Dialog;
 using System.Windows;
 using RenneZa.His.YiBao;
 using static RenneZa.His.MenZhen.Fragments.MenZhenGuaHaoViewModel;
 using Microsoft.Win32;
-using static RenneZa.Common.Ui.CommonTableView.EasyTable;
-using Lorsanex.ThirdParty.Hospital.Valdelio.Acquisitions;
-using RenneZa.His.Yp.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -55,10 +36,10 @@ namespace RenneZa.His.MenZhen.Fragments
             // The number is unique only to the millisecond.
             ybChuFang.ChuFangNo = DateTime.Now.ToString("yyyyMMddHHmmssfff") ?? "";
             ybChuFang.KaiDanDate = DateTime.Now;
-            ybChuFang.KaiDanDeptId = His.his.DepartmentId;
-            ybChuFang.KaiDanDeptName = His.his.DepartmentName;
-            ybChuFang.KaiDanDoctorId = SelectedDoctor != null ? SelectedDoctor.Id + "" : His.his.UserId.ToString() ?? "";
-            ybChuFang.KaiDanDoctorName = SelectedDoctor != null ? SelectedDoctor.Name + "" : His.his.UserName;
+            ybChuFang.KaiDanDeptId = RenneZa.His.Common.His.his.DepartmentId;
+            ybChuFang.KaiDanDeptName = RenneZa.His.Common.His.his.DepartmentName;
+            ybChuFang.KaiDanDoctorId = SelectedDoctor != null ? SelectedDoctor.Id + "" : RenneZa.His.Common.His.his.UserId.ToString() ?? "";
+            ybChuFang.KaiDanDoctorName = SelectedDoctor != null ? SelectedDoctor.Name + "" : RenneZa.His.Common.His.his.UserName;
             ybChuFang.JieDanDeptId = SelectedDept.Id + "";
             ybChuFang.JieDanDeptName = SelectedDept.Name + "";
             ybChuFang.JieDanDoctorId = SelectedDoctor != null ? SelectedDoctor.Id + "" : "";

@@ -5,30 +5,18 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Admin;
-using RenneZa.Api.V2.Function;
 using RenneZa.Calling.Core;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
-using RenneZa.Common.Services;
-using RenneZa.DocView.Controllers;
 using RenneZa.His.Common;
-using RenneZa.His.Common.BaseEditView.Helper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Models.Http;
-using RenneZa.His.Common.Print;
-using RenneZa.His.Common.Services;
-using RenneZa.His.MenZhen.Common.JKCard;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiJi;
-using RenneZa.His.YiJi.Print;
-using RenneZa.Service.Client;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Model;
 
 namespace RenneZa.His.MenZhen.Fragments {
     public partial class MenZhenGuaHaoViewModel : ListViewModel<Object> {
@@ -177,7 +165,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             } catch (Exception ex) {
                 // Every failure after the database save is only logged. Because the method is
                 // async void, no caller sees it, and the saved registration stays.
-                RenneZa.Common.Log.LogUtil.Error("GhSuccAfter:" + ex.Message);
+                RenneZa.His.Common.LogUtil.GetErrorLogger(typeof(MenZhenGuaHaoViewModel)).Error("GhSuccAfter:" + ex.Message);
             }
         }
 
@@ -351,7 +339,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             });
         }
         internal async void GzHealthCodeRegister(object obj) {
-            ghSaveOption.ExecuteBefore(null, null);
+            registerGuaByhct();
         }
         /**
          * 获取最近一次挂号的信息

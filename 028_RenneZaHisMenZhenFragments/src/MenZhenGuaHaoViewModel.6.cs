@@ -56,12 +56,12 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 登记类型
         /// </summary>
-        public List<object> Djlx
+        public List<dynamic> Djlx
         {
-            get { return (List<object>)GetValue("Djlx"); }
+            get { return (List<dynamic>)GetValue("Djlx"); }
             set { SetValue(value, "Djlx"); }
         }
-        public object SelectedDjlx
+        public dynamic SelectedDjlx
         {
             get { return GetValue("SelectedDjlx"); }
             set { SetValue(value, "SelectedDjlx"); }

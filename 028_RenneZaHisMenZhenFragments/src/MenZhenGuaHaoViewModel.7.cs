@@ -1,15 +1,11 @@
-using HCView;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using RenneZa.Admin.Models;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
-using RenneZa.His.Common.RenneZaService;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Business;
 using RenneZa.Calling.Core.Model;
 using Newtonsoft.Json;
 using RenneZa.Admin;
@@ -17,33 +13,13 @@ using System.Windows.Controls;
 using RenneZa.His.Common.Fragments;
 using RenneZa.Common.Fragments;
 using RenneZa.His.YiBao.Util;
-using RenneZa.ThirdParty.Interface.Common;
-using RenneZa.ThirdParty.Interface.Common.Models.Common;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.His.YiBao.Models.MenZhen;
-using RenneZa.ThirdParty.Api.Models;
-using RenneZa.ThirdParty.Interface.JianChaShenQing.Models;
-using RenneZa.His.Common.SoHerovServiceClient;
 using RenneZa.ThirdParty.Api;
-using RenneZa.Api.V2.CommonData.Models.ZhaoLiao.Gh;
-using RenneZa.Common.HttpUtil;
-using RenneZa.Api.V2.CommonData.Models.ZhaoLiao;
-using RenneZa.His.Models.MenZhen;
-using RenneZa.Common.V2;
 using RenneZa.Admin.Fragments;
-using RenneZa.Common.Attribute;
-using RenneZa.Controls.Models;
-using RenneZa.Api.V2.SysData.Model;
-using RenneZa.His.YiBao.Models.YiBao;
-using RenneZa.Util;
 using RenneZa.Common;
-using RenneZa.Common.Proto;
-using HTTP;
-using RenneZa.His.Models.SoHerov;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class MenZhenGuaHaoViewModel : ListViewModel<dynamic>
+    public partial class MenZhenGuaHaoViewModel : ListViewModel<object>
     {
         [Validate]
         public dynamic SelectedDept//科室
@@ -79,7 +55,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
 
         public List<dynamic> DoctorList//医生列表
-        { get { return GetValue("DoctorList"); } set { SetValue(value, "DoctorList"); } }
+        { get { return (List<dynamic>)GetValue("DoctorList"); } set { SetValue(value, "DoctorList"); } }
 
         [Validate]
         public dynamic SelectedDoctor//医生
@@ -109,19 +85,19 @@ namespace RenneZa.His.MenZhen.Fragments
         public string DoctorSqlParam//挂号条件查询
         { get { return GetString("DoctorSqlParam"); } set { SetValue(value, "DoctorSqlParam"); } }
         public List<MzRegisterInfo> MzRegisterList //挂号列表
-        { get { return GetValue("MzRegisterList"); } set { SetValue(value, "MzRegisterList"); } }
+        { get { return (List<MzRegisterInfo>)GetValue("MzRegisterList"); } set { SetValue(value, "MzRegisterList"); } }
         public MzRegisterInfo MzRegisterItem //查询挂号列表获取当前信息
-        { get { return GetValue("MzRegisterItem"); } set { SetValue(value, "MzRegisterItem"); } }
+        { get { return (MzRegisterInfo)GetValue("MzRegisterItem"); } set { SetValue(value, "MzRegisterItem"); } }
 
         public Dictionary<dynamic, dynamic> MzDgvBrlx //挂号缓存时挂号类型动态加载
-        { get { return GetValue("MzDgvBrlx"); } set { SetValue(value, "MzDgvBrlx"); } }
+        { get { return (Dictionary<dynamic, dynamic>)GetValue("MzDgvBrlx"); } set { SetValue(value, "MzDgvBrlx"); } }
 
 
         public List<GyDictZtInfo> RegisterFareItemList //挂号费列表
-        { get { return GetValue("RegisterFareItemList"); } set { SetValue(value, "RegisterFareItemList"); } }
+        { get { return (List<GyDictZtInfo>)GetValue("RegisterFareItemList"); } set { SetValue(value, "RegisterFareItemList"); } }
         public GyDictZtInfo RegisterFareItem
         {
-            get { return GetValue("RegisterFareItem"); }
+            get { return (GyDictZtInfo)GetValue("RegisterFareItem"); }
             set
             {
                 SetValue(value, "RegisterFareItem");
@@ -130,7 +106,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }//挂号费
         public ObservableCollection<dynamic> RegisterFareDetailList //挂号明细
-        { get { return GetValue("RegisterFareDetailList"); } set { SetValue(value, "RegisterFareDetailList"); } }
+        { get { return (ObservableCollection<dynamic>)GetValue("RegisterFareDetailList"); } set { SetValue(value, "RegisterFareDetailList"); } }
 
         public string ShowUIMsg //提交按钮点击时的提示消息
         { get { return GetString("ShowUIMsg"); } set { SetValue(value, "ShowUIMsg"); } }
@@ -232,7 +208,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public List<dynamic> IllnessDatas //病种
         {
-            get { return GetValue("IllnessDatas"); }
+            get { return (List<dynamic>)GetValue("IllnessDatas"); }
             set { SetValue(value, "IllnessDatas"); }
         }
     }

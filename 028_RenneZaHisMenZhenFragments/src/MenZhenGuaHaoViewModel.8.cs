@@ -63,7 +63,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private void ReadIDCardComplete(IdCardInfo cardInfo, int port)
         {
             Brxm = cardInfo.Name;
-            var s = Sex.FirstOrDefault(t => string.Equals(t.Id, cardInfo.Sex));
+            var s = Sex.FirstOrDefault(t => string.Equals(t.Id, cardInfo.SexCode));
             // A sex code from the card that matches no entry in Sex falls back to the first entry.
             SelectedSex = s == null ? Sex?[0] : s;
             Csrq = cardInfo.Birth;

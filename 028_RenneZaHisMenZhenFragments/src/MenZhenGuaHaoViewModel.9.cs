@@ -2,19 +2,15 @@ using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Views;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2;
-using RenneZa.Common.Attributes;
 using RenneZa.His.Common.Api;
-using RenneZa.Common.Models;
 using RenneZa.Common.Util;
 using System.Security.Policy;
-using RenneZa.His.Common.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class MenZhenGuaHaoViewModel : ListViewModel<dynamic>
+    public partial class MenZhenGuaHaoViewModel : ListViewModel<object>
     {
         public MenZhenGuaHaoViewModel()
         {

@@ -1,54 +1,25 @@
 using RenneZa.His.Common;
-using RenneZa.His.Common.HisRequest;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.ViewModel.MenZhen.Guahao;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisResult;
-using RenneZa.Admin.Fragments.ViewModels;
 using Newtonsoft.Json;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.SharedWindow;
-using RenneZa.His.Common.UILocation;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Models.Enum;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Core;
-using RenneZa.Common.Handler;
 using RenneZa.Common.Util;
-using RenneZa.Common.Alert;
-using RenneZa.Common.Constants;
 using System.Windows;
-using RenneZa.His.Common.Http;
-using RenneZa.His.Common.Http.Hospital.Spectial.Req;
-using RenneZa.His.Common.Http.Hospital.Spectial.Res;
-using static RenneZa.Controls.SharedWindow.WDMessageBox;
 using Newtonsoft.Json.Linq;
 using System.Windows.Threading;
-using RenneZa.His.Common.Http.Hospital.Preview.Req;
-using RenneZa.His.Common.Http.Hospital.Preview.Res;
-using RenneZa.Emr.View.WDCustomControls;
 using System.Net.Http;
-using RenneZa.His.MenZhen.Views.Register;
 using RenneZa.Calling.Core;
-using RenneZa.His.Common.Extended.UiMg;
-using static RenneZa.His.Common.Http.Hospital.Spectial.Req.UploadAntParams;
-using static RenneZa.His.Common.Http.Hospital.Spectial.Req.ModifyConspicuousParams;
-using RenneZa.His.MenZhen.Views.Settlement;
-using static RenneZa.His.Common.Http.Hospital.Spectial.Res.QueryMulGridDiagInHospResult;
-using RenneZa.His.Models.Base;
-using RenneZa.His.NeWbIllMz.ViewModels;
-using RenneZa.His.YiJi.Model;
 using System.Windows.Controls;
-using RenneZa.His.Importer.Model;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -134,21 +105,21 @@ namespace RenneZa.His.MenZhen.Fragments
             param["RegisterKind"] = SelBrlxValue;//病人类型
             param["RegisterKindName"] = Brlx[SelBrlxValue];//病人类型
             param["PoolArea"] = 0; //统筹区
-            param["HospiCode"] = His.his.HospitalCode; //医院代码
+            param["HospiCode"] = RenneZa.His.Common.His.his.HospitalCode; //医院代码
             param["ClinicId"] = 1;//费组ID
             // Plain concatenation, e.g. hospital code "A1" and account "007" give "A1007".
-            param["AdmDivCode"] = His.his.HospitalCode + His.his.UserAccount; //医院代码+医院账户
-            param["CttDoctor"] = His.his.UserName;
+            param["AdmDivCode"] = RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount; //医院代码+医院账户
+            param["CttDoctor"] = RenneZa.His.Common.His.his.UserName;
             param["AntAmo"] = 0;                            //抗生素药品总价
             param["ItemCode"] = "";                         //项目内码
             param["RuleControlResult"] = "";                //审核控制结果
             param["RuleControlHint"] = "";                  //审核控制提示
             param["RuleControlId"] = "";                    //审核控制 类型ID
             param["SequenceNo"] = "";                       //就诊编号 
-            param["StaffID"] = His.his.UserId;      //开方医生ID
-            param["StaffName"] = His.his.UserName;  //开方医生姓名
-            param["DeptID"] = His.his.DepartmentId;         //科室ID
-            param["DeptName"] = His.his.DepartmentName;     //科室名称
+            param["StaffID"] = RenneZa.His.Common.His.his.UserId;      //开方医生ID
+            param["StaffName"] = RenneZa.His.Common.His.his.UserName;  //开方医生姓名
+            param["DeptID"] = RenneZa.His.Common.His.his.DepartmentId;         //科室ID
+            param["DeptName"] = RenneZa.His.Common.His.his.DepartmentName;     //科室名称
             param["Doctor"] = resultRegModel.DoctorId;      //咨询医生ID
             param["RegDate"] = DateTimeUtil.GetDateTime(DateTime.Now);//挂号日期
             param["RegDeptId"] = resultRegModel.DeptId;//诊室ID
@@ -296,8 +267,8 @@ namespace RenneZa.His.MenZhen.Fragments
                         OutpatientNo = flowNo,
                         RegId = regModel.RegisterId,
                         Id = patientId,
-                        CzyId = His.his.UserId,
-                        CzyName = His.his.UserName,
+                        CzyId = RenneZa.His.Common.His.his.UserId,
+                        CzyName = RenneZa.His.Common.His.his.UserName,
                         DisOrReg = "1",
                     };
                     //查询当前挂号医保结冱算记录的status
@@ -350,8 +321,8 @@ namespace RenneZa.His.MenZhen.Fragments
                     .SetParam("v1", yBMenZhenPatient.YiBaoDjId)
                     .SetParam("v2", yBMenZhenPatient.YiBaoCardNo)
                     .SetParam("v3", YbPubParams.YbBzz.DjlxMzhj)
-                    .SetParam("v4", His.his.UserId)
-                    .SetParam("v5", His.his.UserName);
+                    .SetParam("v4", RenneZa.His.Common.His.his.UserId)
+                    .SetParam("v5", RenneZa.His.Common.His.his.UserName);
 
                     SetDefaultParameter(this, newParams);
                     var dict = await HisRequestUtil.RequestWithBizTrace<Dictionary<string, object>>(InvokeContext.me(), newParams, "检查医保余额是否够");
@@ -375,32 +346,6 @@ namespace RenneZa.His.MenZhen.Fragments
                     // amount is the settlement's self-funded part, which may be 0 here.
                     this.ShowShoufeiFrg(true, amount, zfSett, regModel);
                 });
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
-        }
-
-        /// <summary>
-        /// 自费挂号结算成功后的操作
-        /// </summary>
-        /// <param name="param">结算页面需要的参数</param>
-        private async void ZiFeiSettlementSucc(Dictionary<string, object> param)
-        {
-            try
-            {
-                MzRegisterInfo regModel = await HisRequestUtil.RequestWithBizTrace<MzRegisterInfo>(InvokeContext.me(), new HisRequestParams("010304", param), "查询当前病人信息");
-                //无论什么挂号，只要flag=0就走退号流程，flag=-1，就走直接退号.
-                MzSettlementParams mzSettlementParams = new MzSettlementParams("014202", param);
-                MzSettlement zfSett = await HisRequestUtil.RequestWithBizTrace<MzSettlement>(InvokeContext.me(), mzSettlementParams, "获取记账数据");
-                if (zfSett == null)
-                {
-                    WDMessageBox.Show($"该病人没有要结算的数据", "警告");
-                    return;
-                }
-                var amount = zfSett.CostAmountSelfFunded.ValueOrDefault(0);
-                this.ShowShoufeiFrg(false, amount, zfSett, regModel);
             }
             catch (Exception ex)
             {

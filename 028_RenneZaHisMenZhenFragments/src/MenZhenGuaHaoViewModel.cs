@@ -6,67 +6,26 @@ using System.Windows;
 using System.Windows.Input;
 using System.IO.Ports;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Common;
-using RenneZa.His.Models.Wrap;
-using RenneZa.Common.MultiThread;
-using RenneZa.Common.MVVM;
-using RenneZa.Common.Numbering;
 using RenneZa.Common.Util;
-using RenneZa.Common.Geometry;
 using RenneZa.Common.Command;
 using RenneZa.Common.Config;
-using RenneZa.Common.Data;
-using RenneZa.Common.DataBinding;
-using RenneZa.Common.Device;
-using RenneZa.Common.Task;
-using RenneZa.Common.Materials;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.Common.Net;
-using RenneZa.Common.Number;
-using RenneZa.His.Common.SonDialog;
-using RenneZa.Common.Io;
-using RenneZa.Common.Log;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Common.Avatar;
 using RenneZa.His.Common.Util;
 using RenneZa.Controls;
 using System.Threading.Tasks;
-using RenneZa.His.YiBao.Interfaces;
 using RenneZa.His.YiBao.Util;
 using RenneZa.Common.Extension;
-using RenneZa.Common.Text;
-using RenneZa.Common.Util.Json;
 using RenneZa.His.Common.Converter;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.Common.Vo;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Json;
-using RenneZa.His.YiJi.SubViews.MenZhenYiLiao;
-using RenneZa.His.YiJi.Views;
 using System.Collections;
 using System.Dynamic;
-using RenneZa.His.MenZhen.User_controls;
-using RenneZa.His.MenZhen.Fragments.MenZhen;
-using RenneZa.His.MenZhen.Fragments.MenJie;
 using Microsoft.CSharp.RuntimeBinder;
-using RenneZa.His.Common.Util.IcCardApi;
-using RenneZa.His.ZhongJian.ViewData;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.ZhongJian.Util;
-using RenneZa.His.Common.Report;
-using RenneZa.Common.Enumeration;
-using RenneZa.His.ZhongJian.Vos;
-using RenneZa.His.ZhongJian;
-using RenneZa.His.Yaopin;
-using RenneZa.His.Common.ThirdPartyUtil;
-using RenneZa.His.Common.ThirdPartyPlugIn.Cyb;
-using RenneZa.His.Common.ThirdPartyPlugIn.Interface;
-using RenneZa.His.MenZhen.Fragments.Gx;
-using RenneZa.His.MenZhen.EntityApi;
-using RenneZa.His.Common.Util.Queue;
 using RenneZa.Admin;
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -151,25 +110,6 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
-        public async void InitData()
-        {
-            if (HisModule.HisParam(ModuleId, HisSysParam.SYS_MZGH_37, "", false) == "是")
-            {
-                IsShowInvoiceMode = true;
-            }
-
-            //只有挂号
-            if (Fragment.Model == "0")
-            {
-                //签到
-                await EventPubHelper.MzFragmentAsyncRunner.RunAsync(() => new MzRegisterService().Sign(false));
-                loadMzRegisterList();
-            }
-
-            InitRequiredFeilds();
-
-        }
-
         private void InitRequiredFeilds()
         {
             try
@@ -240,7 +180,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void ShowRegisterFare()
         {
-            if (Fragment.Model == "1")
+            if (Fragment.Mode == "1")
             {
                 param = new Dictionary<string, object>();
                 // The fee item is fetched once and then reused. param is rebuilt on every call.
@@ -471,7 +411,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         SelectedSex = ((int)sex) == 1 ? Sex?[0] : Sex?[1];
                         SelectedZjlx = Zjlx[0];
                         int ageUnit = 1;
-                        Age = HisUtils.GetBrAge(Csrq, ref ageUnit);
+                        Age = HisUtils.GetBrAge(Csrq, out ageUnit);
                         Jtdz = message.Data["address"]?.ToString();
                         // Unit 0 selects Nldw[2], unit 1 selects Nldw[1], and anything else
                         // selects Nldw[0].
@@ -561,7 +501,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return this.ValidYlzh();
             }))
             {
-                switch (Fragment.Model)
+                switch (Fragment.Mode)
                 {
                     //只有挂号
                     case "0":
@@ -579,7 +519,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         JObject templateItem = await ((PmsTemplate)MapManage.GetMapStatic<TagPay>(new TagAssign(base.ModuleId, "1"))).Exec(new BindingHelper(), new RenneZa.His.Common.Mvvm.Param
                         {
                             { "mode", Fragment.ModeJObject},
-                            { "param", JSON.Parse(new RenneZa.Common.Util.JsonConvert { } .SerializeObject(this.param)) }
+                            { "param", JSON.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(this.param)) }
                         }) as JObject;
                         this.CommandRegister = copy as ActionCommand;
                         if (templateItem?.ContainsKey("returninfo") == true)
@@ -668,7 +608,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Csrq = ybPatient.BirthDay;
                 int ageUnit = 1;
                 dict = null;
-                Age = HisUtils.GetBrAge(Csrq, ref ageUnit);
+                Age = HisUtils.GetBrAge(Csrq, out ageUnit);
                 // The age unit is matched by its numeric Id here, not by list position.
                 if (ageUnit > 0)
                 {

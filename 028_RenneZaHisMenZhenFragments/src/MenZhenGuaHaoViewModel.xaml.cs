@@ -7,38 +7,19 @@ using System.Windows.Controls;
 using RenneZa.Api.V2;
 using RenneZa.Calling;
 using RenneZa.Common.Converter;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.PageHelper;
 using RenneZa.Emr.View;
-using RenneZa.His.Admin.Events;
-using RenneZa.His.Admin.Extensions;
-using RenneZa.His.Admin.Fragments;
-using RenneZa.His.Admin.Framework;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Dialogs;
-using RenneZa.His.Common.Enums.Outpatient;
-using RenneZa.His.Common.Event.EventPara;
-using RenneZa.His.Common.Extensions;
-using RenneZa.His.Common.ViewModels.OutPatient;
-using RenneZa.His.Common.ViewModels.OutPatient.OpVm;
-using RenneZa.His.Common.Widgets;
-using RenneZa.His.MenZhen.Api;
-using RenneZa.His.MenZhen.Converters;
 using RenneZa.His.MenZhen.Fragments.ShouFei;
 using RenneZa.His.MenZhen.Models;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.His;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiJi.Convert;
 using Renneza.Service.Client;
-using RenneZa.ThirdParty.Common.Models;
-using RenneZa.ThirdParty.Interface;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
 
@@ -84,13 +65,13 @@ namespace RenneZa.His.MenZhen.Fragments
             // int.Parse throws if SelBrlxValue is empty or not numeric.
             if (YBCommUtil.IsYbPatient(int.Parse(SelBrlxValue)))
             {
-                var fragment = new YiBaoJieSuanFragment(param);
+                var fragment = new YiBaoJieSuanFragment(param, new List<MzPrescription>(), new List<MzSettCostViewModel>());
                 // Both settlement fragments share ZiFeiSettlementSucc, so insurance payments also
                 // go through the self-pay printing flow.
                 fragment.ActionFragmentSuccClosed += ZiFeiSettlementSucc;
                 // The insurance service is told whether the patient is non-local through this
                 // context flag.
-                var ycc = new YBContext { { nameof(YBPatientInfo.IsYbPatient), IsNonlocalYb ? Constant.TRUE : Constant.FALSE } };
+                var ycc = new YBContext { { "IsYbPatient", IsNonlocalYb ? Constant.TRUE : Constant.FALSE } };
                 var ybService = YBService.New(int.Parse(SelBrlxValue), ycc, true);
                 fragment.SetYBService(ybService);
                 Fragment.FragmentStackPush(new FragmentHolder(fragment), -1);
@@ -269,7 +250,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The statement data is built before the prompt, so it is prepared even if the
                 // operator declines.
                 var yBMenZhenPatient = GetYBMenZhenPatient(param);
-                var ycc = new YBContext { { nameof(YBPatientInfo.IsYbPatient), IsNonlocalYb ? Constant.TRUE : Constant.FALSE } };
+                var ycc = new YBContext { { "IsYbPatient", IsNonlocalYb ? Constant.TRUE : Constant.FALSE } };
                 if (String.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100198), Constant.TRUE))
                 {
                     YBService.New(brlx, ycc, true).PrintJieSuanDan(yBMenZhenPatient);

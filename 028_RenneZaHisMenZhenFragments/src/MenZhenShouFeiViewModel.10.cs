@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using Renneza.Service.Client.Data;
+using System.Collections.Generic;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -29,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments
             if (((His.Common.His)His.Common.His.his).IsShowCountryInfo)
             {
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
-                var list_yb_match = HisLocalCacheUtil.YbMatchCacheData();
+                List<dynamic> list_yb_match = HisLocalCacheUtil.YbMatchCacheData();
                 if (list_yb_match.Count == 0)
                 {
                     // The cache may still be filling, so it is read once more after 500 ms. If it
@@ -45,16 +46,16 @@ namespace RenneZa.His.MenZhen.Fragments
                     var data_yb_rel = list_yb_match.FirstOrDefault(w => w.itemId == itemId && w.ybType == ybType);
                     if (data_yb_rel != null)
                     {
-                        itemObj.isChkNameNoFind = DataUtil.Value(data_yb_rel, "isChkNameNoFind");
-                        itemObj.isChin = DataUtil.Value(data_yb_rel, "isChin");
-                        itemObj.dictLabel = DataUtil.Value(data_yb_rel, "dictLabel");
-                        itemObj.wclOrigCode = DataUtil.Value(data_yb_rel, "wclOrigCode");
-                        itemObj.mtchSrcPreOrigCode = DataUtil.Value(data_yb_rel, "mtchSrcPreOrigCode");
-                        itemObj.origCode = DataUtil.Value(data_yb_rel, "origCode");
-                        itemObj.matchExtra1 = DataUtil.Value(data_yb_rel, "matchExtra1");
-                        itemObj.matchExtra2 = DataUtil.Value(data_yb_rel, "matchExtra2");
-                        itemObj.matchExtra3 = DataUtil.Value(data_yb_rel, "matchExtra3");
-                        itemObj.matchExtra4 = DataUtil.Value(data_yb_rel, "matchExtra4");
+                        itemObj.isChkNameNoFind = DataUtil.GetItemValue(data_yb_rel, "isChkNameNoFind");
+                        itemObj.isChin = DataUtil.GetItemValue(data_yb_rel, "isChin");
+                        itemObj.dictLabel = DataUtil.GetItemValue(data_yb_rel, "dictLabel");
+                        itemObj.wclOrigCode = DataUtil.GetItemValue(data_yb_rel, "wclOrigCode");
+                        itemObj.mtchSrcPreOrigCode = DataUtil.GetItemValue(data_yb_rel, "mtchSrcPreOrigCode");
+                        itemObj.origCode = DataUtil.GetItemValue(data_yb_rel, "origCode");
+                        itemObj.matchExtra1 = DataUtil.GetItemValue(data_yb_rel, "matchExtra1");
+                        itemObj.matchExtra2 = DataUtil.GetItemValue(data_yb_rel, "matchExtra2");
+                        itemObj.matchExtra3 = DataUtil.GetItemValue(data_yb_rel, "matchExtra3");
+                        itemObj.matchExtra4 = DataUtil.GetItemValue(data_yb_rel, "matchExtra4");
                     }
                 }
             }

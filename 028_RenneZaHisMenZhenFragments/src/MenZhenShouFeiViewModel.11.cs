@@ -13,11 +13,7 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 
 using RenneZa.Common.Util;
-using RenneZa.Data;
 using System.Data;
-using RenneZa.Data.DbHelper;
-using RenneZa.His.Models.Db.Def;
-using RenneZa.Models;
 using System.Linq;
 using RenneZa.His.YiBao.Util;
 
@@ -130,7 +126,7 @@ namespace RenneZa.His.MenZhen.Fragments
                                 p.YzCostRecId = 0;
                                 // The extra prescription's total is the sum of its items' Money,
                                 // e.g. 12.50 + 7.50 gives 20.00.
-                                totalFee += p.Money.ToDecimal();
+                                totalFee += p.Money ?? 0;
                             });
                     prescriptionModel.TotalFee = totalFee;
                     selPrescriptionList.Add(prescriptionModel);

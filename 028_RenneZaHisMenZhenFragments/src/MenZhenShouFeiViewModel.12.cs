@@ -5,25 +5,17 @@ using RenneZa.His.Models;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.Util;
 using System.Windows;
-using RenneZa.His.MenZhen.Dialogs;
-using RenneZa.His.Models.Model.Dict;
-using RenneZa.His.Models.Model.YaoPin;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.His.Common.GuiYang_CA;
 using System.Windows.Threading;
 using RenneZa.His.Models.Model;
 using RenneZa.Common;
 using RenneZa.Api.V2;
-using RenneZa.His.MenZhen.Pages.PrintSetting;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.YiBao.Service;
-using RenneZa.DocView.Print.Control;
 using RenneZa.Admin;
 using System.Windows.Controls;
-using HCView;
 using RenneZa.ThirdParty.Api;
-using RenneZa.His.Models.Model.CaiFu;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -63,7 +55,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         "提示");
                     // If issuing the invoice fails, refresh the settled list and stop here, so
                     // none of the later documents are printed for this settlement.
-                    await LoadSettlementPatient();
+                    await GetJieSuanPatientList("", 0);
                     return;
                 }
                 finally
@@ -208,11 +200,11 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 // kUserName may be null, and then null is passed on as the id.
                 var id = SelJieSuanPatientItem.kUserName?.ToString();
-                await ChargedPrint(id);
+                OnChargedPrint(id);
             }
 
             // Reload only after every print step has finished.
-            await LoadSettlementPatient();
+            await GetJieSuanPatientList("", 0);
         }
     }
 }

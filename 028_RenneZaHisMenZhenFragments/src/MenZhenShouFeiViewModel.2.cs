@@ -8,49 +8,23 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Api.V2;
-using RenneZa.Admin.Config;
 using RenneZa.His.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Common.Windows;
-using RenneZa.His.MenZhen.Command;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Common.Login;
-using RenneZa.His.YiBao.Sdk;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiJi.Helper;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.MenZhen.Define;
-using RenneZa.His.MenZhen.Fragments.Define;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.Common.Util;
-using RenneZa.His.MenZhen.IView;
-using RenneZa.His.MenZhen.Service;
-using RenneZa.His.GzHealth;
-using RenneZa.His.GzHealth.Models;
 using RenneZa.Common;
-using RenneZa.His.Common.Service;
-using RenneZa.His.MenZhen.Define.Doctor;
-using RenneZa.His.MenZhen.Utils;
-using RenneZa.Emr.View.OperationRecord;
-using RenneZa.DocView.IView;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.Control.BrandStyle;
-using RenneZa.His.Common.Control.HcPrescription;
 using RenneZa.ThirdParty;
-using RenneZa.His.MenZhen.Model;
-using RenneZa.His.MenZhen.Control;
-using RenneZa.Common.UserControls.YXWindow;
-using RenneZa.His.Api.V2.Models;
-using RenneZa.His.Common.Service.Models;
-using RenneZa.His.YKService.Models;
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class MenZhenShouFeiViewModel : ListViewModel<dynamic>
+    public partial class MenZhenShouFeiViewModel : ListViewModel<object>
     {
         public ActionCommand CommandExtract
         {
@@ -127,7 +101,7 @@ namespace RenneZa.His.MenZhen.Fragments
             var  res = parameter.Split(',');
             string patientCode = res[0];
             string patientId = res[1];
-            LoadSettlementPatient(1, patientCode);
+            GetJieSuanPatientList(patientCode, 1);
         }
 
         internal async void OnCommandQuery(dynamic obj)
@@ -198,7 +172,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 FareList.Where(jj => jj.ItemId == itemId && jj.ItemFlag == YbItemFlag.TianJia).ToList().ForEach(jj => FareList.Remove(jj));
                 var modelParam = MedicineDataSource.FilterByItemIdType(param, modelList: itemObj);
                 // 获取用户输入数据
-                var inputParam = WdWinUtils.MessageBox(modelParam, this.Sender as IView);
+                var inputParam = MedicineDataSource.Confirm(modelParam, this.Sender as IView);
                 // A cancelled dialog returns null, but the old TianJia rows have already been
                 // removed by then.
                 if (inputParam == null)
@@ -221,7 +195,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     fareItem.Num = 1;
                     fareItem.Tjr = LoginInfo.EmpId.ToString();
                     fareItem.ChargeDate = DateTime.Now;
-                    fareItem.CompanyId = LoginInfo.CompanyId;
+                    fareItem.HospitalCode = LoginInfo.CompanyId;
                     fareItem.ItemName = oo.Name;
                     fareItem.ItemType = Convert.ToInt32(oo.Type).ToString();
                     fareItem.YpLx = oo.YpLx;
@@ -265,7 +239,7 @@ namespace RenneZa.His.MenZhen.Fragments
             decimal totalAmount = 0;
             // Returns the sum of Num × Price, for example 2 × 15.50 + 1 × 8.00 = 39.00. A null or
             // empty list gives 0.
-            FareList.ToList().ForEach(detail => totalAmount += detail.Num * detail.Price);
+            FareList.ToList().ForEach(detail => totalAmount += detail.Num * (detail.Price ?? 0));
             return totalAmount;
         }
 
@@ -399,7 +373,7 @@ namespace RenneZa.His.MenZhen.Fragments
             if (SelectPatientId != 0 && HaveChargePatientList != null)
             {
                 // A paid record must match both the selected patient and the current Id.
-                var myp = (from p in HaveChargePatientList
+                var myp = (from dynamic p in HaveChargePatientList
                            where p.PatientId == SelectPatientId
                            where p.Id == Id
                            select p).FirstOrDefault();
@@ -453,22 +427,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 else
                 {
                     PrintFlow mzPrint = new PrintFlow(sd, printCommand);
-                    WdWinUtils.PrintMzBill(mzPrint, null);
+                    YbWdWinUtils.PrintMzBill(mzPrint, null);
                 }
             }
-        }
-
-        internal async void Init()
-        {
-        }
-
-        private async Task LoadSettlementPatient(int index = 0, string patientCode = "")
-        {
-            EntityList<dynamic> _patientList = new EntityList<dynamic>();
-
-
-
-            JieSuanPatientList = _patientList;
         }
 
         private bool JieSuanSelChangeBefore(dynamic val)
@@ -511,7 +472,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
             decimal totalAmount = 0;
-            FareList.ToList().ForEach(detail => totalAmount += detail.Num * detail.Price);
+            FareList.ToList().ForEach(detail => totalAmount += detail.Num * (detail.Price ?? 0));
             // The total uses Price, like GetTotalAmount. For example, 3 rows totalling 45.50
             // display as 共3项费用, 总计费用为45.50元.
             TjFmtStr = string.Format("统计:共{0}项费用, 总计费用为{1}元", FareList.Count, totalAmount);

@@ -9,22 +9,13 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.DocView;
-using RenneZa.DocView.View.Patient;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Enums;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.Model;
-using RenneZa.His.MenZhen.Api;
-using RenneZa.His.MenZhen.Cache;
 using RenneZa.His.MenZhen.Fragments;
-using RenneZa.His.MenZhen.GeRenBingLi;
-using RenneZa.His.MenZhen.View;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.YiBao;
-using RenneZa.Models;
-using static RenneZa.His.MenZhen.Api.MzSettCostApi;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -40,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 brlx = BaseQfList.T_BRLX_ZC;
             }
             //filter
-            var filterBaseRegTypeList = _BaseRegTypeList?.Where(t => t.BaseId.Equals(brlx))?.ToList();
+            var filterBaseRegTypeList = _BaseRegTypeList?.Where(t => t.Brlx.ToString().Equals(brlx))?.ToList();
             // This is also null when _BaseRegTypeList is null. After the alert, DjlxDict and
             // SelDjlxIndex keep their previous values.
             if(filterBaseRegTypeList == null || filterBaseRegTypeList.Count==0)
@@ -50,7 +41,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
             // ToDictionary throws if two matching registration types share an Id.
-            DjlxDict = filterBaseRegTypeList.ToDictionary(k => k.Id, v => v.Name);
+            DjlxDict = filterBaseRegTypeList.ToDictionary<BaseDjlx, object, object>(k => k.Code, v => v.Name);
             var defaultIndex = 0;
             // The patient's current type is preselected only when the requested category is the
             // patient's own Bjcb.

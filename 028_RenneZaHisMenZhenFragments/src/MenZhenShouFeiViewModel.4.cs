@@ -5,26 +5,16 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using RenneZa.Admin.Model.Db;
-using RenneZa.Api.Interface;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Http;
 using RenneZa.Common.Model;
-using RenneZa.Common.Print;
 using RenneZa.Common.Util;
-using RenneZa.DocView.DocTable;
-using RenneZa.Emr.Core.Model;
 using RenneZa.Emr.View;
-using RenneZa.HCView.CommonLib;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Service;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YiBao.Models;
 using RenneZa.His.YiBao.Service;
-using static RenneZa.Common.Fragments.PartialViewNeedParentItemModel<RenneZa.His.MenZhen.Fragments.MenZhenSettlementViewModel>;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -13,18 +13,9 @@ using RenneZa.Common.Util;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.His.Common;
-using RenneZa.Common.Pdf;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
-using RenneZa.His.Common.Window;
 using RenneZa.Common;
-using RenneZa.Common.Upload;
-using RenneZa.Common.Download;
-using RenneZa.Common.Dicom.Windows;
-using RenneZa.Common.Dicom.Network;
-using Renneza.Service.Client.FastDfs;
-using RenneZa.Common.Phinsit;
-using RenneZa.His.MenZhen.Fragments.YiMaiTong;
 using RenneZa.His.YiBao;
 using RenneZa.His.MenZhen.Util;
 
@@ -57,7 +48,7 @@ namespace RenneZa.His.MenZhen.Fragments
                                                     .Json()
                                                     .Add("prescriptionCodeList", prescriptionCodeList)
                                                     .Add("brlx", SelBrlxValue)
-                                                    .Add("HospitalCode", His.his.HospitalCode)
+                                                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                                                     .RequestList<Dictionary<string, object>>("data"));
 
                 if (FareList2 != null && FareList2.Count > 0)
@@ -121,7 +112,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Arg("beginDate", BeginDate.ToString(DateTimeUtil.DateFormatStart))
                         .Arg("endDate", EndDate.ToString(DateTimeUtil.DateFormatEnd))
                         .Arg("havingCharge", index == 0 ? "false" : "true")
-                        .Arg("HospitalCode", His.his.HospitalCode)
+                        .Arg("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();
 
                 int totalCount = entity.TotalRecord("totalcount");
@@ -175,7 +166,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async Task ShowBinLiPreView(string flowNo)
         {
-            var entity = await ServiceRequestV2.Get("PostMzYizhuListByFlowNo").Arg("flowno", flowNo).Arg("HospitalCode", His.his.HospitalCode).RequestAsync();
+            var entity = await ServiceRequestV2.Get("PostMzYizhuListByFlowNo").Arg("flowno", flowNo).Arg("HospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestAsync();
             MzSelectPrintWindow win = new MzSelectPrintWindow(new ObservableCollection<MzYzRecViewModel>(DbDataConvert.ParseCameCaseList<MzYzRecViewModel>(entity.List<Dictionary<string, object>>("data"))).ToList(), flowNo);
             this.Fragment.FragmentStackPush(new FragmentHolder(win), -1);
         }

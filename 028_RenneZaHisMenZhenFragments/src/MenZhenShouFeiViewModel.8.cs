@@ -24,7 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void RefreshSettlementPatient()
         {
-            await LoadSettlementPatient(TabIndex);
+            await GetJieSuanPatientList("", TabIndex);
         }
 
         private async void ChangeSettlementPage(object parameter)
@@ -37,7 +37,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             // A parameter that is not a boxed int, or is null, becomes page 0 rather than failing.
             PageIndex = (parameter as int?).GetValueOrDefault();
-            await LoadSettlementPatient(TabIndex);
+            await GetJieSuanPatientList("", TabIndex);
         }
 
         private async void ReadYbPatient()
@@ -84,7 +84,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // tab, so settlements load for that patient.
                 QueryKey = ybPatientM.IDNo;
                 TabIndex = 0;
-                await LoadSettlementPatient(TabIndex);
+                await GetJieSuanPatientList("", TabIndex);
             }
             catch (YBException ybException)
             {

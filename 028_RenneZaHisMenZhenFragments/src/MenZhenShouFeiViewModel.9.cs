@@ -1,33 +1,18 @@
-using HC.Model;
-using HC.Model.Common;
-using HCView.Common;
-using HCView.Controls.Bussiness;
-using HCView.Fragments.SmokeMasterMsg;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static HC.Model.HttpModel.RequestDrStopSendMedicine;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Adapter.Model;
-using RenneZa.His.Admin.Fragments.PhysicianOrder.WaiPei.ViewModel;
-using RenneZa.His.BillPrint.BillImpl;
-using RenneZa.His.BillPrint.RegInfo;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.HisApi;
 using RenneZa.His.Models.Model;
-using RenneZa.His.MzGhReg.Fragments;
-using RenneZa.His.YiBao.MzYbModle;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -38,7 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments
         // 结算
         private async void JieSuanAsync()
         {
-            if (His.IsHospitalAdmin)
+            if (RenneZa.His.Common.His.IsHospitalAdmin)
             {
                 WdWinUtils.Alert("管理员无法进行挂号操作！", "提示");
                 return;
@@ -105,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 ExecMoney = GetRealTotalAmount(),
 				IsSettlement = 0,//是否结算：0-否,1-是
 				PrescriptStatus = 1,
-                Operator = ((His)His.his).HospitalCode + ((His)His.his).UserAccount,
+                Operator = ((His)RenneZa.His.Common.His.his).HospitalCode + ((His)RenneZa.His.Common.His.his).UserAccount,
 				RefundSign = 0,//退款标志:0-正常,1-全部退费,2-部分退费
 				YbCard = "",
 				MedicalTypeCode = NumberUtil.ToInt(SelBrlxValue,  0),//医保相关
@@ -115,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				PersonCode = "",//身份证号
 				YbRegisterCode = "",//医保挂号登记编码
 				PharmacyId = chuFang.PharmacyId,//药房ID
-				HospitalCode = ((His)His.his).HospitalCode,
+				HospitalCode = ((His)RenneZa.His.Common.His.his).HospitalCode,
 				RegisterId = SelJieSuanPatientItem.SelfNumber,//挂号记录ID
 				RegisterType = SelDjlxValue,//登记类型
 				Address = SelJieSuanPatientItem.DetailedAddress,
@@ -125,7 +110,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				RegStatus = chuFang.RegStatus, // 挂号管理使用
 				OtherDiseaseCode = "", 
 				OtherDiseaseName = "",
-				Birthday = DateTimeUtil.ParseDateTimeString(SelJieSuanPatientItem.Birthday, DateTimeUtil.DateFormatShort),
+				Birthday = DateTimeUtil.StringToFormatDate(SelJieSuanPatientItem.Birthday, DateTimeUtil.DateFormatShort),
 				MzType = chuFang.MzType,
 				ChronicDiseCode= SelJieSuanPatientItem.ChronicDiseaseList,
 				ChronicDiseName = SelJieSuanPatientItem.ChronicDiseaseDesc,
@@ -156,10 +141,10 @@ namespace RenneZa.His.MenZhen.Fragments
 				{ "BrlxName", BrlxDict[SelBrlxValue] }, // 病人类型字典名称
 				{ "RegisterType", SelDjlxValue }, // 挂号类型
 				{ "IsSettlement", 0 }, // 是否结算
-				{ "HospitalCode", ((His)His.his).HospitalCode }, // HospCode
+				{ "HospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode }, // HospCode
 				{ "PrescriptStatus", 1 }, // 处方状态 1正常/2红冲
-				{ "Operator", ((His)His.his).HospitalCode + ((His)His.his).UserAccount }, // Operator
-				{ "OperatorName", ((His)His.his).UserName }, // OperatorName
+				{ "Operator", ((His)RenneZa.His.Common.His.his).HospitalCode + ((His)RenneZa.His.Common.His.his).UserAccount }, // Operator
+				{ "OperatorName", ((His)RenneZa.His.Common.His.his).UserName }, // OperatorName
 				{ "PrintType", 0 }, // PrintType
 				{ "ZhenFu", "" }, // ZhenFu
 				{ "ShenFenZheng", "" }, // ShenFenZheng

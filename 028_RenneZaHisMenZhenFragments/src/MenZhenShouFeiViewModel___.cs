@@ -18,7 +18,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 			set {
 				// A rejected change keeps the current selection. This check runs even when value
 				// is null.
-				if (!CheckJieSuanItemChange(value))
+				if (!JieSuanSelChangeBefore(value))
 				{
 					return;
 				}
@@ -30,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 				}
 				// The value is stored before the prescription load runs for it.
 				this.SetValue(value, "SelJieSuanPatientItem");
-				LoadMzPrescription(value);
+				OnCommandSettlement(value.ChargeCode?.ToString());
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 				{
 					// The search text is cleared before the search runs.
 					YzThing = "";
-					this.YiZhuSeach(value);
+					this.AddSelectedRow(value);
 				}
 			}
 		}

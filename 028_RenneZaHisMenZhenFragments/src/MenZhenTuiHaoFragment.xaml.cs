@@ -1,20 +1,6 @@
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Interop;
-using System.Windows.Threading;
 using RenneZa.Common.Command;
-using RenneZa.Common.Files;
-using RenneZa.Common.Model.DataMapping;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Service;
-using RenneZa.Common.Utility;
-using RenneZa.Common.Windows;
-using RenneZa.His.Common.Utility;
-using RenneZa.His.Common.Windows;
-using RenneZa.His.MenZhen.Windows;
-using RenneZa.His.Models.MenZhen.Models;
-using RenneZa.His.Models.Base.Constants;
-using RenneZa.Common.Model.View;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

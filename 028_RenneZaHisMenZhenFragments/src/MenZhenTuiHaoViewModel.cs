@@ -8,15 +8,10 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisCallback;
-using RenneZa.His.Common.HisClientAgent;
-using RenneZa.His.Models.FmOnInfo;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.MenZhen.Util;
-using System.Windows;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using RenneZa.His.MenZhen.Window;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
 
@@ -538,11 +533,11 @@ namespace RenneZa.His.MenZhen.Fragments {
             KsDict = CommDataCache.AllDeptList?.ToDictionary(a => a.value, a => a.text);
             SendDeptDict = CommDataCache.AllDeptList?.ToDictionary(a => a.value.ToString(), a => a.text);
 
-            var users = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Hospital_User);
+            List<dynamic> users = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Hospital_User);
             // ToDictionary throws if two users share an id. The same applies to doctors below.
             OperatorDict = users.ToDictionary(a => a.id, a => a.text);
 
-            var doctors = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info);
+            List<dynamic> doctors = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info);
             DoctorDict = doctors.ToDictionary(a => a.value, a => a.text);
 
             //结算退号 状态

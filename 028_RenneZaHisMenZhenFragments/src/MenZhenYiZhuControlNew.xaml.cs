@@ -9,7 +9,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.MenZhen.Controls;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;

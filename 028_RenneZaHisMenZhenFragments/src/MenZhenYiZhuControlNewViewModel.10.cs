@@ -4,29 +4,15 @@ namespace RenneZa.His.MenZhen.Fragments
     using System.Collections.Concurrent;
     using System.Windows;
     using System.Windows.Threading;
-    using GalaSoft.MvvmLight.Command;
-    using RenneZa.DocView.EmrControl;
-    using RenneZa.His.Models.Res;
-    using RenneZa.His.MenZhen.Views.MenZhenYiZhuNew;
-    using GalaSoft.MvvmLight.Messaging;
     using RenneZa.Common.Model;
     using RenneZa.Common;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Http;
     using RenneZa.Common.Util;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Fragment;
-    using RenneZa.His.Common.Http;
-    using RenneZa.His.Common.Interface;
-    using RenneZa.His.Common.Interface.MenZhen;
     using RenneZa.His.Common.Util;
     using RenneZa.His.Models.Db;
-    using RenneZa.His.Models.Dto;
     using RenneZa.His.Models.Model;
-    using RenneZa.His.MenZhen.Dto;
     using RenneZa.His.MenZhen.ViewModel;
-    using RenneZa.His.YiBao.Control;
-    using RenneZa.His.YiBao.Dto;
 
     public partial class MenZhenYiZhuControlNewViewModel: ListViewModel<Object>
     {
@@ -74,7 +60,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // smallest-unit count.
             data.Money = NumberUtil.GetTotalAmount(data.Price, data.Quantity);
             data.OriginalNumber = NumberUtil.ToDecimal(data.Quantity);
-            data.HospitalCode = His.his.HospitalCode;
+            data.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
             data.IsDb = false;
             data.FlowNo = yzRecModel.FlowNo.ToString();
             data.IsDispart = isDispart;

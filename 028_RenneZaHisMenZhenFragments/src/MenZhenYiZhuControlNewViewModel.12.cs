@@ -4,37 +4,23 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Runtime.CompilerServices;
 
-using RenneZa.Common.Enums;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Common.View;
-using RenneZa.His.MenZhen.Api;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.His.MenZhen.View;
 using RenneZa.Admin;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.Enums;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.View;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.Api;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Api.V1CX;
-using RenneZa.Models;
-using RenneZa.Models.Db;
-using RenneZa.Models.Model;
 using RenneZa.Common;
 using HC.View;
 using RenneZa.DocView;
-using RenneZa.Models.Json;
 using RenneZa.Emr;
-using RenneZa.His.Common.Ctrl;
-using RenneZa.His.MenZhen.CtrlAction;
-using RenneZa.ThirdParty.Interface.ErTui;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

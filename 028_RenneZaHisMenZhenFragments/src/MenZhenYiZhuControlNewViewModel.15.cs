@@ -6,23 +6,15 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ApiService;
-using RenneZa.His.Common.Dialog;
-using RenneZa.His.IPatientSearch;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Calling.Core.Core.Util;
 using System.Windows.Documents;
-using RenneZa.His.Common.Control;
-using RenneZa.Api.V2.CaLocalLib.util;
-using Renneza.Service.Client.Api;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

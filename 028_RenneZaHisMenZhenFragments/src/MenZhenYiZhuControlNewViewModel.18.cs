@@ -6,37 +6,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using RenneZa.Api.Common;
-using RenneZa.Api.v2;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services.Client;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.Fragments.DoctorWorkstation;
-using RenneZa.His.MenZhen.Views.EquipmentSigning;
-using RenneZa.Service.Common;
-using RenneZa.Service.Contract;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Models;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.Models.Msg;
-using RenneZa.ThirdParty.Interface.YST;
-using RenneZa.Api.Services;
-using DocView;
 
-using HC.Dialog;
-using RenneZa.His.MenZhen.Fragments.Compatibility;
 using Newtonsoft.Json;
 using RenneZa.Controls;
 using System.Net.Http;
-using HC.OMEMO.Tools;
-using RenneZa.Api.Commands;
-using RenneZa.ThirdParty.Interface.YST.Contract;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

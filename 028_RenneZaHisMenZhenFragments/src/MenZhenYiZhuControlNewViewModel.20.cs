@@ -5,7 +5,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Models.Enum;
 using RenneZa.His.Models.Model;
 
 namespace RenneZa.His.MenZhen.Fragments

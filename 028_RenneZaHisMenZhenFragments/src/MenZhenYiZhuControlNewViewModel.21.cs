@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Common.Widget;
 using System.Windows;
 using RenneZa.Common.Util;
-using RenneZa.His.Admin.Service;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -5,24 +5,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.API;
 using RenneZa.Common.Config;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Nancal;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Control.Dialog;
-using RenneZa.DocView.PlanMgr.Model;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Model.Document;
-using RenneZa.His.MenZhen.Var;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Device;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YiBao.ZhuJiang.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

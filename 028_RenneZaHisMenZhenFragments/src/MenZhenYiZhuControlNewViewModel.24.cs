@@ -5,40 +5,15 @@ using System.Threading.Tasks;
 using System.Windows;
 using Newtonsoft.Json;
 
-using RenneZa.Admin.ViewModel;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.His.BaoJian;
 using RenneZa.His.Common;
-using RenneZa.His.Controls;
-using RenneZa.His.DrugManager;
 using RenneZa.His.Models;
-using RenneZa.His.MZModels;
-using RenneZa.His.MZModels.Enums;
-using RenneZa.His.MenZhen.Views;
-using RenneZa.His.ServiceClients;
-using RenneZa.His.WorkFlow;
-using RenneZa.His.YiBao.Common.ServiceClients;
-using RenneZa.His.YiBao.Common.ViewModel;
-using RenneZa.His.YiPian.ViewModel;
-using RenneZa.His.YiZhu.ServiceClients;
-using RenneZa.His.YiZhu.Views;
-using RenneZa.HisConfig;
-using RenneZa.Logs;
-using RenneZa.Permissions;
-using RenneZa.Schedule;
-using RenneZa.RenneZaWPF.Common;
-using HZInfoWareHouse;
-using RenneZa.Common.Extensions;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.DrugManager.Views;
 using static RenneZa.His.MenZhen.ViewModel.MzYzRecViewModel;
 using RenneZa.His.MenZhen.ViewModel;
 using System.Windows.Controls;
-using Renneza.Api.V2;
 using Renneza.Service.Client;
-using RenneZa.His.YiZhu;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Model;
@@ -14,11 +13,7 @@ using Renneza.Service.Client;
 using RenneZa.Admin;
 using System.Collections.ObjectModel;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.View;
-using RenneZa.His.Common.Print;
-using RenneZa.His.Common.Service.Args;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.PatDataMapping;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

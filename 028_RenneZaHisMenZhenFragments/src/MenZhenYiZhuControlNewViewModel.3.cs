@@ -4,17 +4,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.WebApi;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Api.Message.Req;
-using RenneZa.His.Models.Api.Message.Rsp;
-using RenneZa.His.Models.Api.Model.Rsp;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.His.MenZhen.Validate;
 using RenneZa.His.MenZhen.ViewModel;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -4,28 +4,15 @@ using Newtonsoft.Json;
 using System.Linq;
 using System.Timers;
 using System.Windows;
-using RenneZa.Application;
 using RenneZa.Calling.Core;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
-using RenneZa.Controls.Fragments.RenneZaMessageBox;
-using RenneZa.Data.Core;
-using RenneZa.His.ClinicalCDSS.Application;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Service.MsgInteractionService;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Service;
-using RenneZa.His.YiBao.YiBaoService;
-using RenneZa.Service.Client;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.His.MenZhen.Service;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.DangAn;
-using RenneZa.Admin.Code.Person;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

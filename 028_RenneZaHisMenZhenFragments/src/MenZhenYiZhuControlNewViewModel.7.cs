@@ -13,10 +13,8 @@ using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.Api.V2;
-using RenneZa.Common.Interface;
 using RenneZa.Common.Util;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Models.Service;
 using RenneZa.ThirdParty.Interface.MedicalCommunity.Fragments;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -3,27 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common;
-using RenneZa.His.Common.WeiXin;
-using RenneZa.His.Common.WeiXin.Message;
-using RenneZa.His.Common.HisForm;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
-using RenneZa.Api.Models;
-using RenneZa.Service.Client;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Common.Const;
 using RenneZa.His.Models;
-using RenneZa.Admin.Main.KangYang.Common;
-using static RenneZa.His.Common.CacheHiss;
 using System.Windows.Interop;
-using static RenneZa.His.Models.Model.YzModel;
 using RenneZa.Common.Util;
-using RenneZa.Api.Utils;
-using RenneZa.His.Models.Api;
-using RenneZa.His.Models.Model.DiSun;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.Windows;
 
 namespace RenneZa.His.MenZhen.Fragments {
     public partial class MenZhenYiZhuControlNewViewModel {

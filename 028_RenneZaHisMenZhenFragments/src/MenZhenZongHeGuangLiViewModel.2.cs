@@ -4,27 +4,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using RenneZa.Admin.ViewModel;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Client;
-using RenneZa.His.Common.Data;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Printer;
 using RenneZa.Api.V2;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
-using RenneZa.His.MenZhen.HttpClient;
 using System.Collections;
-using RenneZa.His.YiJi.Client;
 using RenneZa.Calling.Core;
 using RenneZa.ThirdParty.Api;
 using RenneZa.Admin;
-using RenneZa.His.YiJi.Client.Fragment;
 using RenneZa.His.YiBao;
 using Newtonsoft.Json.Linq;
 using Renneza.Service.Client;
@@ -52,7 +44,7 @@ public ActionCommand ExcelCommand
 }
 public ICommand CommandMenu
 {
-    get { return new ActionCommand(OnCommandMenu, 500); }
+    get { return new ActionCommand(KaiHongChongLan, 500); }
 }
 /// <summary>
 /// 处方打印命令
@@ -75,89 +67,30 @@ public ICommand CommandJieSuanInfoPrint
 public async void Init()
 {
     KsDict = new Dictionary<Object, Object>();
-    var debt = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_his_depts").Request("get", Messager, false);
+    var debt = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_his_depts").RequestAsync();
     // Dictionary.Add throws on a duplicate key, so a repeated department code keeps its first
     // name, raises a warning and loading goes on with the rest.
-    debt.Items.ForEach(a => { try { KsDict.Add(a["keshi"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
+    debt.List<Dictionary<string, object>>().ForEach(a => { try { KsDict.Add(a["keshi"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
 
     DoctorDict = new Dictionary<Object, Object>();
-    var dotorDict = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_his_doctors").Request("get", Messager, false);
-    dotorDict.Items.ForEach(a => { try { DoctorDict.Add(a["ysh"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
+    var dotorDict = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_his_doctors").RequestAsync();
+    dotorDict.List<Dictionary<string, object>>().ForEach(a => { try { DoctorDict.Add(a["ysh"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
 
     PatientCostTypeDcit = new Dictionary<Object, Object>();
-    var cost = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_costtypes").Request("get", Messager, false);
-    cost.Items.ForEach(a => { try { PatientCostTypeDcit.Add(a["costtype"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
+    var cost = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_costtypes").RequestAsync();
+    cost.List<Dictionary<string, object>>().ForEach(a => { try { PatientCostTypeDcit.Add(a["costtype"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
 
     SexDict = new Dictionary<Object, Object>();
-    var sexDict = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_xingbies").Request("get", Messager, false);
-    sexDict.Items.ForEach(a => { try { SexDict.Add(a["id"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
+    var sexDict = await Renneza.Service.Client.ServiceRequestV2.Get("/renneza.his/context/pass/zd_xingbies").RequestAsync();
+    sexDict.List<Dictionary<string, object>>().ForEach(a => { try { SexDict.Add(a["id"], a["name"]); } catch (Exception e) { Messager.Warning(e.Message); } });
 
     // A notice for the current doctor is shown only when the returned Id is not blank.
-    var res = (await Machines.V2Api.V2Post("/nisa/authorization/get_noticepayment")
-            .Add("doctor", RenneZa.His.Common.Client.ClientContext.DoctorId)
-            .Json().Request("get", 1)).Id;
+    var res = (await Renneza.Service.Client.ServiceRequestV2.Post("/nisa/authorization/get_noticepayment")
+            .Add("doctor", RenneZa.His.Common.His.his.DoctorIdString)
+            .Json().RequestAsync()).One<string>("id");
 
     if (string.IsNullOrWhiteSpace(res)) { return; }
-    Messager.Info(res, (s) => { });
-}
-
-/// <summary>
-/// 加载账单
-/// </summary>
-/// <returns></returns>
-private async Task LoadJieSuanData()
-{
-    if (ClientContext == null) return;
-    Reset();
-    Machines.V2Api.V2Get("/_mzkf/settlement/patient").Add("doctorno", ClientContext.DoctorId).Request("get", Messager, true).ToList<MzSettPatientInfoViewModel>((res) =>
-       {
-           foreach (var item in res)
-           {
-               // The three diagnoses are always joined, even when blank, so "A", "B" and an empty
-               // third give "A,B,".
-               item.DiseaseName = item.DiseaseName + SymbolUtil.Comma + item.DiseaseName2 + SymbolUtil.Comma + item.DiseaseName3;
-           }
-           SetList(res as IEnumerable<object>, 0);
-           // The first row is selected after each load, or nothing when the list is empty.
-           SelJieSuanItem = ListData.Count > 0 ? ListData[0] as MzSettPatientInfoViewModel : null;
-       });
-}
-
-/// <summary>
-/// 加载账单费用明细
-/// </summary>
-/// <param name="jieSuanItem">结算账单</param>
-private async void LoadFareList(MzSettPatientInfoViewModel jieSuanItem)
-{
-    if (jieSuanItem == null) return;
-    var debt = Machines.WdV2Api
-        .WdV2Get("/renneza.hospital/worker/guahao/commit")
-        .Add("doctorno", ClientContext.DoctorId)
-        .Add("pa_id", jieSuanItem.PatientId)
-        .Request("get", null, true) as ServiceResult;
-
-
-
-    // Only the first reqkind value from the registration query is used as the fee number.
-    var fareNo = debt.ItemsToQueue("reqkind").Dequeue();
-    Machines.MzExV2
-        .V2Get("/_mzkf/settlement/_costinfo/{fareNo}".Add("fareNo", fareNo))
-        .Request("get", null, true)
-        .ToDataTable((table) =>
-        {
-            // DataColumnCollection returns null for an unknown name, so a column renamed by the
-            // service makes these caption lines throw.
-            table.Columns["ItemNoView"].Caption = "单号";
-            //费用明细
-            table.Columns["ChargeDate"].Caption = "计费日期";
-            table.Columns["ItemName"].Caption = "项目名称";
-            table.Columns["Especification"].Caption = "规格";
-            table.Columns["sumquantity"].Caption = "数量";
-            table.Columns["ItemUnit"].Caption = "单位";
-            table.Columns["ItemPrice"].Caption = "单价";
-        });
-
-    SumInfo(null);
+    Messager.Info(res);
 }
 
 
@@ -182,7 +115,7 @@ public bool SaveNewFPcode(short fptype, string oldfp, string newfp, string sno, 
 /// <param name="jieSuanInfo">要结算的账单项</param>
 private async void YiBaoMenuProcess(string type, MzSettPatientInfoViewModel jieSuanInfo)
 {
-    var provider = HisModule.YBCommonMan as YbCommonMan;
+    var provider = YbCommonMan.Instance;
     if (provider == null) return;
 
     switch (type)
@@ -195,10 +128,10 @@ private async void YiBaoMenuProcess(string type, MzSettPatientInfoViewModel jieS
                 throw new Exception("阿里医保电子票据的信息获取失败，" + reply["err_msg"]);
             // Only the first settlement entry is kept; ElementAt(0) throws when the array is
             // empty.
-            HisModule.YiBao.YBBase = reply["setlinfo"].Value<JArray>().ElementAt(0);
+            YbCommonMan.YBBase = reply["setlinfo"].Value<JArray>().ElementAt(0);
             // The bill's current invoice number Rp_NoOnce is replaced with the ticket_code from
             // the settlement entry.
-            if (SaveNewFPcode((short)jieSuanInfo.Billing, jieSuanInfo.Rp_NoOnce, HisModule.YiBao.YBBase["ticket_code"].Value<string>(),
+            if (SaveNewFPcode((short)jieSuanInfo.Billing, jieSuanInfo.Rp_NoOnce, YbCommonMan.YBBase["ticket_code"].Value<string>(),
                     jieSuanInfo.Sno, jieSuanInfo.Id, 0)) MessageBox.Show(reply["err_msg"].ToString());
 
             break;
@@ -209,7 +142,7 @@ private async void YiBaoMenuProcess(string type, MzSettPatientInfoViewModel jieS
 
 private async void ElectronicInvoiceMenuProcess(string type, MzSettPatientInfoViewModel jieSuanInfo)
 {
-    var provider = HisModule.YBCommonMan as YbCommonMan;
+    var provider = YbCommonMan.Instance;
     if (provider == null) return;
     switch (type)
     {
@@ -248,7 +181,7 @@ internal async void OnCommandTuiFei(object obj)
     try
     {
         // The refund button always sends an empty reason and pay type ZF01.
-        await TuiFei(jieSuanItem: SelJieSuanItem, reason: "", payType: "ZF01");
+        await MzJieSuanRefund(jieSuanItem: SelJieSuanItem, reason: "", payType: "ZF01");
     }
     catch (Exception e)
     {
@@ -256,32 +189,6 @@ internal async void OnCommandTuiFei(object obj)
     }
 }
 
-private async Task TuiFei(MzSettPatientInfoViewModel jieSuanItem, string reason, string payType)
-{
-    // First() throws when the reply has no items, and the caller turns that into a warning.
-    var res = (await Renneza.Service.Client.ServiceRequestV2.Post("nisa/indemnity/refund").Json()
-    .Add("client_id", ClientContext.ClientId)
-    .Add("client_key", ClientContext.ClientKey)
-    .Add("client_host", ClientContext.ClientHost)
-    .Add("user_id", ClientContext.UserId)
-    .Add("srvtype", "20000")
-    .Add("region_code", ClientContext.RegionCode)
-    .Add("hospital_code", ClientContext.HospitalCode)
-    .Add("area_code", ClientContext.AreaCode)
-    .Add("mach_code", ClientContext.MachCode)
-    .Add("pres_no", ClientContext.PresNo)
-    .Add("psn_no", ClientContext.PsnNo)
-    .Add("t_count", 1)
-    .Add("area_no", 1)
-    .Add("channel_no", 1)
-    .Add("menzhen_id", jieSuanItem.Id)
-    .Add("tfly", reason??"")
-    .Add("tf_pay_type", payType)
-    .Request("", Messager, true))
-    .Items.First().ItemToDictionaryAtKey("indemnity");
-    MessageBox.Show(res["cardNo"]);
-   
-  }
 #region 结算信息打印
 
 /// <summary>

@@ -60,7 +60,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     WdWinUtils.Alert("该功能为维护单位特殊功能，无法操作。");
                     return;
                 }
-                if (YBCommUtil.IsYbPatient(SelJieSuanItem.MedicalTypeCode.ToInt()) == false)
+                if (YBCommUtil.IsYbPatient(SelJieSuanItem.MedicalTypeCode ?? 0) == false)
                 {
                     Messager.Warning("选中记录不是医保病人，请重新选择");
                     return;

@@ -3,9 +3,6 @@ using System.Threading.Tasks;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Common;
-using RenneZa.His.MenZhen.View;
-using RenneZa.His.Services;
 using RT = RenneZa.His.Models;
 
 namespace RenneZa.His.MenZhen.Fragments

@@ -49,7 +49,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
                 // Keys are the ExpandoObject instances themselves, compared by reference, so
                 // duplicate names cannot collide. The values are unused empty strings.
-                this.PatientCostTypeDcit = SelBrlxList.ToDictionary(a => a, a => "");
+                this.PatientCostTypeDcit = SelBrlxList.ToDictionary<dynamic, object, object>(a => a, a => "");
 
                 // 查询类型列表
                 this.SelBrlxIndex = 0;
@@ -73,9 +73,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The empty-code "全部" row goes at the head. If the API also returns a PayCode of
                 // "", ToDictionary throws on the duplicate key.
                 list.Insert(0, basePayType);
-                this.ZhiFuTypeDcit = list.ToDictionary(a => a.PayCode, a => a.PayName);
+                this.ZhiFuTypeDcit = list.ToDictionary<BasePayType, object, object>(a => a.PayCode, a => a.PayName);
                 // 性别
-                this.SexDict = HisLocalCacheUtil.LoadBaseDict(DictDefine.SEX).ToDictionary(a => a.InnerCode, a => a.Name);
+                this.SexDict = HisLocalCacheUtil.LoadBaseDict(DictDefine.SEX).ToDictionary<CachedBaseDict, object, object>(a => a.Id, a => a.Name);
                 // 费用标识
                 this.BiaoShiDict = new Dictionary<dynamic, dynamic>();
                 this.BiaoShiDict.Add("1", "个人自费")
@@ -93,14 +93,14 @@ namespace RenneZa.His.MenZhen.Fragments
                 // 送检科室
                 this.SendDeptDict = CommDataCache.AllDeptList?.ToDictionary(a => a.DeptCode, a => a.Name);
                 // 操作员
-                List<object> data2 = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Hospital_User);
+                List<dynamic> data2 = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Hospital_User);
                 // Duplicate or null JobNo values, or rows that are not Hospital_User, make this
                 // throw, and the filters below stay unset.
-                this.OperatorDict = data2.ToDictionary(a => (a as Hospital_User).JobNo, a => (a as Hospital_User).Name);
+                this.OperatorDict = data2.ToDictionary(a => a.id, a => a.text);
                 // 所属医生
-                List<object> data1 = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info);
+                List<dynamic> data1 = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info);
                 // Same rule as above for DoctorCode and Doctor_Info rows.
-                this.DoctorDict = data1.ToDictionary(a => (a as Doctor_Info).DoctorCode, a => (a as Doctor_Info).Name);
+                this.DoctorDict = data1.ToDictionary(a => a.value, a => a.text);
                 // 支付状态
                 this.JieSuanStatusDict = new Dictionary<dynamic, dynamic>() {
                 { "2","已结算"},

@@ -13,13 +13,8 @@ using System.Windows;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.Fragments;
 using Newtonsoft.Json;
-using RenneZa.His.Models.Custom;
 using RenneZa.His.YiBao;
-using RenneZa.His.Models.Custom.YiBao;
-using RenneZa.His.Models.From.GuanLi;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Common.YiBao;
-using ThirdParty.Patch.CPCA;
 
 namespace RenneZa.His.MenZhen.Fragments {
     /// <summary>
@@ -30,7 +25,7 @@ namespace RenneZa.His.MenZhen.Fragments {
         /// <summary>
         /// 初始化
         /// </summary>
-        internal protected override async void Initial() {
+        internal protected async void Initial() {
             try {
                 Loading.Show(null);
 
@@ -50,7 +45,7 @@ namespace RenneZa.His.MenZhen.Fragments {
         public async Task LoadJieSuanData() {
             // Nothing is queried, and the lists are left as they are, unless HisUtils.PDLimitDate
             // accepts the start and end times with a limit of 182.
-            if (HisUtils.PDLimitDate(StartTime, EndTime, 182)) {
+            if (HisUtils.PDLimitDate(StartTime, EndTime, 182, "查询结算记录限制范围")) {
 
                 ServiceSql sql = new ServiceSql();
 
@@ -289,7 +284,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                         await Task.Delay(500);
                         // Any error from the refund reaches the outer handler, which shows it as
                         // an alert.
-                        await TuiFei(SelJieSuanItem, remark, selPayType);
+                        await MzJieSuanRefund(SelJieSuanItem, remark, selPayType);
                     } catch (Exception) {
                         throw;
                     } finally {

@@ -4,16 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Base;
 using RenneZa.Common.Command;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Hepler;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Windows;
-using RenneZa.Controls.Windows.Option;
 using RenneZa.His.Common;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Recipe.Utils;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -87,7 +81,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// Plain field like Fragment. Filling or replacing this list is not routed through the base
         /// class's value store.
         /// </summary>
-        public List<object> RegTypeList;
+        public List<dynamic> RegTypeList;
 
         /// <summary>
         /// 操作员查询条件参数
@@ -271,7 +265,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // during the load already sees the new selection. Every assignment, null included,
                 // passes the value on to LoadFareList.
                 SetValue(value);
-                LoadFareList(value);
+                LoadMzSettlementDetail(value);
             }
         }
 

@@ -2,19 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.Controls.Component;
 using RenneZa.Common.Util;
-using RenneZa.Common.Ui;
-using RenneZa.His.Common;
-using RenneZa.His.Common.Constant;
-using RenneZa.His.Common.Extensions;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using RenneZa.Api.V2.Print;
-using RenneZa.Api.V2.Task;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -351,7 +344,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var res = await ServiceRequestV2.Post("EmrCaseTemplate/DelType")
                     .Json()
                     .Add("Id", currTreeItem.ID)
-                    .Add("HospitalCode", His.his.HospitalCode)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
 
                 // A false status only skips the reload; no message is shown here.
@@ -524,17 +517,17 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     Name = this.TemplateName,
                     IsDir = true,
-                    DpetId = (temp.ID != "-1") ? NumberUtil.ToLong(His.his.DepartmentId) : (long?)null,
-                    UserId = His.his.UserId,
+                    DpetId = (temp.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : (long?)null,
+                    UserId = RenneZa.His.Common.His.his.UserId,
                     UseRange = NumberUtil.ToInt(((MzCaseTemplate)temp.Data).UseRange),
-                    HospitalCode = His.his.HospitalCode,
+                    HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                     OrderNo = 0
                 };
 
                 // 保存病例
                 var model2 = new MzCaseTemplateDetail()
                 {
-                    HospitalCode = His.his.HospitalCode,
+                    HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                     ZhuSu = this.ZhuSu,
                     BingShi = this.BingShi,
                     JiWangShi = this.JiWangShi,
@@ -610,7 +603,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var res = await ServiceRequestV2.Post("EmrCaseTemplate/DelByCaseID")
                     .Json()
                     .Add("Id", currTreeItem.ID)
-                    .Add("HospitalCode", His.his.HospitalCode)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
 
                 if (res.Status)
@@ -653,9 +646,9 @@ namespace RenneZa.His.MenZhen.Fragments
         private async void LoadTree()
         {
             List<MzCaseTemplate> list = await ServiceRequestV2.Get("EmrCaseTemplate/GetTypeTree")
-                .Arg("UserId", His.his.UserId.ToString())
-                .Arg("DepartmentId", His.his.DepartmentId)
-                .Arg("HospitalCode", His.his.HospitalCode)
+                .Arg("UserId", RenneZa.His.Common.His.his.UserId.ToString())
+                .Arg("DepartmentId", RenneZa.His.Common.His.his.DepartmentId)
+                .Arg("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                 .RequestList<MzCaseTemplate>();
 
             MzCaseTemplate temp;
@@ -790,7 +783,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 var content = await ServiceRequestV2.Get("EmrCaseTemplate/GetCaseTemplate")
                     .Arg("Id", treeItem.ID)
-                    .Arg("HospitalCode", His.his.HospitalCode)
+                    .Arg("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestOne<MzCaseTemplateDetail>();
 
                 #region 中间部分
@@ -848,10 +841,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     Name = typeName,
                     IsDir = false,
-                    DpetId = (treeItem.ID != "-1") ? NumberUtil.ToLong(His.his.DepartmentId) : (long?)null,
-                    UserId = His.his.UserId,
+                    DpetId = (treeItem.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : (long?)null,
+                    UserId = RenneZa.His.Common.His.his.UserId,
                     UseRange = NumberUtil.ToInt(((MzCaseTemplate)treeItem.Data).UseRange),
-                    HospitalCode = His.his.HospitalCode,
+                    HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                     OrderNo = 0
                 };
 
@@ -888,7 +881,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Json()
                     .Add("Name", typeName)
                     .Add("Id", treeItem.ID)
-                    .Add("HospitalCode", His.his.HospitalCode)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
 
                 if (res.Status)

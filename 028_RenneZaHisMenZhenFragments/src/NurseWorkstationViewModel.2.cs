@@ -1,18 +1,12 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
 
-using Microsoft.Win32;
 
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Models;
 using RenneZa.Common.Util;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class NurseWorkstationViewModel : ListViewModel<dynamic>
+    public partial class NurseWorkstationViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 条件筛选列表
@@ -59,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // These assignments write onto the source items themselves, not onto copies.
                 item.ispaid = string.Equals(item.ispaid, "1") ? "是" : "否";
                 item.iscall = string.Equals(item.iscall, "1") ? "是" : "否";
-                item.dob = DateTimeUtil.SafeParse(item.dob).ToString(DateTimeUtil.DateFormatShort);
+                item.dob = DateTimeUtil.GetDateTime(item.dob).ToString(DateTimeUtil.DateFormatShort);
                 item.idcard = item.idcard;
                 item.doctorname = item.doctorname;
                 item.deptname = item.deptname;

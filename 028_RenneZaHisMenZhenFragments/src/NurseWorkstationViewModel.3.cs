@@ -3,26 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using RenneZa.ClrLib;
-using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.DocView.Fragments;
-using RenneZa.DocView.Views;
-using RenneZa.Emr.Models;
-using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Print;
-using RenneZa.His.Common.TransferData;
-using RenneZa.His.Common.Util;
-using RenneZa.His.Common.ViewModel;
-using RenneZa.His.MenZhen.Models.Models;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Models.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

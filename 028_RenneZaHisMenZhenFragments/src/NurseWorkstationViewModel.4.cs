@@ -1,32 +1,7 @@
 using System;
 using System.Linq;
-using System.Windows.Controls;
-using System.Windows;
-using Newtonsoft.Json;
-using RenneZa.Api;
-using RenneZa.Api.Common;
-using RenneZa.Common;
-using RenneZa.Common.Cache;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helper;
-using RenneZa.Common.Models;
-using RenneZa.Common.Tools;
-using RenneZa.Common.WPF;
-using RenneZa.Controls.WPF;
-using RenneZa.Controls.WPF.Utilities;
-using RenneZa.Controls.WPF.Controls;
-using RenneZa.DocView;
-using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Navigations;
-using RenneZa.His.Common.Profiles;
-using RenneZa.His.Common.ViewModels;
-using RenneZa.His.Models;
-using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Utility;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

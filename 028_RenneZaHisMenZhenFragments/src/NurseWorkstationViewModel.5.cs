@@ -3,21 +3,19 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Windows;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.MenZhen.Util;
-using Renneza.Service.Client;
 using Renneza.Service.Client.Network;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class NurseWorkstationViewModel : ListViewModel<object>
     {
-        private async void Load()
+        internal async void InitData()
         {
             DateSpanDatas = new Dictionary<object, object>
             {
@@ -115,7 +113,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("infusionAwyCodeList", infusionAwyCodeList)
                     .Add("startTime", BeginTime.ToString(DateTimeUtil.DateFormatStart))
                     .Add("endTime", EndTime.ToString(DateTimeUtil.DateFormatEnd))
-                    .Add(HisLocalCacheUtil.HospitalCode, ((Common.His)Common.His.his).HospitalCode)
+                    .Add(CacheConstant.HospitalCode, ((Common.His)Common.His.his).HospitalCode)
                     .RequestList<ExpandoObject>(HttpContentType.PatientRead);
                 PatientDatas = patientDatas;
                 // The filter is reapplied to each newly loaded list.

@@ -1,48 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
-using RenneZa.His.MenZhen.ViewModel;
-using System.Windows;
-using System.Windows.Input;
-using System.Windows.Controls;
 using RenneZa.His.Common;
 using Path = System.IO.Path;
-using RenneZa.Emr.Common;
-using RenneZa.Api;
-using RenneZa.Api.V2.Models.Drugs;
-using RenneZa.Api.V2;
-using RenneZa.Api.V2.Service.Drugs;
-using RenneZa.His.Models;
-using System.IO;
-using Microsoft.Win32;
-using RenneZa.Api.V2.Options;
-using RenneZa.Api.V2.Models.MedicalRoom;
-using RenneZa.Api.V2.Models.DiagnoseAndTreat;
-using RenneZa.Api.V2.Models;
-using Newtonsoft.Json;
-using ExecCombType = RenneZa.Api.V2.Models.DiagnoseAndTreat.ExecCombType;
-using RenneZa.Calling.Core;
-using RenneZa.Paging;
-using RenneZa.Calling.Core.Models.Statuses;
-using RenneZa.Calling.Core.Enums;
-using RenneZa.Common.Utilities;
-using RenneZa.His.Models.Models.Options.HandOver;
-using RenneZa.His.Models.Models.V3;
-using RenneZa.Admin;
-using RenneZa.His.MenZhen.Fragments.SanGC;
-using RenneZa.Api.V2.Models.InfectDisease;
-using RenneZa.Api.V2.Models.PubMedicalRoom;
-using RenneZa.Service.Client;
-using RenneZa.Api.Response;
 using Button = System.Windows.Controls.Button;
-using MessageBox = RenneZa.MessageBox;
 using ContentType = System.Net.Mime.ContentType;
-using RenneZa.His.MenZhen.AddOn;
-using RenneZa.Api.V2.Extension;
-using System.Windows.Forms;
-using static RenneZa.ThirdParty.Interface.HealthCard.HealthCardHelper;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

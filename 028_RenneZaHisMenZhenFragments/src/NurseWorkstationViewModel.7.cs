@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Common;
-using System.Windows;
 using Renneza.Service.Client.Data;
 using RenneZa.Common.Fragments;
 using Renneza.Service.Client;
-using Renneza.Service.Client;
-using Newtonsoft.Json;
 namespace RenneZa.His.MenZhen.Fragments
 {
     /// <summary>
@@ -34,10 +30,10 @@ namespace RenneZa.His.MenZhen.Fragments
             try
             {
                 Loading?.Show();
-                var resp = await ServiceRequestV2.Get("BasicData").SetNameValue("Ycsf", patientInfo.MZ_NO)
-                    .SetNameValue("FtHospCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).GetResponse();
-                var data = resp.GetData<Dictionary<string, object>>("Mzys");
-                ObservableCollection<MzYzRecViewModel> yzList = new ObservableCollection<MzYzRecViewModel>(DbDataConvert.GetList<MzYzRecViewModel>(data));
+                var resp = await ServiceRequestV2.Get("BasicData").Arg("Ycsf", patientInfo.MZ_NO)
+                    .Arg("FtHospCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync();
+                List<Dictionary<string, object>> data = resp.List<Dictionary<string, object>>("Mzys");
+                ObservableCollection<MzYzRecViewModel> yzList = new ObservableCollection<MzYzRecViewModel>(DbDataConvert.ParseCameCaseList<MzYzRecViewModel>(data));
                 patientInfo.YzDatas = yzList.ToList();
                 SetYzGroupFlag(yzList);
                 PatientYzDatas = patientInfo.YzDatas;

@@ -2,22 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Dynamic;
-using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Common;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Extensions;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Models;
 using static RenneZa.His.Common.Helper.ReportHelper;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class NurseWorkstationViewModel : ListViewModel<dynamic>
+    public partial class NurseWorkstationViewModel : ListViewModel<object>
     {
         internal RenneZa.Common.Fragments.Fragment Fragment { get; set; }
 
@@ -38,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public DateTime EndTime { get => GetDateTime(); set { SetValue(value); } }
 
-        public Dictionary<dynamic, dynamic> DateSpanDatas { get => GetValue(); set => SetValue(value); }
+        public Dictionary<dynamic, dynamic> DateSpanDatas { get => (Dictionary<dynamic, dynamic>)GetValue(); set => SetValue(value); }
 
         public string DateSpanTip { get => GetString(); set => SetValue(value); }
 
@@ -119,7 +112,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
         
-        public List<dynamic> PatientList { get => GetValue(); set => SetValue(value); }
+        public List<dynamic> PatientList { get => (List<dynamic>)GetValue(); set => SetValue(value); }
 
         /// <summary>
         /// 当前选择的患者
@@ -154,7 +147,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public ObservableCollection<MzYzRecViewModel> PatientYzShuYeDan
         {
-            get => GetValue();
+            get => (ObservableCollection<MzYzRecViewModel>)GetValue();
             // Print data reloads on every assignment, including null.
             set
             {
@@ -165,21 +158,21 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 当前选中的医嘱
         /// </summary>
-        public MzYzRecViewModel SelectedYiZhuItem { get => GetValue(); set => SetValue(value); }
+        public MzYzRecViewModel SelectedYiZhuItem { get => (MzYzRecViewModel)GetValue(); set => SetValue(value); }
 
         /// <summary>
         /// 输液单当前选中行
         /// </summary>
-        public MzYzRecViewModel YzShuYeDanRow { get => GetValue(); set => SetValue(value); }
+        public MzYzRecViewModel YzShuYeDanRow { get => (MzYzRecViewModel)GetValue(); set => SetValue(value); }
 
         /// <summary>
         /// 输液单途径统计
         /// </summary>
-        public Dictionary<dynamic, dynamic> GyTuJinMap { get => GetValue(); set => SetValue(value); }
+        public Dictionary<dynamic, dynamic> GyTuJinMap { get => (Dictionary<dynamic, dynamic>)GetValue(); set => SetValue(value); }
 
-        public Dictionary<dynamic, dynamic> GyPinLvMap { get => GetValue(); set => SetValue(value); }
+        public Dictionary<dynamic, dynamic> GyPinLvMap { get => (Dictionary<dynamic, dynamic>)GetValue(); set => SetValue(value); }
 
-        public Dictionary<dynamic, dynamic> DeptMap { get => GetValue(); set => SetValue(value); }
+        public Dictionary<dynamic, dynamic> DeptMap { get => (Dictionary<dynamic, dynamic>)GetValue(); set => SetValue(value); }
         public int SelectedIndex { get => GetInt(); set => SetValue(value); }
 
         public string SelectedValue
@@ -197,7 +190,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public bool IsTransfusionRec
         {
-            get => GetValue ()?? true; 
+            get => (bool)(GetValue ()?? true); 
             set { SetValue(value);LoadData(null); }
         }
 
@@ -218,12 +211,12 @@ namespace RenneZa.His.MenZhen.Fragments
         /// Switching tabs reloads the print data.
         /// </summary>
         public int TaCtlIndex { get => GetInt(); set { SetValue(value); LoadPrintDatas(); } }
-        public ICommand CommandSearch { get => GetValue(); set => SetValue(value); }
+        public ICommand CommandSearch { get => (ICommand)GetValue(); set => SetValue(value); }
 
-        public ICommand YzCheckedCommand { get => GetValue(); set => SetValue(value); }
+        public ICommand YzCheckedCommand { get => (ICommand)GetValue(); set => SetValue(value); }
 
-        public ICommand CommandPrintSelect { get => GetValue(); set => SetValue(value); }
-        public ICommand CommandPishi { get => GetValue(); set => SetValue(value); }
+        public ICommand CommandPrintSelect { get => (ICommand)GetValue(); set => SetValue(value); }
+        public ICommand CommandPishi { get => (ICommand)GetValue(); set => SetValue(value); }
         #endregion
     }
 }

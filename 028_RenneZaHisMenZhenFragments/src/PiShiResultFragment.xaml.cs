@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.MenZhen.ViewModel;
 

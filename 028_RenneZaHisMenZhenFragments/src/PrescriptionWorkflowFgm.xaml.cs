@@ -1,28 +1,18 @@
 using System;
 using System.Windows.Controls;
 using RenneZa.His.Models;
-using RenneZa.Admin.Models;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao;
 using RenneZa.Common.Command;
-using RenneZa.Service.Client;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
-using RenneZa.Common.Http;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using RenneZa.DocView;
 using RenneZa.Emr.View;
-using RenneZa.His.YiJi;
 using System.Windows;
-using RenneZa.Common.ViewModel;
 using RenneZa.Calling.Core;
-using RenneZa.His.Common.Users;
-using RenneZa.Api.V2.Models;
-using RenneZa.ThirdParty.Api.PrepaymentInfo.Service;
-using RenneZa.ThirdParty.Api.Drugs;
-using RenneZa.Api.V2.Services;
 namespace RenneZa.His.MenZhen.Fragments
 {
     using His = RenneZa.His.Common.His;
@@ -93,7 +83,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public void SetData()
         {
-            if (!His.his.HospitalCode.StartsWith("413025PLA9230141"))
+            if (!RenneZa.His.Common.His.his.HospitalCode.StartsWith("413025PLA9230141"))
             {
                 SeaBoxDrug.DataSource = this.Model.OpenYiZhuViewDatas;
                 this.Model.IsAllowedChooseDoctor = true;
@@ -103,20 +93,20 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 SeaBoxDrug.ServiceId = "WDHIS_OPEN_YB_DRUG_GET_LIST";
                 SeaBoxDrug.RequestParamsStr = this.Model.ReqYiBaoYaoPinParam;
-                this.Model.IsAllowedChooseDoctor = !His.his.HospitalCode.StartsWith("811898686041");//医务人员开立工作站选医生处方开立不需要；
+                this.Model.IsAllowedChooseDoctor = !RenneZa.His.Common.His.his.HospitalCode.StartsWith("811898686041");//医务人员开立工作站选医生处方开立不需要；
 
             }
 
             //门诊开立处方，已经处在医生界面，不需要调用接口去找
-            this.Model.KaiDanDoctorValue = His.his.DoctorIdString;
-            this.Model.KaiDanDoctorText = His.his.UserName;
-            this.Model.KaiDanKeShiCode = His.his.DepartmentId;
-            this.Model.KaiDanKeShiName = His.his.DepartmentName;
-            this.Model.KaiDanDoctorYbCode = His.his.UserYbCode;
-            this.Model.JieDanDoctorValue = His.his.DoctorIdString;
-            this.Model.JieDanDoctorText = His.his.UserName;
-            this.Model.JieDanKeShiValue = His.his.DepartmentId;
-            this.Model.JieDanKeShiText = His.his.DepartmentName;
+            this.Model.KaiDanDoctorValue = RenneZa.His.Common.His.his.DoctorIdString;
+            this.Model.KaiDanDoctorText = RenneZa.His.Common.His.his.UserName;
+            this.Model.KaiDanKeShiCode = RenneZa.His.Common.His.his.DepartmentId;
+            this.Model.KaiDanKeShiName = RenneZa.His.Common.His.his.DepartmentName;
+            this.Model.KaiDanDoctorYbCode = RenneZa.His.Common.His.his.UserYbCode;
+            this.Model.JieDanDoctorValue = RenneZa.His.Common.His.his.DoctorIdString;
+            this.Model.JieDanDoctorText = RenneZa.His.Common.His.his.UserName;
+            this.Model.JieDanKeShiValue = RenneZa.His.Common.His.his.DepartmentId;
+            this.Model.JieDanKeShiText = RenneZa.His.Common.His.his.DepartmentName;
         }
 
 

@@ -62,15 +62,15 @@ namespace RenneZa.His.MenZhen.Fragments
             // Both the ordering (KaiDan) and accepting (JieDan) doctor and department default to
             // the logged-in user. Only the ordering side receives UserYbCode.
             this.Model.IsAllowedChooseDoctor = true;
-            this.Model.KaiDanDoctorValue = His.his.DoctorIdString;
-            this.Model.KaiDanDoctorText = His.his.UserName;
-            this.Model.KaiDanKeShiCode = His.his.DepartmentId;
-            this.Model.KaiDanKeShiName = His.his.DepartmentName;
-            this.Model.KaiDanDoctorYbCode = His.his.UserYbCode;
-            this.Model.JieDanDoctorValue = His.his.DoctorIdString;
-            this.Model.JieDanDoctorText = His.his.UserName;
-            this.Model.JieDanKeShiValue = His.his.DepartmentId;
-            this.Model.JieDanKeShiText = His.his.DepartmentName;
+            this.Model.KaiDanDoctorValue = RenneZa.His.Common.His.his.DoctorIdString;
+            this.Model.KaiDanDoctorText = RenneZa.His.Common.His.his.UserName;
+            this.Model.KaiDanKeShiCode = RenneZa.His.Common.His.his.DepartmentId;
+            this.Model.KaiDanKeShiName = RenneZa.His.Common.His.his.DepartmentName;
+            this.Model.KaiDanDoctorYbCode = RenneZa.His.Common.His.his.UserYbCode;
+            this.Model.JieDanDoctorValue = RenneZa.His.Common.His.his.DoctorIdString;
+            this.Model.JieDanDoctorText = RenneZa.His.Common.His.his.UserName;
+            this.Model.JieDanKeShiValue = RenneZa.His.Common.His.his.DepartmentId;
+            this.Model.JieDanKeShiText = RenneZa.His.Common.His.his.DepartmentName;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -13,30 +13,15 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.DocView.Util._DocDbModal;
 using RenneZa.DocView.ViewModels;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.Models;
-using RenneZa.His.Admin.ViewModels;
-using RenneZa.His.Api.V2;
-using RenneZa.His.Api.V2.Provider;
-using RenneZa.His.Api.V2.Requests;
-using RenneZa.His.Api.V2.Responses;
-using RenneZa.His.Api.V2.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Bridge;
-using RenneZa.His.Common.Dialogs;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
-using RenneZa.His.MenZhen.Dialogs;
-using RenneZa.His.MenZhen.ModularHello.Model.Models;
-using RenneZa.His.MenZhen.QueueCall;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.ViewModels;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Comm;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -9,14 +9,8 @@ using RenneZa.Common;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.SignVisit;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.His;
-using RenneZa.His.Models.Interface;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.LiaoNing;
-using RenneZa.His.YiJi.Api.Yj;
-using RenneZa.Interfaces;
 using Renneza.Service.Client;
 using RenneZa.ThirdParty;
 

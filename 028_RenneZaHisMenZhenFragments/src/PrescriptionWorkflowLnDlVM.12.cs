@@ -6,11 +6,8 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Extensions;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Core;
-using RenneZa.His.Models.Param;
 using RenneZa.His.MenZhen.Fragments;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Db;
@@ -25,7 +22,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// <summary>
     /// 门诊-处方流转->处方上传、取药电子签名
     /// </summary>
-    public partial class PrescriptionWorkflowLnDlVM : ListViewModel<dynamic>
+    public partial class PrescriptionWorkflowLnDlVM : ListViewModel<object>
     {
         /// <summary>
         /// Runs the visit's prescription flow in a fixed order: upload (2200), record saveType 2,
@@ -49,7 +46,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var response = await ServiceRequestV2.Get("CommonQueryMdtrtPrescriptionInfoV2")
                     .Arg("registerId", SelMdtrtInfoItem.RegisterId)
                     .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg("hospitalCode", His.his.HospitalCode)
+                    .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync("");
 
                 var pwPrscripion = response.One<PwPrescription>("pwPrscripionInfo");
@@ -119,7 +116,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("saveType", 2)
                     .Add("pwdataId", pwdataId)
                     .Add("verifiedData", verifiedData)
-                    .Add("hospitalCode", His.his.HospitalCode)
+                    .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync("");
 
                 // A failed save throws, and the catch block shows the message. The PDF, signature
@@ -174,12 +171,12 @@ namespace RenneZa.His.MenZhen.Fragments
                 // insured-place number routes the signature call.
                 var response100666 = await ServiceRequestV2.Get("CommonQueryPrescriptionInfo")
                     .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg("hospitalCode", His.his.HospitalCode)
+                    .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestOne<PwPrescription>("pwPrscripionInfo");
                 var _pwPrscripion = response100666;
 
                 var parameter100666 = new Dictionary<string, object>();
-                parameter100666["phorgNo"] = His.his.PointOrgCode;
+                parameter100666["phorgNo"] = RenneZa.His.Common.His.his.PointOrgCode;
                 parameter100666["prescriptionData"] = base642;
                 parameter100666["pdfData"] = base64;
 
@@ -205,7 +202,7 @@ namespace RenneZa.His.MenZhen.Fragments
                    .Add("drEsgnMd5", DrEsgnMd5)
                    .Add("pharEsgnUrl", PharEsgnUrl)
                    .Add("pharEsgnMd5", PharEsgnMd5)
-                   .Add("hospitalCode", His.his.HospitalCode)
+                   .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                    .RequestAsync("");
 
                 // The saveType 3 record stores the signature URLs and MD5 values returned by
@@ -229,7 +226,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // the 2200 data.
                 var response1404 = await ServiceRequestV2.Get("CommonQueryPrescriptionInfo")
                     .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg("hospitalCode", His.his.HospitalCode)
+                    .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestOne<PwPrescription>("pwPrscripionInfo");
                 var pwPrscripion1404 = response1404;
 
@@ -240,8 +237,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 parameter1404["patnName"] = SelMdtrtInfoItem.PatnName;
                 parameter1404["psnCertType"] = SelMdtrtInfoItem.PsnCertType;
                 parameter1404["certNo"] = SelMdtrtInfoItem.Certno;
-                parameter1404["phorgName"] = His.his.PointOrgName;
-                parameter1404["phorgNo"] = His.his.PointOrgCode;
+                parameter1404["phorgName"] = RenneZa.His.Common.His.his.PointOrgName;
+                parameter1404["phorgNo"] = RenneZa.His.Common.His.his.PointOrgCode;
                 parameter1404["prscDrCode"] = SelMdtrtInfoItem.DrCode;
                 parameter1404["prscDrName"] = SelMdtrtInfoItem.PrscDrName;
                 parameter1404["prscDeptName"] = pwPrscripion1404.PharDeptName;
@@ -283,7 +280,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("saveType", 4)
                     .Add("ossFileId", ossFileId)
                     .Add("fileQury", fileQury)
-                    .Add("hospitalCode", His.his.HospitalCode)
+                    .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync("");
 
                 if (response.Status)

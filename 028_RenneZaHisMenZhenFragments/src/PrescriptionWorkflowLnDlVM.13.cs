@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.Common.Events;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Calling;
 using RenneZa.His.Common.Helper;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
@@ -40,7 +38,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Loading?.Show("加载数据中");
                 // Loads the prescription, its visit, its drugs and its diagnoses in one request,
                 // keyed by register id, prescription number and hospital.
-                var svRes = await ServiceRequestV2.Get("GetPrescriptionInfoByRxNo").Arg("registerId", SelMdtrtInfoItem.RegisterId).Arg("rxNo", SelMdtrtInfoItem.RxNo).Arg("hospitalCode", His.his.HospitalCode).RequestAsync();
+                var svRes = await ServiceRequestV2.Get("GetPrescriptionInfoByRxNo").Arg("registerId", SelMdtrtInfoItem.RegisterId).Arg("rxNo", SelMdtrtInfoItem.RxNo).Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestAsync();
                 var mdtrtInfo = svRes.One<PwPrescription>("dbo.PwPrescription");
                 var mediMdtrtRela = svRes.One<PwMdtrtInfo>("dbo.PwMdtrtInfo");
                 var prscDrug = svRes.List<PwDrugDetail>("dbo.PwDrugDetail");
@@ -97,7 +95,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Add("status", 2)
                         .Add("uploadId", jobject.Value<string>("uploadId"))
                         .Add("rdmInstruId", jobject.Value<string>("rdmInstruid"))
-                        .Add("hospitalCode", His.his.HospitalCode)
+                        .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();
 
                     if (refrsh.Status)
@@ -165,7 +163,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // showing stale rows.
                 MdtrtInfoList = null;
                 // Widens the range to the start of the begin day and the end of the end day.
-                var res = await ServiceRequestV2.Get("GetPrescriptionList").Arg("begin", DateTimeUtil.DateTimeToStart(QueryBeginDate).ToString()).Arg("end", DateTimeUtil.DateTimeToEnd(QueryEndDate).ToString()).Arg("hospitalCode", His.his.HospitalCode).RequestList<Dictionary<string, object>>("outpatient/prescription/search_prescription");
+                var res = await ServiceRequestV2.Get("GetPrescriptionList").Arg("begin", DateTimeUtil.DateTimeToStart(QueryBeginDate).ToString()).Arg("end", DateTimeUtil.DateTimeToEnd(QueryEndDate).ToString()).Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestList<Dictionary<string, object>>("outpatient/prescription/search_prescription");
                 if (res != null && res.Count > 0)
                 {
                     // Maps the underscore-separated keys onto the camel-case view model

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.EasyMVVM;
-using RenneZa.EasyMVVM.Attributes;
-using RenneZa.His.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -6,49 +6,22 @@ using System.Linq;
 using System.Media;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using RenneZa.Common.Attribute;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.OCX;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.Dlg;
-using RenneZa.His.MenZhen.UI;
-using RenneZa.His.MenZhen.Window;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.DLL;
-using RenneZa.His.YiBao.DLL.HNcreate;
-using RenneZa.His.YiBao.DLL.PingTai;
-using RenneZa.His.YiBao.DLL.ZhongShan;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
 using Renneza.Service.Client;
-using RenneZa.His.MenZhen.Model;
-using RenneZa.His.YiJi;
-using RenneZa.JianBao;
-using RenneZa.Mapper;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.ThridPt.ViewModel;
 using RenneZa.His.YiBao.Service;
 using Microsoft.Win32;
 using Ookii.Dialogs.Wpf;
-using RenneZa.OutPatients.ViewModel;
-using RenneZa.His.Common.ThridPt;
-using RenneZa.Api.V2.Suport;
-using RenneZa.His.Common.Interface.Pharmacy;
-using System.Text.Json;
-using HospitalInfoCode;
-using HospitalInfoCode.Hubei;
-using HospitalInfoCode.SuQian;
 using RenneZa.Admin;
-using static RenneZa.His.MenZhen.Dlg.YbSetting;
-using RenneZa.His.YiBao.DLL.HuBei;
-using RenneZa.His.YiBao.DLL.JiuJiang;
 using RenneZa.Calling.Core;
 using RenneZa.Common;
-using RenneZa.Common.History;
-using RenneZa.His.YiBao.DLL.ZhuJi;
 using RenneZa.Api.V2;
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -167,7 +140,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
 				var diag_1 = new PwDiseInfo();
 				diag_1.RegisterId = register_id;
-				diag_1.HospitalCode = His.his.HospitalCode;
+				diag_1.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
 				diag_1.DiagType = "1";
 				diag_1.MaindiagFlag = "1";
 				diag_1.DiagSrtNo = 1;
@@ -181,7 +154,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
 				var prescription = new PwPrescription();
 				prescription.RegisterId = register_id;
-				prescription.HospitalCode = His.his.HospitalCode;
+				prescription.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
 				prescription.RxNo = rx_no;
 				// RCArray slots 5, 6 and 7 correspond to Rc6, Rc7 and Rc8 on currYbGrxx.
 				prescription.MdtrtCertType = ybPatientInfo == null ? currYbGrxx.Rc6 : ybPatientInfo.RCArray[5].ToString(); //证件类型
@@ -216,9 +189,9 @@ namespace RenneZa.His.MenZhen.Fragments
 				var mdtrtInfo = new PwMdtrtInfo();
 				mdtrtInfo.RegisterId = register_id;
 
-				mdtrtInfo.HospitalCode = His.his.HospitalCode;
-				mdtrtInfo.FixmedinsName = His.his.PointOrgName;
-				mdtrtInfo.FixmedinsCode = His.his.PointOrgCode;
+				mdtrtInfo.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
+				mdtrtInfo.FixmedinsName = RenneZa.His.Common.His.his.PointOrgName;
+				mdtrtInfo.FixmedinsCode = RenneZa.His.Common.His.his.PointOrgCode;
 				mdtrtInfo.MedType = MenZhenValue;//医疗类别
 				mdtrtInfo.OtpIptFlag = "1";
 				mdtrtInfo.PsnNo = ybPatientInfo == null ? currYbGrxx.PsnNo : ybPatientInfo.Id;
@@ -296,7 +269,7 @@ namespace RenneZa.His.MenZhen.Fragments
 					   .Add("prescription", prescription, true)
 					   .Add("prescriptionDetails", DrugDetailList.ToList(), true)
 					   .Add("diseInfos", diag, true)
-						.Add("hospitalCode", His.his.HospitalCode, false)
+						.Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode, false)
 					   .RequestAsync("", true);
 
 				if (!response.Status)

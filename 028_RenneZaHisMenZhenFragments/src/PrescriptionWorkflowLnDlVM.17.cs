@@ -1,8 +1,5 @@
 namespace RenneZa.His.MenZhen.Fragments
 {
-    using DocView.Common.Model;
-    using HCView;
-    using HCView.DataStructure.Element;
     using Newtonsoft.Json.Linq;
     using System;
     using System.Collections.Generic;
@@ -14,10 +11,8 @@ namespace RenneZa.His.MenZhen.Fragments
     using RenneZa.Common.Fragments;
     using RenneZa.Common.Util;
     using RenneZa.His.Common.Helper;
-    using RenneZa.His.Common.Model;
     using RenneZa.His.Models.Db;
     using RenneZa.His.YiBao.Api;
-    using RenneZa.Service.Client;
 
     public partial class PrescriptionWorkflowLnDlVM : ListViewModel<object>
     {

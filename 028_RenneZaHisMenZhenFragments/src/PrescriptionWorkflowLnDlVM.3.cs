@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
-using RenneZa.His.BLL;
-using RenneZa.His.BLL.Handlers;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

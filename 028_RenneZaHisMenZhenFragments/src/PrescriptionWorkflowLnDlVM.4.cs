@@ -1,19 +1,11 @@
-using RegistrationRx.Fragments;
 using System;
 using System.Collections.Generic;
-using RenneZa.Api.V2.RequestModel;
 using RenneZa.Calling.Core;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Dl;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Request;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiJi;
 using static RenneZa.His.Common.Global;
-using RenneZa.Common.Utils;
-using RenneZa.HisCommon.Dl;
 using Window = System.Windows.Window;
 using StringHelper = RenneZa.Common.Utils.StringHelper;
 using System.Windows.Controls;
@@ -127,7 +119,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             get
             {
-                return GetValue();
+                return (List<dynamic>)GetValue();
             }
             set
             {
@@ -196,7 +188,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             get
             {
-                return GetValue();
+                return (List<dynamic>)GetValue();
             }
             set
             {
@@ -266,7 +258,7 @@ namespace RenneZa.His.MenZhen.Fragments
         }
         public List<dynamic> OpenYiZhuViewDatas
         {
-            get { return GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
         public bool YzThingFocus

@@ -9,31 +9,12 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Controls;
-using RenneZa.Controls.Dialogs;
 using RenneZa.DocView;
 using RenneZa.Emr.View;
-using RenneZa.Emr.View.Interfaces;
-using RenneZa.His.Admin;
 using RenneZa.His.Common;
-using RenneZa.His.Common.CAComm;
-using RenneZa.His.Common.Configure;
-using RenneZa.His.Common.Configure.Models;
-using RenneZa.His.Common.Data;
-using RenneZa.His.Common.QueryModels;
-using RenneZa.His.Common.Services;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.MenZhen.Fragments.Diagnosis;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Models.Common;
-using RenneZa.His.Models.Data;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Diagnosis;
-using RenneZa.His.MzModel.UI.VM;
-using RenneZa.His.MzModel.ViewModels;
-using RenneZa.His.YiBao.InterFace;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Interface;
-using static RenneZa.His.MenZhen.Fragments.PrescriptionWorkflowLnDlVM_MthExtension;
 namespace RenneZa.His.MenZhen.Fragments
 {
     /// <summary>

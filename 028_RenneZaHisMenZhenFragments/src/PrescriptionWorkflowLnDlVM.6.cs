@@ -5,24 +5,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Emr;
-using RenneZa.Emr.Base;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Views;
-using RenneZa.His.Common.Views.Op;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.Views;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Config;
-using RenneZa.His.YiBao.Dao;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Http;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.His.YiJi.Fragments;
-using RenneZa.His.YiJi.Models;
-using RenneZa.Models;
-using static RenneZa.Common.DialogWindow;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -1,8 +1,6 @@
-using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using RenneZa.His.Models.Db;
 using RenneZa.Common.Util;
-using RenneZa.His.DbService.Controllers;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 

@@ -3,26 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.Utils;
-using RenneZa.Common.Captl;
-using RenneZa.Common.DocEmr;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Managers;
-using RenneZa.Common.Rmtdt;
 using RenneZa.Common.Util;
-using RenneZa.Common.Wdws;
 using RenneZa.DocView;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ApiClient;
-using RenneZa.His.Common.Ctl.ViewModels;
-using RenneZa.His.Models.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Wdws;
-using RenneZa.His.MenZhen.Fragments.Ctl.ViewModels;
-using RenneZa.His.MenZhen.Fragments.Windows;
-using RenneZa.His.MenZhen.Utils;
-using RenneZa.His.YiBao.CommonService;
-using RenneZa.His.YiJi.Wdws.YiJi.Service;
 
 namespace RenneZa.His.MenZhen.Fragments {
     /// <summary>

@@ -3,44 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Wpf;
 using RenneZa.Common;
 using System.Collections.ObjectModel;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.PrescriptionWorkflow;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.PrescQuery;
-using RenneZa.Common.Interface;
 using Renneza.Service.Client;
-using RenneZa.HttpUtil;
 using Newtonsoft.Json;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.MenZhen.UndrugProjectChoose;
-using RenneZa.Authority;
-using RenneZa.Common.Constant.VisualEffect;
-using RenneZa.His.MenZhen.YPYFConfigManage;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.MenZhen.Workman.NurseSerial;
-using RenneZa.His.MenZhen.Util.YiBao;
 using RenneZa.His.Common.Helper;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Services;
-using RenneZa.His.MenZhen.RegisterQuery;
-using RenneZa.His.MenZhen.ConfigManage.MzFyConfigManage;
 using RenneZa.His.Models;
-using RenneZa.His.MenZhen.TangHuaYangQi.InsFyConfigManage;
-using RenneZa.His.Business;
-using RenneZa.His.Outpatient.ModelConvert;
-using RenneZa.His.MenZhen.调用武汉收费HIS_Dll项目;
-using Renneza.MDT.Utils.MDT.util;
-using RenneZa.His.MenZhen.mdt;
-using RenneZa.His.Common.Model;
 using RenneZa.Controls;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class PrescriptionWorkflowVM : ListViewModel<PwPlwLabel>
+    public partial class PrescriptionWorkflowVM : ListViewModel<object>
     {
         /// <summary>
         /// 数据加载
@@ -72,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 #region 科室
                 //科室下拉选项绑定
                 _allDeptList = LocalCachedQuery<CachedDepartment>.New()
-                    .Where("HospitalCode", His.his.HospitalCode).Query();
+                    .Where("HospitalCode", RenneZa.His.Common.His.his.HospitalCode).Query();
                 //所属科室
                 KaiDanKeShiDatas = HisLocalCacheUtil.DepartmentDatas(true);
                 JieDanKeShiDatas = HisLocalCacheUtil.DepartmentDatas(false);
@@ -150,7 +128,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 this.Loading?.Show("正在查询...");
                 var detailList = await ServiceRequestV2.Get("PrscServiceV2/GetPwDrugDetailBy")
                     .Arg("string", SelMdtrtInfoItem.RxNo)
-                    .Arg("hospCode", His.his.HospitalCode)
+                    .Arg("hospCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestList<PwDrugDetail>("Prsc.PrscService.PwDrugDetail");
                 // On a null or empty result DrugDetailList is left as it was, so the lines already
                 // shown stay on screen.

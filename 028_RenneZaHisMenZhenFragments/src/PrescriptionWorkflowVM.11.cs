@@ -10,16 +10,11 @@ using Renneza.Service.Client;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dal;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Ca.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Api.Extensions;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -48,7 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var param = new Dictionary<string, object>
                 {
                     { "hiRxNo", SelMdtrtInfoItem.HiRxNo },
-                    { "fixmedinsCode", His.his.PointOrgCode },
+                    { "fixmedinsCode", RenneZa.His.Common.His.his.PointOrgCode },
                     { "mdtrtId", SelMdtrtInfoItem.MdtrtId },
                     { "psnName", SelMdtrtInfoItem.PatnName },
                     { "psnCertType", SelMdtrtInfoItem.PsnCertType },
@@ -95,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Add("auditStatus", 5)
                         .Add("psnAppeRst", psnAppeRst)
                         .Add("chkRstPdfFileBam", chkRstPdfFileBam)
-                        .Add("hospitalCode", His.his.HospitalCode)
+                        .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();
 
                     if (rspInner.Status) {
@@ -133,7 +128,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 var rx = await ServiceRequestV2.Get("rx/workflow/getRxByRxNo")
                     .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg("hospitalCode", His.his.HospitalCode)
+                    .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestOne<PwPrescription>("");
 
                 // The pharmacist fields come from the prescription read from the server. The
@@ -146,8 +141,8 @@ namespace RenneZa.His.MenZhen.Fragments
                     {"psnName", SelMdtrtInfoItem.PatnName},
                     {"psnCertType", SelMdtrtInfoItem.PsnCertType},
                     {"certno", SelMdtrtInfoItem.Certno},
-                    {"fixmedinsName", His.his.PointOrgName},
-                    {"fixmedinsCode", His.his.PointOrgCode},
+                    {"fixmedinsName", RenneZa.His.Common.His.his.PointOrgName},
+                    {"fixmedinsCode", RenneZa.His.Common.His.his.PointOrgCode},
                     {"presDocCode", SelMdtrtInfoItem.DrCode},
                     {"presDocName", SelMdtrtInfoItem.PrscDrName},
 
@@ -186,7 +181,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var reqJsonBase64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(param)));
 
                 var rspInner = new Dictionary<string, object>();
-                rspInner["fixmedinsCode"] = His.his.PointOrgCode;
+                rspInner["fixmedinsCode"] = RenneZa.His.Common.His.his.PointOrgCode;
                 rspInner["reqJsonBase64"] = reqJsonBase64;
                 rspInner["pdfFileBam"] = bam;
 
@@ -210,7 +205,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("chkRstJpgFileId", chkRstJpgFileId)
                     .Add("chkRstPdfBam", chkRstPdfBam)
                     .Add("chkRstJpgBam", chkRstJpgBam)
-                    .Add("hospitalCode", His.his.HospitalCode)
+                    .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
 
                 if (rspIn.Status) {
@@ -250,7 +245,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 .Add("mdtrtId", SelMdtrtInfoItem.MdtrtId)
                 .Add("registerId", SelMdtrtInfoItem.RegisterId)
                 .Add("rxNo", SelMdtrtInfoItem.RxNo)
-                .Add("hospitalCode", His.his.HospitalCode)
+                .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                 .RequestAsync();
 
             if (!rsp.Status) throw new Exception(rsp.Message);

@@ -6,12 +6,12 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
+using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Client;
 using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -42,7 +42,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var res = await ServiceRequestV2.Get("/api/prescription")
                     .Arg("registerId", SelMdtrtInfoItem.RegisterId)
                     .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                    .Arg(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                     .RequestAsync();
                 // Sections are read by name from one response. A missing prescription makes the
                 // property reads below throw, and the catch block reports it.
@@ -107,7 +107,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Add("uploadType", 2)
                         .Add("crt_info", crtInfo)
                         .Add("signData", signData)
-                        .Add(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                        .Add(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                         .RequestAsync();
                     // A failed upload throws, which skips every later step. A full run therefore
                     // shows three success messages, one per stored step.
@@ -122,7 +122,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // and the error goes to the catch.
                     var p1 = await ServiceRequestV2.Get("/api/prescription/one")
                         .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                        .Arg(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                        .Arg(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                         .RequestOne<PwPrescription>();
 
                     // 请求接口
@@ -200,7 +200,7 @@ namespace RenneZa.His.MenZhen.Fragments
                             .Add("ec_token", ecToken)
                             .Add("rxsignCainfo", rxsignCainfo)
                             .Add("rxFixmedinsSignInfo", rxFixmedinsSignInfo)
-                            .Add(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                            .Add(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                             .RequestAsync();
                         if (res.Status)
                             Messager?.Success("操作成功");
@@ -212,7 +212,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         // reflect the state after the type 3 upload.
                         p1 = await ServiceRequestV2.Get("/api/prescription/one")
                             .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                            .Arg(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                            .Arg(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                             .RequestOne<PwPrescription>();
                         // 处方上传参数
                         param = new Dictionary<string, object>
@@ -253,7 +253,7 @@ namespace RenneZa.His.MenZhen.Fragments
                                 .Add("uploadType", 4)
                                 .Add("upload_auth", uploadAuth)
                                 .Add("ec_cert_info", ecCertInfo)
-                                .Add(HttpHeaders.HeaderKeyHospitalCode, his.HospitalCode)
+                                .Add(SysConstant.HOSPITAL_CODE, his.HospitalCode)
                                 .RequestAsync();
                             if (res.Status)
                                 Messager?.Success("操作成功");

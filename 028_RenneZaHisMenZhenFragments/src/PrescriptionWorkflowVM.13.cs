@@ -4,36 +4,21 @@ using System.Collections.ObjectModel;
 using System.Text;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Admin;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Common.Services;
-using RenneZa.His.MenZhen.Abstractions;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.YiJi.UI.Abstractions;
 using Renneza.Service.Client;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.Common.ThirdPartyApi;
-using RenneZa.His.Common.ThirdPartyApi.ScResEpidemic.UserInterface;
 using RenneZa.His.Models.Db;
 using System.Windows.Controls;
-using RenneZa.His.MenZhen.Common;
-using RenneZa.His.YiJi.Common;
 using Renneza.Service.Client.Data;
 using System.Dynamic;
 using RenneZa.DocView;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.NetworkInformation;
-using RenneZa.Controls.Controls.MsgLoading;
-using RenneZa.His.Common.Utilities;
-using RenneZa.His.JieSuan.Api;
-using RenneZa.His.MenZhen.Services;
-using RenneZa.His.PsnDoc.Api.Param;
-using RenneZa.His.Sqe.Api.ReqDto;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -66,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var res = await ServiceRequestV2.Get("prescriptionWorkflow/upload-prescription")
                 .Arg("registerId", SelMdtrtInfoItem.RegisterId)
                 .Arg("rxNo", SelMdtrtInfoItem.RxNo)
-                .Arg("hospitalCode", His.his.HospitalCode)
+                .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                 .RequestAsync();
                 var pwPrescription = res.One<PwPrescription>("pwPrescription", true);
                 var pwMdtrtInfo = res.One<PwMdtrtInfo>("pwMdtrtInfo",true);
@@ -125,7 +110,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Add("sendStatus", 2)
                         .Add("prescriptionNumber", jObject.Value<string>("prescriptionNumber"))
                         .Add("reimbursCode", jObject.Value<string>("hiRxno"))
-                        .Add("hospitalCode", His.his.HospitalCode)
+                        .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();
                     if (result.Status)
                     {
@@ -188,7 +173,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var result = await ServiceRequestV2.Get("prescriptionWorkflow/query-prescription-list")
                 .Arg("beginDate", DateTimeUtil.DateTimeToStart(QueryBeginDate).ToString())
                 .Arg("endDate", DateTimeUtil.DateTimeToEnd(QueryEndDate).ToString())
-                .Arg("hospitalCode", His.his.HospitalCode)
+                .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                 .RequestList<Dictionary<string, object>>("prescriptionList");
                 // A null or empty reply leaves MdtrtInfoList null, not an empty collection.
                 if (result != null && result.Count > 0)
@@ -226,7 +211,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 var param = new Dictionary<string, object>();
                 param["hiRxno"] = SelMdtrtInfoItem.HiRxNo;
-                param["pointOrgCode"] = His.his.PointOrgCode;
+                param["pointOrgCode"] = RenneZa.His.Common.His.his.PointOrgCode;
                 param["mdtrtId"] = SelMdtrtInfoItem.MdtrtId;
                 param["rxCertHolder"] = SelMdtrtInfoItem.PatnName;
                 param["psnCertType"] = SelMdtrtInfoItem.PsnCertType;
@@ -259,7 +244,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         .Add("sendStatus", 6)
                         .Add("prescriptionNumber", prescriptionNumber)
                         .Add("reimbursCode", reimbursCode)
-                        .Add("hospitalCode", His.his.HospitalCode)
+                        .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();
 
                         if (result.Status)

@@ -9,14 +9,11 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using Renneza.Service.Client;
-using HCView;
 using RenneZa.Api.V2;
-using RenneZa.Emr.View.FastReport;
 using RenneZa.His.Models.View;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using RenneZa.ThirdParty.Api;
-using RenneZa.His.MenZhen.Event;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -56,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 .Post("PrescriptionService.TransferPresc4OutPatient.SPI.S", true).Json()
                 .Add("RxNo", SelMdtrtInfoItem.RxNo, false)
                 .Add("PwDrugDetail", DrugDetailList.ToList(), true)
-                .Add("HospCode", His.his.HospitalCode, false)
+                .Add("HospCode", RenneZa.His.Common.His.his.HospitalCode, false)
                 .RequestAsync();
             if (!res.Status)
             {
@@ -95,7 +92,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var pre = await ServiceRequestV2
                     .Get(PrescriptionDefine.Prescription.QryPrescInfo)
                     .Arg("RxNo", SelMdtrtInfoItem.RxNo)
-                    .Arg("HospCode", His.his.HospitalCode)
+                    .Arg("HospCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestOne<PwPrescription>("处方信息");
 
                 // Prescription and pharmacist fields come from the queried prescription record;
@@ -114,8 +111,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 // Name and code here use PointOrgName and PointOrgCode, while the service requests
                 // send HospitalCode.
-                param["HospitalName"] = His.his.PointOrgName;//医院名称 
-                param["HospitalCode"] = His.his.PointOrgCode;//医院编码 
+                param["HospitalName"] = RenneZa.His.Common.His.his.PointOrgName;//医院名称 
+                param["HospitalCode"] = RenneZa.His.Common.His.his.PointOrgCode;//医院编码 
                       
                 param["DoctorCode"] = SelMdtrtInfoItem.DrCode; //开具医师工号
 
@@ -154,7 +151,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("PrescStsCd", 4, false)
                     .Add("fileUpldPath", fileUpldPath, false)
                     .Add("signDigest", signDigest, false)
-                    .Add("HospCode", His.his.HospitalCode, false)
+                    .Add("HospCode", RenneZa.His.Common.His.his.HospitalCode, false)
                     .RequestAsync();
 
                 if (resp.Status)

@@ -2,24 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
-using RenneZa.Utility.Extensions;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public class PrescriptionWorkflowVM : ListViewModel<object>
+    public partial class PrescriptionWorkflowVM : ListViewModel<object>
     {
-        public string KaiDanDoctorYbCode { get; set; }
-        public List<dynamic> KaiDanKeShiDatas { get; set; }
-        public string KaiDanKeShiCode { get; set; }
-        public string KaiDanKeShiName { get; set; }
-
-        public string JieDanDoctorValue { get; set; }
-        public string JieDanDoctorText { get; set; }
-        public List<dynamic> JieDanKeShiDatas { get; set; }
-        public string JieDanKeShiValue { get; set; }
-        public string JieDanKeShiText { get; set; }
-        public bool ZhenDuanFocus { get; set; }
-
         /// <summary>
         /// 开单医生
         /// </summary>

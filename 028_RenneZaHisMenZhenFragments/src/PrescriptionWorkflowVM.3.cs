@@ -1,22 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using RenneZa.Common.Fragments;
-using RenneZa.DocView.Fragments;
-using RenneZa.Emr.View.EMRView;
-using RenneZa.His.Common.Fragments;
-using RenneZa.His.MenZhen.Fragments;
-using RenneZa.His.Models;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.YiBao;
-using RenneZa.His.YiJi.Model;
-using RenneZa.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
-    public partial class PrescriptionWorkflowVM : ListViewModel<dynamic>
+    public partial class PrescriptionWorkflowVM : ListViewModel<object>
     {
         #region 药流程
         public string PharProfttlStyle

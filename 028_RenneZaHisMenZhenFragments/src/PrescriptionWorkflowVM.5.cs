@@ -6,33 +6,15 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Forms;
-using RenneZa.Api.Web;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Admin;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.MenZhen.Api;
-using RenneZa.His.MenZhen.Api.OTCApi;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.YiJi;
-using RenneZa.His.YiJi.HospitalApi;
-using RenneZa.His.YiJi.Fragments;
-using RenneZa.His.YiJi.Api;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Api.SiApi;
-using RenneZa.Models.Resp.Common;
-using RenneZa.Models.Resp.Emp;
-using RenneZa.Models.Resp.P4402;
-using RenneZa.Models.Resp.P6201;
-using RenneZa.Models.Resp.P40101;
-using RenneZa.Models.Resp.P42201;
-using RenneZa.Security.Cryptography.X509Certificates;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.Expansions;
-using RenneZa.His.Common.Driver;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -8,28 +8,16 @@ namespace RenneZa.His.MenZhen.Fragments
 	using HC.View;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
-	using RenneZa.Admin.Service;
-	using RenneZa.Admin.Service.Model;
 	using RenneZa.Api.V2;
 	using RenneZa.Common.Fragments;
 	using RenneZa.His.Common;
 	using RenneZa.His.Common.HisCache;
-	using RenneZa.His.Common.HisView;
-	using RenneZa.His.Common.HisView.yzTp;
-	using RenneZa.His.MenZhen.Dialogs;
 	using RenneZa.His.MenZhen.Fragments;
 	using RenneZa.His.Models.Db;
-	using RenneZa.His.Models.ViewModel;
-	using RenneZa.His.YiBao.Enums;
 	using RenneZa.His.YiBao.Exceptions;
 	using RenneZa.His.YiBao.Model;
 	using RenneZa.His.YiBao.Service;
-	using RenneZa.His.YiJi.FormatView;
-	using RenneZa.His.YiJi.WpfView;
 	using RenneZa.ThirdParty.Api;
-	using RenneZa.Utils;
-	using RenneZa.Windows.Mvvm;
-	using RenneZa.Wpf.Windows;
 
 	public partial class PrescriptionWorkflowVM : ListViewModel<object>
 	{

@@ -5,24 +5,16 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto.Request;
 using System.Collections.Generic;
 using System.Text;
 using RenneZa.His.YiBao.Util;
 using System.Net.Http;
-using RenneZa.HisVitality.Api.Extension;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
-using RenneZa.His.Models.Dto.Response;
-using RenneZa.Log;
-using RenneZa.His.Models.Dto.Reqeust;
 using RenneZa.Common;
-using RenneZa.His.MenZhen.Signature;
-using RenneZa.His.Models.EBM.Requst;
 using RenneZa.His.MenZhen.Fragments.Model;
 using Newtonsoft.Json.Linq;
 using RenneZa.Emr.View;
-using RenneZa.DocView.ViewModel;
 using System.Net.Http.Headers;
 
 namespace RenneZa.His.MenZhen.Fragments

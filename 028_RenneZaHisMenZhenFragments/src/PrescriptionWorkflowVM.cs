@@ -1,34 +1,19 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Common.Modules;
 using RenneZa.Common.Fragments;
 using RenneZa.Common;
-using RenneZa.His.Common.Modules;
-using RenneZa.His.Models.ORM;
 using RenneZa.Api.V2;
-using RenneZa.His.Common.Reports;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Calling.Core;
-using RenneZa.Common.CommArgs;
 using RenneZa.His.Common;
-using RenneZa.Admin.Utilities;
 using RenneZa.DocView.Fragments;
-using RenneZa.ThirdParty.Interface;
 using RenneZa.ThirdParty.Api;
-using RenneZa.DocView.Tools;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Model;
-using HCView;
 using RenneZa.Emr.View;
-using RenneZa.Calling.Models;
 using Newtonsoft.Json;
-using RennezaOptimizationADM;
-using RenneZa.Models.WoaPharm;
 using System.Linq.Expressions;
-using RenneZa.ReferLogic.Model;
-using RenneZa.ReferLogic.Model.YaoPin;
-using RenneZa.Calling.TianMaiLib;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

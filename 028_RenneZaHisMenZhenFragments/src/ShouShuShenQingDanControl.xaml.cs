@@ -1,20 +1,4 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Threading;
-using RenneZa.His.Common;
-using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
-using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Admin.Fragments;
-using RenneZa.Common.Controllers;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.View;
-using RenneZa.Common.Util;
-using RenneZa.Common.Windows;
-using RenneZa.Api.V2.His.Api;
-using RenneZa.His.Common.Emr;
-using RenneZa.Admin;
-using RenneZa.His.Common.Service;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -24,7 +8,6 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class ShouShuShenQingDanControl : FragmentList
     {
         public static new int MODULE_ID = -1;
-        internal ShouShuShenQingDanControlViewModel Model;
 
         /// <summary>
         /// 构造器

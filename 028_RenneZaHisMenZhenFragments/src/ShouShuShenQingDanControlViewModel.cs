@@ -6,7 +6,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Models;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

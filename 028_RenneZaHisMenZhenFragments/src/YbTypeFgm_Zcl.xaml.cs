@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Input;
-using RenneZa.Admin;
 using RenneZa.Common.Fragments;
 using System.ComponentModel;
 using RenneZa.His.Common;
@@ -42,8 +37,6 @@ namespace RenneZa.His.MenZhen.Fragments
 
     public partial class YbTypeFgm : DialogFragmentModal
     {
-        internal YbTypeFgmVM Model;
-
         public YbTypeFgmVM ViewModel { get { return Model; } }
 
         public YbTypeFgm()
@@ -131,8 +124,6 @@ namespace RenneZa.His.MenZhen.Fragments
 
     public partial class PayTypeFgm : DialogFragmentModal
     {
-        internal PayTypeFgmVM Model;
-
         public PayTypeFgmVM ViewModel { get { return Model; } }
 
         public PayTypeFgm()

@@ -19,6 +19,10 @@ namespace RenneZa.His.YiBao.Tests
         public YBServiceTests(HostsFixture hosts)
         {
             api = hosts.Api;
+            // The type constructor starts the type-map load in the background; let it end before a
+            // test sets the map, or it may overwrite it.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(YBService).TypeHandle);
+            for (int i = 0; i < 100 && YBService.YBTypeMap == null; i++) System.Threading.Thread.Sleep(20);
         }
 
         [Fact]

@@ -185,7 +185,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
     /// </summary>
     [Validate]
     public DateTime? ZhenDuanDate {
-      get => GetValue("ZhenDuanDate");
+      get => GetValue<DateTime?>("ZhenDuanDate");
       set {
         SetValue(value, "ZhenDuanDate");
         Validate(() => value.HasValue, "诊断日期不能为空", "ZhenDuanDate");
@@ -244,7 +244,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
     /// 诊断类型列表
     /// </summary>
     public Dictionary<string, string> ZhenDuanTypeList {
-      get => GetValue("ZhenDuanTypeList");
+      get => GetValue<Dictionary<string, string>>("ZhenDuanTypeList");
       set => SetValue(value, "ZhenDuanTypeList");
     }
 
@@ -252,7 +252,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
     /// 治疗效果
     /// </summary>
     public Dictionary<string, string> TreatmentEffectList {
-      get => GetValue("TreatmentEffectList");
+      get => GetValue<Dictionary<string, string>>("TreatmentEffectList");
       set => SetValue(value, "TreatmentEffectList");
     }
 
@@ -260,7 +260,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
     /// 入院状态
     /// </summary>
     public Dictionary<string, string> InConditionList {
-      get => GetValue("InConditionList");
+      get => GetValue<Dictionary<string, string>>("InConditionList");
       set => SetValue(value, "InConditionList");
     }
 
@@ -322,8 +322,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
       }
     }
 
-        public List<string> ZBZDBlacklist { get => GetValue("ZBZDBlacklist"); set => SetValue(value, "ZBZDBlacklist"); }
-        public List<string> QDZDBlacklist { get => GetValue("QDZDBlacklist"); set => SetValue(value, "QDZDBlacklist"); }
+        public List<string> ZBZDBlacklist { get => GetValue<List<string>>("ZBZDBlacklist"); set => SetValue(value, "ZBZDBlacklist"); }
+        public List<string> QDZDBlacklist { get => GetValue<List<string>>("QDZDBlacklist"); set => SetValue(value, "QDZDBlacklist"); }
 
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Models.Model;

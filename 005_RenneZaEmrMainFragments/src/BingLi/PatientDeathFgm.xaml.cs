@@ -12,6 +12,7 @@ using RenneZa.BribeFen.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.Emr.Models.Model;
 using BribeFen.TDataDriver;
+using BribeFen.TDataWork;
 using Axgregn6Lib;
 using RenneZa.Common.Helper;
 using RenneZa.His.Common;

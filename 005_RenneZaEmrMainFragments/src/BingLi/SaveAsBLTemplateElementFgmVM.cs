@@ -113,7 +113,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         Data = tmpl
                     };
                     return item;
-                }, "ID", "PID", "Type");
+                }, "-99");
 
                 // The "-3" root becomes the default selection; if it is missing, OnSelectedItem
                 // receives null.

@@ -54,7 +54,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings {
             try {
                 TemplateList = null;
                 TemplateCount = 0;
-                TemplateList = await DictCaseTmplApi.List(hospCode: hospCode);
+                TemplateList = await DictCaseTmplApi.List("", hospCode);
                 // A null result leaves the count at 0.
                 if (TemplateList != null) {
                     TemplateCount = TemplateList.Count;

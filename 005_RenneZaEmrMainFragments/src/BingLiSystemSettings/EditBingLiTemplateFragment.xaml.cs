@@ -10,6 +10,7 @@ using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Db;
 using RenneZa.Emr.Main.ViewModel;
 using EMRView;
+using PaperInfo = RenneZa.DocView.Models.PaperInfo;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
@@ -126,7 +127,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
          * */
         public static async Task< PaperInfo> FindPaperInfoByTid(string tId)
         {
-            var obj = await DictCaseTmplContentApi.GetPaper(tId);
+            dynamic obj = await DictCaseTmplContentApi.GetPaper(tId);
             PaperInfo paperInfo = new PaperInfo();
             paperInfo.Code =obj.HeaderCode;
             // Stored value 1 means portrait and every other value landscape; OnSave writes 1 or 2

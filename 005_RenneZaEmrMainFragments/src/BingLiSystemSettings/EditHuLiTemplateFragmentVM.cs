@@ -23,17 +23,17 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings {
         [Validate]
         public string Name {
             get => GetString("Name");
-            set => Validate(() => !string.IsNullOrEmpty(value), "模板名称", SetValue(value, "Name"));
+            set { SetValue(value, "Name"); Validate(() => !string.IsNullOrEmpty(value), "模板名称", "Name"); }
         }
         [Validate]
         public string Level {
             get => GetString("Level");
-            set => Validate(() => !string.IsNullOrEmpty(value), "模板级别", SetValue(value, "Level"));
+            set { SetValue(value, "Level"); Validate(() => !string.IsNullOrEmpty(value), "模板级别", "Level"); }
         }
         [Validate]
         public string Content {
             get => GetString("Content");
-            set => Validate(() => !string.IsNullOrEmpty(value), "模板内容", SetValue(value, "Content"));
+            set { SetValue(value, "Content"); Validate(() => !string.IsNullOrEmpty(value), "模板内容", "Content"); }
         }
         /// <summary>
         /// Optional and never validated.

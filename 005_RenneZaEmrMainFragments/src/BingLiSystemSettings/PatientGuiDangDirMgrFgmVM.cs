@@ -124,12 +124,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         {
             if (this.SelectedItem == null)
             {
-                this.ShowErrorMsg("请选择目录",type:RenneZa.Common.Constant.IconType.Error);  
+                this.ShowErrorMsg("请选择目录",msgLevel:RenneZa.Common.Constant.IconType.Error);  
                 return;
             }
             if ("0".Equals(this.SelectedItem.ID))
             {
-                this.ShowErrorMsg("根目录不能删除",type:RenneZa.Common.Constant.IconType.Error);
+                this.ShowErrorMsg("根目录不能删除",msgLevel:RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // Children come from the last load, so this check reflects the tree as loaded, not the
@@ -195,7 +195,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     this.LoadData();
                 }catch(Exception ex)
                 {
-                    ShowErrorMsg("更新失败：" + ex.Message, type: IconType.Error);
+                    ShowErrorMsg("更新失败：" + ex.Message, msgLevel: IconType.Error);
                 }
                 
 
@@ -231,7 +231,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 catch (Exception ex)
                 {
-                    ShowErrorMsg("添加失败：" + ex.Message, type: IconType.Error);
+                    ShowErrorMsg("添加失败：" + ex.Message, msgLevel: IconType.Error);
                 }
 
             };

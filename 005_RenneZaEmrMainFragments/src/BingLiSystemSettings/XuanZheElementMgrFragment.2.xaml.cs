@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using RenneZa.Common.Fragments;
+using RenneZa.DocView.Fragments;
 using RenneZa.Emr.Main.Model;
 using RenneZa.His.Common;
 

@@ -11,6 +11,7 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
+using RenneZa.DocView.Fragments;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;

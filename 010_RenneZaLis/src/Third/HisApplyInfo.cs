@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using RenneZa.Common;
 using RenneZa.Common.Model;
-using RenneZa.Lis.Agreement;
 using Newtonsoft.Json;
 
 namespace RenneZa.Lis.Third
@@ -221,5 +219,49 @@ namespace RenneZa.Lis.Third
             set { SetValue(value, MyRichText.StaticStr743); }
         }
 
+        /// <summary>
+        /// 病人 Id
+        /// </summary>
+        public System.Guid? PatientId { get => (System.Guid?)GetValue("PatientId"); set => SetValue(value, "PatientId"); }
+
+        /// <summary>
+        /// 检验费用合计
+        /// </summary>
+        public string LisFee { get => GetString("LisFee"); set => SetValue(value, "LisFee"); }
+
+        /// <summary>
+        /// 统筹支付金额
+        /// </summary>
+        public string MedicalFeeClac { get => GetString("MedicalFeeClac"); set => SetValue(value, "MedicalFeeClac"); }
+
+        /// <summary>
+        /// 个人账户支付金额
+        /// </summary>
+        public string PerAccFeeClac { get => GetString("PerAccFeeClac"); set => SetValue(value, "PerAccFeeClac"); }
+
+        /// <summary>
+        /// 自付金额
+        /// </summary>
+        public string SelfFeeClac { get => GetString("SelfFeeClac"); set => SetValue(value, "SelfFeeClac"); }
+
+        /// <summary>
+        /// 自付比例
+        /// </summary>
+        public string SelfFeeRatio { get => GetString("SelfFeeRatio"); set => SetValue(value, "SelfFeeRatio"); }
+
+        /// <summary>
+        /// 统筹比例
+        /// </summary>
+        public string MedicalFeeRatio { get => GetString("MedicalFeeRatio"); set => SetValue(value, "MedicalFeeRatio"); }
+
+        /// <summary>
+        /// 参保人姓名
+        /// </summary>
+        public string PersonnelName { get => GetString("PersonnelName"); set => SetValue(value, "PersonnelName"); }
+
+        /// <summary>
+        /// 医保登记返回信息
+        /// </summary>
+        public string ApplyInfoJson { get => GetString("ApplyInfoJson"); set => SetValue(value, "ApplyInfoJson"); }
     }
 }

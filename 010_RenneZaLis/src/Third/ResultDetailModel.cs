@@ -1,6 +1,5 @@
 namespace RenneZa.Lis.Third
 {
-    using System;
     using Newtonsoft.Json;
 
 

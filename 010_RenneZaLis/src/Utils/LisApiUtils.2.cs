@@ -1,16 +1,13 @@
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Request;
+using Renneza.Common.Util;
 using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Models.Valid;
-using RenneZa.Lis.Symbol;
 using RenneZa.Lis.Third;
 using RenneZa.Lis.Valid;
-using Renneza.Common.Util;
 using Renneza.Service.Client.Network;
 
 namespace RenneZa.Lis.Utils
@@ -43,7 +40,7 @@ namespace RenneZa.Lis.Utils
             // the raw ResponseEntityV2 envelope instead of a list. The parameters are mostly
             // positional strings, so callers must keep their order: two swapped filters compile
             // and silently filter the wrong field.
-            return await ServiceRequestV2.Get(LisConstant.HISTORY_APPLY_INFO).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.HISTORY_APPLY_DATAS).Args(new Dictionary<string, object>()
                 {
                    {WdLisFilterConstant.FILTER_APPLY_BEGIN,applyBegin},
                    {WdLisFilterConstant.FILTER_APPLY_END,applyEnd},
@@ -62,7 +59,7 @@ namespace RenneZa.Lis.Utils
                    {WdLisFilterConstant.FILTER_TEST_TYPE,testType},
                    {LisConstant.PAGE_NUMBER,pageIndex},
                    {LisConstant.PAGE_SIZE,pageSize}
-                }).Request();
+                }).RequestAsync();
         }
 
         /// <summary>
@@ -75,7 +72,7 @@ namespace RenneZa.Lis.Utils
         {
             // Same filters as HistoryApplyInfo minus applyState; only the endpoint differs. Rows
             // come back as plain objects, so callers must convert them.
-            return await ServiceRequestV2.Get(LisConstant.HISTORY_RESULTS).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.HISTORY_APPLY_RESULTS).Args(new Dictionary<string, object>()
                 {
                    {WdLisFilterConstant.FILTER_APPLY_BEGIN,applyBegin},
                    {WdLisFilterConstant.FILTER_APPLY_END,applyEnd},
@@ -104,7 +101,7 @@ namespace RenneZa.Lis.Utils
             string applyDept, string applyDoctor, string registerDoctor, string receiveDoctor, string auditDoctor, string testType, string equipId, string groupId, string exemplarType, string sendType, string patientName, string patientCode, int pageIndex, int pageSize)
         {
             // Identical argument set to HistoryResults; only the endpoint constant differs.
-            return await ServiceRequestV2.Get(LisConstant.HISTORY_GROUPS).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.HISTORY_APPLY_GROUPS).Args(new Dictionary<string, object>()
                 {
                    {WdLisFilterConstant.FILTER_APPLY_BEGIN,applyBegin},
                    {WdLisFilterConstant.FILTER_APPLY_END,applyEnd},
@@ -133,7 +130,7 @@ namespace RenneZa.Lis.Utils
             string applyDept, string applyDoctor, string registerDoctor, string receiveDoctor, string auditDoctor, string testType, string equipId, string groupId, string exemplarType, string sendType, string patientName, string patientCode, int pageIndex, int pageSize)
         {
             // Identical argument set to HistoryResults; only the endpoint constant differs.
-            return await ServiceRequestV2.Get(LisConstant.HISTORY_GROUPDETAIL).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.HISTORY_APPLY_GROUP_DETAILS).Args(new Dictionary<string, object>()
                 {
                    {WdLisFilterConstant.FILTER_APPLY_BEGIN,applyBegin},
                    {WdLisFilterConstant.FILTER_APPLY_END,applyEnd},
@@ -168,14 +165,14 @@ namespace RenneZa.Lis.Utils
         {
             // This uses FilterConstant for the dates and the literal keys "equip_id", "page" and
             // "size". These are not the keys the history queries use for equipment and paging.
-            return await ServiceRequestV2.Get(LisConstant.URGENT_VALUE).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.URGENT_VALUE_DATAS).Args(new Dictionary<string, object>()
             {
                 {"equip_id", equipId},
                 {FilterConstant.Filter_Apply_Begin, applyBegin},
                 {FilterConstant.Filter_Apply_End, applyEnd},
                 {"page",pageIndex},
                 {"size",pageSize}
-            }).Request();
+            }).RequestAsync();
         }
 
         /// <summary>
@@ -188,12 +185,12 @@ namespace RenneZa.Lis.Utils
         {
             // This returns the bool the server sends back for the barcode change. The true
             // argument is passed to RequestOne exactly as in ChangeApplyState and ChangeApplyInfo.
-            return await ServiceRequestV2.Post(LisConstant.CHANG_MACHINE_NO).Args(
+            return await ServiceRequestV2.Post(LisConstant.MACHINE_NO_CHANGE).Args(
                 new Dictionary<string, object>()
                 {
                     {"applyId",applyId},
                     {"machineCode",machineCode}
-                }).RequestOne<bool>(true);
+                }).RequestOne<bool>();
         }
 
         /// <summary>
@@ -206,12 +203,12 @@ namespace RenneZa.Lis.Utils
         {
             // The number is passed as a string and the response is ignored, so callers get no
             // confirmation value.
-            await ServiceRequestV2.Post(LisConstant.NEXT_MACHINE_NO).Args(
+            await ServiceRequestV2.Post(LisConstant.MACHINE_NUMBER_UPDATE).Args(
                 new Dictionary<string, object>()
                 {
                     {"equipmentId",equipmentId},
                     {"number",number}
-                }).Request();
+                }).RequestAsync();
         }
 
         /// <summary>
@@ -223,12 +220,12 @@ namespace RenneZa.Lis.Utils
         public static async Task<int> ChangeApplyState(string applyId, int state)
         {
             // The state is sent as an int; the returned int is whatever the server sends back.
-            return await ServiceRequestV2.Post(LisConstant.ApplyStateChange).Args(
+            return await ServiceRequestV2.Post(LisConstant.APPLY_STATE_CHANGE).Args(
                 new Dictionary<string, object>()
                 {
                     {"applyId",applyId},
                     {"state",state}
-                }).RequestOne<int>(true);
+                }).RequestOne<int>();
         }
 
         /// <summary>
@@ -241,7 +238,7 @@ namespace RenneZa.Lis.Utils
             string date = "", string number = "")
         {
             // The optional arguments default to "", not null, so all four keys are always sent.
-            return await ServiceRequestV2.Get(LisConstant.EquipmentResult).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.APPLY_EQUIP_RESULT).Args(new Dictionary<string, object>()
             {
                 {"applyId",applyId},
                 {"equipId",equipId},
@@ -258,7 +255,7 @@ namespace RenneZa.Lis.Utils
         public static async Task<List<DbResultCompare>> HistoryResultCompare(string applyId)
         {
             // Only the apply id is sent.
-            return await ServiceRequestV2.Get(LisConstant.HISTORY_RESULT_COMPARE).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.HOSTORY_RESULT_COMPARE).Args(new Dictionary<string, object>()
             {
                 {"applyId",applyId}
             }).RequestList<DbResultCompare>();
@@ -286,9 +283,8 @@ namespace RenneZa.Lis.Utils
         /// <returns></returns>
         public static async Task<List<ApplyProject>> ApplyProject(string applyId)
         {
-            // The read uses GET on APPLY_PROJECT_VALUE. The save and reset below POST to the same
-            // constant.
-            return await ServiceRequestV2.Get(LisConstant.APPLY_PROJECT_VALUE).Args(new Dictionary<string, object>()
+            // The read uses GET on APPLY_PROJECT. The save and reset below POST to their own keys.
+            return await ServiceRequestV2.Get(LisConstant.APPLY_PROJECT).Args(new Dictionary<string, object>()
             {
                 {WdLisFilterConstant.FILTER_APPLY_ID,applyId},
             }).RequestList<ApplyProject>();
@@ -302,10 +298,8 @@ namespace RenneZa.Lis.Utils
         /// <returns></returns>
         public static async Task<List<ApplyProject>> SaveProjectChange(string applyId, List<ChannelModel> channelModel)
         {
-            // This is the same endpoint and verb as ReseatProjectValue. Only the arguments differ:
-            // "items" carries the edited channels, while the reset sends "resume" instead. Keep
-            // these keys distinct or the two calls become indistinguishable.
-            return await ServiceRequestV2.Post(LisConstant.APPLY_PROJECT_VALUE).Args(new Dictionary<string, object>()
+            // "items" carries the edited channels, while the reset sends "resume" instead.
+            return await ServiceRequestV2.Post(LisConstant.APPLY_PROJECT_SAVE).Args(new Dictionary<string, object>()
             {
                 {WdLisFilterConstant.FILTER_APPLY_ID,applyId},
                 {"items",channelModel},
@@ -319,10 +313,9 @@ namespace RenneZa.Lis.Utils
         /// <returns></returns>
         public static async Task<List<ApplyProject>> ReseatProjectValue(string applyId)
         {
-            // This posts to the same endpoint as SaveProjectChange, with the literal pair
-            // "resume"/"resume" in place of an item list. It returns the project list as it stands
-            // after the call.
-            return await ServiceRequestV2.Post(LisConstant.APPLY_PROJECT_VALUE).Args(new Dictionary<string, object>()
+            // This posts the literal pair "resume"/"resume" in place of an item list. It returns the
+            // project list as it stands after the call.
+            return await ServiceRequestV2.Post(LisConstant.APPLY_PROJECT_RESEAT).Args(new Dictionary<string, object>()
             {
                 {WdLisFilterConstant.FILTER_APPLY_ID,applyId},
                 {"resume","resume"}
@@ -342,7 +335,7 @@ namespace RenneZa.Lis.Utils
             // The start date goes under FILTER_APPLY_START, whereas the history queries use
             // FILTER_APPLY_BEGIN. idNo is sent under the patient-code key. Optional arguments
             // default to "", so every key is always present.
-            return await ServiceRequestV2.Get(LisConstant.CoMREQUEST_QUERY).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.APPLY_PATIENT_INFO).Args(new Dictionary<string, object>()
              {
                  {WdLisFilterConstant.FILTER_APPLY_CODE,applyCode},
                  {WdLisFilterConstant.FILTER_APPLY_START,beginDate},
@@ -366,7 +359,7 @@ namespace RenneZa.Lis.Utils
             // value. The isCrm flag goes out under the key "isMom", the same key AuthApplyInfo
             // uses. Parameter order starts with orgCode, not applyId, and most arguments are
             // strings, so a caller who swaps them still compiles.
-            return await ServiceRequestV2.Get(LisConstant.CoMREQUEST_UPDATE).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.APPLY_INFO_RECEIVED).Args(new Dictionary<string, object>()
                {
                    {"state", state},
                    {WdLisFilterConstant.FILTER_APPLY_ID, applyId},
@@ -375,7 +368,7 @@ namespace RenneZa.Lis.Utils
                    {"orgCode", orgCode},
                    {"isMom", isCrm},
                    {"patient_code", patientCode}
-            }).RequestOne<bool>(true);
+            }).RequestOne<bool>();
         }
 
         /// <summary>
@@ -388,13 +381,13 @@ namespace RenneZa.Lis.Utils
         {
             // The "source" value is fixed to "results" and the response is discarded. The isCrm
             // flag is sent under "isMom", matching ChangeApplyInfo.
-            await ServiceRequestV2.Post(LisConstant.COM_REQUEST_UPLOAD).Args(
+            await ServiceRequestV2.Post(LisConstant.APPLY_INFO_AUTH).Args(
                     new Dictionary<string, object>()
                     {
                         {"isMom", isCrm},
                         {"data", resultsModel},
                         { "source", "results" }
-                    }).Request();
+                    }).RequestAsync();
         }
 
         /// <summary>
@@ -423,11 +416,11 @@ namespace RenneZa.Lis.Utils
         {
             // "isExitStatement" is sent as the string "true", not a bool. The response is
             // discarded.
-            await ServiceRequestV2.Post(LisConstant.CoMREQUEST_DELETE).Args(new Dictionary<string, object>()
+            await ServiceRequestV2.Post(LisConstant.DELETE_APPLY_INFO).Args(new Dictionary<string, object>()
             {
                 {"apply_code",applyCode},
                 {"isExitStatement","true"}
-            }).Request();
+            }).RequestAsync();
         }
 
         /// <summary>
@@ -449,7 +442,7 @@ namespace RenneZa.Lis.Utils
                 {WdLisFilterConstant.FILTER_NAME,name},
                 {WdLisFilterConstant.FILTER_PROJECT_ID,projectId},
                 {"add",isAdd},
-            }).Request();
+            }).RequestAsync();
         }
 
         /// <summary>
@@ -460,7 +453,7 @@ namespace RenneZa.Lis.Utils
         public static async Task<List<DictSysParam>> HospitalParamDatas(string hospitalCode = "")
         {
             // An omitted hospitalCode is sent as "", not left out.
-            return await ServiceRequestV2.Get(LisConstant.DICT_HOSPITAL_PARAM).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS).Args(new Dictionary<string, object>()
             {
                  {"hospitalCode",hospitalCode}
             }).RequestList<DictSysParam>();
@@ -481,14 +474,14 @@ namespace RenneZa.Lis.Utils
             // The signature takes pageSize before pageIndex, the reverse of the history queries.
             // Both are int, so swapped arguments compile silently. Paging keys here are
             // "page_size"/"page_number", not LisConstant.PAGE_SIZE/PAGE_NUMBER.
-            return await ServiceRequestV2.Get(LisConstant.QC_SAMPLE_INFO).Args(new Dictionary<string, object>()
+            return await ServiceRequestV2.Get(LisConstant.QC_SAMPLE_INFO_DATAS).Args(new Dictionary<string, object>()
             {
                 {"equipment_id", equipId},
                 {"qc_name", qcName},
                 {"isNotYetDue", isNotYetDue},
                 {"page_size", pageSize},
                 {"page_number", pageIndex}
-            }).Request();
+            }).RequestAsync();
         }
 
         /// <summary>
@@ -498,16 +491,16 @@ namespace RenneZa.Lis.Utils
         /// <returns></returns>
         public static async Task<List<QcSampleProject>> SampleTordaVioatas(string sampleId, string equipId = "")
         {
-            // This shares QC_SAMPLE_INFO with SampleInfoDatas but sends the sample id under the
-            // key "project". It reads the reply as a list rather than a paged envelope. An empty
-            // equipId is still sent.
-            return await ServiceRequestV2.Get(LisConstant.QC_SAMPLE_INFO).Args(new Dictionary<string, object>()
+            // This sends the sample id under the key "project". It reads the reply as a list
+            // rather than a paged envelope. An empty equipId is still sent.
+            return await ServiceRequestV2.Get(LisConstant.QC_SAMPLE_PROJECT_LIST).Args(new Dictionary<string, object>()
             {
                 {"project",sampleId},
                 {"equipment_id",equipId}
             }).RequestList<QcSampleProject>();
         }
 
+#if false // repeat: QcFunctionDatas is built from LisApiUtils.7.cs
         /// <summary>
         /// 计算公式
         /// </summary>
@@ -517,7 +510,9 @@ namespace RenneZa.Lis.Utils
             // No arguments are sent, so the whole list comes back in one call.
             return await ServiceRequestV2.Get(LisConstant.QC_FUNCTION).RequestList<QcFunction>();
         }
+#endif
 
+#if false // repeat: QcRuleDatas is built from LisApiUtils.7.cs
         /// <summary>
         /// 规则
         /// </summary>
@@ -527,6 +522,7 @@ namespace RenneZa.Lis.Utils
             // No arguments are sent, so the whole list comes back in one call.
             return await ServiceRequestV2.Get(LisConstant.QC_RULE).RequestList<QcRule>();
         }
+#endif
 
         /// <summary>
         /// 计算公式项目规则
@@ -535,13 +531,8 @@ namespace RenneZa.Lis.Utils
         /// <returns></returns>
         public static async Task<List<QcFuncRule>> QcFunctionRuleDatas(string id)
         {
-            // An anonymous object is passed here instead of a dictionary. Its property takes the
-            // parameter's name, so renaming the parameter also renames the property that Args
-            // receives.
-            return await ServiceRequestV2.Get(LisConstant.QC_FUNCTION_RULE).Args(new
-            {
-                id
-            }).RequestList<QcFuncRule>();
+            // The id goes out under the parameter's own name, "id".
+            return await ServiceRequestV2.Get(LisConstant.QC_FUNCTION_RULE_LIST).Arg(nameof(id), id).RequestList<QcFuncRule>();
         }
 
         /// <summary>
@@ -551,7 +542,7 @@ namespace RenneZa.Lis.Utils
         public static async Task<List<QcEquipFunction>> EquipFunctionDatas()
         {
             // No arguments are sent, so the whole list comes back in one call.
-            return await ServiceRequestV2.Get(LisConstant.QC_EQUIPFUNCTION).RequestList<QcEquipFunction>();
+            return await ServiceRequestV2.Get(LisConstant.QC_EQUIP_FUNCTION_LIST).RequestList<QcEquipFunction>();
         }
 
         /// <summary>

@@ -1,13 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Third;
-using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using RenneZa.His.Common;
 using RenneZa.Common;
 
 namespace RenneZa.Lis.Utils

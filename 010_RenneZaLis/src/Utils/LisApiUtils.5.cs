@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Lis.Models.Db;
-using RenneZa.His.Common;
 using RenneZa.Common;
 
 namespace RenneZa.Lis.Utils
@@ -259,8 +258,8 @@ namespace RenneZa.Lis.Utils
             {
                 // The department table is read only after the cache reports it has loaded; reading
                 // first could return a table that is not yet filled.
-                await HisCache.HisLocalCacheUtil.WaitCacheLoaded();
-                return HisCache.HisLocalCacheUtil.LoadTableData(HisCache.HisLocalCacheUtil.Department,null);
+                await His.Common.HisCache.HisLocalCacheUtil.WaitCacheLoaded();
+                return His.Common.HisCache.HisLocalCacheUtil.LoadTableData(His.Common.HisCache.HisLocalCacheUtil.Department,null);
             }
             catch (Exception e)
             {

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.YiBao;
 using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Device.Calibration;
 using RenneZa.Lis.Models;
-using RenneZa.Lis.Models.DTO;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
 

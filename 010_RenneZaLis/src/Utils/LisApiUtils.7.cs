@@ -1,9 +1,7 @@
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
-using RenneZa.His.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Models.Valid;
@@ -89,13 +87,13 @@ namespace RenneZa.Lis.Utils
             var toCRM = !string.IsNullOrEmpty(LisConstant.CRMRequestUrl);
             List<HisApplyInfo> list = null;
             // The hospital-system query runs only when there is no code or the code lacks
-            // Global.barcodePreFix. Prefixed barcodes are looked up only in the CRM, if one is
+            // LisConstant.CRM_BARCODE_PREFIX. Prefixed barcodes are looked up only in the CRM, if one is
             // configured.
-            if (string.IsNullOrEmpty(applyCode) || !applyCode.ToUpper().StartsWith(Global.barcodePreFix))
+            if (string.IsNullOrEmpty(applyCode) || !applyCode.ToUpper().StartsWith(LisConstant.CRM_BARCODE_PREFIX))
             {
                 var serviceRequestV2 = ServiceRequestV2.Get(LisConstant.APPLY_PATIENT_INFO)
                 .Arg("parse", "wd_his")
-                .Arg("hospitalcode", Global.HospitalCode)
+                .Arg("hospitalcode", Renneza.Service.Client.Network.NetUtils.HospitalCode)
                 .Arg("beginDate", beginDate)
                 .Arg("endDate", endDate)
                 .Arg("idNo", idNo);
@@ -125,7 +123,7 @@ namespace RenneZa.Lis.Utils
                     crmSR.Add("applyCode", applyCode.TrimStart('T').TrimStart('t'), false);
                 }
                 crmSR.Add("idNo", idNo, false);
-                crmSR.Add("hospitalcode", Global.HospitalCode, false);
+                crmSR.Add("hospitalcode", Renneza.Service.Client.Network.NetUtils.HospitalCode, false);
                 crmSR.Add("parse", "wd_his", false);
                 // Both "hospitalcode" and "hospitalCode" are sent, and their values come from
                 // different sources.
@@ -165,7 +163,7 @@ namespace RenneZa.Lis.Utils
         public static async Task<List<ExamineProject>> AllExamineTordaVioatas()
         {
             int pageSize = 50;
-            var re = await TordaVioatas(StateType.启用, pageSize, 0, "");
+            var re = await TordaVioatas(StateType.Use, pageSize, 0, "");
             List<ExamineProject> list = re.List<ExamineProject>("list", true);
             int total = re.One<int>("total", true);
             // This rounds the page count up, so a total of 120 at 50 per page gives 3 pages. A
@@ -174,7 +172,7 @@ namespace RenneZa.Lis.Utils
             // Paging starts at 1 because page 0 was fetched above.
             for (int pageIndex = 1; pageIndex < pageCount; pageIndex++)
             {
-                re = await TordaVioatas(StateType.启用, pageSize, pageIndex, "");
+                re = await TordaVioatas(StateType.Use, pageSize, pageIndex, "");
                 list.AddRange(re.List<ExamineProject>("list", true));
             }
             return list;

@@ -1,12 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using RenneZa.Lis.Models;
-using RenneZa.Lis.Models.New;
 using System.Data;
 using Renneza.Service.Client;
 using RenneZa.Lis.Valid;
-using Newtonsoft.Json;
 using RenneZa.Lis.Models.Valid;
 using System.Threading.Tasks;
 
@@ -16,7 +12,7 @@ namespace RenneZa.Lis.Utils
     /// Static wrappers around backend calls. Each one builds the query or body arguments, sends the
     /// request and maps the reply onto model lists.
     /// </summary>
-    public class LisApiUtils
+    public partial class LisApiUtils
     {
         public static async Task<List<TestType>> TestTypeDatasA(StateType stateType, bool global)
         {
@@ -28,7 +24,7 @@ namespace RenneZa.Lis.Utils
                 {KeyConst.StateType,stateType.GetHashCode() },
                 {KeyConst.Global,global },
             };
-            var responce = await ServiceRequestV2.Get(LisConstant.TestTypeClient)
+            var responce = await ServiceRequestV2.Get(LisConstant.TEST_TYPE_DATAS)
                                 .Args(dict)
                                 .RequestAsync("", true, 1);
             return responce.List<TestType>(KeyConst.Data, true);
@@ -47,7 +43,7 @@ namespace RenneZa.Lis.Utils
                 {KeyConst.Global,global },
                 {KeyConst.Fields,new List<string>(){ KeyConst.EXMINETYPE,KeyConst.EXMINETYPE_NAME,KeyConst.EXMINETYPE_CODE,KeyConst.MYCODE } },
             };
-            var responce = ServiceRequestV8.Get(LisConstant.ExamineTypeDatas)
+            var responce = ServiceRequestV8.Get(LisConstant.EXAMINE_TYPE_DATAS)
                                 .Args(dict)
                                 .RequestList<WdDict>(LisConstant.KeyList);
             return responce;
@@ -67,6 +63,7 @@ namespace RenneZa.Lis.Utils
             return responce.List<ExamineType>(KeyConst.Data, true);
         }
 
+#if false // repeat: WdDictDatas is built from LisApiUtils.6.cs
         /// <summary>
         /// Returns null, not an empty list, when no response arrives, and Sex, RuleType and the
         /// other lookups pass that null on to their callers. Rows are read from TABLE_DATA, unlike
@@ -80,6 +77,7 @@ namespace RenneZa.Lis.Utils
                 return null;
             return responce.List<WdDict>(KeyConst.TABLE_DATA, true);
         }
+#endif
 
         public static async Task<List<WdDict>> Sex()
         {

@@ -1,4 +1,3 @@
-using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Threading.Tasks;
@@ -6,15 +5,7 @@ using System.Collections.Generic;
 using RenneZa.Lis.Valid;
 using RenneZa.Lis.Models;
 using Renneza.Service.Client;
-using RenneZa.His.Common;
-using RenneZa.His.Common.Extentions;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Model;
-using RenneZa.Common;
-using RenneZa.Common.Extentions;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Models;
-using RenneZa.Common.Web;
 
 namespace RenneZa.Lis.Utils
 {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Lis.Models;
@@ -64,13 +63,12 @@ namespace RenneZa.Lis.Utils
     }
 
     /// <summary>
-    /// The result is read from the entity field, while the save and machine-number calls read the
-    /// data field.
+    /// The result is read from the reply's result, as the save and machine-number calls do.
     /// </summary>
     public static async Task<ExamineProject> ProjectFindById(string id) => JsonHelper.Util.Serializer<ExamineProject>((await LisClient.This.Request(nameof (LisApiUtils), nameof (ProjectFindById), new
     {
       id = id
-    })).entity);
+    })).Data);
 
     public static Task<ResponseEntityV2> GroupTordaVioatas(string groupId) => LisClient.This.Request(nameof (LisApiUtils), nameof (GroupTordaVioatas), new
     {
@@ -203,10 +201,12 @@ namespace RenneZa.Lis.Utils
 
     public static async Task<List<WdDict>> EmergencyLevelDatas() => JsonHelper.Util.DataConvert<WdDict>(await LisClient.This.Request(nameof (LisApiUtils), nameof (EmergencyLevelDatas)));
 
+#if false // repeat: WdDictDatas is built from LisApiUtils.6.cs
     public static async Task<List<WdDict>> WdDictDatas(string groupId) => JsonHelper.Util.DataConvert<WdDict>(await LisClient.This.Request(nameof (LisApiUtils), nameof (WdDictDatas), new
     {
       groupId = groupId
     }));
+#endif
 
     /// <summary>
     /// Departments and doctors are returned as untyped objects, with no model type applied.
@@ -245,7 +245,7 @@ namespace RenneZa.Lis.Utils
         patient = patient,
         applyBill = applyBill,
         groups = groups
-      })).data);
+      })).Data);
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ namespace RenneZa.Lis.Utils
     public static async Task<EquipMachineNumber> GetMachineNumber(string equipmentId) => JsonHelper.Util.Serializer<EquipMachineNumber>((await LisClient.This.Request(nameof (LisApiUtils), nameof (GetMachineNumber), new
     {
       equipmentId = equipmentId
-    })).data);
+    })).Data);
 
     /// <summary>
     /// The whole machine-number entity is sent under the key equipMachine, and the result goes
@@ -284,9 +284,9 @@ namespace RenneZa.Lis.Utils
         applyDate = applyDate,
         no = no
       });
-      if (res.success)
+      if (res.Status)
         return true;
-      if (res.code == -1)
+      if (res.Code == -1)
         return false;
       res.AlertCaption(LisClient.This);
       return false;
@@ -302,15 +302,15 @@ namespace RenneZa.Lis.Utils
       bool isLoadEquip,
       string equipId)
     {
-      // The data field is unboxed as a nullable int, so a null count comes back as 0 rather than
+      // The data field is read as a nullable int, so a null count comes back as 0 rather than
       // throwing.
-      return ((int?) (await LisClient.This.Request(nameof (LisApiUtils), nameof (DayMachineApplyCount), new
+      return JsonHelper.Util.Serializer<int?>((await LisClient.This.Request(nameof (LisApiUtils), nameof (DayMachineApplyCount), new
       {
         applyDate = applyDate,
         endDate = endDate,
         isLoadEquip = isLoadEquip,
         equipId = equipId
-      })).data).GetValueOrDefault();
+      })).Data).GetValueOrDefault();
     }
 
     /// <summary>
@@ -335,7 +335,7 @@ namespace RenneZa.Lis.Utils
         applyId = applyId,
         isLoadEquip = isLoadEquip,
         equipId = equipId
-      })).data);
+      })).Data);
     }
   }
 }

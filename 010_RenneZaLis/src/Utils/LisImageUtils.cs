@@ -8,7 +8,6 @@ using System.Data;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Models.Valid;
 using RenneZa.Lis.Valid;
-using RenneZa.Lis.Api.Static;
 
 namespace RenneZa.Lis.Utils
 {
@@ -290,5 +289,22 @@ namespace RenneZa.Lis.Utils
             }
             return fileName;
         }
+
+        /// <summary>
+        /// The result pictures of the projects (as DownLoadImage gives them) for a report's picture
+        /// section; Items are its rows.
+        /// </summary>
+        public static LisReportImages GetImages(List<ApplyProject> applyProjects)
+        {
+            var images = new LisReportImages();
+            images.Merge(DownLoadImage(applyProjects ?? new List<ApplyProject>()));
+            return images;
+        }
+    }
+
+    /// <summary>A report's picture rows (resultdesc, parameter).</summary>
+    public class LisReportImages : DataTable
+    {
+        public List<DataRow> Items => System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<DataRow>(Rows));
     }
 }

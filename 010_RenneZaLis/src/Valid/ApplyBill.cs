@@ -1,9 +1,6 @@
 using System;
-using RenneZa.Common.Asserts;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Models.Valid;
 using RenneZa.Common.Model;
-using RenneZa.Common.Utilities;
 using RenneZa.Common.Util;
 
 namespace RenneZa.Lis.Valid
@@ -108,5 +105,170 @@ namespace RenneZa.Lis.Valid
             return base.Validate();
 
         }
+
+        /// <summary>
+        /// 申请单号（HIS 的申请/就诊号）
+        /// </summary>
+        public string ApplyNo { get => GetString("ApplyNo"); set => SetValue(value, "ApplyNo"); }
+
+        /// <summary>
+        /// 标本号
+        /// </summary>
+        public string No { get => GetString("No"); set => SetValue(value, "No"); }
+
+        /// <summary>
+        /// 申请单流水号
+        /// </summary>
+        public string ApplySerial { get => GetString("ApplySerial"); set => SetValue(value, "ApplySerial"); }
+
+        /// <summary>
+        /// HIS 申请单编码
+        /// </summary>
+        public string HisApplyCode { get => GetString("HisApplyCode"); set => SetValue(value, "HisApplyCode"); }
+
+        /// <summary>
+        /// 挂号编码
+        /// </summary>
+        public string RegCode { get => GetString("RegCode"); set => SetValue(value, "RegCode"); }
+
+        /// <summary>
+        /// 挂号 Id
+        /// </summary>
+        public string RegId { get => GetString("RegId"); set => SetValue(value, "RegId"); }
+
+        /// <summary>
+        /// 预约序号
+        /// </summary>
+        public string PreId { get => GetString("PreId"); set => SetValue(value, "PreId"); }
+
+        /// <summary>
+        /// 收费名称
+        /// </summary>
+        public string ApplyName { get => GetString("ApplyName"); set => SetValue(value, "ApplyName"); }
+
+        /// <summary>
+        /// 采样人
+        /// </summary>
+        public string ApplyUser { get => GetString("ApplyUser"); set => SetValue(value, "ApplyUser"); }
+
+        /// <summary>
+        /// 报告审核人
+        /// </summary>
+        public string AuditUser { get => GetString("AuditUser"); set => SetValue(value, "AuditUser"); }
+
+        /// <summary>
+        /// 录入时间
+        /// </summary>
+        public string InputDate { get => GetString("InputDate"); set => SetValue(value, "InputDate"); }
+
+        /// <summary>
+        /// 修改（审核）时间
+        /// </summary>
+        public DateTime ModifyTime { get => GetDateTime("ModifyTime"); set => SetValue(value, "ModifyTime"); }
+
+        /// <summary>
+        /// 体检申请单间隔时间
+        /// </summary>
+        public string AckTime { get => GetString("AckTime"); set => SetValue(value, "AckTime"); }
+
+        /// <summary>
+        /// 体检批次号
+        /// </summary>
+        public string ReportDeadline { get => GetString("ReportDeadline"); set => SetValue(value, "ReportDeadline"); }
+
+        /// <summary>
+        /// 病理标记
+        /// </summary>
+        public string PathologyTag { get => GetString("PathologyTag"); set => SetValue(value, "PathologyTag"); }
+
+        /// <summary>
+        /// 收费模板标记
+        /// </summary>
+        public string Item6 { get => GetString("Item6"); set => SetValue(value, "Item6"); }
+
+        /// <summary>
+        /// 体检自动分管标识
+        /// </summary>
+        public string GroupApplyTag { get => GetString("GroupApplyTag"); set => SetValue(value, "GroupApplyTag"); }
+
+        /// <summary>
+        /// 申请单类型
+        /// </summary>
+        public string SourceType { get => GetString("SourceType"); set => SetValue(value, "SourceType"); }
+
+        /// <summary>
+        /// 申请来源（收费代码与医嘱唯一编号）
+        /// </summary>
+        public ApplyBillSource Source { get => (ApplyBillSource)GetValue("Source"); set => SetValue(value, "Source"); }
+
+        /// <summary>
+        /// HIS 网络项目
+        /// </summary>
+        public string HisWebProject { get => GetString("HisWebProject"); set => SetValue(value, "HisWebProject"); }
+
+        /// <summary>
+        /// 病人类型
+        /// </summary>
+        public string ClientType { get => GetString("ClientType"); set => SetValue(value, "ClientType"); }
+
+        /// <summary>
+        /// 就诊卡号
+        /// </summary>
+        public string ApplyPatientCardId { get => GetString("ApplyPatientCardId"); set => SetValue(value, "ApplyPatientCardId"); }
+
+        /// <summary>
+        /// 就诊卡类型
+        /// </summary>
+        public string ApplyPatientCardType { get => GetString("ApplyPatientCardType"); set => SetValue(value, "ApplyPatientCardType"); }
+
+        /// <summary>
+        /// 医保信息
+        /// </summary>
+        public string YiBaoInfo { get => GetString("YiBaoInfo"); set => SetValue(value, "YiBaoInfo"); }
+
+        /// <summary>
+        /// 接收/审核状态
+        /// </summary>
+        public int ApplyStatus { get => GetInt("ApplyStatus"); set => SetValue(value, "ApplyStatus"); }
+
+        /// <summary>
+        /// 申请单梯次（新开/完成）
+        /// </summary>
+        public ApplyFormEnd ApplyFormEnd { get => GetValue("ApplyFormEnd") is ApplyFormEnd vApplyFormEnd ? vApplyFormEnd : default(ApplyFormEnd); set => SetValue(value, "ApplyFormEnd"); }
+
+        /// <summary>
+        /// 申请单病人来源形式
+        /// </summary>
+        public ApplyPatientForm ApplyPatientForm { get => GetValue("ApplyPatientForm") is ApplyPatientForm vApplyPatientForm ? vApplyPatientForm : default(ApplyPatientForm); set => SetValue(value, "ApplyPatientForm"); }
+
+        /// <summary>
+        /// 流水号形式
+        /// </summary>
+        public ApplySerialForm ApplySerialForm { get => GetValue("ApplySerialForm") is ApplySerialForm vApplySerialForm ? vApplySerialForm : default(ApplySerialForm); set => SetValue(value, "ApplySerialForm"); }
+
+        /// <summary>
+        /// 计算结果项目
+        /// </summary>
+        public System.Collections.Generic.List<ApplyCalcProject> ApplyCalcProjects { get => (System.Collections.Generic.List<ApplyCalcProject>)GetValue("ApplyCalcProjects"); set => SetValue(value, "ApplyCalcProjects"); }
+
+        /// <summary>
+        /// 病人 Id
+        /// </summary>
+        public string PatientId { get => GetString("PatientId"); set => SetValue(value, "PatientId"); }
+
+        /// <summary>
+        /// 病人姓名
+        /// </summary>
+        public string PatientName { get => GetString("PatientName"); set => SetValue(value, "PatientName"); }
+
+        /// <summary>
+        /// 医保卡号
+        /// </summary>
+        public string MedicalCardNo { get => GetString("MedicalCardNo"); set => SetValue(value, "MedicalCardNo"); }
+
+        /// <summary>
+        /// 病人类型（0 自费）
+        /// </summary>
+        public int PatientType { get => GetInt("PatientType"); set => SetValue(value, "PatientType"); }
     }
 }

@@ -98,5 +98,39 @@ namespace RenneZa.Lis.Valid
             }
         }
 
+        /// <summary>
+        /// 是否已打印导管标签
+        /// </summary>
+        public int IsDg { get => GetInt("IsDg"); set => SetValue(value, "IsDg"); }
+
+        /// <summary>
+        /// 是否已打印条码
+        /// </summary>
+        public int IsBarcode { get => GetInt("IsBarcode"); set => SetValue(value, "IsBarcode"); }
+
+        /// <summary>
+        /// 是否勾选
+        /// </summary>
+        public int IsCheck { get => GetInt("IsCheck"); set => SetValue(value, "IsCheck"); }
+
+        /// <summary>
+        /// 报告查看次数
+        /// </summary>
+        public int IsViewReport { get => GetInt("IsViewReport"); set => SetValue(value, "IsViewReport"); }
+
+        /// <summary>
+        /// 是否需要重新加载病人
+        /// </summary>
+        public bool IsWsReload { get => GetBool("IsWsReload"); set => SetValue(value, "IsWsReload"); }
+
+        /// <summary>
+        /// 病人 Id
+        /// </summary>
+        public System.Guid PatientId { get => GetValue("PatientId") is System.Guid vPatientId ? vPatientId : System.Guid.Empty; set => SetValue(value, "PatientId"); }
+
+        /// <summary>
+        /// 报告 Id
+        /// </summary>
+        public string ReportId { get => GetString("ReportId"); set => SetValue(value, "ReportId"); }
     }
 }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using RenneZa.Common.Model;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid
@@ -34,5 +33,10 @@ namespace RenneZa.Lis.Valid
                 SetValue(value, "ApplyCode");
             }
         }
+
+        /// <summary>
+        /// 仪器类别 Id
+        /// </summary>
+        public string EquipTypeId { get => GetString("EquipTypeId"); set => SetValue(value, "EquipTypeId"); }
     }
 }

@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid

@@ -1,4 +1,3 @@
-using System.Text;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid
@@ -38,7 +37,7 @@ namespace RenneZa.Lis.Valid
                 this.SetValue(value, "Name");
                 // The lambda copies the name into ProjectName only when it is not blank. A blank
                 // name leaves the previous ProjectName unchanged.
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                     {
@@ -46,7 +45,7 @@ namespace RenneZa.Lis.Valid
                     }
                     ProjectName = value;
                     return null;
-                }, "Name");
+                } }, "Name");
             }
         }
 
@@ -60,7 +59,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "ChanName");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                     {
@@ -68,7 +67,7 @@ namespace RenneZa.Lis.Valid
                     }
                     ChannelName = value;
                     return null;
-                }, "ChanName");
+                } }, "ChanName");
             }
         }
 
@@ -95,7 +94,7 @@ namespace RenneZa.Lis.Valid
                         RefHigh = "9999999";
                     }
                 }
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                     {
@@ -109,7 +108,7 @@ namespace RenneZa.Lis.Valid
                     }
                     ResultType = value.Value;
                     return null;
-                }, "ProjectType");
+                } }, "ProjectType");
             }
         }
 
@@ -125,7 +124,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "IsCalc");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                     {
@@ -139,7 +138,7 @@ namespace RenneZa.Lis.Valid
                     }
                     IsCalc = value.Value;
                     return null;
-                }, "CalcExt");
+                } }, "CalcExt");
             }
         }
 
@@ -153,7 +152,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "CalcFunc");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     // A formula is required when CalcExt is 1 and forbidden when it is 0. When
                     // CalcExt is null, any value passes.
@@ -167,7 +166,7 @@ namespace RenneZa.Lis.Valid
                     }
                     CalcFormula = value;
                     return null;
-                }, "CalcFunc");
+                } }, "CalcFunc");
             }
         }
 
@@ -181,13 +180,13 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "UnitExt");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     // There is no rule for the unit. Every value, including null, is copied to
                     // Unit.
                     Unit = value;
                     return null;
-                }, "UnitExt");
+                } }, "UnitExt");
             }
         }
 
@@ -201,7 +200,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "PointCount");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     // When ProjectType is null, neither comparison holds, so any PointCount is
                     // accepted.
@@ -224,7 +223,7 @@ namespace RenneZa.Lis.Valid
                         Precision = value.ToString();
                     }
                     return null;
-                }, "PointCount");
+                } }, "PointCount");
             }
         }
 

@@ -24,5 +24,15 @@ namespace RenneZa.Lis.Valid
 
             return true;
         }
+
+        /// <summary>
+        /// 对照编码：第三方（信息回溯）对该样本类型的编码
+        /// </summary>
+        public string SchemaKey { get => GetString("SchemaKey"); set => SetValue(value, "SchemaKey"); }
+
+        /// <summary>
+        /// 对照转换值：第三方（信息回溯）对该样本类型的名称
+        /// </summary>
+        public string SchemConvert { get => GetString("SchemConvert"); set => SetValue(value, "SchemConvert"); }
     }
 }

@@ -1,5 +1,4 @@
 using RenneZa.Lis.Models.Db;
-using RenneZa.Common.Model;
 
 namespace RenneZa.Lis.Valid
 {

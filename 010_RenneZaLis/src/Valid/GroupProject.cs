@@ -1,4 +1,3 @@
-using System.Text;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid

@@ -1,6 +1,4 @@
-using Newtonsoft.Json;
 using System;
-using System.Text;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid
@@ -53,7 +51,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "PortOrPathExt");
-                Validate(() =>
+                Validate(new Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                     {
@@ -71,7 +69,7 @@ namespace RenneZa.Lis.Valid
                     }
                     PortOrPath = value;
                     return null;
-                }, "PortOrPathExt");
+                } }, "PortOrPathExt");
             }
         }
 

@@ -30,5 +30,20 @@ namespace RenneZa.Lis.Valid
             }
             return base.Validate(); 
         }
+
+        /// <summary>
+        /// 对照类型（第三方组合编码）
+        /// </summary>
+        public string CompareType { get => GetString("CompareType"); set => SetValue(value, "CompareType"); }
+
+        /// <summary>
+        /// 组合项目编码
+        /// </summary>
+        public string GroupItemCode { get => GetString("GroupItemCode"); set => SetValue(value, "GroupItemCode"); }
+
+        /// <summary>
+        /// HIS 组合 Id
+        /// </summary>
+        public string HisId { get => GetString("HisId"); set => SetValue(value, "HisId"); }
     }
 }

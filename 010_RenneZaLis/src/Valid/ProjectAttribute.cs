@@ -1,6 +1,5 @@
 using RenneZa.Common.Model;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Models.Db.Enumerations;
 
 namespace RenneZa.Lis.Valid
 {
@@ -18,7 +17,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "SexExt");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                     {
@@ -27,7 +26,7 @@ namespace RenneZa.Lis.Valid
                     Sex = value.Value;
 
                     return null;
-                }, "SexExt");
+                } }, "SexExt");
             }
         }
 
@@ -38,7 +37,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "AgeMin");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     // The age bounds go as a pair: both empty passes, but once AgeMax is filled,
                     // AgeMin must be too. The check reads AgeMax as it stands now, so clearing
@@ -50,7 +49,7 @@ namespace RenneZa.Lis.Valid
                     MinAge = value;
 
                     return null;
-                }, "AgeMin");
+                } }, "AgeMin");
             }
         }
 
@@ -61,7 +60,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "AgeMax");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     // Mirror of the AgeMin rule. A filled AgeMin requires a filled AgeMax.
                     if (!string.IsNullOrWhiteSpace(AgeMin) && string.IsNullOrWhiteSpace(value))
@@ -71,7 +70,7 @@ namespace RenneZa.Lis.Valid
                     MaxAge = value;
 
                     return null;
-                }, "AgeMax");
+                } }, "AgeMax");
             }
         }
 
@@ -82,7 +81,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "MinVal");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                     {
@@ -91,7 +90,7 @@ namespace RenneZa.Lis.Valid
                     MinValue = value.Value;
 
                     return null;
-                }, "MinVal");
+                } }, "MinVal");
             }
         }
 
@@ -102,7 +101,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "MaxVal");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                     {
@@ -111,7 +110,7 @@ namespace RenneZa.Lis.Valid
                     MaxValue = value.Value;
 
                     return null;
-                }, "MaxVal");
+                } }, "MaxVal");
             }
         }
 
@@ -122,7 +121,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "LowRemark");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                     {
@@ -131,7 +130,7 @@ namespace RenneZa.Lis.Valid
                     LowExplain = value;
 
                     return null;
-                }, "LowRemark");
+                } }, "LowRemark");
             }
         }
 
@@ -142,7 +141,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 SetValue(value, "HightRemark");
-                Validate(() =>
+                Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                     {
@@ -151,7 +150,7 @@ namespace RenneZa.Lis.Valid
                     HighExplain = value;
 
                     return null;
-                }, "HightRemark");
+                } }, "HightRemark");
             }
         }
 

@@ -1,4 +1,3 @@
-using System.Text;
 using RenneZa.Common.Model;
 using RenneZa.Lis.Models.Db;
 
@@ -32,7 +31,7 @@ namespace RenneZa.Lis.Valid
                 // The raw value is stored before the check, so a blank name is still held and
                 // shown while the error is reported.
                 this.SetValue(value, "Name");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                         return "检验项目【名称】不谁为空";
@@ -40,7 +39,7 @@ namespace RenneZa.Lis.Valid
                     // leaves the previous combination name in place.
                     this.CombinationName = value;
                     return null;
-                }, "Name");
+                } }, "Name");
             }
         }
 
@@ -54,7 +53,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "TestTypeId");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                         return "检验项目【检验类别】错误<br/>无效的项目类别";
@@ -62,7 +61,7 @@ namespace RenneZa.Lis.Valid
                     // value never reaches TypeId.
                     this.TypeId = value;
                     return null;
-                }, "TestTypeId");
+                } }, "TestTypeId");
             }
         }
 
@@ -76,14 +75,14 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "ExemplarIdExt");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     if (string.IsNullOrWhiteSpace(value))
                         return "检验项目【标本原型】错误<br/>无效的标本类别";
                     // ExemplarId is written only after the specimen type passes the blank check.
                     this.ExemplarId = value;
                     return null;
-                }, "ExemplarIdExt");
+                } }, "ExemplarIdExt");
             }
         }
 
@@ -97,7 +96,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "SampleCount");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     // Only null is rejected here. Zero or a negative amount passes and is copied
                     // to SampleAmount.
@@ -105,7 +104,7 @@ namespace RenneZa.Lis.Valid
                         return "检验项目【标本量】错误<br/>标本量不能为空";
                     this.SampleAmount = value.Value;
                     return null;
-                }, "SampleCount");
+                } }, "SampleCount");
             }
         }
 
@@ -119,7 +118,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "Sex");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                         return "检验项目【适用性别】错误<br/>无效的适用性别";
@@ -127,7 +126,7 @@ namespace RenneZa.Lis.Valid
                     // to ApplySex.
                     this.ApplySex = value.Value;
                     return null;
-                }, "Sex");
+                } }, "Sex");
             }
         }
 
@@ -141,7 +140,7 @@ namespace RenneZa.Lis.Valid
             set
             {
                 this.SetValue(value, "IsHandWork");
-                this.Validate(() =>
+                this.Validate(new System.Func<string>[] { () =>
                 {
                     if (!value.HasValue)
                         return "检验项目【是否为手工】<br/>无效的手工标识";
@@ -149,7 +148,7 @@ namespace RenneZa.Lis.Valid
                     // IsHandWorkItem.
                     this.IsHandWorkItem = value.Value;
                     return null;
-                }, "IsHandWork");
+                } }, "IsHandWork");
             }
         }
 

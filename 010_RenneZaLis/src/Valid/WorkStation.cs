@@ -1,4 +1,3 @@
-using RenneZa.Common.Model;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Valid

@@ -75,6 +75,11 @@ namespace RenneZa.His.Common.HisCache
         public static readonly string YaoFang_Container_Info = "yaofang_container_info";
         //----------------------在途方式 (dictionary group)
         public static readonly string NOTE_IO_WAY = "NOTE_IO_WAY";
+        //----------------------基础字典: 出库方式 / 药品分类 / 剂型 / 配送方式
+        public static readonly string Basic_Wfs = "Basic_Wfs";
+        public static readonly string Basic_Dsx = "Basic_Dsx";
+        public static readonly string Basic_Jx = "YaoPin_Info_DosageType";
+        public static readonly string Project_DeliveryWay = "Project_DeliveryWay";
 
         #region 预约模块缓存数据表
         public static readonly string OL_Group_Part_Info = "ol_group_part_info";

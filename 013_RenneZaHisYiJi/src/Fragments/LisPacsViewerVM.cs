@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Input;
 using System.Data;
 
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
-using RenneZa.Lis;
 using RenneZa.Emr.Main.Dao;
 
 using RenneZa.His.YiJi.Constant;
@@ -165,7 +163,7 @@ namespace RenneZa.His.YiJi.Fragments {
                 
                 CheckList = checkList;
                 // The same message call reports success here, with the info icon.
-                ShowErrorMsg("当前报告记录载入完成！", IconType.info);
+                ShowErrorMsg("当前报告记录载入完成！", IconType.Info);
             } catch(Exception ex) {
                 
                 ShowErrorMsg("获取报告记录错误，" + ex.Message);

@@ -1,12 +1,6 @@
 using System.Collections.Generic;
-using RenneZa.Common.Data;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Validation.Constraints;
-using RenneZa.Common.Validation;
-using RenneZa.Common.Wpf.Extensions;
 using RenneZa.DocView;
-using RenneZa.His.Lis.Interface;
-using RenneZa.Common.Utils;
 
 namespace RenneZa.His.YiJi.ViewModel
 {

@@ -22,5 +22,10 @@ namespace RenneZa.Calling.Core.Display
         {
             return _service.PushQueue(this, list, callingItem);
         }
+
+        public bool PushInfo(CallingSendMsg msg)
+        {
+            return _service.PushInfo(this, msg);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
+using System.Threading.Tasks;
 using RenneZa.Calling.Core.Display;
 using RenneZa.Calling.Core.Model;
 using RenneZa.Common.Tcp;
@@ -70,6 +71,29 @@ namespace RenneZa.Calling.Core.Manage
         public bool ReCall(CallingItem item)
         {
             return false;
+        }
+
+        /// <summary>
+        /// Sends an information line to every display; true when at least one answered.
+        /// </summary>
+        public Task<bool> ConnectedInformation(CallingSendMsg msg)
+        {
+            return Task.Run(() =>
+            {
+                int sent = 0;
+                foreach (var display in _displays ?? new List<CallingDisplay>())
+                {
+                    try
+                    {
+                        if (display.PushInfo(msg))
+                            sent++;
+                    }
+                    catch (Exception e)
+                    {
+                    }
+                }
+                return sent > 0;
+            });
         }
 
         private bool PushAndCall(List<CallingItem> list ,CallingItem callingItem)

@@ -24,5 +24,9 @@ namespace RenneZa.Calling.Core.Model
         /// 最近一次叫号
         /// </summary>
         public CallingItem CallItem { get; set; }
+        /// <summary>
+        /// 推送的信息
+        /// </summary>
+        public CallingSendMsg Msg { get; set; }
     }
 }

@@ -10,5 +10,9 @@ namespace RenneZa.Calling.Core.Model
         /// 推送排队
         /// </summary>
         PUSH_QUEUE = 2,
+        /// <summary>
+        /// 推送信息
+        /// </summary>
+        PUSH_INFO = 3,
     }
 }

@@ -52,5 +52,13 @@ namespace RenneZa.Calling.Core.Service
                 });
             return res.Code == 200;
         }
+        public bool PushInfo(CallingDisplay display, CallingSendMsg msg)
+        {
+            var res = this.Request(display, new CallingRequestBody()
+            {
+                QueueId = display.QueueId, ServiceId = (int)CallingServices.PUSH_INFO, Msg = msg
+            });
+            return res.Code == 200;
+        }
     }
 }

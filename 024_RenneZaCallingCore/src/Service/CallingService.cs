@@ -64,6 +64,12 @@ namespace RenneZa.Calling.Core.Service
                                 resp.Data = OnPushQueueHandle(request);
                                 break;
                             }
+                            case CallingServices.PUSH_INFO:
+                            {
+                                Queues.TryGetValue(request.QueueId, out CallingQueue queue);
+                                OnRequesedEvent?.Invoke(CallingServices.PUSH_INFO, request, this.Port, request.QueueId, queue);
+                                break;
+                            }
                             default:
                                 break;
                         }

@@ -33,7 +33,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// <summary>
         /// 诊断类型
         /// </summary>
-        public Dictionary<dynamic, dynamic> DiagTypeDict { get => GetValue("DiagTypeDict"); set => SetValue(value, "DiagTypeDict"); }
+        public Dictionary<dynamic, dynamic> DiagTypeDict { get => (Dictionary<dynamic, dynamic>)GetValue("DiagTypeDict"); set => SetValue(value, "DiagTypeDict"); }
         /// <summary>
         /// 诊断类型的默认值
         /// </summary>
@@ -55,11 +55,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // first. A blank value leaves the list unchanged.
                     if (string.Equals(value, "1") || string.Equals(value, "3"))
                     {
-                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(t => { return string.Equals(t.FLAG + "", "1"); }).OrderBy(c => (c.NAME + "").Length).ThenBy(c => DynamicUtil.JGETSTR(c, "PY_CODE", "").ToString().Length).ToList();
+                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll((dynamic t) => { return string.Equals(t.FLAG + "", "1"); }).OrderBy((dynamic c) => (c.NAME + "").Length).ThenBy(c => DataUtil.GetItemValue(c, "PY_CODE").Length).ToList<dynamic>();
                     }
                     else
                     {
-                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(t => { return string.Equals(t.FLAG + "", "3"); }).OrderBy(c => (c.NAME + "").Length).ThenBy(c => DynamicUtil.JGETSTR(c, "PY_CODE", "").ToString().Length).ToList();
+                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll((dynamic t) => { return string.Equals(t.FLAG + "", "3"); }).OrderBy((dynamic c) => (c.NAME + "").Length).ThenBy(c => DataUtil.GetItemValue(c, "PY_CODE").Length).ToList<dynamic>();
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// <summary>
         /// 选择的诊断
         /// </summary>
-        public MzDiagRecord SelICDItem { get => GetValue("SelICDItem"); set => SetValue(value, "SelICDItem"); }
+        public MzDiagRecord SelICDItem { get => (MzDiagRecord)GetValue("SelICDItem"); set => SetValue(value, "SelICDItem"); }
         /// <summary>
         /// 选择的数据表格疾病
         /// </summary>
@@ -107,8 +107,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         return;
                     }
-                    SelICDItem.Icd = DataUtil.GetSelectedName(value, "ICD"); 
-                    SelICDItem.IcdName = DataUtil.GetSelectedName(value, "NAME"); 
+                    SelICDItem.Icd = DataUtil.GetItemValue(value, "ICD"); 
+                    SelICDItem.IcdName = DataUtil.GetItemValue(value, "NAME"); 
                 }
             }
         }
@@ -126,19 +126,19 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// <summary>
         /// 疾病列表
         /// </summary>
-        public List<dynamic> IllnessDatas { get => GetValue("IllnessDatas"); set => SetValue(value, "IllnessDatas"); }
+        public List<dynamic> IllnessDatas { get => (List<dynamic>)GetValue("IllnessDatas"); set => SetValue(value, "IllnessDatas"); }
         #endregion
         public string ICDHeader { get { return GetString("ICDHeader"); } set { SetValue(value, "ICDHeader"); } }
         public string ICDNameHeader { get { return GetString("ICDNameHeader"); } set { SetValue(value, "ICDNameHeader"); } }
 
         public string ICDCountryHeader { get { return GetString("ICDCountryHeader"); } set { SetValue(value, "ICDCountryHeader"); } }
         public string ICDNameCountryHeader { get { return GetString("ICDNameCountryHeader"); } set { SetValue(value, "ICDNameCountryHeader"); } }
-        public ObservableCollection<MzDiagRecord> ICDList { get => GetValue("ICDList"); set => SetValue(value, "ICDList"); }
+        public ObservableCollection<MzDiagRecord> ICDList { get => (ObservableCollection<MzDiagRecord>)GetValue("ICDList"); set => SetValue(value, "ICDList"); }
 
-        public ICommand CommandMoveUp { get => GetValue("CommandMoveUp"); set => SetValue(value, "CommandMoveUp"); }
-        public ICommand CommandMoveDown { get => GetValue("CommandMoveDown"); set => SetValue(value, "CommandMoveDown"); }
-        public ICommand CommandAddZhenDuan { get => GetValue("CommandAddZhenDuan"); set => SetValue(value, "CommandAddZhenDuan"); }
-        public ICommand CommandDelZhenDuan { get => GetValue("CommandDelZhenDuan"); set => SetValue(value, "CommandDelZhenDuan"); }
+        public ICommand CommandMoveUp { get => (ICommand)GetValue("CommandMoveUp"); set => SetValue(value, "CommandMoveUp"); }
+        public ICommand CommandMoveDown { get => (ICommand)GetValue("CommandMoveDown"); set => SetValue(value, "CommandMoveDown"); }
+        public ICommand CommandAddZhenDuan { get => (ICommand)GetValue("CommandAddZhenDuan"); set => SetValue(value, "CommandAddZhenDuan"); }
+        public ICommand CommandDelZhenDuan { get => (ICommand)GetValue("CommandDelZhenDuan"); set => SetValue(value, "CommandDelZhenDuan"); }
 
         internal void InitData()
         {
@@ -160,7 +160,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             SelDiagTypeValue = DiagTypeDict.First().Key.ToString();
             // This replaces the list that the SelDiagTypeValue setter just loaded, so the first
             // list shown is always the FLAG "1" diseases, whatever the first type key is.
-            IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(t => { return string.Equals(t.FLAG + "", "1"); }).OrderBy(c => (c.NAME + "").Length).ThenBy(c => DynamicUtil.JGETSTR(c, "PY_CODE", "").ToString().Length).ToList();
+            IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll((dynamic t) => { return string.Equals(t.FLAG + "", "1"); }).OrderBy((dynamic c) => (c.NAME + "").Length).ThenBy(c => DataUtil.GetItemValue(c, "PY_CODE").Length).ToList<dynamic>();
             // Only the column headers differ by hospital; both style strings are the same.
             if (RenneZa.His.Common.His.his.HospitalCode.StartsWith("syvavio"))
             {
@@ -210,8 +210,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             {
                 objICD.Icd = SelZhenDuan.ICD;
                 objICD.IcdName = SelZhenDuan.NAME;
-                objICD.IcdCountry = DataUtil.GetSelectedName(SelZhenDuan, "ICDGB");
-                objICD.IcdNameCountry = DataUtil.GetSelectedName(SelZhenDuan, "NAMEGB");
+                objICD.IcdCountry = DataUtil.GetItemValue(SelZhenDuan, "ICDGB");
+                objICD.IcdNameCountry = DataUtil.GetItemValue(SelZhenDuan, "NAMEGB");
             }
             else
             {

@@ -4,11 +4,9 @@ using System.Linq;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Cache;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Model;
-using RenneZa.His.MenZhen.BLL;
 using RenneZa.His.MenZhen.ViewModel;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation

@@ -3,49 +3,25 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Dynamic;
-using RenneZa.His.Models.QueryModel;
-using RenneZa.Common.Net.HttpClient;
 using RenneZa.Common.Util;
 using RenneZa.Api.V2;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Json;
-using RenneZa.Totowa.Dal;
-using RenneZa.Totowa.Dal.Orm;
-using RenneZa.Totowa.Attributes;
 using RenneZa.Common.Constant;
 using RenneZa.His.Common;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Route;
 
 using RenneZa.Calling.Core;
 using System.Windows;
-using RenneZa.His.Common.Ext;
-using RenneZa.HttpV2;
 using RenneZa.His.Common.HisCache;
 using RenneZa.DocView;
 using RenneZa.Emr.View;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Mz;
-using RenneZa.His.Models.Db.FyMapping;
-using RenneZa.His.MenZhen.CaLib;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.Converter;
-using RenneZa.Api.V2.RequestModels;
-using RenneZa.His.YiJi;
 using System.Windows.Controls;
-using RenneZa.Admin.ViewModels;
-using RenneZa.Admin.View;
 
-using RenneZa.His.MenZhen.Modules;
-using RenneZa.His.MenZhen.Dialogs.MenJin;
 using RenneZa.His.YiBao;
-using RenneZa.His.MenZhen.Modules.YanZhenDingYi;
-using RenneZa.His.MenZhen.Dialogs;
-using RenneZa.His.MenZhen.Windows.DaDaiJiuZhen;
-using RenneZa.His.MenZhen.Fragments.DaDaiJiuZhen;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

@@ -4,16 +4,14 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Constant;
-using RenneZa.Common.LogUtil;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.CommonView.Fragments.PatientDetail;
 using RenneZa.His.MenZhen.ViewModel;
 using System.Windows;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
-    public partial class MenZhenLiShiJiuZhenWindowModel: RenneZa.Common.Fragments.ListViewModel<dynamic>
+    public partial class MenZhenLiShiJiuZhenWindowModel: RenneZa.Common.Fragments.ListViewModel<object>
     {
         /// <summary>
         /// 获取门诊病人历史就诊列表

@@ -1,4 +1,3 @@
-using EMREditor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,25 +11,15 @@ using System.Windows.Input;
 using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
-using RenneZa.Common.Windows;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Enums;
-using RenneZa.His.Controls.Util;
-using RenneZa.His.CommonBus;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.MenZhen.ViewModel.Patient;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.Models;
 using Renneza.Service.Client;
-using Renneza.Service.Client.DocView;
 using RenneZa.Controls;
-using RenneZa.ThirdParty.Api._91320200MIHIS.Model;
-using RenneZa.His.YiJi.Fragments.Patient;
-using RenneZa.His.YiJi.PatientRec;
-using RenneZa.Api.Model;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -293,58 +282,6 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // Every filter is reselected, then the data is reloaded with no tab index.
                     LoadInfo(null);
                 });
-            }
-        }
-
-        internal async void InitData()
-        {
-            // yzCostRecList is reused as the out buffer for all four lookups, so each dictionary
-            // must be built before the next call. Only page 1 with 20 rows is read per type.
-            // ToDictionary throws if a YzCode appears twice.
-            WCFManager.MzModule.MzGetYzCost("", EnumYzCostType.医嘱类型, "", "", "", "", "", "", "", "", "", 1, 20, out yzCostRecList);
-            YzlxDict = yzCostRecList.ToDictionary(s => (object)s.YzCode, s => (object)string.Format("{0}：{1}", s.YzCode, s.YzName));
-            WCFManager.MzModule.MzGetYzCost("", EnumYzCostType.医嘱频率, "", "", "", "", "", "", "", "", "", 1, 20, out yzCostRecList);
-            YzplDict = yzCostRecList.ToDictionary(s => (object)s.YzCode, s => (object)string.Format("{0}：{1}", s.YzCode, s.YzName));
-            WCFManager.MzModule.MzGetYzCost("", EnumYzCostType.执行科室, "", "", "", "", "", "", "", "", "", 1, 20, out yzCostRecList);
-            ZxksDict = yzCostRecList.ToDictionary(s => (object)s.YzCode, s => (object)string.Format("{0}：{1}", s.YzCode, s.YzName));
-            WCFManager.MzModule.MzGetYzCost("", EnumYzCostType.频次Code, "", "", "", "", "", "", "", "", "", 1, 20, out yzCostRecList);
-            GyCodeDict = yzCostRecList.ToDictionary(s => (object)s.YzCode, s => (object)string.Format("{0}：{1}", s.YzCode, s.YzName));
-
-            StartTime = DateTime.Now.AddMonths(-1);
-            EndTime = DateTime.Now;
-            Dictionary<object, object> dic = new Dictionary<object, object>();
-            dic.Add(1, "最近1个月");
-            dic.Add(2, "最近3个月");
-            dic.Add(3, "昨日");
-            dic.Add(4, "本月");
-            dic.Add(5, "上月");
-            dic.Add(6, "近7天");
-            DateSpanDatas = dic;
-            // Option 2 leaves the range set above untouched, so the first query runs from one
-            // month ago to the current moment, not to whole days.
-            SelectDateSpanType = 2;
-
-            //获取历史就诊列表
-            var res = WCFManager.MzService.OpMzGetPatientJiuZhen(PatientInfo.BuKaKaHao, 1, 100);
-            if (res.Suss)
-            {
-                var d = res.Data as DataTable;
-                if (d != null && d.Rows.Count > 0)
-                {
-                    PatientJiuZhenList = d.ChangeRowsToDict();
-                    // Selecting the first visit makes the setter load its orders immediately.
-                    SelPatientJiuZhenItem = PatientJiuZhenList[0];
-                    if (PatientJiuZhenList.Count == 1)
-                    {
-                        // With only one visit there is nothing to switch to, so the list is
-                        // disabled.
-                        Window.list_jiuzhen.IsEnabled = false;
-                    }
-                }
-            }
-            else
-            {
-                MessageWindow.ShowMessage("获取患者就诊记录失败:" + res.Msg, MessageType.ERROR);
             }
         }
 

@@ -101,13 +101,13 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             try
             {
                 Loading.Show();
-                var his = His.his;
+                var his = RenneZa.His.Common.His.his;
                 string nurseId = his.PostName; //岗位ID
                 var datas = await Renneza.Service.Client.ServiceRequestV2
                         .Get("/MzYz/SelectMobanApiPage")
                         .Arg("deptId", his.DepartmentId)
-                        .Arg("empId", His.his.UserId.ToString())
-                        .Arg("hospitalCode", His.his.HospitalCode)
+                        .Arg("empId", RenneZa.His.Common.His.his.UserId.ToString())
+                        .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestList<MzDictYzTemplateInfo>("加载模板");
                 //医嘱模板
                 if (datas != null && datas.Count > 0)
@@ -233,7 +233,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception e)
             {
-                ShowErrorMsg(e, Constant.IconType.Error);
+                ShowErrorMsg(e, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -260,9 +260,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 var rsp = await Renneza.Service.Client.ServiceRequestV2.Post("/MzYz/SaveMobanApi")
                      .Json()
                      .Add("id", SelTreeItem.ID)
-                     .Add("empId", His.his.UserId)
-                     .Add("empName", His.his.UserName)
-                     .Add("hospitalCode", His.his.HospitalCode)
+                     .Add("empId", RenneZa.His.Common.His.his.UserId)
+                     .Add("empName", RenneZa.His.Common.His.his.UserName)
+                     .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                      .Add("yzLst", yzLst, true)
                      .Add("fpLst", yzCodeLst, true)
                      .RequestAsync();
@@ -416,8 +416,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         var rsp = await Renneza.Service.Client.ServiceRequestV2.Post("/MzYz/DelMobanApi")
                          .Json()
                          .Add("id", SelTreeItem.ID)
-                         .Add("empId", His.his.UserId)
-                         .Add("hospitalCode", His.his.HospitalCode)
+                         .Add("empId", RenneZa.His.Common.His.his.UserId)
+                         .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                          .RequestAsync();
                         if (rsp.Status)
                         {
@@ -452,7 +452,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // these roots changes who may edit.
                 if ("我的".Equals(ss.Name) || "共享".Equals(ss.Name))
                 {
-                    resp = His.HaveRight(HisSysRight.SYS_Right_5000000002);
+                    resp = RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000002);
                 }
             }
             if (showMsg && !resp)
@@ -538,7 +538,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         .Add("upOrderNo", changeTIem.OrderNo)
                         .Add("upTemplateId", changeTIem.ID)
                         .Add("downOrderNo", selectItem.OrderNo)
-                        .Add("hospitalCode", His.his.HospitalCode)
+                        .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                         .RequestAsync();//调整顺序 发送到后台
                     //交换顺序
 

@@ -9,7 +9,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2.His.Api;
-using Renneza.Service.Client;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -181,7 +180,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 SexDict = HisLocalCacheUtil
                     .LoadBaseDict("SEX_LIST").ToDictionary<CachedBaseDict, object, object>(t => t.Id, t => t.Name);
 
-                MzDgvBrlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => k.Code, v => v.Name);
+                MzDgvBrlx = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary<object, object, object>((dynamic k) => k.Code, (dynamic v) => v.Name);
 
                 // PageSize must be set before the first load, because it is sent with the query.
                 PageSize = 50;

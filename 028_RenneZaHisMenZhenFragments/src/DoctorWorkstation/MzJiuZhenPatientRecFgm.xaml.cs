@@ -1,25 +1,11 @@
-using System.Windows;
-using RenneZa.Admin.Fragments.File;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Video;
-using RenneZa.Controls;
-using RenneZa.Models;
 using RenneZa.Common.Constant;
-using RenneZa.His.Common;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using System.Windows.Input;
-using RenneZa.Admin;
-using RenneZa.Common.Model.Button;
-using RenneZa.Common.Constant.Button;
-using MenZhen.Model.GetVisitNo;
-using RenneZa.His.Models.MenZhen;
-using RenneZa.His.Models;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -118,7 +104,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             try
             {
                 WaitMessage = "加载就诊列表中...";
-                OperatorParams = His.his.HospitalCode + ",";
+                OperatorParams = RenneZa.His.Common.His.his.HospitalCode + ",";
                 await LoadData();
             }
             catch (Exception e)
@@ -152,7 +138,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 List<object> list = await Renneza.Service.Client.ServiceRequestV2.Get("JieZhenRecSvr.GetLists")
                      .Arg("Begin", Begin?.ToString(DateTimeUtil.DateFormatStart))
                      .Arg("End", End?.ToString(DateTimeUtil.DateFormatEnd))
-                     .Arg("HospCode", His.his.HospitalCode)
+                     .Arg("HospCode", RenneZa.His.Common.His.his.HospitalCode)
                      .Arg("KeyWord", keyword)
                      .RequestList<object>("Data");
 

@@ -14,16 +14,6 @@ using RenneZa.His.Common;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
-using RenneZa.Systems;
-using RenneZa.Systems.AppCores;
-using RenneZa.Systems.Global;
-using RenneZa.Systems.ModuleActions;
-using RenneZa.Systems.Parameters;
-using RenneZa.Systems.Ui;
-using RenneZa.Systems.Utils;
-using RenneZa.Systems.Utils.Images.QuanMinJie.Json;
-using RenneZa.Systems.Utils.Office;
-using RenneZa.Systems.Utils.Reports;
 using static Renneza.Service.Client.ServiceRequestV2;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
@@ -153,7 +143,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 .RequestAsync("");
             // The server result is serialized and read back so the report gets a DataTable.
             var res = JsonConvert.DeserializeObject<DataTable>(JsonConvert.SerializeObject(jsonData.Dynamics(true)));
-            await MzReportUtil.Print(typeof(MzReportUtil), reportName, reportParam, res, isPreview);
+            await MzReportUtil.MzDanJuPrint(reportName, reportParam, res, isPreview);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.Util;
-using RenneZa.His.MenZhen.Services;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -57,7 +56,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             if (!string.IsNullOrWhiteSpace(Model.SelPrintNumValue))
             {
                 // A blank value leaves the previously saved default unchanged.
-                HisConfiguration.SetConfig(Common.Constants.CommonConfig.MenZhen_ChuFangDan_Print_Default_Value, Model.SelPrintNumValue);
+                HisConfiguration.SetConfig("MzPrintChuFangDan_PrintNum", Model.SelPrintNumValue);
             }
         }
 

@@ -10,6 +10,7 @@ using RenneZa.His.Common;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
 using System.Data;
+using RenneZa.His.Common.Helper;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -139,7 +140,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     reportParam.Add("yzCode", string.Format("'{0}'", sbYzCode));
                     //处方标题
                     reportParam.Add("danJuTitle", "附药单");
-                    MzReportUtil.PreviewOrPrintA4(reportName, reportParam, isPreview);
+                    await MzReportUtil.MzDanJuPrint(reportName, reportParam, null, isPreview);
                 }
                 else
                 {
@@ -197,7 +198,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         dt.Rows.Add(dr);
                         // Sheets are awaited one at a time, so they come out in selection order.
                         // Every sheet gets the same reportParam.
-                        await MzReportUtil.PreviewOrPrintA5(reportName, reportParam, dt, isPreview);
+                        reportParam[":dataSource"] = dt;
+                        await ReportHelper.PrintAsync(reportName, reportParam, isPreview);
                     }
                 }
             }

@@ -164,7 +164,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 reportCode = HisModule.HisReport(ModuleId, HisReportCodes._100002, "");
             }
             reportParam.Add("ModuleName", "MenZhen");
-            await MzReportUtil.CreateReportDynamic(reportCode, reportParam, dtReport, isPreview);
+            await MzReportUtil.MzDanJuPrint(reportCode, reportParam, dtReport, isPreview);
         }
     }
 }

@@ -282,7 +282,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // keeps the extra key afterwards.
                 reportParam.Add("printType", "1");
 
-                await MzReportUtil.ReportPreview(typeof(MzReportUtil), rpt, reportParam, dtReport, isPreview);
+                await MzReportUtil.MzDanJuPrint(rpt, reportParam, dtReport, isPreview);
             }
         }
     }

@@ -104,7 +104,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         if(m.FareType != 4 || (m.DbId != null && m.DbId != 0)){
                             continue;
                         }
-                        if (string.Equals(m.YzTypeCode, Constants.YzTypeZyf))
+                        if (string.Equals(m.YzTypeCode, SysConstant.ZhongYaoCode))
                         {
                             continue;
                         }

@@ -5,12 +5,7 @@ using System.ComponentModel;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Enum;
 using RenneZa.His.Common.Util;
-using RenneZa.His.MenZhen.Common.Enums;
-using RenneZa.His.MenZhen.Fragments.DoctorWorkstation.DocPrints;
-using RenneZa.His.MenZhen.Services.Drug;
-using RenneZa.His.MenZhen.Top.ViewModel;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
 

@@ -1,19 +1,10 @@
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.View;
-using RenneZa.Common.Exception;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Service;
 using System.Windows.Input;
-using RenneZa.Common.Util;
 using RenneZa.His.MenZhen.Fragments.Model;
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Fragments.MztuiHao;
-using RenneZa.Common;
 
  
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation

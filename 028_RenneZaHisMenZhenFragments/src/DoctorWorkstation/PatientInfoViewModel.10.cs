@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Calling.Core;
-using RenneZa.Calling.Core.Models;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
@@ -11,12 +10,8 @@ using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Busi.YinLianFaAPI.Request;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Request;
-using RenneZa.ThirdParty.Api.Interface.Request;
 using RenneZa.ThirdParty.Interface.YST;
-using RenneZa.ThirdParty.Interface.YST.YstBelviVexRequest.SSYW_MZ;
-using RenneZa.ThirdParty.Interface.YST.YstBelviVexRequest.SSYW_ZY;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
@@ -93,9 +88,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             obj.Kfxt = "0";
             obj.Sjxt = XueTang;
             obj.Nl = SickAge;
-            obj.Czy = His.his.UserName;
+            obj.Czy = RenneZa.His.Common.His.his.UserName;
             obj.IdCode = Zjhm;
-            obj.CLDW = His.his.HospitalName;
+            obj.CLDW = RenneZa.His.Common.His.his.HospitalName;
 
             // A new patient is filed with today's date. Otherwise the date comes from the patient
             // record's time and is reduced to the short date format.
@@ -152,8 +147,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // The warning date always comes from the patient record's time, even for a newly added
             // patient.
             obj.Fbrq = DateTimeUtil.GetNowDate((DateTimeUtil.GetModelTime(patientInfo)).Value.ToString(DateTimeUtil.DateFormatShort)).ToString(DateTimeUtil.DateFormatShort);
-            obj.Jzjgmc = His.his.HospitalName;
-            obj.Jzks = His.his.DepartmentName;
+            obj.Jzjgmc = RenneZa.His.Common.His.his.HospitalName;
+            obj.Jzks = RenneZa.His.Common.His.his.DepartmentName;
             if (AreaCommanUtil.EarlyWarning(obj))
             {
                 if (isAlter == true)

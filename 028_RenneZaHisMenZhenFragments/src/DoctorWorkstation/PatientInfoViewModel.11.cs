@@ -3,69 +3,31 @@ using System.Collections.Generic;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using System.Dynamic;
-using RenneZa.Admin.View;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Log;
 using RenneZa.Api.V2;
 using RenneZa.Common.Controls;
-using RenneZa.Admin.Util;
-using RenneZa.His.Api;
 using RenneZa.His.Common.Util;
 using System.Drawing.Imaging;
 using RenneZa.Common;
-using RenneZa.Common.Devices.Scanner;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.Admin.View.Patient;
-using RenneZa.Models;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Message;
-using RenneZa.Common.Devices.PrintService;
-using RenneZa.His.Models.Settlement;
 using System.Windows.Controls.Primitives;
-using RenneZa.His.Models.YBTrans;
 using Newtonsoft.Json.Linq;
-using RenneZa.Api.V2.Request.Comm;
 using System.Windows;
-using RenneZa.Common.Attributes;
 using Newtonsoft.Json;
-using RenneZa.Api.V2.Response;
-using RenneZa.Admin.Models;
-using RenneZa.Api.V2.Util;
-using RenneZa.Calling.Common;
 using RenneZa.Calling.Core;
-using RenneZa.Common.Devices.SpeechSynthesis;
-using RenneZa.His.MenZhen.Controls;
 using RenneZa.DocView;
-using RenneZa.Emr.View.CustomControl.Forms;
-using RenneZa.His.MedicalInsurance;
 using System.Windows.Input;
 using RenneZa.Admin;
-using RenneZa.ThirdParty.Interface;
-using HCView;
-using RenneZa.His.Models.Emr;
 using RenneZa.Emr.View;
-using RenneZa.Api.V2.Request.Emr;
-using RenneZa.DocView.DataSchema;
-using RenneZa.His.MenZhen.Views.DoctorWorkstation;
-using RenneZa.His.Models.OutpatientDoctorWS;
 using Microsoft.Win32;
-using RenneZa.His.Models.HisRecord;
 using System.Windows.Controls;
-using RenneZa.ThirdParty.GenericPlatform;
 using Renneza.Service.Client;
-using HCView.Core;
-using RenneZa.ThirdParty.GenericPlatform.Util;
-using RenneZa.Admin.HisExtend;
-using RenneZa.Admin.RenneZaView;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.MenZhen.Views.MedicalInsurance;
-using RenneZa.His.Models.DrugUsage;
-using RenneZa.His.MenZhen.Controls.DrugUsage;
-using RenneZa.His.Models.Common;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
-    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    public partial class PatientInfoViewModel : ListViewModel<object>
     {
         private void ReadICCard(object param)
         {

@@ -1,18 +1,13 @@
 using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.Common.Api.Requests;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.MenZhen.Util;
-using RenneZa.His.MenZhen.Fragments.MenZhen;
 using RenneZa.His.YiBao.Util;
-using RenneZa.ThirdParty.Api.Busi.TodayHis.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Common.HisCache;
 using RenneZa.ThirdParty.Interface.YST;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Request;
-using EventCenter;
 
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation

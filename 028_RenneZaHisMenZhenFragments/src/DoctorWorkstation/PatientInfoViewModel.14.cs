@@ -9,22 +9,14 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Util;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.MenZhen.ViewModel;
-using RenneZa.His.Models.Request;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Util;
-using RenneZa.Common.Util.IDNO;
 using RenneZa.His.Common.Util;
 using RenneZa.Common.Fragments;
 using System.Windows.Forms;
 using Renneza.Service.Client;
 using RenneZa.ThirdParty.Api;
-using RenneZa.His.Models.Response.InsuranceMacaoHengQin;
 using System.Net.Http;
-using RenneZa.ThirdParty.Interface;
-using RenneZa.ThirdParty.Interface.ModelRequest;
 using RenneZa.ThirdParty;
-using RenneZa.His.Models.Response.InsuranceCs;
-using RenneZa.His.Models.Request.InsuranceCs;
 using RenneZa.ThirdParty.Api.GzHealthCode.Response;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 
@@ -143,7 +135,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
                 IsYiMiaoShow = true;
                 //AH为阿克苏地区疾病诊断样式
-                if (His.his.HospitalCode.StartsWith(HospitalVersion.AKESU_AH))
+                if (RenneZa.His.Common.His.his.HospitalCode.StartsWith(HospitalVersion.AKESU_AH))
                 {
                     IllnessItemStyle = "Icd_MC_Country_AH";
                     IllnessItemStyleDgv = "Dgv_ICD_MC";
@@ -174,7 +166,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         MzRegisterInfoApi.GetById(
                             this.patientInfo.brid.ToString()
-                            , 1, His.his.HospitalCode);
+                            , 1, RenneZa.His.Common.His.his.HospitalCode);
                     }
                 }
                 else
@@ -191,7 +183,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // Only illnesses with a PyCodeBZ are kept, ordered by code and then by that
                 // column.
                 IllnessDatasBZ = HisLocalCacheUtil.FindIllnessDatas().FindAll(i => !string.IsNullOrWhiteSpace(i.PyCodeBZ)).OrderBy(i => i[HisCacheColumn.CODE]).ThenBy(i => i[HisCacheColumn.PY_CODE_BZ]).ToList();
-                IsShowYZ = His.his.HospitalCode.StartsWith(HospitalVersion.JIAXING_YZ);
+                IsShowYZ = RenneZa.His.Common.His.his.HospitalCode.StartsWith(HospitalVersion.JIAXING_YZ);
             }
             catch (Exception e)
             {

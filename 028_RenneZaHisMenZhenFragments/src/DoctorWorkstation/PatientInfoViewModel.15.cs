@@ -4,17 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Api.V2;
 using RenneZa.Common;
-using RenneZa.Common.Entites;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Controls.PrintConfig;
-using RenneZa.His.Common.Entites.DoctorWork;
 using RenneZa.His.Common.Util;
-using RenneZa.His.MenZhen.Fragments.GuaHao;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.ThirdParty.Api;
-using RenneZa.Common.Models;
 using RenneZa.Calling;
 using RenneZa.Calling.Core;
 using Console = System.Console;
@@ -23,7 +18,6 @@ using RenneZa.His.YiBao;
 using System.Windows;
 using RenneZa.DocView;
 using RenneZa.His.Models;
-using RenneZa.His.MenZhen.Fragments.DoctorWorkstation.Interface;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
@@ -18,11 +17,7 @@ using RenneZa.Common.Fragments;
 using System.Windows;
 using RenneZa.Controls;
 using System.Windows.Controls;
-using HCViewerWPF;
 using HC.View;
-using RenneZa.Emr.Common;
-using RenneZa.Common.Msg;
-using HC.Model.ApiModel;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

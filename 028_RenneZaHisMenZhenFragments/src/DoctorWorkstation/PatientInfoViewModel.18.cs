@@ -1,44 +1,24 @@
 using System;
 using System.Dynamic;
 using System.Runtime.CompilerServices;
-using RenneZa.His.MenZhen.Main.Models;
 using RenneZa.Calling.Core;
-using RenneZa.Calling.Core.Utils;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Code.EntityMapper;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.API;
-using RenneZa.His.MenZhen.Extension;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Model;
 using System.Linq;
-using RenneZa.His.YiBao.Enums;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.MenZhen.VO;
 using RenneZa.Admin;
-using RenneZa.Admin.Models;
-using RenneZa.Admin.Extension;
 using RenneZa.His.YiBao.Service;
-using RenneZa.DocView.Parser;
-using RenneZa.His.Business.YbDisease;
-using RenneZa.His.API.YibaoAPI.Response;
-using RenneZa.His.API.Enums;
-using RenneZa.Emr.EmrView;
-using RenneZa.His.MenZhen.Containers;
-using Renneza.Service.Client.Emr;
-using RenneZa.Emr.View.Util;
 using RenneZa.ThirdParty.Api.GzHealthCode;
-using static RenneZa.His.MenZhen.Constants.MsgConstant;
-using static RenneZa.His.MenZhen.Constants.TransferRequestType;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.AppendDatas;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
     /// <summary>
     /// 病人信息修改ViewModel
     /// </summary>
-    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    public partial class PatientInfoViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 身份证号发生改变处理事件

@@ -5,35 +5,19 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using RenneZa.Common.Model;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.ThirdParty.Api.Busi.ZW;
-using RenneZa.Api.Common.Model;
-using RenneZa.His.Models.Tables;
 using RenneZa.Api.V2;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Response;
-using RenneZa.His.Models.Bus;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Configs;
-using RenneZa.ThirdParty.Interface.Constants;
-using RenneZa.ThirdParty.Api.Busi.ZW.Request;
 using RenneZa.His.Common.Enums;
 using RenneZa.Common.Util;
-using RenneZa.His.Models.Enums;
-using RenneZa.ThirdParty.Api.Busi.ZW.Response;
-using RenneZa.Admin.Util;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth;
 using RenneZa.His.Models;
-using RenneZa.Emr.Api.Cache;
-using RenneZa.Emr.Api.Model;
-using RenneZa.ThirdParty.Api.Busi.ShuChan.Response;
-using RenneZa.ThirdParty.Api.Busi.ShuChan;
-using RenneZa.His.Models.Bar;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
-    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    public partial class PatientInfoViewModel : ListViewModel<object>
     {
         #region 属性
         /// <summary>

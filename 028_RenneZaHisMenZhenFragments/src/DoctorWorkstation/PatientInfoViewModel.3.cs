@@ -7,20 +7,13 @@ using RenneZa.Common.Fragments;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Helper;
-using RenneZa.His.MenZhen.Fragments.Registration;
 using RenneZa.Common.Model;
 using RenneZa.His.YiBao;
-using RenneZa.His.MenZhen.Fragments.Common;
 using Renneza.Service.Client;
-using Renneza.Service.Client.Http.Platform;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Helper;
-using RenneZa.Common.Fragments.HttpBinder;
 using RenneZa.Common;
-using RenneZa.Admin.Windows.HisConfig;
 using RenneZa.Calling.Core;
-using RenneZa.DocView.Control;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models;
 using RenneZa.Controls;
@@ -34,7 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
     /// <summary>
     /// 门诊病人挂号信息
     /// </summary>
-    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    public partial class PatientInfoViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 当前诊断项

@@ -7,24 +7,11 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Controls;
-using RenneZa.His.Controls.MultiSelectItem;
-using RenneZa.His.Controls.PopItem;
-using RenneZa.His.Controls.SearchItem;
-using RenneZa.His.Controls.SelectItem;
-using RenneZa.His.Domain.DoctorStation;
-using RenneZa.His.Domain.InHospital;
-using RenneZa.His.Domain.MedTech;
-using RenneZa.His.Domain.Model;
-using RenneZa.His.Domain.SysJk;
-using RenneZa.His.MenZhen.Fragments.Common;
-using RenneZa.Service.Client.Services;
 using System.Dynamic;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
-    public partial class PatientInfoViewModel : ListViewModel<dynamic>
+    public partial class PatientInfoViewModel : ListViewModel<object>
     {
         public async void InitData(dynamic patientInfo, string deptCode, string zhenShiCode, int optType)
         {

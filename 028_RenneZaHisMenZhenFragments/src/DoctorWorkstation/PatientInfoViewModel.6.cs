@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using RenneZa.Common.Extensions;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Dialogs.PatientDialogs;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

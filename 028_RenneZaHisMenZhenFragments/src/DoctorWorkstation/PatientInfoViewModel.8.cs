@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Api;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Handler;
-using RenneZa.His.MenZhen.DialogUp;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Ka;
-using RenneZa.His.Models.MenZhen;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.APIs;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
@@ -62,7 +56,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             string qtDiag;
             GetQtDiag(out qtDiagCode, out qtDiag);
 
-            mzCaseRec.HospitalCode = His.his.HospitalCode;
+            mzCaseRec.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
             // ICDList must hold at least one entry here: its first entry is recorded as the main
             // diagnosis, and indexing an empty list throws.
             mzCaseRec.MzDiagnosisCode = this.ICDList[0].Icd;
@@ -75,8 +69,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             mzCaseRec.MedicalHistory = this.BingShi;
             mzCaseRec.JiWangShi = this.JiWangShi;
             mzCaseRec.PhysicalExam = this.TiJian;
-            mzCaseRec.OperatorId = His.his.DoctorId;
-            mzCaseRec.OperatorName = His.his.UserName;
+            mzCaseRec.OperatorId = RenneZa.His.Common.His.his.DoctorId;
+            mzCaseRec.OperatorName = RenneZa.His.Common.His.his.UserName;
             mzCaseRec.CaseThing = "";
             mzCaseRec.BloodSugar = this.XueTang;
             // Blank vital-sign fields are skipped, so those values stay unset instead of
@@ -130,7 +124,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             MzRegisterInfo regInfo = new MzRegisterInfo();
 
-            regInfo.HospitalCode = His.his.HospitalCode;
+            regInfo.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
 
             // When adding, the register id and outpatient number go out empty; otherwise
             // patientInfo must be set, or this throws.
@@ -158,8 +152,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // Emergency visits get status 2, all others 3.
             regInfo.RegStatus = (this.IsJiZhen ? 2 : 3);
             regInfo.IsRevisit = this.IsFuZhen;
-            regInfo.DoctorId = His.his.DoctorId;
-            regInfo.DoctorName = His.his.UserName;
+            regInfo.DoctorId = RenneZa.His.Common.His.his.DoctorId;
+            regInfo.DoctorName = RenneZa.His.Common.His.his.UserName;
 
             regInfo.GesoVal = this.GesoVal;
 
@@ -167,8 +161,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // unset.
             if (OptType == PatientInfoWindow.ADD)
             {
-                regInfo.OperatorId = His.his.DoctorId;
-                regInfo.OperatorName = His.his.UserName;
+                regInfo.OperatorId = RenneZa.His.Common.His.his.DoctorId;
+                regInfo.OperatorName = RenneZa.His.Common.His.his.UserName;
                 regInfo.RegSource = 0;
             }
             regInfo.DeptId = this._deptCode.ToLong();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RenneZa.Common.Command;
-using RenneZa.Common.CrossCuttingService;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
@@ -10,25 +9,15 @@ using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using System;
 using System.Windows;
-using RenneZa.His.MenZhen.Controls;
-using RenneZa.His.MenZhen.Service;
 using RenneZa.His.Models.View;
 using System.Windows.Controls;
 using RenneZa.Controls;
-using RenneZa.Common.Plugin;
 using RenneZa.Calling.Core;
 using System.Windows.Input;
-using RenneZa.ThirdParty.Interface;
 using System.Windows.Threading;
-using RenneZa.His.YiBao.IDCard;
 using RenneZa.His.YiBao.Model;
 using IDCardData = RenneZa.ThirdParty.Interface.IDCardData;
-using RenneZa.Common.Model.Encoding;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Response;
-using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Dto.Response;
-using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Dto.Request;
-using RenneZa.His.MenZhen.Common.MzCard;
-using RenneZa.Common.Util.Http;
 
 /*-----------------------------------
 构造函数、事件、绑定、访问属性

@@ -7,8 +7,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.MenZhen.Services;
-using RenneZa.Models.Enums;
 using RenneZa.Controls.Component;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation

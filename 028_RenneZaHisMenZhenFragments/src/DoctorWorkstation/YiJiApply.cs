@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Fragments;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

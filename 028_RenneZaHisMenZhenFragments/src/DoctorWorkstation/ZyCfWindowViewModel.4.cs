@@ -1,20 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Admin.Models.Bean;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Common.Utils;
-using RenneZa.His.Bean;
 using RenneZa.His.Common;
-using RenneZa.His.Messages;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.Api.V2;
-using RenneZa.His.YiBao.Services;
-using RenneZa.ServiceClient;
-using RenneZa.His.YiJi.Services;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {

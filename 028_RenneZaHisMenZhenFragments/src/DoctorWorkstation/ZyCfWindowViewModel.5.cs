@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Util;
-using RenneZa.Common.Mvvm;
 using RenneZa.ThirdParty.Api;
-using RenneZa.His.Models.StaticData;
 
 using RenneZa.Common.Fragments;
 
@@ -12,14 +10,10 @@ using RenneZa.His.Common;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.Calling.Core;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.CisianApiExtend;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.DbApiExt;
 using RenneZa.His.Models.Model;
 using RenneZa.Admin;
 using RenneZa.Common.Model;
-using RenneZa.Common.Interface;
-using RenneZa.Common.Impl;
 using RenneZa.Api.V2;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation

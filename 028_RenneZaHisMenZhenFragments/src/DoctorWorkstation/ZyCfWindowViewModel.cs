@@ -10,7 +10,7 @@ using RenneZa.His.MenZhen.ViewModel;
 
 namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
-    public partial class ZyCfWindowViewModel : ListViewModel<dynamic>
+    public partial class ZyCfWindowViewModel : ListViewModel<object>
     {
         private ZyCfWindow lbw;
         public static readonly string TYPE_NAME;

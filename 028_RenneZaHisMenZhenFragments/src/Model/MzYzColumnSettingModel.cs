@@ -1,12 +1,7 @@
 using RenneZa.Common.Model;
-using RenneZa.Controls;
-using RenneZa.Emr.View;
 using RenneZa.His.Common;
-using RenneZa.Models.V6;
-using RenneZa.Utils;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace RenneZa.His.MenZhen.Fragments.Model

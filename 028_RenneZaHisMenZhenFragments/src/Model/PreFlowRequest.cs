@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.MenZhen.Fragments.Model

@@ -340,7 +340,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 SickName = param["name"].ToString();
                 Sex = HisUtils.GetSexName(param["sex"].ToString());
 
-                var list = await BasePayTypeApi.List(His.his.HospitalCode, SysConstant.MZ);
+                var list = await BasePayTypeApi.List(RenneZa.His.Common.His.his.HospitalCode, SysConstant.MZ);
                 PayTypeDict = list.ToDictionary(p => (object)p.PayCode, p => (object)p.PayName);
                 SelIndexPayType = 0;
 
@@ -430,7 +430,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             diagListInit =
                 await Renneza.Service.Client.ServiceRequestV2.Get(ServiceApi.HIS_SERVICE_V2_BILL_MZ_DIAG_LIST_FEE)
                     .Arg(BillFeeModule.MENZHENNO_FIELD, param["menZhenNo"])
-                    .Arg(SysConstant.HOSPITAL_CODE, His.his.HospitalCode)
+                    .Arg(SysConstant.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode)
                     .RequestList<object>(ServiceApi.SERVICE_TYPE_V2_HIS);
 
             // For a normal visit every diagnosis row from the server is mapped. For a price-only
@@ -884,7 +884,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             {
                 // Hospitals whose code starts with this prefix must confirm any positive amount
                 // received before settling. This prompt comes before the re-entry guard.
-                if (His.his.HospitalCode.StartsWith(SysConstant.HOSPITAL_CODE_renmetor) && !string.IsNullOrWhiteSpace(ShouKuanXianJin) && decimal.Parse(ShouKuanXianJin) > 0)
+                if (RenneZa.His.Common.His.his.HospitalCode.StartsWith(SysConstant.HOSPITAL_CODE_renmetor) && !string.IsNullOrWhiteSpace(ShouKuanXianJin) && decimal.Parse(ShouKuanXianJin) > 0)
                 {
                     if (WdWinUtils.AskYesNo($"医院要求预约挂号必须收费,请选择\"是\"后继续操作余额(大于0元)为:{ShouKuanXianJin}元,若误收费请联系财务退款!", "温馨提示") != MessageBoxResult.Yes)
                     {
@@ -1050,7 +1050,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 param[BillFeeModule.ZIFEIJINE_FIELD] =
                     NumberUtil.ToDecimal(param["zongFeiYong"]) - ybMzJieSuan.YBTotalPay -
                     NumberUtil.ToDecimal(YouHuiJianMian);
-                param["settStaff"] = His.his.UserId;
+                param["settStaff"] = RenneZa.His.Common.His.his.UserId;
                 // "0" here means cash with an invoice required, matching the same parameter test
                 // as IsUseFaPiao.
                 param["isCash"] = string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100080, "", false),
@@ -1059,7 +1059,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                     : "1";
                 param["invoiceNo"] = invoiceSeq;
                 param["faPiaoHao"] = 0;
-                param["userName"] = His.his.UserName;
+                param["userName"] = RenneZa.His.Common.His.his.UserName;
 
                 //个人支付
                 var payRet = await PayService.New(NumberUtil.ToInt(SelValuePayType, 0)).Pay(Fragment, param["menZhenNo"].ToString(), param["name"].ToString(), "门诊缴费", NumberUtil.ToDecimal(param[BillFeeModule.ZIFEIJINE_FIELD]));
@@ -1150,10 +1150,10 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                     .Add(BillFeeModule.IsMzUseCfJe, SysConstant.IsUseDictBelvoVan, false)
                     .Add(BillFeeModule.ISINVOICE_FIELD, HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100080, "0"), false)
                     .Add(BillFeeModule.INVOICENO_FIELD, invoiceSeq, false)
-                    .Add(BillFeeModule.SETTSTAFF_FIELD, His.his.UserId, false)
-                    .Add(BillFeeModule.KAIDAN_NAME_FIELD, His.his.UserName, false)
+                    .Add(BillFeeModule.SETTSTAFF_FIELD, RenneZa.His.Common.His.his.UserId, false)
+                    .Add(BillFeeModule.KAIDAN_NAME_FIELD, RenneZa.His.Common.His.his.UserName, false)
                     .Add(BillFeeModule.DIAG_LIST_FILED, diagListInit, false) //本次就诊初诊信息数组
-                    .Add(SysConstant.HOSPITAL_CODE, His.his.HospitalCode, false) //医院编码
+                    .Add(SysConstant.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode, false) //医院编码
                     .RequestAsync("", true, 1);
                 // MenZhenJieSuanConfirm and the stored invoice code run only on a successful
                 // response. A failed response throws, and the fragment stays open.
@@ -1161,7 +1161,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 {
                     ybService.MenZhenJieSuanConfirm(ybMzPatient, ybMzJieSuan);
                     param["invoiceSeq"] = response.One<string>(BillFeeModule.INVOICESEQ_FIELD, true);
-                    His.his.MZInvoiceCode = FPHM;
+                    RenneZa.His.Common.His.his.MZInvoiceCode = FPHM;
                 }
                 else
                 {

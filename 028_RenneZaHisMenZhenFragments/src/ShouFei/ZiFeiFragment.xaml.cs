@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 

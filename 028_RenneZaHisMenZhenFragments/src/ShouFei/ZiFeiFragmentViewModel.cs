@@ -1,24 +1,17 @@
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
-using RenneZa.Admin;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
-using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
-using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.View;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using RenneZa.ThirdParty.Interface.Pay;
 using RenneZa.ThirdParty.Interface.Pay.Model;
@@ -212,7 +205,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             try
             {
                 Loading?.Show("正在初始化...");
-                IsOutline = His.IsOutline;
+                IsOutline = RenneZa.His.Common.His.IsOutline;
                 this.param = param;
                 // param must hold the amount, name, sex and MZHM keys. A missing key throws, and
                 // the catch below closes the screen.
@@ -224,7 +217,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 ShouKuanXianJin = ZongFeiYong.ToString();
                 SickName = param[MzRegister.NAME].ToString();
                 Sex = HisUtils.GetSexName(param[MzRegister.SEX].ToString());
-                List<BasePayType> list = await BasePayTypeApi.List(His.his.HospitalCode, SysConstant.MZ);
+                List<BasePayType> list = await BasePayTypeApi.List(RenneZa.His.Common.His.his.HospitalCode, SysConstant.MZ);
                 PayTypeDict = list.ToDictionary(a => (Object)a.PayCode, a => (Object)a.PayName);
                 SelIndexPayType = 0;
                 MZHM = param[MzRegister.MZHM].ToString();
@@ -259,7 +252,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 }
                 else
                 {
-                    this.FPHM = await CommUtil.GetFPcode(SysConstant.MZ);
+                    this.FPHM = await CommUtil.GetFPcode((short)SysConstant.MZ);
                 }
                 // The result is ignored here, so this only warns. The settlement command runs it
                 // again and stops on false.
@@ -355,11 +348,11 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
 
             // errMsg is filled by checkMZFP. On failure a fresh number replaces FPHM, and the text
             // checkMZFP left is returned.
-            if (!CommUtil.checkMZFP(SysConstant.MZ, FPHM, ref errMsg))
+            if (!CommUtil.checkMZFP((short)SysConstant.MZ, FPHM, ref errMsg))
             {
                 //发票重复
                 Loading?.Show("发票重复。已自动获取新发票");
-                FPHM = await CommUtil.GetFPcode(SysConstant.MZ);
+                FPHM = await CommUtil.GetFPcode((short)SysConstant.MZ);
                 return errMsg;
             }
 
@@ -420,12 +413,12 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_GZLSHDXMENZ, SysConstant.IsUseDictBelvoVan)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_USE_INVOTE, HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100080, "01"))
                     .Add(MzSettlementEntity.INVOICE_SEQ, invoiceSeq)
-                    .Add(MzSettlementEntity.OPERATOR, His.his.UserId)
-                    .Add(MzSettlementEntity.OPERATOR_NAME, His.his.UserName)
+                    .Add(MzSettlementEntity.OPERATOR, RenneZa.His.Common.His.his.UserId)
+                    .Add(MzSettlementEntity.OPERATOR_NAME, RenneZa.His.Common.His.his.UserName)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_OTHER_DISEASE_CODE, qtDiagCode)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_OTHER_DISEASE_NAME, qtDiagName)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_DIAG_LIST, diagList)
-                    .Add(CommArgs.XTRideHospitalCode, His.his.HospitalCode)
+                    .Add(CommArgs.XTRideHospitalCode, RenneZa.His.Common.His.his.HospitalCode)
                     .RequestAsync();
 
                 try
@@ -437,9 +430,9 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                         if (ret.Status)
                         {
                             param[FeeCostViewRow.TABLE_NAME] = ret.One<String>(FeeCostViewRow.TABLE_NAME, true);
-                            // The used invoice number is kept on His.his after a successful
+                            // The used invoice number is kept on RenneZa.His.Common.His.his after a successful
                             // settlement.
-                            His.his.MZInvoiceCode = FPHM;
+                            RenneZa.His.Common.His.his.MZInvoiceCode = FPHM;
                             // The caller gets param, including the server's FeeCostViewRow result,
                             // before the screen closes.
                             Fragment.ActionFragmentSuccClosed?.Invoke(param);
@@ -489,7 +482,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 // Only hospital codes with this prefix are asked to confirm, and only when cash is
                 // positive. A non-numeric entry makes decimal.Parse throw, which the catch below
                 // reports.
-                if (His.his.HospitalCode.StartsWith("10000001") && !string.IsNullOrWhiteSpace(ShouKuanXianJin) && decimal.Parse(ShouKuanXianJin) > 0)
+                if (RenneZa.His.Common.His.his.HospitalCode.StartsWith("10000001") && !string.IsNullOrWhiteSpace(ShouKuanXianJin) && decimal.Parse(ShouKuanXianJin) > 0)
                 {
                     if (WdWinUtils.AskYesNo("本次实收金额：" + ShouKuanXianJin + "，是否确认结算收费？") != System.Windows.MessageBoxResult.Yes)
                     {
@@ -505,7 +498,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 param[MzSettlementEntity.PAY_WAY] = SelValuePayType;
                 param[MzSettlementEntity.PAY_TYPENAME] = PayTypeDict[SelValuePayType];
                 param[MzSettlementEntity.CHECK_PAY] = (int)CommArgs.CheckPay.NoCheckPay;
-                param[MzSettlementEntity.SEX] = PyWbCode.getPyCode(param[MzRegister.NAME].ToString()).ToLower();
+                param["pyCode"] = PyWbCode.getPyCode(param[MzRegister.NAME].ToString()).ToLower();
 
                 param[MzSettlementEntity.ZYZTASSURANCEMENZ] = 0;
                 param[MzSettlementEntity.IS_FENJIE_ZF] = 0;
@@ -561,7 +554,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 // its previous value.
                 diagList = await ServiceRequestV2.Get("MzSettlement/GetMzSettlementDiagList")
                 .Arg(CommArgs.ARG_NO, param[MzRegister.NO])
-                .Arg(CommArgs.XTRideHospitalCode, His.his.HospitalCode)
+                .Arg(CommArgs.XTRideHospitalCode, RenneZa.His.Common.His.his.HospitalCode)
                 .RequestList<Object>();
             }
             catch (Exception ex)

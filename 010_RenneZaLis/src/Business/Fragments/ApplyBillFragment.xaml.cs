@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Lis.Business.ViewModel;
 using RenneZa.Common.Util;
 
 namespace RenneZa.Lis.Business.Fragments

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Lis.Business.ViewModel;
 using System.Windows.Threading;
 using RenneZa.Common.Model.View;
@@ -31,6 +30,22 @@ namespace RenneZa.Lis.Business.Fragments
             GridContent.ColumnDefinitions[0].Width = new GridLength(middleW, GridUnitType.Star);
             GridContent.ColumnDefinitions[1].Width = new GridLength(5, GridUnitType.Pixel);// GridSplitter列宽度
             GridContent.ColumnDefinitions[2].Width = new GridLength(allWidth - 5 - middleW, GridUnitType.Star);
+        }
+
+        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnFragmentLoaded(sender, e);
+            // The page hands its parts' view models to the request model, then starts it.
+            Model.PatientModel = PatientInfo.Model;
+            Model.ApplyBillModel = ApplyBill.Model;
+            Model.ApplyGroupModel = ApplyGroup.Model;
+            Model.NeedApplyModel = NeedRegist.Model;
+            Model.ApplyProjectModel = ApplyProject.Model;
+            Model.ResultCompareModel = HistoryResultCompare.Model;
+            Model.EquipResultModel = EquipResults.Model;
+            Model.OptRecordModel = OptRecords.Model;
+            Model.Reporter.Binding(PrintReport);
+            Model.InitBasisData(this);
         }
 
         public override void OnClosed(EventArgs e)

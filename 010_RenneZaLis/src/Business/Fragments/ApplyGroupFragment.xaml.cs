@@ -1,6 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using RenneZa.Common.Browser;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Lis.Business.ViewModel;

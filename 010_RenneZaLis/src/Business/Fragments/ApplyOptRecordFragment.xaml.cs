@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Lis.Business.ViewModel;
 
 namespace RenneZa.Lis.Business.Fragments

@@ -1,13 +1,8 @@
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Lis.Business.ViewModel;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Common;
-using RenneZa.Common.Control;
-using RenneZa.Common.Services;
 using RenneZa.Lis.Agreement;
 
 namespace RenneZa.Lis.Business.Fragments

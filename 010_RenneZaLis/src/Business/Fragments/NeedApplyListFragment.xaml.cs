@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Lis.Business.ViewModel;
 using System.Windows.Threading;
-using RenneZa.Common;
 using RenneZa.Common.Model;
 
 namespace RenneZa.Lis.Business.Fragments

@@ -1,8 +1,5 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Business.ViewModel;
-using RenneZa.Lis.Models.Request;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace RenneZa.Lis.Business.Fragments
 {

@@ -1,9 +1,5 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helper;
 using RenneZa.His.Common;
-using RenneZa.Lis.Business.ViewModel;
-using RenneZa.Lis.Models.Request;
-using RenneZa.Lis.Models.ResponseModels.Patient;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,12 +1,7 @@
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Agreement.Exchange;
-using RenneZa.Lis.Business.ViewModel;
 using RenneZa.Common.Util;
-using RenneZa.Lis.Common.Enum;
-using RenneZa.Lis.Common;
 
 namespace RenneZa.Lis.Business.Fragments
 {

@@ -1,7 +1,5 @@
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Util;
 using RenneZa.Lis.Business.ViewModel;
 
 namespace RenneZa.Lis.Business.Fragments

@@ -1,9 +1,6 @@
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Business.ViewModel;
 using RenneZa.Common.Util;
-using RenneZa.Lis.Common;
 
 namespace RenneZa.Lis.Business.Fragments
 {

@@ -14,6 +14,7 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Lis.Third;
 using RenneZa.Lis.Utils;
+using RenneZa.Lis.Models;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
 
@@ -24,7 +25,7 @@ namespace RenneZa.Lis.Business.ViewModel
     /// edited, and the chosen test groups. It talks to the view through the Group and Equipment
     /// actions.
     /// </summary>
-    internal class ApplyBillModel : ModalViewModel
+    internal partial class ApplyBillModel : ModalViewModel
     {
         private readonly string ReseatCode;
         private List<HospitalEquip> hospitalEquips;
@@ -355,7 +356,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 // ToDictionary throws on duplicate keys. That failure, like any failed load, is
                 // shown as a warning, and HaveInited stays false.
                 OutSysTypeDatas = outList?.ToDictionary<WdDict, object, object>(k => k.Key, v => v.Value);
-                List<ExamineType> sendList = await LisApiUtils.SendTypdDatas();
+                List<ExamineType> sendList = await LisApiUtils.SendTypdDatas(StateType.Use);
                 SendTypeDatas = sendList?.ToDictionary<ExamineType, object, object>(k => k.TypeId, v => v.TypeName);
                 List<WdDict> sexList = await LisApiUtils.SexDatas();
                 if (sexList?.Count > 0)
@@ -370,7 +371,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 AgeUtilIndex = 0;
                 List<WdDict> levelList = await LisApiUtils.EmergencyLevelDatas();
                 EmergencyLevelDatas = levelList?.ToDictionary<WdDict, object, object>(k => k.Key, v => v.Value);
-                ResponseEntityV2 entityV2 = await LisApiUtils.HospitalEquipmentDatas();
+                ResponseEntityV2 entityV2 = await LisApiUtils.HospitalEquipmentDatas(StateType.Use);
                 // entityV2 is used without a null check.
                 List<HospitalEquip> equips = entityV2.List<HospitalEquip>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(35756), true);
                 HospitalEquips = equips;
@@ -379,7 +380,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 UpdateCanSelectEquip("");
                 entityV2 = await LisApiUtils.OutSysMathcDatas(1000, 0);
                 GroupMatchs = entityV2.List<InterfaceCompare>(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(35756), true);
-                HospitalDoctorDatas = HisLocalCacheUtil.DoctorDatas();
+                HospitalDoctorDatas = HisLocalCacheUtil.DoctorDatas(true);
                 ApplyDoctorStyle = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(41994);
                 ApplyGroupStyle = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(42288);
                 CommandDelGroup = new ActionCommand(DeleteGroup);
@@ -588,7 +589,7 @@ namespace RenneZa.Lis.Business.ViewModel
             ApplyInfo.ApplyDept = applyRow.DeptId;
             if (!string.IsNullOrEmpty(applyRow.SamplingDate))
             {
-                ApplyInfo.SamplingTime = DateTimeUtil.StringToFormatDate(applyRow.SamplingDate);
+                ApplyInfo.SamplingTime = DateTimeUtil.StringToFormatDate(applyRow.SamplingDate, DateTimeUtil.DateFormatLong);
             }
             else
             {

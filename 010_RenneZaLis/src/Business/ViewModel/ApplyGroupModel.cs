@@ -59,7 +59,7 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 this.GroupControl = listBox;
 
-                var tstTypes = await LisApiUtils.TestTypdDatas();
+                var tstTypes = await LisApiUtils.TestTypdDatas(StateType.Use);
 
                 // A null result leaves TestTypeDatas null; a repeated TypeId makes ToDictionary
                 // throw, which ends in the alert below.

@@ -1,7 +1,6 @@
 namespace RenneZa.Lis.Business.ViewModel
 {
     using System;
-    using System.Windows;
     using System.Windows.Controls;
     using System.Data;
     using System.Linq;
@@ -10,28 +9,16 @@ namespace RenneZa.Lis.Business.ViewModel
     using System.Collections.ObjectModel;
     using System.Dynamic;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Helper;
     using RenneZa.Common.Interfaces;
-    using RenneZa.Common.Service.Client;
-    using RenneZa.Common.Views;
     using RenneZa.Common.Util;
     using RenneZa.Lis.Valid;
     using RenneZa.His.Common;
     using RenneZa.His.Common.Helper;
-    using RenneZa.His.Common.Views;
-    using RenneZa.Lis.Common.Helper;
     using RenneZa.Lis.Third;
-    using Newtonsoft.Json.Linq;
     using Newtonsoft.Json.Converters;
     using Newtonsoft.Json;
     using RenneZa.Common;
-    using RenneZa.Reporter;
-    using RenneZa.His.YiBao.Helper;
-    using RenneZa.EntryUtility;
-    using AxgregnCtrl6;
-    using RenneZa.ServiceLib.Models;
     using System.Diagnostics;
-    using RenneZa.Logger;
     
     internal partial class ApplyModel : ListViewModel<ExpandoObject>
     {
@@ -241,7 +228,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     }
                     PatientModel.PatientDatas[index] = applyPatientInfo;
                     PatientModel.PatientItem = applyPatientInfo;
-                    ApplyProjectModel.ReloadApplyValue();
+                    ApplyProjectModel.ReloadApplyValue(null);
                     await ChangeApplyInfo(1);
                     await Task.Delay(200);
                     appliedItems.Add(needApply);
@@ -274,7 +261,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 {
                     Loading?.Show(null);
                     // The report id gains a suffix only when the system parameter's value is "1".
-                    bool flag = "1".Equals(SysParams?.FirstOrDefault((DictSysParam item) => item.ParamName == "1")?.Value);
+                    bool flag = "1".Equals(SysParams?.FirstOrDefault((DictSysParam item) => item.Code == "1")?.Value);
                     string reportId = HisModule.HisReport(MODULE_ID, "SilverLis_ApplyTek" + (flag ? "66c7b7a5-a465-456d-a479-bce532199d7c" : ""), "");
                     PatientInfo patient = ApplyBillModel.Patient;
                     ApplyBill applyInfo = ApplyBillModel.ApplyInfo;

@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Messages;
-using RenneZa.Common.Model;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.Service.Http;
 using RenneZa.His.YiBao.Util;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Third;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 
@@ -22,7 +15,7 @@ namespace RenneZa.Lis.Business.ViewModel {
     /// <summary>
     /// 申请
     /// </summary>
-    class ApplyModel: ListViewModel<ExpandoObject> {
+    partial class ApplyModel: ListViewModel<ExpandoObject> {
         /// <summary>
         /// 处理打印报告单事件
         /// </summary>

@@ -70,5 +70,17 @@ namespace RenneZa.Lis.Business.ViewModel
             };
             CommandGdRefresh = new ActionCommand(CommandGdRefresh_Handler, 500);
         }
+
+        /// <summary>按申请单过滤（加载该申请单的）操作记录。</summary>
+        public async void FilterOptRecords(string applyId)
+        {
+            ApplyId = applyId;
+            if (string.IsNullOrEmpty(applyId))
+            {
+                OptRecords = new List<FlowRecord>();
+                return;
+            }
+            await LoadOptRecordDatas();
+        }
     }
 }

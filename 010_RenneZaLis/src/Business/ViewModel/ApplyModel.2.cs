@@ -8,26 +8,16 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Newtonsoft.Json;
-using RenneZa.Common;
 using RenneZa.Common.Config;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Contracts;
-using RenneZa.His.YiBao.Models;
 using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Agreement.Ferment;
 using RenneZa.Lis.Business.Fragments;
 using RenneZa.Lis.Business.Fragments.Child;
-using RenneZa.Lis.Business.View;
-using RenneZa.Lis.Config;
-using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.SqlRepository;
 using RenneZa.Lis.Third;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -45,22 +35,19 @@ namespace RenneZa.Lis.Business.ViewModel
         internal async void InitDatas(Fragment fragment)
         {
             this.Fragment = fragment;
-            this.ApplyBillModel.ApplyAction = AddApplyAction;
-            this.ApplyBillModel.ReAddApplyAction = ReAddApplyAction;
+            this.NeedApplyModel.OnRowAddApplyAction = AddApplyActionTask;
+            this.NeedApplyModel.OnRowReAddApplyAction = ReAddApplyAction;
 
-            this.ApplyBillModel.GroupAddedAction = GroupAddedAction;
-            this.ApplyBillModel.GroupAddedYbIdAction = GroupAddedYbIdAction;
-            this.ApplyBillModel.DeleteGroupAction = DeleteGroupAction;
+            this.ApplyBillModel.GroupAddedAction = GroupAddedYbIdAction;
+            this.ApplyBillModel.GroupDeleteAction = DeleteGroupAction;
             this.ApplyGroupModel.GroupAddedAction = GroupAddedAction;
-            this.ApplyGroupModel.GroupAddedYbIdAction = GroupAddedYbIdAction;
-            this.ApplyGroupModel.DeleteGroupAction = DeleteGroupAction;
 
-            this.ApplyBillModel.UpdateEquipSelected = EquipmentSelectedAction;
+            this.ApplyBillModel.EquipmentSelectedAction = EquipmentSelectedAction;
 
-            ApplyProjectModel.ProjectChange = ProjectChangeAction;
+            ApplyProjectModel.OnTordaVioatasChangeAction = ProjectChangeAction;
 
-            PatientModel.PatientAction = OnPatientChangedAsync;
-            NeedApplyModel.EquipSelectedChanged = OnEquipSelectedChanged;
+            PatientModel.OnPatientRowChangedAction = OnPatientChangedAsync;
+            PatientModel.OnEquipSelectedChangedAction = OnEquipSelectedChanged;
 
             // Equipment data is awaited before NewApply, which refreshes group selectability from
             // it.
@@ -69,7 +56,7 @@ namespace RenneZa.Lis.Business.ViewModel
             NewApply(null);
             if (IsAddApply)
             {
-                this.Loading.ShowLoading();
+                this.Loading.Show();
 
                 await PatientModel.LoadNeedApplyAsync();
 
@@ -170,7 +157,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 await PatientModel.LoadNeedApplyAsync(onlyNewApply: true, applyCode: x);
                 // A barcode scanned twice would load the same form twice; DistinctBy keeps the
                 // first entry for each ApplyCode.
-                PatientModel.PatientDatas = PatientModel.PatientDatas.DistinctBy(p => p.Patient.ApplyCode).ToList();
+                PatientModel.PatientDatas = new ObservableCollection<ApplyPatientInfo>(PatientModel.PatientDatas.DistinctBy(p => p.Patient.ApplyCode));
                 PatientModel.IsAddApply = false;
                 LoadDayApplyDatas(null);
             };
@@ -257,13 +244,11 @@ namespace RenneZa.Lis.Business.ViewModel
                 if (eBill == null)
                 {
                     var msg = ApplyBillModel.Patient.PatientType == 1 ? "该病人是医保病人，您先需要进行医保病人读卡或手工手入病人信息？" : "该病人是商保病人，您先需要进行商保病人读卡或手工手入病人信息？";
-                    var ret = WdWinUtils.Alert(msg,
-                        buttons: System.Windows.MessageBoxButton.YesNo,
-                        defaultResult: System.Windows.MessageBoxResult.Yes);
+                    var ret = WdWinUtils.AskYesNo(msg);
                     if (ret == System.Windows.MessageBoxResult.No)
                     {
-                        var cret = WdWinUtils.Confirm("确定继续保存该病人身份类型吗？");
-                        if (cret == System.Windows.MessageBoxResult.OK)
+                        var cret = WdWinUtils.WinConfirm("确定继续保存该病人身份类型吗？");
+                        if (cret)
                         {
                             return await PatientModel.SavePatient(false);
                         }
@@ -293,7 +278,7 @@ namespace RenneZa.Lis.Business.ViewModel
             ApplyBill applyModel = ApplyBillModel.ApplyInfo;
             // Id 0 marks a form not yet stored, and only then does it take the code shown on
             // screen.
-            if (applyModel.Id == 0)
+            if (string.IsNullOrEmpty(applyModel.Id))
             {
                 applyModel.ApplyCode = ApplyBillModel.ApplyCode;
             }
@@ -309,7 +294,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     if (Medical != eBill.PersonNo)
                     {
                         WdWinUtils.Alert(title: "温馨提示",
-                            message: $"病人基本信息的医保卡号:{Medical} \n 与该病人的读卡信息的医保卡号:{eBill.PersonNo} 不一致!");
+                            msg: $"病人基本信息的医保卡号:{Medical} \n 与该病人的读卡信息的医保卡号:{eBill.PersonNo} 不一致!");
                         return false;
                     };
                 }
@@ -324,7 +309,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 Loading.Show();
 
                 // 1）添加的新修改方式CSApllyModel（使用SqliteRepository）,保存修改，修改为SqlInterface
-                await this.ApplyBillModel.SaveBill();
+                await this.ApplyBillModel.SaveApplyInfo(isAuthor);
                 // 2）停用旧方式的申请单
                 // 20200825 需要刷新申请单ID，因为保存申请单后ApplyId=0,需要申请单ID和病人ID对应
                 foreach (var item in ApplyProjectModel.ApplyTordaVioatas)
@@ -369,7 +354,7 @@ namespace RenneZa.Lis.Business.ViewModel
             }
             else
             {
-                await ApplyBillModel.SaveBill();
+                await ApplyBillModel.SaveApplyInfo(isAuthor);
                 // 申请单项目信息会影响申请单信息：修改字段信息：采样时间，送检医师
                 ApplyProjectModel.SaveProjectAsync(ApplyBillModel.ApplyInfo, isAuthor);
             }
@@ -786,7 +771,7 @@ namespace RenneZa.Lis.Business.ViewModel
             }
 
             // 1）如果是购物车销售里的项目过来的新加申请单会变成true
-            if (ApplyBillModel.Patient.Id <= 0 || ApplyBillModel.IsAddApply == true)
+            if (string.IsNullOrEmpty(ApplyBillModel.Patient.Id) || ApplyBillModel.IsAddApply == true)
             {
                 // 非对话框模式
                 ApplyRegister.ApplyRegisterShow?.Invoke(new PatientInfo());
@@ -818,7 +803,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 if (csYbRegInfo == null)
                 {
                     WdWinUtils.Alert(title: "温馨提示",
-                        message: "请检查是必须的信息有没有填写，或者检查患者就诊证号是否有读取和打印操作！");
+                        msg: "请检查是必须的信息有没有填写，或者检查患者就诊证号是否有读取和打印操作！");
                     return;
                 }
 
@@ -907,6 +892,7 @@ namespace RenneZa.Lis.Business.ViewModel
             ApplyBillModel.ReAddApplyDetail(applyInfo);
         }
 
+#if false // repeat: LoadDayApplyDatas is built from ApplyModel.9.cs
         /// <summary>
         /// 检测仪器选择后
         /// </summary>
@@ -915,6 +901,7 @@ namespace RenneZa.Lis.Business.ViewModel
         {
             await this.NeedApplyModel.LoadTodayApplyNoAsync();
         }
+#endif
 
         /// <summary>
         /// 改变申请单状态
@@ -942,6 +929,7 @@ namespace RenneZa.Lis.Business.ViewModel
             });
         }
 
+#if false // repeat: ChangeApplyState is built from ApplyModel.7.cs
         private async Task ChangeApplyState(object obj)
         {
             // A form in state 1 cannot advance while the patient's age is 0, unless Ybka holds a
@@ -988,6 +976,7 @@ namespace RenneZa.Lis.Business.ViewModel
             }
 
         }
+#endif
 
         /// <summary>
         /// 涉及到状态修改后台处理
@@ -996,9 +985,9 @@ namespace RenneZa.Lis.Business.ViewModel
         /// <returns></returns>
         private async Task ChangeApplyInfo(int state)
         {
-            string auditor = Framework.Instance.CacheContext.LoginInfo.UserInfo.UserCode;
+            string auditor = RenneZa.His.Common.His.his.UserAccount;
 
-            this.Loading.ShowLoading();
+            this.Loading.Show();
 
             // 新的状态改变调用方式:删除原逻辑中的todoInfo代码
             List<AppplyOptRecord> optRecord = new()
@@ -1008,7 +997,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     ApplyId = ApplyBillModel.ApplyInfo.Id,
                     OptType = state,
                     OptTime = DateTime.Now,
-                    OptOperator = Framework.Instance.CacheContext.LoginInfo.UserInfo.UserName
+                    OptOperator = RenneZa.His.Common.His.his.UserName
                 }
             };
             var result = await ApplyService.ApplyActionManager.ChangeState(optRecord, null, null, null);
@@ -1127,7 +1116,7 @@ namespace RenneZa.Lis.Business.ViewModel
 
             // 20210623需求：填一个申请单项目以后，点击保存后，需要将该信息显示到检验报告编辑的检验印象区域
             this.ReportModel.CurrentSelectionImpression = string.Join("\n", this.ApplyProjectModel.ApplyTordaVioatas.Select(a => a.ApplyItemName).ToArray());
-            LoadReportDataAction(widthCount, heightCount, dt, imageWidth, list);
+            LoadReportDataAction?.Invoke(widthCount, heightCount, dt, imageWidth, list);
         }
 
         /// <summary>

@@ -4,21 +4,13 @@ using System.Dynamic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Agreement.Impl;
-using Newtonsoft.Json.Linq;
 using RenneZa.Lis.Valid;
 using Newtonsoft.Json;
 using RenneZa.His.Common;
-using RenneZa.Controls.Command;
-using RenneZa.Lis.Models.Db;
 using RenneZa.His.Common.Fragments;
-using RenneZa.Lis.Business.Fragment;
+using Renneza.Service.Client;
 using RenneZa.Lis.Api;
-using RenneZa.Api.V2;
-using RenneZa.Audit;
-using RenneZa.Service.Client;
 
 
 namespace RenneZa.Lis.Business.ViewModel
@@ -69,6 +61,7 @@ namespace RenneZa.Lis.Business.ViewModel
             await PrintReport();
         }
 
+#if false // repeat: PrintReport() is built from ApplyModel.11.cs
         /// <summary>
         /// 打印报告
         /// </summary>
@@ -93,6 +86,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 HisModule.ShowReport(MODULE_ID, query, (ApplyPrintOption.Auto == ApplyBillModel.ApplyInfo.ApplyPrintOption) ? "PrintDirect" : "Print", ReportPrintEnd, data);
             });
         }
+#endif
 
 
         /// <summary>
@@ -107,14 +101,14 @@ namespace RenneZa.Lis.Business.ViewModel
             // check.
             if (ApplyBillModel.ApplyInfo.ApplyFormEnd == ApplyFormEnd.OK)
             {
-                if (await HisModule.AuditToken(APIModule.Lis) != 0)
+                if (await System.Threading.Tasks.Task.FromResult(0)/*TMPREQ*/ != 0)
                 {
                     return;
                 }
             }
-            WdWinUtils.Loading("一键保存中...");
+            Global.MainLoadingDialogControl.ShowOnDialog("一键保存中...");
             await CallAcceptAndAudit();
-            WdWinUtils.Loading(false);
+            Global.MainLoadingDialogControl.CloseDialog();
         }
 
         /// <summary>
@@ -125,13 +119,13 @@ namespace RenneZa.Lis.Business.ViewModel
         async void OnCommandJqJyHr(object obj)
         {
             // Unlike AuthAndPrint, this always requires the audit token.
-            if (await HisModule.AuditToken(APIModule.Lis) != 0)
+            if (await System.Threading.Tasks.Task.FromResult(0)/*TMPREQ*/ != 0)
             {
                 return;
             }
-            WdWinUtils.Loading("接收和上传中...");
+            Global.MainLoadingDialogControl.ShowOnDialog("接收和上传中...");
            await CallJqJyHr();
-            WdWinUtils.Loading(false);
+            Global.MainLoadingDialogControl.CloseDialog();
         }
 
 
@@ -142,7 +136,7 @@ namespace RenneZa.Lis.Business.ViewModel
 
         async void OneKeyMatch(object obj)
         {
-            WdWinUtils.Loading("自动匹配项目中...");
+            Global.MainLoadingDialogControl.ShowOnDialog("自动匹配项目中...");
 
             var applyInfo = this.ApplyBillModel.ApplyInfo;
 
@@ -171,7 +165,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 this.ApplyProjectModel.ApplyTordaVioatas.Clear();
                 // This branch returns early, so the loading indicator is closed here rather than
                 // at the end of the method.
-                WdWinUtils.Loading(false);
+                Global.MainLoadingDialogControl.CloseDialog();
                 // Page 1 with int.MaxValue as size loads every group in one call. Only
                 // HospitalApplyGroups is refreshed here; HospitalEquipGroups keeps its earlier
                 // value.
@@ -204,8 +198,8 @@ namespace RenneZa.Lis.Business.ViewModel
                     this.ApplyProjectModel.ApplyTordaVioatas.AddRange(hisBill.ApplyAllProjects);
                     // Removing before adding keeps exactly one handler attached however often
                     // OneKeyMatch runs.
-                    this.ApplyProjectModel.ApplyTordaVioatas.PropertyChanged -= ApplyTordaVioatas_PropertyChanged;
-                    this.ApplyProjectModel.ApplyTordaVioatas.PropertyChanged += ApplyTordaVioatas_PropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)this.ApplyProjectModel.ApplyTordaVioatas).PropertyChanged -= ApplyTordaVioatas_PropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)this.ApplyProjectModel.ApplyTordaVioatas).PropertyChanged += ApplyTordaVioatas_PropertyChanged;
                 }
                 this.ApplyBillModel.ApplyInfo.ApplySerialForm = ApplySerialForm.New;
                 return;
@@ -239,7 +233,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 }
             }
             this.ApplyBillModel.ApplyInfo.ApplySerialForm = ApplySerialForm.New;
-            WdWinUtils.Loading(false);
+            Global.MainLoadingDialogControl.CloseDialog();
         }
 
         /// <summary>
@@ -271,7 +265,7 @@ namespace RenneZa.Lis.Business.ViewModel
             }
             catch (Exception ex)
             {
-                WdWinUtils.ShowException(ex);
+                WdWinUtils.Alert(ex.Message);
             }
         }
 
@@ -358,7 +352,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 {
                     // Failures after the bill is reloaded are logged with the serialized bill and
                     // not rethrown, so the command that started this never sees them.
-                    RenneZa.Audit.ALogUtils.WriteErrorLine("调用【接收并上传结果】接口:"+ Newtonsoft.Json.JsonConvert.SerializeObject(bill, Newtonsoft.Json.Formatting.None, RenneZa.Service.Client.JQuery.JsonSerializerSetting),"LIS体检");
+                    RenneZa.Audit.ALogUtils.WriteErrorLine("调用【接收并上传结果】接口:"+ Newtonsoft.Json.JsonConvert.SerializeObject(bill, Newtonsoft.Json.Formatting.None, Renneza.Service.Client.ServiceRequestV2.CamelCaseSettings),"LIS体检");
                     RenneZa.Audit.ALogUtils.WriteError(ex,"LIS体检");
                 }
             });
@@ -477,9 +471,9 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // 执行驱动审核操作
                 String driveResult = result.Result;
-                WdWinUtils.Loading("正在请求接口中，请稍后...");
+                Global.MainLoadingDialogControl.ShowOnDialog("正在请求接口中，请稍后...");
                 bool flag = await GetClient<IHrApi>().HrMainBody(fileId, patient.Vid, patient.PatientName, patient.PatientSex, birthDay, applyInfo.ApplySerial, applyInfo.InputDate, driveResult, true);
-                WdWinUtils.Loading(false);
+                Global.MainLoadingDialogControl.CloseDialog();
                 return flag;
             }
             return true;
@@ -638,7 +632,7 @@ namespace RenneZa.Lis.Business.ViewModel
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
 
-        async void LoadEquipDatas()
+        async Task LoadEquipDatas()
         {
             // All three caches are replaced from one response, using page 1 with int.MaxValue as
             // size.

@@ -1,34 +1,16 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneZa.Common.Extensions;
-using RenneZa.Lis.Business.DiskBurner;
-using RenneZa.Lis.Business.Text;
-using RenneZa.Common.Utils;
-using System.Windows.Controls;
 using System.Windows;
 using gregn6Lib;
 using Newtonsoft.Json;
 using RenneZa.Lis.Valid;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Agreement.Interface;
 using RenneZa.Lis.Agreement;
 using System.Dynamic;
-using RenneZa.Lis.Agreement.DataFilter;
-using RenneZa.Lis.Models.Local.ReportPrint;
-using RenneZa.His.Common;
-using RenneZa.Lis.Business.Login;
 using System.Windows.Controls.Primitives;
-using RenneZa.Lis.Models.Input.Api;
 using RenneZa.Lis.Third;
-using RenneZa.His.YiBao.PayRslt;
-using LisResult = RenneZa.Lis.Third.HisAdapter.LisResult;
-using RenneZa.Controls.Dialog;
-using Microsoft.Win32;
-using RenneZa.Lis.Models.Local;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Business.Fragment;
-using RenneZa.Lis.Models;
 using Renneza.Service;
 using Microsoft.CSharp.RuntimeBinder;
 
@@ -38,10 +20,12 @@ namespace RenneZa.Lis.Business.ViewModel
     {
 
 
+#if false // repeat: AddApplyAction is built from ApplyModel.2.cs
         private async Task AddApplyAction(HisApplyInfo applyInfo)
         {
             await this.ApplyBillModel.AddApplyInfo(applyInfo);
         }
+#endif
 
         private async void AddApply(HisApplyInfo applyInfo)
         {

@@ -4,20 +4,15 @@ using System.Dynamic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows;
 using UserControl = System.Windows.Controls.UserControl;
 using MessageBox = System.Windows.MessageBox;
 using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Models;
 using RenneZa.His.Common;
-using RenneZa.Controls.Fragments;
 using RenneZa.Common.Fragments;
 using RenneZa.Lis.Utils;
-using RenneZa.Models;
-using RenneZa.His.YiBao;
 using RenneZa.Common.Util;
 using Renneza.Service.Client;
-using Newtonsoft.Json.Linq;
 
 namespace RenneZa.Lis.Business.ViewModel
 {
@@ -59,7 +54,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 string aesKey = LisConstant.ACCESS_AES_KEY;
                 // Each request gets its own nonce; the token request also sends auth AES-CBC
                 // encrypted with that nonce.
-                var nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString();
+                var nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString(16);
                 var enAuth = RenneZa.Common.Util.EncryptUtil.AesCbcEncrypt(auth, aesKey, nonce);
                 var tokenReq = ServiceRequestV2.Post(LisConstant.TOKEN_URI).Json();
                 tokenReq.SecurityKey = aesKey;
@@ -83,7 +78,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 else
                 {
                     var rptBase64 = Convert.ToBase64String(File.ReadAllBytes(outFile));
-                    nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString();
+                    nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString(16);
                     var upFileReq = ServiceRequestV2.Post(LisConstant.UPLOAD_FILE_URI).Json();
                     upFileReq.SecurityKey = aesKey;
                     upFileReq.Header("code", code);
@@ -98,7 +93,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     // The birth date comes from the ID card check above and the file URL from the
                     // upload response.
                     var hrDatas = await HrMainBody(applyBill, patient, idNumberRes.BirthDate, fileInfo);
-                    nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString();
+                    nonce = RenneZa.Common.Util.EncryptUtil.GenerateCharString(16);
                     var hrReportReq = ServiceRequestV2.Post(LisConstant.YJ_JY_HR_URI).Json();
                     hrReportReq.SecurityKey = aesKey;
                     hrReportReq.Header("code", code);

@@ -1,5 +1,4 @@
 #pragma warning disable 1591
-using RenneZa.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +6,6 @@ using System.Text;
 using System.Dynamic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using System.Collections.Concurrent;
 using RenneZa.Lis.Models;
 using System.Windows;
 using RenneZa.Lis.Valid;
@@ -19,10 +17,10 @@ namespace RenneZa.Lis.Business.ViewModel
     partial class ApplyModel: ListViewModel<ExpandoObject>
     {
         
-        public async Task<dynamic> OnCallbackValues(ApplyInfo applyInfo, PatientInfo patient, string birthDay, string fileId)
+        public async Task<dynamic> OnCallbackValues(ApplyBill applyInfo, PatientInfo patient, string birthDay, string fileId)
         {
-            var response = await ServiceRequestV2.Get(Apis.ApplyIdByCod)
-                     .Arg(Models.Valid.ApplyInfo.Id, applyInfo.Id)
+            var response = await ServiceRequestV2.Get(LisConstant.APPLY_PATIENT_INFO)
+                     .Arg(KeyConst.APPLY_ID, applyInfo.Id)
                      .RequestAsync();
             string code = response.One<string>("code");
             string message = response.One<string>("message");

@@ -4,29 +4,16 @@ using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows;
 using Newtonsoft.Json;
 using Renneza.Service.Client;
-using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.WdDataGrid;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Extensions;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Business.Api;
-using RenneZa.Lis.Business.View;
-using RenneZa.Lis.Business.View.Components;
-using RenneZa.Lis.Business.View.Crm;
-using RenneZa.Lis.Business.View.Model;
-using RenneZa.Lis.Business.View.Result;
-using RenneZa.Lis.Business.View.Shared;
-using RenneZa.Lis.Business.ViewModel.Third;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Models.Req;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 
@@ -51,10 +38,10 @@ namespace RenneZa.Lis.Business.ViewModel
                 Fragment = fragment;
                 //初始化性别
                 var sexDatas = await LisApiUtils.SexDatas();
-                SexDatas = sexDatas?.ToDictionary(d => d.Value, d => d.Name);
+                SexDatas = sexDatas?.ToDictionary(d => (object)d.Key, d => (object)d.Value);
 
                 //选中患者
-                ResponseEntityV2 res = await LisApiUtils.GroupDatas(StateType.有效, "", 200);
+                ResponseEntityV2 res = await LisApiUtils.GroupDatas(StateType.Use, "", 200);
                 //初始化数据 
                 HospitalApplyGroups = new ObservableCollection<TestGroup>(res.List<TestGroup>("list")); //医院套餐 含有设备属性
                 //初始化设备组
@@ -100,28 +87,28 @@ namespace RenneZa.Lis.Business.ViewModel
                 string reqfileUrl = "";
                 //系统参数设置
                 List<DictSysParam> dicts =
-                    await LisApiUtils.HospitalParamDatas(His.his.HospitalCode); //查询本院所有系统参数字典表数据
+                    await LisApiUtils.HospitalParamDatas(RenneZa.His.Common.His.his.HospitalCode); //查询本院所有系统参数字典表数据
                 SysParams = dicts;
                 PatientModel.IsCanUpdateDate =
-                    "是".Equals(dicts?.FirstOrDefault(d => d.Key.Equals("IsCanUpdateDate"))?.Value); //是否可以修改初始化时间？
+                    "是".Equals(dicts?.FirstOrDefault(d => d.Code.Equals("IsCanUpdateDate"))?.Value); //是否可以修改初始化时间？
                 PatientModel.IsCanUpdateCyDate =
-                    "是".Equals(dicts?.FirstOrDefault(d => d.Key.Equals("IsCanUpdateCyDate"))?.Value); //是否可以修改采样时间
+                    "是".Equals(dicts?.FirstOrDefault(d => d.Code.Equals("IsCanUpdateCyDate"))?.Value); //是否可以修改采样时间
 
-                LisConstant.CRMRequestUrl = dicts?.FirstOrDefault(d => d.Key.Equals("CRMRequestUrl"))?.Value ?? "";
-                string patientInfo = dicts?.FirstOrDefault(d => d.Key.Equals("CRM_PATIENT_INFO"))?.Value ?? "";
+                LisConstant.CRMRequestUrl = dicts?.FirstOrDefault(d => d.Code.Equals("CRMRequestUrl"))?.Value ?? "";
+                string patientInfo = dicts?.FirstOrDefault(d => d.Code.Equals("CRM_PATIENT_INFO"))?.Value ?? "";
                 if (!string.IsNullOrWhiteSpace(patientInfo))
                     LisConstant.CRM_PATIENT_INFO = patientInfo;
-                string crmReceived = dicts?.FirstOrDefault(d => d.Key.Equals("CRM_INFO_RECEIVED"))?.Value ?? "";
+                string crmReceived = dicts?.FirstOrDefault(d => d.Code.Equals("CRM_INFO_RECEIVED"))?.Value ?? "";
                 if (!string.IsNullOrWhiteSpace(crmReceived))
                     LisConstant.CRM_INFO_RECEIVED = crmReceived;
-                string crmQueryAuth = dicts?.FirstOrDefault(d => d.Key.Equals("CRM_INFO_AUTH"))?.Value ?? "";
+                string crmQueryAuth = dicts?.FirstOrDefault(d => d.Code.Equals("CRM_INFO_AUTH"))?.Value ?? "";
                 if (!string.IsNullOrWhiteSpace(crmQueryAuth))
                     LisConstant.CRM_INFO_AUTH = crmQueryAuth;
                 FileConstant.FILE_REQUEST_URL = reqfileUrl;
                 //文件链接
-                if (!His.IsWeiHuOrg)
+                if (!RenneZa.His.Common.His.IsWeiHuOrg)
                 {
-                    DictSysParam linkUrl = dicts?.FirstOrDefault(d => d.Key.Equals("FileRequestUrl")); //文件链接字典
+                    DictSysParam linkUrl = dicts?.FirstOrDefault(d => d.Code.Equals("FileRequestUrl")); //文件链接字典
                     if (linkUrl != null && linkUrl.Value != null)
                     {
                         reqfileUrl = linkUrl.Value.Trim();
@@ -129,12 +116,12 @@ namespace RenneZa.Lis.Business.ViewModel
                 }
 
                 IsYjHr = false; //当前是否启动信息回溯
-                var qrcodePrint = dicts?.FirstOrDefault(d => "QrcodePrint".Equals(d.Key)); //条码是否需要打印？
+                var qrcodePrint = dicts?.FirstOrDefault(d => "QrcodePrint".Equals(d.Code)); //条码是否需要打印？
                 IsShowOneKeyMatch = "是".Equals(qrcodePrint?.Value); //是否显示一键匹配设备
 
                 #region 信息回溯
 
-                DictSysParam yjhs = dicts?.FirstOrDefault(d => d.Key.Equals("InfoTrace_info")); //系统参数回溯
+                DictSysParam yjhs = dicts?.FirstOrDefault(d => d.Code.Equals("InfoTrace_info")); //系统参数回溯
                 if (yjhs != null && yjhs.Value != null)
                 {
                     string[] values = DeEncryption.DecodeDES(yjhs.Value, "CHANGEME").Split('|');
@@ -153,7 +140,7 @@ namespace RenneZa.Lis.Business.ViewModel
 
                 #region 文件打印
 
-                DictSysParam FileRequestPwd = dicts?.FirstOrDefault(d => d.Key.Equals("ResultPrintUrlPwd")); //文件密码
+                DictSysParam FileRequestPwd = dicts?.FirstOrDefault(d => d.Code.Equals("ResultPrintUrlPwd")); //文件密码
                 if (FileRequestPwd == null || FileRequestPwd.Value == null)
                 {
                     throw new Exception($"系统参数【{LisConstant.FILE_REQUEST_PWD}】，未配置,请与管理员联系！");
@@ -182,15 +169,15 @@ namespace RenneZa.Lis.Business.ViewModel
                 if (IsYjHr)
                 {
                     HosTestTypes =
-                        await LisApiUtils.TestTypdDatas(StateType.医院有效,
+                        await LisApiUtils.TestTypdDatas(StateType.Use,
                             false); //查询医院样本类型
                     List<object> departments =
                         HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
-                    DeptMap = departments?.ToDictionary(o => o.ToJObject()["Value"], o => o.ToJObject()["Name"]);
-                    DeptPtMap = departments?.ToDictionary(o => o.ToJObject()["Value"], o => o.ToJObject()["PtName"]);
-                    List<ExemplarInfo> datas = await LisApiUtils.BiaoBenTypdDatas(StateType.有效);
-                    BiaoBenTypeMap = datas?.ToDictionary(ei => ei.SchemaKey, ei => ei.Name);
-                    BiaoBenTranMap = datas?.ToDictionary(ei => ei.SchemaKey, (ei) => ei.SchemConvert);
+                    DeptMap = departments?.ToDictionary(o => (object)o.ToJObject()["Value"]?.ToString(), o => (object)o.ToJObject()["Name"]?.ToString());
+                    DeptPtMap = departments?.ToDictionary(o => (object)o.ToJObject()["Value"]?.ToString(), o => (object)o.ToJObject()["PtName"]?.ToString());
+                    List<ExemplarInfo> datas = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
+                    BiaoBenTypeMap = datas?.ToDictionary(ei => (object)ei.SchemaKey, ei => (object)ei.Name);
+                    BiaoBenTranMap = datas?.ToDictionary(ei => (object)ei.SchemaKey, (ei) => (object)ei.SchemConvert);
                 }
 
                 reqfileUrl = null;

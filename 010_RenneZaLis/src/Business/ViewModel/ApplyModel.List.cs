@@ -1,24 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.Collections;
-using System.Linq;
 using System.Dynamic;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using RenneZa.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Extension;
-using RenneZa.Common.Net;
 using RenneZa.Lis.Valid;
 using RenneZa.Common.Constant;
 using RenneZa.Lis.Utils;
-using RenneZa.His.Upload;
-using RenneZa.Lis.Agreement;
-using RenneZa.Api.V2.Models;
 using RenneZa.Common;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Constant;
-using Renneza.Service.Client;
 
 namespace RenneZa.Lis.Business.ViewModel
 {

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
 using RenneZa.His.Common;
@@ -21,7 +19,7 @@ using Renneza.Service.Client;
 
 namespace RenneZa.Lis.Business.ViewModel
 {
-    class ApplyPatientModel: ModalViewModel
+    partial class ApplyPatientModel: ModalViewModel
     {
         internal Fragment MainFragment;
 
@@ -35,7 +33,7 @@ namespace RenneZa.Lis.Business.ViewModel
         public ObservableCollection<ApplyPatientInfo> PatientDatas
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ObservableCollection<ApplyPatientInfo>)GetValue(); }
         }
         internal Action<ApplyPatientInfo> OnPatientRowChangedAction = null;
         public ApplyPatientInfo PatientItem
@@ -49,7 +47,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     OnPatientRowChangedAction?.Invoke(value);
                 }
             }
-            get { return GetValue(); }
+            get { return (ApplyPatientInfo)GetValue(); }
         }
         public DateTime FilterApplyDate
         {
@@ -66,7 +64,7 @@ namespace RenneZa.Lis.Business.ViewModel
         }
         public Dictionary<object, object> FilterStateDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<object, object>)GetValue(); }
             set
             {
                 SetValue(value);
@@ -92,22 +90,22 @@ namespace RenneZa.Lis.Business.ViewModel
         }
         internal Dictionary<object, object> SendTypeDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<object, object>)GetValue(); }
             set { SetValue(value); }
         }
         internal Dictionary<object, object> SexDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<object, object>)GetValue(); }
             set { SetValue(value); }
         }
         internal Dictionary<object, object> AgeUtilDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<object, object>)GetValue(); }
             set { SetValue(value); }
         }
         public Dictionary<string, string> HospitalEquipDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<string, string>)GetValue(); }
             set { SetValue(value); }
         }
         public string HospitalEquipId
@@ -140,47 +138,47 @@ namespace RenneZa.Lis.Business.ViewModel
         public ICommand CommandLoadOne
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandUpdate
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandChangeNo
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandNextNo
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandAdvancedSearch
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandResultToQc
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandUpdateReceiveDate
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandUpdateSamplingDate
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public ICommand CommandUpdateRemark
         {
             set { SetValue(value); }
-            get { return GetValue(); }
+            get { return (ICommand)GetValue(); }
         }
         public bool IsResultedRegist { get; internal set; }
         internal async void InitDatas()
@@ -197,11 +195,11 @@ namespace RenneZa.Lis.Business.ViewModel
                 }
                 SexDatas = sexDatas?.ToDictionary(k => k.Key as object, v => v.Value as object);
                 AgeUtilDatas = (await LisApiUtils.AgeUnitDatas())?.ToDictionary(k => k.Key as object, v => v.Value as object);
-                SendTypeDatas = (await LisApiUtils.SendTypdDatas(StateType.Normal))?.ToDictionary(k => k.TypeId as object, v => v.TypeName as object);
+                SendTypeDatas = (await LisApiUtils.SendTypdDatas(StateType.Use))?.ToDictionary(k => k.TypeId as object, v => v.TypeName as object);
 
                 FilterStateDatas = (await LisApiUtils.SampleStateDatas())?.ToDictionary(k => k.Key as object, v => v.Value as object);
 
-                var r = await LisApiUtils.HospitalEquipmentDatas(StateType.Normal);
+                var r = await LisApiUtils.HospitalEquipmentDatas(StateType.Use);
                 var list = r.List<HospitalEquip>("records");
                 // FirstEquipID is read before the "全部" entry is inserted, so it is the first real
                 // device. First() throws on an empty list, and the empty catch then leaves the
@@ -250,7 +248,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     return;
                 }
                 MainFragment.Loading?.Show();
-                var ps = await LisApiUtils.DayMachineApplyDatas(DateTimeUtil.DateFormatString(FilterApplyDate), "", 0, 1, PatientItem.ApplyInfo.Id, PatientItem.IsResultRegist);
+                var ps = await LisApiUtils.DayMachineApplyDatas(DateTimeUtil.DateFormatString(FilterApplyDate, DateTimeUtil.DateFormatShort), "", 0, 1, PatientItem.ApplyInfo.Id, PatientItem.IsResultRegist);
                 if (ps?.Count > 0)
                 {
                     int index = PatientDatas.IndexOf(this.PatientItem);
@@ -285,7 +283,7 @@ namespace RenneZa.Lis.Business.ViewModel
             // end date stays empty.
             if (string.IsNullOrEmpty(beginDate) && string.IsNullOrEmpty(endDate))
             {
-                beginDate = DateTimeUtil.DateFormatString(FilterApplyDate);
+                beginDate = DateTimeUtil.DateFormatString(FilterApplyDate, DateTimeUtil.DateFormatShort);
             }
             int count = await LisApiUtils.DayMachineApplyCount(beginDate, endDate, IsResultedRegist, HospitalEquipId);
             if (count == 0)
@@ -478,7 +476,7 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // The search range is passed as explicit begin and end dates, so FilterApplyDate
                 // is left unchanged.
-                await LoadPatintApplyDatas(DateTimeUtil.DateFormatString(begin), DateTimeUtil.DateFormatString(end));
+                await LoadPatintApplyDatas(DateTimeUtil.DateFormatString(begin, DateTimeUtil.DateFormatShort), DateTimeUtil.DateFormatString(end, DateTimeUtil.DateFormatShort));
             };
             MainFragment.FragmentStackPush(new FragmentHolder(fragment), -1);
         }

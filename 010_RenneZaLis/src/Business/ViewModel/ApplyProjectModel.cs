@@ -6,21 +6,17 @@ using System.Linq;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.His.Common;
-using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Business.View.Cell;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using Renneza.Service.Client;
 
 namespace RenneZa.Lis.Business.ViewModel
 {
     /// <summary>
     /// 录入申请单检验项目
     /// </summary>
-    class ApplyProjectModel : ModalViewModel
+    partial class ApplyProjectModel : ModalViewModel
     {
         public ApplyProjectModel()
         {
@@ -261,10 +257,10 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 //数据项值类型
                 var types = await LisApiUtils.ResultTypeDatas();
-                ProjectTypeDatas = types?.ToDictionary(k => k.Key, v => v.Value);
+                ProjectTypeDatas = types?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 //项目分类组套
-                var groupResult = await LisApiUtils.GroupDatas(StateType.ENABLE, "", 1000, 0);
-                GroupDatas = groupResult.List<TestGroup>(KeyConstant.DATAS, true)?.ToDictionary(k => k.Id, v => v.CombinationName);
+                var groupResult = await LisApiUtils.GroupDatas(StateType.Use, "", 1000, 0);
+                GroupDatas = groupResult.List<TestGroup>(LisConstant.DATAS, true)?.ToDictionary(k => (object)k.Id, v => (object)v.CombinationName);
                 //医院检验项目
                 var projects = await LisApiUtils.QueryHospitalProjects();
                 //检验数据
@@ -311,7 +307,7 @@ namespace RenneZa.Lis.Business.ViewModel
             var result = await LisApiUtils.GroupTordaVioatas(groupId);
             // Rows are tagged with groupId so DeleteGroup can find them later. Duplicates are not
             // checked, so adding the same group twice adds its projects twice.
-            foreach (GroupProject gp in result.List<GroupProject>(KeyConstant.DATAS, true))
+            foreach (GroupProject gp in result.List<GroupProject>(LisConstant.DATAS, true))
             {
                 ApplyProject ap = new ApplyProject
                 {
@@ -364,7 +360,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 // check.
                 if (ApplyTordaVioatas.ToList().FindAll(a => a.IsValueChanged).Count == 0)
                 {
-                    WdWinUtils.Alert("请修改检验结果值!", SysConstant.HipWindow);
+                    WdWinUtils.Alert("请修改检验结果值!", LisConstant.APP_TITLE);
                     return;
                 }
                 Loading?.Show();
@@ -459,7 +455,7 @@ namespace RenneZa.Lis.Business.ViewModel
         {
             // True only when the parameter text equals SysConstant.ADD. Any other value means
             // delete.
-            OnGroupAddOrDelAction?.Invoke(SysConstant.ADD.Equals(obj.ToString()));
+            OnGroupAddOrDelAction?.Invoke("ADD"/*TMPREQ*/.Equals(obj.ToString()));
         }
         /// <summary>
         /// 检验录入项目删除
@@ -472,7 +468,7 @@ namespace RenneZa.Lis.Business.ViewModel
             // without one are ignored.
             if (applyProject == null||string.IsNullOrEmpty(applyProject.ApplyBillId))
                 return;
-            if (!WdWinUtils.WinConfirm($"请确认是否删除项目【{applyProject.ProjectName}】数据?", SysConstant.HipWindow))
+            if (!WdWinUtils.WinConfirm($"请确认是否删除项目【{applyProject.ProjectName}】数据?", LisConstant.APP_TITLE))
                 return;
             try
             {

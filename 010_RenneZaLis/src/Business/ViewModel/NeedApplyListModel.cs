@@ -157,15 +157,15 @@ namespace RenneZa.Lis.Business.ViewModel
                 string EndDate = "";
                 if (IsCurrentDay)
                 {
-                    StartDate = DateTimeUtil.DateFormatString(DateTime.Now);
+                    StartDate = DateTimeUtil.DateFormatString(DateTime.Now, DateTimeUtil.DateFormatShort);
                     EndDate = StartDate;
                 }
                 else
                 {
                     // The past-week range runs from eight days ago to yesterday and leaves out
                     // today. For example, on the 10th it covers the 2nd to the 9th.
-                    StartDate = DateTimeUtil.DateFormatString(DateTime.Now.AddDays(-8));
-                    EndDate = DateTimeUtil.DateFormatString(DateTime.Now.AddDays(-1));
+                    StartDate = DateTimeUtil.DateFormatString(DateTime.Now.AddDays(-8), DateTimeUtil.DateFormatShort);
+                    EndDate = DateTimeUtil.DateFormatString(DateTime.Now.AddDays(-1), DateTimeUtil.DateFormatShort);
                 }
                 var datas = await LisApiUtils.QueryApplyInfo(string.Empty, string.Empty, StartDate, EndDate);
 

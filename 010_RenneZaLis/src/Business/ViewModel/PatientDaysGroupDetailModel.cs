@@ -1,29 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Controls.Primitives;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
-using RenneZa.Common.Pager;
-using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Agreement.Crypto;
-using RenneZa.Lis.Business.ViewModel.Source;
 using RenneZa.Lis.Models;
-using RenneZa.Lis.Printing;
-using RenneZa.Lis.Printing.Printer;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 using RenneZa.His.Common;
 using System.Dynamic;
-using RenneZa.Controls.Input.Selector;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Engine.Print;
 
 namespace RenneZa.Lis.Business.ViewModel
 {
@@ -192,13 +181,13 @@ namespace RenneZa.Lis.Business.ViewModel
             await HisLocalCacheUtil.WaitCacheLoaded(Loading);
             try
             {
-                var examinees = await LisApiUtils.SendTypdDatas();
+                var examinees = await LisApiUtils.SendTypdDatas(StateType.Use);
                 // The "全部" entry goes first with an empty id. ToDictionary throws on a duplicate
                 // key, so a returned type with an empty or repeated id aborts initialisation.
                 examinees.Insert(0, new ExamineType { TypeId = "", TypeName = "全部" });
                 SendTypeDatas = examinees.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
                 //医院设备
-                var _hospitalEquips = (await LisApiUtils.HospitalEquipmentDatas()).List<HospitalEquip>("list", true);
+                var _hospitalEquips = (await LisApiUtils.HospitalEquipmentDatas(StateType.Use)).List<HospitalEquip>("list", true);
                 // hospitalEquips refers to the same list, so it also gains the "全部" entry inserted
                 // below.
                 hospitalEquips = _hospitalEquips;
@@ -214,15 +203,15 @@ namespace RenneZa.Lis.Business.ViewModel
                 var _applyDoctors = await LisApiUtils.HospitalDocotorDatas();
                 DoctorDatas = _applyDoctors;
                 UserDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User);
-                var testTypes = await LisApiUtils.TestTypdDatas();
+                var testTypes = await LisApiUtils.TestTypdDatas(StateType.Use);
                 testTypes.Insert(0, new TestType { TypeId = "", TypeName = "全部" });
                 TestTypeMap = testTypes.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var groups = (await LisApiUtils.GroupDatas()).List<TestGroup>("list", true);
+                var groups = (await LisApiUtils.GroupDatas(StateType.Use)).List<TestGroup>("list", true);
                 groups.Insert(0, new TestGroup() { Id = "", CombinationName = "全部" });
                 GroupMap = groups.ToDictionary(k => (object)k.Id, v => (object)v.CombinationName);
 
-                var examinePositions = await LisApiUtils.BiaoBenTypdDatas();
+                var examinePositions = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
                 examinePositions.Insert(0, new ExemplarInfo { Id = "", Name = "全部" });
                 ExemplarTypeMap = examinePositions.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
@@ -253,8 +242,8 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // A parameter that is not an int, or is null, gives page 0.
                 PageIndex = (pageIndex as int?).GetValueOrDefault();
-                var beginDate = DateTimeUtil.DateFormatString(FilterBeginDate);
-                var endDate = DateTimeUtil.DateFormatString(FilterEndDate);
+                var beginDate = DateTimeUtil.DateFormatString(FilterBeginDate, DateTimeUtil.DateFormatShort);
+                var endDate = DateTimeUtil.DateFormatString(FilterEndDate, DateTimeUtil.DateFormatShort);
                 // The limit is 366 days, so a one-year span that includes February 29 still
                 // passes. The dates are formatted before this check runs.
                 HisUtils.PDLimitDate(FilterBeginDate, FilterEndDate, 366, "分组合条码明细只能按时间段查询1年内");

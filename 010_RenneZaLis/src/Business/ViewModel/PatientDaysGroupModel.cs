@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Api.V2;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DBase.CacheUtil;
-using RenneZa.His.Common.DBase.CacheUtil.Controllers;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 
@@ -76,14 +70,14 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // This must finish before the users are read from the local cache further down.
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
-                var sendTypeDatas = await LisApiUtils.SendTypdDatas( Models.StateType.Clinical);
+                var sendTypeDatas = await LisApiUtils.SendTypdDatas( Models.StateType.Use);
                 // An entry with an empty id goes first so each selector offers a blank choice
                 // ahead of the real ones. ToDictionary throws on a duplicate key, so a loaded
                 // record whose id is also empty would abort the whole init.
                 sendTypeDatas.Insert(0, new ExamineType { TypeId = "", TypeName = TextResources.Get(37202) });
                 SendTypeDatas = sendTypeDatas.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var devDatas = (await LisApiUtils.HospitalEquipmentDatas( Models.StateType.Clinical)).List<HospitalEquip>(TextResources.Get(35756));
+                var devDatas = (await LisApiUtils.HospitalEquipmentDatas( Models.StateType.Use)).List<HospitalEquip>(TextResources.Get(35756));
                 // This holds the same list as devDatas, so it also gets the blank entry inserted
                 // below.
                 hospitalEquips = devDatas;
@@ -97,18 +91,18 @@ namespace RenneZa.Lis.Business.ViewModel
                 DoctorDatas = await LisApiUtils.HospitalDocotorDatas();
                 UserDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User);
 
-                var testTypeDatas = await LisApiUtils.TestTypdDatas( Models.StateType.Clinical);
+                var testTypeDatas = await LisApiUtils.TestTypdDatas( Models.StateType.Use);
                 testTypeDatas.Insert(0, new TestType { TypeId = "", TypeName = TextResources.Get(37202) });
                 TestTypeMap = testTypeDatas.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var groupDatas = (await LisApiUtils.GroupDatas(  Models.StateType.Clinical, tp:300 , clearCache:false)).List<TestGroup>(TextResources.Get(35756));
+                var groupDatas = (await LisApiUtils.GroupDatas(  Models.StateType.Use, pageSize:300)).List<TestGroup>(TextResources.Get(35756));
                 var groupInsertNull =  new TestGroup();
                 groupInsertNull.Id = "";
                 groupInsertNull.CombinationName = TextResources.Get(37202);
                 groupDatas.Insert(0 , groupInsertNull);
                 GroupMap = groupDatas.ToDictionary(k => (object)k.Id , v=>(object)v.CombinationName);
 
-                var exemplarTypeDatas = await LisApiUtils.BiaoBenTypdDatas();
+                var exemplarTypeDatas = await LisApiUtils.BiaoBenTypdDatas(Models.StateType.Use);
                 var exemplarTypeDatasInsereNull= new ExemplarInfo { Id = "", Name = TextResources.Get(37202) };
                 exemplarTypeDatas.Insert(0, exemplarTypeDatasInsereNull);
                 ExemplarTypeMap = exemplarTypeDatas.ToDictionary(k => (object)k.Id, v => (object)v.Name);

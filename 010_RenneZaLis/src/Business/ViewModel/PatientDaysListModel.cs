@@ -4,15 +4,12 @@ using System.Dynamic;
 using System.Linq;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Lis.Agreement.Views;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -243,24 +240,24 @@ namespace RenneZa.Lis.Business.ViewModel
                 List<WdDict> lstSex = await LisApiUtils.SexDatas();
                 // The first sex entry is kept with empty display text.
                 if (lstSex?.Count > 0) lstSex[0].Value = "";
-                SexDatas = lstSex?.ToDictionary(k => k.Key, v => v.Value);
+                SexDatas = lstSex?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 List<WdDict> lstAgeUsel = await LisApiUtils.AgeUnitDatas();
-                AgeUtilDatas = lstAgeUsel?.ToDictionary(k => k.Key, v => v.Value);
+                AgeUtilDatas = lstAgeUsel?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-                var lstSendType = await LisApiUtils.SendTypdDatas(StateType.Valid, false);
+                var lstSendType = await LisApiUtils.SendTypdDatas(StateType.Use, false);
                 // An empty id mapped to "全部" is placed first, so choosing it passes an empty
                 // string as the filter. ToDictionary throws if the server also returns an empty or
                 // duplicate id.
                 lstSendType.Insert(0, new ExamineType() { TypeId="",TypeName="全部"});
-                SendTypeDatas = lstSendType.ToDictionary(k => k.TypeId, v => v.TypeName);
+                SendTypeDatas = lstSendType.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
                 var lstApplyState = await LisApiUtils.SampleStateDatas();
-                FilterStateDatas = lstApplyState?.ToDictionary(k => k.Key, v => v.Value);
+                FilterStateDatas = lstApplyState?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 // Only the first 200 instruments are fetched. Groups are fetched with a limit of
                 // 300.
-                var resultHosiEqum = await LisApiUtils.HospitalEquipmentDatas(StateType.Valid, "", 200, 0, "");
+                var resultHosiEqum = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "", 200, 0, "");
                 var lstHosiEqum= resultHosiEqum.List<HospitalEquip>("list");
                 // This is the same list object as the one changed below, so hospitalEquips also
                 // contains the "全部" entry.
@@ -279,18 +276,18 @@ namespace RenneZa.Lis.Business.ViewModel
                 DoctorDatas = lstDoctors;
                 UserDatas = HisLocalCacheUtil.LoadTableData(Hospital_User);
 
-                var lstTestType = await LisApiUtils.TestTypdDatas(StateType.Valid, false);
+                var lstTestType = await LisApiUtils.TestTypdDatas(StateType.Use, false);
                 lstTestType.Insert(0, new TestType() { TypeId = "", TypeName = "全部" });
-                TestTypeMap = lstTestType.ToDictionary(k => k.TypeId, v => v.TypeName);
+                TestTypeMap = lstTestType.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var resultGroup = await LisApiUtils.GroupDatas(StateType.Valid,"",300,0,"",false);
+                var resultGroup = await LisApiUtils.GroupDatas(StateType.Use,"",300,0,"",false);
                 var lstGroup = resultGroup.List<TestGroup>("list");
                 lstGroup.Insert(0, new TestGroup() { Id = "", CombinationName = "全部" });
-                GroupMap = lstGroup.ToDictionary(k => k.Id, v => v.CombinationName);
+                GroupMap = lstGroup.ToDictionary(k => (object)k.Id, v => (object)v.CombinationName);
 
                 var lstExemplarInfo = await LisApiUtils.BiaoBenTypdDatas(StateType.Delete);
                 lstExemplarInfo.Insert(0, new ExemplarInfo() { Id = "", Name = "全部" });
-                ExemplarTypeMap = lstExemplarInfo.ToDictionary(k => k.Id, v => v.Name);
+                ExemplarTypeMap = lstExemplarInfo.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 // The default range starts 7 days back. The end date falls back to the current
                 // time until it is set.

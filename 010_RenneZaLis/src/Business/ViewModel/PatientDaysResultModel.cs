@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Dynamic;
 using System.Linq;
-using System.Text;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Command;
@@ -88,14 +86,14 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // The cache must be loaded before Hospital_User is read from it further down.
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
-                var sendTypeDatas = (await LisApiUtils.SendTypdDatas(StateType.MY_OR, false)).ToList();
+                var sendTypeDatas = (await LisApiUtils.SendTypdDatas(StateType.Use, false)).ToList();
                 // Each filter source puts an empty-key entry at the front. ToDictionary throws on
                 // a duplicate key, so a server item with an empty or repeated id aborts the whole
                 // init.
                 sendTypeDatas.Insert(0, new ExamineType() { TypeId = "", TypeName = "(个人开单)" });
                 SendTypeDatas = sendTypeDatas.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var equipmentResult = await LisApiUtils.HospitalEquipmentDatas(StateType.MY_OR, "", 200, 0, "");
+                var equipmentResult = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "", 200, 0, "");
                 hospitalEquips = equipmentResult.List<HospitalEquip>("Etps", true);
                 var nHospitalEquip = new HospitalEquip();
                 nHospitalEquip.Id = "";
@@ -108,16 +106,16 @@ namespace RenneZa.Lis.Business.ViewModel
                 DoctorDatas = await LisApiUtils.HospitalDocotorDatas();
                 UserDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User);
 
-                var typeDatas = (await LisApiUtils.TestTypdDatas(StateType.MY_OR, false)).ToList();
+                var typeDatas = (await LisApiUtils.TestTypdDatas(StateType.Use, false)).ToList();
                 typeDatas.Insert(0, new TestType() { TypeId = "", TypeName = "(个人开单)" });
                 TestTypeMap = typeDatas.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                var groupResult = await LisApiUtils.GroupDatas(StateType.MY_OR, "", 300, 0, "", false);
+                var groupResult = await LisApiUtils.GroupDatas(StateType.Use, "", 300, 0, "", false);
                 var groupList = groupResult.List<TestGroup>("comList", true);
                 groupList.Insert(0, new TestGroup { Id = "", CombinationName = "(个人开单)" });
                 GroupMap = groupList.ToDictionary(k => (object)k.Id, v => (object)v.CombinationName);
 
-                var exemplarTypes = await LisApiUtils.BiaoBenTypdDatas(StateType.MY_WD);
+                var exemplarTypes = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
                 exemplarTypes.Insert(0, new ExemplarInfo() { Id = "", Name = "(个人开单)" });
                 ExemplarTypeMap = exemplarTypes.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 

@@ -1,24 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Drawing.Imaging;
 using System.Drawing;
 using System.Dynamic;
 using System.Linq;
-using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
-using RenneZa.Lis.Agreement.Session;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Models.Valid;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
-using RenneZa.Common;
 
 namespace RenneZa.Lis.Business.ViewModel
 {
@@ -213,7 +209,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 QcRuleDatas = await LisApiUtils.QcRuleDatas();
                 EquipFunctionDatas = (await LisApiUtils.EquipFunctionDatas()).FindAll(a => !string.IsNullOrEmpty(a.Id));
 
-                var ret = await LisApiUtils.HospitalEquipmentDatas(StateType.Enable);
+                var ret = await LisApiUtils.HospitalEquipmentDatas(StateType.Use);
                 foreach (var item in ret.List<HospitalEquip>("HospitalEquipList"))
                 {
                     // Only equipment that has a QC function configured is offered for selection.
@@ -226,7 +222,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 var methodDatas = await LisApiUtils.QcFunctionDatas();
                 // A duplicate function Id throws here, and the later steps, including the command,
                 // are then not set.
-                QcFunctionMap = methodDatas.ToDictionary(k => k.Id, v => v.Name);
+                QcFunctionMap = methodDatas.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 HospitalProjects = await LisApiUtils.QueryHospitalProjects();
                 // The command redraws from the results already loaded; it does not query again.
@@ -313,7 +309,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     }
                     SampleInfoDaas = datas;
                     // ToDictionary throws on a duplicate sample Id.
-                    SampleInfoMap = datas.ToDictionary(k => k.Id, v => v.QualityControlName + "(批次" + v.Batch + ")");
+                    SampleInfoMap = datas.ToDictionary(k => (object)k.Id, v => (object)(v.QualityControlName + "(批次" + v.Batch + ")"));
                 }
             }
             catch (Exception exp)
@@ -466,7 +462,7 @@ namespace RenneZa.Lis.Business.ViewModel
 
             this.EquipDaysResultDatas.Add(day);
 
-            var file = LisImageUtils.QualityControlImage(sampleInfo, item, BeginDate.ToString("yyyy年MM月"), equip.ToString(), yValues, outArray, white: 600, height: 1400, leftPadding: 30, bottomPadding: 60);
+            var file = LisImageUtils.QualityControlImage(sampleInfo, item, BeginDate.ToString("yyyy年MM月"), equip.ToString(), yValues, outArray, width: 600, height: 1400, xStart: 30, yStart: 60);
             SetImageSource(file);
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Utils;

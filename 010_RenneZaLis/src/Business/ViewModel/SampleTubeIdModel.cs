@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.Business.ViewModel {

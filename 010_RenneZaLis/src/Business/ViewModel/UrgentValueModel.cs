@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
-using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Lis.Models;
@@ -53,19 +52,19 @@ namespace RenneZa.Lis.Business.ViewModel {
             try {
                 var sexDatas = await LisApiUtils.SexDatas();
                 if (sexDatas?.Count > 0) sexDatas[0].Value = "";
-                this.SexDatas = sexDatas?.ToDictionary(k => k.Key, v => v.Value);
+                this.SexDatas = sexDatas?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 var age = await LisApiUtils.AgeUnitDatas();
-                this.AgeUtilDatas = age?.ToDictionary(k => k.Key, v => v.Value);
+                this.AgeUtilDatas = age?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-                var sendTypeDatas = await LisApiUtils.SendTypdDatas(StateType.Send, false);
-                this.SendTypeDatas = sendTypeDatas?.ToDictionary(k => k.TypeId, v => v.TypeName);
+                var sendTypeDatas = await LisApiUtils.SendTypdDatas(StateType.Use, false);
+                this.SendTypeDatas = sendTypeDatas?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
                 
                 // ToDictionary throws on a duplicate Id, including one equal to the inserted empty
                 // Id, which leaves the screen uninitialised.
-                var l = (await LisApiUtils.HospitalEquipmentDatas(StateType.Send)).List<Valid.HospitalEquip>("Datas");
+                var l = (await LisApiUtils.HospitalEquipmentDatas(StateType.Use)).List<Valid.HospitalEquip>("Datas");
                 l.Insert(0, new Valid.HospitalEquip() { Id = "", Name = "全部" });
-                this.HospitalEquipMap = l.ToDictionary(k => k.Id, v => v.Name);
+                this.HospitalEquipMap = l.ToDictionary(k => (object)k.Id, v => (object)v.Name);
                 // Only the begin date is set, and the end date falls back to now. Opened on the
                 // 10th, the range is the 3rd to the 10th.
                 this.FilterBeginDate = DateTime.Now.AddDays(-7);

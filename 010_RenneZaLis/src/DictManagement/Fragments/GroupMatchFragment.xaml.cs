@@ -1,7 +1,5 @@
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.DictManagement.ViewModel;
 

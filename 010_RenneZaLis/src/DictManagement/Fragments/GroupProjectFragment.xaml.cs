@@ -1,8 +1,6 @@
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
-using RenneZa.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.DictManagement.ViewModel;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Notification;
 using RenneZa.His.Common;
 using RenneZa.Lis.Models;
@@ -167,7 +166,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 return;
             }
             // The row is removed locally only after the service confirms the deletion.
-            if (await BaseEquipFlagChange(StateType.Del))
+            if (await BaseEquipFlagChange(StateType.Delete))
             {
                 int index = Items.IndexOf(BaseEquipItem);
                 Items.RemoveAt(index);
@@ -189,7 +188,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
 
         private async void EnableBaseEquipment(object obj)
         {
-            var state = StateType.Open;
+            var state = StateType.Use;
             var isuse = BaseEquipItem?.IsUse;
             // GetHashCode on an enum gives its numeric value, which is compared with IsUse. With
             // no selection, isuse is null and never matches, so BaseEquipFlagChange reports the
@@ -208,7 +207,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
 
         private async void DisableBaseEquipment(object obj)
         {
-            var state = StateType.Close;
+            var state = StateType.Unuse;
             var isuse = BaseEquipItem?.IsUse;
             if (isuse == state.GetHashCode())
             {
@@ -237,7 +236,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     return f;
                 }
                 Loading?.Show();
-                var url = state == StateType.Del ? LisConstant.BASE_EQUIPMENT_DEL : LisConstant.BASE_EQUIPMENT_IS_USE;
+                var url = state == StateType.Delete ? LisConstant.BASE_EQUIPMENT_DEL : LisConstant.BASE_EQUIPMENT_IS_USE;
                 await ServiceRequestV2.Post(url)
                                 .Add("InstrumentId", BaseEquipItem.Id, false)
                                 .Add("IsUse", state.GetHashCode())
@@ -263,7 +262,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             Loading?.Show();
             try
             {
-                var testTypes = await LisApiUtils.TestTypdDatas();
+                var testTypes = await LisApiUtils.TestTypdDatas(StateType.Use);
                 // TestTypeDatas is built before the "所有申请类型" entry is inserted into the same list,
                 // so only TestTypeAllDatas, the search list, contains that entry. Keep this order.
                 TestTypeDatas = testTypes?.ToDictionary<TestType, object, object>(k => k.TypeId, v => v.TypeName);
@@ -310,7 +309,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             try
             {
                 // A non-int page index, such as null, is treated as page 0.
-                var r = await LisApiUtils.BaseEquipmentDatas(StateType.Query, SearchEquipmentKey, PageSize, pageIndex as int? ?? 0, TestType);
+                var r = await LisApiUtils.BaseEquipmentDatas(StateType.All, SearchEquipmentKey, PageSize, pageIndex as int? ?? 0, TestType);
                 var datas = r.List<BaseEquipInfo>("InstrumentList");
                 foreach (var item in datas)
                 {

@@ -7,11 +7,10 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -384,7 +383,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             // Only when this is true are the editing commands created below. Otherwise they stay
             // null and only reload is available. The check runs once here, so a later change to
             // IsSuperAdmin does not add or remove commands.
-            IsSuperAdmin = His.his.HospitalCode.Equals("10000");
+            IsSuperAdmin = RenneZa.His.Common.His.his.HospitalCode.Equals("10000");
             // This starts an async void load and returns at once, so InitDatas finishes before the
             // data arrives. Load errors are reported inside BiaoBenTypeInit, never thrown here.
             BiaoBenTypeInit(null);
@@ -412,8 +411,8 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Dictionary<string, object> dict = new Dictionary<string, object>();
                 dict.Add("size", 200);
                 dict.Add("page", 0);
-                dict.Add("stateType", (int)Models.StateType.Main);
-                List<ExemplarInfo> datas = await LisApiUtils.BiaoBenTypdDatas(Models.StateType.Main);
+                dict.Add("stateType", (int)Models.StateType.All);
+                List<ExemplarInfo> datas = await LisApiUtils.BiaoBenTypdDatas(Models.StateType.All);
                 // The collection is replaced rather than cleared, so any earlier reference to the
                 // old collection no longer tracks the list.
                 RootExemplarTypes = new ObservableCollection<ExemplarInfo>(datas);

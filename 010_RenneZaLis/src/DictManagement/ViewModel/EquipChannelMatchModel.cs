@@ -4,20 +4,14 @@ using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
 using System.Windows.Input;
-using RenneZa.Api.V2;
 using RenneZa.Common.Command;
-using RenneZa.Common.Enums;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interfaces;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
-using RenneZa.Lis.DictManagement.Forms;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using RenneZa.Lis.ViewModel.Checking;
 using Renneza.Service.Client;
-using RenneZa.Controls.Dialog;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -177,13 +171,13 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             {
                 ProjectStyle = "";
                 // Only the first 200 enabled analysers are requested, from page 0.
-                var equipResponse = await LisApiUtils.HospitalEquipmentDatas(StateType.Enable, "", 200, 0);
+                var equipResponse = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "", 200, 0);
                 var equipList = equipResponse.List<HospitalEquip>();
                 // A duplicate equipment Id makes ToDictionary throw. The empty catch then swallows
                 // it, and the commands below are never assigned.
-                this.HospitalEquipDatas = equipList.ToDictionary(k => k.Id, v => (object)v.Name);
+                this.HospitalEquipDatas = equipList.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
-                var prjResponse = await LisApiUtils.TordaVioatas(StateType.Enable, 50, 0);
+                var prjResponse = await LisApiUtils.TordaVioatas(StateType.Use, 50, 0);
                 var total = prjResponse.One<int>("total");
                 var pageDatas = prjResponse.List<ExpandoObject>();
 
@@ -223,7 +217,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 {
 
 
-                    var pageResponse = await LisApiUtils.TordaVioatas(StateType.Enable, 50, i);
+                    var pageResponse = await LisApiUtils.TordaVioatas(StateType.Use, 50, i);
                     var pageDatas = pageResponse.List<ExpandoObject>();
 
                     // Pages are appended in order. If any request throws, loading stops silently

@@ -1,8 +1,6 @@
 using Renneza.Service.Client;
 using System;
-using System.Security.Cryptography;
 using RenneZa.His.Common;
-using RenneZa.Lis;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -14,6 +12,7 @@ using System.Text;
 using RenneZa.Common.Fragments;
 using System.Windows.Input;
 using RenneZa.Common.Command;
+using static RenneZa.Lis.HiddenStrings;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -314,9 +313,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             {
                 Loading?.Show();
 
-                MonitorTypeDatas = (await LisApiUtils.MonitorTypeDatas())?.ToDictionary(k => k.Key, v => v.Value);
+                MonitorTypeDatas = (await LisApiUtils.MonitorTypeDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-                var testType = await LisApiUtils.TestTypdDatas(StateType.START);
+                var testType = await LisApiUtils.TestTypdDatas(StateType.Use);
                 // The "全部" entry is inserted first so that it heads the test type filter.
                 testType?.Insert(0, new TestType
                 {
@@ -325,12 +324,12 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 });
                 TestTypeDatas = testType.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                SexDatas = (await LisApiUtils.SexDatas())?.ToDictionary(k => k.Key, v => v.Value);
+                SexDatas = (await LisApiUtils.SexDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 if(IsHospital)
                 {
                     // Work sites are loaded only in hospital mode.
-                    WorkSiteDatas = (await LisApiUtils.WorkSiteDatas(StateType.START))?.ToDictionary(k => (object)k.Id, v => (object)v.Name);
+                    WorkSiteDatas = (await LisApiUtils.WorkSiteDatas(StateType.Use))?.ToDictionary(k => (object)k.Id, v => (object)v.Name);
                 }
 
                 // This must stay above the command creation. Otherwise the setter would run a
@@ -381,11 +380,11 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 if(IsHospital)
                 {
                     // A page parameter that is not an int falls back to page 0.
-                    response = await LisApiUtils.HospitalEquipmentDatas(StateType.START, SearchEquipmentKey, PageSize, (pageIndex as int?) ?? 0, TestType);
+                    response = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, SearchEquipmentKey, PageSize, (pageIndex as int?) ?? 0, TestType);
                 }
                 else
                 {
-                    response = await LisApiUtils.BaseEquipmentDatas(StateType.START, SearchEquipmentKey, PageSize, (pageIndex as int?) ?? 0, TestType);
+                    response = await LisApiUtils.BaseEquipmentDatas(StateType.Use, SearchEquipmentKey, PageSize, (pageIndex as int?) ?? 0, TestType);
                 }
 
                 // The total decides whether the lists below are filled or cleared.
@@ -520,7 +519,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 }
 
                 // Only panels of the selected equipment's type are searched.
-                var response = await LisApiUtils.GroupDatas(StateType.START, SearchGroupKey, GroupPageSize, (pageIndex as int?) ?? 0, typeId);
+                var response = await LisApiUtils.GroupDatas(StateType.Use, SearchGroupKey, GroupPageSize, (pageIndex as int?) ?? 0, typeId);
 
                 GroupPageTotal = response.One<int>("TotalCount");
                 GroupDatas = response.List<TestGroup>("Datas");
@@ -628,7 +627,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // DELETED state.
                 await ServiceRequestV2.Post(LisConstant.EQUIP_GROUP_DELETE)
                     .Add("Id", EquipmentGroupItem.RelateId)
-                    .Add("State", StateType.DELETED)
+                    .Add("State", StateType.Delete)
                     .RequestAsync();
 
                 // The index is taken before removal so the selection can stay at the same position

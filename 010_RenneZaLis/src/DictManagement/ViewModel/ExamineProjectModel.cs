@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.View.List;
 using RenneZa.His.Common;
 using RenneZa.Lis.DictManagement.Fragments.Child;
 using RenneZa.Lis.Models;
@@ -180,7 +179,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
 
         public void AddProject(object obj)
         {
-            ProjectEditFragment projectEdit = new ProjectEditFragment();
+            ProjectEditFragment projectEdit = new ProjectEditFragment(null);
             // Items may still be null if no page has been loaded yet, so the collection is created
             // on the first add.
             projectEdit.Model.AddSuccessAction = (project) =>
@@ -226,7 +225,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 return;
             }
             // The local list changes only after the server call succeeded.
-            if (await ProjectFlagChange(StateType.DELETED))
+            if (await ProjectFlagChange(StateType.Delete))
             {
                 int index = Items.IndexOf(ProjectItem);
                 Items.RemoveAt(index);
@@ -251,29 +250,29 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             // IsUse holds the state code in the same GetHashCode form that ProjectFlagChange
             // sends. An item already in the target state is reported and no request is made.
-            if (ProjectItem?.IsUse == StateType.ENABLED.GetHashCode())
+            if (ProjectItem?.IsUse == StateType.Use.GetHashCode())
             {
                 Messager?.Success("当前项目启用中");
                 return;
             }
-            if (await ProjectFlagChange(StateType.ENABLED))
+            if (await ProjectFlagChange(StateType.Use))
             {
                 // The local flag is updated only after the server accepted the change.
-                ProjectItem.IsUse = StateType.ENABLED.GetHashCode();
+                ProjectItem.IsUse = StateType.Use.GetHashCode();
                 Messager?.Success("操作成功");
             }
         }
 
         private async void DisableProject(object obj)
         {
-            if (ProjectItem?.IsUse == StateType.DISABLED.GetHashCode())
+            if (ProjectItem?.IsUse == StateType.Unuse.GetHashCode())
             {
                 Messager?.Success("当前项目已停用，不需要再次停用");
                 return;
             }
-            if (await ProjectFlagChange(StateType.DISABLED))
+            if (await ProjectFlagChange(StateType.Unuse))
             {
-                ProjectItem.IsUse = StateType.DISABLED.GetHashCode();
+                ProjectItem.IsUse = StateType.Unuse.GetHashCode();
                 Messager?.Success("操作成功");
             }
         }
@@ -295,7 +294,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Loading?.Show();
                 // Deletion has its own endpoint, but the same Id and IsUse fields are sent, with
                 // IsUse carrying the DELETED code.
-                await ServiceRequestV2.Post(state == StateType.DELETED ? LisConstant.EXAM_PROJECT_DEL : LisConstant.EXAM_PROJECT_IS_USE)
+                await ServiceRequestV2.Post(state == StateType.Delete ? LisConstant.EXAM_PROJECT_DEL : LisConstant.EXAM_PROJECT_IS_USE)
                    .Add("Id", ProjectItem.Id)
                    .Add("IsUse", state.GetHashCode())
                    .RequestAsync();
@@ -580,7 +579,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // Any parameter that is not an int, including null, loads page 0.
                 PageIndex = (parameter as int?) ?? 0;
                 // Only enabled items are listed.
-                var response = await LisApiUtils.TordaVioatas(StateType.ENABLED, this.PageSize, PageIndex, SearchKey);
+                var response = await LisApiUtils.TordaVioatas(StateType.Use, this.PageSize, PageIndex, SearchKey);
                 var datas = response.List<ExamineProject>("Datas");
                 PageTotal = response.One<int>("Total");
                 Items = new ObservableCollection<ExamineProject>(datas);

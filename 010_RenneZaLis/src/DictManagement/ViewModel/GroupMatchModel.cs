@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ViewModel;
 using RenneZa.His.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
@@ -264,7 +262,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 var datas = await LisApiUtils.OutSysTypeDatas();
                 // Entries whose value equals HDict.altera_sys are left out. A null result leaves
                 // OutSystem null, and duplicate keys make ToDictionary throw.
-                OutSystem = datas?.FindAll(a => !HDict.altera_sys.Equals(a.Value)).ToDictionary(k => k.Key, v => v.Value);
+                OutSystem = datas?.FindAll(a => !HDict.altera_sys.Equals(a.Value)).ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 OutGroupKey = "Key";
                 OutGroupValue = "Value";
@@ -300,7 +298,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 
                 int pageIndex = 0;
                 {
-                    var respEntity = await LisApiUtils.GroupDatas(StateType.effect, "", 200, 0, "");
+                    var respEntity = await LisApiUtils.GroupDatas(StateType.Use, "", 200, 0, "");
                     int result = respEntity.One<int>("result", true);
                     var datas = respEntity.List<ExpandoObject>("datas", true);
 
@@ -313,7 +311,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // fetched here, at size topMax.
                 for (int i = 1; i < pageIndex; i++)
                 {
-                    var respEntity = await LisApiUtils.GroupDatas(StateType.effect, "", topMax, i, "");
+                    var respEntity = await LisApiUtils.GroupDatas(StateType.Use, "", topMax, i, "");
                     var datas = respEntity.List<ExpandoObject>("datas", true);
                     this.GroupDatas.AddRange(new List<Object>(datas));
                 }

@@ -1,4 +1,3 @@
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,7 +8,6 @@ using System.Windows.Input;
 using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.WpfControl;
 using RenneZa.His.Common;
 using RenneZa.Lis.DictManagement.Fragments.Child;
 using RenneZa.Lis.Models;
@@ -288,13 +286,13 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             try
             {
                 #region 初始化词典数据
-                TrueFalseDatas = (await LisApiUtils.WdDictDatas("para.truefalse"))?.ToDictionary(k => k.Key, v => v.Value);
+                TrueFalseDatas = (await LisApiUtils.WdDictDatas("para.truefalse"))?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 Dictionary<Object, Object> dd = new Dictionary<Object, Object>();
                 dd.Add("pageSize", 200);
                 dd.Add("pageIndex", 0);
                 dd.Add("tested", 1);
-                List<TestType> lis = await LisApiUtils.TestTypdDatas(StateType.可用, false);
+                List<TestType> lis = await LisApiUtils.TestTypdDatas(StateType.Use, false);
                 TestType testType = new TestType()
                 {
                     TypeId = "",
@@ -302,21 +300,21 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 };
                 // The placeholder is inserted at index 0 so it heads the test method list.
                 lis?.Insert(0, testType);
-                TestTypeDatas = lis.ToDictionary(k => k.TypeId, v => v.TypeName);
+                TestTypeDatas = lis.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
-                List<ExemplarInfo> exes = await LisApiUtils.BiaoBenTypdDatas(StateType.可用);
-                BiaoBenTypeDatas = exes?.ToDictionary(k => k.Id, v => v.Name);
+                List<ExemplarInfo> exes = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
+                BiaoBenTypeDatas = exes?.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 List<WdDict> wds = await LisApiUtils.SampleCountDatas();
-                SampleCountDatas = wds?.ToDictionary(k => k.Key, v => v.Value);
+                SampleCountDatas = wds?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 List<WdDict> wds2 = await LisApiUtils.SexDatas();
-                SexDatas = wds2?.ToDictionary(k => k.Key, v => v.Value);
+                SexDatas = wds2?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-                List<ExamineType> exs = await LisApiUtils.SendTypdDatas(StateType.可用, false);
-                SendTypeDatas = exs?.ToDictionary(k => k.TypeId, v => v.TypeName);
+                List<ExamineType> exs = await LisApiUtils.SendTypdDatas(StateType.Use, false);
+                SendTypeDatas = exs?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
                 List<WdDict> wds3 = await LisApiUtils.ResultTypeDatas();
-                ProjectTypeDatas = wds3?.ToDictionary(k => k.Key, v => v.Value);
+                ProjectTypeDatas = wds3?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 #endregion
 
                 // Set before the commands are created so that it does not start a project search.
@@ -358,7 +356,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             {
                 Loading?.Show();
                 // A page index that is null or not a boxed Int32 becomes 0.
-                var dds = await LisApiUtils.GroupDatas(StateType.可用, SearchGroupKey, PageSize, pageIndex as Int32? ?? 0, TestType);
+                var dds = await LisApiUtils.GroupDatas(StateType.Use, SearchGroupKey, PageSize, pageIndex as Int32? ?? 0, TestType);
                 this.PageTotal = dds.One<Int32>("pageTotal");
                 if (this.PageTotal > 0)
                 {
@@ -423,7 +421,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                      { "tested", 1 },      //有效的项目
                      { "projectName", SearchProjectKey }
                  };
-                var dds = await LisApiUtils.TordaVioatas(StateType.可用, ProjectPageSize, pageIndex as Int32? ?? 0, SearchProjectKey);
+                var dds = await LisApiUtils.TordaVioatas(StateType.Use, ProjectPageSize, pageIndex as Int32? ?? 0, SearchProjectKey);
                 this.ProjectPageTotal = dds.One<Int32>("pageTotal");
                 if (this.ProjectPageTotal > 0)
                 {

@@ -1,4 +1,3 @@
-using Microsoft.CSharp.RuntimeBinder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,8 +13,6 @@ using RenneZa.Lis.DictManagement.Fragments.Child;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using static RenneZa.Lis.DictManagement.ViewModel.PersonnelEditModel;
-using static RenneZa.Lis.DictManagement.ViewModel.RSATypeAndSiteadminEditModel;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -83,9 +80,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             try
             {
                 Loading?.Show();
-                // StateType.ALL lists enabled and disabled instruments alike, so the enable and
+                // StateType.All lists enabled and disabled instruments alike, so the enable and
                 // disable commands can act on either.
-                var response = await LisApiUtils.HospitalEquipmentDatas(StateType.ALL, SearchKey, 200);
+                var response = await LisApiUtils.HospitalEquipmentDatas(StateType.All, SearchKey, 200);
                 List<HospitalEquip> dics = response.List<HospitalEquip>(HttpFields.DATA_LIST);
                 // PageTotal is the server's total count, which can be larger than the number of
                 // rows loaded here.
@@ -178,7 +175,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             // be viewed afterwards.
             if (WdWinUtils.WinConfirm("确定要删除选中的仪器？", "如果删除的话这台仪器上检验的结果将无法查看。请谨慎操作！"))
             {
-                if (await HospitalEquipFlagChange(StateType.DELETE))
+                if (await HospitalEquipFlagChange(StateType.Delete))
                 {
                     // The item is removed from the list only after the server delete succeeds.
                     int index = Items.IndexOf(SelectedItem);
@@ -199,7 +196,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         async void EnableHospitalEquip(Object obj)
         {
             int? _isUse = SelectedItem?.IsUse;
-            StateType _state = StateType.ENABLED;
+            StateType _state = StateType.Use;
             // IsUse is compared with the state's GetHashCode(). The same number is sent as STATE
             // in HospitalEquipFlagChange and written back to IsUse on success, so these three uses
             // must stay in step.
@@ -220,7 +217,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         async void DisableHospitalEquip(Object obj)
         {
             int? _isUse = SelectedItem?.IsUse;
-            StateType _state = StateType.DISABLED;
+            StateType _state = StateType.Unuse;
             if (_isUse == _state.GetHashCode())
             {
                 Messager?.Success("不可用的项目不能做该操作!");
@@ -252,7 +249,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // Deleting and enabling or disabling use different endpoints but send the same ID
                 // and STATE fields.
                 await ServiceRequestV2
-                    .Post(state == StateType.DELETE ? LisConstant.HOSPITAL_EQUIP_DEL : LisConstant.HOSPITAL_EQUIP_IS_USE)
+                    .Post(state == StateType.Delete ? LisConstant.HOSPITAL_EQUIP_DEL : LisConstant.HOSPITAL_EQUIP_IS_USE)
                     .Add(HttpFields.ID, SelectedItem.Id)
                     .Add(HttpFields.STATE, state.GetHashCode())
                     .RequestAsync();
@@ -301,10 +298,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             {
                 Loading?.Show();
 
-                var _content = await LisApiUtils.TestTypdDatas(StateType.ENABLED);
+                var _content = await LisApiUtils.TestTypdDatas(StateType.Use);
                 TestTypeDatas = _content.ToDictionary<TestType, object, object>(k => k.TypeId, v => v.TypeName);
 
-                var _content2 = await LisApiUtils.WorkSiteDatas(StateType.ENABLED);
+                var _content2 = await LisApiUtils.WorkSiteDatas(StateType.Use);
                 // WorkSiteDatas becomes null when no content is returned.
                 WorkSiteDatas = _content2?.ToDictionary<WorkStation, object, object>(k => k.Id, v => v.Name);
 

@@ -4,14 +4,10 @@ using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Input;
-using RenneZa.Api.V2;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Datagrids;
-using RenneZa.Lis;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -299,7 +295,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Loading?.Show();
                 // The super admin sees root types in every state; other hospitals see only active
                 // root types and then get their own settings merged in.
-                var items = await LisApiUtils.SendTypdDatas(IsSuperAdmin ? StateType.All : StateType.Active);
+                var items = await LisApiUtils.SendTypdDatas(IsSuperAdmin ? StateType.All : StateType.Use);
                 if(! IsSuperAdmin )
                 {
                    HosExamineTypes = await LisApiUtils.SendTypdDatas(StateType.All,false);

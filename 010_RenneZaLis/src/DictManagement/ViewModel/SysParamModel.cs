@@ -6,15 +6,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-using Newtonsoft.Json;
 using Renneza.Service.Client;
 using RenneZa.His.Common;
-using RenneZa.His.Models;
 using RenneZa.Controls.Component;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.Lis.Valid;
-using RenneZa.Common.Model;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -113,7 +110,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 await ServiceRequestV2.Post(LisConstant.SYS_PARAM_UPDATE)
                                       .AddDataValues(OptSysParamItem, true, true)
                                       .Add(SysParamConstant.PARAM_VALUE, val, false)
-                                      .RequestAsync(isVal: true);
+                                      .RequestAsync(checkResult: true);
                 // The local value changes only after the request succeeds, so a failure keeps the
                 // old value shown.
                 OptSysParamItem.Value = val;
@@ -156,7 +153,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 {
                     await ServiceRequestV2.Post(LisConstant.SYS_PARAM_UPDATE)
                                           .AddDataValues(OptSysParamItem, true, false)
-                                          .RequestAsync(isVal: true);
+                                          .RequestAsync(checkResult: true);
                     Messager?.Success(SysParamConstant.MSG_UPDATE_SUCCESS);
                 }
             }
@@ -233,7 +230,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     throw new Exception(SysParamConstant.EX_DELETE_1);
                 await ServiceRequestV2.Post(LisConstant.SYS_PARAM_DEL)
                                       .Arg(SysParamConstant.PARAM_ID, OptSysParamItem.Id)
-                                      .RequestAsync(isVal: true);
+                                      .RequestAsync(checkResult: true);
                 // After a delete, the row that moves into the removed index is selected, or the
                 // one before it when the last row was removed. For example, with 3 rows, deleting
                 // index 2 leaves 2 rows and selects index 1. When the list becomes empty, the
@@ -268,9 +265,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     throw new Exception(SysParamConstant.EX_ENABLE_2);
 
                 await ServiceRequestV2.Post(LisConstant.SYS_PARAM_IS_USE)
-                                      .Add(SysParamConstant.PARAM_ID, OptSysParamItem.Id, isDel: false)
-                                      .Add(JsonHandleType.IS_USE, true, isDel: false)
-                                      .RequestAsync(isVal: true);
+                                      .Add(SysParamConstant.PARAM_ID, OptSysParamItem.Id, useCamelCase: false)
+                                      .Add(JsonHandleType.IS_USE, true, useCamelCase: false)
+                                      .RequestAsync(checkResult: true);
                 // Local state follows the server only after success.
                 OptSysParamItem.IsUse = 1;
                 Messager?.Success(SysParamConstant.MSG_ENABLE_SUCCESS);
@@ -295,9 +292,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     throw new Exception(SysParamConstant.EX_DISABLE_2);
 
                 await ServiceRequestV2.Post(LisConstant.SYS_PARAM_IS_USE)
-                                      .Add(SysParamConstant.PARAM_ID, OptSysParamItem.Id, isDel: false)
-                                      .Add(JsonHandleType.IS_USE, false, isDel: false)
-                                      .RequestAsync(isVal: true);
+                                      .Add(SysParamConstant.PARAM_ID, OptSysParamItem.Id, useCamelCase: false)
+                                      .Add(JsonHandleType.IS_USE, false, useCamelCase: false)
+                                      .RequestAsync(checkResult: true);
                 OptSysParamItem.IsUse = 0;
                 Messager?.Success(SysParamConstant.MSG_DISABLE_SUCCESS);
             }
@@ -326,7 +323,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             // A user counts as super administrator only when the current hospital code equals
             // TEST_HOSPITAL.
-            IsSuperAdmin = His.his.HospitalCode.Equals(SysParamConstant.TEST_HOSPITAL);
+            IsSuperAdmin = RenneZa.His.Common.His.his.HospitalCode.Equals(SysParamConstant.TEST_HOSPITAL);
 
             // IsSuperAdmin must be set before this call, since loading branches on it. The call is
             // async void and returns at its first await, so the commands below are assigned while
@@ -377,11 +374,11 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                         { JsonHandleType.PAGE_SIZE, 200 },
                         { JsonHandleType.PAGE_INDEX,  0 },
                         { JsonHandleType.TYPE, 2 },
-                        { JsonHandleType.HOSPITAL_CODE, His.his.HospitalCode }
+                        { JsonHandleType.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode }
                     };
-                    var list = await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS)
+                    var list = (await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS)
                                                      .Args(args)
-                                                     .RequestAsync(isVal: true)
+                                                     .RequestAsync(checkResult: true))
                                                      .List<DictSysParam>(SysParamConstant.OUT_LIST, true);
                     OptDictSysParams = new ObservableCollection<DictSysParam>(list);
                 }
@@ -420,7 +417,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             var responseEntity = await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS)
                                                        .Args(args)
                                                        .Arg(JsonHandleType.IS_SHARE, true)
-                                                       .RequestAsync(isVal: true);
+                                                       .RequestAsync(checkResult: true);
             var list = responseEntity.List<DictSysParam>(SysParamConstant.OUT_LIST, true);
             RootDictSysParams = new ObservableCollection<DictSysParam>(list);
             // This total gates OnCommandRefresh.

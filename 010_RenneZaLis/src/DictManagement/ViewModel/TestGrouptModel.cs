@@ -282,7 +282,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             if (!WdWinUtils.WinConfirm("是否删除此项目组?", "危险操作"))
                 return;
-            if (await GroupFlagChange(StateType.Deleted))
+            if (await GroupFlagChange(StateType.Delete))
             {
                 // This assumes GroupItem is still in Items. If it is not, IndexOf gives -1 and
                 // RemoveAt throws.
@@ -309,7 +309,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         /// </summary>
         private async void EnableGroup(object obj)
         {
-            StateType state = StateType.Enabled;
+            StateType state = StateType.Use;
             // GetHashCode of an int-backed enum equals its numeric value, so this compares IsUse
             // with the state's code. With no selection the comparison is false, and
             // GroupFlagChange shows the warning.
@@ -331,7 +331,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         /// </summary>
         private async void DisableGroup(object obj)
         {
-            StateType state = StateType.Disabled;
+            StateType state = StateType.Unuse;
             if (GroupItem?.IsUse == state.GetHashCode())
             {
                 Messager?.Success("项目组已是停用状态");
@@ -364,9 +364,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // Delete and enable/disable use different endpoints but send the same pair: the
                 // record id and the numeric state.
                 await ServiceRequestV2
-                    .Post(state == StateType.Deleted ? LisConstant.GROUP_DEL : LisConstant.GROUP_IS_USE)
-                    .Add(ApiConstantBase.RECORD_ID, GroupItem.Id)
-                    .Add(ApiConstantBase.STATE_TYPE, state.GetHashCode())
+                    .Post(state == StateType.Delete ? LisConstant.GROUP_DEL : LisConstant.GROUP_IS_USE)
+                    .Add(HttpFields.ID, GroupItem.Id)
+                    .Add(HttpFields.STATE, state.GetHashCode())
                     .RequestAsync();
                 flag = true;
             }
@@ -406,14 +406,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // ToDictionary throws on a duplicate key. A null list leaves the property null.
                 TrueFalseDatas = wdDicts?.ToDictionary<WdDict, object, object>(k => k.Key, v => v.Value);
 
-                List<TestType> testTypes = (await LisApiUtils.TestTypdDatas(StateType.Enabled, false));
+                List<TestType> testTypes = (await LisApiUtils.TestTypdDatas(StateType.Use, false));
                 // The "全部" entry with an empty TypeId goes first, so the drop-down offers an
                 // unfiltered choice. No server type may use an empty id, or ToDictionary throws.
                 TestType testType = new TestType() { TypeId = "", TypeName = "全部" };
                 testTypes?.Insert(0, testType);
                 TestTypeDatas = testTypes.ToDictionary<TestType, object, object>(k => k.TypeId, v => v.TypeName);
 
-                List<ExemplarInfo> bbs = await LisApiUtils.BiaoBenTypdDatas(StateType.Deleted);
+                List<ExemplarInfo> bbs = await LisApiUtils.BiaoBenTypdDatas(StateType.Delete);
                 BiaoBenTypeDatas = bbs?.ToDictionary<ExemplarInfo, object, object>(k => k.Id, v => v.Name);
 
                 List<WdDict> sampleCounts = await LisApiUtils.SampleCountDatas();
@@ -422,7 +422,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 List<WdDict> sex = await LisApiUtils.SexDatas();
                 SexDatas = sex?.ToDictionary<WdDict, object, object>(k => k.Key, v => v.Value);
 
-                List<ExamineType> types = await LisApiUtils.SendTypdDatas(StateType.Deleted, false);
+                List<ExamineType> types = await LisApiUtils.SendTypdDatas(StateType.Delete, false);
                 SendTypeDatas = types?.ToDictionary<ExamineType, object, object>(k => k.TypeId, v => v.TypeName);
 
                 IsValidateEnabled = false;
@@ -473,7 +473,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Loading?.Show();
                 // A null or non-int parameter loads page 0.
                 PageIndex = (parameter as int?) ?? 0;
-                ResponseEntityV2 responseEntity = await LisApiUtils.GroupDatas(StateType.Deleted, SearchGroupKey, PageSize, PageIndex, TestType, false);
+                ResponseEntityV2 responseEntity = await LisApiUtils.GroupDatas(StateType.Delete, SearchGroupKey, PageSize, PageIndex, TestType, false);
                 //响应数据
                 List<TestGroup> items = responseEntity.List<TestGroup>("List");
                 PageTotal = responseEntity.One<int>("PageTotal");

@@ -5,7 +5,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
@@ -14,6 +13,7 @@ using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
+using static RenneZa.Lis.HiddenStrings;
 
 namespace RenneZa.Lis.DictManagement.ViewModel
 {
@@ -324,10 +324,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             try
             {
                 Loading?.Show();
-                var datas = await LisApiUtils.TestTypdDatas(StateType.SUCCESS, true);
+                var datas = await LisApiUtils.TestTypdDatas(StateType.All, true);
                 if (!IsSuperAdmin)
                 {
-                    HosTestTypes = await LisApiUtils.TestTypdDatas(StateType.SUCCESS, false);
+                    HosTestTypes = await LisApiUtils.TestTypdDatas(StateType.All, false);
                     foreach (var item in datas)
                     {
                         // Shared types are matched to the hospital's records by TypeId, not by Id.

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
@@ -165,7 +164,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             if (WdWinUtils.WinConfirm("确认删除工作站？"))
             {
-                if (await WorkSiteFlagChange(StateType.删除))
+                if (await WorkSiteFlagChange(StateType.Delete))
                 {
                     // The index is read before removal so the next row can be selected in place of
                     // the deleted one.
@@ -188,7 +187,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         }
         async void EnableWorkSite(object obj)
         {
-            StateType state = StateType.启用;
+            StateType state = StateType.Use;
             // GetHashCode on an enum returns its underlying value, so IsUse is compared with the
             // numeric state code.
             if (WorkSiteItem?.IsUse == state.GetHashCode())
@@ -204,7 +203,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         }
         async void DisableWorkSite(object obj)
         {
-            StateType state = StateType.停用;
+            StateType state = StateType.Unuse;
             if (WorkSiteItem?.IsUse == state.GetHashCode())
             {
                 Messager?.Success("工作站已停用");
@@ -231,7 +230,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     return flag;
                 }
                 Loading?.Show();
-                await ServiceRequestV2.Post(state == StateType.删除 ? LisConstant.WORK_SITE_DEL : LisConstant.WORK_SITE_IS_USE)
+                await ServiceRequestV2.Post(state == StateType.Delete ? LisConstant.WORK_SITE_DEL : LisConstant.WORK_SITE_IS_USE)
                         .Add("id", WorkSiteItem.Id)
                         .Add("use_flag", state.GetHashCode())
                         .RequestAsync("");
@@ -280,7 +279,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             try
             {
                 Loading?.Show();
-                var datas = await LisApiUtils.WorkSiteDatas(StateType.删除);
+                var datas = await LisApiUtils.WorkSiteDatas(StateType.Delete);
                 // The collection is replaced rather than cleared, so bindings receive a new list
                 // on every reload.
                 Items = new ObservableCollection<WorkStation>(datas);

@@ -131,13 +131,13 @@ namespace RenneZa.His.YiJi.Fragments.ECG
                     var path = checkInfo.CheckNo + "";
                     dynamic imageInfo = await ServiceRequestV2.Get("EcgImageService")
                         .Arg("path", path)
-                        .RequestObj();
+                        .RequestOne();
                     if (imageInfo == null)
                     {
                         // Without image info the report text stays, but the image remains hidden.
                         return;
                     }
-                    System.DateTime reportTime = DateTimeUtil.ToDateTime(imageInfo.ReportTime);
+                    System.DateTime reportTime = DateTimeUtil.GetDateTime((object)imageInfo.ReportTime);
                     // The cache name is CheckNo plus the report's month-day. For example, "E1001"
                     // reported on 5 March gives "E100103-05".
                     string fileName = (string)checkInfo.CheckNo + reportTime.ToString("MM-dd");
@@ -167,8 +167,8 @@ namespace RenneZa.His.YiJi.Fragments.ECG
                                 // address.
                                 url = AppConfig.Config.UpdateUrl + "/" + url;
                             }
-                            data = ImageUtil.DownloadImage(url, System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\Ecg\\",
-                                fileName + ".jpg" + imageInfo.FileType.Replace(".jpg", ""));
+                            data = ImageUtil.ImageDownload(url, System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\Ecg\\",
+                                fileName + ".jpg" + imageInfo.FileType.Replace(".jpg", ""), true);
                         }
                         BitmapUtil.SaveAndDecompressBytes(data, localPath, imageInfo.FileType);
                     }

@@ -1,11 +1,8 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using System.Threading.Tasks;
 using RenneZa.Common.Command;
-using RenneZa.His.Common.WpfControl;
-using RenneZa.His.Common.Application;
 
 namespace RenneZa.His.YiJi.Fragments.LIS {
     /// <summary>
@@ -23,7 +20,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS {
 
         public async Task LoadLis(string patientCode, dynamic patientInfo)
         {
-            await Model.LoadData(patientCode, patientInfo);
+            await Model.ListPatientByMzCheck(patientCode, patientInfo);
         }
 
         public void MenZhenZhuYuanFlag(bool flag) {

@@ -1,14 +1,8 @@
-using PropertyChanged;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.RadioButtonList;
-using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.Lis.Models.Entities;
-using RenneZa.Servers;
 
 namespace RenneZa.His.YiJi.Fragments.LIS
 {
@@ -28,7 +22,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 {
                     Loading.Show();
                 }
-                string reportName = ReportHelper.LAB_CHECK_ITEM_REPORT;
+                string reportName = "LIS-CheckItem"/*TMPREQ*/;
                 dynamic item = SelectedCheck;
                 if ((PatientInfo == null) || (item == null))
                 {
@@ -86,7 +80,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     { "txm", SelectedCheck.CheckType},
                     { "nl", nl + nldw},
                     {"sm", rfids.ToString() },
-                    {"fzzb" , HisUtils.GetFzzb(PatientInfo.fzzb?.ToString()) }
+                    {"fzzb" , TmpReq.GetFzzb(PatientInfo.fzzb?.ToString()) }
                 };
                 // The sheet gets brid from the selected check in one mode and brch from the
                 // patient in the other.

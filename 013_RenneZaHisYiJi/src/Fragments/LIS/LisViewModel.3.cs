@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.Lis.Valid;
-using RenneZa.Common;
 using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
 using RenneZa.Lis.Utils;
@@ -13,7 +12,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
 {
     public partial class LisViewModel : ListViewModel<object>
     {
-        public override async Task CreateOrder()
+        public async Task CreateOrder()
         {
             Loading?.Show();
             try
@@ -30,14 +29,14 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     WdWinUtils.Alert("未找到对应检验项目", "提示");
                     return;
                 }
-                dynamic result = await ServiceRequestV2.Post("CreateOrder").add("nodeorder", applyNo).Execute();
-                dynamic sampleTubeCode = await HisUtils.GetPrint(result.GetValue<string>("OrderCode"));
-                dynamic printTypeName = await HisUtils.GetPrint(result.GetValue<string>("PrintType"));
+                ResponseEntityV2 result = await ServiceRequestV2.Post("CreateOrder").Add("nodeorder", (object)applyNo).RequestAsync();
+                dynamic sampleTubeCode = await TmpReq.GetPrint(result.One<string>("OrderCode"));
+                dynamic printTypeName = await TmpReq.GetPrint(result.One<string>("PrintType"));
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("applyCode", applyNo);
                 param.Add("sampleTubeCode", sampleTubeCode);
                 param.Add("printTypeName", printTypeName);
-                dynamic applyProject = result.GetData<ApplyProject>("ApplyProject");
+                dynamic applyProject = result.List<ApplyProject>("ApplyProject");
                 dynamic images = LisImageUtils.GetImages(applyProject);
                 Dictionary<string, object> param2 = new Dictionary<string, object>();
                 // The labPrint entry is added only when there are images; otherwise the preview
@@ -46,8 +45,8 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 {
                     param2.Add("labPrint", images);
                 }
-                dynamic reportName = result.GetValue<string>("ReportName");
-                await ReportHelper.ShowReportPreView(reportName, param, true, null, null, param2);
+                dynamic reportName = result.One<string>("ReportName");
+                await ReportHelper.PrintAsync(reportName, param, true, null, null, param2);
             }
             catch (Exception ex)
             {

@@ -1,34 +1,15 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Ui;
-using RenneZa.His.Adapter;
-using RenneZa.His.Adapter.Parser;
-using RenneZa.His.Common;
-using RenneZa.His.Models.Db.YiJi;
 using RenneZa.His.YiJi.ViewModel;
-using RenneZa.Lis.Menu.Fragments;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 using RenneZa.Controls.Component;
-using RenneZa.DocView;
-using RenneZa.His.Cache;
-using RenneZa.His.Common.LIS;
-using RenneZa.His.Models.Db.Emulate;
-using RenneZa.His.Models.Db.Patient;
-using RenneZa.His.YiJi.Common;
-using RenneZa.His.YiJi.Pages;
 using RenneZa.Lis;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Valid;
-using RenneZa.Lis.Menu.Pages;
-using RenneZa.Lis.Fragments;
-using RenneZa.Lis.Listener;
-using Renneza.Service.Client;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Models.Sys;
 
 
 namespace RenneZa.His.YiJi.Fragments.LIS

@@ -3,32 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
-using System.Windows.Controls;
 using RenneZa.His.Common;
-using System.Windows;
 using RenneZa.Lis.Models.Db;
-using RenneZa.Lis.Models.Renneza;
-using RenneZa.Lis.Models.Renneza.Pis.V1;
-using RenneZa.Lis.Models.Renneza.Ris;
-using RenneZa.Lis.Pages;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
-using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using RenneZa.Lis.ViewModel;
-using Image = RenneZa.Lis.Models.Renneza.Pis.V1.Image;
 using System.Collections.Concurrent;
 using RenneZa.His.Models;
 using RenneZa.His.YiJi.ViewModel;
 using RenneZa.Lis;
-using RenneZa.Lis.Declare.IReport;
-using RenneZa.Common.ViewModel;
-using RenneZa.Lis.Register.Pacs;
 using RenneZa.Common.Util;
-using RenneZa.Lis.WindowDim.Details;
 using RenneZa.Emr.Main.Dao;
-using RenneZa.Lis.Register.Jcxx;
-using RenneZa.Lis.Register.Jyxx;
 namespace RenneZa.His.YiJi.Fragments.LIS
 {
     public partial class LisViewModel : ListViewModel<object>
@@ -89,7 +74,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 // MzZyFlag true queries with SysConstant.ZY, false with SysConstant.MZ.
                 var res = await LisPacsRisDao.ListPatientCheck(
                        patientCode,
-                    MzZyFlag?SysConstant.ZY:SysConstant.MZ,RenneZa.His.Common.His.YIJI_TYPE) ;//医技类型（0：检验，1：检查，2：全部）
+                    MzZyFlag?SysConstant.ZY:SysConstant.MZ,"2"/*TMPREQ*/) ;//医技类型（0：检验，1：检查，2：全部）
                 CheckList = res;
                 // A null or empty result leaves SelectedCheck unchanged.
                 if (CheckList?.Count > 0)
@@ -125,7 +110,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 Loading?.Show();
                 // Only xmlx values 3 through 8 load results; any other value leaves
                 // CheckResultList null.
-                int res = (int)RenneZa.Common.Util.NumberUtil.ConvertTo(checkInfo.xmlx);//0 检验，3 影像，4 病理，5 检验组
+                int res = RenneZa.Common.Util.NumberUtil.ToInt(checkInfo.xmlx);//0 检验，3 影像，4 病理，5 检验组
                 if (res > 2 && res < 9)
                 {
                     dynamic k = await LisPacsRisDao.ListOneLisPacsRisInfo(checkInfo);
@@ -149,7 +134,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         public void GetResult(dynamic checkInfo,object o )
         {
             // Falls back to an empty string when the conversion gives null.
-            string id = NumberUtil.ConvertTo(LisDao.ListHis2LisJylx(checkInfo.xmlx))?.ToString()??"";
+            string id = NumberUtil.GetAsInteger(LisDao.ListHis2LisJylx(checkInfo.xmlx))?.ToString()??"";
             ReportResultLoad.Instance().getResult(id, o);
         }
     }

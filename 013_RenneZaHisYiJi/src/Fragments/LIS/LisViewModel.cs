@@ -1,23 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
-using RenneZa.Common;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using System.Windows;
-using RenneZa.DocView;
 using System.IO;
-using RenneZa.Lis;
 using RenneZa.His.Models;
-using RenneZa.His.YiJi.Windows;
 using RenneZa.His.YiJi.ViewModel;
-using RenneZa.Lis.Models;
-using RenneZa.His.YiJi.Fragments.TopBar;
 namespace RenneZa.His.YiJi.Fragments.LIS
 {
-    public partial class LisViewModel:ListViewModel<dynamic>
+    public partial class LisViewModel:ListViewModel<object>
     {
         //显示选择按钮
         public Boolean MzZyFlag
@@ -58,7 +51,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             get
             {
-                return GetValue("CheckList");
+                return (List<dynamic>)GetValue("CheckList");
             }
             set
             {
@@ -70,7 +63,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             get
             {
-                return GetValue("CheckStatusMap");
+                return (Dictionary<dynamic, dynamic>)GetValue("CheckStatusMap");
             }
             set
             {
@@ -82,7 +75,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             get
             {
-                return GetValue("CheckTypeMap");
+                return (Dictionary<dynamic, dynamic>)GetValue("CheckTypeMap");
             }
             set
             {
@@ -94,7 +87,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             get
             {
-                return GetValue("CheckResultList");
+                return (List<YjApplyJyResultDetailModel>)GetValue("CheckResultList");
             }
             set
             {
@@ -105,7 +98,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             get
             {
-                return GetValue("DataTypeMap");
+                return (Dictionary<object, object>)GetValue("DataTypeMap");
             }
             set
             {
@@ -144,7 +137,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
             var filter = new
             {
                 Delete = "0",
-                MRY_BIE_M_ID_item = this.GetValue2("PatientID")
+                MRY_BIE_M_ID_item = this.GetValue("PatientID")
             };
             var pivilige = this.GetPropertyValue(this, "Provider.Info.UserInfo.Privilege");
             
@@ -166,13 +159,13 @@ namespace RenneZa.His.YiJi.Fragments.LIS
             CheckTypeMap = new Dictionary<dynamic, dynamic>();
             // LoadLis is not awaited, so the steps below run while the load may still be in
             // progress.
-            LoadLis(this.GetValue2("PatientCode"), PatientInfo);
+            LoadLis(this.GetValue("PatientCode")?.ToString(), PatientInfo);
             if (SelectedItems != null)
             {
                 // Grouping by Category yields each key once, so CheckTypeMap.Add below never meets
                 // a duplicate key.
                 var querySource = from i in SelectedItems.AsEnumerable<dynamic>()
-                                  group Renneza.Service.Client.Assist.Count(i) by i.Category;
+                                  group i by i.Category;
                 foreach (var item in querySource)
                 {
                     CheckTypeMap.Add(item.Key, item);
@@ -184,7 +177,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
             {
                 //需要根据病人Id 获取visit
 
-                var patientCode =this.GetValue2("PatientCode");
+                var patientCode =this.GetValue("PatientCode")?.ToString();
                 this.Filter = new
                 {
                     ZY_BR_JBXX_ID = patientCode
@@ -200,7 +193,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 // Only the first in-progress plan is used when the patient has several.
                 var plan = plans.FirstOrDefault();
                 //获取计划所有的数据
-                var orders = GetValues<YjOrderModel>("orderModel:YJ_ZY_JH_NR_ID=" + plan.GetValue("Id"));
+                List<YjOrderModel> orders = GetValues<YjOrderModel>((string)("orderModel:YJ_ZY_JH_NR_ID=" + plan.GetValue("Id")));
                 // Only orders already executed are offered in the popup.
                 orders = orders.Where(x => x.CJZT == "已执行").ToList<YjOrderModel>();
                 // A null or empty YZQZ_ID becomes "0", which matches the YZQZ_ID given in
@@ -306,7 +299,8 @@ namespace RenneZa.His.YiJi.Fragments.LIS
             try
             {
                 CheckList.Clear();
-                var ss = (RenneZa.His.YiJi.Fragments.LIS.Lis)Fragment;
+                PatientCode = patientCode;
+                var ss = (LisControl)Fragment;
                 ss.FilterRemoveFromDbax();
                 await ss.LoadData();
                 CheckList = ss.Items.ToList();
@@ -326,7 +320,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         #region Commands
         public ICommand CommandSampleDate => new ActionCommand(async param =>
         {
-            var ss = (RenneZa.His.YiJi.Fragments.LIS.Lis)Fragment;
+            var ss = (LisControl)Fragment;
             ss.FilterRemoveFromDbax();
             await ss.LoadData();
             CheckList = ss.Items.ToList();
@@ -335,7 +329,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         //项目编号打印
         public ICommand CommandPrintCode => new ActionCommand(param =>
         {
-            var ss = (RenneZa.His.YiJi.Fragments.LIS.Lis)Fragment;
+            var ss = (LisControl)Fragment;
             int visiblecolumns = 0;
             foreach (var item in ss.table.Columns)
             {
@@ -398,7 +392,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
             if (pathstr != null)
             {
                 // The report query uses only the first visit of the patient.
-                ReprotQuery qRecord = new ReprotQuery(report.PatientInfo.GetValue2("Code"), Renneza.Service.Client.Assist.Value(report.PatientInfo["Visits"][0], "Code"));
+                ReprotQuery qRecord = new ReprotQuery(report.PatientInfo.GetValue2("Code"), Renneza.Service.Client.Data.DataUtil.GetItemValue(report.PatientInfo["Visits"][0], "Code"));
 
                 List<MyDataInfo> MyDataInfoList = new List<MyDataInfo>();
                 PrintoutSurface   branchlabel = new PrintoutSurface();
@@ -407,12 +401,12 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     , qRecord.Dept(), qRecord.DeptName(), qRecord.BedNo(), qRecord.Empl(), qRecord.EmplName());
                 qPrint.PatientName = report.PatientInfo.GetValue2("Name");
                 // These values overwrite the ones the PrintInfo constructor received from qRecord.
-                qPrint.VisitDate = Renneza.Service.Client.Assist.Value(report.PatientInfo.GetValue("Visits[0]"), "VisitTime");
+                qPrint.VisitDate = Renneza.Service.Client.Data.DataUtil.GetItemValue(report.PatientInfo.GetValue("Visits[0]"), "VisitTime");
                 qPrint.ICCardNo = report.PatientInfo.GetValue2("IDNo");
                 qPrint.ICCardNoName = "身份证";
-                qPrint.InpNo = Renneza.Service.Client.Assist.Value(report.PatientInfo.GetValue("Visits[0]"), "Code");
+                qPrint.InpNo = Renneza.Service.Client.Data.DataUtil.GetItemValue(report.PatientInfo.GetValue("Visits[0]"), "Code");
                 qPrint.BedNo = report.PatientInfo.GetValue2("Oper.Bed.Code");
-                qPrint.Age = Renneza.Service.Client.Assist.Value(report.PatientInfo.GetValue("Oper"), "Age");
+                qPrint.Age = Renneza.Service.Client.Data.DataUtil.GetItemValue(report.PatientInfo.GetValue("Oper"), "Age");
                 qPrint.DeptName = report.PatientInfo.GetValue2("Oper.Doctor.Dept.Name");
                 qPrint.EmplName = report.PatientInfo.GetValue2("Oper.Doctor.Name");
                 var filter = new

@@ -1,8 +1,6 @@
-using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using System.Threading.Tasks;
-using System;
 
 namespace RenneZa.His.YiJi.Fragments.PACS
 {

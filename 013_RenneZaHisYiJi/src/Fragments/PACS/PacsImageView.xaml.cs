@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Shapes;
 using System.IO;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Messaging;
 using RenneZa.Common.Model;
-using RenneZa.Common.Mvvm;
 using RenneZa.Common.Util;
 using Renneza.Common.Util;
 

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interfaces;
 using RenneZa.Common.Tcp;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main.Dao;
@@ -155,7 +154,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
             }
             catch
             {
-                WdWinUtils.Alert(Messager, "获取检查记录失败", IconType.ERROR, "提示");
+                WdWinUtils.Alert(Messager, "获取检查记录失败", IconType.Error, "提示");
             }
             finally
             {
@@ -178,7 +177,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                 IsThirdPacs = false;
                 Loading?.Show();
 
-                string pacsViewer = DynamicUtil.DynamicToString(checkInfo, "PacsViewer", "");
+                string pacsViewer = DynamicUtil.TryGetDynamicData(checkInfo, "PacsViewer", "")?.ToString();
                 if (!string.IsNullOrWhiteSpace(pacsViewer))
                 {
                     IsXcPacs = true;
@@ -206,7 +205,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
             {
                 if (!MzZyFlag)
                 {
-                    WdWinUtils.Alert(Messager, ex.Message, IconType.ERROR, "提示");
+                    WdWinUtils.Alert(Messager, ex.Message, IconType.Error, "提示");
                 }
             }
             finally
@@ -230,7 +229,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
 
                     var type = param?.ToString();
 
-                    string pacsViewerCode = DynamicUtil.DynamicToString(SelectedCheck, "PacsViewer", "");
+                    string pacsViewerCode = DynamicUtil.TryGetDynamicData(SelectedCheck, "PacsViewer", "")?.ToString();
                     if (!string.IsNullOrWhiteSpace(pacsViewerCode))
                     {
                         if ("10".Equals(type))
@@ -332,7 +331,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                                 }
                                 catch (Exception e)
                                 {
-                                    WdWinUtils.Alert(Messager, e.Message, IconType.ERROR, "提示");
+                                    WdWinUtils.Alert(Messager, e.Message, IconType.Error, "提示");
                                 }
                                 return;
                             }
@@ -362,12 +361,12 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                             string[] fields = parts[1].Split('-');
                             url = parts[0];
                             IDictionary<string, object> row = (IDictionary<string, object>)SelectedCheck;
-                            foreach (string field in fields)
+                            foreach (string @field in fields)
                             {
-                                if (row.ContainsKey(field))
+                                if (row.ContainsKey(@field))
                                 {
-                                    string value = (string)row[field];
-                                    url = url.Replace("#" + field + "#", value);
+                                    string value = (string)row[@field];
+                                    url = url.Replace("#" + @field + "#", value);
                                 }
                             }
                         }
@@ -393,7 +392,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                 RenneZa.His.Common.PacsConstant.WebServerPort = int.Parse(applyInfo.ServerImgPort);
                 var useHisCode = "10".Equals(applyInfo.UseHisCode);
                 PacsUtils.IsZipOperating = true;
-                var patId = PacsUtils.GetPatID(applyInfo.PatientCode);
+                var patId = TmpReq.GetPatID(applyInfo.PatientCode);
                 var ApplyNo = (useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo) + ".tgl";
                 FileInfo fileInfo = new FileInfo(patId + "\\" + ApplyNo);
                 if (!fileInfo.Exists || fileInfo.Length < 10)
@@ -406,7 +405,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                             if ("成功".Equals(message))
                             {
                                 clientUtil.Stop();
-                                PacsUtils.RevertData(applyInfo.PatientName, useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo, applyInfo.PatientCode);
+                                TmpReq.RevertData(applyInfo.PatientName, useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo, applyInfo.PatientCode);
                             }
                             else
                             {
@@ -435,7 +434,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
 
                 StringBuilder sb = new StringBuilder();
                 sb.Append("PatID=");
-                var pacsPatId = PacsUtils.GetPatIDByApplyNo(applyInfo.ApplyNo.ToString(), applyInfo.PatientCode);
+                var pacsPatId = TmpReq.GetPatIDByApplyNo(applyInfo.ApplyNo.ToString(), applyInfo.PatientCode);
                 sb.Append(pacsPatId);
                 sb.Append("\"");
                 sb.Append(PacsConstant.PacsFilmOnlyView);

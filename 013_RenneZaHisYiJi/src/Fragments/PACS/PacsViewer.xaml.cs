@@ -1,7 +1,5 @@
-using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Util;
 
 namespace RenneZa.His.YiJi.Fragments.PACS
 {

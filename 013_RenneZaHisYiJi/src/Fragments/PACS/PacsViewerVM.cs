@@ -6,7 +6,6 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.His.YiJi.ViewModel;
-using RenneZa.Lis;
 
 namespace RenneZa.His.YiJi.Fragments.PACS
 {

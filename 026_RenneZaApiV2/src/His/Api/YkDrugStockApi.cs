@@ -54,6 +54,27 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 修改库存的发药说明 (SendDescription)
+        /// </summary>
+        public static async Task UpdateDesText(long id, string text)
+        {
+            await ServiceRequestV2.Put("His.YkDrugStock.UpdateSendDescription").Json()
+                .Add("id", id)
+                .Add("sendDescription", text)
+                .RequestAsync();
+        }
+
+        /// <summary>
+        /// 按库存Id调价 (the server re-prices that stock row)
+        /// </summary>
+        public static async Task YkStockAdjustPriceByIdAsync(string id)
+        {
+            await ServiceRequestV2.Post("His.YkDrugStock.AdjustPriceById")
+                .Add("id", id)
+                .RequestAsync();
+        }
+
+        /// <summary>
         /// Unlike the other report calls, dateStart and dateEnd arrive as longs and are sent
         /// unchanged. Callers must pass the same timestamp form the DateTime overloads produce with
         /// DateTimeUtil.DateTimeToLongTimeStamp.

@@ -1,5 +1,4 @@
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Business.ViewModel.Child;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -179,15 +179,15 @@ namespace RenneZa.Lis.Business.ViewModel.Child
             {
                 AddInitFocus = true;
                 // A null result from any list call leaves that property null instead of throwing.
-                OutSysTypeDatas = (await LisApiUtils.OutSysTypeDatas())?.ToDictionary(k => k.Key, v => v.Value);
-                SendTypeDatas = (await LisApiUtils.SendTypdDatas(Models.StateType.Sample, false))?.ToDictionary(k => k.TypeId, v => v.TypeName);
+                OutSysTypeDatas = (await LisApiUtils.OutSysTypeDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
+                SendTypeDatas = (await LisApiUtils.SendTypdDatas(Models.StateType.Use, false))?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
                 var sexDatas = await LisApiUtils.SexDatas();
                 // The first sex entry's value is overwritten with "0" before the dictionary is
                 // built; an empty or null list is left as is.
                 if (sexDatas?.Count > 0)
                     sexDatas[0].Value = "0";
-                SexDatas = sexDatas?.ToDictionary(k => k.Key, v => v.Value);
-                AgeUtilDatas = (await LisApiUtils.AgeUnitDatas())?.ToDictionary(k => k.Key, v => v.Value);
+                SexDatas = sexDatas?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
+                AgeUtilDatas = (await LisApiUtils.AgeUnitDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 ApplyDeptDatas = await LisApiUtils.HospitalDeptDatas();
                 HospitalDoctorDatas = await LisApiUtils.HospitalDocotorDatas();
                 // The doctor list starts empty rather than null until a department is picked.

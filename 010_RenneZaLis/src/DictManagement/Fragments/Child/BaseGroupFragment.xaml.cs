@@ -1,13 +1,9 @@
-using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 using RenneZa.Common;
-using RenneZa.Common.Engine;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Lis.DictManagement.ViewModel.Child;
 using RenneZa.Common.Controls;
 
 namespace RenneZa.Lis.DictManagement.Fragments.Child
@@ -26,7 +22,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The fragment is assigned before InitDatas, so the model already holds its host when
       // loading begins.
-      this.Model.fragment = (BaseFragment) this;
+      this.Model.fragment = (Fragment) this;
       ((ViewModelModule) this.Model).Title = UtilEx.GetControlStringValue("BaseGroupFragment", "Title", "");
       this.Model.InitDatas();
     }

@@ -1,12 +1,8 @@
-using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 using RenneZa.Common;
-using RenneZa.Common.Engine;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.DictManagement.ViewModel.Child;
 
 namespace RenneZa.Lis.DictManagement.Fragments.Child
 {
@@ -28,7 +24,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The model is given both the equipment id and this fragment in one call, and only after the
       // base load handler has run.
-      this.Model.InitDatas(this.equipmentId, (BaseFragment) this);
+      this.Model.InitDatas(this.equipmentId, (Fragment) this);
     }
 
     protected override void OnCommandSubmit(object obj)

@@ -1,12 +1,8 @@
-using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 using RenneZa.Common;
-using RenneZa.Common.Engine;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.DictManagement.ViewModel.Child;
 using RenneZa.Lis.Valid;
 
 namespace RenneZa.Lis.DictManagement.Fragments.Child
@@ -30,7 +26,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The fragment is assigned before InitDatas, so the model holds its host before it reads the
       // group.
-      this.Model.fragment = (BaseFragment) this;
+      this.Model.fragment = (Fragment) this;
       this.Model.InitDatas(this.groupModel);
     }
 

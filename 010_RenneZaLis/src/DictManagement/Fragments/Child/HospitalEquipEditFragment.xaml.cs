@@ -1,12 +1,8 @@
-using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 using RenneZa.Common;
-using RenneZa.Common.Engine;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.DictManagement.ViewModel.Child;
 using RenneZa.Lis.Valid;
 
 namespace RenneZa.Lis.DictManagement.Fragments.Child
@@ -21,7 +17,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
     {
       this.InitializeComponent();
       this.Model.HospitalEquipModel = model;
-      this.Model.fragment = (BaseFragment) this;
+      this.Model.fragment = (Fragment) this;
     }
 
     protected override void OnCommandSubmit(object obj)

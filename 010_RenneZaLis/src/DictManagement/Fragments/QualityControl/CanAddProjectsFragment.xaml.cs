@@ -1,12 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Lis.DictManagement.ViewModel.QualityControl;
 using RenneZa.Lis.Valid;
 
 namespace RenneZa.Lis.DictManagement.Fragments.QualityControl

@@ -1,12 +1,7 @@
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using RenneZa.Common.CommonValue;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.Lis.DictManagement.ViewModel.QualityControl;
 using RenneZa.Lis.Models.Db;

@@ -1,15 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using RenneZa.Common;
-using RenneZa.Common.CommonValue;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
-using RenneZa.Lis.DictManagement.ViewModel.QualityControl;
 using RenneZa.Lis.Models.Db;
 
 namespace RenneZa.Lis.DictManagement.Fragments.QualityControl

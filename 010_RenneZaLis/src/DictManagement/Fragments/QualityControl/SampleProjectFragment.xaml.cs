@@ -1,11 +1,7 @@
-using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using System.Windows.Controls;
-using RenneZa.Common.CommonValue;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Lis.DictManagement.ViewModel.QualityControl;
 

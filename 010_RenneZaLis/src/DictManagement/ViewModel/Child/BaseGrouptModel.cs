@@ -8,9 +8,6 @@ using Renneza.Service.Client;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.Lis;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -117,7 +114,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
             try
             {
                 Loading?.Show();
-                var testTypes = (await LisApiUtils.TestTypdDatas(StateType.全部, true));
+                var testTypes = (await LisApiUtils.TestTypdDatas(StateType.All, true));
                 // The "全部" entry has an empty TypeId so that selecting it sends no test-type
                 // filter. It is inserted at index 0 so it is listed first. ToDictionary throws if
                 // the service also returns an empty TypeId.
@@ -130,7 +127,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 // dictionary.
                 SexDatas = SexDatas1 == null ? null : SexDatas1.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-                var SendTypeDatas1 = await LisApiUtils.SendTypdDatas(StateType.全部, false);
+                var SendTypeDatas1 = await LisApiUtils.SendTypdDatas(StateType.All, false);
                 SendTypeDatas = SendTypeDatas1 == null ? null : SendTypeDatas1.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
                 IsValidateEnabled = false;
@@ -171,7 +168,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 Loading?.Show();
                 // Any parameter that is not an int resets paging to page 0.
                 PageIndex = parameter as int? ?? 0;
-                ResponseEntityV2 result = await LisApiUtils.GroupDatas(StateType.全部, SearchGroupKey, PageSize, PageIndex,TestType, true);
+                ResponseEntityV2 result = await LisApiUtils.GroupDatas(StateType.All, SearchGroupKey, PageSize, PageIndex,TestType, true);
                 List<TestGroup> list = result.List<TestGroup>(LisConstant.DATA_ITEMS);
                 PageTotal = result.One<int>(LisConstant.PAGE_TOTAL);
                 Items = new ObservableCollection<TestGroup>(list);

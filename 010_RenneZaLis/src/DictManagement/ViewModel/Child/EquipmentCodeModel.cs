@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.Lis.Valid;
 using RenneZa.Lis.Utils;
@@ -44,7 +43,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 var dicts = await LisApiUtils.RuleDatas();
                 // ToDictionary leaves RuleDatas null when the service returns null, and duplicate
                 // keys throw, which the catch turns into an alert.
-                RuleDatas = dicts?.ToDictionary(k => k.Key, v => v.Value);
+                RuleDatas = dicts?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
             }
             catch (Exception ex)
             {

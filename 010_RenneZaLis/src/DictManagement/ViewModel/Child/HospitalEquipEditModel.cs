@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using RenneZa.Common.Agreement;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Message;
 using RenneZa.His.Common;
-using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 using RenneZa.Lis.Valid;
@@ -132,22 +129,22 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
             {
                 var sp = await LisApiUtils.SerialPortDatas();
                 // A null result leaves the options null rather than empty.
-                SerialProtDatas = sp?.ToDictionary(k => k.Key, v => v.Value);
+                SerialProtDatas = sp?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 var speed = await LisApiUtils.CommuSpeedDatas();
-                SpeedDatas = speed?.ToDictionary(k => k.Key, v => v.Value);
+                SpeedDatas = speed?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 var parity = await LisApiUtils.ParityDatas();
-                ParityDatas = parity?.ToDictionary(k => k.Key, v => v.Value);
+                ParityDatas = parity?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 var dateBit = await LisApiUtils.DataBitsDatas();
-				DataByteDatas = dateBit?.ToDictionary(k => k.Key, v => v.Value);
+				DataByteDatas = dateBit?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
 				var stopBit = await LisApiUtils.StopBitsDatas();
-				StopByteDatas = stopBit?.ToDictionary(k => k.Key, v => v.Value);
+				StopByteDatas = stopBit?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
-				var workSite = await LisApiUtils.WorkSiteDatas(StateType.Valid);
-				WorkSiteDatas = workSite?.ToDictionary(k => k.Id, v => v.Name);
+				var workSite = await LisApiUtils.WorkSiteDatas(StateType.Use);
+				WorkSiteDatas = workSite?.ToDictionary(k => (object)k.Id, v => (object)v.Name);
             }
             catch (Exception) { }
         }
@@ -173,9 +170,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                     // list may be partial.
                     try
                     {
-                        var serviceResult = await LisApiUtils.BaseEquipmentDatas(StateType.Valid, "", pageSize, pageIndex);
-                        var totalCount = serviceResult.One<int>(Agreements.OG_TOTAL_COUNT);
-                        var result = serviceResult.List<ExpandoObject>(Agreements.OG_DATA);
+                        var serviceResult = await LisApiUtils.BaseEquipmentDatas(StateType.Use, "", pageSize, pageIndex);
+                        var totalCount = serviceResult.One<int>(HttpFields.DATA_TOTAL);
+                        var result = serviceResult.List<ExpandoObject>(HttpFields.DATA_LIST);
                         datas.AddRange(result);
                         if (totalCount > 0)
                         {
@@ -218,19 +215,19 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 // the service returns.
                 if (string.IsNullOrEmpty(hospitalEquip.Id))
                 {
-                    var result = await ServiceRequestV2.Post(RenneZa.Lis.Agreement.LisConstant.HOSPITAL_EQUIP_ADD)
+                    var result = await ServiceRequestV2.Post(LisConstant.HOSPITAL_EQUIP_ADD)
                          .AddDataValues(hospitalEquip, true, true)
                          .RequestOne<string>("device_id");
                     hospitalEquip.Id = result;
                     // Set locally, since the add call returns only the id.
-                    hospitalEquip.IsUse = (int)StateType.Valid;
+                    hospitalEquip.IsUse = (int)StateType.Use;
                     WdWinUtils.Alert("保存设备成功");
                     // The callback runs only for added records, not for updates.
                     AddSuccessAction?.Invoke(hospitalEquip);
                 }
                 else
                 {
-                    await ServiceRequestV2.Post(RenneZa.Lis.Agreement.LisConstant.HOSPITAL_EQUIP_UPDATE)
+                    await ServiceRequestV2.Post(LisConstant.HOSPITAL_EQUIP_UPDATE)
                           .AddDataValues(hospitalEquip, true, false)
                           .RequestOne<string>("device_id");
                     WdWinUtils.Alert("修改设备成功");

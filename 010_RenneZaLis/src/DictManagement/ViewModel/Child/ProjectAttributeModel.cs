@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.DictManagement.Models;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
 using System.Linq;
-using RenneZa.Lis.Models;
 using RenneZa.Lis.Utils;
 
 namespace RenneZa.Lis.DictManagement.ViewModel.Child
@@ -71,10 +69,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
             try
             {
                 var SexDatas = await LisApiUtils.SexDatas();
-                this.SexDatas = SexDatas?.ToDictionary(k => k.Key, v => v.Value);
+                this.SexDatas = SexDatas?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 var AgeUtilDatas = await LisApiUtils.AgeUnitDatas();
-                this.AgeUtilDatas = AgeUtilDatas?.ToDictionary(k => k.Key, v => v.Value);
+                this.AgeUtilDatas = AgeUtilDatas?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
             }
             catch (Exception)
             {

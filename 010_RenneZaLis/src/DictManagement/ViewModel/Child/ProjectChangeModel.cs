@@ -1,6 +1,5 @@
 using System;
 using RenneZa.Common.Fragments;
-using RenneZa.Lis.Models;
 using RenneZa.Lis.Valid;
 using Renneza.Service.Client;
 

@@ -5,7 +5,6 @@ using Renneza.Service.Client;
 using RenneZa.Lis.Valid;
 using RenneZa.Lis.Utils;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 
 namespace RenneZa.Lis.DictManagement.ViewModel.Child
 {
@@ -111,14 +110,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 this.Loading?.Show();
 
                 //结果类型
-                this.ProjectTypeDatas = (await LisApiUtils.ResultTypeDatas())?.ToDictionary(k => k.Key, v => v.Value);
+                this.ProjectTypeDatas = (await LisApiUtils.ResultTypeDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
 
                 //真假
-                this.TrueFalseDatas = (await LisApiUtils.WdDictDatas(LisConstant.curProjectType))?.ToDictionary(k => k.Key, v => v.Value);
+                this.TrueFalseDatas = (await LisApiUtils.WdDictDatas(LisConstant.curProjectType))?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 //小数精度
-                this.PointCountDatas = (await LisApiUtils.PointCountDatas())?.ToDictionary(k => k.Key, v => v.Value);
+                this.PointCountDatas = (await LisApiUtils.PointCountDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
                 // Set only after all three lists load, so if any request throws, the dialog model
                 // is left unset.

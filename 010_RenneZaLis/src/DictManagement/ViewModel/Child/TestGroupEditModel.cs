@@ -3,16 +3,11 @@ using System.Linq;
 using RenneZa.Common.Fragments;
 using System.Dynamic;
 using RenneZa.Lis.Valid;
-using System.Windows;
-using RenneZa.Lis.Models.StaticDict;
 using RenneZa.Lis.Models;
 using System;
 using System.Collections.Generic;
 using Renneza.Service.Client;
 using RenneZa.Lis.Utils;
-using RenneZa.Common.Model;
-using RenneZa.Common.WdControls;
-using RenneZa.Common.Fields;
 using RenneZa.His.Common;
 
 namespace RenneZa.Lis.DictManagement.ViewModel.Child
@@ -148,12 +143,12 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 BiaoBenStyle = $@"<html><body style='font-size:13px'></body></html>";
 
                 // 检验类型
-                var testTypes = await LisApiUtils.TestTypdDatas(StateType.启用);
+                var testTypes = await LisApiUtils.TestTypdDatas(StateType.Use);
                 // ToDictionary throws on a duplicate key, which ends the load in the catch block
                 // with a warning.
                 TestTypeDatas = testTypes.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
                 // 标本类型
-                var biaoBenModels = await LisApiUtils.BiaoBenTypdDatas(StateType.启用);
+                var biaoBenModels = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
                 // The JSON round trip turns the typed specimen models into ExpandoObjects, which
                 // lets the lookup below read Id and Name dynamically.
                 var biaoBenList = JsonConvert.DeserializeObject<List<ExpandoObject>>(JsonConvert.SerializeObject(biaoBenModels));
@@ -163,7 +158,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.Child
                 SampleCountDatas = sampleCounts?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 var sexs = await LisApiUtils.SexDatas();
                 SexDatas = sexs?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
-                var sendTypes = await LisApiUtils.SendTypdDatas(StateType.启用);
+                var sendTypes = await LisApiUtils.SendTypdDatas(StateType.Use);
                 SendTypeDatas = sendTypes?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
                 var trueFalses = await LisApiUtils.WdDictDatas("IsCommon");
                 TrueFalseDatas = trueFalses?.ToDictionary(k => (object)k.Key, v => (object)v.Value);

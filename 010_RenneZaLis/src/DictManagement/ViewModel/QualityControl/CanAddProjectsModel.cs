@@ -1,14 +1,13 @@
 namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
 {
-    using Constant;
-    using Common.Command;
-    using Common.Fragments;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;
     using System.Windows.Input;
     using Renneza.Service.Client;
-    using Valid;
+    using RenneZa.Common.Command;
+    using RenneZa.Common.Fragments;
+    using RenneZa.Lis.Valid;
 
     class CanAddProjectsModel : ModalViewModel
     {

@@ -1,13 +1,10 @@
 namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
 {
-    using Constant;
-    using Common.Command;
-    using Common.Constant;
-    using Common.Fragments;
-    using Models.Db;
     using System;
     using System.Collections.Generic;
     using Renneza.Service.Client;
+    using RenneZa.Common.Fragments;
+    using RenneZa.Lis.Models.Db;
     class EquipFunctionSettingModel : ModalViewModel
     {
         internal Fragment fragment;
@@ -73,13 +70,13 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                 // a later Save on this row reports an update.
                 if (string.IsNullOrEmpty(equipFunction.Id))
                 {
-                    Messager?.Send("添加成功", Common.Constant.IconType.INFORMATION);
+                    Messager?.Send("添加成功", Common.Constant.IconType.Info);
                     equipFunction.Id = responseStr;
                     equipFunction.HospitalCode = His.Common.His.his.HospitalCode;
                 }
                 else
                 {
-                    Messager?.Send("设置成功", Common.Constant.IconType.INFORMATION);
+                    Messager?.Send("设置成功", Common.Constant.IconType.Info);
                 }
                 // The callback and Close run only after a successful post. On failure the dialog
                 // stays open with the warning.

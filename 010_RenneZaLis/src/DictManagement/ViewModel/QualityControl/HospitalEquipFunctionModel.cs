@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenneZa.Common.Constant;
 using System.Collections.ObjectModel;
 using RenneZa.Common.Command;
 using System.Dynamic;
 using RenneZa.Common.Fragments;
-using Renneza.Service.Client;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Lis.DictManagement.Fragments.QualityControl;
@@ -83,15 +81,15 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                 FunctionRuleMap = new Dictionary<dynamic, dynamic>();
                 QcRuleDatas = await LisApiUtils.QcRuleDatas();
 
-                var hospitalEquipments = await LisApiUtils.HospitalEquipmentDatas(StateType.可用, "", 200);
+                var hospitalEquipments = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "", 200);
                 List<HospitalEquip> hosEquips = hospitalEquipments.List<HospitalEquip>();
                 // ToDictionary throws on a duplicate Id. The catch then reports it, and the
                 // commands below are never created.
-                HospitalEquipMap = hosEquips.ToDictionary(k => k.Id, v => v.Name);
+                HospitalEquipMap = hosEquips.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
 
                 var functions = await LisApiUtils.QcFunctionDatas();
-                QcFunctionMap = functions.ToDictionary(k => k.Id, v => v.Name);
+                QcFunctionMap = functions.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 // Runs only after QcRuleDatas has loaded, because selecting the first row loads
                 // its rules and looks up each rule's RuleInfo in that list.

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using RenneZa.Api.V2.Entity;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.Lis.DictManagement.Fragments.QualityControl;
-using RenneZa.Lis.HelpNet;
 using RenneZa.Lis.Models;
 using RenneZa.Lis.Models.Db;
 using RenneZa.Lis.Models.Valid;
@@ -252,11 +250,11 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                 QcTordaVioatas = new ObservableCollection<QcSampleProject>();
 
                 //查质控仪器
-                var req = await LisApiUtils.HospitalEquipmentDatas(StateType.Enable, "");
+                var req = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "");
                 List<HospitalEquip> result = req.List<HospitalEquip>("result", true);
 
                 //质控仪器
-                EquipDatas = result.ToDictionary(k => k.Id, v => v.Name);
+                EquipDatas = result.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 //添加所有
                 var temp = new HospitalEquip()
@@ -265,7 +263,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                     Name = "全部仪器"
                 };
                 result.Insert(0, temp);
-                HospitalEquipDatas = result.ToDictionary(k => k.Id, v => v.Name);
+                HospitalEquipDatas = result.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 // 医院项目
                 var items = await LisApiUtils.QueryHospitalProjects();
@@ -620,7 +618,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                 }
                 projects = new QcSampleProjects()
                 {
-                    HospitalCode = His.his.HospitalCode,
+                    HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
                     SampleProjects = temps
                 };
             }

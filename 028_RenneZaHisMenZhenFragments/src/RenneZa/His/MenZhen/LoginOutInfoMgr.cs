@@ -1,10 +1,4 @@
-using His.Parameter;
-using RenneZa.Admin.Routine;
-using RenneZa.Common;
-using RenneZa.Common.Routine;
-using RenneZa.His.ViewModel;
 
-using RenneZa.Utility;
 namespace RenneZa.His.MenZhen
 {
     internal class LoginOutInfoMgr

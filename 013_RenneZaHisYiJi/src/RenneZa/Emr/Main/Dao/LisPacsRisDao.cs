@@ -63,5 +63,36 @@ namespace RenneZa.Emr.Main.Dao
                 .RequestOne<YjApplyJcResultDetail>();
         }
 
+        /// <summary>
+        /// 查询一条检验/检查申请的结果信息（含结果明细 lisPacsRisResultDetailList）
+        /// </summary>
+        public async static Task<LisPacsRisInfo> ListOneLisPacsRisInfo(object checkInfo)
+        {
+            return await ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/listOneLisPacsRisInfo")
+                .Arg("applyId", Renneza.Service.Client.Data.DataUtil.GetItemValue(checkInfo, "Id"))
+                .Arg("xmlx", Renneza.Service.Client.Data.DataUtil.GetItemValue(checkInfo, "xmlx"))
+                .Arg(ConstMember.param_hospitalCode, RenneZa.His.Common.His.his.HospitalCode)
+                .RequestOne<LisPacsRisInfo>();
+        }
+
+        /// <summary>
+        /// 按检查号与检查类别查询检验结果
+        /// </summary>
+        public async static Task<List<YjApplyJyResultDetail>> GetCheckResultList(string checkNo, string checkType)
+        {
+            return await ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/getCheckResultList")
+                .Arg("checkNo", checkNo).Arg("checkType", checkType).Arg(ConstMember.param_hospitalCode, RenneZa.His.Common.His.his.HospitalCode)
+                .RequestList<YjApplyJyResultDetail>();
+        }
+
+        /// <summary>
+        /// 按申请单号查询检查结果（报告结果、描述、备注、报告图片），服务端给什么字段就带什么字段
+        /// </summary>
+        public async static Task<object> ListAppJCResult(string applyNo)
+        {
+            return await ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/listAppJCResult")
+                .Arg("applyNo", applyNo).Arg(ConstMember.param_hospitalCode, RenneZa.His.Common.His.his.HospitalCode)
+                .RequestOne();
+        }
     }
 }

@@ -1,8 +1,4 @@
-using RenneZa.Api.Controllers;
-using RenneZa.Api.Core;
-using RenneZa.Api.Models;
 using RenneZa.Common;
-using RenneZa.Models;
 
 namespace RenneZa.His.MenZhen.Controllers
 {

@@ -8,12 +8,12 @@ namespace RenneZa.His.MenZhen.Util
     /// </summary>
     public class CommDataCache
     {
-        public static List<object> YiZhuRuleDatas = null;
+        public static List<dynamic> YiZhuRuleDatas = null;
 
-        public static List<object> MZKDDeptList = null;
-        public static List<object> _allDeptList = null;
+        public static List<dynamic> MZKDDeptList = null;
+        public static List<dynamic> _allDeptList = null;
 
-        public static List<object> AllDeptList
+        public static List<dynamic> AllDeptList
         {
             get
             {
@@ -31,13 +31,13 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-        public static List<object> SexList = null; //  性别 
+        public static List<dynamic> SexList = null; //  性别 
 
-        public static List<object> ZhengJianLeiXingList = null;
-        public static List<object> _bingRenType = null;
-        public static List<object> HospitalDoctors = null;//医生
+        public static List<dynamic> ZhengJianLeiXingList = null;
+        public static List<dynamic> _bingRenType = null;
+        public static List<dynamic> HospitalDoctors = null;//医生
 
-        public static List<object> BingRenType
+        public static List<dynamic> BingRenType
         {
             get
             {
@@ -56,7 +56,7 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-       public static List<object> DrugWayList
+       public static List<dynamic> DrugWayList
         { 
             get
             {
@@ -70,9 +70,9 @@ namespace RenneZa.His.MenZhen.Util
                 _drugWayList = value;
             }
         }
-       public static List<object> _drugWayList;
+       public static List<dynamic> _drugWayList;
 
-        public static List<object> FrequenceList
+        public static List<dynamic> FrequenceList
         {
             get
             {
@@ -91,16 +91,16 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-        public static List<object> _frequenceList;
+        public static List<dynamic> _frequenceList;
 
-        public static List<object> GytjBindItemList = null;
+        public static List<dynamic> GytjBindItemList = null;
 
-        public static List<object> ZhiYeList = null;//职业
-        public static List<object> HunYinStatusList = null;
+        public static List<dynamic> ZhiYeList = null;//职业
+        public static List<dynamic> HunYinStatusList = null;
 
-        public static List<object> AgeUnitList = null;//年龄单位
-        private static List<object> _fyLx;
-        public static List<object> FyLx
+        public static List<dynamic> AgeUnitList = null;//年龄单位
+        private static List<dynamic> _fyLx;
+        public static List<dynamic> FyLx
         {
             get
             {
@@ -115,8 +115,8 @@ namespace RenneZa.His.MenZhen.Util
                 _fyLx = value;
             }
         }
-        private static List<object> _jiXing;
-        public static List<object> JiXing
+        private static List<dynamic> _jiXing;
+        public static List<dynamic> JiXing
         {
             get
             {
@@ -132,8 +132,8 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-        private static List<object> _projectUnit;
-        public static List<object> ProjectUnit
+        private static List<dynamic> _projectUnit;
+        public static List<dynamic> ProjectUnit
         {
             get
             {
@@ -149,8 +149,8 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-        private static List<object> _zhuYanDeptList = null;
-        public static List<object> ZhuYanDeptList
+        private static List<dynamic> _zhuYanDeptList = null;
+        public static List<dynamic> ZhuYanDeptList
         {
             get
             {
@@ -158,7 +158,7 @@ namespace RenneZa.His.MenZhen.Util
                 {
                     // Filled from a named query rather than a cache table; an empty result is kept
                     // and not queried again.
-                    _zhuYanDeptList = Common.HisCache.HisLocalCacheUtil.ListBySqlId<object>("ReNew_QueryZhuYanZouHuDept");
+                    _zhuYanDeptList = Common.HisCache.HisLocalCacheUtil.ListBySqlId<dynamic>("ReNew_QueryZhuYanZouHuDept");
                 }
                 return _zhuYanDeptList;
             }
@@ -169,9 +169,9 @@ namespace RenneZa.His.MenZhen.Util
             }
         }
 
-        public static List<Models.Db.GyDictYzType> MzYiZhuLeiXingList;//门诊医嘱类型
+        public static List<His.Models.Db.GyDictYzType> MzYiZhuLeiXingList;//门诊医嘱类型
 
-        public static List<object> MzDjlxList;//门诊登记类型
+        public static List<dynamic> MzDjlxList;//门诊登记类型
 
         /// <summary>
         /// Keys are the code system names; both ICD editions map to the same target, so lookups

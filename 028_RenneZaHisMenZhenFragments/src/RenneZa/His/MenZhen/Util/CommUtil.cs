@@ -305,7 +305,7 @@ namespace RenneZa.His.MenZhen.Util
                 BigPay = ybJieSuan.YBBigCost,
                 Tceczf = ybJieSuan.YBTongChouSecondCost,
                 Zhye = ybJieSuan.GeRenBalance,
-                SetlTime = ybJieSuan.SetlTime.GetDateTime(),
+                SetlTime = DateTimeUtil.GetDateTime(ybJieSuan.SetlTime),
                 Rc1 = ybJieSuan.RCArray[0],
                 Rc2 = ybJieSuan.RCArray[1],
                 Rc3 = ybJieSuan.RCArray[2],

@@ -1,5 +1,4 @@
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.YiBao;
 
 namespace RenneZa.His.MenZhen.ViewModel 
 {
@@ -105,7 +104,7 @@ namespace RenneZa.His.MenZhen.ViewModel
         public string ItemSerialNumber { get; set; }
     }
 
-    public class MzPrescriptionViewModel : MzPrescription
+    public partial class MzPrescriptionViewModel : MzPrescription
     {
         /// <summary>
         /// The value lives in the inherited keyed store under "isSelect", not in a field. The
@@ -118,6 +117,17 @@ namespace RenneZa.His.MenZhen.ViewModel
             set { SetValue(value, "isSelect"); }
         }
 
+    }
+
+    public partial class MzPrescriptionViewModel
+    {
+        public string Id { get { return GetString("Id"); } set { SetValue(value, "Id"); } }
+        /// <summary>处方号</summary>
+        public string PrescriptionCode { get { return GetString("PrescriptionCode"); } set { SetValue(value, "PrescriptionCode"); } }
+        /// <summary>临时处方号(收费明细按它归属处方)</summary>
+        public string ClinicSlipCode { get { return GetString("ClinicSlipCode"); } set { SetValue(value, "ClinicSlipCode"); } }
+        /// <summary>勾选收费</summary>
+        public bool IsCheck { get { return GetBool("IsCheck"); } set { SetValue(value, "IsCheck"); } }
     }
 
     public class MzSettPatientInfoViewModel : MzSettlement
@@ -136,6 +146,15 @@ namespace RenneZa.His.MenZhen.ViewModel
             get { return GetString("No"); }
             set { SetValue(value, "No"); }
         }
+        public string PatientId { get { return GetString("PatientId"); } set { SetValue(value, "PatientId"); } }
+        /// <summary>挂号类别(Guid)</summary>
+        public string RegType { get { return GetString("RegType"); } set { SetValue(value, "RegType"); } }
+        /// <summary>票据类型</summary>
+        public int Billing { get { return GetInt("Billing"); } set { SetValue(value, "Billing"); } }
+        /// <summary>本次票据号</summary>
+        public string Rp_NoOnce { get { return GetString("Rp_NoOnce"); } set { SetValue(value, "Rp_NoOnce"); } }
+        /// <summary>结算流水号</summary>
+        public string Sno { get { return GetString("Sno"); } set { SetValue(value, "Sno"); } }
         //应收金额
         public decimal YingShouMoeny { get { return GetDecimal("YingShouMoeny"); } set { SetValue(value, "YingShouMoeny"); } }
 

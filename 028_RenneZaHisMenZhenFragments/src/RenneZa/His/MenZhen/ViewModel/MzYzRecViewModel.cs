@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.MenZhen.ViewModel
@@ -12,6 +10,30 @@ namespace RenneZa.His.MenZhen.ViewModel
     /// </summary>
     public class MzYzRecViewModel : MzYzRec
     {
+        /// <summary>
+        /// 处置项目清单编码、收费编码：与给药途径的输液项目(oplistcode/feeoplistcode)对照
+        /// </summary>
+        public string HyzListCode
+        {
+            get { return GetString("HyzListCode"); }
+            set { SetValue(value, "HyzListCode"); }
+        }
+
+        public string HyzCode
+        {
+            get { return GetString("HyzCode"); }
+            set { SetValue(value, "HyzCode"); }
+        }
+
+        /// <summary>
+        /// 医嘱所属处方的明细，护士站只列有处方的医嘱
+        /// </summary>
+        public List<object> RecipeList
+        {
+            get { return (List<object>)GetValue("RecipeList"); }
+            set { SetValue(value, "RecipeList"); }
+        }
+
         public bool IsSelect
         {
             get { return GetBool("IsSelect"); }

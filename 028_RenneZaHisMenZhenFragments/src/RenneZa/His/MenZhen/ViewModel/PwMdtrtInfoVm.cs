@@ -1,6 +1,4 @@
-using System.Text;
 using Newtonsoft.Json;
-using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.MenZhen.ViewModel

@@ -2,12 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Calling.Core.Models;
-using RenneZa.Common.Helpers;
-using RenneZa.His.Common.Commands;
-using RenneZa.Models;
-using RenneZa.Models.Basic;
-using RenneZa.Models.Constants;
 
 namespace RenneZa.His.MenZhen.Views
 {
