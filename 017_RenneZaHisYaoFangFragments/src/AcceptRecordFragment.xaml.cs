@@ -46,7 +46,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             var accept = new AcceptEditFragment();
             accept.Model.Title = "验收记录编辑";
-            accept.Model.InitDatas(datas[0].Agency, RenneZa.Common.Util.DateTimeUtil.FormatDateTime(datas[0].VerifyDate, RenneZa.Common.Util.DateTimeUtil.DateFormatShort));
+            accept.Model.InitDatas(datas[0].Agency, RenneZa.Common.Util.DateTimeUtil.DateFormatString(datas[0].VerifyDate, RenneZa.Common.Util.DateTimeUtil.DateFormatShort));
             accept.Model.ActionSubmited = async (result, date) =>
             {
                 await Model.AcceptRecordEdit(datas, result, date);

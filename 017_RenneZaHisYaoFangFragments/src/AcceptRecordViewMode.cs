@@ -113,7 +113,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <summary>
         /// 接收记录列表
         /// </summary>
-        public List<object> AcceptRecordDatas
+        public List<dynamic> AcceptRecordDatas
         {
             get { return (List<object>)GetValue(nameof(AcceptRecordDatas)); }
             set { SetValue(value, nameof(AcceptRecordDatas)); }
@@ -260,7 +260,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // IsNotAccepted. It is "0" for not accepted and empty when neither is set. IsAll
                 // is not read here.
                 var response = await ServiceRequestV2.Post("Drug.SelectDrugAcceptRecord")
-                    .Add(HisUExtern.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode)
+                    .Add(SysConstant.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode)
                     .Add("DAY_Begin", BeginDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("DAY_End", EndDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("DAY_药房", YaoFangCode)
@@ -279,7 +279,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 {
                     // Every freshly loaded row starts unselected, so selections do not survive a
                     // page change or reload.
-                    wrap.IsChecked = false;
+                    wrap.IsSelected = false;
 
                     list.Add(wrap);
                 }
@@ -328,7 +328,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // This uses the same date, pharmacy and transfer filters as the list query, but
                 // sends no acceptance status or search key.
                 var count = await ServiceRequestV2.Post("Drug.FindDrugWaybill")
-                    .Add(HisUExtern.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode)
+                    .Add(SysConstant.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode)
                     .Add("DAY_Begin", BeginDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("DAY_End", EndDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("DAY_药房", YaoFangCode)

@@ -12,7 +12,6 @@ using RenneZa.Common.Util;
 using RenneZa.Controls.Excel;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.MenZhen.Print;
 using RenneZa.His.MenZhen.Util;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -54,7 +53,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                 // ToDictionary throws on a duplicate key. The exception lands in the catch below,
                 // so none of the later lists or the commands get assigned.
-                Model.SexDict = HisLocalCacheUtil.LoadBaseDict("Xingbie").ToDictionary(t=>t.Id,t=>t.Name);
+                Model.SexDict = HisLocalCacheUtil.LoadBaseDict("Xingbie").ToDictionary<CachedBaseDict, object, object>(t=>t.Id,t=>t.Name);
                 // With the null-conditional, an absent unit cache leaves this dictionary null
                 // rather than empty.
                 Model.YaoPinUnit = CommDataCache.ProjectUnit?.ToDictionary(t => t.id.ToString(), t => t.name);
@@ -63,14 +62,14 @@ namespace RenneZa.His.YaoFang.Fragments
                 Model.OperatorDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User, null, "");
                 Model.Operator = Model.OperatorDatas?.ToDictionary(a => a.account, a => a.name);
 
-                Model.OpenDoctor = LocalCachedQuery<CachedDoctor>.New().Query()?.ToDictionary(a => a.Id, a => a.Name);
+                Model.OpenDoctor = LocalCachedQuery<CachedDoctor>.New().Query()?.ToDictionary<CachedDoctor, object, object>(a => a.Id, a => a.Name);
 
-                Model.PatientType = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary(k => k.id, v => v.name);
+                Model.PatientType = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary<dynamic, object, object>(k => k.id, v => v.name);
                 Model.YaoFang = HisLocalCacheUtil.YaoKuMap();
 
                 // This has the same source as PatientType but is keyed by the int form of id. Two
                 // ids that convert to the same number throw as duplicates.
-                Model.PatientTypes = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary(k => NumberUtil.ToInt(k.id), v => v.name);
+                Model.PatientTypes = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary<dynamic, object, object>(k => NumberUtil.ToInt(k.id), v => v.name);
 
                 Model.ValuationUnit = CommDataCache.ProjectUnit?.ToDictionary(a => a.id.ToString(), a => a.name);
 

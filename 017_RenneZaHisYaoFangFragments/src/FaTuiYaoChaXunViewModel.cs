@@ -2,20 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using RenneZa.Common.Fragments;
-using RenneZa.His.Controls;
-using RenneZa.His.Controls.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.WorkStation;
 using System.Windows.Input;
 using RenneZa.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.YaoFang.Views;
-using RenneZa.Api.Web;
 using RenneZa.Api.V2;
 using Renneza.Service.Client;
 using RenneZa.Common.Util;
 using Newtonsoft.Json.Linq;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Constant;
 using System.Dynamic;
 
@@ -39,7 +33,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <summary>
         /// 操作员
         /// </summary>
-        public List<object> OperatorDatas { get => (List<object>)GetValue(); set => SetValue(value); }
+        public List<dynamic> OperatorDatas { get => (List<object>)GetValue(); set => SetValue(value); }
 
         /// <summary>
         /// 查询类型
@@ -403,7 +397,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // Loading may be null, so it is called null-conditionally here and in the finally
                 // block.
                 Loading?.Show("正在查询中，请稍后……");
-                MessageLevel = RenneZa.Common.Constant.IconType.Loading;
+                MessageLevel = RenneZa.Common.Constant.IconType.Info;
                 // Keys are sent to the service unchanged. a.mzh gets BingRenName trimmed and
                 // wrapped in percent signs, e.g. " 123 " becomes "%123%", and blank input sends
                 // "". ChuFangCode, YaoPinName, FaYaoDoct and DrugClassCode send null when unset,
@@ -516,7 +510,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                 // Num is the row count of the view that ran, e.g. 12 rows give "共查询到：12条数据".
                 Message = "共查询到：" + Num.ToString() + "条数据";
-                MessageLevel = RenneZa.Common.Constant.IconType.Confirm;
+                MessageLevel = RenneZa.Common.Constant.IconType.Success;
             }
             catch (Exception ex)
             {

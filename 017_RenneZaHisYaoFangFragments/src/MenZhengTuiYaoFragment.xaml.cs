@@ -12,7 +12,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using Renneza.Service.Client;
 using RenneZa.His.Models.Model;

@@ -11,13 +11,9 @@ namespace RenneZa.His.YaoFang.Fragments
     using Newtonsoft.Json.Linq;
     using RenneZa.Common;
     using RenneZa.Common.Constant;
-    using RenneZa.Common.Db.Mssql;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Http;
     using RenneZa.Common.Util;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Constant;
-    using RenneZa.His.Common.RenneZaYbSdk;
     using RenneZa.His.Models.Db;
     using RenneZa.His.Models.Model;
     using RenneZa.His.Models.View;
@@ -267,7 +263,7 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 if ("".Equals(ChuFangCode?.Trim() ?? ""))
                 {
-                    ShowErrorMsg("请输入退药需要的处方流水号！", IconType.warning);
+                    ShowErrorMsg("请输入退药需要的处方流水号！", IconType.Warning);
                     return;
                 }
                 LoadPatient();
@@ -301,7 +297,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // kept.
                 if (prescriptions == null || prescriptions.Count == 0)
                 {
-                    ShowErrorMsg("无当前可选处方的信息！", IconType.warning);
+                    ShowErrorMsg("无当前可选处方的信息！", IconType.Warning);
                 }
                 else
                 {
@@ -371,17 +367,17 @@ namespace RenneZa.His.YaoFang.Fragments
                         // The grouping is deferred, so the sums are computed here when the
                         // collection copies them.
                         this.TuiYaoDatas = new ObservableCollection<TuiYaoModel>(tuiyaoDatas);
-                        this.ShowErrorMsg("加载病人处方成功！", IconType.success);
+                        this.ShowErrorMsg("加载病人处方成功！", IconType.Success);
                     }
                     else
                     {
-                        this.ShowErrorMsg("该病人无处方数据！", IconType.warning);
+                        this.ShowErrorMsg("该病人无处方数据！", IconType.Warning);
                     }
                 }
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg($"操作失败：" + ex.Message, IconType.error);
+                this.ShowErrorMsg($"操作失败：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -404,7 +400,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                 // If the verify call returns null, reading GzCodeID throws and the catch below
                 // reports it as a warning.
-                string patientCode = await HealthCodeUtil.FindGzHealthCodeCaseKey(response.GzCodeID); // 根据 核验二维码返回的GzCodeID 查询HIS平台自动匹配的 PatientCode
+                string patientCode = await HealthCodeUtil.FindGzHealthCodeCaseKey(response.GzCodeID, "3"); // 根据 核验二维码返回的GzCodeID 查询HIS平台自动匹配的 PatientCode
 
                 // An empty patient code means the records have not been authorised for this health
                 // code, so nothing is loaded.

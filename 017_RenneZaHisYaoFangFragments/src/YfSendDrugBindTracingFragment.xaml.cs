@@ -7,12 +7,8 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.YaoFang.Model.Model;
 using RenneZa.His.YaoFang.Service;
-using RenneZa.His.YaoFang.Utils;
-using RenneZa.His.YaoFang.Views;
 using RenneZa.His.YiBao.Service;
-using RenneZa.ThirdParty.Api.Service;
 
 namespace RenneZa.His.YaoFang.Fragments
 {

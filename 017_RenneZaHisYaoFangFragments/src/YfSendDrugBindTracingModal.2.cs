@@ -7,11 +7,8 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.His.Models.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Common.ApiCall;
-using RenneZa.His.Models.Common.YaoFang;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoFang.Fragments

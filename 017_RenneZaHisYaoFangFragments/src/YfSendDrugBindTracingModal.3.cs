@@ -6,17 +6,11 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.BarCodeHelper;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisExtension;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
 using RenneZa.His.YaoFang.Fragments;
-using RenneZa.Service.Client.MzYaoFang;
-using RenneZa.Service.Client.RootCtrl.Dtos;
-using RenneZa.Service.Client.YaoFang;
-using static RenneZa.His.Common.HisExtension.ActionExtension;
 
 namespace RenneZa.His.YaoFang.Fragments
 {
@@ -25,7 +19,7 @@ namespace RenneZa.His.YaoFang.Fragments
     /// </summary>
     public partial class YfSendDrugBindTracingModal : ModalViewModel
     {
-        public YfSendDrugBindTracingModal() : base()
+        private void InitScanLists()
         {
             // Both lists start empty so they are never null after construction.
             ErrorTraceCodes = new List<string>();

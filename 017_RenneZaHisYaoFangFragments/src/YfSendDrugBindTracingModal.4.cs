@@ -10,22 +10,14 @@ namespace RenneZa.His.YaoFang.Fragments
     using RenneZa.Common;
     using RenneZa.Common.Base;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Function;
-    using RenneZa.His.Middleware.ConcreteClass;
-    using RenneZa.His.Middleware.Factory;
-    using RenneZa.His.MenZhen.Controllers;
-    using RenneZa.Models;
     using RenneZa.His.Models.Db;
-    using RenneZa.His.Models.DTO;
-    using RenneZa.His.Models.Enums;
     using RenneZa.His.Models.Model;
     using RenneZa.His.Models.View;
-    using RenneZa.His.YaoFang.HttpClients;
 
     /// <summary>
     /// YfSendDrugBindTracingModal
     /// </summary>
-    public class YfSendDrugBindTracingModal : ModalViewModel
+    public partial class YfSendDrugBindTracingModal : ModalViewModel
     {
         /// <summary>
         /// 点 击 查 询 
@@ -216,6 +208,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// </summary>
         public YfSendDrugBindTracingModal()
         {
+            InitScanLists();
             #region 刷 新 追 溯 码
 
             this.RefrehshTracingCodeCommand = new DelegateCommand(RefrehshTracingCode);
@@ -436,7 +429,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <summary>
         /// 开始加载
         /// </summary>
-        public override void BeginLoading()
+        public void BeginLoading()
         {
             #region 处 方
 

@@ -9,16 +9,10 @@ using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.YaoFang.Fragments.Base;
-using RenneZa.His.YaoFang.ModalViews;
-using RenneZa.His.YiBao.Business.Recipes;
-using RenneZa.ThirdParty.Api.ImpalaSdk;
-using RenneZa.ThirdParty.Api.ImpalaSdk.Invokers;
 using static RenneZa.His.Common.HisCache.HisLocalCacheUtil;
 
 namespace RenneZa.His.YaoFang.Fragments

@@ -7,23 +7,14 @@ using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Request;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.MzYaoFang;
-using RenneZa.His.YaoFang.Model.Model;
 using RenneZa.His.YaoFang.Service;
-using RenneZa.His.YaoFang.Utils;
-using RenneZa.His.YaoFang.Views;
 using RenneZa.His.YiBao.Service;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.Model.Request;
-using RenneZa.ThirdParty.Api.Model.Result;
-using RenneZa.ThirdParty.Api.Service;
-using RenneZa.ThirdParty.Api.Utils;
 
 namespace RenneZa.His.YaoFang.Fragments
 {

@@ -6,26 +6,13 @@ using System.Windows.Input;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
 using RenneZa.Api.V2;
-using RenneZa.His.MenZhen.Command;
 using RenneZa.His.YaoFang.Service;
-using RenneZa.His.YiBao.Common.YiBaoConsts;
-using RenneZa.His.YiBao.Common.YiBaoReqRsps;
-using RenneZa.His.YiBao.InterfaceServices;
-using RenneZa.His.YiBao.InterfaceServices.SignalR;
-using RenneZa.His.YiBao.InterfaceServices.YiBaoInterfaceServices;
-using RenneZa.Service.Client;
-using RenneZa.His.YaoFang.MacServices;
+using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Service.Protocols.Requests.MenZhen;
-using RenneZa.His.Service.Protocols.Requests.YaoFang;
-using RenneZa.His.Service.Protocols.Responses.YaoFang;
-using AxgregnLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.ReportDesign;
-using RenneZa.His.YaoFang.Views;
 
 namespace RenneZa.His.YaoFang.Fragments
 {

@@ -10,27 +10,16 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using RenneZa.ApiCall;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.GridView;
-using RenneZa.Controls.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Service;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Util.HisApi;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
-using RenneZa.His.Models.Extensions;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Request;
-using RenneZa.His.Models.Response;
-using RenneZa.His.Models.ST1;
 using RenneZa.His.Models.View;
-using RenneZa.His.YaoFang.Util;
 
 namespace RenneZa.His.YaoFang.Fragments
 {

@@ -179,6 +179,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
   }
 
+#if false // Repeat of OnCommandSubmit: the built copy is ZhuYuanFaYaoViewModel.2.cs (the one the page wires to CommandSubmit).
   /// <summary>
   /// Starts trace code binding for the selected order, using the lines currently loaded for it.
   /// </summary>
@@ -216,5 +217,6 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       WdWinUtils.Alert(this.Messager, ex.Message, IconType.Error, "药房发药");
     }
   }
+#endif
 }
 }

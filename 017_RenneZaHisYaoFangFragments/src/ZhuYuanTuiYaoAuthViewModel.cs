@@ -219,7 +219,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, "初始化数据失败：" + e.Message, IconType.Failure);
+                WdWinUtils.Alert(Messager, "初始化数据失败：" + e.Message, IconType.Error);
             }
         }
 
@@ -274,7 +274,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // Otherwise the user must choose one before querying.
                 if (string.IsNullOrEmpty(drugDeptCode))
                 {
-                    WdWinUtils.Alert(Messager, WdResource.TIP_CHOICE_YAOFANG, IconType.Information);
+                    WdWinUtils.Alert(Messager, WdResource.TIP_CHOICE_YAOFANG, IconType.Info);
                     return;
                 }
 
@@ -313,7 +313,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, WdResource.MSG_QUERY_FAIL + e.Message, IconType.Failure);
+                WdWinUtils.Alert(Messager, WdResource.MSG_QUERY_FAIL + e.Message, IconType.Error);
             }
             finally
             {

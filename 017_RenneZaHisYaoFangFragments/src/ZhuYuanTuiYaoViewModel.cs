@@ -6,8 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Renneza.Service.Client;
-using RenneZa.Common.Component;
-using RenneZa.Common.Component.Context;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
@@ -19,10 +17,8 @@ using RenneZa.His.Models.Db;
 using Renneza.Service.Client.Data;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 using System.Text;
-using RenneZa.His.Common.Model;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Router;
 using RenneZa.His.Models.Model;
 
 /// <summary>
@@ -320,7 +316,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // Created first, before the permission check can return early, because the later
                 // clearing and adding assume the collection exists.
                 TuiYaoDatas = new ObservableCollection<TuiYaoModel>();
-                if (HisHelper.IsHospitalAdmin)
+                if (RenneZa.His.Common.His.IsHospitalAdmin)
                 {
                     IsAdmin = false;
                     WdWinUtils.Alert(this.Messager, "非管理员身份，请联系管理员设置权限", IconType.Warning);
@@ -334,10 +330,10 @@ namespace RenneZa.His.YaoFang.Fragments
                 // string keys.
                 MedicinalUnit = medicinalUnit.ToDictionary(k => ((dynamic)k).Id.ToString(), v => ((dynamic)v).Name);
 
-                var materialMode = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info,sort:"");
+                var materialMode = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info,order:"");
                 MaterialModes = materialMode.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Mode);
 
-                var containerNumber = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_JiXing,sort:"");
+                var containerNumber = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Basic_Jx,order:"");
                 ContainerNumberMap = containerNumber.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Name);
 
                 PackageSettings = HisLocalCacheUtil.PackageSettingMap();
@@ -398,7 +394,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     // assigned.
                     item.MaxBackCoun = (int)item.Quantity - (int)item.AlreadyRefundQuantity.Value - (int)item.RefundQuantity.Value;
                     //医保项目
-                    HisUtils.GetYbMatchItemByCode(item.ItemCode, item, HisHelper.IsShowCountryInfo, HisHelper.IsShowCountryInfo);
+                    HisUtils.GetYbMatchItemByCode(item.ItemCode, item, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsShowCountryInfo, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsShowCountryInfo);
                 }
                 this.PrescriptionDetailDatas = detailDatas;
 
@@ -591,7 +587,7 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 var verify = await HealthCodeUtil.HealthCodeVerify("___YAOFANG_RETUR_WO_KEY___");
 
-                string gzCardNo = await HealthCodeUtil.FindGzHealthCodeCaseKey(verify.GzCodeID, HisHelper.UserName);
+                string gzCardNo = await HealthCodeUtil.FindGzHealthCodeCaseKey(verify.GzCodeID, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName);
                 if (!string.IsNullOrEmpty(gzCardNo))
                 {
                     //1、广州医保家庭成员共济二维码功能
@@ -636,13 +632,13 @@ namespace RenneZa.His.YaoFang.Fragments
                 // 0 means no store-room restriction. Type 1 restricts by the logged-in user's id,
                 // and type 2 by their department id.
                 long controlKuFang = 0;
-                var ckType = HisHelper.ControlKuFangType;
-                if (HisHelper.IsControlKuFang)
+                var ckType = SysConstant.ControlKuFangType;
+                if (SysConstant.IsControlKuFang)
                 {
                     if (ckType == 1)
-                        controlKuFang = HisHelper.UserId;
+                        controlKuFang = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
                     else if (ckType == 2)
-                        controlKuFang = HisHelper.DepartmentIdInt;
+                        controlKuFang = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
                 }
                 var tupleList = await ServiceRequestV2.Get("/his.inpatient/page")
                                     .Arg("patientCode", patientCode)

@@ -1,22 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
-using RenneZa.Common;
-using RenneZa.Common.Audio;
-using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Common.Watcher;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Network;
 using RenneZa.His.Common.Util;
-using RenneZa.Main.Command;
 using RenneZa.His.Models.Db;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.Main
 {
@@ -262,7 +255,7 @@ namespace RenneZa.Main
                 if (list?.Count > 0)
                 {
                     // Only the first matching doctor is used.
-                    var doctor = list[0];
+                    dynamic doctor = list[0];
                     s = $"欢迎您,{doctor.Doctor_Name}";
                     if (!string.IsNullOrWhiteSpace(doctor.Department_Code))
                     {

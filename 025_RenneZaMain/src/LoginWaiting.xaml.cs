@@ -12,6 +12,7 @@ using RenneZa.DocView.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Converter;
 using RenneZa.His.Common.Util;
+using HisCache = RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Lis.Udp;

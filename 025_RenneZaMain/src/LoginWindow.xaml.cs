@@ -1,36 +1,25 @@
-using BCrypt.Net;
 using LibUsbDotNet.DeviceNotify;
-using Microsoft.Win32;
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Renneza.Common.Util;
 using RenneZa.Admin;
 using RenneZa.Admin.Fragments;
 using RenneZa.Admin.Fragments.Authorization;
 using RenneZa.Admin.Model.Lock;
-using RenneZa.Admin.Model.Server;
-using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Network;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.Main.Fragments;
-using RenneZa.Main.Model;
 using RenneZa.Main.Windows;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Network;
-using System.Windows.Controls;
 using System.Dynamic;
 
 namespace RenneZa.Main
@@ -43,6 +32,7 @@ namespace RenneZa.Main
         public LoginWindow()
         {
             UsbDeviceNotifier = DeviceNotifier.OpenDeviceNotifier();
+            UsbDeviceNotifier.OnDeviceNotify += OnDeviceNotifyEvent;
             InitializeComponent();
         }
 
@@ -123,6 +113,31 @@ namespace RenneZa.Main
             }
         }
 
+        /// <summary>
+        /// Reads the current organ code's hospital from the server, keeps its name and point code in
+        /// the settings and shows them on the hospital line. An organ the server does not know, or a
+        /// failed request, leaves the saved texts as they are.
+        /// </summary>
+        private async void LoadOrganInfo()
+        {
+            var rCode = this.Model.Model.OrganCode;
+            try
+            {
+                var hospitalInfo = await ServiceRequestV2.Get("gyDict/selectHospitalByCode")
+                        .Arg("id", rCode).RequestOne<GyDictHospitalInfo>("data");
+                if (hospitalInfo != null)
+                {
+                    HisConfiguration.SetConfig(CacheConstant.HospitalName, hospitalInfo.HospitalName);
+                    HisConfiguration.SetConfig(CacheConstant.PointOrgCode, hospitalInfo.PointOrgCode);
+                    this.Model.SetHospitalLoginInfo(rCode, false);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+        }
+
         private void DeleteRunPathSetting(object obj)
         {
             HisConfiguration.DelRunPathConfig("");
@@ -132,7 +147,7 @@ namespace RenneZa.Main
         private void OnSettingsCommand(object obj)
         {
             var model = new ServiceAddressFgm();
-            var dlg = new FragmentDialog(model);
+            var dlg = new FragmentDialogWindow(model);
             if (dlg.ShowDialog() == true)
             {
                 model.ChangeNetwork();
@@ -250,7 +265,7 @@ namespace RenneZa.Main
                     return;
                 }
                 //启动前的授权
-                await ShowAuthFragmentVM.Show();
+                await ShowAuthFragmentVM.Show(1);
 
                 // Authorization can leave no user account, in which case the login window comes
                 // back instead of the workspace.
@@ -595,6 +610,18 @@ namespace RenneZa.Main
         private void OnMainWindowLoaded(object sender, RoutedEventArgs e)
         {
         }
+
+        private void LoginMode_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // Choosing the CA mode reads the account from the CA client's certificate list.
+            if ("5".Equals(((System.Windows.Controls.ComboBox)sender).SelectedValue))
+            {
+                xtxApp = xtxApp ?? new XTXAppCOMLib.XTXApp();
+                CALoginSys();
+            }
+        }
+
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e) => this.Model.Model.Password = ((System.Windows.Controls.PasswordBox)sender).Password;
 
         private void Self_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {

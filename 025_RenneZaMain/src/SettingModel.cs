@@ -13,7 +13,7 @@ namespace RenneZa.Main
         /// Names listed here bypass the alphanumeric rule.
         /// </summary>
         public static readonly String[] ACCOUNT_SUPPER = { SysConstant.AdminUser };
-        public string LoginMode = "account";
+        public string LoginMode { get; set; } = "account";
         public bool IsChangeOrgLogin = false;
         public bool IsLoginChanged = false;
 

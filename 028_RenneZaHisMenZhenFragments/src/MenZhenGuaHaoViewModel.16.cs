@@ -111,7 +111,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				// Wrap the keyword in asterisks so it matches anywhere in a field. A blank keyword
 				// is sent as an empty string.
 				var keyValue = string.IsNullOrWhiteSpace(QueryKey) ? "" : $"*{QueryKey}*";
-				var res = await MzRegisterInfoApi.GetMzRegisterListAll(
+				var res = await MzRegisterInfoApi.ListMzRegisterInfo(
 					djrqB,
 					djrqE,
 					((RenneZa.His.Common.His)(RenneZa.His.Common.His.his)).HospitalCode,

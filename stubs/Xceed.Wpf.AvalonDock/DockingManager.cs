@@ -26,7 +26,7 @@ namespace Xceed.Wpf.AvalonDock
                 var panes = value?.RootPanel?.Children.ToList() ?? new System.Collections.Generic.List<LayoutDocumentPane>();
                 for (int i = 0; i < panes.Count; i++)
                 {
-                    grid.ColumnDefinitions.Add(new ColumnDefinition());
+                    grid.ColumnDefinitions.Add(new ColumnDefinition { Width = (panes[i] as LayoutAnchorablePane)?.DockWidth ?? new GridLength(1, GridUnitType.Star) });
                     var view = CreatePaneView(panes[i]);
                     Grid.SetColumn(view, i);
                     grid.Children.Add(view);
@@ -76,16 +76,20 @@ namespace Xceed.Wpf.AvalonDock
         private static TabItem CreateTab(LayoutContent doc)
         {
             var title = new TextBlock { Text = doc.Title, VerticalAlignment = VerticalAlignment.Center };
-            var close = new Button { Content = "×", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
+            var close = new Button { Content = "×", Visibility = doc.CanClose ? Visibility.Visible : Visibility.Collapsed, Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
             close.Click += (s, e) => doc.Close();
             var header = new StackPanel { Orientation = Orientation.Horizontal };
             header.Children.Add(title);
             header.Children.Add(close);
+            var tab = new TabItem { Header = header, Content = doc.Content };
+            if (doc is LayoutAnchorable a && !a.IsVisible) tab.Visibility = Visibility.Collapsed;
             ((INotifyPropertyChanged)doc).PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == nameof(LayoutContent.Title)) title.Text = doc.Title;
+                else if (e.PropertyName == nameof(LayoutContent.Content)) tab.Content = doc.Content;
+                else if (e.PropertyName == nameof(LayoutAnchorable.IsVisible)) tab.Visibility = ((LayoutAnchorable)doc).IsVisible ? Visibility.Visible : Visibility.Collapsed;
             };
-            return new TabItem { Header = header, Content = doc.Content };
+            return tab;
         }
     }
 }

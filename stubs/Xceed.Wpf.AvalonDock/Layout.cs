@@ -22,6 +22,8 @@ namespace Xceed.Wpf.AvalonDock.Layout
     [ContentProperty(nameof(Children))]
     public class LayoutPanel
     {
+        public System.Windows.Controls.Orientation Orientation { get; set; }
+
         public ObservableCollection<LayoutDocumentPane> Children { get; } = new ObservableCollection<LayoutDocumentPane>();
     }
 
@@ -75,6 +77,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public event PropertyChangedEventHandler PropertyChanged;
     }
 
+    [ContentProperty(nameof(Content))]
     public abstract class LayoutContent : INotifyPropertyChanged
     {
         private string _title;
@@ -91,9 +94,22 @@ namespace Xceed.Wpf.AvalonDock.Layout
             }
         }
 
-        public object Content { get; set; }
+        private object _content;
+
+        public object Content
+        {
+            get => _content;
+            set
+            {
+                _content = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Content)));
+            }
+        }
 
         public bool IsMaximized { get; set; }
+
+        /// <summary>Whether the tab shows its close button.</summary>
+        public bool CanClose { get; set; } = true;
 
         /// <summary>The pane that holds the document; null while it floats or after it closed.</summary>
         public LayoutDocumentPane Parent { get; internal set; }
@@ -141,6 +157,8 @@ namespace Xceed.Wpf.AvalonDock.Layout
             wnd.Show();
         }
 
+        protected void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+
         private bool RaiseClosing()
         {
             var args = new CancelEventArgs();
@@ -151,5 +169,27 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public class LayoutDocument : LayoutContent
     {
+    }
+
+    /// <summary>A side pane of tool windows (anchorables); DockWidth is its column width.</summary>
+    public class LayoutAnchorablePane : LayoutDocumentPane
+    {
+        public GridLength DockWidth { get; set; } = new GridLength(1, GridUnitType.Star);
+    }
+
+    public class LayoutAnchorable : LayoutContent
+    {
+        private bool _isVisible = true;
+
+        /// <summary>Whether the tool window's tab shows.</summary>
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set
+            {
+                _isVisible = value;
+                OnPropertyChanged(nameof(IsVisible));
+            }
+        }
     }
 }

@@ -44,6 +44,30 @@ namespace RenneZa.Calling.Core.Tests
         }
 
         [Fact]
+        public void CallingManage_sends_an_information_line_to_the_displays()
+        {
+            int port = FreePort();
+            var service = new CallingService("room1", "127.0.0.1", port, new List<CallingQueue> { new CallingQueue { QueueId = 3 } });
+            CallingRequestBody received = null;
+            service.OnRequesedEvent = (id, request, p, queueId, queue) => received = id == CallingServices.PUSH_INFO ? request : null;
+            Assert.True(service.Start());
+            try
+            {
+                var manage = new CallingManage();
+                Assert.False(manage.ConnectedInformation(new CallingSendMsg()).Result);
+                manage.SetDisplays(new List<CallingDisplay> { new CallingDisplay { QueueId = 3, Ip = "127.0.0.1", Port = port, Name = "room1" } });
+
+                Assert.True(manage.ConnectedInformation(new CallingSendMsg { DoctorName = "李四", Msg = "内科就诊患者：3人", Number = 3 }).Result);
+                Assert.Equal("内科就诊患者：3人", received.Msg.Msg);
+                Assert.Equal(3, received.QueueId);
+            }
+            finally
+            {
+                service.Stop();
+            }
+        }
+
+        [Fact]
         public void CallingService_answers_each_framed_message_and_reports_errors()
         {
             int port = FreePort();

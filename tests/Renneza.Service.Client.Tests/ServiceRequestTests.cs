@@ -59,6 +59,17 @@ namespace Renneza.Service.Client.Tests
         }
 
         [Fact]
+        public void WholeAddressAndPathPlaceholdersAreHonoured()
+        {
+            server.Reply(Ok("3"));
+            var res = ServiceRequestV2.Get(server.Url + "/docs/{patient_id}/{doc_id}/version")
+                .Arg("patient_id", "P 1").Arg("doc_id", 7).Arg("full", true).Request().ResponseEntity;
+            Assert.Equal("/docs/P%201/7/version", server.Path);
+            Assert.Equal("full=True", server.Query);
+            Assert.Equal(3, res.One<int>());
+        }
+
+        [Fact]
         public async Task PostsFormAndJsonBodiesAndReadsListsAndPages()
         {
             server.Reply(Ok("[{\"id\":1,\"name\":\"asp\"}]"));

@@ -9,6 +9,11 @@ namespace RenneZa.His.YiBao.Model {
     public class YBContext : Dictionary<string, object> {
 
         /// <summary>
+        /// Key of the flag "1"/"0": the visit is a self-registered (non-local) insurance one.
+        /// </summary>
+        public const string KEY_SELF_REGISTER = "SelfRegister";
+
+        /// <summary>
         /// 医保服务实例
         /// </summary>
         public YBService Service { get; internal set; }

@@ -48,6 +48,38 @@ namespace RenneZa.His.YiBao.Model
         public int SelfFunded;
         public string FinanceCode;
 
+        // The registration fee sent to the insurer as a prescription line (set by the outpatient registration).
+        public decimal ChuFangItemBihuaCBLevel { get; set; }
+        public decimal ChuFangItemAmount { get; set; }
+        public string ChuFangItemCode { get; set; }
+        public DateTime ChuFangItemDate { get; set; }
+        public string ChuFangItemName { get; set; }
+        public string ChuFangItemSpecification { get; set; }
+        public decimal ChuFangItemSum { get; set; }
+        public decimal ChuFangItemUnitPrice { get; set; }
+        public decimal ChuFangItemTakeDose { get; set; }
+        public decimal ChuFangItemTakeFrequency { get; set; }
+        public string ChuFangItemTakeFrequencyUnitName { get; set; }
+        public string ChuFangItemTakePath { get; set; }
+        public decimal ChuFangItemTakeTime { get; set; }
+        public string ChuFangItemTakeUnitName { get; set; }
+        public string ChuFangItemUsage { get; set; }
+        public decimal SumAmount { get; set; }
+        public bool IsOTCFlag { get; set; }
+        public string YBGradeInfo { get; set; }
+        public string MedListCodg { get; set; }
+        public string YBNo { get; set; }
+        public int AntibioticSign { get; set; }
+        public string SkinTest { get; set; }
+        public int DeliverManner_del { get; set; }
+        public string HisOrderId { get; set; }
+        public string HisOrderType { get; set; }
+        public string HisOrderLinkNo { get; set; }
+        public string HisOrderCreatorRemark { get; set; }
+        public string HisOrderDeletorRemark { get; set; }
+        public string HisMakeOrderType { get; set; }
+        public string FeeInfo { get; set; }
+
 
         public string[] ParamArr;
         /// <summary>

@@ -33,6 +33,9 @@ namespace RenneZa.His.YiBao.Service
         就医特殊属性查询,
         明细审核事前分析,
         护理操作生命体征测量记录,
+        YB_NOTICE_START,
+        YB_MZ_PRINT_ZSBL,
+        YB_MZ_PRINT_JZJL,
     }
     public enum YBFlagCheck
     {

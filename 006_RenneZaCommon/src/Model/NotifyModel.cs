@@ -37,11 +37,28 @@ namespace RenneZa.Common.Model
     }
 
     /// <summary>
-    /// Marker attribute with no members, allowed only on properties.
+    /// Marks a property that ValidateModel.Validate() checks, allowed only on properties; the
+    /// optional order, message and name are kept for readers of the attribute.
     /// </summary>
     [System.AttributeUsage(System.AttributeTargets.Property)]
     public sealed class ValidateAttribute : System.Attribute
     {
+        public ValidateAttribute()
+        {
+        }
+
+        public ValidateAttribute(int order, string message, string name)
+        {
+            Order = order;
+            Message = message;
+            Name = name;
+        }
+
+        public int Order { get; }
+
+        public string Message { get; }
+
+        public string Name { get; }
     }
     
 }

@@ -291,7 +291,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.DeptDatas = DeptDatasList.ToDictionary(k => k.code.ToString(), v => v.name);
 
                 // True only when the parameter value is exactly "1".
-                this.IsPiShiValueCh = "1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100206, base.ModuleId, false));
+                this.IsPiShiValueCh = "1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100206, base.ModuleId.ToString(), false));
 
                 this.CommandUpdateExecuteDate = new ActionCommand(OnUpdateExecuteDate);
                 this.CommandSelectedRows = new ActionCommand(OnSelectedRows, 0L);

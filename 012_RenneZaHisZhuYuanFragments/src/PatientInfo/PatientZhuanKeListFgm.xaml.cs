@@ -20,7 +20,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         {
             Title = "转科";
             SelectedDataItem = null;
-            SearchCommand = new ActionCommand(OnSearch, clickLimitSpeed: 500);
+            SearchCommand = new ActionCommand(OnSearch, minInterval: 500);
         }
 
         private void OnSearch(object obj)

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.ZhuYuan.Daos;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.ZhuYuan.Fragments.ZhuTuo

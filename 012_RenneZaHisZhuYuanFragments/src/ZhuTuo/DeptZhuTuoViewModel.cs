@@ -208,7 +208,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.ZhuTuo
                 Loading?.Show();
 
                 await ServiceRequestV2.Post("/Core/DeptZhuTuo")
-                    .AddFilterValue("DeptZhuTuoId", item.DeptZhuTuoId)
+                    .Add("DeptZhuTuoId", item.DeptZhuTuoId)
                     .RequestAsync();
 
                 string sql = @"DELETE FROM ""T_BS_DEPARTMENTZHUTUO"" WHERE ""DeptZhuTuoId"" = @DeptZhuTuoId";

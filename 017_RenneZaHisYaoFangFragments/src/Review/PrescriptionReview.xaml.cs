@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using Prism.Regions;
-using RenneZa.Common.Service;
-using RenneZa.Common.Dialogs.Msgbox;
 using RenneZa.Api.V2;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ApiClient;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
@@ -16,8 +12,6 @@ using RenneZa.His.Models.View;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using System.Dynamic;
-using Pub.Class;
-using RenneZa.His.Common.Eval;
 using RenneZa.Controls;
 
 namespace RenneZa.His.YaoFang.Fragments.Review {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YaoFang.ViewModules;
 using RenneZa.His.Models;
 
-using RenneZa.His.YaoFang.Fragments.Review.Models;
 using RenneZa.His.Models.View;
 
 namespace RenneZa.His.YaoFang.Fragments.Review

@@ -1,5 +1,4 @@
 using RenneZa.Emr.Main.Commons;
-using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.His.ZhuYuan.Fragments;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 using RenneZa.His.YiBao.Plug.GuiZhou;

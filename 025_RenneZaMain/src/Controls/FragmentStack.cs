@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.Main.Controls

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneZa.Controls.Systems;
 
 namespace RenneZa.Main.Controls;
 

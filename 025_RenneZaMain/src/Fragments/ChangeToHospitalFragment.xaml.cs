@@ -1,8 +1,5 @@
 using RenneZa.Main.Windows;
 using System.Windows;
-using System.Windows.Controls;
-using RenneZa.Common.BaseControl;
-using RenneZa.Controls.Util;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.Main.Fragments

@@ -1,26 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
-using RenneZa.Admin.Model.Server;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Libs.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Api;
 using RenneZa.His.Common.Util;
 using RenneZa.Main.Model.Menu;
-using System.Windows;
-using RenneZa.Admin.API.Server;
-using System.Windows.Controls;
 using System.Reflection;
-using RenneZa.Emr.Main.Api.Client;
-using RenneZa.Common.Services;
-using RenneZa.His.Common.Services;
-using RenneZa.His.Common.Util.Remote;
 using System.Text.RegularExpressions;
-using RenneZa.His.Common.Api.Client;
-using RenneZa.His.Common.Util.Html;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 

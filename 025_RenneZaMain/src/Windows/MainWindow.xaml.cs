@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Shell;
 using System.Windows.Media.Animation;
 using RenneZa.Admin;
 using RenneZa.Common.Command;
@@ -15,16 +12,13 @@ using log4net;
 using System.Reflection;
 using System.Diagnostics;
 using System.ComponentModel;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
-using RenneZa.Common;
 using System.IO;
 using System.Collections.ObjectModel;
 using RenneZa.Main.Fragments;
 using Renneza.Service.Client.Network;
 using System.Dynamic;
-using LibUsbDotNet.Main;
 using RenneZa.Main.Model.Menu;
 using Renneza.Service.Client;
 using RenneZa.Admin.Fragments;
@@ -34,27 +28,16 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
 using RenneZa.DB.SQLite;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Common.Utils;
-using RenneZa.His.ZhuYuan.V;
-using RenneZa.His.YiJi.V.ZhengNei;
-using RenneZa.His.YiJi.V.ShenQing;
-using RenneZa.His.YiJi.V.ZhengNei.V4;
 
-using Hardcodet.Wpf.TaskbarNotification;
 
-using RenneZa.Emr.Main.Fragments;
-using RenneZa.ThirdParty.Api.Services;
 using Fragment = RenneZa.Common.Fragments.Fragment;
 using Window = System.Windows.Window;
 
 using Brushes = System.Windows.Media.Brushes;
 using DoubleAnimation = System.Windows.Media.Animation.DoubleAnimation;
 using Timer = System.Windows.Threading.DispatcherTimer;
-using RenneZa.His.Common.Services;
-using RenneZa.Admin.Model.Server;
 using RenneZa.Common.Extension;
 using RenneZa.Main.Controls;
-using RenneZa.His.Common.Resource;
 
 namespace RenneZa.Main.Windows
 {

@@ -23,6 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
     public partial class PatientInfoViewModel : ListViewModel<object>
     {
+#if false // repeat: IsJiZhen/IsFuZhen are built from PatientInfoViewModel.cs (notifying properties)
         /// <summary>
         ///  是否急诊
         /// </summary>
@@ -32,6 +33,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// 是否复诊
         /// </summary>
         public bool IsFuZhen { get; set; }
+#endif
 
         /// <summary>
         /// Copies the selected registration into the panel fields and returns without changes when

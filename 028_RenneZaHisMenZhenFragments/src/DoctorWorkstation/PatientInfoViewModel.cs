@@ -16,7 +16,6 @@ using RenneZa.Calling.Core;
 using System.Windows.Input;
 using System.Windows.Threading;
 using RenneZa.His.YiBao.Model;
-using IDCardData = RenneZa.ThirdParty.Interface.IDCardData;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Response;
 
 /*-----------------------------------
@@ -46,7 +45,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public ICommand SearchPatientCommand { get { return new ActionCommand(o => CommandPatientSearch(o), 500); } }
 
         private object patientInfo;
-        private Models.Db.MzCaseRec caseRec;
+        private RenneZa.His.Models.Db.MzCaseRec caseRec;
         private int OptType;
         public PatientInfoWindow Window;
 

@@ -150,7 +150,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
         }
 
-        public ObservableCollection<Models.Db.MzDiagRecord> GetIDCList()
+        public ObservableCollection<RenneZa.His.Models.Db.MzDiagRecord> GetIDCList()
         {
             return this.MzDiagnosisControl.GetIcdList();
         }

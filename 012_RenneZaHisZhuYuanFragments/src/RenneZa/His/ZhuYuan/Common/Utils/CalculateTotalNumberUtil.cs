@@ -21,10 +21,12 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
         /// IsJsZl rejects, the ZhongYaoCode type, or any exception, including a null SingleNum.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static decimal CalcTotalNum(PatientYiZhuRec yzModel, string typeName, List<object> geiYaoPinLvDatas)
+        public static decimal CalcTotalNum(PatientYiZhuRec yzModel, string typeName, List<object> geiYaoPinLvDatas = null)
         {
             try
             {
+                // Callers without the frequencies at hand get the inpatient ones from the cache.
+                geiYaoPinLvDatas ??= RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadGiveRateData(true);
                 if (yzModel.YzNo == 0)
                 {
                     return 1;
