@@ -32,7 +32,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 Messager.Success("调价成功");
                 
-                ((FragmentViewModel)Model).MessageLevel = IconType.OK;
+                ((FragmentViewModel)Model).MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {

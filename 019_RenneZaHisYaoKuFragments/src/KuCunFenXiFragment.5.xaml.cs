@@ -15,7 +15,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private void StockFenXiItem(object obj)
         {
             dynamic item;
-            item = Model.View.SelectedItem;
+            item = Grid.SelectedItem;
             string drugId = item.DrugId;
             string repositoryId = item.RepositoryId;
             string drugStockId = item.DrugStockId.ToString();
@@ -27,7 +27,7 @@ namespace RenneZa.His.YaoKu.Fragments
         #endregion
         private async Task ChangeExpiryDate(DateTime? date)
         {
-            dynamic item = Model.View.CurrentItem;
+            dynamic item = Grid.CurrentItem;
             var stock = new YkDrugStock();
             stock.DrugStockId = item.DrugStockId;
             stock.ExpiryDate = Convert.ToDateTime(date);
@@ -45,7 +45,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private async Task ChangeBarcode(string text)
         {
             var stock = new YkDrugStock();
-            dynamic item = Model.View.CurrentItem;
+            dynamic item = Grid.CurrentItem;
             stock.DrugStockId = item.DrugStockId;
             stock.BarCodeNo = text;
 

@@ -62,13 +62,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 // ToDictionary throws if the source already has an empty or duplicate id, and that
                 // lands in the catch warning below.
                 classData.Insert(0, new CachedBaseDict { Id = "", Name = "全部" });
-                Model.Classes = classData.ToDictionary(e => e.Id, e => e.Name as object);
+                Model.Classes = classData.ToDictionary(e => (object)e.Id, e => e.Name as object);
                 Model.ClassValue = "";
 
                 //费用类型
                 var feeData = classList.FindAll(e => e.Status == 1);
                 feeData.Insert(0, new CachedBaseDict { Id = "", Name = "全部" });
-                Model.FareTypes = feeData.ToDictionary(e => e.Id, e => e.Name as object);
+                Model.FareTypes = feeData.ToDictionary(e => (object)e.Id, e => e.Name as object);
                 Model.FareTypeValue = "";
                 //基药
                 Model.Basics = new Dictionary<dynamic, dynamic> { { "全部", "" }, { "Y", "是" }, { "N", "否" } };
@@ -76,7 +76,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 //剂型
                 List<CachedBaseDict> dosageData = HisLocalCacheUtil.LoadBaseDict("yaopin_jixing");
                 dosageData.Insert(0, new CachedBaseDict { Id = "", Name = "全部" });
-                Model.Dosages = dosageData.ToDictionary(e => e.Id, e => e.Name as object);
+                Model.Dosages = dosageData.ToDictionary(e => (object)e.Id, e => e.Name as object);
                 Model.DosageValue = "";
                 //单位
                 var unitData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
@@ -190,6 +190,20 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 Loading?.Hide();
             }
+        }
+
+        /// <summary>
+        /// One field of a cached table row: the local cache gives rows as name/value maps
+        /// (ExpandoObject); the KeyValue rows put first answer through their Field. A missing
+        /// field gives null.
+        /// </summary>
+        private static object GetValue(object row, string field)
+        {
+            if (row is IDictionary<string, object> map)
+            {
+                return map.TryGetValue(field, out var value) ? value : null;
+            }
+            return ((dynamic)row)?.Field(field);
         }
 
         /// <summary>

@@ -167,7 +167,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Only EXPORT reaches the bulk reset below.
             if (obj.ToString() != AppEvent.EXPORT)
             {
-                Model.ConfirmSelectedItem(SuccessCallback);
+                Model.ConfirmSelectedItem(ResetStock);
                 return;
             }
 

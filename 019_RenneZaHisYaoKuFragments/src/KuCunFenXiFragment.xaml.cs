@@ -88,6 +88,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private async void InitializeData()
         {
+            OnLoad();
         }
 
         /// <summary>
@@ -119,7 +120,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private async void OnCommandPrint(object obj)
         {
-            var result = await this.Model.CommandPrintActivate(null);
+            onclick_Print();
         }
 
 
@@ -136,7 +137,7 @@ namespace RenneZa.His.YaoKu.Fragments
         //刷新
         private async void OnCommandRefresh(object obj)
         {
-            var result = await this.Model.CommandRefreshActivate(obj);
+            OnCommandChaXun(obj);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace RenneZa.His.YaoKu.Fragments
     /// <summary>
     /// 库存分析 ViewModel
     /// </summary>
-    public class KuCunFenXiViewModel : ListViewModel<object>
+    public class KuCunFenXiViewModel : ListViewModel<dynamic>
     {
         /// <summary>
         /// 偏移的天数
@@ -730,6 +730,248 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             get { return (ActionCommand)GetValue("CommandContainerNumber"); }
             set { SetValue(value, "CommandContainerNumber"); }
+        }
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string InValue
+        {
+            get { return GetString("InValue"); }
+            set { SetValue(value, "InValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string OutValue
+        {
+            get { return GetString("OutValue"); }
+            set { SetValue(value, "OutValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string TakeStockValue
+        {
+            get { return GetString("TakeStockValue"); }
+            set { SetValue(value, "TakeStockValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string LowStockValue
+        {
+            get { return GetString("LowStockValue"); }
+            set { SetValue(value, "LowStockValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string LargestStockValue
+        {
+            get { return GetString("LargestStockValue"); }
+            set { SetValue(value, "LargestStockValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string MaxStockValue
+        {
+            get { return GetString("MaxStockValue"); }
+            set { SetValue(value, "MaxStockValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string TradeValue
+        {
+            get { return GetString("TradeValue"); }
+            set { SetValue(value, "TradeValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string SortValue
+        {
+            get { return GetString("SortValue"); }
+            set { SetValue(value, "SortValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string KuCunCount
+        {
+            get { return GetString("KuCunCount"); }
+            set { SetValue(value, "KuCunCount"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string MisNum
+        {
+            get { return GetString("MisNum"); }
+            set { SetValue(value, "MisNum"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string QiHaoNum
+        {
+            get { return GetString("QiHaoNum"); }
+            set { SetValue(value, "QiHaoNum"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string PiHaoNum
+        {
+            get { return GetString("PiHaoNum"); }
+            set { SetValue(value, "PiHaoNum"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string DaYinTypeValue
+        {
+            get { return GetString("DaYinTypeValue"); }
+            set { SetValue(value, "DaYinTypeValue"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string ProcureDays
+        {
+            get { return GetString("ProcureDays"); }
+            set { SetValue(value, "ProcureDays"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string KeyWord
+        {
+            get { return GetString("KeyWord"); }
+            set { SetValue(value, "KeyWord"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string MiaoShu
+        {
+            get { return GetString("MiaoShu"); }
+            set { SetValue(value, "MiaoShu"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string LastTime
+        {
+            get { return GetString("LastTime"); }
+            set { SetValue(value, "LastTime"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string DangQianKeCun
+        {
+            get { return GetString("DangQianKeCun"); }
+            set { SetValue(value, "DangQianKeCun"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string DayaType
+        {
+            get { return GetString("DayaType"); }
+            set { SetValue(value, "DayaType"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string YaoPinShuXing
+        {
+            get { return GetString("YaoPinShuXing"); }
+            set { SetValue(value, "YaoPinShuXing"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string ShenPiWenHao
+        {
+            get { return GetString("ShenPiWenHao"); }
+            set { SetValue(value, "ShenPiWenHao"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string YongFaMC
+        {
+            get { return GetString("YongFaMC"); }
+            set { SetValue(value, "YongFaMC"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string ZuiDaJiLiang
+        {
+            get { return GetString("ZuiDaJiLiang"); }
+            set { SetValue(value, "ZuiDaJiLiang"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string BFengJian
+        {
+            get { return GetString("BFengJian"); }
+            set { SetValue(value, "BFengJian"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string ShiYongReYuan
+        {
+            get { return GetString("ShiYongReYuan"); }
+            set { SetValue(value, "ShiYongReYuan"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public string JiXing
+        {
+            get { return GetString("JiXing"); }
+            set { SetValue(value, "JiXing"); }
+        }
+
+        /// <summary>
+        /// 查询条件，重置按钮清空
+        /// </summary>
+        public bool IsGive
+        {
+            get { return GetBool("IsGive"); }
+            set { SetValue(value, "IsGive"); }
         }
     }
 }

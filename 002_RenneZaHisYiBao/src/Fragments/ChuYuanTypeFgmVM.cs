@@ -1,3 +1,4 @@
+#if false // repeat: ChuYuanTypeFgmVM is built from ChuYuanTypeFgm.xaml.cs (the fuller copy)
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Model;
@@ -19,3 +20,4 @@ namespace RenneZa.His.YiBao.Fragments
         }
     }
 }
+#endif

@@ -61,7 +61,7 @@ namespace RenneZa.His.YiBao.Fragments
             public List<YBDiagnosis> diagnoses;
             public string zdError;
             public bool isMainSurgery;
-            public List<HisCache.CachedDoctor> hospDoctorList;
+            public List<RenneZa.His.Common.HisCache.CachedDoctor> hospDoctorList;
             public List<YBSurgery> surgeries;
 
             /// <summary>

@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// Builds the insurance cost upload for a patient and prints the cost detail. Inpatient and
     /// outpatient stays take separate paths.
     /// </summary>
-    public class RaldaVioYbCostUpload : IUploadYbCostDetailInterface
+    public partial class RaldaVioYbCostUpload : IUploadYbCostDetailInterface
     {
         public static Dictionary<string, object> DefaultValues = new Dictionary<string, object>();
 
@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             bool isMainSurgery = false;
             // Fetched once and shared by operator and anesthesia lookups for every surgery.
-            List<HisCache.CachedDoctor> hospDoctorList = Httprequest.GetOtherDoctor();
+            List<RenneZa.His.Common.HisCache.CachedDoctor> hospDoctorList = Httprequest.GetOtherDoctor();
             //手术
             List<YBSurgery> surgeries = await GetSurgeries(patient);
             foreach (YBSurgery surgery in surgeries)

@@ -14,7 +14,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // InitializeComponent must run first: it creates the Model view model and the Report
             // viewer used below.
             InitializeComponent();
-            this.ModuleId = MODULE_ID;
+            this.Model.ModuleId = MODULE_ID;
 
             // The view model needs the fragment back and the report viewer bound before any data
             // loads.

@@ -173,5 +173,94 @@ namespace RenneZa.His.Models.Db
         /// </summary>
         [JsonProperty]
         public string CheckBody { get; set; }
+        /// <summary>
+        /// 模板行带入医嘱的字段
+        /// </summary>
+        /// <summary>
+        /// 模板明细ID
+        /// </summary>
+        [JsonProperty]
+        public long Id { get; set; }
+        [JsonProperty]
+        public string ItemName { get; set; }
+        [JsonProperty]
+        public string DeptCode { get; set; }
+        [JsonProperty]
+        public string CountUnit { get; set; }
+        [JsonProperty]
+        public string SampleNumbers { get; set; }
+        [JsonProperty]
+        public string LabIdenti { get; set; }
+        [JsonProperty]
+        public string CheckPart { get; set; }
+        [JsonProperty]
+        public string CalNo { get; set; }
+        [JsonProperty]
+        public string ReceptionType { get; set; }
+        [JsonProperty]
+        public string ReceptionUnit { get; set; }
+        [JsonProperty]
+        public string RecFlag { get; set; }
+        [JsonProperty]
+        public string PreTime { get; set; }
+        [JsonProperty]
+        public string ControlFlag { get; set; }
+        [JsonProperty]
+        public string SingleDose { get; set; }
+        [JsonProperty]
+        public string DoseCountUnit { get; set; }
+        [JsonProperty]
+        public string Prescription { get; set; }
+        [JsonProperty]
+        public string RecipeNo { get; set; }
+        [JsonProperty]
+        public string OperLevel { get; set; }
+        [JsonProperty]
+        public string OperLocusFlag { get; set; }
+        [JsonProperty]
+        public string AntiTag { get; set; }
+        [JsonProperty]
+        public string SkinTestOrder { get; set; }
+        [JsonProperty]
+        public string SkinTestResult { get; set; }
+        [JsonProperty]
+        public string KssFlag { get; set; }
+        [JsonProperty]
+        public string MethodCode { get; set; }
+        [JsonProperty]
+        public string FrequencyCode { get; set; }
+        [JsonProperty]
+        public string PushSpeed { get; set; }
+        [JsonProperty]
+        public string SpeedUnit { get; set; }
+        [JsonProperty]
+        public string UsedTime { get; set; }
+        [JsonProperty]
+        public string OperationOrderFlag { get; set; }
+        [JsonProperty]
+        public int FrequencyTimes { get; set; }
+        [JsonProperty]
+        public int NeedSkinTest { get; set; }
+        [JsonProperty]
+        public int RegInvdFlag { get; set; }
+        [JsonProperty]
+        public int InvdFlag { get; set; }
+        [JsonProperty]
+        public int YzPropNo { get; set; }
+        [JsonProperty]
+        public int ReceProp { get; set; }
+        [JsonProperty]
+        public int YzType { get; set; }
+        [JsonProperty]
+        public decimal ItemQty { get; set; }
+        [JsonProperty]
+        public decimal ReceptionCount { get; set; }
+        [JsonProperty]
+        public long RelaOrderNo { get; set; }
+        /// <summary>
+        /// 已适配（显示为╲）
+        /// </summary>
+        [JsonProperty]
+        public bool Fitted { get; set; }
     }
 }

@@ -16,6 +16,12 @@ namespace RenneZa.His.Models.Db
 		[JsonProperty]
 		public long ModelId { get => GetLong("ModelId"); set => SetValue(value, "ModelId"); }
 
+		/// <summary>
+		/// 所属模板明细ID（ZyDictYzModelDetail.Id）
+		/// </summary>
+		[JsonProperty]
+		public long DetailId { get => GetLong("DetailId"); set => SetValue(value, "DetailId"); }
+
 		[JsonProperty]
 		public long YzNo { get => GetLong("YzNo"); set => SetValue(value, "YzNo"); }
 

@@ -42,6 +42,12 @@ namespace RenneZa.His.Models.Db
 
         public long YzFareId { set { SetValue(value, "YzFareId"); } get { return this.GetLong("YzFareId"); } }
         /// <summary>
+        /// 费用记录ID
+        /// </summary>
+        [JsonProperty]
+
+        public long Id { set { SetValue(value, "Id"); } get { return this.GetLong("Id"); } }
+        /// <summary>
         /// 费用类型：1收费处方中药2收费处方西药3收费费用4药房调价5药房摆药6药房退药7药房发药8药房退药拒绝9摆药室发药
         /// </summary>
         [JsonProperty]

@@ -662,6 +662,16 @@ namespace RenneZa.His.Models.Db
         }
 
         /// <summary>
+        /// 组内位置：1及以下为主医嘱，大于1为子医嘱（FyzNo 为其主医嘱的 YzNo）
+        /// </summary>
+        [JsonProperty]
+        public int IsxGsFlag
+        {
+            get { return GetInt("ISX_GS_FLAG"); }
+            set { SetValue(value, "ISX_GS_FLAG"); }
+        }
+
+        /// <summary>
         /// Newtonsoft creates instances through this public parameterless constructor when
         /// deserializing, then fills each property through its setter. Keep it if another
         /// constructor is added, so the serializer still has this way to build the record.

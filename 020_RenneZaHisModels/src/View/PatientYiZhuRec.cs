@@ -564,5 +564,78 @@ namespace RenneZa.His.Models.View
             }
             return false;
         }
+
+        /// <summary>
+        /// 医嘱ID（新记录取uuid）、是否新记录、附加信息与行的格式化文本
+        /// </summary>
+        public string Id { get => GetString(); set => SetValue(value); }
+        public bool IsNew { get => GetBool(); set => SetValue(value); }
+        public string ExtDataMessage { get => GetString(); set => SetValue(value); }
+        public string FormatValueText { get => GetString(); set => SetValue(value); }
+        /// <summary>
+        /// 住院医嘱信息（YzXmJsCode：长期医嘱/临时医嘱）
+        /// </summary>
+        public ZyYzInfo ZyInfo { get => (ZyYzInfo)GetValue(); set => SetValue(value); }
+        /// <summary>
+        /// 医生停嘱时间
+        /// </summary>
+        public DateTime? YzDoctorStopDate { get => (DateTime?)GetValue(); set => SetValue(value); }
+        /// <summary>
+        /// 由医嘱模板行带入的医嘱字段
+        /// </summary>
+        public string ItemName { get => GetString(); set => SetValue(value); }
+        public string DeptCode { get => GetString(); set => SetValue(value); }
+        public string CountUnit { get => GetString(); set => SetValue(value); }
+        public string SampleNumbers { get => GetString(); set => SetValue(value); }
+        public string LabIdenti { get => GetString(); set => SetValue(value); }
+        public string CheckPart { get => GetString(); set => SetValue(value); }
+        public string CalNo { get => GetString(); set => SetValue(value); }
+        public string ReceptionType { get => GetString(); set => SetValue(value); }
+        public string ReceptionUnit { get => GetString(); set => SetValue(value); }
+        public string RecFlag { get => GetString(); set => SetValue(value); }
+        public string PreTime { get => GetString(); set => SetValue(value); }
+        public string ControlFlag { get => GetString(); set => SetValue(value); }
+        public string SingleDose { get => GetString(); set => SetValue(value); }
+        public string DoseCountUnit { get => GetString(); set => SetValue(value); }
+        public string Prescription { get => GetString(); set => SetValue(value); }
+        public string RecipeNo { get => GetString(); set => SetValue(value); }
+        public string OperLevel { get => GetString(); set => SetValue(value); }
+        public string OperLocusFlag { get => GetString(); set => SetValue(value); }
+        public string AntiTag { get => GetString(); set => SetValue(value); }
+        public string SkinTestOrder { get => GetString(); set => SetValue(value); }
+        public string SkinTestResult { get => GetString(); set => SetValue(value); }
+        public string KssFlag { get => GetString(); set => SetValue(value); }
+        public string MethodCode { get => GetString(); set => SetValue(value); }
+        public string FrequencyCode { get => GetString(); set => SetValue(value); }
+        public string PushSpeed { get => GetString(); set => SetValue(value); }
+        public string SpeedUnit { get => GetString(); set => SetValue(value); }
+        public string UsedTime { get => GetString(); set => SetValue(value); }
+        public string OperationOrderFlag { get => GetString(); set => SetValue(value); }
+        public string YzDepict { get => GetString(); set => SetValue(value); }
+        public string ItemNameDisplay { get => GetString(); set => SetValue(value); }
+        public string Height { get => GetString(); set => SetValue(value); }
+        public string SingleDoseView { get => GetString(); set => SetValue(value); }
+        public string DoseCountUnitView { get => GetString(); set => SetValue(value); }
+        public int FrequencyTimes { get => GetInt(); set => SetValue(value); }
+        public int NeedSkinTest { get => GetInt(); set => SetValue(value); }
+        public int RegInvdFlag { get => GetInt(); set => SetValue(value); }
+        public int InvdFlag { get => GetInt(); set => SetValue(value); }
+        public int YzPropNo { get => GetInt(); set => SetValue(value); }
+        public int ReceProp { get => GetInt(); set => SetValue(value); }
+        public int IsLongDoctor { get => GetInt(); set => SetValue(value); }
+        public int IsLongOrder { get => GetInt(); set => SetValue(value); }
+        public int OrderType { get => GetInt(); set => SetValue(value); }
+        public int IsShortDoctor { get => GetInt(); set => SetValue(value); }
+        public int IsImmDoctor { get => GetInt(); set => SetValue(value); }
+        public int YzStatus { get => GetInt(); set => SetValue(value); }
+        public int Del { get => GetInt(); set => SetValue(value); }
+        public int HosImplGroup { get => GetInt(); set => SetValue(value); }
+        public decimal ItemQty { get => GetDecimal(); set => SetValue(value); }
+        public decimal ReceptionCount { get => GetDecimal(); set => SetValue(value); }
+        public decimal YzPreLong { get => GetDecimal(); set => SetValue(value); }
+        public decimal ContinQty { get => GetDecimal(); set => SetValue(value); }
+        public long RelaOrderNo { get => GetLong(); set => SetValue(value); }
+        public long RelIntRelaNo { get => GetLong(); set => SetValue(value); }
+        public bool IsTempAdd { get => GetBool(); set => SetValue(value); }
     }
 }

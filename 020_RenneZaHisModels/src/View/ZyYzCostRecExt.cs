@@ -67,5 +67,9 @@ namespace RenneZa.His.Models.View
         public bool NewZyRowFocus { get { return GetBool("NewZyRowFocus"); } set { SetValue(value, "NewZyRowFocus"); } }
         public Decimal TotalMoney { get { return GetDecimal("TotalMoney"); } set { SetValue(value, "TotalMoney"); } }
         public bool ZyRowShuLiangFocus { get { return GetBool("ZyRowShuLiangFocus"); } set { SetValue(value, "ZyRowShuLiangFocus"); } }
+        /// <summary>
+        /// 医生停嘱时间
+        /// </summary>
+        public DateTime? DoctorStopTime { get { return (DateTime?)GetValue("DoctorStopTime"); } set { SetValue(value, "DoctorStopTime"); } }
     }
 }

@@ -7,25 +7,15 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.ControlUtils;
 using RenneZa.Emr.Main;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ZhiFuBao;
 using RenneZa.His.Common.MedicalTechnology;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.View;
-using RenneZa.His.OutpatientDept;
-using RenneZa.His.YiBao.Models.View;
 using RenneZa.His.ZhuYuan.Common;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.His.ZhuYuan.Fragments;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
-using RenneZa.His.ZhuYuan.Fragments.Duban;
-using RenneZa.His.ZhuYuan.Fragments.HuliWork;
-using RenneZa.Lis.Agreement.PacsRis;
-using RenneZa.Lis.Agreement.PacsRis.Ris;
-using RenneZa.Lis.Agreement.PacsRis.SiDoe;
 using static RenneZa.His.ZhuYuan.Common.Utils.StationMenuDoctorUtil;
 
 namespace RenneZa.His.Common.Util

@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using RenneZa.His.Common.Enumerations;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.Emr.Main.Commons;
@@ -13,7 +12,6 @@ using RenneZa.His.Models.View;
 using RenneZa.Common.Interfaces;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using RenneZa.Controls.HisControls;
 using System.Collections.ObjectModel;
 using System.Linq;
 

@@ -5,14 +5,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Paw;
 using RenneZa.Common;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Criterion;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Param;
 using RenneZa.His.Models.View;
 using RenneZa.His.Models.Result;
 using RenneZa.His.Models.ViewModel;
@@ -20,7 +18,6 @@ using System.Text;
 using RenneZa.His.Common.Some;
 using RenneZa.His.ZhuYuan.Model;
 using System.Windows.Controls;
-using RenneZa.Models.Fee;
 using RenneZa.His.Common.Md;
 
 namespace RenneZa.His.Common.Util
@@ -59,12 +56,12 @@ namespace RenneZa.His.Common.Util
             {//初始化一次
                 return;
             }
-            PatientSexMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_Sex).ToDictionary<object, object, object>(x => ((GroupComboBox)x).ColValue, s => ((GroupComboBox)s).ColName);
-            DoctorMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Doctor_Info).ToDictionary<object, object, object>(x => ((StDoctorRec)x).Id, s => ((StDoctorRec)s).Name);
-            DepartmentMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department).ToDictionary<object, object, object>(x => ((StDepartmentRec)x).Id, s => ((StDepartmentRec)s).DepartName);
-            BingQingMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_BingQing).ToDictionary<object, object, object>(x => ((GroupComboBox)x).ColValue, s => ((GroupComboBox)s).ColName);
-            BrTypeMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_BrType).ToDictionary<object, object, object>(x => ((GroupComboBox)x).ColValue, s => ((GroupComboBox)s).ColName);
-            ZyYzPlMap = HisLocalCacheUtil.LoadGiveRateData().ToDictionary<object, object, object>(x => ((CodeValuePair)x).Code, s => ((CodeValuePair)s).Value);
+            PatientSexMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_Sex).ToDictionary<object, object, object>(x => GroupComboBox.Of(x).ColValue, s => GroupComboBox.Of(s).ColName);
+            DoctorMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Doctor_Info).ToDictionary<object, object, object>(x => StDoctorRec.Of(x).Id, s => StDoctorRec.Of(s).Name);
+            DepartmentMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department).ToDictionary<object, object, object>(x => StDepartmentRec.Of(x).Id, s => StDepartmentRec.Of(s).DepartName);
+            BingQingMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_BingQing).ToDictionary<object, object, object>(x => GroupComboBox.Of(x).ColValue, s => GroupComboBox.Of(s).ColName);
+            BrTypeMap = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_Patient_BrType).ToDictionary<object, object, object>(x => GroupComboBox.Of(x).ColValue, s => GroupComboBox.Of(s).ColName);
+            ZyYzPlMap = HisLocalCacheUtil.LoadGiveRateData().ToDictionary<object, object, object>(x => CodeValuePair.Of(x).Code, s => CodeValuePair.Of(s).Value);
             HaveLoadStaticMapFlag = true;
         }
         #endregion
@@ -144,19 +141,19 @@ namespace RenneZa.His.Common.Util
         {
             // IsxGsFlag of 1 or less marks a parent row. Greater than 1 marks a sub row, linked to
             // its parent through FYzNo.
-            return zhuYuanDatas.FindAll(x => ((IZyYzPo)x).IsxGsFlag <= 1);
+            return zhuYuanDatas.FindAll(x => x.IsxGsFlag <= 1);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static List<PatientYiZhuRec> SelectedYzParentDatas(this List<PatientYiZhuRec> zhuYuanDatas)
         {
-            return zhuYuanDatas.FindAll(x => ((CheckableObservableModel)x).IsSelected && ((IZyYzPo)x).IsxGsFlag <= 1);
+            return zhuYuanDatas.FindAll(x => x.IsSelected && x.IsxGsFlag <= 1);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static List<PatientYiZhuRec> YiZhuSubDatas(this List<PatientYiZhuRec> zhuYuanDatas, long yzno)
         {
-            return zhuYuanDatas.FindAll(x => ((IZyYzPo)x).IsxGsFlag > 1 && ((IZyYzPo)x).FYzNo == yzno);
+            return zhuYuanDatas.FindAll(x => x.IsxGsFlag > 1 && x.FyzNo == yzno);
         }
 
         #region 医嘱表格数据绑定操作
@@ -174,7 +171,7 @@ namespace RenneZa.His.Common.Util
             PatientYiZhuRec lastYzRec = null;
             // Maps dose form codes to display names. ToDictionary throws if two entries share a
             // code.
-            var dictData = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_doseUnit).ToDictionary(x => ((GroupComboBox)x).ColValue, s => ((GroupComboBox)s).ColName);
+            var dictData = HisLocalCacheUtil.LoadGroupData(SysXmlConstant.Xml_doseUnit).ToDictionary(x => GroupComboBox.Of(x).ColValue, s => GroupComboBox.Of(s).ColName);
             // End of today. A pending order qualifies when it has no next perform time or that
             // time falls before this moment.
             DateTime stimeEnd= DateTimeUtil.DayToEnd();
