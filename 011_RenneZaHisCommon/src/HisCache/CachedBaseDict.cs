@@ -34,6 +34,11 @@ namespace RenneZa.His.Common.HisCache
         public int? DefValue { get; set; }
 
         public int? OrderNo { get; set; }
+
+        /// <summary>
+        /// 状态 (1: in force)
+        /// </summary>
+        public int Status { get; set; }
         /// <summary>
         /// 表名
         /// </summary>

@@ -43,7 +43,7 @@ namespace RenneZa.His.WeiHu.Fragments {
             // unchanged.
             fragment.Model.SubmitAction = res => {
                 if (res) {
-                    Messager.Send(RefreshCommand, 0);
+                    FindHospitalYbData();
                     return;
                 }
             };
@@ -135,15 +135,15 @@ namespace RenneZa.His.WeiHu.Fragments {
         /// </summary>
         internal void OnCommandGetAttr(object obj) {
             // This is a single-choice tree that shows only filtered items. The chosen attribute is
-            // handled by OnAttributeSubmited.
+            // handled by OnHospitalTypeSelected.
             TreeDialogFragment fragment = new TreeDialogFragment();
 
-            fragment.Model.ResultMode = ResultMode.Single;
+            fragment.Model.ResultMode = ResultMode.Node;
             fragment.Model.IsOnlyShowFilterItem = true;
             fragment.Model.Title = ProtectedStrings.Get(12056);
             fragment.Model.SetDataList<BaseHospitalType>(AttributeDatas, BuildAttributeNode, ProtectedStrings.Get(8318));
             fragment.Model.FilterEvent = FilterAttributeNode;
-            fragment.ActionSubmited = OnAttributeSubmited;
+            fragment.ActionSubmited = OnHospitalTypeSelected;
 
             Fragment.FragmentStackPush(new FragmentHolder(fragment, false), -1);
         }

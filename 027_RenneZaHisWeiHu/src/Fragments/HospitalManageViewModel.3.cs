@@ -41,7 +41,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 return;
             }
 
-            var address = HisLocalCacheUtil.FindAddress(data.AddrCode);
+            dynamic address = HisLocalCacheUtil.FindAddress(data.AddrCode);
 
             if (address == null)
             {
@@ -51,7 +51,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
             // The address's parent is the area; area, city and province names are all sent, so a
             // missing level stops the upload.
-            var area = HisLocalCacheUtil.FindAddress(address.Parent.ToString());
+            dynamic area = HisLocalCacheUtil.FindAddress(address.Parent.ToString());
 
             if (area == null)
             {
@@ -59,7 +59,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 return;
             }
 
-            var city = HisLocalCacheUtil.FindParentAddress(area.Parent.ToString());
+            dynamic city = HisLocalCacheUtil.FindParentAddress(area.Parent.ToString());
 
             if (city == null)
             {
@@ -67,7 +67,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 return;
             }
 
-            var province = HisLocalCacheUtil.FindParentAddress(city.Parent.ToString());
+            dynamic province = HisLocalCacheUtil.FindParentAddress(city.Parent.ToString());
 
             if (province == null)
             {
@@ -87,7 +87,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 { "creditCode", JToken.FromObject(data.CreditCode) },
                 { "orgName", JToken.FromObject(data.HospitalName) },
                 { "asidgeName", JToken.FromObject(data.PyCode.Substring(0, data.PyCode.Length > 25 ? 25 : data.PyCode.Length))},
-                { "establishDate", JToken.FromObject(data.RegistDate.DateFormatString(DateTimeUtil.DateFormatLong)) },
+                { "establishDate", JToken.FromObject(DateTimeUtil.DateFormatString(data.RegistDate, DateTimeUtil.DateFormatLong)) },
                 { "provinceName", JToken.FromObject(province.AddrName) },
                 { "cityName", JToken.FromObject(city.AddrName) },
                 { "areaName", JToken.FromObject(area.AddrName) },

@@ -20,7 +20,7 @@ namespace RenneZa.His.WeiHu.Fragments
             GyDictHospitalInfo hospital = this.HospitalInfo;
             // Without hospital info, or when IsWsj is "2", the command does nothing.
             if (hospital == null || "2".Equals(hospital.IsWsj)) return;
-            // With no stored password, the entered text first goes to VerifyCommonPassword; only a
+            // With no stored password, the entered text first goes to SetCommonPassword; only a
             // stored password opens the modify fragment.
             if (string.IsNullOrEmpty(hospital.CommonPassword))
             {

@@ -35,16 +35,16 @@ namespace RenneZa.His.WeiHu.Fragments
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SaveData(bool isAdd)
+        private async void SaveData(bool isAdd)
         {
-            _ = ServiceRequestV2.SendRequestJsonAsync(HospitalInfo, "", isAdd ? HttpMethod.Post : HttpMethod.Put, true).Request(succ =>
+            var succ = (await (isAdd ? ServiceRequestV2.Post() : ServiceRequestV2.Put()).Json().AddDataValues(HospitalInfo).RequestAsync("", true, 1)).Status;
             {
                 if (succ)
                 {
                     WdWinUtils.Alert("医保基础数据" + (isAdd ? "新建" : "保存") + "成功", "BHM");
                     FindHospitalYbData();
                 }
-            });
+            }
         }
 
         /// <summary>

@@ -237,7 +237,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                 // A null BeginCode gives an empty number part, so the rule can be just the date
                 // part.
-                string num = BeginCode?.GetValueOrDefault().ToString() ?? "";
+                string num = BeginCode?.ToString() ?? "";
 
                 // An empty prefix or "无" means no date part.
                 if (!string.IsNullOrEmpty(QianZhui) && !"无".Equals(QianZhui))
@@ -250,7 +250,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
 
                 // A null or zero length turns padding off.
-                int mlength = MaxZYCodeLength?.GetValueOrDefault() ?? 0;
+                int mlength = MaxZYCodeLength ?? 0;
 
                 value = time + num;
 
