@@ -23,6 +23,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Emr.Main.Fragments.HuanZhe;
+using RenneZa.DocView.Models;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.View;
 using RenneZa.His.Common;

@@ -2,6 +2,7 @@ using System;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
+using RenneZa.DocView.Fragments;
 using RenneZa.Emr.Main.Model;
 using RenneZa.His.Common;
 using System.Windows;

@@ -10,6 +10,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
+using RenneZa.DocView.Fragments;
 using RenneZa.Emr.Main.Model;
 using RenneZa.Emr.Models.Db;
 using System.Collections.ObjectModel;
@@ -947,7 +948,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 switch (Mode)
                 {
                     case DataElementMode.提纲:
-                        await DictDeSyllabusApi.Update(long.Parse(type.Id), new()
+                        await DictDeSyllabusApi.Update(long.Parse(type.Id), new Dictionary<string, object>()
                         {
                             { "name", model.Name },
                             { "py_code", PyWbCode.getPyCode(model.Name) },
@@ -955,7 +956,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                         });
                         break;
                     case DataElementMode.选择:
-                        await DictDeListApi.Update(long.Parse(SelectedElement.Id), new()
+                        await DictDeListApi.Update(long.Parse(SelectedElement.Id), new Dictionary<string, object>()
                         {
                             { "name", model.Name },
                         });
@@ -963,7 +964,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     case DataElementMode.日期:
                     case DataElementMode.数值:
                     case DataElementMode.文本:
-                        await DictDeDateNumberTextApi.Update(long.Parse(type.Id), new()
+                        await DictDeDateNumberTextApi.Update(long.Parse(type.Id), new Dictionary<string, object>()
                         {
                             { "name", model.Name },
                         });
@@ -1128,13 +1129,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                             case DataElementMode.提纲:
                                 // Deletion is an update of the "deleted" column, not a row
                                 // removal.
-                                await DictDeSyllabusApi.Update(long.Parse(SelectedElement.Id), new()
+                                await DictDeSyllabusApi.Update(long.Parse(SelectedElement.Id), new Dictionary<string, object>()
                                 {
                                     { "deleted", 0 }
                                 });
                                 break;
                             case DataElementMode.选择:
-                                await DictDeListApi.Update(long.Parse(SelectedElement.Id), new()
+                                await DictDeListApi.Update(long.Parse(SelectedElement.Id), new Dictionary<string, object>()
                                 {
                                     { "deleted", 0 }
                                 });
@@ -1142,7 +1143,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                             case DataElementMode.日期:
                             case DataElementMode.数值:
                             case DataElementMode.文本:
-                                await DictDeDateNumberTextApi.Update(long.Parse(SelectedElement.Id), new()
+                                await DictDeDateNumberTextApi.Update(long.Parse(SelectedElement.Id), new Dictionary<string, object>()
                                 {
                                     { "deleted", 0 }
                                 });
