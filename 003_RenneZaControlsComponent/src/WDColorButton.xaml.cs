@@ -28,9 +28,29 @@ namespace RenneZa.Controls.Component
                 typeof(SolidColorBrush),
                 typeof(WDColorButton),
                 new PropertyMetadata(new SolidColorBrush(Colors.Red)));
+        /// <summary>
+        /// 选色后着色的文本框 (its selected text takes the picked colour)
+        /// </summary>
+        public static readonly DependencyProperty ColorTextBoxProperty =
+            DependencyProperty.Register(
+                nameof(ColorTextBox),
+                typeof(WDRichTextBox),
+                typeof(WDColorButton),
+                new PropertyMetadata(null));
         public WDColorButton()
         {
             InitializeComponent();
+        }
+        public WDRichTextBox ColorTextBox
+        {
+            get
+            {
+                return (WDRichTextBox)GetValue(ColorTextBoxProperty);
+            }
+            set
+            {
+                this.SetValue(ColorTextBoxProperty, value);
+            }
         }
         public ICommand Command
         {
@@ -70,6 +90,7 @@ namespace RenneZa.Controls.Component
                 // default brush shared by all instances; the XAML binding then repaints the
                 // button.
                 SelectedColor = new SolidColorBrush(Color.FromArgb(m_color.A, m_color.R, m_color.G, m_color.B));
+                ColorTextBox?.SetColor(SelectedColor.Color);
                 // Runs only after OK, with the new brush as parameter; Cancel leaves the colour
                 // and command untouched.
                 if (Command != null && Command.CanExecute(SelectedColor))

@@ -70,6 +70,19 @@ namespace RenneZa.Controls.Component
             DependencyProperty.Register("TextWrapping", typeof(bool), typeof(WDRichTextBox), new PropertyMetadata(true));
 
         #endregion //TextWrapping依赖属性
+
+        /// <summary>
+        /// 颜色操作的目标文本框 (the box colour actions aim at)
+        /// </summary>
+        public WDRichTextBox ColorTextBox
+        {
+            get { return (WDRichTextBox)GetValue(ColorTextBoxProperty); }
+            set { SetValue(ColorTextBoxProperty, value); }
+        }
+
+        public static readonly DependencyProperty ColorTextBoxProperty =
+            DependencyProperty.Register("ColorTextBox", typeof(WDRichTextBox), typeof(WDRichTextBox), new PropertyMetadata(null));
+
         protected bool IsFromChanged { get; set; }
 
         #region 设置颜色

@@ -12,6 +12,11 @@ namespace RenneZa.His.Common
 		public static bool IsHospitalAdmin = false;
 
 		/// <summary>
+		/// 医技类型（0：检验，1：检查，2：全部）
+		/// </summary>
+		public static string YIJI_TYPE = "2";
+
+		/// <summary>
 		/// The shared session instance that the derived properties read.
 		/// </summary>
 		public static HIS his = new HIS();

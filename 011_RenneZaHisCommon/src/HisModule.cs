@@ -1,5 +1,8 @@
 using System;
+using System.Threading.Tasks;
+using RenneZa.Common.Network;
 using RenneZa.Common.Util;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.Common
 {
@@ -88,6 +91,26 @@ namespace RenneZa.His.Common
         }
 
         /// <summary>
+        /// HIS系统参数，转换为 T（参数不存在或无法转换时为默认值）
+        /// </summary>
+        public static T HisParam<T>(long moduleId, int paramId, T defaultValue)
+        {
+            string val = HisParam(moduleId, paramId, null);
+            if (val == null)
+            {
+                return defaultValue;
+            }
+            try
+            {
+                return (T)Convert.ChangeType(val, typeof(T));
+            }
+            catch
+            {
+                return defaultValue;
+            }
+        }
+
+        /// <summary>
         /// 设置模块系统参数的值
         /// </summary>
         /// <param name="paramId">系统参数ID</param>
@@ -133,6 +156,30 @@ namespace RenneZa.His.Common
             catch
             {
                 return defaultCode;
+            }
+        }
+
+        /// <summary>
+        /// 审核令牌校验：服务器确认当前登录令牌在该接口模块仍然有效 (0 = may go on; the refusal is shown here)
+        /// </summary>
+        /// <param name="module">接口模块</param>
+        /// <returns>0 通过，1 服务器拒绝，-1 服务器无法访问</returns>
+        public static async Task<int> AuditToken(APIModule module)
+        {
+            try
+            {
+                await ServiceRequestV2.Get("/appCommon/decodeTokenNew").Arg("module", module.ToString()).RequestAsync();
+                return 0;
+            }
+            catch (ServerException ex)
+            {
+                WdWinUtils.Alert($"审核令牌校验未通过：{ex.Message}", "提示");
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert($"审核令牌校验失败：{ex.Message}", "提示");
+                return -1;
             }
         }
     }

@@ -128,6 +128,14 @@ namespace RenneZa.His.Common
         public static readonly int SYS_PA_100102 = 100102;
         public static readonly int SYS_PA_100103 = 100103;
         public static readonly int SYS_PA_100104 = 100104;
+        /// <summary>
+        /// SYS_PA_100104 的默认值：挂号地址列表的地址级别 (FindAddressByLevel's own fallback level)
+        /// </summary>
+        public static readonly string VALUE_100104Default = "3";
+        /// <summary>
+        /// 门诊挂号参数102：各病人类型的民政类型 ("brlx:json;brlx:json"); the number is the field's suffix, as in the other names
+        /// </summary>
+        public static readonly int SYS_MZGH_102 = 102;
         public static readonly int SYS_PA_100105 = 100105;
         public static readonly int SYS_PA_100106 = 100106;
         public static readonly int SYS_PA_100107 = 100107;
@@ -422,6 +430,16 @@ namespace RenneZa.His.Common
         /// ascending order.
         /// </summary>
         public static readonly int SYS_PA_100371 = 100371;
+        public static readonly int SYS_PA_100413 = 100413;
+
+        /// <summary>
+        /// 病案首页上传设置 (the JSON of SYS_PA_100252) 的字段名
+        /// </summary>
+        public const string YB_HOSPITAL_CODE = "YB_HOSPITAL_CODE";
+        public const string CASE_HOME_YL_SERVICE = "CASE_HOME_YL_SERVICE";
+        public const string CASE_HOME_UPLOAD_YL_ADDRESS = "CASE_HOME_UPLOAD_YL_ADDRESS";
+        public const string CASE_HOME_UPLOAD_YL_FUNC = "CASE_HOME_UPLOAD_YL_FUNC";
+        public const string CASE_HOME_UPLOAD_ADDRESS = "CASE_HOME_UPLOAD_ADDRESS";
 
         /// <summary>
         /// Names under which a PACS apply request carries the values of SYS_PA_100069 and SYS_PA_100241.

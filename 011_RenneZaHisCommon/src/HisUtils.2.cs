@@ -29,10 +29,10 @@ namespace RenneZa.His.Common
             return DateTime.Now;
         }
 
-        public static string Sha1Sign(string content, Encoding encode)
+        public static string Sha1Sign(string content, Encoding encode = null)
         {
             SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
-            byte[] bytes_in = encode.GetBytes(content);
+            byte[] bytes_in = (encode ?? Encoding.UTF8).GetBytes(content);
             byte[] bytes_out = sha1.ComputeHash(bytes_in);
             sha1.Dispose();
             return BitConverter.ToString(bytes_out);

@@ -317,6 +317,23 @@ namespace RenneZa.His.Common
 
 		public static string GetDictNameById( string groupId, string id ) => HisLocalCacheUtil.LoadBaseDict( groupId )?.Find(( dict ) => dict.Id == id )?.Name;
 
+		/**
+		 * 病人fzzb编码的名称（字典FZZB），字典没有时为编码本身，空为""
+		 */
+
+		public static string GetFzzb( string code ) => string.IsNullOrEmpty( code ) ? "" : GetDictNameById( "FZZB", code ) ?? code;
+
+		/**
+		 * 采样管/打印类型编码的显示名称（字典PRINT，本地缓存加载完成后查找），字典没有时为编码本身
+		 */
+
+		public static async Task<string> GetPrint( string code )
+		{
+			if ( string.IsNullOrEmpty( code ) ) return code;
+			await HisLocalCacheUtil.WaitCacheLoaded();
+			return GetDictNameById( "PRINT", code ) ?? code;
+		}
+
 		/*
 		 * 住院病人住院天数计算,统一规则：入院当天算一天
 		 */

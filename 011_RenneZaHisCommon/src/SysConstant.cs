@@ -41,6 +41,26 @@ public class SysConstant
     /// 单独医嘱(不成组)的父医嘱编码, as a new first order gets it
     /// </summary>
     public static readonly string YzGroupSolo = "0";
+    /// <summary>
+    /// 命令参数"新增" (any other parameter text means delete)
+    /// </summary>
+    public static readonly string ADD = "ADD";
+    /// <summary>
+    /// 药品追溯码标志"不需要绑定追溯码" (0 需要，1 不需要)
+    /// </summary>
+    public static readonly string TRACING_IS_DISABLED = "1";
+
+    /// <summary>
+    /// 基础字典分组编码 (LoadBaseDict): 性别、入院状态、出院状态、职业、婚姻、国籍、民族、证件类型 — the codes other pages of the first commit pass
+    /// </summary>
+    public static readonly string XingBie = "性别";
+    public static readonly string RuYuanZhuangTai = "DM_RuYuanZhuangTai";
+    public static readonly string ChuYuanZhuangTai = "CHUYUANZHUANGTAI";
+    public static readonly string ZhiYe = "ZHIYE";
+    public static readonly string HunYin = "HYZK";
+    public static readonly string GuoJi = "GJDQ";
+    public static readonly string MinZu = "民族";
+    public static readonly string ZhengJian = "ZJLX";
     public static readonly string XiYaoCode;
     public static readonly string ZhongChengYaoCode;
     public static readonly string ZhongYaoCode;

@@ -49,7 +49,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				await HisLocalCacheUtil.WaitCacheLoaded();
 				this.KeShiParams = His.Common.His.his.UserId.ToString();
 				this.KeShiId = His.Common.His.his.DepartmentIdInt;
-				this.KeShi = Common.His.his.DepartmentName;
+				this.KeShi = RenneZa.His.Common.His.his.DepartmentName;
 				this.Doctor = "";
 				this.DoctorId = "";
 				// ToDictionary throws on a duplicate code, which ends up in the catch and error
@@ -103,7 +103,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// 加载病床数据
         /// </summary>
         /// <param name="patientCode"></param>
-        private async void LoadData(string patientCode)
+        private async void LoadData(string patientCode = "")
 		{
 			// LoadData is async void, so every failure has to be caught here.
 			try

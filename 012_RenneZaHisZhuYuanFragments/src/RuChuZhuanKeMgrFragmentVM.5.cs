@@ -64,7 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
             }
         }
 
-        private static async Task<object> EditPatientInfoByArgs(object[] p)
+        public static async Task<object> OnEditPatientInfo(params object[] p)
         {
             if (p.Length < 3)
                 throw new Exception("参数不足");

@@ -14,6 +14,7 @@ using RenneZa.ThirdParty.ViewUtils.RequestOpenPatient;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
+    using His = RenneZa.His.Common.His;
     public partial class RuChuZhuanKeMgrFragmentVM : ModalViewModel
     {
         //查看患者列表

@@ -404,6 +404,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // reloads.
             LoadData();
         }
+        // A repeat of LoadData(string): RuChuZhuanKeMgrFragmentVM.4.cs holds the fuller copy, which
+        // is the one built; this one stays out of the build.
+#if RUCHU_LOADDATA_REPEAT
         //加载数据
         private async void LoadData(string patientCode = "")
         {
@@ -434,5 +437,6 @@ namespace RenneZa.His.ZhuYuan.Fragments
             #endregion
             #endregion 占床病人
         }
+#endif
     }
 }

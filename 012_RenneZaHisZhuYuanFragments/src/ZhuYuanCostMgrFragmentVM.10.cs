@@ -60,6 +60,7 @@ using RenneZa.His.YiBao.Utils;
 using RenneZa.Lis.Agreement.Core;
 namespace RenneZa.His.ZhuYuan.Fragments
 {
+    using His = RenneZa.His.Common.His;
 public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
 {
 /// <summary>

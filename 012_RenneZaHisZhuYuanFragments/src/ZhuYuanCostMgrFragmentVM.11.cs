@@ -23,6 +23,7 @@ using log4net;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
+    using His = RenneZa.His.Common.His;
     public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
     {
         private async void AddCostCopy()

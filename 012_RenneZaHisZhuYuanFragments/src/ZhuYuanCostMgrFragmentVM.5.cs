@@ -30,6 +30,7 @@ using static RenneZa.His.Models.Api.Api;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
+    using His = RenneZa.His.Common.His;
     public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
     {
         #region 结算稽核通过 改变分开结算的 上传状态

@@ -28,7 +28,7 @@ using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
-    public class ZhuYuanCostMgrFragmentVM : ModalViewModel
+    public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
     {
 
 

@@ -28,6 +28,7 @@ using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
+    using His = RenneZa.His.Common.His;
     public partial class ZhuYuanDengJiFragmentVM : ModalViewModel
     {
         /// <summary>

@@ -633,7 +633,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 if (RenneZa.His.Common.His.IsHospitalAdmin)
                 {
                     IsNotAdmin = false;
-                    ShowErrorMsg("只允许非系统管理员操作", Constant.IconType.BadC);
+                    ShowErrorMsg("只允许非系统管理员操作", Constant.IconType.Error);
                 }
 
                 // This entry has an empty key and an empty label. It is inserted at the head of
@@ -905,7 +905,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception excp)
             {
-                ShowErrorMsg(excp.Message, Constant.IconType.BadC);
+                ShowErrorMsg(excp.Message, Constant.IconType.Error);
             }
 
         }
@@ -1005,11 +1005,11 @@ namespace RenneZa.His.YaoFang.Fragments
                 {
                     GzHealthPatientCode = patientCode;
                 }
-                WdWinUtils.Alert(Messager, $"数据加载完成，共计{datas?.Count ?? 0}条记录。", Constant.IconType.Yes);
+                WdWinUtils.Alert(Messager, $"数据加载完成，共计{datas?.Count ?? 0}条记录。", Constant.IconType.Success);
             }
             catch (Exception e)
             {
-                ShowErrorMsg(e.Message, Constant.IconType.BadC);
+                ShowErrorMsg(e.Message, Constant.IconType.Error);
             }
         }
 
@@ -1053,7 +1053,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 }
                 catch (Exception e)
                 {
-                    ShowErrorMsg(e.Message, Constant.IconType.BadC);
+                    ShowErrorMsg(e.Message, Constant.IconType.Error);
                 }
             }
             finally
@@ -1146,7 +1146,7 @@ namespace RenneZa.His.YaoFang.Fragments
                             }
                             catch (Exception ex)
                             {
-                                ShowErrorMsg(ex.Message, Constant.IconType.BadC);
+                                ShowErrorMsg(ex.Message, Constant.IconType.Error);
                             }
                         }
                         // For example, 10 rows with 2 failures report TotalCount 10 and
@@ -1176,7 +1176,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     {
                         message += "，请扫码绑定追溯码";
                     }
-                    WdWinUtils.Alert(Messager, message, Constant.IconType.Yes);
+                    WdWinUtils.Alert(Messager, message, Constant.IconType.Success);
                     try
                     {
                         // A null result means there were no codes to bind or the dialog was not
@@ -1184,20 +1184,20 @@ namespace RenneZa.His.YaoFang.Fragments
                         // already succeeded on the server.
                         if (row.Kind == 0 && this.UseTracingCode && TracingBindingOrRepeat(row.RegisterId, row.PatientName, this.PrescriptionDetailDatas, null) == null)
                         {
-                            WdWinUtils.Alert(Messager, "追溯码未绑定", Constant.IconType.Yes);
+                            WdWinUtils.Alert(Messager, "追溯码未绑定", Constant.IconType.Success);
                             RefreshListAfterSend(row);
                             return;
                         }
                     }
                     catch (Exception ex)
                     {
-                        WdWinUtils.Alert(Messager, ex.Message, Constant.IconType.BadC);
+                        WdWinUtils.Alert(Messager, ex.Message, Constant.IconType.Error);
                     }
                     RefreshListAfterSend(row);
                 }
                 catch (Exception ex)
                 {
-                    WdWinUtils.Alert(Messager, ex.Message, Constant.IconType.BadC);
+                    WdWinUtils.Alert(Messager, ex.Message, Constant.IconType.Error);
                 }
             }
             finally
@@ -1231,18 +1231,18 @@ namespace RenneZa.His.YaoFang.Fragments
                 var row = PrescriptionRow;
                 if (row == null)
                 {
-                    ShowErrorMsg("请选择要发药的处方", Constant.IconType.BadC);
+                    ShowErrorMsg("请选择要发药的处方", Constant.IconType.Error);
                     return;
                 }
                 List<MzYaoFangPrescriptionDetail> yfPrDetail = PrescriptionDetailDatas;
                 if (yfPrDetail == null || yfPrDetail.Count == 0)
                 {
-                    WdWinUtils.Alert(Messager, "没有处方明细数据，不允许操作", Constant.IconType.BadC);
+                    WdWinUtils.Alert(Messager, "没有处方明细数据，不允许操作", Constant.IconType.Error);
                     return;
                 }
                 if (!row.Id.Equals(yfPrDetail[0].SettlementCode))
                 {
-                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.BadC);
+                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.Error);
                     return;
                 }
                 if (WdWinUtils.AlertConfirm(
@@ -1326,12 +1326,12 @@ namespace RenneZa.His.YaoFang.Fragments
                 List<MzYaoFangPrescriptionDetail> yfPrDetail = PrescriptionDetailDatas;
                 if (yfPrDetail == null || yfPrDetail.Count == 0)
                 {
-                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.BadC);
+                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.Error);
                     return;
                 }
                 if (!row.Id.Equals(yfPrDetail[0].SettlementCode))
                 {
-                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.BadC);
+                    WdWinUtils.Alert(Messager, "处方与明细数据不同步，请刷新数据之后重试", Constant.IconType.Error);
                     return;
                 }
                 // Blank detail and item codes request the codes for the whole settlement, not for
@@ -1350,7 +1350,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception e)
             {
-                WdWinUtils.Alert(Messager, e.Message, Constant.IconType.BadC);
+                WdWinUtils.Alert(Messager, e.Message, Constant.IconType.Error);
             }
             finally
             {

@@ -48,7 +48,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         tracingTypeMap[drugCode] = drugInfo.TracingCode;
                     }
                 }
-                if (tracingTypeMap.TryGetValue(drugCode, out tracingType) && !ConstDictConst.TracingCodeTypeNone.Equals(tracingType.ToString()))
+                if (tracingTypeMap.TryGetValue(drugCode, out tracingType) && !RenneZa.His.Common.SysConstant.TRACING_IS_DISABLED.Equals(tracingType.ToString()))
                 {
                     // Each traced drug gets 0 or 1, alternating in order of first appearance in
                     // the patient-sorted list. For traced drugs A, C, D this gives A=0, C=1, D=0.
@@ -88,7 +88,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     }
                     throw new Exception("药品追溯码错误,请到药品字典,找到药品:"+ item.ItemName + ",药品Code:" + item.ItemCode+",点单个修改药品关联" + ",");
                 }
-                if (ConstDictConst.TracingCodeTypeNone.Equals(tracingTypeObject.ToString()))
+                if (RenneZa.His.Common.SysConstant.TRACING_IS_DISABLED.Equals(tracingTypeObject.ToString()))
                 {
                     continue;
                 }
@@ -245,7 +245,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         tracingTypeMap[drugCode] = drugInfo.TracingCode;
                     }
                 }
-                if (tracingTypeMap.TryGetValue(drugCode, out tracingType) && !ConstDictConst.TracingCodeTypeNone.Equals(tracingType.ToString()))
+                if (tracingTypeMap.TryGetValue(drugCode, out tracingType) && !RenneZa.His.Common.SysConstant.TRACING_IS_DISABLED.Equals(tracingType.ToString()))
                 {
                     dicAdd.Add(drugCode, chgType % 2);
                     chgType++;
@@ -259,7 +259,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     // Unlike summary mode, a return always aborts on an unmapped drug.
                     throw new Exception("药品追溯码错误,请到药品字典,找到药品:"+ item.ItemName + ",药品Code:" + item.ItemCode+",点单个修改药品关联逆向药典追溯码" + ",");
                 }
-                if (ConstDictConst.TracingCodeTypeNone.Equals(tracingTypeObject.ToString()))
+                if (RenneZa.His.Common.SysConstant.TRACING_IS_DISABLED.Equals(tracingTypeObject.ToString()))
                 {
                     continue;
                 }

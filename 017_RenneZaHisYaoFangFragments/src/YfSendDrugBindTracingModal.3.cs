@@ -109,7 +109,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         {
                             // Every supplied code with the same drug code, so several details of
                             // one drug all see the same list.
-                            trancingCodes = yfTracings.FindAll(o => ((MzSettlementDetail)item).ItemCode.Equals(((MzYfZyTracingCode)o).ItemCode)); //本条明细药品已经绑定的药品追溯码！！！！
+                            trancingCodes = yfTracings.FindAll(o => ((MzSettlementDetail)item).ItemCode.Equals(((YfZyTracingCode)o).ItemCode)); //本条明细药品已经绑定的药品追溯码！！！！
                         }
 
                         //根据订单规则生成交替写入的码 规则可配置

@@ -26,8 +26,8 @@ namespace RenneZa.His.YaoFang.Fragments
             // null is returned instead of an empty list, so callers must check for null.
             codes.Remove(TraceWMCode);
             if (codes.Count == 0) return null;
-            return await ServiceRequestV2.Post(this.his.ServiceUrl).Json().IgnoreTimeCheck().Add("codeitems", codes)
-                .RequestList<TraceCodeCounts>("org.trace.22_65_5");
+            return await ServiceRequestV2.Post("org.trace.22_65_5").Json().IgnoreTimeCheck().Add("codeitems", codes)
+                .RequestList<TraceCodeCounts>();
         }
     }
     /// <summary>

@@ -97,14 +97,14 @@ namespace RenneZa.His.YaoFang.Fragments
         public bool HaveErrorTraceCode { get { return GetBool("HaveErrorTraceCode"); } set { SetValue(value, "HaveErrorTraceCode"); } }
         public Action<bool> OnDialogCloseAction;
         bool IsRequesting;
-        readonly List<string> ErrorTraceCodes = new List<string>();
+        List<string> ErrorTraceCodes = new List<string>();
         List<object> YcIdentificationCodes = new List<object>();
         /// <summary>
         /// Static, so one lock object is shared by every instance of this modal rather than one per
         /// dialog.
         /// </summary>
         private static readonly object thisLock = new Object();
-        private readonly List<string> HaveScanedCodes = new List<string>();
+        private List<string> HaveScanedCodes = new List<string>();
     }
     #endregion
 }

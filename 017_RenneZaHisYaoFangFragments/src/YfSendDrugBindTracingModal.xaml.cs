@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using GalaSoft.MvvmLight.Messaging;
 using Prism.Commands;
 using System;
 using System.Collections.Generic;
@@ -179,7 +180,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 int status = (int)UpBindStatus.已绑定;
                 resbind.BindingStatus = status;
                 // 检查会不会重复赋码
-                if (HisParameters.Current.IsApiInit)
+                if (HisParameters.Instance.IsApiInit)
                 {
                     Log($"开始重新查询是否已绑追溯码 [{row.TracingCode}]");
                     // Checks for an existing binding with status 已绑定. A failed query, or one
@@ -195,7 +196,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // used for the label and the payload below. Its answer is only validated when the
                 // API is initialised.
                 DrugApiInPackages res = TracingCommonService.GetCodeInPackages(base.ModuleId, code, 1, 0, null);
-                if (HisParameters.Current.IsApiInit)
+                if (HisParameters.Instance.IsApiInit)
                 {
                     // 未同步追溯不可同行
                     if (false == res.IsApiSyncs || res.GetList<InPackageCode>().Count == 0 || false == res.IsSuccess)
@@ -207,7 +208,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 }
 
                 // 不走接口有可能没下发追溯
-                if (false == HisParameters.Current.IsApiInit)
+                if (false == HisParameters.Instance.IsApiInit)
                 {
                     // Without the API, sync is checked through CallSXZS with quantity 0. Any code
                     // other than "1" means the code has not been synced.
@@ -389,7 +390,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     {"numCur",row.ita_qty ?? ""},
                     {"batchNo", res.PH==null?"":res.PH},//追溯批号/批号
                     {"unitQty", row.AccQty==null?1:row.AccQty},//每盒数量
-                    {"packNum", row.IS_SPEC == "1" ? row.PackNum : (dynamic)1},//中包装数量
+                    {"packNum", row.IS_SPEC == "1" ? row.PackNum : (object)1},//中包装数量
                     {"trace_code", row.TracingCode ==null?"":row.TracingCode},
                     },
                 });
@@ -399,9 +400,9 @@ namespace RenneZa.His.YaoFang.Fragments
                 data.TryAdd("useDept", row.DepCode ?? "");
                 data.TryAdd("useDeptName", row.DepName ?? "");
                 data.TryAdd("traceCode", row.TracingCode ?? "");
-                data.TryAdd("unit", obj.DW ?? "");
-                data.TryAdd("rConversionId", obj.RConversionId ?? "");
-                data.TryAdd("oprId", HisParameters.Current.User.GH);
+                data.TryAdd("unit", (object)(obj.DW ?? ""));
+                data.TryAdd("rConversionId", (object)(obj.RConversionId ?? ""));
+                data.TryAdd("oprId", RenneZa.His.Common.His.his.JobNumber);
                 // selfDeal is true only when BindCode reported Num 1.
                 data.TryAdd("selfDeal", result.Num == 1);
 
@@ -413,7 +414,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 validEnd = validEnd.ToDateTime().AddDays(-1).ToInt();
                 // Registration runs only when the API is initialised, and a false return aborts.
                 // retu carries "item" and "validHospDate" for the checks below.
-                if (HisParameters.Current.IsApiInit && false == TracingCommonService.RegContainerCode(base.ModuleId, 2, result.ContainsID, result.ContainerType == 1 ? ContainerType.YTHZPH : ContainerType.YTHZ, trr, out retu, false))
+                if (HisParameters.Instance.IsApiInit && false == TracingCommonService.RegContainerCode(base.ModuleId, 2, result.ContainsID, result.ContainerType == 1 ? ContainerType.YTHZPH : ContainerType.YTHZ, trr, out retu, false))
                 {
                     throw new Exception("绑定追溯码失败");
                 }
@@ -502,7 +503,7 @@ namespace RenneZa.His.YaoFang.Fragments
                             new ExpandoObject
                             {
                                 {"Sn",1},
-                                {"OrderNo",obj.OrderNo},
+                                {"OrderNo",(object)obj.OrderNo},
                             }
                         });
                         uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.Details), new List<ExpandoObject>
@@ -513,7 +514,7 @@ namespace RenneZa.His.YaoFang.Fragments
                                 {"CurQty",row.ita_qty},
                                 {"BatCode",dataList.Rows[0]["生产批号"]},
                                 {"UnitQty",row.AccQty},
-                                {"PackNum",row.IS_SPEC=="1"?row.PackNum:(dynamic)1},
+                                {"PackNum",row.IS_SPEC=="1"?row.PackNum:(object)1},
                             },
                         });
 
@@ -522,9 +523,9 @@ namespace RenneZa.His.YaoFang.Fragments
                         uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.UsedDep), row.DepCode);
                         uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.RegTraceCode), row.TracingCode);
                         uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.UsedDepName), row.DepName);
-                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.Unit), obj.DW);
-                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.RConversionId), obj.RConversionId);
-                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.OprId), HisParameters.Current.User.GH);
+                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.Unit), (object)(obj.DW));
+                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.RConversionId), (object)(obj.RConversionId));
+                        uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.OprId), RenneZa.His.Common.His.his.JobNumber);
                         uploadInfo.TryAdd(nameof(DrugApiRegReqModal3.SelfDeal), false);
 
 
@@ -553,7 +554,7 @@ namespace RenneZa.His.YaoFang.Fragments
             catch (Exception ex)
             {
                 Log($"绑定追溯码失败 [{row.TracingCode}]:\n" + ex.Message);
-                HisUtils.ShowErrorMsg("智能发药机绑定追溯码失败：\n" + ex.Message);
+                ShowErrorMsg("智能发药机绑定追溯码失败：\n" + ex.Message);
             }
             finally
             {
@@ -697,8 +698,8 @@ namespace RenneZa.His.YaoFang.Fragments
                     basic.TryAdd("HOW", item.Administration);
                     basic.TryAdd("TEXT", item.Frequency);
                     basic.TryAdd("ENABLE", item.IsEnable);
-                    basic.TryAdd("PRE_OPERATOR", (item as dynamic).zhyh);
-                    basic.TryAdd("PRE_REG_OPERATOR", (item as dynamic).zhyh);
+                    basic.TryAdd("PRE_OPERATOR", (object)((item as dynamic).zhyh));
+                    basic.TryAdd("PRE_REG_OPERATOR", (object)((item as dynamic).zhyh));
 
                     // Two separate copies of the shared fields are made, one for each fee call
                     // below, so adding fields to one does not change the other.
@@ -717,11 +718,11 @@ namespace RenneZa.His.YaoFang.Fragments
                             string fsBillNo = string.Empty;
                             string fsInvoiceDate = string.Empty;
                             string fsValidateDE = string.Empty;
-                            string organCode = HisParameters.Current.HisDp.HospitalCode.ToString();
+                            string organCode = RenneZa.His.Common.His.his.HospitalCode.ToString();
                             // The "T" separator is replaced by a space before parsing.
                             string newDateString = fitemInfo.createDate.ToString().Replace("T", " ");
                             DateTime fyDate = Convert.ToDateTime(newDateString);
-                            string hosplid = HisParameters.Current.HisDp.Yljgbm_i.ToString() + DateTime.Now.ToString("yyyyMMdd");
+                            string hosplid = RenneZa.His.Common.His.his.YBHospitalCode.ToString() + DateTime.Now.ToString("yyyyMMdd");
                             // MzZyType 1 outside the "8225" prefix sets FYFLAG. It is "1" when any
                             // of the four listed parameters is on; otherwise it is "0" and the
                             // invoice fields come from the fee record.
@@ -758,19 +759,19 @@ namespace RenneZa.His.YaoFang.Fragments
                             // HOSPLID is the institution code followed by today's date as
                             // yyyyMMdd.
                             financeFyData.TryAdd("HOSPLID", hosplid);
-                            financeFyData.TryAdd("TYSBM", entity.TYSBM); //通用竞价编码
-                            financeFyData.TryAdd("TYSMC", entity.TYSMC); //通用竞价名称
-                            financeFyData.TryAdd("ENTRY_NAME", entity.Spec); //规格
+                            financeFyData.TryAdd("TYSBM", (object)(entity.TYSBM)); //通用竞价编码
+                            financeFyData.TryAdd("TYSMC", (object)(entity.TYSMC)); //通用竞价名称
+                            financeFyData.TryAdd("ENTRY_NAME", (object)(entity.Spec)); //规格
                             financeFyData.TryAdd("SEND_DATE", fyDate.ToString("yyyy-MM-dd")); //发药日期
                             financeFyData.TryAdd("DE_OPER_CODE_A", item.IsEnable == "B" ? item.DistUserId : ""); //处方执行人代码
                             financeFyData.TryAdd("DE_OPER_NAME_A", item.IsEnable == "B" ? item.YwryId : ""); //处方执行人名称
                             financeFyData.TryAdd("TRADE_PRICE", item.NewPrice); //交易单价
                             financeFyData.TryAdd("TOTLE_PRICE", item.NewPrice); //交易总金额
-                            financeFyData.TryAdd("PRE_REG_OPERATOR", fitemInfo.entryOper);
-                            financeFyData.TryAdd("PRE_OPERATOR", fitemInfo.entryOper);
-                            financeFyData.TryAdd("FYOPERATORID", fitemInfo.operCode);
-                            financeFyData.TryAdd("FYDW", entity.Anameelmiss.ToString());
-                            financeFyData.TryAdd("FYDWID", entity.AnameelmissID.ToString());
+                            financeFyData.TryAdd("PRE_REG_OPERATOR", (object)(fitemInfo.entryOper));
+                            financeFyData.TryAdd("PRE_OPERATOR", (object)(fitemInfo.entryOper));
+                            financeFyData.TryAdd("FYOPERATORID", (object)(fitemInfo.operCode));
+                            financeFyData.TryAdd("FYDW", (object)(entity.Anameelmiss.ToString()));
+                            financeFyData.TryAdd("FYDWID", (object)(entity.AnameelmissID.ToString()));
                             financeFyData.TryAdd("ZFY_FLAG", entity.IsAgencyProduction == "1" ? "1" : "0");
                             trr.Add(financeFyData);
                         }
@@ -784,10 +785,10 @@ namespace RenneZa.His.YaoFang.Fragments
                             string fsBillNo = string.Empty;
                             string fsInvoiceDate = string.Empty;
                             string fsValidateDE = string.Empty;
-                            string organCode = HisParameters.Current.HisDp.HospitalCode.ToString();
+                            string organCode = RenneZa.His.Common.His.his.HospitalCode.ToString();
                             string newDateString = fitemInfo.createDate.ToString().Replace("T", " ");
                             DateTime fyDate = Convert.ToDateTime(newDateString);
-                            string hosplid = HisParameters.Current.HisDp.Yljgbm_i.ToString() + DateTime.Now.ToString("yyyyMMdd");
+                            string hosplid = RenneZa.His.Common.His.his.YBHospitalCode.ToString() + DateTime.Now.ToString("yyyyMMdd");
                             if (MzZyType == 1 && !organCode.StartsWith("8225"))
                             {
                                 bool yysfmz8235 = HisModule.HaveHisParam("3012", "YYSF_CF", "0", "1");
@@ -813,17 +814,17 @@ namespace RenneZa.His.YaoFang.Fragments
                             financeQxData.TryAdd("VALIDATE_DE", fsValidateDE);
                             financeQxData.TryAdd("ITEMNUM", count + 1);
                             financeQxData.TryAdd("HOSPLID", hosplid);
-                            financeQxData.TryAdd("TYSBM", entity.TYSBM); //通用竞价编码
-                            financeQxData.TryAdd("TYSMC", entity.TYSMC); //通用竞价名称
-                            financeQxData.TryAdd("ENTRY_NAME", entity.Spec); //规格
+                            financeQxData.TryAdd("TYSBM", (object)(entity.TYSBM)); //通用竞价编码
+                            financeQxData.TryAdd("TYSMC", (object)(entity.TYSMC)); //通用竞价名称
+                            financeQxData.TryAdd("ENTRY_NAME", (object)(entity.Spec)); //规格
                             financeQxData.TryAdd("SEND_DATE", fyDate.ToString("yyyy-MM-dd")); //发药日期
                             financeQxData.TryAdd("DE_OPER_CODE_A", item.IsEnable == "B" ? item.DistUserId : ""); //处方执行人代码
                             financeQxData.TryAdd("DE_OPER_NAME_A", item.IsEnable == "B" ? item.YwryId : ""); //处方执行人名称
-                            financeQxData.TryAdd("PRE_REG_OPERATOR", fitemInfo.entryOper);
-                            financeQxData.TryAdd("PRE_OPERATOR", fitemInfo.entryOper);
-                            financeQxData.TryAdd("FYOPERATORID", fitemInfo.operCode);
-                            financeQxData.TryAdd("FYDW", entity.Anameelmiss.ToString());
-                            financeQxData.TryAdd("FYDWID", entity.AnameelmissID.ToString());
+                            financeQxData.TryAdd("PRE_REG_OPERATOR", (object)(fitemInfo.entryOper));
+                            financeQxData.TryAdd("PRE_OPERATOR", (object)(fitemInfo.entryOper));
+                            financeQxData.TryAdd("FYOPERATORID", (object)(fitemInfo.operCode));
+                            financeQxData.TryAdd("FYDW", (object)(entity.Anameelmiss.ToString()));
+                            financeQxData.TryAdd("FYDWID", (object)(entity.AnameelmissID.ToString()));
                             trr.Add(financeQxData);
                         }
                     }
@@ -865,7 +866,7 @@ namespace RenneZa.His.YaoFang.Fragments
                                 batchNo = 0,
                                 wcsReqId = Guid.NewGuid().ToString("N").Substring(0, 20),
                                 machineCode = YfWMSService.GetBaiyaojiCode(base.ModuleId),
-                                invokePoint = HisParameters.Current.IsDevelop ? "SPD" : "HIS2",
+                                invokePoint = HisParameters.Instance.IsDevelop ? "SPD" : "HIS2",
                                 operCode = this.UserId.ToString(),
                                 DelverFlag = "1"
                             }.ToJson()
@@ -918,7 +919,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception ex)
             {
-                HisUtils.ShowErrorMsg("绑定医保失败：\n" + ex.Message);
+                ShowErrorMsg("绑定医保失败：\n" + ex.Message);
             }
             finally
             {
@@ -1146,8 +1147,8 @@ namespace RenneZa.His.YaoFang.Fragments
                         }
                         // 调PDA && 药库智能药柜  取消预核对状态
                         if ((SendMaterialMode == 2 || SendMaterialMode == 3)
-                           && HisParameters.Current.IsDevelop == false
-                           && AuthUtil.HaveByYyid(801617))
+                           && HisParameters.Instance.IsDevelop == false
+                           && RenneZa.His.Common.His.HaveRight(801617))
                         {
                             #region WMS智能药柜&药品追溯对接 - 追溯码回退通知
                             var para3 = new Dictionary<string, object>
@@ -1216,7 +1217,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             catch (Exception ex)
             {
-                HisUtils.ShowErrorMsg("追溯码回退失败\n" + ex.Message);
+                ShowErrorMsg("追溯码回退失败\n" + ex.Message);
             }
             finally
             {
@@ -1470,8 +1471,8 @@ namespace RenneZa.His.YaoFang.Fragments
                             if (i >= TracingDatas.Count - 1)
                             {
                                 ExpandoObject updateWhereMap = new ExpandoObject();
-                                updateWhereMap.TryAdd("@DispId", (TracingDatas[0] as dynamic).dispid);
-                                updateWhereMap.TryAdd("DispId", (TracingDatas[0] as dynamic).dispid);
+                                updateWhereMap.TryAdd("@DispId", (object)((TracingDatas[0] as dynamic).dispid));
+                                updateWhereMap.TryAdd("DispId", (object)((TracingDatas[0] as dynamic).dispid));
 
                                 // yfMap5 keeps the last row for each ZylBmFormat. Platform results
                                 // are matched to rows by their "barcode" value against these keys,
@@ -1490,7 +1491,7 @@ namespace RenneZa.His.YaoFang.Fragments
                                 }
 
                                 await HisDBUtils.GetDatatableAsync("UPDATE YF_ZY_TracingCode set ZsReUploadIp = @ZsReUploadIp where dispid = @DispId",
-                                    new Dictionary<string, object> { { "@ZsReUploadIp", ClientInfo.GetAddress() }, { "@DispId", (TracingDatas[0] as dynamic).dispid } });
+                                    new Dictionary<string, object> { { "@ZsReUploadIp", NetworkUtil.LocalIPAddress().FirstOrDefault() }, { "@DispId", (TracingDatas[0] as dynamic).dispid } });
 
                                 //读取平台赋码商品信息
                                 Hr6Api callApi = new Hr6Api();
@@ -1514,8 +1515,8 @@ namespace RenneZa.His.YaoFang.Fragments
                                             updateWhereMap.Add("ScanCount", jsonResult.Property("yycount"));
                                             updateWhereMap.Add("ZsUpCode", "1");
                                             updateWhereMap.Add("TraceState", jsonResult.Property("result"));
-                                            updateWhereMap.Add("ScannerId", HisParameters.Current.User.GH);
-                                            updateWhereMap.Add("ClientIP", HisParameters.Current.User.IP);
+                                            updateWhereMap.Add("ScannerId", RenneZa.His.Common.His.his.JobNumber);
+                                            updateWhereMap.Add("ClientIP", NetworkUtil.LocalIPAddress().FirstOrDefault());
                                             updateWhereMap.Add("ScanTime", jsonResult.Property("uploadtime2"));
                                             //新增追溯信息需要上传平台赋码，更新追溯信息平台进行数量对比
 

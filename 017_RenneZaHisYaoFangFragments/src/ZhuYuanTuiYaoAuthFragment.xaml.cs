@@ -2,7 +2,6 @@ using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Dialogs;
 
 namespace RenneZa.His.YaoFang.Fragments
 {

@@ -9,16 +9,12 @@ using System.Windows.Documents;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Window;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Services;
 using RenneZa.His.MenZhen.Fragments;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Interfaces;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoFang.Fragments
 {
@@ -195,7 +191,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 return 0;
             }
             var result = false;
-            var winBack = new YfSendDrugBindTracingFragment(items, 2);
+            var winBack = new YfSendDrugBindTracingFragment(items, 2, false);
             winBack.Model.Title = "绑定药品追溯码";
             winBack.Model.ZyBackDetails = backDatas;
 

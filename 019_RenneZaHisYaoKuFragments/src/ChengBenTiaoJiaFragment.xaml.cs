@@ -134,10 +134,10 @@ namespace RenneZa.His.YaoKu.Fragments
                     { "MaterialModeUnitName", Model.Units },
                 };
 
-                var d = HisLocalCacheUtil.LoadBaseDict(RenneZa.His.Common.Common.BASE_DICT_TYPE_YF);
+                var d = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx);
                 d = new List<CachedBaseDict>(d.OrderBy(x => x.Id)); // ID排序保序列表
                 Model.Dosages = d.ToDictionary<CachedBaseDict, object, object>(k => k.Id, v => v.Name);
-                var w = HisLocalCacheUtil.LoadBaseDict(RenneZa.His.Common.Common.BASE_DICT_TYPE_FYFS);
+                var w = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
                 // Unlike Dosages, this map is keyed by Name with the Id as value, so
                 // NetworkLoadData matches occurWay against the Id. Two entries with the same name
                 // make ToDictionary throw, and the catch below reports it.

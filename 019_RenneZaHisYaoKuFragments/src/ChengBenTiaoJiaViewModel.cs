@@ -231,7 +231,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private void FillModelWithDrug(dynamic item, dynamic value)
         {
-            Commons.FillModelWithDrugName(item, value);
+            Commons.FillDynamicModel(item, value);
             // 防止名称重名
             item.DRUG_NAME = item.NAME;
             // 包装规格

@@ -40,7 +40,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 Model.WaitMessage = "正在初始化界面...";
                 Model.WsjCode = RenneZa.His.Common.His.his.WsjCode;
                 Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
-                var waies = HisLocalCacheUtil.LoadBaseDict(BaseData.Base_Dict_Is_Way);
+                var waies = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
                 // The "所有" entry is placed at index 0 with an empty Id, so the default index sends
                 // an empty filter.
                 waies.Insert(0, new CachedBaseDict() { Id = "", Name = "所有" });
@@ -49,7 +49,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 Model.WayIndex = 0;
                 Model.Places = HisLocalCacheUtil.YaoKuMap();
                 Model.PlaceIndex = 0;
-                var classes = HisLocalCacheUtil.LoadBaseDict(BaseData.Base_Dict_Class);
+                var classes = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Dsx);
                 classes.Insert(0, new CachedBaseDict() { Id = "", Name = "所有" });
                 // ToDictionary throws on a duplicate key, so two classes with the same name abort
                 // initialization and show the error below.
@@ -73,7 +73,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 // q-type.
                 Model.Queries
                     = new Dictionary<object, object>() { { "按物理单位查询", "0" }, { "按基本单位查询", "1" }, { "按配老人转包装查询", "2" }, { "按归属科室查询", "3" }, { "汇总出库", "4" }};
-                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(BaseData.Base_Dict_Dosage).ToDictionary(k => k.Id as object, v => v.Name as object);
+                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(k => k.Id as object, v => v.Name as object);
                 var units = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
                 // Unit keys are strings made from ID, so lookups through KVColumns must use string
                 // keys.
@@ -221,7 +221,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 WdWinUtils.Alert("请先选中数据表格中的行...", "提示");
             }
             else if (Model.QueryIndex == 0) {
-                RuChuKuTiaoJiaShenHeFragment.Show(1, (row as dynamic).ID, true);
+                RuChuKuTiaoJiaShenHeFragment.PrintReport(1, (row as dynamic).ID, true);
             }
             else {
                 Model.ShowErrorMsg("当前查询方式不支持打印...");

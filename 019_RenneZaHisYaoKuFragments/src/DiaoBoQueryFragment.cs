@@ -54,7 +54,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // The entry with an empty Id at index 0 means no filter. A second "全部" name in the
                 // dictionary would make ToDictionary throw.
                 waies.Insert(0, new CachedBaseDict() { Id = "", Name = "全部" });
-                this.Model.Waies = waies.ToDictionary(k => k.Name, v => v.Id);
+                this.Model.Waies = waies.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 this.Model.WayIndex = 0;
 
                 // 药库仓库
@@ -66,7 +66,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // 药品类别
                 var classes = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Dsx);
                 classes.Insert(0, new CachedBaseDict() { Id = "", Name = "全部" });
-                this.Model.Classes = classes.ToDictionary(k => k.Name, v => v.Id);
+                this.Model.Classes = classes.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 this.Model.ClassIndex = 0;
 
                 // 统计方式
@@ -89,7 +89,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 };
 
                 // 剂型
-                this.Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(k => k.Name, v => v.Id);
+                this.Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(k => (object)k.Name, v => (object)v.Id);
 
                 // 药品计量单位
                 this.Model.Units = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit).ToDictionary((k) => k.id, (v) => v.id);
@@ -276,7 +276,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
 
             // 4 用于区分打印的类型
-            RuChuKuTiaoJiaShenHeFragment.Print(4, selectedItem.ID, true);
+            RuChuKuTiaoJiaShenHeFragment.PrintReport(4, selectedItem.ID, true);
         }
         #endregion
 

@@ -67,7 +67,7 @@ namespace RenneZa.His.YaoKu.Fragments
         public TimeInterval TimeIntervalIndex
         {
             // Reads as monthly until a period is stored.
-            get { return (TimeInterval)GetInt((int)TimeInterval.monthly, "TimeIntervalIndex"); }
+            get { return (TimeInterval)GetInt((int)TimeInterval.本月, "TimeIntervalIndex"); }
             set
             {
                 SetInt((int)value, "TimeIntervalIndex");

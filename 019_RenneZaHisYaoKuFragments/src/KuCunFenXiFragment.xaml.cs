@@ -269,6 +269,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     list.Add(drugs);
                 }
             }
+            Info.YkProcurePlaneDetail = list;
             // The plan fragment gets only the deduplicated copies, not the grid rows themselves.
             var compent = new ProcurePlaneFragment(list);
             FragmentStackPush(new FragmentHolder(compent), -1);

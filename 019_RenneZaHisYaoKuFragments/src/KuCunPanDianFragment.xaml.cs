@@ -15,6 +15,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
 using RenneZa.Controls.Excel;
+using RenneZa.His.YaoKu.Constant;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -172,8 +173,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 var list = await YkInventoryRecApi.List(new System.Collections.Generic.Dictionary<string, object>()
                 {
                     {"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
-                    {"beginDate", new DateTime?(Model.DateStart.Date).DateTimeToLongTimeStamp()},
-                    {"endDate", new DateTime?(DateTimeUtil.DayToEnd(Model.DateEnd)).DateTimeToLongTimeStamp() }
+                    {"beginDate", DateTimeUtil.DateTimeToLongTimeStamp(Model.DateStart.Date)},
+                    {"endDate", DateTimeUtil.DateTimeToLongTimeStamp(DateTimeUtil.DayToEnd(Model.DateEnd)) }
                 }, Model.PageSize,page);
                 // Paging state changes only after the request succeeds, so a failed page change
                 // keeps the previous PageIndex and PageTotal.

@@ -127,11 +127,11 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.KVColumns = new Dictionary<string, IDictionary<object, object>> { { "unit", Model.Units }, { "min_unit", Model.Units } };
 
                 //基础数据。
-                var dosages = HisLocalCacheUtil.LoadBaseDict(LocalCachedTable.baseDict_Dosage)?.OrderBy(d => d.Id).ToList();
+                var dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx)?.OrderBy(d => d.Id).ToList();
                 Model.Dosages = dosages.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 //基础数据，使用方法。
-                var ways = HisLocalCacheUtil.LoadBaseDict(LocalCachedTable.baseDict_AdmWayOral);
+                var ways = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
                 Model.Waies = ways.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 // -1 means no selection, so the user must choose when more than one way exists.
                 Model.WayIndex = Model.Waies.Count == 1 ? 0 : -1;
@@ -195,8 +195,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 var user = LocalCachedQuery<CachedUser>.New().Query().Find(u => u.UserAcct.Equals(model.author));
 
                 Model.Remark = model.remark;
-                Model.TotalNumber = NumberUtil.ParseExDecimal(model.totalNumber);
-                Model.TotalDifference = NumberUtil.ParseExDecimal(model.totalDifference);
+                Model.TotalNumber = NumberUtil.ToDecimal(model.totalNumber);
+                Model.TotalDifference = NumberUtil.ToDecimal(model.totalDifference);
                 Model.DocumentNumber = model.documentNumber;
                 Model.ManufacturerId = model.manufacturerId;
                 // Falls back to the manufacturer id when no name was stored.
@@ -525,7 +525,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         protected override void OnExecuteDel(dynamic selectedItem)
         {
-            base.OnExecuteDel(selectedItem);
+            base.OnExecuteDel((object)selectedItem);
             // Deleting the last line unlocks the place selector again.
             Model.IsEnablePlace = Model.Items.Count == 0;
         }

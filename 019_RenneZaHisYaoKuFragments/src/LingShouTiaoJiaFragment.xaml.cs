@@ -424,7 +424,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private void FillModelWithDrug(dynamic item, dynamic value)
         {
-            Commons.FillModelWithDrug(item, value);
+            Commons.FillDynamicModel(item, value);
             // Runs after the common fill so the line's price is the purchase price, whatever the
             // common fill set. Material pricing then runs on that price.
             item.price = item.purchasePrice;

@@ -104,7 +104,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private object _item;
 
-        public object Item
+        public dynamic Item
         {
             get { return _item; }
             internal set { _item = value; }

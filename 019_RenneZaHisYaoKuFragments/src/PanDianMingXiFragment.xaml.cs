@@ -64,7 +64,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 });
                 // ToDictionary throws on a duplicate name. That aborts initialisation through the
                 // catch below, and the same applies to unit names.
-                Model.Classes = names.ToDictionary(k => k.Name, v => (object)v.Id);
+                Model.Classes = names.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 Model.ClassIndex = 0;
 
                 // The value is sent as "type", and an empty string means no filter.
@@ -345,7 +345,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     Arithmetic = ArithmeticType.Add,
                     Digit = 0
                 };
-                Model.Items = new ObservableCollection<dynamic>(items.Select(item =>
+                Model.Items = new ObservableCollection<dynamic>(items.Select((dynamic item) =>
                 {
                     //实存数
                     item.PanShu = conver.Convert(new object[] { item.ShuLiang, item.YingKuiQuantity }, null, null, null);

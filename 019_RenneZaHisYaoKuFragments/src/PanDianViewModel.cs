@@ -10,7 +10,7 @@ namespace RenneZa.His.YaoKu.Fragments
 	/// Every property keeps its value in the base class store under its own name via nameof.
 	/// Renaming a property therefore also renames its key.
 	/// </summary>
-	public class PanDianViewModel : ListViewModel<object>
+	public class PanDianViewModel : ListViewModel<dynamic>
 	{
 		public bool IsYingKui
 		{

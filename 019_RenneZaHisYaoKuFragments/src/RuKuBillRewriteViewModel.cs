@@ -82,13 +82,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 this.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
 
                 var lists = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadBaseDict(RenneZa.His.Common.HisCache.HisLocalCacheUtil.Hospital_YFBM0);
-                Waies = lists.ToDictionary(k => k.Id, v => v.Name);
+                Waies = lists.ToDictionary<CachedBaseDict, object, object>(k => k.Id, v => v.Name);
 
                 var uLists = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadTableAllData(RenneZa.His.Common.HisCache.HisLocalCacheUtil.Hospital_User);
                 Users = uLists.ToDictionary(k => k.Id, v => v.Name);
 
                 var pLists = RenneZa.His.Common.HisCache.HisLocalCacheUtil.YaoFangDatas();
-                Places = pLists.ToDictionary(k => k.Id, v => v.Name);
+                Places = pLists.ToDictionary(k => (object)((dynamic)k).Id, v => (object)((dynamic)v).Name);
 
                 CommandLoadDatas = new ActionCommand(LoadDatas, 500);
                 CommandRewrite = new ActionCommand(RewriteYkInRec, 500);
@@ -104,7 +104,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 // When this check fails no query runs and Items keep the previous result, though
                 // the selection is already cleared.
-                if (HisUtils.PDLimitDate(this.DateStart, this.DateEnd)) {
+                if (HisUtils.PDLimitDate(this.DateStart, this.DateEnd, 365, "查询入库记录")) {
                     DateTime dStart = DateTimeUtil.DateTimeToStart(this.DateStart);
                     // The end bound is the last tick of the chosen end day, so records from
                     // anywhere on that day are included.

@@ -56,13 +56,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Keys are display names, so two dictionary entries with the same Name make
                 // ToDictionary throw. The inserted "全部" entry at index 0 has an empty Id, which
                 // means no filter.
-                Model.Waies = deliveryWays.ToDictionary(k => k.Name, v => v.Id);
+                Model.Waies = deliveryWays.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 Model.WayIndex = 0;
                 Model.Places = HisLocalCacheUtil.YaoKuMap();
                 Model.PlaceIndex = 0;
-                var catalogMinors = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.YaoPin_MinorType);
+                var catalogMinors = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Dsx);
                 catalogMinors.Insert(0, new CachedBaseDict() { Id = "", Name = "全部" });
-                Model.Classes = catalogMinors.ToDictionary(k => k.Name, v => v.Id);
+                Model.Classes = catalogMinors.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 Model.ClassIndex = 0;
                 // An empty value means no filter, "1" means essential drugs and "0" means
                 // non-essential.
@@ -73,7 +73,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // changes which layout each option shows. The codes "1","0","2","3" do not follow
                 // the entry positions.
                 Model.Queries = new Dictionary<dynamic, dynamic>() { { "按入库查询", "1" }, { "按药材入库查询", "0" }, { "按药品入库查询", "2" }, { "按药品汇总查询", "3" } };
-                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.YaoPin_DosageType).ToDictionary(k => k.Id, v => v.Name);
+                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(k => (object)k.Id, v => (object)v.Name);
                 var projectUnitData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
                 Model.Units = projectUnitData.ToDictionary(k => k.Code.ToString(), v => v.Name);
                 // An existing KVColumns map is kept rather than rebuilt.
@@ -142,7 +142,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.SelectedItem = null;
                 Model.PageIndex = page;
                 Model.PageTotal = qryData.Total;
-                Model.Items = new System.Collections.ObjectModel.ObservableCollection<dynamic>(qryData.DataList.Select(item =>
+                Model.Items = new System.Collections.ObjectModel.ObservableCollection<dynamic>(qryData.DataList.Select((dynamic item) =>
                 {
                     HisUtils.R(item.Id, item);
                     return item;
@@ -207,7 +207,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 return;
             }
             // Only the single focused row is printed, even when several rows are selected.
-            RuChuKuTiaoJiaShenHeFragment.DoPrintRuKu(0, selectedItem.Id, true);
+            RuChuKuTiaoJiaShenHeFragment.PrintReport(0, selectedItem.Id, true);
         }
 
         private void OnCommandExcel(object obj)

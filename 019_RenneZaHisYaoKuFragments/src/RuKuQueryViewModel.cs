@@ -11,7 +11,7 @@ namespace RenneZa.His.YaoKu.Fragments
     /// 药库-入库明细
     /// </summary>
 
-    public class RuKuQueryViewModel : ListViewModel<object>
+    public class RuKuQueryViewModel : ListViewModel<dynamic>
     {
         #region Model
         /// <summary>

@@ -636,7 +636,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private void FillModelWithDrug(dynamic item, dynamic value)
         {
             // Copy runs before any field on the row is read below.
-            Commons.Copy(item, value);
+            Commons.FillDynamicModel(item, value);
             // This comparison runs after Copy, so it sees the row's unitId as Copy leaves it, not
             // the one set below.
             if (string.Equals(item.unitId, value.drugUnitId))

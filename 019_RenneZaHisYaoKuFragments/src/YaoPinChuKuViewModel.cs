@@ -557,7 +557,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="value">药品信息</param>
         private void FillModelWithDrug(dynamic item, dynamic value)
         {
-            Commons.CopyProperties(item, value);
+            Commons.FillDynamicModel(item, value);
             //按包装单位出库时，价格按换算系数折算
             if (string.Equals(item.unit, value.packUnit))
             {

@@ -68,9 +68,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 SetString(value, "InPlaceValue");
                 // Both rules apply only once HospitalCode is set. Equal incoming and outgoing
                 // pharmacies are rejected.
-                base.Validate(
+                base.Validate(new Func<string>[] {
                     () => HospitalCode != null && string.IsNullOrWhiteSpace(value) ? "请选择药房!" : null,
-                    () => HospitalCode != null && string.Equals(value, OutPlaceValue) && value != null ? "药房不能重复选择!" : null, "InPlaceValue");
+                    () => HospitalCode != null && string.Equals(value, OutPlaceValue) && value != null ? "药房不能重复选择!" : null }, "InPlaceValue");
             }
         }
 
@@ -87,9 +87,9 @@ namespace RenneZa.His.YaoKu.Fragments
             set
             {
                 SetString(value, "OutPlaceValue");
-                base.Validate(
+                base.Validate(new Func<string>[] {
                     () => HospitalCode != null && string.IsNullOrWhiteSpace(value) ? "请选择药房!" : null,
-                    () => HospitalCode != null && string.Equals(value, InPlaceValue) && value != null ? "药房不能重复选择!" : null, "OutPlaceValue");
+                    () => HospitalCode != null && string.Equals(value, InPlaceValue) && value != null ? "药房不能重复选择!" : null }, "OutPlaceValue");
                 // Rebuilt on every set of the outgoing pharmacy. For example, ManufacturerId "12"
                 // and value "3" give "12|3". A null ManufacturerId gives "|3".
                 this.YaoPinRequestParams = this.ManufacturerId + "|" + value;
@@ -376,7 +376,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         private void FillModelWithDrug(dynamic item, dynamic value)
         {
-            Commons.FillWithDrug(item, value);
+            Commons.FillDynamicModel(item, value);
 
             // When the line's unit is the drug's minimum unit, prices are scaled by PackCount and
             // stored as two-decimal strings. For example, PackCount 10 and Retail 1.5 give

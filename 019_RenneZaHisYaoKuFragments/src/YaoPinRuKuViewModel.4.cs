@@ -27,7 +27,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 MessageLevel = IconType.Warning;
                 return;
             }
-            Commons.SetPrice(item, value);
+            Commons.FillDynamicModel(item, value);
 
 
             // Per-unit stock prices are scaled by Ratio, which is truncated to an int first.

@@ -24,7 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 保存数据
         /// </summary>
-        protected override void Save()
+        protected void Save()
         {
             List<MzSettCostViewModel> settCostList = new List<MzSettCostViewModel>();
             // 处理要保存的数据

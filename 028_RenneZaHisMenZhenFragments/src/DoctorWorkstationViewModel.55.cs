@@ -294,8 +294,8 @@ namespace RenneZa.His.MenZhen.Fragments {
                     if (ChGzList.Count > 0)
                     {
                         RenneZa.ThirdParty.Interface.MellaTix.MellaTixPlug.PostYPInfo(ChGzList);//右护/ZYG健康高亮项目提醒
-                        RenneZa.ThirdParty.Interface.MellaTix.MellaTixPlug.PostCostInfo(SelectedJiuZhenItem, saveYzCostList_ZY);
-                        RenneZa.ThirdParty.Interface.MellaTix.MellaTixPlug.PostYzInfo(SelectedJiuZhenItem, saveYzRecList_ZY);               
+                        RenneZa.ThirdParty.Interface.MellaTix.MellaTixPlug.PostFeeInfo(SelectedJiuZhenItem, saveYzCostList_ZY);
+                        RenneZa.ThirdParty.Interface.MellaTix.MellaTixPlug.PostYZInfo(SelectedJiuZhenItem, saveYzRecList_ZY);               
                     }
                 }
             }

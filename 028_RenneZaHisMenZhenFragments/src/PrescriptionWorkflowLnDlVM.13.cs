@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class PrescriptionWorkflowLnDlVM : RenneZa.Common.Fragments.ListViewModel<object>
     {
         //for single
-        private async void uploadChk(object sender)
+        private async void UploadChkSingle(object sender)
         {
             if (SelMdtrtInfoItem == null)
             {

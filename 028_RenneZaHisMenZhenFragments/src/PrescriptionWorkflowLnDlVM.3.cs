@@ -10,7 +10,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// slot whose key is the property's own name, so renaming a property means renaming its key
     /// string too.
     /// </summary>
-    public class PrescriptionWorkflowLnDlVM : ListViewModel<object>
+    public partial class PrescriptionWorkflowLnDlVM : ListViewModel<object>
     {
         #region 下拉框
         public String DoctorStyle {

@@ -7,7 +7,6 @@ using RenneZa.His.Models;
 using RenneZa.His.YiBao;
 using static RenneZa.His.Common.Global;
 using Window = System.Windows.Window;
-using StringHelper = RenneZa.Common.Utils.StringHelper;
 using System.Windows.Controls;
 using System.Windows.Threading;
 

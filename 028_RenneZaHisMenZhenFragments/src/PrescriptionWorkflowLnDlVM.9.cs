@@ -15,7 +15,6 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.MenZhen.Fragments.Model;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Plug.LiaoNing;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
 

@@ -67,8 +67,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 // OrderBy on a bool puts false first, so non-hot diagnoses come before hot ones.
                 // An IsHot value of null makes the cast throw.
                 IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()
-                    ?.OrderBy(x => (bool)x.GetPropertyValPl("IsHot"))
-                    .ThenBy(x => x.GetPropertyValPl("SortNo")).ToList();
+                    ?.OrderBy(x => (bool)x.GetProperty("IsHot"))
+                    .ThenBy(x => x.GetProperty("SortNo")).ToList();
                 #endregion
                 #region 药品/其他相关
                 //需初始化一个默认值 否则 无法随意的使用绑定, FindDict

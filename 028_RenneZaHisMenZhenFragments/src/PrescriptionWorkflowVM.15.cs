@@ -47,7 +47,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Each check below focuses the failing field, warns and returns. The finally block
                 // still hides the loading indicator on these early returns.
                 if (ybPatientInfo == null) { Messager.Warning("请选择患者"); return; }
-                if (YBCommUtil.IsBingRen(BingRenTypeItem.Value))
+                if (YBCommUtil.IsYbPatient(BingRenTypeItem.Value))
                 {
                     if (string.IsNullOrEmpty(PatientName))
                     {
@@ -119,7 +119,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     return;
                 }
 
-                var recDeptCache = _allDeptList.FirstOrDefault(i => i.Code == doctInfo.DeptCode);
+                var recDeptCache = _allDeptList.FirstOrDefault(i => i.Id == doctInfo.DeptCode);
                 if (recDeptCache == null)
                 {
                     PharProfttlFocus = true;

@@ -50,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
             
             // ToList sends a copy of the detail list taken at this moment.
             var res = await ServiceRequestV2
-                .Post("PrescriptionService.TransferPresc4OutPatient.SPI.S", true).Json()
+                .Post("PrescriptionService.TransferPresc4OutPatient.SPI.S").Json()
                 .Add("RxNo", SelMdtrtInfoItem.RxNo, false)
                 .Add("PwDrugDetail", DrugDetailList.ToList(), true)
                 .Add("HospCode", RenneZa.His.Common.His.his.HospitalCode, false)

@@ -153,7 +153,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// Selected entry of BingRenType. Changing it re-runs the insurance-type handling below.
         /// </summary>
-        public object BingRenTypeItem
+        public dynamic BingRenTypeItem
         {
             get { return GetValue(); }
             set

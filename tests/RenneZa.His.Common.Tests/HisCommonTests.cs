@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.IO;
 using System.Threading.Tasks;
 using RenneZa.Common.Model;
 using RenneZa.Common.Network;
@@ -9,6 +10,8 @@ using RenneZa.DB.SQLite;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
+using ICSharpCode.SharpZipLib.Zip;
+using Renneza.Service.Client;
 using Renneza.Service.Client.Network;
 using Xunit;
 
@@ -74,6 +77,9 @@ namespace RenneZa.His.Common.Tests
             Assert.True(HisModule.HaveHisParam(990000L, HisSysParam.SYS_PA_100228));
             Assert.Equal("dflt", HisModule.HisParam(102000, HisSysParam.SYS_PA_100241, "dflt"));
             Assert.False(HisModule.HaveHisParam(102000, HisSysParam.SYS_PA_100241));
+            Assert.Equal(1, HisModule.HisParam<int>(990000L, HisSysParam.SYS_PA_100228, 0));
+            Assert.Equal(7, HisModule.HisParam<int>(990000L, HisSysParam.SYS_PA_100241, 7));
+            Assert.Equal(7, HisModule.HisParam<int>(102000, HisSysParam.SYS_PA_100069, 7)); // not a number
         }
 
         [Fact]
@@ -116,6 +122,61 @@ namespace RenneZa.His.Common.Tests
             catch (Exception) { } // the refusal is shown in a window, which Mono cannot load
 
             Assert.Equal(passes, HisLocalCacheUtil.IsInitComplete);
+        }
+
+        [Fact]
+        public async Task AuditToken_PassesOnlyWhenTheServerAcceptsTheTokenForTheModule()
+        {
+            ServiceRequestV2.Token = "t1";
+            server.Routes["/appCommon/decodeTokenNew"] = Ok("{}");
+            Assert.Equal(0, await HisModule.AuditToken(APIModule.Lis));
+            Assert.Equal("module=Lis", server.Query);
+            Assert.Equal("Bearer t1", server.Headers["token"]);
+
+            server.Routes["/appCommon/decodeTokenNew"] = "{\"status\":401,\"message\":\"expired\"}";
+            int refused;
+            try { refused = await HisModule.AuditToken(APIModule.Lis); }
+            catch (Exception) { refused = 1; } // the refusal is shown in a window, which Mono cannot load
+            Assert.NotEqual(0, refused);
+        }
+
+        [Fact]
+        public void Fzzb_NameFromTheDictionary_ElseTheCode_EmptyWithoutCode()
+        {
+            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.Dict_Group);
+            LocalDbCacheHelper.ExecutSql("CREATE TABLE " + HisLocalCacheUtil.Dict_Group + " (cGroupId TEXT, Id TEXT, Name TEXT, NLEVEL INTEGER, SORT INTEGER)");
+            LocalDbCacheHelper.ExecutSql("insert into " + HisLocalCacheUtil.Dict_Group + " values('FZZB', '1', '一组', 1, 1), ('XINGBIE', '2', '女', 1, 1)");
+
+            Assert.Equal("一组", HisUtils.GetFzzb("1"));
+            Assert.Equal("2", HisUtils.GetFzzb("2"));
+            Assert.Equal("", HisUtils.GetFzzb(null));
+        }
+
+        [Fact]
+        public void PacsData_OfTheRequestUnpackedIntoThePatientsFolder_WhichNamesThePacsPatient()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "pacs_" + Guid.NewGuid().ToString("N"));
+            PacsConstant.ZipSavePath = Path.Combine(root, "zip");
+            PacsConstant.PacsFilmOnlyView = Path.Combine(root, "view");
+            PacsConstant.ServerIpAddr = new Uri(server.Url).Host;
+            PacsConstant.WebServerPort = new Uri(server.Url).Port;
+            var zip = new MemoryStream();
+            using (var zs = new ZipOutputStream(zip))
+            {
+                zs.PutNextEntry(new ZipEntry("A1.tgl"));
+                zs.Write(new byte[] { 1, 2, 3 }, 0, 3);
+            }
+            server.Files["/P1/A1.zip"] = zip.ToArray();
+            PacsUtils.IsZipOperating = true;
+
+            PacsUtils.RevertData("Zhang", "A1", "P1");
+
+            Assert.False(PacsUtils.IsZipOperating);
+            Assert.Equal(3, new FileInfo(Path.Combine(PacsUtils.GetPatID("P1"), "A1.tgl")).Length);
+            Assert.Equal("P1", PacsUtils.GetPatIDByApplyNo("A1", "P1"));
+            Assert.Equal("P1", PacsUtils.GetPatIDByApplyNo("A1", "P2"));
+            Assert.Equal("P3", PacsUtils.GetPatIDByApplyNo("B9", "P3"));
+            Directory.Delete(root, true);
         }
 
         [Fact]

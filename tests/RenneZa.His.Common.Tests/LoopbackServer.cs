@@ -24,6 +24,8 @@ namespace RenneZa.His.Common.Tests
         public string Method, Path, Query, RequestBody, ContentType;
         /// <summary>Replies by request path, before the default Body.</summary>
         public Dictionary<string, string> Routes = new Dictionary<string, string>();
+        /// <summary>Files served as they are, by request path.</summary>
+        public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public System.Collections.Specialized.NameValueCollection Headers;
 
         public LoopbackServer()
@@ -61,7 +63,7 @@ namespace RenneZa.His.Common.Tests
                 using (var reader = new StreamReader(req.InputStream, Encoding.UTF8)) RequestBody = reader.ReadToEnd();
                 ctx.Response.StatusCode = StatusCode;
                 foreach (var kv in ReplyHeaders) ctx.Response.Headers[kv.Key] = kv.Value;
-                var bytes = Encoding.UTF8.GetBytes(Routes.TryGetValue(Path, out var routed) ? routed : Body);
+                var bytes = Files.TryGetValue(Path, out var file) ? file : Encoding.UTF8.GetBytes(Routes.TryGetValue(Path, out var routed) ? routed : Body);
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();

@@ -65,5 +65,21 @@ namespace RenneZa.His.MenZhen.Tests
             Assert.Equal(new[] { "tczf:12.5:True", "grzf:3:False" }, rows.Select(r => r.Code + ":" + r.Value + ":" + r.IsShow));
             Assert.All(rows, r => Assert.Equal("H01|P1|JS9|DJ3", string.Join("|", r.HospitalCode, r.Grbm, r.YbJslsh, r.YbDjlsh)));
         }
+
+        [Fact]
+        public void NewOrders_AHeadStandsAlone_AChildJoinsItsHeadsGroup()
+        {
+            var head = ChuFangUtil.AddInitYz(false, 0, "Y", null);
+            Assert.Equal(SysConstant.YzGroupSolo, head.FyzCode);
+            Assert.Equal(1, head.GroupOrder);
+            Assert.StartsWith("Y", head.YzCode);
+            Assert.Equal(10, head.Status);
+
+            head.FrequenceCode = "bid";
+            var child = ChuFangUtil.AddInitYz(true, head.GroupOrder.Value, "Y", head);
+            Assert.Equal(head.YzCode, child.FyzCode);
+            Assert.Equal(2, child.GroupOrder);
+            Assert.Equal("bid", child.FrequenceCode);
+        }
     }
 }

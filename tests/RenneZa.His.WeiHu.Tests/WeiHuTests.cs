@@ -102,5 +102,17 @@ namespace RenneZa.His.WeiHu.Tests
             Assert.Equal(1, row.MzZyFlag);
             Assert.Equal("8,12,18", row.PerformDate);
         }
+
+        [Fact]
+        public async Task CostTypeDict_KeepsEachThirdPartyCodeOnceWithItsFirstName()
+        {
+            server.Answer = (r, b) => r.StartsWith("GET /Api/His/ThirdFylxDz/List") ? DocServer.Ok(
+                "[{\"DssFylxbm\":\"01\",\"DssName\":\"西药费\"},{\"DssFylxbm\":\"01\",\"DssName\":\"西药\"},"
+                + "{\"DssFylxbm\":\"\",\"DssName\":\"无\"},{\"DssFylxbm\":\"04\",\"DssName\":\"诊疗费\"}]") : null;
+            var vm = new RenneZa.His.WeiHu.Fragments.CostTypeDictMgrFgmVM();
+            vm.Init();
+            for (int i = 0; i < 100 && vm.ThirdDictMap.Count == 0; i++) await Task.Delay(50);
+            Assert.Equal(new Dictionary<string, string> { { "01", "西药费" }, { "04", "诊疗费" } }, vm.ThirdDictMap);
+        }
     }
 }

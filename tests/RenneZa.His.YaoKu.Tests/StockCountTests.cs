@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using RenneZa.His.YaoKu.Common;
+using RenneZa.His.YaoKu.Fragments;
 using RenneZa.His.YaoKu.Model;
 using Xunit;
 
@@ -69,6 +70,18 @@ namespace RenneZa.His.YaoKu.Tests
             Assert.Equal("X1", items[0].Element("code").Value);
             Assert.Equal("3", items[0].Element("qty").Value);
             Assert.Null(items[0].Element("memo"));
+        }
+
+        [Fact]
+        public void CountedStockEntryRejectsNegativePacksAndPillsOnlyWithSubUnit()
+        {
+            var entry = new PanDianLuRuShiCunViewModel { IsUseSubUnit = false, NumBox = 2, NumPill = -1 };
+            Assert.True(entry.Validate());
+            entry.IsUseSubUnit = true;
+            Assert.False(entry.Validate());
+            entry.NumPill = 3;
+            entry.NumBox = -1;
+            Assert.False(entry.Validate());
         }
     }
 }

@@ -23,6 +23,8 @@ namespace RenneZa.His.YiBao.Tests
         public string Url { get; }
         public readonly ConcurrentDictionary<string, string> Routes = new ConcurrentDictionary<string, string>();
         public readonly ConcurrentQueue<Request> Requests = new ConcurrentQueue<Request>();
+        /// <summary>When set, answers every request (200) in place of the routes.</summary>
+        public Func<Request, string> Answer;
 
         public class Request
         {
@@ -58,8 +60,11 @@ namespace RenneZa.His.YiBao.Tests
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) req.Body = reader.ReadToEnd();
                 Requests.Enqueue(req);
                 var route = Routes.Keys.FirstOrDefault(k => req.Path.EndsWith(k));
-                var bytes = Encoding.UTF8.GetBytes(route == null ? "" : Routes[route]);
-                ctx.Response.StatusCode = route == null ? 404 : 200;
+                var answer = Answer?.Invoke(req);
+                var bytes = Encoding.UTF8.GetBytes(answer ?? (route == null ? "" : Routes[route]));
+                ctx.Response.StatusCode = answer != null || route != null ? 200 : 404;
+                if (answer != null && answer.Contains("soap:Fault")) ctx.Response.StatusCode = 500;
+                if (answer != null) ctx.Response.ContentType = "text/xml; charset=utf-8";
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();

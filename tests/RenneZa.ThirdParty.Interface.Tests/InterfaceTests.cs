@@ -195,12 +195,94 @@ namespace RenneZa.ThirdParty.Interface.Tests
             var audit = RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditService.New();
             Assert.True(audit.ZyShouFeiRegister(null, fees).Result);
             Assert.True(audit.ZyYuJieSuan(null).Result);
+            Assert.True(audit.CheckAggregationNew(new System.Dynamic.ExpandoObject(), fees).Result);
 
             // A setting that names no plug stops the audit before anything is sent; "0" switches it off.
             RenneZa.His.Common.His.his.SysParam = new Dictionary<string, object> { { "100250", "X;0" } };
             Assert.False(RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditService.IsUse());
             Assert.Equal("获取智能审方配置接口失败！", Assert.Throws<Exception>(() => RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditService.New()).Message);
             Assert.Null(RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditInterfaceFactory.Create());
+        }
+
+        [Fact]
+        public void InfectionReportGoesToTheConfiguredIdrsServerWithItsOwnFieldsAndARefusalThrows()
+        {
+            server.Handler = (path, body) =>
+                path == "/IdrsSystemConfig/FindByHospitalCode/H01" ? Api(new { Postprocess_url_custom_header = server.Url + "/idrs", Hospital_code = "ORG1", Hospital_name = "一院", Outp_standardid = "S1", Outpobs_standardid = "", Adm_standardid = "S3", Firco_standardid = "", Daico_standardid = "", Dis_standardid = "", Death_standardid = "" })
+                : path == "/idrs/emr/patient/info/" ? "{\"result\":true,\"desc\":\"ok\",\"id\":\"1\"}"
+                : "{\"result\":false,\"desc\":\"拒收\"}";
+            var api = new RenneZa.ThirdParty.Interface.IDRS.Api.IDRSApi();
+            api.Init().GetAwaiter().GetResult();
+            var patient = new Dictionary<string, object> { { "patientUid", "P1" }, { "name", "张三" }, { "ward", "3病区" } };
+
+            var sent = api.CallPostService(RenneZa.ThirdParty.Interface.IDRS.Api.IDRSServiceId.emr_patient_info, patient);
+
+            Assert.Equal("1", sent.id);
+            Assert.Equal("ORG1", RenneZa.ThirdParty.Interface.IDRS.Api.IDRSApi.OrgCode);
+            Assert.Equal("S1,S3", RenneZa.ThirdParty.Interface.IDRS.Api.IDRSApi.CaseStandardIds);
+            Assert.Equal("emr_outpatient_record", RenneZa.ThirdParty.Interface.IDRS.Api.IDRSApi.CaseStandardIdToCaseTypeMap["S1"]);
+            // Keys the service's table does not hold are left out of what is sent.
+            Assert.Equal("{\"patientUid\":\"P1\",\"name\":\"张三\"}", server.Bodies["/idrs/emr/patient/info/"]);
+            Assert.Contains("拒收", Assert.Throws<RenneZa.ThirdParty.Interface.IDRS.Api.IDRSException>(() =>
+                api.CallPostService(RenneZa.ThirdParty.Interface.IDRS.Api.IDRSServiceId.emr_inf_report, new Dictionary<string, object>())).Message);
+        }
+
+        [Fact]
+        public void TraceCodesAreUploadedOneByOneAndOnlyThoseThePlatformRecordsCountAsDone()
+        {
+            var sent = new System.Collections.Concurrent.ConcurrentBag<Dictionary<string, string>>();
+            server.Handler = (path, body) =>
+            {
+                var form = System.Linq.Enumerable.ToDictionary(body.Split('&'), kv => Uri.UnescapeDataString(kv.Split('=')[0]), kv => Uri.UnescapeDataString(kv.Split('=')[1].Replace('+', ' ')));
+                sent.Add(form);
+                return form["method"].EndsWith("uploadretail") ? "{\"alibaba_alihealth_drugtrace_top_yljg_uploadretail_response\":{\"response_success\":true}}"
+                    : JsonConvert.SerializeObject(new { alibaba_alihealth_drugtrace_top_yljg_query_billstatus_response = new { result = new { response_success = true, msg_info = "ok", model = new { result_list = new[] { new { result_type = form["bill_code"].EndsWith("TC1") ? "0" : "1" } } } } } });
+            };
+            RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.ApiUrl = server.Url + "/top";
+            RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.Init("REF1", "ENT1", "ak", "as");
+            dynamic patient = new ExpandoObject();
+            patient.IdCardNo = "110101199001011234";
+            patient.Name = "李四";
+            dynamic rec = new ExpandoObject();
+            rec.BillName = "阿莫西林";
+            rec.FeeBillType = 1;
+            rec.BillNo = "B1";
+            rec.BillDate = "2024-03-05 10:00:00";
+            rec.Doctor = "王医生";
+            rec.Operator = "赵药师";
+
+            RenneZa.ThirdParty.Interface.Soldevex.UploadTracingCodeResult result = RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.UploadTracingCodeToSoldevex(patient, rec, new List<string> { "TC1", "TC2" }, false).GetAwaiter().GetResult();
+
+            Assert.True(result.CallSuccess);
+            Assert.False(result.NoError);
+            Assert.Equal(new[] { "TC1" }, result.SuccessList);
+            Assert.Contains("TC2 上传失败", result.ShowMsg);
+            var retail = System.Linq.Enumerable.Single(sent, f => f["method"].EndsWith("uploadretail") && f["trace_codes"] == "TC1");
+            Assert.Equal("B1EA3103TC1", retail["bill_code"]);
+            Assert.Equal("323", retail["bill_type"]);
+            Assert.Equal("REF1", retail["ref_user_id"]);
+            Assert.Equal(Top.Api.DefaultTopClient.Sign(System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Where(retail, kv => kv.Key != "sign"), kv => kv.Key, kv => kv.Value), "as"), retail["sign"]);
+        }
+
+        [Fact]
+        public void HealthReportRequestGoesEncryptedToTheReportSystemAndItsAddressComesBack()
+        {
+            server.Handler = (path, body) => "{\"code\":\"200\",\"data\":\"" + server.Url + "/r/1\"}";
+            RenneZa.His.Common.His.his.SysParam = new Dictionary<string, object> { { "100362", "1;" + server.Url + "/jw/;0123456789abcdef;ORG9" } };
+            RenneZa.ThirdParty.Interface.JWSys.JWSysPlug.Init();
+
+            dynamic report = RenneZa.ThirdParty.Interface.JWSys.JWSysPlug.GetJWReportUrl(new Dictionary<string, object> { { "id_card", "110" } }).GetAwaiter().GetResult();
+            RenneZa.ThirdParty.Interface.JWSys.JWSysPlug.GetJWReportUrl(new Dictionary<string, object> { { "report_type", "1" } }).GetAwaiter().GetResult();
+            dynamic empty = RenneZa.ThirdParty.Interface.JWSys.JWSysPlug.GetJWReportUrl(null).GetAwaiter().GetResult();
+
+            Assert.Equal("200", report.Code);
+            Assert.Equal(server.Url + "/r/1", report.JwUrl);
+            var sent = JObject.Parse(RenneZa.His.Common.Util.AesUtil.DecryptFromHex(server.Bodies["/jw/data/lr_report"], "0123456789abcdef"));
+            Assert.Equal("110", sent.Value<string>("id_card"));
+            Assert.Equal("ORG9", sent.Value<string>("inst_id"));
+            // A retrospective report goes to the report system's own page instead.
+            Assert.True(server.Bodies.ContainsKey("/jw/retros/index.action"));
+            Assert.Equal("参数为空", empty.Error);
         }
 
         [Fact]

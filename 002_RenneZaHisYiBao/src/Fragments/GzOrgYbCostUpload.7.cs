@@ -11,7 +11,6 @@ using log4net;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using System.Net.Http;
-using RenneZa.His.Common.HisInterface;
 
 namespace RenneZa.His.YiBao.Fragments
 {

@@ -31,7 +31,7 @@ namespace RenneZa.His.YiBao.Fragments
             if (ret != null)
             {
                 rec.CodeList = ret;
-                IEnumerable<string> codes = ret.Select(code => Convert.ToString(code));
+                IEnumerable<string> codes = ret.Select(code => (string)Convert.ToString(code));
                 // Summary is the count, a colon, then the codes comma-joined: three codes A, B, C
                 // give "3:A,B,C"; an empty list gives "0:".
                 rec.Code = string.Format("{0}:", ret.Count) + string.Join(",", codes);

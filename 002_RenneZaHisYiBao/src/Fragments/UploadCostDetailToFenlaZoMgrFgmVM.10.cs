@@ -17,7 +17,7 @@ using System.Windows.Controls;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>
     {
         private sealed class DepartmentIdMatcher
         {

@@ -40,7 +40,7 @@ namespace RenneZa.His.YiBao.Fragments
     ///  上传项目明细贵州省
     ///</summary>
 
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>
     {
 
         

@@ -1,6 +1,6 @@
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : RenneZa.Common.Fragments.ListViewModel<object>, RenneZa.His.YiBao.Model.IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : RenneZa.Common.Fragments.ListViewModel<object>
     {
         /// <summary>
         /// Reads two patient members by name at run time, calls a named static method on FenlaZoApi

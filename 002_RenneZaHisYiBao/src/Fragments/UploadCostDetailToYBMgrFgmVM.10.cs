@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
+using static RenneZa.His.Common.His;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using Newtonsoft.Json;
@@ -17,13 +18,13 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 居民医保上传住院费用明细表
     /// </summary>
-    public class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>
     {
         /// <summary>
         /// Returns null when no upload settings are saved. Otherwise returns the settings object,
         /// with each nursing level's value replaced by its day count.
         /// </summary>
-        public async Task<object> CalculateHuLiDays(string zhuYuanNo)
+        public static async Task<object> CalculateHuLiDays(string zhuYuanNo)
         {
             string strSettingsModel = HisModule.HisParam(UploadCostSettingsFgm.MODULE_ID, HisSysParam.SYS_PA_100231, "");
             if (string.IsNullOrEmpty(strSettingsModel))

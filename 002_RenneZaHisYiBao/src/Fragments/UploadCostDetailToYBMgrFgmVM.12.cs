@@ -6,7 +6,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.Common.Utils.YbUtils;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Models.Db;

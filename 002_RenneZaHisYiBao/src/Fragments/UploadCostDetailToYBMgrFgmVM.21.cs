@@ -7,7 +7,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 医保上传费用明细
     /// </summary>
-    public partial class UploadCostDetailToYBMgrFgmVM : Common.Fragments.ListViewModel<object>, Model.IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : RenneZa.Common.Fragments.ListViewModel<object>
     {
         /// <summary>
         /// 处理消息

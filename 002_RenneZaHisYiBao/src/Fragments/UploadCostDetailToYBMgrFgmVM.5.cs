@@ -537,6 +537,7 @@ namespace RenneZa.His.YiBao.Fragments
             Fragment.FragmentStackPush(new FragmentHolder(fragment));
         }
 
+#if false // repeat: AutoUpdateInfo(string) is built from UploadCostDetailToYBMgrFgmVM.9.cs (the copy 012 calls after a settlement); this one calls a framework the program does not have (PolyclinicRegister, PublicVisitor, stored procedures)
         public static async Task AutoUpdateInfo(string zhuYuanNo)
         {
             try
@@ -606,6 +607,7 @@ namespace RenneZa.His.YiBao.Fragments
                 LogUtil.Error(e.Message);
             }
         }
+#endif
 
         #endregion
 

@@ -6,7 +6,7 @@ using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>
     {
         /// <summary>
         /// 保存当前记录，供列表筛选使用

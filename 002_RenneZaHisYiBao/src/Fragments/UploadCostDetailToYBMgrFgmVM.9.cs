@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
@@ -24,9 +25,9 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 费用明细上传医保
     /// </summary>
-    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>
     {
-        private async void AutoUpdateInfo()
+        public static async Task AutoUpdateInfo(string zhuYuanNo)
         {
             dynamic model;
             string yb_diagnosis_option = HisModule.HisParam(UploadCostSettingsFgm.MODULE_ID, HisSysParam.SYS_PA_100231, "", false);
@@ -72,7 +73,7 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                     // Used only when no nursing billing code is configured. A missing key throws
                     // rather than defaulting.
-                    Dictionary<string, int> rows = await PatientCaseInfoApi.GetNursingDays(pendingResult.PATIENT_ID);
+                    IDictionary<string, object> rows = await PatientCaseInfoApi.FindPatientNursingDays(pendingResult.PATIENT_ID);
                     model.护理1天数 = rows["HLTS1"];
                     model.护理2天数 = rows["HLTS2"];
                     model.I级护理天数 = rows["RYTS"];

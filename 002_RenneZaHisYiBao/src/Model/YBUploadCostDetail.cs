@@ -8,7 +8,7 @@ namespace RenneZa.His.YiBao.Model
     /// <summary>
     /// 医保费用数据
     /// </summary>
-    public class YBUploadCostDetail : YBObject
+    public partial class YBUploadCostDetail : YBObject
     {
         /// <summary>
         /// 医保属性

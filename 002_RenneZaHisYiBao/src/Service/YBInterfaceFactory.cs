@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
+using RenneZa.His.YiBao.Plug.HeiLongJiang;
+using RenneZa.His.YiBao.Plug.LiaoNing;
 
 namespace RenneZa.His.YiBao.Service
 {
@@ -16,6 +18,8 @@ namespace RenneZa.His.YiBao.Service
         private static readonly Dictionary<int, Func<IYBInterface>> Plugs = new Dictionary<int, Func<IYBInterface>>
         {
             { 5201, () => new GzWeldaNexYbPlug() },  // GzWeldaNexYbPlug.ID
+            { 2101, () => new JinZhouLiXiuYbPlug() },  // JinZhouLiXiuYbPlug.ID
+            { 2301, () => new JinBaoGongChengYbPlug() },  // JinBaoGongChengYbPlug.ID
         };
 
         /// <summary>

@@ -564,7 +564,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     await BabyNursingSheetApi.Save(HuLiInfo);
                     IsEdit = false;
-                    ShowMessage("保存成功", IconType.Success);
+                    this.ShowMessage("保存成功", IconType.Success);
                     // Passes the saved Id. For a new entry that is 0, which selects the last
                     // entry.
                     LoadData(BabyInfoMgrVM.SelectedBaby.No, HuLiInfo.Id);
@@ -597,7 +597,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // EmrAllowHuShiZhangQianZi is "1".
                 long userId = His.Common.His.his.UserId;
                 if (userId != SelectedHuLi.SignUserId
-                    && !(("1").Equals(Constant.EmrSystem.EmrAllowHuShiZhangQianZi) && His.Common.His.his.PostName.Contains("护士长")))
+                    && !(("1").Equals(EmrSystem.EmrAllowHuShiZhangQianZi) && His.Common.His.his.PostName.Contains("护士长")))
                 {
                     ShowErrorMsg("护士已签字不能撤销");
                     return;

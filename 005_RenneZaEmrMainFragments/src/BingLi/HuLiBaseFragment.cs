@@ -175,9 +175,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             string result = "";
             int startIndex = 1;
 
-            // The parameter is read under PatientBLHuLiRecordFgm's module id, not this screen's
-            // ModuleId.
-            string type = HisModule.HisParam(PatientBLHuLiRecordFgm.MODULE_ID, HisSysParam.SYS_PA_100133, "",
+            // The parameter is read under the nursing record's module id (901002, PatientBLHuLiRecordFgm's and
+            // PatientNursingRecFgm's), not this screen's ModuleId.
+            string type = HisModule.HisParam(PatientNursingRecFgm.MODULE_ID, HisSysParam.SYS_PA_100133, "",
                 false);
 
             var list = await PatientDiagnosisRecApi.List(this.PatientId, false);

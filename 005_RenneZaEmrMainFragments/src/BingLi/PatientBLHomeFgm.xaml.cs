@@ -91,7 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (_lastSearchList.Count == 0)
             {
-                Model.ShowMessage("没有找到相关内容", IconType.Warning);
+                Model.ShowErrorMsg("没有找到相关内容", IconType.Warning);
                 return;
             }
             var tb = _lastSearchList[_lastSearchIndex];

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Common;
 using RenneZa.Common.Cache;
+using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using System.Windows;
@@ -19,7 +20,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         /// <summary>
         /// 验证
         /// </summary>
-        public override async void OnValidate() {
+        public async void OnValidate() {
             if (RuleValidations.Count > 0) {
                 try {
                     var data = GetValidateData();
@@ -62,7 +63,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                         string errorMessage = "";
                         foreach (var error in firstError)
                             errorMessage += error;
-                        _ = Loading?.Show(errorMessage);
+                        Loading?.Show(errorMessage);
                     } else if (DocumentInfo.Errors.Any()) {
                         //first element to get the key   
                         var firstKey = DocumentInfo.GetErrorProperties().First();
@@ -72,7 +73,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                         string errorMessage = "";
                         foreach (var error in firstError)
                             errorMessage += error;
-                        _ = Loading?.Show(errorMessage);
+                        Loading?.Show(errorMessage);
                     }
                     return;
                 }
@@ -102,7 +103,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             // This overwrites the key with PointOrgCode, not the HospitalCode used for the lookup.
             res["HospitalCode"] = RenneZa.His.Common.His.his.PointOrgCode;
             res["OperType"] = send.OrgToken;
-            var diagList = await YxDipApi.GetDiagList(PatientId);
+            List<dynamic> diagList = await YxDipApi.GetDiagList(PatientId);
             var diagFillInValues = new List<Dictionary<string, object>>();
             for (int i = 0; i < diagList.Count; i++) {
                 diagFillInValues.Add(new Dictionary<string, object>() {
@@ -113,7 +114,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             }
             res["DiagFillInValues"] = diagFillInValues;
 
-            var surgeryList = await YxDipApi.GetSurgeryList(PatientId);
+            List<dynamic> surgeryList = await YxDipApi.GetSurgeryList(PatientId);
             var surgeryFillInValues = new List<Dictionary<string, object>>();
             for (int i = 0; i < surgeryList.Count; i++) {
                 surgeryFillInValues.Add(new Dictionary<string, object>() {
@@ -129,7 +130,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         }
 
         public async void FillReportContent() {
-            await FillReportData(Report, PatientId, Info.Info.PatientCode);
+            await ReportPrintAll(Report, PatientId, Info.Info.PatientCode);
         }
     }
 }

@@ -237,6 +237,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #endregion
 
+#if false // repeat of Init(PatientCaseModel), built once from the fuller PatientBLHomeFgmVM.9.cs
         public async Task Init(PatientCaseModel model = null)
         {
             const string createurl = "http://203.0.113.10:8001/PlatformApi/CreateMed/GetCaseFirstPageId";
@@ -284,6 +285,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // through GetValidateData.
             PropertyChanged += eh;
         }
+#endif
 
         public async void Init(long patientId)
         {

@@ -50,7 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             // 是否多次住院
             var isMultiple = !Equals(registerId, zyCode);
             // 是否支持多次住院
-            var isSupportMultiple = MultipleAdmissionEnabledValue.Equals(HisModule.HisParam(PatientBLHomeExportFgm.MODULE_ID, HisSysParam.SYS_PA_100035, ParamEnabledValue, false));
+            var isSupportMultiple = MultipleAdmissionEnabledValue.Equals(HisModule.HisParam(PatientBLHomeListFgm.MODULE_ID, HisSysParam.SYS_PA_100035, ParamEnabledValue, false));
             // This default stays when the archive returns null or no rows: code zyCode, one
             // admission.
             var caseCodeInfo = new CaseCodeInfo { Code = zyCode, Times = 1};

@@ -17,7 +17,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         async Task GetPatientDayCostRP(string patientCode, IDictionary<string, object> detail) 
         {
-            var rp = await ZyPrescriptionDetailApi.FindPatientN41CostMap(RenneZa.His.Common.His.his.HospitalCode,
+            dynamic rp = await ZyPrescriptionDetailApi.FindPatientN41CostMap(RenneZa.His.Common.His.his.HospitalCode,
                 patientCode);
             // Zeroing happens after the await, so a failed request leaves detail untouched. A
             // category missing from the reply reads 0 instead of keeping a value from an earlier
@@ -65,7 +65,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         async Task GetPatientMonthCostRP(string patientCode, IDictionary<string, object> detail)
         {
-            var rp = await ZyPrescriptionDetailApi.FindPatientN42CostMap(RenneZa.His.Common.His.his.HospitalCode,
+            dynamic rp = await ZyPrescriptionDetailApi.FindPatientN42CostMap(RenneZa.His.Common.His.his.HospitalCode,
                 patientCode);
             // Same order as the daily method: every known category is reset, then the returned
             // amounts overwrite it.

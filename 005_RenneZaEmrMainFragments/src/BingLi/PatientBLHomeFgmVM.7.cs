@@ -20,7 +20,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     public partial class PatientBLHomeFgmVM : ModalViewModel
     {
         //生成预览
-        private async Task ReportPrintAll(ReportModel report, int patientId, string patientCode)
+        private async Task ReportPrintAll(RenneZa.His.Common.Helper.ReportHelper report, long patientId, string patientCode)
         {
             var templateId = HisModule.HisReport(ModuleId, "20132");
             // When system parameter SYS_PA_100003 is set, its value is used as a prefix and the
@@ -231,11 +231,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var uploadParam = new Dictionary<string, object>();
             if (UseChinaTemplate)
             {
-                await BuildN042CostV2(patientCode, uploadParam);
+                await GetPatientMonthCostRP(patientCode, uploadParam);
             }
             else
             {
-                await BuildN041CostV2(patientCode, uploadParam);
+                await GetPatientDayCostRP(patientCode, uploadParam);
             }
 
             // Keys from the cost builders must not repeat keys already in paramMap, because
@@ -421,9 +421,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             report.FillData(new DataTable());
             // BuildZhenDuan(true) fills ZhenDuanTable and BuildZhenDuan(false) fills
             // ZhenDuanTable2.
-            var zhenDuanDt = await BuildZhenDuan(patientId, true);
+            var zhenDuanDt = await GetZDList(patientId, true);
             report.FillData(ZhenDuanTable, zhenDuanDt, true);
-            zhenDuanDt = await BuildZhenDuan(patientId, false);
+            zhenDuanDt = await GetZDList(patientId, false);
             report.FillData(ZhenDuanTable2, zhenDuanDt, false);
             var surgeryDt = new DataTable();
             surgeryDt.Columns.Add("SSJB");//手术级别

@@ -9,6 +9,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models.Model;
 using RenneZa.His.Common;
+using HisCache = RenneZa.His.Common.HisCache;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -21,6 +22,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 WaitMessage = "住院病历加载中...";
                 WaitMessage = "数据字典";
                 Info = model;
+                await LoadDictData(model);
                 HomePatientInfo patientInfo = new HomePatientInfo();
                 patientInfo.SetData(model);
                 PatientInfo = patientInfo;
@@ -28,7 +30,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 HomeDocumentInfo DocumentInfo = new HomeDocumentInfo();
                 DocumentInfo.SetData(model);
                 DocumentInfo.ZhuYuanDoctor = FindMapValue(KeShiDoctorList, DocumentInfo.ZhuYuanDoctorId);
-                base.DocumentInfo = DocumentInfo;
+                this.DocumentInfo = DocumentInfo;
                 if (string.IsNullOrEmpty(DocumentInfo.ZhuYuanCode) && !string.IsNullOrEmpty(patientInfo.ID))
                 {
                     // Only runs when no case number is stored and the patient has an ID.
@@ -48,24 +50,24 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // If the code is still empty, for example because the patient has no ID, the
                 // patient code becomes the case number.
                 DocumentInfo.ZhuYuanCode = (string.IsNullOrEmpty(DocumentInfo.ZhuYuanCode) ? model.Info.PatientCode : DocumentInfo.ZhuYuanCode);
-                dynamic result = await PatientCaseInfoApi.GetPatientBedInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, base.PatientId);
+                dynamic result = await PatientCaseInfoApi.GetPatientBedInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, this.PatientId);
                 // Stored ward values are never overwritten. Appending "" turns a null bed
                 // description into an empty string.
-                if (string.IsNullOrEmpty(base.DocumentInfo.RuYuanBingFang))
+                if (string.IsNullOrEmpty(this.DocumentInfo.RuYuanBingFang))
                 {
-                    base.DocumentInfo.RuYuanBingFang = result.BedDescription + "";
+                    this.DocumentInfo.RuYuanBingFang = result.BedDescription + "";
                 }
-                if (string.IsNullOrEmpty(base.DocumentInfo.ChuYuanBingFang))
+                if (string.IsNullOrEmpty(this.DocumentInfo.ChuYuanBingFang))
                 {
-                    base.DocumentInfo.ChuYuanBingFang = result.BedDescription + "";
+                    this.DocumentInfo.ChuYuanBingFang = result.BedDescription + "";
                 }
                 WaitMessage = "诊断";
-                await base.ZhenDuanVM.Init(base.PatientId);
+                await this.ZhenDuanVM.Init(this.PatientId);
                 WaitMessage = "手术";
-                await base.SurgeryVM.Init(base.PatientId);
+                await this.SurgeryVM.Init(this.PatientId);
                 // The last discharge order date is loaded only when this system parameter is
                 // exactly "1".
-                if ("1".Equals(HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100128)))
+                if ("1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100128)))
                 {
                     dynamic val = await PatientCaseInfoApi.ListPatientChuYuanChuFang(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, model.Info.PatientCode);
                     dynamic lastTime = null;
@@ -87,14 +89,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         }
                     }
                 }
-                base.WnDipApi.SetPatientInfo($"{base.PatientId}", model.Info.PatientCode, model.ZhuYuanInfo.Name);
-                base.GxDipApi.PatientCode = model.Info.PatientCode;
-                if (base.RuleValidations.Count > 0)
+                this.WnDipApi.SetPatientInfo($"{this.PatientId}", model.Info.PatientCode, model.ZhuYuanInfo.Name);
+                this.GxDipApi.PatientCode = model.Info.PatientCode;
+                if (this.RuleValidations.Count > 0)
                 {
                     try
                     {
                         List<TRuleResult<IDictionary<string, object>>> list = new List<TRuleResult<IDictionary<string, object>>>();
-                        foreach (TRuleValidation add in base.RuleValidations)
+                        foreach (TRuleValidation add in this.RuleValidations)
                         {
                             IDictionary<string, object> dataRecord = GetValidateData();
                             List<TRuleResult<IDictionary<string, object>>> collection = add.Validate<IDictionary<string, object>>(new List<IDictionary<string, object>>
@@ -114,21 +116,21 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             // DocumentInfo is checked first, so a path known to both models is
                             // marked there only. A path known to neither stays in ValidateList
                             // without marking a field.
-                            if (base.DocumentInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
+                            if (this.DocumentInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
                             {
-                                base.DocumentInfo.Validate(item.IsPass, item.Tip, text);
+                                this.DocumentInfo.Validate(item.IsPass, item.Tip, text);
                             }
-                            else if (base.PatientInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
+                            else if (this.PatientInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
                             {
-                                base.PatientInfo.Validate(item.IsPass, item.Tip, text);
+                                this.PatientInfo.Validate(item.IsPass, item.Tip, text);
                             }
                         }
                         // These handlers are attached only when rules exist and validation got
                         // this far without throwing.
-                        base.DocumentInfo.PropertyChanged += new PropertyChangedEventHandler(base.ModelPropertyChanged);
-                        base.PatientInfo.PropertyChanged += new PropertyChangedEventHandler(base.ModelPropertyChanged);
-                        base.ZhenDuanVM.OnAddZhenDuanEvent += ZhenDuanVM_OnAddZhenDuan;
-                        base.SurgeryVM.OnSurgeryChangedEvent += SurgeryVM_OnSurgeryChanged;
+                        this.DocumentInfo.PropertyChanged += new PropertyChangedEventHandler(this.ModelPropertyChanged);
+                        this.PatientInfo.PropertyChanged += new PropertyChangedEventHandler(this.ModelPropertyChanged);
+                        this.ZhenDuanVM.OnAddZhenDuanEvent += OnZhenDuanChanged;
+                        this.SurgeryVM.OnSurgeryChangedEvent += OnSurgeryChanged;
                     }
                     catch (Exception err)
                     {

@@ -99,7 +99,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 switch (value)
                 {
                     case 1:
-                        PreviewPrinter();
+                        FillReportContent();
                         break;
                     case 3:
                         {
@@ -116,14 +116,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             get => GetBool(nameof(PrintPaperSize16K));
             // Every change re-renders the preview at once, even when the preview tab is not the
             // one shown.
-            set { SetValue(value, nameof(PrintPaperSize16K)); PreviewPrinter(); }
+            set { SetValue(value, nameof(PrintPaperSize16K)); FillReportContent(); }
         }
 
         public bool UseChinaTemplate
         {
             get => GetBool(nameof(UseChinaTemplate));
             // Like the paper size, switching templates rebuilds the preview immediately.
-            set { SetValue(value, nameof(UseChinaTemplate)); PreviewPrinter(); }
+            set { SetValue(value, nameof(UseChinaTemplate)); FillReportContent(); }
         }
 
         /// <summary>

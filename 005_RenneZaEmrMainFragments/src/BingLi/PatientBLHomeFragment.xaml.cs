@@ -21,7 +21,7 @@ using RenneZa.ThirdParty.Interface.WnDip;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi {
     public partial class PatientBLHomeFgmVM : ModalViewModel {
-        private async Task LoadDictData() {
+        private async Task LoadDictData(RenneZa.Emr.Models.Model.PatientCaseModel model) {
             // Every LoadBaseDict, LoadDoctorList and LocalCachedQuery call below reads the local
             // cache, so this wait has to finish before any of them run.
             await HisLocalCacheUtil.WaitCacheLoaded((ILoading) null);
@@ -108,7 +108,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             IsIgnoreEmptyValue = "1".Equals(RenneZa.His.Common.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100120, "", false));
             List<ZyDictSickroom> sickrooms = await ZyDictSickroomApi.List(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode);
             SickroomList = sickrooms;
-            SickroomMap = SickroomList.ToDictionary<ZyDictSickroom, string, string>((ZyDictSickroom p) => p.Id, (ZyDictSickroom p) => p.Name);
+            SickroomMap = SickroomList.ToDictionary<ZyDictSickroom, string, string>((ZyDictSickroom p) => p.Id.ToString(), (ZyDictSickroom p) => p.SickRoomName);
             WnDipApi = new WnDipApi(Fragment);
             GxDipApi = new GxDipApi();
             YxDipApi = new RenneZa.His.YiBao.Dip.HljYxDip.YxDipApi(Fragment?.ParentFragment);

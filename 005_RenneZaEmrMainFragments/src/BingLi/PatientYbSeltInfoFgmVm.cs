@@ -137,11 +137,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             ParentVm = parentVm;
             Model = model;
 
-            HI_PAYMTDMap = HisLocalCacheUtil.LoadBaseDict("HI_PAYMTD").ToDictionary(k => k.Id, v => v.Name);
-            IPT_MED_TYPEMap = HisLocalCacheUtil.LoadBaseDict("IPT_MED_TYPE").ToDictionary(k => k.Id, v => v.Name);
-            NWB_ADM_TYPEMap = HisLocalCacheUtil.LoadBaseDict("NWB_ADM_TYPE").ToDictionary(k => k.Id, v => v.Name);
-            BLD_CATMap = HisLocalCacheUtil.LoadBaseDict("BLD_CAT").ToDictionary(k => k.Id, v => v.Name);
-            SP_PSN_TYPEMap = HisLocalCacheUtil.LoadBaseDict("SP_PSN_TYPE").ToDictionary(k => k.Id, v => v.Name);
+            HI_PAYMTDMap = HisLocalCacheUtil.LoadBaseDict("HI_PAYMTD").ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            IPT_MED_TYPEMap = HisLocalCacheUtil.LoadBaseDict("IPT_MED_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            NWB_ADM_TYPEMap = HisLocalCacheUtil.LoadBaseDict("NWB_ADM_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            BLD_CATMap = HisLocalCacheUtil.LoadBaseDict("BLD_CAT").ToDictionary(k => (object)k.Id, v => (object)v.Name);
+            SP_PSN_TYPEMap = HisLocalCacheUtil.LoadBaseDict("SP_PSN_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
             if (AnesthesiaTypeList == null)
             {

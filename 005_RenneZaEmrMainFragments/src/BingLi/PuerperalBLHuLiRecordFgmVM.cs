@@ -275,7 +275,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (IsEdit)
             {
-                ShowMessage("正在编辑，请先处理", IconType.Warning);
+                this.ShowMessage("正在编辑，请先处理", IconType.Warning);
                 return;
             }
             HuLiDate = DateTime.Now;
@@ -299,12 +299,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // the same message.
             if (SelectedHuLi == null || (SelectedHuLi.SignUserId != null && !CanEdit(SelectedHuLi)))
             {
-                ShowMessage("已签字的护理记录不允许编辑修改", IconType.Warning);
+                this.ShowMessage("已签字的护理记录不允许编辑修改", IconType.Warning);
                 return;
             }
             if (IsEdit)
             {
-                ShowMessage("正在编辑，请先处理", IconType.Warning);
+                this.ShowMessage("正在编辑，请先处理", IconType.Warning);
                 return;
             }
             if (SelectedHuLi != EditingInfo)
@@ -344,7 +344,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // Edit mode ends only after the API call succeeds, so a failed save keeps the
                 // input on screen.
                 IsEdit = false;
-                ShowMessage("保存成功", IconType.Success);
+                this.ShowMessage("保存成功", IconType.Success);
                 LoadData(HuLiInfo.Id);
             }
             catch (Exception e)
@@ -369,7 +369,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // A signed entry may be signed again only by its signer, or by a head nurse when
                 // EmrAllowHuShiZhangQianZi is "1".
-                if (His.his.UserId != SelectedHuLi.SignUserId && !("1".Equals(Constant.EmrSystem.EmrAllowHuShiZhangQianZi) && His.his.PostName.Contains("护士长")))
+                if (His.his.UserId != SelectedHuLi.SignUserId && !("1".Equals(Main.Constant.EmrSystem.EmrAllowHuShiZhangQianZi) && His.his.PostName.Contains("护士长")))
                 {
                     ShowErrorMsg("已经被别人签过名了");
                     return;

@@ -52,7 +52,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             base.OnFragmentLoaded(sender, e);
             // Base load handling runs first, then the model loads its data.
-            Model.Init();
+            Model.InitData();
         }
 
     }

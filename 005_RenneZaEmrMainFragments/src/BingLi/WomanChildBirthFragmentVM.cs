@@ -40,11 +40,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // reselected. Tab 1 loads the newborns and tab 2 loads the defect rows.
                 if (value == 1)
                 {
-                    QueryBabyInfo();
+                    LoadBabyInfos();
                 }
                 else if (value == 2)
                 {
-                    QueryBabyDefectRowInfo();
+                    LoadBabyDefectInfo();
                 }
             }
         }

@@ -36,5 +36,30 @@ namespace RenneZa.Emr.Models.Db
         /// </summary>
         [JsonProperty]
         public string HospCode { get { return GetString("HOSP_CODE"); } set { SetValue(value, "HOSP_CODE"); } }
+        /// <summary>
+        /// 财务分类ID
+        /// </summary>
+        [JsonProperty]
+        public int? FinancialClassId { get { return (int?)GetValue("FINANCIAL_CLASS_ID"); } set { SetValue(value, "FINANCIAL_CLASS_ID"); } }
+        /// <summary>
+        /// 数量
+        /// </summary>
+        [JsonProperty]
+        public decimal Quantity { get { return GetDecimal("QUANTITY"); } set { SetValue(value, "QUANTITY"); } }
+        /// <summary>
+        /// 自付标志
+        /// </summary>
+        [JsonProperty]
+        public string SelfSupportFlag { get { return GetString("SELF_SUPPORT_FLAG"); } set { SetValue(value, "SELF_SUPPORT_FLAG"); } }
+        /// <summary>
+        /// 自付比例
+        /// </summary>
+        [JsonProperty]
+        public string SelfSupportRate { get { return GetString("SELF_SUPPORT_RATE"); } set { SetValue(value, "SELF_SUPPORT_RATE"); } }
+        /// <summary>
+        /// 费用项目名称
+        /// </summary>
+        [JsonProperty]
+        public string ExpenseItemName { get { return GetString("EXPENSE_ITEM_NAME"); } set { SetValue(value, "EXPENSE_ITEM_NAME"); } }
     }
 }

@@ -22,6 +22,11 @@ namespace RenneZa.His.Common.Helper
     {
         private static readonly string PrinterConfigKeyPrefix = "printerSetting_";
 
+        /// <summary>
+        /// 检验项目单报表模板
+        /// </summary>
+        public const string LAB_CHECK_ITEM_REPORT = "LIS-CheckItem";
+
         static ReportHelper()
         {
             Register();
@@ -719,6 +724,17 @@ namespace RenneZa.His.Common.Helper
             Refresh();
         }
 
+        /// <summary>
+        /// 填充子报表数据：empty 为 true 时先清空子报表已有的行，false 时追加
+        /// </summary>
+        public void FillData(string childReportName, DataTable dt, bool empty)
+        {
+            Stop();
+            FillData((IGridppReport)GetChildReport(childReportName), dt, empty);
+            Start();
+            Refresh();
+        }
+
         public void FillXmlData(string xmlData)
         {
             Stop();
@@ -1258,7 +1274,7 @@ namespace RenneZa.His.Common.Helper
                 AxGRPrintViewer.Refresh();
         }
 
-        private void FillData(IGridppReport Report, DataTable dt)
+        private void FillData(IGridppReport Report, DataTable dt, bool empty = true)
         {
             if (dt == null)
                 return;
@@ -1282,7 +1298,8 @@ namespace RenneZa.His.Common.Helper
                 }
             }
 
-            Report.DetailGrid.Recordset.Empty();
+            if (empty)
+                Report.DetailGrid.Recordset.Empty();
 
             foreach (DataRow Row in dt.Rows)
             {

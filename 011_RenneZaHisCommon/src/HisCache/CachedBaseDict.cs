@@ -25,6 +25,11 @@ namespace RenneZa.His.Common.HisCache
 
         public string Name { get; set; }
 
+        /// <summary>
+        /// 编码 (the entry's code column, filled from the cached rows like Name)
+        /// </summary>
+        public string Code { get; set; }
+
         public string PyCode { get; set; }
 
         public string WbCode { get; set; }

@@ -558,7 +558,7 @@ namespace RenneZa.His.Common.HisCache
                                                                     " having COUNT(DepartmentId)>@jnlenth " +
                                                                     " ORDER BY DepartmentId", sWhere), parames);
         }
-        public static List<object> ListBySqlId(string sqlId, params object[] param)
+        public static List<dynamic> ListBySqlId(string sqlId, params object[] param)
         {
             return LocalDbCacheHelper.QueryDataByParams(sqlId, param);
         }

@@ -73,6 +73,8 @@ namespace RenneZa.His.Common.HisCache
 
         //----------------------药房容器(发药篮)
         public static readonly string YaoFang_Container_Info = "yaofang_container_info";
+        //----------------------医疗计量单位
+        public static readonly string YiLiaoJiLiang_Info = "wd_yiliao_jiliang";
         //----------------------在途方式 (dictionary group)
         public static readonly string NOTE_IO_WAY = "NOTE_IO_WAY";
         //----------------------基础字典: 出库方式 / 药品分类 / 剂型 / 配送方式
@@ -80,6 +82,8 @@ namespace RenneZa.His.Common.HisCache
         public static readonly string Basic_Dsx = "Basic_Dsx";
         public static readonly string Basic_Jx = "YaoPin_Info_DosageType";
         public static readonly string Project_DeliveryWay = "Project_DeliveryWay";
+        //----------------------基础字典: 入库单方式 (stock-in bill ways; server dictionary code)
+        public static readonly string Hospital_YFBM0 = "Hospital_YFBM0";
 
         #region 预约模块缓存数据表
         public static readonly string OL_Group_Part_Info = "ol_group_part_info";
@@ -526,7 +530,7 @@ namespace RenneZa.His.Common.HisCache
         /// 医院医保信息
         /// </summary>
         /// <returns></returns>
-        public static List<object> HospitalYiBaoDatas() { return LocalDbCacheHelper.QueryDatas(LocalDbCacheHelper.FindExecuteSqlById("CacheHospitalYiBaoData"), new Dictionary<string, object> { { "HospitalCode", His.his.HospitalCode } }, ""); }
+        public static List<dynamic> HospitalYiBaoDatas() { return LocalDbCacheHelper.QueryDatas(LocalDbCacheHelper.FindExecuteSqlById("CacheHospitalYiBaoData"), new Dictionary<string, object> { { "HospitalCode", His.his.HospitalCode } }, ""); }
 
         /// <summary>
         /// 院内科室信息(Open - 是) 
@@ -622,7 +626,7 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         /// <param name="deptAttr"></param>
         /// <returns></returns>
-        public static List<object> DeptDatasByAttr(string deptAttr)
+        public static List<dynamic> DeptDatasByAttr(string deptAttr)
         {
             // bopen is passed as the string "1" or "0", not as a number.
             var whereMap = new Dictionary<string, object> { { "bopen", deptAttr } };

@@ -21,6 +21,11 @@ namespace RenneZa.His.Common.Util
         /// 配置表表名
         /// </summary>
         private static readonly string _table = "config";
+
+        /// <summary>
+        /// 医保读卡：是否默认刷脸 (setting key)
+        /// </summary>
+        public const string YB_REGISTER_CARD = "YB_REGISTER_CARD";
         /// <summary>
         /// 配置数据库操作类
         /// </summary>

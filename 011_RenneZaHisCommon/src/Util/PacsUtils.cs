@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using log4net;
 namespace RenneZa.His.Common.Util
 {
@@ -28,6 +29,59 @@ namespace RenneZa.His.Common.Util
             if (!Directory.Exists(zipSavePath)) Directory.CreateDirectory(zipSavePath);
             return zipSavePath;
         }
+        /// <summary>
+        /// 病人影像数据目录 (the folder the PACS viewer reads under PacsFilmOnlyView, one per patient)
+        /// </summary>
+        /// <param name="patientCode">病人编码</param>
+        public static string GetPatID(string patientCode)
+        {
+            return Path.Combine(PacsConstant.PacsFilmOnlyView, patientCode);
+        }
+
+        /// <summary>
+        /// PACS服务准备好检查数据后：从影像服务下载该检查的压缩包，解压到病人影像目录
+        /// </summary>
+        /// <param name="patientName">病人姓名</param>
+        /// <param name="applyNo">检查申请号</param>
+        /// <param name="patientCode">病人编码</param>
+        public static void RevertData(string patientName, string applyNo, string patientCode)
+        {
+            string zipFileName = applyNo + ".zip";
+            try
+            {
+                string url = $"http://{PacsConstant.ServerIpAddr}:{PacsConstant.WebServerPort}/{patientCode}/{zipFileName}";
+                log.Debug($"==>HisPac PacsUtils RevertData {patientName} url:{url}");
+                if (HisFileUtils.ServiceFileDownload(PacsConstant.ZipSavePath, zipFileName, false, url))
+                {
+                    HisFileUtils.ZipFileUnzip(PacsConstant.ZipSavePath, zipFileName, "", GetPatID(patientCode));
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Debug($"还原影像数据失败: {applyNo} {ex.Message}");
+            }
+            finally
+            {
+                IsZipOperating = false;
+            }
+        }
+
+        /// <summary>
+        /// 检查数据所在的PACS病人编号：病人目录里有该检查的数据时为病人编码，否则为存有该检查数据的病人目录名
+        /// </summary>
+        /// <param name="applyNo">检查申请号</param>
+        /// <param name="patientCode">病人编码</param>
+        public static string GetPatIDByApplyNo(string applyNo, string patientCode)
+        {
+            string tgl = applyNo + ".tgl";
+            var root = new DirectoryInfo(PacsConstant.PacsFilmOnlyView);
+            if (File.Exists(Path.Combine(GetPatID(patientCode), tgl)) || !root.Exists)
+            {
+                return patientCode;
+            }
+            return root.GetFiles(tgl, SearchOption.AllDirectories).FirstOrDefault()?.Directory.Name ?? patientCode;
+        }
+
         public static string UnzipToPath(string applyId, string applyDate)
         {
             // Same year and date layout under the unpack root, plus one folder per applyId. Unlike

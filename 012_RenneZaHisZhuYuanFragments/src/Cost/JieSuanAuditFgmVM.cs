@@ -20,6 +20,7 @@ using RenneZa.His.Models.Model;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Review dialog for an inpatient discharge settlement. Init loads cost, prescription,
     /// department, discharge-state and diagnosis data. OnJieSuanAuditCommand validates it, saves

@@ -19,7 +19,7 @@ using RenneZa.Lis.Udp;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
-    public class PatientCostQueryFgmVM : ModalViewModel
+    public partial class PatientCostQueryFgmVM : ModalViewModel
     {
         public PatientCostQueryFgmVM(PatientCostQueryFgmTop fragment, WorkerViewModel workerVM)
             : base(fragment, workerVM)

@@ -30,6 +30,7 @@ using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    using His = RenneZa.His.Common.His;
     public partial class PatientCostQueryFgmVM : ModalViewModel
     {
         /// <summary>

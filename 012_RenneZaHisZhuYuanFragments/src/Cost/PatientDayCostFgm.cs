@@ -4,30 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.His.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Toolkit;
-using RenneZa.Common.Toolkit.Utils;
 using RenneZa.Common;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Model.ENums;
-using RenneZa.Common.Toolkit.Http;
-using RenneZa.His.Common.Mappers;
 using RenneZa.Common.Model;
-using RenneZa.Common.ENums;
-using RenneZa.His.Common.Voucher.Models;
-using RenneZa.His.Common.ENums;
-using RenneZa.Common.Component;
-using RenneZa.Common.Message;
-using RenneZa.Common.Model.Enums;
-using RenneZa.Common.Model.Entities;
-using RenneZa.Common.Model.VModels;
-using RenneZa.Common.Toolkit.Result;
-using RenneZa.Common.Model.Result;
 using RenneZa.His.Models;
-using RenneZa.Common.Model.Fragments;
-using RenneZa.Common.Model.Entities.Basic;
-using RenneZa.His.Common.Voucher;
-using RenneZa.His.Common.Error;
-using RenneZa.Common.Toolkit.Exceptions;
 
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

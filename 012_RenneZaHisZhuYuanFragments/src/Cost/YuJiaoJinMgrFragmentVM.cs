@@ -21,6 +21,7 @@ using static RenneZa.His.ZhuYuan.Common.Utils.MoneyUtil;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// Deposit management dialog for one inpatient. It lists deposits and shows the balance, takes
     /// payments, refunds, prints receipts, and can clear all records in maintenance mode.

@@ -145,7 +145,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             try
             {
                 // Each cached item is used as both key and value, and a repeated item throws.
-                PatientCostTypeList = HisCache.HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => (string)k, v => (string)v);
+                PatientCostTypeList = RenneZa.His.Common.HisCache.HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => (string)k, v => (string)v);
                 PatientCostType = "";
                 QueryTypeMap = new Dictionary<string, string>()
                 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Model;
 using RenneZa.Common;

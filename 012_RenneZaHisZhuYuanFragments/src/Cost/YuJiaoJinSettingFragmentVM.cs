@@ -15,6 +15,7 @@ using System.Windows.Input;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 预交金设置
     /// </summary>

@@ -1,9 +1,7 @@
 using System.Windows;
-using RenneZa.Common.Events.ViewModel;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using System;
-using RenneZa.His.Common.WinCfg;
 using RenneZa.Common.Controls;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

@@ -10,6 +10,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     /// </summary>
     public partial class FindGetMedicineFragment : FragmentList
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal FindGetMedicineViewModel Model => (FindGetMedicineViewModel)Resources["Model"];
         public static int MODULE_ID = 804001;
 
         public FindGetMedicineFragment(List<string> patientCodes)

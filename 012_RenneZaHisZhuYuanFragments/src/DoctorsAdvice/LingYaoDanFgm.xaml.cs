@@ -9,7 +9,6 @@ using Renneza.Service.Client;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Data;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main;
@@ -17,8 +16,6 @@ using RenneZa.Emr.Models;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Models;
-using RenneZa.His.ZhuYuan.Report.service;
-using RenneZa.Lis.Agreement.Service.ApiEntity;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
@@ -53,7 +50,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             this.End = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
             this.Reporter = ReportHelper.New();
             this.KeShiParams = RenneZa.His.Common.His.his.HospitalCode;
-            this.SearchCommand = new ActionCommand(OnSearchCommand, delayExecute: 500);
+            this.SearchCommand = new ActionCommand(OnSearchCommand, minInterval: 500);
         }
 
         #region 属性绑定

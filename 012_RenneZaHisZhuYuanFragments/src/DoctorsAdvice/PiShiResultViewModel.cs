@@ -7,12 +7,10 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Logger;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Common.Hd;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice

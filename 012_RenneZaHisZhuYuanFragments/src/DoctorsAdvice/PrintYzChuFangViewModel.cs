@@ -116,7 +116,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             foreach (dynamic item in checkData)
             {
                 Dictionary<string, object> param =
-                    await HisUtils.GetChuFangPrintDataAsync(PatientInfo.RegisterId, item.cf_id, 1, item);
+                    await HisUtils.LoadZyChuFangData(PatientInfo.RegisterId, PatientInfo.ZyCode, 1, item);
                 // Only cf_type 1 uses the "cf" report; every other type falls back to "all".
                 var cfType = item.cf_type == 1 ? "cf" : "all";
                 var reportCode =

@@ -1,5 +1,4 @@
 using RenneZa.Common.Fragments;
-using RenneZa.His.ZhuYuan.ViewModels.DoctorsAdvice;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

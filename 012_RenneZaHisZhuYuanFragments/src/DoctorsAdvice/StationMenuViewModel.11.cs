@@ -274,7 +274,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // The patient id is looked up only when this panel is shown.
                 if (WnDipApi.IsShowWnDip)
                 {
-                    var id = (await Api.V2.Emr.Api.PatientInfoApi.GetPatientIdByCode(((His.Common.His)His.Common.His.his).HospitalCode, patient.RegisterId));
+                    var id = (await RenneZa.Api.V2.Emr.Api.PatientInfoApi.GetPatientIdByCode(((His.Common.His)His.Common.His.his).HospitalCode, patient.RegisterId));
                     WnDipApi.SetPatientInfo(id, patient.RegisterId, patient.Name);
                 }
             }

@@ -38,6 +38,7 @@ using RenneZa.Emr.Main.Fragments.JieBie;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
+    using His = RenneZa.His.Common.His;
     public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
     {
         public async void PrintSanCeSheetItem(object obj)

@@ -28,6 +28,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     /// </summary>
     public partial class StopDoctorAdviceFragment : FragmentList
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal StopDoctorAdviceViewModel Model => (StopDoctorAdviceViewModel)Resources["Model"];
         public static int MODULE_ID = 804200;
 
         public Action<bool> ActionSubmited { get; set; }

@@ -1,6 +1,5 @@
 using System.Reflection;
 using System.Windows;
-using RenneZa.Api.V2.Service;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;

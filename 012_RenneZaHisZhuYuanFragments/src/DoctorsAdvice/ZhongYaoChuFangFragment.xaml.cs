@@ -8,6 +8,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     /// <summary> 中药处方面板 </summary>
     public partial class ZhongYaoChuFangFragment : FragmentList
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal ZhongYaoChuFangViewModel Model => (ZhongYaoChuFangViewModel)Resources["Model"];
         #region 变量
         public static int MODULE_ID = 804510;
         private PatientYiZhuRec yiZhuInfo;

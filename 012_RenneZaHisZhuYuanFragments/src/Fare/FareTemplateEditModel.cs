@@ -187,7 +187,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     {"2","手麻" },
                     {"3","全部" }
                 };
-                var deptDatas = HisLocalCacheUtil.DepartmentDatas();
+                var deptDatas = HisLocalCacheUtil.DepartmentDatas(false);
                 // Keys are ItemCode strings. Rows look up their RecDeptName by RecDept here.
                 ReceiveDeptDatas = deptDatas?.ToDictionary(k => ((dynamic)k).ItemCode.ToString(), v => ((dynamic)v).ItemName);
                 foreach (var item in fareDatas)
@@ -200,10 +200,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 FareInfoDatas = new ObservableCollection<ZyDictNurseCostModelExt>(fareDatas);
 
                 dynamic rowData = new ExpandoObject();
-                // This scratch object exists only to read back the NameItemStyle computed for the
+                // This scratch object exists only to read back the ItemNameStyle computed for the
                 // ItemName column.
-                SearchBoxColumnStyleUtils.ItemSelectedChanged(rowData, "ItemName", false, ModuleId);
-                NameItemStyle = rowData.NameItemStyle;
+                SearchBoxColumnStyleUtils.YzNameItemStyle(rowData, "ItemName", false, ModuleId);
+                NameItemStyle = rowData.ItemNameStyle;
                 var itemDatas = HisLocalCacheUtil.YiZhuDatas("2");
                 // Only classes 11 to 15 are kept. The per-type filters in ItemTypeSelectChanged
                 // narrow this set further.

@@ -8,7 +8,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

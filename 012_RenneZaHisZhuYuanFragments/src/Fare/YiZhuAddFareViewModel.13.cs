@@ -24,6 +24,7 @@ using RenneZa.YiBao.DanJi;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
+    using His = RenneZa.His.Common.His;
     public partial class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>
     {
         /// <summary>

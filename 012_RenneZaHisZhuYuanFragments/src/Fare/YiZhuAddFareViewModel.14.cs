@@ -65,7 +65,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 IsPriceEdit="0".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100179, "1", false));
                 
                 YaoFangDatas = HisLocalCacheUtil.YaoFangDatas(true).ToDictionary(x=>x,x=>x);
-                ReceiveDeptDatas = HisLocalCacheUtil.DepartmentDatas().ToDictionary(x => x, y => y);
+                ReceiveDeptDatas = HisLocalCacheUtil.DepartmentDatas(false).ToDictionary(x => x, y => y);
                 AutoSendMed = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100086, "1", false);
                 IsCheckYpInfo = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100344, "0", "1", false);
                 YaoPinDatas = HisLocalCacheUtil.YaoPinDatas();

@@ -28,6 +28,7 @@ using RenneZa.His.ZhuYuan.Fragments.Care;
 using RenneZa.His.Models.Db.Helper;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare {
+    using His = RenneZa.His.Common.His;
     public class YiZhuOtherFareViewModel : FragmentViewModel {
 
         public YiZhuOtherFareFragment Fragment { get; internal set; }

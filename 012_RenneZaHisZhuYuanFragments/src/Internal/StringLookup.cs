@@ -42,3 +42,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         }
     }
 }
+
+namespace RenneZa.His.ZhuYuan.Fragments.Cost
+{
+    /// <summary>
+    /// The obfuscator's initialiser called at the top of the deposit query page: it does nothing.
+    /// </summary>
+    internal static class VariableBarrier
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void EnsureEquality()
+        {
+        }
+    }
+}

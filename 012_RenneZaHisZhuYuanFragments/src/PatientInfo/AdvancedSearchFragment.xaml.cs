@@ -2,25 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using RenneZa.Common.Constants;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Dialog;
 using RenneZa.His.ZhuYuan.Model;
 using RenneZa.Service.Client;
-using RenneZa.Common.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common;
-using RenneZa.His.Common.UserInfos;
-using RenneZa.Common.Definations;
-using RenneZa.His.ZhuYuan.Service.Doctor;
-using RenneZa.Common.DataModel.Quanxian;
-using RenneZa.Common.Behaviors;
 using RenneZa.His.Common;
-using RenneZa.His.ZhuYuan.Service.Zhuyuan;
-using RenneZa.His.Common.Client;
-using RenneZa.His.Common.HisEnums;
 using RenneZa.His.Common.HisCache;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo

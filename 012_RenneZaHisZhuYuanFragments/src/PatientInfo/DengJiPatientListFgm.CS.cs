@@ -1,7 +1,6 @@
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Models.Controls;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {

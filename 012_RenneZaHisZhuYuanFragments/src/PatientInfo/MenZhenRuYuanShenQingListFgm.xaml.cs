@@ -84,7 +84,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 // today.
                 var postData = new Dictionary<string, object>()
                 {
-                    {"hospital_code",Common.His.his.HospitalCode},
+                    {"hospital_code",RenneZa.His.Common.His.his.HospitalCode},
 
                     { "start_time",  DateTime.Now.AddMonths(-1) },
 
@@ -93,7 +93,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                     { "keywords", this.Keywords }
 
                 };
-                var list = await Api.V2.His.Api.ZyRegisterInfoApi.ListMzRuYuanPatient(postData);
+                var list = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListMzRuYuanPatient(postData);
                 // Replaces patient_name in every row with his_zt_bz. A null result skips this.
                 list?.ForEach(sq => sq.patient_name = sq.his_zt_bz);
 

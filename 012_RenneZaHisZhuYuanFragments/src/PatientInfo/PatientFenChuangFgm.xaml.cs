@@ -2,14 +2,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {
     using System.Windows;
     using System.Windows.Controls;
-    using Common.Fragments;
+    using RenneZa.Common.Fragments;
     using Renneza.Service.Client;
-    using Common.Model.Request;
     using RenneZa.ThirdParty.Api;
-    using RenneZa.His.DBService;
-    using RenneZa.His.Models.YiJi;
-    using RenneZa.His.ZhuYuan.Activitys.PatientInfo;
-    using RenneZa.His.ZhuYuan.ToolPages;
     using RenneZa.Common;
     public partial class PatientFenChuangFgm : DialogFragmentModal
     {

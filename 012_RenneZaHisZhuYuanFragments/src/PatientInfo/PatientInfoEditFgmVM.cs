@@ -535,8 +535,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 var err = PatientVM.Errors.FirstOrDefault();
                 // Only the first patient error is shown. A generic message is used when the
                 // patient view-model reports none.
-                if (string.IsNullOrEmpty(err)) AddError("患者信息验证不通过", nameof(Error));
-                else AddError(err, nameof(Error));
+                if (string.IsNullOrEmpty(err)) AddError("患者信息验证不通过", "Error");
+                else AddError(err, "Error");
                 return false;
             }
             return base.Validate();

@@ -5,6 +5,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {
     public partial class PatientInfoFgm : DialogFragmentModal
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal PatientInfoFgmVM Model => (PatientInfoFgmVM)Resources["Model"];
 
         #region 界面传参控制
 

@@ -3,7 +3,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.ZhuYuan.Model;
 using System.Collections.ObjectModel;
-using RenneZa.His.ZhuYuan.Service;
 using System.Linq;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
@@ -13,6 +12,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
     /// </summary>
     public class SelectPatientListFgmVM : ModalViewModel
     {
+        // Storage keys of the bound properties: each is the property's own name, so a change raises
+        // PropertyChanged for the name the view binds to.
+        private const string NAME_DATA_LIST = nameof(DataList);
+        private const string NAME_SELECTED_DATA_ITEM = nameof(SelectedDataItem);
+        private const string NAME_ALL_SELECTED = nameof(AllSelected);
+        private const string NAME_PREVIEW = nameof(IsPreview);
+
         /// <summary>
         /// Initialize a SelectPatientListFgmVM.
         /// </summary>

@@ -2,7 +2,6 @@
 
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.TabbedListView;
 using RenneZa.His.Models.View;
 
 #endregion
@@ -14,6 +13,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
     /// </summary>
     public partial class PatientApplysFragment
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal PatientApplysViewModel Model => (PatientApplysViewModel)Resources["Model"];
         public PatientApplysFragment()
         {
             InitializeComponent();

@@ -13,7 +13,6 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.ZhuYuan.Fragments.Hospitalization;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Surgery
 {
@@ -109,7 +108,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
             // stops here.
             if (row.Status != 0)
             {
-                WdMessageBox.Alert(value:  "该项目护士方已受理,不能修改");
+                WdMessageBox.Alert(msg:  "该项目护士方已受理,不能修改");
                 return;
             }
 
@@ -131,7 +130,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
             if (surgeryApply == null) return;
             if (surgeryApply.Status != 0)
             {
-                WdMessageBox.Alert(value:  $"该项目护士方已受理,不能撤销");
+                WdMessageBox.Alert(msg:  $"该项目护士方已受理,不能撤销");
                 return;
             }
             // If the user cancels, nothing has been sent to the server.
@@ -146,7 +145,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
                 // withdraw leaves the list unchanged. The list is changed in place rather than
                 // reloaded, and SurgeryApplyDatas is not reassigned.
                 SurgeryApplyDatas.Remove(surgeryApply);
-                WdMessageBox.Alert( value:  $"撤销成功");
+                WdMessageBox.Alert( msg:  $"撤销成功");
             }
             catch (Exception o) { WdMessageBox.Alert(Messager, o.Message, IconType.Error); }
             finally { Loading?.Hide(); }

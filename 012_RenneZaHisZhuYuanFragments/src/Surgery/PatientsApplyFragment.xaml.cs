@@ -4,19 +4,10 @@ using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.ModalityLink.Ri;
-using RenneZa.ModalityLink.Utils.LisDatas;
-using RenneZa.NetCoreApi.V2.Models.Doctor.Request;
-using RenneZa.Wss.Entity;
-using RenneZa.Wss.Services;
-using WdMessageBox = RenneZa.Controls.Views.Dialog.WdMessageBox;
-using RenneZa.NetCoreApi.Services;
 using RenneZa.Api.V2;
 using Renneza.Service.Client;
 using System.Windows.Controls.Primitives;
-using RenneZa.Controls.Panels.Layout;
 using RenneZa.Emr;
-using WdBizTools.Core;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Surgery
 {
@@ -25,6 +16,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
     /// </summary>
     public partial class PatientsApplyFragment : FragmentList
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal PatientsApplyViewModel Model => (PatientsApplyViewModel)Resources["Model"];
         public PatientsApplyFragment()
         {
             InitializeComponent();

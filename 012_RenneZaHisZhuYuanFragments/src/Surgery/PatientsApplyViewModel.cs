@@ -10,17 +10,14 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.UI;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.Department;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Surgery
 {

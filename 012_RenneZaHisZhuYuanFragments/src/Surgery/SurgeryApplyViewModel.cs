@@ -183,7 +183,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
             //传染病史
             this.InfectiousDiseaseList = ((List<object>)HisLocalCacheUtil.LoadGroupData(DicConstant.SS_CR)).ToDictionary(k => (object)((dynamic)k).Code, v => (object)((dynamic)v).Name);
             //加载用户数据
-            this.UserDatas = HisLocalCacheUtil.ListBySqlId("application.user.list", Common.His.his.DepartmentIdInt);
+            this.UserDatas = HisLocalCacheUtil.ListBySqlId("application.user.list", RenneZa.His.Common.His.his.DepartmentIdInt);
         }
         
         /// <summary>
@@ -210,7 +210,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
                 // Register id and applying department are always overwritten from the patient and
                 // the current department just before sending.
                 obj.RegisterId = PatientInfo.RegisterId;
-                obj.ApplyDept = Common.His.his.DepartmentIdInt;
+                obj.ApplyDept = RenneZa.His.Common.His.his.DepartmentIdInt;
                 var ret = await ZySurgeryApi.Apply(obj);
                 ActionSubmited?.Invoke(ret);
                 // The message says modify when ApplyNo is above 0 after the call, and apply
@@ -226,7 +226,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
         }
         #endregion 事件的处理
         #region Public
-        public void InitData(ZhuYuanRegisterInfo patient, ZySurgeryApply surgeryApply) {
+        public void InitData(ZhuYuanRegisterInfo patient, ZySurgeryApply surgeryApply = null) {
             // With no patient nothing is set: no request, no lists and no commands.
             if (patient == null) {
                 return;
@@ -242,7 +242,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
             }
             this.SurgeryApply = surgeryApply;
             // Query parameters for the surgery lookup, always restricted to appStatus=0.
-            SurgeryParamsStr = $"WsjCode={Common.His.his.WsjCode}&HospitalCode={Common.His.his.HospitalCode}&appStatus=0";
+            SurgeryParamsStr = $"WsjCode={RenneZa.His.Common.His.his.WsjCode}&HospitalCode={RenneZa.His.Common.His.his.HospitalCode}&appStatus=0";
             // InitDictionary is async void, so InitData returns before the lists are filled; each
             // list reaches the view only when its own property is set, and this method cannot see
             // its exceptions.

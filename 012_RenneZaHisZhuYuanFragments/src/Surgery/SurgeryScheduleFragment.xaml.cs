@@ -8,6 +8,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
     /// </summary>
     public partial class SurgeryScheduleFragment
     {
+        // The view model is a XAML resource (a resource gets no field), so it is read from Resources.
+        internal SurgeryScheduleViewModel Model => (SurgeryScheduleViewModel)Resources["Model"];
         public static int MODULE_ID = 901020;
 
         public SurgeryScheduleFragment()

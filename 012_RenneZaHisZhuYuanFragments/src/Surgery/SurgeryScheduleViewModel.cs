@@ -5,10 +5,8 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.SqlId;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Surgery

@@ -11,6 +11,10 @@ namespace RenneZa.His.Models.Db
     public class YfZyTracingCode : RenneZa.Common.Model.DictionaryModel
     {
         /// <summary>
+        /// 表名
+        /// </summary>
+        public const string TableName = "YF_ZY_TracingCode";
+        /// <summary>
         /// Id
         /// </summary>		
         [JsonProperty]

@@ -268,5 +268,17 @@ namespace RenneZa.His.Models.Model
 
         [JsonProperty]
         public string ita_qty { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// 撤销前的追溯码
+        /// </summary>
+        [JsonProperty]
+        public string OldTracingCode { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// 追溯码状态 (0 未绑定)
+        /// </summary>
+        [JsonProperty]
+        public int TracingState { get => GetInt(); set => SetValue(value); }
     }
 }

@@ -118,6 +118,16 @@ namespace BribeFen.TValidate
         }
 
         /// <summary>
+        /// 校验的字段路径 (the field rule's path)
+        /// </summary>
+        public string Field => this._Context?.FieldRule?.FieldPath;
+
+        /// <summary>
+        /// 字段规则的序号 (the field rule's index; 0 without one), the order results are shown in
+        /// </summary>
+        public int _order => this._Context?.FieldRule?.Index ?? 0;
+
+        /// <summary>
         /// 校验执行的上下文
         /// </summary>
         public TRuleContext<T> Context

@@ -133,6 +133,7 @@ namespace RenneZa.His.WeiHu.Fragments
             base.OnCommandFilter(null);
         }
 
+#if false // repeats LisEquipDatas, built from PortfolioItemsManageViewModel.5.cs
         private async void LisEquipDatas()
         {
             //加载病理设备
@@ -142,6 +143,7 @@ namespace RenneZa.His.WeiHu.Fragments
             ZhenLiaoItem = equipList.Count > 0 ? equipList[0] : null;
         }
 
+#endif
         /// <summary>
         /// 加载诊疗项目分
         /// </summary>

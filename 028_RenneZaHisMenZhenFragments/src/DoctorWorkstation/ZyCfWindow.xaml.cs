@@ -126,7 +126,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception ex)
             {
-                base.Messager.Send(ex.Message, IconType.FAILURE);
+                base.Messager.Send(ex.Message, IconType.Error);
             }
         }
     }

@@ -533,7 +533,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 {
 
 
-                    var yzs = YzList.Where(m => m.YzType == "05");
+                    var yzs = YzList.Where(m => m.YzTypeCode == "05");
                     if (yzs != null && yzs.Count() > 0)
                     {
 

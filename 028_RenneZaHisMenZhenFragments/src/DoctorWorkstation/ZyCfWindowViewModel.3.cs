@@ -35,14 +35,14 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // the new line.
             bool isOnlyFirstCf = YzList.Count > 0;
             MzYzRecViewModel cfYz = YzList.Count > 0 ? YzList[0] : null;
-            string yzTypeCode = _isMbEdit ? YzTypeEnum.YPCF.Code : _zsCode;
+            string yzTypeCode = _isMbEdit ? SysConstant.ZhongYaoCode : _zsCode;
             var model = MenZhen.Util.ChuFangUtil.AddInitYz(isOnlyFirstCf, YzList.Count, yzTypeCode, cfYz);
             dynamic dyn = value;
             try
             {
                 // This overrides the type code given to AddInitYz, so the new line is always an
                 // herbal-prescription order.
-                model.YzTypeCode = MenZhenConstant.YPCF;
+                model.YzTypeCode = SysConstant.ZhongYaoCode;
                 model.ItemCode = dyn.chrg_itemcode;
                 model.FareType = NumberUtil.ToInt(dyn.his_yb_xmlb);
                 model.DbId = null;
@@ -113,7 +113,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 model.IsCheckBodyVis = model.YjType == (int)YjYongfaEnum.WXYJ || model.YjType == (int)YjYongfaEnum.XXYJ;
                 // The fee record is built from the finished model, so it must come after all
                 // fields above are set.
-                YzFyList.Add(AddInitYzFy(3, model, dyn));//膏方药注入一条费用
+                YzFyList.Add(SelYzDataToCostRec(3, model, dyn));//膏方药注入一条费用
                 if (EditMode)
                 {
                     model.UnitPrice = NumberUtil.ToDecimal(dyn.his_ls_age1);//单位金额

@@ -34,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             {
                 // Converts a package count to the smallest unit. For example, 3 packages with 10
                 // per package become 30.
-                Quantity = Quantity * NumberUtil.NullToZero(rowData.AMountPerPackage, 1);
+                Quantity = Quantity * NumberUtil.ToDecimal(rowData.AMountPerPackage, 1);
                 MinPackageUnit = rowData.MinUnit.ToString();
             }
             // Price, RetailPrice, Money and OriginalNumber all come from the same price and
@@ -48,19 +48,19 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 ItemName = rowData.ItemName,
                 CostCategoryId = rowData.CostCategoryId,
                 Quantity = Quantity,
-                Price = NumberUtil.NullToZero(rowData.Price),
-                RetailPrice = NumberUtil.NullToZero(rowData.Price),
+                Price = NumberUtil.ToDecimal(rowData.Price),
+                RetailPrice = NumberUtil.ToDecimal(rowData.Price),
                 Spec = rowData.Spec,
                 JiXing = rowData.JiXing,
                 Unit = rowData.Unit,
                 MinPackageNum = yzRecModel.MinPackageNum,
                 MinPackageUnit = MinPackageUnit,
-                MeterFactor = NumberUtil.NullToZero(rowData.AMountPerPackage, 1),
-                MzMeterFactor = NumberUtil.NullToZero(rowData.MzMeterFactor, 1),
-                PharmacyId = NumberUtil.NullToZero(rowData.PharmacyId),
+                MeterFactor = NumberUtil.ToDecimal(rowData.AMountPerPackage, 1),
+                MzMeterFactor = NumberUtil.ToDecimal(rowData.MzMeterFactor, 1),
+                PharmacyId = NumberUtil.ToLong(rowData.PharmacyId),
                 ReceiveDeptId = yzRecModel.ReceiveDeptId,
                 Source = "自动产生",
-                Money = NumberUtil.GetTotalAmount(NumberUtil.NullToZero(rowData.Price), Quantity, 2),
+                Money = NumberUtil.GetTotalAmount(NumberUtil.ToDecimal(rowData.Price), Quantity, 2),
                 OriginalNumber = Quantity,
                 HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
                 IsDb = false,

@@ -88,17 +88,17 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             YzFyList.ForEach(c =>
             {
                 var ypModel = YzList.First(y => y.YzCode == c.YzCode);
-                c.MinPackageNum = ypModel.MinPackageNum.ToDecimal(0);
+                c.MinPackageNum = NumberUtil.ToDecimal(ypModel.MinPackageNum, 0);
                 // A split item is charged by its package count; otherwise packages are converted
                 // back to units, e.g. 3 packages at factor 10 give 30.
                 if (c.IsDispart)
                 {
-                    c.Quantity = ypModel.MinPackageNum.ToDecimal(0);
+                    c.Quantity = NumberUtil.ToDecimal(ypModel.MinPackageNum, 0);
 
                 }
                 else
                 {
-                    c.Quantity = ypModel.MinPackageNum.ToDecimal(0) * ypModel.MeterFactor;
+                    c.Quantity = NumberUtil.ToDecimal(ypModel.MinPackageNum, 0) * ypModel.MeterFactor;
                 }
                 c.Money = c.Quantity * c.Price;
 
@@ -152,7 +152,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 {
                     // A single item is not marked as a group.
                     item.GroupFlag = YzList.Count == 1 ? "" : SysConstant.YzGroupBegin;
-                    item.FyzCode = GuidUtil.Next("YZ");
+                    item.FyzCode = "YZ" + UuidUtil.GetUuid();
                     item.DoctorZt = this.ZT;
                     item.IsRecvDeptVis = true; 
                     item.IsYZThingVis = true;

@@ -52,7 +52,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 SetValue(value, "SelectJiuZhenPatient");
                 if (value != null)
                 {
-                    OpenYiZhuDatas = HisLocalCacheUtil.GetLocalCacheList("OpenYiZhu", value.Id?.ToString(), value.JiuZhenId?.ToString());
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
                     OpenYiZhuViewDatas = OpenYiZhuDatas?.FindAll(s => s.Type == 0);
                 }
 
@@ -191,7 +191,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         var ny = SetDataToYzModel(value);
 
-                        if (YzList.Where(s=>s.YzThing.Id==ny.YzThing.Id).Any())
+                        if (YzList.Where(s=>s.YzThing==ny.YzThing).Any())
                         {
                             ShowErrorMsg("请不要选择相同的药品");
                             MzYzRecViewModel vm = new MzYzRecViewModel() { LiaoCheng = 0, UnitPrice = 0m };

@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
+using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Model;
 using Renneza.Service.Client;
 
@@ -59,6 +60,72 @@ namespace RenneZa.His.MenZhen.Fragments
             if (!resp.Status) return new BackgroundEventArgs { Result = false, ErrorMessage = resp.ServiceResult };
             Ylzh = resp.ResponseEntity?.Data?.ToString();
             return new BackgroundEventArgs { Result = true };
+        }
+
+        /// <summary>
+        /// The parameters the settlement pages (ZiFeiFragment, YiBaoJieSuanFragment) read for the
+        /// registration fee: the patient, the amount, the settlement record and the fee rows.
+        /// </summary>
+        private Dictionary<string, object> GetShoufeiParams(bool isYBPatient, decimal amount, MzSettlement settlement, MzRegisterInfo resultRegModel)
+        {
+            var prices = (RegisterFareDetailList ?? new ObservableCollection<object>()).OfType<MzRegisterFareInfo>()
+                .Select(fare => new MzSettCostViewModel { ItemId = fare.FeeKindId, ItemName = fare.FeeKindName, Money = fare.FeeMomey, YbCode = fare.YbItemCode, Num = 1 })
+                .ToList();
+            return new Dictionary<string, object>
+            {
+                [MzRegister.NAME] = resultRegModel.Name,
+                [MzRegister.SEX] = resultRegModel.Sex,
+                [MzRegister.MZHM] = resultRegModel.MzHm,
+                [MzRegister.NO] = resultRegModel.RegisterId,
+                ["RegisterKind"] = resultRegModel.RegKind,
+                ["FlowNo"] = settlement.FlowNo,
+                [FyRow.JE] = amount,
+                [MzSettlement.TABLE_NAME] = settlement,
+                [MzPrice.TABLE_NAME] = prices,
+                [FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_QX] = "",
+                ["name"] = resultRegModel.Name,
+                ["sex"] = resultRegModel.Sex,
+                ["mzhm"] = resultRegModel.MzHm,
+                ["menZhenNo"] = settlement.FlowNo,
+                ["insuranceTypeNo"] = isYBPatient ? SelBrlxValue : "0",
+                ["zhenDuanCode"] = settlement.DiseaseCode,
+                ["zhenDuanName"] = settlement.DiseaseName,
+                ["zongFeiYong"] = amount,
+                ["settMent"] = settlement,
+                ["chuFangSetts"] = prices,
+            };
+        }
+
+        /// <summary>
+        /// Opens the settlement page for the registration fee once the registration, the patient
+        /// type and the flow number are known.
+        /// </summary>
+        private void ToSettlementView(Dictionary<string, object> param)
+        {
+            var required = new[] { (MzRegister.NO, "病人信息为空，不允许结算"), ("RegisterKind", "病人类型为空，不允许结算"), ("FlowNo", "未选定流水号，不允许查看明细") };
+            foreach (var (key, message) in required)
+            {
+                if (!param.TryGetValue(key, out var value) || string.IsNullOrWhiteSpace(value?.ToString()))
+                {
+                    Messager?.Warning(message);
+                    return;
+                }
+            }
+            ShowJieSuanFragment(param);
+        }
+
+        /// <summary>The insurance patient of a finished settlement, from the keys the insurance settlement hands back.</summary>
+        private YBMenZhenPatient GetYBMenZhenPatient(Dictionary<string, object> param)
+        {
+            return new YBMenZhenPatient
+            {
+                YiBaoDjId = param[KeyConst.KEY_YIBAO_DJID].ToString(),
+                YBPayType = param[KeyConst.KEY_YB_PAYTYPE].ToString(),
+                InsureType = param[KeyConst.KEY_INSURE_TYPE].ToString(),
+                YBJieSuanId = param[KeyConst.KEY_YIBAO_JSID].ToString(),
+                GeRenCode = param[KeyConst.KEY_YB_GRBH].ToString(),
+                AreaType = RenneZa.Common.Util.NumberUtil.ToInt(param[KeyConst.KEY_YIBAO_AREATYPE].ToString())
+            };
         }
     }
 }

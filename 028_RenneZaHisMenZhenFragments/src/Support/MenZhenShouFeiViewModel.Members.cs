@@ -6,8 +6,8 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class MenZhenShouFeiViewModel
     {
-        /// <summary>API route that refunds charged settlement rows.</summary>
-        public const string REFUND_API = "mz.sett.refund";
+        /// <summary>API route that undoes a settlement (the one the settlement management screen's refund ends with).</summary>
+        public const string REFUND_API = "His.Menzhen.PatientSettlementUndoV3";
 
         private readonly MzSettDataSource mzSetDataSource = new MzSettDataSource();
 
@@ -35,19 +35,26 @@ namespace RenneZa.His.MenZhen.Fragments
             Id = item.Id?.ToString();
         }
 
-        /// <summary>Refunds the given charged settlement rows, then reloads the list.</summary>
+        /// <summary>Undoes the given charged settlements on the server one by one, then reloads the list.</summary>
         private async Task TuiFei(dynamic items)
         {
             if (items == null) return;
-            var resp = await ServiceRequestV2.Post(REFUND_API).Json()
-                .Add("items", (object)items)
-                .Add("operatorId", RenneZa.His.Common.His.his.UserId)
-                .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
-                .RequestAsync("", false);
-            if (!resp.Status)
+            foreach (dynamic item in items)
             {
-                Messager?.Error(resp.Message);
-                return;
+                var resp = await ServiceRequestV2.Post(REFUND_API).Json()
+                    .Add("jiesuanid", (object)item.Id)
+                    .Add("user_code", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount)
+                    .Add("user_name", RenneZa.His.Common.His.his.UserName)
+                    .Add("undo_reason", "")
+                    .Add("zhifufangshi", (object)item.PayType)
+                    .Add("iseinvoice", RenneZa.His.Common.His.his.IsInvoiceEnable ? 1 : 0)
+                    .Add("hospitalcode", RenneZa.His.Common.His.his.HospitalCode)
+                    .RequestAsync("", false);
+                if (!resp.Status)
+                {
+                    Messager?.Error(resp.Message);
+                    return;
+                }
             }
             await GetJieSuanPatientList("", TabIndex);
         }

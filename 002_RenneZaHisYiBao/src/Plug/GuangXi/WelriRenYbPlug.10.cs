@@ -7,7 +7,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-using TSvrCC.DynamicWinCallService;
 using RenneZa.Api.V2;
 
 using RenneZa.His.YiBao.Exceptions;
@@ -15,7 +14,6 @@ using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.QueryContrlBuilder;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 

@@ -2,7 +2,6 @@ using System.Text;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using BribeFen.Common;
 using Excel = NPOI.HSSF.UserModel;
 using RenneZa.His.YiBao.Util;
 using System;

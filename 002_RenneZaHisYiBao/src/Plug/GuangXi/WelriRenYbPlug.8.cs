@@ -5,19 +5,13 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using log4net;
-using BribeFen.Xml;
-using RenneZa.His.DaoRuDll;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Enums;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using YBService;
 using System.Runtime.CompilerServices;
-using RenneZa.His.Common.Services;
-using RenneZa.His.Common.Context;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.GuangXi

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Linq;
-using RenneZa.His.HisModle;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.GuangXi.YBInterface;
 using RenneZa.His.YiBao.Util;
 
 namespace RenneZa.His.YiBao.Plug.GuangXi

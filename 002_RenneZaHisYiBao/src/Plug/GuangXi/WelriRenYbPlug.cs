@@ -1,25 +1,17 @@
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Controls;
-using RenneZa.His.YiBao.View;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Interface;
-using RenneZa.His.YiBao.WebService;
-using RenneZa.CheckIDCard;
 using RenneZa.His.Common;
 
-using RenneZa.His.Common.Enum;
 using RenneZa.Api.V2;
 using Renneza.Service.Client;
-using RenneZa.Common.Win32;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using RenneZa.His.Common.HealthCheck.Lib.Model;
-using RenneZa.His.Common.Web;
 
 namespace RenneZa.His.YiBao.Plug.GuangXi
 {

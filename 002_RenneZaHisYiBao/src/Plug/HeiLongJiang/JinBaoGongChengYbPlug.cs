@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
     /// <summary>
     /// 金保工程医保接口
     /// </summary>
-    public sealed class JinBaoGongChengYbPlug : YBBase
+    public sealed partial class JinBaoGongChengYbPlug : YBBase
     {
         #region 插件配置
         /// <summary>

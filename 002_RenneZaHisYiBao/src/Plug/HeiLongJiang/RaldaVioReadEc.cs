@@ -7,22 +7,11 @@ using System.Text;
 using System.Runtime.InteropServices;
 using RenneZa.Common.Util;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.IPlug;
-using RenneZa.His.YiBao.IPlug.Context;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using Renneza.Service.Client.Capability;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper.Model.Registration;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper.Model.MedicalInsuranceInformationChange;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper.Model.Settlement;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper.Model.Cancellation;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Helper.Model.OutpatientPrepayment;
 using RenneZa.His.Common;
-using BribeFen.VoiceMessage;
-using BribeFen.VoiceMessage.Task;
 using static RenneZa.His.YiBao.Plug.HeiLongJiang.RaldaVioYbPlug;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang {

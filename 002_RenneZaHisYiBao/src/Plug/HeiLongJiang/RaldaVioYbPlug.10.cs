@@ -11,12 +11,10 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.DbService;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Util;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
@@ -26,12 +24,8 @@ using System.Xml.XPath;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using log4net;
-using RenneZa.His.YiBao.Popup;
 using RenneZa.His.YiBao;
 using RenneZa.His.Models;
-using RennezaPluginYbCommon.YbInterface;
-using RennezaPluginYbCommon.Common;
-using RenneZa.Controls.LoadingHelpers;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang

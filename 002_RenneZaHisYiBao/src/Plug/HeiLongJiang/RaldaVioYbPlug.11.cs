@@ -8,16 +8,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using RenneZa.Api.V2;
 using RenneZa.His.Common;
-using RenneZa.His.Common.ID;
-using RenneZa.His.IDAL;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Enum;
 using RenneZa.His.YiBao.Exceptions;
-using RenneZa.His.YiBao.Extensions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Tool;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {

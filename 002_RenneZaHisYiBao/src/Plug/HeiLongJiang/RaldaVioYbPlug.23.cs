@@ -1,31 +1,17 @@
 using System.Windows;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ricu.Collections;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.WdException;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.DRWebService;
 using RenneZa.Controls;
-using ZhongChiUltimate.Core;
 using YBDuiZhangVM = RenneZa.His.YiBao.Plug.HeiLongJiang.DuiZhangViewModel;
 using System;
 using System.Data.SqlClient;
-using Ricu.Properties;
 using RenneZa.Common;
-using RenneZa.Common.Compression;
-using RenneZa.Common.DailyLog;
-using RenneZa.Common.RenneZaException;
-using RenneZa.His.DialogFactory;
-using RenneZa.His.DialogFactory.Model;
-using RenneZa.His.Service.Client.HisWebService;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.HttpWebService;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Properties;
-using RenneZa.Service.Client.HisWebService;
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
     public partial class RaldaVioYbPlug : YBBase

@@ -16,20 +16,11 @@ using RenneZa.Common;
 using RenneZa.Controls;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
-using RenneZa.His.Client;
 using RenneZa.His.Common;
-using RenneZa.His.Datas;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Model;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.UI;
-using RenneZa.His.YiBao.Rule;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.Models;
-using RenneZa.View.Api;
-using RenneZa.View.Api.Query;
-using RenneZa.View.Api.UI;
-using RenneZa.View.Api.Control;
 using IOPath = System.IO.Path;
 
 // ReSharper disable BuiltInTypeReferenceStyle

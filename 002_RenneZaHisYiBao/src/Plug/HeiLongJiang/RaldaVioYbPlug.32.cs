@@ -1,13 +1,9 @@
 using Newtonsoft.Json;
 using System;
 using System.Linq;
-using RenneZa.His.Interface;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Models;
 using Renneza.Service.Client;
-using RenneZa.His.Views;
 using System.Net.Http;
 using System.Net.Http.Headers;
 

@@ -2,7 +2,6 @@ using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using IYBConn.Dataset;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;

@@ -15,20 +15,12 @@ using System.Windows.Controls;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Document;
-using RenneZa.Common.Event;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Data;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Plug.ChongQing;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.DownLoadInsuData.Interfaces;
-using RenneZa.His.YiBao.SignIn;
-using RenneZa.His.YiBao.Views;
-using RenneZa.His.YiBao.Models.Models;
 using Application = System.Windows.Application;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang

@@ -6,21 +6,14 @@ using System.Windows.Controls;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Localize;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.Views;
-using RenneZa.His.YiBao.ViewModels;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.His.YiBao.DataSource;
 using Newtonsoft.Json;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.Util;
 using Newtonsoft.Json.Linq;
 using System.Linq.Expressions;
-using Renneza.His.Models.Emr;
 using System.Runtime.CompilerServices;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiBao.YBP;
 using RenneZa.His.YiBao.DataSource.东软地区;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang

@@ -11,16 +11,9 @@ using RenneZa.His.Models.Db;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.DTO;
-using RenneZa.His.YiBao.Disease;
 using System.Security.Cryptography;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.YiBao.HeLpers;
 using BribeFen;
-using RenneZa.His.YiBao.HeLp;
 
-using RenneZa.His.YiBao.TYB;
-using RenneZa.His.YiBao.YJPlug.Dto;
 using ICSharpCode.SharpZipLib.GZip;
 using NPOI.HSSF.Util;
 using NPOI.HPSF;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Exceptions;
 using System.Dynamic;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Service;
 using System.Web.Services.Protocols;
 using RenneZa.His.YiBao.Interface;

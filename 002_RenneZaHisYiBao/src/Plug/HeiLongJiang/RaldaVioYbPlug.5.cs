@@ -1,27 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using BribeFen.Log4net;
-using BribeFen.Log4net.Extensions;
-using RenneZa.His.Common.Database;
-using RenneZa.His.Common.Modules;
-using RenneZa.His.Common.Modules.Accounts;
-using RenneZa.His.Common.Modules.BasicData;
-using RenneZa.His.Common.Modules.Billing;
-using RenneZa.His.Common.Modules.Diagnoses;
-using RenneZa.His.Common.Modules.Drugs;
-using RenneZa.His.Common.Modules.Employees;
-using RenneZa.His.Common.Modules.Inpatients;
-using RenneZa.His.Common.Modules.Invoices;
-using RenneZa.His.Common.Modules.NewRecipes;
-using RenneZa.His.Common.Modules.Outpatients;
-using RenneZa.His.Common.Modules.Patients;
-using RenneZa.His.Common.Modules.Reports;
-using RenneZa.His.Common.Modules.Treatments;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {

@@ -14,13 +14,11 @@ using System.Runtime.CompilerServices;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enums;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Util;
 using WarpedLink = System.Tuple<string, string>;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Common.Util;
 using RenneZa.His.YiBao.Exceptions;
 

@@ -7,7 +7,6 @@ using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;

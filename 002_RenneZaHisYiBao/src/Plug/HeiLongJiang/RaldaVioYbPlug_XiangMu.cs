@@ -1,5 +1,4 @@
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.DataBase.Service;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;

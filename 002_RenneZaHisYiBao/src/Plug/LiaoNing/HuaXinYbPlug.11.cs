@@ -11,13 +11,9 @@ using RenneZa.His.Models.Db;
 using RenneZa.Common.Model;
 using System.Data;
 using System.Windows;
-using RenneZa.His.Service.Client;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Common;
 using System.Windows.Controls;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.YiBao.Actions;
 using RenneZa.Common.Extension;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

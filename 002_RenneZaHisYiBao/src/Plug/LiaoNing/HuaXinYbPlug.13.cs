@@ -5,26 +5,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using RenneZa.His.YiBao.Client;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.InvModel;
-using RenneZa.His.YiBao.Model.Requests;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dtos;
-using RenneZa.His.YiBao.Utils;
 using Newtonsoft.Json.Converters;
 using BribeFen;
 using RenneZa.Common;
-using RenneZa.Common.Utils;
 using RenneZa.Emr.Models;
-using RenneZa.Common.Utils.Csv;
-using RenneZa.His.Models.Other;
 using RenneZa.His.Models;
 using static RenneZa.His.YiBao.Plug.BaseAbstract;
-using RenneZa.His.YiBao.Utils.QsYb;
-using RenneZa.His.YiBao.Models.Api;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

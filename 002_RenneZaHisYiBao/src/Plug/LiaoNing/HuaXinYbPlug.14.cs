@@ -7,14 +7,11 @@ using System.Windows.Forms;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.AppSetting;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.IntegrateClient.ECodeIntegrate;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.Utils;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

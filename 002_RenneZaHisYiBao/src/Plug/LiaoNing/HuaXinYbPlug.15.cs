@@ -7,7 +7,6 @@ using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -18,10 +17,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Net.Security;
 using RenneZa.Common.Command;
-using RenneZa.Common.Extensions;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common;
-using RenneZa.Sql;
-using RenneZa.Api.V2.Dto;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.DovalueFrm;
 using RenneZa.His.Models;
 
 using RenneZa.Controls;
@@ -15,8 +14,6 @@ using BribeFen;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using RenneZa.His.DbProvider;
-using RenneZa.His.YiBao.Schema;
 using RenneZa.His.Common;
 using System.Net.Http;
 using System.IO.Compression;
@@ -25,7 +22,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.HPSF;
 using NPOI.SS.Util;
 using NPOI.HSSF.Util;
-using RenneZa.His.YiBao.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

@@ -6,10 +6,6 @@ using System.Windows;
 using RenneZa.Common.Constant;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.enu;
-using RenneZa.His.Models.Event;
-using RenneZa.His.YiBao.Business;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
@@ -18,17 +14,9 @@ using RenneZa.His.YiBao.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Dynamic;
-using RenneZa.His.Data.SQLServer;
-using RenneZa.Common.Security;
-using RenneZa.Common.HttpUtil;
 using BribeFen;
-using RenneZa.His.YiBao.Plug.LiaoNing.Windows;
-using RenneZa.His.YiBao.Plug.LiaoNing.Ext;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Extension;
-using RenneZa.His.Data.Models.BizGlobalContext;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.EmrModel;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

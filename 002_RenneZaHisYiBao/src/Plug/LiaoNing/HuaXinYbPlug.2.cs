@@ -15,7 +15,6 @@ using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
-using RenneZa.His.YiBao.Utils;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

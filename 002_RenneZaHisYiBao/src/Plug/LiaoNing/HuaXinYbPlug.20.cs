@@ -6,15 +6,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using RenneZa.Api.V2.Util;
 using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Plug.LiaoNing.DZLib;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
-using YbPlugin;
  
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

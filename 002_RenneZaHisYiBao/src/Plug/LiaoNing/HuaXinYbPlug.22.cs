@@ -11,27 +11,17 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BribeFen.TDataDriver;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Responses;
 using RenneZa.Common;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
-using RenneZa.Common.Utils;
-using RenneZa.Common.ViewModels;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.JSBridge;
 using RenneZa.His.Models.Db;
-using RenneZa.His.WindowlessGrid;
-using RenneZa.His.WindowlessGrid.Configs;
-using RenneZa.His.WindowlessGrid.Configs.Grid;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Utils;
 using ScriptEngine = RenneZa.His.YiBao.ScriptEngine;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

@@ -9,32 +9,16 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Cache;
-using RenneZa.His.Models.Repairs;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
-using RenneZa.His.YiBao.Services.V2.RetryServices;
 using RenneZa.His.YiBao.Util;
 using System.Windows;
-using RenneZa.His.YiBao.ViewModels.Dialogs;
-using RenneZa.His.Models.Repairs.TradeRepairs;
-using RenneZa.His.YiBao.Models.Repairs.PatientRepairs;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using RenneZa.His.Models.Models.Trade;
-using RenneZa.His.YiBao.Windows.Dialogs;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.VO;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Models.Dto;
-using RenneZa.His.YiBao.Util.DataChange;
-using RenneZa.His.YiBao.Windows.Controls.TradeCommon;
-using RenneZa.His.YiBao.Util.DataChangeDto;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 using log4net;
-using RenneZa.His.YiBao.ViewModels;
-using RenneZa.Common.ViewModels;
-using RenneZa.His.Common.Extensions;
 
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

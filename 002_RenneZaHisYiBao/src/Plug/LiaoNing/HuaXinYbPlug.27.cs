@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Model;
 using RenneZa.Common.Constant;
 using RenneZa.Controls;
 using RenneZa.His.Common;

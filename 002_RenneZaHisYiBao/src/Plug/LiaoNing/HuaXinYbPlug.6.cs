@@ -9,20 +9,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using System.Windows;
-    using RenneZa.His.HuaXinYBWebService;
     using RenneZa.His.YiBao.Api;
-    using RenneZa.His.YiBao.Com;
-    using RenneZa.His.YiBao.Com.Utilitys;
-    using RenneZa.His.YiBao.Enums;
     using RenneZa.His.YiBao.Exceptions;
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
-    using RenneZa.His.YiBao.Ui.Jzls;
-    using RenneZa.His.YiBao.Ui.Ts;
-    using RenneZa.His.YiBao.Window;
-    using RenneZa.His.YiBao.Winodw;
-    using RenneZa.His.YiBao.Winodw.HB;
-    using RenneZa.Utility.Json;
 
     public class HuaXinYbPlug : YBBase
     {

@@ -4,12 +4,10 @@ using System.Linq.Expressions;
 using System.Windows;
 using Newtonsoft.Json;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common.HttpPub;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.Model;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

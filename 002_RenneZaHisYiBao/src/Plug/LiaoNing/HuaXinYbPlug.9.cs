@@ -16,8 +16,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Request;
-using RenneZa.His.YiBao.Model.Response;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
 using RenneZa.His.YiBao.Util;
 

@@ -12,18 +12,15 @@ using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
-using RenneZa.Common.Fragments.Interface;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
 using Newtonsoft.Json;
 using RenneZa.Common;
 using RenneZa.Common.Command;
-using RenneZa.Common.Led;
 using RenneZa.Common.Util;
 using RenneZa.His.Models.Db;
 using Newtonsoft.Json.Linq;
 using System.Windows;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.YiBao.Plug.LiaoNing.Fragments.Windows;
 using System.Linq;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing

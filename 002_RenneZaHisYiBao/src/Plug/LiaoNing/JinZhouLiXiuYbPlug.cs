@@ -5,19 +5,13 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using StringTable;
-using RenneZa.Common.Orm;
 using RenneZa.Common.Util;
-using RenneZa.His.Business;
-using RenneZa.His.Common.Plug;
-using RenneZa.His.Common.YiBao;
-using RenneZa.His.Common.YiBao.ZhuYuan;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Util;
-using RenneZa.Ws.Client;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

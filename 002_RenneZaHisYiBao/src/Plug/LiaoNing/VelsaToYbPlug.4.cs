@@ -6,20 +6,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     using BribeFen;
     using RenneZa.His.Common;
     using RenneZa.His.YiBao.Exceptions;
-    using RenneZa.His.YiBao.FarmworkClient;
-    using RenneZa.His.YiBao.Http;
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
     using RenneZa.His.YiBao.Plug;
     using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
     using RenneZa.His.YiBao.Util;
-    using CommClass;
-    using RenneZa.His.YiBao.Bll;
     using System.Xml.Serialization;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Xml;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using RenneZa.His.YiBao.View;
 
     /// <summary>
     /// 医保的实现

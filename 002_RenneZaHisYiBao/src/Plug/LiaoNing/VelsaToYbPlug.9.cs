@@ -6,16 +6,10 @@ using System.Security.Cryptography;
 using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
-using RenneZa.His.Fragments;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Class;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.WinUI;
-using RenneZa.MedicareService;
-using RenneZa.WdFunctionUtils;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

@@ -6,26 +6,18 @@ using System.Collections.Generic;
 using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interface.Computer;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models;
-using RenneZa.His.Api.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Interface;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Menu;
-using RenneZa.His.WebServices.Models;
-using RenneZa.His.Widget;
-using RenneZa.His.YiBao.Common.CivilayDate;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using rennezaApi = RenneZa.Api.V2;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Base.Api;
 
 
 #region 医保插件

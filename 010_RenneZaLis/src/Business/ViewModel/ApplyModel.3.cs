@@ -101,7 +101,7 @@ namespace RenneZa.Lis.Business.ViewModel
             // check.
             if (ApplyBillModel.ApplyInfo.ApplyFormEnd == ApplyFormEnd.OK)
             {
-                if (await System.Threading.Tasks.Task.FromResult(0)/*TMPREQ*/ != 0)
+                if (await HisModule.AuditToken(APIModule.Lis) != 0)
                 {
                     return;
                 }
@@ -119,7 +119,7 @@ namespace RenneZa.Lis.Business.ViewModel
         async void OnCommandJqJyHr(object obj)
         {
             // Unlike AuthAndPrint, this always requires the audit token.
-            if (await System.Threading.Tasks.Task.FromResult(0)/*TMPREQ*/ != 0)
+            if (await HisModule.AuditToken(APIModule.Lis) != 0)
             {
                 return;
             }

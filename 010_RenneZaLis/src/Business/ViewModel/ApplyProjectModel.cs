@@ -455,7 +455,7 @@ namespace RenneZa.Lis.Business.ViewModel
         {
             // True only when the parameter text equals SysConstant.ADD. Any other value means
             // delete.
-            OnGroupAddOrDelAction?.Invoke("ADD"/*TMPREQ*/.Equals(obj.ToString()));
+            OnGroupAddOrDelAction?.Invoke(SysConstant.ADD.Equals(obj.ToString()));
         }
         /// <summary>
         /// 检验录入项目删除

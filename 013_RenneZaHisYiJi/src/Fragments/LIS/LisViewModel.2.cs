@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using RenneZa.Common.Fragments;
+using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 
 namespace RenneZa.His.YiJi.Fragments.LIS
@@ -22,7 +23,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 {
                     Loading.Show();
                 }
-                string reportName = "LIS-CheckItem"/*TMPREQ*/;
+                string reportName = ReportHelper.LAB_CHECK_ITEM_REPORT;
                 dynamic item = SelectedCheck;
                 if ((PatientInfo == null) || (item == null))
                 {
@@ -80,7 +81,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     { "txm", SelectedCheck.CheckType},
                     { "nl", nl + nldw},
                     {"sm", rfids.ToString() },
-                    {"fzzb" , TmpReq.GetFzzb(PatientInfo.fzzb?.ToString()) }
+                    {"fzzb" , HisUtils.GetFzzb(PatientInfo.fzzb?.ToString()) }
                 };
                 // The sheet gets brid from the selected check in one mode and brch from the
                 // patient in the other.

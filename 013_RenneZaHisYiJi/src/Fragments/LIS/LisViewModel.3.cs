@@ -30,8 +30,8 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     return;
                 }
                 ResponseEntityV2 result = await ServiceRequestV2.Post("CreateOrder").Add("nodeorder", (object)applyNo).RequestAsync();
-                dynamic sampleTubeCode = await TmpReq.GetPrint(result.One<string>("OrderCode"));
-                dynamic printTypeName = await TmpReq.GetPrint(result.One<string>("PrintType"));
+                dynamic sampleTubeCode = await HisUtils.GetPrint(result.One<string>("OrderCode"));
+                dynamic printTypeName = await HisUtils.GetPrint(result.One<string>("PrintType"));
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("applyCode", applyNo);
                 param.Add("sampleTubeCode", sampleTubeCode);

@@ -74,7 +74,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 // MzZyFlag true queries with SysConstant.ZY, false with SysConstant.MZ.
                 var res = await LisPacsRisDao.ListPatientCheck(
                        patientCode,
-                    MzZyFlag?SysConstant.ZY:SysConstant.MZ,"2"/*TMPREQ*/) ;//医技类型（0：检验，1：检查，2：全部）
+                    MzZyFlag?SysConstant.ZY:SysConstant.MZ,RenneZa.His.Common.His.YIJI_TYPE) ;//医技类型（0：检验，1：检查，2：全部）
                 CheckList = res;
                 // A null or empty result leaves SelectedCheck unchanged.
                 if (CheckList?.Count > 0)

@@ -392,7 +392,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                 RenneZa.His.Common.PacsConstant.WebServerPort = int.Parse(applyInfo.ServerImgPort);
                 var useHisCode = "10".Equals(applyInfo.UseHisCode);
                 PacsUtils.IsZipOperating = true;
-                var patId = TmpReq.GetPatID(applyInfo.PatientCode);
+                var patId = PacsUtils.GetPatID(applyInfo.PatientCode);
                 var ApplyNo = (useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo) + ".tgl";
                 FileInfo fileInfo = new FileInfo(patId + "\\" + ApplyNo);
                 if (!fileInfo.Exists || fileInfo.Length < 10)
@@ -405,7 +405,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                             if ("成功".Equals(message))
                             {
                                 clientUtil.Stop();
-                                TmpReq.RevertData(applyInfo.PatientName, useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo, applyInfo.PatientCode);
+                                PacsUtils.RevertData(applyInfo.PatientName, useHisCode ? applyInfo.HisApplyNo : applyInfo.ApplyNo, applyInfo.PatientCode);
                             }
                             else
                             {
@@ -434,7 +434,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
 
                 StringBuilder sb = new StringBuilder();
                 sb.Append("PatID=");
-                var pacsPatId = TmpReq.GetPatIDByApplyNo(applyInfo.ApplyNo.ToString(), applyInfo.PatientCode);
+                var pacsPatId = PacsUtils.GetPatIDByApplyNo(applyInfo.ApplyNo.ToString(), applyInfo.PatientCode);
                 sb.Append(pacsPatId);
                 sb.Append("\"");
                 sb.Append(PacsConstant.PacsFilmOnlyView);

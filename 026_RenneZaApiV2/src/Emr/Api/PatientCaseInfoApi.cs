@@ -368,6 +368,28 @@ namespace RenneZa.Api.V2.Emr.Api
         }
 
         /// <summary>
+        /// 病案记录的护理天数等统计 (nursing_level_* -> days)
+        /// </summary>
+        public static async Task<Dictionary<string, int>> GetPatientCaseInfo(long patientId)
+        {
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetPatientCaseInfo")
+                .Arg("patientId", patientId.ToString()).RequestAsync()).One<Dictionary<string, int>>("result");
+        }
+
+        /// <summary>
+        /// 查询病案明细：服务器返回的键值写入 detail
+        /// </summary>
+        public static async Task GetSearchInfo(string patientCode, IDictionary<string, object> detail)
+        {
+            var info = (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetSearchInfo")
+                .Arg("patientCode", patientCode).RequestAsync()).One<Dictionary<string, object>>("result");
+            foreach (var item in info ?? new Dictionary<string, object>())
+            {
+                detail[item.Key] = item.Value;
+            }
+        }
+
+        /// <summary>
         /// 获取医保费用最大号
         /// </summary>
         /// <param name="begin"></param>

@@ -19,7 +19,7 @@ namespace RenneZa.Api.V2.Emr.Api
         /// <param name="patientId">病人id</param>
         /// <param name="isRuYuanDiag">是否入院诊断</param>
         /// <returns>List<PatientDiagnosisRec></returns>
-        public async static Task<List<PatientDiagnosisRec>> List(long patientId,bool isRuYuanDiag)
+        public async static Task<List<PatientDiagnosisRec>> List(long patientId,bool isRuYuanDiag = false)
         {
             // Task.Run moves the blocking ListSync call onto a thread-pool thread so callers can
             // await it. The request itself stays synchronous there.

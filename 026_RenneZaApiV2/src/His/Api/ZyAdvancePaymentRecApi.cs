@@ -44,7 +44,7 @@ namespace RenneZa.Api.V2.His.Api
                 .Arg(nameof(payId), payId.ToString()).RequestAsync();
         }
 
-        public static async Task<List<object>> Query(Dictionary<string,object> data)
+        public static async Task<List<dynamic>> Query(Dictionary<string,object> data)
         {
             return (await ServiceRequestV2.Post("/His/api/ZyAdvancePayment/query")
                 .Json().AddDataValues(data).RequestAsync()).Dynamics(false);

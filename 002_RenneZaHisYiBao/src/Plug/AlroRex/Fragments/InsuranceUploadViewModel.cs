@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using ServiceClient.result;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
@@ -10,11 +9,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.WpfControls;
-using RenneZa.His.YiBao.Plug.AlroRex.Adapter;
-using RenneZa.His.YiBao.WebServices;
-using RenneZa.Models3.WByt;
-using bradario.Controls;
 
 namespace RenneZa.His.YiBao.Plug.AlroRex.Fragments
 {

@@ -1,13 +1,6 @@
-using BribeFen.Sockets.Abstract;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Request;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Response;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Business;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Models;
 using System.Media;
 using System.Windows;
 using System.Windows.Controls;

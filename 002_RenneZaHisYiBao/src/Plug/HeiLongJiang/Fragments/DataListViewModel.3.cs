@@ -5,13 +5,9 @@ using RenneZa.His.YiBao.Service;
 using System.Linq;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Interface;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa;
-using RenneZa.Common.Model.Edit;
-using RenneZa.Common.Res.Converters;
-using RenneZa.Common.Model.Config;
 using RenneZa.Common.Model.View;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

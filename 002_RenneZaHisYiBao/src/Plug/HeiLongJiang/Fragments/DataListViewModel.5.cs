@@ -12,9 +12,7 @@ using Renneza.Service.Client.Data;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Models;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.His.Common.Services;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

@@ -7,9 +7,7 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Loading;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Plug.Common.Fragments.ChangeRecord;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

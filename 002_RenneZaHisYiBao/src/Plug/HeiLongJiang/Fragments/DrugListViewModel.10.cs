@@ -1,19 +1,11 @@
 using System;
 using RenneZa.His.Common;
 using System.Windows;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Models;
-using RenneZa.His.YiBao.Plug.Sheared.YiBaoMgr;
 using System.Collections.Generic;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Common.Unit;
 using RenneZa.Common.Constant;
-using RenneZa.Controls.Models;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Core.Models;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Core.Commands;
-using RenneZa.His.YiBao.Plug.MingNiao.Common;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.Sheared;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

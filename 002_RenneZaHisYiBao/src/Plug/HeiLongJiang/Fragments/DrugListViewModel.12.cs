@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using System.Windows;
 using RenneZa.Common.Constant;
-using RenneZa.Controls.Controls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -14,8 +13,6 @@ using Newtonsoft.Json.Serialization;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
 using RenneZa.Common.Helper;
-using RenneZa.Common.EventModels;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Forms;
 
 using RenneZa.Api.V2;
 

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using BribeFen;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Json;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 

@@ -4,13 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Request;
-using RenneZa.Api.V2.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.NoIME;
 using RenneZa.His.Common;
-using RenneZa.Net;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

@@ -4,40 +4,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
-using RenneZa.Api.V2.He.Models;
-using RenneZa.Api.V2.He.Models.M01;
-using RenneZa.Api.V2.Mi.Models;
-using RenneZa.Api.V2.He.Models.M64;
 
-using RenneZa.Api.V2.Utils;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Dialog;
-using RenneZa.Controls.Extension;
-using RenneZa.Controls.View;
 using RenneZa.His.Common;
 
-using RenneZa.His.YiBao.Api.Models;
 
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Constant;
 
-using RenneZa.His.YiBao.Entity;
 
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments.CommonView;
 
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments.RequestModels.R175601;
 using Renneza.Service.Client.Data;
-using RenneZa.His.YiBao.Controller.Api.RaldaVioYb;
 using AS_JieSuan = RenneZa.Api.V2.AS.Models.M01.JieSuan;
-using RenneZa.Api.V2.AS.Models.M01;
-using YiBao.Entity;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Models.M00;
-using RenneZa.Api.V2.Em.Models;
 using WI_RuYuan = RenneZa.Api.V2.Wi.Models.M01.RuYuan;
-using RenneZa.Api.V2.He.Models.M39;
 
 using YB_YiBao = RenneZa.Api.V2.He.Models.M127.YiBao;
 

@@ -6,7 +6,6 @@ using System.Web;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.VM.CommonVM;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

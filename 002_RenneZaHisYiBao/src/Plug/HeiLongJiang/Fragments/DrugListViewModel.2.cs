@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Primitives;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -7,10 +7,7 @@ using RenneZa.Common.Constant;
 using RenneZa.His.Models;
 using RenneZa.Api.V2;
 using System.Windows;
-using RenneZa.Common.Logger;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments.FlowWindow;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.Common.Model;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

@@ -2,7 +2,6 @@
   using System.Collections.Generic;
   using RenneZa.Api.V2;
   using RenneZa.His.Common;
-  using RenneZa.His.RaldaVioYb.Services;
   using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
   using RenneZa.His.YiBao.Service;
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

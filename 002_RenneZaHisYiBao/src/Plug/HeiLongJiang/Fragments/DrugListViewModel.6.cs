@@ -3,19 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Model.StringModels;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Model.DtoMoels;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Model.TableModels;
 
 
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Rsp;
 using RenneZa.His.Common;
-using RenneZa.His.Models.PatientDetails;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Component.Columns;
 
 using RenneZa.Common.Constant;
 

@@ -8,7 +8,6 @@ using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls;

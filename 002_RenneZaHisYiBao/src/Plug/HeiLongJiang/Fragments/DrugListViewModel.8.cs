@@ -5,15 +5,9 @@ using System.Threading.Tasks;
 using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Lx;
-using RenneZa.Common.Models.His;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Styles;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Requests;
-using RenneZa.Services;
-using RenneZa.Utils;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

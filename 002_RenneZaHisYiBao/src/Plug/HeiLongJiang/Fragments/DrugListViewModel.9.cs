@@ -6,10 +6,7 @@ using RenneZa.His.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
-using RenneZa.Models.His;
-using RenneZa.Models.Yibao;
-using RenneZa.Models.Yibao.Response;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 using WdLogger = BribeFen.WdLogger;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -12,10 +12,8 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Windows;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Service;
 using RenneZa.His.YiBao.Service;
 using Renneza.Service.Client.Data;
 

@@ -4,9 +4,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     using System.Windows;
     using RenneZa.Common;
     using RenneZa.Common.Fragments;
-    using RenneZa.His.Business.Resources;
     using RenneZa.His.Models;
-    using RenneZa.Models;
 
     /// <summary>
     /// 特殊病种标志

@@ -2,17 +2,13 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.Models;
 using RenneZa.His.YiBao.Util;
 using RenneZa.Common.Model;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Scene;
 using System.Windows;
-using RenneZa.Api.Utils;
 using log4net;
 using RenneZa.Common.Constant;using RenneZa.Common.Model.View.Command;
 using RenneZa.His.YiBao.Plug;
-using RenneZa.His.YiBao.Plug.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

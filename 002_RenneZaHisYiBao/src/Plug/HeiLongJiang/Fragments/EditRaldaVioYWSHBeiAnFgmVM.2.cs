@@ -1,14 +1,6 @@
 using System;
-using RenneZa.Common.Reflection;
-using RenneZa.Controls.Bindings;
-using RenneZa.Common.Dialog;
 using System.Windows;
-using RenneZa.His.Common.QueryFormViewModel;
-using RenneZa.Common.Collections;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Params;
-using WPF.RenneZa.Converter;
-using RenneZa.Common.Extensions;
 using RenneZa.Controls;
 using RenneZa.Common;
 using System.Windows.Markup;

@@ -1,15 +1,10 @@
-using RenneZa.Common.Refection;
-using RenneZa.Common.Web;
 using RenneZa.Common.Extension;
 using RenneZa.Api.V2;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Service;
-using RenneZa.Common.ViewModel;
 using RenneZa.Common;
 using RenneZa.Common.Controls;
 using static RenneZa.Common.Keys;
-using RenneZa.Api.V2.Controllers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Models;

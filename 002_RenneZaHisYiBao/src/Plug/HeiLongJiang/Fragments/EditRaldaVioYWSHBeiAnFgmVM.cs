@@ -1,12 +1,8 @@
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Models.ZSCommon;
 using RenneZa.His.YiBao.Util;
 using System;
 using System.Collections.Generic;
-using RenneZa.Common.Utils;
-using YibaoCommon.Sys;
-using RenneZa.Controls.MsgBoxnew;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

@@ -4,17 +4,7 @@ using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Controles;
-using RenneZa.His.Common.Models;
-using RenneZa.His.Common.Models.BusinessModel;
-using RenneZa.His.Common.Services.API;
-using RenneZa.His.Common.Services.RestClient;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Common.Utils.XmlUtils;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plug.GuangZhou.Model.Common.ResponseModel;
-using RenneZa.Models;
-using RenneZa.Models.Adt;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

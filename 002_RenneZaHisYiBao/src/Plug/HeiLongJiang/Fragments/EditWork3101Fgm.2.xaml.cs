@@ -7,7 +7,6 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     using RenneZa.Common;
     using RenneZa.Common.Fragments;
     using RenneZa.His.Models;
-    using RenneZa.His.Models.Models3101;
 
     /// <summary>
     /// EditWork3101Fgm.xaml 的交互逻辑

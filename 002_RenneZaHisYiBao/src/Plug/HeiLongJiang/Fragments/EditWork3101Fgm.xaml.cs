@@ -1,8 +1,6 @@
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.DB;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Input;
 using RenneZa.His.YiBao.Service;
 using System.Windows;
 using System.Windows.Controls;

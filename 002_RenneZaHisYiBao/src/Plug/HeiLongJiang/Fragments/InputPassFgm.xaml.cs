@@ -1,11 +1,5 @@
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Request;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Response;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.TestTool;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Business;
 using System.Windows;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -2,16 +2,7 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Util;
-using RenneZa.Util.Converts;
-using RenneZa.Controls.Dialogs;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Request;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Response;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.TestTool;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Business;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Models;
 using System.Windows.Input;
 using System;
 

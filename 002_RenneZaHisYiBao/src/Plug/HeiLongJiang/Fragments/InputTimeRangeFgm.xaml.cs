@@ -1,5 +1,4 @@
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Business;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

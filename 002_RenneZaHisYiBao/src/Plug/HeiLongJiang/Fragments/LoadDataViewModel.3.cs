@@ -3,12 +3,8 @@ using System.Linq;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Controls;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Payment;
-using RenneZa.Models;
-using RenneZa.Models.DataTransfer;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

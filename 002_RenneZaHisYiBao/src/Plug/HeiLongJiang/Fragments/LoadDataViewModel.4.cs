@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Cache;
 using RenneZa.His.Models.Db;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Extension;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

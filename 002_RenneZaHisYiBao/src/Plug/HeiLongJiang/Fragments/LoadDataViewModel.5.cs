@@ -5,7 +5,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {

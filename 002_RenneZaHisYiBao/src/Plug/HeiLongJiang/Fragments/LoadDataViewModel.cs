@@ -11,23 +11,13 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     using System.Windows.Input;
     using System.Threading.Tasks;
     using RenneZa.Common;
-    using RenneZa.Common.Annotations;
     using RenneZa.Common.Fragments;
     using RenneZa.Common.Command;
     using RenneZa.Controls;
-    using RenneZa.Controls.Model;
-    using RenneZa.Controls.View;
     using RenneZa.Api.V2;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Dto;
-    using RenneZa.Log;
-    using RenneZa.His.YiBao.Base;
-    using RenneZa.His.YiBao.Plug.HeiLongJiang.Views;
-    using RenneZa.Service.Client;
+    using Renneza.Service.Client;
     using BribeFen;
-    using RenneZa.Api.Message;
-    using RenneZa.Models.YiBao;
-    using RenneZa.Models;
 
     public partial class LoadDataViewModel : ListViewModel<object>
     {

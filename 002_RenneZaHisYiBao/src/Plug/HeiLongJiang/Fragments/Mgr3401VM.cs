@@ -7,7 +7,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Clinic.Doctor;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Service;
 

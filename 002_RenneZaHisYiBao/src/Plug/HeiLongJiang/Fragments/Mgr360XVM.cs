@@ -13,13 +13,9 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Win;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Vo;
-using RenneZa.His.YiBao.Plug.YiYuan.Fragments;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Temp;
 using Renneza.Service.Client.Data;
 using static RenneZa.Common.Constant.Common;
 

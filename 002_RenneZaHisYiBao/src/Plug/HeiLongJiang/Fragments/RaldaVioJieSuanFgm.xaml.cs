@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.Utils;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.Plug.Fragments;
-using RenneZa.His.YiBao.Scene;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
 

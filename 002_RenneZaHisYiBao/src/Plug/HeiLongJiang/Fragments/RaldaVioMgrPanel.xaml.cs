@@ -6,9 +6,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.His.YiBao.Common;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Api.Utils;
 using RenneZa.His.YiBao.Util;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -1,13 +1,6 @@
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Common.Plug;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Request;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.Response;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.APIs.TestTool;
-using RenneZa.His.YiBao.Plug.HeiLongJiang.Business;
 using System.Windows;
 using System.Windows.Controls;
 

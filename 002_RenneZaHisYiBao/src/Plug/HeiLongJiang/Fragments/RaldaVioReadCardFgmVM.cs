@@ -12,7 +12,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Pa;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

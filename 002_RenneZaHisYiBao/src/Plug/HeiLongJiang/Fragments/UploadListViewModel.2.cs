@@ -1,15 +1,11 @@
-using HeiLongJiang.Extension;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using BribeFen.TComponents.Gridv2;
 using BribeFen.TDataDriver;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Models.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Config;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -7,25 +7,14 @@ using Newtonsoft.Json;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Models;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Dialogs;
-using RenneZa.Controls.Plug;
 using RenneZa.His.Common;
-using RenneZa.His.ModelCommon;
 using RenneZa.His.Models;
-using RenneZa.WebClient;
 using BribeFen.TDataDriver;
 using System.Collections;
-using BribeFen.TFramework;
-using BribeFen.TDataDriver.DynamicData;
-using BribeFen.TFramework.Templates;
 using log4net;
 using System.Data;
-using RenneZa.His.YiBao.Plug.Services;
-using RenneZa.Service.Client;
-using RenneZa.His.Web.FileUpload;
+using Renneza.Service.Client;
 using System.Windows.Forms;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

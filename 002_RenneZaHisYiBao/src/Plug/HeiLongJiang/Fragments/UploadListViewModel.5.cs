@@ -12,12 +12,8 @@ using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Comm;
-using RenneZa.Controls.MessageBox;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Base;
 using RenneZa.His.Models.Db;
-using RenneZa.Utils;
 using static RenneZa.His.YiBao.Plug.HeiLongJiang.Bis;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

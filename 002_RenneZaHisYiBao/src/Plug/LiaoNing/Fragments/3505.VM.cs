@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RenneZa.Api.His;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.His.Api.WebApi;
-using RenneZa.Api.V2.His.Api.WebService;
-using RenneZa.Api.V2.Shared;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;

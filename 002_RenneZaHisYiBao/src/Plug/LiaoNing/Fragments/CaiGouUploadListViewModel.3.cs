@@ -9,10 +9,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.VO.Cach;
-using RenneZa.His.YiBao.Models.Dynamic.V3501;
-using RenneZa.His.YiBao.Plug.VelsaTo;
-using RenneZa.His.YiBao.Plug.LiaoNing.Utils;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments

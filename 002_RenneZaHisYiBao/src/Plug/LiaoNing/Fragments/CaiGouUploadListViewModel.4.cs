@@ -9,23 +9,13 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Renneza.Service.Client;
-using Renneza.Service.Client.Api;
-using Renneza.Service.Client.Models;
 using Renneza.Service.Client.Data;
 
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Plug.LiaoNing.Config;
-using RenneZa.His.YiBao.Plug.LiaoNing.Model;
-using RenneZa.His.YiBao.Plug.LiaoNing.Service;
-using RenneZa.His.YiBao.Plug.LiaoNing.Utils;
-using RenneZa.His.YiBao.Plug.LiaoNing.Views.ManualInput;
-using RenneZa.His.YiBao.Plug.LiaoNing.Views;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Model.Models;
 using RenneZa.Common.Fragments;
-using RenneZa.Logging;
 using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments

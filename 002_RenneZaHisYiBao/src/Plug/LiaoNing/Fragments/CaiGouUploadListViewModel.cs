@@ -3,32 +3,22 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Api.V2;
-using RenneZa.His.Business.ZhuYuanJieSuan.v2;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plug.Services;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneZa.Api.V1;
-using RenneZa.His.Common.EntitiesClient;
 using RenneZa.Common.Fragments;
 using System.Text;
 using log4net;
-using RenneZa.His.YiBao.Plug.LiaoNing.HisTransfer;
 using System.Data;
-using prscswordphaseone;
-using RenneZa.His.YiBao.Common;
 using RenneZa.Controls;
 using System.Runtime.Remoting.Messaging;
 using System.Windows.Controls;
-using HISEntity;
 using System.Windows.Documents;
 using System.Net.NetworkInformation;
-using RenneZa.His.YiBao.Services;
 using RenneZa.His.YiBao.Plug.Dto.虎林市医保;
-using RenneZa.His.YiBao.Plug.Inf;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
@@ -36,9 +26,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     public partial class CaiGouUploadListViewModel : ListViewModel<object>
     {
         private DateTime? PAN_DIAN_DATE;
-        private VelsaToMgrPanelVM mgrPanelVm;
+        private HuaXinMgrPanelVM mgrPanelVm;
 
-        public VelsaToMgrPanelVM MgrPanelVm
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get => mgrPanelVm;
             set => mgrPanelVm = value;

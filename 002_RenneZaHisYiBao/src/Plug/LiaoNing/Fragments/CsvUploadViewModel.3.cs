@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-using RenneZa.CardReaders;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Helpers;
-using RenneZa.His.Common.UiAbstracts;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Data;
-using RenneZa.His.Models.Dicts;
-using RenneZa.Plots;
 
 using RenneZa.Emr.Models;
-using RenneZa.Emr.EmrBaseSvr;
 
 
 

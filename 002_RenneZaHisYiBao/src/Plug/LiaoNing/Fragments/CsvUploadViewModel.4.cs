@@ -8,8 +8,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Models;
 using System.Dynamic;
 using System.Windows.Controls;
-using RenneZa.Controls.Controls.VM;
-using RenneZa.His.Snippet.Controls;
 using RenneZa.Common;
 using RenneZa.His.YiBao.Service;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.Services.HuaXins;
 using RenneZa.Common.Constant;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
@@ -15,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public partial class CsvUploadViewModel : ListViewModel<object>
     {
-        public VelsaToMgrPanelVM MgrPanelVm { get; set; }
+        public HuaXinMgrPanelVM MgrPanelVm { get; set; }
 
         public CsvUploadViewModel()
         {

@@ -19,11 +19,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class DeptUploadListViewModel : ListViewModel<object>
     {
-        private VelsaToMgrPanelVM _mgrPanelVM;
+        private HuaXinMgrPanelVM _mgrPanelVM;
 
 
 
-        public VelsaToMgrPanelVM MgrPanelVm
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get => _mgrPanelVM;
             set => _mgrPanelVM = value;

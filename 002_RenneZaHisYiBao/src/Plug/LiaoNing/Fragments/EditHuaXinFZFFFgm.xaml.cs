@@ -2,11 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models;
-using HisSystem.Commons.ConstDic;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Models.ViewModels;
 using RenneZa.His.Models;
-using RenneZa.His.Common.Controls;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

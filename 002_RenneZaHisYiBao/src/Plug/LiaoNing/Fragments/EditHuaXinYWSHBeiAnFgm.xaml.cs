@@ -4,12 +4,8 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.Common.Command;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.Dict.Services;
-using RenneZa.Common.Windows;
 using System.Windows;
-using RenneZa.His.YiBao.Plug.LiaoNing.HuaXinYWSHBeiAn;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.Common.Utils;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

@@ -3,8 +3,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     using System.Collections.Generic;
     using System.Windows;
     using RenneZa.Common.Fragments;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Controls;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Models;
 
     /// <summary>
     /// EditHuaXinZhuanYuanBeiAnFgm.xaml 的交互逻辑

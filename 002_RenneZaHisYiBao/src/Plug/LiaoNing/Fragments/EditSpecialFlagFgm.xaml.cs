@@ -3,7 +3,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     using System.Collections.Generic;
     using System.Windows;
     using RenneZa.Common.Fragments;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Models;
 
     /// <summary>
     /// EditSpecialFlagFgm.xaml 的交互逻辑

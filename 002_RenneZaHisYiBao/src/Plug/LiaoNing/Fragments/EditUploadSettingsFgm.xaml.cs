@@ -1,7 +1,6 @@
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     using RenneZa.Common.Fragments;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Models;
 
     /// <summary>
     /// EditUploadSettingsFgm.xaml 的交互逻辑

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Dynamic;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Common;
 using System.Runtime.CompilerServices;
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

@@ -7,11 +7,9 @@ using RenneZa.Common;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.ServiceLoader;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments{
     public class HuaXin2303_2304FgmVM : ModalViewModel {

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using RenneZa.Common;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ServiceLoader;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Model;
-using RenneZa.Models;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments{
     public class HuaXin2401_2403FgmVM : ModalViewModel {

@@ -4,15 +4,12 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Extend;
 using RenneZa.His.Models;
 using RenneZa.Controls;
 using RenneZa.Common;
-using RenneZa.Common.Lang;
 using RenneZa.Api.V2;
 using RenneZa.Common.Model;
 using RenneZa.Emr.Models;
-using RenneZa.His.YiBao.Plug.LiaoNing.Services.Impls;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

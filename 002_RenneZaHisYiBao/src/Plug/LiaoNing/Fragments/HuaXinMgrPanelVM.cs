@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Common;

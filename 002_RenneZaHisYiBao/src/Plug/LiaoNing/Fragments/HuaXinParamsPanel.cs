@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Controls;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Model;
 

@@ -3,7 +3,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     using RenneZa.Common.Constant;
     using RenneZa.Common.Fragments;
     using Model;
-    using Models.SqlClient;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

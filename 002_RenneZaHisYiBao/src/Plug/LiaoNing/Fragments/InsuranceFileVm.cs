@@ -1,12 +1,9 @@
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using System.Windows.Input;
-using RenneZa.Common.IO;
 using System.Windows;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.Plug.LiaoNing.Fragments.Helpers;
 using RenneZa.Common.Constant;
-using RenneZa.His.YiBao.Plug.LiaoNing.Region.Services;
 using Newtonsoft.Json.Linq;
 
 using System;
@@ -20,8 +17,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class InsuranceFileVm : ListViewModel<object>
     {
-        VelsaToMgrPanelVM gsu;
-        public VelsaToMgrPanelVM MgrPanelVm { get => gsu; set => gsu = value; }
+        HuaXinMgrPanelVM gsu;
+        public HuaXinMgrPanelVM MgrPanelVm { get => gsu; set => gsu = value; }
         public InsuranceFileVm()
         {
             OpenFileCommand = new ActionCommand(OnOpenFileCommand, 500);

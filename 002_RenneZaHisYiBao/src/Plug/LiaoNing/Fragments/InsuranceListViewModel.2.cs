@@ -3,23 +3,14 @@ using System.Linq;
 using RenneZa.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Fragments.ListFragment;
 using RenneZa.Emr.Models;
-using RenneZa.Km.Api;
-using RenneZa.WebClient;
 using RenneZa.Controls;
-using RenneZa.His.Cache.Api;
 using RenneZa.His.Models;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.YiBao.Common;
 using System.Data.Common;
 using Newtonsoft.Json.Linq;
 using RenneZa.Api.V2;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common.Api;
-using RenneZa.His.YiBao.Plug.LiaoNing.Models;
-using RenneZa.His.YiBao.Plug.LiaoNing.Entities;
-using RenneZa.His.YiBao.Api.Siyb;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

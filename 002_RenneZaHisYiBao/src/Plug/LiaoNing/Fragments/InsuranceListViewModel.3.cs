@@ -9,7 +9,6 @@ using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Temp;
 using RenneZa.His.YiBao.Service;
 using RenneZa.Api.V2.His.Api;
 using System.Windows.Forms;

@@ -9,24 +9,19 @@ using System.Threading.Tasks;
 
 using RenneZa.His.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.PModels;
 using RenneZa.Common.Controls;
 using RenneZa.His.Models;
 using RenneZa.Common.Constant;
 using RenneZa.Common;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
-using RenneZa.Api.V2.Model;
 using static RenneZa.Common.Sys;
 using RenneZa.Emr.Models;
 using System.Net.Http;
-using RenneZa.Api.V2.Auth.Api;
 using RenneZa.Common.Model;
-using RenneZa.Common.Dispatcher;
 using Point = System.Windows.Point;
 using Panel = System.Windows.Controls.Panel;
 using MessageBox = System.Windows.MessageBox;
-using RenneZa.Common.Extensions;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

@@ -13,11 +13,8 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using BribeFen.TDataDriver;
-using BribeFen.Ucom;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.AttachedProperties;
-using RenneZa.Common.Events;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
@@ -25,14 +22,6 @@ using RenneZa.Emr.Models;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Fees.Interface;
-using RenneZa.His.Models.Outpatient;
-using RenneZa.His.Models.Outpatient.UnmanagedCardDegree.AcMzHealthcare;
-using RenneZa.His.Models.Page;
-using RenneZa.His.Models.UFunc;
-using RenneZa.His.Models.Win;
-using RenneZa.His.Models.Win.PayList;
-using RenneZa.His.YiBao.Control;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

@@ -12,7 +12,6 @@ using RenneZa.Api.V2;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.Mvvm;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 

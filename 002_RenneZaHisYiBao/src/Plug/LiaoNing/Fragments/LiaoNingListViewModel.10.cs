@@ -3,19 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using BribeFen;
-using RenneZa.Api.His.Mapping.Models.Request.Yb;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Core;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Rule;
-using RenneZa.His.Models.Rule.Models;
-using RenneZa.His.YiBao.Dao;
-using RenneZa.His.YiBao.YiBaoData;
-using RenneZa.Util;
-using YiBao_LiaoNing_SS_Upload.YBClient.Function;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

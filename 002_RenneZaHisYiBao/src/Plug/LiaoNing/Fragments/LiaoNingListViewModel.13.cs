@@ -1,16 +1,10 @@
 using System;
 using System.Windows;
 using Newtonsoft.Json;
-using RenneZa.Common.Component;
-using RenneZa.Common.Component.Controls;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Tools;
 using RenneZa.Emr.Models;
-using RenneZa.His.Common.Helpers;
 using RenneZa.His.Models;
-using RenneZa.His.YiBao.Plug.LiaoNing.YbInterface;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
     public partial class LiaoNingListViewModel : ListViewModel<object> {

@@ -9,24 +9,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     using System.Threading.Tasks;
     using System.Windows;
     using RenneZa.Common;
-    using RenneZa.Common.Classify;
     using RenneZa.Common.Constant;
-    using RenneZa.Common.Exceptions;
     using RenneZa.Common.Fragments;
-    using RenneZa.Common.Fragments.Common;
     using RenneZa.Common.Model;
-    using RenneZa.Common.Support;
-    using RenneZa.Common.ViewModel;
     using RenneZa.Emr.Models;
     using RenneZa.His.Common;
-    using RenneZa.His.Common.Extensions;
     using RenneZa.His.Models;
-    using RenneZa.His.YiBao.Dao;
-    using RenneZa.His.YiBao.Dao.Methods;
-    using RenneZa.His.YiBao.DataExtensions;
     using RenneZa.His.YiBao.Fragments;
-    using RenneZa.His.YiBao.Models;
-    using RenneZa.His.YiBao.Plug.LiaoNing.Service.Models;
 
     public partial class LiaoNingListViewModel : ListViewModel<object>
     {

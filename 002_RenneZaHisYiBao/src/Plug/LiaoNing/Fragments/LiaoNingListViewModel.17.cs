@@ -5,7 +5,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Plug.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

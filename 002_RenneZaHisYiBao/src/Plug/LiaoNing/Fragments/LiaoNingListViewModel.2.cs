@@ -1,34 +1,15 @@
 using System.Windows.Input;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Messages;
-using RenneZa.Controls.Controls;
-using RenneZa.Api.V2.WebapiCodes;
-using RenneZa.His.YiBao.Common.YaoPing;
 using RenneZa.His.Common;
 using RenneZa.Common;
 using Renneza.Service.Client;
-using RenneZa.His.YiBao.Common;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Plug.Models;
 using RenneZa.Common.Command;
-using RenneZa.Common.Mneu;
 using RenneZa.His.Models;
 using System.Collections.Generic;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.GyYb3506Codes;
 using log4net;
-using RenneZa.His.YiBao.Common.Utilities;
-using RenneZa.Api.V2.GyYb3505Codes;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common;
-using RenneZa.His.YiBao.Common.Config;
-using RenneZa.His.YiBao.Plug.LiaoNing.Lib.Models;
-using RenneZa.Api.V2.MrDataServersCodes;
-using RenneZa.His.YiBao.Plug.LiaoNing.Models;
-using RenneZa.Api.V2.GyYb4101Codes;
-using RenneZa.Api.V2.GyYb3511Codes;
-using RenneZa.Api.V2.GyYb9000Codes;
-using RenneZa.Api.V2.GyYb50032Codes;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

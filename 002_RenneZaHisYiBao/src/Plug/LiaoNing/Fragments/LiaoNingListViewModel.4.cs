@@ -8,14 +8,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.YiBao.View;
-using RenneZa.Models;
-using RenneZa.Common.Tool;
-using RenneZa.Models.Attribute;
-using RenneZa.HisLib;
-using BribeFen.FlowDocumentBuilder;
-using BribeFen.FlowDocumentBuilder.BribeFen;
-using RenneZa.Filters;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments

@@ -4,13 +4,8 @@ using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.MessageControl;
-using RenneZa.Controls.MsgControl;
-using RenneZa.His.YiBao.Commands;
 
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.HIS;
-using RenneZa.His.Models.DataContracts;
 using RenneZa.His.Common;
 using RenneZa.Controls;
 

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using log4net;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Api.V2.Models;
-using RenneZa.Common.Utils;
 using RenneZa.Controls.Component;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2;
@@ -15,7 +13,6 @@ using System.Windows;
 using RenneZa.Api.V2.His;
 
 using RenneZa.His.Models.View;
-using RenneZa.His.YiBao.View;
 
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments

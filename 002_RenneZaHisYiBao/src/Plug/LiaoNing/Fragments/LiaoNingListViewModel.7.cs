@@ -9,9 +9,7 @@ using RenneZa.His.Models;
 using BribeFen;
 using RenneZa.Common;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.Plug.LiaoNing.Sickness;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.YbPlug;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {

@@ -8,7 +8,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
-using RenneZa.His.YiBao.Models.Medicare;
 using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments

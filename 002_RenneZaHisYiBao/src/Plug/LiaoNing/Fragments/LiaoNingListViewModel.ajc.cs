@@ -3,16 +3,12 @@ using System.Linq;
 using System.Text;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Plug.LiaoNing;
-using RenneZa.His.YiBao.Plug.LiaoNing.Outpatient;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.IServices;
-using RenneZa.Models;
 using System.IO;
 using System.Windows;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.Controls.Grids;
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     using System;

@@ -1,32 +1,14 @@
 using Newtonsoft.Json;
 
 using RenneZa.Common;
-using RenneZa.Common.Bidings;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
-using RenneZa.Models;
 
-using BribeFen.Common.Utils;
-using BribeFen.Common.Utils.Newtonsoft;
 
 using RenneZa.His.Common;
-using RenneZa.His.Common.MultiDbServer;
-using RenneZa.His.Common.RenneZaCall;
-using RenneZa.His.Models.SCompo;
-using RenneZa.His.YiBao.Common;
-using RenneZa.His.YiBao.Common._3501_3510;
-using RenneZa.His.YiBao.Common.Dll;
-using RenneZa.His.YiBao.Common.Webs;
-using RenneZa.His.YiBao.Common.Webs._2201_2210;
-using RenneZa.His.YiBao.Common.Webs._3501_3510;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common._2211;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common._3501_3510;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common.model;
-using RenneZa.Service.Client;
-using RenneZa.Service.Client.Json;
+using Renneza.Service.Client;
 
 using System;
 using System.Collections.Generic;
@@ -39,9 +21,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public partial class LiaoNingListViewModel : ListViewModel<object>
     {
-        private VelsaToMgrPanelVM panelVm;
+        private HuaXinMgrPanelVM panelVm;
 
-        public VelsaToMgrPanelVM MgrPanelVm
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get { return panelVm; }
             set { panelVm = value; }

@@ -22,8 +22,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class Mgr2507VM : ListViewModel<object>
     {
-        VelsaToMgrPanelVM _MgrPanelVm;
-        public VelsaToMgrPanelVM MgrPanelVm
+        HuaXinMgrPanelVM _MgrPanelVm;
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get
             {

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using RenneZa.Common.Fragments;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.His.YiBao.Plug.LiaoNing.Models;
-using RenneZa.His.YiBao.Plug.LiaoNing.Common;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Components;
 using System.Windows.Forms;
 using System.Linq;
 
@@ -20,7 +17,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
 
 
         DateTime? PAN_DIAN_DATE;
-        public VelsaToMgrPanelVM MgrPanelVm {get;set;}
+        public HuaXinMgrPanelVM MgrPanelVm {get;set;}
         public InsuranceListViewModel() {
 
             // The default start date comes from YbUtil. A non-empty system parameter that parses

@@ -23,7 +23,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class Mgr360ViewModel : RenneZa.Common.Fragments.ListViewModel<Object>
     {
-        public VelsaToMgrPanelVM MgrPanelVm { get; set; }
+        public HuaXinMgrPanelVM MgrPanelVm { get; set; }
         public DateTime? Begin
         {
             get { return (DateTime?)GetValue("Begin"); }

@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public class SettlementListVm : ListViewModel<object>
     {
-        VelsaToMgrPanelVM gsp;
+        HuaXinMgrPanelVM gsp;
         public SettlementListVm()
         {
             // Only year and month reach the service ("yyyyMM", six digits), so the day part never
@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
         }
 
-        public VelsaToMgrPanelVM MgrPanelVm { get => gsp; set => gsp = value; }
+        public HuaXinMgrPanelVM MgrPanelVm { get => gsp; set => gsp = value; }
 
         public System.DateTime setl_ym { get => (DateTime)GetValue("setl_ym"); set => SetValue(value, "setl_ym"); }
         public System.String setl_id { get=>GetString("setl_id");set=> SetValue(value,"setl_id"); }

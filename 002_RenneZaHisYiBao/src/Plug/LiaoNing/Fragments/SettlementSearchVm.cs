@@ -4,7 +4,6 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
-using RenneZa.His.YiBao.Plug.LiaoNing.Fragments.Helpers;
 using RenneZa.His.YiBao.Service;
 
 using System.Windows.Input;
@@ -19,9 +18,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class SettlementSearchVm : ListViewModel<object>
     {
-        VelsaToMgrPanelVM gsv;
+        HuaXinMgrPanelVM gsv;
         private readonly ICommand _searchCommand;
-        public VelsaToMgrPanelVM MgrPanelVm { get => gsv; set => gsv = value; }
+        public HuaXinMgrPanelVM MgrPanelVm { get => gsv; set => gsv = value; }
         public SettlementSearchVm()
         {
 

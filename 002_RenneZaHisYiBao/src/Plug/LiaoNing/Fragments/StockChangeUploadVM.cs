@@ -21,7 +21,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class StockChangeUploadVM : ListViewModel<object>
     {
-        public VelsaToMgrPanelVM MgrPanelVm { get; set; }
+        public HuaXinMgrPanelVM MgrPanelVm { get; set; }
 
         /// <summary>
         /// Defaults to the last month, from midnight a month ago up to now, with every upload

@@ -10,9 +10,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Loading;
-using RenneZa.His.Common.Wpf;
-using RenneZa.His.YiBao.Plug.LiaoNing.Util;
 using RenneZa.His.YiBao.Service;
 using HIS = RenneZa.His.Common.His;
 
@@ -23,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// </summary>
     public class UploadCheckViewModel : ListViewModel<dynamic>
     {
-        public VelsaToMgrPanelVM MgrPanelVm { get; set; }
+        public HuaXinMgrPanelVM MgrPanelVm { get; set; }
 
         public UploadCheckViewModel()
         {

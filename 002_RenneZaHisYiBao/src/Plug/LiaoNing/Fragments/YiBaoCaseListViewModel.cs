@@ -36,8 +36,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         "drug_type", "input_code", "com_name", "spec", "dosage_form", "com_num", "dosage", "days", "administration", "frequency",
         "size", "prescriber", "p_date", "pharmacist", "dispenser", "send_date", "sender", "flag_out_hosp", "p_source", "flag_detail", "hospital_code", "user_id" };
 
-        private VelsaToMgrPanelVM drx;
-        public VelsaToMgrPanelVM MgrPanelVm
+        private HuaXinMgrPanelVM drx;
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get => drx;
             set => drx = value;

@@ -32,7 +32,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 var WnApi = this.WnDipApi; 
                 if (WnApi != null) 
                 {
-                    var W = WnApi.Instance; 
+                    dynamic W = WnApi.Instance; 
                     if (W != null) W.SetPatientInfo(value?.Name, value?.Sex, value?.JjyljgNo); 
                       
                 }

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using RenneZa.Common;
+using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
@@ -103,12 +104,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
         {
             await Task.Factory.StartNew(() =>
             {
-                this.CopyCommand = new RelayCommand<object>((o) =>
+                this.CopyCommand = new RenneZa.Common.Command.ActionCommand((o) =>
                 {
                     PatientList?.ForEach(s =>
                     {
-                        RenneZa.Controls.WdClipboard.SetText(s.AdmissionControl);
-                        this.Fragment.Alert(s.AdmissionControl);
+                        System.Windows.Clipboard.SetText(s.AdmissionControl);
+                        this.Fragment.Messager?.Info(s.AdmissionControl);
                     });
 
                 });
@@ -259,9 +260,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
 
 
 
+        /// <summary>
+        /// Runs the action off the UI thread while the page's loading indicator shows.
+        /// </summary>
+        async Task _runTaskWithWaiting(Action action)
+        {
+            LoadingEx?.Show();
+            try
+            {
+                await Task.Run(action);
+            }
+            finally
+            {
+                LoadingEx?.Hide();
+            }
+        }
+
         async void OnUploadCommand(object obj)
         {
-            await RenneZa.His.Common.His._runTaskWithWaiting(() =>
+            await _runTaskWithWaiting(() =>
             {
                 // List.ForEach does not await the async lambda. Uploads run side by side and go on
                 // after the waiting task returns, so the success message below does not wait for
@@ -272,7 +289,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
                     // uploaded.
                     if (s.UpdateStatus == 2)
                     {
-                        this.Fragment.Alert(s.PatientId + "已冲红不可上传");
+                        this.Fragment.Messager?.Info(s.PatientId + "已冲红不可上传");
                         return;
                     }
                     await Upload(s);
@@ -281,7 +298,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             // In debug mode Upload only writes JSON, so no success message is shown.
             if (!IsShowDebug)
             {
-                Fragment.Warning("上传成功");
+                Fragment.Messager?.Warning("上传成功");
             }
         }
         async Task Upload(dynamic patient)
@@ -333,7 +350,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             if (IsShowDebug)
             {
 
-                this.Fragment.tbR.Text = WnHttp.ToJsonString(detail, Newtonsoft.Json.Formatting.None);
+                this.Fragment.tbR.Text = Newtonsoft.Json.JsonConvert.SerializeObject(detail, Newtonsoft.Json.Formatting.None);
             }
             else
             {
@@ -354,41 +371,40 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
                 IsShowDebug = true;
             });
             var x = await BuildInfo3(obj);
-            this.Fragment.tbR.Text = WnHttp.ToJsonString(x, Newtonsoft.Json.Formatting.None);
+            this.Fragment.tbR.Text = Newtonsoft.Json.JsonConvert.SerializeObject(x, Newtonsoft.Json.Formatting.None);
         }
 
-#if false // repeat: BuildInfo0 is built from UploadCaseHomeToYBMgrFgmVM.14.cs
         /// <summary>
-        /// Builds a row template from the context patient He, not from the server row. Several
+        /// Builds a row template from the context patient (Patient), not from the server row. Several
         /// fields are set twice, and the later value stays: PatientType ends as "0" and
         /// DischargeMsg as "0".
         /// </summary>
         async Task<dynamic> BuildInfo()
         {
-            dynamic ret = new DynamicObject();
-            ret.PatientId = He.PatientId;
-            ret.PatientName = He.PatientName;
+            dynamic ret = new RenneZa.Common.Model.WDExpandoObject();
+            ret.PatientId = Patient.PatientId;
+            ret.PatientName = Patient.PatientName;
             // PatientSex 0 maps to "1"; every other value maps to "2".
-            ret.Sex = He.PatientSex == 0 ? "1" : "2";
-            ret.SocialId = He.SocialId;
+            ret.Sex = Patient.PatientSex == 0 ? "1" : "2";
+            ret.SocialId = Patient.SocialId;
             ret.RbjcdxlbCode = 200;
             ret.UploadLocation = "本省内统筹统计上传";
             // A code with no dictionary entry gives an empty name through the + "".
-            ret.Diagnosis = (await ICD10Dict.Instance.Get(He.DiseaseCode))?.GetString("Name") + "";
-            ret.DiagnosisCode = He.DiseaseCode + "";
+            ret.Diagnosis = (await ICD10Dict.Instance.Get(Patient.DiseaseCode))?.GetString("Name") + "";
+            ret.DiagnosisCode = Patient.DiseaseCode + "";
             ret.YibaoMz = "";
             // Counts calendar years only: born late in one year and read early in the next gives
             // 1. An unparsable birth date falls back to year 1.
-            ret.Age = (DateTime.Now.Year - WdDateTimeUtils.TryParseDate(He.PatientBirth, new DateTime()).Year);
+            ret.Age = (DateTime.Now.Year - WdDateTimeUtils.TryParseDate(Patient.PatientBirth, new DateTime()).Year);
             ret.PatientType = IsGzOrgYb ? 1 : 2;
             ret.Residence = "";
-            ret.ZhenyganDoctor = He.DocterName;
-            ret.ShenheDoctor = He.MajorDocterName;
+            ret.ZhenyganDoctor = Patient.DocterName;
+            ret.ShenheDoctor = Patient.MajorDocterName;
             ret.Division = "";
             ret.DivisionAreaCode = "";
             ret.DivisionArea = "";
-            ret.AreaName = RenneZa.His.Models.AreaCode.ToString(He.AreaCode);
-            ret.AreaCode = He.AreaCode;
+            ret.AreaName = RenneZa.His.Models.AreaCode.ToString(Patient.AreaCode);
+            ret.AreaCode = Patient.AreaCode;
             ret.AreaType = 0;
             ret.AddressCode16 = "0";
             ret.Address16 = "本省内";
@@ -396,9 +412,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             // empty.
             ret.SettleMonth = TimeType == "SettlementTime" ? DateTime.Now.ToString("yyyy-MM") : "";
             ret.Place = "";
-            ret.AdmissionDate = He.AdmissionTime;
-            ret.HospitalizedNumber = He.AdmissionControl;
-            ret.DischargeDate = He.DischargeTime;
+            ret.AdmissionDate = Patient.AdmissionTime;
+            ret.HospitalizedNumber = Patient.AdmissionControl;
+            ret.DischargeDate = Patient.DischargeTime;
             ret.DischargeMsg = "";
             ret.TotalAmount = 0;
             ret.CoveredExpenses = 0;
@@ -426,38 +442,37 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.CaseHospitalNumber = "";
             ret.PlaceDetail = "";
             ret.PatientType = "0";
-            ret.AdmittedTo = He.DeptName;
-            ret.AdmittedToCode = He.DeptId + "";
+            ret.AdmittedTo = Patient.DeptName;
+            ret.AdmittedToCode = Patient.DeptId + "";
             ret.DischargeMsg = "0";
             return ret;
         }
-#endif
         /// <summary>
         /// Outpatient variant of BuildInfo without diagnosis, department, address or location
         /// fields. PatientType likewise ends as "0".
         /// </summary>
         async Task<dynamic> BuildMzInfo()
         {
-            dynamic ret = new DynamicObject();
-            ret.PatientId = He.PatientId;
-            ret.PatientName = He.PatientName;
-            ret.Sex = He.PatientSex == 0 ? "1" : "2";
-            ret.SocialId = He.SocialId;
+            dynamic ret = new RenneZa.Common.Model.WDExpandoObject();
+            ret.PatientId = Patient.PatientId;
+            ret.PatientName = Patient.PatientName;
+            ret.Sex = Patient.PatientSex == 0 ? "1" : "2";
+            ret.SocialId = Patient.SocialId;
             ret.RbjcdxlbCode = 200;
             ret.YibaoMz = "";
-            ret.Age = (DateTime.Now.Year - WdDateTimeUtils.TryParseDate(He.PatientBirth, new DateTime()).Year);
+            ret.Age = (DateTime.Now.Year - WdDateTimeUtils.TryParseDate(Patient.PatientBirth, new DateTime()).Year);
             ret.PatientType = IsGzOrgYb ? 1 : 2;
             ret.Residence = "";
             ret.Division = "";
             ret.DivisionAreaCode = "";
             ret.DivisionArea = "";
             ret.Place = "";
-            ret.AreaName = RenneZa.His.Models.AreaCode.ToString(He.AreaCode);
-            ret.AreaCode = He.AreaCode;
+            ret.AreaName = RenneZa.His.Models.AreaCode.ToString(Patient.AreaCode);
+            ret.AreaCode = Patient.AreaCode;
             ret.AreaType = 0;
             ret.SettleMonth = TimeType == "SettlementTime" ? DateTime.Now.ToString("yyyy-MM") : "";
-            ret.AdmissionDate = He.AdmissionTime;
-            ret.DischargeDate = He.DischargeTime;
+            ret.AdmissionDate = Patient.AdmissionTime;
+            ret.DischargeDate = Patient.DischargeTime;
             ret.DischargeMsg = "";
             ret.TotalAmount = 0;
             ret.CoveredExpenses = 0;
@@ -487,7 +502,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.PatientType = "0";
             return ret;
         }
-#if false // repeat: BuildInfo30 is built from UploadCaseHomeToYBMgrFgmVM.12.cs
         async Task<YBUploadCostDetail> BuildInfo3(dynamic patient)
         {
             // Ten seconds are added before taking Year and Month. A discharge at 23:59:55 on a
@@ -514,25 +528,24 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             {
                 ret.FloatMethod = 1;
             }
-            ret.UploadAmt = ret.DetailSum = WdMarkup.ToDouble(patient.TotalAmount);
-            ret.OutPocketAmt = ret.Zfy = WdMarkup.ToDouble(patient.OutOfPocketExpenses);
+            ret.UploadAmt = ret.DetailSum = NumberUtil.ToDouble(patient.TotalAmount);
+            ret.OutPocketAmt = ret.Zfy = NumberUtil.ToDouble(patient.OutOfPocketExpenses);
             // 1 when disabled or when the 18th birthday falls before admission, otherwise 2.
             // Someone admitted on their 18th birthday still gets 2.
             ret.SelfPay = (p.IsDisability || WdDateTimeUtils.TryParseDate(p.PatientBirth).AddYears(18) < WdDateTimeUtils.TryParseDate(p.AdmissionTime)) ? 1 : 2;
             // The three amounts are added before conversion, for example 10 + 5 + 3 gives 18. They
             // must be numbers: with dynamic, a string operand turns + into concatenation.
             // CivilServantSupplement is also sent alone as Bab362.
-            ret.Bab348 = WdMarkup.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
-            ret.Bab357 = WdMarkup.ToDouble(patient.OtherPaymentForInstitutions);
-            ret.Bab359 = WdMarkup.ToDouble(patient.PoorPopulationPayments);
-            ret.Bab361 = WdMarkup.ToDouble(patient.SeriousIllnessRelief);
-            ret.Bab362 = WdMarkup.ToDouble(patient.CivilServantSupplement);
-            ret.Bab363 = WdMarkup.ToDouble(patient.MedicalSchemePayment);
-            ret.Bab355 = WdMarkup.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
-            ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
+            ret.Bab348 = NumberUtil.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
+            ret.Bab357 = NumberUtil.ToDouble(patient.OtherPaymentForInstitutions);
+            ret.Bab359 = NumberUtil.ToDouble(patient.PoorPopulationPayments);
+            ret.Bab361 = NumberUtil.ToDouble(patient.SeriousIllnessRelief);
+            ret.Bab362 = NumberUtil.ToDouble(patient.CivilServantSupplement);
+            ret.Bab363 = NumberUtil.ToDouble(patient.MedicalSchemePayment);
+            ret.Bab355 = NumberUtil.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
+            ret.Bab269 = NumberUtil.ToDouble(patient.CoveredExpenses);
             return ret;
         }
-#endif
         /// <summary>
         /// True once end is on or after the first birthday. Born on the 10th, the same month a year
         /// later gives false on the 9th and true on the 10th. Born on Feb 29, Feb 28 of the next
@@ -555,7 +568,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             }
             return true;
         }
-#if false // repeat: BuildInfo3Yd0 is built from UploadCaseHomeToYBMgrFgmVM.13.cs
         /// <summary>
         /// Year, Month and Age come from the discharge time with no ten second shift. IsInTown
         /// depends only on the area code starting with 520100.
@@ -575,20 +587,19 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.CollectNo = "KS1801";
             ret.Year = WdDateTimeUtils.TryParseDate(patient.DischargeTime).Year;
             ret.Month = WdDateTimeUtils.TryParseDate(patient.DischargeTime).Month;
-            ret.UploadAmt = ret.DetailSum = WdMarkup.ToDouble(patient.TotalAmount);
-            ret.OutPocketAmt = ret.Zfy = WdMarkup.ToDouble(patient.OutOfPocketExpenses);
+            ret.UploadAmt = ret.DetailSum = NumberUtil.ToDouble(patient.TotalAmount);
+            ret.OutPocketAmt = ret.Zfy = NumberUtil.ToDouble(patient.OutOfPocketExpenses);
             ret.SelfPay = (p.IsDisability || WdDateTimeUtils.TryParseDate(p.PatientBirth).AddYears(18) < WdDateTimeUtils.TryParseDate(p.AdmissionTime)) ? 1 : 2;
-            ret.Bab348 = WdMarkup.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
-            ret.Bab357 = WdMarkup.ToDouble(patient.OtherPaymentForInstitutions);
-            ret.Bab359 = WdMarkup.ToDouble(patient.PoorPopulationPayments);
-            ret.Bab361 = WdMarkup.ToDouble(patient.SeriousIllnessRelief);
-            ret.Bab362 = WdMarkup.ToDouble(patient.CivilServantSupplement);
-            ret.Bab363 = WdMarkup.ToDouble(patient.MedicalSchemePayment);
-            ret.Bab355 = WdMarkup.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
-            ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
+            ret.Bab348 = NumberUtil.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
+            ret.Bab357 = NumberUtil.ToDouble(patient.OtherPaymentForInstitutions);
+            ret.Bab359 = NumberUtil.ToDouble(patient.PoorPopulationPayments);
+            ret.Bab361 = NumberUtil.ToDouble(patient.SeriousIllnessRelief);
+            ret.Bab362 = NumberUtil.ToDouble(patient.CivilServantSupplement);
+            ret.Bab363 = NumberUtil.ToDouble(patient.MedicalSchemePayment);
+            ret.Bab355 = NumberUtil.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
+            ret.Bab269 = NumberUtil.ToDouble(patient.CoveredExpenses);
             return ret;
         }
-#endif
 
         /// <summary>
         /// Amounts and the settlement time come from Divide.PatientDivide, not from the row's top
@@ -604,7 +615,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.InsuType = IsGzOrgYb ? 1 : 2;
             ret.Admdvs = p.YlType.PrefixedAreaCode;
             // 1 only when the examination fee total converts to an integer above zero.
-            ret.IzHealthRec = WdMarkup.ToInt(patient.Divide.PatientDivide.MedicalExaminationFeeTotal) > 0 ? 1 : 0;
+            ret.IzHealthRec = NumberUtil.ToInt(patient.Divide.PatientDivide.MedicalExaminationFeeTotal) > 0 ? 1 : 0;
             ret.Age = _begin.Year - WdDateTimeUtils.TryParseDate(patient.PatientBirth, new DateTime()).Year;
             // PatientStatus 10 means in town with MedType 11; any other status gives 21.
             ret.IsInTown = patient.PatientStatus == 10 ? true : false;
@@ -612,17 +623,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.CollectNo = "KS1801";
             ret.Year = _begin.Year;
             ret.Month = _begin.Month;
-            ret.UploadAmt = ret.DetailSum = WdMarkup.ToDouble(patient.Divide.PatientDivide.TotalAmount);
-            ret.OutPocketAmt = ret.Zfy = WdMarkup.ToDouble(patient.Divide.PatientDivide.OutOfPocketExpenses);
+            ret.UploadAmt = ret.DetailSum = NumberUtil.ToDouble(patient.Divide.PatientDivide.TotalAmount);
+            ret.OutPocketAmt = ret.Zfy = NumberUtil.ToDouble(patient.Divide.PatientDivide.OutOfPocketExpenses);
             ret.SelfPay = (p.IsDisability || WdDateTimeUtils.TryParseDate(p.PatientBirth).AddYears(18) < WdDateTimeUtils.TryParseDate(p.AdmissionTime)) ? 1 : 2;
-            ret.Bab348 = WdMarkup.ToDouble(patient.Divide.PatientDivide.PersonalFundingVoucherPayment + patient.Divide.PatientDivide.EnterpriseAnnuity + patient.Divide.PatientDivide.CivilServantSupplement);
-            ret.Bab357 = WdMarkup.ToDouble(patient.Divide.PatientDivide.OtherPaymentForInstitutions);
-            ret.Bab359 = WdMarkup.ToDouble(patient.Divide.PatientDivide.PoorPopulationPayments);
-            ret.Bab361 = WdMarkup.ToDouble(patient.Divide.PatientDivide.SeriousIllnessRelief);
-            ret.Bab362 = WdMarkup.ToDouble(patient.Divide.PatientDivide.CivilServantSupplement);
-            ret.Bab363 = WdMarkup.ToDouble(patient.Divide.PatientDivide.MedicalSchemePayment);
-            ret.Bab355 = WdMarkup.ToDouble(patient.Divide.PatientDivide.PersonalAccountPaymentForFamilyMembers);
-            ret.Bab269 = WdMarkup.ToDouble(patient.Divide.PatientDivide.CoveredExpenses);
+            ret.Bab348 = NumberUtil.ToDouble(patient.Divide.PatientDivide.PersonalFundingVoucherPayment + patient.Divide.PatientDivide.EnterpriseAnnuity + patient.Divide.PatientDivide.CivilServantSupplement);
+            ret.Bab357 = NumberUtil.ToDouble(patient.Divide.PatientDivide.OtherPaymentForInstitutions);
+            ret.Bab359 = NumberUtil.ToDouble(patient.Divide.PatientDivide.PoorPopulationPayments);
+            ret.Bab361 = NumberUtil.ToDouble(patient.Divide.PatientDivide.SeriousIllnessRelief);
+            ret.Bab362 = NumberUtil.ToDouble(patient.Divide.PatientDivide.CivilServantSupplement);
+            ret.Bab363 = NumberUtil.ToDouble(patient.Divide.PatientDivide.MedicalSchemePayment);
+            ret.Bab355 = NumberUtil.ToDouble(patient.Divide.PatientDivide.PersonalAccountPaymentForFamilyMembers);
+            ret.Bab269 = NumberUtil.ToDouble(patient.Divide.PatientDivide.CoveredExpenses);
             return ret;
         }
         async Task<YBUploadCostDetail> BuildMzInfo3(dynamic patient)
@@ -641,7 +652,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.IsInTown = patient.PatientStatus == 10 ? true : false;
             // Outpatient type -1 gives 41, anything else 42.
             ret.MedType = patient.OutpatientType == "-1" ? "41" : "42";
-            ret.ExceedAmt = base.GetDouble((object)patient, "BeyondScopeMedicalFee");
+            ret.ExceedAmt = NumberUtil.ToDouble(patient.BeyondScopeMedicalFee);
             ret.CollectNo = "KS1801";
             if (IsOneYearOld(WdDateTimeUtils.TryParseDate(p.PatientBirth), DateTime.Now))
             {
@@ -649,17 +660,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             }
             ret.Year = lastMonthEnd.Year;
             ret.Month = lastMonthEnd.Month;
-            ret.UploadAmt = ret.DetailSum = WdMarkup.ToDouble(patient.TotalAmount);
-            ret.OutPocketAmt = ret.Zfy = WdMarkup.ToDouble(patient.OutOfPocketExpenses);
+            ret.UploadAmt = ret.DetailSum = NumberUtil.ToDouble(patient.TotalAmount);
+            ret.OutPocketAmt = ret.Zfy = NumberUtil.ToDouble(patient.OutOfPocketExpenses);
             ret.SelfPay = (p.IsDisability || WdDateTimeUtils.TryParseDate(p.PatientBirth).AddYears(18) < WdDateTimeUtils.TryParseDate(p.AdmissionTime)) ? 1 : 2;
-            ret.Bab348 = WdMarkup.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
-            ret.Bab357 = WdMarkup.ToDouble(patient.OtherPaymentForInstitutions);
-            ret.Bab359 = WdMarkup.ToDouble(patient.PoorPopulationPayments);
-            ret.Bab361 = WdMarkup.ToDouble(patient.SeriousIllnessRelief);
-            ret.Bab362 = WdMarkup.ToDouble(patient.CivilServantSupplement);
-            ret.Bab363 = WdMarkup.ToDouble(patient.MedicalSchemePayment);
-            ret.Bab355 = WdMarkup.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
-            ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
+            ret.Bab348 = NumberUtil.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
+            ret.Bab357 = NumberUtil.ToDouble(patient.OtherPaymentForInstitutions);
+            ret.Bab359 = NumberUtil.ToDouble(patient.PoorPopulationPayments);
+            ret.Bab361 = NumberUtil.ToDouble(patient.SeriousIllnessRelief);
+            ret.Bab362 = NumberUtil.ToDouble(patient.CivilServantSupplement);
+            ret.Bab363 = NumberUtil.ToDouble(patient.MedicalSchemePayment);
+            ret.Bab355 = NumberUtil.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
+            ret.Bab269 = NumberUtil.ToDouble(patient.CoveredExpenses);
             return ret;
         }
         async Task<YBUploadCostDetail> BuildMzNonlocalInfo(dynamic patient)
@@ -681,17 +692,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.CollectNo = "KS1801";
             ret.Year = lastMonthEnd.Year;
             ret.Month = lastMonthEnd.Month;
-            ret.UploadAmt = ret.DetailSum = WdMarkup.ToDouble(patient.TotalAmount);
-            ret.OutPocketAmt = ret.Zfy = WdMarkup.ToDouble(patient.OutOfPocketExpenses);
+            ret.UploadAmt = ret.DetailSum = NumberUtil.ToDouble(patient.TotalAmount);
+            ret.OutPocketAmt = ret.Zfy = NumberUtil.ToDouble(patient.OutOfPocketExpenses);
             ret.SelfPay = (p.IsDisability || WdDateTimeUtils.TryParseDate(p.PatientBirth).AddYears(18) < WdDateTimeUtils.TryParseDate(p.AdmissionTime)) ? 1 : 2;
-            ret.Bab348 = WdMarkup.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
-            ret.Bab357 = WdMarkup.ToDouble(patient.OtherPaymentForInstitutions);
-            ret.Bab359 = WdMarkup.ToDouble(patient.PoorPopulationPayments);
-            ret.Bab361 = WdMarkup.ToDouble(patient.SeriousIllnessRelief);
-            ret.Bab362 = WdMarkup.ToDouble(patient.CivilServantSupplement);
-            ret.Bab363 = WdMarkup.ToDouble(patient.MedicalSchemePayment);
-            ret.Bab355 = WdMarkup.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
-            ret.Bab269 = WdMarkup.ToDouble(patient.CoveredExpenses);
+            ret.Bab348 = NumberUtil.ToDouble(patient.PersonalFundingVoucherPayment + patient.EnterpriseAnnuity + patient.CivilServantSupplement);
+            ret.Bab357 = NumberUtil.ToDouble(patient.OtherPaymentForInstitutions);
+            ret.Bab359 = NumberUtil.ToDouble(patient.PoorPopulationPayments);
+            ret.Bab361 = NumberUtil.ToDouble(patient.SeriousIllnessRelief);
+            ret.Bab362 = NumberUtil.ToDouble(patient.CivilServantSupplement);
+            ret.Bab363 = NumberUtil.ToDouble(patient.MedicalSchemePayment);
+            ret.Bab355 = NumberUtil.ToDouble(patient.PersonalAccountPaymentForFamilyMembers);
+            ret.Bab269 = NumberUtil.ToDouble(patient.CoveredExpenses);
             return ret;
         }
         async void OnPrintCommand(object obj)
@@ -700,7 +711,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ButtonItem item = obj as ButtonItem;
             if (item != null)
             {
-                this.Fragment.tbD.Text = WnHttp.ToJsonString((await ToDelayedJSPatientInfo(item)), Newtonsoft.Json.Formatting.None);
+                this.Fragment.tbD.Text = Newtonsoft.Json.JsonConvert.SerializeObject((await ToDelayedJSPatientInfo(item)), Newtonsoft.Json.Formatting.None);
             }
         }
 
@@ -742,9 +753,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             }
             catch (Exception e)
             {
-                Fragment.Warning(e.Message);
-                // The log entry uses He.PatientId, the context patient, not the row passed in.
-                Info.write("setStatusErr:" + He.PatientId, e);
+                Fragment.Messager?.Warning(e.Message);
+                // The log entry uses Patient.PatientId, the context patient, not the row passed in.
+                Info.write("setStatusErr:" + Patient.PatientId, e);
             }
         }
 
@@ -754,7 +765,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
         /// </summary>
         async Task UpdateYBStatus(dynamic patient, string from, string to, string uploadStatus)
         {
-            dynamic newVisitData = new DynamicObject();
+            dynamic newVisitData = new RenneZa.Common.Model.WDExpandoObject();
             var patientId = patient.PatientId;
             var visitId = patient.AdmissionControl;
 
@@ -762,13 +773,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             newVisitData.IzInTown = !"-1".Equals(patient.OutpatientType);
             newVisitData.IzRefixPerson = 0;
 
-            await HeV2.Instance.SaveVisitStatus(from, to, patientId, visitId, WdMarkup.ToInt(uploadStatus));
+            await HeV2.Instance.SaveVisitStatus(from, to, patientId, visitId, NumberUtil.ToInt(uploadStatus));
 
             //更改病人表的状态
             await HeV2.Instance.setPatientOutTownMark(patientId, visitId, 21, newVisitData);
 
-            // Reports He.PatientId, not the row's patient id.
-            this.Fragment.Alert(He.PatientId + "状态调整完成");
+            // Reports Patient.PatientId, not the row's patient id.
+            this.Fragment.Messager?.Info(Patient.PatientId + "状态调整完成");
 
             Info.write("setStatus:" + patientId + " from:" + from + " to:" + to);
         }

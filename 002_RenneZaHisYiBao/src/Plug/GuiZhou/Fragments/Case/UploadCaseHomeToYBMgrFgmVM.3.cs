@@ -46,6 +46,16 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
           LoadData(PageIndex);
       }
 
+      /// <summary>
+      /// State of one outpatient settlement upload, handed by ref to CopyYbCostToPayMap: the
+      /// settlement's cost properties read from the centre, and the payment map built from them.
+      /// </summary>
+      private struct YbPayContext
+      {
+          public Dictionary<string, string> ybCostProperties;
+          public Dictionary<string, string> ybPayMap;
+      }
+
       private static void CopyYbCostToPayMap(string code, string name, ref YbPayContext vm)
       {
           // A missing or empty cost leaves any existing entry for name untouched.

@@ -107,9 +107,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             UpdateStatusCommand = new ActionCommand(OnUpdateStatusCommand);
             ExcelCommand = new ActionCommand(OnExcelCommand);
             DebugCommand = new ActionCommand(EnableDebugMode);
-            SellectAllCommand = new ActionCommand(ResetPatientStates);
-            CleanCommand = new ActionCommand(SelectAllPatients);
+            SellectAllCommand = new ActionCommand(SelectAllPatients);
+            CleanCommand = new ActionCommand(ResetPatientStates);
             CopyCommand = new ActionCommand(CopyPatientField);
+        }
+
+        /// <summary>
+        /// Marks every listed patient selected (the rows UploadData takes).
+        /// </summary>
+        void SelectAllPatients(object obj)
+        {
+            PatientList?.ForEach(p => p.IsSelected = true);
+        }
+
+        /// <summary>
+        /// Clears the selection of every listed patient.
+        /// </summary>
+        void ResetPatientStates(object obj)
+        {
+            PatientList?.ForEach(p => p.IsSelected = false);
         }
 
         public ILoading LoadingEx
@@ -205,9 +221,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             set { SetValue(value, "DoctorId"); }
         }
 
-        public List<Object> PatientList
+        public List<dynamic> PatientList
         {
-            get { return (List<Object>)GetValue("PatientList"); }
+            get { return (List<dynamic>)GetValue("PatientList"); }
             set { SetValue(value, "PatientList"); }
         }
         /// <summary>

@@ -43,7 +43,7 @@ namespace RenneZa.Emr.Main.Commons
             get
             {
                 // Enabled only when the parameter equals "是" exactly.
-                return "是".Equals(HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100149));
+                return "是".Equals(HisModule.HisParam(Constant.EmrSystem.EmrSystemID, HisSysParam.SYS_PA_100149));
             }
         }
 

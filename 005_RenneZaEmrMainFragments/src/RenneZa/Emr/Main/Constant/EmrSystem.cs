@@ -9,7 +9,7 @@ namespace RenneZa.Emr.Main.Constant
     /// </summary>
     public class EmrSystem
     {
-        private static readonly int EmrSystemID = 901000;
+        public static readonly int EmrSystemID = 901000;
 
         public static string EmrDefaultPaper => HisModule.HisParam(EmrSystemID, HisSysParam.SYS_PA_100137, "");
 

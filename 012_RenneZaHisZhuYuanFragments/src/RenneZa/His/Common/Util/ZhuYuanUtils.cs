@@ -13,7 +13,6 @@ using RenneZa.His.Models.Criterion;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.Models.Result;
-using RenneZa.His.Models.ViewModel;
 using System.Text;
 using RenneZa.His.Common.Some;
 using RenneZa.His.ZhuYuan.Model;

@@ -2,13 +2,8 @@ using System.Windows;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.His.DataLoader;
-using RenneZa.His.Fragments;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
-using RenneZa.His.ZhuYuan.DataLoader;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
-using RenneZa.His.ZhuYuan.Fragments.Koufei;
 
 namespace RenneZa.His.ZhuYuan.Common
 {

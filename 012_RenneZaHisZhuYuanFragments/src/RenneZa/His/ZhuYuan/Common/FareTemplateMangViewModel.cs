@@ -3,13 +3,9 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.His.DataLoader;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
-using RenneZa.His.ZhuYuan.DataLoader;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
-using RenneZa.His.ZhuYuan.Fragments.Koufei;
 
 namespace RenneZa.His.ZhuYuan.Common
 {

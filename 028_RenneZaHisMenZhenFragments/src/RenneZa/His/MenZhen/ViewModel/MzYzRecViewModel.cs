@@ -392,6 +392,19 @@ namespace RenneZa.His.MenZhen.ViewModel
             get { return SelfFunded == 1; }
             set { SelfFunded = value ? 1 : 0; }
         }
+
+        /// <summary>Entry kind of the order from the server ("1" entered on another's behalf, "3" sick-leave note).</summary>
+        public string ColectFlag
+        {
+            get { return GetString("ColectFlag"); }
+            set { SetValue(value, "ColectFlag"); }
+        }
+
+        /// <summary>Amount of one dose of this order: unit price times single quantity.</summary>
+        public decimal Amount
+        {
+            get { return UnitPrice * SingleNum; }
+        }
     }
 
 

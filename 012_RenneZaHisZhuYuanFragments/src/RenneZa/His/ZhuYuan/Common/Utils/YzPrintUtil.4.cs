@@ -15,6 +15,7 @@ using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {
+    using His = RenneZa.His.Common.His;
     partial class YzPrintUtil
     {
         internal async void PrintLongExeDanByPatientinformation(List<ZhuYuanRegisterInfo> patiendInfos, Dictionary<string, object> parameter, bool isPreview, DateTime dtmExe, DateTime dtEnd, string registerId)

@@ -11,6 +11,7 @@ using RenneZa.Api.V2.Emr.Api;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {
+    using His = RenneZa.His.Common.His;
     /// <summary>
     /// 医嘱工具类
     /// </summary>

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using RenneZa.Common.Network;
+using RenneZa.His.Common.Util;
+using RenneZa.His.Models.View;
+using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
+using Renneza.Service.Client.Network;
+using Xunit;
+
+namespace RenneZa.His.ZhuYuan.Tests
+{
+    // Windows do not load under Mono: the order rules and the order service call are driven here.
+    public class ZhuYuanTests
+    {
+        private static PatientYiZhuRec Row(long yzNo, int flag, long fyzNo, bool selected)
+        {
+            var row = new PatientYiZhuRec { YzNo = yzNo, IsxGsFlag = flag, FyzNo = fyzNo };
+            row.IsSelected = selected;
+            return row;
+        }
+
+        [Fact]
+        public async Task DoctorStop_PostsTheStopOperationAndReturnsTheServersMemo()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                string path = null, body = null;
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    path = ctx.Request.Url.AbsolutePath;
+                    using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{\"stopped\":2}}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                RenneZa.His.Common.His.his.HospitalCode = "H01";
+
+                string memo = await ZhuYuanUtils.DoctorStopYiZhu(new List<YiZhuOptLog>(), YiZhuOptType.DoctorStop, "P001", 1700000000000);
+                await serve;
+
+                Assert.EndsWith("v3.zyyz.operate", path);
+                var sent = JObject.Parse(body);
+                Assert.Equal("P001", (string)sent.SelectToken("$..patientCode"));
+                Assert.Equal("H01", (string)sent.SelectToken("$..hospCode"));
+                Assert.Equal(1700000000000L, (long)sent.SelectToken("$..ext.StopTime"));
+                Assert.Equal(2, JObject.Parse(memo).Value<int>("stopped"));
+            }
+        }
+
+        [Fact]
+        public void SelectedOrders_EachSelectedParentIsFollowedByAllItsSubRows()
+        {
+            var rows = new List<PatientYiZhuRec>
+            {
+                Row(1, 1, 0, true), Row(2, 1, 0, false),
+                Row(11, 2, 1, false), Row(21, 2, 2, true), Row(12, 3, 1, false),
+            };
+
+            var picked = rows.SelectedYzDatas();
+
+            Assert.Equal(new long[] { 1, 11, 12 }, picked.ConvertAll(r => r.YzNo));
+        }
+
+        [Fact]
+        public void GroupCheck_FollowsTheRowOnlyWhenTheRowAgrees()
+        {
+            var parent = Row(1, 1, 0, true);
+            var sub = Row(11, 2, 1, false);
+            var other = Row(2, 1, 0, false);
+            var rows = new List<PatientYiZhuRec> { parent, sub, other };
+
+            rows.DataGridRowCheckBoxGroupChange(parent, false);
+            Assert.False(sub.IsSelected);
+
+            rows.DataGridRowCheckBoxGroupChange(parent, true);
+            Assert.True(sub.IsSelected);
+            Assert.False(other.IsSelected);
+        }
+    }
+}
