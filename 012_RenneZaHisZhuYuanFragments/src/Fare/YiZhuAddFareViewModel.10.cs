@@ -5,10 +5,10 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq.Expressions;
 using RenneZa.Common.Fragments;
-using StringTable = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
+    using StringTable = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
     public partial class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>
     {
         private sealed partial class FareCodeFilter

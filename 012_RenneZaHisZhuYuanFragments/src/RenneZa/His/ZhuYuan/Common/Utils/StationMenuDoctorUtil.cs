@@ -7,7 +7,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.DataSource;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Dialogs;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.YiBao;
