@@ -21,17 +21,8 @@ namespace RenneZa.His.MenZhen.Fragments
     /// 门诊开立处方
     /// Interaction logic for PrescriptionWorkflowFgm.xaml
     /// </summary>
-    public class PrescriptionWorkflowFgm : FragmentList, System.Windows.Markup.IComponentConnector
+    public partial class PrescriptionWorkflowFgm : FragmentList
     {
-        internal PrescriptionWorkflowVM Model;
-        internal System.Windows.Controls.ComboBox CboxRxType;
-        internal System.Windows.Controls.ComboBox CboxMzType;
-        internal RenneZa.Controls.Component.SearchBox SeaBoxDrug;
-        internal RenneZa.Controls.Component.SearchBox CboxRxUsedWay;
-        internal RenneZa.Controls.Component.SearchBox CboxRxFrqu;
-
-        private bool _contentLoaded;
-
         //加载当前界面上下文
         public PrescriptionWorkflowFgm()
         {
@@ -107,58 +98,6 @@ namespace RenneZa.His.MenZhen.Fragments
             this.Model.JieDanDoctorText = RenneZa.His.Common.His.his.UserName;
             this.Model.JieDanKeShiValue = RenneZa.His.Common.His.his.DepartmentId;
             this.Model.JieDanKeShiText = RenneZa.His.Common.His.his.DepartmentName;
-        }
-
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/RenneZa.His.MenZhen;component/fragments/prescriptionworkflowfgm.xaml", System.UriKind.Relative);
-
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily")]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.Model = ((RenneZa.His.MenZhen.Fragments.PrescriptionWorkflowVM)(target));
-                    return;
-                case 2:
-                    this.CboxRxType = ((System.Windows.Controls.ComboBox)(target));
-                    return;
-                case 3:
-                    this.CboxMzType = ((System.Windows.Controls.ComboBox)(target));
-                    return;
-                case 4:
-                    this.SeaBoxDrug = ((RenneZa.Controls.Component.SearchBox)(target));
-                    return;
-                case 5:
-                    this.CboxRxUsedWay = ((RenneZa.Controls.Component.SearchBox)(target));
-                    return;
-                case 6:
-                    this.CboxRxFrqu = ((RenneZa.Controls.Component.SearchBox)(target));
-                    return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

@@ -91,5 +91,14 @@ namespace RenneZa.His.ZhuYuan.Tests
             Assert.True(sub.IsSelected);
             Assert.False(other.IsSelected);
         }
+
+        [Fact]
+        public void MenZhenRuYuanShenQingList_RefusesToConfirmUntilAPatientIsPicked()
+        {
+            var vm = new RenneZa.His.ZhuYuan.Fragments.PatientInfo.MenZhenRuYuanShenQingListFgmVM();
+            Assert.False(vm.Validate());
+            vm.SelectedDataItem = new { patient_name = "x" };
+            Assert.True(vm.Validate());
+        }
     }
 }

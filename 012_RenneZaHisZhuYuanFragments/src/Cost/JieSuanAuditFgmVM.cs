@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Api.V2.Emr;
+using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;

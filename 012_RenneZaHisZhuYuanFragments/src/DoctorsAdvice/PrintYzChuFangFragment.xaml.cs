@@ -4,12 +4,8 @@ using System.Windows.Documents;
 using System.Collections.Generic;
 using RenneZa.Common.Model;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Compute;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Shared;
 using RenneZa.His.Models.View;
-using RenneZa.His.Models.Inpatient;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -19,7 +19,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// <summary>
         /// Model
         /// </summary>
-        internal ZyOtherFarePatientModel Model;
+        internal ZyOtherFarePatientModel Model => (ZyOtherFarePatientModel)DataContext;
 
         /// <summary>
         /// 构造函数，编辑病人信息

@@ -7,7 +7,6 @@ using RenneZa.Common.Util;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Models.Emr;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

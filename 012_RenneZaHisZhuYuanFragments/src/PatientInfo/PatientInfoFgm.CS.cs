@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Models.Controls;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {

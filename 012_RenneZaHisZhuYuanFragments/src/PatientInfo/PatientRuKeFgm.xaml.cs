@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Controls.Action;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.MessageBox;
 using RenneZa.His.Common;
-using RenneZa.Common.ViewModel;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {

@@ -94,8 +94,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 SetValue(value);
                 // This field is required only when "BedId" is in ValidateFields. The check runs on
                 // each set, so a key added later is not rechecked until the value is set again.
-                Validate(() => !ValidateFields.Contains("BedId") || value.HasValue, errorMsg: "床位不能为空",
-                    errorTag: nameof(BedId));
+                Validate(() => !ValidateFields.Contains("BedId") || value.HasValue, error: "床位不能为空",
+                    propertyName: nameof(BedId));
             }
         }
 
@@ -115,7 +115,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 // The keys are record field names, not property names, e.g. "CurBingQing" guards
                 // NowStatus.
                 Validate(() => !ValidateFields.Contains("CurBingQing") || !string.IsNullOrEmpty(value),
-                    errorMsg: "病情状况不能为空", errorTag: nameof(NowStatus));
+                    error: "病情状况不能为空", propertyName: nameof(NowStatus));
             }
         }
 
@@ -133,7 +133,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 SetValue(value);
                 Validate(() => !ValidateFields.Contains("EnterDiagId") || !string.IsNullOrEmpty(value),
-                    errorMsg: "入院诊断不能为空", errorTag: nameof(RuYuanZhenDuanCode));
+                    error: "入院诊断不能为空", propertyName: nameof(RuYuanZhenDuanCode));
             }
         }
 
@@ -151,7 +151,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 SetValue(value);
                 Validate(() => !ValidateFields.Contains("OtherDiagId") || !string.IsNullOrEmpty(value),
-                    errorMsg: "其他诊断不能为空", errorTag: nameof(OtherZhenDuanId));
+                    error: "其他诊断不能为空", propertyName: nameof(OtherZhenDuanId));
             }
         }
 
@@ -168,8 +168,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             set
             {
                 SetValue(value);
-                Validate(() => !ValidateFields.Contains("DoctorId") || value.HasValue, errorMsg: "门诊医生不能为空",
-                    errorTag: nameof(MenZhenDoctorId));
+                Validate(() => !ValidateFields.Contains("DoctorId") || value.HasValue, error: "门诊医生不能为空",
+                    propertyName: nameof(MenZhenDoctorId));
                 // A null id passes null to the job-number lookup.
                 MenZhenDoctorYB = HisUtils.FindJobNumberById(value?.ToString(), "");
             }
@@ -189,7 +189,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 SetValue(value);
                 // This field is always required, whatever ValidateFields holds.
-                Validate(() => value.HasValue, errorMsg: "住院医生不能为空", errorTag: nameof(ZhuYuanDoctorId));
+                Validate(() => value.HasValue, error: "住院医生不能为空", propertyName: nameof(ZhuYuanDoctorId));
                 ZhuYuanDoctorYB = HisUtils.FindJobNumberById(value?.ToString(), "");
             }
         }
@@ -208,7 +208,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 SetValue(value);
                 Validate(() => !ValidateFields.Contains("BedNurseId") || !string.IsNullOrEmpty(value),
-                    errorMsg: "管床护士不能为空", errorTag: nameof(GuanChuangNurseId));
+                    error: "管床护士不能为空", propertyName: nameof(GuanChuangNurseId));
                 GuanChuangNurseYB = HisUtils.FindJobNumberById(value, "");
             }
         }
@@ -227,7 +227,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 SetValue(value);
                 Validate(() => !ValidateFields.Contains("NurseLevel") || !string.IsNullOrEmpty(value),
-                    errorMsg: "护理等级不能为空", errorTag: nameof(HuLiLevelId));
+                    error: "护理等级不能为空", propertyName: nameof(HuLiLevelId));
             }
         }
 
@@ -241,7 +241,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 // A bed nurse also satisfies this rule. Changing GuanChuangNurseId does not re-run
                 // this check.
                 Validate(() => !ValidateFields.Contains("NurseIds") || !string.IsNullOrEmpty(value) || !string.IsNullOrEmpty(GuanChuangNurseId),
-                    errorMsg: "参与护理不能为空", errorTag: nameof(CanYuNurses));
+                    error: "参与护理不能为空", propertyName: nameof(CanYuNurses));
                 if (!string.IsNullOrEmpty(value))
                 {
                     // Ids with no job number are dropped, and each kept job number is followed by
