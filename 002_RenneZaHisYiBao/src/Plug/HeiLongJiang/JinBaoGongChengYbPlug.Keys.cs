@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Exceptions;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
@@ -45,7 +46,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         public override List<YBXiangMuMapping> DeleteApplyMuLuMapping(List<YBXiangMuMapping> list)
         {
-            throw new NotSupportedException();
+            throw new YBException("该医保不支持删除申请目录对照！", context);
         }
 
         /// <summary>
@@ -53,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         public override List<YBXiangMuMapping> DeleteAuditMuLuMapping(List<YBXiangMuMapping> list)
         {
-            throw new NotSupportedException();
+            throw new YBException("该医保不支持删除审核目录对照！", context);
         }
     }
 }
