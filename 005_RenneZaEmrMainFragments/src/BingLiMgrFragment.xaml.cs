@@ -48,7 +48,7 @@ namespace RenneZa.Emr.Main.Fragments {
       //监控设置更改
       string mode = HisConfiguration.GetConfig(CaseOpenModeSettingFgmVM.CASE_OPEN_MODE, CaseOpenModeSettingFgmVM.DEFAULT_CASE_OPEN_MODE);
       HisConfiguration.OnHisConfigurationChanged += args => {
-        if (args.Mode == HisConfigurationChangedMode.Change) {
+        if (args.Mode == HisConfigurationChangedMode.Set) {
           // A set counts an item that appears in more than one collection only once.
           var openedItems = new HashSet<object>();
           foreach (LayoutContent item in TabControl.Children) {

@@ -155,7 +155,7 @@ namespace RenneZa.Emr.Main.Fragments
                     {
                         PatientBLHomeFgm frag = new PatientBLHomeFgm();
                         frag.ParentFragment = Fragment;
-                        frag.Model.Init(type.Patient.Id);
+                        frag.Model.LoadCaseData(type.Patient.Id);
                         Fragment.AddItem(type.Patient.Name + "护理记录单", this, type, frag);
                     });
 
@@ -370,7 +370,7 @@ namespace RenneZa.Emr.Main.Fragments
             frag.Model.IsPrinted = model.IsPrint;
             frag.Model.Remark = model.Remark;
             frag.Model.PaperCode = "A4".Equals(model.PaperCode) ? "PT_A4" : model.PaperCode;
-            frag.Model.PaperOrientation = model.PrintOrientation == 1 ? PaperOrientation.Vertical : PaperOrientation.Horizontal;
+            frag.Model.PaperOrientation = model.PrintOrientation == 1 ? PaperOrientation.纵向 : PaperOrientation.横向;
             frag.Model.PageStart = model.StartPageNo;
             frag.Model.Left = model.Left;
             frag.Model.Right = model.Right;

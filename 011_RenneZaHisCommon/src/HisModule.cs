@@ -63,6 +63,21 @@ namespace RenneZa.His.Common
         }
 
         /// <summary>
+        /// 提供模块系统参数（按参数名）是否包含可能的值：同一参数表，以参数名为键，缺省时比较默认值
+        /// </summary>
+        public static bool HaveHisParam(string moduleId, string paramName, string value = "1", string defaultValue = "")
+        {
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return false;
+            }
+            string val = His.his.SysParam != null && paramName != null && His.his.SysParam.ContainsKey(paramName)
+                ? His.his.SysParam[paramName]?.ToString() ?? ""
+                : defaultValue;
+            return value.Equals(val);
+        }
+
+        /// <summary>
         /// HIS系统参数
         /// </summary>
         public static string HisParam(long moduleId, int paramId, string defaultValue = "", bool isEncrypt = false)

@@ -110,6 +110,10 @@ public class SysConstant
     public static readonly string PatientAdd;
     public static readonly string PatientEdit;
     public static readonly string PatientCalc;
+    /// <summary>
+    /// 支付方式列表 (the route 026's BasePayTypeApi.List reads the same BasePayType rows from)
+    /// </summary>
+    public static readonly string PayTypeDatas = "v2/his/basePayType/list";
 
     public static readonly Dictionary<object, object> MzYzStatus;
 

@@ -1,33 +1,22 @@
-using RenneZa.Common.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Bll;
-using RenneZa.His.Models.Charge.Info;
 using RenneZa.His.Models.Model;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
 using RenneZa.His.YiBao.Service;
-using RenneZa.Guideline.MainModul;
 using RenneZa.His.Models.Db;
 using RenneZa.His.ZhuYuan.Fragments.PatientInfo;
 using RenneZa.His.ZhuYuan.Model;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.ZhuYuan.Service;
 using RenneZa.His.Common.HisCache;
-using RenneZa.Emr.Models.Query;
 using RenneZa.Emr.Main;
-using RenneZa.Common.Toastr;
-using RenneZa.His.Models.Bll.ChargeMgt.Data;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using RenneZa.His.YaoFang.Service;
 using RenneZa.His.YaoFang.Fragments;
-using RenneZa.His.YaoFang.Fragments.ScatteredMedicineUse.SendOut;
-using RenneZa.His.YaoFang.Fragments.ScatteredMedicineUse;
-using RenneZa.Emr.Models.Bll;
 
 namespace RenneZa.His.ZhuYuan.Fragments {
     public partial class RuChuZhuanKeMgrFragmentVM : ModalViewModel {

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Prism;
 using Prism.Commands;
-using Prism.Ioc;
-using Prism.Mvvm;
 using Xceed.Wpf.Toolkit;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
-using RenneZa.Common.Attribute;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
@@ -9,20 +8,16 @@ using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YaoFang.Model;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiJi;
 using RenneZa.His.ZhuYuan.Api;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
 using RenneZa.His.ZhuYuan.Fragments.PatientInfo;
-using RenneZa.His.ZhuYuan.Json.CheckResult;
 using RenneZa.His.ZhuYuan.Model;
 using RenneZa.Lis.Agreement;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Api.DrgPlusService;
 using RenneZa.ThirdParty.Interface;
 using RenneZa.ThirdParty.Interface.MedicalCommunity;
-using RenneZa.ThirdParty.Interface.MedicalCommunity.Models;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
@@ -32,8 +27,6 @@ using System.Windows.Controls;
 using MenuItem = System.Windows.Controls.MenuItem;
 using MessageBox = System.Windows.MessageBox;
 using MouseButtons = System.Windows.Forms.MouseButtons;
-using RenneZa.His.ZhuYuan.Model.Json;
-using RenneZa.His.ZhuYuan.Json.Room;
 
 namespace RenneZa.His.ZhuYuan.Fragments {
     public partial class RuChuZhuanKeMgrFragmentVM : ModalViewModel {

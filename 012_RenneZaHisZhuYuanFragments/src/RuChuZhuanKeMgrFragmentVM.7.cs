@@ -10,7 +10,6 @@ using RenneZa.His.Common;
 using RenneZa.His.ZhuYuan.Api;
 using RenneZa.His.ZhuYuan.Fragments.PatientInfo;
 using RenneZa.ThirdParty.Interface.Utils;
-using RenneZa.ThirdParty.ViewUtils.RequestOpenPatient;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

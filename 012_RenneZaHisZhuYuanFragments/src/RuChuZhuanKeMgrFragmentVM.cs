@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Tools;
-using RenneZa.Controls.Common.Control;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.ZhuYuan.Delegate;
-using RenneZa.His.ZhuYuan.Domain;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
-using RenneZa.His.ZhuYuan.Fragments.YiJi;
 using RenneZa.His.ZhuYuan.Model;
 
 namespace RenneZa.His.ZhuYuan.Fragments

@@ -8,21 +8,12 @@ using Renneza.Service.Client;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Converters;
-using RenneZa.Emr.Main.Business;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Constant;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Fragments.Register;
 using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.Db;
-using RenneZa.His.ThirdParty.Branches.FlQuery;
-using RenneZa.His.ZhuYuan.Fragments.CostMgr;
-using RenneZa.Models.Db.V2.Config.Db;
-using RenneZa.ThirdParty.Interface.FLBJSys;
 using RenneZa.ThirdParty.Interface.JWSys;
 
 

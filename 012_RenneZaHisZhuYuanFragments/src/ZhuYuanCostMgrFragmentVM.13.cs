@@ -1,32 +1,16 @@
 using Prism.Commands;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Mvvm;
-using RenneZa.Common.Services;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.Authority;
-using RenneZa.Controls.Data;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Dto;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DataServices;
 using RenneZa.His.Common.Enums;
-using RenneZa.His.Common.Excel.Excels;
-using RenneZa.His.Common.Services;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YiBao.Enums;
-using RenneZa.His.YiBao.Models;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.YiJi.Fragments;
-using RenneZa.His.YiJi.Fragments.Cost;
-using RenneZa.His.YiJi.Fragments.Docter;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
-using RenneZa.ThirdParty.Api.Response;
-using RenneZa.ThirdParty.Interface.Models;
-using RenneZa.ThirdParty.Interface.Models.His;
 using RenneZa.ThirdParty.Interface.Pay;
 using System;
 using System.Net.Sockets;
@@ -35,7 +19,6 @@ using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice.Model;
-using RenneZa.ThirdParty.Interface.ElectronicInvoice.Response;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

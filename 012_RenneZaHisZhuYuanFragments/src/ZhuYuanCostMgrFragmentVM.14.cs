@@ -4,16 +4,11 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Event;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.PrintModel;
 using RenneZa.Common.Util;
-using RenneZa.Common.View;
 using RenneZa.Controls;
 using RenneZa.Controls.Excel;
 using System.Windows.Forms;
-using RenneZa.Common.Repository;
-using RenneZa.Common.Services;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.Models;
 

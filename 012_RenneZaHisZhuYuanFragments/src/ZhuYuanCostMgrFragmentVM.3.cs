@@ -1,18 +1,14 @@
 using log4net;
 using Microsoft.Win32;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Singletons;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.ZhuYuan.Assembly;
-using RenneZa.Identity.Service.Models.Dto;
 using System;
 using System.Collections.Generic;
-using System.Ext;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -20,9 +16,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Converters;
-using RenneZa.Common.Dapper;
-using RenneZa.Common.Ex;
 using RenneZa.His.Models;
 
 namespace RenneZa.His.ZhuYuan.Fragments

@@ -6,27 +6,16 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Documents;
 using RenneZa.Emr.Main.Utils;
 using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
-using RenneZa.His.Dip.Models;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.ViewModels;
-using RenneZa.His.Windows;
-using RenneZa.His.YaoFang.Model;
 using RenneZa.His.YiBao;
-using RenneZa.His.YiBao.Models;
-using RenneZa.His.ZhuYuan.Printer;
 using RenneZa.Lis.Udp;
-using RenneZa.Lis.Udp.Models.Db;
 
-using static RenneZa.His.Models.Api.Api;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

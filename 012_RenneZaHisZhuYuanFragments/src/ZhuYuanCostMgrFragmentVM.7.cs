@@ -4,26 +4,12 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
-using RenneZa.Emr.Printer.Common;
 using RenneZa.His.Common;
-using RenneZa.His.Controls;
-using RenneZa.His.Dip.Models.Dtos;
-using RenneZa.His.Lis.Control;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Model.Exam;
-using RenneZa.His.Models.Model.ModelEnum;
-using RenneZa.His.SimpleEmrPrint.Api;
-using RenneZa.His.Xml.Models;
 using RenneZa.His.YiBao;
-using RenneZa.His.ZhuYuan.DataExchange.ViewModels;
-using RenneZa.His.ZhuYuan.Windows.AllocatInHospital;
 using RenneZa.ThirdParty.Api.GzHealthCode;
-using RenneZa.ThirdParty.Api.GzHealthCode.Requests;
-using RenneZa.ThirdParty.Api.XZJB;
-using RenneZa.ThirdParty.Api.XZJB.Requests;
 using RenneZa.ThirdParty.Interface.ElectronicInvoice;
 
 namespace RenneZa.His.ZhuYuan.Fragments

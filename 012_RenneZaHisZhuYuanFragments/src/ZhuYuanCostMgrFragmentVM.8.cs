@@ -14,8 +14,6 @@ using RenneZa.Controls.ViewModel;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Commands;
-using RenneZa.His.Common.BaseInfo.DailyFee.ViewModel;
 using RenneZa.ThirdParty.Interface.JWSys;
 namespace RenneZa.His.ZhuYuan.Fragments
 {

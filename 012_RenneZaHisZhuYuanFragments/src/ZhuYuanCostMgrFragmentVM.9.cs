@@ -2,32 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneZa.Api.V2.AddInto.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.Util;
-using RenneZa.Emr.Models.Div.View;
-using RenneZa.Emr.Models.Div.ViewModel;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Controls;
-using RenneZa.His.Dip.DipController;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.YaoFang.Api;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.ZhuYuan.Api;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
-using RenneZa.His.ZhuYuan.Fragments.CostMgr;
-using RenneZa.His.ZhuYuan.Fragments.YiBao;
-using RenneZa.His.ZhuYuan.Fragments.YuJieSuan;
-using RenneZa.His.ZhuYuan.Models.ExtModel;
-using RenneZa.His.ZhuYuan.Models.Vm;
-using RenneZa.YiJi.Common.Fragment.ShenHe;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

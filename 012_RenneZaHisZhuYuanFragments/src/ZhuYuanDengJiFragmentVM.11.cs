@@ -8,22 +8,13 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils.JavaScript;
-using RenneZa.Controls.Loadding;
-using RenneZa.Emr.Data.Api;
 using RenneZa.Emr.Models.Model;
-using RenneZa.Emr.Url.Api;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Interface;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Param;
-using RenneZa.His.Models.Util;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.ThirdParty.Api;
-using RenneZa.ThirdParty.Common;
 using RenneZa.ThirdParty.Interface;
 
 namespace RenneZa.His.ZhuYuan.Fragments

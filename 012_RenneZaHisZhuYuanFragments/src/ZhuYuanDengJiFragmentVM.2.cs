@@ -3,9 +3,7 @@ using System.Windows;
 
 using RenneZa.His.Common;
 using RenneZa.Common.Model;
-using RenneZa.Api.V2.Models;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Models;
 using RenneZa.His.YiBao.Fragments;
 
 namespace RenneZa.His.ZhuYuan.Fragments

@@ -7,15 +7,10 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.His.Api.V2.HealthDiscountApi;
-using RenneZa.His.Api.V2.UdiApi;
-using RenneZa.His.Api.V2.UdiApi.Models.Req;
-using RenneZa.His.Api.V2.UdiApi.Models.Resp;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.ZhuanZhen;
-using RenneZa.His.YiBao.Core.Models.Inp;
 using RenneZa.His.YiBao.Util;
 using RenneZa.ThirdParty.Interface;
 

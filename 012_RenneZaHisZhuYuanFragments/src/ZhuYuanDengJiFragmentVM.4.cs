@@ -1,35 +1,19 @@
 using System;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.DataExtends;
-using RenneZa.Common.Utils;
 using RenneZa.Common.Fragments;
 using RenneZa.Common;
-using RenneZa.Common.Views;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.Lis.Entity;
-using RenneZa.Lis.Entity.Enums;
-using RenneZa.Lis.Entity.Req;
-using RenneZa.Lis.UdpClient;
-using RenneZa.His.YaoFang.YaoXin;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Entity;
-using RenneZa.Api.V2.Request;
-using RenneZa.Api.V2.Response;
-using RenneZa.Api.V2.YaoFang;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Fragments;
-using RenneZa.His.YiBao.Net;
 using RenneZa.His.YiBao.Model;
-using RenneZa.His.YiBao.Model.Quests;
-using RenneZa.His.YiBao.Model.Rets;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.Common.Util;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Models;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

@@ -1,20 +1,9 @@
-using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using System;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Helpers;
 using RenneZa.His.ZhuYuan.Fragments.PatientInfo;
-using RenneZa.His.ZhuYuan.Models;
-using RenneZa.His.ZhuYuan.Validations;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.His.ZhuYuan.Fragments.SafetyAuthentication;
-using RenneZa.His.Emr;
-using ServiceMessage.ServiceClient.WorkStationService;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.His.ZhuYuan.Fragments.Bottom;
-using RenneZa.His.Assistant.Enums;
-using RenneZa.Common.Utils;
 using RenneZa.Common.Constant;
 
 namespace RenneZa.His.ZhuYuan.Fragments

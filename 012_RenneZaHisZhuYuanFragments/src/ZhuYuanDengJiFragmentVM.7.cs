@@ -1,23 +1,10 @@
 using System;
 using System.Net.Sockets;
 using System.Windows;
-using RenneZa.Api.V2.Methods;
 using RenneZa.Common;
-using RenneZa.Common.Api;
-using RenneZa.Common.Api.ResultObject;
-using RenneZa.Common.Apis;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Interaction;
 using RenneZa.Controls;
-using RenneZa.His.Common.Domain;
-using RenneZa.His.Common.Extensions;
-using RenneZa.His.Common.RuleMaster;
-using RenneZa.His.ZhuYuan.ViewModels;
 using RenneZa.His.ZhuYuan.Fragments;
-using ApiResultCode = RenneZa.Common.Api.ResultObject.ApiResultCode;
-using ApiResultObject = RenneZa.Common.Api.ResultObject.ApiResultObject;
-using RenneZa.Emr.Common;
-using RenneZa.Emr.Models.Archives;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

@@ -9,23 +9,12 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Comm;
 using RenneZa.His.Models.Db;
-using RenneZa.His.YiBao.Entity.Model;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.ZhuYuan.Dicts;
-using RenneZa.His.ZhuYuan.Entity;
-using RenneZa.His.ZhuYuan.Services;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
-using RenneZa.Emr.Main.Dicts;
-using RenneZa.Emr.Main.Service;
-using RenneZa.Emr.Main.Service.BingLi;
 using RenneZa.His.YiBao.Service;
-using RenneZa.His.ZhuYuan.Event;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Models.Direction;
-using RenneZa.Emr.Main.Service.ShuQian;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {

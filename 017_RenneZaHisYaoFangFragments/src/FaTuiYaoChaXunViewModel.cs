@@ -448,7 +448,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         // item is an ExpandoObject read through dynamic, so a row without
                         // OperDate1 throws a binder exception. That exception aborts the whole
                         // query through the catch.
-                        HisUtils.ConvertDate(item.OperDate1, item);
+                        DateTimeUtil.GetDateTime(item.OperDate1);
                         // Ye is the sum of KuCun over all rows, e.g. rows holding 2 and 3.5 give
                         // 5.5.
                         Ye += NumberUtil.ToDecimal(item.KuCun);
@@ -462,7 +462,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 {
                     foreach (dynamic item in items ?? new List<ExpandoObject>())
                     {
-                        HisUtils.ConvertDate(item.OperDate1, item);
+                        DateTimeUtil.GetDateTime(item.OperDate1);
                         Ye += NumberUtil.ToDecimal(item.KuCun);
                     }
 
@@ -475,7 +475,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                     foreach (dynamic item in items ?? new List<ExpandoObject>())
                     {
-                        HisUtils.ConvertDate(item.OperDate1, item);
+                        DateTimeUtil.GetDateTime(item.OperDate1);
                         Ye += NumberUtil.ToDecimal(item.KuCun);
                     }
 
@@ -488,7 +488,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                     foreach (dynamic item in items ?? new List<ExpandoObject>())
                     {
-                        HisUtils.ConvertDate(item.OperDate1, item);
+                        DateTimeUtil.GetDateTime(item.OperDate1);
                         Ye += NumberUtil.ToDecimal(item.KuCun);
                     }
                     YaoPinNameCollectDatas = items;

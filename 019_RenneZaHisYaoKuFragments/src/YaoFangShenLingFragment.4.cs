@@ -12,9 +12,11 @@ namespace RenneZa.His.YaoKu.Fragments
     using RenneZa.Common;
     using Newtonsoft.Json;
 
+#if false // An empty piece of the requisition page YaoFangShenLingFragment, which is still pending; the view model below is built.
     public partial class YaoFangShenLingFragment : FragmentList, IComponentConnector
     {
     }
+#endif
 
     /// <summary>
     /// View model for the drug stock movement list. Every property below keeps its value in the
@@ -27,7 +29,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// This is a plain field rather than an entry in the base store, so assigning it does not
         /// go through SetValue.
         /// </summary>
-        public List<object> DictYaoPinDatas;
+        public List<dynamic> DictYaoPinDatas;
 
         public string WsjCode
         {

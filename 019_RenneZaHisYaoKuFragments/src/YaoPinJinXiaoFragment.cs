@@ -49,14 +49,14 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 this.Model.Places = HisLocalCacheUtil.YaoKuMap();
                 this.Model.PlaceIndex = 0;
-                var leibies = HisLocalCacheUtil.LoadBaseDict(HisBaseDictKeiys.YaoPin_LeiBie);
+                var leibies = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Dsx);
                 // The empty-Id "全部" entry goes first so that ClassIndex 0 selects all categories.
                 leibies.Insert(0, new CachedBaseDict() { Id = "", Name = "全部" });
                 // ToDictionary throws on a duplicate category name, which surfaces as the
                 // initialization failure message.
                 this.Model.Classes = leibies.ToDictionary(k => (object)k.Name, v => (object)v.Id);
                 this.Model.ClassIndex = 0;
-                this.Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisBaseDictKeiys.YaoPin_JiXing).ToDictionary(k => (object)k.Id, v => (object)v.Name);
+                this.Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 // Unit ids are keyed as strings because the produceUnit and unit columns look
                 // their names up through KVColumns.

@@ -101,5 +101,13 @@ namespace RenneZa.DB.SQLite
 		{
 			return StringTable.StringTable.Get(2332);
 		}
+
+		/// <summary>
+		/// Full path of the cache database, where SqlLiteOperator puts DbName(): the "SqLite数据库" folder of the application directory.
+		/// </summary>
+		public static string DbFilePath()
+		{
+			return System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "SqLite数据库", DbName());
+		}
 	}
 }

@@ -52,7 +52,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         public async Task LoadBingLiRec(object patientInfo)
         {
-            await Model.LoadForModel(patientInfo);
+            await Model.LoadPat(patientInfo);
         }
 
         protected override void OnCommandMoveFocus(object obj)

@@ -50,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             // Appending an empty string turns the register id into text for parsing. The same flow
             // number keys the case record, the allergy record and the plug-in notice.
-            long flowNo = NumberUtil.ToUInt64(patientInfo.registerId + "");
+            long flowNo = NumberUtil.ToLong(patientInfo.registerId + "");
             GetQtDiag(out string qtDiagCode, out string qtDiagName);
             string chuli = ChuLi;
             MzCaseRec mzCaseRec = new MzCaseRec();

@@ -110,7 +110,7 @@ namespace RenneZa.His.MenZhen.Fragments
             arg["就诊科室"] = departs[patientInfo.DeptId.ToString()];
             arg["就诊医生"] = patientInfo.DoctorName;
             arg["诊断编码"] = patientInfo.IcdCode;
-            Helper.ReportHelper.Print(report, arg);
+            ReportHelper.Print(report, arg);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
 	public partial class MenZhenBingLiControlViewModel : ListViewModel<object>
 	{
-		private object patientInfo;
+		private dynamic patientInfo;
 
 		private MzCaseRec caseRec;
 
@@ -303,15 +303,15 @@ namespace RenneZa.His.MenZhen.Fragments
 		/// <summary>
 		/// Each read of a command property builds a new ActionCommand.
 		/// </summary>
-		public ICommand CommandSaveBingLi => new ActionCommand(new Action<object>(OnSaveBingLi), 0L, null);
+		public ICommand CommandSaveBingLi => new ActionCommand(new Action<object>(o => OnSaveClick()), 0L, null);
 
-		public ICommand CommandPrintBingLi => new ActionCommand(new Action<object>(OnPrintBingLi), 0L, null);
+		public ICommand CommandPrintBingLi => new ActionCommand(new Action<object>(Print), 0L, null);
 
-		public ICommand CommandSaveToTemplate => new ActionCommand(new Action<object>(OnSaveToTemplate), 0L, null);
+		public ICommand CommandSaveToTemplate => new ActionCommand(new Action<object>(SaveAsCaseTemplate), 0L, null);
 
-		public ICommand CommandImportTemplate => new ActionCommand(new Action<object>(OnImportTemplate), 0L, null);
+		public ICommand CommandImportTemplate => new ActionCommand(new Action<object>(SelectCaseTemplate), 0L, null);
 
-		public ICommand CommandVisitZYGBL => new ActionCommand(new Action<object>(OnVisitZYGBL), 0L, null);
+		public ICommand CommandVisitZYGBL => new ActionCommand(new Action<object>(OpenEyeInspectionResults), 0L, null);
 
 		/// <summary>
 		/// The &amp;&amp; chain stops at the first failure, so only one warning is shown per check.

@@ -13,6 +13,18 @@ namespace RenneZa.Emr.View
         /// <summary>Handlers offered the menu of the active item.</summary>
         public List<IWDEmrViewMenuCall> MenuCalls { get; } = new List<IWDEmrViewMenuCall>();
 
+        /// <summary>Text shown in the blank rest of a page where the next document starts on a new page (kept; nothing is rendered).</summary>
+        public string PageBlankTip { get; set; } = "";
+
+        /// <summary>Raised by Focus: the control showing the view takes the keyboard focus.</summary>
+        internal event System.EventHandler FocusRequested;
+
+        /// <summary>Gives the editor keyboard focus.</summary>
+        public void Focus()
+        {
+            FocusRequested?.Invoke(this, System.EventArgs.Empty);
+        }
+
         /// <summary>The text inside the first group whose name is name; "" when there is none.</summary>
         public string GetDeGroupAsTextEx(string name)
         {

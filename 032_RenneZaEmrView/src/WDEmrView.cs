@@ -24,6 +24,7 @@ namespace RenneZa.Emr.View
             HCEmrView = new WDEmrBaseView();
             HCEmrView.OnChange += (s, e) => { if (!HCEmrView.IsUpdating) RefreshText(); };
             HCEmrView.OnUpdateView += (s, e) => RefreshText();
+            HCEmrView.FocusRequested += (s, e) => _text.Focus();
 
             var save = new Button { Content = "保存" };
             save.Click += (s, e) => (DataContext as WDEmrViewVM)?.OnSave?.Invoke(DataContext, EventArgs.Empty);

@@ -93,7 +93,7 @@ namespace RenneZa.Emr.View
             }
         }
 
-        public void RaisePropertyChanged(string propertyName)
+        public void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             OnPropertyChanged(propertyName);
         }

@@ -62,6 +62,9 @@ namespace Axgregn6Lib
         /// <summary>The selected detail row; the stand-in shows no rows, so none is selected.</summary>
         public int SelRowNo => -1;
 
+        /// <summary>Rows shown on one page; the stand-in only keeps the number.</summary>
+        public int RowsPerPage { get; set; }
+
         public void RemoveToolbarControl(GRToolControlType2 controlType) => RemoveCustomButton((int)controlType);
     }
 

@@ -30,6 +30,9 @@ namespace EMRView
 
         /// <summary>The element has been given a value.</summary>
         public bool AllocValue { get; set; }
+
+        /// <summary>The element's kind, which the record layer keeps under its key (TagField).</summary>
+        public string DeTypeValue => this[TagField];
     }
 
     /// <summary>A marker opening or closing an element group; both markers share the group's properties.</summary>
@@ -102,6 +105,27 @@ namespace EMRView
             };
             TraverseItem(traverse);
             return result ?? "";
+        }
+    }
+}
+
+namespace HC.View
+{
+    /// <summary>An order (instruction) element; its Tag holds the order as JSON and is saved with the document.</summary>
+    public class DetailElement : EMRView.DeItem
+    {
+        public DetailElement() { }
+
+        public DetailElement(string text) : base(text) { }
+
+        /// <summary>The property holding the Tag.</summary>
+        private const string TagKey = "DetailTag";
+
+        /// <summary>null when the element has none.</summary>
+        public string Tag
+        {
+            get => Propertys.TryGetValue(TagKey, out string v) ? v : null;
+            set => Propertys[TagKey] = value;
         }
     }
 }

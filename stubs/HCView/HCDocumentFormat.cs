@@ -55,7 +55,7 @@ namespace HC.View
             switch (item)
             {
                 case DeItem de:
-                    e = new XElement("De", new XAttribute("t", de.Text ?? ""), new XAttribute("alloc", de.AllocValue));
+                    e = new XElement(de is DetailElement ? "Detail" : "De", new XAttribute("t", de.Text ?? ""), new XAttribute("alloc", de.AllocValue));
                     props = de.Propertys;
                     break;
                 case HCDomainItem domain:
@@ -159,7 +159,9 @@ namespace HC.View
             switch (e.Name.LocalName)
             {
                 case "De":
-                    var de = new DeItem((string)e.Attribute("t")) { AllocValue = (bool)e.Attribute("alloc") };
+                case "Detail":
+                    var de = e.Name.LocalName == "Detail" ? new DetailElement((string)e.Attribute("t")) : new DeItem((string)e.Attribute("t"));
+                    de.AllocValue = (bool)e.Attribute("alloc");
                     props = de.Propertys;
                     item = de;
                     break;

@@ -6,6 +6,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Threading.Tasks;
 using RenneZa.DataBase.Base;
 using RenneZa.DataBase.SqlDb;
 
@@ -58,6 +59,8 @@ namespace SqlSugar
         public Insertable<T> Insertable<T>(List<T> items) => new Insertable<T>(this, items);
 
         public Insertable<T> Insertable<T>(T item) => new Insertable<T>(this, new List<T> { item });
+
+        public Updateable<T> Updateable<T>(List<T> items) => new Updateable<T>(this, items);
 
         public void BeginTran()
         {
@@ -198,6 +201,64 @@ namespace SqlSugar
                         map[name] = p.GetValue(item) ?? DBNull.Value;
                     }
                     count += db.ExeSql("INSERT INTO " + table + " (" + string.Join(",", columns.Select(c => c.Name)) + ") VALUES (" + string.Join(",", names) + ")", map);
+                }
+                return count;
+            });
+        }
+    }
+
+    public class Updateable<T>
+    {
+        private readonly SqlSugarClient client;
+        private readonly List<T> items;
+
+        internal Updateable(SqlSugarClient client, List<T> items)
+        {
+            this.client = client;
+            this.items = items ?? new List<T>();
+        }
+
+        /// <summary>
+        /// Updates every item by its primary key: the SugarColumn(IsPrimaryKey) properties, else (SQLite) the table's
+        /// own key; on SQLite only the properties that are columns of the table are written. Gives the rows written.
+        /// </summary>
+        public Task<int> ExecuteCommandAsync() => Task.Run(() => ExecuteCommand());
+
+        private int ExecuteCommand()
+        {
+            string table = SqlSugarClient.TableName(typeof(T));
+            return client.Run(db =>
+            {
+                var columns = SqlSugarClient.Columns(typeof(T)).ToList();
+                var keys = columns.Where(p => p.GetCustomAttribute<SugarColumnAttribute>()?.IsPrimaryKey == true).Select(p => p.Name).ToList();
+                if (client.CurrentConnectionConfig.DbType == DbType.Sqlite)
+                {
+                    var info = db.ExeSqlForDynamic("PRAGMA table_info(" + table + ")").Cast<IDictionary<string, object>>().ToList();
+                    columns = columns.Where(p => info.Any(c => string.Equals(c["name"]?.ToString(), p.Name, StringComparison.OrdinalIgnoreCase))).ToList();
+                    if (keys.Count == 0)
+                    {
+                        keys = info.Where(c => Convert.ToInt64(c["pk"]) > 0).Select(c => c["name"].ToString()).ToList();
+                    }
+                }
+                var keyColumns = columns.Where(p => keys.Contains(p.Name, StringComparer.OrdinalIgnoreCase)).ToList();
+                if (keyColumns.Count == 0 || keyColumns.Count != keys.Count)
+                {
+                    throw new NotSupportedException("SqlSugar stand-in: no primary key to update " + table + " by");
+                }
+                var setColumns = columns.Except(keyColumns).ToList();
+                int count = 0;
+                foreach (var item in items)
+                {
+                    var map = new Dictionary<string, object>();
+                    string Param(PropertyInfo p)
+                    {
+                        string name = client.NextParam();
+                        map[name] = p.GetValue(item) ?? DBNull.Value;
+                        return p.Name + " = " + name;
+                    }
+                    string set = string.Join(",", setColumns.Select(Param));
+                    string where = string.Join(" AND ", keyColumns.Select(Param));
+                    count += db.ExeSql("UPDATE " + table + " SET " + set + " WHERE " + where, map);
                 }
                 return count;
             });

@@ -130,6 +130,9 @@ namespace Top.Api.Response
             public string ApprovalLicenceNo { get; set; }
             public string PkgSpec { get; set; }
             public string PrepnSpec { get; set; }
+            public string ProdName { get; set; }
+            public string ProduceEntName { get; set; }
+            public string ProdCode { get; set; }
         }
     }
 

@@ -201,5 +201,35 @@ namespace RenneZa.His.Common.Tests
             Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\"?><NewDataSet><Xml><Data><root><result><name>阿莫西林</name><qty>3</qty></result>"
                 + "<result><name>A&amp;B</name><qty>1.5</qty></result></root></Data><title><![CDATA[<药品清单>]]></title></Xml></NewDataSet>", xml);
         }
+
+        [Fact]
+        public void Parameter_by_name_compares_the_stored_text_or_the_default()
+        {
+            His.his.SysParam["YYSF_CF"] = "2";
+
+            Assert.True(HisModule.HaveHisParam("3012", "YYSF_CF", "2", "1"));
+            Assert.False(HisModule.HaveHisParam("3012", "YYSF_CF", "1", "1"));
+            Assert.True(HisModule.HaveHisParam("3005", "SYS_179", "1", "1"));
+            Assert.False(HisModule.HaveHisParam("3005", "SYS_179", "1"));
+        }
+
+        [Fact]
+        public async Task Data_cache_loads_once_keeps_no_null_and_reloads_after_removal()
+        {
+            int calls = 0;
+            Func<Task<List<object>>> loader = () => { calls++; return Task.FromResult(new List<object> { calls }); };
+            Func<Task<List<object>>> nothing = () => { calls++; return Task.FromResult<List<object>>(null); };
+
+            var first = await HisLocalCacheUtil.LoadDataCacheAsync("test-items", loader);
+            var second = await HisLocalCacheUtil.LoadDataCacheAsync("test-items", loader);
+            Assert.Same(first, second);
+            Assert.Null(await HisLocalCacheUtil.LoadDataCacheAsync("test-none", nothing));
+            Assert.Null(await HisLocalCacheUtil.LoadDataCacheAsync("test-none", nothing));
+            HisLocalCacheUtil.RemoveCache("test-items");
+            var third = await HisLocalCacheUtil.LoadDataCacheAsync("test-items", loader);
+
+            Assert.Equal(4, calls);
+            Assert.Equal(4, third[0]);
+        }
     }
 }

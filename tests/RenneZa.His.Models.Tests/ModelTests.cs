@@ -90,5 +90,20 @@ namespace RenneZa.His.Models.Tests
             Assert.True(yz.IsOnceCountEdit);
             Assert.False(yz.IsPiShiEdit);
         }
+
+        [Fact]
+        public void Trace_row_conversion_copies_its_fields_and_reads_null_for_a_missing_one()
+        {
+            var row = new YfTracingCode { TracingCode = "T1", ItemName = "drug" };
+
+            dynamic conv = row.GetConversion();
+            var basic = (System.Collections.Generic.IDictionary<string, object>)row.GetConversion2();
+            basic["FYDW"] = "box";
+
+            Assert.Equal("T1", (string)conv.tracingCode);
+            Assert.Null(conv.Rel);
+            Assert.Equal("drug", basic["ItemName"]);
+            Assert.False(row.KeyValues.ContainsKey("FYDW"));
+        }
     }
 }

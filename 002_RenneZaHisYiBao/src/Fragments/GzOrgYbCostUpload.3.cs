@@ -83,7 +83,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
-        private sealed class UploadState
+        private sealed partial class UploadState
         {
             public List<YBDiagnosis> diagnoses;
             public string zdError;

@@ -12,7 +12,7 @@ using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
         private async void LoadData(int index=1)
         {

@@ -13,7 +13,7 @@ using RenneZa.His.YiBao.Model;
 namespace RenneZa.His.YiBao.Fragments
 {
     public partial class UploadCostDetailToYBMgrFgmVM :
-        ListViewModel<dynamic>, IYbProcessMessage
+        ListViewModel<object>, IYbProcessMessage
     {
         private async void UploadCostsDetail(dynamic obj)
         {

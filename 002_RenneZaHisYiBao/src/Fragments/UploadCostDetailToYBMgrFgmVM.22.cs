@@ -10,7 +10,7 @@ using RenneZa.Common.Fragments;
 
 namespace  RenneZa.His.YiBao.Fragments
 {
-    public class UploadCostDetailToYBMgrFgmVM: ListViewModel<object>,IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM: ListViewModel<object>,IYbProcessMessage
     {
         /// <summary>
         /// Order matters: the charges go to the insurance service first, then the status change is

@@ -25,7 +25,7 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage
+    public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
         #region 转院备案
         //转院备案

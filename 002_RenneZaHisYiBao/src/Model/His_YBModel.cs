@@ -166,6 +166,11 @@ namespace RenneZa.His.YiBao.Model
         public bool IsShow { get; set; }
 
         /// <summary>
+        /// Whether the property may be edited where its group is locked.
+        /// </summary>
+        public bool Editable { get; set; }
+
+        /// <summary>
         /// 分组编码
         /// </summary>
         public string GroupId { get; set; }

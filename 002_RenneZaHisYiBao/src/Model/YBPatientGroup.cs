@@ -35,6 +35,12 @@ namespace RenneZa.His.YiBao.Model {
         /// <summary>The default group (the person's own data, not a disease).</summary>
         public bool IsDefault { get; set; }
 
+        /// <summary>
+        /// The group's catalogue ("医保" for an insurance's own group) and whether it is locked.
+        /// </summary>
+        public string CatalogType { get; set; }
+        public bool Locked { get; set; }
+
         /// <summary>A group kept only for storage, not offered as a disease.</summary>
         public bool IsStorage { get; set; }
 

@@ -180,6 +180,17 @@ namespace RenneZa.His.YiBao.Model
         /// </summary>
         public string FixedPriceFlag { get; set; }
 
+        /// <summary>
+        /// Fields of the HIS cost row that the Guangxi centre's detail upload sends: insurance batch
+        /// number and item code, the row's prescription (visit) id, order number, time and row id.
+        /// </summary>
+        public string Ybpch { get; set; }
+        public string Ybxmbm { get; set; }
+        public string HospitalCode { get; set; }
+        public string OrderNo { get; set; }
+        public string CreateTime { get; set; }
+        public string RowId { get; set; }
+
         // 扩展字段
         [JsonExtensionData]
         public Dictionary<string, object> SourceData { get; set; }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Plug.GuangXi;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.YiBao.Plug.LiaoNing;
@@ -20,6 +21,7 @@ namespace RenneZa.His.YiBao.Service
             { 5201, () => new GzWeldaNexYbPlug() },  // GzWeldaNexYbPlug.ID
             { 2101, () => new JinZhouLiXiuYbPlug() },  // JinZhouLiXiuYbPlug.ID
             { 2301, () => new JinBaoGongChengYbPlug() },  // JinBaoGongChengYbPlug.ID
+            { 3101, () => new WelriRenYbPlug() },  // WelriRenYbPlug.ID
         };
 
         /// <summary>

@@ -24,6 +24,22 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         /// <summary>Records the outcome of a defect report (arguments UUID, REQUEST_ERR).</summary>
         public const string METHOD_INSERT_CDC_RESULT = SERVICE_EXEC + "emr/InsertBabyDefectResult";
+
+        /// <summary>Report parameter names (BabySanCeSheetFgmVM's chart).</summary>
+        public static class QueryParam
+        {
+            public static class ParamName
+            {
+                /// <summary>Turns the chart's test-time template on or off.</summary>
+                public const string Emr_Templet_Time = "TempletTime";
+            }
+        }
+
+        /// <summary>Sex names as the base dictionary PaPatInfo_Sex gives them.</summary>
+        public static class EmrSex
+        {
+            public const string Sex_Woman_Value = "女";
+        }
     }
 
     /// <summary>Routes read as <c>API.Emr_ChildBirth.X</c>.</summary>

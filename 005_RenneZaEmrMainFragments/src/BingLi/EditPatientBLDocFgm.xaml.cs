@@ -93,7 +93,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         serializeVM.LoadFromStream(stream);
                         serializeVM.TraverseElement(p =>
                         {
-                            if (p.DeTypeValue == DeType.InstractionItem)
+                            if (p.DeTypeValue == EMRView.DeType.InstractionItem)
                             {
                                 var detailElement = p as DetailElement;
                                 //医嘱的临时保存，使用ItemID
@@ -123,7 +123,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         {"Content", saveTmplString},
                         {"SpellCode",0},
                         {"PaperID", paper.Code },
-                        {"Layout",paper.Orientation==PaperOrientation.cpoPortrait?1:2 },
+                        {"Layout",paper.Orientation==HC.View.PaperOrientation.cpoPortrait?1:2 },
                         {"MarginLeft", paper.MarginLeft },
                         {"MarginBottom",paper.MarginBottom },
                         {"MarginTop",paper.MarginTop },

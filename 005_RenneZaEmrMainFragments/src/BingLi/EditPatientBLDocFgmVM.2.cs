@@ -71,7 +71,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         OnCancelErrCommand(null);
                     }
                 }
-                else if (args.Option == PatientBingLiDocumentEmrVM.CallbackEventOption.OnOpen)
+                else if (args.Option == PatientBingLiDocumentEmrVM.CallbackEventOption.OnEdit)
                 {
                     // The backup path is keyed by hospital, user, patient and document. For
                     // example, hospital "H1", user 7, patient 12 and document 34 give
@@ -94,16 +94,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         private async void LoadData()
         {
-            // Departmental filtering applies only when the module config sets
-            // IsDeptTemplateElementOnly; otherwise 0 is passed. SingleOrDefault throws if ModuleId
-            // appears more than once, and a missing module causes a null dereference.
-            TemplateElementList = await WebApiClient.Model.TemplateElement.GetListAsync(AppConfig.Modules.SingleOrDefault(mod => mod.ModuleId == ModuleId).IsDeptTemplateElementOnly ? CurrentHis.DeptId : 0, null);
+            LoadTemplateElementList();
             // Both loaders are async void and are not awaited, so temperature and order loading
             // overlap.
-            LoadTiWen();
-            LoadYiZhu();
+            LoadTiWenList();
+            OnLoadPatientYz();
         }
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnInsertTECommand(object obj)
         {
             var data = (DictDeCaseTmpl)obj;
@@ -114,18 +112,22 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 WebApiClient.Model.TemplateElement.IncUsedCount(data.Id);
             }
         }
+#endif
 
         private void OnRefreshCommand(object obj)
         {
             LoadData();
         }
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnSaveAsTemplateCommand(object obj)
         {
             await EmrVM.SaveTemplateAsync(true);
             LoadData();
         }
+#endif
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnImportTemplateCommand(object obj)
         {
             if (await EmrVM.ImportTemplateAsync() == true)
@@ -134,7 +136,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 _ = HospitalCaseTemplate.IncUsedCountAsync(EmrVM.SelectedTemplate.Id);
             }
         }
+#endif
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnSaveAsTemplateElementCommand(object obj)
         {
             // Name stays empty here and is filled in by the dialog. Convert.ToInt32 throws
@@ -168,13 +172,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 _ = HospitalCaseTemplate.IncUsedCountAsync(EmrVM.SelectedTemplate.Id);
             }
         }
+#endif
 
         #region 体温
         private void OnRefreshTiWenCommand(object obj)
         {
-            LoadTiWen();
+            LoadTiWenList();
         }
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnReSyncHeaderFooterCommand(object obj)
         {
             // Only the value "0" takes the header-table path. Any other value, including the empty
@@ -200,9 +206,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 EmrVM.RefreshView();
             }
         }
+#endif
         private void OnRefreshYiZhuCommand(object obj)
         {
-            LoadYiZhu();
+            OnLoadPatientYz();
         }
 
         private void OnHistoryCommand(object obj)
@@ -210,6 +217,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             PatientBLDocRecordFgm.Show(EmrVM.Patient.Id, EmrVM.Patient.Name, EmrVM.Document.Id, EmrVM.Document.Name);
         }
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void LoadTiWen()
         {
             // Visit status "O" reads from the patient model source, and every other status reads
@@ -233,6 +241,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
             }
         }
+#endif
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void LoadYiZhu()
         {
             EmrVM.YiZhuList = await WebApiClient.Model.YiZhu.GetListByAdmissionIdAsync(EmrVM.Patient.Id, EmrVM.Document.Info.TestDate);
@@ -252,6 +262,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 Children = yzGroup.ToList()
             }).ToList();
         }
+#endif
 
         private void OnInsertTiWenCommand(object obj)
         {
@@ -325,6 +336,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         }
         #endregion
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnInsertYiZhuCommand(object obj)
         {
             var values = await GetCurSelectedYiZhu();
@@ -376,11 +388,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             EmrVM.CancelUpdateView();
         }
+#endif
 
         private void OnRefreshYiJiCommand(object obj)
         {
             LoadYiJi();
         }
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnInsertYiJiCommand(object obj)
         {
             var values = await GetCurSelectedYiJi();
@@ -467,12 +481,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             EmrVM.CancelUpdateView();
         }
+#endif
 
         /// <summary>
         /// Returns null when the patient has no HIS id or the document has no local test date.
         /// Returns an empty list when nothing is found. Otherwise it returns only the records whose
         /// date equals the document's date.
         /// </summary>
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async Task<object> GetCurSelectedYiJi()
         {
             if (EmrVM.Patient.HisId > 0 && EmrVM.Document.Info.TestDateLocal != null)
@@ -610,7 +626,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             return null;
         }
+#endif
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async Task<List<object>> GetYiJiList()
         {
             var res = await WebApiClient.Model.YiBao.GetListAsync(EmrVM.Patient.HisId);
@@ -620,6 +638,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             return new List<object>();
         }
+#endif
 
         private void LoadYiJi()
         {
@@ -645,15 +664,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // Name is matched as typed, while PinYin and WuBi are matched against the key in
                 // upper case. For example, "gm" matches PinYin "GMY". A null Name, PinYin or WuBi
                 // throws.
-                return elem.Name.IndexOf(key) > -1 || elem.PinYin.IndexOf(key.ToUpper()) > -1 || elem.WuBi.IndexOf(key.ToUpper()) > -1;
+                return elem.Name.IndexOf(key) > -1 || elem.PyCode.IndexOf(key.ToUpper()) > -1 || elem.WbCode.IndexOf(key.ToUpper()) > -1;
             };
         }
 
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private async void OnCancelSelectAllCommand(object obj)
         {
             EmrVM.InsertYinYongDE(EmrVM.Patient.Id, EmrVM.Patient.Name);
             await EmrVM.ClickPlaceholderNextDataAsync(EmrVM.EmrView.ActiveSection.ActiveData);
         }
+#endif
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private void OnInvertSelectCommand(object obj)
         {
             foreach (var document in EmrVM.EmrView.ActiveSections.SelectMany(d => d.Data.Code_Datas))
@@ -661,6 +683,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 OnCancelSelectAllCommand(document);
             }
         }
+#endif
+#if false // written against an HTTP client (RenneZa.Emr.WebApiClient) and an insurance manager that the program lacks; the constructor uses the program's own version
         private void OnSelectAllCommand(object obj)
         {
             // Only items implementing IYinYong are locked; the rest are skipped.
@@ -669,6 +693,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 (document as IYinYong)?.LockSection();
             }
         }
+#endif
         private void OnCancelErrCommand(object obj)
         {
             // A missing file leaves the banner state as it is.

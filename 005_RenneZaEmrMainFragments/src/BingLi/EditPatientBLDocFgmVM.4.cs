@@ -115,12 +115,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			}
 		}
 
-		private async Task<object> InvokeYiJiRemoteAsync()
+		private async Task<object> GetCurSelectedYiJi()
 		{
 			return await (Task<object>)this.YiJiRemoteInterface?.OnRemoteInvoke(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(92956), new object[0]);
 		}
 
-		private async Task<List<object>> InvokeYiJiRemoteListAsync()
+		private async Task<List<object>> GetYiJiList()
 		{
 			// A result that is not an IList yields null, not an empty list.
 			IList list = await (Task<object>)this.YiJiRemoteInterface?.OnRemoteInvoke(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(140388), new object[0]) as IList;

@@ -32,7 +32,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if ("sync_yizhu".Equals(obj))
             {
                 // Skips null entries and orders whose dw is "删除".
-                yzList = YiZhuList.FindAll(p => p != null && p.dw != "删除");
+                yzList = YiZhuList.FindAll(p => p != null && ((dynamic)p).dw != "删除");
             }
             else
             {
@@ -45,7 +45,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // With a single selected order, the block holds just that order. Otherwise it
                 // holds every order sharing the current order's applydesc.
-                List<dynamic> yzTmp = isSplitDept ? yzList : YiZhuList.FindAll(p => p?.applydesc == yzList[i].applydesc);
+                List<dynamic> yzTmp = isSplitDept ? yzList : YiZhuList.FindAll(p => ((dynamic)p)?.applydesc == yzList[i].applydesc);
 
                 string txt = "";
                 string itemText = "";
@@ -80,7 +80,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                     if (!itemNames.Contains("、"))
                                     {
                                         itemNames = "";
-                                        List<dynamic> itemList = await RenneZa.Api.V2.His.Api.ZyYzRecApi.getZyYzItems(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, yz.applynum?.ToString());
+                                        List<dynamic> itemList = await RenneZa.Api.V2.His.Api.ZyYzRecApi.ListZyYzDetail(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, yz.applynum?.ToString());
                                         itemList.ForEach(p => itemNames += Convert.ToString(p.orderitem) + "、");
                                     }
                                     // The "；\r\n" and "（" markers are what the try_order_list

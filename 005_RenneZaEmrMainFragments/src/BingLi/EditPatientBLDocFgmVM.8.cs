@@ -95,6 +95,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
         }
 
+#if false // calls a view model (GetBLDocTemplateYiZhuElementFgmVM) that exists nowhere in the program; nothing calls GetResult
         /// <summary>
         /// 获取医技结果（类型 检验 检查 医技 医嘱列表）
         /// </summary>
@@ -117,6 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
             }
         }
+#endif
 
         #endregion async
     }

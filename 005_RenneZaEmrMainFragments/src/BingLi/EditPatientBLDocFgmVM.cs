@@ -29,15 +29,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         public EditPatientBLDocFgmVM()
         {
-            this.InsertTECommand = new ActionCommand(this.OnInsertTECommand, 500L, null);
+            this.InsertTECommand = new ActionCommand(_ => this.OnInserDeCaseModel(), 500L, null);
             this.RefreshCommand = new ActionCommand(this.OnRefreshCommand, 500L, null);
-            this.SaveAsTemplateCommand = new ActionCommand(this.OnSaveAsTemplateCommand, 500L, null);
-            this.ImportTemplateCommand = new ActionCommand(this.OnImportTemplateCommand, 500L, null);
-            this.SaveAsTemplateElementCommand = new ActionCommand(this.OnSaveAsTemplateElementCommand, 500L, null);
+            this.SaveAsTemplateCommand = new ActionCommand(this.DictCode_SingleSaveAsTmplCmd, 500L, null);
+            this.ImportTemplateCommand = new ActionCommand(_ => this.OnInsertCaseModel(), 500L, null);
+            this.SaveAsTemplateElementCommand = new ActionCommand(_ => this.SaveAsMySelfTemplate(), 500L, null);
 
             this.InsertTiWenCommand = new ActionCommand(this.OnInsertTiWenCommand, 500L, null);
-            this.ReSyncHeaderFooterCommand = new ActionCommand(this.OnReSyncHeaderFooterCommand, 500L, null);
-            this.InsertYiZhuCommand = new ActionCommand(this.OnInsertYiZhuCommand, 500L, null);
+            this.ReSyncHeaderFooterCommand = new ActionCommand(_ => this.RefreshHeaderFooter(), 500L, null);
+            this.InsertYiZhuCommand = new ActionCommand(o => _ = this.IssueFormat(o), 500L, null);
 
             this.HistoryCommand = new ActionCommand(this.OnHistoryCommand, 500L);
             // This toggles instead of only opening, so the same button both shows and hides the
@@ -46,12 +46,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 this.IsOpenSpecial = !this.IsOpenSpecial;
             }, 500L);
 
-            this.InsertYiJiCommand = new ActionCommand(this.OnInsertYiJiCommand, 500L);
+            this.InsertYiJiCommand = new ActionCommand(o => this.InsertYYByMix(o), 500L);
 
 
-            this.SelectAllCommand = new ActionCommand(OnSelectAllCommand, 500L);
-            this.InvertSelectCommand = new ActionCommand(OnInvertSelectCommand, 500L);
-            this.CancelSelectAllCommand = new ActionCommand(OnCancelSelectAllCommand, 500L);
+            this.SelectAllCommand = new ActionCommand(OnCheckAllCommand, 500L);
+            this.InvertSelectCommand = new ActionCommand(DictCode_SingleDone0, 500L);
+            this.CancelSelectAllCommand = new ActionCommand(OnSelectCaseModel, 500L);
 
             this.InsertProtectTextCommand = new ActionCommand(OnInsertProtectTextCommand, 500L);
 

@@ -11,7 +11,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     using RenneZa.Emr.Main.Controls;
     using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
     using RenneZa.Emr.Models.Db;
-    using EditPatientBLMode = RenneZa.DocView.Fragments.EditPatientBLMode;
     using RenneZa.His.Common;
     using System.Collections.Generic;
     using System;

@@ -57,9 +57,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if (WdWinUtils.AskYesNo("确定要删除此记录！") != MessageBoxResult.Yes) return;
             try
             {
-                await AnesthesiaRecApi.Del(DataInfo.Id);
+                await AnesthesiaRecApi.Delete(DataInfo.Id);
                 // Reached only when Del did not throw.
-                LoadData();
+                LoadRecord(null);
             }
             catch (Exception ex)
             {
@@ -87,7 +87,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 await AnesthesiaRecApi.Save(dataInfo);
                 ShowErrorMsg("保存成功！", IconType.Success);
                 // Reloads with the saved Id.
-                LoadData(dataInfo.Id);
+                LoadRecord(dataInfo.Id);
             }
             catch (Exception ex)
             {

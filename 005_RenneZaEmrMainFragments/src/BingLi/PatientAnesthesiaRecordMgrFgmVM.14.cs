@@ -30,6 +30,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #region 构造函数
 
+#if false // repeats the constructor, built once from the fuller PatientAnesthesiaRecordMgrFgmVM.cs
         public PatientAnesthesiaRecordMgrFgmVM()
         {
             // The existing log is kept; the API client's log is used only when none is set yet.
@@ -47,6 +48,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return true;
             });
         }
+#endif
         #endregion
 
         #region 其他

@@ -105,9 +105,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // ToDictionary throws if the base dictionary repeats a Code.
             BloodGroupList = HisLocalCacheUtil.LoadBaseDict("DM_XueXing").ToDictionary(_ => (object)_.Code, _ => (object)_.Code);
             SexMap = HisLocalCacheUtil.LoadBaseDict("DM_XingBieLei").ToDictionary(_ => (object)_.Code, _ => (object)_.Code);
-            LoadData();
+            LoadRecord(null);
         }
 
+#if false // repeats LoadData, written against a patient-information proxy the program lacks; built once as LoadRecord (.12)
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void LoadData(string recId = null)
         {
@@ -129,6 +130,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             }
         }
+#endif
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowInfo(AnesthesiaRec rec, string fixEncode = null)

@@ -50,7 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
 		private void OnRefreshCommand(object obj)
 		{
-			LoadData(null);
+			LoadRecord(null);
 		}
 
 		private void OnAddCommand(object obj)
@@ -74,11 +74,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			fgm.Model.SurgeryBegin = DataInfo.SurgeryBegin;
 			fgm.Model.SurgeryEnd = DataInfo.SurgeryEnd;
 			fgm.Model.Init();
-			// On submit, the editor's list replaces DataInfo.YongYaoList outright rather than
-			// merging with it.
 			fgm.ActionSubmited += vm =>
 			{
-				DataInfo.YongYaoList = fgm.Model.DgList;
+				AddYongYao(fgm);
 			};
 			this.Fragment.FragmentStackPush(new FragmentHolder(fgm));
 		}

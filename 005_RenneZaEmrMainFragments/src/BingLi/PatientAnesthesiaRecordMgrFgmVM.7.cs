@@ -42,7 +42,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         private void OnAddItemCommand(object obj)
         {
             var panel = new TextInputPanel("请输入输入", "请输入手术名称", "");
-            panel.ActionSubmited += OnAddItemSubmited;
+            panel.ActionSubmited += AddCustomColumn;
             Fragment.FragmentStackPush(new FragmentHolder(panel));
         }
 
@@ -66,7 +66,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // open, and the submit handler needs the name it is renaming.
             string old = SelectedShuZhong.name;
             var panel = new TextInputPanel("请输入输入", "请输入手术名称", SelectedShuZhong.name);
-            panel.ActionSubmited += x => OnEditItemSubmited(old, x);
+            panel.ActionSubmited += x => RenameShuZhong(old, x);
             Fragment.FragmentStackPush(new FragmentHolder(panel));
         }
 

@@ -36,7 +36,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi { public partial class PatientAnesth
 
 
             var textPanel = new RenneZa.Controls.Component.TextInputPanel("添加数值", "请输入数值名称（例如：术中最低血压）", "");
-            textPanel.ActionSubmited += OnAddTimeSubmited;
+            textPanel.ActionSubmited += AddCustomTime;
             Fragment.FragmentStackPush(new RenneZa.Common.Fragments.FragmentHolder(textPanel));
         }
 

@@ -118,7 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         public async void PreviewPrinter()
         {
-            await PatientAnesthesiaPrintHelper.PrintAnesthesiaRecord(this.Di, this.Record, this.MrNo, this.InpNo);
+            Print();
         }
 
         /// <summary>

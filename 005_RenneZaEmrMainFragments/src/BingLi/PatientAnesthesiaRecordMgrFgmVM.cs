@@ -38,8 +38,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Each command is created once and stored through SetValue, so bindings pick it up
             // like any other property.
             AddCommand = new ActionCommand(OnAddCommand);
-            SaveCommand = new ActionCommand(OnSaveCommand);
-            DeleteCommand = new ActionCommand(OnDeleteCommand);
+            SaveCommand = new ActionCommand(_ => SaveRecord());
+            DeleteCommand = new ActionCommand(_ => Delete());
             //子项目的命令事件
             AddYongYaoCommand = new ActionCommand(OnAddYongYaoCommand);//用药
             EditYongYaoCommand = new ActionCommand(OnEditYongYaoCommand);
@@ -102,7 +102,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
         }
 
-        public object DataInfo
+        public dynamic DataInfo
         {
             get => GetValue(nameof(DataInfo));
             set { SetValue(value, nameof(DataInfo)); }
@@ -243,7 +243,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set => SetValue(value, nameof(YongYaoList));
         }
 
-        public object SelectedYongYao
+        public dynamic SelectedYongYao
         {
             get => GetValue(nameof(SelectedYongYao));
             set => SetValue(value, nameof(SelectedYongYao));
@@ -255,13 +255,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// As with YongYaoList, the list must be replaced rather than edited in place for the view
         /// to update.
         /// </summary>
-        public List<object> ShuZhongList
+        public List<dynamic> ShuZhongList
         {
-            get => (List<object>)GetValue(nameof(ShuZhongList));
+            get => (List<dynamic>)GetValue(nameof(ShuZhongList));
             set => SetValue(value, nameof(ShuZhongList));
         }
 
-        public object SelectedShuZhong
+        public dynamic SelectedShuZhong
         {
             get => GetValue(nameof(SelectedShuZhong));
             set => SetValue(value, nameof(SelectedShuZhong));

@@ -148,7 +148,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // to 5.
                 PrintPageEnd = EmrView.PageCount;
                 // 3.定位到有内容的第一页
-                int i = PagePreviewFirst > EmrView.PageCount ? EmrView.PageCount : PagePreviewFirst;
+                int i = EmrView.PagePreviewFirst > EmrView.PageCount ? EmrView.PageCount : EmrView.PagePreviewFirst;
                 while (i > 0)
                 {
                     EmrView.PageDown();

@@ -47,7 +47,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         {
             public int i;
 
-            public PatientBLHomeExportFgmVM.ob outer;
+            public PatientBLHomeExportFgmVM outer;
         }
     }
 }

@@ -16,7 +16,6 @@ using RenneZa;
 using System.Data.Common;
 using log4net;
 using System.Diagnostics.CodeAnalysis;
-using RenneZa.Api.DongtaiV2.YJBG.电子病历接入第三方质控;
 using log4net.Repository.Hierarchy;
 using Microsoft.Win32;
 using RenneZa.Common.Util;

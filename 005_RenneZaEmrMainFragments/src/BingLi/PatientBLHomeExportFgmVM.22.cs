@@ -1,3 +1,4 @@
+using RenneZa.Common.Fragments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -19,7 +19,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// Nothing awaits this async void override, so every failure is caught here and shown as a
         /// message.
         /// </summary>
-        protected override async void OnLoading(int index)
+        protected async void OnLoading(int index)
         {
             try
             {

@@ -22,6 +22,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
+#if false // a second Export() (a DIP settlement check) beside the CSV batch export of .7; nothing calls either, the page's export runs through OnExportCommand
         /// <summary>
         /// 导出
         /// </summary>
@@ -107,5 +108,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 ShowErrorMsg("与DIP交互时发生异常：" + e.Message, IconType.Warning);
             }
         }
+#endif
     }
 }

@@ -11,7 +11,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
-        protected override async void Confirm()
+        protected async void Confirm()
         {
             List<dynamic> list = PatientList?.FindAll(e => e.IsSelect);
             // The current patient is used only when nothing is selected.

@@ -32,12 +32,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                     ValidateList = new List<global::BribeFen.TValidate.TRuleResult<IDictionary<string, object>>>(
                         resList.FindAll(
                             ds => {
-                                // Only results linked to an action, a controller or a fragment
-                                // path are kept, so every listed problem can be opened from the
-                                // panel. The kept results are ordered by Status.
-                                return ds?.ParentResult?.DataMenu?.AssociatedAction != null ||
-                                ds?.Controller != null || ds?.ParentResult?.DataMenu?.AssociatedFragmentPath != null;
-                            }).OrderBy(x => x.Status));
+                                // Only failed results are listed, in the order of their field rules.
+                                return ds != null && !ds.IsPass;
+                            }).OrderBy(x => x._order));
                     IsExpandeValidate = ValidateList.Count > 0 ? true : false;
                 } catch (Exception ex) {
                     Console.WriteLine(ex.Message);

@@ -287,6 +287,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         }
 #endif
 
+#if false // written against a request framework the program lacks (InpatientRegisterDetailRequest, ValidatePatientRequest); the page loads a patient through LoadCaseData (.8)
         public async void Init(long patientId)
         {
             var model = await new InpatientRegisterDetailRequest
@@ -316,6 +317,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }.GetDataAsync<ValidateResult>();
             if (!validatePatient.IsSuccess) return;
         }
+#endif
 
         /// <summary>
         /// 发送请求数据

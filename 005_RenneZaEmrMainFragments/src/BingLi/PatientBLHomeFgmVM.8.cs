@@ -11,7 +11,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class PatientBLHomeFgmVM: ModalViewModel
     {
-        private async void LoadCaseData(long patientId)
+        internal async void LoadCaseData(long patientId)
         {
             bool isEdit = this.IsEdit;
 

@@ -104,10 +104,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 dataRecord
                             });
                             // Results at level "question" are dropped and never shown or marked.
-                            list.AddRange(collection.FindAll((TRuleResult<IDictionary<string, object>> a) => a.Context.Level != "question"));
+                            list.AddRange(collection.FindAll((TRuleResult<IDictionary<string, object>> a) => a.Context.FieldRule?.CheckLevel != "question"));
                         }
                         ValidateList = new List<TRuleResult<IDictionary<string, object>>>(from a in list
-                                                                                          orderby a.Context.LevelCode
+                                                                                          orderby a.Context.FieldRule?.CheckLevel
                                                                                           select a);
                         IsExpandeValidate = (ValidateList.Count > 0);
                         foreach (TRuleResult<IDictionary<string, object>> item in ValidateList)

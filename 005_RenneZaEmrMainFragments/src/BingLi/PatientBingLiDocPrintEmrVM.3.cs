@@ -53,6 +53,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// 打印
         /// </summary>
         /// <param name="obj"></param>
+#if false // written against a report service, local database and browser helper the program lacks; the print command runs Print (.5)
         protected override async void OnPrintCommand(object obj)
         {
             try
@@ -194,6 +195,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 Logger.LogError(ex);
             }
         }
+#endif
 
         #endregion
 

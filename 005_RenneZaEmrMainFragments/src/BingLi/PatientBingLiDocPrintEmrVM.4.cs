@@ -18,14 +18,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 	{
 		private async void ShowPrintWindow(object arg)
 		{
-			if (base.ShowDocItems.Count == 0)
+			if (ShowDocItems.Count == 0)
 			{
 				return;
 			}
 			// Only documents whose scene is Normal are counted. If they carry more than one scene
 			// name, inpatient and outpatient records may be mixed, and printing goes on only when
 			// the user answers Yes. Documents with no scene are ignored.
-			if (base.ShowDocItems.FindAll(delegate(dynamic x)
+			if (ShowDocItems.FindAll(delegate(dynamic x)
 			{
 				bool result;
 				if (x.mr_doc_scene != null)
@@ -57,7 +57,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				if ("2".Equals(EmrSystem.EmrIsFinishWithPrint))
 				{
 					StringBuilder stringBuilder = new StringBuilder();
-					foreach (dynamic docItem in base.ShowDocItems)
+					foreach (dynamic docItem in ShowDocItems)
 					{
 						stringBuilder.Append(string.Format("{0}-{1}-{2}", docItem.mr_doc_scene_name, docItem.mr_doc_template_name, docItem.url));
 					}

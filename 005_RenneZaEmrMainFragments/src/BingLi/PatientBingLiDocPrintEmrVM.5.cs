@@ -12,13 +12,14 @@ using System.Text;
 using RenneZa.Common.Constant;
 using RenneZa.Emr.View;
 using RenneZa.Api.V2.Emr;
+using RenneZa.DocView.Models;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     /// <summary>
     /// 患者病历打印
     /// </summary>
-    public class PatientBingLiDocPrintEmrVM : PatientBingLiDocumentEmrVM
+    public partial class PatientBingLiDocPrintEmrVM : PatientBingLiDocumentEmrVM
     {
         /// <summary>
         /// 打印病历文档
@@ -85,26 +86,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     if (docItem.IsChecked)
                     {
                         ShowDocItems.Add(docItem);
-                        dynamic contentInfo = await CaseContentApi.prepared_for_web_edit(docItem.CaseId, docItem.Id);
-                        String contentText = Encoding.UTF8.GetString(Convert.FromBase64String(contentInfo.main_content));
+                        dynamic contentInfo = await CaseContentApi.FindDocContentByDocId((long)docItem.PatientId, (int)docItem.DocId);
+                        String contentText = Encoding.UTF8.GetString(Convert.FromBase64String(contentInfo.DataBase64));
                         if (bFirst)
                         {
                             LoadFromBase64String(contentText, null, null);
                             ((HCCustomSection)EmrView.Sections[0]).PageNoFrom = this.PageStart;
-                            dynamic paper = contentInfo;
-                            // Orientation 1 is portrait; any other value is landscape.
-                            paperInfo = new PaperInfo(paper.code.ToString()) {
-                                Code = paper.code.ToString(),
-                                Orientation = paper.orientation == 1 ? PaperOrientation.Portrait : PaperOrientation.Landscape,
-                                MarginLeft = paper.margin_left,
-                                MarginRight = paper.margin_right,
-                                MarginTop = paper.margin_top,
-                                MarginBottom = paper.margin_bottom,
-                                MarginHeader = paper.margin_header,
-                                MarginFooter = paper.margin_footer,
-                                HeaderID = paper.header_uuid.ToString(),
-                                FooterID = paper.footer_uuid.ToString()
-                            };
+                            // The merged documents print on the first one's paper, read from the loaded document.
+                            paperInfo = GetPaper();
                             bFirst = false;
                         }
                         else

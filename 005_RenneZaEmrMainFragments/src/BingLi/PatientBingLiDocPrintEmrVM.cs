@@ -317,9 +317,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             //当前列表需要编辑的项
             ShowDocItems = new List<object>();
             ShowPrinting = false;
-            ShowPrintCommand = new ActionCommand(OnShowPrintCommand);
+            ShowPrintCommand = new ActionCommand(ShowPrintWindow);
             MoveDocCommand = new ActionCommand(OnMoveDocCommand);
-            PrintCommand = new ActionCommand(OnPrintCommand);
+            PrintCommand = new ActionCommand(_ => _ = Print());
             SelectAllCommand = new ActionCommand(OnSelectAllCommand);
         }
         /// <summary>

@@ -40,6 +40,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     /// </summary>
     public class PatientBingLiDocumentEmrVM : RenneZa.Emr.Main.ViewModel.WDEmrBaseVM
     {
+        /// <summary>Print range (1-based pages) and whether a partial-page print keeps header and footer.</summary>
+        public int PrintPageStart { get; set; }
+        public int PrintPageEnd { get; set; }
+        public bool PrintHeader { get; set; }
+        public bool PrintFooter { get; set; }
+
+        // Tags of the patient-information group and of its data element (this build's choice).
+        private const string USER_INFO_KEY = "UserInfo";
+        private const string USER_INFO_DE_KEY = "UserInfoDe";
+
         private ICommand _ReSyncDocumentContentCommand;
         private ICommand _RefreshTiWenCommand;
         private ICommand _RefreshYiZhuCommand;
@@ -304,7 +314,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     string leftText = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.LeftData));
                     string rightText = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.RightData));
-                    LoadContentString(text, leftText, rightText);
+                    LoadFromBase64String(text, leftText, rightText);
                 }
                 else
                 {
@@ -334,7 +344,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             Console.WriteLine(ex.Message);
                         }
                     }
-                    LoadContentString(text);
+                    LoadFromBase64String(text);
                 }
 
                 // This is called with false, so macros and ref-struct data are filled only for a
@@ -497,7 +507,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     });
                     var setItems = new Dictionary<string, Dictionary<string, string>>
                     {
-                        [WDRefDe.KeyName] = dataObj
+                        [DeType.RefItem] = dataObj
                     };
                     SetItemsText(setItems);
                     return true;
@@ -660,6 +670,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         /// <param name="updateMacro">是否连接最新的宏数据替换文件中的对应数据（宏数据在文档更新API处理）</param>
         /// <returns></returns>
+        /// <summary>
+        /// Writes one order of the result list (its content, YZNR) into the record at the caret, one order a line.
+        /// </summary>
+        public void InsertYiZhu(object yiZhu)
+        {
+            EmrView.InsertText(Convert.ToString(((dynamic)yiZhu).YZNR) + "\r\n");
+        }
+
         public async Task ReSyncDocumentContent(bool updateMacro = false)
         {
             var vMacroList = new List<DeItem>();//当前患者宏数据
@@ -784,7 +802,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     var structData2 = await BuildStructData(wdRefStructIds);
                     if (structData2.Count > 0)
                     {
-                        forms[WDRefDe.KeyName] = structData2;
+                        forms[DeType.RefItem] = structData2;
                     }
                 }
             }
@@ -1116,7 +1134,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 //处理存在差异的情况
                 if (newData.Count > 0)
                 {
-                    forms[WDRefDe.KeyName] = newData;
+                    forms[DeType.RefItem] = newData;
                 }
             }
             var val = RenneZa.His.Common.HisModule.HisParam(EditPatientBLDocFgm.MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100341, "", false);

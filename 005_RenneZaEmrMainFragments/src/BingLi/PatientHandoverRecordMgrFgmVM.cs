@@ -31,6 +31,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     /// </summary>
     public class PatientHandoverRecordMgrFgmVM : HuLiBaseFragment
     {
+        // Columns of the printed handover table: the three shift texts (DayData, DayInfo, DayCondition) go into
+        // the last three; the names, and the id a save answers for a new record, are this build's choice.
+        private const string TEMPLATE_AGE = "Data";
+        private const string TEMPLATE_NAME = "Info";
+        private const string TEMPLATE_BIRTHDAY = "Condition";
+        private const string TEMPLATE_COLUMNS = "PatientId,BedNo,Name,Diagnosis,Age,Sex," + TEMPLATE_AGE + "," + TEMPLATE_NAME + "," + TEMPLATE_BIRTHDAY;
+        private const string NEW_ID = "0";
+
         /// <summary>
         /// Default summary for one shift, used when a stored shift's data is empty. Its keys are
         /// also the report parameter names built in PreviewPrinter.

@@ -264,7 +264,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         }
                     }
                 }
-                var testTimeList = await DictTemperatureTestTimeApi.List(hospitalCode: his.HospitalCode);
+                var testTimeList = await DictTemperatureTestTimeApi.List(hospCode: his.HospitalCode);
                 // Nothing in Init catches this. The caller receives the exception, and only the
                 // loading overlay is hidden.
                 if (testTimeList == null || testTimeList.Count == 0)
@@ -288,8 +288,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // The string round trip drops the time of day, leaving midnight of the chosen
                 // date.
                 DateTime date = DateTime.Parse(Date.ToString("yyyy-MM-dd"));
-                var testList = await PatientTemperatureSheetApi.ListDeptPatientTest(hospitalCode: his.HospitalCode,deptId: his.DepartmentIdInt,
-                    endTime: date.AddHours(int.Parse(TestName)).AddMinutes(59).AddSeconds(59),
+                var testList = await PatientTemperatureSheetApi.ListDeptPatientTest(hospCode: his.HospitalCode,deptId: his.DepartmentIdInt,
+                    ryDate: date.AddHours(int.Parse(TestName)).AddMinutes(59).AddSeconds(59),
                     testTimeId: TestTime,
                     testDate: date);
                 // A null result leaves PatientTestList null, which disables select, clear and

@@ -128,12 +128,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             await Task.Run(() =>
             {
-                // Runs on a thread-pool thread, so the overload below must marshal any UI work
-                // back to the dispatcher.
-                LoadData(TestDate.Value, TestTimeId);
+                // InitInfo reloads the date list and selects the current day again; selecting it
+                // (SelectedDate, then TestDate) loads that day's readings.
+                InitInfo();
             });
         }
 
+#if false // written against a chart engine the program lacks (TableBox, paging inside the report); the page loads through InitInfo and InitDate (.5)
         private async void LoadData(DateTime testDate, long? testTimeId)
         {
 
@@ -171,7 +172,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 });
             }
         }
+#endif
 
+#if false // repeats LoadReport, written against a chart engine the program lacks; built once as InitData (.6)
         private async Task LoadReport(DateTime begin, DateTime end , DateTime? showBegin)
         {
             await Task.Run(() =>
@@ -233,6 +236,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             });
 
         }
+#endif
 
         private void ResetPaperSize(bool isA4)
         {

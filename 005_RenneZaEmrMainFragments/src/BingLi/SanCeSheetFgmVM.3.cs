@@ -227,7 +227,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 string dictIds = "";
                 workInterface.Works.ForEach(w =>
                 {
-                    string ss = w.GetIndependentDictIdsWithoutSubWorkers();
+                    string ss = global::BribeFen.TDataWork.Worker.TDbObjectFillWorker.BuildDictIds(w);
                     dictIds += (string.IsNullOrEmpty(ss) ? "" : $",{ss}");
                 });
                 // Every id is added with a leading comma, which is removed here. For example, "5"
@@ -239,7 +239,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 if (!string.IsNullOrEmpty(workInterface.InterfaceMgrFile))
                 {
                     global::BribeFen.TDataDriver.WorkDriverManager manager = new global::BribeFen.TDataDriver.WorkDriverManager();
-                    string projXml = global::BribeFen.Utils.ProjectUtil.ReadFile(workInterface.InterfaceMgrFile, typeof(SanCeSheetFgmVM), userDefinedFilePrefix: global::RenneZa.BribeFen.Utils.FilePrefix.Driver_File_Prefix);
+                    string projXml = global::BribeFen.Utils.ProjectUtil.ReadFile(workInterface.InterfaceMgrFile, typeof(SanCeSheetFgmVM), resourceFile: global::RenneZa.BribeFen.Utils.FilePrefix.Driver_File_Prefix);
                     manager.LoadWork(projXml);
                     // The loaded driver manager is stored in the context under its own file path.
                     context[workInterface.InterfaceMgrFile] = manager;

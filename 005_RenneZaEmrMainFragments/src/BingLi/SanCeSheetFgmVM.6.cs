@@ -128,7 +128,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var last4Fields = this.Last4Fields.Split(';');
             for (int i = 0; i < last4Fields.Length; i++) {
                 var field = last4Fields[i];
-                var f = tempFooterFields.Find(t => t.Field == field);
+                var f = tempFooterFields.Find(t => t.Filed == field);
                 if (f != null) {
                     reportFields.Add(f);
                     tempFooterFields.Remove(f);
@@ -206,8 +206,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     temperatureString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Bt ?? 0:#.#}'";
                     jiangWenString += $",'{(dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.CoolingWay == "1" ? "■" : "")}'";
                     maiBoString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Pulse}'";
-                    eventString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Event}'";
-                    xinLvString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.HeartBeat}'";
+                    eventString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.EventContent}'";
+                    xinLvString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + testTime.Id)?.Hr}'";
                     // Each time slot adds three entries here: the not-tested marker, then
                     // hide-temperature-point and hide-pulse-point. The report must read this list
                     // in triples.
@@ -221,19 +221,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 reportFields.ForEach(item => {
                     // On the first day every row gets an empty format entry. On later days only
                     // ri_qi adds one, so the list holds one entry per row plus one per extra day.
-                    if (thisDay == 0 || item.Field == "ri_qi") {
-                        if (item.Field == "ri_qi") {
+                    if (thisDay == 0 || item.Filed == "ri_qi") {
+                        if (item.Filed == "ri_qi") {
                             // The day offset from admission counts from 0 here, while the stay
                             // count below counts from 1. Admitted on the 3rd, the 5th shows 2 here
                             // and 3 below.
                             footerFormatString += $",'{(thisDay == 0 ? new List<string>() { "" } : showData ? new List<string>() { (curDay - inDate).Days.ToString() } : new List<string>() { "" }).FirstOrDefault()}'";
                         } else {
-                            footerFormatString += $",'{(thisDay==0 && item.Field != "ri_qi"?new List<string>():showData?new List<string>() { (curDay-inDate).Days.ToString() }: new List<string>() { "" }).FirstOrDefault()}'";
+                            footerFormatString += $",'{(thisDay==0 && item.Filed != "ri_qi"?new List<string>():showData?new List<string>() { (curDay-inDate).Days.ToString() }: new List<string>() { "" }).FirstOrDefault()}'";
                         }
                     }
                     if (showData) {
                         //逻辑判断
-                        switch (item.Field) {
+                        switch (item.Filed) {
                             // Daily footer values are read from that day's sheet with test time id
                             // 1.
                             case "mz":
@@ -304,7 +304,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // throws.
             noTestString = noTestString.Substring(1, noTestString.Length - 1);
             reportFields.ForEach(item => {
-                footerNameString += $",'{item.FieldName}'";
+                footerNameString += $",'{item.Name}'";
             });
             footerNameString = footerNameString.Substring(1, footerNameString.Length - 1);
             footerFormatString = footerFormatString.Substring(1, footerFormatString.Length - 1);

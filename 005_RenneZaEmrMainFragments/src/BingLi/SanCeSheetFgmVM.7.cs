@@ -118,7 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var endDate = beginDate.AddDays(6);//截至日期是起始日期之后的第六天
             // The last page is cut short at SearchEnd.
             endDate = endDate > SearchEnd ? SearchEnd.Value : endDate;
-            await LoadReport(beginDate, endDate, IsCaldaBex ? TestDate : null);
+            await InitData(beginDate, endDate, IsCaldaBex ? TestDate : null);
         }
     }
 }

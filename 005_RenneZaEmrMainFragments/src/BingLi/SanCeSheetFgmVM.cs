@@ -39,14 +39,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
       this.Report = ReportHelper.New();
       // The field names come from one comma-separated string, kept in the order they appear there.
       this.FieldList = new List<string>(88952.ToFastString().Split(','));
-      this.SaveCommand = new ActionCommand(this.OnSaveCommand, 500L, null);
-      this.DeleteCommand = new ActionCommand(this.OnDeleteCommand, 500L, null);
+      this.SaveCommand = new ActionCommand(_ => this.SaveTest(), 500L, null);
+      this.DeleteCommand = new ActionCommand(_ => this.BtnDel(), 500L, null);
       this.SelectBigCommand = new ActionCommand(this.OnSelectBigCommand, 500L, null);
       this.SearchCommand = new ActionCommand(OnSearchCommand, 500L, null);
       this.PageCommand = new ActionCommand(OnPageCommand, 500L, null);
       this.FieldSettingsCommand = new ActionCommand(OnFieldSettingsCommand, 500L, null);
-      this.SaveFieldsCommand = new ActionCommand(OnSaveFieldsCommand, 500L, null);
-      this.PrintAllCommand = new ActionCommand(OnPrintAllCommand, 500L, null);
+      this.SaveFieldsCommand = new ActionCommand(_ => UpdatePageSize(), 500L, null);
+      this.PrintAllCommand = new ActionCommand(_ => BtnPrintAll_OnClick(), 500L, null);
     }
 
     #region Fields
@@ -192,7 +192,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         // Setting null stores null and loads nothing.
         if (value.HasValue)
         {
-          LoadData(value.Value, TestTime);
+          InitDate(TestTime, value.Value);
         }
       }
     }

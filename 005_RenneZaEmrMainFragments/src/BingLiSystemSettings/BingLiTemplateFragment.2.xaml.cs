@@ -38,7 +38,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             InitializeComponent();
             Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
-            Model.LoadData();
+            _ = Model.LoadBLT();
             dgTemplateList.MouseMove += new MouseEventHandler(dataGrid_MouseMove);
             // AllowDrop is an inherited property, so setting it on the tree enables drops on every
             // item in it.
@@ -69,7 +69,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // "BingLiTemplateModel" entry.
                 if (obj != null && !type.Id.Equals(obj.Pid))
                 {
-                    Model.AddTemplate(obj, type);
+                    _ = Model.Edit(type, obj);
                 }
                 e.Handled = true;
             }
@@ -162,7 +162,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // button was clicked.
             editBLTypeFragment.ActionSubmited = (model) =>
             {
-                Model.AddType(Model.SelectedType, model);
+                Model.CommitBLType(model, Model.SelectedType);
             };
         }
         #endregion
@@ -191,7 +191,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             ef.Model.Title = "创建病志模版";
             ef.ActionSubmited = (model) =>
             {
-                Model.AddTemplate(model, null);
+                Model.CommitBLSetting(null, model);
             };
             FragmentStackPush(new FragmentHolder(ef), -1);
         }
@@ -262,10 +262,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     FragmentStackPush(new FragmentHolder(editType), -1);
                     editType.ActionSubmited = (model) =>
                     {
-                        Model.EditType(type, model);
+                        Model.ResetBLType(model, type);
                         if (isRefresh)
                         {
-                            this.Model.LoadData();
+                            _ = this.Model.LoadBLT();
                         }
 
                     };
@@ -279,7 +279,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             else
             {
 
-                dynamic template = await Model.LoadTemplate(tId);
+                dynamic template = await Model.GetTemplateDetail(tId);
 
                 if (template != null)
                 {
@@ -308,7 +308,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     ef.Model.Title = "编辑病志模版";
                     ef.ActionSubmited = (model) =>
                     {
-                        Model.AddTemplate(template, model);
+                        Model.saveCaseTmpl(template, model);
                     };
                     FragmentStackPush(new FragmentHolder(ef), -1);
                 }
@@ -373,7 +373,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
 
             string tId = Model.SelectedTemplate.Id.ToString();
-            dynamic template = await Model.LoadTemplate(Model.SelectedTemplate.Id);
+            dynamic template = await Model.GetTemplateDetail(Model.SelectedTemplate.Id);
             if (template == null)
             {
                 return;
@@ -416,7 +416,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // The content is fetched when the dialog is submitted, so the copy receives the
                 // content stored at that moment.
                 DictCaseTmplContent content = await DictCaseTmplContentApi.Get(tId);
-                Model.AddTemplate(model, content.Content);
+                Model.CommitBLSetting(content.Content, model);
             };
             FragmentStackPush(new FragmentHolder(ef), -1);
         }

@@ -19,7 +19,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
     public partial class BingLiTemplateFragmentVM:ModalViewModel
     {
         #region Actions
-        [Action]
         private async void Save()
         {
             // A selected template takes precedence over the selected category.
@@ -101,7 +100,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     // A root category or an unresolved parent reloads the whole tree.
                     if (parent == null)
                     {
-                        LoadData();
+                        _ = LoadBLT();
                     }
                     else
                     {

@@ -23,7 +23,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// Copies the categories first and then the contents, so that each content's Pid can be
         /// pointed at the new id of its copied category.
         /// </summary>
-        private async Task CopyTemplatesToHospital(BingLiTemplateFragmentVM vm)
+        private async Task CopyTemplatesToHospital(CopyHospTemplateFragmentVM vm)
         {
             // Does nothing and shows no message when the list is empty, no target hospital is set,
             // or the target is the source hospital.
@@ -80,7 +80,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 {
                     try
                     {
-                        object idstr = await LoadTemplate(m.Id);
+                        object idstr = await GetTemplateDetail(m.Id);
 
                         DictCaseTmplContent d = await DictCaseTmplContentApi.Get(m.Id);
                         Dictionary<string, object> Item_p = new Dictionary<string, object>();

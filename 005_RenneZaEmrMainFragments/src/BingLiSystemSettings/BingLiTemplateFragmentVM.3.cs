@@ -18,7 +18,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
     using His = RenneZa.His.Common.His;
     public partial class BingLiTemplateFragmentVM : ModalViewModel
     {
-        private async void CommitBLSetting(string content, EditBLFragmentVM model)
+        internal async void CommitBLSetting(string content, EditBLFragmentVM model)
         {
             try
             {
@@ -91,7 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         }
         
         
-        private async void CommitBLType(EditBLTypeFragmentVM model,BingLiTemplateType parent)
+        internal async void CommitBLType(EditBLTypeFragmentVM model,BingLiTemplateType parent)
         {
             BingLiTemplateType blType = new BingLiTemplateType();
             blType.Name = model.Name;
@@ -161,7 +161,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         }
         
         
-        private async void ResetBLType(EditBLTypeFragmentVM model,DictCaseTmpl type)
+        internal async void ResetBLType(EditBLTypeFragmentVM model,DictCaseTmpl type)
         { 
             try
             {

@@ -15,7 +15,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// async void, so callers cannot await or catch; every failure from building the parameters
         /// or from Edit ends in the catch below.
         /// </summary>
-        private async void saveCaseTmpl(dynamic template, EditBLFragmentVM model)
+        internal async void saveCaseTmpl(dynamic template, EditBLFragmentVM model)
         {
             try
             {

@@ -133,7 +133,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <summary>
         /// 按类型加载病历模板列表
         /// </summary>
-        public async void LoadTemplateList(BingLiTemplateType type)
+        protected virtual async void LoadTemplateList(BingLiTemplateType type)
         {
             ServiceSql.New();
             string category = "";

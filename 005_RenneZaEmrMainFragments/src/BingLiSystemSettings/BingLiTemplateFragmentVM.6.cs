@@ -20,7 +20,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// fields from type. Any failed check or any answer but Yes returns without saving. Every
         /// exception, including one from the save, ends in an error message and is never rethrown.
         /// </summary>
-        public async Task Edit(BingLiTemplateModel type, dynamic t)
+        public async Task Edit(BingLiTemplateType type, dynamic t)
         {
             try
             {
@@ -31,7 +31,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 // t is dynamic, so a missing member only fails at run time and lands in the catch
                 // below.
-                dynamic template = await this.GetTemplateAsync(t.Id);
+                dynamic template = await this.GetTemplateDetail(t.Id);
                 // This tests the hospital list carried by t, not the loaded template.
                 if (!t.HospCodes.Contains(type.HospCode))
                 {

@@ -16,7 +16,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
     /// <summary>
     /// 病历管理
     /// </summary>
-    public class BingLiTemplateFragmentVM : ModalViewModel
+    public partial class BingLiTemplateFragmentVM : ModalViewModel
     {
         private List<BingLiTemplateType> BLList;
         private BingLiTemplateFragment fragment;
@@ -40,10 +40,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             BLTypes.Add(new BingLiTemplateType { Name = "回收站", Id = -4, IsSystemNode = true });
 
             RefreshCommand = new ActionCommand(OnRefreshCommand);
-            DeleteCommand = new ActionCommand(OnDeleteCommand);
+            DeleteCommand = new ActionCommand(OnDeleteTemplateCommand);
             OpenCommand = new ActionCommand(OnOpenCommand);
 
-            CopyFromHospitalCommand = new ActionCommand(OnCopyFromHospitalCommand);
+            CopyFromHospitalCommand = new ActionCommand(OnCopyHospTemplateCommand);
             // The command is shown only when the current hospital code equals this literal
             // exactly, with case significant.
             IsShowCopyFromHospital = "HKSYY".Equals(RenneZa.His.Common.His.his.HospitalCode);
@@ -121,6 +121,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             set { SetValue(value, "IsShowCopyFromHospital"); }
         }
 
+#if false // repeats LoadData, written against a template service the program lacks; built once as LoadBLT (BingLiTemplateFragmentVM.5.cs)
         public async Task LoadData()
         {
             // Fetches the whole flat type list once, and BuildTree links it into the roots. Index
@@ -130,6 +131,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             BuildTree(BLTypes[1]);
             BuildTree(BLTypes[3]);
         }
+#endif
 
         /// <summary>
         /// 构造树
@@ -149,16 +151,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 else if (root.Id == -3)
                 {
-                    // A type is personal when its Status bits under mask 431 equal exactly 17. Bit
-                    // 64 lies outside the mask, so Status 81 (17 plus 64) also matches, while
-                    // Status 21 gives 21 & 431 = 21 and does not.
-                    return (a.Status & 431) == 17; //- 个人
+                    return a.IsPrivate; //- 个人
                 }
                 else if (root.Id == -4)
                 {
-                    // Any type with bit 64 set goes under the recycle bin whatever its other bits
-                    // are, so one type can appear under more than one root.
-                    return (a.Status & 64) == 64;
+                    return !a.IsEnable;
                 }
                 else
                 {
@@ -210,6 +207,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// 加载病历列表
         /// </summary>
         /// <param name="type"></param>
+#if false // repeats LoadTemplateList, written against a template service the program lacks; built once from BingLiTemplateFragmentVM.5.cs
         protected virtual async void LoadTemplateList(BingLiTemplateType type)
         {
             // Read before any await, so a logged-in department is required even when type is null.
@@ -263,6 +261,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 TemplateList = new List<DictCaseTmpl>();
             }
         }
+#endif
 
         /// <summary>
         /// 构造路径
@@ -285,13 +284,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <param name="obj"></param>
         private void OnRefreshCommand(object obj)
         {
-            LoadData();
+            _ = LoadBLT();
         }
 
         /// <summary>
         /// 增加病历类型
         /// </summary>
         /// <param name="parent"></param>
+#if false // repeats AddType, written against a template service the program lacks; built once as CommitBLType (.3)
         internal async void AddType(BingLiTemplateType parent, EditBLTypeFragmentVM model)
         {
             // Id 0 with EmrTid 0 requests a new type. After the reload, the returned id is used to
@@ -310,11 +310,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 SelectType(type);
             }
         }
+#endif
 
         /// <summary>
         /// 编辑病历类型
         /// </summary>
         /// <param name="type"></param>
+#if false // repeats EditType, written against a template service the program lacks; built once as ResetBLType (.3)
         internal async void EditType(DictCaseTmpl type, EditBLTypeFragmentVM model)
         {
             // Here Id is the template's BlocType and EmrTid is the template's own Id. After the
@@ -335,6 +337,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 SelectType(blockType);
             }
         }
+#endif
 
         /// <summary>
         /// Walks up through Parent until it finds a non-zero StandardId. A result of 0 means none
@@ -360,6 +363,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// 删除
         /// </summary>
         /// <param name="obj"></param>
+#if false // written against a template service and login context the program lacks; the program's version is in BingLiTemplateFragmentVM.Delete.cs
         private async void OnDeleteCommand(object obj)
         {
             if (SelectedTemplate == null)
@@ -423,6 +427,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
             }
         }
+#endif
 
         /// <summary>
         /// 打开
@@ -484,6 +489,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <summary>
         ///  增加病历
         /// </summary>
+#if false // repeats AddTemplate, written against a template service the program lacks; built once as CommitBLSetting (.3)
         public async void AddTemplate(EditBLFragmentVM model, string content = null)
         {
             // 128 marks multiple images and replaces BLPicture.
@@ -539,6 +545,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 IsSuccess = true,
             });
         }
+#endif
 
 
         /// <summary>
@@ -546,16 +553,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// </summary>
         /// <param name="tId"></param>
         /// <returns></returns>
+#if false // repeats LoadTemplate, written against a template service the program lacks; built once as GetTemplateDetail (.5)
         internal async Task<object> LoadTemplate(long tId)
         {
             var template = await Client.Client.current.BingLiTemplateService.LoadTemplate(tId);
             return template;
         }
+#endif
 
         /// <summary>
         /// 编辑病历
         /// </summary>
         /// <param name="model"></param>
+#if false // repeats EidtTemplate, written against a template service the program lacks; built once as saveCaseTmpl (.4)
         internal async void EidtTemplate(object template, EditBLFragmentVM model)
         {
             if(template == null)
@@ -680,7 +690,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 CloseAll();
             }
         }
+#endif
 
+#if false // written against a template service and login context the program lacks; the command runs CopyTemplatesToHospital (.2)
         private void OnCopyFromHospitalCommand(object obj)
         {
             var frag = new CopyHospTemplateFragment();
@@ -842,10 +854,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             };
             Fragment.FragmentStackPush(new FragmentHolder(frag), -1);
         }
+#endif
 
         /// <summary>
         /// 移动病历
         /// </summary>
+#if false // repeats MoveTemplate, written against a template service the program lacks; built once as Edit (.6)
         public async void MoveTemplate(object t, BingLiTemplateType type)
         {
             if(t == null)
@@ -894,6 +908,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 SelectType(BLTypes[0], true);
             }
         }
+#endif
 
         public BingLiTemplateFragment Fragment
         {

@@ -69,7 +69,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// </summary>
         public async void LoadData(string typeId, string typeName)
         {
-            await LoadData();
+            await LoadBLT();
             // For "101", if the given name finds nothing, the lookup retries by the names "门诊住院病历"
             // and then "病程记录". Only the first hit is selected.
             if ("101".Equals(typeId))

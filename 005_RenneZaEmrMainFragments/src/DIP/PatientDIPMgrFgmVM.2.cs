@@ -34,6 +34,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 {
     public partial class PatientDIPMgrFgmVM : ListViewModel<object>
     {
+#if false // repeats LoadData; built once from the fuller copy in PatientDIPMgrFgmVM.6.cs (paged, on the program's DIP API)
         private async void LoadData(int index)
         {
             var result = await BooksYbDataProxy.Instance.GetDipPatientsPagingAsync(BuildFilter(), index);
@@ -41,6 +42,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             // list.
             this.Update((object[] ps) => PatientList = ps.Length > 0 ? (List<DipPatientModel>)ps[0] : null, result);
         }
+#endif
 
         private ServiceSql BuildFilter()
         {

@@ -10,7 +10,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using DateTimeUtils = RenneZa.His.Common.DateTimeUtils;
 using RenneZa.His.Dip;
 using RenneZa.His.Models.Model;
 using System.Windows.Controls;

@@ -14,6 +14,11 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         /// Config key read by Init: "1" means float and "3" means window.
         /// </summary>
         public static readonly String CASE_OPEN_MODE = "CASE_OPEN_MODE";
+
+        /// <summary>Values of CASE_OPEN_MODE: documents open floating, in windows, or (the default) as tabs.</summary>
+        public static readonly String FLOAT = "1";
+        public static readonly String USE_WINDOW = "3";
+        public static readonly String DEFAULT_CASE_OPEN_MODE = "2";
         public CaseOpenModeSettingFgmVM()
         {
             Title = "打开病历方式";

@@ -29,3 +29,15 @@ namespace RenneZa.Emr.Main
         }
     }
 }
+
+namespace RenneZa.Emr.Main
+{
+    /// <summary>Another form of the hidden-string lookup (a number's extension); it points at the part's one lookup.</summary>
+    internal static class StringTableExtensions
+    {
+        internal static string ToFastString(this int id)
+        {
+            return StringTable.Get(id);
+        }
+    }
+}

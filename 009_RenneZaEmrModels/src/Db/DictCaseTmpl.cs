@@ -11,6 +11,15 @@ namespace RenneZa.Emr.Models.Db
     public class DictCaseTmpl : DictionaryModel
     {
         /// <summary>
+        /// 模板列表的数据类型 (dataType): 病程、病历、手术记录、住院模板 — the category values the other copy of the
+        /// template list (BingLiTemplateFragmentVM) sends for the same four type paths, in the same order
+        /// </summary>
+        public const string BiShiMuBan = "Category1";
+        public const string BingLiMuBan = "Category2";
+        public const string ShouSHuJiLuMuBan = "Category3";
+        public const string ZhuYuanMuBan = "Category4";
+
+        /// <summary>
         /// 自增ID
         /// </summary>
         [JsonProperty]

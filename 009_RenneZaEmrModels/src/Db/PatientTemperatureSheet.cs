@@ -361,6 +361,106 @@ namespace RenneZa.Emr.Models.Db
         }
 
         /// <summary>
+        /// 降温方式 ("1" 降温后测量)
+        /// </summary>
+        [JsonProperty]
+        public string CoolingWay
+        {
+            get { return GetString("coolingWay"); }
+            set { SetValue(value, "coolingWay"); }
+        }
+
+        /// <summary>
+        /// 麻醉/手术药物 (体温单底栏 mz)
+        /// </summary>
+        [JsonProperty]
+        public string Anesthesia
+        {
+            get { return GetString("anesthesia"); }
+            set { SetValue(value, "anesthesia"); }
+        }
+
+        /// <summary>
+        /// 体温单底栏 ynsp
+        /// </summary>
+        [JsonProperty]
+        public string Stomach
+        {
+            get { return GetString("stomach"); }
+            set { SetValue(value, "stomach"); }
+        }
+
+        /// <summary>
+        /// 日尿量 (体温单底栏 r_jl_1)
+        /// </summary>
+        [JsonProperty]
+        public string R_cc
+        {
+            get { return GetString("r_cc"); }
+            set { SetValue(value, "r_cc"); }
+        }
+
+        /// <summary>
+        /// 体温单底栏 jhb
+        /// </summary>
+        [JsonProperty]
+        public string UriSpecGravity
+        {
+            get { return GetString("uriSpecGravity"); }
+            set { SetValue(value, "uriSpecGravity"); }
+        }
+
+        /// <summary>
+        /// 体温单底栏 kr
+        /// </summary>
+        [JsonProperty]
+        public string OptHemoglobin
+        {
+            get { return GetString("optHemoglobin"); }
+            set { SetValue(value, "optHemoglobin"); }
+        }
+
+        /// <summary>
+        /// 体温单底栏 dy
+        /// </summary>
+        [JsonProperty]
+        public string Electric
+        {
+            get { return GetString("electric"); }
+            set { SetValue(value, "electric"); }
+        }
+
+        /// <summary>
+        /// 体温单底栏 pfb
+        /// </summary>
+        [JsonProperty]
+        public string Skin
+        {
+            get { return GetString("skin"); }
+            set { SetValue(value, "skin"); }
+        }
+
+        /// <summary>
+        /// 血红蛋白 (体温单底栏 xh_1)
+        /// </summary>
+        [JsonProperty]
+        public string Hemoglobin
+        {
+            get { return GetString("hemoglobin"); }
+            set { SetValue(value, "hemoglobin"); }
+        }
+
+        /// <summary>
+        /// 未测
+        /// </summary>
+        [JsonProperty]
+        public bool? NoTest
+        {
+            get { return (bool?)GetValue("noTest"); }
+            set { SetValue(value, "noTest"); }
+        }
+
+        /// <summary>
         /// 身高(单位米)
         /// </summary>
         [JsonProperty]

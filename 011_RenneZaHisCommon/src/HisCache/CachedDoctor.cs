@@ -120,6 +120,11 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         public string CertificateCode { get; set; }
 
+        /// <summary>
+        /// 是否可办理入院（入院科室护士、参与护士的人选）
+        /// </summary>
+        public bool CanRuYuan { get; set; }
+
 
         /// <summary>
         /// The static constructor runs once, before the first instance is created or any static

@@ -84,6 +84,14 @@ namespace RenneZa.His.Common.HisCache
         public static readonly string Project_DeliveryWay = "Project_DeliveryWay";
         //----------------------基础字典: 入库单方式 (stock-in bill ways; server dictionary code)
         public static readonly string Hospital_YFBM0 = "Hospital_YFBM0";
+        /// <summary>
+        /// 分组数据：是否（other pages pass the same group id as a literal）
+        /// </summary>
+        public static readonly string TrueFalse = "TrueFalse";
+        /// <summary>
+        /// 分组数据：判断类型（rows carry grpCode, e.g. XMLB 项目类别）
+        /// </summary>
+        public static readonly string JudgeType = "JudgeType";
 
         #region 预约模块缓存数据表
         public static readonly string OL_Group_Part_Info = "ol_group_part_info";

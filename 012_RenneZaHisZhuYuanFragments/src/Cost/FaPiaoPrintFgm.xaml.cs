@@ -5,7 +5,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Network;
-using RenneZa.Common.Service;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.ZhuYuan.Api;

@@ -11,7 +11,6 @@ using RenneZa.His.Common.HisCache;
 using System.Dynamic;
 using RenneZa.Api.V2.His.Api;
 using System.Windows;
-using RenneZa.His.Models.His.Param;
 using RenneZa.ThirdParty.Interface.Pay;
 using System.Windows.Controls;
 
@@ -313,11 +312,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             try
             {
                 // The refund handler is chosen from the row's Yinlian value, converted to decimal.
-                var record = PayService.OnGetRefundPayType(NumberUtil.ToDecimal(Cost.Yinlian));
+                var record = PayService.New((int)NumberUtil.ToDecimal(Cost.Yinlian));
                 var kv = Fragment;
 
                 // The fragment is passed so the refund handler has a view to work with.
-                var result = await record.RefundPayment(kv, Cost.Code);
+                var result = await record.Refund(kv, Cost.Code);
 
                 // A false result is turned into an exception so both failure paths end in the same
                 // alert.

@@ -4,12 +4,7 @@ using System;
 using System.Windows.Threading;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.ViewModel;
-using RenneZa.Emr.Main.HttpHelper;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Models.HttpModels.Cost.RequestPms;
-using RenneZa.His.Models.ReqeustPms;
-using RenneZa.His.YiBao.Utils;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -4,15 +4,8 @@ using System.Windows;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Models;
 using RenneZa.Controls;
-using RenneZa.Controls.Binding;
-using RenneZa.Controls.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Controls;
-using RenneZa.His.Controls.Models;
-using RenneZa.His.Models.His;
-using RenneZa.His.Models.ZhuYuan;
 using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

@@ -9,8 +9,6 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.His.Common;
 using RenneZa.Common.Constant;
 using RenneZa.His.Models;
-using RenneZa.Common.Utils;
-using RenneZa.His.YiJi.Notices;
 using System.Net.NetworkInformation;
 using static RenneZa.His.Common.His;
 

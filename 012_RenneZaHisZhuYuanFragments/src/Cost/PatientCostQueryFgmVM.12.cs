@@ -3,11 +3,8 @@ using RenneZa.Common.Fragments;
 using System.Threading.Tasks;
 using Renneza.Service.Client;
 using RenneZa.Common.Util;
-using RenneZa.His.YiBao.Common.Util;
 using RenneZa.His.Models.Model;
-using Microsoft.Practices.Prism.Commands;
 using RenneZa.Controls;
-using RenneZa.His.YiBao.Common.DataModel;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

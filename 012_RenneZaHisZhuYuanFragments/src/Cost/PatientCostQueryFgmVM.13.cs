@@ -3,15 +3,12 @@ using System.Windows.Controls;
 
 
 using RenneZa.Common;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Constant;
 using RenneZa.Controls;
-using RenneZa.Common.IControl;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
 using RenneZa.His.Models;
 
 using System.Windows;

@@ -6,11 +6,8 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Models.Constant;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Result;
-using RenneZa.His.Models.Result.Biz;
-using RenneZa.His.Models.Result.Print;
 using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

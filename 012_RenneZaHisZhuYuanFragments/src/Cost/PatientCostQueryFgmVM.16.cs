@@ -2,15 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
-using RenneZa.Common.Commons;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
-using RenneZa.Common.Utils;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.ViewModels;
 using Renneza.Service.Client;
 using Fragments = RenneZa.Common.Fragments;
 

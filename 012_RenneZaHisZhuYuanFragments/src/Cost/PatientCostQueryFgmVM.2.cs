@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.Helper;
 using System.Windows;
 using RenneZa.Controls;
 using RenneZa.His.Models.Model;
-using RenneZa.Common.FileUtils;
 using log4net;
 using log4net.Config;
-using RenneZa.His.Service.Helper;
 using RennezaService.Helper;
 
 

@@ -7,29 +7,18 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using RenneZa.Common;
-using RenneZa.Common.Bean;
-using RenneZa.Common.Dialogs;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Emr.Main.Commons;
-using RenneZa.Emr.Main.Emr.EmrSetting.Ruyuan;
-using RenneZa.Emr.Models.Bean;
-using RenneZa.Emr.Net;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Bean;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.YiBao.Library;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
-using RenneZa.His.ZhuYuan.Fragments.Costing;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
-using RenneZa.His.ZhuYuan.Fragments.Prefees;
 using RenneZa.Lis.Agreement;
-using RenneZa.ThirdParty.Api.Emzh;
 
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

@@ -1,5 +1,4 @@
 using Prism.Commands;
-using Prism.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,22 +8,13 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Windows;
 using ModelsInPatient = RenneZa.His.Models.InPatient;
-using RenneZa.His.Models.InPatient;
 using RenneZa.Common.Fragments;
-using RenneZa.Service.Client.InPatient;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.InPatient.HealthInsurance;
-using RenneZa.His.Wpf.CLRDLL;
 using System.Runtime.CompilerServices;
-using RenneZa.His.Wpf.CLRDLL.CheckMech;
 using RenneZa.Service.Client;
 using RenneZa.His.YiBao;
-using RenneZa.His.Service.Interface;
 using HIS.BizCommon.YiBao;
-using RenneZa.His.Models.Reports;
-using RenneZa.His.YiBao.Settlement;
-using RenneZa.His.Models.YiBao;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -2,16 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Services;
-using RenneZa.Common.VisualTree;
-using RenneZa.His.Common.Collections;
-using RenneZa.His.Common.Dialogs;
-using RenneZa.His.Common.Domains;
-using RenneZa.His.Common.Reports;
-using RenneZa.His.Common.Resources;
 using System.Dynamic;
-using RenneZa.His.Models.TsGlJbs.Dtos;
-using RenneZa.His.Common.Events;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

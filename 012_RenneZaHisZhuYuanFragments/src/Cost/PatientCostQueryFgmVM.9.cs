@@ -8,24 +8,11 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.ViewModel;
 using RenneZa.Emr.Main.Commons;
-using RenneZa.Emr.Main.ViewModels;
-using RenneZa.His.Api.Dll.ZhuYuan;
-using RenneZa.His.Business;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Body;
-using RenneZa.His.Common.Body.ZhuYuan;
-using RenneZa.His.Common.Icon;
-using RenneZa.His.Common.UIControls;
-using RenneZa.His.Common.ZhuYuan.A;
-using RenneZa.His.Interface.Api;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Db.Dto;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiJi.Validate;
-using RenneZa.His.YiJi.Wds.DB.Model;
-using RenneZa.His.ZhuYuan.CustomControl.ZhuYuanCost.YiBao.title;
 using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost

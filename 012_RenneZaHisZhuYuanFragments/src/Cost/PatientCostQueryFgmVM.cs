@@ -7,20 +7,13 @@ using System.Windows.Input;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Layout;
 using RenneZa.Common.Util;
-using RenneZa.Common.Util.ConfigReader;
 using RenneZa.His.Common;
-using RenneZa.His.Common.GlobalConst;
 using RenneZa.Controls.ViewModel;
 using RenneZa.His.Client;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.HisCache.CacheModels;
-using RenneZa.His.Common.HisUtil;
-using RenneZa.His.Emr.Helper;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Tran;
 using RenneZa.His.YiBao.Fragments;
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -13,7 +13,6 @@ using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Util;
-using RenneZa.Controls.Notify;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;

@@ -4,20 +4,12 @@ using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Model.Criteria;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls;
-using RenneZa.DropDown;
-using RenneZa.Emr.Models.Cri;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.Enum;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Model.Print.Cost;
-using RenneZa.His.DataLoader;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Cri;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using Renneza.Service.Client.Api;
 using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
@@ -17,7 +16,6 @@ using RenneZa.His.Models.Model;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.ThirdParty.Interface.Pay;
 using RenneZa.ThirdParty.Interface.Pay.Model;
-using static RenneZa.His.ZhuYuan.Common.Utils.MoneyUtil;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -11,7 +11,6 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Enum;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

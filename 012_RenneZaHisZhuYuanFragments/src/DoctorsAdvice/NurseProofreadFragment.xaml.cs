@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.inerfaces;
 using RenneZa.His.Models.View;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice

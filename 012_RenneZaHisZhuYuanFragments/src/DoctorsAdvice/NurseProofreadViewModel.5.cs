@@ -7,11 +7,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Rec;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.Services;
 using RenneZa.His.Common.Enums;
 using RenneZa.Common.Controls;
 

@@ -13,7 +13,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.His.Models;
-using RenneZa.Common.Container;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

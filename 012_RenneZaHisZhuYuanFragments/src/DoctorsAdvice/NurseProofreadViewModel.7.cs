@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 

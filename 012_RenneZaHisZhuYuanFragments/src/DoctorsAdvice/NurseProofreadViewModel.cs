@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Common;
-using RenneZa.Common.YiJi;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Common.Command;

@@ -2,13 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.Enums;
 using RenneZa.Common.Util;
-using RenneZa.Common.Web;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Windows;
 using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {

@@ -1,5 +1,4 @@
 using log4net;
-using Prism.Logging;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

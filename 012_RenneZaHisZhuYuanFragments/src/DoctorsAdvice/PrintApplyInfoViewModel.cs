@@ -283,9 +283,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // back and awaited before the report prints.
                 if (!IsJianYan)
                 {
-                    await ServiceRequestV2.Post("/doctorsAdvice/zyUpdatePatientYetHaveContact").Add("pk", patientCase.PatientId, isNest: false).Add("chief", patientCase.ChiefComplaint, isNest: false)
-                        .Add("physical", patientCase.PhysicalExamination, isNest: false)
-                        .RequestAsync("", showLoading: true, 1);
+                    await ServiceRequestV2.Post("/doctorsAdvice/zyUpdatePatientYetHaveContact").Add("pk", patientCase.PatientId).Add("chief", patientCase.ChiefComplaint)
+                        .Add("physical", patientCase.PhysicalExamination)
+                        .RequestAsync("", true, 1);
                 }
 
                 await ReportHelper.PrintAsync(text, dictionary, IsPreview);

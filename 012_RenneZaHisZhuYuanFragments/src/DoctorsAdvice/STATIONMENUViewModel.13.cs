@@ -1,4 +1,3 @@
-using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Dynamic;
 using System.Windows.Controls;

@@ -6,18 +6,13 @@ using System.Text;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.View.Chooses;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.YiBao;
 using RenneZa.Lis.Agreement;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Plugin;
-using RenneZa.Common.Server;
 using RenneZa.Controls.Component;
-using RenneZa.Controls.Window;
-using RenneZa.His.Common.MedicareBill;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -8,23 +8,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.DockPanel;
-using RenneZa.Common.Enumerations;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Emr.Main.Cases;
 using RenneZa.His.Common;
-using RenneZa.His.Common.BusinessModels;
-using RenneZa.His.Common.Enumerations.ZhuYuan;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Util.Merge;
-using RenneZa.His.IService;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.BianZheng;
-using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.ZySystem;
-using RenneZa.Lis.Main;
-using RenneZa.My.Resources;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

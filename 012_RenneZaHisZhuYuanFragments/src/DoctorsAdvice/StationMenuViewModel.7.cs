@@ -1,32 +1,19 @@
 using System;
-using RenneZa.Common.Commands;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.His.Common.Status;
 using RenneZa.Common.Util;
 using System.Dynamic;
-using RenneZa.His.YiBao.Utils;
-using RenneZa.His.YiBao.Models;
 using RenneZa.Controls;
-using RenneZa.His.Common.Printing;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common.Utils;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Request;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Fragment;
-using RenneZa.ThirdParty.Api.Busi.RuiWei.Request;
-using RenneZa.Common.Types;
-using RenneZa.Cg;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Driver;
-using RenneZa.Common.Loadding;
-using RenneZa.Lis.Agreement.Task;
-using RenneZa.His.Common.Task;
 using RenneZa.Lis.Udp;
-using RenneZa.Asynctask;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

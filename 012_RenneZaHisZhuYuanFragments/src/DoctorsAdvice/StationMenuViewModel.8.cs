@@ -1,4 +1,3 @@
-using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,30 +12,13 @@ using RenneZa.His.Models.Db;
 using System.Windows.Controls;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.Common.Extensions;
-using RenneZa.Common.Services;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.GlobalHealth;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.GlobalHealth.Request;
-using RenneZa.His.ZhuYuan.LiveServices;
-using RenneZa.His.YiBao.Common;
-using RenneZa.Common.Converters;
-using RenneZa.Emr.Main.Fragments.TuoSuiXinXi;
 using Microsoft.Win32;
-using RenneZa.ThirdParty.Api.Busi.WeldaNex.WuFuYunApp;
-using Renneza.Service.Client.WdServiceReference;
-using RenneZa.His.ZhuYuan.Fragments.HuliJilu;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Emr.Main.Fragments.YuanQu;
 using RenneZa.Emr.Main;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Common.Result;
-using RenneZa.Emr.Models.Enum;
-using RenneZa.Common.Extensions.Printers;
 using RenneZa.Api.V2;
-using RenneZa.His.ZhuYuan.LiveServices.LocalRecord;
-using RenneZa.Api.V2.Record.Api;
-using Microsoft.Practices.Prism.Mvvm;
-using RenneZa.Emr.Main.Fragments.BingQuInfo;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -1,40 +1,23 @@
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
-using RenneZa.Common.Service;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Session;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.Models.View.YiZhu;
-using RenneZa.His.Models.Vo;
-using RenneZa.His.Models.Vo.YiZhu;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Threading.Tasks;
-using RenneZa.His.YaoFang.Agreement;
-using RenneZa.SystemSettings.V2.Engine.Models.Consts;
 using static RenneZa.His.Common.His;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Emr.Entity.User;
-using RenneZa.Emr.Models.Enums.V2;
 using Renneza.Service.Client;
 using RenneZa.Emr.Main.Controls;
 using RenneZa.Api.V2.Emr.Api;
-using RenneZa.His.Models.Db.V2;
-using RenneZa.His.Common.Param;
-using RenneZa.Common.Ext;
-using RenneZa.His.Dip.Facade;
-using RenneZa.His.Models.Db.V2.ZhiLiao;
 using RenneZa.Emr.Models.Model;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Main.Fragments;
-using RenneZa.His.Common.Ent.YiJi;
-using RenneZa.Common.Setting;
-using RenneZa.Emr.Main.Fragments.JieBie;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -7,29 +7,19 @@ using System.Windows.Threading;
 using RenneZa.Common;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Controls.MessageBox;
 using RenneZa.His.Common;
-using RenneZa.His.Common.DataAccess;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.PresentationLogic.Controller;
 using RenneZa.Lis.Udp;
-using RenneZa.Lis.Udp.Service.Zy;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
 using RenneZa.ThirdParty.Interface.GxDip;
 using RenneZa.ThirdParty.Interface.WnDip;
-using RenneZa.Common.Helper.Log;
-using RenneZa.His.Common.PublicClass;
-using RenneZa.His.YiJi.Model.YjParam;
 using RenneZa.His.YiJi.Fragments;
-using RenneZa.ThirdParty.Api.CloudCheck;
 using RenneZa.ThirdParty.Interface;
 using RenneZa.Emr.Main;
-using RenneZa.Emr.Main.Client;
 using RenneZa.Emr.Models;
 using System.Windows.Controls;
-using static RenneZa.ThirdParty.Interface.GxDip.Pkg.GxDipComm;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -8,18 +8,11 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.useInterface;
-using RenneZa.His.ZhuYuan.Models.VO;
-using RenneZa.His.ZhuYuan.Util;
 using MessageBox = System.Windows.MessageBox;
 using Page = System.Windows.Controls.Page;
-using RenneZa.His.Common.Enum;
 using Renneza.Service.Client;
 using RenneZa.His.Models.View;
-using RenneZa.Common.Msgs;
-using RenneZa.His.ZhuYuan.Enums;
 using RenneZa.Common.Command;
-using RenneZa.Common.Model.Enum;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -11,22 +11,9 @@ using RenneZa.Common.Util;
 using RenneZa.Common.Controls;
 using RenneZa.His.Common;
 using RenneZa.Lis.Udp;
-using RenneZa.ThirdParty.Interface.Impl;
-using RenneZa.His.Common.Mem;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Model;
-using RenneZa.His.Common.Model.Const;
-using RenneZa.His.Common.Model.View;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Const;
-using RenneZa.His.Models.Enums;
 using RenneZa.His.Models.View;
-using RenneZa.His.YiJi.DataWindows;
-using RenneZa.His.YiJi.Fragments.ChuFang;
-using RenneZa.His.YiJi.Fragments.CaiJi;
-using RenneZa.His.YiJi.Util;
-using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.Dlgs;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -3,33 +3,18 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Windows;
-using RenneZa.Api.Json;
 using RenneZa.Common;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Logs;
-using RenneZa.Controls.AccessoryControls.Common;
-using RenneZa.Controls.AccessoryControls.ListView;
-using RenneZa.Controls.AccessoryControls.Tips;
-using RenneZa.Controls.EditFormControls.ComboxControls.ZyYpSearchControl;
-using RenneZa.Controls.ExtraControls;
-using RenneZa.Controls.ExtraControls.RecycleControls;
-using RenneZa.Emr.Main.Views.Xwpf.Model;
-using RenneZa.His.Checks;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Enums;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.Services;
 using RenneZa.His.ZhuYuan.Common;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.Lis.Agreement;
-using RenneZa.Service.Client.WebInvoke;
 using RenneZa.ThirdParty.Api;
 using RenneZa.Api.V2;
-using RenneZa.Api.V2.Core;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

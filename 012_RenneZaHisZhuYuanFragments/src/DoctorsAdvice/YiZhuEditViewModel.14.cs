@@ -1,7 +1,5 @@
 using log4net;
 using Newtonsoft.Json;
-using Prism.Regions;
-using Prism.Services.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,19 +10,13 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
-using RenneZa.Controls.WdShowView;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
-using RenneZa.His.Common.Api.Rpc;
-using RenneZa.His.Common.Config;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.ViewModel;
-using RenneZa.His.Common.Windows;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Views;
 using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice

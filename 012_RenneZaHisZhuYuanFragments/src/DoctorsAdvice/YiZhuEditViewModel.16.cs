@@ -5,32 +5,13 @@ using System.Windows.Input;
 using RenneZa.His.Models.View;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Context;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Models.Db;
-using RenneZa.His.PluginContracts.YiLiao.VO;
-using RenneZa.His.ZhuYuan.Contracts.Models.Dto;
-using RenneZa.His.Service.Extensions;
 using System.Dynamic;
 using System.Windows;
-using RenneZa.Common.Util.Message;
 using RenneZa.Controls;
-using RenneZa.Controls.Popup;
-using RenneZa.Service.Fragments;
-using RenneZa.Patient.Controls.Dialog;
-using RenneZa.Service.CacheManager;
-using static RenneZa.Controls.RenneZaControlModels;
-using RenneZa.His.Models.Local;
-using RenneZa.His.ZhuYuan.Service;
-using RenneZa.CommonDto.EmrShiJian;
-using RenneZa.His.ZhuYuan.Contracts;
 using Xceed.Wpf.Toolkit;
-using RenneZa.His.ZhuYuan.Contracts.Models;
-using RenneZa.His.ZhuYuan.Contracts.Models.View;
-using RenneZa.His.ZhuYuan.Contracts.Data;
-using RenneZa.His.ZhuYuan.Contracts.Result;
-using RenneZa.His.Service.Helper;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

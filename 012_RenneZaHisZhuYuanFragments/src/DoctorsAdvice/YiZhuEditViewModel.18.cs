@@ -6,22 +6,14 @@ using System.Dynamic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using RenneZa.Api.V2.Services;
-using RenneZa.Api.V2.Services.HisControl.HisIp.YzExcute;
-using RenneZa.Api.V2.Services.ZyYz;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Net;
-using RenneZa.Controls.Editors;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.Models.RenneZa.His.Models;
-using RenneZa.His.Models.RenneZa.His.Models.View;
-using static RenneZa.Controls.ApiCache.Core;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

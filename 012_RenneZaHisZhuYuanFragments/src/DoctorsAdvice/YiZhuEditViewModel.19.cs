@@ -2,32 +2,18 @@ using System;
 using System.Collections.Generic;
 using Renneza.Service.Client;
 using Renneza.Service.Client.Data;
-using Renneza.Service.Client.Log;
-using Renneza.Service.Client.Wpf;
 using Dict = System.Collections.Generic.Dictionary<string, object>;
 using Fragment = System.Dynamic.ExpandoObject;
 using System.Dynamic;
 using RenneZa.His.Models.Db;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Api;
-using RenneZa.CommonClient;
-using RenneZa.HisGlobal;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.HisGlobal.CommonApi;
-using RenneZa.HisGlobal.Services;
-using RenneZa.His.Common.Fragments.Phis;
-using RenneZa.His.Common.DataProvider;
 using RenneZa.His.Models.View;
-using RenneZa.His.Common.Extentions;
-using RenneZa.HisGlobal.Fragments;
 using RenneZa.His.Dip;
-using RenneZa.HisGlobal.Models;
 using RenneZa.His.YiBao.Api;
-using RenneZa.His.ZhuYuan.HttpAction.Yishigekui;
-using RenneZa.HisGlobal.ThirdApi;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

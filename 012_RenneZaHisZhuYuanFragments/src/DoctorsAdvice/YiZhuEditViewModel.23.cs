@@ -5,32 +5,21 @@ using System.Dynamic;
 using System.Linq;
 
 using Prism.Commands;
-using Prism.Mvvm;
-using Prism.Ioc;
 
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls.Component;
 
-using RenneZa.Emr.Main.YiJi.DataSource;
 
 using RenneZa.His.Common;
-using RenneZa.His.Common.ConditionDatas;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.Popups;
 using RenneZa.His.Models.Db;
 using System.Windows.Controls;
 using Newtonsoft.Json;
 using System.Windows.Documents;
-using RenneZa.His.ZhuYuan.Fragments.Reference;
 using System.Windows;
-using RenneZa.His.Common.Models;
-using RenneZa.His.ZhuYuan.Windows;
-using RenneZa.ThirdParty.Busi;
-using Xceed.Wpf.Toolkit.PropertyGrid.Converters;
-using RenneZa.His.ZhuYuan.UserControls;
 using log4net;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice

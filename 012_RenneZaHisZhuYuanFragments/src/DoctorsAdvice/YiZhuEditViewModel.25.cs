@@ -14,19 +14,13 @@ using RenneZa.Common.Constant;
 using RenneZa.Lis.Udp;
 using RenneZa.His.YiBao;
 using RenneZa.His.ZhuYuan.Common.Utils;
-using RenneZa.His.ThirPart;
 using RenneZa.His.ZhuYuan.Common;
-using RenneZa.His.ZhuYuan.Common.Validation;
-using RenneZa.Common.Fragments.Validation;
-using RenneZa.His.ZhuYuan.Views.DoctorsAdvice;
 using System.Linq;
 using RenneZa.His.Common.Util;
 using static RenneZa.His.Common.SysConstant;
 using RenneZa.Emr.Models.Db;
-using RenneZa.His.Common.Entity;
 using Renneza.Service.Client;
 using RenneZa.ThirdParty.Interface.MedicalCommunity;
-using RenneZa.His.ZhuYuan.Common.Router;
 using System.Dynamic;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice

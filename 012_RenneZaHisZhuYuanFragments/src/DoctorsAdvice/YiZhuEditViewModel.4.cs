@@ -11,19 +11,12 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Emr.Models;
-using RenneZa.Emr.Models.Views;
-using RenneZa.Emr.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Service;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Controls;
-using RenneZa.His.InfectiousManagement.Models.Db;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.View;
-using RenneZa.His.YiJi.Fragments.Bingli;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

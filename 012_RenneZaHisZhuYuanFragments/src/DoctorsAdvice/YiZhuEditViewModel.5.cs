@@ -5,7 +5,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using RenneZa.Common;
-using RenneZa.Common.Clients;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;

@@ -3,20 +3,13 @@ using System.Collections.Generic;
 using System.Windows;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Utils;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Common.Mvvm.Commands;
-using RenneZa.Common.Utils;
-using RenneZa.Controls.Windows;
 using Renneza.Service.Client;
-using RenneZa.His.Models.View.Enum;
 using RenneZa.Common.Model;
 using System.Dynamic;
-using RenneZa.Common.Fragments.InfoDialogs;
 using System.Windows.Controls;
-using RenneZa.Common.Mvvm;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -13,13 +13,7 @@ using RenneZa.Common.Util;
 using Newtonsoft.Json;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.YaoFang.Fragments.BioChemical;
-using RenneZa.Common.Extentions;
-using RenneZa.His.Common.GdRds;
-using RenneZa.His.ZhuYuan.Fragments.Lis;
 using Renneza.Service.Client;
-using RenneZa.His.YaoFang.Fragments.PharmacyFinancialDrugDictionary;
-using RenneZa.His.Common.Controls;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

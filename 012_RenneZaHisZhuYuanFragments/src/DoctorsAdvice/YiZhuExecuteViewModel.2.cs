@@ -13,10 +13,7 @@ using RenneZa.His.Models.View;
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
     using RenneZa.Common;
-    using RenneZa.His.Api.Models;
-    using YaoFang.ViewModels;
     using YiJi.Fragments;
-    using YiJi.Models;
 
     public partial class YiZhuExecuteViewModel : ListViewModel<ExpandoObject>
     {

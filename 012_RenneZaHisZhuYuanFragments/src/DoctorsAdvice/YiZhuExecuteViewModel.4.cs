@@ -9,10 +9,8 @@ using System.Windows.Controls;
 
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.Fragments.ZhuYuan;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
 using RenneZa.His.Models.View;
 using RenneZa.Service.Client;
 

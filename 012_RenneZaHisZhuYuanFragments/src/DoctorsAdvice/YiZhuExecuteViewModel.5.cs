@@ -2,20 +2,9 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using RenneZa.Common;
-using RenneZa.Common.DataModels;
-using RenneZa.Common.Dialog;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Dialogs.Input;
-using RenneZa.Controls.Fragments.Listing;
-using RenneZa.His.Common.CustomComponents;
-using RenneZa.His.Common.Interfaces;
-using RenneZa.His.Common.Services;
-using RenneZa.His.Common.Services.Ws;
-using RenneZa.His.Common.ViewModel;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.HttpReceive;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.XinXi;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

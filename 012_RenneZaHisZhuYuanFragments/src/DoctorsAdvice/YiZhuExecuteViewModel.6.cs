@@ -5,14 +5,9 @@ using System.Dynamic;
 using System.Linq;
 using RenneZa.Common.Fragments;
 using RenneZa.Emr.Models.Db;
-using RenneZa.Emr.Models.View;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.PagingDb;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Common.Db;
-using RenneZa.His.ZhuYuan.Common.Services;
 using RenneZa.His.ZhuYuan.Common.Utils;
-using RenneZa.Service.Cilent.Api.ApiDataExchange;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -11,14 +11,9 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.TestData;
-using RenneZa.His.ZhuYuan.Utils;
 using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Udp;
 using RenneZa.Service.Client;
-using RenneZa.Service.Models;
-using RenneZa.ThirdParty.Api.Cstec;
-using static RenneZa.His.Models.Db.YzEnums;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

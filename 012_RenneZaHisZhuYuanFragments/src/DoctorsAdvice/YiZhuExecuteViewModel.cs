@@ -10,17 +10,12 @@ using System.Windows.Input;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.CustomerDialog;
-using RenneZa.His.Common.Pager;
-using RenneZa.His.Common.Udp;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Udp;
 using RenneZa.Service.Client;
-using RenneZa.His.ZhuYuan.Models;
-using RenneZa.His.ZhuYuan.Fragments.PrintSetting;
 
 using System.Threading.Tasks;
 using RenneZa.Common;

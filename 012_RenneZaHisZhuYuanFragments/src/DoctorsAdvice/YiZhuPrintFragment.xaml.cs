@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Data;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.Emr.Main.VM;
-using RenneZa.Emr.Main.View;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Models;
-using RenneZa.His.ZhuYuan.Fragments.YiJi;
-using RenneZa.His.ZhuYuan.Fragments.YiJi.View;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -7,25 +7,12 @@ using System.Dynamic;
 using RenneZa.Common;
 using RenneZa.Common.Controls;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Model.API;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Models;
-using RenneZa.His.Models.API;
-using RenneZa.His.Models.Constants;
-using RenneZa.His.Models.Constants.ZhuYuan.YiZhu;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.SAL;
 using RenneZa.His.ZhuYuan;
 using Newtonsoft.Json;
-using Renneza.Service.Client.Interface;
-using RenneZa.His.ZhuYuan.Fragments.Common;
-using RenneZa.Common.Windows;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Model.Db;
-using RenneZa.His.Models.Constants.ZhuYuan;
-using RenneZa.His.Models.View.ZhuYuan.BingAn.Shou;
-using RenneZa.Common.Model.Fragments;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -5,32 +5,18 @@ using System.Dynamic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Prism.Commands;
-using RenneZa.Common.Component.Search.Model;
 using RenneZa.Controls;
-using RenneZa.Controls.Extension;
-using RenneZa.Common.Component;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Message;
 using RenneZa.Common.Model.View;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
-using RenneZa.Emr.Main.Fragments.ZhuYuan;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.Model.Xml;
-using RenneZa.His.Common.Spjs;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Component.Search;
 using Renneza.Service.Client;
-using RenneZa.Controls.Managers.ZhuYuan;
-using RenneZa.His.Common.Util.Invoice;
-using RenneZa.His.Controls.Printer;
-using RenneZa.His.Models.View.Invoice;
-using RenneZa.Utilities;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

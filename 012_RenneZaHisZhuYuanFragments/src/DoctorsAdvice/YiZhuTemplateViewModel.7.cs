@@ -5,9 +5,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Oracle;
 using RenneZa.His.Models.View;
-using RenneZa.Controls.Fz;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -6,11 +6,8 @@ using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.UI.Navigation;
-using RenneZa.His.Business.DoctorsAdvice;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.ISheShi;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 

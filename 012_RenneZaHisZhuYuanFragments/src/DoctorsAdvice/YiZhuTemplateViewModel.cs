@@ -7,15 +7,12 @@ using System.Dynamic;
 using System.Xml.Serialization;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Service;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using static RenneZa.His.Common.ZyLang;
 using static RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.YiZhuEditViewModel;
-using static RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.YiZhuUtilViewModel;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

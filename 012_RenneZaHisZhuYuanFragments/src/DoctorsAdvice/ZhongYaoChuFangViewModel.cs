@@ -13,7 +13,6 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Util.Converter;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 

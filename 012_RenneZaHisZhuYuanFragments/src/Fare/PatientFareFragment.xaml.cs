@@ -1,16 +1,8 @@
 using System;
 using System.Windows;
 using RenneZa.Common.Controls;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Managers;
-using RenneZa.Common.Requests;
-using RenneZa.Common.Tips;
-using RenneZa.Common.Utilities;
-using RenneZa.Common.Windows;
-using RenneZa.His.Models.Entity;
 using RenneZa.His.Models.View;
-using RenneZa.His.Services.ApiServices;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenneZa.Common.Fragments.Command;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
-using RenneZa.Api.V3;
 using RenneZa.Service.Client;
-using RenneZa.His.Models.ZhuYuan;
 using System.Windows.Controls;
-using RenneZa.Api.V3.ZhuYuan;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

@@ -1,16 +1,13 @@
 using System;
 using RenneZa.His.Common;
 using RenneZa.Common;
-using RenneZa.Common.Extensions;
 using Renneza.Service.Client;
 using RenneZa.Common.Fragments;
 using Newtonsoft.Json.Linq;
 using RenneZa.Api.V2;
-using RenneZa.Emr.Main.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using RenneZa.Emr.Main.Services;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

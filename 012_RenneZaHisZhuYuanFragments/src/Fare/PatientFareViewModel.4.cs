@@ -8,7 +8,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.Common.Fragments;
 using Renneza.Service.Client;
-using RenneZa.His.ZhuYuan.Fragments.InPatient;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -7,20 +7,11 @@ using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.FeiYuan;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface;
-using RenneZa.ThirdParty.Interface.Entities;
-using RenneZa.ThirdParty.Interface.Entities.vo;
 using RenneZa.ThirdParty.Interface.SmartAudit;
-using RenneZa.ThirdParty.Interface.SmartAudit.Entities;
-using RenneZa.ThirdParty.Interface.SmartAudit.Entities.Events;
 using System.Linq.Expressions;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Helper;
-using RenneZa.Common.Net;
-using RenneZa.His.Common.Interface.Fare;
-using RenneZa.Emr.Main.Entry;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

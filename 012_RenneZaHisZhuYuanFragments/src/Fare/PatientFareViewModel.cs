@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common;
-using RenneZa.Common.Mvvm;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -11,11 +10,7 @@ using System.Windows.Input;
 
 using RenneZa.His.Models.View;
 using RenneZa.His.Models;
-using RenneZa.His.Models.dto;
-using RenneZa.His.Models.extend;
 using RenneZa.Service.Client;
-using RenneZa.His.Common.ViewTool;
-using RenneZa.His.Common.Repositories;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

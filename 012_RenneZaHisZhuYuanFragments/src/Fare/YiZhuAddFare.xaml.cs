@@ -2,20 +2,17 @@ using System;
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Common.Core;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.Controls;
-using RenneZa.His.Api.V2;
 using RenneZa.ThirdParty.Interface.SmartAudit;
 using RenneZa.His.Models.View;
 using System.Collections.Generic;
 using RenneZa.His.ZhuYuan.Model;
 using System.Collections.ObjectModel;
 using System.Linq;
-using RenneZa.His.ZhuYuan.Components.BindGrid.Model;
 using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -1,13 +1,7 @@
 using System.Dynamic;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.DialogViews;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Utils;
-using RenneZa.His.Models.GongYong;
-using RenneZa.His.Models.Medical.Fare;
-using RenneZa.His.Models.Medical.Patient;
-using RenneZa.His.Models.Medical.YiZhu;
 using Prism.Commands;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -7,13 +7,8 @@ using System.Threading.Tasks;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
-using RenneZa.Controls.DataTable;
 using RenneZa.His.Common;
-using RenneZa.His.Common.API;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Common.WinFragments;
-using RenneZa.His.Models.Dto.Drug;
-using RenneZa.His.Models.Dto.Pacs;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
 

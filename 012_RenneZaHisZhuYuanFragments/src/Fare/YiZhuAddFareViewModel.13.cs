@@ -6,21 +6,13 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
-using RenneZa.Controls.Interface;
 using RenneZa.Emr.Main;
 using RenneZa.Emr.Models;
 using RenneZa.His.Common;
-using RenneZa.His.Dip.Interfaces;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Fragments.Drug.Interfaces;
-using RenneZa.His.ZhuYuan.Fragments.Fare.Config;
-using RenneZa.His.ZhuYuan.Fragments.PatientList;
 using RenneZa.Common.Fragments;
 using Renneza.Service.Client;
-using RenneZa.YiBao.DanJi;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

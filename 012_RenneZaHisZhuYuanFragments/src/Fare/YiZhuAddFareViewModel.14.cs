@@ -17,7 +17,6 @@ using RenneZa.His.ZhuYuan.Model;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Lis.Agreement;
-using RenneZa.Lis.Agreement.Request;
 
 // ReSharper disable SpecifyACultureInStringConversionExplicitly
 /// <summary>

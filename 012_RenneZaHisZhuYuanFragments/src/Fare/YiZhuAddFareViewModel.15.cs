@@ -3,19 +3,13 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Threading.Tasks;
 using RenneZa.Common;
-using RenneZa.Common.Enums;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
-using RenneZa.His.Common.EventArg;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Dip;
-using RenneZa.His.Dip.MessageData;
-using RenneZa.His.Models.Db.YaoPin;
-using RenneZa.His.Models.Enum;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Patient;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -4,37 +4,20 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Extentions;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using Prism.Commands;
 using System.Dynamic;
 using System.Drawing.Printing;
-using RenneZa.His.ZhuYuan.Reports.Print;
-using RenneZa.His.Models.Api.V4;
-using RenneZa.His.ZhuYuan.Fragments.Menu;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using Renneza.Service.Client;
 using Newtonsoft.Json;
 
-using Prism.Regions;
-using RenneZa.Common.Regions;
-using RenneZa.His.Models.View.ZhuYuan;
 
-using RenneZa.His.ZhuYuan.Views;
-using RenneZa.His.ZhuYuan.Views.Menu;
-using RenneZa.His.ZhuYuan.Views.YiZhu;
-using RenneZa.His.Models.Api.V4.Common;
-using RenneZa.His.Models.Api.V4.Messages.Requests;
-using RenneZa.His.ZhuYuan.Fragments.Received;
-using RenneZa.His.Models.Api.V4.Messages.Responses.Interiors.YiZhu;
-using RenneZa.His.Models.Api.V4.Messages.Responses.YizhuRoute;
-using RenneZa.His.Models.Api.V4.Entities.RouteDtos;
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
     public partial class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>

@@ -11,24 +11,16 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Print.ExpDef;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.Lis.Udp.ClientProxies;
 
 using Renneza.Service.Client;
-using RenneZa.Emr.Main.Fragments.Editor;
 using RenneZa.Emr.Main;
 using RenneZa.Emr.Models;
-using RenneZa.His.Models.Enum;
 using System.ServiceModel;
-using RenneZa.His.Common.Models;
 using Newtonsoft.Json;
 using log4net;
 using System.Windows.Controls.Primitives;
-using RenneZa.His.Common.ControlHelp;
-using RenneZa.His.Common.ControlHelp.Model;
-using RenneZa.His.GuideApi.Result;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

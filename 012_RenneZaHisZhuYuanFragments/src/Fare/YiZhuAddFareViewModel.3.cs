@@ -4,17 +4,13 @@ using System.Dynamic;
 using System.Windows;
 using System.Windows.Threading;
 
-using RenneZa.V3.ZhuYuan;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
-using RenneZa.His.Widgets.View.IndexSuggest;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Enum;
 using RenneZa.Common.Util;
 using RenneZa.Common.Controls;
-using RenneZa.Widgets.View.IndexSuggest;
 using RenneZa.Controls;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare

@@ -11,17 +11,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using RenneZa.Api.V2.SmartEvent;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Interfaces;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.Service;
-using RenneZa.His.Service.ApiClient;
 using RenneZa.His.Common;
 using RenneZa.His.ZhuYuan.Model;
 using YiBao.HospApi.Models.ResponseModel.AccountModule.CostInfo;
-using static RenneZa.His.Service.ApiClient.YaoFangApiClient;
 
 #endregion
 

@@ -5,14 +5,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.Common;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Fragments;
-using RenneZa.Controls.Controls.Grid;
-using RenneZa.His.Common.Selectors;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dict;
 using RenneZa.His.Models.View;
-using RenneZa.His.Service;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {

@@ -5,27 +5,16 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using RenneZa.Common.Command;
-using RenneZa.Common.Delegate;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.Controls.Component;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Delegate;
-using RenneZa.His.Common.Fragments.Patient.Care;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.Search;
 using RenneZa.His.Common.Util;
-using RenneZa.His.ZhuYuan.Fragments.Living;
-using RenneZa.Models;
 using Renneza.Service.Client;
 using RenneZa.Common;
 using System.Collections.ObjectModel;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Common.Print;
-using RenneZa.His.Models.Enum;
-using RenneZa.Emr.Main.Print;
-using RenneZa.His.ZhuYuan.Fragments.Care;
-using RenneZa.His.Models.Db.Helper;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare {
     using His = RenneZa.His.Common.His;
@@ -145,7 +134,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare {
                     .Arg("IsValid", "1")
                     .RequestList<BasePayType>();
                 // ToDictionary throws on a duplicate PayCode, which lands in the empty catch.
-                PayTypeDatas = payTypes.ToDictionary(k => k.PayCode, v => v.PayName);
+                PayTypeDatas = payTypes.ToDictionary<BasePayType, object, object>(k => k.PayCode, v => v.PayName);
                 // Fare type codes are fixed here as "0" and "1".
                 FareTypeDatas = new Dictionary<object, object> { { "0", "住院费" }, { "1", "门诊费" } };
                 // This load is not awaited and reports its own errors, so Loading may hide before

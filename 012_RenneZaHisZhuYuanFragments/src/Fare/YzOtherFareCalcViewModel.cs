@@ -169,11 +169,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 var inhosDays = inHosMonthsDay.Day;
                 // On the month rate the day amount is the month fee spread over that month's days.
                 // For example, 3000 over a 30-day month gives 100.
-                var aDayMoney = (isDayMoney?dayMonty:(monthMoney / inhosDays).GetAmount(2));
+                var aDayMoney = (isDayMoney?dayMonty:NumberUtil.GetAmount(monthMoney / inhosDays, 2));
                 // The admission month counts from the admission day to month end, both included.
                 // For example, admission on the 20th of a 31-day month gives 12 days.
                 var inhosTemp = inhosDays - inhosDate.Day + 1;
-                aMonthObj.monthSelValue = inhosDate.ToString(Format.Date);
+                aMonthObj.monthSelValue = inhosDate.ToString(DateTimeUtil.DateFormatShort);
                 aMonthObj.calcDays = inhosTemp;
                 aMonthObj.dayMoney = aDayMoney;
                 // Admission and calculation in the same month: only the days from admission to the
@@ -184,7 +184,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     aMonthObj.calcDays = inhosTemp;
                     // A full month on the month rate charges MonthMoney itself, not the day amount
                     // times the days, so a whole month costs exactly the month fee.
-                    aMonthObj.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : aDayMoney.GetTotalAmount(inhosTemp, 2);
+                    aMonthObj.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : NumberUtil.GetTotalAmount(aDayMoney, inhosTemp, 2);
                     allTotalDayMoney += aMonthObj.totalDay;
                     data.Add(aMonthObj);
                     var nowMoney = allTotalDayMoney - HaveChangedMoney; //当前要收的费用
@@ -205,7 +205,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     return;
                 }
                 data.Add(aMonthObj);
-                aMonthObj.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : aDayMoney.GetTotalAmount(inhosTemp, 2);
+                aMonthObj.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : NumberUtil.GetTotalAmount(aDayMoney, inhosTemp, 2);
                 allTotalDayMoney += aMonthObj.totalDay;
 
                 // Adds every whole month strictly between the admission month and the calculation
@@ -218,26 +218,26 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                         break;
                     inHosMonthsDay = DateTimeUtil.GetMonthsLastDay(temp);
                     inhosDays = inHosMonthsDay.Day;
-                    aDayMoney = (isDayMoney?dayMonty:(monthMoney / inhosDays).GetAmount(2));
+                    aDayMoney = (isDayMoney?dayMonty:NumberUtil.GetAmount(monthMoney / inhosDays, 2));
                     dynamic aMonthObjL = new ExpandoObject();
-                    aMonthObjL.monthSelValue = inHosMonthsDay.ToString(Format.Date);
+                    aMonthObjL.monthSelValue = inHosMonthsDay.ToString(DateTimeUtil.DateFormatShort);
                     aMonthObjL.calcDays = inhosDays;
                     aMonthObjL.dayMoney = aDayMoney;
-                    aMonthObjL.totalDay = !isDayMoney ? monthMoney : aDayMoney.GetTotalAmount(inhosDays, 2);
+                    aMonthObjL.totalDay = !isDayMoney ? monthMoney : NumberUtil.GetTotalAmount(aDayMoney, inhosDays, 2);
                     allTotalDayMoney += aMonthObjL.totalDay;
                     data.Add(aMonthObjL);
                 }
                 dynamic aMonthObjLL = new ExpandoObject();
                 inHosMonthsDay = DateTimeUtil.GetMonthsLastDay(calcDate);
                 inhosDays = inHosMonthsDay.Day;
-                aDayMoney = (isDayMoney?dayMonty:(monthMoney / inhosDays).GetAmount(2));
+                aDayMoney = (isDayMoney?dayMonty:NumberUtil.GetAmount(monthMoney / inhosDays, 2));
                 // The calculation month counts from the 1st to the calculation date, both
                 // included.
                 inhosTemp = calcDate.Day;
-                aMonthObjLL.monthSelValue = inHosMonthsDay.ToString(Format.Date);
+                aMonthObjLL.monthSelValue = inHosMonthsDay.ToString(DateTimeUtil.DateFormatShort);
                 aMonthObjLL.calcDays = inhosTemp;
                 aMonthObjLL.dayMoney = aDayMoney;
-                aMonthObjLL.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : aDayMoney.GetTotalAmount(inhosTemp, 2);
+                aMonthObjLL.totalDay = (inhosTemp == inhosDays && !isDayMoney) ? monthMoney : NumberUtil.GetTotalAmount(aDayMoney, inhosTemp, 2);
                 allTotalDayMoney += aMonthObjLL.totalDay;
                 data.Add(aMonthObjLL);
                 var to = allTotalDayMoney - HaveChangedMoney;

@@ -3,12 +3,8 @@ using System.Windows.Controls;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Models.Ex.PageMessages;
-using RenneZa.His.Models.Ex.PageMessages.ZyFare;
 using RenneZa.Emr.Main.Constant;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Memory;
-using RenneZa.His.Common.Services;
 using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
@@ -22,11 +18,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// Fragment ID
         /// </summary>
         public static int MODULE_ID = 805500;
-
-        /// <summary>
-        /// Model
-        /// </summary>
-        internal ZyOtherFareMainModel Model;
 
         public ZyOtherFareMainFragment()
         {

@@ -10,10 +10,10 @@ using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using Renneza.Service.Client;
+using Data = Renneza.Service.Client.Data;
 using RenneZa.Common.Util;
 using RenneZa.His.Models.Db;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
-using RenneZa.His.ZhuYuan.Fragments.Patients.Query;
 
 
 

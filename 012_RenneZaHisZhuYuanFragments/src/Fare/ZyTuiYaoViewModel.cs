@@ -15,7 +15,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Views;
 using RenneZa.His.YaoFang.Fragments;
 using Renneza.Service.Client;
 using RenneZa.His.Models.View;

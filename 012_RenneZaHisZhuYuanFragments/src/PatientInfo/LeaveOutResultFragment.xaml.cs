@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.ViewModels;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo {

@@ -4,15 +4,10 @@ using System.Windows;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.Models.BasicInfo.Browsers;
-using WdMessageBox = RenneZa.Controls.Views.Dialog.WdMessageBox;
+using WdMessageBox = RenneZa.Common.Fragments.WdMessageBox;
 using Newtonsoft.Json;
 using RenneZa.Api.V2;
-using RenneZa.ModalityLink.Ri;
-using Dialog = RenneZa.Controls.Views.Dialog;
-using RenneZa.His.Common.Dialog;
 using Renneza.Service.Client;
-using RenneZa.Controls.Utils;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {

@@ -2,16 +2,12 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model;
 using RenneZa.Common.Model.View;
-using RenneZa.His.Models.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using RenneZa.Common.Converter;
 using RenneZa.His.Common;
 using RenneZa.Common;
 using RenneZa.His.Models;
-using RenneZa.Models.Controls;
-using RenneZa.His.Models.ViewParams;
-using RenneZa.Models.ViewParams;
 using RenneZa.Emr.Main.Fragments.BingLi;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo

@@ -7,21 +7,17 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Media;
 using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
-using RenneZa.His.Models.Vo;
 using RenneZa.Lis.Udp;
 using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Response;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 using RenneZa.ThirdParty.Api.GzHealthCode.Response;
 using RenneZa.ThirdParty.Interface.YST;
-using RenneZa.ThirdParty.Interface.YST.Friendly;
-using static RenneZa.Common.Constant.SystemConstant;
 using static RenneZa.His.Common.HisSysParam;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo

@@ -6,32 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 
-using RenneZa.Common.Action;
-using RenneZa.His.Module.RCRY.Configless.ViewModel;
-using RenneZa.Common.Provider;
-using RenneZa.Common.Event;
-using Microsoft.Practices.Prism.PubSubEvents;
 
-using RenneZa.Common.Utils;
-using RenneZa.His.ZhuYuan.Fragments.PatientInfo.Config.Models;
 using RenneZa.His.Common.Utils;
-using RenneZa.Common.Service;
-using RenneZa.His.ZhuYuan.ViewModel.Patient;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Fragments;
 using System.Windows.Controls.Primitives;
-using RenneZa.His.Module.RCRY.Assembly.Patient.Event;
 using RenneZa.His.Common;
-using RenneZa.His.Models.Bc;
-using RenneZa.His.Module.RCRY.Configless.Util;
-using RenneZa.His.Module.RCRY.Configless.Constants;
-using RenneZa.His.Module.RCRY.Configless.Models.View;
-using RenneZa.His.Module.RCRY.Common.Util;
-using RenneZa.His.Module.RCRY.Module.Setting.Jzh.Data;
-using RenneZa.His.Module.RCRY.Configless.Provider;
 using RenneZa.Common.Config;
-using RenneZa.His.Module.RCRY.Assembly.Patient.Event.Model;
-using RenneZa.His.Module.RCRY.Configless.Models.Bc;
 
 #pragma warning disable
 

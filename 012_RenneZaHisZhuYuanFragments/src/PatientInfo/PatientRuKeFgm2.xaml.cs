@@ -2,12 +2,10 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
-using RenneZa.His.ZhuYuan.Event;
 using System.Windows.Threading;
-using RenneZa.His.ZhuYuan.Service;
 using RenneZa.Emr.Main.Fragments.BingLi;
-using RenneZa.Emr.Models.InHospital;
 using RenneZa.Common;
+using RenneZa.Emr.Models.InHospital;
 
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {

@@ -16,6 +16,15 @@ namespace RenneZa.His.YaoFang.Fragments
         private static readonly ILog TracingLog = LogManager.GetLogger(typeof(YfSendDrugBindTracingModal));
 
         /// <summary>
+        /// The code a drug kept without a trace code carries ("无码"), as the drug store's binding
+        /// dialog (YkBindTracingModal) sets it; the checks compare every scanned code with it.
+        /// </summary>
+        static YfSendDrugBindTracingModal()
+        {
+            TraceWMCode = "WM";
+        }
+
+        /// <summary>
         /// The fee records and upload log of the dispensing being bound.
         /// </summary>
         private FinanceService financeService = new FinanceService();

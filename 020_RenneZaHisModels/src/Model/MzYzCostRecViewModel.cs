@@ -10,6 +10,19 @@ namespace RenneZa.His.Models.Model
     /// </summary> 
     public class MzYzCostRecViewModel : MzYzCostRec
     {
+        public MzYzCostRecViewModel() { }
+
+        /// <summary>
+        /// 由费用记录生成：source 为字典模型时复制其字段，其他对象不复制
+        /// </summary>
+        public MzYzCostRecViewModel(object source)
+        {
+            if (source is RenneZa.Common.Model.DictionaryModel model)
+            {
+                KeyValues = new System.Collections.Generic.Dictionary<string, object>(model.KeyValues);
+            }
+        }
+
         /// <summary>
         /// 金额（原来总金额MzCostDetailsViewModel.TotalMoney   现取单价*个数）
         /// </summary>

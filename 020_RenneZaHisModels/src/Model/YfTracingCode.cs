@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Dynamic;
 using Newtonsoft.Json;
 using RenneZa.His.Models.Db;
 
@@ -280,5 +282,48 @@ namespace RenneZa.His.Models.Model
         /// </summary>
         [JsonProperty]
         public int TracingState { get => GetInt(); set => SetValue(value); }
+
+        /// <summary>
+        /// 扫码关联信息：本行字段的副本，行中没有的字段读作 null
+        /// </summary>
+        public dynamic GetConversion()
+        {
+            return new Conversion(KeyValues);
+        }
+
+        /// <summary>
+        /// 本行字段的副本 (ExpandoObject)
+        /// </summary>
+        public ExpandoObject GetConversion2()
+        {
+            IDictionary<string, object> copy = new ExpandoObject();
+            foreach (var kv in KeyValues)
+            {
+                copy[kv.Key] = kv.Value;
+            }
+            return (ExpandoObject)copy;
+        }
+
+        private sealed class Conversion : DynamicObject
+        {
+            private readonly Dictionary<string, object> values;
+
+            public Conversion(Dictionary<string, object> keyValues)
+            {
+                values = new Dictionary<string, object>(keyValues);
+            }
+
+            public override bool TryGetMember(GetMemberBinder binder, out object result)
+            {
+                values.TryGetValue(binder.Name, out result);
+                return true;
+            }
+
+            public override bool TrySetMember(SetMemberBinder binder, object value)
+            {
+                values[binder.Name] = value;
+                return true;
+            }
+        }
     }
 }

@@ -416,6 +416,47 @@ namespace RenneZa.His.Models.View
         [JsonConverter(typeof(JavaDateTimeConvert))]
         public DateTime? LastModifyTime { get => GetValue<DateTime?>(); set => SetValue(value); }
 
+        /// <summary>
+        /// 建档时间
+        /// </summary>
+        [JsonProperty]
+        [JsonConverter(typeof(JavaDateTimeConvert))]
+        public DateTime? RecordTime { get => GetValue<DateTime?>(); set => SetValue(value); }
+
+        /// <summary>
+        /// 批次标记 ("-1" 不列出)
+        /// </summary>
+        [JsonProperty]
+        public string _batin { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
+        /// 分类内序号
+        /// </summary>
+        [JsonProperty]
+        public int? Sequence { get => GetValue<int?>(); set => SetValue(value); }
+
+        /// <summary>
+        /// 抗生素设置
+        /// </summary>
+        [JsonProperty]
+        public int? SetAntibiotic { get => GetValue<int?>(); set => SetValue(value); }
+
+        /// <summary>
+        /// 精二设置
+        /// </summary>
+        [JsonProperty]
+        public int? SetJingEr { get => GetValue<int?>(); set => SetValue(value); }
+
+        /// <summary>
+        /// 是否可编辑
+        /// </summary>
+        public bool EnableEdit { get => GetBool(); set => SetValue(value); }
+
+        /// <summary>
+        /// 关联的平台药品（无则为 null）
+        /// </summary>
+        public WdYaoPin SoldeVexDrugRow { get => GetValue<WdYaoPin>(); set => SetValue(value); }
+
         [JsonProperty]
         public bool MaDC_Id { get => GetBool(); set => SetValue(value); }
 

@@ -131,6 +131,136 @@ namespace RenneZa.His.WeiHu
     }
 
     /// <summary>
+    /// 诊疗项目维护: the routes, keys and codes the treatment page names (this build's own choice).
+    /// </summary>
+    public static class Const_Values
+    {
+        /// <summary>Path on the API server before the insurance catalogue routes; empty: none.</summary>
+        public static string DALI_BASE_URI = "";
+    }
+
+    public static class AdminApi
+    {
+        public const string api_save_zl_ybmatch = "ZhenLiaoManage/SaveZlYbMatch";
+        public const string api_getzl_synchronizationdata = "ZhenLiaoManage/SynchronizationData";
+        public const string api_get_zl_ybmatch_datas = "ZhenLiaoManage/GetZlYbMatchDatas";
+        public const string api_get_third_zhenliao_type = "ZhenLiaoManage/GetThirdZhenLiaoType";
+    }
+
+    public static class ApiUrlConstant
+    {
+        public const string DeleteZhenLiao = "ZhenLiaoManage/DeleteZhenLiao";
+        public const string SaveZhenLiao = "ZhenLiaoManage/SaveZhenLiao";
+    }
+
+    public static class ZhenLiaoKeys
+    {
+        public const string zlFeiLeiBm = "zlFeiLeiBm";
+    }
+
+    /// <summary>医保目录级别: 上级目录项</summary>
+    public static class STR_TableDefine
+    {
+        public const string STR_TableDefine_0028 = "S";
+    }
+
+    public static class YbDictSubEnum
+    {
+        /// <summary>主类型</summary>
+        public const string SubType_MAIN = "1";
+    }
+
+    /// <summary>本地缓存表</summary>
+    public static class STableName
+    {
+        public static readonly string gy_dict_dep_lb = RenneZa.His.Common.HisCache.HisLocalCacheUtil.CaiWu_Type;
+        public static readonly string gy_yp_cldw = RenneZa.His.Common.HisCache.HisLocalCacheUtil.Project_Unit;
+    }
+
+    /// <summary>字典分组</summary>
+    public static class GyDictCacheKeyConst
+    {
+        public const string ItemJianChaLeiBie = "ItemJianChaLeiBie";
+        public const string TrueFalse = "TrueFalse";
+    }
+
+    /// <summary>本地缓存查询 (SQL id)</summary>
+    public static class DictFieldCacheKeyConst
+    {
+        public const string DockFyLb = "DockFyLb";
+    }
+
+    /// <summary>诊疗项目状态</summary>
+    public static class PA_0018
+    {
+        public const string ZhenLiaoStateWuXiao = "0";
+        public const string ZhenLiaoStateYouXiao = "1";
+        public const string ZhenLiaoStateNeiShiYouXiao = "2";
+        public const string ZhenLiaoStateNeiShiYouXiaoText = "内试有效";
+        public const string ZhenLiaoStateShiYanYouXiao = "3";
+        public const string ZhenLiaoStateShiYanYouXiaoText = "试验有效";
+    }
+
+    public static class PA_0001
+    {
+        public static class YesNo
+        {
+            public const string YES = "1";
+        }
+    }
+
+    public static class AuthorCode
+    {
+        public const string CodeRootAdmin = "root";
+    }
+
+    /// <summary>
+    /// 套餐项目维护: routes, reply fields and dictionary groups the package page names (this
+    /// build's own choice).
+    /// </summary>
+    public static class ServiceModuleArg
+    {
+        public const string SERVICE_MODULE_CallingSystem = "CallingSystem/BaseLisEquip/Select";
+        public const string BASELISEQUIP_SELECT = "result";
+        public const string GYDICTGROUPBINDMATERIAL_SELECT = "GyDictGroupBindMaterial/Select";
+        public const string MATERIALITEMINFO_SELECT = "MaterialItemInfo/Count";
+    }
+
+    public static class HisServiceId
+    {
+        public const string SERVICE_ID_WEIHU = "WeiHu/GyData";
+    }
+
+    public static class HisDictGroupKey
+    {
+        public const string Group_ChaNeiJian = "ChaNeiJian";
+        public const string Group_ProLeiXing = "ProLeiXing";
+        public const string Group_PrpProperty = "PrpProperty";
+        public const string Group_BoolVal = "TrueFalse";
+    }
+
+    /// <summary>
+    /// 材料维护: the routes the materials page names (this build's own choice).
+    /// </summary>
+    public static class DaoCollections
+    {
+        public static class YbSetting
+        {
+            public const string YibaoInterfaceUrl = "YiBao/Interface/SyncStock";
+        }
+    }
+
+    public static class ServiceApi
+    {
+        public const string plat_request_findMaterial = "plat/request/findMaterial";
+    }
+
+    public static class ServiceReferenceManageV2
+    {
+        public const string findMaterialByMatchInfo = "plat/request/findMaterialByMatchInfo";
+    }
+
+    /// <summary>
     /// A selected value handed on as an object with an Id.
     /// </summary>
     public class ValueProxy<T>

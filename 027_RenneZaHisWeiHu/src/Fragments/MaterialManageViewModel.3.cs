@@ -294,13 +294,13 @@ namespace RenneZa.His.WeiHu.Fragments
             resultData = await Service1Client.GetMappingDuimaYbData(
                 $"HospitalId={hospitalModel.hisConfig.HisHosptialId}&YbCategoryCode={YbCategoryCode}&ApplicationId={ApplicationId}&TgmAppId={TgmAppId}" +
                 $"&SearchKey={itemData.YibaoDrugCode}&SearchType=&&TargetPageType=clMatch&DataKeyName=yibaoDrugCode&ColumnType=yiBao&YbFlag=1&PageNum={PageNum}&PageSize={PageSize}&HftyToken={hospitalModel.hisConfig.HisHosptialToken}");
-            if (resultData.code != 100)
+            if (resultData.Code != 100)
             {
-                Messager?.Send(resultData.msg, IconType.Error);
+                Messager?.Send(resultData.Message, IconType.Error);
                 return;
             }
 
-            var datas = resultData.entityList;
+            var datas = resultData.Dynamics();
             try
             {
                 foreach (object data in datas)

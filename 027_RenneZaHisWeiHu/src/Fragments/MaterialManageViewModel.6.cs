@@ -80,7 +80,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 var datas3 = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.CaiWu_Type);
                 CaiWuTypeMap = datas3.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
                 var yibaotypedatas = await YbDictSubApi.HospitalYbSub(Common.His.his.HospitalCode);
-                HospitalYiBaoDatas = yibaotypedatas.ToDictionary(o => o.YCode, o => o.YName);
+                HospitalYiBaoDatas = yibaotypedatas.ToDictionary(o => (object)o.YCode, o => (object)o.YName);
                 // YiBaoType is set only when exactly one insurance entry exists; with none or
                 // several it keeps its previous value.
                 if (yibaotypedatas.Count == 1)
@@ -155,7 +155,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 foreach (var item in lists)
                 {
                     item.ErrorInfo = "";
-                    var datas = data.FirstOrDefault(r => r.item.DrugCode == item.DrugCode);
+                    var datas = data.FirstOrDefault((dynamic r) => r.item.DrugCode == item.DrugCode);
                     if (datas == null)
                     {
                         // Codes listed in ZeroDrugStockCodes show as in stock even without a cache

@@ -120,7 +120,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // A blank equipment entry goes first. An existing row with an empty Id would make
                 // ToDictionary throw, which lands in the catch below.
                 equip.Insert(0, new BaseLisEquipment() { Id = "", Name = "" });
-                LisEquipmentsMap = equip.ToDictionary(dept => dept.Id, dept => dept.Name);
+                LisEquipmentsMap = equip.ToDictionary(dept => (object)dept.Id, dept => (object)dept.Name);
             }
             catch (Exception)
             {

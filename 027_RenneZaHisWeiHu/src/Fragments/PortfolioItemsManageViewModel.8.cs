@@ -117,7 +117,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 ztDataRow.CheckBuWei = CheckItemValue;
                 ztDataRow.FinanceCode = CaiWuFenLie;
                 // The returned key is used only for a new package.
-                long rkey = await Renneza.Service.Client.ServiceRequestV2.Post("Renneza.Api.WeiHu/GyZhiLiao/SaveHisZtXmDictNew").AddDataValues(ztDataRow, valueWithRkey: true, insert: false)
+                long rkey = await Renneza.Service.Client.ServiceRequestV2.Post("Renneza.Api.WeiHu/GyZhiLiao/SaveHisZtXmDictNew").AddDataValues(ztDataRow, false, false)
                     .RequestOne<long>("data");
                 Messager?.Send("保存成功！", RenneZa.Common.Constant.IconType.Success);
                 ObservableCollection<GyDictZtInfo> packageItemDatas = PackageItemDatas;

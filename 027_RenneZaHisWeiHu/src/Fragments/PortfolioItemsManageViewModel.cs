@@ -75,12 +75,12 @@ namespace RenneZa.His.WeiHu.Fragments
             get { return (Dictionary<object, object>)GetValue(); }
             set { SetValue(value); }
         }
-        public List<object> FeiYongTypeDatas
+        public List<dynamic> FeiYongTypeDatas
         {
-            get { return (List<object>)GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
-        private List<object> DictProjectUnitDatas;
+        private List<dynamic> DictProjectUnitDatas;
 
         #region 核算科目
         public Dictionary<object, object> CaiWuTypeMap
@@ -92,7 +92,7 @@ namespace RenneZa.His.WeiHu.Fragments
         #endregion
         #region 项目修改
         #region 检验检查
-        private List<object> DictYaoPinDatas;
+        private List<dynamic> DictYaoPinDatas;
         
         public Dictionary<object, object> JianChaTypeMap
         {
@@ -192,9 +192,9 @@ namespace RenneZa.His.WeiHu.Fragments
         #endregion
         #endregion
         #region 治疗项目
-        public List<object> ZhenLiaoDatas
+        public List<dynamic> ZhenLiaoDatas
         {
-            get { return (List<object>)GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
         public dynamic ZhenLiaoItem

@@ -129,8 +129,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 Messager.Send("未搜索到套餐项目数据", IconType.Error);
             }
             WaitingHide();
-            // This calls the base class filter, not the OnCommandFilter declared in this class.
-            base.OnCommandFilter(null);
+            OnCommandFilter(null);
         }
 
 #if false // repeats LisEquipDatas, built from PortfolioItemsManageViewModel.5.cs
@@ -336,10 +335,10 @@ namespace RenneZa.His.WeiHu.Fragments
                 dynamic chargeList = await proxy.Post("GyPackageDl/GetMaterialList", new
                 {
                     ItemClass = item.ChargeClass,
-                    PackNum = item.GyCode,
+                    PackNum = item.Code,
                     PackKey = item.Rkey,
                     DeptCode = item.ExecDept,
-                    Id = item.HospCode
+                    Id = item.HospitalCode
                 }, "Xxjk/JyBmSb/", heards);
 
                 // Any status other than 200 leaves ItemDetailDatas unchanged.
@@ -350,7 +349,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     dynamic datas = chargeList.Datas;
                     foreach (var row in datas)
                     {
-                        bindItemDatas.Add(Renneza.Service.Client.Data.TransJson(row));
+                        bindItemDatas.Add(Renneza.Service.Client.Data.DataUtil.ConvertToDynamic(row));
                     }
 
                     // XmName and Rkey must keep these names, because DelBindingMaterial and
@@ -639,9 +638,9 @@ namespace RenneZa.His.WeiHu.Fragments
             model.Name = XiangMuName;
             // HospCode and PackLabel both take GyCode. Sex and LowOrHigh are always saved as "0"
             // and 0, whatever the row held.
-            model.HospCode = PackageShowRow.GyCode;
+            model.HospCode = PackageShowRow.Code;
             model.PackTypeCode = PackageShowRow.FinanceCode;
-            model.PackLabel = PackageShowRow.GyCode;
+            model.PackLabel = PackageShowRow.Code;
             model.PackPyCode = PackageShowRow.PyCode;
             model.PackWbCode = PackageShowRow.WbCode;
             model.Sex = "0";

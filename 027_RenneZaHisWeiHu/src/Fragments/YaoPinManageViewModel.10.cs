@@ -76,7 +76,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 QueryYaoPinTypeMap = yaoPinTypeDatas.ToDictionary(a => a.code, a => a.name);
 
                 //收费类别
-                var shoufeiDatas = HisLocalCacheUtil.QueryDatas("Hd_Fee_Type");
+                List<dynamic> shoufeiDatas = HisLocalCacheUtil.QueryDatas("Hd_Fee_Type");
                 FeiYongTypeMap = shoufeiDatas.ToDictionary(b => b.code, b => b.name);
                 dynamic allFeeType = new ExpandoObject();
                 allFeeType.code = "";
@@ -168,7 +168,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                 //医保类型
                 var ybTypeDatas = await YbDictSubApi.HospitalYbSub(IsRootAdmin ? "" : ((Common.His)Common.His.his).HospitalCode);
-                HospitalYiBaoDatas = ybTypeDatas.ToDictionary<YbDictSub, object, object>(a => a.YlType, a => a.YlName + "[" + a.SubType + "]");
+                HospitalYiBaoDatas = ybTypeDatas.ToDictionary<YbDictSub, object, object>(a => a.YlType, a => a.YlTypeName + "[" + a.SubName + "]");
                 // When exactly one insurance type comes back, it is preselected.
                 if (ybTypeDatas.Count == 1)
                 {
@@ -192,7 +192,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     var yaoPinDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);  //药品
                     YaoPinMap = yaoPinDatas.ToDictionary(a => a.code, a => a.specs);
 
-                    var stockDatas = HisLocalCacheUtil.QueryDatas("Dpur_YaoPin_Stock");  //库存
+                    List<dynamic> stockDatas = HisLocalCacheUtil.QueryDatas("Dpur_YaoPin_Stock");  //库存
                     StockMap = stockDatas.ToDictionary(a => a.code, a => a.specs);
 
                     var doctorDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Doctor_Info);

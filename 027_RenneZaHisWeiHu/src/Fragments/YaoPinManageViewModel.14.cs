@@ -39,7 +39,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                     // The object returned by Trans, not wdYP itself, is what goes into the list
                     // and becomes the selected row.
-                    WdYaoPin wdNewYP = Data.TransExp<WdYaoPin, WdYaoPin>.Trans(wdYP);
+                    WdYaoPin wdNewYP = Renneza.Service.Client.Data.TransExp<WdYaoPin, WdYaoPin>.Trans(wdYP);
                     YaoPinDatas.Add(wdNewYP);
                     YaoPinDataRow = wdNewYP;
                     wdYP = null;

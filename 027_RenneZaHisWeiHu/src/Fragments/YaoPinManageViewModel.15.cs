@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

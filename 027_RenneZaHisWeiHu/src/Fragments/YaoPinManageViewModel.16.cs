@@ -30,7 +30,7 @@ namespace RenneZa.His.WeiHu.Fragments
         async void DisableYaoPinCommandI(object obj)
         {
             // The permission check runs before either branch.
-            if(!His.HaveRight(HisSysRight.SYS_Right_5000000007))
+            if(!RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000007))
             {
                 Messager?.Info("没有该操作权限...");
                 return;

@@ -84,6 +84,6 @@ namespace RenneZa.His.WeiHu.Fragments {
         /// Every set writes ConvertRelate on YaoPinEditRow, whatever IsEditing or IsSuperAdd are.
         /// </summary>
         public string ConvertRelate { get => GetString("ConvertRelate"); set { SetValue(value, "ConvertRelate"); YaoPinEditRow.ConvertRelate = value; } }
-        public List<object> YiBaoDuiMaDatas { get => (List<object>)GetValue("YiBaoDuiMaDatas"); set => SetValue(value, "YiBaoDuiMaDatas"); }
+        public List<dynamic> YiBaoDuiMaDatas { get => (List<dynamic>)GetValue("YiBaoDuiMaDatas"); set => SetValue(value, "YiBaoDuiMaDatas"); }
     }
 }

@@ -59,7 +59,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // Filtering happens after paging, so ypCode narrows only the rows of the current page.
             // Empty ypCode keeps every row; otherwise SpellCode must start with the trimmed
             // ypCode, ignoring case: " ab " keeps "ABC1" and drops "A" and rows with no SpellCode.
-            Datas = Renneza.Service.Client.Data.TransExpandoObjectList<WdYaoPin>(Pager.PagedSource, new Type[] { ORM_Base }).FindAll(item =>
+            Datas = YaoPinData.TransExpandoObjectList<WdYaoPin>(Pager.PagedSource, new Type[] { ORM_Base }).FindAll(item =>
             {
                 if (string.IsNullOrEmpty(ypCode))
                     return true;
@@ -238,7 +238,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 #endregion
 
-                YaoPinEditRow = Data.TransExp<WdYaoPin, WdYaoPin>.Trans(yaoPin);
+                YaoPinEditRow = Renneza.Service.Client.Data.TransExp<WdYaoPin, WdYaoPin>.Trans(yaoPin);
                 ConvertRelate = yaoPin.ConvertRelate;
                 // SetBaseType writes YaoPinEditRow.BaseDrugId, so it must run after YaoPinEditRow
                 // is assigned above; BaseTypeValue still comes from the listed row.
@@ -311,7 +311,7 @@ namespace RenneZa.His.WeiHu.Fragments
             var data = await Gm.ajaxiRecord(DataInterface.PATIENT_YB_DUI_MADaTA, DicPrams, -1) ?? new ExpandoObject();
 
             #region 加载医保对码数据
-            var ybDuiMaDatas = (data == null || data.Count == 0) ? null : Data.TransExpData((data.ContainsKey("Datas") ? data.Datas : null) as IEnumerable<dynamic>, typeof(WdYpYbRecordItemRow), typeof(WdYpYbRecord));
+            var ybDuiMaDatas = (data == null || data.Count == 0) ? null : YaoPinData.TransExpData((data.ContainsKey("Datas") ? data.Datas : null) as IEnumerable<dynamic>, typeof(WdYpYbRecordItemRow), typeof(WdYpYbRecord));
             if (ybDuiMaDatas != null)
             {
                 this.YiBaoDuiMaDatas = ybDuiMaDatas as List<dynamic> ?? ybDuiMaDatas.ToList<dynamic>();
@@ -332,7 +332,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // the same DrugCode; otherwise PTYiBaoDuiMaDatas keeps the null set in
                 // OnSelectedYaoPinRow.
                 data = await Gm.ajaxiRecord(DataInterface.PATIENT_YP_CODE, DicPrams, -1) ?? new ExpandoObject();
-                var ptYbDuiMaDatas = (data == null || data.Count == 0) ? null : Data.TransExpData((data.ContainsKey("Datas") ? data.Datas : null) as IEnumerable<dynamic>, typeof(ExpandoObject));
+                var ptYbDuiMaDatas = (data == null || data.Count == 0) ? null : YaoPinData.TransExpData((data.ContainsKey("Datas") ? data.Datas : null) as IEnumerable<dynamic>, typeof(ExpandoObject));
                 if (ptYbDuiMaDatas != null)
                 {
                     this.PTYiBaoDuiMaDatas = ptYbDuiMaDatas as List<ExpandoObject> ?? ptYbDuiMaDatas.ToList<ExpandoObject>();
@@ -654,7 +654,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 ypEditRow.HasDictate = "0";
                 if (IsSuperAdd)
                 {
-                    ypEditRow.LastModifyOperatorId = LoginInfo.OprId;
+                    ypEditRow.LastModifyOperatorId = RenneZa.His.Common.His.his.UserIdString;
                     ypEditRow.HisFinanceCode = ypEditRow.HisFinanceType;
                     ypEditRow.UsabilitySign = "1";
                     ypEditRow.Warehouse = "y";
@@ -696,7 +696,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     {"IsSuperAdd", IsSuperAdd },
                     {"YaoPin", ypEditRow },
                     {"Note", $@"药品:[{ypEditRow.DrugCode}]{ypEditRow.DrugName} ,规格:{ypEditRow.DrugSpecs}:" },
-                    { "OperatorId", LoginInfo.OprId },
+                    { "OperatorId", RenneZa.His.Common.His.his.UserIdString },
                 };
                 await Gm.ajaxiExecStore(DataInterface.HOS_YAO_PIN_SAVE, param, index);
                 // This parse runs after the save store, so an unparsable YpAddRate reports an
@@ -737,7 +737,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // With no stored row for this DrugCode nothing is written and no message appears.
                 if (oldRow != null)
                 {
-                    Renneza.Service.Client.Data.Assign(oldRow, clone);
+                    YaoPinData.Assign(oldRow, clone);
                     YaoPinDataRow.EnableEdit = false;
                     dc_zt.SubmitChanges();
                     Messager?.Send("保存编辑成功");

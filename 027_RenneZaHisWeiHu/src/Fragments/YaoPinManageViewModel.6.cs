@@ -267,7 +267,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     var soldevexYaoPin = YaoPinDataRow.ClassTo<WdYaoPin>();
                     // The copy stands for the platform drug, so its id becomes the platform id, or
                     // 0 when there is none.
-                    soldevexYaoPin.YpId = soldevexYaoPin.SoldevexDrugId ?? 0;
+                    soldevexYaoPin.YpId = soldevexYaoPin.SoldevexDrugId ?? "0";
                     YaoPinDataRow.SoldeVexDrugRow = soldevexYaoPin;
                 }
             }
@@ -289,7 +289,7 @@ namespace RenneZa.His.WeiHu.Fragments
             });
             // The row's ids change only after the Post completes. If the Post throws, the row
             // keeps its old values.
-            ypRow.SoldevexDrugId = soldevexDrugId.ToInt64();
+            ypRow.SoldevexDrugId = soldevexDrugId.ToInt64().ToString();
             ypRow.OldSoldevexDrugId = 2;
         }
 

@@ -98,7 +98,7 @@ namespace RenneZa.His.WeiHu.Fragments
                             cTemp.SoldevexDrugId = item.DrugEntBaseInfoId;
                             // The generic name is shown when present, otherwise the product name.
                             cTemp.DrugName = string.IsNullOrWhiteSpace(item.PhysicName) ? item.ProdName : item.PhysicName; ;
-                            cTemp.PizhunWenHao = item.ApproveNo;
+                            cTemp.PizhunWenHao = item.ApprovalLicenceNo;
                             cTemp.GuiFan = item.PkgSpec;
                             cTemp.YaoPinJiXing = item.PrepnSpec;
                             cTemp.ShengChanQiYe = item.ProduceEntName;

@@ -231,9 +231,9 @@ namespace RenneZa.His.WeiHu.Fragments
 
 
 
-        public List<object> JiXingDatas
+        public List<dynamic> JiXingDatas
         {
-            get { return (List<object>)GetValue(nameof(JiXingDatas)); }
+            get { return (List<dynamic>)GetValue(nameof(JiXingDatas)); }
             set { this.SetValue(value, nameof(JiXingDatas)); }
         }
 
@@ -243,9 +243,9 @@ namespace RenneZa.His.WeiHu.Fragments
             set { this.SetValue(value, nameof(JiXingMap)); }
         }
 
-        public List<object> ProjiectDanWeiDatas
+        public List<dynamic> ProjiectDanWeiDatas
         {
-            get { return (List<object>)GetValue(nameof(ProjiectDanWeiDatas)); }
+            get { return (List<dynamic>)GetValue(nameof(ProjiectDanWeiDatas)); }
             set { this.SetValue(value, nameof(ProjiectDanWeiDatas)); }
         }
 

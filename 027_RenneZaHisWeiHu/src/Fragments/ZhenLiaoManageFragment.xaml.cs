@@ -67,7 +67,7 @@ namespace RenneZa.His.WeiHu.Fragments
             var param = (type as NameValueCollection) ?? new NameValueCollection();
             // IsRootAdmin is only true when the passed UserId matches the logged-in user. A
             // missing parameter is compared as an empty string.
-            Model.IsRootAdmin = ConstMH.UserId.Equals(param["UserId"]?.ToString() ?? "");
+            Model.IsRootAdmin = RenneZa.His.Common.His.his.UserIdString.Equals(param["UserId"]?.ToString() ?? "");
         }
 
         private void SelectTabControlIndex(int index)

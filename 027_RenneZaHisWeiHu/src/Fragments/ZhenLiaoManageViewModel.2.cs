@@ -124,7 +124,7 @@ namespace RenneZa.His.WeiHu.Fragments
             BaseViewModel.DataIndex = null;
         }
 
-        private async Task LoadZhenLiaoDatas(dynamic pageIndex, int index = 0, string code = "")
+        private async Task LoadZhenLiaoDatas(dynamic pageIndex = null, int index = 0, string code = "")
         {
             if (ZhenLiaoDatas == null)
             {
@@ -336,7 +336,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // is skipped and only the local list is updated.
                 if (string.IsNullOrWhiteSpace(ZhenLiaoEdit.TempSaveZlCode))
                 {
-                    ZhenLiaoEdit.Modifier = UserState.GetInstance().User.Id;
+                    ZhenLiaoEdit.Modifier = RenneZa.His.Common.His.his.UserIdString;
                     if (ZhenLiaoEdit.HospCode == null)
                     {
                         // HospCode is filled only when it is null; an existing value, even an

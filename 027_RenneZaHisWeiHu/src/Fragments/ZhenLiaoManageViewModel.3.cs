@@ -19,7 +19,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // With nothing selected, only a warning is shown and no entry is changed.
             if (yiBaoItem == null)
             {
-                Messager?.Send("挂号费不允许设置对码！", Common.Constant.IconType.Warning);
+                Messager?.Send("挂号费不允许设置对码！", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
 
@@ -31,13 +31,13 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 if (string.Equals(STR_TableDefine.STR_TableDefine_0028, duiMaItem.itemLevel?.ToString()))
                 {
-                    Messager?.Send("请关联上级的具体项目", Common.Constant.IconType.Warning);
+                    Messager?.Send("请关联上级的具体项目", RenneZa.Common.Constant.IconType.Warning);
                     return;
                 }
                 // A null itemLevel never equals "Z", so entries without a level pass this check.
                 if (string.Equals("Z", duiMaItem.itemLevel?.ToString()))
                 {
-                    Messager?.Send("不允许关联医院自行拟定的项目", Common.Constant.IconType.Warning);
+                    Messager?.Send("不允许关联医院自行拟定的项目", RenneZa.Common.Constant.IconType.Warning);
                     return;
                 }
             }

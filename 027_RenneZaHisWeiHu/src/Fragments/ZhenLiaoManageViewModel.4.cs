@@ -8,6 +8,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
+using Renneza.Service.Client;
 
 namespace RenneZa.His.WeiHu.Fragments
 {

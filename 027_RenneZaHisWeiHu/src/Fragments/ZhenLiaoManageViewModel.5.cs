@@ -118,7 +118,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 JianChaTypeDatas = jianChaTypes.ToDictionary(e => (object)e.V, e => (object)e.N);
 
                 //接单科室
-                List<dynamic> department = HisLocalCacheUtil.DepartmentDatas();
+                List<dynamic> department = HisLocalCacheUtil.DepartmentDatas(true);
                 dynamic jieDanKeShiAll = new ExpandoObject();
                 jieDanKeShiAll.V = "";
                 jieDanKeShiAll.N = "";

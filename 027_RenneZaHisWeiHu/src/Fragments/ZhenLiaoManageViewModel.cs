@@ -387,11 +387,11 @@ namespace RenneZa.His.WeiHu.Fragments
 			}
 		}
 
-		public List<object> YiBaoDuiMaDatas
+		public List<dynamic> YiBaoDuiMaDatas
 		{
 			get
 			{
-				return (List<object>)GetValue(nameof(YiBaoDuiMaDatas));
+				return (List<dynamic>)GetValue(nameof(YiBaoDuiMaDatas));
 			}
 			set
 			{

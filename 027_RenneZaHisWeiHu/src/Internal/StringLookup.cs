@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace btFy13pd5uf4WC4h18
@@ -38,6 +39,19 @@ namespace RenneZa.His.WeiHu.Fragments
         internal static string Get(int id)
         {
             return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(id);
+        }
+    }
+
+    /// <summary>
+    /// The user-message texts by key ("S_0045"): another name of the part's one lookup, by the
+    /// key's number.
+    /// </summary>
+    internal static class UserMsg
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static string GetResourceString(string key)
+        {
+            return ProtectedStrings.Get(int.Parse(new string(key.Where(char.IsDigit).ToArray()), CultureInfo.InvariantCulture));
         }
     }
 }

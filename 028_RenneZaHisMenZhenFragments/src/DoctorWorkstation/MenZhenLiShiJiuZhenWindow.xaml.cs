@@ -49,7 +49,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation {
             // patient's visits, not just one.
             patientInfo.MenZhenHaoMa = "";
             //病历Table
-            await MzBingLi.LoadList(patientInfo);
+            await MzBingLi.LoadBingLiRec(patientInfo);
         }
     }
 }

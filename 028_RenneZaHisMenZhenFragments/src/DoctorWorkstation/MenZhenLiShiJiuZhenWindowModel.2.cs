@@ -51,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// 加载信息
         /// </summary>
         /// <param name="index"></param>
-        private async void LoadInfo(int index)
+        private async void LoadInfo(int? index)
         {
             // The method is async void, so errors must be caught here because no caller can
             // observe them.
@@ -63,7 +63,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception e)
             {
-                ShowErrorMsg(e, IconType.ERROR);
+                ShowErrorMsg(e, IconType.Error);
             }
             finally
             {
@@ -84,7 +84,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception e)
             {
-                ShowErrorMsg(e, IconType.ERROR);
+                ShowErrorMsg(e, IconType.Error);
             }
             finally
             {
@@ -182,8 +182,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // split when there is no match.
             c.IsDispart = String.Equals(item?.IsDispart.ToString(), "A");
             // 1 is passed as the default factor for a missing or unparsable value.
-            c.MzMeterFactor = NumberUtil.TryParseDecimal(item?.MzMeterFactor, 1);
-            c.MeterFactor = NumberUtil.TryParseDecimal(item?.MeterFactor, 1);
+            c.MzMeterFactor = NumberUtil.ToDecimal(item?.MzMeterFactor, 1);
+            c.MeterFactor = NumberUtil.ToDecimal(item?.MeterFactor, 1);
         }
 
 

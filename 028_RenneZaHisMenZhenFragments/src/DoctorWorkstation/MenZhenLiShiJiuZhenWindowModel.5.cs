@@ -31,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 		/// Async void, so every failure is caught here and shown; the finally hides the loading
 		/// indicator whether loading succeeds or fails.
 		/// </summary>
-		private async void InitData()
+		internal async void InitData()
 		{
 			try
 			{
@@ -43,15 +43,15 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 					CommDataCache.MzYiZhuLeiXingList = await ServiceRequestV2.Get(aae.acn(76805)).Arg(aae.acn(20271), ((int)SysConstant.MZ).ToString()).RequestList<GyDictYzType>(aae.acn(15328));
 				}
 				// A duplicate ItemCode makes ToDictionary throw, which lands in the catch below.
-				YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary<GyDictYzType, object, object>((GyDictYzType e) => e.ItemCode, (GyDictYzType e) => e.Name);
-				ZxksDict = ((List<object>)HisLocalCacheUtil.HospitalDeptsByAttr(aae.acn(15194))).ToDictionary<object, object, object>((object e) => DynamicUtil.GetProperty<string>(e, aae.acn(353)), (object e) => DynamicUtil.GetProperty<string>(e, aae.acn(363)));
+				YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary<GyDictYzType, object, object>((GyDictYzType e) => e.ItemCode, (GyDictYzType e) => e.ItemName);
+				ZxksDict = ((List<object>)HisLocalCacheUtil.HospitalDeptsByAttr(aae.acn(15194))).ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(353)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(363)));
 				// If the cached list is null, this lookup stays null rather than empty.
-				GyCodeDict = CommDataCache.DrugWayList?.ToDictionary<object, object, object>((object e) => DynamicUtil.GetProperty<string>(e, aae.acn(12771)), (object e) => DynamicUtil.GetProperty<string>(e, aae.acn(128)));
-				YzplDict = CommDataCache.FrequenceList?.ToDictionary<object, object, object>((object e) => DynamicUtil.GetProperty<string>(e, aae.acn(15254)), (object e) => DynamicUtil.GetProperty<string>(e, aae.acn(792)));
+				GyCodeDict = CommDataCache.DrugWayList?.ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(12771)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(128)));
+				YzplDict = CommDataCache.FrequenceList?.ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(15254)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(792)));
 				// Default range runs from the start of the day seven days back through the end of
 				// today.
-				base.StartTime = DateTimeUtil.DateTimeToStart(DateTime.Now).AddDays(-7.0);
-				base.EndTime = DateTimeUtil.DateTimeToEnd(DateTime.Now);
+				StartTime = DateTimeUtil.DateTimeToStart(DateTime.Now).AddDays(-7.0);
+				EndTime = DateTimeUtil.DateTimeToEnd(DateTime.Now);
 				DateSpanDatas = new Dictionary<object, object>
 				{
 					[3] = aae.acn(15092),

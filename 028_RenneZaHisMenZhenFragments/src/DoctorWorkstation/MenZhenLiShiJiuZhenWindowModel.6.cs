@@ -80,11 +80,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     item.Add("_yponlyIsTrue", "false");
                     item.Add("Group", "0");
                 });
-                this.yzRecList = new System.Collections.ObjectModel.ObservableCollection<MzYzRecViewModel>(list.ParseCameCaseList<MzYzRecViewModel>('_'));
+                this.yzRecList = new System.Collections.ObjectModel.ObservableCollection<MzYzRecViewModel>(DbDataConvert.ParseCameCaseList<MzYzRecViewModel>(list, '_'));
                 
                 //加载医嘱成本记录
                 var listyz = resultYz.List<Dictionary<string, dynamic>>("yzCostRecList");
-                this.yzCostRecList = listyz.ParseCameCaseList<Models.Model.MzYzCostRecViewModel>('_');
+                this.yzCostRecList = DbDataConvert.ParseCameCaseList<RenneZa.His.Models.Model.MzYzCostRecViewModel>(listyz, '_');
                 SetYzGroupFlag();
             }
             catch (Exception e)
@@ -119,7 +119,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
                 else
                 {
-                    await Window.ShowJiuZhenBingLi(SelPatientJiuZhenItem);
+                    await Window.LoadBingLiRec(SelPatientJiuZhenItem);
                 }
             }
             catch (Exception e)

@@ -94,10 +94,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             set
             {
                 SetValue(value, "SelPatientJiuZhenItem");
-                // Every non-null selection reloads the orders of that visit synchronously.
+                // Every non-null selection reloads the orders of that visit.
                 if (value != null)
                 {
-                    LoadYz(value.FlowNo.ToString());
+                    GetPatientChengBenRec(value.FlowNo.ToString());
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // An equal start and end is allowed. Only a start after the end is rejected.
                     if (StartTime > EndTime)
                     {
-                        MessageWindow.ShowMessage("起始日期不能大于截至日期，请重新选择", MessageType.ERROR);
+                        ShowErrorMsg("起始日期不能大于截至日期，请重新选择", RenneZa.Common.Constant.IconType.Error);
                         return;
                     }
 
@@ -230,7 +230,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             {
                 return new ActionCommand(a =>
                 {
-                    ImportMenZhenFromLiShi();
+                    importYiZhu(a);
                 });
             }
         }
@@ -239,7 +239,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             get
             {
-                return new ActionCommand(a => { YiZhuChecked(a); }, 0);
+                return new ActionCommand(a => { selectGroupYiZhu(a); }, 0);
             }
         }
 
@@ -298,7 +298,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 Window.btn_import_province.IsEnabled = false;
                 Window.btn_import_city.IsEnabled = false;
                 //门诊药嘱
-                await Task.Run(() => { LoadYz(param.GetDictValue<string>("FlowNo")); });
+                await Task.Run(() => { GetPatientChengBenRec(param.GetDictValue<string>("FlowNo")); });
                 if (yzRecList != null)
                 {
                     // Scrolls to the first order of the first group found.
@@ -344,10 +344,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception ex)
             {
-                LogUtil.LogError("PatientInfoWindow LoadJiuZhenRec:" + ex.Message);
+                LogUtil.GetErrorLogger(GetType()).Error("PatientInfoWindow LoadJiuZhenRec:" + ex.Message);
             }
         }
 
+#if false // repeat: the visit's orders load through GetPatientChengBenRec (.6, HTTP); this copy calls a WCF module no part has
         private void LoadYz(string flowNo)
         {
             var res = WCFManager.MzModule.MzGetYz(InterfaceEnum.就诊流水号, flowNo, null, null, null, EnumYzType.所有);
@@ -359,6 +360,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 SetYzGroupFlag();
             }
         }
+#endif
         /// <summary>
         /// 设置医嘱组标识
         /// </summary>

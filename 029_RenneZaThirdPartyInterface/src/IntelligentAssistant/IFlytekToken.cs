@@ -13,6 +13,25 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
 		private string accessToken;
 		private string scope;
 		private string expiresIn;
+		private string code;
+		private string message;
+
+		/// <summary>
+		/// The token reply's result code; "0" is success.
+		/// </summary>
+		[JsonProperty("code")]
+		public string Code
+		{
+			get { return this.code; }
+			set { this.code = value; }
+		}
+
+		[JsonProperty("message")]
+		public string Message
+		{
+			get { return this.message; }
+			set { this.message = value; }
+		}
 
 		[JsonProperty("token_type")]
 		public string TokenType

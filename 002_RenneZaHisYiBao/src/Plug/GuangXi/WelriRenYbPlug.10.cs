@@ -24,37 +24,50 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     /// </summary>
     public sealed partial class WelriRenYbPlug : YBBase
     {
+        #if false // repeat: DateFormat is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 日期格式
         /// </summary>
         private static readonly string DateFormat = "yyyy-MM-dd HH:mm:ss";
+        #endif
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 医保编码
         /// </summary>
         public static readonly int ID = 45052605;
+        #endif
 
         #region 字段
 
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         /// <summary>
         /// 上下文变量
         /// </summary>
         private YBContext context;
+        #endif
 
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
         /// <summary>
         /// 交易控制信息
         /// </summary>
         private static string astr_jyctl_xml = null;
+        #endif
 
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         /// <summary>
         /// 交易输入信息
         /// </summary>
         private static string astr_jysr_xml = null;
+        #endif
 
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 传入格式A
         /// </summary>
         private static string inputFormatA = null;
+        #endif
 
+        #if false // repeat: ShowFieldMap is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 需要展示的字段
         /// </summary>
@@ -66,7 +79,9 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
             {"years","年龄"},
             {"sex","性别"},
         };
+        #endif
 
+        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 字段对应的值映射
         /// </summary>
@@ -77,6 +92,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                 {"2","女"},
             }}
         };
+        #endif
         #endregion
 
         #region 实现抽象方法
@@ -135,7 +151,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 
                 // One call serves both modes: "prejsf" for pre-settlement and "jiesf" for final
                 // settlement, with the same input layout.
-                YBException exception = this.CallSvr(context,
+                YBException exception = CallSvr(context,
                     isYuJieSuan ? "prejsf" : "jiesf",
                     "jsfa",
                     astr_jyctl_xml,
@@ -235,7 +251,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                 astr_jysr_xml = String.Format(inputFormatA, sb.ToString());
                 String astr_jysc_xml = "";
 
-                YBException exception = this.CallSvr(context, "jiesfh", "jsfha", astr_jyctl_xml, astr_jysr_xml, ref astr_jysc_xml);
+                YBException exception = CallSvr(context, "jiesfh", "jsfha", astr_jyctl_xml, astr_jysr_xml, ref astr_jysc_xml);
                 // An error containing this message is treated as success and the method returns
                 // normally. Every other error is thrown.
                 if (exception != null && !exception.Message.Contains("已进行费用明细分段上传，不允许作废操作"))
@@ -290,7 +306,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                 astr_jysr_xml = String.Format(inputFormatA, sb.ToString());
                 String astr_jysc_xml = "";
 
-                YBException exception = this.CallSvr(context, "jiesf_print", "JSF_PRI_INFO", astr_jyctl_xml, astr_jysr_xml, ref astr_jysc_xml);
+                YBException exception = CallSvr(context, "jiesf_print", "JSF_PRI_INFO", astr_jyctl_xml, astr_jysr_xml, ref astr_jysc_xml);
                 if (exception != null) { throw exception; }
             }
             catch (YBException ex) { throw ex; }

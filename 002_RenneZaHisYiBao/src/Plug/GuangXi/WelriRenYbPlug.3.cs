@@ -13,24 +13,42 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
 	{
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
 		public static readonly int ID;
+        #endif
+        #if false // repeat: context is built from WelriRenYbPlug.cs
 		private YBContext context;
+        #endif
 
 		private static dynamic Com_yhYBClass = null;
 
+        #if false // repeat: aint_appcode is built from WelriRenYbPlug.cs
 		private static int aint_appcode;
+        #endif
 
+        #if false // repeat: astr_appmsg is built from WelriRenYbPlug.cs
 		private static string astr_appmsg;
+        #endif
 
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
 		private static string astr_jyctl_xml;
+        #endif
 
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
 		private static string astr_jysr_xml;
+        #endif
 
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
 		private static string inputFormatA;
+        #endif
 
+        #if false // repeat: controlFormat is built from WelriRenYbPlug.2.cs
 		private static string controlFormat;
+        #endif
 
+        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.2.cs
 		private static readonly Dictionary<string, Dictionary<string, string>> FieldValueMap;
+        #endif
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static YBException CallSvr(YBContext context, string str_name, string astr_jybh, string astr_jyctl_xml, string astr_jysr_xml, ref string astr_jysc_xml)

@@ -9,9 +9,11 @@ using RenneZa.His.Models;
 
 namespace RenneZa.His.YiBao.Plug.GuangXi
 {
-    public sealed class WelriRenYbPlug : YBBase
+    public sealed partial class WelriRenYbPlug : YBBase
     {
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         private YBContext context;
+        #endif
 
         /// <summary>
         /// 医保验证

@@ -213,7 +213,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 
                 // Logging comes before the failure check, so a failed call is still logged with
                 // its request and whatever reply came back.
-                YBLogger.Log(this.ID, "出参：", astr_jysr_xml, returnstr);
+                YBLogger.Log(ID, "出参：", astr_jysr_xml, returnstr);
                 if (ybException != null)
                 {
                     throw ybException;

@@ -25,12 +25,22 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     public sealed partial class WelriRenYbPlug : YBBase
     {
         //南宁银海的功能号以63开头
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
         public readonly static int ID;
+        #endif
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         YBContext context;
+        #endif
         //入出参字符串模板
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
         private static string astr_jyctl_xml;
+        #endif
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         private static string astr_jysr_xml;
+        #endif
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
         static string inputFormatA;//交易功能号入参节点
+        #endif
 
         /// <summary>
         /// 住院登记撤销
@@ -87,7 +97,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
             try
             {
                 var input = context.Input;
-                astr_jyctl_xml = this.GetAstrJyctlXml(context,input); ;
+                astr_jyctl_xml = GetAstrJyctlXml(context,input); ;
                 StringBuilder bf = new StringBuilder(500);
                 bf.Append("<data>" + "<dwbh><![CDATA[" + patient.YiBaoId + "]]></dwbh>");
                 bf.Append("<czlsh><![CDATA[" + patient["operator_personal_no"] + "]]></czlsh>").Append("</data>");

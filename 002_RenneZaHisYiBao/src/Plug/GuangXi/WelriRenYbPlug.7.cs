@@ -15,14 +15,28 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
     {
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
         public static readonly int ID;
+        #endif
 
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         private YBContext context;
+        #endif
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
         private static string astr_jyctl_xml;
+        #endif
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         private static string astr_jysr_xml;
+        #endif
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
         private static string inputFormatA;
+        #endif
+        #if false // repeat: AKA063Map is built from WelriRenYbPlug.2.cs
         private static Dictionary<string, string> AKA063Map;
+        #endif
+        #if false // repeat: AKA065Map is built from WelriRenYbPlug.2.cs
         private static Dictionary<string, string> AKA065Map;
+        #endif
 
         #region 住院病人结算
 

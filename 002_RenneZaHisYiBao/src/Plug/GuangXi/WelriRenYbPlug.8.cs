@@ -18,12 +18,22 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
     {
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
         public static readonly int ID;
+        #endif
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         YBContext context;
+        #endif
 
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
         static string astr_jyctl_xml;
+        #endif
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         static string astr_jysr_xml;
+        #endif
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
         static string inputFormatA;
+        #endif
         
         public override List<YBXiangMuMapping> UploadMuLuMapping(List<YBXiangMuMapping> list)
         {

@@ -14,26 +14,36 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     {
         #region 基础
 
+        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 医保类型
         /// </summary>
         public static readonly int ID;
+        #endif
 
+        #if false // repeat: context is built from WelriRenYbPlug.cs
         /// <summary>
         /// 医保环境
         /// </summary>
         private YBContext context = null;
+        #endif
 
+        #if false // repeat: astr_jyctl_xml is built from WelriRenYbPlug.cs
         private static string astr_jyctl_xml = "";
+        #endif
+        #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         /// <summary>
         /// 公用发送数据格式
         /// </summary>
         private static string astr_jysr_xml = "";
+        #endif
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
         /// <summary>
         /// 格式控制
         /// </summary>
         private static string inputFormatA =
 @"<data>{0}</data>";
+        #endif
 
 
         #endregion

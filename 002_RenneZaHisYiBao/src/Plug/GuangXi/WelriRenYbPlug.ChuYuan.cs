@@ -56,7 +56,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 				//经办人id
 				StrTransData.Append("<OptTime>").Append(context.GetInput(InputProperty.OptDate)).Append("</OptTime>");
 				//经办时间
-				StrTransData.Append("<ChuYuanDate>").Append(this.GetStrDate(patient.ChuYuanDate)).Append("</ChuYuanDate>");
+				StrTransData.Append("<ChuYuanDate>").Append(GetStrDate(patient.ChuYuanDate)).Append("</ChuYuanDate>");
 				//出院日期
 				StrTransData.Append("<ChuYuanStatus>").Append(patient.ChuYuanStatus).Append("</ChuYuanStatus>");
 				//出院状态

@@ -117,6 +117,16 @@ namespace RenneZa.Api.V2.His.Api
                     .RequestAsync()).One();
         }
 
+        /// <summary>
+        /// 获取患者的知识库提醒
+        /// </summary>
+        public static async Task<List<object>> GetRemind(String cardId, String patientId)
+        {
+            return (await ServiceRequestV2.Get("GetRemind")
+                    .Arg("cardId", cardId).Arg("patientId", patientId)
+                    .RequestAsync()).Dynamics();
+        }
+
         public static async Task<object> GetEmrDischargeInfo(String hospCode, String registerId)
         {
             return (await ServiceRequestV2.Get("GetEmrDischargeInfo")

@@ -7,7 +7,7 @@ using RenneZa.Common.Model;
 using RenneZa.His.YiBao.Service;
 using System.Windows;
 using log4net;
-using RenneZa.Common.Constant;using RenneZa.Common.Model.View.Command;
+using RenneZa.Common.Constant;
 using RenneZa.His.YiBao.Plug;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments

@@ -4,7 +4,6 @@ using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.Common;
 using RenneZa.Common.Controls;
-using static RenneZa.Common.Keys;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Models;

@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     {
         public EditHuaXinFZFFFgm()
         {
-            // Builds the layout from XAML and creates the EditHuaXinFZFFFgmVM DataContext; both
+            // Builds the layout from XAML and creates the EditHuaXinFZFFFgmVMDict DataContext; both
             // are absent before this call.
             InitializeComponent();
         }

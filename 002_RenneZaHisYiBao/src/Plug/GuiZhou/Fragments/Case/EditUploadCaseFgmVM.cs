@@ -93,15 +93,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         {
 
             // ToDictionary throws if a code list has a duplicate Id.
-            HI_PAYMTDMap = HisLocalCacheUtil.LoadBaseDict("HI_PAYMTD").ToDictionary(k => k.Id, v => v.Name);
+            HI_PAYMTDMap = HisLocalCacheUtil.LoadBaseDict("HI_PAYMTD").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
-            IPT_MED_TYPEMap = HisLocalCacheUtil.LoadBaseDict("IPT_MED_TYPE").ToDictionary(k => k.Id, v => v.Name);
+            IPT_MED_TYPEMap = HisLocalCacheUtil.LoadBaseDict("IPT_MED_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
-            NWB_ADM_TYPEMap = HisLocalCacheUtil.LoadBaseDict("NWB_ADM_TYPE").ToDictionary(k => k.Id, v => v.Name);
+            NWB_ADM_TYPEMap = HisLocalCacheUtil.LoadBaseDict("NWB_ADM_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
-            BLD_CATMap = HisLocalCacheUtil.LoadBaseDict("BLD_CAT").ToDictionary(k => k.Id, v => v.Name);
+            BLD_CATMap = HisLocalCacheUtil.LoadBaseDict("BLD_CAT").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
-            SP_PSN_TYPEMap = HisLocalCacheUtil.LoadBaseDict("SP_PSN_TYPE").ToDictionary(k => k.Id, v => v.Name);
+            SP_PSN_TYPEMap = HisLocalCacheUtil.LoadBaseDict("SP_PSN_TYPE").ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
 
             // Stored counts are fetched only when all four are null, so any value already set is
@@ -109,7 +109,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             if (Patient.nwb_adm_info_days == null && Patient.nwb_ipt_days == null
                 && Patient.nwb_adm_cond_days == null && Patient.nwb_days == null)
             {
-                Dictionary<string, int> JY_CASE = await PatientCaseInfoApi.GetJY_CASEByPatId(Patient.patient_id);
+                Dictionary<string, int> JY_CASE = await PatientCaseInfoApi.GetPatientCaseInfo(Patient.patient_id);
 
                 Patient.nwb_adm_info_days = JY_CASE["nwb_adm_info_days"];
                 Patient.nwb_ipt_days = JY_CASE["nwb_ipt_days"];
@@ -190,7 +190,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 }
                 else
                 {
-                    Dictionary<string, int> JY_CASE = await PatientCaseInfoApi.GetJY_CASEByPatId(Patient.patient_id);
+                    Dictionary<string, int> JY_CASE = await PatientCaseInfoApi.GetPatientCaseInfo(Patient.patient_id);
 
                     Patient.nwb_adm_info_days = JY_CASE["nwb_adm_info_days"];
                     Patient.nwb_ipt_days = JY_CASE["nwb_ipt_days"];
@@ -215,7 +215,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 
                 // The search window runs from January 1 of the previous year to January 1 of the
                 // next year, so both years' numbers can come back.
-                string YearNo = await PatientCaseInfoApi.GetMaxDetailNo(
+                string YearNo = await PatientCaseInfoApi.FindMaxYbCostDetailNo(
                         ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode
                         , new DateTime(year - 1, 1, 1)
                         , new DateTime(year + 1, 1, 1)

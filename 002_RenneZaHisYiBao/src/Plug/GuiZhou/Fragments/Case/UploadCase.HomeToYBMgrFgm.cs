@@ -42,9 +42,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 var Ap = this.CaseUploadApi;
                 if (Ap != null)
                 {
-                    // Name + "" turns a null name into an empty string; the call above passes null
-                    // for the same case.
-                    Ap.SetPatientInfo(value?.Sex, value?.Name + "", value?.YyyzjgNo, value?.Jbfs);
+                    // The visit (admission number) and patient go to the case upload; + "" turns a
+                    // null into an empty string.
+                    Ap.SetPatient(value?.AdmissionControl + "", value?.PatientId + "", null, null);
                 }
                 
             } }

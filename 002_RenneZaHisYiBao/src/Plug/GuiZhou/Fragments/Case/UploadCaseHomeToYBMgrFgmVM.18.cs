@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         /// <summary>
         /// 加载默认数据到查询表单
         /// </summary>
-        public override async void OnLoad()
+        public async void OnLoad()
         {
             // OnLoad is async void, so every failure must be caught here; the finally clears the
             // wait message even after an error.
@@ -84,7 +84,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 var yibaotypes = HisLocalCacheUtil.HospitalYiBaoDatas();
                 // If no insurance types come back, the map stays null instead of empty.
                 this.CostTypeMap = yibaotypes?.ToDictionary(d => d, d => d);
-                var doctors = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode).FindAll(m => m.IsDoctor);
+                var doctors = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode).FindAll(m => m.IsDoctor == 1);
                 this.DoctorMap = doctors.ToDictionary(d => d.Id as object, d => d.Name as object);
                 var sexs = HisLocalCacheUtil.LoadBaseDict("SEX");
                 this.SexMap = sexs?.ToDictionary(d => d.Code as object, d => d.Name as object);
@@ -101,7 +101,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 //默认值
                 DefaultValues = UploadCostSettingsFgmVM.GetDefaultValues() ?? new Dictionary<string, object>();
                 // Runs last, so the filters, clients and defaults are already set.
-                this.LoadData();
+                this.LoadData(0);
             }
             catch (Exception ex)
             {

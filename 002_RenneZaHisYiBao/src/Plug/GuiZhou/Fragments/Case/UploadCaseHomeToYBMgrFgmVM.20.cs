@@ -32,7 +32,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 
 			try
 			{
-				var model = await ZyRegisterInfoApi.SearchRegisterInfo(RenneZa.His.Common.His.his.HospitalCode, Patient.zycode);
+				var model = await ZyRegisterInfoApi.GetPatientYbCaseInfo(RenneZa.His.Common.His.his.HospitalCode, Patient.zycode);
 				// ybType is later saved as SpPsnType, so the dialog starts with the card number
 				// there.
 				model.ybType = model.cardNo;

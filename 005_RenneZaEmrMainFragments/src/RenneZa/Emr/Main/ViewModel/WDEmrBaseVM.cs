@@ -733,6 +733,17 @@ namespace RenneZa.Emr.Main.ViewModel
         /// 设置病历
         /// </summary>
         /// <param name="content"></param>
+        /// <summary>
+        /// Inserts a document (the inner Base64, as LoadFromBase64String takes it) at the caret.
+        /// </summary>
+        public void InsertBase64String(string content)
+        {
+            using (var stream = new System.IO.MemoryStream(Convert.FromBase64String(content)))
+            {
+                EmrView.InsertStream(stream);
+            }
+        }
+
         public void SetContent(string content, string header = null, string footer = null)
         {
             try

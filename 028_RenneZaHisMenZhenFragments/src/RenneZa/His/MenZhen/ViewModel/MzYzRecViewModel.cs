@@ -405,6 +405,34 @@ namespace RenneZa.His.MenZhen.ViewModel
         {
             get { return UnitPrice * SingleNum; }
         }
+
+        /// <summary>Whether the order belongs to a group (the history window's group marks).</summary>
+        public bool IsGroup
+        {
+            get { return GetBool("IsGroup"); }
+            set { SetValue(value, "IsGroup"); }
+        }
+
+        /// <summary>Group number of a grouped order.</summary>
+        public string FenZuNo
+        {
+            get { return GetString("FenZuNo"); }
+            set { SetValue(value, "FenZuNo"); }
+        }
+
+        /// <summary>Outpatient visit sequence the order was written in.</summary>
+        public string MenZhenXuHao
+        {
+            get { return GetString("MenZhenXuHao"); }
+            set { SetValue(value, "MenZhenXuHao"); }
+        }
+
+        /// <summary>Whether an infusion record of the order is still open.</summary>
+        public bool IsOpen
+        {
+            get { return GetBool("IsOpen"); }
+            set { SetValue(value, "IsOpen"); }
+        }
     }
 
 

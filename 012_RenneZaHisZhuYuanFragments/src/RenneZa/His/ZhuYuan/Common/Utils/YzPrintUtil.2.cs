@@ -4,28 +4,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.His.Models.View;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.View.Ybml;
 using RenneZa.Common;
 using System.Windows;
 using RenneZa.His.Common;
-using RenneZa.His.ZhuYuan.Common.Consts;
-using RenneZa.His.ZhuYuan.Common.Enums;
 using RenneZa.His.Common.Api;
-using RenneZa.His.Common.ServiceReferenceCommon;
-using RenneZa.His.Common.Print;
-using RenneZa.His.ZhuYuan.Common.Dialogs;
-using RenneZa.His.ZhuYuan.Common.Print;
-using RenneZa.His.ZhuYuan.Common.Print.Events;
-using RenneZa.His.ZhuYuan.Common.Print.Interface;
-using RenneZa.His.ZhuYuan.Common.Print.Prints;
-using RenneZa.His.ZhuYuan.Api.Rec;
-using RenneZa.His.ZhuYuan.Common.Print.Prints.ShengFu;
 using System.Windows.Controls;
 using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.His.ZhuYuan.Common.Uitls;
-using RenneZa.His.ZhuYuan.Api.ShenQing;
 using RenneZa.His.Models;
-using RenneZa.His.ZhuYuan.Common.Print.Prints.YiJi;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {

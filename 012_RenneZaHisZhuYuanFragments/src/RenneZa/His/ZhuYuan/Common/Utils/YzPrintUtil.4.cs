@@ -10,7 +10,6 @@ using RenneZa.His.Common.Util;
 using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
-using RenneZa.His.Pacs;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils

@@ -1,4 +1,3 @@
-using Prism.Ioc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +5,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Controls.TxxsPrinter;
-using RenneZa.His.Controls.TxxsPrinter.ViewModels;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
-using RenneZa.His.ZhuYuan.Fragments.PrintReport.OrderTable;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils

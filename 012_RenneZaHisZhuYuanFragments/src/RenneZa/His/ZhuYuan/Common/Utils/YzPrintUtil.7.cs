@@ -6,13 +6,11 @@ using System;
 using RenneZa.His.Common;
 using RenneZa.Lis.Models;
 using RenneZa.Common.Util;
-using RenneZa.His.Common.Const;
 using RenneZa.His.ZhuYuan.Model;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
 using System.Linq;
 using RenneZa.His.Models;
-using RenneZa.His.ZhuYuan.View.Order;
 using Renneza.Service.Client.Data;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils

@@ -6,21 +6,15 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneZa.Common.Exceptions;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.HisInterface;
-using RenneZa.His.Common.SelectResult;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Query;
 using RenneZa.His.Models.View;
-using RenneZa.His.ZhuYuan.Common.WebAPI;
-using RenneZa.His.ZhuYuan.Fragments.Diagnosis;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
-using RenneZa.Interface;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {

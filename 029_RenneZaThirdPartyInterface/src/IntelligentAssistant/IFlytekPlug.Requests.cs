@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Windows;
+using Renneza.Service.Client;
+
+namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
+{
+    public partial class IFlytekPlug
+    {
+        // The assistant's request bodies are put together by the API server from the visit's flow
+        // number (CustomService routes, as the regional-collaboration upload gets its data). They
+        // are read on the callers' worker threads, so waiting here holds up no window.
+
+        private static object GetPatient(string flowNo)
+        {
+            return ServiceRequestV2.Post("CustomService/IFlytek_GetPatient").Arg("FlowCode", flowNo)
+                .RequestOne<object>("").GetAwaiter().GetResult();
+        }
+
+        private static object GetMedicalVisit(string flowNo)
+        {
+            return ServiceRequestV2.Post("CustomService/IFlytek_GetMedicalVisit").Arg("FlowCode", flowNo)
+                .RequestOne<object>("").GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// The prescription ids go as one comma-separated list; IsInvalid "1" asks for the
+        /// cancellation body.
+        /// </summary>
+        private static object GetPrescription(string flowNo, List<string> prescriptionIdList, bool isInvalid)
+        {
+            return ServiceRequestV2.Post("CustomService/IFlytek_GetPrescription").Arg("FlowCode", flowNo)
+                .Arg("PrescriptionIds", string.Join(",", prescriptionIdList))
+                .Arg("IsInvalid", isInvalid ? "1" : "0")
+                .RequestOne<object>("").GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// One request header.
+        /// </summary>
+        private static Dictionary<string, string> Dictionary4(string key, string value)
+        {
+            return new Dictionary<string, string> { { key, value } };
+        }
+
+        /// <summary>
+        /// Shows the platform's reply text.
+        /// </summary>
+        private static void promptBox(ResponseEntityV2 result, string text)
+        {
+            MessageBox.Show(text, "接口提示", MessageBoxButton.OK, result.Status ? MessageBoxImage.Information : MessageBoxImage.Error);
+        }
+    }
+}
