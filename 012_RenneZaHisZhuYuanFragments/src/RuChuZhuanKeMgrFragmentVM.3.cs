@@ -41,7 +41,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// <param name="isCharge">是否是收费员编辑</param>
         /// <param name="isDoctorEdit">是否是医生编辑，false的话为病区护士滤除</param>
         /// <returns></returns>
-        public async Task<PatientInfoEditFgmVM> OnRuyuanEdit(string zhuYuanNo, bool isCharge = false, bool isDoctorEdit = true, bool isNurseEdit = true, bool isSyncToYiBao = true)
+        public static async Task<PatientInfoEditFgmVM> EditPatientInfo(string zhuYuanNo, bool isCharge = false, bool isDoctorEdit = true, bool isNurseEdit = true, bool isSyncToYiBao = true)
         {
             var patient = await ZyRegisterInfoApi.GetModel(RenneZa.His.Common.His.his.HospitalCode, zhuYuanNo); 
             var editFgm = new PatientInfoEditFgm2();

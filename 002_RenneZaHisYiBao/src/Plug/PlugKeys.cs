@@ -58,8 +58,8 @@ namespace RenneZa.His.YiBao.Plug
     public static class Const
     {
         /// <summary>
-        /// Date and time with no separators, as the centres' messages carry them.
+        /// The date as the centres' messages carry it (the Guangxi plug's caller: "时间格式为（YYYYMMDD）").
         /// </summary>
-        public const string SimpleDateTimeFormat = "yyyyMMddHHmmss";
+        public const string SimpleDateTimeFormat = "yyyyMMdd";
     }
 }

@@ -311,7 +311,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
             try
             {
-                // The refund handler is chosen from the row's Yinlian value, converted to decimal.
+                // The refund goes through the pay service of the row's Yinlian value (its pay type).
                 var record = PayService.New((int)NumberUtil.ToDecimal(Cost.Yinlian));
                 var kv = Fragment;
 

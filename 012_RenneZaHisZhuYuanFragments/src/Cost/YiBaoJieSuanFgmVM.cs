@@ -414,7 +414,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
                 // Upload of item details is offered only for hospital codes with these prefixes.
                 IsEnalbeUploadTC = HisContext.his.HospitalCode.StartsWith("3307") || HisContext.his.HospitalCode.StartsWith("33010951");
-                IsUploadTC = HisModule.HaveHisParam(moduleId: ModuleId, param: HisSysParam.SYS_PA_100325);
+                IsUploadTC = HisModule.HaveHisParam(moduleId: ModuleId, paramId: HisSysParam.SYS_PA_100325);
             }
             catch (Exception ex)
             {

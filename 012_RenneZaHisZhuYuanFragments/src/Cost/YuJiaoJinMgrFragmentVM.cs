@@ -19,6 +19,7 @@ using RenneZa.ThirdParty.Interface.Pay.Model;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    using Common = RenneZa.Common;
     using His = RenneZa.His.Common.His;
     /// <summary>
     /// Deposit management dialog for one inpatient. It lists deposits and shows the balance, takes
@@ -66,7 +67,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 // ToDictionary throws on a duplicate UserAcct. Init's catch then shows the error
                 // and the list is not loaded.
-                OperatorMap = LocalCachedQuery<CachedUser>.New().Query().ToDictionary(u => u.UserAcct, u => u.Name);
+                OperatorMap = LocalCachedQuery<CachedUser>.New().Query().ToDictionary<CachedUser, object, object>(u => u.UserAcct, u => u.Name);
                 // Display text for the status column: "0" means in use and "1" means voided.
                 StatusMap = new Dictionary<object, object>
                 {

@@ -143,10 +143,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         public String FaPiao
         {
             get => GetString();
-            // SetValue runs as an argument before the check, so the value is stored even when
+            // SetValue runs before the check, so the value is stored even when
             // invalid. The check applies only when invoices are enabled, and then the number must
             // be 1 to 12 characters.
-            set => Validate(() => !His.Common.His.his.IsInvoiceEnable || !value.IsNullOrEmpty() && value.Length <= 12, "请填写正确的发票号码", SetValue(value));
+            set { SetValue(value); Validate(() => !His.Common.His.his.IsInvoiceEnable || !value.IsNullOrEmpty() && value.Length <= 12, "请填写正确的发票号码"); }
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         public string PayType
         {
             get => GetString();
-            set => Validate(value.IsNotEmpty, "请选择支付方式", SetValue(value));
+            set { SetValue(value); Validate(value.IsNotEmpty, "请选择支付方式"); }
         }
 
         /// <summary>

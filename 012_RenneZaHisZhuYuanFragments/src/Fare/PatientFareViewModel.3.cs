@@ -14,7 +14,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
     /// <summary>
     /// 患者费用
     /// </summary>
-    public partial class PatientFareViewModel : ListViewModel<dynamic>
+    public partial class PatientFareViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 添加费用弹窗确认后处理业务

@@ -12,13 +12,13 @@ using Newtonsoft.Json;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
-    public partial class PatientFareViewModel : ListViewModel<dynamic>
+    public partial class PatientFareViewModel : ListViewModel<object>
     {
         /// <summary>
         /// Because this is async void, callers cannot observe failures, so every exception is
         /// caught and shown here.
         /// </summary>
-        public async override void Confirm()
+        public async void Confirm()
         {
             try
             {

@@ -14,7 +14,7 @@ using RenneZa.Service.Client;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Fare
 {
-    public class PatientFareViewModel : ListViewModel<object>
+    public partial class PatientFareViewModel : ListViewModel<object>
     {
         internal Fragment Fragment { get; set; }
 
@@ -152,6 +152,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         public ICommand CommandFareBack { get { return (ICommand)GetValue("CommandFareBack"); } set { SetValue(value, "CommandFareBack"); } }
         public ICommand CommandAddFare { get { return (ICommand)GetValue("CommandAddFare"); } set { SetValue(value, "CommandAddFare"); } }
 
+#if false // empty repeats of LoadPatientCounts, LoadPatientFares and RealoadFares; PatientFareViewModel.5.cs implements them
         /// <summary>
         /// 加载病人费用的记录
         /// </summary>
@@ -170,6 +171,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         private async void RealoadFares(Object obj)
         {
         }
+#endif
 
         private void EmptyRequestArg(Object obj)
         {

@@ -1,4 +1,5 @@
 using System.Windows;
+using RenneZa.His.YiBao.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments
 {

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using RenneZa.His.YiBao.Interface;
+
+namespace RenneZa.His.YiBao.Service
+{
+    /// <summary>
+    /// 进销存服务: picks the drug-sale (stock) upload plug-in for an insurance ID, as
+    /// YBInterfaceFactory does for the insurance plug-ins. A stock plug-in joins the table under
+    /// its insurance plug-in's ID when it is in the build (GzOrgYbJinXiaoCunPlug with GzOrgYbPlug,
+    /// DrJinXiaoCunPlug with the HeiLongJiang plug-in); an ID without one is refused.
+    /// </summary>
+    public static class YBJinXiaoCunService
+    {
+        private static readonly Dictionary<int, Func<IYBJinXiaoCunInterface>> Plugs = new Dictionary<int, Func<IYBJinXiaoCunInterface>>();
+
+        public static IYBJinXiaoCunInterface New(int ybCode)
+        {
+            if (Plugs.TryGetValue(ybCode, out Func<IYBJinXiaoCunInterface> create))
+            {
+                return create();
+            }
+            throw new ArgumentException("医保进销存插件不存在: " + ybCode, nameof(ybCode));
+        }
+    }
+}
