@@ -81,7 +81,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             model.DoctorId = patient.ZyDoctorId?.ToString();
             // This is null when the cached doctor list is null or has no entry for the patient's
             // doctor. DoctorId is null when ZyDoctorId is null.
-            model.DoctorName = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)?.Find(e => e.Id == patient.ZyDoctorId)?.Name;
+            model.DoctorName = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)?.Find(e => e.Id == patient.ZyDoctorIdLong)?.Name;
             // The department comes from this view model's KeShiId and KeShi, not from the
             // registration record.
             model.DeptId = KeShiId.ToString();
@@ -138,7 +138,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// <summary>
         /// 生辰化用医保设置
         /// </summary>
-        private async Task SetYbSzhInfo(string ybId, YBContextVM vm, CostDomain domain, string zhuYuanNo)
+        private static async Task SetYbSzhInfo(string ybId, YBContextVM vm, CostDomain domain, string zhuYuanNo)
         {
             // Every failure, including a non-numeric ybId, ends in an alert. The returned Task
             // still completes normally, so callers never see the exception.

@@ -80,7 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
                     Fragment.ParentFragment.FragmentPushTab(workStation, RenneZa.His.Common.His.his.IsDoctor ? "医嘱查看" : "护理记录", workStation.GetType().FullName);
                 }
             } else {
-                OnEditCommand(obj);
+                YuRuYuan();
             }
         }
 

@@ -132,7 +132,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 {
                     await fgmVM.PatientVM.Domain.KeShiMapInit();
                     await fgmVM.PatientVM.Domain.DoctorMapInit();
-                    await SyncPatientInfoToYiBao(fgmVM.PatientVM.Domain, fgmVM.PatientVM.PatientCostType, patient.RegisterId, fgmVM.PatientVM.YBPanelVM);                     
+                    await SetYbSzhInfo(fgmVM.PatientVM.PatientCostType, fgmVM.PatientVM.YBPanelVM, fgmVM.PatientVM.Domain, patient.RegisterId);                     
                 }
 
                 return editFgm.Model;
@@ -147,7 +147,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// <summary>
         /// 入科、转入科点击确认
         /// </summary>
-        private async void OnRuKeOk(PatientInfoEditFgmVM model, ZyRegisterInfoModel patient, YBService ybService, FragmentDialog dialog, PatientInfoEditFgm2 fgm)
+        private async void OnRuKeOk(PatientRuKeFgmVM model, ZyRegisterInfoModel patient, YBService ybService, FragmentDialog dialog, PatientRuKeFgm2 fgm)
         {
             try
             {
@@ -194,7 +194,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 {
                     await Domain.KeShiMapInit();
                     await Domain.DoctorMapInit();
-                    await SyncPatientInfoToYiBao(Domain, model.PatientVM.PatientCostType, model.PatientVM.ZhuYuanNo, model.PatientVM.YBPanelVM);                     
+                    await SetYbSzhInfo(model.PatientVM.PatientCostType, model.PatientVM.YBPanelVM, Domain, model.PatientVM.ZhuYuanNo);                     
                 }
 
                 // The dialog closes only after saving, broadcasting and insurance sync have all

@@ -52,8 +52,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				this.DoctorId = "";
 				// ToDictionary throws on a duplicate code, which ends up in the catch and error
 				// message below.
-				SexMap = HisLocalCacheUtil.LoadBaseDict(BaseDictConstant.XINGBIE).ToDictionary(it => it.Code, it => it.Name);
-				RuYuanStatusMap = HisLocalCacheUtil.LoadBaseDict(BaseDictConstant.ZHUYUAN_RUYUAN_ZHUANGTAI).ToDictionary(it => it.Code, it => it.Name);
+				SexMap = HisLocalCacheUtil.LoadBaseDict(His.Common.BaseDictConstant.Xingbie).ToDictionary(it => (object)it.Code, it => (object)it.Name);
+				RuYuanStatusMap = HisLocalCacheUtil.LoadBaseDict(His.Common.SysConstant.RuYuanZhuangTai).ToDictionary(it => (object)it.Code, it => (object)it.Name);
 				NurseLevelColorMap = new Dictionary<object, object>();
 				NurseLevelColorMap.Add("1","white");
 				NurseLevelColorMap.Add("2", "orange");
@@ -73,13 +73,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				// map.
 				Application.Current.Dispatcher.Invoke(() =>
 				{
-					foreach (var item in App.ServiceDatatable.GetList("病床可用选项"))
+					// The bed options are the "病床可用选项" group of the local dictionary cache.
+					foreach (var item in HisLocalCacheUtil.LoadBaseDict("病床可用选项"))
 					{
-						DataRow dataRow = (DataRow)item;
-						if (dataRow["注释"].ToString().Equals("病床可用选项"))
-						{
-							Domain.BedYuYueMap.Add(dataRow["编码"].ToString(), dataRow["名字"].ToString());
-						}
+						Domain.BedYuYueMap.Add(item.Code, item.Name);
 					}
 				});
 				// The flag is set before the first load, even if that load later fails.
@@ -109,7 +106,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				// Summary counts start from zero on every load.
 				this.Summery = new PatientBedSummery();
 				var now = DateTime.Now;
-				string dateString = now.ToString(Com.DateFormat);
+				string dateString = now.ToString(His.Common.DaySpanUtils.DateFormat);
 
 				List<BedPatientModel> bedList = await Api.RuChuZhuanKeApi.ListOnBedPatient(this.BuildQueryData(this.KeShiId, patientCode));
 				var hashSet = new HashSet<string>();
@@ -232,7 +229,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 					this.KeShiId);//待出院病人
 				if (this.ApplyChuYuanPatientList != null)
 				{
-					this.Summery.TodayChuYuan = this.ApplyChuYuanPatientList.Count(it => DateTime.Now.Equals(it.PlannedTime));//今日出院时间
+					this.Summery.TodayChuYuan = this.ApplyChuYuanPatientList.Count(it => IsLeftToday(it));//今日出院时间
 				}
 			}
 			catch (Exception ex)

@@ -48,7 +48,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 
                     // New may return null, and then no patient info is posted. This runs after the
                     // reload.
-                    MCService.New(ModuleUtil.YGT_YSWN)?.PostPatientInfo(obj, 1);
+                    MCService.New(RenneZa.ThirdParty.Interface.ModuleUtil.YGT_YSWN)?.PostPatientInfo(obj, 1);
                 }
             }
             catch (Exception ex)
@@ -212,7 +212,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
                 {
                     if (WdWinUtils.AskYesNo("检测到患者离院时费用不足20，是否撤销离院？", "提示") == MessageBoxResult.Yes)
                     {
-                        await ZhuYuanCostMgrFragmentVM.TuiHao(costModel);
+                        await ZhuYuanCostMgrFragmentVM.TuiHao(costModel, true);
                         LoadData("");
                     }
                     return;
@@ -243,10 +243,14 @@ namespace RenneZa.His.ZhuYuan.Fragments {
             // push waits on it.
             fgm.ClosedEventAction = () =>
             {
-                Func(fgm.Model.Result);
+                OnCurrentOk(fgm);
             };
 
             Fragment.FragmentStackPush(new FragmentHolder(fgm), -1);
+            // Another version's close handler: it reads a result code the settlement review does not
+            // have (the review records IsDoJieSuan) and prints through PrintForm/So/ChuYuanJieSuanFgm,
+            // which exist nowhere in the program. It repeats OnCurrentOk (.3), which is the one built.
+#if false
             void Func(int res)
             {
                 // Result codes: 0 does nothing; 11 sends the user to the settlement screen without
@@ -304,6 +308,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
                 }
                 LoadData();
             }
+#endif
         }
     }
 }

@@ -6,7 +6,7 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Emr.Main.Fragments;
+using BingLiSystemSettings = RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Models.Db;
@@ -143,7 +143,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
                 else if (!string.IsNullOrEmpty(patient.BedNo))
                 {
-                    selectedBed = BedList.Find(b => b.BedNo== patient.BedNo);
+                    selectedBed = BedList.Find(b => b.BedName== patient.BedNo);
                 }
                 else
                 {
@@ -184,12 +184,13 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // diagnosis.
                 model.ZhenDuanVM?.Init(patient.Id, string.IsNullOrEmpty(patient.RuYuanZhengDuan) || "null".Equals(patient.RuYuanZhengDuan) ? "" : patient.RuYuanZhengDuan, patient.RegisterId);
 
+                YBService ybService = null;
                 try
                 {
                     // Creating the service decides whether the admission date is editable. If
                     // MedicalTypeCode has no value or creation throws, the date is locked instead
                     // of aborting admission.
-                    var ybService = YBService.New(patient.MedicalTypeCode.Value, YBPanelVM.NewContext(), true);
+                    ybService = YBService.New(patient.MedicalTypeCode.Value, YBPanelVM.NewContext(), true);
                     model.CanEditRuYuanDateTime = true;
                 }
                 catch (Exception ex)
@@ -202,7 +203,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 var dialog = new BingLiSystemSettings.FragmentDialog(fgm);
                 fgm.ActionSubmited = delegate
                 {
-                    LoadData();
+                    OnRuKeOk(model, patient, ybService, dialog, fgm);
                 };
                 dialog.ShowDialog();
             }
@@ -239,7 +240,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     if (patients != null)
                     {
                         // Only patients with ZhuYuanDays set are offered for batch printing.
-                        var patients2 = patients.FindAll(item => item.ZhuYuanDays != null);
+                        var patients2 = patients.FindAll(item => item.Days != null);
                         if (patients2 != null)
                         {
                             var fgm = new SelectPatientListFgm();

@@ -150,7 +150,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
                 // Admitting into the department the patient is already recorded in is refused
                 // before any write.
-                if (register.RuYuanKeShiId == KeShiId)
+                if (register.DeptId == KeShiId)
                 {
                     ShowErrorMsg("患者已经在本科室", IconType.Error);
                     return;

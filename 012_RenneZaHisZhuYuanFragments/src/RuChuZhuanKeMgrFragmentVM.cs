@@ -4,6 +4,7 @@ using System.Windows.Input;
 using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
+using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Fragments;
@@ -348,18 +349,18 @@ namespace RenneZa.His.ZhuYuan.Fragments
             Summery = new PatientBedSummery();
             IsShareBedEnable = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100317, "1", "0", false);
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
-            CommandGzHealthCodeVerify = new ActionCommand(GzHealthCodeVerify, 500);
-            RuKeCommand = new ActionCommand(OnRuKeCommand, 2000);
-            FenChuangCommand = new ActionCommand(OnFenChuangCommand, 2000);
-            UndoChuYuanCommand = new ActionCommand(OnUndoChuYuanCommand, 2000);
-            ZhuanKeCommand = new ActionCommand(OnZhuanKeCommand, 2000);
-            EditCommand = new ActionCommand(OnEditCommand, 2000);
-            JieSuanAuditCommand = new ActionCommand(OnJieSuanAuditCommand, 2000);
-            TuiHaoCommand = new ActionCommand(OnTuiHaoCommand, 2000);
-            PrintBedCommand = new ActionCommand(OnPrintBedCommand, 500);
-            ZhuZhenConfirmCommand = new ActionCommand(OnZhuZhenConfirmCommand, 500);
+            CommandGzHealthCodeVerify = new ActionCommand(o => MainPage_OnLoaded(o, null), 500);
+            RuKeCommand = new ActionCommand(o => RuKeClick(), 2000);
+            FenChuangCommand = new ActionCommand(o => FenChuang(), 2000);
+            UndoChuYuanCommand = new ActionCommand(o => QuXiaoZhuYuan(), 2000);
+            ZhuanKeCommand = new ActionCommand(o => OnBtn_Tongzhi(), 2000);
+            EditCommand = new ActionCommand(o => YuRuYuan(), 2000);
+            JieSuanAuditCommand = new ActionCommand(o => ChuYuanQueRen(), 2000);
+            TuiHaoCommand = new ActionCommand(o => YaoQianClicked(), 2000);
+            PrintBedCommand = new ActionCommand(SelectAndPrint, 500);
+            ZhuZhenConfirmCommand = new ActionCommand(async o => await OnRuKe(), 500);
             OpenCommand = new ActionCommand(OnOpenCommand, 500);
-            RemoveBedCommand = new ActionCommand(OnRemoveBedCommand, 500);
+            RemoveBedCommand = new ActionCommand(o => CancelApplyChuYuan(), 500);
         }
         public async void Init()
         {
@@ -374,19 +375,28 @@ namespace RenneZa.His.ZhuYuan.Fragments
             RuYuanStatusMap = new Dictionary<object, object>();
             SexMap = new Dictionary<object, object>();
             NurseLevelColorMap = new Dictionary<object, object>();
-            foreach (var de in HisDictMgr.GetDictEntry("SEX_ITEM"))
+            foreach (var de in HisLocalCacheUtil.LoadBaseDict(BaseDictConstant.Xingbie))
             {
-                SexMap.Add(de.DictKey, de.DictValue);
+                SexMap.Add(de.Code, de.Name);
             }
+            // Another version's dictionary manager (NURSE_LEVEL entries with a colour in ExtData)
+            // exists nowhere in the program; the colours are the ones OnLoaded (.4) sets.
+#if false
             foreach (var de in HisDictMgr.GetDictEntry("NURSE_LEVEL"))
             {
                 // The NURSE_LEVEL dictionary entries must carry a colour in ExtData. A null
                 // ExtData throws here.
                 NurseLevelColorMap.Add(de.DictKey, Common.Tools.NumberExtension.ParseColor(de.ExtData.ToString()));
             }
-            foreach (var de in HisDictMgr.GetDictEntry("DMRYZT"))
+#else
+            NurseLevelColorMap.Add("1", "white");
+            NurseLevelColorMap.Add("2", "orange");
+            NurseLevelColorMap.Add("3", "blue");
+            NurseLevelColorMap.Add("4", "red");
+#endif
+            foreach (var de in HisLocalCacheUtil.LoadBaseDict(SysConstant.RuYuanZhuangTai))
             {
-                RuYuanStatusMap.Add(de.DictKey, de.DictValue);
+                RuYuanStatusMap.Add(de.Code, de.Name);
             }
             // These local status codes are added after the dictionary entries. Add throws if
             // DMRYZT already contains any of the keys 999 to 996. 999 is also the status that

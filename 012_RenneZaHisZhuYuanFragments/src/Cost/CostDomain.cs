@@ -17,7 +17,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
     /// fixed per instance; every other map stays null until its Init method runs. Properties are
     /// stored through GetValue/SetValue of DictionaryModel.
     /// </summary>
-    public class CostDomain : DictionaryModel
+    public partial class CostDomain : DictionaryModel
     {
         /// <summary>
         /// Static tables shared by every instance. Each is loaded once by its Init method and set

@@ -13,7 +13,7 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Udp;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
 using System.Threading.Tasks;
 using RenneZa.His.YaoFang;
 using Newtonsoft.Json;
@@ -128,7 +128,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // A null tag falls back to 1, which opens consultation processing.
             int btnClickTag = int.Parse(obj?.ToString() ?? "1");
-            PatientInfo patientInfo = this.PatientInfo;
+            var patientInfo = this.PatientInfo;
             if (btnClickTag == 0)
             {
                 try

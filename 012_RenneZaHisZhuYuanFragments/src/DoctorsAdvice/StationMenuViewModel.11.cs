@@ -21,6 +21,7 @@ using RenneZa.Api.V2.Emr.Api;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
+    using Common = RenneZa.His.Common;
     public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
     {
         private async void YiZhuWarning()
@@ -132,6 +133,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
         }
 
+#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.10.cs
         /// <summary>
         /// Refreshes ShowStatus on every displayed row from the server. Returns false when the
         /// server returns null or no rows.
@@ -168,6 +170,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
             return result;
         }
+#endif
         /// <summary>
         /// 自动停止医嘱
         /// </summary>

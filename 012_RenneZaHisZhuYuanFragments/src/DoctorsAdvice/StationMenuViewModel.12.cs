@@ -159,7 +159,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     reloadType = "1";
                 }
-                ReloadPatientYzInfo(reloadingqian: true, reloadType);
+                ReloadPatientYzInfo(needReload: true, reloadType);
             }
         }
 

@@ -390,6 +390,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
         }
 
+#if false // repeat: YzOperateRequest of another version (foreign service client); the copy built is StationMenuViewModel.12.cs
         /// <summary>
         /// 医嘱操作请求
         /// </summary>
@@ -460,6 +461,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
 
         }
+#endif
         #endregion
         #region Method
         /// <summary>

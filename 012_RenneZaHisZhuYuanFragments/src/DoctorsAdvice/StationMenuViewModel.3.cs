@@ -13,13 +13,12 @@ using RenneZa.His.ZhuYuan.Fragments.Cost;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
 using RenneZa.Common.Constant;
 using System.Dynamic;
-using WD.Hospital.Yb.Api.ZhuYuan;
 using System.Windows.Controls;
 using RenneZa.Emr.Main.Fragments;
 using System.Windows.Documents;
-using DalLink.Common.Enums;
 using RenneZa.Service;
 using RenneZa.Service.Client;
+using RenneZa.His.Models.View;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

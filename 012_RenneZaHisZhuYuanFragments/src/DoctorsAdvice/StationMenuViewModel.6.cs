@@ -25,9 +25,6 @@ using RenneZa.Common.Extension;
 using RenneZa.Lis.Agreement;
 using RenneZa.Emr.Main;
 using System.Windows.Controls;
-using RennezaHisApp.Fragments.StationMenu.Model;
-using TZT.LisInterFace.Model.DataModel;
-using LisClientUtil = RenneZa.Lis.Client.Util;
 using RenneZa.His.ZhuYuan.Fragments.Fare;
 using RenneZa.His.ZhuYuan;
 using RenneZa.His.ZhuYuan.Fragments.Cost;
@@ -190,6 +187,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		return result;
 	}
 
+#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.10.cs
 	/// <summary>
 	/// Every row goes through CheckState first, so one disallowed row throws before any prompt.
 	/// Returns false only when combined orders are present and the user declines.
@@ -232,6 +230,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 		return true;
 	}
+#endif
 
 	/// <summary>
 	/// Returns true or throws with a message naming the order and its current status; it never

@@ -8,7 +8,6 @@ using System.Dynamic;
 using RenneZa.Controls;
 using RenneZa.Api.V2.Emr.Api;
 using RenneZa.Emr.Models.Db;
-using RenneZa.His.Common.Utils;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Request;
 using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Fragment;

@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         private async void AddCallback(ModalViewModel vm, string pid, string doctorId, dynamic rowData)
         {
             var PatientFareAddViewModel = vm as PatientFareAddViewModel;
-            var appResp = await this.FromFareGrid(pid, doctorId, rowData, PatientFareAddViewModel.CreateDate, PatientFareAddViewModel.Quantity);
+            var appResp = await this.SaveFare(pid, rowData, PatientFareAddViewModel.Quantity, PatientFareAddViewModel.CreateDate, doctorId);
             // Only a successful save shows a message.
             if (appResp)
             {

@@ -22,7 +22,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         {
             try
             {
-                var row = CurrentFareRow;
+                dynamic row = CurrentFareRow;
                 if (row == null)
                 {
                     WdMessageBox.Alert("请先选择需要确认的费用行再进行此操作！", "提示");
@@ -33,13 +33,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // requires the inpatient right.
                 if ("".Equals(sqly) || "0".Equals(sqly))
                 {
-                    if (!His.HaveRight(HisSysRight.SYS_Right_5000000010))
+                    if (!RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000010))
                     {
                         WdMessageBox.Alert("当前登录账户不存在 [特殊病种_门诊确认]权限，无权执行取消此操作！", "提示");
                         return;
                     }
                 }
-                else if (!His.HaveRight(HisSysRight.SYS_Right_5000000011))
+                else if (!RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000011))
                 {
                     WdMessageBox.Alert("当前登录账户不存在 [特殊病种_住院确认]权限，无权执行取消此操作！", "提示");
                     return;

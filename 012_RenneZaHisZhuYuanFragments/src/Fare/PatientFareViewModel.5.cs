@@ -80,7 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// 统计患者费用明细数量
         /// </summary>
         /// <param name="patientCode"></param>
-        private async Task<int> LoadPatientCounts(string patientCode)
+        internal async Task<int> LoadPatientCounts(string patientCode)
         {
             // With no patient there is no request and the count is 0.
             if (string.IsNullOrEmpty(patientCode)) return 0;
@@ -116,7 +116,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// <summary>
         /// 加载患者费用
         /// </summary>
-        private async void LoadPatientFares()
+        internal async void LoadPatientFares()
         {
 
 

@@ -117,12 +117,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// <summary>
         /// 药品可用数据
         /// </summary>
-        public List<object> YaoPinDatas { get; private set; }
+        public List<dynamic> YaoPinDatas { get; private set; }
         /// <summary>
         /// 住院处治疗项目可用数据
         /// </summary>
         public List<object> ZhuYuanDatas { get; private set; }
-        public List<object> OpenDoctorDataList { get; private set; }
+        public List<dynamic> OpenDoctorDataList { get; private set; }
 
         /// <summary>
         /// 是否查询药品的信息

@@ -43,15 +43,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo {
                 // Checks run in order and stop at the first blank one; returning keeps the dialog
                 // open so it can be filled in.
                 if (string.IsNullOrWhiteSpace(info.L1)) {
-                    WdWinUtils.Alert("【患者是否明确离院，医护人员知道病人出院的真实目的地】不可为空", SecuritySystemNames.CURRENT_SYSTEM_NAME);
+                    WdWinUtils.Alert("【患者是否明确离院，医护人员知道病人出院的真实目的地】不可为空", HIS.ProductName);
                     return;
                 }
                 if (string.IsNullOrWhiteSpace(info.L2)) {
-                    WdWinUtils.Alert("【患者是否知情同意出院】不可为空", SecuritySystemNames.CURRENT_SYSTEM_NAME);
+                    WdWinUtils.Alert("【患者是否知情同意出院】不可为空", HIS.ProductName);
                     return;
                 }
                 if (string.IsNullOrWhiteSpace(info.L3)) {
-                    WdWinUtils.Alert("【患者或委托人确认了相关流程】不可为空", SecuritySystemNames.CURRENT_SYSTEM_NAME);
+                    WdWinUtils.Alert("【患者或委托人确认了相关流程】不可为空", HIS.ProductName);
                     return;
                 }
             }

@@ -25,7 +25,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 Loading?.Show();
 
-                var cobj = await Renneza.Service.Client.ServiceRequestV2
+                dynamic cobj = await Renneza.Service.Client.ServiceRequestV2
                     .Post("his.mz.GetMedicalDataInfo")
                     .Arg("patientId", patientCode)
                     .RequestOne();

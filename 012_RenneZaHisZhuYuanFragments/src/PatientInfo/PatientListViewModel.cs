@@ -66,6 +66,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                     return (int)value;
                 return null;
             }
+            set { SetValue(value, "FilterIndex"); }
         }
         /// <summary>
         /// Before the first successful load, any filter text forces the custom date span (8), which
@@ -624,7 +625,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 { 
                     bool isOutHospitalbill = string.IsNullOrEmpty(leaveInfo.RegisterId);
                     var parameters = isOutHospitalbill ? "?isOutHospitalbill=1" : "?isOutHospitalbill=0";
-                    await Renneza.Service.Client.ServiceRequestV2.Post("zhuyuan/leave/stationLeave" + parameters + "&isUseHosbillFile=1").Json(leaveInfo, true).Request();
+                    await Renneza.Service.Client.ServiceRequestV2.Post("zhuyuan/leave/stationLeave" + parameters + "&isUseHosbillFile=1").AddDataValues((object)leaveInfo, true).Json().RequestAsync();
                     WdWinUtils.Alert("离床成功", "提示");
                 } 
             }

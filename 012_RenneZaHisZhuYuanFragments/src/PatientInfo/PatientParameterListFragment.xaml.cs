@@ -7,7 +7,6 @@ using System.Windows.Media.Effects;
 using System.Windows.Threading;
 
 
-using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.View;
 using RenneZa.Common.Fragments;
 using System.Windows.Controls.Primitives;

@@ -36,6 +36,27 @@ namespace RenneZa.ThirdParty.Interface.Utils
             throw new Exception(DecodingBase64(XElement.Parse(XmlRet).Element("Result").Value));
         }
 
+        /// <summary>
+        /// Opens the research module's view of a region for a doctor on the regional platform: the
+        /// request's areaId, doctorId, method and fieldDate go through the same stored-procedure
+        /// service as UpdateHealthStatus, Base64-encoded, with return code, success flag and XML
+        /// reply in the last three slots. It waits for the reply, so a refusal reaches the caller
+        /// as an exception before it reports the data sent.
+        /// </summary>
+        public bool OpenDataHandle(dynamic request)
+        {
+            string HospitalID = HisModule.HisParam(ModuleUtil.MODULE_ID, HisSysParam.SYS_PA_100143, "", false) ?? "";
+            string ProcName = "T_HealthUpload_Packs.PROC_OPENDATA_HANDLE";
+            object[] param = new object[] { EncodeBase64(RenneZa.His.Common.His.his.PlatformCode), EncodeBase64(request.areaId?.ToString()),
+                EncodeBase64(request.doctorId?.ToString()), EncodeBase64(request.method?.ToString()), EncodeBase64(request.fieldDate?.ToString()), 0, false, "" };
+            new RenneZa.His.Client.Sql.WebServiceProxy(HospitalID, ProcName).ExecuteQuery(ProcName, param).GetAwaiter().GetResult();
+            if ((bool)param[6] && (int)param[5] == 1)
+            {
+                return true;
+            }
+            throw new Exception(DecodingBase64(XElement.Parse(param[7]?.ToString()).Element("Result").Value));
+        }
+
         public static string EncodeBase64(string source, Encoding encode = null)
         {
             // Null or empty input is sent as an empty string.

@@ -422,6 +422,15 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 入科（字典参数）
+        /// </summary>
+        public static async Task RuKe(Dictionary<string, object> data)
+        {
+            await ServiceRequestV2.Put(HisRoutes.ZyRegisterInfo.RuKe)
+                .Json().AddDataValues(data).RequestAsync();
+        }
+
+        /// <summary>
         /// 转入科
         /// </summary> 
         /// <param name="data"></param>

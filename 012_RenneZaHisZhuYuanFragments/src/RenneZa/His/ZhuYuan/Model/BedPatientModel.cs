@@ -6,7 +6,7 @@ namespace RenneZa.His.ZhuYuan.Model
     /// <summary>
     /// 床位病人信息Model
     /// </summary>
-    public class BedPatientModel : DictionaryModel
+    public partial class BedPatientModel : DictionaryModel
     {
         /// <summary>
         /// 床位ID
