@@ -446,5 +446,10 @@ namespace RenneZa.His.Common
         /// </summary>
         public static readonly string SysParams = "SysParams";
         public static readonly string JuhuaSysPars = "JuhuaSysPars";
+
+        /// <summary>
+        /// The value a switch parameter holds when it is on (HisModule.HaveHisParam's default).
+        /// </summary>
+        public static readonly string IS_USEING_PARAM_VALUE = "1";
     }
 }

@@ -217,7 +217,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 dynamic detailList = result.detail;
                 foreach (var item in detailList ?? new List<object>())
                 {
-                    Common.HisUtils.AddKVColumn(item.materialModeId, item);
+                    HisUtils.AddKVColumn(item.materialModeId, item);
                 }
 
                 Model.Items = new ObservableCollection<object>(detailList);

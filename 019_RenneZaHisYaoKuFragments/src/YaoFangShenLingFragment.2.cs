@@ -39,7 +39,7 @@ namespace RenneZa.His.YaoKu.Fragments
 	                List<string> errorList = Model.Errors.Select((error, i) => (i + 1) + "." + error).Reverse().Union(new string[] { "单据验证未通过，请检查单据数据" }).Reverse().ToList();
 	                throw new Exception(string.Join("\r\n", errorList.ToArray()));
 	            }
-	            OnCommandStatistics();
+	            OnCommandStatistics(null);
 	            // A supplier is required only when the module has the "gys" parameter and the
 	            // model does not allow an empty supplier.
 	            if (HisModule.HaveSplerParam(MODULE_ID, "gys", "") && !Model.IsAllowEmptyGys && String.IsNullOrWhiteSpace(Model.ManufacturerId))
@@ -95,7 +95,7 @@ namespace RenneZa.His.YaoKu.Fragments
 	            });
                 // In form mode the dialog closes after the user confirms. Otherwise the form is
                 // reset for the next entry.
-                if(Model.Mode==PageMode.FORM)                {
+                if(Model.Mode!=Constant.ViewMode.Add)                {
 	                MessageBox.Show(ParentWindow, "单据已" + title + "，单据号为：" + result, title + "成功", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 	                Close();
 	                return;

@@ -87,7 +87,7 @@ namespace RenneZa.His.YaoKu.Fragments
         }
 
         //无查询词网络加载
-        public override async void NetworkLoadData()
+        public async void NetworkLoadData()
         {
             // With no document number nothing loads and no message changes.
             if (!string.IsNullOrEmpty(Model.DocumentNumber))
@@ -99,7 +99,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 this.Model.WaitMessage = this.Model.Items == null ? "正在加载..." : null;
                 try
                 {
-                    await this.NetworkLoadData(Model.DocumentNumber);
+                    await this.GetYkTransferRecModel(Model.DocumentNumber);
                     // If Items is still null the count formats as empty, giving "共条".
                     this.Model.ShowMessage(string.Format("共{0}条", this.Model.Items?.Count), IconType.Success);
                 }

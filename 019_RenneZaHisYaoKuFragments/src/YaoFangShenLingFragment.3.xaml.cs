@@ -58,18 +58,18 @@ namespace RenneZa.His.YaoKu.Fragments
                 var dosages = HisLocalCacheUtil.LoadBaseDict("YaoPin_Info_DosageType");
                 // Sorted by display value before the dictionary is built; a duplicate Code makes
                 // ToDictionary throw, which ends in the catch below.
-                dosages=new List<CachedBaseDict>(dosages.OrderBy(it=>it.Value));
-                Model.Dosages = dosages.ToDictionary(it => (object)it.Code, it => (object)it.Value);
+                dosages=new List<CachedBaseDict>(dosages.OrderBy(it=>it.Name));
+                Model.Dosages = dosages.ToDictionary(it => (object)it.Code, it => (object)it.Name);
              
                 //批量设置药品单位
-                Model.Units = (await BaseUnitApi.List(RenneZa.His.Common.His.his.HospitalCode))?.ToDictionary(it => (object)it.Code, it => (object)it.Name);
+                Model.Units = (await BaseUnitApi.List(RenneZa.His.Common.His.his.HospitalCode))?.ToDictionary(it => (object)it.Id.ToString(), it => (object)it.Name);
                 
                 // Tallies and Packages share one unit dictionary, so they resolve codes the same
                 // way.
                 Model.KVColumns = new Dictionary<string, IDictionary<object, object>>()
                 {
-                    {nameof(DoYaoFangShenLingDetail.Tallies), Model.Units},
-                    {nameof(DoYaoFangShenLingDetail.Packages), Model.Units}
+                    {"Tallies", Model.Units},
+                    {"Packages", Model.Units}
                 };
 
                 //药库全部药库 用于数据对比
@@ -106,7 +106,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (!string.IsNullOrWhiteSpace(documentId))
                 {
                     Model.WaitMessage = "单据状态加载成功...";
-                    await NetworkLoadData(documentId);
+                    await GetYkTransferRecModel(documentId);
                 }
 
                 // The warning is shown only for a new document, since an existing one already
@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if(string.IsNullOrWhiteSpace(documentId) && yaokuMap.Count == 0)
                 {
                     // 药库不存在时
-                    Notifier.Builder("", "没有可用药库,不能申领药品!", IconType.None, 3000).Title("申领出错啦!").Message("可能应为药库被删除或药库账户不能使用导致的错误").Type(IconType.Warning).Button("确定", null).Notice();
+                    WdWinUtils.Alert("没有可用药库,不能申领药品!\n可能应为药库被删除或药库账户不能使用导致的错误", "申领出错啦!");
                 }
 
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(MODULE_ID, HisSysParam.SYS_PA_100331, "是", "启用");

@@ -12,7 +12,7 @@ namespace RenneZa.His.YaoKu.Fragments
     using RenneZa.Common;
     using Newtonsoft.Json;
 
-#if false // An empty piece of the requisition page YaoFangShenLingFragment, which is still pending; the view model below is built.
+#if false // An empty piece of the requisition page YaoFangShenLingFragment: the page is built in code (YaoFangShenLingFragment.Layout.cs), with no XAML, so nothing holds IComponentConnector.Connect; the view model below is built.
     public partial class YaoFangShenLingFragment : FragmentList, IComponentConnector
     {
     }

@@ -27,7 +27,7 @@ namespace RenneZa.His.YaoKu.Fragments
     {
         public async Task GetYkTransferRecModel( string documentId )
         {
-            var result = await YkTransferRecApi.GetModel(
+            dynamic result = await YkTransferRecApi.GetModel(
                 His.his.HospitalCode,
                 documentId
             );

@@ -29,7 +29,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <summary>
         /// 模块id
         /// </summary>
-        public static int MODULE_ID;
+        public static int MODULE_ID = 402200;
 
         /// <summary>
         /// 关闭窗体的操作
@@ -52,7 +52,7 @@ namespace RenneZa.His.YaoKu.Fragments
             InitializeComponent();
 
             // With a null id, any mode other than Add ends in the "no document selected" warning.
-            InitializeData(null);
+            Init(null);
         }
 
         public YaoFangShenLingFragment(string documentId, ViewMode mode) : base()
@@ -69,7 +69,7 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 Model.Mode = mode;
             }
-            InitializeData(documentId);
+            Init(documentId);
         }
         /// <summary>
         /// 初始化命令
@@ -81,14 +81,15 @@ namespace RenneZa.His.YaoKu.Fragments
 
             Model.CommandSave = new ActionCommand(OnCommandSave);
             Model.CommandSubmit = new ActionCommand(OnCommandSubmit);
-            Model.CommandAudit = new ActionCommand(OnCommandAudit);
-            Model.CommandBack = new ActionCommand(OnCommandBack);
-            Model.CommandRefresh = new ActionCommand(OnCommandRefresh);
+            Model.CommandAudit = new ActionCommand(o => ShengLing());
+            Model.CommandBack = new ActionCommand(o => ShengLingTuiHui());
+            Model.CommandRefresh = new ActionCommand(o => NetworkLoadData());
             Model.CommandExcel = new ActionCommand(OnCommandExcel);
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);
             Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged, 0);
         }
+#if false // repeat: the constructors run Init (YaoFangShenLingFragment.3.xaml.cs); this copy reads a view model of another version (Book, DocumentDate)
         /// <summary>
         /// 开始调用接口加载数据
         /// </summary>
@@ -109,7 +110,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 await NetworkLoadData(documentId);
             }
         }
+#endif
 
+#if false // repeat: a document loads through GetYkTransferRecModel (YaoFangShenLingFragment.4.xaml.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordGet, ReqContractsItemGet, ContractFormDataCollection, HuoBanType, Logger)
         /// <summary>
         /// 从服务器加载数据
         /// </summary>
@@ -208,6 +211,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
             }
         }
+#endif
         /// <summary>
         /// 输入药品信息
         /// </summary>
@@ -274,7 +278,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         private void OnCommandSave(object parameter)
         {
-            DoCommit(true);
+            SaveOrUpdate(true);
         }
         /// <summary>
         /// 提交到服务器
@@ -282,8 +286,9 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         private void OnCommandSubmit(object parameter)
         {
-            DoCommit(false);
+            SaveOrUpdate(false);
         }
+#if false // repeat: refresh runs NetworkLoadData() (YaoFangShenLingFragment.3.cs); this copy reads a view model of another version (MasterTable, DocumentId, UpdatePositionName, OnCommandClear)
         /// <summary>
         /// 刷新数据
         /// </summary>
@@ -302,6 +307,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Position names are updated after the awaited reload has filled the model.
             Model.UpdatePositionName();
         }
+#endif
         /// <summary>
         /// 导出到Excel
         /// </summary>
@@ -322,6 +328,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             Model.ShowMessage("模板解析器高级版，才能获得打印功能。请查阅模板解析器的介绍。", IconType.Warning);
         }
+#if false // repeat: audit runs ShengLing() (YaoFangShenLingFragment.3.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordSubmit, MessageDispatcher, AppSetting, ShenLingUtil)
         /// <summary>
         /// 审核操作
         /// <para>需要校验库存数量</para>
@@ -453,6 +460,8 @@ namespace RenneZa.His.YaoKu.Fragments
             // 关闭该窗口
             OnClosed(new EventArgs());
         }
+#endif
+#if false // repeat: return runs ShengLingTuiHui() (YaoFangShenLingFragment.3.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqReturnBack)
         /// <summary>
         /// 单据退回
         /// </summary>
@@ -499,6 +508,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // 刷新数据
             OnCommandRefresh(null);
         }
+#endif
 
     }
 }

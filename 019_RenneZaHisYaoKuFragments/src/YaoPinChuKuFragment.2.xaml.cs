@@ -52,6 +52,7 @@ namespace RenneZa.His.YaoKu.Fragments
         #region Command
 
         #region 编辑状态下：刷新
+#if false // repeat: refresh runs LoadData() (YaoPinChuKuFragment.3.cs); this copy is written against a framework the program does not have (GetYaoPinRiKuList, BindingCollection<YaoPinRiKu829>, SetReadOnlyItems)
         private async void OnCommandRefresh(object obj)
         {
             var items = await Model.GetYaoPinRiKuList();
@@ -71,6 +72,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Cleared after the reload so the added blank row does not count as an edit.
             Model.IsDirty = false;
         }
+#endif
 
         #endregion
 
@@ -94,6 +96,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         #region 执行方法
 
+#if false // repeat: save and submit run CommandSaveData (YaoPinChuKuFragment.6.xaml.cs); this copy is written against a framework the program does not have (LibSdkHelper client, RootViewModel, InsertOrUpdateHMRk, RootFragment)
         private async void DoCommit(bool isSave)
         {
             //判断账户是否状态存货状态
@@ -140,6 +143,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 return;
             }
         }
+#endif
         #endregion
         #endregion
               

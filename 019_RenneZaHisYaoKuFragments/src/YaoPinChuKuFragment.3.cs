@@ -37,8 +37,8 @@ namespace RenneZa.His.YaoKu.Fragments
                    // separator.
                    string msg= await YkOutStockRecApi.Audit(new StrObjDict
 					{
-						{his.KeyHospitalCode, his.HospitalCode},
-						{his.KeyRecipeUserCode,his.HospitalCode+ his.UserAccount},
+						{"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
+						{"userCode", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount},
 						{"recId",Model.DocumentNumber},
 				});
 
@@ -68,8 +68,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
 					await YkOutStockRecApi.Back(new StrObjDict
 					{
-						{his.KeyHospitalCode, his.HospitalCode},
-						{his.KeyRecipeUserCode,his.HospitalCode+ his.UserAccount},
+						{"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
+						{"userCode", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount},
 						{"recId",Model.DocumentNumber},
 				});
                     // Here the wait message is cleared before the modal box, while audit clears it
@@ -103,8 +103,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
 					await YkOutStockRecApi.CancelAudit(new StrObjDict
 					{
-						{his.KeyHospitalCode, his.HospitalCode},
-						{his.KeyRecipeUserCode,his.HospitalCode+ his.UserAccount},
+						{"hospitalCode", RenneZa.His.Common.His.his.HospitalCode},
+						{"userCode", RenneZa.His.Common.His.his.HospitalCode + RenneZa.His.Common.His.his.UserAccount},
 						{"recId",Model.DocumentNumber},
 				});
                     Model.WaitMessage = null;
@@ -131,14 +131,14 @@ namespace RenneZa.His.YaoKu.Fragments
 			// Preset cancel state; success replaces it through ShowMessage, failure with the error
 			// text.
 			Model.Message = "已取消操作";
-			Model.MessageLevel = IconType.Cancel;
+			Model.MessageLevel = IconType.Warning;
 
 			try
 			{
 				// Wait text appears only on a first load, while no items exist yet.
 				Model.WaitMessage = Model.Items == null ? "已取消操作" : null;
 
-				await NetworkLoadData(Model.DocumentNumber);
+				await DoAction(Model.DocumentNumber);
 
 				Model.ShowMessage(string.Format("装载成功，当前装载 {0} 条记录", Model.Items.Count), IconType.Success);
 			}

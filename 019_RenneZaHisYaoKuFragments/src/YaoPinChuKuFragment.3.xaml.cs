@@ -47,7 +47,7 @@ namespace RenneZa.His.YaoKu.Fragments
             item.HasMuti = currInventory.Count > 1;
             // Choosing a batch is allowed only when pack and drug units match.
             item.Choice = currInventory.Count > 1 && string.Equals(item.pck_unit, item.drug_unit);
-            HisUtils.SetDrugInfo(item.DrugInfo, item);
+            RenneZa.His.YaoKu.Common.Commons.FillDynamicModel(item, item.DrugInfo);
 
             return item;
         }

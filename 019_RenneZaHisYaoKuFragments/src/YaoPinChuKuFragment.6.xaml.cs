@@ -61,7 +61,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 var m = Model;
                 var units = await BaseUnitApi.List(((His.Common.His)His.Common.His.his).HospitalCode);
-                m.Units = units?.ToDictionary(x => (object)x.Code, x => (object)x.Name);
+                m.Units = units?.ToDictionary(x => (object)x.Id.ToString(), x => (object)x.Name);
 
                 Model.KVColumns = new Dictionary<string, IDictionary<object, object>>
                 {
@@ -69,15 +69,15 @@ namespace RenneZa.His.YaoKu.Fragments
                     {"UnitGp", Model.Units }
                 };
 
-                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.YaoKuQuYu).ToDictionary(x => (object)x.Code, x => (object)x.Name);
-                Model.Departments = LocalCachedQuery<CachedDepartment>.New().Query().ToDictionary(x => (object)x.Code, x => (object)x.Name);
+                Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(x => (object)x.Code, x => (object)x.Name);
+                Model.Departments = LocalCachedQuery<CachedDepartment>.New().Query().ToDictionary(x => (object)x.Id, x => (object)x.Name);
                 // Same rule as for the methods: one department is preselected, otherwise none.
                 Model.DepartmentIndex = Model.Departments.Count == 1 ? 0 : -1;
 
                 Model.Places = HisLocalCacheUtil.YaoKuMap(false, false);
                 Model.PlaceIndex = 0;
 
-                var ways = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.WayOfOutStock);
+                var ways = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
 
                 // Ids containing "TY" get every issue method and the method cannot be changed.
                 // Other ids only get methods with InSys "0", and only defaults ("IsDefault" = "1")
@@ -109,7 +109,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (!string.IsNullOrWhiteSpace(documentId))
                 {
                     Model.WaitMessage = "正在加载单据...";
-                    await NetworkLoadData(documentId);
+                    await DoAction(documentId);
                 }
 
                 var ymCodes = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);

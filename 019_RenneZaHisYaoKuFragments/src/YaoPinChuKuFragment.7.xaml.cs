@@ -28,14 +28,14 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         private async Task DoAction(string documentId)
         {
-            dynamic model = await YkOutStockRecApi.GetModel(((Common.His)RenneZa.His.Common.His.his).HospitalCode, documentId);
+            dynamic model = await YkOutStockRecApi.GetModel(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, documentId);
             if (model != null)
             {
                 dynamic dModel = model.YkOutStockRec;
                 // Defaults to an empty string so the Replace below never runs on null.
                 string createBy = dModel.CreateBy ?? "";
                 var user = LocalCachedQuery<CachedUser>.New().Query()
-                    ?.Find(q => q.Number == dModel.CreateBy);
+                    ?.Find(q => q.UserAcct == dModel.CreateBy);
 
                 Model.Remark = dModel.Remark;
                 Model.TotalCost = (decimal)dModel.CostPrices;
@@ -46,13 +46,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.ManufacturerName = dModel.IsInBoundCode;
                 Model.CreateDate = dModel.CreateDate;
                 // Removes the hospital code wherever it occurs in the creator number.
-                Model.Author = createBy.Replace(((Common.His)RenneZa.His.Common.His.his).HospitalCode, "");
+                Model.Author = createBy.Replace(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, "");
                 // Falls back to the bare number when the cache has no matching user.
                 Model.AuthorName = user?.Name ?? Model.Author;
                 // FindIndex gives -1 when no option matches.
                 Model.WayIndex = Model.Waies.ToList().FindIndex(q => q.Value == dModel.Way);
                 Model.PlaceIndex = Model.Places.ToList().FindIndex(q => q.Value == dModel.StockCode);
-                Model.DepartmentIndex = Model.Departments.Values.ToList().FindIndex(q => dModel.DeptCode == q.Id);
+                Model.DepartmentIndex = Model.Departments.Keys.ToList().FindIndex(q => dModel.DeptCode + "" == q + "");
 
                 List<object> items = model.YkOutStockMx;
                 Model.Items = new ObservableCollection<object>(items.Select(item =>
@@ -67,12 +67,14 @@ namespace RenneZa.His.YaoKu.Fragments
 
         #region 界面事件响应函数
 
+#if false // repeat: the document loads from the constructor (InitializeData -> LoadData -> DoAction); this handler reads navigation Args that no part has, and nothing subscribes it
         private async void OnLoaded(object sender, RoutedEventArgs e)
         {
             // A missing or empty id leaves the form unloaded.
             var documentId = Args["DocumentId"]?.ToString();
             if (string.IsNullOrEmpty(documentId) == false) await DoAction(documentId);
         }
+#endif
 
         #endregion
     }

@@ -64,10 +64,10 @@ namespace RenneZa.His.YaoKu.Fragments
 
             Model.CommandSave = new ActionCommand(OnCommandSave);
             Model.CommandSubmit = new ActionCommand(OnCommandSubmit);
-            Model.CommandAudit = new ActionCommand(OnCommandAudit);
-            Model.CommandBack = new ActionCommand(OnCommandBack);
-            Model.CommandCancel = new ActionCommand(OnCommandCancel);
-            ((ViewModelModule)Model).CommandRefresh = new ActionCommand(OnCommandRefresh);
+            Model.CommandAudit = new ActionCommand(o => AuditAsync());
+            Model.CommandBack = new ActionCommand(o => RollbackAsync());
+            Model.CommandCancel = new ActionCommand(o => CancelAudit());
+            ((ViewModelModule)Model).CommandRefresh = new ActionCommand(o => LoadData());
             Model.CommandExcel = new ActionCommand(OnCommandExcel);
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);
@@ -82,7 +82,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             // Async void: the constructor returns before loading finishes, and callers cannot
             // await it or catch its exceptions.
-            await NetworkLoadData(documentId); ;
+            LoadData(documentId);
         }
         #endregion
 
@@ -143,7 +143,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private void OnCommandSave(object parameter)
         {
             // Save and submit share one commit path and differ only by this flag.
-            DoCommit(true);
+            CommandSaveData(true);
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="parameter"></param>
         private void OnCommandSubmit(object parameter)
         {
-            DoCommit(false);
+            CommandSaveData(false);
         }
         #endregion
 

@@ -30,8 +30,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     // Line amount is quantity times unit price, e.g. 3 × 2.50 = 7.50; 0 is passed
                     // as each value's fallback.
-                    item.Xiaojiyuan = NumberUtil.GetInt(item.ChuKuShuLiang, 0) * NumberUtil.GetDecimal(item.WuZiJinGe, 0);
-                    item.XiaojiyuanLingShouJia = NumberUtil.GetInt(item.ChuKuShuLiang, 0) * NumberUtil.GetDecimal(item.ZhongBiaoJia, 0);
+                    item.Xiaojiyuan = NumberUtil.ToInt(item.ChuKuShuLiang, 0) * NumberUtil.ToDecimal(item.WuZiJinGe, 0);
+                    item.XiaojiyuanLingShouJia = NumberUtil.ToInt(item.ChuKuShuLiang, 0) * NumberUtil.ToDecimal(item.ZhongBiaoJia, 0);
 
                     totalCost += item.Xiaojiyuan;
                     totalRetail += item.XiaojiyuanLingShouJia;

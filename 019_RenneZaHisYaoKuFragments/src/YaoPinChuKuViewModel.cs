@@ -582,7 +582,7 @@ namespace RenneZa.His.YaoKu.Fragments
             item.isPackUnit = unitDict.Count > 1 && string.Equals(item.unit, value.packUnit);
             item.productCount = value.count;
             item.vendorId = value.supplierId;
-            HisUtils.FillMedicalInsurance(item.ybCode, item);
+            HisUtils.GetYbMatchItemByCode(item.ybCode, item, true, true);
             // Focus moves on so entry can continue straight after a drug is picked.
             FocusUtil.MoveFocusToNext(null, null);
         }

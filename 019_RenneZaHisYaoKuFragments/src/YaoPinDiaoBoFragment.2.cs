@@ -23,7 +23,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private async Task GetObjectAsync(string documentId)
         {
             // When no document comes back, the screen keeps whatever it already shows.
-            var model = await YkTransferRecApi.GetModel(((Common.His)His.Common.His.his).HospitalCode, documentId);
+            var model = await YkTransferRecApi.GetModel(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, documentId);
             if (model != null)
             {
                 // 单据信息
@@ -44,7 +44,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Cached user numbers carry the hospital code as a prefix, so the raw author is
                 // matched with that prefix added; no match leaves user null.
                 var user = LocalCachedQuery<CachedUser>.New().Query()
-                    .Find(a => a.Number == ((Common.His)His.Common.His.his).HospitalCode + author);
+                    .Find(a => a.UserAcct == ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + author);
 
                 // 数据模型
                 var viewModel = Model;
@@ -59,7 +59,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 viewModel.CreateDate = createDate;
                 // The stored author starts with the hospital code; the screen shows the number
                 // without it, and AuthorName falls back to that number.
-                viewModel.Author = author.Replace(((Common.His)His.Common.His.his).HospitalCode, "");
+                viewModel.Author = author.Replace(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, "");
                 viewModel.AuthorName = user?.Name ?? viewModel.Author;
                 // FindIndex gives -1 when no location has this key, leaving nothing selected.
                 viewModel.InPlaceIndex = viewModel.InPlaces.ToList().FindIndex(a => a.Key == manufacturerId);

@@ -28,7 +28,7 @@ namespace RenneZa.His.YaoKu.Fragments
         private void OnCommandUnitChanged(object obj) {
             dynamic accdto = obj;
             if (accdto?.CanChangeUnit == true) {
-                int packQty = NumberUtil.ParseInt(accdto.PackQty);
+                int packQty = NumberUtil.ToInt(accdto.PackQty);
                 // The assignment sets IsChkUnitPack, and the same value picks the branch, so the
                 // flag always matches the prices' scale.
                 if (accdto.IsChkUnitPack = string.Equals(accdto.SaleUnit_Code, accdto.PackUnit_Code)) {

@@ -24,7 +24,7 @@ namespace RenneZa.His.YaoKu.Fragments
     {
         private async void Save(bool isSave)
         {
-            string actionText = isSave ? Actions.ACTION_SAVE : Actions.ACTION_SCAN;
+            string actionText = isSave ? "保存" : "调拨";
             try
             {
                 if (!Model.Validate())
@@ -63,9 +63,9 @@ namespace RenneZa.His.YaoKu.Fragments
                     {"moveOutCost",Model.TotalRetail },
                     {"moveOutRetail",Model.TotalCost },
                     {"remark",remark },
-                    { "status",isSave?Constants.YAOPIN_MOVE_STATUS_TEMPORARY:Constants.YAOPIN_MOVE_STATUS_PEDNING},
-                    { "author",HisModule.his.HospitalCode+ Model.Author },
-                    { "trankId",HisModule.his.HospitalCode},
+                    { "status",isSave?"DJZT02":"DJZT03"},
+                    { "author",RenneZa.His.Common.His.his.HospitalCode+ Model.Author },
+                    { "trankId",RenneZa.His.Common.His.his.HospitalCode},
                     { "madeFirm",Model.ManufacturerId},
                     { "detailList",JsonConvert.SerializeObject(DbDataConvert.ParseCameCaseList<Dictionary<string,object>>(Model.Items.Select(it=>it as IDictionary<string,object>).ToList(), '_').Select(item=>{
                         var res=new Dictionary<string,object>();
@@ -85,7 +85,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 });
                 // When not adding, the window closes after the message. In add mode, the form is
                 // reset for the next transfer.
-                if (Model.Mode != Constant.Mode.ADD)
+                if (Model.Mode != Constant.ViewMode.Add)
                 {
                     MessageBox.Show(ParentWindow, $"药品调拨{actionText}成功.订单号:{result}", $"{actionText}药品调拨", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     this.Close();
@@ -119,6 +119,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
         }
 
+#if false // written against a framework the program does not have (BaseUnitManagerApi, DiaoKuYaopinDetail, YkTransferRecApi.GetYkMoveTable); nothing calls it
         /// <summary>
         /// 已调出未入库药品明细
         /// </summary>
@@ -187,5 +188,6 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.WaitMessage = null;
             }
         }
+#endif
     }
 }

@@ -76,7 +76,7 @@ namespace RenneZa.His.YaoKu.Fragments
 			}
 		}
 
-		public async override void Execute()
+		public async void Execute()
 		{
 			try
 			{
@@ -89,7 +89,7 @@ namespace RenneZa.His.YaoKu.Fragments
 				// null; on a reload the current list stays visible and only the status line shows
 				// progress.
 				this.Model.WaitMessage = this.Model.Items == null ? "正在读取数据..." : null;
-				await NetworkLoadData(this.Model.DocumentNumber);
+				await GetObjectAsync(this.Model.DocumentNumber);
 				// If Items is null after loading, the count prints as empty.
 				this.Model.ShowMessage(string.Format("数据读取完毕，已获得{0}条数据。", this.Model.Items?.Count), IconType.Success);
 			}

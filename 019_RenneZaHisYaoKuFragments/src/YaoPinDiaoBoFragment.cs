@@ -51,23 +51,23 @@ namespace RenneZa.His.YaoKu.Fragments {
                 Model.Author = RenneZa.His.Common.His.his.UserAccount;
                 Model.AuthorName = RenneZa.His.Common.His.his.UserName;
                 var dosageBaseDicts = HisLocalCacheUtil.LoadBaseDict("PhysicalDosage");
-                dosageBaseDicts = new List<CachedBaseDict>(dosageBaseDicts.OrderBy((a) => a.DictInnerCode));
+                dosageBaseDicts = new List<CachedBaseDict>(dosageBaseDicts.OrderBy((a) => a.Id));
                 // ToDictionary throws on a duplicate outer code, which aborts the rest of the
                 // load.
                 Model.Dosages = dosageBaseDicts.ToDictionary(
-                  k => k.DictOuterCode,
-                  v => (object)v.DictName
+                  k => (object)k.Code,
+                  v => (object)v.Name
                 );
                 var modle = Model;
                 var unitsList = await BaseUnitApi.List(RenneZa.His.Common.His.his.HospitalCode);
                 // If the API returns null, Units and both export columns stay null.
-                modle.Units = unitsList?.ToDictionary(k => k.UnitOuterCode, v => (object)v.UnitName);
+                modle.Units = unitsList?.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
                 Model.KVColumns = new Dictionary<string, IDictionary<Object, Object>> {
                     {"UnitOuterCode",Model.Units},
                     {"UnitOuterCodeMin",Model.Units}
                 };//导出用的字典
                 var yaoFangDatas = HisLocalCacheUtil.YaoFangDatas(true);
-                var inPlaces = yaoFangDatas.ToDictionary(k => k.PlaceInnerCode, v => (object)v.PlaceName);//生成源数据
+                var inPlaces = yaoFangDatas.ToDictionary(k => (object)((dynamic)k).PlaceInnerCode, v => (object)((dynamic)v).PlaceName);//生成源数据
                 Model.InPlaces = inPlaces;
                 // A pharmacy is preselected only when exactly one exists; -1 leaves the choice
                 // empty.
@@ -88,14 +88,14 @@ namespace RenneZa.His.YaoKu.Fragments {
                 // this point.
                 if (!string.IsNullOrWhiteSpace(documentId)) {
                     Model.WaitMessage = "正在加载药品调剂数据...";
-                    await NetworkLoadData(documentId);
+                    await GetObjectAsync(documentId);
                 }
                 Model.IsEnableDate = true;
                 List<object> yaopinInfos;
                 yaopinInfos = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // A duplicate drug outer code makes ToDictionary throw; the catch reports it, and
                 // the remaining steps are skipped.
-                Model.MaterialModes = yaopinInfos.ToDictionary(k => ((CachedYaoPin_Info)k).YaoPinOuterCode, v => (object)v);
+                Model.MaterialModes = yaopinInfos.ToDictionary(k => (object)((dynamic)k).YaoPinOuterCode, v => (object)v);
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(YaoPinDiaoBoFragment.MODULE_ID, HisSysParam.SYS_PA_100331, "1", "0");
                 Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 Model.ClearError();

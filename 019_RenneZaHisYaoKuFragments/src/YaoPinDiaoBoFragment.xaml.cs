@@ -29,7 +29,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <summary>
         /// Static, so the value is shared by every instance of this screen.
         /// </summary>
-        public static int MODULE_ID;
+        public static int MODULE_ID = 401200;
         #endregion
 
         #region Properties
@@ -56,7 +56,7 @@ namespace RenneZa.His.YaoKu.Fragments
         public YaoPinDiaoBoFragment()
         {
             InitializeComponent();
-            InitializeData(null);
+            LoadData(null);
         }
 
         public YaoPinDiaoBoFragment(string documentId, ViewMode mode)
@@ -67,7 +67,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // caller passed.
             Model.Mode = string.IsNullOrWhiteSpace(documentId) ? ViewMode.Add : mode;
 
-            InitializeData(documentId);
+            LoadData(documentId);
         }
         #endregion
 
@@ -82,14 +82,15 @@ namespace RenneZa.His.YaoKu.Fragments
 
             Model.CommandSave = new ActionCommand(OnCommandSave);
             Model.CommandSubmit = new ActionCommand(OnCommandSubmit);
-            Model.CommandAudit = new ActionCommand(OnCommandAudit);
-            Model.CommandBack = new ActionCommand(OnCommandBack);
+            Model.CommandAudit = new ActionCommand(o => Audit());
+            Model.CommandBack = new ActionCommand(o => Back());
             Model.CommandRefresh = new ActionCommand(OnCommandRefresh);
             Model.CommandExcel = new ActionCommand(OnCommandExcel);
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);
             Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged, 0);
         }
+#if false // repeat: the constructors run LoadData (YaoPinDiaoBoFragment.cs); this copy is written against a framework the program does not have (LoadStorageAsync, Login.Session)
         async void InitializeData(string documentId)
         {
             // Awaited first, so the document load below starts only after the store step has
@@ -100,7 +101,9 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.StorageItemType = true;
             await this.NetworkLoadData(documentId);
         }
+#endif
 
+#if false // repeat: a document loads through GetObjectAsync (YaoPinDiaoBoFragment.2.cs); this copy is written against a framework the program does not have (IPhamarcyRoomIntfsFactory, IYaoPinDiaoBoContract, InvokeGet, TransId)
         /// <summary>
         /// 加载数据
         /// </summary>
@@ -133,6 +136,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // time.
             GridEditable.SelectFirstRow(it => it.IndexAt());
         }
+#endif
 
         /// <summary>
         /// 打印
@@ -154,6 +158,7 @@ namespace RenneZa.His.YaoKu.Fragments
             ExcelExport.ExportExcel(this, Model.IsEditable ? GridEditable : GridReadonly, "药品调拨", false);
         }
 
+#if false // repeat: audit runs Audit() (YaoPinDiaoBoFragment.7.xaml.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, IPhamarcyRoomIntfsFactory)
         /// <summary>
         /// 审核
         /// </summary>
@@ -184,7 +189,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.ShowMessage("审核失败！", IconType.Success);
             }
         }
+#endif
 
+#if false // repeat: return runs Back() (YaoPinDiaoBoFragment.7.xaml.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, CloseAsync)
         /// <summary>
         /// 返回
         /// </summary>
@@ -206,6 +213,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // After a successful withdrawal of the audit, the screen closes instead of reloading.
             this.CloseAsync();
         }
+#endif
 
         /// <summary>
         /// 新增
@@ -273,7 +281,7 @@ namespace RenneZa.His.YaoKu.Fragments
         void OnCommandSave(object parameter)
         {
             // true marks a save and false marks a submit; both go through DoCommit.
-            DoCommit(true);
+            Save(true);
         }
 
         /// <summary>
@@ -282,7 +290,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="parameter"></param>
         void OnCommandSubmit(object parameter)
         {
-            DoCommit(false);
+            Save(false);
         }
 
         /// <summary>
@@ -292,7 +300,7 @@ namespace RenneZa.His.YaoKu.Fragments
         async void OnCommandRefresh(object obj)
         {
             // Reloads using the current MainId as the document id.
-            await NetworkLoadData(Model.MainId);
+            await GetObjectAsync(Model.DocumentNumber);
         }
         #endregion
     }

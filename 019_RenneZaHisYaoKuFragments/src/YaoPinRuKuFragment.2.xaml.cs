@@ -13,18 +13,18 @@ namespace RenneZa.His.YaoKu.Fragments {
             if (obj?.isPackageUnit == true) {
                 obj.IsEnabled = false;
                 int fct = NumberUtil.ToInt(obj.fct);
-                if (DynamicUtil.HasProperty(obj, "PackageText") && !string.IsNullOrEmpty(obj.PackageText?.ToString())) {
-                    object text = NumberUtil.GetInt(obj.OriginalText);
-                    object oldText = NumberUtil.GetInt(obj.OriginalOldText);
+                if (DynamicUtil.IsPropertyExist(obj, "PackageText") && !string.IsNullOrEmpty(obj.PackageText?.ToString())) {
+                    object text = NumberUtil.ToInt(obj.OriginalText);
+                    object oldText = NumberUtil.ToInt(obj.OriginalOldText);
                     // Stored package values are used only while Unit equals PackageUnit. Otherwise
                     // both fields fall back to the original values.
                     if (string.Equals(obj.Unit, obj.PackageUnit)) {
-                        var packageText = NumberUtil.GetInt(obj.PackageText, 0);
+                        var packageText = NumberUtil.ToInt(obj.PackageText, 0);
                         // A PackageText of zero counts as absent and leaves the original values in
                         // place. A zero PackageOldText likewise keeps the original old value.
                         if (packageText != 0) {
                             text = packageText;
-                            var packageOldText = NumberUtil.GetInt(obj.PackageOldText, 0);
+                            var packageOldText = NumberUtil.ToInt(obj.PackageOldText, 0);
                             oldText = packageOldText != 0 ? packageOldText : oldText;
                         }
                     }
@@ -34,11 +34,11 @@ namespace RenneZa.His.YaoKu.Fragments {
                     // With no stored package values, both quantities are rescaled by fct. For
                     // example, 3 with fct 10 becomes 30 here, and the else branch divides instead.
                     if (string.Equals(obj.Unit, obj.PackageUnit)) {
-                        obj.Text = string.Format("{0}", NumberUtil.GetInt(obj.Text) * fct);
-                        obj.OldText = string.Format("{0}", NumberUtil.GetInt(obj.OldText) * fct);
+                        obj.Text = string.Format("{0}", NumberUtil.ToInt(obj.Text) * fct);
+                        obj.OldText = string.Format("{0}", NumberUtil.ToInt(obj.OldText) * fct);
                     } else {
-                        obj.Text = string.Format("{0}", NumberUtil.GetInt(obj.Text) / fct);
-                        obj.OldText = string.Format("{0}", NumberUtil.GetInt(obj.OldText) / fct);
+                        obj.Text = string.Format("{0}", NumberUtil.ToInt(obj.Text) / fct);
+                        obj.OldText = string.Format("{0}", NumberUtil.ToInt(obj.OldText) / fct);
                     }
                 }
                 obj.IsEnabled = true;

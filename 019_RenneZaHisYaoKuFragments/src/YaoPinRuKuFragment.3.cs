@@ -127,8 +127,8 @@ namespace RenneZa.His.YaoKu.Fragments {
                     { "soldevexRuKu", Model.SoldevexRuKu },
                     { "soldevexTraceCount", Model.SoldevexTraceCount },
                     { "isSave", isSave ? "是" : "否" },
-                    { "czyId", ((Common.His)RenneZa.His.Common.His.his).HospitalCode+Model.Author},
-                    { "hospitalCode", ((Common.His)RenneZa.His.Common.His.his).HospitalCode},
+                    { "czyId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode+Model.Author},
+                    { "hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode},
                     { "detailList", serialized_detail},
                     { "numberprice", numberprice }
                 };

@@ -23,7 +23,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (decimal.TryParse(vm.InPrice + "", out Percent2Int))
                 {
                     vm.NianChengPrice2 = "0";
-                    int percent = Model.GetMedianPrice(vm, Percent2Int);
+                    int percent = Model.GetDrugAddition(vm, Percent2Int);
                     vm.PackageDosagePrice = percent;
                     vm.NianChengPrice2 = string.Format("{0}", percent);
                     if (decimal.TryParse(vm.DocTKJiacheng + "", out jiacheng))

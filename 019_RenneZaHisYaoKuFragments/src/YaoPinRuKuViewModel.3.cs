@@ -65,7 +65,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     if (!dict.ContainsKey("pifwh") || !(decimal.TryParse(item.pifwh + "", out pifwh) && pifwh >= 0))
                         errors.Add(ResText.Get(11288) + (i + 1) + ResText.Get(14520));
 
-                    if (!dict.ContainsKey("shuil") || !(NumberUtil.IsNumber(item.shuil + "") && NumberUtil.Int(item.shuil) >= 0))
+                    if (!dict.ContainsKey("shuil") || !(NumberUtil.StrIsDecimal(item.shuil + "") && NumberUtil.ToInt(item.shuil) >= 0))
                         errors.Add(ResText.Get(11288) + (i + 1) + ResText.Get(14596));
 
                     // An absent key or a null value passes.

@@ -32,7 +32,7 @@ namespace RenneZa.His.YaoKu.Fragments
             list.ForEach(c =>
             {
                 // Every row lacking 药品编码 is added to one combined message.
-                if (!DynamicUtil.HasProperty(c, "药品编码"))
+                if (!DynamicUtil.IsPropertyExist(c, "药品编码"))
                 {
                     strErr += string.Format("药品库不存在第{0}项", c.序号);
                 }
@@ -44,7 +44,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     // dynamic values. Each row costs one catalogue lookup, matched exactly on
                     // PinMing.
                     string name = s.Name;
-                    return YaoPinService.Instance().Where<BU_YaoPinXinXi>(p => p.PinMing == name).FirstOrDefault() == null;
+                    return RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadTableData(RenneZa.His.Common.HisCache.HisLocalCacheUtil.YaoPin_Info).FirstOrDefault(p => ObjectPropertyExtension.GetProperty((object)p, "material_name") == name) == null;
                 })
                 .ToList()
                 .ForEach(c => errors.Add(string.Format("第{0}项名称不能为空", c.Name)));
@@ -52,7 +52,7 @@ namespace RenneZa.His.YaoKu.Fragments
             if (errors.Any())
             {
                 // Catalogue misses appear one per line in a single notice.
-                Notice.Show("药品库中找不到以下药品：" + Environment.NewLine + string.Join(Environment.NewLine, errors), "错误", 3);
+                WdWinUtils.Alert("药品库中找不到以下药品：" + Environment.NewLine + string.Join(Environment.NewLine, errors), "错误");
                 // True means problems were found. Only rows missing from the catalogue set it;
                 // rows without 药品编码 show a message but still return false.
                 return true;

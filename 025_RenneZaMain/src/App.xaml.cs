@@ -97,7 +97,7 @@ namespace RenneZa.Main
             string curDiskPath = System.AppDomain.CurrentDomain.BaseDirectory;
             if (startArgs == null || startArgs.Length == 0)
             {
-                using (ManagementObjectSearcher mobjSearch = new ManagementObjectSearcher(string.Format("SELECT * FROM Win32_ProcessStartTrace where ProcessName = '{0}'", SysConstant.HisMain)))
+                using (ManagementObjectSearcher mobjSearch = new ManagementObjectSearcher(string.Format("SELECT * FROM Win32_Process where Name = '{0}'", SysConstant.HisMain)))
                 {
                     List<string> cwPath = new List<string>();
                     List<string> otherPath = new List<string>();

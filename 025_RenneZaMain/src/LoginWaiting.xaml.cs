@@ -224,7 +224,7 @@ namespace RenneZa.Main
                         reqParams.Add("is_without_authentication", "0");
                     }
                 }
-                var e = await reqParams.RequestOne<HisLogin>("|data");
+                var e = await reqParams.RequestOne<HisLogin>("data");
                 if (model.Account == model.AccountText)
                 {
                     var user = e.UserInfo;
@@ -314,7 +314,7 @@ namespace RenneZa.Main
         {
             try
             {
-                var list = await ServiceRequestV2.Get("/GyDict/DictDrugWayBindItem").RequestList<GyDictDrugWayBindItem>("|data");
+                var list = await ServiceRequestV2.Get("/GyDict/DictDrugWayBindItem").RequestList<GyDictDrugWayBindItem>("data");
                 CacheConstant.DrugWayBindItems.Clear();
                 foreach(var item in list)
                 {
@@ -332,7 +332,7 @@ namespace RenneZa.Main
         {
             try
             {
-                var list = await ServiceRequestV2.Get("/GyDictYaoPinKuCun/List?expression.field=stock&&expression.value=0&&expression.operator=eq").RequestList<string>("|data");
+                var list = await ServiceRequestV2.Get("/GyDictYaoPinKuCun/List?expression.field=stock&&expression.value=0&&expression.operator=eq").RequestList<string>("data");
                 CacheConstant.ZeroDrugStockCodes.Clear();
                 foreach (var item in list)
                 {
@@ -358,7 +358,7 @@ namespace RenneZa.Main
                 }
                 PassedExpiryConverter.OffsetDays = pstrLength;
 
-                CisUtils.YiZhuRuleDatas = await ServiceRequestV2.Get("/GyParameter/ZhuYuanPrintPage").RequestList<GyDictYzRuleSet>("|data");
+                CisUtils.YiZhuRuleDatas = await ServiceRequestV2.Get("/GyParameter/ZhuYuanPrintPage").RequestList<GyDictYzRuleSet>("data");
                 // controlKuFangType设置1开启控制计算，2开启控制显示，0关启，不计算也不显示
                 int.TryParse(HisModule.HisParam(MODULE_ID, HisSysParam.SYS_PA_100078, "0"), out var controlKuFangType);
                 if (controlKuFangType != 1 && controlKuFangType != 2)

@@ -151,6 +151,7 @@ namespace RenneZa.Main
             if (dlg.ShowDialog() == true)
             {
                 model.ChangeNetwork();
+                NetUtils.SetApiUrl("");
             }
         }
 

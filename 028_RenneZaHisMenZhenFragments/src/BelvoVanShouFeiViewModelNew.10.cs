@@ -54,7 +54,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 item.RetailPrice = daBaoData.Price;
                 item.Price = daBaoData.Price;
                 // Amount is price times quantity, e.g. price 12.5 and quantity 2 give 25.
-                item.TotalMoney = NumberUtil.Multiply(daBaoData.Price?.ToString(), quantity.ToString());
+                item.TotalMoney = NumberUtil.GetTotalAmount(daBaoData.Price?.ToString(), quantity.ToString());
                 item.Remark = "";
                 item.Unit = daBaoData.UnitName.ToString();
                 item.ChargeTypeName = DataUtil.GetString(daBaoData, "");

@@ -35,9 +35,9 @@ namespace RenneZa.His.MenZhen.Fragments
             foreach (dynamic item in (this.YaoPinDgDatas ?? new ObservableCollection<ExpandoObject>()))
             {
                 // Each row's zongJia is read dynamically, and a null value hands null to
-                // ParseDecimal instead of calling ToString on it. Rows of 12.50 and 3.20 give
+                // ToDecimal instead of calling ToString on it. Rows of 12.50 and 3.20 give
                 // 15.70.
-                this.ChuFangJinE += (NumberUtil.ParseDecimal(item.zongJia?.ToString()));
+                this.ChuFangJinE += (NumberUtil.ToDecimal(item.zongJia?.ToString()));
             }
             return this.ChuFangJinE;
         }

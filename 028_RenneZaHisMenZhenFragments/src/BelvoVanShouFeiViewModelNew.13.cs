@@ -30,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                 }
 
-                item.jzje = NumberUtil.Multiply(item.pricer.ToString(), item.unqty.ToString());
+                item.jzje = NumberUtil.GetTotalAmount(item.pricer.ToString(), item.unqty.ToString());
 
                 CalcTotalMoeny();
             }

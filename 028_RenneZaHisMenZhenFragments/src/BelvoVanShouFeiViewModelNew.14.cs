@@ -79,7 +79,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private void OnIdCardRead(IdCardInfo cardInfo, int port)
         {
             BingRenName = cardInfo.Name;
-            XingBieItem = XingBie?.FirstOrDefault(q => (q.Value as string) == cardInfo.Sex);
+            XingBieItem = XingBie?.FirstOrDefault(q => (q.Value as string) == cardInfo.SexCName);
             ShenFenZhengCode = cardInfo.IDC;
 
             // Clipboard errors, including a null ID number, are swallowed so the card read still

@@ -55,7 +55,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 t.Money = NumberUtil.ToDecimal(c.money);
                 t.Specs = c.specs;
                 t.CostCategoryType = c.chargeItemCategory;
-                t.FinanceCode = DataUtil.GetEx(c, "financeCode");
+                t.FinanceCode = DataUtil.GetItemValue(c, "financeCode");
                 t.YbCode = c.ybCode;
                 t.YbFareName = c.ybName;
                 t.CountryYbCode = c.provincialYbCode;

@@ -36,7 +36,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             else
             {
-                code = await CommUtil.GetFPcode(SysConstant.MZ);
+                code = await CommUtil.GetFPcode((short)SysConstant.MZ);
             }
 
             // A null or empty code still sets the label with no number, so a stale number is

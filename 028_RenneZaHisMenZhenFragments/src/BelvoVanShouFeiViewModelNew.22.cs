@@ -46,23 +46,23 @@ public partial class BelvoVanShouFeiViewModelNew : ListViewModel<ExpandoObject>
             // hit wins.
             dynamic item = ybMatchCacheData.FirstOrDefault(c =>
             {
-                return Convert.ToString(DataUtil.GetProperty(c, "ybHisId")) == itemId.ToString() &&
-                       Convert.ToString(DataUtil.GetProperty(c, "ybType")) == ybType;
+                return Convert.ToString(DataUtil.GetItemValue(c, "ybHisId")) == itemId.ToString() &&
+                       Convert.ToString(DataUtil.GetItemValue(c, "ybType")) == ybType;
             });
             if (item != null)
             {
-                itemObj.ybHisId = DataUtil.GetProperty(item, "ybHisId");
-                itemObj.ybType = DataUtil.GetProperty(item, "ybType");
-                itemObj.ybXzType = DataUtil.GetProperty(item, "ybXzType");
-                itemObj.tzflag = DataUtil.GetProperty(item, "tzflag");
-                itemObj.tzflag2 = DataUtil.GetProperty(item, "tzflag2");
-                itemObj.ybExt1 = DataUtil.GetProperty(item, "ybExt1");
-                itemObj.ybExt2 = DataUtil.GetProperty(item, "ybExt2");
-                itemObj.ybExt3 = DataUtil.GetProperty(item, "ybExt3");
-                itemObj.ybExt4 = DataUtil.GetProperty(item, "ybExt4");
-                itemObj.ybExt5 = DataUtil.GetProperty(item, "ybExt5");
+                itemObj.ybHisId = DataUtil.GetItemValue(item, "ybHisId");
+                itemObj.ybType = DataUtil.GetItemValue(item, "ybType");
+                itemObj.ybXzType = DataUtil.GetItemValue(item, "ybXzType");
+                itemObj.tzflag = DataUtil.GetItemValue(item, "tzflag");
+                itemObj.tzflag2 = DataUtil.GetItemValue(item, "tzflag2");
+                itemObj.ybExt1 = DataUtil.GetItemValue(item, "ybExt1");
+                itemObj.ybExt2 = DataUtil.GetItemValue(item, "ybExt2");
+                itemObj.ybExt3 = DataUtil.GetItemValue(item, "ybExt3");
+                itemObj.ybExt4 = DataUtil.GetItemValue(item, "ybExt4");
+                itemObj.ybExt5 = DataUtil.GetItemValue(item, "ybExt5");
                 // Filled from ybExtValue, not ybExt6.
-                itemObj.ybExt6 = DataUtil.GetProperty(item, "ybExtValue");
+                itemObj.ybExt6 = DataUtil.GetItemValue(item, "ybExtValue");
             }
         }
     }

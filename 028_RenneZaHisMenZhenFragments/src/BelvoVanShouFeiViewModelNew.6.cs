@@ -129,7 +129,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// SelectedItem
         /// </summary>
-        public BelvoVanModel BelvoVanHistoryRow { get => GetValue(); set => SetValue(value); }
+        public BelvoVanModel BelvoVanHistoryRow { get => (BelvoVanModel)GetValue(); set => SetValue(value); }
 
         /// <summary>
         /// 费用分组数量
@@ -169,7 +169,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // The typed search text is cleared before the notification, so anything
                     // reacting to the change already sees an empty input box.
                     YzThing = "";
-                    RaisePropertyChanged(value);
+                    SetValue(value);
                 }
             }
 

@@ -94,7 +94,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 param.Prices = rowItem.prices;
                 param.UnitPrice = rowItem.prices;
                 // Money is price times Amount, which is always 1 here. A price of 12.5 gives 12.5.
-                param.Money = NumberUtil.Multiply(rowItem.prices?.ToString(), "1");
+                param.Money = NumberUtil.GetTotalAmount(rowItem.prices?.ToString(), "1");
                 param.ItemUnits = rowItem.itemUnits;
                 param.ItemType = rowItem.itemType.ToString();
                 param.Speciescode = rowItem.speciescode.ToString();

@@ -82,7 +82,7 @@ namespace RenneZa.His.MenZhen.Fragments
             set { SetValue(value); }
         }
 
-        public object BingRenTypeItem
+        public dynamic BingRenTypeItem
         {
             get { return GetValue(nameof(BingRenTypeItem)); }
             set
@@ -123,7 +123,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // valid number.
                 if (string.IsNullOrEmpty(value))
                     return;
-                HisUtils.CardResult c = HisUtils.CheckIdentityCardNumber(value);
+                ValidateIdNumberResult c = HisUtils.CheckIdentityCardNumber(value);
                 if (c.IsSuccess)
                 {
                     // Only a number that passes the identity check updates the birth date, age and
@@ -163,7 +163,7 @@ namespace RenneZa.His.MenZhen.Fragments
             set { SetValue(value); }
         }
 
-        public object XingBieItem
+        public dynamic XingBieItem
         {
             get { return GetValue(nameof(XingBieItem)); }
             set
@@ -193,7 +193,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 this.SetValue(value);
                 // The number is stored before validation, so an invalid phone number stays in the
                 // field with an error attached.
-                this.Validate(() => HisUtils.checkMobile(value), "手机号格式不正确", nameof(this.Lxdh));
+                this.Validate(() => HisUtils.IsPhoneNo(value), "手机号格式不正确", nameof(this.Lxdh));
             }
         }
         public List<object> KaiDanDoctorDatas

@@ -15,17 +15,17 @@ namespace RenneZa.His.MenZhen.Fragments
             yzTypes = await MenZhenInfo.GetGyYzTypes();
 
             //常用分类
-            if (yzTypes.All(e => e.Code != "A00"))//补充加上常用栏目
+            if (yzTypes.All(e => e.ItemCode != "A00"))//补充加上常用栏目
             {
                 var changyong = new GyDictYzType()
                 {
-                    Code = "A00",
-                    Name = "常用",
+                    ItemCode = "A00",
+                    ItemName = "常用",
                 };
                 // If no "A01" exists, FindIndex gives -1, so in focus mode the frequently used
                 // category still lands at index 0.
                 if (IsFocusModel)
-                    yzTypes.Insert(yzTypes.FindIndex(e => e.Code == "A01") + 1, changyong);
+                    yzTypes.Insert(yzTypes.FindIndex(e => e.ItemCode == "A01") + 1, changyong);
                 else
                     yzTypes.Insert(0, changyong);
             }

@@ -100,5 +100,44 @@ namespace RenneZa.His.ZhuYuan.Tests
             vm.SelectedDataItem = new { patient_name = "x" };
             Assert.True(vm.Validate());
         }
+        [Fact]
+        public async Task WardOrderTab_LoadsThePatientsOrdersFromTheServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                string orderQuery = null;
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    orderQuery = ctx.Request.Url.PathAndQuery;
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":["
+                        + "{\"YzNo\":1,\"Virtue\":1,\"Status\":2,\"YzThing\":\"a\"},"
+                        + "{\"YzNo\":2,\"Virtue\":2,\"Status\":2,\"YzThing\":\"b\"},"
+                        + "{\"YzNo\":3,\"Virtue\":1,\"Status\":9,\"YzThing\":\"c\"}]}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                RenneZa.His.Common.His.his.HospitalCode = "H01";
+
+                // The order tab's view model holds a WPF fragment, so its load is driven through the loader it calls.
+                var orders = await ZhuYuanUtils.LoadPatientYiZhuRecs(null, "P001");
+                await serve;
+
+                Assert.Contains("listPatientYz", orderQuery);
+                Assert.Contains("registerId=P001", orderQuery);
+                Assert.Contains("hospCode=H01", orderQuery);
+                Assert.Equal(new long[] { 1, 2, 3 }, orders.ConvertAll(r => r.YzNo));
+                Assert.Equal(new[] { 1, 2, 1 }, orders.ConvertAll(r => r.Virtue));
+                Assert.Equal(9, orders[2].Status);
+            }
+        }
     }
 }

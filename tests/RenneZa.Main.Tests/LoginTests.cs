@@ -5,12 +5,15 @@ using RenneZa.DB.SQLite;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Common.Util;
+using RenneZa.Main.Windows;
 using Renneza.Service.Client.Network;
 using Renneza.Service.Client.Tests;
 using Xunit;
 
 namespace RenneZa.Main.Tests
 {
+    using His = RenneZa.His.Common.His;
+
     public class ServerFixture : IDisposable
     {
         public LoopbackServer Server { get; } = new LoopbackServer();
@@ -120,6 +123,38 @@ namespace RenneZa.Main.Tests
             Assert.True(vm.Validate());
             vm.Model.Password = "";
             Assert.False(vm.Validate());
+        }
+
+        [Fact]
+        public void LoginForm_TheAdministratorLogsInUnderTheTypedName()
+        {
+            var vm = new LoginViewModel();
+            vm.Model.AccountText = SysConstant.AdminUser;
+            vm.Model.Account = "H01" + SysConstant.AdminUser;
+            vm.Model.Password = "pw";
+
+            Assert.True(vm.Validate());
+            Assert.Equal(SysConstant.AdminUser, vm.Model.Account);
+        }
+
+        [Fact]
+        public void OrganLine_ShowsTheInstitutionCodeOnlyToMaintenance()
+        {
+            His.his.HospitalName = "First Hospital";
+            His.his.HospitalCode = "H01";
+            His.his.YBHospitalCode = "Y9";
+            try
+            {
+                Assert.Equal("First Hospital (医保编码：Y9)", MainViewModel.GetHospitalName());
+                His.IsWeiHuOrg = true;
+                Assert.Equal("First Hospital (机构号：H01,医保编码：Y9)", MainViewModel.GetHospitalName());
+                His.his.YBHospitalCode = "";
+                Assert.Equal("First Hospital (机构号：H01)", MainViewModel.GetHospitalName());
+            }
+            finally
+            {
+                His.IsWeiHuOrg = false;
+            }
         }
     }
 }

@@ -286,6 +286,26 @@ namespace RenneZa.ThirdParty.Interface.Tests
         }
 
         [Fact]
+        public void PrescriptionReviewBodyIsBuiltFromTheDrugRowsOfTheDataId()
+        {
+            server.Handler = (path, body) => path.EndsWith("/IFlytek_GetDrugMessage")
+                ? Api(new[] { new { drug_id = "D1", create_time = "2024-05-06 07:08:09", name = "李四", birthday = "", height = 170 } })
+                : Api(new object[0]);
+
+            var list = RenneZa.ThirdParty.Interface.IntelligentAssistant.IFlytekPlug.GetDrunMessage("A1");
+
+            Assert.Single(list);
+            Assert.Equal("D1", list[0]["drug_id"].ToString());
+            Assert.Equal("李四", list[0]["name"].ToString());
+            // Dates go as "yyyy-MM-dd HH:mm:ss"; an empty date and a missing field go as null.
+            Assert.Equal("2024-05-06 07:08:09", list[0]["create_time"]);
+            Assert.Null(list[0]["birthday"]);
+            Assert.Null(list[0]["drug_date"]);
+            Assert.Null(list[0]["weight"]);
+            Assert.Contains("AppId=A1", server.Queries[System.Linq.Enumerable.First(server.Queries.Keys, k => k.EndsWith("/IFlytek_GetDrugMessage"))]);
+        }
+
+        [Fact]
         public void SqlSugarStandInWritesAndReadsTheSfxxTablesOnSqlite()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");

@@ -19,6 +19,7 @@ namespace RenneZa.ThirdParty.Interface.Tests
         public string Url { get; }
         public Func<string, string, string> Handler = (path, body) => "";
         public readonly ConcurrentDictionary<string, string> Bodies = new ConcurrentDictionary<string, string>();
+        public readonly ConcurrentDictionary<string, string> Queries = new ConcurrentDictionary<string, string>();
 
         public LoopbackServer()
         {
@@ -41,6 +42,7 @@ namespace RenneZa.ThirdParty.Interface.Tests
                 string path = ctx.Request.Url.AbsolutePath, body;
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
                 Bodies[path] = body;
+                Queries[path] = ctx.Request.Url.Query;
                 string reply;
                 try { reply = Handler(path, body) ?? ""; } catch (Exception e) { reply = e.Message; }
                 var bytes = Encoding.UTF8.GetBytes(reply);

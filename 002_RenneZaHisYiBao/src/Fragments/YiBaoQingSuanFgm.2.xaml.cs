@@ -129,7 +129,7 @@ namespace RenneZa.His.YiBao.Fragments
                         row.YouFuCost = NumberUtil.ToDecimal(item.byfyzf);
                         row.OtherFundsCost = NumberUtil.ToDecimal(item.qtjjzf);
                         row.AccountPaymentCost = NumberUtil.ToDecimal(item.zfzf);
-                        row.SettleDate = DateTimeUtil.ToDateTime(item.jysj);
+                        row.SettleDate = DateTimeUtil.GetDateTime(item.jysj);
                         row.PayType = item.zfzflb.ToString();
                         row.InsuredCenterCode = item.cbdd.ToString();
                         row.SettleCenterCode = item.jsdd.ToString();

@@ -6,6 +6,7 @@ using RenneZa.Api.V2.His.Api;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
 using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
@@ -41,11 +42,11 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                 });
                 // With a null result the count is interpolated as empty text rather than 0.
-                ShowErrorMsg($"查询完毕,共{MuLuMappingList?.Count}条匹配数据。", IconType.PackClose);
+                ShowErrorMsg($"查询完毕,共{MuLuMappingList?.Count}条匹配数据。", IconType.Info);
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"查询对照数据时发生:{ex.Message}", IconType.Remove);
+                ShowErrorMsg($"查询对照数据时发生:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -62,7 +63,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("没有需要处理的数据", IconType.ImportExport);
+                this.ShowMessage("没有需要处理的数据", IconType.Warning);
                 return;
             }
 
@@ -72,23 +73,23 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                     var list = MuLuMappingList.FindAll(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         // Status is compared as the text of the enum's integer value. A row that
-                        // is not a Dictionary<string, object>, or that lacks "status", throws here
+                        // is not a dictionary row, or that lacks "status", throws here
                         // and is reported by the general catch.
                         return model["status"].ToString() == ((int)YBMuluMappingStatus.待申请对照).ToString();
                     });//再加一次查询,可能在查询结束之前用户修改了对照信息,再次提交时 防止重复
 
                     if (list.Count == 0)
                     {
-                        this.ShowMessage("请选择需要提交的数据(待对照)", IconType.ImportExport);
+                        this.ShowMessage("请选择需要提交的数据(待对照)", IconType.Warning);
                         return;
                     }
 
                     var groupList = list.GroupBy(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
                         return model["hospitalcode"].ToString();
                     });
                     // One upload carries a single hospital code, so rows from more than one
@@ -104,7 +105,7 @@ namespace RenneZa.His.YiBao.Fragments
                     var postDataList = new List<Dictionary<string, object>>();
                     list.ForEach(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         // Only record_id goes up for "clientapply"; the server is expected to
                         // locate each mapping by that id alone.
@@ -123,7 +124,7 @@ namespace RenneZa.His.YiBao.Fragments
                     WdWinUtils.Alert($"上传数据{postDataList.Count}个,成功处理数量{postResult}", "提示");
                     // Passes the index of the current page so the view stays on the same page
                     // after the change.
-                    LoadData(PageIndex);
+                    Search(PageIndex);
                 }
             }
             catch (YBException ex)
@@ -134,7 +135,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"上传处理药品目录时发生异常:{ex.Message}", IconType.Remove);
+                ShowErrorMsg($"上传处理药品目录时发生异常:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -146,7 +147,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("没有需要处理的数据", IconType.ImportExport);
+                this.ShowMessage("没有需要处理的数据", IconType.Warning);
                 return;
             }
 
@@ -156,20 +157,20 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                     var list = MuLuMappingList.FindAll(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         return model["status"].ToString() == ((int)YBMuluMappingStatus.待申请对照).ToString();
                     });//再加一次查询,可能在查询结束之前用户修改了对照信息,再次提交时 防止重复
 
                     if (list.Count == 0)
                     {
-                        this.ShowMessage("请选择需要删除的数据(待对照)", IconType.ImportExport);
+                        this.ShowMessage("请选择需要删除的数据(待对照)", IconType.Warning);
                         return;
                     }
 
                     var groupList = list.GroupBy(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         return model["hospitalcode"].ToString();
                     });
@@ -183,18 +184,18 @@ namespace RenneZa.His.YiBao.Fragments
                     List<YBXiangMuMapping> mappingList = new List<YBXiangMuMapping>();
                     list.ForEach(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         // A non-numeric yb_class or yb_type throws while this list is built,
                         // before any insurance call, so nothing is deleted in that case.
                         mappingList.Add(
                             new YBXiangMuMapping()
                             {
-                                HospitalCode = model["hospitalcode"].ToString(),
-                                HisCode = model["his_code"].ToString(),
-                                HisName = model["his_name"].ToString(),
-                                YBClass = int.Parse(model["yb_class"].ToString()),
-                                YBType = int.Parse(model["yb_type"].ToString()),
+                                HospCode = model["hospitalcode"].ToString(),
+                                Code = model["his_code"].ToString(),
+                                Name = model["his_name"].ToString(),
+                                YBClass = int.Parse(model["yb_class"].ToString()).ToString(),
+                                YBType = int.Parse(model["yb_type"].ToString()).ToString(),
                                 YBCode = model["yb_code"].ToString()
                             }
                         );
@@ -202,7 +203,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     // The hospital code must parse as an int; otherwise a FormatException is
                     // caught by the general handler before any deletion.
-                    YBService service = YBService.New(int.Parse(hospitalCode), auto_init: true);
+                    YBService service = YBService.New(int.Parse(hospitalCode), initPlug: true);
                     Loading?.Show("删除对照数据中...");
                     // Runs synchronously on the calling thread. Only the items it returns are
                     // reported to the server, not the whole input list.
@@ -212,7 +213,7 @@ namespace RenneZa.His.YiBao.Fragments
                     deleteList.ForEach(
                         item =>
                         {
-                            var dict = item.ToObjDictionary();
+                            var dict = DynamicUtil.DynamicToDictConverter(item);
                             postDataList.Add(dict);
                         }
                     );
@@ -225,7 +226,7 @@ namespace RenneZa.His.YiBao.Fragments
                     var postResult = await YbHisItemApi.UpdateStatus("clientdel", hospitalCode, postDataList);
 
                     WdWinUtils.Alert($"上传数据{postDataList.Count}个,成功处理数量{postResult}", "提示");
-                    LoadData(PageIndex);
+                    Search(PageIndex);
                 }
 
             }
@@ -235,7 +236,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"删除对照时发生异常:{ex.Message}", IconType.Remove);
+                ShowErrorMsg($"删除对照时发生异常:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -247,7 +248,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("没有需要处理的数据", IconType.ImportExport);
+                this.ShowMessage("没有需要处理的数据", IconType.Warning);
                 return;
             }
 
@@ -257,7 +258,7 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                     var list = MuLuMappingList.FindAll(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         // Only mappings already approved (已对照) can be discarded here; pending ones
                         // go through DeleteApplyMuLuMapping.
@@ -266,13 +267,13 @@ namespace RenneZa.His.YiBao.Fragments
 
                     if (list.Count == 0)
                     {
-                        this.ShowMessage("请选择需要废弃的数据(已对照)", IconType.ImportExport);
+                        this.ShowMessage("请选择需要废弃的数据(已对照)", IconType.Warning);
                         return;
                     }
 
                     var groupList = list.GroupBy(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         return model["hospitalcode"].ToString();
                     });
@@ -286,23 +287,23 @@ namespace RenneZa.His.YiBao.Fragments
                     List<YBXiangMuMapping> mappingList = new List<YBXiangMuMapping>();
                     list.ForEach(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         mappingList.Add(
                             new YBXiangMuMapping()
                             {
-                                HospitalCode = model["hospitalcode"].ToString(),
-                                HisCode = model["his_code"].ToString(),
-                                HisName = model["his_name"].ToString(),
-                                YBClass = int.Parse(model["yb_class"].ToString()),
-                                YBType = int.Parse(model["yb_type"].ToString()),
+                                HospCode = model["hospitalcode"].ToString(),
+                                Code = model["his_code"].ToString(),
+                                Name = model["his_name"].ToString(),
+                                YBClass = int.Parse(model["yb_class"].ToString()).ToString(),
+                                YBType = int.Parse(model["yb_type"].ToString()).ToString(),
                                 YBCode = model["yb_code"].ToString()
                             }
                         );
                     });
 
                     Loading?.Show("废弃对照数据中...");
-                    YBService service = YBService.New(int.Parse(HospitalCode), auto_init: true);
+                    YBService service = YBService.New(int.Parse(HospitalCode), initPlug: true);
                     // Unlike the pending delete, the posted list is tagged "serverdel", so the
                     // server can tell discarding an approved mapping apart from withdrawing an
                     // application.
@@ -312,7 +313,7 @@ namespace RenneZa.His.YiBao.Fragments
                     deleteList.ForEach(
                         view =>
                         {
-                            var dict = view.ToObjDictionary();
+                            var dict = DynamicUtil.DynamicToDictConverter(view);
                             postDataList.Add(dict);
                         }
                     );
@@ -321,7 +322,7 @@ namespace RenneZa.His.YiBao.Fragments
                     var postResult = await YbHisItemApi.UpdateStatus("serverdel", HospitalCode, postDataList);
 
                     WdWinUtils.Alert($"上传数据{postDataList.Count}个,成功处理数量{postResult}", "提示");
-                    LoadData(PageIndex);
+                    Search(PageIndex);
                 }
             }
             catch (YBException ex)
@@ -330,7 +331,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"废弃对照时发生异常:{ex.Message}", IconType.Remove);
+                ShowErrorMsg($"废弃对照时发生异常:{ex.Message}", IconType.Error);
             }
             finally
             {
@@ -342,7 +343,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (MuLuMappingList == null || MuLuMappingList.Count == 0)
             {
-                this.ShowMessage("没有需要处理的数据", IconType.ImportExport);
+                this.ShowMessage("没有需要处理的数据", IconType.Warning);
                 return;
             }
 
@@ -354,7 +355,7 @@ namespace RenneZa.His.YiBao.Fragments
                     // state and resending them would change nothing.
                     var list = MuLuMappingList.FindAll(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         //1.待申请 3.已对照 4.完成对照 5.申请取消
                         return new[] { "3", "4", "5" }
@@ -363,13 +364,13 @@ namespace RenneZa.His.YiBao.Fragments
 
                     if (list.Count == 0)
                     {
-                        this.ShowMessage("数据非有效状态", IconType.ImportExport);
+                        this.ShowMessage("数据非有效状态", IconType.Warning);
                         return;
                     }
 
                     var groupList = list.GroupBy(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         return model["hospitalcode"].ToString();
                     });
@@ -384,7 +385,7 @@ namespace RenneZa.His.YiBao.Fragments
                     var postDataList = new List<Dictionary<string, object>>();
                     list.ForEach(item =>
                     {
-                        var model = item as Dictionary<string, object>;
+                        var model = item as IDictionary<string, object>;
 
                         postDataList.Add(new Dictionary<string, object>
                         {
@@ -396,7 +397,7 @@ namespace RenneZa.His.YiBao.Fragments
                     var postResult = await YbHisItemApi.UpdateStatus("move_to_apply", HospitalCode, postDataList);
 
                     WdWinUtils.Alert($"上传数据{postDataList.Count}个,成功处理数量{postResult}", "提示");
-                    LoadData(PageIndex);
+                    Search(PageIndex);
                 }
             }
             catch (YBException ex)
@@ -405,7 +406,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg($"退回对照时发生异常:{ex.Message}", IconType.Remove);
+                ShowErrorMsg($"退回对照时发生异常:{ex.Message}", IconType.Error);
             }
             finally
             {

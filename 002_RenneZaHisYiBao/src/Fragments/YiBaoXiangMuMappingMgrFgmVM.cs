@@ -424,16 +424,22 @@ namespace RenneZa.His.YiBao.Fragments
             // Upload, query, cancel, close and delete pass 5000 as the second argument. Select-all
             // and clean pass 0, and the rest use the single-argument form.
             SearchCommand = new ActionCommand(OnSearchCommand);
-            UploadCommand = new ActionCommand(OnUploadCommand, 5000);
+            UploadCommand = new ActionCommand(UpdateMapping, 5000);
+#if false // their handlers are written against the transaction-driver framework (below)
             QueryUploadCommand = new ActionCommand(OnQueryUploadCommand, 5000);
-            DeleteAuditCommand = new ActionCommand(OnDeleteAuditCommand, 5000);
-            DeleteApplyCommand = new ActionCommand(OnDeleteApplyCommand, 5000);
+#endif
+            DeleteAuditCommand = new ActionCommand(DeleteAuditMuLuMapping, 5000);
+            DeleteApplyCommand = new ActionCommand(DeleteApplyMuLuMapping, 5000);
+#if false
             DeleteErrorCommand = new ActionCommand(OnDeleteErrorCommand, 5000);
+#endif
             PageCommand = new ActionCommand(OnPageCommand);
+#if false // OnAuditErrorCommand, OnResetErrorCommand and OnForciblyResetErrorCommand exist in no piece; OnRejectErrorCommand is written against the transaction-driver framework
             AuditErrorCommand = new ActionCommand(OnAuditErrorCommand);
             RejectErrorCommand = new ActionCommand(OnRejectErrorCommand);
             ResetErrorCommand = new ActionCommand(OnResetErrorCommand);
             ForciblyResetErrorCommand = new ActionCommand(OnForciblyResetErrorCommand);
+#endif
             SelectAllCommand = new ActionCommand(OnSelectAllCommand, 0);
             CleanCommand = new ActionCommand(OnCleanCommand, 0);
             ShowErrorCommand = new ActionCommand(ToggleShowError);
@@ -441,15 +447,16 @@ namespace RenneZa.His.YiBao.Fragments
         }
 
         /// <summary>
-        /// Selection is cleared on the old list before reloading. LoadData is async void, so Init
+        /// Selection is cleared on the old list before reloading. Search is async void, so Init
         /// returns before the new rows arrive.
         /// </summary>
         public async void Init()
         {
             OnCleanCommand(this);
-            LoadData(-1);
+            Search(PageIndex);
         }
 
+#if false // written against a transaction-driver framework the program does not have (driverClient, DriverContext, YBRequestXML, ResponseObject, Sys.MessageBox, YBHealper); the page's commands run Search, UpdateMapping, DeleteAuditMuLuMapping and DeleteApplyMuLuMapping (.9)
         private async void LoadData(int index)
         {
             // A positive index is sent as the page number; 0 (search) and -1 (init) send the
@@ -476,12 +483,14 @@ namespace RenneZa.His.YiBao.Fragments
             // carry over to the new ones.
             MuLuMappingList = responseObject.info.detail;
         }
+#endif
 
         private void OnSearchCommand(object obj)
         {
-            LoadData(0);
+            Search(PageIndex);
         }
 
+#if false // written against a transaction-driver framework the program does not have (driverClient, DriverContext, YBRequestXML, ResponseObject, Sys.MessageBox, YBHealper); the page's commands run Search, UpdateMapping, DeleteAuditMuLuMapping and DeleteApplyMuLuMapping (.9)
         /// <summary>
         /// obj is expected to be the selected rows as a List&lt;object&gt;. Any other parameter
         /// leaves detail unset, and the request is still sent.
@@ -691,6 +700,7 @@ namespace RenneZa.His.YiBao.Fragments
             YBHealper.ShowMessage(responseObject.ErrMsg, 10);
         }
 
+#endif
         /// <summary>
         /// A null list, before the first load, makes this a no-op. Each row must accept
         /// Set("Selected", ...).
@@ -710,14 +720,14 @@ namespace RenneZa.His.YiBao.Fragments
         }
 
         /// <summary>
-        /// The pager is expected to write PageIndex before invoking this. A PageIndex of 0 or below
-        /// is sent as-is, and the server's page number is then not adopted.
+        /// The pager is expected to write PageIndex before invoking this.
         /// </summary>
         private void OnPageCommand(object obj)
         {
-            LoadData(PageIndex);
+            Search(PageIndex);
         }
 
+#if false // written against a transaction-driver framework the program does not have (driverClient, DriverContext, YBRequestXML, ResponseObject, Sys.MessageBox, YBHealper); the page's commands run Search, UpdateMapping, DeleteAuditMuLuMapping and DeleteApplyMuLuMapping (.9)
         /// <summary>
         /// Unlike the two cancel commands, there is no up-front warning. A confirmation appears
         /// only on the branch where the probe's ErrMsg is not the success string.
@@ -808,5 +818,6 @@ namespace RenneZa.His.YiBao.Fragments
             ResponseObject<RejectErrorResponse> responseObject = await driverClient.DeleteInfo2201(new DriverContext(), requestXML);
             YBHealper.ShowMessage(responseObject.ErrMsg, 10);
         }
+#endif
     }
 }

@@ -13,7 +13,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     /// <summary>
     /// AnesthesiaItemMgrFgm.xaml 的交互逻辑
     /// </summary>
-    public partial class AnesthesiaItemMgrFgm : FragmentModal
+    public partial class AnesthesiaItemMgrFgm : DialogFragmentModal
     {
 
 #if false // repeats the constructor, built once from the fuller AnesthesiaItemMgrFgm.2.xaml.cs

@@ -76,7 +76,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if (addr.Contains("#"))
             {
                 var sr = addr.Split('#');
-                var lv = WDAddressLevel.Prov;
+                var lv = WDAddressLevel.Province;
                 for (var i = 0; i < sr.Length; i++)
                 {
                     // Only the first five segments (province to village) are level-matched.
@@ -94,7 +94,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     {
                         switch (lv)
                         {
-                            case WDAddressLevel.Prov:
+                            case WDAddressLevel.Province:
                                 // Any earlier value in the same key is overwritten, so detail
                                 // keeps only the last match for each field.
                                 detail[field + "_省"] = FixAddress(lv, city.Name);
@@ -102,7 +102,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             case WDAddressLevel.City:
                                 detail[field + "_市"] = FixAddress(lv, city.Name);
                                 break;
-                            case WDAddressLevel.Country:
+                            case WDAddressLevel.County:
                                 detail[field + "_县"] = FixAddress(lv, city.Name);
                                 break;
                             case WDAddressLevel.Town:
@@ -136,7 +136,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         detail[field + "_市"] = FixAddress(WDAddressLevel.City, result.Groups["city"].Value);
 
                     if (result.Groups["prov"].Success)
-                        detail[field + "_省"] = FixAddress(WDAddressLevel.Prov, result.Groups["prov"].Value);
+                        detail[field + "_省"] = FixAddress(WDAddressLevel.Province, result.Groups["prov"].Value);
 
                     if (result.Groups["district"].Success)
                         detail[field + "_县"] = result.Groups["district"].Value;
@@ -154,7 +154,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             switch (lv)
             {
-                case WDAddressLevel.Prov:
+                case WDAddressLevel.Province:
                     // Trims a trailing 省 or 市, so "广东省" becomes "广东".
                     if (adr.EndsWith("省")
                         || adr.EndsWith("市"))
@@ -171,7 +171,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         || adr.EndsWith("市辖区"))
                         return adr.Substring(0, adr.Length - 1);
                     break;
-                case WDAddressLevel.Country:
+                case WDAddressLevel.County:
                     if (adr.EndsWith("垦区")
                         || adr.EndsWith("自治县"))
                         return adr.Substring(0, adr.Length - 3);
@@ -182,7 +182,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     break;
                 case WDAddressLevel.Town:
                 case WDAddressLevel.Village:
-                case WDAddressLevel.NA:
+                case WDAddressLevel.None:
                     return adr;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(lv), lv, null);

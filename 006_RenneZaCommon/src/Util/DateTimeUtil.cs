@@ -285,4 +285,17 @@ public class DateTimeUtil
         object value = Enum.Parse(typeof(DayOfWeek), dt.DayOfWeek.ToString());
         return array[Convert.ToInt32(value)].ToString();
     }
+
+    /// <summary>
+    /// A date-time value (text, DateTime or null) as "yyyy-MM-dd HH:mm:ss"; null when empty or not a date.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string ParseDateTimeStr(object value)
+    {
+        if (value == null || !DateTime.TryParse(value.ToString(), out var dateTime))
+        {
+            return null;
+        }
+        return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+    }
 }

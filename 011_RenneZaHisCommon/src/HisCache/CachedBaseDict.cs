@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
 namespace RenneZa.His.Common.HisCache
 {
     /// <summary>
@@ -44,6 +49,17 @@ namespace RenneZa.His.Common.HisCache
         /// 状态 (1: in force)
         /// </summary>
         public int Status { get; set; }
+
+        /// <summary>
+        /// 其他列: the cached row's columns that no property above holds, each with its name and value as text
+        /// </summary>
+        [JsonIgnore]
+        public List<CachedDictColumn> ColValue => (columns ?? new Dictionary<string, JToken>())
+            .Select(c => new CachedDictColumn { Name = c.Key, Value = c.Value is JValue v ? v.Value?.ToString() : c.Value?.ToString() }).ToList();
+
+        [JsonExtensionData]
+        private IDictionary<string, JToken> columns;
+
         /// <summary>
         /// 表名
         /// </summary>
@@ -57,5 +73,15 @@ namespace RenneZa.His.Common.HisCache
             //表明跟着不同的本地缓存而不同
             TABLE_NAME = BaseCacheNames.BASE_DICTIONARY;
         }
+    }
+
+    /// <summary>
+    /// 字典列 (one column of a cached dictionary row)
+    /// </summary>
+    public class CachedDictColumn
+    {
+        public string Name { get; set; }
+
+        public string Value { get; set; }
     }
 }

@@ -483,7 +483,7 @@ namespace RenneZa.His.Common.HisCache
         public static List<CachedBaseDict> LoadBaseDict(string groupId)
         {
             // Rows are converted to CachedBaseDict by a JSON round trip, so fields match by name
-            // and unmatched ones are dropped.
+            // and unmatched ones are kept in ColValue.
             return JsonConvert.DeserializeObject<List<CachedBaseDict>>(JsonConvert.SerializeObject(LoadGroupData(groupId)));
         }
 

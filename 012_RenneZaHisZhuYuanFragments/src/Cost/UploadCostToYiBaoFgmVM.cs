@@ -242,11 +242,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                         Loading?.Show(string.Format("正在上传费用，{0} [{1}/{2}] 成功数：{3} 失败数：{4}", new object[] { item.patient_name, list.IndexOf(item) + 1, list.Count, count, err }));
                         int zhuyuan_id = (int)item.id;
                         //根据住院号获取费用明细
-                        dynamic detail = await ZhuYuanCostApi.GetCostsInCategoryByZhuYuanId(Domain, item.zhuyuan_number);
+                        dynamic detail = await ZhuYuanCostApi.BuildYBPatientWithProperty(Domain, item.zhuyuan_number);
                         // Each patient gets a new context from the panel model assigned in Init.
                         var ybService = YBService.New(zhuyuan_id, YBPanelVM.NewContext(), true);
-                        ybService.SetCostData(detail.Items, detail);
-                        List<YBZhuYuanCostDetailItem> result = ybService.CallRegex(detail, false);
+                        List<YBZhuYuanCostDetailItem> result = ybService.UploadCostDetail(detail, false);
                         item.upload_yp_result = "上传医保成功";
                         // With no result, the count is "0" and the total is an empty string.
                         item.upload_count = result != null ? result.Count.ToString() : "0";

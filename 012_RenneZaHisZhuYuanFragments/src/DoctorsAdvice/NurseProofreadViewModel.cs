@@ -35,8 +35,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
       }
     }
     private string PatientKey;
-    private Common.Fragments.Fragment fragment;
-    internal Common.Fragments.Fragment Fragment
+    private RenneZa.Common.Fragments.Fragment fragment;
+    internal RenneZa.Common.Fragments.Fragment Fragment
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       get

@@ -24,7 +24,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // must be caught here or it escapes unhandled.
             try
             {
-                if (IsOutHospital())
+                if (!IsOutHospital())
                     return;
 
                 //患者医嘱信息

@@ -209,7 +209,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             {
                 this.YiZhuTypeDatas = ZhuYuanUtils.YiZhuTypeDatas;
                 this.YiZhuStateDatas = ZhuYuanUtils.YiZhuStateDatas;
-                List<dynamic> gytujindata = HisLocalCacheUtil.LoadHowGiveData(cache: true);
+                List<dynamic> gytujindata = HisLocalCacheUtil.LoadHowGiveData(true);
                 // ToDictionary throws on a duplicate key, and that ends initialization early.
                 GyTuJinDatas = gytujindata.ToDictionary(k => k.k, v => v.v);
 

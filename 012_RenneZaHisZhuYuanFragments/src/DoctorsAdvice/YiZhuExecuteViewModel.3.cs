@@ -93,8 +93,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     {
                         continue;
                     }
-                    // Computed once for the whole range. A slot is skipped when SupendDate <=
-                    // runDate < ResumeDate, so the resume moment itself can run.
+                    // Computed once for the whole range. A slot is skipped when BeginDate <=
+                    // runDate < EndDate, so the resume moment itself can run.
                     List<YzSupendDate> stopDates = CalculateStopSpan(optLogDatas, yzItem, next, runEndTime);
                     // Each pass covers one calendar day and then jumps span days. An immediate
                     // order gets exactly one pass, because next starts on endTime's day.
@@ -153,7 +153,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                 continue;
                             }
                             List<YzSupendDate> sds = stopDates.FindAll(item => {
-                                return exeItem.runDate.CompareTo(item.SupendDate) >= 0 && exeItem.runDate.CompareTo(item.ResumeDate) < 0;
+                                return exeItem.runDate.CompareTo(item.BeginDate) >= 0 && exeItem.runDate.CompareTo(item.EndDate) < 0;
                             });
                             if (sds != null && sds.Count() > 0)
                             {//此时间处于停止时间内不能执行

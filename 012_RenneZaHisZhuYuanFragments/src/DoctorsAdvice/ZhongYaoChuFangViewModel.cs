@@ -131,7 +131,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             get => GetValue(nameof(YaoPinSeachRow));
             set
             {
-                SetValue(this, value, nameof(YaoPinSeachRow));
+                SetValue(value, nameof(YaoPinSeachRow));
                 this.YaoPinRowSelected(value);
             }
         }
@@ -180,7 +180,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         public dynamic SpecialUse
         {
             get => GetValue("SpecialUse");
-            set => SetValue(this, value, "SpecialUse");
+            set => SetValue(value, "SpecialUse");
         }
 
         /// <summary>
@@ -391,8 +391,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 ZyYzShowOnceCount = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100001, "0", "1", false);
                 ZyYzShowSpecialUse = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100310, "0", "1", false);
                 dynamic dynamicObj = new System.Dynamic.ExpandoObject();
-                SearchBoxColumnStyleUtils.LoadAsync(dynamicObj, "指纳吗林颗粒", false, ModuleId);
-                NameItemStyle = dynamicObj.NameItemStyle;
+                SearchBoxColumnStyleUtils.YzNameItemStyle(dynamicObj, "指纳吗林颗粒", false, ModuleId);
+                NameItemStyle = dynamicObj.ItemNameStyle;
                 SpecialUseDatas = HisLocalCacheUtil.LoadGroupData("1168");
                 CommandDeptChanged = new ActionCommand(DeptChanged, 0);
                 CommandPinLvChanged = new ActionCommand(PinLvChanged, 0);
@@ -507,7 +507,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // leaving the row partly filled.
                 fareRow.UnitId = long.Parse(((dynamic)rowData).UnitId);
                 fareRow.UnitName = ((dynamic)rowData).UnitName;
-                fareRow.DictMeterFactor = NumberUtil.ConvertNumber(((dynamic)rowData).ChangeRate, 1);
+                fareRow.DictMeterFactor = NumberUtil.ToDecimal(((dynamic)rowData).ChangeRate, 1);
                 fareRow.FareTypeName = (((dynamic)rowData).TypeName);
 
                 fareRow.CostCategoryId = ((dynamic)rowData).CostClass;

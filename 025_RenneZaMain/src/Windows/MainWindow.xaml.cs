@@ -137,6 +137,7 @@ namespace RenneZa.Main.Windows
             Model.CommandMenuLeft = new ActionCommand(OnCommandMenuLeft, 0);
             Model.CommandMenuToggle = new ActionCommand(OnCommandMenuToggle);
             Model.CommandMenuExpanded = new ActionCommand(OnCommandMenuExpanded);
+            Container.CommandSwitched = TreeMenu.CommandSwitched;
             Timer = new Timer();
             Timer.Tick += TimerTick;
             Timer.Interval = new TimeSpan(0, 0, 0, 1);
@@ -448,19 +449,23 @@ namespace RenneZa.Main.Windows
                     {
                         List<object> tmList = new List<object>();
                         dynamic tmMenu1 = new ExpandoObject();
-                        tmMenu1.Level = 1000;
-                        tmMenu1.Parent = 0;
-                        tmMenu1.LinkUrl = "";
+                        tmMenu1.Id = "1000";
+                        tmMenu1.Pid = 0;
+                        tmMenu1.Link = "";
                         tmMenu1.MenuCode = "工作会诊";
-                        tmMenu1.MenuName = "医护站";
+                        tmMenu1.Name = "医护站";
+                        tmMenu1.Icon = null;
+                        tmMenu1.CustomKey = null;
                         tmList.Add(tmMenu1);
 
                         dynamic tmMenu2 = new ExpandoObject();
-                        tmMenu2.Level = 1001;
-                        tmMenu2.Parent = 1000;
-                        tmMenu2.LinkUrl = "";
+                        tmMenu2.Id = "1001";
+                        tmMenu2.Pid = 1000;
+                        tmMenu2.Link = "";
                         tmMenu2.MenuCode = "工作会诊";
-                        tmMenu2.MenuName = "医护站";
+                        tmMenu2.Name = "医护站";
+                        tmMenu2.Icon = null;
+                        tmMenu2.CustomKey = null;
                         tmList.Add(tmMenu2);
 
                         await Model.LoadMenus(tmList);

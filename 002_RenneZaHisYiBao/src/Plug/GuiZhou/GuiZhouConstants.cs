@@ -120,4 +120,27 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         public const string set_stas = "set_stas";
         public const string fixmedins_code = "fixmedins_code";
     }
+
+    /// <summary>
+    /// Method names of the supervision platform that GzOrgYbPlug's registration and stock uploads (.30) pass
+    /// as the call's first code; each holds its own name (this build's choice: the code does not show them).
+    /// </summary>
+    internal static class MetodUrl
+    {
+        public const string CancelCatalogInfo = "CancelCatalogInfo";
+        public const string ReturnPurchInfo = "ReturnPurchInfo";
+        public const string ReturnSaleInfo = "ReturnSaleInfo";
+        public const string SaleInfo = "SaleInfo";
+        public const string SaleInfoNew = "SaleInfoNew";
+        public const string UpdateDepartmentInfo = "UpdateDepartmentInfo";
+        public const string UploadCaseInfo = "UploadCaseInfo";
+        public const string UploadCheck = "UploadCheck";
+        public const string UploadDepartmentInfo = "UploadDepartmentInfo";
+        public const string UploadExam = "UploadExam";
+        public const string UploadInventoryInfo = "UploadInventoryInfo";
+        public const string UploadMedicalAdvice = "UploadMedicalAdvice";
+        public const string UploadPurchInfo = "UploadPurchInfo";
+        public const string UploadStockInfo = "UploadStockInfo";
+        public const string UploadStockInfoA = "UploadStockInfoA";
+    }
 }

@@ -81,7 +81,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             billsb.Append(StringTable.StringLookup.Lookup(271032)).Append(item.SettlementID).AppendLine(StringTable.StringLookup.Lookup(271052));
                             billsb.Append(StringTable.StringLookup.Lookup(262088)).Append(dj.ToString(StringTable.StringLookup.Lookup(284376))).AppendLine(StringTable.StringLookup.Lookup(262122));
                             billsb.Append(StringTable.StringLookup.Lookup(284064)).Append(sumfee.ToString(StringTable.StringLookup.Lookup(284376))).AppendLine(StringTable.StringLookup.Lookup(284106));
-                            billsb.Append(StringTable.StringLookup.Lookup(284150)).Append(DateTimeUtil.ToDateTime(item.SettleDate).ToString(StringTable.StringLookup.Lookup(124606))).AppendLine(StringTable.StringLookup.Lookup(284188));
+                            billsb.Append(StringTable.StringLookup.Lookup(284150)).Append(DateTimeUtil.GetDateTime(item.SettleDate).ToString(StringTable.StringLookup.Lookup(124606))).AppendLine(StringTable.StringLookup.Lookup(284188));
                             billsb.Append(StringTable.StringLookup.Lookup(284228)).Append(string.Equals(item.RefundFlag + "", StringTable.StringLookup.Lookup(798)) ? StringTable.StringLookup.Lookup(804) : StringTable.StringLookup.Lookup(142948)).AppendLine(StringTable.StringLookup.Lookup(284254));
                             billsb.Append(StringTable.StringLookup.Lookup(261236)).Append(item.MedicalRecordNo).AppendLine(StringTable.StringLookup.Lookup(261262));
                             billsb.Append(StringTable.StringLookup.Lookup(265150)).Append(item.ClinicNumber).AppendLine(StringTable.StringLookup.Lookup(265172));

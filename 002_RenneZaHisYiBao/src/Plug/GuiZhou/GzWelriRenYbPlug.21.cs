@@ -46,8 +46,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 xmlParam.AppendLine("<ITEM>"); //：单条数据节点
                 if (param.IsYbData)
                 {
-                    decimal fyze = NumberUtil.GetArray(vo.ybfyze);
-                    decimal jjzf = NumberUtil.GetArray(vo.ybtczf) + NumberUtil.GetArray(vo.ybdezf) + NumberUtil.GetArray(vo.ybgwyzf) + NumberUtil.GetArray(vo.ybjzzf) + NumberUtil.GetArray(vo.ybqyzf) + NumberUtil.GetArray(vo.ybqtzf1) + NumberUtil.GetArray(vo.ybqtzf2) + NumberUtil.GetArray(vo.ybzhzf);
+                    decimal fyze = NumberUtil.ToDecimal(vo.ybfyze);
+                    decimal jjzf = NumberUtil.ToDecimal(vo.ybtczf) + NumberUtil.ToDecimal(vo.ybdezf) + NumberUtil.ToDecimal(vo.ybgwyzf) + NumberUtil.ToDecimal(vo.ybjzzf) + NumberUtil.ToDecimal(vo.ybqyzf) + NumberUtil.ToDecimal(vo.ybqtzf1) + NumberUtil.ToDecimal(vo.ybqtzf2) + NumberUtil.ToDecimal(vo.ybzhzf);
                     xmlParam.Append("<CZLSH>").Append(vo.ybczlsh).Append("</CZLSH>").AppendLine();
                     xmlParam.Append("<GRBH>").Append(vo.ybgrbh).Append("</GRBH>").AppendLine();
                     xmlParam.Append("<YYBM>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode).Append("</YYBM>").AppendLine();
@@ -55,7 +55,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // Amounts always carry two decimals, e.g. 12.5 is sent as 12.50.
                     xmlParam.Append("<FYZE>").Append(fyze.ToString("0.00")).Append("</FYZE>").AppendLine();
                     xmlParam.Append("<JJZF>").Append(jjzf.ToString("0.00")).Append("</JJZF>").AppendLine();
-                    xmlParam.Append("<JSRQ>").Append(DateTimeUtil.ToDateTime(vo.ybjsrq).ToString(DateTimeUtil.DateFormatLong)).Append("</JSRQ>").AppendLine();
+                    xmlParam.Append("<JSRQ>").Append(DateTimeUtil.GetDateTime(vo.ybjsrq).ToString(DateTimeUtil.DateFormatLong)).Append("</JSRQ>").AppendLine();
                     // The check result is always sent as "0" and is filled in by the service.
                     xmlParam.Append("<DZJG>").Append("0").Append("</DZJG>").AppendLine();
                     xmlParam.Append("<YBLX>").Append(vo.ybyblx).Append("</YBLX>").AppendLine();
@@ -72,11 +72,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 else
                 {
-                    decimal fyze = NumberUtil.GetArray(vo.zje);
+                    decimal fyze = NumberUtil.ToDecimal(vo.zje);
                     // The local fund total includes qtzf3, which the insurer-side branch has no
                     // field for. For example, tczf 100 plus zhzf 20 with all others zero gives
                     // 120.00.
-                    decimal jjzf = NumberUtil.GetArray(vo.tczf) + NumberUtil.GetArray(vo.dezf) + NumberUtil.GetArray(vo.gwyzf) + NumberUtil.GetArray(vo.jzzf) + NumberUtil.GetArray(vo.qyzf) + NumberUtil.GetArray(vo.qtzf1) + NumberUtil.GetArray(vo.qtzf2) + NumberUtil.GetArray(vo.qtzf3) + NumberUtil.GetArray(vo.zhzf);
+                    decimal jjzf = NumberUtil.ToDecimal(vo.tczf) + NumberUtil.ToDecimal(vo.dezf) + NumberUtil.ToDecimal(vo.gwyzf) + NumberUtil.ToDecimal(vo.jzzf) + NumberUtil.ToDecimal(vo.qyzf) + NumberUtil.ToDecimal(vo.qtzf1) + NumberUtil.ToDecimal(vo.qtzf2) + NumberUtil.ToDecimal(vo.qtzf3) + NumberUtil.ToDecimal(vo.zhzf);
                     string czlsh = vo.jylsh;
                     // The local serial jylsh takes priority. When it is blank, an off-site
                     // settlement with ydbz "0" sends the placeholder "0000", and any other record
@@ -98,7 +98,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     xmlParam.Append("<XM>").Append(vo.xm).Append("</XM>").AppendLine();
                     xmlParam.Append("<FYZE>").Append(fyze.ToString("0.00")).Append("</FYZE>").AppendLine();
                     xmlParam.Append("<JJZF>").Append(jjzf.ToString("0.00")).Append("</JJZF>").AppendLine();
-                    xmlParam.Append("<JSRQ>").Append(DateTimeUtil.ToDateTime(vo.jsrq).ToString(DateTimeUtil.DateFormatLong)).Append("</JSRQ>").AppendLine();
+                    xmlParam.Append("<JSRQ>").Append(DateTimeUtil.GetDateTime(vo.jsrq).ToString(DateTimeUtil.DateFormatLong)).Append("</JSRQ>").AppendLine();
                     xmlParam.Append("<DZJG>").Append("0").Append("</DZJG>").AppendLine();
                     xmlParam.Append("<YBLX>").Append(vo.yblx).Append("</YBLX>").AppendLine();
                     xmlParam.Append("<JBR>").Append(vo.jbr).Append("</JBR>").AppendLine();

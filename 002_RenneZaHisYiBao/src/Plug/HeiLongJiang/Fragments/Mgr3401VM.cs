@@ -147,8 +147,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                             { "dept_code" , rec.DeptId },
                             { "dept_type" , rec.DeptIncode },
                             { "dept_name" , rec.DeptName },
-                            { "begin_time" , DateTimeUtil.ToDateTime(rec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
-                            { "stop_time", DateTimeUtil.ToDateTime(rec.EndTime).ToString(DateTimeUtil.DateFormatLong) },
+                            { "begin_time" , DateTimeUtil.GetDateTime(rec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
+                            { "stop_time", DateTimeUtil.GetDateTime(rec.EndTime).ToString(DateTimeUtil.DateFormatLong) },
                             { "dept_func_desc" , rec.DeptIntro },
                             { "dept_manager" , rec.ChargeLeader },
                             { "phone_no", rec.Phone },
@@ -191,8 +191,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                                 { "dept_code" , item.DeptId },
                                 { "dept_type" , item.DeptIncode },
                                 { "dept_name" , item.DeptName },
-                                { "begin_time" , DateTimeUtil.ToDateTime(item.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
-                                { "stop_time", DateTimeUtil.ToDateTime(item.EndTime).ToString(DateTimeUtil.DateFormatLong) },
+                                { "begin_time" , DateTimeUtil.GetDateTime(item.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
+                                { "stop_time", DateTimeUtil.GetDateTime(item.EndTime).ToString(DateTimeUtil.DateFormatLong) },
                                 { "dept_func_desc" , item.DeptIntro },
                                 { "dept_manager" , item.ChargeLeader },
                                 { "phone_no", item.Phone },
@@ -250,8 +250,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         { "dept_code" , SelectedRec.DeptId },
                         { "dept_type" , SelectedRec.DeptIncode },
                         { "dept_name" , SelectedRec.DeptName },
-                        { "begin_time" , DateTimeUtil.ToDateTime(SelectedRec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
-                        { "stop_time", DateTimeUtil.ToDateTime(SelectedRec.EndTime).ToString(DateTimeUtil.DateFormatLong) },
+                        { "begin_time" , DateTimeUtil.GetDateTime(SelectedRec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
+                        { "stop_time", DateTimeUtil.GetDateTime(SelectedRec.EndTime).ToString(DateTimeUtil.DateFormatLong) },
                         { "dept_func_desc" , SelectedRec.DeptIntro },
                         { "dept_manager" , SelectedRec.ChargeLeader },
                         { "phone_no", SelectedRec.Phone },
@@ -315,7 +315,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     {
                         { "dept_code" , SelectedRec.DeptId },
                         { "dept_name" , SelectedRec.DeptName },
-                        { "begin_time" , DateTimeUtil.ToDateTime(SelectedRec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
+                        { "begin_time" , DateTimeUtil.GetDateTime(SelectedRec.SetupTime).ToString(DateTimeUtil.DateFormatLong) },
                     };
 
                     var ybPlug = (RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID).Interface;

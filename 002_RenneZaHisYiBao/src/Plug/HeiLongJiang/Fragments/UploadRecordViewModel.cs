@@ -130,9 +130,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
                 param_upload["ybsydm"] = SelectedRec.ybsydm;
 
-                param_upload["beginDate"] = DateTimeUtil.ToDateTime(SelectedRec.beginDate).ToString(DateTimeUtil.DateFormatShort);
+                param_upload["beginDate"] = DateTimeUtil.GetDateTime(SelectedRec.beginDate).ToString(DateTimeUtil.DateFormatShort);
 
-                param_upload["endDate"] = DateTimeUtil.ToDateTime(SelectedRec.endDate).ToString(DateTimeUtil.DateFormatShort);
+                param_upload["endDate"] = DateTimeUtil.GetDateTime(SelectedRec.endDate).ToString(DateTimeUtil.DateFormatShort);
 
                 param_upload["ybrydm"] = SelectedRec.ybrydm;
 
@@ -144,7 +144,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
                 // The sale date uses the long format, unlike beginDate and endDate, which use the
                 // short one.
-                param_upload["Xsrq"] = DateTimeUtil.ToDateTime(SelectedRec.Xsrq).ToString(DateTimeUtil.DateFormatLong);
+                param_upload["Xsrq"] = DateTimeUtil.GetDateTime(SelectedRec.Xsrq).ToString(DateTimeUtil.DateFormatLong);
 
                 // Appending "" turns a null qtxxlx into an empty string before it is passed to
                 // Fmt.

@@ -48,10 +48,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 examInfo["key07"] = SelectedRec.field06;
                 examInfo["key08"] = SelectedRec.field07;
                 // A missing date is sent as an empty string rather than formatted.
-                examInfo["key09"] = SelectedRec.field08 == null ? "" : DateTimeUtil.ToDateTime(SelectedRec.field08).ToString(DateTimeUtil.DateFormatLong);
-                examInfo["key10"] = SelectedRec.field09 == null ? "" : DateTimeUtil.ToDateTime(SelectedRec.field09).ToString(DateTimeUtil.DateFormatLong);
-                examInfo["key11"] = SelectedRec.field10 == null ? "" : DateTimeUtil.ToDateTime(SelectedRec.field10).ToString(DateTimeUtil.DateFormatLong);
-                examInfo["key12"] = SelectedRec.field11 == null ? "" : DateTimeUtil.ToDateTime(SelectedRec.field11).ToString(DateTimeUtil.DateFormatLong);
+                examInfo["key09"] = SelectedRec.field08 == null ? "" : DateTimeUtil.GetDateTime(SelectedRec.field08).ToString(DateTimeUtil.DateFormatLong);
+                examInfo["key10"] = SelectedRec.field09 == null ? "" : DateTimeUtil.GetDateTime(SelectedRec.field09).ToString(DateTimeUtil.DateFormatLong);
+                examInfo["key11"] = SelectedRec.field10 == null ? "" : DateTimeUtil.GetDateTime(SelectedRec.field10).ToString(DateTimeUtil.DateFormatLong);
+                examInfo["key12"] = SelectedRec.field11 == null ? "" : DateTimeUtil.GetDateTime(SelectedRec.field11).ToString(DateTimeUtil.DateFormatLong);
                 examInfo["key13"] = SelectedRec.field12;
                 examInfo["key14"] = SelectedRec.field13;
                 examInfo["key15"] = SelectedRec.field14;

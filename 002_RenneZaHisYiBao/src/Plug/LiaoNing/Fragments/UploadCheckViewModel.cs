@@ -203,7 +203,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // A missing report time is sent as an empty string rather than null.
             testInfo["report_time"] = rec.ReportTime == null
                 ? ""
-                : DateTimeUtil.ToDateTime(rec.ReportTime).ToString(DateTimeUtil.DateFormatLong);
+                : DateTimeUtil.GetDateTime(rec.ReportTime).ToString(DateTimeUtil.DateFormatLong);
             testInfo["report_doctor"] = rec.ReportDoctor;
             testInfo["audit_doctor"] = rec.AuditDoctor;
             testInfo["remark"] = rec.Remark;

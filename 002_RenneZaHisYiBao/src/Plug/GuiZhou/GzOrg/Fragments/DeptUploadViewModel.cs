@@ -124,8 +124,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         ["HospitalOrganizationCode"] = deptinfo.DeptId,
                         ["OrganizationType"] = deptinfo.OrganizationType,
                         ["OrganizationName"] = deptinfo.Name,
-                        ["StartTime"] = DateTimeUtil.ToDateTime(deptinfo.StartTime).ToString(DateTimeUtil.DateFormatLong),
-                        ["EndTime"] = DateTimeUtil.ToDateTime(deptinfo.EndTime).ToString(DateTimeUtil.DateFormatLong),
+                        ["StartTime"] = DateTimeUtil.GetDateTime(deptinfo.StartTime).ToString(DateTimeUtil.DateFormatLong),
+                        ["EndTime"] = DateTimeUtil.GetDateTime(deptinfo.EndTime).ToString(DateTimeUtil.DateFormatLong),
                         ["OrganizationIntro"] = deptinfo.OrganizationIntro,
                         ["OrganizationGrade"] = deptinfo.OrganizationGrade,
                         ["BusinessType"] = deptinfo.BusinessType,
@@ -165,8 +165,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                             ["HospitalOrganizationCode"] = item.DeptId,
                             ["OrganizationType"] = item.OrganizationType,
                             ["OrganizationName"] = item.Name,
-                            ["StartTime"] = DateTimeUtil.ToDateTime(item.StartTime).ToString(DateTimeUtil.DateFormatLong),
-                            ["EndTime"] = DateTimeUtil.ToDateTime(item.EndTime).ToString(DateTimeUtil.DateFormatLong),
+                            ["StartTime"] = DateTimeUtil.GetDateTime(item.StartTime).ToString(DateTimeUtil.DateFormatLong),
+                            ["EndTime"] = DateTimeUtil.GetDateTime(item.EndTime).ToString(DateTimeUtil.DateFormatLong),
                             ["OrganizationIntro"] = item.OrganizationIntro,
                             ["OrganizationGrade"] = item.OrganizationGrade,
                             ["BusinessType"] = item.BusinessType,
@@ -215,8 +215,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     ["HospitalOrganizationCode"] = SelectedRec.DeptId,
                     ["OrganizationType"] = SelectedRec.OrganizationType,
                     ["OrganizationName"] = SelectedRec.Name,
-                    ["StartTime"] = DateTimeUtil.ToDateTime(SelectedRec.StartTime).ToString(DateTimeUtil.DateFormatLong),
-                    ["EndTime"] = DateTimeUtil.ToDateTime(SelectedRec.EndTime).ToString(DateTimeUtil.DateFormatLong),
+                    ["StartTime"] = DateTimeUtil.GetDateTime(SelectedRec.StartTime).ToString(DateTimeUtil.DateFormatLong),
+                    ["EndTime"] = DateTimeUtil.GetDateTime(SelectedRec.EndTime).ToString(DateTimeUtil.DateFormatLong),
                     ["OrganizationIntro"] = SelectedRec.OrganizationIntro,
                     ["OrganizationGrade"] = SelectedRec.OrganizationGrade,
                     ["BusinessType"] = SelectedRec.BusinessType,
@@ -272,7 +272,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 {
                     ["HospitalOrganizationCode"] = SelectedRec.DeptId,
                     ["OrganizationName"] = SelectedRec.Name,
-                    ["StartTime"] = DateTimeUtil.ToDateTime(SelectedRec.StartTime).ToString(DateTimeUtil.DateFormatLong),
+                    ["StartTime"] = DateTimeUtil.GetDateTime(SelectedRec.StartTime).ToString(DateTimeUtil.DateFormatLong),
                 };
                 ((GzOrgYbPlug)YBService.New(GzOrgYbPlug.ID).Interface).CancelDeptInfo(rec);
                 // Withdrawal resets the local status to 0 and clears the uploader and date, so the

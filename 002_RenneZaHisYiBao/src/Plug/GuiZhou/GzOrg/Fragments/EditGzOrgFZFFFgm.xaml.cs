@@ -42,7 +42,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             // Sorts illnesses by ICD10Code length, then by ICD10Name length, so shorter codes list
             // first. For example, "A01" (3) comes before "A01.001" (7). Appending "" turns a null
             // code into length 0. If the cache returns null, IllnessDatas stays null.
-            IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(c => (((dynamic)c).ICD10Code + "").Length).ThenBy(c => DynamicUtil.GetValue((dynamic)c, "ICD10Name", "").ToString().Length).ToList();
+            IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(c => (((dynamic)c).ICD10Code + "").Length).ThenBy(c => DynamicUtil.TryGetDynamicData((dynamic)c, "ICD10Name", "").ToString().Length).ToList();
             ImagePaths = new System.Collections.ObjectModel.ObservableCollection<ImageView>();
 
             

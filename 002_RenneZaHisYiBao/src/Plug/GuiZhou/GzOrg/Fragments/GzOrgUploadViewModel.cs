@@ -106,15 +106,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 payload["nl_score"] = SelectedRec.nl_score;
                 payload["cw_score"] = SelectedRec.cw_score;
                 payload["mz_score"] = SelectedRec.mz_score;
-                payload["czrq"] = DateTimeUtil.ToDateTime(SelectedRec.czrq).ToString(DateTimeUtil.DateFormatShort);
-                payload["XIAOSHOURIQI"] = DateTimeUtil.ToDateTime(SelectedRec.xsrq).ToString(DateTimeUtil.DateFormatShort);
+                payload["czrq"] = DateTimeUtil.GetDateTime(SelectedRec.czrq).ToString(DateTimeUtil.DateFormatShort);
+                payload["XIAOSHOURIQI"] = DateTimeUtil.GetDateTime(SelectedRec.xsrq).ToString(DateTimeUtil.DateFormatShort);
                 payload["CANGKU_ID"] = SelectedRec.cangku_id;
                 payload["detail_id"] = "";
                 payload["SFCGJNRC"] = SelectedRec.sfcgjnrc;
                 payload["SPMC"] = SelectedRec.spmc;
                 // The expiry field is sent under this key in the long date format. The other dates
                 // use the short format.
-                payload["rukurq"] = DateTimeUtil.ToDateTime(SelectedRec.yxqz).ToString(DateTimeUtil.DateFormatLong);
+                payload["rukurq"] = DateTimeUtil.GetDateTime(SelectedRec.yxqz).ToString(DateTimeUtil.DateFormatLong);
                 // Appending an empty string turns a null price into text before it is converted to
                 // a decimal.
                 payload["CANGKU_JINGJIA"] = HisUtils.ToDecimal(SelectedRec.jingj + "");

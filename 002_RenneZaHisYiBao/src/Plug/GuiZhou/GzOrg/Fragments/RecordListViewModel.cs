@@ -129,7 +129,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     otherInfo["key_06"] = HisUtils.ToText(item.value_06);
                     // Date fields are parsed and rewritten in DateFormatLong so every record sends
                     // the same date layout, whatever form the source value had.
-                    otherInfo["key_07"] = DateTimeUtil.ToDateTime(item.value_07).ToString(DateTimeUtil.DateFormatLong);
+                    otherInfo["key_07"] = DateTimeUtil.GetDateTime(item.value_07).ToString(DateTimeUtil.DateFormatLong);
                     otherInfo["key_08"] = item.value_08;
                     otherInfo["key_09"] = item.value_09;
                     otherInfo["key_10"] = item.value_10;
@@ -169,11 +169,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     otherInfo["key_29"] = item.value_29;
                     otherInfo["key_30"] = item.value_30;
                     otherInfo["key_31"] = item.value_31;
-                    otherInfo["key_32"] = DateTimeUtil.ToDateTime(item.value_32).ToString(DateTimeUtil.DateFormatLong);
-                    otherInfo["key_33"] = DateTimeUtil.ToDateTime(item.value_33).ToString(DateTimeUtil.DateFormatLong);
+                    otherInfo["key_32"] = DateTimeUtil.GetDateTime(item.value_32).ToString(DateTimeUtil.DateFormatLong);
+                    otherInfo["key_33"] = DateTimeUtil.GetDateTime(item.value_33).ToString(DateTimeUtil.DateFormatLong);
                     otherInfo["key_34"] = item.value_34;
                     otherInfo["key_35"] = item.value_35;
-                    otherInfo["key_36"] = DateTimeUtil.ToDateTime(item.value_36).ToString(DateTimeUtil.DateFormatLong);
+                    otherInfo["key_36"] = DateTimeUtil.GetDateTime(item.value_36).ToString(DateTimeUtil.DateFormatLong);
                     otherInfo["key_37"] = item.value_37;
                     // This field always takes the workstation's PointOrgCode, never the record's
                     // own value_38.
