@@ -139,5 +139,53 @@ namespace RenneZa.His.ZhuYuan.Tests
                 Assert.Equal(9, orders[2].Status);
             }
         }
+
+        [Fact]
+        public async Task OrderTemplate_LoadsTheTemplatesOrdersWithTheirSavedFees()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                var queries = new List<string>();
+                var serve = Task.Run(async () =>
+                {
+                    string[] replies =
+                    {
+                        "[{\"Id\":7,\"YzNo\":2,\"ItemCode\":\"B\"},{\"Id\":5,\"YzNo\":1,\"ItemCode\":\"A\"}]",
+                        "[{\"DetailId\":5,\"ItemCode\":\"F1\",\"Quantity\":3},{\"DetailId\":9,\"ItemCode\":\"F2\",\"Quantity\":1}]",
+                    };
+                    foreach (var reply in replies)
+                    {
+                        var ctx = await http.GetContextAsync();
+                        queries.Add(ctx.Request.Url.PathAndQuery);
+                        var bytes = Encoding.UTF8.GetBytes("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{\"data\":" + reply + "}}");
+                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        ctx.Response.Close();
+                    }
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+
+                // The template page (YiZhuTemplatesViewModel) loads the chosen template through this loader.
+                var orders = await ZhuYuanUtils.InstallYiZhu(42, new List<object>(), 2);
+                await serve;
+
+                Assert.Contains("dictyzmodel/detail/list", queries[0]);
+                Assert.Contains("modelId=42", queries[0]);
+                Assert.Contains("dictyzmodel/detailcost/list", queries[1]);
+                Assert.Equal(new[] { "A", "B" }, orders.ConvertAll(r => r.ItemCode));
+                Assert.Equal(new long[] { 1, 2 }, orders.ConvertAll(r => r.YzNo));
+                var fee = Assert.Single(orders[0].YzFareDatas);
+                Assert.Equal("F1", fee.ItemCode);
+                Assert.Equal(3m, fee.Quantity);
+                Assert.True(fee.IsUpdate);
+                Assert.Empty(orders[1].YzFareDatas);
+            }
+        }
     }
 }

@@ -84,6 +84,17 @@ namespace Renneza.Service.Client.Tests
             Assert.Null(view.Extra);
         }
 
+        public class Keyed { public string Code { get; set; } public List<string> Store { get; protected set; } = new List<string>(); }
+
+        [Fact]
+        public void TransExpLeavesPropertiesWithoutPublicSetterToTheNewObject()
+        {
+            var source = new Keyed { Code = "a" };
+            var copy = TransExp<Keyed, Keyed>.Trans(source);
+            Assert.Equal("a", copy.Code);
+            Assert.NotSame(source.Store, copy.Store);
+        }
+
         [Fact]
         public void DataUtilAndKvListReadDynamicRows()
         {

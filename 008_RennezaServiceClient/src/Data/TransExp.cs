@@ -19,7 +19,7 @@ namespace Renneza.Service.Client.Data
             List<MemberBinding> memberBindingList = new List<MemberBinding>();
             foreach (var item in typeof(TOut).GetProperties())
             {
-                if (!item.CanWrite)
+                if (!item.CanWrite || item.GetSetMethod() == null)
                     continue;
                 // TOut properties missing from TIn, or with an incompatible type, make Property or
                 // Bind throw and are skipped; those properties keep their defaults.

@@ -20,7 +20,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             if (fareInfo == null || rowData == null) return;
             fareInfo.ItemName = rowData.Name;
             fareInfo.ItemCode = rowData.HisCode;
-            HisUtils.Copy(rowData.HisCode, fareInfo);
+            HisUtils.GetYbMatchItemByCode(rowData.HisCode, fareInfo);
             fareInfo.PriceTang = 0;
             // Formatting with "0.0" before parsing rounds the price to one decimal place, e.g.
             // 12.34 becomes 12.3.
@@ -54,7 +54,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                
                 fareInfo.Spec = rowData.Spec;
                 fareInfo.Jx = rowData.Jx;
-                fareInfo.DictMeterFactor= NumberUtil.GetUnitRatio(rowData.UnitRatio, 1);
+                fareInfo.DictMeterFactor= NumberUtil.ToDecimal(rowData.UnitRatio, 1);
             }
         }
 

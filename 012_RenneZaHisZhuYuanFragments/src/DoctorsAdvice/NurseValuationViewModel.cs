@@ -249,7 +249,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             if (fareData == null || rowData == null) return;
             fareData.ItemName = rowData.yzName;
             fareData.ItemCode = rowData.yzCode;
-            HisUtils.PopulateTo(rowData.yzCode, fareData);
+            HisUtils.GetYbMatchItemByCode(rowData.yzCode, fareData);
             fareData.PriceTang = 0;
             fareData.Price = decimal.Parse(rowData.retailPrice.ToString("0"));
             fareData.RetailPrice = fareData.Price;
@@ -282,7 +282,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 fareData.Spec = rowData.spec;
                 fareData.Jx = rowData.jx;
-                fareData.DictMeterFactor = NumberUtil.FormatDecimal(rowData.dictMeterFactor, 1);
+                fareData.DictMeterFactor = NumberUtil.ToDecimal(rowData.dictMeterFactor, 1);
             }
         }
 
@@ -421,7 +421,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // and unit codes must be unique in the cache.
                 ReceiveDeptDatas = departmentDatas.ToDictionary<dynamic, object, object>(k => k.yzCode.ToString(), v => v.yzName);
 
-                var JiLiangUtilList = HisLocalCacheUtil.LoadTableData(HisLocalCacheTableSource.jt_jiliangdanwei);
+                var JiLiangUtilList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
                 JiLiangUtilDatas = JiLiangUtilList.ToDictionary<dynamic, object, object>(k => k.yzCode.ToString(), v => v.yzName);
 
                 string path = SysConstant.SettingPath + FileName;

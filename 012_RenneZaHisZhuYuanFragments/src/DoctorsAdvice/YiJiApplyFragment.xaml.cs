@@ -43,8 +43,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             base.OnFragmentLoaded(sender, e);
             this.YiJiApply.SetDeptDatas(this.map);
-            // The department map goes in before the data source. The three table names choose
-            // which request lists the picker offers.
+            // The department map goes in before the data source. The three names are the item
+            // columns the picker reads as id, name and department.
             this.YiJiApply.SetDataSource(this.datas, NameHelper.List_Name_Table_Parhologic, NameHelper.TABLE_NAME_EXAM_TYPE, NameHelper.List_Name_Table_Lis_Items);
             this.YiJiApply.SelectedYiJiAction = HaveSelected;
         }

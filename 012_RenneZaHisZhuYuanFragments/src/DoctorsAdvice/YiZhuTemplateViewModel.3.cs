@@ -15,7 +15,6 @@ using RenneZa.His.ZhuYuan;
 using System.Windows.Controls;
 using System.Data.SqlClient;
 using RenneZa.His.ZhuYuan.Common.Utils;
-using AxGREGN6Lib;
 using RenneZa.Emr.Main;
 using RenneZa.Common.Fragments;
 

@@ -7,7 +7,6 @@ using RenneZa.Common;
 using System.Windows;
 using RenneZa.Emr.Main.Fragments;
 using System.Windows.Controls.Primitives;
-using CommonServiceLocator;
 using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 using System.Text;

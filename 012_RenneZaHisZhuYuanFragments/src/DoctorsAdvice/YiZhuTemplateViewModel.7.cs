@@ -28,7 +28,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             FareInfoRow.ItemCode = rowData.Code;
 
             // Runs before the assignments below, so they overwrite any of the same fields it sets.
-            HisUtils.SetCommonPropertyValue(rowData.Code, FareInfoRow);
+            HisUtils.GetYbMatchItemByCode(rowData.Code, FareInfoRow);
             FareInfoRow.PriceTang = 0;
             // Rounds to four decimals through text, so 12.345678 becomes 12.3457; RetailPrice
             // copies this rounded value.
@@ -48,7 +48,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             {
                 FareInfoRow.Spec = rowData.Spec;
                 FareInfoRow.Jx = rowData.Jx;
-                FareInfoRow.DictMeterFactor = NumberUtil.FactorFormat(rowData.SelectedFareType, 1);
+                FareInfoRow.DictMeterFactor = NumberUtil.ToDecimal(rowData.SelectedFareType, 1);
             }
             else
             {

@@ -131,7 +131,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 YiZhuTemplateDatas = null;
                 YiZhuFareDatas = null;
                 YiZhuDetailDatas = null;
-                YiZhuTemplateDatas = await ServiceRequestV2.Get("base", "ZyDictYzModelInfo")
+                YiZhuTemplateDatas = await ServiceRequestV2.Get("base/ZyDictYzModelInfo")
                     .Arg("yzType", YiZhuType + "").Arg("deptId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)
                     .Arg("modelRange", UseRangeValue).Arg("key", SearchKey).RequestList<ZyDictYzModelInfo>("list");
                 // A null or empty result warns and leaves every list cleared.
@@ -169,7 +169,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 var model = YiZhuTemplateRow;
                 if (model == null) return;
                 var modelId = model.ModelId + "";
-                var recs = await ZhuYuanUtils.LoadTemplateYiZhuRecs(Loading, OpenYiZhuDatas, modelId, model.Virtue);
+                var recs = await ZhuYuanUtils.InstallYiZhu(long.Parse(modelId), OpenYiZhuDatas, model.Virtue, Loading);
                 if (recs?.Count > 0)
                 {
                     YiZhuDetailDatas = recs;
@@ -260,7 +260,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 TrueFalseMap = tfDatas.ToDictionary(k => k.Id, v => v.Text);
 
                 var howGive = HisLocalCacheUtil.LoadHowGiveData(true);
-                GyTuJinMap = howGive.ToDictionary(k => k.Id, v => v.Text);
+                GyTuJinMap = howGive.ToDictionary(k => ((dynamic)k).cHowId, v => ((dynamic)v).cHowName);
 
                 var departmentDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
                 // Department ids are turned into strings, so lookups must use string keys.
@@ -268,7 +268,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 JiJiaTypeMap = ZhuYuanUtils.JiJiaTypeDatas;
 
 
-                var items = await ServiceRequestV2.Get("base", "GyDictYzType").Arg("type", "1").RequestList<GyDictYzType>("list");
+                var items = await ServiceRequestV2.Get("base/GyDictYzType").Arg("type", "1").RequestList<GyDictYzType>("list");
                 // The explicit type arguments make the result a Dictionary<object, object>, which
                 // the property requires.
                 ItemTypeMap = items.ToDictionary<GyDictYzType, object, object>(k => k.ItemCode, v => v.ItemName);

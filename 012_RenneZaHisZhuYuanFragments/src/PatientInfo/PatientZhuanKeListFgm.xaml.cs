@@ -43,15 +43,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         }
 
         /// <summary>
-        /// Item members are bound at runtime through dynamic, so a renamed or missing member fails
-        /// only when filtering runs. Matching is case-insensitive on either member.
+        /// Item members are bound at runtime through dynamic: the department's name and system code.
+        /// Matching is case-insensitive on either member.
         /// </summary>
         private bool Filter(object obj)
         {
             dynamic filterItem = obj;
             string filterString = Keywords.ToLower();
-            return ((string)filterItem.Zhujiezhuangtai).ToLower().Contains(filterString) ||
-                ((string)filterItem.Mendiandaima).ToLower().Contains(filterString);
+            return ((string)filterItem.Name).ToLower().Contains(filterString) ||
+                ((string)filterItem.SysCode).ToLower().Contains(filterString);
         }
 
         public void Init(long curKeShiId)

@@ -21,7 +21,7 @@ namespace RenneZa.His.Common.Util
         /// <summary>
         /// 加载医嘱模板明细及费用
         /// </summary>
-        public static async Task<List<PatientYiZhuRec>> InstallYiZhu(long id, List<object> openYiZhuDatas, int virtue, LoadingWindow loading = null)
+        public static async Task<List<PatientYiZhuRec>> InstallYiZhu(long id, List<object> openYiZhuDatas, int virtue, RenneZa.Common.Interfaces.ILoading loading = null)
         {
             var yzRecList = new List<PatientYiZhuRec>();
             try
