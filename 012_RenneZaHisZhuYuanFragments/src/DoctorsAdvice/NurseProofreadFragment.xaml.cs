@@ -33,7 +33,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             base.OnFragmentLoaded(sender, e);
             // Data loads when the fragment is loaded, not in the constructor, after PatientInfo
             // and YzDatas have been set.
-            Model.InitData();
+            Model.LoadBaseData();
             Model.LoadDoctAdviceData();
         }
 

@@ -18,6 +18,7 @@ using RenneZa.His.Models.Db;
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
     public partial class NurseProofreadViewModel : ListViewModel<ExpandoObject> {
 
+#if false // repeat: these members stand fuller in NurseProofreadViewModel.cs
         private string PatientKey;
 
         public ZhuYuanRegisterInfo PatientInfo { get; set; }
@@ -31,6 +32,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
         public List<PatientYiZhuRec> YiZhuInfoDatas { get; set; }
 
 
+#endif
+
+#if false // other version: CommandQuestionYz runs ProofreadYiZhu (.7, the question/Doubt operation); the order operations go through RefuseYiZhu (.7)
         private async void QuestYiZhu( object obj ) {
             await this.RunTask( true, () => {
                 YiZhuInfoDatas = api.NurseProofreadGetYzInfo( this.PatientInfo.ZhuyuanId );
@@ -50,6 +54,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
                     break;
             }
         }
+
+#endif
 
         private async void CheckAndSendYiZhu( object obj ) {
             var yizhuRecs = this.Original.Where( a => a.IsSelected == true ).Select( a => (PatientYiZhuRec)a ).ToList();
@@ -85,6 +91,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             }
         }
 
+#if false // repeat: NurseAuthorYiZhu stands fuller in NurseProofreadViewModel.6.cs
         private async Task NurseAuthorYiZhu( bool isSend, string nurseId = "", string nurseName = "" ) {
             if( string.IsNullOrEmpty( nurseId ) && string.IsNullOrEmpty( nurseId ) ) {
                 // The selection is read again when the identity check returns, so it reflects the
@@ -116,6 +123,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             LoadDoctAdviceData();
         }
 
+#endif
+
         private void SendDateCheck( List<PatientYiZhuRec> yiZhuRecs ) {
             foreach( var yiZhuRec in yiZhuRecs ) {
                 // This stops at the first order whose order time is in the future, and the message
@@ -127,6 +136,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
         }
 
 
+#if false // other version: the page loads through LoadBaseData (.6); patient and orders are handed in by the station menu
         internal async void InitData() {
             this.PatientInfo = this.Fragment.ParentFragment.Properties[ "病人" ] as ZhuYuanRegisterInfo;
             await this.RunTask( true, () => {
@@ -136,6 +146,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             } );
             LoadDoctAdviceData();
         }
+
+#endif
 
         internal void LoadDoctAdviceData() {
             // Nothing is listed until a patient has been loaded.
@@ -195,8 +207,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             YiZhuInfoDatas = tempYzDatas;
         }
 
+#if false // repeat: these fields stand in NurseProofreadViewModel.cs
         private int YzAutidDateMintue;
         private int YzRunDateMintue;
+#endif
+#if false // other version's constructor: its commands (PageClick, StopYzCommand, ExitCommand) stand in no current piece or XAML
         public NurseProofreadViewModel() {
             ViewType = typeof( Views.NurseProofread );
             PatientKey = "";
@@ -226,5 +241,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
 
             ExitCommand = new GeneralCommand( p => { Fragment.ParentFragment.Close(); } );
         }
+#endif
     }
 }

@@ -148,7 +148,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <summary>
         /// 加载基础数据
         /// </summary>
-        private async void LoadBaseData()
+        internal async void LoadBaseData()
         {
             try
             {
@@ -166,9 +166,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // load warning, and InitCommand does not run.
                 TrueFalseDatas = trueFalseList.ToDictionary(it => it.Code, it => it.Name);
                 var howGiveList = HisLocalCacheUtil.LoadHowGiveData(true);
-                GyTuJinDatas = howGiveList.ToDictionary(it => it.Code, it => it.Name);
+                GyTuJinDatas = howGiveList.ToDictionary(it => ((dynamic)it).cHowId, it => ((dynamic)it).cHowName);
                 var giveRateList = HisLocalCacheUtil.LoadGiveRateData(true);
-                GyPinLvDatas = giveRateList.ToDictionary(it => it.Code, it => it.Name);
+                GyPinLvDatas = giveRateList.ToDictionary(it => ((dynamic)it).cGiveCode, it => ((dynamic)it).cGiveName);
 
                 int auditMinute;
                 // A missing or non-numeric value parses to 0, which turns the audit time limit
@@ -213,7 +213,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // The selection is read before YiZhuOperate, so the status update and sync below apply
             // to the orders selected when the step began.
             var seldatas = ZhuYuanUtils.SelectedYzDatas(YiZhuInfoDatas);
-            await YiZhuOperate(isSend ? YiZhuOptType.HuSHangZhenDuan : YiZhuOptType.ChexiaoHushizhenDuan, nurseId, nurseName);
+            await RefuseYiZhu(isSend ? YiZhuOptType.HuSHangZhenDuan : YiZhuOptType.ChexiaoHushizhenDuan, nurseId, nurseName);
             foreach (var item in seldatas)
             {
                 // Selected rows get status 3 when isSend is true and 2 otherwise. First throws if

@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             Loading?.Show(null);
             try
             {
-                await YiZhuOperate(YiZhuOptType.Doubt, "", "");
+                await RefuseYiZhu(YiZhuOptType.Doubt, "", "");
                 foreach (PatientYiZhuRec item in ZhuYuanUtils.SelectedYzDatas(YiZhuInfoDatas))
                 {
                     // First throws if no record in YzDatas equals the selected item. That

@@ -523,7 +523,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
       this.CommandItemTypeChanged = new ActionCommand(new Action<object>(this.ItemTypeSelectChanged), 500L);
       this.CommandRemoveNewFareRow = new ActionCommand(new Action<object>(this.RemoveNewFareRow));
       this.CommandSelectedRows = new ActionCommand(new Action<object>(this.OnSelectedRows));
-      this.CommandQuestionYz = new ActionCommand(new Action<object>(this.QuestYiZhu), 500L);
+      this.CommandQuestionYz = new ActionCommand(new Action<object>(o => this.ProofreadYiZhu()), 500L);
       this.CommandCheckSend = new ActionCommand(new Action<object>(this.CheckAndSendYiZhu), 500L);
       this.CommandCancle = new ActionCommand(new Action<object>(this.gya), 500L);
       this.CommandReLoad = new ActionCommand(new Action<object>(this.gyb), 500L);

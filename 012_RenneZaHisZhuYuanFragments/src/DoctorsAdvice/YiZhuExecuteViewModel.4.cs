@@ -30,7 +30,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // list.
             if (optLogDatas != null && optLogDatas.Count > 0)
             {
-                List<ZyYzOperateRec> stoppedOrgStopDatas = optLogDatas.FindAll(m => m.ClientGuid == yzItem.ClientGuid && m.ZyOrder == yzItem.ZyOrder && (m.OperateType == (int)YzOrderOpt.SupendYz || m.OperateType == (int)YzOrderOpt.RestartYz));
+                List<ZyYzOperateRec> stoppedOrgStopDatas = optLogDatas.FindAll(m => m.RegisterId == yzItem.RegisterId && m.YzNo == yzItem.YzNo && (m.OpType == (int)YiZhuOptType.DoctorSuspend || m.OpType == (int)YiZhuOptType.DoctorSuspendBack));
                 if (stoppedOrgStopDatas != null && stoppedOrgStopDatas.Count > 0)
                 {
                     int dateCounts = stoppedOrgStopDatas.Count();
