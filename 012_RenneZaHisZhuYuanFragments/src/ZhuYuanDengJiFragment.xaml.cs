@@ -23,8 +23,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
             ((ViewModelModule)Model).ModuleId = MODULE_ID;
             Model.Fragment = this;
             Model.ZhenDuanVM = zdPanel.ViewModel;
-            Model.ZhenDuanVM.DefaultTreatmentEffectCode = ConfigNames.TXSHXGSD_ID;
-            Model.ZhenDuanVM.OnAddZhenDuanEvent += Model.OnAddZhenDuan;
+            Model.ZhenDuanVM.DefaultTreatmentEffectCode = RenneZa.Emr.Models.InHospital.BianYiQiDictionary.TreatmentEffect.Cure;
+            Model.ZhenDuanVM.OnAddZhenDuanEvent += Model.Domain_OnSelfDiagnosisAddHandle;
             Model.Init();
         }
         //防止点击右上角关闭按钮，触发 CancelSelect 动作， 导致病人结算状态变更

@@ -42,18 +42,18 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
                 if (Mode == DengJiType.EditDengJi)
                 {
-                    OnSaveDengJiEdit();
+                    Save();
                     return;
                 }
 
-                DbModels.ZyRegisterInfo info = null;
+                YBZhuYuanPatient info = null;
 
                 if (!IsZiFei)
                 {
                     info = BuildYBZhuYuanPatient();
                     try
                     {
-                        YbService.Validate(YBValidateType.ZhuYuan, info);
+                        YbService.Validate(YBValidateType.ZhuYuanDengJi, info);
                     }
                     catch (Exception e)
                     {
@@ -139,7 +139,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                         {
                             Task = async (number) =>
                             {
-                                applyId = await MenZhenZhuYuanApi.ApplyTicket(number);
+                                applyId = await GyInvoiceUseRecApi.GetApplyIdAsync(3, number);
                             }
                         };
                         var dialog = new FragmentDialogWindow(panel);
@@ -183,8 +183,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     // method undoes it, whether a step fails or returns early.
                     JObject jRes = await ZyRegisterInfoApi.Register(obj);
                     string sRegisterId = jRes.Value<string>("RegisterId");
-                    string sZhuYuanNo = jRes.Value<string>("YibaoRegisterId");
-                    string sYibaoRegisterId = jRes.Value<string>("ZhuYuanNo");
+                    string sZhuYuanNo = jRes.Value<string>("ZhuYuanNo");
+                    string sYibaoRegisterId = jRes.Value<string>("YibaoRegisterId");
 
                     #endregion
 
@@ -205,7 +205,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                         info.ZhuYuanNo = sRegisterId;
                         try
                         {
-                            YbService.Input(InputProperty.医保接口, RuYuanType).ZhuYuanDengJi(info);
+                            YbService.Input(InputProperty.YiLiaoType, RuYuanType).ZhuYuanDengJi(info);
                         }
                         catch (YBException ex)
                         {
@@ -232,7 +232,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                         if (WdWinUtils.AskYesNo(msg + "\n是否打印发票？", Cst.Caption_SavePromt) ==
                             MessageBoxResult.Yes)
                         {
-                            await ZhuYuanPrintUtil.InvoiceBanner(
+                            await ZhuYuanPrintUtil.PrintYuJiaoJin(
                                 PatientName,
                                 YiBaoNo,
                                 RuYuanKeShiItem?.Name,
@@ -281,7 +281,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     if (HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100245, "", false) == "是"
                         && WdWinUtils.AskYesNo("是否写入就诊卡信息？", Cst.Caption_SavePromt) == MessageBoxResult.Yes)
                     {
-                        await ReadWrite(
+                        await PrintRuYuanDengJiAsync(
                             PatientName,
                             RuYuanKeShiItem?.Name,
                             ZyCode,
@@ -297,7 +297,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
                     //上传医故通
 
-                    var ypService = MCService.New(ModuleUtil.YGT_YSWN);
+                    var ypService = MCService.New(RenneZa.ThirdParty.Interface.ModuleUtil.YGT_YSWN);
                     if (ypService != null)
                     {
                         // The record is re-read by RegisterId because NewInfo has already cleared

@@ -51,7 +51,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     {
                         // Validation runs before SaveData, so rejected insured data leaves no
                         // admission record behind.
-                        this.YbService.Validate(YiBao.Model.YBValidateType.住院登记, ybZhuYuanPatient);
+                        this.YbService.Validate(YiBao.Model.YBValidateType.ZhuYuanDengJi, ybZhuYuanPatient);
                     }
                     catch (Exception ex)
                     {
@@ -75,7 +75,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     ybZhuYuanPatient.ZhuYuanNo = this.ZhuYuanNo;
                     try
                     {
-                        this.YbService.Input(YiBao.Model.InputProperty.入院标识, this.RuYuanType).ZhuYuanDengJi(ybZhuYuanPatient);
+                        this.YbService.Input(YiBao.Model.InputProperty.YiLiaoType, this.RuYuanType).ZhuYuanDengJi(ybZhuYuanPatient);
                     }
                     catch (YiBao.Exceptions.YBException ex)
                     {

@@ -168,12 +168,12 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     // CheckFuZhenYuYue runs.
                     BirthDay = DateTime.Parse(result.BirthDate);
                     Sex = result.SexCode;
-                    CheckFuZhenYuYue();
+                    OnParticipantNameChanged();
                 }
 
                 // Runs on every change, whether or not the check succeeded and even for an empty
                 // number.
-                GzHealthInfo();
+                FetchHealthCode();
 
                 bool valid = !"TODO".Equals(IdNoType)
                     || (IsZiFei == false && result.IsSuccess == true)
@@ -312,7 +312,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // ShareBed as they are at this moment. With HospitalCode "H1", value "K2" and
                 // ShareBed rendering as "S", it becomes "H1_K2_S:0". A null department gives
                 // "H1__S:0", because string concatenation treats null as empty.
-                BedParams = HisService.HospitalCode + "_" + value + "_" + ShareBed + ":0";
+                BedParams = RenneZa.His.Common.His.his.HospitalCode + "_" + value + "_" + ShareBed + ":0";
             }
         }
 
@@ -599,6 +599,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
 
 
+        Int32 bfj;
+        String bfk;
         /// <summary>
         /// 登记来源
         /// </summary> 

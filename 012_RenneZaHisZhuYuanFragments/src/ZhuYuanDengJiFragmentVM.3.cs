@@ -125,6 +125,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// </summary>
         public async void Init()
         {
+            await InitData();
             // After the reset Mode is New, so the command below skips the edit-mode branch.
             NewInfo();
             // Awaiting here yields the UI thread before the command runs. Because this is async
@@ -421,6 +422,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
         }
 
+#if false // another version's health-code register/refresh (ApiReq, UdiApi, CommonUtil, a HealthCode bitmap); the command and the ID-number setter run ZhuYuanDengJiFragmentVM.8 InitHealthCode / FetchHealthCode (HealthCodeUtil)
         /// <summary>
         /// 健康宝注册
         /// </summary>
@@ -438,7 +440,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             else
             {
-                WdWinUtils.AlertWarning(udiResp.message);
+                WdWinUtils.Alert(udiResp.message);
             }
         }
 
@@ -471,9 +473,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             else
             {
-                WdWinUtils.AlertWarning(udiResp.message);
+                WdWinUtils.Alert(udiResp.message);
             }
         }
+#endif
 
         /// <summary>
         /// 读取身份证信息
@@ -487,7 +490,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 ICCardUtil iCCardUtil = ICCardUtil.New(HisConfiguration.GetConfig("ICCardModel", ""));
                 iCCardUtil.ReadICCardComplete += (isSuccess, result) =>
                 {
-                    ReadIDCardComplate(isSuccess, result);
+                    ReadIdCard(isSuccess, result);
                 };
                 iCCardUtil.ReadICCard();
                 return true;
@@ -507,9 +510,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
         {
             PatientJieZhenListFgm fgm = new PatientJieZhenListFgm();
             fgm.Title = "选择转诊/结诊";
-            fgm.SelectPatientAction = SelectedPatientZhuanZhen;
+            fgm.SelectPatientAction = bfp;
             // This returns at once. The selected referral is applied later by
-            // SelectedPatientZhuanZhen.
+            // bfp.
             Fragment.FragmentStackPush(new FragmentHolder(fgm));
         }
     }

@@ -26,8 +26,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// <summary>
         /// 第三方病人信息视图
         /// </summary>
+#if false // repeat: both stand in ZhuYuanDengJiFragmentVM.cs
         public YBContextVM YBPanelVM;
         private YBService YbService { get; set; }
+#endif
         /// <summary>
         /// 入院登记（ 1010）
         /// </summary>

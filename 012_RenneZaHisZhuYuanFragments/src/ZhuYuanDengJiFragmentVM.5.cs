@@ -67,7 +67,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     // A null cost type code becomes an empty string and int.Parse throws on it, as
                     // it does on any non-numeric code. The error shows in the catch below, with
                     // the fields above already copied.
-                    dynamic patientCostTypeCode = ToPatientCostTypeValue(0, int.Parse(selectedDataItem.PatientCostTypeCode + ""));
+                    dynamic patientCostTypeCode = PatientCostTypeChanged(0, int.Parse(selectedDataItem.PatientCostTypeCode + ""));
 
                     // PatientCostType is assigned only while IsFromPatientCostType is false, and
                     // the flag goes back to true afterwards. An exception in between leaves it

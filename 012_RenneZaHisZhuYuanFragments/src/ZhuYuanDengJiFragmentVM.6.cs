@@ -60,6 +60,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         #endregion
 
         #region 保存登记信息
+#if false // another version's save (ShowMsgDialog, MessageType, mainWin, RegistrationService, CurrentRegistrationInfo); SaveCommand runs ZhuYuanDengJiFragmentVM.10 OnSaveDengJi, the body of its RuYuanBanLi
         /// <summary>
         /// 保存命令
         /// </summary>
@@ -128,7 +129,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
             }
             //校验入院时间-过期重新选择
-            if (DateTime.Now.Date > RuYuanDateTime.Date)
+            if (DateTime.Now.Date > RuYuanDateTime.Value.Date)
             {
                 ShowErrorMsg("登记时间不能小于当前时间", IconType.Info);
                 return;
@@ -170,8 +171,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             #endregion
 
-            await RuYuanBanLi();
+            await OnSaveDengJi();
         }
+#endif
 
         /// <summary>
         /// 构建医保住院病人信息
@@ -330,6 +332,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             };
         }
 
+#if false // another version's copy of the follow-up appointment check (RegistrationService); the setters call ZhuYuanDengJiFragmentVM.8 OnParticipantNameChanged (GyReservationApi)
         /// <summary>
         /// 检查复诊预约费用
         /// </summary>
@@ -351,6 +354,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
             }
         }
+#endif
 
         #endregion
 
@@ -511,7 +515,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     ShengYuBabies = patient.ShengYuBabies ?? 0;
                     IsShengYuZaoChan = patient.IsShengYuZaoChan ?? false;
                     BingZhongType = patient.BingZhongType;
-                    ZhenDuanVM?.Init(right: string.IsNullOrEmpty(patient.RuYuanZhengDuan)
+                    ZhenDuanVM?.Init(null, string.IsNullOrEmpty(patient.RuYuanZhengDuan)
                         ? "[{Code: 'J46.x00x013',Note: '',Name: '哮喘',Catalog: '9999', CatalogName: '其他',PTCode:''}]"
                         : patient.RuYuanZhengDuan);
                     BedNo = patient.BedNo;
@@ -558,6 +562,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     NewInfo();
         }
 
+#if false // repeat: the edit save is ZhuYuanDengJiFragmentVM.11 Save (ZyRegisterInfoApi); this copy is another version's (ShowMsgDialog, RegistrationService)
         /// <summary>
         /// 保存编辑登记信息
         /// </summary>
@@ -568,7 +573,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 ShowMsgDialog("省政务一体化仅支持预交费病人办理！", false, MessageType.Error);
                 return;
             }
-            if (DateTime.Now.Date > RuYuanDateTime.Date)
+            if (DateTime.Now.Date > RuYuanDateTime.Value.Date)
             {
                 ShowMsgDialog("登记时间不能小于当前时间", false, MessageType.Information);
                 return;
@@ -647,6 +652,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // it was.
             IsChangeBabyMother = false;
         }
+#endif
         #endregion       
 
         #region 获取读取医保病人信息
@@ -672,6 +678,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             BingZhongName = ybPatient.BingZhong;
         }
 
+#if false // repeat: ZhuYuanDengJiFragmentVM.8 TransitionYbToZiFei / TongBao do this (another version's copies: mainWin, CurrentRegistrationInfo, YiBaoService)
         /// <summary>
         /// 转为自费
         /// </summary>
@@ -732,6 +739,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             SetPatientByYiBaoPatient(ybPatientInfo);
         }
 
+#endif
         /// <summary>
         /// 医保类型切换
         /// </summary>
@@ -743,16 +751,17 @@ namespace RenneZa.His.ZhuYuan.Fragments
         {
             if (toZiFie)
             {
-                await EditToZiFei(oldYb);
+                await TransitionYbToZiFei(oldYb);
             }
             else if (toYiBao)
             {
-                await EditReadYiBao(newYb);
+                await TongBao(newYb);
             }
 
         }
         #endregion
         #region 病种信息
+#if false // another version's diagnosis handler (YbUploadService, YbMinLi, CurrentRegistrationInfo); the page subscribes ZhuYuanDengJiFragmentVM.9 Domain_OnSelfDiagnosisAddHandle
         /// <summary>
         /// 诊断新增删除
         /// </summary>
@@ -802,8 +811,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
             }
         }
+#endif
         #endregion
         #region 打印入院凭证
+#if false // repeat: the admission slip is printed by ZhuYuanDengJiFragmentVM.11 PrintRuYuanDengJiAsync (the program's report printing); this copy is another version's (PrintCLient, FPTableHead)
         /// <summary>
         /// 打印入院凭证
         /// </summary>
@@ -865,6 +876,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             {
             }
         }
+#endif
         #endregion
     }
 }

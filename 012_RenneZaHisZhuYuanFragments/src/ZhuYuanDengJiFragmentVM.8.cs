@@ -93,9 +93,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     // Only a failed BeforeUploadData callback records an error; a cancel gets a
                     // fixed message so it can be told apart below.
                     var error = "";
-                    await YBService.YiBaoToZiFei(ybType, patient, cb =>
+                    await YBService.YiBaoRegisterAsync(ybType, patient, cb =>
                     {
-                        if (cb.Event == YBCallbackEvent.BeforeUploadData && !cb.IsOk)
+                        if (cb.Event == YBCallbackEvent.None && !cb.IsOk)
                         {
                             if (cb.Exception.IsCancel)
                             {
@@ -143,12 +143,12 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // the cost-type change are skipped.
                 if (toZiFie)
                 {
-                    await EditToZiFei(oldYb);
+                    await TransitionYbToZiFei(oldYb);
                 }
 
                 if (toYiBao) // to yibao
                 {
-                    await EditReadYiBao(newYb);
+                    await TongBao(newYb);
                     IsFromPatientCostType = false;
                     PatientCostType = newYb;
                     IsFromPatientCostType = true;

@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 		/// async void, so the try/catch is the only place errors are caught; the finally always
 		/// clears WaitMessage, even after a failure.
 		/// </summary>
-		private async void Init()
+		private async System.Threading.Tasks.Task InitData()
 		{
 			try
 			{
@@ -108,8 +108,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				// The fragment view models are created on the UI thread.
 				Application.Current.Dispatcher.Invoke(() =>
 				{
-					InsuranceForRet = new YBFaceFragmentVM(this);
-					InsuranceInitedForDC = new YBFaceFragmentVM(this);
+					var panel = RenneZa.His.YiBao.Service.YBService.CreateYbContextPanel(ids);
+					YBPanelVM = panel.Model;
+					Fragment?.ybPanel.Children.Add(panel);
 				});
 
 				String notNullFields = "PatientName,SEX,BIRTHDAY,AGE,RuYuanStatus,RuYuanType,RuYuanKeShiId,TiWen,OtherZhenDuan,YongYao,RuYuanZhuangKuang,IdNoType,PreTreatment,IdNo,BedNo,Height,Weight,Phone,ResidenceTypeCode,ResidencePlace,AddressInfo,PatientCostType,Mobile,Occupation,EmergencyContact,ContactPhone,Nationality,FolkCode,Remarks";
@@ -175,7 +176,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 		/// Type "0" targets the admission diagnosis, and any other type targets the other
 		/// diagnosis; only the first insurance match is used.
 		/// </summary>
-		private async void Domain_OnSelfDiagnosisAddHandle(object sender, PatientDiagnosisRec zd, NotifyCollectionChangedAction action)
+		internal async void Domain_OnSelfDiagnosisAddHandle(object sender, PatientDiagnosisRec zd, NotifyCollectionChangedAction action)
 		{
 			try
 			{

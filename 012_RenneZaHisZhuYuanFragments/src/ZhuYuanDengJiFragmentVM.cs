@@ -281,7 +281,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // The name is stored even when it fails validation.
                 Validate(() => { return IsRightPatientName(value); }, "请输入真实名字", "PatientName");
                 // This runs on every name change, including names that fail validation.
-                this.CheckFuZhenYuYue();
+                this.OnParticipantNameChanged();
             }
         }
 
@@ -340,8 +340,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
 
             AddCommand = new ActionCommand(OnAddCommand, 500);
-            CommandGzHealthCodeRegister = new ActionCommand(GzHealthCodeRegister, 500);
-            SaveCommand = new ActionCommand(OnSaveCommand, 2000);
+            CommandGzHealthCodeRegister = new ActionCommand(obj => InitHealthCode(), 500);
+            SaveCommand = new ActionCommand(async obj => await OnSaveDengJi(), 2000);
             SearchPatientCommand = new ActionCommand(OnSearchPatientCommand, 500);
             CancelEditCommand = new ActionCommand(OnCancelEditCommand, 500);
             // If the parameter is unset, "0" is passed as the fallback.
