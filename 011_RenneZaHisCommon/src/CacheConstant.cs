@@ -88,5 +88,10 @@ namespace RenneZa.His.Common
         /// 零库存药品管控
         /// </summary>
         public static readonly List<string> ZeroDrugStockCodes = new List<string>();
+
+        /// <summary>
+        /// 医疗类别（按病人类型、门诊/住院）本地缓存表
+        /// </summary>
+        public static readonly string O_MEDICAL_TYPE = "o_medical_type";
     }
 }

@@ -175,7 +175,7 @@ namespace RenneZa.His.Common
             return id;
         }
 
-#if false // calls an API layer that stands nowhere in the project (Api.Query, Api.ZhuYuan.*, His.his.UserInfo/OrgName, HisWindow); `Api` here is the namespace RenneZa.His.Common.Api, so the method cannot bind; it has no caller
+#if false // calls an API layer that stands nowhere in the project (Api.Query, Api.ZhuYuan.*, His.his.UserInfo/OrgName, HisWindow); `Api` here is the namespace RenneZa.His.Common.Api, so the method cannot bind; the program's copy is in HisUtils.PrintMap.cs
         /// <summary>
         /// 传入挂号Id
         /// </summary>

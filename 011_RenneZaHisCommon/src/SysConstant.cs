@@ -510,4 +510,9 @@ public class SysConstant
         // gives "D:\RenneZaSetting\ExportPath\".
         return AppDomain.CurrentDomain.BaseDirectory.Substring(0, 2) + (pathType == 0 ? ExportPath : SettingPath);
     }
+
+    /// <summary>
+    /// 是否开电子发票的本地设置名（"1" 开票），即挂号收费读的 SYS_INVOICE_ELECTRONIC_TYPE
+    /// </summary>
+    public static readonly string FAPIAO_TYPE = "SYS_INVOICE_ELECTRONIC_TYPE";
 }

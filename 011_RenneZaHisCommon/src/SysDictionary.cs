@@ -405,5 +405,31 @@ namespace RenneZa.His.Common
         public const string How_Surgery = "10025";
 
         #endregion 手麻系统相关字典
+
+        /// <summary>
+        /// 医保提示文本
+        /// </summary>
+        public static readonly Dictionary<YiBaoList, string> YiBao = new Dictionary<YiBaoList, string>
+        {
+            { YiBaoList.YBParameterErrorLeiBieI, "参数错误：" },
+            { YiBaoList.YBParameterErrorICDEncode, "编码不能为空" },
+            { YiBaoList.YBParameterErrorType, "未知的校验类型：" },
+            { YiBaoList.YBStringSenIntT, "设置上下文数据：" },
+            { YiBaoList.YBContextKey, "键" },
+            { YiBaoList.YBUndefined, "未定义" },
+        };
+    }
+
+    /// <summary>
+    /// 医保提示文本的键
+    /// </summary>
+    public enum YiBaoList
+    {
+        YBParameterErrorLeiBieI,
+        YBParameterErrorICDEncode,
+        YBParameterErrorType,
+        YBStringSenIntT,
+        YBContextKey,
+        YBUndefined,
     }
 }

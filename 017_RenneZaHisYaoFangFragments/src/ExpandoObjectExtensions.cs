@@ -26,5 +26,14 @@ namespace RenneZa.His.YaoFang.Fragments
         {
             ((IDictionary<string, object>)row).Add(key, value);
         }
+
+        /// <summary>
+        /// A field of a cached row (an ExpandoObject or any string-keyed dictionary), as the inpatient dispensing page reads
+        /// its lookups; a row without the field gives null.
+        /// </summary>
+        public static dynamic GetValue(this object row, string key)
+        {
+            return row is IDictionary<string, object> fields && fields.TryGetValue(key, out var value) ? value : null;
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace RenneZa.His.YaoFang.Fragments
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
-            Model.InitData();
+            Model.OnNavigatedTo(null);
         }
 
         protected override bool OnFocusMoveOutside()

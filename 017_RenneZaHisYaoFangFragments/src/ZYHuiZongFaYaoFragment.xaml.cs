@@ -1,19 +1,11 @@
-using AxGregn6Lib;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.His.Common.Xaml;
-using RenneZa.His.YaoFang.Krystal;
 using RenneZa.His.Common.Fragments;
 using RenneZa.His.Models.View;
-using RenneZa.Common.DynamicReflection;
 using System.Dynamic;
-using RenneZa.Common.IO;
 using System.Collections.Generic;
-using RenneZa.His.Models.Biz.Enum;
-using RenneZaYiBao;
 using System.Runtime.CompilerServices;
-using RenneZa.Common.Extensions;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -150,7 +142,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// Selecting a row immediately loads that prescription's details, so every assignment, null
         /// included, reaches LoadChuFangDetailData.
         /// </summary>
-        public YaoFangPrescription ChuFangMainRowData { get => (YaoFangPrescription)GetValue(); set { SetValue(value); LoadChuFangDetailData(value, false); } }
+        public YaoFangPrescription ChuFangMainRowData { get => (YaoFangPrescription)GetValue(); set { SetValue(value); OnChuFangMainSelectedChanged(value, false); } }
         public Dictionary<object, object> BingRenTypeMap { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }
         public Dictionary<object, object> KaiDanYiShengMap { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }
         public Dictionary<object, object> ComeFromMap { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }

@@ -8,27 +8,20 @@ namespace RenneZa.His.YaoFang.Fragments
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using System.Windows;
-    using Common.Constant;
-    using Common.Extensions;
-    using Common.Fragments;
+    using RenneZa.Common.Fragments;
+    using RenneZa.Common.Constant;
     using Common.Util;
     using Controls;
-    using Controls.Dialog;
     using His.Common;
-    using Models.Approval;
-    using Models.ExtModel;
     using Prism.Commands;
     using Renneza.Service.Client;
 
-    using YaoFang.ExtModel;
-    using YaoFang.Fragments.Dialog;
 
     using Db = Models.Db;
     using View = Models.View;
 
     using static His.Common.WdWinUtils;
 
-    using Util = Util.Util;
 
     public partial class ZYHuiZongFaYaoViewModel : ListViewModel<ExpandoObject>
     {

@@ -1,18 +1,14 @@
-using Prism.Mvvm;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Dynamic;
-using Prism.Regions;
 using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Common.Fragments;
-using RenneZa.His.Common.HttpClients;
 using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Util;
-using RenneZa.His.Models.Response;
 using RenneZa.His.Models.View;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -26,7 +22,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// async void, so the caller cannot await this; every load failure is caught below so none
         /// escapes to the dispatcher.
         /// </summary>
-        public override async void OnNavigatedTo(NavigationContext navigationContext)
+        public async void OnNavigatedTo(object navigationContext)
         {
             // A new key is built on every navigation from the hospital code and a snowflake id.
             HzKey = string.Format("{0}_{1}", His.Common.His.his.HospitalCode, SnowflakeTool.NextId());
@@ -35,7 +31,7 @@ namespace RenneZa.His.YaoFang.Fragments
             if (His.Common.His.IsHospitalAdmin)
             {
                 IsNotAdmin = false;
-                WdWinUtils.Alert(Messager, "当前管理员账号!", IconType.Question);
+                WdWinUtils.Alert(Messager, "当前管理员账号!", IconType.Info);
             }
 
             try
@@ -123,7 +119,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 TrueFalseMap = trueFalseMap.ToDictionary(x => x, x => x);
 
                 // 加载药品批次数据
-                var batchUnitMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Batch);
+                var batchUnitMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // The one batch list backs both maps.
                 ContainerNumberMap = batchUnitMap.ToDictionary(x => x, x => x);
                 BatchCodeMap = batchUnitMap.ToDictionary(x => x, x => x);
@@ -157,14 +153,16 @@ namespace RenneZa.His.YaoFang.Fragments
 
                 // Commands are created only after every dictionary loaded; any throw above leaves
                 // them unassigned.
-                CommandLoadChuFang = new ActionCommand(LoadChuFangData);
-                CommandHuiZong = new ActionCommand(OnCommandHuiZong);
+                CommandLoadChuFang = new ActionCommand(obj => OnBtnSearch());
+                CommandHuiZong = new ActionCommand(obj => HuiZongFaYao());
                 CommandChooseAll = new ActionCommand(OnCommandChooseAll);
                 CommandChooseClear = new ActionCommand(OnCommandChooseClear);
-                CommandLoadHuiZong = new ActionCommand(LoadHuiZongDatas);
-                CommandFaYao = new ActionCommand(HuiZongDanFaYao);
+                CommandLoadHuiZong = new ActionCommand(async obj => await QueryHuiZongRecord());
+                CommandFaYao = new ActionCommand(obj => FaYao_Click());
+#if false // the rollback is written against another version only (ZYHuiZongFaYaoViewModel.cs)
                 CommandRollback = new ActionCommand(HuiZongDanRollback);
-                CommandPrint = new ActionCommand(OnCommandPrint);
+#endif
+                CommandPrint = new ActionCommand(obj => PrintZyHzSendDrugRec());
                 CommandRowCheckedChanged = new ActionCommand(RowCheckedChanged);
 
 

@@ -9,11 +9,10 @@ using RenneZa.His.Common;
 using RenneZa.Common.Util;
 using Renneza.Service.Client;
 using RenneZa.His.Models.View;
-using XmlUtil = RenneZa.Common.Util.XmlUtil;
 
 namespace RenneZa.His.YaoFang.Fragments
 {
-    public partial class ZYHuiZongFaYaoViewModel : Common.Fragments.ListViewModel<ExpandoObject>
+    public partial class ZYHuiZongFaYaoViewModel : RenneZa.Common.Fragments.ListViewModel<ExpandoObject>
     {
         private async void OnBtnSearch()
         {
@@ -71,7 +70,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     .Arg("doctorCode",KaiDanDoctorCode)
                     .Arg("searchKey",SearchKey) 
                     .Arg("useForHz",UsageVal) 
-                    .RequestList<YaoFangPrescription>("申请会诊暂存的处方");
+                    .RequestList<YaoFangPrescription>();
                 ChuFangMainDatas = datas;
                 if (datas?.Count > 0)
                 {
@@ -156,7 +155,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         try
                         {
                             recipeCodes = await ServiceRequestV2.Get("api/v2/his/fayao/zyhz/yz/code/listv2").Arg("id", recipeRow.Id.ToString())
-                                .RequestList<string>("申请会诊暂存的处方");
+                                .RequestList<string>();
                         }
                         catch (Exception)
                         {
@@ -172,7 +171,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 {
                     try
                     {
-                        var details = await ServiceRequestV2.Post("api/v2/his/fayao/zyhz/detail/list/bycode").Json().Add("data", recipeCodes).RequestList<ZyPrescriptionDetailExt>("申请会诊暂存的处方");
+                        var details = await ServiceRequestV2.Post("api/v2/his/fayao/zyhz/detail/list/bycode").Json().Add("data", recipeCodes).RequestList<ZyPrescriptionDetailExt>();
                         foreach (var item in details)
                         {
                             // Lines whose DrugStockId has no entry in BatchCodeMap keep the batch
@@ -221,7 +220,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     .Arg("opUser", HuiZongRenYuan)
                     .Arg("prescriptNo", ReqChuFangHao)
                     .Arg("hzState", state.ToString())
-                    .RequestList<YfZyHzSendDrugRecExt>("申请会诊暂存的处方"); 
+                    .RequestList<YfZyHzSendDrugRecExt>(); 
                 HZChuFangMainDatas = new ObservableCollection<YfZyHzSendDrugRecExt>(datas);
                 if (datas?.Count > 0)
                 {

@@ -8,22 +8,12 @@ using System.Windows;
 using RenneZa.Api;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
-using RenneZa.Common.Dialogs;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Helper;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Event;
-using RenneZa.His.Common.Fragment;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.Common.WdConstant;
-using RenneZa.His.Common.ZyUtils.Action;
-using RenneZa.His.Common.ZyUtils.HuiChao;
 using RenneZa.His.Models.Db;
-using RenneZa.His.Models.Dto;
-using RenneZa.His.Models.Entity.V2;
 using RenneZa.His.Models.View;
-using RenneZa.His.YiBao.Bank;
-using RenneZa.ThirdParty.Api.V2;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.YaoFang.Fragments {
@@ -41,15 +31,15 @@ namespace RenneZa.His.YaoFang.Fragments {
                 return;
             }
             if (string.IsNullOrEmpty(resultOfMainId)) {
-                WdWinUtils.Alert(Messager, "请选择发药药房", IconType.错误);
+                WdWinUtils.Alert(Messager, "请选择发药药房", IconType.Error);
                 return;
             }
             if (string.IsNullOrEmpty(itemCode)) {
-                WdWinUtils.Alert(Messager, "请选择发药药房科目", IconType.错误);
+                WdWinUtils.Alert(Messager, "请选择发药药房科目", IconType.Error);
                 return;
             }
             if (ChuFangMainDatas == null || ChuFangMainDatas.Count == 0) {
-                WdWinUtils.Alert(Messager, "发药明细为空（请点击查询按钮进行查询）", IconType.错误);
+                WdWinUtils.Alert(Messager, "发药明细为空（请点击查询按钮进行查询）", IconType.Error);
                 return;
             }
 
@@ -58,7 +48,7 @@ namespace RenneZa.His.YaoFang.Fragments {
             var ids = ChuFangMainDatas.FindAll(p => p.IsSelected).Select(p => p.Id);
             var idCount = ids.Count();
             if (idCount == 0) {
-                WdWinUtils.Alert(Messager, "请选择有效的处方/没有未汇总发药的处方（已汇总的处方新开界面中置灰）", IconType.错误);
+                WdWinUtils.Alert(Messager, "请选择有效的处方/没有未汇总发药的处方（已汇总的处方新开界面中置灰）", IconType.Error);
                 return;
             }
 
@@ -70,7 +60,7 @@ namespace RenneZa.His.YaoFang.Fragments {
             }
 
             if (idCount > limitMax) {
-                WdWinUtils.Alert(Messager, "一次最多汇总" + limitMax, IconType.错误);
+                WdWinUtils.Alert(Messager, "一次最多汇总" + limitMax, IconType.Error);
                 return;
             }
 

@@ -16,15 +16,11 @@ using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.His.MenZhen;
 using RenneZa.His.Models;
-using RenneZa.His.Models.Api;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using static RenneZa.Common.Ext.ExtExpandoObject;
 
-using static RenneZa.His.Services.VQuery;
 
-using static RenneZa.Common.LogHelper;
 using System.Windows.Input;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -60,7 +56,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 SetValue(value, nameof(HZChuFangMainRowData));
                 // Every change of the selected summary order triggers a detail load. Setting null,
                 // as ClearHuiZongDatas does, passes the null check inside and loads nothing.
-                LoadHuiZongChuFangDetail();
+                _ = TaskLoadDetail();
             }
         }
         public Dictionary<object, object> HuiZongTypeMap
@@ -98,6 +94,7 @@ namespace RenneZa.His.YaoFang.Fragments
             HZChuFangMainRowData = null;
         }
 
+#if false // another version's start-up and prescription query (PredicateBuilderExt<VFeeDetail>, YaoFangService, KnownException, WriteErr, DebugMode, SendTask); .3's OnNavigatedTo and .4's OnBtnSearch are built
         public async void InitData()
         {
             try
@@ -388,11 +385,13 @@ namespace RenneZa.His.YaoFang.Fragments
             }
         }
 
+#endif
         private void RowCheckedChanged(object obj)
         {
-            LoadChuFangDetailData(ChuFangMainRowData, true);
+            OnChuFangMainSelectedChanged(ChuFangMainRowData, true);
         }
 
+#if false // another version's detail load (YaoFangService, SendTask, WriteErr, KnownException); .4's OnChuFangMainSelectedChanged and .5's QueryPrescriptionDetails are built
         private async void LoadChuFangDetailData(YaoFangPrescription huiZongModel, bool recalcute = false)
         {
             try
@@ -449,16 +448,18 @@ namespace RenneZa.His.YaoFang.Fragments
             return returnDatas;
         }
 
+#endif
         public void OnCommandChooseAll(object obj)
         {
-            OnCommandChoose();
+            OnChooseAllChanged(true);
         }
 
         public void OnCommandChooseClear(object obj)
         {
-            OnCommandChoose(false);
+            OnChooseAllChanged(false);
         }
 
+#if false // selection through another version's WinForms grid (gridView); .4's OnChooseAllChanged is built
         private async void OnCommandChoose(bool chooseAll = true)
         {
             try
@@ -482,10 +483,12 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             finally { }
         }
+#endif
         #endregion
 
         #region 汇总单
 
+#if false // another version's list load (YaoFangService, predict, CurrentUserSimpleList, ToolHelper); .4's TaskLoadDetail is built
         private async Task TaskLoadDetail()
         {
             if (DebugMode)
@@ -521,6 +524,7 @@ namespace RenneZa.His.YaoFang.Fragments
         }
 
 
+#endif
         /// <summary>
         /// 绑定选择项数据
         /// </summary>
@@ -579,7 +583,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // The total is the sum of the selected prescriptions' own Money, not of the merged
                 // lines. It is computed separately from the summary grid.
                 var money = ChuFangMainDatas.FindAll(m => m.IsSelected).Sum(m => m.Money);
-                TotalMoney = money;
+                TotalMoney = (decimal)money;
                 #endregion
                 HuiZongChooseDatas = new ObservableCollection<ZyPrescriptionDetailExt>(chooseDatas.OrderBy(t => t.Depart));
                 ChooseMsg = $"合计项目：{chooseDatas.Count}条，合计金额：{ money}元";
@@ -594,6 +598,7 @@ namespace RenneZa.His.YaoFang.Fragments
         }
 
         #region 汇总发药
+#if false // another version's summarise and summary query (YaoFangService, ChufftYiBaoService, RenneZaMessageBox, WardIO, ...); .5's HuiZongFaYao and .4's QueryHuiZongRecord are built
         public async void OnCommandHuiZong(object obj)
         {
             err = "";
@@ -836,8 +841,10 @@ namespace RenneZa.His.YaoFang.Fragments
                 Loading?.Hide();
             }
         }
+#endif
         #endregion
 
+#if false // another version's summary detail, summary dispensing (yiBaoIFService, PrintManager, ConfirmDialog, ...) and rollback (err, TryParseLong, WriteErr, KnownException); .4's TaskLoadDetail and .2's FaYao_Click are built; the rollback has no copy written against this program
         private async void LoadHuiZongChuFangDetail()
         {
             try
@@ -1254,6 +1261,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 Loading?.Hide();
             }
         }
+#endif
         #endregion
 
         #region 私有方法
@@ -1294,7 +1302,7 @@ namespace RenneZa.His.YaoFang.Fragments
             var data = new List<YfTracingCode>(yfTracingRecordList.OrderBy(m => m.EntireCode));
             var bindProgressWindow = new YfSendDrugBindTracingFragment(data, 2, true);
             bindProgressWindow.Model.IsHzSendDrug = true;
-            bindProgressWindow.Model.Title = string.Format(ViewTitleSendDrug, Common.Fragments.TracingBindType.汇总发药);
+            bindProgressWindow.Model.Title = "追溯码绑定汇总发药";
             var dialog = new FragmentDialogWindow(bindProgressWindow);
 
             bindProgressWindow.Model.OnDialogCloseAction = (res) =>
@@ -1309,6 +1317,7 @@ namespace RenneZa.His.YaoFang.Fragments
             return result;
         }
 
+#if false // another version's print (OutpatientService, GlobalValue, PrintManager, IsNull); .5's PrintZyHzSendDrugRec is built
         /// <summary>
         /// 打印
         /// </summary>
@@ -1345,6 +1354,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 Loading?.Hide();
             }
         }
+#endif
         #endregion
     }
 }

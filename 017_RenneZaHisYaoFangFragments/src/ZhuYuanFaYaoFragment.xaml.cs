@@ -12,29 +12,13 @@ using RenneZa.His.Common.Command;
 using System.Windows.Controls;
 using RenneZa.His.Common;
 using System.Windows.Resources;
-using RenneZa.His.Command;
 using Renneza.Common.Util;
 using RenneZa.His.Common.Helper;
-using RenneZa.His.DbManager;
-using RenneZa.His.MenZhen.ShiZhen;
-using RenneZa.Api.V2.Client;
-using RenneZa.Api.V2.Methods.Entities.Client.MenZhen;
-using RenneZa.Api.V2.Methods;
-using RenneZa.Api.V2.Models.Interface;
-using RenneZa.Api.V2.Methods.Entities.Client;
-using RenneZa.Api.V2.Models.Entities.Client.RegInformation;
-using RenneZa.Api.V2.Models.Entities.Client.MenZhen;
-using RenneZa.Api.V2.V2Api;
 using RenneZa.His.Models;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.View;
 using Prism.Commands;
-using RenneZa.His.YaoFang.SelectMedicines;
-using AxGREGN6Lib;
-using RenneZa.His.MenZhen.Controls;
 using Newtonsoft.Json;
-using RenneZa.ThirdParty.Api.Gzyb;
-using RenneZa.Api.V2.Runtime.Exceptions;
 using RenneZa.Api.V2;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -54,23 +38,25 @@ namespace RenneZa.His.YaoFang.Fragments
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
-            // Fragment is set before InitData runs.
+            // Fragment is set before YaoFangInit runs.
             this.Model.Fragment = this;
-            this.Model.InitData();
+            this.Model.YaoFangInit();
         }
 
         protected override void InitialCommand()
         {
             this.Model.CommandLoad = new ActionCommand(OnCommandLoad, 500);
+#if false // print: see OnCommandPrint below
             this.Model.CommandPrint = new ActionCommand(OnCommandPrint, 500);
+#endif
             this.Model.CommandSubmit = new ActionCommand(this.Model.OnCommandSubmit, 1000);
             this.Model.CommandTracingRebinding = new ActionCommand(this.Model.TracingRebinding, 1000);
             this.Model.CommandGzHealthCodeVerify = new ActionCommand(this.Model.GzHealthCodeVerify, 500);
             this.Model.CommandYbQrCode = new ActionCommand(this.Model.YbQrCodeFaYao, 500);
-            this.Model.CommandBindAgent = new ActionCommand(this.Model.BindAgent, 500);
-            this.Model.CommandCfRowChanged = new DelegateCommand(async () => await this.Model.LoadFaYaoDatas());
+            this.Model.CommandBindAgent = new ActionCommand(obj => this.Model.DrugSend(), 500);
+            this.Model.CommandCfRowChanged = new DelegateCommand(async () => await this.Model.OnPrescriptionChange(null));
 
-            this.Model.CommandDetailRowChanged = new DelegateCommand(async () => await Model.LoadTracingCodeDetaill());
+            this.Model.CommandDetailRowChanged = new DelegateCommand(async () => await Model.OnPrescriptionDetailChange(null));
         }
 
 
@@ -80,6 +66,8 @@ namespace RenneZa.His.YaoFang.Fragments
             this.Model.LoadYaoPinDatas("", "");
         }
 
+#if false // Written against another version's print API that no part has (SetTouchSize, ZhongChuFangReportCode, HisConstant, SysConstantValue,
+          // HisConfiguration.CurPrintIsSize/IsOpenWestern/WmFlag, the view model's MdtrtcertType, five prescription fields); the page's XAML binds no print command.
         private async void OnCommandPrint(object obj)
         {
             // The chosen paper size is saved before any report is built.
@@ -141,6 +129,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
         }
 
+#endif
         #endregion
         #region Method
 

@@ -6,22 +6,20 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Renneza.Service.Client;
-using RenneZa.ThirdParty.Api.Medicine;
 using RenneZa.Common;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
-using RenneZa.His.MenZhen.Core;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using RenneZa.His.YaoFang.VModel;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.Common;
 using RenneZa.Api.V2;
 using System.Data;
 using System.Collections.ObjectModel;
 using RenneZa.His.YiBao;
+using Res = RenneZa.His.YaoFang.Properties.Resources;
 
 namespace RenneZa.His.YaoFang.Fragments
 {
@@ -58,6 +56,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// 方药详情改变事件 UI 绑定
         /// </summary>
         public ICommand CommandDetailRowChanged { get { return (ICommand)GetValue(nameof(CommandDetailRowChanged)); } set { SetValue(value, nameof(CommandDetailRowChanged)); } }
+#if false // another version's start-up (Main.VerifyGzSyshCode/DeviceUpdate, CommonApi): the page calls the program's YaoFangInit (.6)
         /// <summary>
         /// 页面初始化
         /// </summary>
@@ -75,6 +74,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
         }
 
+#endif
         /// <summary>
         /// 加载药品数据
         /// </summary>
@@ -83,9 +83,10 @@ namespace RenneZa.His.YaoFang.Fragments
         public async void LoadYaoPinDatas(string patientCode = "", string patientId = "")
         {
             //发药药品验证追溯码，只查询药品ID(CHPRD_ID),生产批次号(BATCH_NO)字段，减少触发联动加载频率
-            //sp_wms_yfyp_yfywbfy_q  查询药品根据药房药库id
-            YaoPinDatas = base.LoadedData("sp_wms_yfyp_yfywbfy_q", "", patientCode, patientId);
+            // Loads the prescription list through the program's API (.7), in place of the other version's stored procedure.
+            OnGetStoreList(patientCode, patientId);
         }
+#if false // another version's stored-procedure loads and submit (DBManager, WdLocalStorageClient, Listener, Main.His_Device, GzCloudLog, Util): the page uses .7's loads and .5's Accord
         /// <summary>
         /// 加载发药患者数据
         /// </summary>
@@ -308,6 +309,7 @@ namespace RenneZa.His.YaoFang.Fragments
             });
         }
 
+#endif
         /// <summary>
         /// 发药成功后刷新列表
         /// </summary>
@@ -330,27 +332,28 @@ namespace RenneZa.His.YaoFang.Fragments
             var row = PrescriptionRow;
             if (row == null)
             {
-                WdWinUtils.Alert(Messager, "未选择处方!", IconType.Warning, WinTitleConst.Tips);
+                WdWinUtils.Alert(Messager, "未选择处方!", IconType.Warning, Res.TipTitle);
                 return;
             }
             if (PrescriptionDetailDatas == null || PrescriptionDetailDatas.Count == 0)
             {
-                WdWinUtils.Alert(Messager, "未选择处方详情!", IconType.Warning, WinTitleConst.Tips);
+                WdWinUtils.Alert(Messager, "未选择处方详情!", IconType.Warning, Res.TipTitle);
                 return;
             }
             // The details must belong to the selected prescription. They are compared through the
             // first detail line's prescription number.
             if (!row.PrescriptNo.Equals(PrescriptionDetailDatas[0].PrescriptNo))
             {
-                WdWinUtils.Alert(Messager, "处方与处方详情选择不匹配!", IconType.Warning, WinTitleConst.Tips);
+                WdWinUtils.Alert(Messager, "处方与处方详情选择不匹配!", IconType.Warning, Res.TipTitle);
                 return;
             }
-            if (!WdWinUtils.WinConfirm($"处方单张信息:得到[{row.Name}]的[{row.PrescriptNo}],金额：{row.Money}元,是否确定发药?", WinTitleConst.Tips))
+            if (!WdWinUtils.WinConfirm($"处方单张信息:得到[{row.Name}]的[{row.PrescriptNo}],金额：{row.Money}元,是否确定发药?", Res.TipTitle))
                 return;
-            FaYaoSubmit();
+            Accord();
 
         }
 
+#if false // another version's agent binding (Log.LogUS, CountQueryData, BindAgentViewModel, Messager.HandlerAsync); .4's DrugSendBindAgent is built
         /// <summary>
         /// 绑定药方代煎人
         /// </summary>
@@ -406,6 +409,7 @@ namespace RenneZa.His.YaoFang.Fragments
             });
         }
 
+#endif
         /// <summary>
         /// 方药是否含有毒药
         /// </summary>
@@ -432,7 +436,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <param name="obj"></param>
         internal async void GzHealthCodeVerify(object obj)
         {
-            await Gz_VouchMedication();
+            LoadYaoPinInfo("请出示广州健康码");
         }
         /// <summary>
         /// 医保电子凭证二维码查询方药数据
@@ -457,6 +461,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
         }
 
+#if false // another version's rebinding (Messager.HandlerAsync, Gz_AggregationCodeYcdsh, CountQueryData); .7's TracingRebinding is built
         /// <summary>
         /// 追溯码绑定事件UI调用
         /// </summary>
@@ -479,6 +484,7 @@ namespace RenneZa.His.YaoFang.Fragments
             });
 
         }
+#endif
         /// <summary>
         /// 追溯码扫码绑定，重复扫码 UI界面调用
         /// </summary>

@@ -10,7 +10,6 @@ using RenneZa.His.Common.Fragments;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
-using static RenneZa.His.Common.Utils.TracingCodeUtil;
 using W = System.Windows;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -25,11 +24,13 @@ namespace RenneZa.His.YaoFang.Fragments
         /// </summary>
         private Tuple<string,List<string>> contraIndicationsData = null;
 
+#if false // only PrepareDrugSendSuccess below reads it
         /// <summary>
         /// 处方医保登记记录
         /// </summary>
         private PrescriptionBindAgent prescriptionBindAgent = null;
 
+#endif
         /// <summary>
         /// 发药
         /// </summary>
@@ -42,7 +43,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// 登记医保代领人（单笔处方）
         /// </summary>
         /// <returns></returns>
-        public override async Task<bool> DrugSendBindAgent()
+        public async Task<bool> DrugSendBindAgent()
         {
             var prescriptionRow = this.PrescriptionRow;
             if (prescriptionRow == null) return false;
@@ -77,6 +78,7 @@ namespace RenneZa.His.YaoFang.Fragments
             return true;
         }
     
+#if false // hooks of another version's base view model (override of PrepareDrugSendSuccess, called by nothing here) and a private check nothing calls, written against names no part has (PrescriptionBindAgent, YfBindAgentApi.Send, YfTracingCodeApi, CreateUploadTracingData, ContraIndicationsUtil, FragmentUtil)
         /// <summary>
         /// 摆药成功（该方法作为一个独立方法，方便自定义覆盖）
         /// </summary>
@@ -152,5 +154,6 @@ namespace RenneZa.His.YaoFang.Fragments
 
             #endregion
         }
+#endif
     }
 }

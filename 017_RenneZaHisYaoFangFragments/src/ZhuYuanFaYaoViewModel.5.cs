@@ -4,11 +4,11 @@ using System.Dynamic;
 using System.Windows;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Helpers;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.Models.View;
-using RenneZa.Service.Client;
+using Renneza.Service.Client;
+using RenneZa.His.YaoFang.Service;
 using RenneZa.ThirdParty.Api.GzHealthCode;
 using RenneZa.ThirdParty.Api.GzHealthCode.Request;
 using RenneZa.ThirdParty.Api.GzHealthCode.Response;
@@ -24,7 +24,7 @@ namespace RenneZa.His.YaoFang.Fragments
         /// Runs as async void, so every failure must be caught here, because an escaping exception
         /// would not reach the caller.
         /// </summary>
-        public override async void Accord()
+        public async void Accord()
         {
             Loading?.Show();
             // Captured once so the later refresh works on the same row even if the selection
@@ -35,10 +35,10 @@ namespace RenneZa.His.YaoFang.Fragments
                 if (prescription != null)
                 {
                     // 药方更新
-                    await ServiceRequestV2.Post(WdServiceNames.YaoKu.SqlExecute)
+                    await ServiceRequestV2.Post(ServiceNames.YaoKuSqlExecute)
                         .Add("PatientCode", prescription.PatientCode, false)
                         .Add("PrescriptionNO", prescription.PrescriptNo, false)
-                        .RequestAsync(xdataInclude: true);
+                        .RequestAsync("", true, 1);
 
                     var msg = "处方发药完成";
                     if (prescription.ChnFlag == 0 && UseTracingCode)

@@ -1,35 +1,14 @@
 using System.Collections.Generic;
-using RenneZa.Can;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.Common.Constant;
-using RenneZa.His.YaoFang.Window;
-using RenneZa.His.YaoFang.WinDetail;
 using RenneZa.Controls;
 using System.Linq;
 using System;
-using RenneZa.Common.Utils;
-using RenneZa.Common.Tools;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.View;
-using RenneZa.His.Common.HisEnum;
-using RenneZa.His.Common.Inputer;
-using RenneZa.His.Can;
-using RenneZa.His.Common.Select;
-using BravaDex.Utility;
-using RenneZa.His.Common.InputerComponents;
-using RennezaApi.HIS.Enum;
-using RenneZa.His.Common.Vo;
 using System.Dynamic;
-using RenneZa.His.Common.Bridge;
-using RennezaApi.Yaofang;
-using RenneZa.Common.Fragments.InputerPanel;
-using RenneZa.Common.Inputer;
-using RenneZa.His.Service.Client;
-using RenneZa.His.Common.Services;
-using BravaDex.Entity;
-using RenneZa.His.Bridge;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.YaoFang.Fragments
@@ -44,7 +23,7 @@ namespace RenneZa.His.YaoFang.Fragments
             if (RenneZa.His.Common.His.IsHospitalAdmin)
             {
                 IsNotAdmin = false;
-                WdWinUtils.Alert(Messager, "",IconType.Information,"提示");
+                WdWinUtils.Alert(Messager, "",IconType.Info,"提示");
             }
             // Lookup lists come from the local cache, so they are only read after the cache has
             // loaded.
@@ -146,7 +125,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // throws inside the try and its error is shown. An empty list leaves an empty map.
                 TrueFalseMap = TrueFalseList.ToDictionary(d => d.GetValue(DataConstant.COUNTER_OR_GROUP_FIELD_NAME), d => d.GetValue(DataConstant.ENTRY_NAME_FIELD_NAME));
 
-                List<object> ContainerNumberList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoFang_Container_Number, null, "");
+                List<object> ContainerNumberList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoFang_Container_Info, null, "");
                 ContainerNumberMap = ContainerNumberList.ToDictionary(d => d.GetValue(DataConstant.ID_FIELD_NAME), d => d.GetValue(DataConstant.NAME_FIELD_NAME));
 
                 ComeFromMap = new Dictionary<object, object>() { { "0", "门诊" }, { "1", "住院" } };

@@ -16,7 +16,7 @@ namespace RenneZa.His.YaoFang.Fragments
 {
 public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
 {
-  protected async void OnGetStoreList(string patientCode, string patientId)
+  internal async void OnGetStoreList(string patientCode, string patientId)
   {
     try
     {
@@ -35,7 +35,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       else if (SysConstant.IsControlKuFang && operationFilter == 2)
         userId = RenneZa.His.Common.His.his.DepartmentIdInt;
       string commitUser = this.FaYaoRenYuanName;
-      List<YaoFangPrescription> prescriptions = await ServiceRequestV2.Get("/prescription/queryMedicationPrescriptionList").Arg("patientCode", (object) patientCode).Arg("patientId", (object) patientId).Arg("isUnSubmit", (object) (this.FaYaoState ? "1" : "0")).Arg("uku", (object) this.YaoFangCode).Arg("deptId", (object) this.KaiDanKeShiCode).Arg("beginTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(from)).ToString()).Arg("endTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(to)).ToString()).Arg("searchKey", (object) this.SearchKey).Arg("operationFilter", (object) operationFilter).Arg("operationId", (object) userId).Arg("commitUser", (object) ("".Equals(commitUser) ? "" : commitUser)).RequestList<YaoFangPrescription>("医嘱-药房发药获取药品条码信息异常");
+      List<YaoFangPrescription> prescriptions = await ServiceRequestV2.Get("/prescription/queryMedicationPrescriptionList").Arg("patientCode", (object) patientCode).Arg("patientId", (object) patientId).Arg("isUnSubmit", (object) (this.FaYaoState ? "1" : "0")).Arg("uku", (object) this.YaoFangCode).Arg("deptId", (object) this.KaiDanKeShiCode).Arg("beginTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(from)).ToString()).Arg("endTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(to)).ToString()).Arg("searchKey", (object) this.SearchKey).Arg("operationFilter", (object) operationFilter).Arg("operationId", (object) userId).Arg("commitUser", (object) ("".Equals(commitUser) ? "" : commitUser)).RequestList<YaoFangPrescription>();
       this.PrescriptionDatas = new ObservableCollection<YaoFangPrescription>((IEnumerable<YaoFangPrescription>) prescriptions);
       if (prescriptions?.Count > 0)
       {
@@ -57,7 +57,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
   }
 
-  protected async Task OnPrescriptionChange(object obj)
+  internal async Task OnPrescriptionChange(object obj)
   {
     try
     {
@@ -69,7 +69,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       YaoFangPrescription prescriptionRow = this.PrescriptionRow;
       if (prescriptionRow != null && !string.IsNullOrEmpty(prescriptionRow.PrescriptNo))
       {
-        List<ZyYaoFangPrescriptionDetail> source = await ServiceRequestV2.Get("/prescription/queryZyPrescriptionDetail").Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).RequestList<ZyYaoFangPrescriptionDetail>("医嘱-药房发药获取药品条码信息异常");
+        List<ZyYaoFangPrescriptionDetail> source = await ServiceRequestV2.Get("/prescription/queryZyPrescriptionDetail").Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).RequestList<ZyYaoFangPrescriptionDetail>();
         foreach (ZyYaoFangPrescriptionDetail yaoFangPrescriptionDetail in source)
           HisUtils.GetYbMatchItemByCode(yaoFangPrescriptionDetail.ItemCode, (object) yaoFangPrescriptionDetail, RenneZa.His.Common.His.his.IsShowCountryInfo, RenneZa.His.Common.His.his.IsShowCountryInfo, 0);
         if (this.IsShowMerged)
@@ -131,8 +131,8 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
           this.PrescriptionDetailRow = source[0];
         // Evaluated on the unmerged lines, whichever view is shown.
         this.IsJmyp = this.HaveDrugJs(source);
-        // Orders carrying GzHealthPatientCode start code binding automatically once their lines
-        // are loaded.
+        // Orders carrying GzHealthPatientCode go on to the dispensing confirmation (OnCommandSubmit)
+        // once their lines are loaded.
         if (!string.IsNullOrWhiteSpace(prescriptionRow.GzHealthPatientCode))
           this.OnCommandSubmit((object) null);
       }
@@ -147,7 +147,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
   }
 
-  protected async Task OnPrescriptionDetailChange(object obj)
+  internal async Task OnPrescriptionDetailChange(object obj)
   {
     try
     {
@@ -164,7 +164,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
           // previously selected order never drives the query.
           if (detailRow != null && prescriptionRow.PrescriptNo.Equals(detailRow.PrescriptNo))
           {
-            List<YfTracingCode> yfTracingCodeList = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) detailRow.Id).RequestList<YfTracingCode>("医嘱-药房发药获取药品条码信息异常");
+            List<YfTracingCode> yfTracingCodeList = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) detailRow.Id).RequestList<YfTracingCode>();
             this.YfTracingCodeDatas = yfTracingCodeList;
           }
         }
@@ -179,11 +179,10 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
   }
 
-#if false // Repeat of OnCommandSubmit: the built copy is ZhuYuanFaYaoViewModel.2.cs (the one the page wires to CommandSubmit).
   /// <summary>
   /// Starts trace code binding for the selected order, using the lines currently loaded for it.
   /// </summary>
-  private async void OnCommandSubmit(object obj)
+  internal async void TracingRebinding(object obj)
   {
     YaoFangPrescription prescriptionRow = this.PrescriptionRow;
     if (prescriptionRow == null)
@@ -206,7 +205,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       this.YfTracingCodeDatas = (List<YfTracingCode>) null;
       // Unlike the per-line query, rowId is empty here, so the request is not tied to a single
       // line.
-      List<YfTracingCode> yfTracingCodes = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) "").RequestList<YfTracingCode>("医嘱-药房发药获取药品条码信息异常");
+      List<YfTracingCode> yfTracingCodes = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) "").RequestList<YfTracingCode>();
       List<YfTracingCode> codeDatas = this.TracingBindingOrRepeat(prescriptionRow.PatientCode, prescriptionRow.Name, this.PrescriptionDetailDatas, yfTracingCodes);
       // A null result leaves the list cleared above.
       if (codeDatas != null)
@@ -217,6 +216,5 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       WdWinUtils.Alert(this.Messager, ex.Message, IconType.Error, "药房发药");
     }
   }
-#endif
 }
 }

@@ -384,7 +384,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 List<ZyYaoFangPrescriptionDetail> detailDatas = await ServiceRequestV2.Get("/his.inpatient.cash/prescription-details")
                     .Arg("prescriptNo", rowItem.PrescriptNo)
                     .Arg("backDrug", "true")
-                    .RequestList<ZyYaoFangPrescriptionDetail>("获取药方清单.");
+                    .RequestList<ZyYaoFangPrescriptionDetail>();
 
                 foreach (var item in detailDatas)
                 {

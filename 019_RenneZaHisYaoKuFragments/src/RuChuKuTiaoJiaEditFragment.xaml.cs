@@ -224,27 +224,27 @@ namespace RenneZa.His.YaoKu.Fragments
                 //入库
                 if (Model.TypeIndex == 0)
                 {
-                    await Api.V2.His.Api.YkInStockRecApi.GetByBillNoAndHospitalCode1(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
+                    await Api.V2.His.Api.YkInStockRecApi.Delete(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
                 }
                 //出库
                 else if (Model.TypeIndex == 1)
                 {
-                    await YkOutStockRecApi.GetByBillNoAndHospitalCode1(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
+                    await YkOutStockRecApi.Delete(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
                 }
                 //成本调价
                 else if (Model.TypeIndex == 2)
                 {
-                    await YkPriceAdjustmentRecApi.GetByBillNoAndHospitalCode1(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
+                    await YkPriceAdjustmentRecApi.Delete(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
                 }
                 //零售调价
                 else if (Model.TypeIndex == 3)
                 {
-                    await YkRetailPriceAdjustmentRecApi.GetByBillNoAndHospitalCode1(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
+                    await YkRetailPriceAdjustmentRecApi.Delete(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
                 }
                 //调拨
                 else if (Model.TypeIndex == 4)
                 {
-                    await YkTransferRecApi.GetByBillNoAndHospitalCode1(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
+                    await YkTransferRecApi.Delete(((dynamic)selectedItem).BillNo, RenneZa.His.Common.His.his.HospitalCode);
                 }
 
                 // The row is dropped locally only after the awaited call returns. If the call

@@ -320,7 +320,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                     // State index 0 opens the document in Detail mode; any other state opens it in
                     // Audit mode.
-                    var mode = (Model.StateIndex == 0) ? RenneZa.His.YaoKu.Constant.ViewMode.Detail : RenneZa.His.YaoKu.Constant.ViewMode.Audit;
+                    var mode = (Model.StateIndex == 0) ? RenneZa.His.YaoKu.Constant.ViewMode.View : RenneZa.His.YaoKu.Constant.ViewMode.Audit;
 
                     // Closing the pushed fragment reloads the list, so the changed document state
                     // shows.

@@ -150,7 +150,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                         if (Model.IsUseSoldevex) {
                             foreach (dynamic p in Model.Items) {
                                 // 追溯码
-                                var traceCode = DynamicUtil.DynamicParse(p, "traceCode", "");
+                                var traceCode = DynamicUtil.TryGetDynamicData(p, "traceCode", "");
                                 if (!string.IsNullOrEmpty(traceCode)) {
                                     traceCodes.Append(traceCode);
                                 }
@@ -182,7 +182,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 // Add mode clears the form for the next receipt. Other modes alert and close, and
                 // the return skips the status message.
                 switch (Model.Mode) {
-                    case OperateMode.Add:
+                    case RenneZa.His.YaoKu.Constant.ViewMode.Add:
                         #region 是新增，则清空数据
                         Model.Remark = null;
                         Model.TotalCost = 0;

@@ -18,6 +18,7 @@ using System.Windows.Controls.Primitives;
 using Newtonsoft.Json;
 using Top.Api.Request;
 using Top.Api.Response;
+using RenneZa.ThirdParty.Interface.Soldevex;
 
 namespace RenneZa.His.YaoKu.Fragments
 {
@@ -26,12 +27,14 @@ namespace RenneZa.His.YaoKu.Fragments
     /// </summary>
     public partial class YaoPinRuKuFragment : FragmentList
     {
+#if false // another version of audit (DoCommit); CommandAudit points at SubmitData
         //审核
         private async void OnCommandAudit(object obj)
         {
             // Audit takes the same path as Save, so rows keep STATUS 0.
             DoCommit(true);
         }
+#endif
 
         /// <summary>
         /// 根据药品制造商查询生产厂商参数
@@ -75,7 +78,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         {
                             Dispatcher.Invoke(() =>
                             {
-                                WestMedicalException.Record("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.LastErrorMsg);
+                                LogUtil.GetErrorLogger(typeof(YaoPinRuKuFragment)).Error("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.LastErrorMsg);
                                 // Each failure path applies the same three changes: processed +1,
                                 // failures +1, successes -1.
                                 Model.SoldevexAllCount++; //失败+1
@@ -93,7 +96,7 @@ namespace RenneZa.His.YaoKu.Fragments
                             var resultMsgGYF = returnBillCode[(int)CodeQueryReturn.INFO_CONTENT];
                             var tishi = "入库单:"+returnBillCode[(int)CodeQueryReturn.BILL_ID] + resultMsg;
                             Dispatcher.Invoke(()=> RenneZa.Common.Fragments.WdMessageBox.Alert(Messager, tishi, RenneZa.Common.Constant.IconType.Warning, "大药房提示"));
-                            WestMedicalException.Record($"药品入库单上传阿里大药房云平台失败，失败原因:{traceCodes},入库单:{returnBillCode[(int)CodeQueryReturn.BILL_ID] },{resultMsg},{resultMsgGYF}", true);
+                            LogUtil.GetErrorLogger(typeof(YaoPinRuKuFragment)).Error($"药品入库单上传阿里大药房云平台失败，失败原因:{traceCodes},入库单:{returnBillCode[(int)CodeQueryReturn.BILL_ID] },{resultMsg},{resultMsgGYF}");
                             Dispatcher.Invoke(() =>
                             {
                                 Model.SoldevexAllCount++; //失败+1
@@ -106,7 +109,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         else if (!string.IsNullOrEmpty(returnBillCode[(int)CodeQueryReturn.TOP_REQUEST_ID]))
                         {
                             //用相同的溯源码再自动重传一次
-                            WestMedicalException.Record("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + "药品溯源数有重复记录,系统自动重新上传,如果还失败,请咨询管理员工作人员!");
+                            LogUtil.GetErrorLogger(typeof(YaoPinRuKuFragment)).Error("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + "药品溯源数有重复记录,系统自动重新上传,如果还失败,请咨询管理员工作人员!");
                             // A non-empty request id is read as a duplicate trace-code record,
                             // which triggers the automatic retry below.
                             Dispatcher.Invoke(() =>
@@ -118,7 +121,7 @@ namespace RenneZa.His.YaoKu.Fragments
                                 Model.SoldevexAllCount--; //已处理数量-1
                                 Model.SoldevexFailCount++; //上传失败个数+1
                                 Model.SoldevexRepeatCount++; //重复单据+1
-                                string upLoadBillId = RenneZa.Common.Security.PermissionService.UserId + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                                string upLoadBillId = RenneZa.His.Common.His.his.UserId + DateTime.Now.ToString("yyyyMMddHHmmssfff");
                                 // The retry runs with isRedo set, so it makes no cloud call and
                                 // only resets local tbl_stock_out rows. Its Task is not awaited,
                                 // and this attempt returns false whatever the retry does. The new
@@ -141,7 +144,7 @@ namespace RenneZa.His.YaoKu.Fragments
                                 Model.SoldevexFailCount++; //上传失败总数+1
                                 Model.SoldevexSuccessCount--; //成功-1
                             });
-                            WestMedicalException.Record("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + " 更新本地数据库失败!");
+                            LogUtil.GetErrorLogger(typeof(YaoPinRuKuFragment)).Error("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + " 更新本地数据库失败!");
                             return false;
                         }
                     }
@@ -166,7 +169,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         Model.SoldevexFailCount++; //上传失败总数+1
                         Model.SoldevexSuccessCount--; //成功-1
                     });
-                    WestMedicalException.Record("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + ex.ToString());
+                    LogUtil.GetErrorLogger(typeof(YaoPinRuKuFragment)).Error("药品入库单上传阿里大药房云平台失败!" + "溯源码:" + traceCodes + "上传失败原因:" + ex.ToString());
                     return false;
                 }
 
@@ -175,6 +178,7 @@ namespace RenneZa.His.YaoKu.Fragments
             });
         }
 
+#if false // another version of return (local MySQL list and POS framework); CommandBack points at ButCancel_Click
         //返回
         private async void OnCommandBack(object obj)
         {
@@ -232,6 +236,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // firing, so the grid ends with one blank row.
             this.OnCommandAdd(false);
         }
+#endif
 
         //录入一行新数据
         protected override void OnCommandAdd(object parameter)
@@ -277,6 +282,7 @@ namespace RenneZa.His.YaoKu.Fragments
         }
 
 
+#if false // another version of save/submit (DoCommit: POS device, local MySQL list); CommandSave/CommandSubmit point at OnCommandSave (.3.cs)
         //保存
         private void OnCommandSave(object parameter)
         {
@@ -367,10 +373,12 @@ namespace RenneZa.His.YaoKu.Fragments
                 await SaveMedicalInfor(rows, order, isSave);
             });
         }
+#endif
 
 
 
 
+#if false // another version of delete, platform query and reupload (local MySQL tables, OnSaveInfo, ImportWdRtfFragment); CommandProcurePlane/CommandFindRuKuData/CommandSoldevexReupload point at the built copies
         //删除
         private async void OnCommandProcurePlane(object obj)
         {
@@ -725,6 +733,7 @@ where  	(
                 }
             }
         }
+#endif
 
         protected override bool OnFocusMoveOutside()
         {

@@ -55,13 +55,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.IsEnableDrugAddition = string.Equals(RenneZa.His.Common.HisModule.HisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100081), "1");
                 var units = await BaseUnitApi.List(His.Common.His.his.HospitalCode);
                 // If the unit list is null, Units and both KVColumns entries stay null.
-                Model.Units = units?.ToDictionary(model => (object)model.PkD, model => (object)model.Name);
+                Model.Units = units?.ToDictionary(model => (object)model.Id, model => (object)model.Name);
                 Model.KVColumns = new Dictionary<string, System.Collections.Generic.IDictionary<object, object>>
                 {
                     ["CompanyIndex"] = Model.Units,
                     ["TradeUnitSiID"] = Model.Units,
                 };
-                var dosages = HisLocalCacheUtil.LoadBaseDict("1").OrderBy(model => model.BuildPinYinCodeString());
+                var dosages = HisLocalCacheUtil.LoadBaseDict("1").OrderBy(model => model.PyCode);
                 // A duplicate dosage code throws and ends up in the error message below.
                 Model.Dosages = dosages.ToDictionary(model => (object)model.Code, model => (object)model.Name);
                 Model.Places = HisLocalCacheUtil.YaoKuMap();
@@ -93,7 +93,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 if (!string.IsNullOrWhiteSpace(documentId))
                 {
                     Model.WaitMessage = "医院信息加载中";
-                    await NetworkLoadData(documentId);
+                    await Init(documentId);
                 }                
                 var materialModes = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // A duplicate PkPm throws and is reported like any other load failure.

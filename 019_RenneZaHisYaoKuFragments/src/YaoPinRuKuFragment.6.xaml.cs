@@ -21,8 +21,8 @@ namespace RenneZa.His.YaoKu.Fragments
     /// </summary>
     public partial class YaoPinRuKuFragment : RenneZa.Common.Fragments.FragmentList
     {
-        public async Task Init(long documentId) {
-            var result = await YkInStockRecApi.GetModel(RenneZa.His.Common.His.his.HospitalCode, documentId);
+        public async Task Init(string documentId) {
+            dynamic result = await YkInStockRecApi.GetModel(RenneZa.His.Common.His.his.HospitalCode, documentId);
             var model = result.Model;
 
             // A missing record leaves the screen unchanged.
@@ -54,7 +54,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 // A null author becomes empty so Replace does not throw.
                 string author = model.author ?? "";
-                var user = LocalCachedQuery<CachedUser>.New().Query().Find(p => p.Pk == author);
+                var user = LocalCachedQuery<CachedUser>.New().Query().Find(p => p.UserAcct == author);
 
                 Model.Remark = model.Remark;
 

@@ -103,15 +103,15 @@ namespace RenneZa.His.YaoKu.Fragments
 
                         var drug = rows.First();
                         var physic = await ServiceRequestV2.Get("api/yaoku/physic/info")
-                            .AddParam("drugGoodsId", drug.RecordID)
-                            .AddParam("ybCode", id)
-                            .PostAsync<ExpandoObject>();
+                            .Arg("drugGoodsId", drug.RecordID)
+                            .Arg("ybCode", id)
+                            .RequestOne<ExpandoObject>();
                         OnCommandAdd("soldevex");
                         // The fields below are written to Model.SelectedItem after the add.
                         var item = Model.SelectedItem;
                         item.IsBarCodeRead = false;
                         item.PhysicName = billRow.PhysicName;
-                        Model.OnPhysicChange(item, physic);
+                        Model.FillModelWithDrug(item, physic);
                         // The bill's pack amount is taken only when its pack unit equals the local
                         // one. Otherwise whatever OnPhysicChange left stays.
                         if (billRow.PkgUnitDesc.Equals(physic.PkgUnitDesc))

@@ -45,8 +45,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 DateTime startTime = DateTimeUtil.GetMonthsFirstDay(now.AddMonths(-1));
                 DateTime endTime = DateTimeUtil.GetMonthsLastDay();
                 procurePlanes = await (ServiceRequestV2.Get("His.Ypzs.YkProcurePlane.GetProcurePlaneList")
-                    .Arg("StartCreateTime", startTime.DateTimeToLongTimeStamp())
-                    .Arg("EndCreateTime", endTime.DateTimeToLongTimeStamp())
+                    .Arg("StartCreateTime", DateTimeUtil.DateTimeToLongTimeStamp(startTime))
+                    .Arg("EndCreateTime", DateTimeUtil.DateTimeToLongTimeStamp(endTime))
                     .Arg("DocumentStatus", 2)
                     .RequestList<YkProcurePlane>("加载采购计划信息失败，"));
                 if((procurePlanes?.Count ?? 0) == 0)
@@ -101,18 +101,18 @@ namespace RenneZa.His.YaoKu.Fragments
                         Model.SupervisorId = obj.SupervisorId;
                         
                         Model.SExpirationDate = DateTime.Now;
-                        Model.PharmacyId = HisCacheUtil.CGetString("ypzs_default_storehouse");
+                        Model.PharmacyId = RenneZa.His.Common.Util.HisConfiguration.GetConfig("ypzs_default_storehouse");
                         Model.ReturnCodeInfo = "请扫描追溯码";
                         // Focus goes to the trace-code box so scanner input lands there.
                         ReturnCodeView.Focus();
                         // Save re-checks whether it can run once the model is filled.
-                        SaveCommand.RaiseCanExecuteChanged();
+                        ((RenneZa.Common.Command.ActionCommand)Model.CommandSave).Executable = true;
                         return;
                     }
                 }
 
                 // Reached only when no plan has the picked document number.
-                WdMessageBox.Confirm("找不到药房采购记录或药房备忘表", null);
+                WdMessageBox.AlertConfirm("找不到药房采购记录或药房备忘表");
             };
             ParentFragment.FragmentStackPush(new FragmentHolder(findBox));
         }
@@ -163,7 +163,7 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.WaitMessage = Model.Items == null ? "正在查询..." : null;
             try
             {
-                await NetworkLoadData(Model.DocumentNumber);
+                await Init(Model.DocumentNumber);
                 Model.ShowMessage($"表格中一共 {Model.Items.Count} 行请扫描追溯码",IconType.Success);
             }
             catch (Exception e)

@@ -18,7 +18,7 @@ namespace RenneZa.His.YaoKu.Fragments
     public partial class YaoPinRuKuFragment : FragmentList
     {
         private int numberprice { get; set; } = 3;
-        public static int MODULE_ID;
+        public static int MODULE_ID = 401000;
         public bool AutoIn
         {
             get
@@ -38,7 +38,7 @@ namespace RenneZa.His.YaoKu.Fragments
         public YaoPinRuKuFragment()
         {
             this.InitializeComponent();
-            this.InitializeData(null);
+            this.InitModel(null);
         }
 
         public YaoPinRuKuFragment(string documentId, ViewMode mode)
@@ -47,25 +47,25 @@ namespace RenneZa.His.YaoKu.Fragments
             // A blank or missing id always opens the screen in Add mode, whatever mode was passed
             // in.
             this.Model.Mode = string.IsNullOrWhiteSpace(documentId) ? ViewMode.Add : mode;
-            this.InitializeData(documentId);
+            this.InitModel(documentId);
         }
 
         protected override void InitialCommand()
         {
             base.InitialCommand();
-            this.Model.CommandSave = new ActionCommand(OnCommandSave, 500);
-            this.Model.CommandSubmit = new ActionCommand(OnCommandSubmit, 500);
-            this.Model.CommandAudit = new ActionCommand(OnCommandAudit, 500);
-            this.Model.CommandBack = new ActionCommand(OnCommandBack, 500);
+            this.Model.CommandSave = new ActionCommand(o => OnCommandSave(o, true), 500);
+            this.Model.CommandSubmit = new ActionCommand(o => OnCommandSave(o), 500);
+            this.Model.CommandAudit = new ActionCommand(o => SubmitData(), 500);
+            this.Model.CommandBack = new ActionCommand(o => ButCancel_Click(null, null), 500);
             this.Model.CommandPrint = new ActionCommand(OnCommandPrint, 500);
             this.Model.CommandExcel = new ActionCommand(OnCommandExcel, 500);
-            ((ViewModelModule)this.Model).CommandRefresh = new ActionCommand(OnCommandRefresh, 500);
+            ((ViewModelModule)this.Model).CommandRefresh = new ActionCommand(o => NetworkLoadData(), 500);
             this.Model.CommandStatistics = new ActionCommand(OnCommandStatistics);
             this.Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged);
             this.Model.CommandInPriceChanged = new ActionCommand(OnCommandInPriceChanged);
-            this.Model.CommandProcurePlane = new ActionCommand(OnCommandProcurePlane, 500);
-            this.Model.CommandFindRuKuData = new ActionCommand(OnCommandFindRuKuData, 500);
-            this.Model.CommandSoldevexReupload = new ActionCommand(OnCommandSoldevexReupload, 500);
+            this.Model.CommandProcurePlane = new ActionCommand(o => OnInit(), 500);
+            this.Model.CommandFindRuKuData = new ActionCommand(o => BtnSoldevex_Click(null, null), 500);
+            this.Model.CommandSoldevexReupload = new ActionCommand(o => OnSave(), 500);
         }
         /// <summary>
         /// This method is async void, so the constructor returns before the network load finishes.
@@ -74,7 +74,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             if (!string.IsNullOrWhiteSpace(documentId))
             {
-                await this.NetworkLoadData(documentId);
+                await this.Init(documentId);
             }
         }
         #region Commands

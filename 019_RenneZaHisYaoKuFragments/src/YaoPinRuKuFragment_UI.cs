@@ -46,7 +46,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         return;
                     }
                     UploadBillCompanyInfo(model.Manufacturer,
-                        out uniCode, out uniCompName, out uniBusiLicenNo, out registrationNo
+                        ref uniCode, ref uniCompName, ref uniBusiLicenNo, ref registrationNo
                         );
                 }
                 if (!WdWinUtils.WinConfirm(Body2Text, HeadText))

@@ -230,17 +230,8 @@ namespace RenneZa.His.MenZhen.Fragments
         private void ReadIdCardInfo(object obj)
         {
             var iccardUtil = ICCardUtil.New(HisConfiguration.GetConfig("ICCardType", ""));
-            // The handler is attached before reading so that the result reaches it. A failed read
-            // shows an error and leaves the form unchanged.
-            iccardUtil.ReadICCardComplete += delegate (Object sender, ReadICCardResult result)
-            {
-                if (!result.Success)
-                {
-                    Messager?.Error(result.ErrorMessage ?? "");
-                    return;
-                }
-                SetDataFromIdCardInfo(result);
-            };
+            // The handler is attached before reading so that the card's data reaches it.
+            iccardUtil.ReadICCardComplete += OnIdCardRead;
             try
             {
                 // The port comes from configuration and defaults to 0.

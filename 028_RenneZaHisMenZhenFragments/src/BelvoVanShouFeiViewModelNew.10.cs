@@ -57,7 +57,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 item.TotalMoney = NumberUtil.GetTotalAmount(daBaoData.Price?.ToString(), quantity.ToString());
                 item.Remark = "";
                 item.Unit = daBaoData.UnitName.ToString();
-                item.ChargeTypeName = DataUtil.GetString(daBaoData, "");
+                item.ChargeTypeName = DataUtil.GetItemValue(daBaoData, "");
                 item.InsuranceCode = daBaoData.InsuranceCode?.ToString() ?? "";
                 item.InsuranceLevel = daBaoData.InsuranceLevel?.ToString() ?? "";
                 item.Manufacturer = daBaoData.Manufacturer?.ToString() ?? "";
@@ -88,8 +88,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 item.IsDaBao = true;
                 item.SerialNumber = GetItemSerialNumber();
                 item.ReturnQuantity = 0;
-                // SetItemExtraInfo is given the package row's Id, not a component's own key.
-                SetItemExtraInfo(item, item.Id);
+                // The item's insurance extras are set from the package row's Id, not a component's own key.
+                SetYbParam(item, item.Id);
                 YaoPinDgDatas.Add(item);
             }
             // Totals are recalculated once, after all component rows are in the grid.

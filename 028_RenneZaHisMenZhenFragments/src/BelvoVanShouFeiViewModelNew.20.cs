@@ -32,6 +32,9 @@ using Newtonsoft.Json.Linq;
 using RenneZa.Calling.Core;
 using RenneZa.His.YiBao.Util;
 using System.Dynamic;
+using Renneza.Service.Client.Data;
+using RenneZa.His.Common.HisCache;
+using HisCache = RenneZa.His.Common.HisCache;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -64,13 +67,13 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     // When offline, rows whose insurance flag equals 2 are dropped. A flag that is
                     // not numeric throws and ends the load.
-                    BingRenType = dic19?.FindAll(x => Convert.ToInt32(dicHelper.Parse(x, dicHelper.Col("保险类型标志"))) != 2).ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("医保类型")), x => dicHelper.Parse(x, dicHelper.Col("医保类型")));
+                    BingRenType = dic19?.FindAll(x => Convert.ToInt32(DataUtil.GetItemValue(x, "保险类型标志")) != 2).ToDictionary(x => DataUtil.GetItemValue(x, "医保类型"), x => DataUtil.GetItemValue(x, "医保类型"));
                 }
                 else
                 {
                     // The type name serves as both key and text. A repeated name makes
                     // ToDictionary throw, which skips every lookup after this one.
-                    BingRenType = dic19?.ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("医保类型")), x => dicHelper.Parse(x, dicHelper.Col("医保类型")));
+                    BingRenType = dic19?.ToDictionary(x => DataUtil.GetItemValue(x, "医保类型"), x => DataUtil.GetItemValue(x, "医保类型"));
                 }
                 // Index 0 selects the first patient type, so the list must not be empty when
                 // bound.
@@ -81,36 +84,36 @@ namespace RenneZa.His.MenZhen.Fragments
                     { "SKIN_TEST_SITE", 1121 }
 
                 }, "DISP_INDEX");
-                XingBie = dic20.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("XINGBIE_ID")), k => dicHelper.Parse(k, dicHelper.Col("XINGBIE")));
+                XingBie = dic20.ToDictionary(k => DataUtil.GetItemValue(k, "XINGBIE_ID"), k => DataUtil.GetItemValue(k, "XINGBIE"));
                 // 开单科室(所内部门)
 
                 KaiDanKeShiDatas = HisCache.HisLocalCacheUtil.DepartmentDatas(true);
                 // 接诊科室(临床科室)
                 JieDanKeShiDatas = HisCache.HisLocalCacheUtil.DepartmentDatas(false);
-                JieDanDept = JieDanKeShiDatas.ToDictionary(x => dicHelper.Parse(x, dicHelper.Col("BUMEN_ID")), x => dicHelper.Parse(x, dicHelper.Col("BUMEN")));
+                JieDanDept = JieDanKeShiDatas.ToDictionary(x => DataUtil.GetItemValue(x, "BUMEN_ID"), x => DataUtil.GetItemValue(x, "BUMEN"));
                 DoctorStyle = "DOCTOR_TEST";
                 KaiDanDoctorDatas = HisCache.HisLocalCacheUtil.DoctorDatas(true, false);
                 JieDanDoctorDatas = HisCache.HisLocalCacheUtil.DoctorDatas(false, false);
                 var ypUsage = HisLocalCacheUtil.LoadTableData("HIS_YP_USAGE_DIC_V", null);
                 // Copies NAME into VALUE on every usage row before the rows are bound.
-                ypUsage.ForEach(x => dicHelper.Set(x, "VALUE", dicHelper.Parse(x, "NAME")));
+                ypUsage.ForEach(x => ((IDictionary<string, object>)x)["VALUE"] = DataUtil.GetItemValue(x, "NAME"));
                 YaoPinUnitDatas = ypUsage;
-                YaoPinUnit = ypUsage.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("USAGE_ID")), k => dicHelper.Parse(k, dicHelper.Col("NAME")));
+                YaoPinUnit = ypUsage.ToDictionary(k => DataUtil.GetItemValue(k, "USAGE_ID"), k => DataUtil.GetItemValue(k, "NAME"));
                 // 费用类型
                 var feiYongListData = HisCache.HisLocalCacheUtil.LoadTableData("HIS_CHARGE_ITEM_CLASS_DIC_V", null);
-                FeiYongType = feiYongListData.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("ITEM_CLASS_ID")), k => dicHelper.Parse(k, dicHelper.Col("ITEM_CLASS")));
+                FeiYongType = feiYongListData.ToDictionary(k => DataUtil.GetItemValue(k, "ITEM_CLASS_ID"), k => DataUtil.GetItemValue(k, "ITEM_CLASS"));
                 // 病历类型
                 var bilileixing = HisCache.HisLocalCacheUtil.LoadTableData("PUB_SEX_DIC_V", new Dictionary<string, object>
                 {
                     { "SKIN_TEST_SITE", 22 }
                 }, "DISP_INDEX");
-                JiuZhenTypeDatas = bilileixing.ToDictionary(k => dicHelper.Parse(k, dicHelper.Col("REP_TYPE_ID")), k => dicHelper.Parse(k, dicHelper.Col("REP_TYPE")));
+                JiuZhenTypeDatas = bilileixing.ToDictionary(k => DataUtil.GetItemValue(k, "REP_TYPE_ID"), k => DataUtil.GetItemValue(k, "REP_TYPE"));
 
                 // 初始化样式
                 IllnessItemStyle = "DISEASE";
                 // Sorted by ICD10 code, with ties broken by name. If the cache returns null, this
                 // stays null.
-                IllnessDatas = HisCache.HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(x => dicHelper.Parse(x, dicHelper.Col("ICD10"))).ThenBy(x => dicHelper.Parse(x, dicHelper.Col("ICD10_NAME"))).ToList();
+                IllnessDatas = HisCache.HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(x => DataUtil.GetItemValue(x, "ICD10")).ThenBy(x => DataUtil.GetItemValue(x, "ICD10_NAME")).ToList();
 
                 // The column count and the item style change together: 16 columns with
                 // "BelvoVanShouFeiTwo" and 14 with "BelvoVanShouFeiThree".

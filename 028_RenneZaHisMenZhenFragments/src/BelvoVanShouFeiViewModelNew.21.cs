@@ -65,7 +65,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // already been reported and just stops here.
                 if (this.IsEditYLZH)
                 {
-                    if (!await ValidYlzh())
+                    if (!await CommonChaXunBtnCommand(null))
                     {
                         return;
                     }
@@ -118,7 +118,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             // The invoice service is created before the registration is saved, so a failure here
             // shows its message and stops with nothing saved.
-            if (string.Equals(HisUtils.GetElectronicInvoiceParam(), YesOrNoEnumDB.YES))
+            if (string.Equals(HisUtils.GetElectronicInvoiceParam(), Constant.TRUE))
             {
                 try
                 {

@@ -100,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             string version = HisUtils.GetElectronicInvoiceParam();
             string fapiao_type = HisConfiguration.GetConfig(SysConstant.FAPIAO_TYPE, "");
-            if (string.Equals(SysConstant.YES, fapiao_type))
+            if (string.Equals(Constant.TRUE, fapiao_type))
             {
                 try
                 {
@@ -129,11 +129,11 @@ namespace RenneZa.His.MenZhen.Fragments
             // && binds tighter than ||, so the local report prints when version is NO, or when the
             // invoice type is NO and InvoiceService cannot print. Every other case prefers the
             // invoice service's own print.
-            if (string.Equals(SysConstant.NO, version) ||
-                string.Equals(SysConstant.NO, fapiao_type) &&!InvoiceService.New().IsHavePrint())
+            if (string.Equals(Constant.FALSE, version) ||
+                string.Equals(Constant.FALSE, fapiao_type) &&!InvoiceService.New().IsHavePrint())
             {
                 // When SYS_PA_100090 is YES, the invoice prints without asking.
-                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100090, "", false), SysConstant.YES))
+                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100090, "", false), Constant.TRUE))
                 {
                     MzReportUtil.MzFyFaPiaoPrint(param);
                 }
@@ -148,7 +148,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             else
             {
-                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100090, "", false), SysConstant.YES))
+                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100090, "", false), Constant.TRUE))
                 {
                     if (InvoiceService.New().IsHavePrint())
                     {
@@ -175,10 +175,10 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
 
-            if (string.Equals(SysConstant.YES, HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100195, "", false)))
+            if (string.Equals(Constant.TRUE, HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100195, "", false)))
             {
                 // 判断是否需要直接打印 不需要则提示问话
-                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100197, "", false), SysConstant.YES))
+                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100197, "", false), Constant.TRUE))
                 {
                     MzReportUtil.MzShouFeiPingZhengPrint(param);
                 }
@@ -194,14 +194,14 @@ namespace RenneZa.His.MenZhen.Fragments
             // Throws if the selected patient-type key is not an integer.
             int BingRenType = int.Parse(BingRenTypeItem.Key);
             if (YBCommUtil.IsYbPatient(BingRenType)
-                && string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100196, "", false), SysConstant.YES))
+                && string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100196, "", false), Constant.TRUE))
             {
                 var p = this.GetYBMenZhenPatient(param);
                 var ctx = new YBContext
                 {
-                    [YbConstant.EMBED_DIALOG_PRINT] = this.IsNonlocalYb ? SysConstant.YES : SysConstant.NO,
+                    ["isNonLocationYb"] = this.IsNonlocalYb ? Constant.TRUE : Constant.FALSE,
                 };
-                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100198, "", false), SysConstant.YES))
+                if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100198, "", false), Constant.TRUE))
                 {
                     YBService.New(BingRenType, ctx, true).PrintJieSuanDan(p);
                 }

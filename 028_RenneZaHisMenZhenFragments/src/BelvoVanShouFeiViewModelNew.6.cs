@@ -260,7 +260,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         internal async void InitData()
         {
-            
+            LoadData();
         }
     }
 }

@@ -40,7 +40,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // sex.
                     string patientSex = (XingBieItem as dynamic)?.Value;
 
-                    OpenYiZhuViewDatas = HisLocalCacheUtil.YiZhuDatasForPatient(CacheConstant.O_YIZHU, patientAge, patientSex);
+                    OpenYiZhuViewDatas = HisLocalCacheUtil.YiZhuDatasForPatient(HisLocalCacheUtil.Mz_Flag, patientAge, patientSex);
                 }
             }
             catch (Exception)
@@ -96,7 +96,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // unhandled. It is shown as a warning instead.
             try
             {
-                await ShowSelcetPatientInfo();
+                FindRegInfo(ShenFenZhengCode);
             }
             catch (global::System.Exception ex)
             {
@@ -108,13 +108,13 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 
         /// <summary>
-        /// This follows the same flow as GetLastRegisterInfo.
+        /// Fetches the next invoice number into InvoiceNumberInfo (getFPcode).
         /// </summary>
         async internal void GetInvoiceNumber()
         {
             try
             {
-                await ShowSelcetPatientInfo();
+                getFPcode(null);
             }
             catch (global::System.Exception ex)
             {
@@ -141,7 +141,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // ToDictionary throws on a duplicate "value". The empty catch then leaves
                 // MenZhenTypeDatas unchanged and skips ClearDataAction, but the insurance download
                 // below still runs.
-                MenZhenTypeDatas = result.ToDictionary(e => e.GetValue("value"), e => e);
+                MenZhenTypeDatas = result.ToDictionary(e => Renneza.Service.Client.Data.DataUtil.GetItemValue(e, "value"), e => e);
                 ClearDataAction?.Invoke();
             }
             catch
@@ -151,13 +151,14 @@ namespace RenneZa.His.MenZhen.Fragments
 
             // The fee download runs only for insurance patient types and never while isHistoryData
             // is set.
-            if (YBCommUtil.IsYbPatient(brlx.ToInt()) && !isHistoryData)
+            if (YBCommUtil.IsYbPatient(NumberUtil.ToInt(brlx)) && !isHistoryData)
             {
                 //医保病人款项费用信息下载
                 OnCommandExtract(null);
             }
         }
 
+#if false // another version's settlement, written against a settlement framework no part has (see README "Left out"); the save command runs BelvoVanBaoCun
         /// <summary>
         /// This checks the grid, diagnosis and prescription hash, then settles through the
         /// insurance API or hands off to the self-pay view.
@@ -490,6 +491,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 dialog.Close();
             }
         }
+#endif
 
         private MzRegisterInfo GetMzRegisterInfo(int brlx)
         {
@@ -502,7 +504,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Sex = (XingBieItem as dynamic)?.Value,
                 Age = BingRenAge,
                 AgeUnit = "1",
-                BirthDate = PatientBirthday.GetDateTime(DateTimeUtil.DateFormatShort),
+                BirthDate = DateTimeUtil.GetDateTime(PatientBirthday, DateTimeUtil.DateFormatShort),
                 Address = "",
 
                 MedicalTypeCode = brlx,
@@ -516,13 +518,13 @@ namespace RenneZa.His.MenZhen.Fragments
                 IcdCode = ZhenDuanCode, //已录入诊断信息
 
                 IcdName = TextZhenDuan,
-                DoctorId = KaiDanDoctorValue.ToLong(),
+                DoctorId = NumberUtil.ToLong(KaiDanDoctorValue),
                 DoctorName = KaiDanDoctorText,
-                DeptId = KaiDanKeShiCode.ToLong(), //开单科室
+                DeptId = NumberUtil.ToLong(KaiDanKeShiCode), //开单科室
                 DeptName = KaiDanKeShiName,
                 RegKind = MenZhenValue,//医保-门诊-急诊
                 RegType = 1, //挂号类型，此版本默认：初诊
-                RegStatus = JiuZhenState.ToInt(),
+                RegStatus = NumberUtil.ToInt(JiuZhenState),
                 CardId = "",
                 LinkMan = "",
                 Phone = Lxdh,
@@ -560,7 +562,7 @@ namespace RenneZa.His.MenZhen.Fragments
             YaoPinDgDatas?.ToList<dynamic>().ForEach((o) =>
             {
                 // index starts at 0 and rises by one per row, and all rows share yzNo.
-                settCostList.Add(o.ToMzSettCost(yzNo, index++));
+                settCostList.Add(((ExpandoObject)o).ToMzSettCost(yzNo, index++));
             });
             return settCostList;
         }
@@ -607,7 +609,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void ZiFeiSettlementSucc(Dictionary<string, dynamic> param)
         {
-            await TryPrintAsync(param);
+            JieSuanResultDoneFun(param);
         }
 
         /// <summary>
@@ -618,11 +620,11 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             return new YBMenZhenPatient()
             {
-                YiBaoDjId = param[YbConstant.InfoDjId].ToString(),
-                YBPayType = param[YbConstant.YbPayType].ToString(),
-                InsureType = param[YbConstant.InsureType].ToString(),
-                YBJieSuanId = param[Constant.YbJieSuanId].ToString(),
-                GeRenCode = param[YbConstant.YaBZH].ToString()
+                YiBaoDjId = param[KeyConst.KEY_YIBAO_DJID].ToString(),
+                YBPayType = param[KeyConst.KEY_YB_PAYTYPE].ToString(),
+                InsureType = param[KeyConst.KEY_INSURE_TYPE].ToString(),
+                YBJieSuanId = param[KeyConst.KEY_YIBAO_JSID].ToString(),
+                GeRenCode = param[KeyConst.KEY_YB_GRBH].ToString()
             };
         }
     }

@@ -24,7 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             // Any existing row with ButtonType 1 and DuoQiFaYaoType 8 or 13 blocks every new item,
             // whatever its fee type.
-            if (YaoPinDgDatas.ToList().FindAll(p => p.ButtonType == 1 && (p.DuoQiFaYaoType == 8 || p.DuoQiFaYaoType == 13))?.Count > 0)
+            if (YaoPinDgDatas.ToList<dynamic>().FindAll(p => p.ButtonType == 1 && (p.DuoQiFaYaoType == 8 || p.DuoQiFaYaoType == 13))?.Count > 0)
             {
                 WdWinUtils.Alert(string.Format("  {0} 已发30天药，且当前医保卡能发药，当前药品需单独开方并提起预约（预约提前1-2天），情成功后再取药！", rowItem.Val), "提示");
                 // The after-add step still runs here even though no row was added.
@@ -37,7 +37,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // patient type. No cached rows means nothing is added and no prompt is shown.
             if ("1".Equals(rowItem.pdsign.ToString()))
             {
-                List<dynamic> daBaoDatas = HisLocalCacheUtil.GetDaBaoDatas(rowItem.itemCode, BingRenTypeItem.Code);
+                List<dynamic> daBaoDatas = HisLocalCacheUtil.GroupPackageDatas(rowItem.itemCode, BingRenTypeItem.Code);
                 if ((daBaoDatas?.Count ?? 0) == 0)
                 {
                     return;
@@ -48,7 +48,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 // The default department is the one matching the "Dept" config value. With no
                 // match, the combo box opens with nothing selected.
-                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == HisLocalCacheUtil.GetConfigKeyValue("Dept"));
+                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
 
                 ComboBoxPanelFragment comboBox = new ComboBoxPanelFragment(title, msg)
                 {
@@ -151,7 +151,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 string title = "请选择接诊科室：";
                 string msg = string.Format("请为 {0} 选择接诊科室：", rowItem.Val);
 
-                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == HisLocalCacheUtil.GetConfigKeyValue("Dept"));
+                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
 
                 ComboBoxPanelFragment comboBox = new ComboBoxPanelFragment(title, msg)
                 {

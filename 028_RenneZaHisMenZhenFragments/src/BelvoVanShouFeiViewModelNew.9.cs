@@ -25,16 +25,16 @@ namespace RenneZa.His.MenZhen.Fragments
             // When the package and piece units match, only one unit entry is offered.
             if (bigUnit.Equals(smallUnit))
             {
-                object tuple = YaoPinUnitDatas.FirstOrDefault(o => o.DynamicOGet("value") != null);
+                object tuple = YaoPinUnitDatas.FirstOrDefault(o => RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(o, "value", null) != null);
                 if (tuple != null) unitDatas.Add(tuple);
             }
             else
             {
                 // Takes the first entry whose unit is the package unit or "自定义", whichever comes
                 // first in YaoPinUnitDatas, so list order decides which one is used.
-                object tuple = YaoPinUnitDatas.FirstOrDefault(o => o.DynamicOGet("unit") == bigUnit || o.DynamicOGet("unit") == "自定义");
+                object tuple = YaoPinUnitDatas.FirstOrDefault(o => RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(o, "unit", null) == bigUnit || RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(o, "unit", null) == "自定义");
                 if (tuple != null) unitDatas.Add(tuple);
-                object tuple2 = YaoPinUnitDatas.FirstOrDefault(o => o.DynamicOGet("unit") == smallUnit || o.DynamicOGet("unit") == "自定义");
+                object tuple2 = YaoPinUnitDatas.FirstOrDefault(o => RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(o, "unit", null) == smallUnit || RenneZa.Common.Util.DynamicUtil.TryGetDynamicData(o, "unit", null) == "自定义");
                 // Missing matches are skipped, so the panel may get zero, one or two units, and
                 // both slots can hold the same "自定义" entry.
                 if (tuple2 != null) unitDatas.Add(tuple2);

@@ -32,13 +32,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public BelvoVanShouFeiViewModelNew()
         {
-            CommandSaveCharge = new ActionCommand(new Action<object>(OnCommandSettlement), 500);
+            CommandSaveCharge = new ActionCommand(new Action<object>(async o => await BelvoVanBaoCun()), 500);
             CommandAgain = new ActionCommand(new Action<object>(OnCommandAgain));
             CommandSaveToCache = new ActionCommand(new Action<object>(OnCommandSaveToCache));
             CommandInputChanged = new ActionCommand(new Action<object>(OnInputChange));
             CommandDelRow = new ActionCommand(new Action<object>(DeleteChuFangRow));
             CommandExtract = new ActionCommand(new Action<object>(OnCommandExtract), 500);
-            CommandGenerate = new ActionCommand(new Action<object>(OnCommandGenerate), 500);
+            CommandGenerate = new ActionCommand(new Action<object>(o => InitYiLiaoCode()), 500);
             CommandReadIdCardInfo = new ActionCommand(new Action<object>(ReadIdCardInfo), 500);
             CommandYzDeptChanged = new ActionCommand(new Action<object>(YzDeptChanged));
             CommandGzHealthCodeRegister = new ActionCommand(new Action<object>(GzHealthCodeRegister), 500);

@@ -153,6 +153,7 @@ namespace Top.Api.Response
             public string RefEntId { get; set; }
             public string EntName { get; set; }
             public long AuditStatus { get; set; }
+            public string RegRegionDetail { get; set; }
         }
     }
 
@@ -172,6 +173,7 @@ namespace Top.Api.Response
             public string EntId { get; set; }
             public string RefEntId { get; set; }
             public string EntName { get; set; }
+            public string RegRegionDetail { get; set; }
         }
     }
 
@@ -199,6 +201,17 @@ namespace Top.Api.Response
             public string Specification { get; set; }
             public string ProduceBatchNo { get; set; }
             public string Code { get; set; }
+            public string DrugEntBaseInfoId { get; set; }
+            public string PkgUnitDesc { get; set; }
+            public string LeastPkgAmount { get; set; }
+            public string ProduceDate { get; set; }
+            public string ValidEndDate { get; set; }
+            public List<CodeInfoDomain> CodeInfoListDtoList { get; set; }
+        }
+
+        public class CodeInfoDomain
+        {
+            public string MedicinesCode { get; set; }
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -185,6 +186,180 @@ namespace RenneZa.His.ZhuYuan.Tests
                 Assert.Equal(3m, fee.Quantity);
                 Assert.True(fee.IsUpdate);
                 Assert.Empty(orders[1].YzFareDatas);
+            }
+        }
+
+        [Fact]
+        public async Task NurseProofread_SendsTheSelectedOrdersWithTheirRunTimesInTheNursesName()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                string body = null;
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{}}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                RenneZa.His.Common.His.his.HospitalCode = "H01";
+                var run = new DateTime(2026, 1, 2, 8, 30, 0);
+                var drug = new PatientYiZhuRec { YzNo = 1, Virtue = 1, SendDate = run.AddHours(-1), TempRunDate = run };
+                var item = new PatientYiZhuRec { YzNo = 2, Virtue = 2, SendDate = run.AddHours(-1), TempRunDate = run };
+                var notPicked = new PatientYiZhuRec { YzNo = 3, Virtue = 2, SendDate = run.AddHours(-1), TempRunDate = run };
+                drug.IsSelected = true;
+                item.IsSelected = true;
+
+                // The proofreading page's send (NurseProofreadViewModel.RefuseYiZhu) hands its rows to these two calls;
+                // the view model itself holds a WPF fragment and does not load under Mono.
+                await ZhuYuanUtils.OperationYiZhu(ZhuYuanUtils.YzSelectedOptLog(new List<PatientYiZhuRec> { drug, item, notPicked }, true),
+                    YiZhuOptType.NurseCheck, "P001", "N1", "护士甲");
+                await serve;
+
+                var sent = JObject.Parse(body);
+                Assert.Equal("N1", (string)sent.SelectToken("$..nurseId"));
+                Assert.Equal("护士甲", (string)sent.SelectToken("$..nurseName"));
+                Assert.Equal("P001", (string)sent.SelectToken("$..patientCode"));
+                var logs = (JArray)sent.SelectToken("$..optDatas");
+                Assert.Equal(new long[] { 1, 2 }, logs.Select(l => (long)l["YzNo"]).ToArray());
+                // Only the non-drug order carries its run time; the drug order's stays at the default.
+                Assert.Equal(RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(run), (long)logs[1]["RunDate"]);
+                Assert.NotEqual(RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(run), (long?)logs[0]["RunDate"] ?? 0);
+            }
+        }
+
+        [Fact]
+        public async Task NurseProofread_AServerRefusalComesBackAsTheServersMessage()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":500,\"code\":500,\"message\":\"医嘱已停止\",\"result\":null}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                var order = new PatientYiZhuRec { YzNo = 1, Virtue = 2, SendDate = DateTime.Now.AddHours(-1) };
+                order.IsSelected = true;
+
+                // The page's send awaits these calls and shows what they throw (ProofreadYiZhu's catch).
+                var ex = await Assert.ThrowsAnyAsync<Exception>(() => ZhuYuanUtils.OperationYiZhu(
+                    ZhuYuanUtils.YzSelectedOptLog(new List<PatientYiZhuRec> { order }, true), YiZhuOptType.NurseCheck, "P001", "N1", "护士甲"));
+                await serve;
+
+                Assert.Contains("医嘱已停止", ex.Message);
+            }
+        }
+
+        [Fact]
+        public async Task OrderExecution_SendsTheSelectedOrdersUpToTheEndTimeAndReadsBackThePrescriptions()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                string path = null, body = null;
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    path = ctx.Request.Url.AbsolutePath;
+                    using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":[{\"PrescriptNo\":\"CF01\",\"RegisterId\":\"P001\"}]}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                var end = new DateTime(2026, 1, 2, 23, 59, 59);
+                var rows = new List<PatientYiZhuRec> { Row(7, 0, 0, true), Row(8, 0, 0, false), Row(9, 0, 0, true) };
+
+                // The execution page's execute step (YiZhuExecuteViewModel.ExecuteYizhuDo) sends the selected orders this way
+                // and reads the prescriptions from the answer's result field (ServiceName.Current); the view model holds a
+                // WPF fragment and does not load under Mono.
+                var yzNos = ZhuYuanUtils.SelectedYzDatas(rows).Select(r => r.YzNo).ToList();
+                List<RenneZa.His.Models.Db.ZyPrescription> prescriptions = await Renneza.Service.Client.ServiceRequestV2.Post("iZhuYuanYzn/DoctAdvOper/yzExecution")
+                    .Json()
+                    .Add("patientKey", "P001")
+                    .Add("expireTime", RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(end))
+                    .Add("runType", "66")
+                    .Add("departmentId", "D01")
+                    .Add("yzNoList", yzNos)
+                    .RequestList<RenneZa.His.Models.Db.ZyPrescription>(RenneZa.His.ZhuYuan.Fragments.ServiceName.Current);
+                await serve;
+
+                Assert.EndsWith("yzExecution", path);
+                var sent = JObject.Parse(body);
+                Assert.Equal(new long[] { 7, 9 }, sent.SelectToken("$..yzNoList").Select(t => (long)t).ToArray());
+                Assert.Equal(RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(end), (long)sent.SelectToken("$..expireTime"));
+                Assert.Equal("CF01", Assert.Single(prescriptions).PrescriptNo);
+            }
+        }
+
+        [Fact]
+        public async Task FeeEntry_SavesTheNewFeeRowsAsJsonTextAndSendsNoOrdersWhenNoneWereBuilt()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var http = new HttpListener())
+            {
+                http.Prefixes.Add(url + "/");
+                http.Start();
+                string path = null, body = null;
+                var serve = Task.Run(async () =>
+                {
+                    var ctx = await http.GetContextAsync();
+                    path = ctx.Request.Url.AbsolutePath;
+                    using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                    var bytes = Encoding.UTF8.GetBytes("{\"status\":500,\"code\":500,\"message\":\"库存不足\",\"result\":null}");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = url;
+                NetUtils.SetApiUrl("");
+                var fees = new List<ZyPrescriptionDetailExt> { new ZyPrescriptionDetailExt { ItemCode = "F1", ItemName = "换药", Quantity = 2 } };
+
+                // The fee entry's save (YiZhuAddFareViewModel.SaveFare, .15) posts this body: the lists as JSON text, an empty
+                // list as null; a refusal carries the server's message, which the page shows. The view model holds a WPF
+                // fragment and does not load under Mono.
+                var ex = await Assert.ThrowsAnyAsync<Exception>(() => Renneza.Service.Client.ServiceRequestV2.Post("ZhuYuan/FareYiZhu/SaveFare").Json().AddDataValues(new
+                {
+                    ZyNo = "P001",
+                    PatientYbCode = 1,
+                    YiZhuData = new List<PatientYiZhuRec>().Count == 0 ? null : Newtonsoft.Json.JsonConvert.SerializeObject(new List<PatientYiZhuRec>()),
+                    PatientName = "张三",
+                    PrescriptionDetails = Newtonsoft.Json.JsonConvert.SerializeObject(fees),
+                }).RequestAsync());
+                await serve;
+
+                Assert.EndsWith("SaveFare", path);
+                var sent = JObject.Parse(body);
+                Assert.Equal(JTokenType.Null, sent.SelectToken("$..YiZhuData").Type);
+                Assert.Equal("F1", (string)JArray.Parse((string)sent.SelectToken("$..PrescriptionDetails"))[0]["ItemCode"]);
+                Assert.Contains("库存不足", ex.Message);
             }
         }
     }

@@ -70,12 +70,13 @@ namespace RenneZa.Lis.Agreement.Tests
             try
             {
                 client.Start();
-                Assert.True(client.ConnectResult);
                 using (var instrument = listener.AcceptSocket())
                 {
                     instrument.Send(new byte[] { 0x05 });
                     Assert.Equal(new byte[] { 0x06, 0x05 }, Loopback.ReadSome(instrument));
                 }
+                // Start returns once the callback has signalled, which is before it records the result.
+                Assert.True(client.ConnectResult);
             }
             finally
             {

@@ -306,6 +306,41 @@ namespace RenneZa.ThirdParty.Interface.Tests
         }
 
         [Fact]
+        public void StockInBillIsUploadedAsBill102AndARefusalIsToldFromAFailedCall()
+        {
+            var sent = new System.Collections.Concurrent.ConcurrentBag<Dictionary<string, string>>();
+            server.Handler = (path, body) =>
+            {
+                var form = System.Linq.Enumerable.ToDictionary(body.Split('&'), kv => Uri.UnescapeDataString(kv.Split('=')[0]), kv => Uri.UnescapeDataString(kv.Split('=')[1].Replace('+', ' ')));
+                sent.Add(form);
+                return form["trace_codes"] == "ERR" ? "{\"error_response\":{\"code\":\"15\",\"msg\":\"签名错误\"}}"
+                    : JsonConvert.SerializeObject(new { alibaba_alihealth_drugtrace_top_yljg_uploadinoutbill_response = new { response_success = form["trace_codes"] != "TC9", msg_code = "M1", msg_info = form["trace_codes"] == "TC9" ? "码已入库" : "ok" } });
+            };
+            RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.ApiUrl = server.Url + "/top";
+            RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.Init("REF1", "ENT1", "ak", "as");
+            string json = "", url = "", err = "";
+            System.Data.DataView view = null;
+            Func<string, List<string>> upload = codes => RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.UploadRuKuBill("RK1", new DateTime(2024, 3, 5), "SEND1", "供货员", "FROM1", codes, ref json, ref url, ref err, ref view, "甲地", "乙地", "FROMREF1");
+
+            var ok = upload("TC1");
+            var refused = upload("TC9");
+            var failed = upload("ERR");
+
+            Assert.Equal(new List<string> { "0", "ok", "M1", "RK1", "" }, ok);
+            Assert.Equal("1", refused[(int)RenneZa.ThirdParty.Interface.Soldevex.CodeQueryReturn.RESULT_CODE]);
+            Assert.Equal("码已入库", refused[(int)RenneZa.ThirdParty.Interface.Soldevex.CodeQueryReturn.RESULT_MSG]);
+            Assert.Null(failed);
+            Assert.Equal("签名错误", RenneZa.ThirdParty.Interface.Soldevex.AliSoldevexApiUtil.LastErrorMsg);
+            var bill = System.Linq.Enumerable.Single(sent, f => f["trace_codes"] == "TC1");
+            Assert.Equal("alibaba.alihealth.drugtrace.top.yljg.uploadinoutbill", bill["method"]);
+            Assert.Equal("102", bill["bill_type"]);
+            Assert.Equal("ENT1", bill["to_user_id"]);
+            Assert.Equal("FROM1", bill["dis_ent_id"]);
+            Assert.Equal("张三", bill["to_person"]);
+            Assert.Contains("\"FromBillCode\":\"SEND1\"", json);
+        }
+
+        [Fact]
         public void SqlSugarStandInWritesAndReadsTheSfxxTablesOnSqlite()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");

@@ -9,7 +9,7 @@ using RenneZa.His.Models;
 using RenneZa.His.Common;
 using System.Dynamic;
 using System.Windows.Forms;
-using RenneZa.His.YiBao.Plug.GuiZhou;
+using RenneZa.His.YiBao.Interface;
 
 namespace RenneZa.His.YiBao.Fragments
 {
@@ -67,9 +67,8 @@ namespace RenneZa.His.YiBao.Fragments
             }
             try
             {
-                GzWelriRenYbPlug plugApi = YBService.NewStatic(int.Parse(YBType)) as GzWelriRenYbPlug;
-                // The query result replaces YiDiList as a whole rather than being merged into it.
-                YiDiList = plugApi.GzYDCXQuery(YiDiDuiZhangItem);               
+                IYBInterface plugApi = YBService.New(int.Parse(YBType), YBPanelVM?.NewContext(), true).Interface;
+                plugApi.YiDiReversal(YiDiDuiZhangItem);               
                 WdWinUtils.Alert("异地缴费撤销成功！", "撤销提醒");
             }
             catch (Exception ex)

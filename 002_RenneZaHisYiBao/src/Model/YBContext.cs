@@ -14,6 +14,20 @@ namespace RenneZa.His.YiBao.Model {
         public const string KEY_SELF_REGISTER = "SelfRegister";
 
         /// <summary>
+        /// Keys of a Guizhou (Yinhai) patient's extra fields the plug-in reads: the non-local insurance
+        /// class, discharge dept code, ID number, admission number and operator id; each holds its own
+        /// name (this build's choice).
+        /// </summary>
+        public const string Key_IsNonlocal = "Key_IsNonlocal";
+        public const string Key_CYKSBM = "Key_CYKSBM";
+        public const string Key_SFZHM = "Key_SFZHM";
+        public const string Key_ZhuYuanNo = "Key_ZhuYuanNo";
+        public const string Key_OptId = "Key_OptId";
+
+        /// <summary>Key of the patient's input source (YBBaseCommon.INPUT_SOURCE_A / _Q).</summary>
+        public const string KeySource = "KeySource";
+
+        /// <summary>
         /// 医保服务实例
         /// </summary>
         public YBService Service { get; internal set; }

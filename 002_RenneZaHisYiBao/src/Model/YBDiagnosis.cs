@@ -56,5 +56,26 @@ namespace RenneZa.His.YiBao.Model
         /// DRG上传标志
         /// </summary>
         public string UploadDrgFlag { get; set; }
+
+        /// <summary>诊断医生编码</summary>
+        public string Doctor { get; set; }
+
+        /// <summary>诊断医生姓名</summary>
+        public string Operator { get; set; }
+
+        /// <summary>手术操作代码</summary>
+        public string SurgicalCode { get; set; }
+
+        /// <summary>手术操作名称</summary>
+        public string SurgicalName { get; set; }
+
+        /// <summary>手术操作日期</summary>
+        public DateTime? StartTime { get; set; }
+
+        /// <summary>业务标志</summary>
+        public string BizMark { get; set; }
+
+        /// <summary>结算经办机构</summary>
+        public string SetlOptins { get; set; }
     }
 }

@@ -102,6 +102,12 @@ namespace RenneZa.His.YiBao.Model
     /// </summary>
     public class YBMobileQRPatient
     {
+        /// <summary>证件号码</summary>
+        public string IDNo { get; set; }
+        /// <summary>姓名</summary>
+        public string Name { get; set; }
+        /// <summary>证件类型</summary>
+        public string IDType { get; set; }
     }
 
     /// <summary>

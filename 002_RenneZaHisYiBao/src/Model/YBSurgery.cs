@@ -66,5 +66,21 @@ namespace RenneZa.His.YiBao.Model
         /// 麻醉完成时间
         /// </summary>
         public DateTime? AnesthesiaEnd { get; set; }
+        /// <summary>术者医师职称</summary>
+        public string OprtDocSpec { get; set; }
+        /// <summary>麻醉方式名称</summary>
+        public string AnstMedName { get; set; }
+        /// <summary>麻醉医师职称</summary>
+        public string AnsDocSpec { get; set; }
+        /// <summary>麻醉评价</summary>
+        public string AnstEval { get; set; }
+        /// <summary>麻醉并发症</summary>
+        public string AnstCPLI { get; set; }
+        /// <summary>输血标志</summary>
+        public string BldtfOpsFlag { get; set; }
+        /// <summary>输血量</summary>
+        public string BldOpsCnt { get; set; }
+        /// <summary>手术级别代码</summary>
+        public string OprtOprnLvCode { get; set; }
     }
 }

@@ -15,6 +15,11 @@ namespace RenneZa.His.YiBao.Model
         public string HospCode { get; set; }
 
         /// <summary>
+        ///     上传批次号 (one id shared by the items of one upload call)
+        /// </summary>
+        public string UploadBatchId { get; set; }
+
+        /// <summary>
         ///     医保流水号
         /// </summary>
         public string YBId { get; set; }

@@ -175,6 +175,15 @@ namespace RenneZa.His.YiBao.Model
         /// </summary>
         public string ItemGCode { get; set; }
 
+        /// <summary>医保目录限价</summary>
+        public decimal YBItemLimitPrice { get; set; }
+
+        /// <summary>医保目录类别 (西药/中药/...)</summary>
+        public string YBItemCategory { get; set; }
+
+        /// <summary>医保目录等级</summary>
+        public string YBItemLevel { get; set; }
+
         /// <summary>
         /// 定价标志: the item type flag taken from the matching insurance property
         /// </summary>

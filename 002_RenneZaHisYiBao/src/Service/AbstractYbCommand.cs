@@ -40,7 +40,8 @@ namespace RenneZa.His.YiBao.Service
     public enum YBFlagCheck
     {
         CheckYuJieSuanCanChuYuan,
-        CanZhuanYuanBeiAn
+        CanZhuanYuanBeiAn,
+        CanQueryOut
     }
     /// <summary>
     /// None is 0, so an unset event reads as None.

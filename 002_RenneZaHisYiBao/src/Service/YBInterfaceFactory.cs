@@ -22,6 +22,8 @@ namespace RenneZa.His.YiBao.Service
             { 2101, () => new JinZhouLiXiuYbPlug() },  // JinZhouLiXiuYbPlug.ID
             { 2301, () => new JinBaoGongChengYbPlug() },  // JinBaoGongChengYbPlug.ID
             { 3101, () => new WelriRenYbPlug() },  // WelriRenYbPlug.ID
+            { 5202, () => new GzWelriRenYbPlug() },  // GzWelriRenYbPlug.ID
+            { 5206, () => new GzOrgYbPlug() },  // GzOrgYbPlug.ID
         };
 
         /// <summary>

@@ -20,6 +20,12 @@ namespace RenneZa.His.YiBao.Util
         public static List<YbHospitalUseRec> hospitalUseYB = null;
 
         /// <summary>
+        /// 人员类型：家庭成员 (the walk-in pricing page keeps the certificate number read-only for it;
+        /// this build's choice: the type's name).
+        /// </summary>
+        public static readonly string RYLX_JTCY = "家庭成员";
+
+        /// <summary>
         /// 判断是否医保病人
         /// </summary>
         /// <param name="yllb">医疗类别编码</param>

@@ -60,7 +60,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             pCostList.ForEach(s =>
             {
                 // The line amount is unit price times quantity, e.g. 2.5 × 4 = 10.
-                var cost1 = s.RecPrice * s.RecQty;
+                var cost1 = s.RecPrice * s.Quantity;
                 // Only the exact codes 4140, 4150, 4110 and 4130 pick a numbered category. Any
                 // other code, null included, is added to otherCost.
                 if (s.InsCode == "4140")
@@ -117,15 +117,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             ErrorItem item = default;
             try
             {
-                Loading();
+                Loading.Show();
                 // Idle runs on both the success path and the BadResultException path, so the
                 // loading state is cleared before any message appears.
                 item = await GxApi.His_10120(patInfo.PatId);
-                Idle();
+                Loading.Hide();
             }
             catch (BadResultException)
             {
-                Idle();
+                Loading.Hide();
                 ShowErrorMsg(GxApi.LastError);
                 return;
             }

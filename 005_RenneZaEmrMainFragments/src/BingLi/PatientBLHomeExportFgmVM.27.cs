@@ -39,7 +39,7 @@ public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
         {
             await ExportByPage(async () =>
             {
-                ExportCSV(func, BuildQueryData(), filePath, csvRoot);
+                await ExportCSV();
             });
             WdWinUtils.Alert($"导出成功，导出文件：{filePath}", "提示");
             HisConfiguration.SetConfig(_HospitalName, HospName);
@@ -150,7 +150,7 @@ public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
                         Directory.CreateDirectory(path);
                     }
 
-                    await PatientBingLiDocumentEmrVM.SendAsy(RenneZa.His.Common.His.his.HospitalCode, item.TreatId, path);
+                    await PatientBingLiDocumentEmrVM.ExportPatientDocToPdf(RenneZa.His.Common.His.his.HospitalCode, item.TreatId, path);
                 }
                 lst = null;
                 folder = null;

@@ -119,10 +119,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Patient must hold PatientCaseSheetPrint JSON. The bill sum comes from the selected
             // patient's PKey, not from the searched list, and at least one sum row is needed
             // because only jiesuandan[0] is used.
-            var jiesuandan = ((List<PatientBillingDetail.Sum>)await new PatientBillingDetail().GetSumList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", JsonHelper.FromJson<PatientCaseSheetPrint>((string)Patient).PKey)));
+            var jiesuandan = ((List<PatientBillingDetail.Sum>)await new PatientBillingDetail().GetSumList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient).PKey)));
 
-            string patientNo = JsonHelper.FromJson<PatientCaseSheetPrint>((string)Patient).PatientNo;
-            ExportCaseModal printCaseModal = new ExportCaseModal(detailCases, jiesuandan[0], ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).dwmc, patientNo);
+            string patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient).PatientNo;
+            ExportCaseModal printCaseModal = new ExportCaseModal(detailCases, jiesuandan[0], ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName, patientNo);
 
             await printCaseModal.ShowAsync();
 
@@ -154,8 +154,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 foreach (var d in detail)
                 {
-                    string patientNo = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientNo;
-                    string pKey = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PKey;
+                    string patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientNo;
+                    string pKey = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PKey;
 
                     // 封装病例数据
                     List<CaseSheetData> sheetDatas = await CaseUtil.GetCaseSheetData(null, "HQMSItemNodes", pKey, "pKey", null);
@@ -173,8 +173,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     Dictionary<string, object> hqms = CaseUtil.CreateV1021HQMSFormOne(sheetDatas);
 
                     Dictionary<string, object> detailCases = await new V1021HQMSOne().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
-                    Common.Log.Log.DLog("检索病案首页详细信息V1021" + pKey);
-                    Common.Log.Log.DLog("检索病案首页详细信息V1021:" + detailCases.ToJson());
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021" + pKey);
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021:" + detailCases.ToJson());
                     // A stored record is merged only when it has a CreateDate key. UpdateDate is
                     // removed after each merge so it never reaches the payload.
                     if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
@@ -187,8 +187,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
 
                     detailCases = await new V1021HQMSTwo().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
-                    Common.Log.Log.DLog("检索病案首页详细信息v1021" + pKey);
-                    Common.Log.Log.DLog("检索病案首页详细信息v1021:" + detailCases.ToJson());
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021" + pKey);
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021:" + detailCases.ToJson());
                     if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
                     {
                         foreach (var key in detailCases.Keys)
@@ -202,14 +202,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                     // Each patient is serialized separately, so the request body is a list of JSON
                     // strings, not a list of objects.
-                    string jsonData = JsonHelper.ToJson(hqms);
+                    string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(hqms);
 
                     patientInfo.Add(jsonData);
 
                 }
                 
                 string postUrl = string.Format("{0}/api/hqms/sendHqmsBillDataV1021", WuConfig.api.url);
-                Common.Log.Log.DLog("发送数据：" + JsonHelper.ToJson(patientInfo) + "病案首页接口："+ postUrl);
+                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("发送数据：" + Newtonsoft.Json.JsonConvert.SerializeObject(patientInfo) + "病案首页接口："+ postUrl);
 
                 List<V1021FormOneResult> result = await RenneZaCaller.ReCallApiWithTokenAsync<List<V1021FormOneResult>>(RenneZaApi.main,
                            new ReCaller()
@@ -224,7 +224,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // The returned message must be an absolute URI; otherwise new Uri throws before
                 // the file opens and no completion message appears.
                 string filePath1 = WelveLia.GetMessageString(result);
-                Common.Log.Log.DLog("病案导出返回结果" + filePath1);
+                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("病案导出返回结果" + filePath1);
 
                 var uri = new Uri(filePath1);
                 this.OpenUri(uri);
@@ -254,8 +254,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             foreach (var d in detail)
             {
-                string patientNo = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientNo;
-                string pKey = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PKey;
+                string patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientNo;
+                string pKey = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PKey;
 
                 // 封装病例数据
                 List<CaseSheetData> sheetDatas = await CaseUtil.GetCaseSheetData(null, "TCMMSYiZhuItemNodes", pKey, "pKey", null);
@@ -268,8 +268,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 Dictionary<string, object> tcmmsyizhu = CaseUtil.CreateV1061TCMMSYiZhu(sheetDatas);
 
                 Dictionary<string, object> detailCases = await new V1061TCMMSYiZhu().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
-                Common.Log.Log.DLog("检索病案首页详细信息V1061" + pKey);
-                Common.Log.Log.DLog("检索病案首页详细信息V1061:" + detailCases.ToJson());
+                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061" + pKey);
+                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061:" + detailCases.ToJson());
                 // Only a stored record that has CreateDate overrides the sheet values. UpdateDate
                 // is dropped after the merge.
                 if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
@@ -286,12 +286,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 tcmmsyizhu["patientCostType"] = d.PatientCost;
                 tcmmsyizhu["patientCode"] = patientNo;
 
-                string jsonData = JsonHelper.ToJson(tcmmsyizhu);
+                string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(tcmmsyizhu);
 
                 patientInfo.Add(jsonData);
             }
             string postUrl = string.Format("{0}/api/hqms/sendHqmsBillDataV1061", WuConfig.api.url);
-            Common.Log.Log.DLog("发送数据：" + JsonHelper.ToJson(patientInfo) + "中医医治接口：" + postUrl);
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("发送数据：" + Newtonsoft.Json.JsonConvert.SerializeObject(patientInfo) + "中医医治接口：" + postUrl);
             List<V1021FormOneResult> result = await RenneZaCaller.ReCallApiWithTokenAsync<List<V1021FormOneResult>>(RenneZaApi.main,
                        new ReCaller()
                        {
@@ -303,7 +303,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 );
 
             string filePath1 = WelveLia.GetMessageString(result);
-            Common.Log.Log.DLog("中医医治导出返回结果" + filePath1);
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("中医医治导出返回结果" + filePath1);
             var uri = new Uri(filePath1);
             this.OpenUri(uri);
 
@@ -336,7 +336,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         }
         private async void ExportPdf()
         {
-            var patient = JsonHelper.FromJson<PatientCaseSheetPrint>(Patient);
+            var patient = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient);
             var queryData = BuildQueryData();
 
             // 导出单据pdf
@@ -367,15 +367,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             foreach (var d in detail)
             {
-                string patientNo = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientNo;
-                string patientCode = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientCode;
-                string pKey = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PKey;
+                string patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientNo;
+                string patientCode = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientCode;
+                string pKey = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PKey;
 
                 //费用
                 var data = new JObject();
 
-                data["admission_no"] = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).AutoId;
-                data["patient_code"] = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientCode;
+                data["admission_no"] = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).AutoId;
+                data["patient_code"] = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientCode;
                 // The window is the three days before the call time, not the search dates chosen
                 // on screen.
                 data["start_date"] = DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd HH:mm:ss");
@@ -430,7 +430,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var data = new[] { detail }.Select(a => new
             {
                 类型 = "11",
-                机构编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).hospitalCode,
+                机构编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
                 就诊类型 = er,
                 患者编号 = patientCode,
                 病案号 = patient.AutoId,
@@ -525,12 +525,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             submitData.Add("cost", data.ToJson());
 
 
-            Common.Log.Log.DLog("发送费用：" + submitData.ToJson());
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("发送费用：" + submitData.ToJson());
             // The title only goes into the log line below.
             var title = $"【{AppInfos.appInfo.mainTitle}】"
                 + $"【{AppInfos.appInfo.userCode}_{AppInfos.appInfo.userName}】"
                 + $"【{AppInfos.appInfo.appVersion}】";
-            Common.Log.Log.DLog("病案号为："+ patientCode+"的病人，下传的费用为："+submitData.ToJson()+ "请求的接口是"+ RenneZaApi.defaultAioUri + "/api/clouds/files/3/submit_rule"+title);
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("病案号为："+ patientCode+"的病人，下传的费用为："+submitData.ToJson()+ "请求的接口是"+ RenneZaApi.defaultAioUri + "/api/clouds/files/3/submit_rule"+title);
             await RenneZaCaller.ReCallApiWithTokenAsync(RenneZaApi.defaultAioUri, new ReCaller()
             {
                 url = "/api/clouds/files/3/submit_rule",
@@ -566,19 +566,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             string patientCode = null;
 
             //以病案号去重
-            foreach (var d in detail.DistinctBy(a=>JsonHelper.FromJson<PatientCaseSheetPrint>(a.Patient).PatientNo))
+            foreach (var d in detail.DistinctBy(a=>Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(a.Patient).PatientNo))
             {
-                patientNo = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientNo;
-                patientCode = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PatientCode;
-                string pKey = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient).PKey;
-                var patient = JsonHelper.FromJson<PatientCaseSheetPrint>(d.Patient);
+                patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientNo;
+                patientCode = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PatientCode;
+                string pKey = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient).PKey;
+                var patient = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>(d.Patient);
 
                 // Only ChuYuan == true gives 住院; false and null give 门诊.
                 var er = patient.ChuYuan == true ? "住院" : "门诊";
                 //病案
                 patientInfo.Add(new
                 {
-                    机构编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).hospitalCode,
+                    机构编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
                     就诊类型 = er,
                     门诊号 = patient.ZhuYuanNo,
                     住院号 = patient.ZhuYuanNo,
@@ -635,12 +635,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             }
 
-            Common.Log.Log.DLog("发送病案：" + patientInfo.ToJson());
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("发送病案：" + patientInfo.ToJson());
 
             var title = $"【{AppInfos.appInfo.mainTitle}】"
                 + $"【{AppInfos.appInfo.userCode}_{AppInfos.appInfo.userName}】"
                 + $"【{AppInfos.appInfo.appVersion}】";
-            Common.Log.Log.DLog("病案号为：" + patientNo + "的病人，下传的病案为：" + patientInfo.ToJson() + "请求的接口是" + RenneZaApi.defaultAioUri + "/api/clouds/files/2/submit_rule" + title);
+            LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("病案号为：" + patientNo + "的病人，下传的病案为：" + patientInfo.ToJson() + "请求的接口是" + RenneZaApi.defaultAioUri + "/api/clouds/files/2/submit_rule" + title);
 
             // basicInfo is a JSON array of JSON strings, since each entry was serialized before
             // being added.

@@ -139,7 +139,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         private async void OnDRGUploadCommand(Object obj)
         {
-            foreach (var entry in this.Rows)
+            foreach (var entry in this.PatientList)
             {
                 // Rows are awaited one at a time. The list is reloaded only after the loop ends.
                 await UploadDrg(DicKit.GetString(entry, "base_id"),DicKit.GetString(((dynamic)entry)["diagnosis_info"], "drg_id"),DoctorMap);
@@ -282,7 +282,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 HospDoctorList = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode);
             }
-            return HospDoctorList.Find((doctor) => id.Equals(doctor.id));
+            return HospDoctorList.Find((doctor) => id.Equals(doctor.Id));
         }
 
         private String FindDoctorCodeById(long? id)
@@ -293,7 +293,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             // If no cached doctor matches, the id itself is returned as text. For example, 1234
             // gives "1234".
-            CachedDoctor jd = HospDoctorList.Find((doctor) => id.Equals(doctor.id));
+            CachedDoctor jd = HospDoctorList.Find((doctor) => id.Equals(doctor.Id));
             if(jd == null)
             {
                 return id + "";

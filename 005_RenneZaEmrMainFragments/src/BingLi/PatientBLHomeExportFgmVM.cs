@@ -303,7 +303,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// Read once, when the type is first used, and shared by every instance. If the cache call
         /// throws, the class cannot be used at all: it fails with TypeInitializationException.
         /// </summary>
-        private static List<His.Common.HisCache.CachedDoctor> cachedDoctors = CDocHelper.GetDocsCache().DocList;
+        private static List<His.Common.HisCache.CachedDoctor> cachedDoctors = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode);
 
         public PatientBLHomeExportFgmVM()
         {
@@ -414,10 +414,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set
             {
                 // The value is stored before the handler runs, so the handler reads the new
-                // Patient through the getter. The dynamic cast picks the OnPatientChanged overload
-                // from the runtime type of the value, not from object.
+                // Patient through the getter. The dynamic cast passes the value to ShowPatient (.5)
+                // as a dynamic patient row, as the DIP page does on selection.
                 this.SetValue((dynamic)value, "Patient");
-                this.OnPatientChanged((dynamic)value);
+                this.ShowPatient((dynamic)value);
             }
         }
         /// <summary>

@@ -27,8 +27,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP {
 
             Model.Fragment = this;
 
-            // Init runs only after ModuleId and Fragment have been assigned.
-            Model.Init();
+            // InitLocalCache runs only after ModuleId and Fragment have been assigned.
+            Model.InitLocalCache();
         }
 
     }

@@ -138,14 +138,14 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                                             { "HospitalId", p.HospitalId },
                                         });
                         });
-                        await ImportPatient(patients);
+                        await ImportDipData(patients);
                     }
                     finally
                     {
                         isImporting = false;
                     }
                     dialog.Close();
-                    this.Query();
+                    LoadData(PageIndex);
                 }
             };
             dialog.ShowDialog();
@@ -198,9 +198,10 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 
         private async Task<ResponseEntityV2> NodeRequestApi(WorkDriver work, DataNode node, params object[] ps)
         {
-            return await EmrDataProxy.Instance.NodeRequestApi(work, node, ps);
+            return await Execute(node, ps);
         }
 
+#if false // written against an entity-dialog framework the program lacks (DeleteFragmentDialogVM, EntityFragment, DataProxy, BooksSqls); the delete command runs the program's DeletePatientCmd (PatientDIPMgrFgmVM.6.cs)
         private async void OnDeleteCommand(object obj)
         {
             DeleteFragmentDialogVM<EntityFragmentVM<DipPatientModel>> nvm2 = new DeleteFragmentDialogVM<EntityFragmentVM<DipPatientModel>>(typeof(EntityFragment<DipPatientModel>));
@@ -211,6 +212,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 LoadData(base.PageIndex);
             }
         }
+#endif
 
         private void OnCommandPage(object parameter)
         {
@@ -221,9 +223,10 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
         }
 
+#if false // written against a DIP helper the program lacks (DIPHelp); the upload command runs the program's UploadDipAsync (PatientDIPMgrFgmVM.8.cs)
         private async void OnDipUploadCommand(object obj)
         {
-            ShowLoading();
+            Loading?.Show();
             try
             {
                 // Reloading in finally shows the server's current status even when the upload
@@ -232,10 +235,11 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
             finally
             {
-                HiddenLoading();
+                Loading?.Hide();
                 LoadData(PageIndex);
             }
         }
+#endif
 
         private string FindDipMzfsCode(string code)
         {
@@ -247,6 +251,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             return code;
         }
 
+#if false // repeats GetHospitalDipInfo (PatientDIPMgrFgmVM.6.cs, on the program's API) through a data proxy the program lacks (BooksYbDataProxy); its callers use GetHospitalDipInfo
         private async Task InitHospitalDipInfo()
         {
             // The hospital's settings are fetched once and kept. A null result, or one that is not
@@ -256,6 +261,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 HospitalDipInfo = await BooksYbDataProxy.Instance.FindHospitalDip(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode) as GyHospitalDipInfo ?? throw new Exception("DIP链接信息错误，请与示例医院信息部联系");
             }
         }
+#endif
 
         private void DipBack(String qdlsh)
         {
@@ -278,7 +284,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             // The window is only set by ShowPatient, and only for a patient whose feedback parses.
             if (QueryBegin == null || QueryEnd == null)
             {
-                MessageAlertUtil.ShowMsg("请先选择病人DIP上传记录，查看质控结果");
+                WdWinUtils.Alert("请先选择病人DIP上传记录，查看质控结果", "提示");
                 return;
             }
         }

@@ -34,8 +34,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 if (result.Success)
                 {
                     // Counts only entries whose status field differs from the given value.
-                    var list =  result.Contents.Where(s => !EncryptedStrings.Get(3452).Equals(s[EncryptedStrings.Get(111648)]));
-                    MessageBox.Show(string.Format(EncryptedStrings.Get(24990), list.Count()));
+                    var list =  result.Contents.Where(s => !StringTable.Get(3452).Equals(s[StringTable.Get(111648)]));
+                    MessageBox.Show(string.Format(StringTable.Get(24990), list.Count()));
                 }
                 // Closed whether or not the import succeeded; stays null if the callback never
                 // ran.

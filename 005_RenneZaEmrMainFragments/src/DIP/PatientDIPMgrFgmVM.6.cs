@@ -21,7 +21,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
     public partial class PatientDIPMgrFgmVM : ListViewModel<object>
     {
         #region InitLocalCache
-        private async void InitLocalCache()
+        public async void InitLocalCache()
         {
             try
             {
@@ -36,15 +36,15 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 WaitMessage = "正在载入基础数据...";
                 // Any ToDictionary here throws on a duplicate key, which ends the whole load in
                 // the catch block.
-                DoctorMap = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode)?.ToDictionary(v => (object)v._value, v => v._text);
+                DoctorMap = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode)?.ToDictionary(v => (object)v.Id, v => (object)v.Name);
                 var doctos = LocalCachedQuery<CachedDoctor>.New().Query();
                 // Nurses are the cached doctors flagged _isNurse.
-                NurseMap = doctos.FindAll(e => e._isNurse).ToDictionary(v => (object)v._value, v => v._text);
+                NurseMap = doctos.FindAll(e => e._isNurse).ToDictionary(v => (object)v.Id, v => (object)v.Name);
                 NurseConverter = new KeyValueConverter();
                 NurseConverter.KeyValues = NurseMap;
                 NurseConverter.SplitChar = ",";
-                SexMap = HisLocalCacheUtil.LoadBaseDict("BRXB")?.ToDictionary(v => (object)v._value, v => v._text);
-                UserMap = LocalCachedQuery<CachedUser>.New().Query()?.ToDictionary(u => (object)u._value, u => u._text);
+                SexMap = HisLocalCacheUtil.LoadBaseDict("BRXB")?.ToDictionary(v => (object)v.Id, v => (object)v.Name);
+                UserMap = LocalCachedQuery<CachedUser>.New().Query()?.ToDictionary(u => (object)u.Id, u => (object)u.Name);
 
                 // The "全部" entry is keyed by its label, and DipUploadStatus starts on that key.
                 DipUploadStatusMap = new Dictionary<object, object>

@@ -47,7 +47,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             {
                 // Loaded before the withdrawal; if this throws, the outer handler reports it and
                 // nothing is withdrawn.
-                await InitHospitalDipInfo();
+                await GetHospitalDipInfo();
 
                 // Calls the overload that takes the upload id, which is why an empty UpdateId is
                 // rejected above.

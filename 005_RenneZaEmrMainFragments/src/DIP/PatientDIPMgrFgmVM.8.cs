@@ -71,7 +71,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					IDictionary<string, object>? data2 = null;
 					// data2 is read right after ExcuteWork, so the submit handler must have run by
 					// the time ExcuteWork returns.
-					work.OnSubmitEvent = (dataDriver, workId, operateType, data, customTag) => data2 = data;
+					work.OnSubmitEvent = data => data2 = data;
 					work.ExcuteWork(true);
 
 					var worksituation = (IDictionary<string, object>)data2["current_hosp_info"];
@@ -234,7 +234,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					}
 
 					string qdlsh = "";
-					await InitHospitalDipInfo();
+					await GetHospitalDipInfo();
 					DefaultWdDIPClient client = new DefaultWdDIPClient(HospitalDipInfo.ReqAddr);
 					var request = new BelviVexDIPMedicalSettleInfoUploadRequest();
 					request.AppId = HospitalDipInfo.AppId;
@@ -312,7 +312,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 							// Logging runs off the UI thread.
 							Task.Run(() =>
 							{
-								Log4Helper.Error(GetType(), err);
+								LogUtil.GetErrorLogger(GetType()).Error(err);
 							});
 						}
 					}

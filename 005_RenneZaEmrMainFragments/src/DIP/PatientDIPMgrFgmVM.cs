@@ -84,10 +84,10 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             CommandPage = new ActionCommand(OnCommandPage, 500);
             ImportCommand = new ActionCommand(OnImportCommand, 500);
             EditCommand = new ActionCommand(OnEditCommand, 500);
-            DeleteCommand = new ActionCommand(OnDeleteCommand, 500);
+            DeleteCommand = new ActionCommand(o => DeletePatientCmd(), 500);
 
-            DipUploadCommand = new ActionCommand(OnDipUploadCommand, 500);
-            DipDeleteCommand = new ActionCommand(OnDipDeleteCommand, 500);
+            DipUploadCommand = new ActionCommand(async o => await UploadDipAsync(), 500);
+            DipDeleteCommand = new ActionCommand(o => DipBack(), 500);
             DipUploadQueryCommand = new ActionCommand(OnDipUploadQueryCommand, 500);
             DipExportCommand = new ActionCommand(OnDipExportCommand, 500);
             SellectAllCommand = new ActionCommand((o) =>
@@ -103,7 +103,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                     }
                     Refresh(() =>
                     {
-                        NotifyPropertyChanged("PatientList");
+                        OnPropertyChanged("PatientList");
                     });
                 }
 
@@ -121,7 +121,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                     }
                     Refresh(() =>
                     {
-                        NotifyPropertyChanged("PatientList");
+                        OnPropertyChanged("PatientList");
                     });
 
                 }
@@ -420,6 +420,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
         #endregion
 
         #region init
+#if false // written against a WCF-style client the program lacks (HttpClient, Session, WorkDriverManager.Request); the program's copy, InitLocalCache in PatientDIPMgrFgmVM.6.cs, is built
         public async void Init()
         {
             // Stops a second Init from running while one is still waiting on its requests.
@@ -629,6 +630,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 { "14","欠费或出院取药"},
             };
         }
+#endif
         #endregion
 
 

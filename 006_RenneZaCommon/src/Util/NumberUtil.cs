@@ -204,5 +204,25 @@ namespace RenneZa.Common.Util
             // Multiplying by 1 just rounds a single price to the given number of decimals.
             return GetTotalAmount(ToDecimal(price), 1, decimals);
         }
+
+        /// <summary>
+        /// 单次剂量文本中的数量："3"、"0.5"、"3片" 取其中的数，"1/2片" 取分数值；没有数时为 1
+        /// </summary>
+        /// <param name="str"></param>
+        /// <returns></returns>
+        public static decimal GetDoseQuantityStringToDecimal(string str)
+        {
+            Match m = Regex.Match(str ?? "", @"(\d+(?:\.\d+)?)(?:\s*/\s*(\d+(?:\.\d+)?))?");
+            if (!m.Success)
+                return 1;
+            decimal value = decimal.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (m.Groups[2].Success)
+            {
+                decimal divisor = decimal.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture);
+                if (divisor != 0)
+                    value /= divisor;
+            }
+            return value;
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// <summary>
         /// 刷新处方数量
         /// </summary>
-        RelayCommand PrescriptionsCommand => new Lazy<RelayCommand>(() => new RelayCommand(async (o) =>
+        RenneZa.Common.Command.ActionCommand PrescriptionsCommand => new Lazy<RenneZa.Common.Command.ActionCommand>(() => new RenneZa.Common.Command.ActionCommand(async (o) =>
         {
             Prescriptions.Clear();
 

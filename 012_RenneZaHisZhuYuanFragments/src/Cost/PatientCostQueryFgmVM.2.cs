@@ -7,7 +7,6 @@ using RenneZa.Controls;
 using RenneZa.His.Models.Model;
 using log4net;
 using log4net.Config;
-using RennezaService.Helper;
 
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
@@ -73,6 +72,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             LoadData(CostQueryType.PatByAdmCost);
         }
 
+#if false // repeat: LoadData of another version (SpecialStream, PatientHelper, MsgHelper); the copy built is .9's LoadData(CostQueryType)
         private async void LoadData(CostQueryType queryType)
         {
             // With no SpecialStream the screen stays as it is and shows no message.
@@ -131,6 +131,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             this.Title = CostList[0].AdmInfo.PatName + "费用明细(" + CostList[0].AdmInfo.RegNo + ")";
         }
 
+#endif
         /// <summary>
         ///构建费用明细
         /// </summary>

@@ -12,22 +12,14 @@ using RenneZa.His.Common;
 using RenneZa.His.Models;
 using RenneZa.His.YaoFang;
 using RenneZa.Common.Util;
-using wyjc.print;
-using log;
 using System.Xml.Xsl;
-using Common.Log;
-using DcsControls.Controls;
 using RenneZa.Emr.Main;
 using System.Windows.Controls;
 using System.Drawing.Printing;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using Microsoft.Win32;
-using System.ServiceModel;
 using System.Windows.Media.Animation;
-using XmlWrapper;
-using Common.Tools.ThreadPoolUtil.UsingSingleThreadPool;
-using DataAccess;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {

@@ -51,6 +51,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
    this.Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(dialog, false)); 
   }
 
+#if false // repeat: PrintChuFang of another version (YiZhuUtils, CloudSyncUtils); the copy built is .13's
   [MethodImpl(MethodImplOptions.NoInlining)]
   private async void PrintChuFang(IDictionary<string, object> printParams,
    bool useA5, bool isPreview)
@@ -63,6 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
    await Task.Run(() => YiZhuUtils.UpdateFeeItemPrintStatus(this.ZhuYuanNo, null, CloudSyncUtils.BeginTime, date, "处方"));
   }
 
+#endif
   [MethodImpl(MethodImplOptions.NoInlining)]
   private async void PrintHuiZong(Dictionary<string, object> printParams,
    bool byType, bool isPreview)

@@ -24,7 +24,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// Runs as async void, so nothing above can catch its errors. Every failure is shown here
         /// as one error message, and the wait message is always cleared in finally.
         /// </summary>
-        public override async void DoLoaded()
+        public async void DoLoaded()
         {
             try
             {

@@ -58,24 +58,24 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
 #endif
 
         private async void CheckAndSendYiZhu( object obj ) {
-            var yizhuRecs = this.Original.Where( a => a.IsSelected == true ).Select( a => (PatientYiZhuRec)a ).ToList();
+            var yizhuRecs = RenneZa.His.Common.Util.ZhuYuanUtils.SelectedYzDatas( this.YiZhuInfoDatas );
 
             if( yizhuRecs.Count <= 0 ) {
-                new Prompt( "没有符合条件的条目，无法进行该操作。", this.Fragment.View ).ShowDialog();
+                WdWinUtils.Alert( "没有符合条件的条目，无法进行该操作。", "提示" );
                 return;
             }
 
             //检查是否包含护士本身发送的医嘱
-            List<PatientYiZhuRec> nullYzs = yizhuRecs.FindAll( a => { return a.SendDeptId != His.Common.His.his.DepartmentIdInt && !( a is NullExpando ); } );
+            List<PatientYiZhuRec> nullYzs = yizhuRecs.FindAll( a => { return a.SendDeptId != His.Common.His.his.DepartmentIdInt && !a.IsNew; } );
 
             // A single selected order from another ward blocks the whole batch. NullExpando rows
             // do not count.
             if( nullYzs.Count > 0 ) {
-                new Prompt( "选中部分医嘱中包含了一部份非本护理站发出的医嘱，\n如需处理，请先对不属于本护理站发出的医嘱进行处理。", this.Fragment.View ).ShowDialog();
+                WdWinUtils.Alert( "选中部分医嘱中包含了一部份非本护理站发出的医嘱，\n如需处理，请先对不属于本护理站发出的医嘱进行处理。", "提示" );
                 return;
             }
 
-            var fragProp = this.Fragment.ParentFragment.Properties;
+            var fragProp = NurseStationConfig.Properties();
             // When the parent screen configures a nurse, both values must be non-blank or the
             // action is refused. With no configuration, the nurse's identity is checked instead.
             if( fragProp.ContainsKey( "护士ID" ) && fragProp.ContainsKey( "护士姓名" ) ) {
@@ -84,10 +84,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
                 if( !string.IsNullOrEmpty( empNo ) && !String.IsNullOrWhiteSpace( empNo ) && !string.IsNullOrEmpty( name ) && !String.IsNullOrWhiteSpace( name ) ) {
                     await NurseAuthorYiZhu( true, empNo , name);
                 } else {
-                    new Clue( this.Fragment.View, ClueTypes.Error, 3000, "受限于工号未配置，禁止此操作，请完成配置后继续。" ).Show();
+                    WdWinUtils.Alert( "受限于工号未配置，禁止此操作，请完成配置后继续。", "提示" );
                 }
             } else {
-                await NurseAuthorYiZhu( true );
+                await NurseAuthorYiZhu( true, "", "" );
             }
         }
 

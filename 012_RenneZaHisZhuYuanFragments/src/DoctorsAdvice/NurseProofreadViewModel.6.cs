@@ -76,7 +76,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     foreach (var item in selParentDatas)
                     {
                         //选中要停的医嘱 和 返回的blKey比对 假如数量不一致 则说明有新开的医嘱（返回值是集合 取条数）
-                        if (ZhuYuanUtils.YiZhuSubDatas(datas, item.YzNo).Count != (int)(list.FirstOrDefault(it => it.YZ_BLKEY == item.YZ_BLKEY)?.Count ?? 0))
+                        if (ZhuYuanUtils.YiZhuSubDatas(datas, item.YzNo).Count != (int)(((dynamic)list.FirstOrDefault(it => ((dynamic)it).YZ_BLKEY == item.YZ_BLKEY))?.Count ?? 0))
                         {
                             throw new Exception(errorMsg);
                         }
@@ -117,7 +117,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // When this parameter applies, the final step waits for the head nurse to submit
                 // the dialog, and the submitted data is passed on as nurseId. Loading is already
                 // hidden by then.
-                if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100254, "0", HisModuleKey, false))//编辑停止临停医嘱需护士长权限
+                if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100254, "0", "", false))//编辑停止临停医嘱需护士长权限
                 {
                     var stopNurseAuthorFragment = new StopNurseAuthorFragment(); 
                     stopNurseAuthorFragment.Model.Title =
@@ -173,12 +173,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 int auditMinute;
                 // A missing or non-numeric value parses to 0, which turns the audit time limit
                 // off.
-                int.TryParse(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100274, HisModuleKey, false), out auditMinute);
+                int.TryParse(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100274, "", false), out auditMinute);
                 YzAutidDateMintue = auditMinute;
                 YzAutidTime = auditMinute > 0;
 
                 int runMinute;
-                int.TryParse(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100268, HisModuleKey, false), out runMinute);
+                int.TryParse(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100268, "", false), out runMinute);
                 YzRunDateMintue = runMinute;
                 // With the audit window longer than the run window, the method returns early, so
                 // the unit dictionaries and InitCommand are never set up.
@@ -223,7 +223,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //如果停医嘱自动停口服药 需刷新医嘱 包括长期不按份数发药的停止
             if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100124, "0", "", false)
                 &&
-                HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100130, "0", HisModuleKey, false))
+                HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100130, "0", "", false))
             {
                 // Contains on "12" matches type codes such as "1", "2" or "12". Only the first
                 // match is passed on.

@@ -525,8 +525,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
       this.CommandSelectedRows = new ActionCommand(new Action<object>(this.OnSelectedRows));
       this.CommandQuestionYz = new ActionCommand(new Action<object>(o => this.ProofreadYiZhu()), 500L);
       this.CommandCheckSend = new ActionCommand(new Action<object>(this.CheckAndSendYiZhu), 500L);
-      this.CommandCancle = new ActionCommand(new Action<object>(this.gya), 500L);
-      this.CommandReLoad = new ActionCommand(new Action<object>(this.gyb), 500L);
+      this.CommandCancle = new ActionCommand(new Action<object>(this.OnStopCommand), 500L);
+      this.CommandReLoad = new ActionCommand(new Action<object>(o => this.LoadDoctAdviceData()), 500L);
     }
     
     /// <summary>
@@ -571,7 +571,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         zyYzCostRecExt.Quantity = Decimal.One;
         // The unit price is the order's total divided by its quantity, for example 30 / 3 = 10. A
         // zero quantity skips the division, which would otherwise throw DivideByZeroException.
-        zyYzCostRecExt.Farely = row.Quantity != Decimal.Zero ? row.Farely / row.Quantity : kgbOBx7BanbFa22Hp9.ol99ukmDA(0);
+        zyYzCostRecExt.Farely = row.Quantity != Decimal.Zero ? (row.Farely / row.Quantity).ToString() : kgbOBx7BanbFa22Hp9.ol99ukmDA(0);
         zyYzCostRecExt.Virtue = row.Virtue;
         zyYzCostRecExt.YzNo = row.YzNo;
         // Each new fee row gets its own id from SnowflakeTool before it is ever saved.
@@ -646,7 +646,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
       {
         // Flag 0 keeps only VwScreenYizhuxm59 items of the matching XmLb. Items of other types are
         // skipped by the type test.
-        this.OpenFareViewDatas = this.OpenYiZhuDatas.FindAll((Predicate<object>) (v => v is VwScreenYizhuxm59 && ((VwScreenYizhuxm59) v).XmLb == kgbOBx7BanbFa22Hp9.ol99ukmDA(998)));
+        this.OpenFareViewDatas = this.OpenYiZhuDatas.FindAll((Predicate<object>) (v => (string) ((dynamic) v).yzType == kgbOBx7BanbFa22Hp9.ol99ukmDA(998)));
         gblx = kgbOBx7BanbFa22Hp9.ol99ukmDA(998);
       }
       else if (row.Flag == 1)
@@ -654,7 +654,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         // Flag 1 casts every item to VwScreenFeiyongxm30 without a type test. Every item in
         // OpenYiZhuDatas must be of that type and not null, or the search throws. For any other
         // Flag, OpenFareViewDatas is left as it was.
-        this.OpenFareViewDatas = this.OpenYiZhuDatas.FindAll((Predicate<object>) (v => !string.IsNullOrEmpty(((VwScreenFeiyongxm30) v).GyxmDLBH)));
+        this.OpenFareViewDatas = this.OpenYiZhuDatas.FindAll((Predicate<object>) (v => !string.IsNullOrEmpty((string) ((dynamic) v).jiJiaType)));
         gblx = kgbOBx7BanbFa22Hp9.ol99ukmDA(990);
       }
       // The search box style is applied to the selected fare row, using the list chosen above for

@@ -56,11 +56,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 switch (int.Parse(obj.ToString()))
                 {
                     case 0:
-                        await YiZhuOperate(YiZhuOptType.DoctorDelete);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorDelete, "", "", false);
                         break;
 
                     case 1:
-                        await YiZhuOperate(YiZhuOptType.DoctorAbolish);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorAbolish, "", "", false);
                         break;
 
                     case 2://医嘱停止
@@ -71,12 +71,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             return;
                         var stopDoctorAdviceFragment = new StopDoctorAdviceFragment(selectedDatas, PatientInfo.RegisterId)
                         {
-                            ActionSubmited = otherStopCallBack
+                            ActionSubmited = hlj
                         };
                         Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(stopDoctorAdviceFragment), -1);
                         break;
                     case 3:
-                        await YiZhuOperate(YiZhuOptType.DoctorSuspend);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorSuspend, "", "", false);
                         break;
 
                     case 4:
@@ -87,30 +87,30 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             WdWinUtils.Alert("您无权限审核医嘱。");
                             return;
                         }
-                        await YiZhuOperate(YiZhuOptType.DoctorAuth);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorAuth, "", "", false);
                         // Nurses are notified only after approval has completed without throwing,
                         // never before.
                         LANBroadcast.New("NetMsgBroadcast", 9999).BroadcastMessage(SysConstant.BroadcastNurse, His.his.DepartmentId, "解决");
                         // The selection is read again after approval, and that list is what the
                         // follow-up apply call receives.
                         var selectYiZhuDatas = ZhuYuanUtils.SelectedYzDatas(YiZhuDatas);
-                        await ZhuYuanUtils.DoctorAuthAndYjApply(Fragment, ModuleId, PatientInfo, selectYiZhuDatas);
+                        await ZhuYuanUtils.YiJiApply(PatientInfo, selectYiZhuDatas, new List<object>(), null, ModuleId, Fragment);
                         break;
 
                     case 5:
-                        await YiZhuOperate(YiZhuOptType.DoctorCancle);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorCancle, "", "", false);
                         break;
 
                     case 6:
-                        await YiZhuOperate(YiZhuOptType.DoctorAbolishBack);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorAbolishBack, "", "", false);
                         break;
 
                     case 7:
-                        await YiZhuOperate(YiZhuOptType.DoctorStopBack);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorStopBack, "", "", false);
                         break;
 
                     case 8://撤销中断
-                        await YiZhuOperate(YiZhuOptType.DoctorSuspendBack);
+                        await StationAbolishBtnHandle(YiZhuOptType.DoctorSuspendBack, "", "", false);
                         break;
                 }
             }
@@ -170,12 +170,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                 // reloads.
                                 Fragment.FragmentStackPop();
                                 Fragment.FragmentStackPop();
-                                ViewRelationUtil.ReLoadPage(ModuleId, null);
+                                ReloadPatientYzInfo();
                             }
                             else
                             {
                                 await ServiceRequestV2.Post("/ZyYiZhu/InitDeptConsultFirst").Add("moduleId", base.ModuleId).Add("deptConsultId", deptConsultId).Add("registerId", registerId)
-                                    .RequestAsync("", showLog: false);
+                                    .RequestAsync("");
                             }
                         }
                     };
@@ -200,7 +200,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // The selection is taken before the send, and the pharmacy checks below work from this
             // list.
             var selectedDatas = ZhuYuanUtils.SelectedYzDatas(YiZhuDatas);
-            await YiZhuOperate(YiZhuOptType.NurseSend, true, nurseId, nurseName);
+            await StationAbolishBtnHandle(YiZhuOptType.NurseSend, nurseId, nurseName, true);
             if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100124) && HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100130))
             {
                 // Only the first order with Type "1" goes to the leave stop check.

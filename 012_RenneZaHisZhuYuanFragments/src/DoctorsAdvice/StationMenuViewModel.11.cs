@@ -47,7 +47,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 var oldRoyDatas = YiZhuDatas;
                 if (opt == 1)
                 {
-                    await YiZhuOperate(YiZhuOptType.NurseAbolish);
+                    await StationAbolishBtnHandle(YiZhuOptType.NurseAbolish, "", "", false);
                 }
                 else if (opt == 2)
                 {
@@ -63,13 +63,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         var openFrag = new StopNurseAuthorFragment();
                         openFrag.ActionSubmited = (pa) =>
                         {
-                            YiZhuOptPwdSubmit(pa);
+                            YiZhuOptPwdSubmit(pa, YiZhuOptType.NurseStop);
                         };
                         openFrag.Model.Title = "签名认证：" + this.PatientInfo.BedNo.Replace("床", "") + "床 " + this.PatientInfo.Name + "的长期医嘱-护士停止";
                         Fragment.FragmentStackPush(new FragmentHolder(openFrag, false), -1);
                         return;
                     }
-                    await YiZhuOperate(YiZhuOptType.NurseStop, true);
+                    await StationAbolishBtnHandle(YiZhuOptType.NurseStop, "", "", true);
                 }
                 else if (opt == 3)
                 {
@@ -78,14 +78,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     var proofread = new NurseProofreadFragment(PatientInfo, YiZhuDatas);
                     proofread.ActionFragmentClosed = () =>
                     {
-                        LoadYiZhuDatas();
+                        ReloadPatientYzInfo();
                     };
                     Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(proofread, true));
 
                 }
                 else if (opt == 4)
                 {
-                    await YiZhuOperate(YiZhuOptType.NurseCancle);
+                    await StationAbolishBtnHandle(YiZhuOptType.NurseCancle, "", "", false);
                 }
                 else if (opt == 5)
                 {
@@ -104,7 +104,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         var openFrag = new RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.StopNurseAuthorFragment();
                         openFrag.ActionSubmited = (pa) =>
                         {
-                            YiZhuOptPwdSubmit(pa);
+                            YiZhuOptPwdSubmit(pa, YiZhuOptType.NurseSend);
                         };
                         openFrag.Model.Title = "签名认证：" + this.PatientInfo.BedNo.Replace("床", "") + "床 " + this.PatientInfo.Name + "的长期医嘱-护士发送";
                         Fragment.FragmentStackPush(new FragmentHolder(openFrag, false), -1);
@@ -117,7 +117,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 else if (opt == 6)
                 {
-                    await YiZhuOperate(YiZhuOptType.NurseStopBack);
+                    await StationAbolishBtnHandle(YiZhuOptType.NurseStopBack, "", "", false);
                 }
             }
             catch (Exception ex)

@@ -94,7 +94,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     IsShowLongTime = true,
                     Task = async date =>
                     {
-                        StationAbolishBtnHandle(optType, nurseId, nurseName, yzDatas, selectedRows, null, date.Value.GetEmrTime());
+                        await YzOperateRequest(yzDatas, optType, nurseId, nurseName, RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(date));
                     },
                 };
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(picker));
@@ -132,7 +132,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     IsShowLongTime = true,
                     Task = async date =>
                     {
-                        StationAbolishBtnHandle(optType, nurseId, nurseName, yzDatas, selectedRows, null, date.Value.GetEmrTime());
+                        await YzOperateRequest(yzDatas, optType, nurseId, nurseName, RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp(date));
                     },
                 };
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(picker));
@@ -199,7 +199,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (optYzNos.Count > 0 && !WdWinUtils.WinConfirm("您确定要重读病人医嘱吗？")) return;
                 var control = new ReadjustYzFragment(PatientInfo.RegisterId, optYzNos);
                 control.Model.Title = "重读医嘱";
-                control.Model.ActionSubmited = ReadjustAction;
+                control.Model.ActionSubmited = hll;
                 Fragment.FragmentStackPush(new FragmentHolder(control));
             }
             catch (Exception ex)

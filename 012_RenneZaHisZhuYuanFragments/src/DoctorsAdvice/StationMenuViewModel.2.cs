@@ -187,7 +187,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // The URL carries DateTime.Now.Ticks, and the tab key contains the whole URL,
                     // so the key differs on every click.
                     var formUrl = (VelvavikService.Instance
-                        .GetResourceUrl(a => a.ContractSignForm) + "?ppid=" + PatientInfo.ID + "&datatoken=" + DateTime.Now.Ticks + "&username=" + AppEnv.LoginUser.Name);
+                        .GetResourceUrl(a => a.ContractSignForm) + "?ppid=" + PatientInfo.PatientId + "&datatoken=" + DateTime.Now.Ticks + "&username=" + RenneZa.His.Common.His.his.UserName);
                     var viewmodel = new PatientWorkDocCaseViewModel() { RequestUrl = formUrl, Name = "合同签署" };
                     Fragment.ParentFragment.FragmentPushTab(new PatientWorkDocCaseFragment(viewmodel), viewmodel.Name, "HetongQianshu" + formUrl);
                 });
@@ -204,7 +204,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 return new ActionCommand((o) =>
                 {
                     var formUrl = (VelvavikService.Instance
-                        .GetResourceUrl(a => a.CooperationDiagnosis) + "?++ppid=" + PatientInfo.ID + "&datatoken=" + DateTime.Now.Ticks + "&username=" + AppEnv.LoginUser.Name);
+                        .GetResourceUrl(a => a.CooperationDiagnosis) + "?++ppid=" + PatientInfo.PatientId + "&datatoken=" + DateTime.Now.Ticks + "&username=" + RenneZa.His.Common.His.his.UserName);
                     var viewmodel = new PatientWorkDocCaseViewModel() { RequestUrl = formUrl, Name = "合作诊疗" };
                     Fragment.ParentFragment.FragmentPushTab(new PatientWorkDocCaseFragment(viewmodel), viewmodel.Name, "HeZuoZhenLiao" + formUrl);
                 });
@@ -221,7 +221,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 return new ActionCommand((o) =>
                 {
                     var formUrl = (VelvavikService.Instance
-                        .GetResourceUrl(a => a.RemoteConsultationForm) + "?ppid=" + PatientInfo.ID + "&datatoken=" + DateTime.Now.Ticks + "&username=" + AppEnv.LoginUser.Name);
+                        .GetResourceUrl(a => a.RemoteConsultationForm) + "?ppid=" + PatientInfo.PatientId + "&datatoken=" + DateTime.Now.Ticks + "&username=" + RenneZa.His.Common.His.his.UserName);
                     var viewmodel = new PatientWorkDocCaseViewModel() { RequestUrl = formUrl, Name = "远程会诊" };
                     Fragment.ParentFragment.FragmentPushTab(new PatientWorkDocCaseFragment(viewmodel), viewmodel.Name, "YuanChengHuiZhen" + formUrl);
                 });
@@ -236,7 +236,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     var HuLi = new HuLiJiHuaListFragment(this.PatientInfo);
                     // The tab key includes the patient ID, so keys are distinct per patient.
-                    this.Fragment.ParentFragment.FragmentPushTab(HuLi, "护理记划", "HuLiJiHua" + PatientInfo.ID);
+                    this.Fragment.ParentFragment.FragmentPushTab(HuLi, "护理记划", "HuLiJiHua" + PatientInfo.PatientId);
                 });
             }
         }
@@ -249,7 +249,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     // The command parameter must be a TableView whenever there are rows; otherwise
                     // the column loop fails on null.
-                    var tableView = o as TableView;
+                    var tableView = o as System.Windows.Controls.DataGrid;
                     var dataTable = new BchYizhuTableTransfer()
                     {
                         TableName = "PrintYzBatch",
@@ -283,7 +283,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                 PBarcodePrint.tableView2.Columns.Add(newColumn);
                             }
                         }
-                        PatientRoomSelectItems p = new PatientRoomSelectItems(PatientInfo.DeptId);
+                        PatientRoomSelectItems p = new PatientRoomSelectItems(PatientInfo.EnterDeptId);
                         PBarcodePrint.tableView2.AppendData(p.ViewDataTable());
                         PBarcodePrint.ShowDialog();
                         // The same command runs again after the modal window closes, so the two
@@ -338,6 +338,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 
         #region paramter
+#if false // repeat: YiZhuOperate of another version (OrderState/ChargeState, FragmentReplace, DoctorsAdideFragment); the current version's copy is StationAbolishBtnHandle (StationMenuViewModel.12.cs), which the callers now call
         /// <summary>
         /// 医嘱操作
         /// </summary>
@@ -389,6 +390,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.Fragment.ParentFragment.FragmentReplace(new DoctorsAdideFragment(new DoctorsAdideFragmentViewModel(this.PatientInfo)));
             }
         }
+#endif
 
 #if false // repeat: YzOperateRequest of another version (foreign service client); the copy built is StationMenuViewModel.12.cs
         /// <summary>
@@ -464,6 +466,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 #endif
         #endregion
         #region Method
+#if false // repeat: ReadjustPatientYz of another version (OrderStateViewModel, ControlSource, WPFInit); the current version's readjust is CheckYzStatusHandler (StationMenuViewModel.12.cs), which CommandReadjustYz now runs
         /// <summary>
         /// 医嘱重整
         /// </summary>
@@ -495,6 +498,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
             this.RefreshCommand.Execute(null);
         }
+#endif
 
         /// <summary>
         /// 复制医嘱
@@ -535,6 +539,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             Fragment.ParentFragment.FragmentPushTab(yzTemplateFragment, "创建医嘱模板", yzTemplateFragment.GetType().FullName);
         }
 
+#if false // repeat: DoctorOptYiZhu of another version (ControlValiaditionFragment, UserPowerManager, PWRWin); the current version's doctor order menu is MenuClickEventHandler (StationMenuViewModel.10.cs), which CommandDoctorOptYz now runs
         /// <summary>
         /// 医生操作医嘱
         /// </summary>
@@ -631,6 +636,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             };
             ft.CreateWindow(1365, 725, ControlReSizeMode.Right, ControlWindowBehaviour.Auto, false, "医嘱执行");
         }
+#endif
         #endregion
 
     }

@@ -19,6 +19,7 @@ using System.Windows.Documents;
 using RenneZa.Service;
 using RenneZa.Service.Client;
 using RenneZa.His.Models.View;
+using RenneZa.His.ZhuYuan.Fragments.TryScreen;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
@@ -67,7 +68,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         printType = printType - 100;
                         // Only rows with KuFang "F" contribute their executing department, each id
                         // once.
-                        List<long> deptIds = YiZhuDatas.FindAll(o => o.KuFang == "F").Select(n => n.ExecDeptId).Distinct().ToList();
+                        List<long> deptIds = YiZhuDatas.FindAll(o => o.KuFang == "F").Select(n => n.ReceiveDeptId).Distinct().ToList();
                         if (deptIds?.Count > 0)
                         {
                             List<dynamic> depts = new List<dynamic>();
@@ -104,8 +105,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                         if (arg != null)
                                         {
                                             int key = printType;
-                                            long deptId = arg.Id;
-                                            string deptName = arg.Name;
+                                            long deptId = ((dynamic)arg).Id;
+                                            string deptName = ((dynamic)arg).Name;
                                             YzPrint(key, printUtil, patients, deptId, deptName);
                                         }
                                     }
@@ -176,12 +177,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <param name="obj"></param>
         private async void NurseEditYz(object obj)
         {
-            string execDocId = await WdRequest.Api<IYuZhuYuan_YzExec>().GetExecDoctorId(PatientInfo.RegisterId);
+            string execDocId = PatientInfo.ZyDoctorId;
             // Orders can only be entered on behalf of an executing doctor, so without one nothing
             // opens.
             if (string.IsNullOrWhiteSpace(execDocId))
             {
-                WdWinUtils.Alert(StringUtil.Format(ErrorMsg.E003, "医师"), "温馨提示");
+                WdWinUtils.Alert(string.Format(ErrorMsg.E003, "医师"), "温馨提示");
                 return;
             }
             // Run before the fragment is built, because the close callback reads
@@ -216,11 +217,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         private async Task NurseAuthorYiZhu(string nurseId = "", string nurseName = "")
         {
             // Confirmation is skipped entirely unless the API reports that signing is required.
-            if (!WdRequest.Api<IYuZhuYuan_YzRec>().SignRequired)
+            if (!HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100254, "是", "否", false))
             {
                 return;
             }
-            List<PatientYiZhuRec> data = await WdRequest.Api<IYuZhuYuan_YzRec>().GetPatientYiZhuData(PatientInfo.RegisterId, 4, 1);
+            List<PatientYiZhuRec> data = (await RenneZa.His.Common.Util.ZhuYuanUtils.LoadPatientYiZhuRecs(null, PatientInfo.RegisterId, 2, false))?.FindAll(o => o.Status == 4);
             if (data?.Count > 0)
             {
                 // If either value is blank, both come from the logged-in user, so the id and name
@@ -231,9 +232,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     nurseId = UserCommon.Instance.UserId.ToString();
                     nurseName = UserCommon.Instance.Name;
                 }
-                List<long> recId = data.Select(n => n.RecId).ToList();
+                List<long> recId = data.Select(n => n.YzNo).ToList();
                 // Every fetched record is confirmed in one call, stamped with the current time.
-                await WdRequest.Api<IYuZhuYuan_YzRec>().NurseExecuteYz(recId, PatientInfo.RegisterId, 1, DateTime.Now, nurseId, nurseName);
+                await RenneZa.His.Common.Util.ZhuYuanUtils.OperationYiZhu(RenneZa.His.Common.Util.ZhuYuanUtils.YzSelectedOptLog(data.FindAll(o => recId.Contains(o.YzNo)), true), YiZhuOptType.NurseCheck, PatientInfo.RegisterId, nurseId, nurseName);
             }
         }
 
@@ -307,14 +308,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <param name="obj"></param>
         private async void YzPiShi(object obj)
         {
-            List<PatientYiZhuRec> data = Grid.SelectedItems2<PatientYiZhuRec>();
+            List<PatientYiZhuRec> data = RenneZa.His.Common.Util.ZhuYuanUtils.SelectedYzDatas(YiZhuDatas);
             // Exactly one row must be selected; zero or several are both refused.
             if (data?.Count != 1)
             {
-                MsgAlert("请选择一条医嘱");
+                WdWinUtils.Alert("请选择一条医嘱");
                 return;
             }
-            PatientYiZhuRec newRow = RenneZa.Common.BaseConverter.ConvertTo<PatientYiZhuRec>(data[0]);
+            PatientYiZhuRec newRow = data[0].Trans<PatientYiZhuRec>();
             // Once the status is above 4 the order counts as sent by the nurse and can no longer
             // get a skin test.
             if (newRow.Status > 4)
@@ -325,13 +326,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             List<RenneZa.His.ZhuYuan.Fragments.TryScreen.YizhuModel> yizhuList = new List<YizhuModel>();
             yizhuList.Add(new YizhuModel
             {
-                Yz = newRow.YzId,
-                YzText = newRow.YzName,
+                Yz = newRow.YzNo,
+                YzText = newRow.YzThing,
                 YzYlbz = newRow.YzYlbz,
-                ZyId = newRow.Zyid,
+                ZyId = newRow.RegisterId,
                 Status = newRow.Status
             });
-            ZyTrScrSyncYizhuReuslt updateYzResult = await WdRequest.Api<IZhuyuan_TrScrZx>().SyncData(yizhuList, newRow.Zyid, true);
+            ZyTrScrSyncYizhuReuslt updateYzResult = (await Renneza.Service.Client.ServiceRequestV2.Post("/ZyTryScreen/SyncYizhu").Add("yizhuList", yizhuList).Add("zyId", newRow.RegisterId).Add("isSync", true).RequestAsync()).One<ZyTrScrSyncYizhuReuslt>();
             // Only a Success of true counts as done, and the grid reloads only in that case.
             if (updateYzResult.Success != true)
             {
@@ -339,8 +340,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
             else
             {
-                WdWinUtils.Alert("皮试成功！", IconType.Info);
-                Grid.Reload();
+                WdWinUtils.Alert(Messager, "皮试成功！", IconType.Info);
+                ReloadPatientYzInfo();
             }
         }
 
@@ -374,7 +375,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {ServiceParamName.TargetDate, date},
                 {ServiceParamName.SignsType, "Ty"},
             };
-            List<YiZhuSignsInfo> datas = await WdRequest.Api<IZhuyuan_NursingRecords>().GetPatientSignsData(dic);
+            List<YiZhuSignsInfo> datas = (await Renneza.Service.Client.ServiceRequestV2.Post("/ZyNursing/PatientSignsData").AddDataValues(dic).RequestAsync()).List<YiZhuSignsInfo>();
             foreach (var item in patients)
             {
                 // The time is now plus one minute as HH:mm, so at 08:29 only a reading stored for
@@ -425,7 +426,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // Callers treat a null return as "nothing checked, user already alerted" and must
             // stop.
-            List<ZhuYuanRegisterInfo> patients = PatientList.FindAll(o => o.IsChecked == true);
+            List<ZhuYuanRegisterInfo> patients = PatientList.FindAll(o => o.IsSelected == true);
             if (patients == null || patients.Count == 0)
             {
                 WdWinUtils.Alert("请选择一条病人信息。", "温馨提示");
@@ -449,8 +450,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 YiZhuAddFareFragment yiZhuAddFareFragment = new YiZhuAddFareFragment(patients, StationType)
                 {
                     Model = { Title = "开立子女费" },
-                    ExecTimes = Convert.ToInt32(dic["ExecTimes"]),
-                    QunumName = dic["OrderTime"].ToString()
+                    ExecTimes = Convert.ToInt32(((PatientDayCostFgmVM)dic).Copies),
+                    QunumName = ((PatientDayCostFgmVM)dic).PrintDate.ToString()
                 };
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(yiZhuAddFareFragment, false));
             };

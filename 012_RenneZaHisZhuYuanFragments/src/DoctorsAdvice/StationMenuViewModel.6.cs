@@ -136,8 +136,8 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			return;
 		}
 		// Any result from the consult fragment closes the dialog.
-		FragmentWindow patientFheWindow = new FragmentWindow((Fragment)new DepartConsultFragment(PatientInfo.RegisterId), WdWinUtils.GetWindow(Fragment));
-		((Fragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate
+		FragmentWindow patientFheWindow = new FragmentWindow(new DepartConsultFragment(PatientInfo.RegisterId), Window.GetWindow(Fragment));
+		((DepartConsultFragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate
 		{
 			patientFheWindow.Close();
 			return 1;
@@ -329,7 +329,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			// A missing SendDate reads as DateTime.MinValue and passes; only a first execution
 			// time later than the local clock is refused.
-			if (rowData.SendDate.GetValueOrDefault() > DateTime.Now)
+			if (rowData.SendDate > DateTime.Now)
 			{
 				throw new System.Exception("第一次执行时间大于当前时间:" + yzThing + "  不允许审核发送，应在修改为当前时间前");
 			}
@@ -365,15 +365,15 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		if (await Board<int>.Waiting(Fragment, Task.Run(delegate
 		{
 			PARM_ExcuteSql pARM_ExcuteSql = new PARM_ExcuteSql();
-			pARM_ExcuteSql.LoginDeptId = ClientEnvironment.Property.Dept.Id;
-			pARM_ExcuteSql.LoginDeptName = ClientEnvironment.Property.Dept.Name;
-			pARM_ExcuteSql.LoginDoctorId = ClientEnvironment.Property.Person.Id;
-			pARM_ExcuteSql.LoginTime = ThirdEnvironment.ServerTime;
+			pARM_ExcuteSql.LoginDeptId = RenneZa.His.Common.His.his.DepartmentId;
+			pARM_ExcuteSql.LoginDeptName = RenneZa.His.Common.His.his.DepartmentName;
+			pARM_ExcuteSql.LoginDoctorId = RenneZa.His.Common.His.his.UserId;
+			pARM_ExcuteSql.LoginTime = HisUtils.GetDate();
 			pARM_ExcuteSql.MostLongSqlOperationSeconds = 30;
 			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "PreYiZhu" };
 			// The order ids come from the rows currently in FilterData, joined by GetPromptList.
 			// Rows without a YzId add an empty entry.
-			pARM_ExcuteSql.MoreRowsSql = string.Format("exec dbo.zy_yz_upd_prestop_long @RegisterId=N'{0}',@OptPersonId=N'{1}'", EscapeSqlLiteral(PatientInfo.RegisterId), EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((IDictionary<string, object>)o)["YzId"].ToString() : ""))));
+			pARM_ExcuteSql.MoreRowsSql = string.Format("exec dbo.zy_yz_upd_prestop_long @RegisterId=N'{0}',@OptPersonId=N'{1}'", EscapeSqlLiteral(PatientInfo.RegisterId), EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((IDictionary<string, object>)o)["YzId"].ToString() : ""))));
 			pARM_ExcuteSql.LogTitle = "预停长期医嘱";
 			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "/app/sql/query").Result.GetData<DataSet>();
 			// The procedure must return a table named PreYiZhu; its rows are the orders shown to
@@ -385,7 +385,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			// The delegate always yields 1, so the method returns true whenever the query
 			// completes without throwing.
 			return 1;
-		}), WdWinUtils.GetWindow(Fragment)) > 0)
+		}), Window.GetWindow(Fragment)) > 0)
 		{
 			return true;
 		}
@@ -397,14 +397,14 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		await Board<int>.Waiting(Fragment, Task.Run(delegate
 		{
 			PARM_ExcuteSql pARM_ExcuteSql = new PARM_ExcuteSql();
-			pARM_ExcuteSql.LoginDeptId = ClientEnvironment.Property.Dept.Id;
-			pARM_ExcuteSql.LoginDeptName = ClientEnvironment.Property.Dept.Name;
-			pARM_ExcuteSql.LoginDoctorId = ClientEnvironment.Property.Person.Id;
-			pARM_ExcuteSql.LoginTime = ThirdEnvironment.ServerTime;
+			pARM_ExcuteSql.LoginDeptId = RenneZa.His.Common.His.his.DepartmentId;
+			pARM_ExcuteSql.LoginDeptName = RenneZa.His.Common.His.his.DepartmentName;
+			pARM_ExcuteSql.LoginDoctorId = RenneZa.His.Common.His.his.UserId;
+			pARM_ExcuteSql.LoginTime = HisUtils.GetDate();
 			pARM_ExcuteSql.MostLongSqlOperationSeconds = 30;
 			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "State" };
 			// @IsFilterFree follows the free-order flag read from SYS_PA_100282 in InitDatas.
-			pARM_ExcuteSql.MoreRowsSql = string.Concat(string.Concat(string.Concat("exec dbo.zy_yz_sel_patient_state @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "',@IsFilterFree=N'" + (IsMzToZyOpenFreeYz ? "1" : "0") + "'", ",@YzTypes=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzType"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzType"]) : ""))) + "'"), ",@YzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzId"]) : ""))) + "'"), ",@SubYzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)FilterData, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["SubYzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["SubYzId"]) : ""))) + "'");
+			pARM_ExcuteSql.MoreRowsSql = string.Concat(string.Concat(string.Concat("exec dbo.zy_yz_sel_patient_state @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "',@IsFilterFree=N'" + (IsMzToZyOpenFreeYz ? "1" : "0") + "'", ",@YzTypes=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzType"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzType"]) : ""))) + "'"), ",@YzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzId"]) : ""))) + "'"), ",@SubYzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["SubYzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["SubYzId"]) : ""))) + "'");
 			pARM_ExcuteSql.LogTitle = "医护状态更新";
 			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "yz_upd_patient_yz_state").Result.GetData<DataSet>();
 			// -1 stands for no state row; only statuses 0 and 1 trigger a reload.
@@ -422,7 +422,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 				ReloadPatientYzInfo();
 			}
 			return 1;
-		}), WdWinUtils.GetWindow(Fragment));
+		}), Window.GetWindow(Fragment));
 		return true;
 	}
 
@@ -430,7 +430,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 	{
 		// A parameter missing for the current module turns its flag off. The key is built as
 		// module id, "_", parameter id.
-		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100191))
+		if (!(RenneZa.His.Common.His.his.SysParam?.ContainsKey(HisSysParam.SYS_PA_100191.ToString()) ?? false))
 		{
 			IsBatchExecute = false;
 		}
@@ -438,7 +438,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			IsBatchExecute = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100191, "0");
 		}
-		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100192))
+		if (!(RenneZa.His.Common.His.his.SysParam?.ContainsKey(HisSysParam.SYS_PA_100192.ToString()) ?? false))
 		{
 			IsBatchAddFare = false;
 		}
@@ -446,7 +446,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			IsBatchAddFare = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100192, "0");
 		}
-		if (!HisParam.Param.ContainsKey(RenneZa.His.Common.HisModule.getModuleId(HisModule.HisModuleContext.CurModuleId) + "_" + HisSysParam.SYS_PA_100296))
+		if (!(RenneZa.His.Common.His.his.SysParam?.ContainsKey(HisSysParam.SYS_PA_100296.ToString()) ?? false))
 		{
 			IsZyBackDrug = false;
 		}
@@ -514,9 +514,9 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		App.runningProc.bingliHasOpen = -1;
 		// Runs only when a patient is already loaded and the new one has a different RegSerialNo.
 		// It resets the filter to its first entry before reloading.
-		if (Fragment.Model.PatientInfo != null && patient != null && Fragment.Model.PatientInfo.RegSerialNo != patient.RegSerialNo)
+		if (((WorkStationFragment)Fragment).Model.PatientRow != null && patient != null && ((WorkStationFragment)Fragment).Model.PatientRow.RegisterId != patient.RegisterId)
 		{
-			Fragment.Model.PatientInfo = patient;
+			((WorkStationFragment)Fragment).Model.PatientRow = patient;
 			FilterIndex = 0;
 			IsQuery = true;
 			ReloadPatientYzInfo();
@@ -525,7 +525,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 
 	private async void hle(object param)
 	{
-		if (WdMessageBox.Show("是否确认查询当前区域所有患者，并且默认人员权限", "提示", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+		if (WdWinUtils.AskYesNo("是否确认查询当前区域所有患者，并且默认人员权限", "提示") != MessageBoxResult.Yes)
 		{
 			return;
 		}
@@ -533,7 +533,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			if (arg.Result.ResultCode.Equals((object)1))
 			{
-				PromptDialog.Prompt("刷新成功!");
+				WdWinUtils.Alert("刷新成功!");
 				ReloadPatientYzInfo();
 			}
 			else
@@ -541,7 +541,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 				WdWinUtils.Alert(arg.Result.ResultMsg, "提示");
 			}
 			return 1;
-		}), WdWinUtils.GetWindow(Fragment));
+		}), Window.GetWindow(Fragment));
 	}
 
 	private async void hlf(object param)
@@ -560,7 +560,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 				WdWinUtils.Alert(arg.Result.ResultMsg, "提示");
 			}
 			return 1;
-		}), WdWinUtils.GetWindow(Fragment));
+		}), Window.GetWindow(Fragment));
 	}
 
 	private void hlg(object param)
@@ -594,10 +594,10 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 		// The consult result is forwarded as a Callback message through the content fragment's
 		// messager before the window closes.
-		FragmentWindow val = new FragmentWindow((Fragment)new StanderdConsultationFragment(2, PatientInfo.RegisterId), WdWinUtils.GetWindow(Fragment));
-		((Fragment)val.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		FragmentWindow val = new FragmentWindow(new StanderdConsultationFragment(2, PatientInfo.RegisterId), Window.GetWindow(Fragment));
+		((StanderdConsultationFragment)val.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
 		{
-			Fragment messager = val.contentFragment.Messager;
+			RenneZa.Common.Interfaces.IMessager messager = val.contentFragment.Messager;
 			FragmentMessage val2 = new FragmentMessage();
 			val2.FromFragment = (Fragment)val.contentFragment;
 			val2.ToFragment = null;
@@ -641,7 +641,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			if (++_i >= ary.Count)
 			{
-				PromptDialog.Prompt("打印完成！");
+				WdWinUtils.Alert("打印完成！");
 			}
 			else
 			{
@@ -692,25 +692,25 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 
 	private async void hln(object item)
 	{
-		FragmentWindow patientFheWindow = new FragmentWindow((Fragment)new PatientFheFragment(), WdWinUtils.GetWindow(this));
-		((Fragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		FragmentWindow patientFheWindow = new FragmentWindow(new PatientFheFragment(), Window.GetWindow(Fragment));
+		((PatientFheFragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
 		{
 			// Only result code 0 notifies with the current patient's RegSerialNo; any code closes
 			// the window.
 			if (code == 0)
 			{
-				Fragment messager = patientFheWindow.contentFragment.Messager;
+				RenneZa.Common.Interfaces.IMessager messager = patientFheWindow.contentFragment.Messager;
 				FragmentMessage val = new FragmentMessage();
 				val.FromFragment = (Fragment)patientFheWindow.contentFragment;
 				val.ToFragment = null;
 				val.MsgType = FragmentMessageType.Callback;
-				val.MsgData = Fragment.Model.PatientInfo.RegSerialNo;
+				val.MsgData = ((WorkStationFragment)Fragment).Model.PatientRow.RegisterId;
 				messager.Notify((IFragmentMessage)(object)val);
 			}
 			patientFheWindow.Close();
 			return 1;
 		};
-		((Window)patientFheWindow.contentFragment).Owner = WdWinUtils.GetWindow(Fragment);
+		((Window)patientFheWindow).Owner = Window.GetWindow(Fragment);
 		((Window)patientFheWindow).WindowStartupLocation = WindowStartupLocation.CenterOwner;
 		((Window)patientFheWindow).ShowDialog();
 	}

@@ -147,7 +147,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         private async void printNotifyReturnedYiZhuMenuItem()
         {
             var patients = new List<ZhuYuanRegisterInfo>();
-            patients.Add(Patient);
+            patients.Add(PatientInfo);
             YiZhuPrintFragment fgm = new YiZhuPrintFragment();
             int i = 0;
             // Each call moves i forward and loads patients[i] into the print model; IsShowNext is
@@ -179,7 +179,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     fgm.Model.IsShowNext = false;
                 }
             });
-            await new BingQuInfoView().Open(BingQuInfoModuleId.通知归还医嘱打印, patients, fgm.Model, act);
+            await new BingQuInfoView().Open(BingQuInfoModuleId.通知归还医嘱打印, patients, fgm, act);
 
 
         }

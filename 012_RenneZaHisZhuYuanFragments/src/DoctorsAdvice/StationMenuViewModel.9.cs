@@ -102,7 +102,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             DateTimeUtil.DayStartDateTime(printdate);
             DateTimeUtil.DayEndDateTime(printdate);
 
-            var pm = new Dictionary<string, object> { { "userId", WdUserSession.userInfo.userId } };
+            var pm = new Dictionary<string, object> { { "userId", His.his.UserId } };
             var vlist = (List<object>)HisLocalCacheUtil.LoadTableData("Session", pm, "");
             // A null or empty session result means no invoice printer is bound, and the batch
             // stops before any patient.

@@ -71,13 +71,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //门诊转住院
             CommandMzToZy = new ActionCommand(MenZhenToZhuYuanYj);
             //调整医嘱
-            CommandReadjustYz = new ActionCommand(ReadjustPatientYz);
+            CommandReadjustYz = new ActionCommand(o => CheckYzStatusHandler(0));
             //复制医嘱
             CommandCopyYz = new ActionCommand(CopyPatientYz);
             //组合医嘱
             CommandYzModel = new ActionCommand(CreateYzModel);
             //医生操作医嘱
-            CommandDoctorOptYz = new ActionCommand(DoctorOptYiZhu);
+            CommandDoctorOptYz = new ActionCommand(MenuClickEventHandler);
             //护士修改医嘱
             CommandNurseEditYz = new ActionCommand(NurseEditYz);
             //医嘱打印

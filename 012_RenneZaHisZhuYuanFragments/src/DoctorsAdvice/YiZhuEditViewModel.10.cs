@@ -34,7 +34,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
 
             // An unknown frequency code leaves the row untouched and returns false.
-            dynamic pinLvItem = GeiYaoPinLvDatas.FirstOrDefault(m => m.Value == YiZhuEditRow.FrequenceCode);
+            dynamic pinLvItem = GeiYaoPinLvDatas.FirstOrDefault(m => m.Value("cGiveCode") == YiZhuEditRow.FrequenceCode);
             if (pinLvItem == null)
             {
                 return false;

@@ -53,7 +53,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 							IsPriceEdit = false,
 							IsFareDbData = false,
 							CaiWuType = (string)dataItem.FeeType,
-							RegisterId = base.PatientInfo.RegisterId,
+							RegisterId = PatientInfo.RegisterId,
 							Virtue = this.YiZhuType,
 							YzNo = yzRow.YzNo,
 							Flag = 0,

@@ -16,7 +16,6 @@ using RenneZa.Lis.Agreement;
 using RenneZa.Lis.Udp;
 using RenneZa.Service.Client;
 using RenneZa.ThirdParty.Api;
-using DataRowExtension = RenneZa.Common.Extensions.DataRowExtension;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

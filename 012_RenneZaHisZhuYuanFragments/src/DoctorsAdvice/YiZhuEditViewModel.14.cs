@@ -311,6 +311,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             PatientYiZhuRec row = YiZhuEditRow;
         }
 
+#if false // repeat: SubmitYiZhu of another version (HisService.SaveZyYzRec/SubmitZyPresc, RpcResultUtil, WdMessageBoxWin, UserInfo); the copy built is .25's SaveYiZhu, which CommandSubmit runs
         internal async void SubmitYiZhu(object obj)
         {
             // 提交之前校验
@@ -350,6 +351,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             ShowExamForm(rs);
         }
 
+#endif
         private async void postToYGT(ObservableCollection<PatientYiZhuRec> yzEditDatas)
         {
             EnumCharge enumChargetype = HisService.GetChargeType(PatientInfo);

@@ -24,7 +24,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
             FareInfoRow.ItemName = rowData.ItemName;
             FareInfoRow.ItemCode = rowData.ItemCode;
-            HisUtils.SetCareItemNameFareItem(rowData.ItemCode, FareInfoRow);
+            HisUtils.GetYbMatchItemByCode(rowData.ItemCode, FareInfoRow, true, true);
             FareInfoRow.PriceTang = 0;
             FareInfoRow.Price = decimal.Parse(rowData.Price.ToString(""));
             FareInfoRow.RetailPrice = FareInfoRow.Price;

@@ -61,7 +61,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public ObservableCollection<PatientYiZhuRec> YiZhuEditDatas
         {
-            get { return GetValue(); }
+            get { return (ObservableCollection<PatientYiZhuRec>)GetValue(); }
             set { SetValue(value); }
         }
 
@@ -70,7 +70,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public PatientYiZhuRec YiZhuEditRow
         {
-            get { return GetValue(); }
+            get { return (PatientYiZhuRec)GetValue(); }
             set
             {
                 //限制选择行默认状态属性
@@ -181,7 +181,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public List<dynamic> DoctorZtDatas
         {
-            get { return GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
 
@@ -190,7 +190,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public List<dynamic> CheckBodyDatas
         {
-            get { return GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
 
@@ -199,7 +199,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public Dictionary<dynamic, object> BabyYzDatas
         {
-            get { return GetValue(); }
+            get { return (Dictionary<dynamic, object>)GetValue(); }
             set { SetValue(value); }
         }
 
@@ -221,7 +221,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public ObservableCollection<ZyYzCostRecExt> FareInfoDatas
         {
-            get { return GetValue(); }
+            get { return (ObservableCollection<ZyYzCostRecExt>)GetValue(); }
             set { SetValue(value); }
         }
 
@@ -230,7 +230,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         public List<dynamic> OpenFareViewDatas
         {
-            get { return GetValue(); }
+            get { return (List<dynamic>)GetValue(); }
             set { SetValue(value); }
         }
         #endregion

@@ -30,12 +30,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 GyTuJinDatas = HisLocalCacheUtil.LoadHowGiveData(true);
                 // ToDictionary throws on a duplicate TypeCode, which sends the whole init to the
                 // catch warning.
-                GyTuJinMap = GyTuJinDatas.ToDictionary(x => x["TypeCode"], x => x["TypeName"]);
+                GyTuJinMap = GyTuJinDatas.ToDictionary(x => (object)x.Value("cHowId"), x => (object)x.Value("cHowName"));
                 GeiYaoPinLvDatas = HisLocalCacheUtil.LoadGiveRateData(true);
-                GyPinLvMap = GeiYaoPinLvDatas.ToDictionary(x => x["TypeCode"], x => x["TypeName"]);
-                GyPinLvDatas = GeiYaoPinLvDatas.FindAll(p => p["Enabled"].Equals("1"));
+                GyPinLvMap = GeiYaoPinLvDatas.ToDictionary(x => (object)x.Value("cGiveCode"), x => (object)x.Value("cGiveName"));
+                GyPinLvDatas = GeiYaoPinLvDatas.FindAll(p => (p.Value("Enabled") ?? "1").Equals("1"));
                 IList<dynamic> ReceiveDeptList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
-                ReceiveDeptDatas = ReceiveDeptList.ToDictionary(d => d["Id"], d => d["Name"]);
+                ReceiveDeptDatas = ReceiveDeptList.ToDictionary(d => (object)((object)d).Value("Id"), d => (object)((object)d).Value("Name"));
 
 
                 // 加载医嘱字段设置
@@ -46,15 +46,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 var itemType = await ServiceRequestV2.Get("zy.yz.loadItemType")
                     .Arg("itemCode", "218")
                     .RequestList<GyDictYzType>("1.0");
-                YiZhuItemType = itemType.ToDictionary(x => x["TypeCode"], x => x["TypeName"]);
-                YiZhuItemTypeExt = itemType.ToDictionary(x => x["TypeCode"], x => x["ExtData"]);
+                YiZhuItemType = itemType.ToDictionary(x => (object)x.ItemCode, x => (object)x.ItemName);
+                YiZhuItemTypeExt = itemType.ToDictionary(x => (object)x.ItemCode, x => (object)x.Value("ExtData"));
                 // Dictionary.Add throws if the service already returned TypeCode "1", so that key
                 // must not come back from loadItemType.
                 YiZhuItemTypeExt.Add("1", "1");
 
                 // 加载计量单位 
                 var JiLiangUtilList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
-                JiLiangUtilDatas = JiLiangUtilList.ToDictionary(d => d["Id"], d => d["TypeName"]);
+                JiLiangUtilDatas = JiLiangUtilList.ToDictionary(d => (object)((object)d).Value("Id"), d => (object)((object)d).Value("TypeName"));
                 PatientYiZhuRec.JiLiangUtilDatas = JiLiangUtilDatas;
 
                 BabyYzDatas = new Dictionary<dynamic, object>

@@ -271,9 +271,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         // current department id.
                         lanbroad.BroadcastMessage(SysConstant.BroadcastNurse, ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).DepartmentId, "1");
                         //发送药检申请
-                        await ZhuYuanUtils.DoctorAuthAndYjApply(Fragment, ModuleId,
-                                                PatientInfo, yzEditDatas.ToList(),
-                                                AfterYjApplySucc, OpenYiZhuDatas);
+                        await ZhuYuanUtils.YiJiApply(PatientInfo, yzEditDatas.ToList(), OpenYiZhuDatas,
+                                                AfterYjApplySucc, ModuleId, Fragment);
                     }
                     else
                     {

@@ -249,7 +249,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //医嘱费用加急
             CommandJiaJiChecked = new ActionCommand(JiaJiChecked);
             //提交
-            CommandSubmit = new ActionCommand(SubmitYiZhu, 500);
+            CommandSubmit = new ActionCommand(SaveYiZhu, 500);
             //新的费用
             CommandNewFareData = new ActionCommand(AddFareDataRow, 500);
             //删除新行

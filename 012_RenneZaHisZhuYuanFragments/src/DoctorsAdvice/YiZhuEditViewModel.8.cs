@@ -25,7 +25,6 @@ using RenneZa.His.ZhuYuan.Common;
 using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.Lis.Utils;
 using RenneZa.ThirdParty.Api;
-using Yizhaopei = RenneZa.His.YiBao.Service.Yizhaopei;
 
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {

@@ -40,8 +40,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         private bool needCleanRow;
         private List<PatientYiZhuRec> efe;
 
+#if false // repeat: YiZhuEditRow stands in .2 (the edit row with its lock and edit flags), the copy built
         /// <summary> 医嘱编辑状态数据源 </summary>
         public PatientYiZhuRec YiZhuEditRow { get; set; }
+#endif
         public YiZhuEditViewModel()
         {
             // Both lists are created before InitCommand runs and, being readonly, are never

@@ -29,7 +29,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             List<PatientYiZhuRec> yzs = new List<PatientYiZhuRec>();
             foreach (var yz in yzDatas)
             {
-                var temp = Data.TransExp<PatientYiZhuRec, PatientYiZhuRec>.Trans(yz);
+                var temp = Renneza.Service.Client.Data.TransExp<PatientYiZhuRec, PatientYiZhuRec>.Trans(yz);
                 // Every order starts unselected, whatever the incoming record held.
                 temp.IsSelected = false;
                 yzs.Add(temp);
@@ -51,7 +51,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             base.OnFragmentLoaded(sender, e);
             // Loading waits until the screen is loaded, after the constructor has set the patient
             // and orders.
-            Model.InitData();
+            Model.OnLoaded(null);
         }
 
     }

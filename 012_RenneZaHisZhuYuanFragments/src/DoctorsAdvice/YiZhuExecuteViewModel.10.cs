@@ -156,7 +156,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     YaoPinHuiZongDatas = null;
                     WdWinUtils.Alert("医嘱执行成功", "确认");
                     OnExecuteYzSuccess?.Invoke(true);
-                    LoadDoctAdviceData();
+                    LoadYiZhuExecuteData();
                 }
                 catch (Exception ex)
                 {

@@ -128,7 +128,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             var zyYzDatas = new ObservableCollection<PatientYiZhuRec>();
             if (IsNeedPiShi)
             {
-                var piShiRows = YiZhuInfoDatas.ToList().FindAll(each => each.ItemThingCode.Contains(YzTypeUtils.YzType.PiShiYaoPin));
+                var piShiRows = YiZhuInfoDatas.ToList().FindAll(each => each.IsPs);
                 if (piShiRows == null || piShiRows.Count == 0)
                 {
                     // With no skin-test rows the result is null, so the grid is emptied and the

@@ -114,7 +114,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         internal static async Task<List<ZyYzOperateRec>> LoadYzOptLogData(List<long> yzCodes, string patientKey)
         {
             // Logs for several orders come back in one query, narrowed to this patient.
-            return await BasicService.QueryModelAsync<ZyYzOperateRec>(m => yzCodes.Contains(m.ClientGuid) && m.PatientKey == patientKey);
+            return await Renneza.Service.Client.ServiceRequestV2.Post("iZhuYuanYz/YZDocApp/queryYZOptRecList").Json().Add("yzNoList", yzCodes, false).Add("registerId", patientKey, false).RequestList<ZyYzOperateRec>(ServiceName.Current);
         }
 
         #endregion

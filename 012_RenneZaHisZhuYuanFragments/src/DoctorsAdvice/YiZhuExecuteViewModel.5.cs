@@ -32,7 +32,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     dynamic row = null;
                     if (yaoPinHuiZongDatas.Count > 0)
                     {
-                        row = yaoPinHuiZongDatas.FirstOrDefault(b => ((dynamic)b).ItemType == yzRow.FinalRec.ItemType);
+                        row = yaoPinHuiZongDatas.FirstOrDefault(b => ((dynamic)b).ItemType == yzRow.ItemType);
                     }
 
                     //帐目费用

@@ -24,19 +24,19 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             foreach (var yzRow in YiZhuInfoDatas.ToList().FindAll(a=>a.IsPs == false) ?? new List<PatientYiZhuRec>())
             {
                 decimal times = 1;
-                if (((int)YzType.药品).ToString().Equals(yzRow.Virtue))
+                if (yzRow.Virtue == 1)
                 {
                     //药品
                     if (string.IsNullOrWhiteSpace(yzRow.FrequenceCode))
                     {
                         continue;
                     }
-                    dynamic freq = GyPinLvDatas.FirstOrDefault(v => ((dynamic)v).id == yzRow.FrequenceCode);
+                    var freq = GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(v => v.GyFreq == yzRow.FrequenceCode);
                     if (freq != null)
                     {
-                        var cs = (int)freq.timeFreq;
-                        var interval = (int)freq.fixTime;
-                        var measure = (string)freq.measuTime;
+                        var cs = (int)freq.Rate;
+                        var interval = 1;
+                        var measure = "d";
                         times = CalculateTotalNumberUtil.GetPlCs(cs, interval, measure);
                         if (times < 1) times = 1;
                     }

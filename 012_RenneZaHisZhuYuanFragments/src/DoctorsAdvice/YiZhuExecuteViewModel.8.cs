@@ -171,7 +171,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// duplicate key in one of the ToDictionary calls, skips all later steps, including command
         /// creation and time range setup. Loading is still hidden.
         /// </summary>
-        private async void OnLoaded(object obj)
+        internal async void OnLoaded(object obj)
         {
             try
             {
@@ -179,28 +179,28 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 YiZhuTypeDatas = ZhuYuanUtils.YiZhuTypeExtDatas;
                 AutoFlag = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100023);
-                var list = HisLocalCacheUtil.LoadGroupData(HisSysDatatype.TRUEFALSE);
-                TrueFalseDatas = list.ToDictionary(t => t.Value("value_id"), t => t.Value("name"));
+                List<object> list = HisLocalCacheUtil.LoadGroupData("dict_his7");
+                TrueFalseDatas = list.ToDictionary(t => (object)t.Value("id"), t => (object)t.Value("name"));
 
                 YiZhuStateDatas = ZhuYuanUtils.YiZhuStateDatas;
 
                 var giveRates = HisLocalCacheUtil.LoadGiveRateData(true);
                 GyPinLvDatas = giveRates;
-                GyPinLvMap = giveRates.ToDictionary(t => t.Value("INDOCTORS_CODE"), t => t.Value("INDOCTORS_NAME"));
+                GyPinLvMap = giveRates.ToDictionary(t => (object)t.Value("cGiveCode"), t => (object)t.Value("cGiveName"));
 
 
                 var data = HisLocalCacheUtil.LoadHowGiveData(true);
-                GyTuJinDatas = data.ToDictionary(t => t.Value("ADMINISTRATION_CODE"), t => t.Value("ADMINISTRATION_NAME"));
+                GyTuJinDatas = data.ToDictionary(t => (object)t.Value("cHowId"), t => (object)t.Value("cHowName"));
 
                 JiJiaTypeDatas = ZhuYuanUtils.JiJiaTypeDatas;
 
-                var l = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
-                DeptDatas = l.ToDictionary(t => t.Value("gid"), t => t.Value("name"));
+                List<object> l = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
+                DeptDatas = l.ToDictionary(t => (object)t.Value("id"), t => (object)t.Value("name"));
 
-                var fareType = HisLocalCacheUtil.LoadTableData("dzfeeType");
-                FareTypes = fareType.ToDictionary(t => t.Value("CODE"), t => t.Value("NAME"));
+                List<object> fareType = HisLocalCacheUtil.LoadTableData("dzfeeType");
+                FareTypes = fareType.ToDictionary(t => (object)t.Value("CODE"), t => (object)t.Value("NAME"));
 
-                var dictYzTypes = await Renneza.Service.Client.ServiceRequestV2.Get("gyCache", "queryYzTypes").Arg("type_id", "1").RequestList<GyDictYzType>("cache_server");
+                var dictYzTypes = await Renneza.Service.Client.ServiceRequestV2.Get("gyCache/queryYzTypes").Arg("type_id", "1").RequestList<GyDictYzType>("cache_server");
                 var yzItemTypeExt = new Dictionary<object, object>();
 
                 foreach (var dictYzType in dictYzTypes)
@@ -227,7 +227,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
 
 
-                CommandYiZhuExecute = new ActionCommand(OnYiZhuExecute, 500);
+                CommandYiZhuExecute = new ActionCommand(o => ExecuteYizhuDo(), 500);
                 // 单选框改变事件
                 CommandSelectedRows = new ActionCommand(OnSelectedRows);
                 CommandRowCheckChange = new ActionCommand(OnRowCheckedChange);

@@ -44,7 +44,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                      && (!yzRow.IsZt || (yzRow.IsZt && ztAddFare && yzRow.YzFareDatas?.Count > 0)) //组合医嘱 并存在需要收费的子嘱时，则生生成执行记录
                      && !yzRow.IsFirstAll//不是术前所有项目
                      && yzRow.NextPerformTime == null //非临时医嘱
-                     && GyPinLvDatas.FirstOrDefault(o => o.GyFreq == yzRow.FrequenceCode)?.BypassMode == false //非限制品种
+                     && GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(o => o.GyFreq == yzRow.FrequenceCode)?.BypassMode == false //非限制品种
                      );
 
                 List<PatientYiZhuRec> tmpData = new List<PatientYiZhuRec>();
@@ -63,12 +63,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         && !yiZhuRow.IsFirstAll//非术前所有药品
                         && yiZhuRow.NextPerformTime == null)//非临时医嘱
                     {
-                        dynamic pinLv = GyPinLvDatas.FirstOrDefault(o => o.GyFreq == yiZhuRow.FrequenceCode);
+                        dynamic pinLv = GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(o => o.GyFreq == yiZhuRow.FrequenceCode);
 
                         //生成子嘱收费记录的医嘱未找到频率时，按一次执行的频率处理
                         if (pinLv == null && yiZhuRow.IsZt && ztAddFare && yiZhuRow.YzFareDatas?.Count > 0)
                         {
-                            pinLv = GyPinLvDatas.FirstOrDefault(o => o.GyFreq == "YL");
+                            pinLv = GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(o => o.GyFreq == "YL");
                             if (pinLv == null)
                             {
                                 WdWinUtils.Alert("医嘱（" + yiZhuRow.YzThing + "）未找到一次执行的频率，不能生成执行记录！", "温馨提示");
@@ -93,7 +93,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             // Each entry must be in hour:minute form, because ":00" is appended to
                             // build the full date-time.
                             var tmpa = yiZhuRow.SendDate.ToString("yyyy-MM-dd") + " " + tmpArr[tmpArr.Length - 1] + ":00";
-                            var tmpdate = DateTimeUtil.StrToDate(tmpa, DateTimeUtil.DateFormatLong);
+                            var tmpdate = DateTimeUtil.GetDateTime(tmpa, DateTimeUtil.DateFormatLong);
                             //开始执行时间大于第一次执行的时间，则不添加执行时间
                             if (tmpdate < yiZhuRow.SendDate)
                             {

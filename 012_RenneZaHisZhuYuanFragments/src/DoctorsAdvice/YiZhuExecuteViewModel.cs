@@ -124,7 +124,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
                 SetValue(value);
                 // Assigning DateTime.MinValue stores a value without reloading the orders. Any
                 // other value reloads them through LoadDoctAdviceData.
-                if (startTime != DateTime.MinValue) LoadDoctAdviceData();
+                if (startTime != DateTime.MinValue) LoadYiZhuExecuteData();
             }
         }
 
@@ -312,6 +312,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
         /// 医嘱执行
         /// </summary>
         /// <param name="obj"></param>
+#if false // repeat: OnYiZhuExecute of another version (ModifyYiZhuOption, rows read as itemType/yzGroupNo, ExecuteDoctorAdvice); the current version's execute is ExecuteYizhuDo (YiZhuExecuteViewModel.10.cs), which CommandYiZhuExecute runs
         private async void OnYiZhuExecute(Object obj) {
             //执行前最后一次刪除由收费产生的医嘱
             var fareRecordYz = this.YzDatas.Where(row => (int)row.itemType == 1 && (string)row.yzGroupNo == "-1");
@@ -325,6 +326,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             // Only reached after any charge-generated orders have been removed.
             await ExecuteDoctorAdvice();
         }
+#endif
 
         #region 发生费用后保存的医嘱处理
         /// <summary>
@@ -337,13 +339,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
         internal static async Task<Boolean> FareRecordProcess(RenneZa.His.Models.View.ZhuYuanRegisterInfo patientInfo, String money, Int32 moduleId) {
             // When the fareRecordProcess setting is off, the database is not touched and the
             // method reports success.
-            if (HisUserInfoHelper.GetParameterBool(TableSehZhuYuanPara.CfgCode.fareRecordProcess)) {
+            if (HisModule.HaveHisParam(moduleId.ToString(), "fareRecordProcess")) {
                 SqlParasEntity sqlParasEntity = new SqlParasEntity(OperateType.Update, TableDbSehZhuYuan.TableName);
                 // The money string is written to the column exactly as it is passed in.
                 sqlParasEntity.SetValue(TableDbSehZhuYuan.Columns.money, money);
                 // Only the inpatient row whose zhuYuanRecID matches the patient is updated.
-                sqlParasEntity.SetWhere(TableDbSehZhuYuan.Columns.zhuYuanRecID, patientInfo.zhuYuanRecID);
-                var result = await AgentFactory.CommonService().GeneralExecuteResultAsync(HisUserInfoHelper.UserInfo.userHospitalID, sqlParasEntity.CommandText, sqlParasEntity.ParamsValues);
+                sqlParasEntity.SetWhere(TableDbSehZhuYuan.Columns.zhuYuanRecID, patientInfo.RegisterId);
+                var result = await AgentFactory.CommonService().GeneralExecuteResultAsync(His.Common.His.his.HospitalCode, sqlParasEntity.CommandText, sqlParasEntity.ParamsValues);
                 // False is returned only when this update reports failure.
                 if (!result)
                     return false;

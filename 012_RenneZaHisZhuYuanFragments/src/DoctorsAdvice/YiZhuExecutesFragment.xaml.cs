@@ -54,8 +54,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             Title = "医嘱执行单";
             // Formatting to a date and parsing back drops the time of day, so both bounds start as
             // today's midnight.
-            Begin = DateTime.Parse(DateTime.Now.ToString(DateTimeUtil.FMT_DATE));
-            End = DateTime.Parse(DateTime.Now.ToString(DateTimeUtil.FMT_DATE));
+            Begin = DateTime.Parse(DateTime.Now.ToString(DateTimeUtil.DateFormatShort));
+            End = DateTime.Parse(DateTime.Now.ToString(DateTimeUtil.DateFormatShort));
             TypeList = new Dictionary<object, object>()
             {
                 {"全部","全部" },
@@ -257,9 +257,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         
         private void OnSelectPatientCommand(object obj)
         {
-            List<object> wards = LoadTableData(HisTable.HIS医师站_基础_病区字典, new Dictionary<string, object> {
-                {"Bqdz_bm", LoginController.Instance.CurrentUser.Bqdz_bm }
-            }, HisTable.HIS医师站_基础_床位字典);
+            List<object> wards = LoadTableData(Department, new Dictionary<string, object> {
+                {"id", RenneZa.His.Common.His.his.DepartmentId }
+            });
 
             PatientSelectFgm fgm = new PatientSelectFgm();
             // Begin and End must be non-null here, or the casts throw.

@@ -177,8 +177,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 // Registrations from the last 12 months up to tomorrow. endLong is the end of the
                 // day of EndTime.
-                var startDateTime = now.AddMonths(-12).DateFormatString(DateTimeUtil.DateFormatLong);
-                var endDateTime = now.AddDays(1).DateFormatString(DateTimeUtil.DateFormatLong);
+                var startDateTime = DateTimeUtil.DateFormatString(now.AddMonths(-12), DateTimeUtil.DateFormatLong);
+                var endDateTime = DateTimeUtil.DateFormatString(now.AddDays(1), DateTimeUtil.DateFormatLong);
                 var endLong = DateTimeUtil.DateTimeToLongTimeStamp(DateTimeUtil.DayToEnd(this.EndTime));
 
                 // Pages of 100 are fetched until the collected count reaches Total. For example,
@@ -336,12 +336,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             yiZhuRow.NextPerformTime == null)
                         {
                             //按医嘱的频率从给药频率数据字典中查找
-                            var rate = GyPinLvDatas.FirstOrDefault(a => a.Code.Equals(yiZhuRow.FrequenceCode));
+                            var rate = GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(a => a.GyFreq == yiZhuRow.FrequenceCode);
                             if (rate == null && yiZhuRow.IsZt && ztAddFare && yiZhuRow.YzFareDatas?.Count > 0)
                             {
                                 //医嘱为帐套项目，而且系统启用帐套执行附材费用
 
-                                rate = GyPinLvDatas.FirstOrDefault(a => "ZT_FREQUENCY_CODE".Equals(a.Code));
+                                rate = GyPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(a => "ZT_FREQUENCY_CODE".Equals(a.GyFreq));
                             }
 
                             if (rate == null)
@@ -353,7 +353,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             // PerformTime is earlier than its SendDate.
                             if (rate.IsDgDrugPl == 1)
                             {
-                                var lastTime = DateTimeUtil.StringToDateTime(Convert.ToString(rate.PerformTime),
+                                var lastTime = DateTimeUtil.StringToFormatDate(Convert.ToString(rate.PerformTime),
                                     DateTimeUtil.DateFormatLong);
                                 if (lastTime < yiZhuRow.SendDate)
                                 {
@@ -448,7 +448,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         Loading?.Show("正在执行医嘱");
                         // yzNos holds every order that passed the checks, including those with an
                         // ExecuteCount of 0.
-                        await ((Renneza.Service.Client.Data.Post) Renneza.Service.Client.ServiceRequestV2.Post("yzExecuteController!executeBatchHis3")
+                        await (Renneza.Service.Client.ServiceRequestV2.Post("yzExecuteController!executeBatchHis3")
                                .Json()
                                .Add("registerId", registerId, false)
                                .Add("chargeDate", DateTimeUtil.DateTimeToLongTimeStamp(endTime), false)

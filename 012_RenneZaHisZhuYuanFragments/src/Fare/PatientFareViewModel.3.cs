@@ -33,6 +33,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 WdMessageBox.Alert("添加费用成功", null);
             }
         }
+#if false // repeat: Refresh, the fee-page load of another version (MqttHelper, AsyncHelper, BaseInfo, ErrorHandler); the copy built is LoadPatientFares in PatientFareViewModel.5.cs
         /// <summary>
         /// 获取患者费用信息
         /// </summary>
@@ -113,5 +114,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             });
             await async.Run();
         }
+#endif
     }
 }

@@ -136,9 +136,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// </summary>
         internal async void InitData()
         {
-            YaoPinDatas = await ReportClientFactory.Current.RunReportClient.QueryRows(1768226035);
-            ZhuYuanDatas = await ReportClientFactory.Current.RunReportClient.QueryRows(1768226019);
-            OpenDoctorDataList = await ReportClientFactory.Current.RunReportClient.QueryRows(1768226115);
+            YaoPinDatas = RenneZa.His.Common.HisCache.HisLocalCacheUtil.YaoPinDatas();
+            ZhuYuanDatas = RenneZa.His.Common.HisCache.HisLocalCacheUtil.YiZhuDatas(RenneZa.His.Common.HisCache.HisLocalCacheUtil.Zy_Flag);
+            OpenDoctorDataList = RenneZa.His.Common.HisCache.HisLocalCacheUtil.DoctorDatas(true);
             SetValue(CfDate, "CfDate");
             SetValue(DrugCode, "DrugCode");
             LoadPatientFares();

@@ -42,7 +42,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// </summary>
         public void InitPatientInfo(His.Models.View.ZhuYuanRegisterInfo patientInfo, int stationType)
         {
-            Model.InitDatas(patientInfo, stationType);
+            Model.Init(patientInfo, stationType);
         }
         readonly ZhuYuanRegisterInfo patientInfo;
         readonly List<ZhuYuanRegisterInfo> patients;
@@ -77,7 +77,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 }
                 else
                 {
-                    Model.InitDatas(patientInfo, stationType);
+                    Model.Init(patientInfo, stationType);
                 }
                 
             }

@@ -32,7 +32,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 			// The order list is taken only after the local cache refresh completes.
 			await HisLocalCacheUtil.WaitRefreshed();
 			FareItemDatas = YiZhuDatas;
-			base.FareInfoDatas.Add(zyPaymentMxExt);
+			FareInfoDatas.Add(zyPaymentMxExt);
 			// Selects the new row once it is in the list.
 			FareInfoRow = zyPaymentMxExt;
 		}
@@ -42,11 +42,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 			try
 			{
 				Loading?.Show();
-				List<ZyPrescriptionDetailExt> list = new List<ZyPrescriptionDetailExt>((from u in await ServiceRequestV2.Get("/HisCharge/QueryZyChargeDtlList").Arg("inpatientNo", base.PatientInfo.RegisterId).Arg("beginTime", beginTime.ToString())
+				List<ZyPrescriptionDetailExt> list = new List<ZyPrescriptionDetailExt>((from u in await ServiceRequestV2.Get("/HisCharge/QueryZyChargeDtlList").Arg("inpatientNo", PatientInfo.RegisterId).Arg("beginTime", beginTime.ToString())
 					.Arg("endTime", endTime.ToString())
 					.RequestList<ZyPrescriptionDetailExt>("data")
 					orderby u.CreateTime
-					select u) ?? new List<ZyPrescriptionDetailExt>());
+					select u) ?? Enumerable.Empty<ZyPrescriptionDetailExt>());
 				foreach (ZyPrescriptionDetailExt item in list ?? new List<ZyPrescriptionDetailExt>())
 				{
 					// Lines with a nonzero Sign are drugs; otherwise category "Z" marks "西药" and
@@ -54,7 +54,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 					item.ItemType = ((item.Sign != 0) ? "药品" : ((!"Z".Equals(item.CostCategoryId)) ? "医嘱诊疗" : "西药"));
 					// Only the first order with the same drug id supplies the unit; unmatched
 					// lines keep their own.
-					dynamic matched = base.YiZhuDatas.FirstOrDefault((dynamic yi) => ((ZyPrescriptionDetailExt)yi).PrescriptionDrugId == item.OrderDrugId);
+					dynamic matched = YiZhuDatas.FirstOrDefault((dynamic yi) => yi.yzCode == item.ItemCode);
 					if (matched != null)
 					{
 						item.UnitName = matched.PackageUnitCode;

@@ -36,7 +36,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 
             var resetRecord = new List<ZyDictNurseCostModel>();
             // Only rows whose source is OrderAdd are saved; rows from other sources are ignored.
-            var ff = FareInfoDatas.ToList().FindAll(p => p.ItemSource == (int)WuzhiSourceEnum.OrderAdd);
+            var ff = FareInfoDatas.ToList().FindAll(p => !p.IsDbData);
 
 
             foreach (var v in ff)

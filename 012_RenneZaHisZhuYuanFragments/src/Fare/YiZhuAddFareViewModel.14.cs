@@ -100,9 +100,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 	            await HisLocalCacheUtil.WaitCacheLoaded(Loading);
 	            var isShowCountryInfo = ((His)His.his).IsShowCountryInfo;
 	            dynamic nameColumnItemDict = new ExpandoObject();
-	            SearchBoxColumnStyleUtils.NameItemGoodColumnItem(nameColumnItemDict, "中药", isShowCountryInfo, ModuleId);
-	            this.ProjectMaxShowColumn=(int)nameColumnItemDict.Count;
-	            this.NameItemStyle=nameColumnItemDict.NickName;
+	            SearchBoxColumnStyleUtils.YzNameItemStyle(nameColumnItemDict, "中药", isShowCountryInfo, ModuleId);
+	            this.ProjectMaxShowColumn=(int)nameColumnItemDict.ItemTypeNum;
+	            this.NameItemStyle=nameColumnItemDict.ItemNameStyle;
 	            YiZhuDatas = HisLocalCacheUtil.YiZhuDatasForPatient("3", patientInfo.AgeYear+"",patientInfo.Sex)?.FindAll(x=>true);
 	            
 	            OpenDoctorDataList=HisLocalCacheUtil.DoctorDatas(true,true);

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Threading.Tasks;
@@ -105,10 +106,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 {
                     ZyNo = zyNo,
                     PatientYbCode = patientYbCode,
-                    YiZhuData = yiZhuDatas.Count == 0 ? null : JsonHelper.ToJson(yiZhuDatas),
+                    YiZhuData = yiZhuDatas.Count == 0 ? null : JsonConvert.SerializeObject(yiZhuDatas),
                     PatientName = patientName,
-                    PrescriptionDetails = zyPrescriptionDetails.Count == 0 ? null : JsonHelper.ToJson(zyPrescriptionDetails),
-                    YaoPinData = yaoPinDatas.Count == 0 ? null : JsonHelper.ToJson(yaoPinDatas),
+                    PrescriptionDetails = zyPrescriptionDetails.Count == 0 ? null : JsonConvert.SerializeObject(zyPrescriptionDetails),
+                    YaoPinData = yaoPinDatas.Count == 0 ? null : JsonConvert.SerializeObject(yaoPinDatas),
                     CreateDate = createDate,
                     OpenDoctorID = openDoctorID,
                     AutoSendMed = autoSendMed,
@@ -118,14 +119,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             // message first.
             if (response != null)
             {
-                if (response.ErrorCode == 0)
+                if (response.Status)
                 {
                     messager.Send(WdMessengerNames.FareAddLoad);
                     return true;
                 }
                 else
                 {
-                    WdWinUtils.Alert(response.ErrorMsg);
+                    WdWinUtils.Alert(response.Message);
                 }
             }
             return false;
@@ -138,7 +139,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             string response = await HttpApi.Service.GetStringAsync("ZhuYuan/HushiZhanZhu/ZyOpenOrderByDateRange",
                 new
                 {
-                    zyNo = ZyNo,
+                    zyNo = PatientInfo.RegisterId,
                     beginTime = begin,
                     endTime = end
                 });
@@ -148,7 +149,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             ResponseEntityV2 entity = HttpApi.CheckResponse(response);
             if (entity != null)
             {
-                return JsonHelper.ConvertToObject<List<ZyPrescriptionDetailExt>>(entity.ResponseData.ToString());
+                return JsonConvert.DeserializeObject<List<ZyPrescriptionDetailExt>>(entity.Data.ToString());
             }
             return null;
         }

@@ -100,7 +100,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             BatchFarePatients = patients;
             // The overload is async void, so it returns at its first await. BatchPatientsInfo is
             // therefore filled in before the loading finishes.
-            InitDatas(patients[0], stationType);
+            Init(patients[0], stationType);
             StringBuilder infos = new StringBuilder();
             foreach (ZhuYuanRegisterInfo register in patients)
             {
@@ -111,6 +111,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             BatchPatientsInfo = infos.ToString();
         }
 
+#if false // repeat: InitDatas/LoadDayFare of another version (jsonClient, DictionaryContainer, DatasSource, EntityCore); the copy built is .14's Init (with .15's day prescriptions)
         public async void InitDatas(ZhuYuanRegisterInfo patientInfo, int stationType)
         {
             try
@@ -219,6 +220,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
         }
 
+#endif
+#if false // repeat: DaysPrescription of another version (jsonClient, CurrentPatients); the copy built is .15's
         /// <summary>
         /// 根据医嘱获取领药
         /// </summary>
@@ -245,6 +248,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             return days;
         }
 
+#endif
+#if false // repeat: LoadLastFareDatas of another version (jsonClient, DatasSource, CreateItem); the last fees are loaded by .15's AutoLoadFirstDayPrescription (CheckKuCun's isLastFare path), which CommandLastFareData runs
         /// <summary>
         /// 加载上次费用
         /// </summary>
@@ -309,25 +314,27 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             Base.HideLoadingAnimation();
         }
 
+#endif
         /// <summary>
         /// 初始化命令
         /// </summary>
         private void InitCommand()
         {
-            CommandNewFareRow = new ActionCommand(this.AddFareDataRow, 0);
+            CommandNewFareRow = new ActionCommand(o => this.OnAddFare(), 0);
             CommandCountChanged = new ActionCommand(this.FareCountChanged, 0);
             CommandPriceChanged = new ActionCommand(this.FarePriceChanged, 0);//价格变化
             CommandRemoveNewFareRow = new ActionCommand(this.RemoveNewFareRow, 0);
-            CommandSaveFareDatas = new ActionCommand(this.SaveFareDatas, 500);//保存
-            CommandItemTypeChanged = new ActionCommand(this.ItemTypeSelectChanged, 0);//当类型变化时自动计算频次
+            CommandSaveFareDatas = new ActionCommand(this.OnSave, 500);//保存
+            CommandItemTypeChanged = new ActionCommand(this.ItemTypeChanged, 0);//当类型变化时自动计算频次
             CommandFareTemplate = new ActionCommand(this.SaveFareTemplate, 500);//保存费用模板
             CommandImportTemplate = new ActionCommand(this.OnImportTemplate, 500);//导入模板药品
-            CommandLastFareData = new ActionCommand(this.LoadLastFareDatas, 500);//查询上次费用
+            CommandLastFareData = new ActionCommand(o => this.AutoLoadFirstDayPrescription(), 500);//查询上次费用
             CommandBabyLostFocus = new ActionCommand(this.NextAddRow, 0);//婴儿住院号失去焦点
             //删除历史频次
             CommandDeleteRow = new ActionCommand(this.DeleteHistoryRecord, 0);
         }
 
+#if false // repeat: AddFareDataRow of another version (CreateItem, DatasSource); the copy built is .12's OnAddFare
         /// <summary>
         /// 增加一行
         /// </summary>
@@ -344,6 +351,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             Base.HideLoadingAnimation();
         }
 
+#endif
+#if false // repeat: ItemTypeSelectChanged of another version (EntityCore, CurrentPatients, ItemFunction); the copy built is .14's ItemTypeChanged
         /// <summary>
         /// 费用类型选择变化
         /// </summary>
@@ -393,5 +402,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
         }
 
+#endif
     }
 }

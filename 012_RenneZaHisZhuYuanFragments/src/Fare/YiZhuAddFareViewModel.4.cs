@@ -73,7 +73,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     // drug not found in YaoPinDatas passes.
                     if (IsCheckYpInfo)
                     {
-                        var his = this.YaoPinDatas.FirstOrDefault(x => rowData.药品编码 == x.药品编码);
+                        dynamic his = this.YaoPinDatas.FirstOrDefault((dynamic x) => rowData.药品编码 == x.药品编码);
                         if (his != null)
                         {
                             int baseDrug = (int)his.基药;

@@ -17,7 +17,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.Common;
 using RenneZa.His.ZhuYuan.Model;
-using YiBao.HospApi.Models.ResponseModel.AccountModule.CostInfo;
 
 #endregion
 
@@ -119,6 +118,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 FareInfoRow = FareInfoDatas[FareInfoDatas.Count - 1];
         }
 
+#if false // repeat: SaveFareDatas of another version (ZyNo, PatientYbCode, PatientName, PatientYiZhuRecs); the copy built is OnSave (YiZhuAddFare.xaml.cs), which CommandSaveFareDatas runs
         /// <summary>
         /// 保存账单明细
         /// </summary>
@@ -133,6 +133,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             Messager.Success("保存成功");
         }
 
+#endif
+#if false // repeat: SaveFare pair of another version (ZhuYuanApiClient, YaoFangApiClient, GlobalDataHelper: a client layer no part has); the copy built is .15's
         /// <summary>
         /// Overload used by the screen. It always passes an empty drug list, so the pharmacy
         /// billing step in the full overload is skipped on this path.
@@ -297,6 +299,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
          }
 
+#endif
         /// <summary>
         /// 保存计费明细事件(重写cs文件)
         /// </summary>
@@ -464,7 +467,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // The new row becomes current before SetNewFareRow(data, count) runs. It is added
                 // to FareInfoDatas only if that call succeeds.
                 FareInfoRow = newZyPrescription;
-                if (!SetNewFareRow(data, count)) return false;
+                if (!FareItemSelectedChanged(data, count)) return false;
 
                 bool setLastRec = false;
                 if (!string.IsNullOrEmpty(deptID))
@@ -526,7 +529,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         {
             // A null result means the template dialog was closed without saving.
             if (template == null) return;
-            var templateInfo = template as ZyDictNurseCostModel;
+            dynamic templateInfo = template;
 
             if ((FareInfoDatas?.Count ?? 0) == 0) return;
             foreach (var fare in FareInfoDatas ?? new ObservableCollection<ZyPrescriptionDetailExt>())
@@ -534,24 +537,20 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 if (fare.IsDbData) continue;
 
                 // Every new row is saved, and the quantity goes into the template's Price field.
-                var row = new ZyDictNurseCost
+                var row = new ZyDictNurseCostModel
                 {
-                    Name = templateInfo.Name,
+                    ModelName = templateInfo.FareTemplateName,
                     ItemCode = fare.ItemCode,
                     ItemName = fare.ItemName,
-                    Price = fare.Quantity,
+                    Price = fare.Quantity.ToString(),
                     Unit = fare.Unit,
-                    Memo = templateInfo.Memo,
-                    Status = 1,
-                    DeptId = templateInfo.DeptId,
-                    Type = templateInfo.Type,
-                Sign=fare.Sign
+                    UsePlace = templateInfo.UseRange,
+                    DeptId = His.Common.His.his.DepartmentId,
+                    DeptName = His.Common.His.his.DepartmentName,
+                ItemType = fare.Sign.ToString()
                 };
                 // One call per row, so a failure partway through leaves the earlier rows saved.
-                using (var client = new ZhuYuanApiClient())
-                {
-                    await client.SaveZyDictNurseCosts(new List<ZyDictNurseCost>() { row });
-                }
+                await Renneza.Service.Client.ServiceRequestV2.Post("/v2/his/zyNurseFareTemplate/UpdateDatas").Json().Add("zyDictNurseCostList", new List<ZyDictNurseCostModel>() { row }, true).Add("modelId", "").RequestAsync();
             }
             this.Messager.Success("操作成功！");
         }
@@ -570,7 +569,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     Width = 900,
                     Height = 600
                 };
-                fragment.Model.ActionImport = OnImportTemplateDatas;
+                fragment.Model.ActionImport = ddf;
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment));
             }
             catch (Exception ex)
@@ -596,7 +595,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             // last one.
             if (isQkRow == null && FareInfoDatas.IndexOf(FareInfoRow) == FareInfoDatas.Count - 1)
             {
-                AddFareDataRow(null);
+                OnAddFare();
             }
         }
 

@@ -13,7 +13,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             {
                 // Every row in ItemSource must be a ZyPrescriptionDetailExt, or Cast throws. Rows
                 // already saved are excluded from the total.
-                var query = from item in this.ItemSource.Cast<ZyPrescriptionDetailExt>()
+                var query = from item in this.FareInfoDatas.Cast<ZyPrescriptionDetailExt>()
                             where !item.IsDbData
                             select item;
                 var amountMoney = query.Sum(a => a.Money.Value);
@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         {
             get
             {
-                var compareCount = FareRecordModels.Sum(item => item.UseCount);
+                var compareCount = FareHistoryDatas.Sum(item => item.UseCount);
                 return compareCount;
             }
         }

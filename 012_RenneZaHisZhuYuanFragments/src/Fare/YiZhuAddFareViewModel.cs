@@ -38,7 +38,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         {
             get { return this.GetDateTime(nameof(CreateDate)); }
             // LoadDayFare is called on every assignment, after the new date is stored.
-            set { this.SetValue(value, nameof(CreateDate)); LoadDayFare(); }
+            set { this.SetValue(value, nameof(CreateDate)); Load(); }
         }
 
         public DateTime ServiceDate { get; private set; }
@@ -88,7 +88,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     PreSelectFareRow = value;
                     this.SetValue(value, nameof(FareInfoRow));
                     // Runs on every non-null selection, including selecting the same row again.
-                    ItemTypeSelectChanged(1);
+                    ItemTypeChanged(1);
                 };
             }
         }
@@ -118,10 +118,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // added as a check or service row.
                 if ("MEDICINE_KINDS".Contains(value.kind + "KIND_SEPARATOR"))
                 {
-                    AddMedRow2(value);
+                    FareItemSelectedChanged(value);
                     return;
                 }
-                AddCheckRow2(value);
+                FareItemSelectedChanged(value);
             }
         }
         public Dictionary<object, object> BabyYzDatas
@@ -212,7 +212,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             set { this.SetValue(value, nameof(OpenDoctorID)); }
         }
 
-        private List<object> YiZhuDatas;
+        private List<dynamic> YiZhuDatas;
 
         private List<ZhuYuanRegisterInfo> BatchFarePatients;
         /// <summary>

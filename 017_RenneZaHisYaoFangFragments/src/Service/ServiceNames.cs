@@ -9,5 +9,10 @@ namespace RenneZa.His.YaoFang.Service
         /// The patient service (outpatient prescriptions to return: PatientService.DrugReFeeChufang).
         /// </summary>
         public const string PatientService = "PatientService";
+
+        /// <summary>
+        /// The inpatient dispensing update (YaoKu.SqlExecute: PatientCode, PrescriptionNO), which the other version names WdServiceNames.YaoKu.SqlExecute.
+        /// </summary>
+        public const string YaoKuSqlExecute = "YaoKu.SqlExecute";
     }
 }

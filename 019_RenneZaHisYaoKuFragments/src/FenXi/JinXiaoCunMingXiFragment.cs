@@ -170,7 +170,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
     /// <summary>
     /// 药品入库单
     /// </summary>
-    public class YaoPinRuKuDanViewModel : ListViewModel<object>
+    public partial class YaoPinRuKuDanViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 详情命令

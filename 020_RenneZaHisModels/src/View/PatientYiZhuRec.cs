@@ -637,5 +637,25 @@ namespace RenneZa.His.Models.View
         public long RelaOrderNo { get => GetLong(); set => SetValue(value); }
         public long RelIntRelaNo { get => GetLong(); set => SetValue(value); }
         public bool IsTempAdd { get => GetBool(); set => SetValue(value); }
+        /// <summary>
+        /// 库房标记（"F" 由药房发药）、收费状态及名称、医疗标志、类型、开立科室名称、自动停嘱与长期标记
+        /// </summary>
+        public string KuFang { get => GetString(); set => SetValue(value); }
+        public int ChargeStatus { get => GetInt(); set => SetValue(value); }
+        public string ChargeStatusName { get => GetString(); set => SetValue(value); }
+        public string YzYlbz { get => GetString(); set => SetValue(value); }
+        public string Type { get => GetString(); set => SetValue(value); }
+        public string DepartName { get => GetString(); set => SetValue(value); }
+        public int Auto { get => GetInt(); set => SetValue(value); }
+        public int Long { get => GetInt(); set => SetValue(value); }
+        /// <summary>
+        /// 已停医嘱、出院、发药中；医嘱数量与费用；医嘱病历键
+        /// </summary>
+        public bool IsStopedYz { get => GetBool(); set => SetValue(value); }
+        public bool DisCharge { get => GetBool(); set => SetValue(value); }
+        public bool YzDispensing { get => GetBool(); set => SetValue(value); }
+        public decimal Quantity { get => GetDecimal(); set => SetValue(value); }
+        public decimal Farely { get => GetDecimal(); set => SetValue(value); }
+        public string YZ_BLKEY { get => GetString(); set => SetValue(value); }
     }
 }

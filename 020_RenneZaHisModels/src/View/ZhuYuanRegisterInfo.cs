@@ -608,5 +608,32 @@ namespace RenneZa.His.Models.View
             get { return GetLong("patientId"); }
             set { SetValue(value, "patientId"); }
         }
+
+        /// <summary>
+        /// 最近一次体温
+        /// </summary>
+        public string BodyTemperature
+        {
+            get { return GetString("bodyTemperature"); }
+            set { SetValue(value, "bodyTemperature"); }
+        }
+
+        /// <summary>
+        /// 最近一次检查病人消息的时间
+        /// </summary>
+        public DateTime LastCheckMsgPatientDate
+        {
+            get { return GetDateTime("lastCheckMsgPatientDate"); }
+            set { SetValue(value, "lastCheckMsgPatientDate"); }
+        }
+
+        /// <summary>
+        /// 病人已加载的医嘱
+        /// </summary>
+        public List<PatientYiZhuRec> viewYiZhuRecs
+        {
+            get { return (List<PatientYiZhuRec>)GetValue("viewYiZhuRecs"); }
+            set { SetValue(value, "viewYiZhuRecs"); }
+        }
     }
 }

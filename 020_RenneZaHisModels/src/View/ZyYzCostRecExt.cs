@@ -71,5 +71,15 @@ namespace RenneZa.His.Models.View
         /// 医生停嘱时间
         /// </summary>
         public DateTime? DoctorStopTime { get { return (DateTime?)GetValue("DoctorStopTime"); } set { SetValue(value, "DoctorStopTime"); } }
+        /// <summary>
+        /// 费用类型编码、二级费用类型编码
+        /// </summary>
+        public string YflxCode { get { return GetString("YflxCode"); } set { SetValue(value, "YflxCode"); } }
+        public string Yflx2Code { get { return GetString("Yflx2Code"); } set { SetValue(value, "Yflx2Code"); } }
+        /// <summary>
+        /// 停止标记（0 未停）、收费类型
+        /// </summary>
+        public int Stoped { get { return GetInt("Stoped"); } set { SetValue(value, "Stoped"); } }
+        public int? ChargeType { get { return (int?)GetValue("ChargeType"); } set { SetValue(value, "ChargeType"); } }
     }
 }

@@ -52,7 +52,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // ReadPatientInfo is not called.
                     foreach (dynamic item in CommDataCache.BingRenType)
                     {
-                        if (YBCommUtil.IdentificationTypeName(NumberUtil.TryParseInt(item.LbBh)))
+                        if (YBCommUtil.IdentificationTypeName(NumberUtil.ToInt(item.LbBh)))
                         {
                             brlx = item.LbBh + "";
                             break;
@@ -137,7 +137,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             else
             {
-                areaData.JDRQ = DateTimeUtil.ToDateTime(((dynamic)patientInfo).JDRQ?.ToString()).ToString(DateTimeUtil.DateFormatLong);
+                areaData.JDRQ = DateTimeUtil.GetDateTime(((dynamic)patientInfo).JDRQ?.ToString()).ToString(DateTimeUtil.DateFormatLong);
             }
             areaData.XB = SelSexValue;
             areaData.CSRQ = Csrq.ToString(DateTimeUtil.DateFormatLong);

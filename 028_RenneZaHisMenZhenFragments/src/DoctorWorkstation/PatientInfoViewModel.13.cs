@@ -66,7 +66,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     }
                     else
                     {
-                        editInfo.InTime = DateTimeUtil.GetDate(this.patientInfo.InTime?.ToString()).ToString(DateTimeUtil.DateFormatShort);
+                        editInfo.InTime = DateTimeUtil.GetDateTime(this.patientInfo.InTime?.ToString()).ToString(DateTimeUtil.DateFormatShort);
                     }
                     editInfo.InDoctor = RenneZa.His.Common.His.his.UserName; //8
                     editInfo.Hospital = RenneZa.His.Common.His.his.HospitalName;//9

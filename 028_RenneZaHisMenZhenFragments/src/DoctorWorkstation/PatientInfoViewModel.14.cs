@@ -86,7 +86,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
                 // Every code list below is read from the local cache, so loading must finish
                 // first.
-                await HisCache.HisLocalCacheUtil.WaitCacheLoaded(Loading);
+                await HisLocalCacheUtil.WaitCacheLoaded(Loading);
 
 
 
@@ -95,21 +95,21 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 IsExeYb = HisConfiguration.GetBoolConfig(HisSysParam.SYS_MZ_INSURANCE_EXE_WITH_PI);
                 Loading?.Show();
                 BrlxDict = CommDataCache.BingRenType?.ToDictionary(i => i, i => i);
-                SexDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.SEX).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                SexDict = HisLocalCacheUtil.LoadBaseDict(SysConstant.XingBie).ToDictionary(i => (object)i.Code, i => (object)i.Name);
 
-                ZjlxDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.ID_CARD_TYPE).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                ZjlxDict = HisLocalCacheUtil.LoadBaseDict(SysConstant.ZhengJian).ToDictionary(i => (object)i.Code, i => (object)i.Name);
 
 
 
-                ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_PARTICIPANT).ToDictionary(i => i.Key, i => i.Value);
+                ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_PARTICIPANT).ToDictionary(i => i.Code, i => i.Name);
 
-                CountryList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_COUNTRY).ToDictionary(i => i.Key, i => i.Value);
+                CountryList = HisLocalCacheUtil.LoadBaseDict(SysConstant.GuoJi).ToDictionary(i => i.Code, i => i.Name);
                 if (CountryList != null && CountryList.Count > 0)
                 {
                     CountryCode = "156";
                 }
 
-                EthnicGroupCodeList = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HISK11_ETHNIC_GROUP).ToDictionary(i => i.Key, i => i.Value);
+                EthnicGroupCodeList = HisLocalCacheUtil.LoadBaseDict(SysConstant.MinZu).ToDictionary(i => i.Code, i => i.Name);
                 DiagTypeDict = new Dictionary<object, object>();
                 foreach (string fzlx in CommDataCache.DiagTypeDict.Keys)
                 {
@@ -119,13 +119,13 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // An empty list makes First() throw; the catch shows the error and all later
                 // defaults are skipped.
                 SelDiagTypeValue = DiagTypeDict.First().Key.ToString();
-                ZhiYeDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.ZHI_YE).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                ZhiYeDict = HisLocalCacheUtil.LoadBaseDict(SysConstant.ZhiYe).ToDictionary(i => (object)i.Code, i => (object)i.Name);
                 // Index and value both point at the first entry so the selection and its value
                 // agree.
                 SelZhiYeIndex = 0;
                 SelZhiYeValue = ZhiYeDict.First().Key.ToString();
-                HunYinDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.HUN_YIN).ToDictionary(i => (object)i.Key, i => (object)i.Value);
-                NldwDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.NLDW).ToDictionary(i => (object)i.Key, i => (object)i.Value);
+                HunYinDict = HisLocalCacheUtil.LoadBaseDict(SysConstant.HunYin).ToDictionary(i => (object)i.Code, i => (object)i.Name);
+                NldwDict = HisLocalCacheUtil.LoadBaseDict(HisBaseTables.NLDW).ToDictionary(i => (object)i.Code, i => (object)i.Name);
                 Csrq = DateTimeUtil.GetNowDate(DateTimeUtil.DateFormatShort);
                 // The onset date carries the time only when the parameter read into ShowHHMMSS is
                 // "1".

@@ -64,7 +64,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // For an edit, a successful server lookup by ID number is enough to continue.
                     // Its result is not kept, so the insurance fields below are still built from
                     // ybPatientInfo.
-                    if (await YbTyGrxx01Api.QueryYbGrxxAsync(patientInfo.zjhm.ToString(), RenneZa.His.Common.His.his.HospitalCode, SelBrlxValue.ToLong(), 1) == null)
+                    if (await YbTyGrxx01Api.QueryYbGrxxAsync(patientInfo.zjhm.ToString(), RenneZa.His.Common.His.his.HospitalCode, NumberUtil.ToLong(SelBrlxValue), 1) == null)
                     {
                         Messager?.Warning("医保患者未获取医保信息不能保存");
                         return;

@@ -46,7 +46,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     SelNldwIndex = NldwDict.ToList().FindIndex(x => x.Key.AsString() == ageUnit);
                     // Matching uses Contains, so the first key that contains the sex text is
                     // selected.
-                    SelSexIndex = SexDict.ToList().FindIndex(it => it.Key.AsString().Contains(result.Sex));
+                    SelSexIndex = SexDict.ToList().FindIndex(it => Convert.ToString(it.Key).Contains(result.Sex));
 
                     // Earlier registrations are loaded only when adding a new entry.
                     if (OptType == PatientInfoWindow.ADD)
@@ -68,7 +68,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         SickName = response.Name;
                         // A health-code answer overrides the sex taken from the ID.
-                        SelSexIndex = SexDict.ToList().FindIndex(it => it.Key.AsString().Contains(response.Sex));
+                        SelSexIndex = SexDict.ToList().FindIndex(it => Convert.ToString(it.Key).Contains(response.Sex));
                         Jtdz = response.Address;
                         Lxdh = response.Mobilephone;
                     }
@@ -98,10 +98,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         .GetPatient(null, null);
 
                     SickName = ybPatientInfo.Name;
-                    SelSexIndex = SexDict.ToList().FindIndex(x => x.Key.AsString().Contains(ybPatientInfo.Sex));
+                    SelSexIndex = SexDict.ToList().FindIndex(x => Convert.ToString(x.Key).Contains(ybPatientInfo.Sex));
                     // The certificate type is set to ID card because Zjhm is filled from the
                     // insured patient's ID.
-                    SelZjlxIndex = ZjlxDict.ToList().FindIndex(x => x.Key.AsString().Contains("身份证"));
+                    SelZjlxIndex = ZjlxDict.ToList().FindIndex(x => Convert.ToString(x.Key).Contains("身份证"));
                     Csrq = ybPatientInfo.BirthDay;
                     Zjhm = ybPatientInfo.IDNo;
                     Jtdz = ybPatientInfo.Address;

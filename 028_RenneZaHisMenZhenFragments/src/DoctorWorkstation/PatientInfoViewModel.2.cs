@@ -170,11 +170,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         // JianPin sorts before "Z" come first, then those equal to "Z", then those
                         // after it. Memo2 orders entries within each group. The cache is filtered
                         // again on every set.
-                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(A => string.Equals("0", A.GetString("IsPingTai"), StringComparison.OrdinalIgnoreCase)).OrderBy(D => String.Compare(D.GetString("JianPin"), "Z")).ThenBy(D => D.GetString("Memo2")).ToList();
+                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(A => string.Equals("0", Renneza.Service.Client.Data.DataUtil.GetItemValue(A, "IsPingTai"), StringComparison.OrdinalIgnoreCase)).OrderBy(D => String.Compare(Renneza.Service.Client.Data.DataUtil.GetItemValue(D, "JianPin"), "Z")).ThenBy(D => Renneza.Service.Client.Data.DataUtil.GetItemValue(D, "Memo2")).ToList();
                     }
                     else
                     {
-                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(A => string.Equals("1", A.GetString("IsPingTai"), StringComparison.OrdinalIgnoreCase)).OrderBy(D => String.Compare(D.GetString("JianPin"), "Z")).ThenBy(D => D.GetString("Memo2")).ToList();
+                        IllnessDatas = HisLocalCacheUtil.FindIllnessDatas().FindAll(A => string.Equals("1", Renneza.Service.Client.Data.DataUtil.GetItemValue(A, "IsPingTai"), StringComparison.OrdinalIgnoreCase)).OrderBy(D => String.Compare(Renneza.Service.Client.Data.DataUtil.GetItemValue(D, "JianPin"), "Z")).ThenBy(D => Renneza.Service.Client.Data.DataUtil.GetItemValue(D, "Memo2")).ToList();
                     }
                 }
 

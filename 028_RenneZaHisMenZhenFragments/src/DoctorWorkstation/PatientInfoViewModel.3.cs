@@ -114,7 +114,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 SetValue(value);
                 if (requiredFeilds.Contains("SickAge"))
                 {
-                    Validate(() => !value.IsBlank(), "SickAge");
+                    Validate(() => !string.IsNullOrWhiteSpace(value), "SickAge");
                 }
 
                 // AgeChanged runs on every set, whether or not the field is required.
@@ -192,7 +192,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 if (requiredFeilds.Contains("TiWen"))
                 {
                     // Only a blank temperature fails, and only when "TiWen" is required.
-                    Validate(() => !value.IsBlank(), "TiWen");
+                    Validate(() => !string.IsNullOrWhiteSpace(value), "TiWen");
                 }
             }
         }

@@ -292,7 +292,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 //联系电话验证
                 if (!string.IsNullOrWhiteSpace(Lxdh))
                 {
-                    if (!this.Lxdh.IsPhoneNo())
+                    if (!HisUtils.IsPhoneNo(this.Lxdh))
                     {
                         // A phone number that fails IsPhoneNo is accepted only when parameter
                         // SYS_PA_100350 is matched. Otherwise saving is blocked.

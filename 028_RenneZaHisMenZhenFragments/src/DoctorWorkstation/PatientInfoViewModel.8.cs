@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             if (this.SelICDItem == null)
             {
-                ShowErrorMsg("请选中要删除的诊断!", IconType.ERROR);
+                ShowErrorMsg("请选中要删除的诊断!", IconType.Error);
                 return;
             }
             // Anything other than an explicit true from the confirmation leaves the list
@@ -43,7 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             else
             {
-                ShowErrorMsg(ret.msg, IconType.ERROR);
+                ShowErrorMsg(ret.msg, IconType.Error);
             }
         }
         /// <summary>
@@ -77,11 +77,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // converting empty text.
             if (!string.IsNullOrWhiteSpace(this.MaiBo))
             {
-                mzCaseRec.Pulse = this.MaiBo.ToInt();
+                mzCaseRec.Pulse = NumberUtil.ToInt(this.MaiBo);
             }
             if (!string.IsNullOrWhiteSpace(this.TiWen))
             {
-                mzCaseRec.Temperate = this.TiWen.ToDecimal();
+                mzCaseRec.Temperate = NumberUtil.ToDecimal(this.TiWen);
             }
             mzCaseRec.Weight = this.TiZhong;
             mzCaseRec.HealthEducation = "";
@@ -93,23 +93,23 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             mzCaseRec.Narration = caseRec == null ? this.ZhuYaoZhengZhuang : string.IsNullOrWhiteSpace(caseRec.Narration) ? this.ZhuYaoZhengZhuang : caseRec.Narration;
             if (!string.IsNullOrWhiteSpace(this.XueYang))
             {
-                mzCaseRec.BloodOxygen = this.XueYang.ToInt();
+                mzCaseRec.BloodOxygen = NumberUtil.ToInt(this.XueYang);
             }
             if (!string.IsNullOrWhiteSpace(this.PingJunYa))
             {
-                mzCaseRec.BloodAverage = this.PingJunYa.ToInt();
+                mzCaseRec.BloodAverage = NumberUtil.ToInt(this.PingJunYa);
             }
             if (!string.IsNullOrWhiteSpace(this.XueYaDi))
             {
-                mzCaseRec.BloodLow = this.XueYaDi.ToInt();
+                mzCaseRec.BloodLow = NumberUtil.ToInt(this.XueYaDi);
             }
             if (!string.IsNullOrWhiteSpace(this.XueYaGao))
             {
-                mzCaseRec.BloodHigh = this.XueYaGao.ToInt();
+                mzCaseRec.BloodHigh = NumberUtil.ToInt(this.XueYaGao);
             }
             if (!string.IsNullOrWhiteSpace(this.HuXi))
             {
-                mzCaseRec.Breath = this.HuXi.ToInt();
+                mzCaseRec.Breath = NumberUtil.ToInt(this.HuXi);
             }
             mzCaseRec.AllergyHistory = this.GuoMingShi;
             mzCaseRec.PostprandialBloodSugar = this.CanHouXueTang;
@@ -138,16 +138,16 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // Falls back to "岁" when no age unit is chosen.
             regInfo.AgeUnit = string.IsNullOrWhiteSpace(this.SelNldwValue) ? "岁" : this.SelNldwValue;
             regInfo.BirthDate = this.Csrq;
-            regInfo.PyCode = this.SickName.getPyCode();
-            regInfo.WbCode = this.SickName.getWbCode();
+            regInfo.PyCode = PyWbCode.getPyCode(this.SickName);
+            regInfo.WbCode = PyWbCode.getWbCode(this.SickName);
             regInfo.Address = this.Jtdz;
-            regInfo.IdentifyType = this.SelZjlxValue.ToInt(1);
+            regInfo.IdentifyType = NumberUtil.ToInt(this.SelZjlxValue, 1);
             regInfo.IdentifyCode = this.Zjhm;
             regInfo.Phone = (this.Lxdh??"").Trim();
             regInfo.LinkMan = this.Lxr;
             // The insurance patient's id takes precedence over the stored personCode.
             regInfo.PersonCode = this.ybPatientInfo == null ?personCode: this.ybPatientInfo.Id;
-            regInfo.MedicalTypeCode = this.SelBrlxValue.ToInt();
+            regInfo.MedicalTypeCode = NumberUtil.ToInt(this.SelBrlxValue);
             regInfo.RegKind = this.SelDjlxValue;
             // Emergency visits get status 2, all others 3.
             regInfo.RegStatus = (this.IsJiZhen ? 2 : 3);
@@ -165,7 +165,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 regInfo.OperatorName = RenneZa.His.Common.His.his.UserName;
                 regInfo.RegSource = 0;
             }
-            regInfo.DeptId = this._deptCode.ToLong();
+            regInfo.DeptId = NumberUtil.ToLong(this._deptCode);
             regInfo.DeptName = regInfo.DeptId.FindDeptNameById();
             // Same precondition as the case record: the first diagnosis is the registration's main
             // ICD.

@@ -44,7 +44,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// 病人搜索
         public ICommand SearchPatientCommand { get { return new ActionCommand(o => CommandPatientSearch(o), 500); } }
 
-        private object patientInfo;
+        private dynamic patientInfo;
         private RenneZa.His.Models.Db.MzCaseRec caseRec;
         private int OptType;
         public PatientInfoWindow Window;

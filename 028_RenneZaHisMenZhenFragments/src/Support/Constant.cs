@@ -14,6 +14,10 @@ namespace RenneZa.His.MenZhen
 
         public const string FALSE = "0";
 
+        /// <summary>Walk-in pricing settlement keys: the cost list (as BelvoVanBaoCun stores it) and the form state.</summary>
+        public const string SettCostList = "Cost_List";
+        public const string FormState = "FormState";
+
         /// <summary>API routes: a patient's card by card number; the default out-of-town insurance address.</summary>
         public const string MZ_HIS_GET_CARDINFO_BY_NO = "MzRegisterInfo/GetCardInfoByNo";
         public const string MZ_HIS_GET_DEFAULT_YBADDRESS_FORPTID = "MzRegisterInfo/GetDefaultYbAddress";

@@ -102,7 +102,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             var diagDictList = new List<Dictionary<string, object>>();
             // Each entry is serialized and read back as a string-keyed dictionary, so it is posted
             // as a plain key/value object.
-            entity?.ForEach(x => diagDictList.Add(JsonConvert.DeserializeObject<Dictionary<string, object>>(x.ToJson())));
+            entity?.ForEach(x => diagDictList.Add(JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(x))));
             dictData["diagDictList"] = diagDictList;
             // Must run before the URL is built, because the URL embeds tokenObj.AccessToken.
             await GetToken();

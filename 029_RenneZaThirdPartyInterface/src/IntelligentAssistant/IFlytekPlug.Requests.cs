@@ -10,6 +10,12 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
         // number (CustomService routes, as the regional-collaboration upload gets its data). They
         // are read on the callers' worker threads, so waiting here holds up no window.
 
+        /// <summary>
+        /// The follow-up upload's route on the assistant (UplodaData appends the access token and
+        /// posts it against strUrl). No setting holds it: the route is this build's own choice.
+        /// </summary>
+        private static string stepUrl { set; get; } = "/third_api/followup/upload?token=";
+
         private static object GetPatient(string flowNo)
         {
             return ServiceRequestV2.Post("CustomService/IFlytek_GetPatient").Arg("FlowCode", flowNo)

@@ -494,5 +494,77 @@ namespace RenneZa.ThirdParty.Interface.Soldevex
             };
         }
         #endregion
+
+        #region 入库单上传
+
+        /// <summary>
+        /// The text of the last failed stock-in upload (UploadRuKuBill returns null then).
+        /// </summary>
+        public static string LastErrorMsg { get; set; }
+
+        /// <summary>
+        /// 入库单上传: the stock-in bill (bill type 102) with its trace codes; the logged-in user
+        /// receives it. dataJson gets the request as sent; u8Url, u8ErrorMsg and dataView stay as
+        /// passed. Returns the reply by CodeQueryReturn ("0" accepted, "1" refused), or null when
+        /// the call itself fails.
+        /// </summary>
+        public static List<string> UploadRuKuBill(string billId, DateTime createDate, string sendBillId, string sendUserNeme,
+            string fromEntId, string traceCodes, ref string dataJson, ref string u8Url, ref string u8ErrorMsg,
+            ref System.Data.DataView dataView, string fromAddress, string toAddress, string fromRefEntId)
+        {
+            string userName = RenneZa.His.Common.His.his.UserName;
+            var req = new AlibabaAlihealthDrugtraceTopYljgUploadinoutbillRequest
+            {
+                BillCode = billId,
+                BillTime = createDate,
+                BillType = 102L,
+                PhysicType = 3L,
+                RefUserId = RefEntId,
+                OperIcCode = AppKey,
+                ClientType = "S",
+                IgnorePartSuccessFlag = "0",
+                FromUserId = fromEntId,
+                ToUserId = EntId,
+                OperIcName = userName,
+                TraceCodes = traceCodes,
+                FromAddress = fromAddress,
+                ToAddress = toAddress,
+                FromBillCode = sendBillId,
+                OrderCode = "",
+                FromPerson = sendUserNeme,
+                ToPerson = userName,
+                DisRefEntId = fromRefEntId,
+                DisEntId = fromEntId
+            };
+            dataJson = Newtonsoft.Json.JsonConvert.SerializeObject(req);
+            try
+            {
+                var rsp = SingleClient.Execute(req);
+                if (rsp == null || rsp.IsError)
+                {
+                    LastErrorMsg = rsp?.ErrMsg;
+                    return null;
+                }
+                return new List<string> { rsp.ResponseSuccess ? "0" : "1", rsp.MsgInfo, rsp.MsgCode, billId, "" };
+            }
+            catch (Exception e)
+            {
+                LastErrorMsg = e.Message;
+                return null;
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// The places of UploadRuKuBill's answer.
+    /// </summary>
+    public enum CodeQueryReturn
+    {
+        RESULT_CODE,
+        RESULT_MSG,
+        INFO_CONTENT,
+        BILL_ID,
+        TOP_REQUEST_ID
     }
 }

@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// Outpatient settlement for patients from another region. Each override hands patients that
     /// IsYdPatient rejects to the base class.
     /// </summary>
-    public class GzOrgYbMzYdPlug : GzOrgYbZyYdPlug
+    public class GzOrgYbMzYdPlug : GzOrgYbPlug
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override YBMenZhenJieSuan MenZhenJieSuan(YBMenZhenPatient patient, bool isYuJieSuan, List<YBMenZhenChuFang> chuFangList)
@@ -465,7 +465,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             // Pre-settlement and settlement use different service codes and business types.
             exception = CallServiceYD(context, busType, isYuJieSuan ? StringTable.StringLookup.Lookup(224854) : StringTable.StringLookup.Lookup(224868),
-                reqXml, ref respXml, patient.YBPatientInfo.CenterCode, prm: prm);
+                reqXml, ref respXml, patient.YBPatientInfo.CenterCode, headerDict: prm);
                 if (exception != null)
                     throw exception;
 
@@ -637,7 +637,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             prm["psn_no"] = patient.GeRenCode;
 
             // Only the failure is checked, and the response is not read.
-            var exception = CallServiceYD(context, busType, StringTable.StringLookup.Lookup(268132), requestXmlSb.ToString(), ref respXml, patient.YBCenterCode, prm: prm);
+            var exception = CallServiceYD(context, busType, StringTable.StringLookup.Lookup(268132), requestXmlSb.ToString(), ref respXml, patient.YBCenterCode, headerDict: prm);
             if (exception != null)
                 throw exception;
 
@@ -677,7 +677,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
               YBException exception = null;
               string respXml = null;
               string busType = StringTable.StringLookup.Lookup(129820);
-              exception = GzOrgYbPlug.CallServiceYD(context, busType, StringTable.StringLookup.Lookup(268148), "", ref respXml, patient.YBCenterCode, prm: extra);
+              exception = GzOrgYbPlug.CallServiceYD(context, busType, StringTable.StringLookup.Lookup(268148), "", ref respXml, patient.YBCenterCode, headerDict: extra);
               if (exception != null)
                   throw exception;
           }

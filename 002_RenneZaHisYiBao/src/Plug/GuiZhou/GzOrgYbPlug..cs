@@ -72,18 +72,18 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         lines = phisDetail?.Select(item => item.GetString(SqlAssem.Instance.ORDERNO))?.ToList();
                         // Each amount is rounded to two places before summing, so the total is a
                         // sum of rounded values. 1.234 + 1.234 gives 1.23 + 1.23 = 2.46, not 2.47.
-                        pbLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.PERSONCOST)).Sum(value => value.Round(2));
-                        overCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.CLINICCOST)).Sum(value => value.Round(2));
-                        zhanHuiCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.AMOUNT)).Sum(value => value.Round(2));
+                        pbLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.PERSONCOST)).Sum(value => Math.Round(value, 2));
+                        overCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.CLINICCOST)).Sum(value => Math.Round(value, 2));
+                        zhanHuiCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.AMOUNT)).Sum(value => Math.Round(value, 2));
                         pbNum = phisDetail.Count();
                     }
                     else
                     {
                         List<object> phisDetail = hisCostDetail?.Where(p => p.GetString(SqlAssem.Instance.YB_IS_YBDATA) == 0.ToString())?.ToList();
                         lines = phisDetail?.Select(item => item.GetString(SqlAssem.Instance.ORDERNO))?.ToList();
-                        pbLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.PERSONCOST)).Sum(value => value.Round(2));
-                        overCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.CLINICCOST)).Sum(value => value.Round(2));
-                        zhanHuiCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.AMOUNT)).Sum(value => value.Round(2));
+                        pbLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.PERSONCOST)).Sum(value => Math.Round(value, 2));
+                        overCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.CLINICCOST)).Sum(value => Math.Round(value, 2));
+                        zhanHuiCostSumLl = phisDetail.Select(item => item.GetDecimal(SqlAssem.Instance.AMOUNT)).Sum(value => Math.Round(value, 2));
                         pbNum = phisDetail.Count();
                     }
                     // The file name goes in as the first line of the file, so the centre gets it

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data.SqlClient;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -38,8 +39,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // The insurance operator code is preferred, and the numeric user id is sent only
                 // when that code is blank or whitespace.
                 dictInput["opter_id"] = string.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.UserYbCode) ? RenneZa.His.Common.His.his.UserId.ToString() : RenneZa.His.Common.His.his.UserYbCode; //操作员编号
-                dictInput["mac_addr"] = SystemInfoUtil.GetMacAddress(); //mac地址
-                dictInput["ip_addr"] = SystemInfoUtil.GetClientLocalIPv4Address();//ip地址
+                dictInput["mac_addr"] = HisUtils.GetMACAddress(); //mac地址
+                dictInput["ip_addr"] = NetworkUtil.LocalIPAddress().FirstOrDefault();//ip地址
 
                 var prams = new Dictionary<string, object>();
                 prams["input"] = dictInput;

@@ -35,7 +35,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // then the time on a 24-hour clock.
             DateTimeFormat2 = "yyyyMMdd HH:mm:ss";
 
-            GONG_JI_FLAG = "2";
+            // Marks a second-fund (公积) call's code; CallService strips it from the code, so it
+            // must not occur in a transaction code (this build's choice).
+            GONG_JI_FLAG = "GONGJI_";
 
             hosp_lv = "";
 

@@ -184,12 +184,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 var fgm = new RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments.EditGzOrgZhuanYuanBeiAnFgm();
                 // Both handlers are attached before the dialog opens.
-                fgm.Model.OnQueryHospitalEvent += LoadMedinsInfo;
+                fgm.Model.OnQueryHospitalEvent += new MedinsInfoContext { Plug = this, parameter = parameter }.LoadMedinsInfo;
 
-                fgm.Model.OnUploadEvent += BuildAndNotify;
+                fgm.Model.OnUploadEvent += new EditDialogContext { EditFragment = fgm, Context = new MedinsInfoContext { Plug = this, parameter = parameter } }.BuildAndNotify;
 
                 //设置通用字段的值
-                fgm.Model.OnSetCommonField(data.xtbz, data);
+                fgm.Model.Init(null, data);
 
                 var win = new RenneZa.Common.Fragments.FragmentDialogWindow(fgm);
                 // ShowDialog blocks until the window closes, so the callback in finally runs only

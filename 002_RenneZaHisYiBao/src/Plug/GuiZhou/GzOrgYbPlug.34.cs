@@ -407,7 +407,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // The data handler and the view hook must be attached before the dialog opens, so the
             // work's views land in the fragment shown by the dialog.
             wd.InitDataDriver(FilterDataHandler3101);
-            wd.OnViewEvent += (node, view) => fragment.SetContentView(node, view);
+            wd.OnViewEvent += new ContentUpdater { fragment = fragment }.SetContentView;
 
             var dlg = new FragmentDialogWindow(fragment);
             // The upload runs only when the dialog returns true. Cancelling or closing the window

@@ -234,7 +234,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                     // Substring throws. For example, "19850307" becomes "1985", separator, "03",
                     // separator, "07". DateTime.Parse reads this form back below.
                     生日 = 生日.Substring(0, 4) + StringTable.StringLookup.Lookup(193582) + 生日.Substring(4, 2) + StringTable.StringLookup.Lookup(193582) + 生日.Substring(6, 2);
-                    年龄 = HisUtils.GetBrAge(生日, ref 年龄单位);
+                    年龄 = HisUtils.GetBrAge(生日, out 年龄单位);
                 }
 
                 outDTO.Add(StringTable.StringLookup.Lookup(128200), 性别);

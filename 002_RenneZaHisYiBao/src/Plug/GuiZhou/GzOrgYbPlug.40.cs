@@ -14,8 +14,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 
         private void BindInpatientPatient(GzOrgReadCardFgmVM vm) {
             YBZhuYuanPatient patient = new YBZhuYuanPatient();
-            patient.YiBaoId = vm.Selected5303.AAZ500;
-            patient.YiBaoPatientId = vm.Selected5303.AAZ267;
+            patient.YiBaoId = ((dynamic)vm.Selected5303).AAZ500;
+            patient.YiBaoPatientId = ((dynamic)vm.Selected5303).AAZ267;
             patient["CenterCode"] = vm.SelectedPatient.CenterCode;
 
             this.context.SetData(YBDataProperty.Patient, vm.SelectedPatient);
@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                     JsonConvert.DeserializeObject(outputStr);
                 var list = DynamicUtil.ParseJsonArray(result
                     .Value<JArray>("返回参数"));
-                list?.ForEach(MapFieldValuesFromPairs);
+                list?.ForEach(DelegateCache.Instance.MapFieldValues);
 
                 // A null parse result becomes an empty list, so REFMEDIN is never null after a
                 // successful call.

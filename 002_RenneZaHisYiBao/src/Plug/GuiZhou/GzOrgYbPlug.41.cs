@@ -13,8 +13,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             // Any other status, including null or a non-string value, gets the second text.
             p.StatusText = StringTable.StringLookup.Lookup(804).Equals(p.Status) ? StringTable.StringLookup.Lookup(129544) : StringTable.StringLookup.Lookup(129564);
-            p.InsuTypeName = GetDictName(StringTable.StringLookup.Lookup(131102), p.INSUTYPE);
-            p.SettleTypeName = GetDictName(StringTable.StringLookup.Lookup(129524), p.SettleType);
+            p.InsuTypeName = GetFieldValueByKey(StringTable.StringLookup.Lookup(131102), p.INSUTYPE);
+            p.SettleTypeName = GetFieldValueByKey(StringTable.StringLookup.Lookup(129524), p.SettleType);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             internal decimal ConvertToDecimal2(dynamic d)
             {
                 // A Fee member absent at run time throws RuntimeBinderException.
-                return Convert.ToDecimal(RenneZa.Common.Util.NumberUtil.Serialize(d.Fee));
+                return Convert.ToDecimal(RenneZa.Common.Util.NumberUtil.ToDecimal(d.Fee));
             }
 
 
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             internal decimal ConvertToAmount(dynamic d)
             {
-                return Convert.ToDecimal(RenneZa.Common.Util.NumberUtil.Serialize(d.Amount));
+                return Convert.ToDecimal(RenneZa.Common.Util.NumberUtil.ToDecimal(d.Amount));
             }
 
 

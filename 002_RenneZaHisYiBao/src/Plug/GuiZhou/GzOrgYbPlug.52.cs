@@ -82,7 +82,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                                 StringTable.StringLookup.Lookup(262262) + conditionFgm.Model.opterName + StringTable.StringLookup.Lookup(262290) +
                                 "<begndate>" + conditionFgm.Model.begndate?.ToString(StringTable.StringLookup.Lookup(216580)) + "</begndate>" +
                                 "<enddate>" + conditionFgm.Model.enddate?.ToString(StringTable.StringLookup.Lookup(216580)) + StringTable.StringLookup.Lookup(271248);
-                            inputsin = GuiZhouInpatientPlug.BuildDataInputsInputXml(inputsin);
+                            inputsin = GzOrgYbPlug.BuildDataInputsInputXml(inputsin);
 
                             YBException e1 = null;
                             string outputXml1 = null;
@@ -152,7 +152,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                         if (vm.IsYdSymzcqjj)
                         {
-                            string inputsin = GuiZhouInpatientPlug.BuildDataInputsInputXml("" +
+                            string inputsin = GzOrgYbPlug.BuildDataInputsInputXml("" +
                                 StringTable.StringLookup.Lookup(427844) + msh + StringTable.StringLookup.Lookup(427884) +
                                 StringTable.StringLookup.Lookup(271032) + code + StringTable.StringLookup.Lookup(271052) +
                                 StringTable.StringLookup.Lookup(427926) + organizationId + StringTable.StringLookup.Lookup(427956)
@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         if (vm.IsYdSymzcqjj)
                         {
                             #region 查询in
-                            string inputsin = GuiZhouInpatientPlug.BuildDataInputsInputXml("" +
+                            string inputsin = GzOrgYbPlug.BuildDataInputsInputXml("" +
                                 StringTable.StringLookup.Lookup(428084) +
                                 StringTable.StringLookup.Lookup(271032) + code + StringTable.StringLookup.Lookup(271052) +
                                 StringTable.StringLookup.Lookup(428162)
@@ -231,7 +231,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             // The cross-region reply is XML. The block below rewrites outputXml1
                             // into the JSON shape the local service returns, so the shared parsing
                             // at the end handles both branches.
-                            XElement outDoc = GuiZhouInpatientPlug.GetOutputXmlOne(outputXml1);
+                            XElement outDoc = GzOrgYbPlug.GetOutputXmlOne(outputXml1);
                             string countText = outDoc.Element(StringTable.StringLookup.Lookup(428272))?.Value;
                             int total = 0;
                             string dataJson = StringTable.StringLookup.Lookup(428292);

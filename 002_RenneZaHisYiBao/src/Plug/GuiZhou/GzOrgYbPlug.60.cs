@@ -12,7 +12,7 @@ using RenneZa.His.Models;
 using System.Windows;
 using RenneZa.Common.Util;
 using RenneZa.His.Common.Helper;
-
+using static RenneZa.His.Common.His;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;

@@ -161,7 +161,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // 1980, 01 and 02 joined by the looked-up separator, which is the form
                     // GetBrAge and DateTime.Parse below receive.
                     birthDay = birthDay.Substring(0, 4) + StringTable.StringLookup.Lookup(193582) + birthDay.Substring(4, 2) + StringTable.StringLookup.Lookup(193582) + birthDay.Substring(6, 2);
-                    age = HisUtils.GetBrAge(birthDay, ref ageType);
+                    age = HisUtils.GetBrAge(birthDay, out ageType);
                 }
                 baseInfo.Add(StringTable.StringLookup.Lookup(128200), gend);
                 baseInfo.Add(StringTable.StringLookup.Lookup(193098), psnNo);

@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return;
             }
 
-            object typeName = GetDictName("就诊类型", pazt.类型);
+            object typeName = GetFieldValueByKey("就诊类型", pazt.类型);
 
             if (WdWinUtils.AskYesNo(string.Format("对账患者类型【{0}】，确认继续?", typeName), "确认") != MessageBoxResult.Yes)
             {

@@ -198,7 +198,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     // CallService reports failure through its return value, not by throwing, so
                     // the result has to be checked.
-                    exception = GzOrgYbPlug.CallService(Owner.context, fun, "0900", param, out outputString, m.SelectedPatient.CenterCode, false, "", true);
+                    exception = GzOrgYbPlug.CallService(Owner.context, fun, "0900", param, ref outputString, m.SelectedPatient.CenterCode, false, "", true);
 
                     // Rethrown so the catch below shows the service message in the same way as any
                     // other failure.

@@ -240,14 +240,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // GetMzJisSuanInfo parses the service reply together with the scan-to-pay flag.
                 YBMenZhenJieSuan jiesuanjieguo = GetMzJisSuanInfo(prescriptions.ToString(), patient, isScanToPay);
                 jiesuanjieguo.Jsxx01List = new List<YbMzJsxx01>();
-                YbMzJsxx01 ybtymzdata = YBCommUtil.GetMzJs01(this.ID.ToString(), patient.MenZhenNo, patient.YBPayType, jiesuanjieguo);
+                YbMzJsxx01 ybtymzdata = YBCommUtil.GetMzJs01(ID.ToString(), patient.MenZhenNo, patient.YBPayType, jiesuanjieguo);
                 #region 个人自负部分结算
                 if (jiesuanjieguo.GeRenCash > 0M)
                 {
                     // The person code comes from the stored Rc1 when a record exists, otherwise
                     // from the first patient's RCArray[0]. Any failure of that lookup is swallowed
                     // and leaves outDT empty.
-                    YbTyGrxx01 grxx = HisYiBaoApi.MzFindYbGrxx01(patient.MenZhenNo, this.ID.ToString());
+                    YbTyGrxx01 grxx = HisYiBaoApi.MzFindYbGrxx01(patient.MenZhenNo, ID.ToString());
                     string outDT = "";
                     if (grxx == null)
                     {
@@ -329,7 +329,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                             // The second settlement's record uses pay type "2", matching the
                             // KKE100 value sent in its request.
-                            YbMzJsxx01 tempybtymzdata = YBCommUtil.GetMzJs01(this.ID.ToString(), patient.MenZhenNo, "2", tempJsjg);
+                            YbMzJsxx01 tempybtymzdata = YBCommUtil.GetMzJs01(ID.ToString(), patient.MenZhenNo, "2", tempJsjg);
                             jiesuanjieguo.Jsxx01List.Add(tempybtymzdata);
 
                         }

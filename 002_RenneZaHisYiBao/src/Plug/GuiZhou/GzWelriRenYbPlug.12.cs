@@ -169,7 +169,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 YBException ybex = null;
                 // 退扫码支付
-                string scanpayflag = context.Input;
+                var scanpayflag = context.Input;
                 YbMzJsxx01 jieSuanInfo = HisYiBaoApi.MzYbJsxx01(patient.YBJieSuanId);
                 // A stored settlement marked "1" in Rc17 also has a scan-payment settlement, which
                 // is refunded first using the keys in Rc11 to Rc16.
@@ -271,7 +271,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             sb.AppendLine("交易流水号：").AppendLine(astr_jylsh);
 
             //DLL方法调用
-            Com_yhYBClass.YhJsUndo(astr_jylsh, ref aint_appcode, ref astr_appmsg);
+            ((dynamic)Com_yhYBClass).YhJsUndo(astr_jylsh, ref aint_appcode, ref astr_appmsg);
 
             //DLL调用结果数据处理
             StringBuilder msg = new StringBuilder();

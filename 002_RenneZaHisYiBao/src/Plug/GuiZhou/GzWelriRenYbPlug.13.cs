@@ -234,11 +234,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // A null DiagnosisList still sends an empty zdlist element.
                 requestBuilder.Append("<zdlist>");
                 patient.DiagnosisList?.ForEach(d => requestBuilder.Append("<dtl><zdlb>")
-                .Append(d.DiagnoseType == YBDiagnoseType.主诊断 ? "01" : "02")
-                .Append("</zdlb><zdxh>").Append("</zdxh><cyzdxmbm>").Append(d.DiagnoseCode)
-                .Append("</cyzdxmbm><cyzdxmmc>").Append(d.DiagnoseName)
-                .Append("</cyzdxmmc><zdpbrq>").Append(d.DiagnoseTime?.ToString("yyyyMMdd"))
-                .Append("</zdpbrq><zdpdrq>").Append(d.DiagnoseTime?.ToString("yyyyMMdd"))
+                .Append("1".Equals(d.MaindiagFlag) ? "01" : "02")
+                .Append("</zdlb><zdxh>").Append("</zdxh><cyzdxmbm>").Append(d.ICDCode)
+                .Append("</cyzdxmbm><cyzdxmmc>").Append(d.Name)
+                .Append("</cyzdxmmc><zdpbrq>").Append(d.Date.ToString("yyyyMMdd"))
+                .Append("</zdpbrq><zdpdrq>").Append(d.Date.ToString("yyyyMMdd"))
                 .Append("</zdpdrq><zdysbm>").Append(d.Doctor).Append("</zdysbm><zdysxm>")
                 .Append(d.Operator).Append("</zdysxm></dtl>"));
                 requestBuilder.Append("</zdlist>");

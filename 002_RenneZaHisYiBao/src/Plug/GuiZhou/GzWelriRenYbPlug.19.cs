@@ -140,7 +140,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // submit the baseline (1104), then download the detail (1106 zip). Each call
                     // uses the folder name returned by the call before it.
                     var ss = GzOrgYbPlug.CallService(baseLineService.Context, "" +
-                        "1106", "icd4c_c_check", baseLineParam, ref _reqOutput, zyh: "");
+                        "1106", "icd4c_c_check", baseLineParam, ref _reqOutput);
 
                     // CallService returns an exception instead of throwing it. A non-null result
                     // stops the whole range, so rows already collected for earlier days are not
@@ -168,7 +168,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     _reqOutput = null;
                     ss = GzOrgYbPlug.CallService(baseLineService.Context, "" +
-                        "1104", "icd4c_c_check", baseLineParam, ref _reqOutput, zyh: "");
+                        "1104", "icd4c_c_check", baseLineParam, ref _reqOutput);
 
                     if (ss != null)
                     {
@@ -195,7 +195,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     _reqOutput = null;
                     ss = GzOrgYbPlug.CallService(baseLineService.Context, "" +
                         "1106",
-                        "icd4c_c_zip", baseLineParam, ref _reqOutput, zyh: "", showProcess: true);
+                        "icd4c_c_zip", baseLineParam, ref _reqOutput, isDownloadFile: true);
 
                     if (ss != null)
                     {

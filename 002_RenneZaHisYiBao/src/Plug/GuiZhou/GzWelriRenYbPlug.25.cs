@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 						.AppendLine();
 					// For nonlocal patients with a visit place in context, <dz2> repeats the same
 					// center code.
-					if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+					if (isNonlocal && context.ContainsKey("异地就诊地"))
 					{
 						stringBuilder.Append("<dz2>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz2>")
 							.AppendLine();
@@ -63,18 +63,18 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 							.AppendLine();
 						stringBuilder.Append("<kh>").Append(yBZhuYuanPatient.InsureType).Append("</kh>")
 							.AppendLine();
-						if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+						if (isNonlocal && context.ContainsKey("异地就诊地"))
 						{
 							stringBuilder.Append("<dz2>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz2>")
 								.AppendLine();
 						}
 					}
 				}
-				base.astr_jysr_xml = string.Format(base.inputFormat, stringBuilder.ToString());
+				astr_jysr_xml = string.Format(inputFormat, stringBuilder.ToString());
 				string value = "";
 				// CallSvr reports failure by returning the exception rather than throwing it. On
 				// null, value holds the reply XML.
-				YBException ex = base.CallSvr(base.context, "结算信息查询", "G1500", base.astr_jysr_xml, ref value, false);
+				YBException ex = CallSvr(context, "结算信息查询", "G1500", astr_jysr_xml, ref value, false);
 				if (ex != null)
 				{
 					throw ex;
@@ -138,7 +138,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 						.AppendLine();
 					stringBuilder2.Append("<path>").Append(tempFileName).Append("</path>")
 						.AppendLine();
-					if (base.isNonlocal && base.context.ContainsKey("异地就诊地"))
+					if (isNonlocal && context.ContainsKey("异地就诊地"))
 					{
 						stringBuilder2.Append("<dz2>").Append(yBMenZhenPatient2.YBCenterCode).Append("</dz2>")
 							.AppendLine();
@@ -149,9 +149,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					// Only outpatients can be queried for visits. Any other Data type stops here.
 					throw new Exception("");
 				}
-				base.astr_jysr_xml = string.Format(base.inputFormat, stringBuilder2.ToString());
+				astr_jysr_xml = string.Format(inputFormat, stringBuilder2.ToString());
 				string value = "";
-				YBException ex = base.CallSvr(base.context, "就诊信息查询", "G1050", base.astr_jysr_xml, ref value, false);
+				YBException ex = CallSvr(context, "就诊信息查询", "G1050", astr_jysr_xml, ref value, false);
 				if (ex != null)
 				{
 					throw ex;

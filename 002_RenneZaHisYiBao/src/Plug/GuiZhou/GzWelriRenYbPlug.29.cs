@@ -26,7 +26,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou{
         {
 			// One path forwards the result message and CenterModels to the central side through
 			// YBUpload.dll. The other builds and sends an XML reversal request.
-			if(DynamicUtil.IsNotNull(param, "中心端结算发送冲正时，不能进行异地冲正"))
+			if(DynamicUtil.IsPropertyExist(param, "中心端结算发送冲正时，不能进行异地冲正"))
 			{
 				var mdtrtId = param.挂号ID;
 				string msg = "冲正成功";

@@ -85,7 +85,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             set { duiZhangViewModel = value; }
         }
 
-        private GzWelriRenDuiZhangPanelVM DuiZhangPanelVM
+        private GzOrg.Fragments.GzOrgDuiZhangPanelVM DuiZhangPanelVM
         {
             get { return duiZhangPanelViewModel; }
             set { duiZhangPanelViewModel = value; }
@@ -134,14 +134,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 { "basemedinsurance","jbyld" },
             });
 
-            var panel = new GzWelriRenDuiZhangPanel();
+            var panel = new GzOrg.Fragments.GzOrgDuiZhangPanel();
             // The plugin keeps the panel's model so the panel command and later calls reach the
             // same instance.
             DuiZhangPanelVM = panel.Model;
             vm.SetDuiZhangPanel(panel);
 
-            vm.SearchCommand = new ActionCommand(OnDuiZhangSearchCommand, 500);
-            panel.Model.DuiZhangCommand = new ActionCommand(OnDuiZhangCommand, 500);
+            vm.SearchCommand = new ActionCommand(o => DuiZhangBtn_Click(), 500);
+            panel.Model.DuiZhangCommand = new ActionCommand(o => DuiZhangMedicalUploadReconciliationDetail(), 500);
 
             vm.GuiShuTypeMap = new Dictionary<string, string>()
             {

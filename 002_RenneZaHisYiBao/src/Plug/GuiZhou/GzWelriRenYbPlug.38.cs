@@ -29,7 +29,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     d.Field2,
                     d.Field3,
                     d.Field4,
-                    NumberUtil.ToString(d.Field5) + NumberUtil.ToString(d.Field6) + NumberUtil.ToString(d.Field7) + NumberUtil.ToString(d.Field8) + NumberUtil.ToString(d.Field9),
+                    NumberUtil.ToDecimal(d.Field5).ToString() + NumberUtil.ToDecimal(d.Field6).ToString() + NumberUtil.ToDecimal(d.Field7).ToString() + NumberUtil.ToDecimal(d.Field8).ToString() + NumberUtil.ToDecimal(d.Field9).ToString(),
                     d.Field10,
                     d.Field11
                 });

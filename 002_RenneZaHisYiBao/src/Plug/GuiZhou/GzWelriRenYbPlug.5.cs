@@ -179,8 +179,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             try
             {
-                YBInput input = context.Input;
-                YBOutput output = context.Output;
+                var input = context.Input;
+                var output = context.Output;
                 // Registration reads the hospital-side id, the 医保医院编码 entry and the settlement
                 // time from the context patient, not from the patient argument.
                 YBPatient ybPatients = context.GetData<YBPatient>(YBDataProperty.Patient);
@@ -315,7 +315,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             try
             {
-                YBInput input = context.Input;
+                var input = context.Input;
 
                 StringBuilder astr_bahc_xml = new StringBuilder(500);
                 astr_bahc_xml.Append("<AKC190>").Append(patient.YiBaoId).Append("</AKC190>").AppendLine()

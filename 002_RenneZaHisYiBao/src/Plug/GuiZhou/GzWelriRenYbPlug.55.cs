@@ -33,7 +33,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // 没有点击按钮对账
             if (!this.DuiZhangPanelVM.CanDoDuiZhang)
             {
-                this.DuiZhangViewModel.ShowErrorMsg(StringTable.StringLookup.Lookup(403886), IconType.cancel);
+                this.DuiZhangViewModel.ShowErrorMsg(StringTable.StringLookup.Lookup(403886), IconType.Error);
                 return;
             }
 
@@ -80,7 +80,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 if ("9".Equals(DuiZhangPanelVM.STMT_RSLT))
                 {
-                    this.DuiZhangViewModel.ShowErrorMsg("医保当前没有对账结果需要确认!", IconType.cancel);
+                    this.DuiZhangViewModel.ShowErrorMsg("医保当前没有对账结果需要确认!", IconType.Error);
                     return;
                 }
                 string filename = AppDomain.CurrentDomain.BaseDirectory + "Log\\";
@@ -176,7 +176,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     throw error;
                 }
-                this.DuiZhangViewModel.ShowErrorMsg(resultStr,IconType.cancel);
+                this.DuiZhangViewModel.ShowErrorMsg(resultStr,IconType.Error);
 
                 List<string> zipJson = new List<string>();
 
@@ -294,7 +294,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 // Service errors thrown above, parse failures and file errors all end here as a
                 // message. Nothing is rethrown to the caller.
-                this.DuiZhangViewModel.ShowErrorMsg("医保对账出现错误:" + e.Message, IconType.cancel);
+                this.DuiZhangViewModel.ShowErrorMsg("医保对账出现错误:" + e.Message, IconType.Error);
             }
         }
         #endregion

@@ -34,12 +34,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     ["HospitalCode"] = Common.His.his.HospitalCode,
                     [nameof(ID)] = ID,
-                    [nameof(Base.DuiZhangViewModel.InsureType)] = DuiZhangViewModel.InsureType,
-                    [nameof(client)] = "His",
-                    [nameof(Base.DuiZhangViewModel.QingSuanType)] = DuiZhangViewModel.QingSuanType,
-                    [nameof(Base.DuiZhangViewModel.Begin)] = DuiZhangViewModel.Begin?.Date,
-                    [nameof(Base.DuiZhangViewModel.End)] = DuiZhangViewModel.End?.Date.AddDays(1).AddSeconds(-1),
-                    [nameof(Base.DuiZhangViewModel.GuiShuType)] = DuiZhangViewModel.GuiShuType
+                    [nameof(DuiZhangViewModel.InsureType)] = DuiZhangViewModel.InsureType,
+                    ["client"] = "His",
+                    [nameof(DuiZhangViewModel.QingSuanType)] = DuiZhangViewModel.QingSuanType,
+                    [nameof(DuiZhangViewModel.Begin)] = DuiZhangViewModel.Begin?.Date,
+                    [nameof(DuiZhangViewModel.End)] = DuiZhangViewModel.End?.Date.AddDays(1).AddSeconds(-1),
+                    [nameof(DuiZhangViewModel.GuiShuType)] = DuiZhangViewModel.GuiShuType
                 };
                 var datas = await GzOrgYbApi.ListDuiZhang(query);
                 datas?.ForEach(ApplyCheckResult);
@@ -82,7 +82,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             }
             catch (Exception e)
             {
-                DuiZhangViewModel.ShowErrorMsg("获取详情失败，原因：" + e.Message, IconType.Exception);
+                DuiZhangViewModel.ShowErrorMsg("获取详情失败，原因：" + e.Message, IconType.Error);
             }
         }
     }

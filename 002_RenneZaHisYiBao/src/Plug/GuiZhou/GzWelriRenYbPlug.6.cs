@@ -103,9 +103,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     patient.DiagnosisList.ForEach(d => {
                         requestBuilder.Append("				    <CURDISSUBTHISDISINFO_ROW>").AppendLine();
                         //诊断类型//1出院 2门诊 3门特
-                        requestBuilder.Append("                     <ZDLX>").Append(d.Type2).Append("</ZDLX>").AppendLine();
+                        requestBuilder.Append("                     <ZDLX>").Append(d.Type).Append("</ZDLX>").AppendLine();
                         //诊断字典
-                        requestBuilder.Append("                     <ZDZD_DICTID>").Append(d.Code).Append("</ZDZD_DICTID>").AppendLine();
+                        requestBuilder.Append("                     <ZDZD_DICTID>").Append(d.ICDCode).Append("</ZDZD_DICTID>").AppendLine();
                         //诊断排序
                         requestBuilder.Append("                     <SORT_ID>1</SORT_ID>").AppendLine();
                         requestBuilder.Append("				    </CURDISSUBTHISDISINFO_ROW>").AppendLine();
@@ -187,7 +187,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // uploaded while any remain.
                 if (catgKong.Count > 0) {
                     var msg = $"以下目录没有医保代码，无法上传到医保端，请核对贵州银海的医保端目录与本地的目录是否匹配。{Environment.NewLine}";
-                    catgKong.ForEach(c => msg += Environment.NewLine + $"名称：{c.ItemName}，编号：{c.ItemCode}");
+                    catgKong.ForEach(c => msg += Environment.NewLine + $"名称：{c.HisItemName}，编号：{c.HisItemCode}");
                     throw new Exception(msg);
                 }
 
@@ -196,7 +196,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     && !YBConst.YBCatgXY.Equals(d.YBItemCategory) && !YBConst.YBCatgZY.Equals(d.YBItemCategory));
                 if (catgBignum.Count > 0) {
                     var msg = $"以下目录超过医保端限价，药品/材料请联系医保，服务设施不检查才能正常上传。{Environment.NewLine}";
-                    catgBignum.ForEach(c => msg += Environment.NewLine + $"名称：{c.ItemName}，编号：{c.ItemCode}");
+                    catgBignum.ForEach(c => msg += Environment.NewLine + $"名称：{c.HisItemName}，编号：{c.HisItemCode}");
                     throw new Exception(msg);
                 }
 
@@ -221,7 +221,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Lines with the same item name and insurer code collapse into one group and send
                 // one DOCOST_ROW. For example, three charges of the same drug become one row.
                 var liX = detailList.GroupBy(x => new { 
-                    Name = x.ItemName,
+                    Name = x.HisItemName,
                     Code = x.YBItemCode 
                 });
 
@@ -274,7 +274,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     // COST_ID is read here without a null check, so a response row without it
                     // throws, and the whole response is reported as a failure.
-                    var detailLocal = detailList.Find(d => d.YBCostId == xeleRow.Element("COST_ID").Value);
+                    var detailLocal = detailList.Find(d => d.ItemSerialNumber == xeleRow.Element("COST_ID").Value);
 
                     detail[YBConst.Key_OwnPrice] = xeleRow.Element("COST_ID")?.Value ?? "";
                     // With no local match by YBCostId, cost, amount and unit stay empty strings,

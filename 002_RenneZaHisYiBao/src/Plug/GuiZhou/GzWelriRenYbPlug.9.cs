@@ -35,16 +35,16 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				sb.Append("     <input MedType='0'>").Append(patient.YiLiaoType).Append("</input>").AppendLine();
 				sb.Append("     <input MedNo='0'>").Append(patient["YLFKFSband"]).Append("</input>").AppendLine();
 				sb.Append("     <input FilePath='").Append(file_path).Append("</input>").AppendLine();
-				if (this.isNonlocal && context.ContainsKey("consume_start_date"))
+				if (isNonlocal && context.ContainsKey("consume_start_date"))
 				{
 					sb.Append("     <input ConsumeDate='").Append(patient["consume_start_date"]).Append("</input>").AppendLine();
 				}
-				this.astr_jysr_xml = string.Format(this.inputFormat, sb.ToString());
+				astr_jysr_xml = string.Format(inputFormat, sb.ToString());
 
 				string strJYSC = "";
 
 				//调用医保中心服务
-				Exception error = CallSvr(context, GZServices.MZTCBXH.JiZhuYiYuan.RenYuanXinXiChaXun, "00", this.astr_jysr_xml, ref strJYSC, false);
+				Exception error = CallSvr(context, GZServices.MZTCBXH.JiZhuYiYuan.RenYuanXinXiChaXun, "00", astr_jysr_xml, ref strJYSC, false);
 				if (error != null)
 				{
 					throw error;

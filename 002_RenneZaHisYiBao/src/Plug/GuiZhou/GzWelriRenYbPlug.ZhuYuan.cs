@@ -27,7 +27,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             sb.AppendLine("-----住院结算操作  Guizhou-input-----").AppendLine(ly_aae036);
 
             //住院结算确认
-            Com_yhYBClass.UploadHospitalSettlMentInfoAgain(ly_akc190, ly_aae036, ref aint_appcode, ref astr_appmsg);
+            ((dynamic)Com_yhYBClass).UploadHospitalSettlMentInfoAgain(ly_akc190, ly_aae036, ref aint_appcode, ref astr_appmsg);
 
             StringBuilder sbOut = new StringBuilder();
             sbOut.AppendLine("---------------Guizhou-output-------------");
@@ -60,7 +60,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("---------住院结算撤销操作--input--------------").AppendLine(ly_akc190);
 
-            Com_yhYBClass.DelHospitalAction(ly_akc190, ref aint_appcode, ref astr_appmsg);
+            ((dynamic)Com_yhYBClass).DelHospitalAction(ly_akc190, ref aint_appcode, ref astr_appmsg);
 
             StringBuilder sbOut = new StringBuilder();
             sbOut.AppendLine("----------住院结算撤销操作--output-------------");
@@ -87,7 +87,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 if (zySick == null)
                     throw new Exception("无法获取对方返回数据");
-                string zxye = this.context.Input;
+                var zxye = this.context.Input;
                 StringBuilder inputBuilder = new StringBuilder(500);
                 inputBuilder
                     .Append("<unique_id>").Append(zySick.YiBaoId).Append("</unique_id>").AppendLine()
@@ -108,12 +108,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     var patient = GetPatients()[0];
                     inputBuilder.Append("<ywlx>").Append(patient["业务类型"]).Append("</ywlx>").AppendLine();
                 }
-                this.astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
+                astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
                 string errorMsg = "";
                 YBException errorEx = null;
-                // Only the refund request passes isRefund: true. The undo and print requests use
+                // Only the refund request passes isConfirm: true. The undo and print requests use
                 // the default.
-                errorEx = this.CallSvr(this.context, "zyjsdj", "e3066", astr_jysr_xml, ref errorMsg, isRefund: true);
+                errorEx = CallSvr(this.context, "zyjsdj", "e3066", astr_jysr_xml, ref errorMsg, isConfirm: true);
                 if (errorEx != null)
                     throw errorEx;
 
@@ -160,7 +160,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 if (zySick == null)
                     throw new Exception("无法获取对方返回数据");
-                string zxye = this.context.Input;
+                var zxye = this.context.Input;
                 StringBuilder inputBuilder = new StringBuilder(500);
                 inputBuilder
                     .Append("<unique_id>").Append(zySick.YiBaoId).Append("</unique_id>").AppendLine()
@@ -175,10 +175,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     inputBuilder.Append("<ywlx>").Append(zySick["业务类型"]).Append("</ywlx>").AppendLine();
                 }
-                this.astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
+                astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
                 string errorMsg = "";
                 YBException errorEx = null;
-                errorEx = this.CallSvr(this.context, "zyjsdj", "e3067", astr_jysr_xml, ref errorMsg);
+                errorEx = CallSvr(this.context, "zyjsdj", "e3067", astr_jysr_xml, ref errorMsg);
                 if (errorEx != null)
                     throw errorEx;
                 // The status is set only after the service accepted the undo, so a failed call
@@ -204,7 +204,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 if (patient == null)
                     throw new Exception("无法获取对方返回数据");
-                string cxlx = this.context.Input;
+                var cxlx = this.context.Input;
                 StringBuilder inputBuilder = new StringBuilder(500);
                 inputBuilder
                     .Append("<unique_id>").Append(patient.YiBaoId).Append("</unique_id>").AppendLine()
@@ -216,9 +216,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     inputBuilder.Append("<ywlx>").Append(patient["业务类型"]).Append("</ywlx>").AppendLine();
                 }
-                this.astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
+                astr_jysr_xml = string.Format(inputFormat, inputBuilder.ToString());
                 string XH = "";
-                YBException errorEx = this.CallSvr(this.context, "zyjsdj", "e3021", astr_jysr_xml, ref XH);
+                YBException errorEx = CallSvr(this.context, "zyjsdj", "e3021", astr_jysr_xml, ref XH);
                 if (errorEx != null)
                     throw errorEx;
             }

@@ -126,7 +126,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         };
 
         private YBDuiZhangVMBase duiZhangViewModel;
-        private GzWelriRenDuiZhangPanelVM duiZhangPanelViewModel;
+        private GzOrg.Fragments.GzOrgDuiZhangPanelVM duiZhangPanelViewModel;
 
         #region 对账接口
 

@@ -175,9 +175,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     uploadCostDetail?.OpspDiseInfo?.ForEach(odi =>
                     {
                         requestBuilder.Append("<opsp_dise_info_item>").AppendLine();
-                        requestBuilder.Append("<dise_code>" + odi.DiseCode.ParseToXmlString() + "</dise_code>").AppendLine();
-                        requestBuilder.Append("<init_dise_flag>" + odi.InitDiseFlag.ParseToXmlString() + "</init_dise_flag>").AppendLine();
-                        requestBuilder.Append("<main_dise_flag>" + odi.MainDiseFlag.ParseToXmlString() + "</main_dise_flag>").AppendLine();
+                        requestBuilder.Append("<dise_code>" + ((object)((dynamic)odi).DiseCode).ParseToXmlString() + "</dise_code>").AppendLine();
+                        requestBuilder.Append("<init_dise_flag>" + ((object)((dynamic)odi).InitDiseFlag).ParseToXmlString() + "</init_dise_flag>").AppendLine();
+                        requestBuilder.Append("<main_dise_flag>" + ((object)((dynamic)odi).MainDiseFlag).ParseToXmlString() + "</main_dise_flag>").AppendLine();
                         requestBuilder.Append("</opsp_dise_info_item>").AppendLine();
                     });
                     requestBuilder.Append("</opsp_dise_info>").AppendLine();
@@ -195,8 +195,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     {
                         requestBuilder.Append("<dise_info_item>");
                         requestBuilder.Append("<dise_code>" + diag.DiseaseCode.ParseToXmlString() + "</dise_code>").AppendLine();
-                        requestBuilder.Append("<dise_name>" + diag.DiseaseName.ParseToXmlString() + "</dise_name>").AppendLine();
-                        requestBuilder.Append("<dise_type>" + diag.DiseType.ParseToXmlString() + "</dise_type>").AppendLine();
+                        requestBuilder.Append("<dise_name>" + diag.Name.ParseToXmlString() + "</dise_name>").AppendLine();
+                        requestBuilder.Append("<dise_type>" + diag.Type.ParseToXmlString() + "</dise_type>").AppendLine();
                         requestBuilder.Append("<oprn_oprt_code>" + diag.SurgicalCode.ParseToXmlString() + "</oprn_oprt_code>").AppendLine();
                         requestBuilder.Append("<oprn_oprt_name>" + diag.SurgicalName.ParseToXmlString() + "</oprn_oprt_name>").AppendLine();
                         // The operation time is written as 14 digits: year, month, day, hour,
@@ -221,17 +221,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     uploadCostDetail.Surgeries.ForEach(item =>
                     {
                         requestBuilder.Append("<oprn_info_item>").AppendLine();
-                        requestBuilder.Append("<oprn_oprt_code>").Append(item.OprtOprnOprCode.ParseToXmlString()).Append("</oprn_oprt_code>").AppendLine();
-                        requestBuilder.Append("<oprn_oprt_name>").Append(item.OprtOprnOprName.ParseToXmlString()).Append("</oprn_oprt_name>").AppendLine();
-                        requestBuilder.Append("<opt_type>").Append(item.OptType.ParseToXmlString()).Append("</opt_type>").AppendLine();
-                        requestBuilder.Append("<opt_date_time>").Append(item.OprnOprtDate.ParseToXmlString("yyyyMMddHHmmss")).Append("</opt_date_time>").AppendLine();
-                        requestBuilder.Append("<oprt_doctor_code>").Append(item.OprnOprtDocCode.ParseToXmlString()).Append("</oprt_doctor_code>").AppendLine();
-                        requestBuilder.Append("<opt_doctor_name>").Append(item.OprtDocCode.ParseToXmlString()).Append("</opt_doctor_name>").AppendLine();
+                        requestBuilder.Append("<oprn_oprt_code>").Append(item.Code.ParseToXmlString()).Append("</oprn_oprt_code>").AppendLine();
+                        requestBuilder.Append("<oprn_oprt_name>").Append(item.Name.ParseToXmlString()).Append("</oprn_oprt_name>").AppendLine();
+                        requestBuilder.Append("<opt_type>").Append(item.Type.ParseToXmlString()).Append("</opt_type>").AppendLine();
+                        requestBuilder.Append("<opt_date_time>").Append(item.Date.ParseToXmlString("yyyyMMddHHmmss")).Append("</opt_date_time>").AppendLine();
+                        requestBuilder.Append("<oprt_doctor_code>").Append(item.DoctorId.ParseToXmlString()).Append("</oprt_doctor_code>").AppendLine();
+                        requestBuilder.Append("<opt_doctor_name>").Append(item.DoctorName.ParseToXmlString()).Append("</opt_doctor_name>").AppendLine();
                         requestBuilder.Append("<opt_doctor_sepc>").Append(item.OprtDocSpec.ParseToXmlString()).Append("</opt_doctor_sepc>").AppendLine();
-                        requestBuilder.Append("<anst_mtd_code>").Append(item.AnstMtdCode.ParseToXmlString()).Append("</anst_mtd_code>").AppendLine();
+                        requestBuilder.Append("<anst_mtd_code>").Append(item.AnesthesiaType.ParseToXmlString()).Append("</anst_mtd_code>").AppendLine();
                         requestBuilder.Append("<anst_mtd_name>").Append(item.AnstMedName.ParseToXmlString()).Append("</anst_mtd_name>").AppendLine();
-                        requestBuilder.Append("<anst_doctor_code>").Append(item.AnstDocCode.ParseToXmlString()).Append("</anst_doctor_code>").AppendLine();
-                        requestBuilder.Append("<anst_doctor_name>").Append(item.AnstDocName.ParseToXmlString()).Append("</anst_doctor_name>").AppendLine();
+                        requestBuilder.Append("<anst_doctor_code>").Append(item.AnesthesiaDoctorId.ParseToXmlString()).Append("</anst_doctor_code>").AppendLine();
+                        requestBuilder.Append("<anst_doctor_name>").Append(item.AnesthesiaDoctorName.ParseToXmlString()).Append("</anst_doctor_name>").AppendLine();
                         requestBuilder.Append("<anst_doctor_sepc>").Append(item.AnsDocSpec.ParseToXmlString()).Append("</anst_doctor_sepc>").AppendLine();
                         requestBuilder.Append("<anst_evalt>").Append(item.AnstEval.ParseToXmlString()).Append("</anst_evalt>").AppendLine();
                         requestBuilder.Append("<anst_cmpl_info>").Append(item.AnstCPLI.ParseToXmlString()).Append("</anst_cmpl_info>").AppendLine();
@@ -269,10 +269,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     uploadCostDetail.CostList?.ForEach(cost =>
                                       
                     requestBuilder.Append("<feedetail_item>")
-                                  .Append("<det_item_fee_sn>" + cost.DetItemFeeSn.ParseToXmlString() + "</det_item_fee_sn>").AppendLine()
-                                  .Append("<case_node_num>" + cost.CaseNodeNum.ParseToXmlString() + "</case_node_num>").AppendLine()
-                                  .Append("<block_opt_item_num>" + cost.BlockOptItemNum.ParseToXmlString() + "</block_opt_item_num>").AppendLine()
-                                  .Append("<prov_node_item_num>" + cost.ProvNodeItemNum.ParseToXmlString() + "</prov_node_item_num>").AppendLine().Append("</feedetail_item>"));
+                                  .Append("<det_item_fee_sn>" + ((object)((dynamic)cost).DetItemFeeSn).ParseToXmlString() + "</det_item_fee_sn>").AppendLine()
+                                  .Append("<case_node_num>" + ((object)((dynamic)cost).CaseNodeNum).ParseToXmlString() + "</case_node_num>").AppendLine()
+                                  .Append("<block_opt_item_num>" + ((object)((dynamic)cost).BlockOptItemNum).ParseToXmlString() + "</block_opt_item_num>").AppendLine()
+                                  .Append("<prov_node_item_num>" + ((object)((dynamic)cost).ProvNodeItemNum).ParseToXmlString() + "</prov_node_item_num>").AppendLine().Append("</feedetail_item>"));
 
                     requestBuilder.Append("</feedetail>").AppendLine();
                 }

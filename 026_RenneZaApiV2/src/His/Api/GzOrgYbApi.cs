@@ -74,6 +74,16 @@ namespace RenneZa.Api.V2.His.Api
                 .AddDataValues(data, true, false);
             return await request.RequestList();
         }
+
+        /// <summary>
+        /// 病人医嘱上传数据（按病案号，每行 value_01…value_13）；没有记录时为 null
+        /// </summary>
+        public static async Task<List<dynamic>> ListYiZhu(string hospCode, string caseNumber)
+        {
+            return (await ServiceRequestV2.Post(ApiConstValue.ListYiZhu).Json()
+                .Add(ApiConstValue.HospCode, hospCode).Add(ApiConstValue.CaseNumber, caseNumber)
+                .RequestAsync()).Dynamics();
+        }
         
     }
 }

@@ -673,6 +673,20 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 病案的医保病历段（每行 类别、数据：Base64 的 JSON）
+        /// </summary>
+        /// <param name="caseNo">病案号</param>
+        /// <param name="names">病历类别名，以分隔符连接</param>
+        /// <returns></returns>
+        public static async Task<List<dynamic>> ListYbOperation(string caseNo, string names)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.ListYbOperation)
+                .Arg("caseNo", caseNo).Arg("names", names).RequestAsync();
+
+            return resp.Dynamics(false);
+        }
+
+        /// <summary>
         /// 查询医保病例列表数据详情以ybjslsh为主键，下面多明细
         /// </summary>
         /// <param name="hospCode"></param>

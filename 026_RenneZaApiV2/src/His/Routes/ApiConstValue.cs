@@ -16,6 +16,8 @@ namespace RenneZa.Api.V2.His.Api
         public const string DeleteTrace = "His/GzOrgYb/DeleteTracingCode";
         public const string XiaoShouDetailFor3505B = "His/GzOrgYb/ListXiaoShouDetailFor3505B";
         public const string GetTracingCodeFor3501 = "His/GzOrgYb/ListTracingCodeFor3501";
+        public const string ListYiZhu = "His/GzOrgYb/ListYiZhu";
+        public const string CaseNumber = "caseNumber";
         public const string PageSize = "size";
         public const string PageNumber = "page";
 

@@ -31,6 +31,7 @@ namespace RenneZa.Api.V2.His.Api
             public const string ListPatientYbNursingRec = "Api/Emr/ZyRegisterInfo/ListPatientYbNursingRec";
             public const string ListZyPatientYbCostProps = "Api/Emr/ZyRegisterInfo/ListZyPatientYbCostProps";
             public const string ListZyYbCost = "Api/Emr/ZyRegisterInfo/ListZyYbCost";
+            public const string ListYbOperation = "Api/Emr/ZyRegisterInfo/ListYbOperation";
             public const string RuKe = "Api/Emr/ZyRegisterInfo/RuKe";
             public const string UndoRegister = "Api/Emr/ZyRegisterInfo/UndoRegister";
             public const string ZhuanKe = "Api/Emr/ZyRegisterInfo/ZhuanKe";

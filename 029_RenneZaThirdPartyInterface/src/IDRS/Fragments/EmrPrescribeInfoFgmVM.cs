@@ -89,7 +89,7 @@ public class EmrPrescribeInfoFgmVM : ListViewModel<EmrPrescribeInfo>
 			};
 			// Copies onto every row in place, not only onto prescribeInfo. Any field added to the
 			// initializer must also be copied here.
-			DataList.ForEach(delegate(EmrPrescribeInfo prescribeInfo2)
+			new List<EmrPrescribeInfo>(Items).ForEach(delegate(EmrPrescribeInfo prescribeInfo2)
 			{
 				prescribeInfo2.cf_write_status = velResult.cf_write_status;
 				prescribeInfo2.AddrCode = velResult.AddrCode;

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Collections.Generic;
 using RenneZa.Common.Util;
 using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Interface;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Command;
 
@@ -135,7 +136,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments
                     [nameof(QueryDate)] = (IsUseBaseLine ? QueryDate.ToString("yyyy-MM") : QueryDate.ToString(DateTimeUtil.DateFormatShort)),
                 ["useYibaoQueryType"] = IsUseBaseLine,
                 };
-                var yb = YBService.NewStatic(int.Parse(YBType)) as GzWelriRenYbPlug;
+                var yb = YBService.NewStatic(int.Parse(YBType)) as IYBInterface;
 
                 //查询异地报销信息
                 YiDiList = yb.GetYiDiDuiZhangData(args);
@@ -160,10 +161,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments
             }
             try
             {
-                // The returned list replaces the grid's data.
-                GzWelriRenYbPlug yb = YBService.NewStatic(int.Parse(YBType)) as GzWelriRenYbPlug;
+                IYBInterface yb = YBService.NewStatic(int.Parse(YBType)) as IYBInterface;
                 //执行异地冲正
-                YiDiList = yb.HandleYiDiCZ(YiDiDuiZhangItem);
+                yb.YiDiReversal(YiDiDuiZhangItem);
                 WdWinUtils.Alert("冲正成功！");
 
 

@@ -30,7 +30,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             dynamic ratio = costList.FYZFBL;
             List<MzDiagRecord> diag = (List<MzDiagRecord>)costList.ZDXX;
 
-            dynamic sisInput = BuildSisInput(person, fee, ratio, diag, "MZ", 1);
+            dynamic sisInput = GetPostData(person, fee, ratio, diag, "MZ", 1);
 
             string JudgedResult = "";
             YBException yex = RaldaVioYbPlug.YbInteface(context, "MsissJudge", "sisInput", sisInput, ref JudgedResult);

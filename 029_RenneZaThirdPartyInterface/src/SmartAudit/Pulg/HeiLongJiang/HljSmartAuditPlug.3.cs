@@ -17,8 +17,6 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
 {
     public partial class HljSmartAuditPlug : SmartAuditBase
     {
-        YBContext context;
-
         public override bool ZyShouFeiRegister(dynamic patient, dynamic costList)
         {
             if (patient == null) return false;
@@ -29,7 +27,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             var lxdh = costList.Lxdh;
             var sfzh = costList.Sfzh;
 
-            var parms = CreateRegisterParms(yd, yyzq, lxdh, sfzh, "11", 2);
+            var parms = GetPostData(yd, yyzq, lxdh, sfzh, "11", 2);
 
             string res = "";
             YBException error = RaldaVioYbPlug.Post(context, "/inter/s2100", "", parms, ref res);

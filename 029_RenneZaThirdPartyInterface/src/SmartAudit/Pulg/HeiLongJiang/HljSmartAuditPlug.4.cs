@@ -84,7 +84,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             var msg = new Dictionary<string, object>()
             {
                 { "sysCode",this.sysCode},
-                { "baseinfo",(GetPostDataBaseinfo(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst,  trigScen, mzOrZy)) },
+                { "baseinfo",(GetPatientDtos(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst,  trigScen, mzOrZy)) },
                 { "feeDetail",new List<object>()},
                 { "taskNo",GetTaskID()},
                 {"trigScen",trigScen },

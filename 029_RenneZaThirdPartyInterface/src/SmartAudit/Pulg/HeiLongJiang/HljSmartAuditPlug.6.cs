@@ -84,14 +84,14 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             }
             encounterDto["inDiagList"] = inDiagList; //入院诊断列表
             // The ?. passes null to the lookup when the id is missing, rather than throwing.
-            encounterDto["recpPhysicianCode"] = HisUtils.GetUserCode(jiuZhenInfo.DoctorId?.ToString()); //接诊医师编码
-            encounterDto["admDeptCode"] = HisUtils.GetDeptCode(jiuZhenInfo.AdmDeptId?.ToString()); //入院科室编码
-            encounterDto["admDept"] = HisUtils.GetDeptName(jiuZhenInfo.AdmDeptId?.ToString()); //入院科室
-            encounterDto["recpDeptCode"] = HisUtils.GetDeptCode(jiuZhenInfo.DeptId?.ToString()); //接诊科室编码
-            encounterDto["recpDeptName"] = HisUtils.GetDeptName(jiuZhenInfo.DeptId?.ToString()); //接诊科室名称
+            encounterDto["recpPhysicianCode"] = HisUtils.FindJobNumberById(jiuZhenInfo.DoctorId?.ToString()); //接诊医师编码
+            encounterDto["admDeptCode"] = HisUtils.FindDeptYBCodeById(jiuZhenInfo.AdmDeptId?.ToString()); //入院科室编码
+            encounterDto["admDept"] = HisUtils.FindDeptNameById(jiuZhenInfo.AdmDeptId?.ToString()); //入院科室
+            encounterDto["recpDeptCode"] = HisUtils.FindDeptYBCodeById(jiuZhenInfo.DeptId?.ToString()); //接诊科室编码
+            encounterDto["recpDeptName"] = HisUtils.FindDeptNameById(jiuZhenInfo.DeptId?.ToString()); //接诊科室名称
             encounterDto["trtsHospDeptCode"] = jiuZhenInfo.TrtsHospDeptCode;//就诊科室编码
             encounterDto["admWay"] = jiuZhenInfo.AdmWay; //入院途径
-            encounterDto["itemList"] = GetItemList(dateilLst); //明细项目列表
+            encounterDto["itemList"] = GetOrderDtos(dateilLst); //明细项目列表
             encounterDto["setlOptins"] = jiuZhenInfo.SetlOptins; //结算经办人员
             // dateilLst must be a List<object> at runtime, or the cast throws. Each item's
             // det_item_fee_sumamt must convert to decimal. An empty list gives 0; items of 12.50

@@ -16,7 +16,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
         {
             // The ID is the organisation code followed by local time in the decoded format, so
             // calls within one format unit repeat it.
-            return RenneZa.His.Common.His.his.PointOrgCode + System.DateTime.Now.ToString(StringResources.StringDecoder.GetString(13710));
+            return RenneZa.His.Common.His.his.PointOrgCode + System.DateTime.Now.ToString(RenneZa.StringTable.Get(13710));
         }
     }
 }

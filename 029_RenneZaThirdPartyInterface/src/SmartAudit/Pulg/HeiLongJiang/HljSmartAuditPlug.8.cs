@@ -28,8 +28,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                     {"oldorderid" , detial.OldOrderID},/*原始订单id*/
                     {"orderid" , detial.OrderID},/*订单id*/
                     {"xmlb" , NumberUtil.ToInt(detial.ItemType).ToString()},   /*项目类别*/
-                    {"orderdept" , ConvertDeptCode(detial.AppDept?.ToString())},/*开单科室*/
-                    {"orderuser" , ConvertDoctorCode(detial.AppDoc?.ToString())},/*开单医生*/
+                    {"orderdept" , HisUtils.FindDeptYBCodeById(detial.AppDept?.ToString())},/*开单科室*/
+                    {"orderuser" , HisUtils.FindJobNumberById(detial.AppDoc?.ToString())},/*开单医生*/
 
                     {"item" , detial.OrderSpecNname},/*项目名称*/
                     {"itemcode" , detial.OrderSpecCode},/*项目代码*/
@@ -54,10 +54,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                     {"opertime" , DateTimeUtil.GetDateTime(detial.OperTime).ToString(DateTimeUtil.DateFormatLong)},/*创建时间*/
                     {"updateTime" , ""},/*最后更新时间*/
 
-                    {"departmentcode" , HisUtils.GetDeptCode(detial.ExecDept?.ToString())},  /*科室代码*/
-                    {"deptname" , HisUtils.GetDeptName(detial.ExecDept?.ToString())},/*科室名称*/
-                    {"clientcode" , HisUtils.GetUserCode(detial.ExecDoc?.ToString())},/*往来单位代码*/
-                    {"clientname" , HisUtils.GetUserName(detial.ExecDoc?.ToString())},/*往来单位名称*/
+                    {"departmentcode" , HisUtils.FindDeptYBCodeById(detial.ExecDept?.ToString())},  /*科室代码*/
+                    {"deptname" , HisUtils.FindDeptNameById(detial.ExecDept?.ToString())},/*科室名称*/
+                    {"clientcode" , HisUtils.FindJobNumberById(detial.ExecDoc?.ToString())},/*往来单位代码*/
+                    {"clientname" , HisUtils.FindDoctorNameById(detial.ExecDoc?.ToString())},/*往来单位名称*/
                     {"clientkind" , "3"},/*往来单位类型*/
                     {"formid" , NumberUtil.ToInt(detial.MedListCodg).ToString()}/*形式*/
                 };

@@ -50,12 +50,12 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             string url = "/api/v1/checkRequest/checkMedicalSubmission";
 
             var mxsb = 1;
-            var result = this.CostUpload(ybGrxx01, ybmxcfxhjxx,  mxxs, MzDiagRecords, url, mxsb);
+            var result = this.GetPostData(ybGrxx01, ybmxcfxhjxx,  mxxs, MzDiagRecords, url, mxsb);
 
             string responseStr = "";
             // Only the message of a failed call is kept. The response is parsed only after this
             // succeeds.
-            YBException yiBaoException = RaldaVioYbPlug.InvokeMethod(context, sysCode, nameof(CostUpload), result, ref responseStr);
+            YBException yiBaoException = RaldaVioYbPlug.InvokeMethod(context, sysCode, "CostUpload", result, ref responseStr);
             if (yiBaoException != null)
                 throw new Exception(yiBaoException.Message);
 

@@ -40,10 +40,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             string userId = ((dynamic)costList).UserId;
             string usaId = ((dynamic)costList).UsaId;
             int flag = 1;
-            dynamic input = createInpuout(grxx, userId, usaId, diag, "", YBConstant.Plug.xing, flag);
+            dynamic input = GetPostData(grxx, userId, usaId, diag, "", YBConstant.Plug.xing, flag);
             string fullData = "";
             // fullData is filled through ref; any plugin error aborts checkout with its message.
-            YBException ex = HuaXinYbPlug.invokePlugMethod(service.Context, YBConstant.Plug.xing, "yljsshjk", input, ref fullData);
+            YBException ex = HuaXinYbPlug.CallService(service.Context, YBConstant.Plug.xing, "yljsshjk", input, ref fullData);
             if(ex != null)
             {
                 throw new Exception(ex.Message);

@@ -29,9 +29,9 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             var fyFms = costList.XjsId;
             var fyFmsType = costList.Lxbm;
             var fyFminfo = costList.FyFminfo;
-            var input = BuildJudgeInput(regInfo, fyFms, fyFmsType, fyFminfo, "DataCategory", Consts.ZyFySyncDspo, 2);
+            var input = GetPostData(regInfo, fyFms, fyFmsType, fyFminfo, "DataCategory", Consts.ZyFySyncDspo, 2);
             string returnStr = "";
-            YBException error = HuaXinYbPlug.InvokeExtended(service.Context, Consts.ZyFySyncDspo, "ZyFySyncDspoName", input, ref returnStr);
+            YBException error = HuaXinYbPlug.CallService(service.Context, Consts.ZyFySyncDspo, "ZyFySyncDspoName", input, ref returnStr);
             if (error != null)
             {
                 // A service failure throws rather than returning false, so the caller cannot treat

@@ -83,7 +83,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             var dic = new Dictionary<string, object>();
             var jsondata = new DataContent()
             {
-                PatientDtos = GetPatientData(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst, trigScen, infno, mzOrZy),//病人信息
+                PatientDtos = GetPatientDtos(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst, trigScen, infno, mzOrZy),//病人信息
                 RuleIds = new List<object>(),
                 TrigScen = trigScen,
             };

@@ -24,7 +24,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 patientDtos.Brdy = (string)RenneZa.Common.Util.DateTimeUtil.GetDateTime(ybPatientInfo.brdy).ToString(RenneZa.Common.Util.DateTimeUtil.DateFormatShort); //生日
                 patientDtos.Poolarea = (string)ybPatientInfo.poolarea?.ToString();
                 patientDtos.CurrMdtrtId = (string)jiuZhenInfo.mdtrt_id?.ToString();
-                patientDtos.FsiEncounterDtos = getFsiEncounterDtos(ybPatientInfo,jiuZhenInfo,dateilLst,diagRecLst, trigScen, infno, mzOrZy);
+                patientDtos.FsiEncounterDtos = GetEncounterDtos(ybPatientInfo,jiuZhenInfo,dateilLst,diagRecLst, trigScen, infno, mzOrZy);
                 // History data is always sent as an empty list, never null.
                 patientDtos.FsiHisDataDto = new List<object>();
                 patientDtos.Infno = infno;

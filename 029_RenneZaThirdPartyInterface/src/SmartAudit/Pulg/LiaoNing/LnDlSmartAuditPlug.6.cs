@@ -37,15 +37,15 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 
             fsiEncounterDtos.AdmDate = DateTimeUtil.GetDateTime(jiuZhenInfo.RegTime).ToString(DateTimeUtil.DateFormatLong);
             fsiEncounterDtos.DscgDeptName =
-                RenneZa.His.Common.HisUtils.GetDeptName(jiuZhenInfo.DeptId?.ToString());
+                RenneZa.His.Common.HisUtils.FindDeptNameById(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.DscgDeptCodg =
                 new VelsaToYbPlug().GetDeptCode(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.SetlTotlnum = NumberUtil.ToInt(jiuZhenInfo.CardNo).ToString();
 
             fsiEncounterDtos.DscgDate = DateTimeUtil.GetDateTime(jiuZhenInfo.OutTime).ToString(DateTimeUtil.DateFormatLong);
-            fsiEncounterDtos.Wardno = ToStr(jiuZhenInfo.WbltNo);
-            fsiEncounterDtos.MdtrtId = ToStr(jiuZhenInfo.MdtrtId);
-            fsiEncounterDtos.AdmDeptName = RenneZa.His.Common.HisUtils.GetDeptName(jiuZhenInfo.InDeptId?.ToString());
+            fsiEncounterDtos.Wardno = GetString(jiuZhenInfo.WbltNo);
+            fsiEncounterDtos.MdtrtId = GetString(jiuZhenInfo.MdtrtId);
+            fsiEncounterDtos.AdmDeptName = RenneZa.His.Common.HisUtils.FindDeptNameById(jiuZhenInfo.InDeptId?.ToString());
             fsiEncounterDtos.AdmDeptCodg = new VelsaToYbPlug().GetDeptCode(jiuZhenInfo.InDeptId?.ToString());
 
             fsiEncounterDtos.TrigScen = trigScen;
@@ -62,13 +62,13 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 
             fsiEncounterDtos.HifpPayamt = NumberUtil.ToDecimal(jiuZhenInfo.JsTcDte06).ToString();//医保基金支付金额
             fsiEncounterDtos.MaAmt = NumberUtil.ToDecimal(jiuZhenInfo.JsTcJe).ToString(); //医疗救助金额
-            fsiEncounterDtos.DscgMainDiseName = ToStr(jiuZhenInfo.MainDiag); //出院主诊断名称
+            fsiEncounterDtos.DscgMainDiseName = GetString(jiuZhenInfo.MainDiag); //出院主诊断名称
 
-            fsiEncounterDtos.DscgMainDiseCodg = ToStr(jiuZhenInfo.MainDiagCode); //出院主诊断代码
+            fsiEncounterDtos.DscgMainDiseCodg = GetString(jiuZhenInfo.MainDiagCode); //出院主诊断代码
             fsiEncounterDtos.MedinsAdmdvs = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
             fsiEncounterDtos.Infno = infno;
             fsiEncounterDtos.AcctPayamt = NumberUtil.ToDecimal(jiuZhenInfo.JsFwdjZh).ToString(); //帐户支付金额
-            fsiEncounterDtos.MedType = GetMedType(ToStr(jiuZhenInfo.MedType)); //病种
+            fsiEncounterDtos.MedType = GetMedType(GetString(jiuZhenInfo.MedType)); //病种
             var diagnoseDtoList = new List<DiagnoseDto>();
 
             // When mzOrZy is 1, every diagnosis record must be an MzDiagRecord, or the cast below
@@ -123,18 +123,18 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             fsiEncounterDtos.FsiDiagnoseDtos = diagnoseDtoList;
 
 
-            fsiEncounterDtos.Insutype = ToStr(ybPatientInfo.insutype); //险种类型
+            fsiEncounterDtos.Insutype = GetString(ybPatientInfo.insutype); //险种类型
 
             // The same detail list is later cast to List<dynamic> to sum total_amt into
             // MedfeeSumamt. It must be that type, and each total_amt must convert to decimal. An
             // empty list gives a total of 0.
             fsiEncounterDtos.FsiOrderDtos = GetOrderDtos(dateilLst, trigScen, infno);
 
-            fsiEncounterDtos.DrCodg = RenneZa.His.Common.HisUtils.GetDrCode(jiuZhenInfo.Doctor?.ToString()); //住院医师编码
+            fsiEncounterDtos.DrCodg = RenneZa.His.Common.HisUtils.FindJobNumberById(jiuZhenInfo.Doctor?.ToString()); //住院医师编码
 
             fsiEncounterDtos.SelfpayAmt = NumberUtil.ToDecimal(jiuZhenInfo.JsZfy).ToString(); //个人自费金额
 
-            fsiEncounterDtos.ReimFlag = ToStr(jiuZhenInfo.ReimFlag);
+            fsiEncounterDtos.ReimFlag = GetString(jiuZhenInfo.ReimFlag);
 
             //根据明细计算医疗费总额
             fsiEncounterDtos.MedfeeSumamt = ((List<dynamic>)dateilLst).Select(r => (decimal)r.total_amt).Sum(r => r).ToString();
@@ -143,9 +143,9 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 
             fsiEncounterDtos.MedinsId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
 
-            fsiEncounterDtos.WardareaCodg = ToStr(jiuZhenInfo.BedAreaCode);//病床区域code
+            fsiEncounterDtos.WardareaCodg = GetString(jiuZhenInfo.BedAreaCode);//病床区域code
 
-            fsiEncounterDtos.Bedno = ToStr(jiuZhenInfo.BedNo);
+            fsiEncounterDtos.Bedno = GetString(jiuZhenInfo.BedNo);
 
             fsiEncounterDtos.MatnStas = jiuZhenInfo.MatnStas; //孕产状态
 

@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Common;
-using RenneZa.His.Common.Utils;
-using RenneZa.His.Common.Utils.EntryTransfer;
-using RenneZa.His.Common.Utils.EntryTransfer.Medicals;
 using RenneZa.His.Models;
 namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 {

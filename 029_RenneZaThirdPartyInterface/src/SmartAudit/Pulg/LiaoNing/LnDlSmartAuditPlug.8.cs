@@ -26,16 +26,16 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             {
                 OrderDto dDto = new OrderDto();
 
-                dDto.RxId = ObjToStr(item.RxId);
-                dDto.Rxno = ObjToStr(item.Rxno);
-                dDto.Grpno = ObjToStr(item.Grpno);
+                dDto.RxId = GetString(item.RxId);
+                dDto.Rxno = GetString(item.Rxno);
+                dDto.Grpno = GetString(item.Grpno);
                 dDto.LongDrordFlag = NumberUtil.LessThanZero(item.LongDrordFlag).ToString();
                 // The ?. passes null to the mapper when the field is null.
                 dDto.HilistType = GetHilistType(item.HilistType?.ToString());
                 dDto.ChrgType = GetChrgType(item.ChrgType?.ToString());
-                dDto.DrordBhvr = ObjToStr(item.DrordBhvr);
-                dDto.HilistCode = ObjToStr(item.HilistCode);
-                dDto.HilistName = ObjToStr(item.HilistName);
+                dDto.DrordBhvr = GetString(item.DrordBhvr);
+                dDto.HilistCode = GetString(item.HilistCode);
+                dDto.HilistName = GetString(item.HilistName);
                 // Dosage form, stop date and doctor title are always sent as empty strings.
                 dDto.HilistDosform = "";
                 dDto.HilistLv = GetHilistLv(item.HilistLv?.ToString());
@@ -43,10 +43,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 dDto.Lv1HospItemPric = NumberUtil.ToInt(item.Lv1HospItemPric).ToString();
                 dDto.Lv2HospItemPric = NumberUtil.ToInt(item.Lv2HospItemPric).ToString();
                 dDto.Lv3HospItemPric = NumberUtil.ToInt(item.Lv3HospItemPric).ToString();
-                dDto.HilistMemo = ObjToStr(item.HilistMemo);
-                dDto.HosplistCode = ObjToStr(item.HosplistCode);
-                dDto.HosplistName = ObjToStr(item.HosplistName);
-                dDto.HosplistDosform = ObjToStr(item.HosplistDosform);
+                dDto.HilistMemo = GetString(item.HilistMemo);
+                dDto.HosplistCode = GetString(item.HosplistCode);
+                dDto.HosplistName = GetString(item.HosplistName);
+                dDto.HosplistDosform = GetString(item.HosplistDosform);
                 dDto.Cnt = NumberUtil.ToInt(item.Cnt).ToString();
                 dDto.Pric = NumberUtil.ToInt(item.Pric).ToString();
                 dDto.Sumamt = Math.Round(NumberUtil.ToInt(item.Sumamt), 2).ToString();
@@ -62,11 +62,11 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 // next line is looked up from the raw code. A new VelsaToYbPlug is built for
                 // every item.
                 dDto.DrordDeptCodg = new VelsaToYbPlug().DeptFunc(item.DrordDeptCodg?.ToString());
-                dDto.DrordDeptName = HisUtils.GetDeptName(item.DrordDeptCodg?.ToString());
+                dDto.DrordDeptName = HisUtils.FindDeptNameById(item.DrordDeptCodg?.ToString());
                 // Doctor code and doctor name are both derived from the same raw DrordDrCodg
                 // value.
-                dDto.DrordDrCodg = HisUtils.GetEmpCode(item.DrordDrCodg?.ToString());
-                dDto.DrordDrName = HisUtils.GetEmpName(item.DrordDrCodg?.ToString());
+                dDto.DrordDrCodg = HisUtils.FindJobNumberById(item.DrordDrCodg?.ToString());
+                dDto.DrordDrName = HisUtils.FindDoctorNameById(item.DrordDrCodg?.ToString());
                 dDto.DrordDrProfttl = "";
                 dDto.CurrDrordFlag = NumberUtil.LessThanZero(item.CurrDrordFlag).ToString();
                 // Every entry carries the same infno and trigScen given by the caller.

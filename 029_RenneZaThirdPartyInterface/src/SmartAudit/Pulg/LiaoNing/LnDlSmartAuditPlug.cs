@@ -36,10 +36,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             dynamic mz_cost_list = costList.Mz_Cost_List;
             dynamic mz_fst_chk = costList.Mz_Fst_Chk;
             List<MzDiagRecord> diags = costList.MzDiags;
-            var input = CreateAuditInput(mz_settle_01, mz_cost_list, mz_fst_chk, diags, "1", "MzDlSmartAuditCheck", 1);
+            var input = GetPostData(mz_settle_01, mz_cost_list, mz_fst_chk, diags, "1", "MzDlSmartAuditCheck", 1);
             string resultJson = "";
             //发送智能审核
-            YBException exception = HuaXinYbPlug.MzDlSmartAuditCheck(service.Context, "MzDlSmartAuditCheck", 
+            YBException exception = HuaXinYbPlug.CallService(service.Context, "MzDlSmartAuditCheck", 
                 "人员身份信息", input, ref resultJson);
             // An audit service error stops the charge by throwing and keeps only its message.
             if (exception != null) throw new Exception(exception.Message);

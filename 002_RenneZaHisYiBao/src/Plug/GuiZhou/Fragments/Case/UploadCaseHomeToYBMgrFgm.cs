@@ -34,6 +34,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         {
             base.OnFragmentLoaded(sender, e);
             this.Model.LoadingEx = this.Loading;
+            this.Model.OnLoad();
         }
 
         #endregion

@@ -90,7 +90,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             if (this.SelectedRec == null)
             {
-                this.ShowErrorMsg("请选择要操作的记录", Constant.IconType.Alert);
+                this.ShowErrorMsg("请选择要操作的记录", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             if (!WdWinUtils.AskYesNo("确认要删除该备案记录?", "警告：此操作无法撤回，除非你明确知道该操作的意义。").Equals(System.Windows.MessageBoxResult.Yes))
@@ -107,7 +107,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             {
                 // Records are deleted by YID, not by ID.
                 var yid = this.SelectedRec.YID;
-                await ZyPatientYwshbaApi.DeleteById(yid);
+                await ZyPatientYwshbaApi.Delete(yid);
                 WdWinUtils.Alert("删除成功！", "提示");
                 // Reloads the same page, so removing the last row of a page can leave that page
                 // empty.
@@ -115,7 +115,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("删除备案记录时错误：" + ex.Message, Constant.IconType.Alert);
+                this.ShowErrorMsg("删除备案记录时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
 
@@ -124,7 +124,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             if (this.SelectedRec == null)
             {
-                this.ShowErrorMsg("请选择要操作的记录", Constant.IconType.Alert);
+                this.ShowErrorMsg("请选择要操作的记录", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             try
@@ -141,14 +141,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // closes, whatever was entered in it is discarded.
                 if ("1".Equals(this.SelectedRec?.ACTIVE))
                 {
-                    this.ShowErrorMsg("该记录已备案，不能修改", Constant.IconType.Alert);
+                    this.ShowErrorMsg("该记录已备案，不能修改", RenneZa.Common.Constant.IconType.Warning);
                     return;
                 }
-                var dic = edtFgm.Model.GetData();
+                dynamic dic = edtFgm.Model.GetData();
                 // Keep YID and ID from the selected row so the update targets the same record.
                 dic.YID = this.SelectedRec.YID;
                 dic.ID = this.SelectedRec.ID;
-                dic.DEINID = this.His().HospitalCode;
+                dic.DEINID = RenneZa.His.Common.His.his.HospitalCode;
                 // Saving an edit clears the insurer number and marks the record unfiled ("0").
                 dic.YREG_NO = "";
                 dic.UPDATTIME = DateTime.Now;
@@ -161,12 +161,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 }
                 catch (Exception ex)
                 {
-                    this.ShowErrorMsg("更新病案备案记录时错误：" + ex.Message, Constant.IconType.Alert);
+                    this.ShowErrorMsg("更新病案备案记录时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
                 }
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("编辑病案备案记录时错误：" + ex.Message, Constant.IconType.Alert);
+                this.ShowErrorMsg("编辑病案备案记录时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
 
@@ -197,9 +197,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 model.EMP_NO = "";
                 model.EMP_NAME = "";
                 model.MDTRTAREA_ADMDVS = GzOrgYbPlug.AreaCode;
-                model.FIXMEDINS_CODE = this.His().PointOrgCode;
-                model.FIXMEDINS_NAME = this.His().PointOrgName;
-                model.HOSP_LV = this.His().YBLevel;
+                model.FIXMEDINS_CODE = RenneZa.His.Common.His.his.PointOrgCode;
+                model.FIXMEDINS_NAME = RenneZa.His.Common.His.his.PointOrgName;
+                model.HOSP_LV = RenneZa.His.Common.His.his.YBLevel;
                 model.ADM_TIME = null;
                 model.TRUM_TIME = null;
                 model.TRUM_SITE = "";
@@ -226,7 +226,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // same.
                 dic.ID = SnowflakeTool.NextId().ToString();
                 dic.YID = SnowflakeTool.NextId().ToString();
-                dic.DEINID = this.His().HospitalCode;
+                dic.DEINID = RenneZa.His.Common.His.his.HospitalCode;
                 dic.YREG_NO = "";
                 dic.UPDATTIME = DateTime.Now;
                 dic.ACTIVE = "0";
@@ -238,12 +238,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 }
                 catch (Exception ex)
                 {
-                    this.ShowErrorMsg("更新病案备案记录时错误：" + ex.Message, Constant.IconType.Alert);
+                    this.ShowErrorMsg("更新病案备案记录时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
                 }
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("执行添加病案备案记录时错误：" + ex.Message, Constant.IconType.Alert);
+                this.ShowErrorMsg("执行添加病案备案记录时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
 
@@ -276,7 +276,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // after a successful load, so a failed load keeps the previous page.
                 var paged = await ZyPatientYwshbaApi.ListByPage(new Dictionary<string, object>
                 {
-                    { nameof(ZyPatientYwshba.DEINID), this.His().HospitalCode},
+                    { nameof(ZyPatientYwshba.DEINID), RenneZa.His.Common.His.his.HospitalCode},
                     { nameof(Begin), Begin},
                     { nameof(End), End},
                     { nameof(Key), Key},
@@ -289,7 +289,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("探测数据时错误：" + ex.Message, Constant.IconType.Alert);
+                this.ShowErrorMsg("探测数据时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
 
@@ -297,7 +297,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             if (this.SelectedRec == null)
             {
-                this.ShowErrorMsg("请选择要操作的记录", Constant.IconType.Alert);
+                this.ShowErrorMsg("请选择要操作的记录", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             try
@@ -322,7 +322,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 dic["YID"] = this.SelectedRec.YID;
                 dic["DEINID"] = this.SelectedRec.DEINID;
                 dic["UPDATTIME"] = DateTime.Now;
-                dic["OPERID"] = this.His().UserId;
+                dic["OPERID"] = RenneZa.His.Common.His.his.UserId;
                 dic["ACTIVE"] = "1";
                 dic["YREG_NO"] = resStr;
 
@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg("备案时错误：" + ex.Message, Constant.IconType.Alert);
+                this.ShowErrorMsg("备案时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
     }

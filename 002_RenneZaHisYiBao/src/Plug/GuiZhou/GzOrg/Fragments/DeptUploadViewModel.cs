@@ -12,6 +12,7 @@ using RenneZa.Common.Util;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Service;
+using RenneZa.His.YiBao.Constant;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 {
@@ -83,7 +84,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             try
             {
                 Loading?.Show("正在加载...");
-                RecList = await Api.V2.His.Api.RaldaVioYbApi.ListYbUploadDeptInfo(RenneZa.His.Common.His.his.HospitalCode, UploadStatus, Key);
+                RecList = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.ListYbUploadDeptInfo(RenneZa.His.Common.His.his.HospitalCode, UploadStatus, Key);
                 // Every fetched row starts unticked, and CenterCode comes from the session because
                 // the upload and edit payloads read CenterCode from the row itself.
                 RecList?.ForEach((dynamic c) =>
@@ -153,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         DeptId = (long)SelectedRec.DeptId,
                         HospitalCode = RenneZa.His.Common.His.his.HospitalCode
                     };
-                    await Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
+                    await RenneZa.Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
                 }
                 else
                 {
@@ -242,7 +243,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     DeptId = (long)SelectedRec.DeptId,
                     HospitalCode = RenneZa.His.Common.His.his.HospitalCode
                 };
-                await Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
+                await RenneZa.Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
 
                 SearchCommand.Execute(null);
             }
@@ -285,7 +286,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     DeptId = (long)SelectedRec.DeptId,
                     HospitalCode = RenneZa.His.Common.His.his.HospitalCode
                 };
-                await Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
+                await RenneZa.Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
 
                 SearchCommand.Execute(null);
             }

@@ -19,11 +19,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     throw new Exception("请选择患者！");
                 Dictionary<string, object> post = new Dictionary<string, object>();
                 post.Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode);
-                post.Add("B_JBDM", Patient.JBDM);
-                post.Add("B_JBMC", Patient.JBMC);
+                post.Add("B_JBDM", ((dynamic)Patient).JBDM);
+                post.Add("B_JBMC", ((dynamic)Patient).JBMC);
                 int result = await RaldaVioYbApi.UpdatePatientXiaoShouStatus(post);
                 // Set only when the call returns; on failure the previous status stays.
-                Patient.ZlzxShfs = result;
+                ((dynamic)Patient).ZlzxShfs = result;
                 ShowInfoMsg("上传双通道成功");
             }
             catch (Exception ex)

@@ -81,7 +81,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 
                     // A page size of 99999 with index 0 loads all details in one page, up to 99999
                     // rows.
-                    var paged = await ListPatientXiaoShouDetail(cond, 99999, 0);
+                    var paged = await RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(cond, 99999, 0);
                     DataList = paged.DataList;
                 }
                 else

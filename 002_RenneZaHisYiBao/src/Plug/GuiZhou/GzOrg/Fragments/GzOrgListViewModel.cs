@@ -150,7 +150,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // The cast to dynamic makes the handler call bind at run time, using the record's
                 // actual type.
                 SetValue((dynamic)value);
-                OnSelectedRecChanged((dynamic)value);
+                _ = Query((dynamic)value, "1".Equals(((dynamic)Patient)?.MEDICAL_TYPE + "") ? 1 : -1);
             }
         }
 
@@ -170,7 +170,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             set
             {
                 SetValue((dynamic)value);
-                OnPatientChanged((dynamic)value);
+                _ = ListDataPatient((dynamic)value, OutpatientNo);
             }
         }
         public Dictionary<object, object> MzOrZyMap
@@ -277,9 +277,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         /// <summary>
         /// Each read of this property creates a new ActionCommand instance.
         /// </summary>
-        public ICommand SearchCommand => new ActionCommand(LoadListAsync, 500);
+        public ICommand SearchCommand => new ActionCommand(async o => await ListPatient(0), 500);
 
-        public ICommand UploadCommand => new ActionCommand(SaveAsync, 500);
-        public ICommand CheckUploadCommand => new ActionCommand(RefreshAsync, 500);
+        public ICommand UploadCommand => new ActionCommand(OnSave, 500);
+        public ICommand CheckUploadCommand => new ActionCommand(async o => await ListPatient(PageIndex), 500);
     }
 }

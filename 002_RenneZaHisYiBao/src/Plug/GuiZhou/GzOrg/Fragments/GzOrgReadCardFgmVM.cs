@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
     /// <summary> 
     /// 读卡
     /// </summary>
-    public class GzOrgReadCardFgmVM : ModalViewModel
+    public partial class GzOrgReadCardFgmVM : ModalViewModel
     {
         /// <summary> 
         /// 读卡
@@ -1237,7 +1237,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 }
                 // An empty type is refused with an exception. The catch below turns it into the
                 // read-failure message.
-                if (MDTRT_CERT_TYPE.IsNullOrWhiteSpace())
+                if (string.IsNullOrWhiteSpace(MDTRT_CERT_TYPE))
                 {
                     throw new Exception("请选择证件类型");
                 }

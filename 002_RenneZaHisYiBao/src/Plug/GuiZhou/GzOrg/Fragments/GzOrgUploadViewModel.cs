@@ -117,7 +117,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 payload["rukurq"] = DateTimeUtil.GetDateTime(SelectedRec.yxqz).ToString(DateTimeUtil.DateFormatLong);
                 // Appending an empty string turns a null price into text before it is converted to
                 // a decimal.
-                payload["CANGKU_JINGJIA"] = HisUtils.ToDecimal(SelectedRec.jingj + "");
+                payload["CANGKU_JINGJIA"] = NumberUtil.ToDecimal(SelectedRec.jingj + "");
                 payload["CANGKU_SHOUJIA"] = SelectedRec.jine;
                 payload["YUNYINGJIAMUL"] = SelectedRec.yingysj;
                 ((GzOrgYbPlug)YBService.New(GzOrgYbPlug.ID).Interface).UploadXiaoShouTuiHuoInfo(payload);

@@ -144,7 +144,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             try
             {
-                await RenneZa.Api.V2.His.Api.ZyPatientZybaApi.Remove(SelectedRec.Id);
+                await RenneZa.Api.V2.His.Api.ZyPatientZybaApi.Delete(SelectedRec.Id);
                 WdWinUtils.Alert("删除成功");
                 // Reloads the page being viewed rather than jumping back to the first page.
                 LoadData(PageIndex);
@@ -286,7 +286,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             var parameter = new YBCommandParameter
             {
-                Option = !"True".Equals(SelectedRec.IsBeian) ? YBCommand.转院备案 : YBCommand.转院备案修改,
+                Option = !"True".Equals(SelectedRec.IsBeian) ? YBCommand.转院备案 : YBCommand.转院备案信息编辑,
                 Data = SelectedRec
             };
             parameter.Callback = (o) =>

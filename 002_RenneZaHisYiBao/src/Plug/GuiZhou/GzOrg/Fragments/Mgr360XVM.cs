@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     var model = DbDataConvert.ParseCamelCase<ZyPatientFzff>(data);
 
                     if (isNew)
-                        await ZyPatientFzffApi.Create(model);
+                        await ZyPatientFzffApi.Insert(model);
                     else
                         await ZyPatientFzffApi.Update(model);
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 
 using RenneZa.His.Models;
 using RenneZa.Common.Fragments;
-using static RenneZa.His.YiBao.Common.CommonDelegate<object>;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.Common;
 using RenneZa.Common;

@@ -17,7 +17,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         /// <summary>
         /// The loading overlay is hidden in finally, even when the request throws.
         /// </summary>
-        public override async Task PageLoad(int index) {
+        public async Task PageLoad(int index) {
             try {
                 MgrPanelVm.Loading?.Show("加载中...");
                 var pagination = await RaldaVioYbApi.ListYbUploadCaiGouInfo(new Dictionary<string, object> {
@@ -41,9 +41,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                     // Records are dynamic and changed in place; a name is replaced only when its
                     // code is found in the doctor cache.
                     foreach (dynamic order in list) {
-                        HisCache.CachedDoctor cachedDoctor = HisUtils.GetCachedDoctor(order.CJ_YS_CODE);
+                        RenneZa.His.Common.HisCache.CachedDoctor cachedDoctor = HisUtils.FindDoctorById(order.CJ_YS_CODE);
                         if (cachedDoctor != null) order.CJ_YS_NAME = cachedDoctor.Name;
-                        HisCache.CachedDoctor cachedDoctor1 = HisUtils.GetCachedDoctor(order.DOC_ERP_CODE);
+                        RenneZa.His.Common.HisCache.CachedDoctor cachedDoctor1 = HisUtils.FindDoctorById(order.DOC_ERP_CODE);
                         if (cachedDoctor1 != null) order.DOC_NAME = cachedDoctor1.Name;
                     }
                 }

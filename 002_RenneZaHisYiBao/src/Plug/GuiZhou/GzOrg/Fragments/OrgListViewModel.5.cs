@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             // A null order empties the list instead of querying the service.
             if (order == null)
             {
-                base.RecList = new List<object>();
+                RecList = new List<object>();
             }
             else
             {
@@ -58,7 +58,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     }
                 }
                 // If the service returns a null DataList, RecList becomes null, not an empty list.
-                base.RecList = dataList;
+                RecList = dataList;
             }
         }
     }

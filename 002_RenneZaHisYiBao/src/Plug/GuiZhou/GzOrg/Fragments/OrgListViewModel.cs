@@ -10,6 +10,7 @@ using RenneZa.Common.Util;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using BribeFen;
+using Newtonsoft.Json;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
     public partial class OrgListViewModel : ListViewModel<object> {
@@ -106,7 +107,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
             set { SetValue(value, "RecList"); }
         }
 
-        public object SelectedRec {
+        public dynamic SelectedRec {
             get { return GetValue("SelectedRec"); }
             set {
                 SetValue(value, "SelectedRec");
@@ -124,7 +125,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
             set { SetValue(value, "OrderList"); }
         }
 
-        public object Order {
+        public dynamic Order {
             get { return GetValue("Order"); }
             set {
                 SetValue(value, "Order");
@@ -140,11 +141,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         }
 
         public ICommand UploadCommand {
-            get { return new ActionCommand(OnUpload); }
+            get { return new ActionCommand(o => Upload()); }
         }
 
         public ICommand SearchUploadCommand {
-            get { return new ActionCommand(OnSearchUpload); }
+            get { return new ActionCommand(o => BtnQueryClick()); }
         }
 
         /// <summary>
@@ -155,7 +156,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         }
 
         public ICommand CancelCommand {
-            get { return new ActionCommand(OnCancel); }
+            get { return new ActionCommand(o => BtnQueryCancel()); }
         }
 
         public ICommand CommandPage {
@@ -163,14 +164,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 return new ActionCommand(async (object param) => {
                     // "0" runs the Mgr3503 query into RecList. Any other parameter is taken as a
                     // page index for LoadData.
-                    switch (GetString(param)) {
+                    switch (Convert.ToString(param)) {
                         case "0":
                             // Missing dates abort silently; only a reversed range gets a message.
                             if (this.Begin == null || this.End == null) {
                                 return;
                             }
                             if (this.Begin.Value > this.End.Value) {
-                                MyMgBox.Show("开始时间不能大于结束时间");
+                                WdWinUtils.Alert("开始时间不能大于结束时间", "提示");
                                 return;
                             }
                             dynamic orders = await GetAsync("Mt31/Mgr3503", new {
@@ -212,7 +213,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                             }
                             break;
                         default:
-                            await LoadData(Conv.ToInt(param));
+                            await LoadData(NumberUtil.ToInt(param));
                             break;
                     }
                 });
@@ -220,8 +221,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         }
 
         private async Task LoadData(int index) {
-            // Cleared first so stale rows are not shown while the paged query runs. Its results
-            // land in PageData, not RecList.
+            // Cleared first so stale rows are not shown while the paged query (PageLoad) runs.
             this.RecList = new List<object>();
             string StockMode = "";
             // Only "0" picks the purchase model; any other value, including null, queries returns.
@@ -237,18 +237,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 {"getPRODUCT", ""},
                 {"III", "1"}
             };
-            this.PageData = await GetAsync("Mt31/SkExecQuery", new {
-                STOCK_MODE = this.PurchaseReturnType,
-                RecModel = StockMode,
-                psnName = Conv.ToString(Get("SelfInfo.YbPatiListQcbsm3301.SelectedPatient.name")),
-                Condition = condition,
-                PagedEntryNo = index
-            });
+            await PageLoad(index);
             return;
         }
 
         private void LoadOrderItems(dynamic order) {
-            this.RecList = (List<object>)Get("GetGzOrgMedRecList", order);
+            LoadDetails(order);
         }
 
         //查询国改医保上传状态
@@ -262,7 +256,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 return;
             }
 
-            var result = MyMgBox.Show("", UI.MASTER, "国改医保上传查询",
+            var result = MyMgBox.Show("", Application.Current?.MainWindow, "国改医保上传查询",
                 "操作类型: " + GetString(rec, "EXEC_FLAG_").Replace("||", "\r\n")
                 + "\r\n药品追溯码: " + GetString(rec, "DIGEST")
                 + "\r\n药品医保编码: " + GetString(rec, "ylpzno")
@@ -271,7 +265,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 + "\r\n药品用法代码: " + GetString(rec, "E_USEAGE")
                 + "\r\n医药机构:\r\n" + GetString(rec, "E_TRANOUT"),
                 new string[] { "今天之内", "昨天之内", "前天之内", "大前天之内", "四前天之内", "取消" },
-                delegate (Window win) {
+                (Action<Window>)delegate (Window win) {
                     win.Width = 600;
                     win.Height = 480;
                 });
@@ -303,9 +297,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                     return;
             }
 
-            // Read before the delegate so OnDeal captures a plain string instead of calling
-            // InterGet later.
-            var USERNAME = InterGet<string>("UserLoginInfo");
+            // Read before the delegate so OnDeal captures a plain string.
+            var USERNAME = RenneZa.His.Common.His.his.UserAccount;
             var stay = new IntervalStay("正在查询...");
             stay.OnDeal += delegate () {
                 var queryFke31 = new Dictionary<string, object>();
@@ -318,28 +311,28 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 dynamic fke31 = DealHisBD("5301", new {
                     param = queryFke31
                 });
-                string result2 = Conv.ToString(((dynamic)fke31).ToString());
+                string result2 = Convert.ToString(((dynamic)fke31).ToString());
                 // A "result" that is an empty string or null is rewritten to 0 before parsing. Any
                 // other reply is re-serialised from resultMap alone, then parsed and read for
                 // resultMap.
-                dynamic info = (result2.Contains("\"result\":\"\"")) ? (result2.Replace("\"result\":\"\"", "\"result\":0")) : ((!result2.Contains("\"result\":null")) ? Conv.ToString(Conv.ToJsonWithoutIdent(fke31.resultMap)) : (result2.Replace("\"result\":null", "\"result\":0")));
-                var model = Conv.ToJsonObject(info).resultMap;
+                dynamic info = (result2.Contains("\"result\":\"\"")) ? (result2.Replace("\"result\":\"\"", "\"result\":0")) : ((!result2.Contains("\"result\":null")) ? Convert.ToString(JsonConvert.SerializeObject(fke31.resultMap)) : (result2.Replace("\"result\":null", "\"result\":0")));
+                var model = ((dynamic)JsonConvert.DeserializeObject((string)info)).resultMap;
                 // A missing chr_code shows as an empty line rather than throwing on the string
                 // concatenation.
-                var vCHR_CODE = model.chr_code == null ? "" : Conv.ToString(model.chr_code);
+                var vCHR_CODE = model.chr_code == null ? "" : Convert.ToString(model.chr_code);
                 Action action3 = delegate {
-                    new MessageBoxDialog().Show("", this.MasterWindow, "BribeFen",
+                    WdWinUtils.Alert(
                         "报文ID：" + GetString(rec, "ID")
                         + "\r\n交易编码：" + model.txn_code
                         + "\r\n透传ID：" + model.txn_flow_id
                         + "\r\n接口返回码：" + model.interface_return_code
                         + "\r\n解密前结果：\r\n" + model.result
                         + "\r\n解密后结果：\r\n" + model.jiamichulijieguo
-                        + "\r\n追溯码解密结果：\r\n" + vCHR_CODE);
+                        + "\r\n追溯码解密结果：\r\n" + vCHR_CODE, "BribeFen");
                 };
                 // The result dialog is not shown inside OnDeal. It is handed over as an action
-                // through Message.AA_DEALWAITING_ACTION.
-                Message.AA_DEALWAITING_ACTION = action3;
+                // that IntervalStay runs on the window's thread afterwards.
+                stay.AfterDeal = action3;
             };
             stay.Show();
         }

@@ -126,7 +126,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     otherInfo["key_03"] = item.value_03;
                     otherInfo["key_04"] = item.value_04;
                     otherInfo["key_05"] = item.value_05;
-                    otherInfo["key_06"] = HisUtils.ToText(item.value_06);
+                    otherInfo["key_06"] = Convert.ToString(item.value_06);
                     // Date fields are parsed and rewritten in DateFormatLong so every record sends
                     // the same date layout, whatever form the source value had.
                     otherInfo["key_07"] = DateTimeUtil.GetDateTime(item.value_07).ToString(DateTimeUtil.DateFormatLong);

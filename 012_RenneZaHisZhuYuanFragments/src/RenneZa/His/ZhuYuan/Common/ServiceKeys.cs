@@ -44,7 +44,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
     /// <summary>
     /// Routes of the inpatient system service (nurse valuation items); sent under their own names (see HisWs).
     /// </summary>
-    public static class ServiceName
+    public static partial class ServiceName
     {
         public const string SystemZhuYuanService_DeleteNurseValuationItem = "SystemZhuYuanService_DeleteNurseValuationItem";
         public const string SystemZhuYuanService_SaveZyNurseValuationItems = "SystemZhuYuanService_SaveZyNurseValuationItems";

@@ -25,3 +25,22 @@ namespace RenneZa.His.YaoKu.Fragments
         }
     }
 }
+
+namespace RenneZa.His.YaoKu
+{
+    /// <summary>
+    /// A hand-made choice row put in front of cached rows read by their Id/Name fields (e.g. "" → 全部).
+    /// </summary>
+    public class Binding<TId, TName>
+    {
+        public Binding(TId id, TName name)
+        {
+            Id = id;
+            Name = name;
+        }
+
+        public TId Id { get; set; }
+
+        public TName Name { get; set; }
+    }
+}

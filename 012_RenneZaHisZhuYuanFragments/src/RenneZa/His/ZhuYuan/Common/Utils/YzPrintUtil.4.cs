@@ -7,7 +7,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.Helper;
 using RenneZa.His.Common.Util;
-using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;

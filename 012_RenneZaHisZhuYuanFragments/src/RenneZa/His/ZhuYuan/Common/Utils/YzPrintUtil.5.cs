@@ -25,7 +25,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
         /// <param name="deptId">打印科室id</param>
         /// <param name="deptName">打印科室name</param>
         /// <param name="pramas">自定义参数</param>
-        public async void YzPrint(int printType, Int64 deptId, string deptName, Dictionary<String, Object> pramas, RenneZa.Controls.PrintHelper.PrintHelper printHelper = null)
+        public async void YzPrint(int printType, Int64 deptId, string deptName, Dictionary<String, Object> pramas, RenneZa.His.Common.Helper.ReportHelper printHelper = null)
         {
             // This method is async void, so callers cannot await it and do not receive exceptions
             // it throws.

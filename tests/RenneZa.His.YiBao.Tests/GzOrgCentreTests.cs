@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using RenneZa.His.YiBao.Exceptions;
+using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Plug.GuiZhou;
+using RenneZa.His.YiBao.Util;
+using Xunit;
+
+namespace RenneZa.His.YiBao.Tests
+{
+    /// <summary>
+    /// The Guizhou plug-in (5206) set up from the hospital's insurance parameters on the API server,
+    /// calling a listener on loopback that stands for the insurance centre.
+    /// </summary>
+    [Collection("yb hosts")]
+    public class GzOrgCentreTests
+    {
+        private readonly Host api;
+
+        public GzOrgCentreTests(HostsFixture hosts)
+        {
+            api = hosts.Api;
+        }
+
+        [Fact]
+        public void ASettlementCallCarriesItsCodeAndInputAndReadsTheReplyOrTheRefusal()
+        {
+            using (var centre = new Host())
+            {
+                // Parameters 1-9 of the hospital's 5206 record: centre address, version, SM4 key
+                // (none: the reply is plain), secret, user, password, areas, card-reader net, API key.
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                var plug = new GzOrgYbPlug();
+                var context = new YBContext();
+                // Init reads the parameters, then signs in (9001); the listener answers nothing yet,
+                // so only the parameters are used here.
+                plug.Init(context);
+
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"setlinfo\\\":{\\\"setl_id\\\":\\\"S1\\\"}}\"}";
+                string result = null;
+                var input = new Dictionary<string, object> { ["data"] = new Dictionary<string, object> { ["mdtrt_id"] = "M9" } };
+                Assert.Null(GzOrgYbPlug.CallService(context, "2207", "门诊结算", input, ref result));
+                Assert.Equal("S1", JObject.Parse(result)["setlinfo"]["setl_id"].ToString());
+
+                var sent = JObject.Parse(centre.Requests.Last().Body);
+                Assert.Equal("2207", sent["infno"].ToString());
+                Assert.Equal("M9", sent["input"]["data"]["mdtrt_id"].ToString());
+                Assert.Equal("520100", sent["mdtrtarea_admvs"].ToString());
+                Assert.Equal("V1.0", sent["transver"].ToString());
+                Assert.Equal("H01", sent["fixmedins_code"].ToString());
+
+                // A refusal comes back as the returned exception, with the centre's text.
+                centre.Answer = r => "{\"respinfo\":\"999\",\"transcode\":\"0000\",\"msgid\":\"m2\",\"sign_string\":\"\",\"exp_content\":\"参保人不存在\"}";
+                YBException refused = GzOrgYbPlug.CallService(context, "2207", "门诊结算", input, ref result);
+                Assert.NotNull(refused);
+                Assert.Contains("参保人不存在", refused.Message);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void InitSignsInAtTheCentreAndARefusedSignInFailsInit()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN7\\\",\\\"respond_info\\\":\\\"ok\\\"}}\"}";
+                var context = new YBContext();
+                Assert.True(new GzOrgYbPlug().Init(context), context.Exception?.ToString());
+                var signIn = JObject.Parse(centre.Requests.Last().Body);
+                Assert.Equal("9001", signIn["infno"].ToString());
+                Assert.NotNull(signIn["input"]["input"]["opter_id"]);
+
+                // The next call carries the sign-in number the centre gave.
+                string result = null;
+                GzOrgYbPlug.CallService(context, "2207", "门诊结算", new Dictionary<string, object>(), ref result);
+                Assert.Equal("SN7", JObject.Parse(centre.Requests.Last().Body)["sign_no"].ToString());
+
+                centre.Answer = r => "{\"respinfo\":\"999\",\"transcode\":\"0000\",\"msgid\":\"m2\",\"sign_string\":\"\",\"exp_content\":\"操作员未登记\"}";
+                var refused = new YBContext();
+                Assert.False(new GzOrgYbPlug().Init(refused));
+                Assert.Contains("操作员未登记", refused.Exception.Message);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+    }
+}
