@@ -95,5 +95,71 @@ namespace RenneZa.His.YiBao.Tests
                 YBCommUtil.hospitalUseYB = null;
             }
         }
+
+        [Fact]
+        public void AReversalWithoutAPatientNumberSendsTheLoggedCallAsIs()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN8\\\"}}\"}";
+                var plug = new GzOrgYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                // The manager panel's reversal passes the call picked from the log.
+                plug.Reversal(new Dictionary<string, object> { ["PSN_NO"] = "P1", ["OMSGID"] = "M7", ["OINFNO"] = "2207", ["mdtrt_id"] = "D3" });
+                var sent = JObject.Parse(centre.Requests.Last().Body);
+                Assert.Equal("2405", sent["infno"].ToString());
+                Assert.Equal("M7", sent["input"]["input"]["OMSGID"].ToString());
+
+                // A refused reversal comes back as the exception.
+                centre.Answer = r => "{\"respinfo\":\"999\",\"transcode\":\"0000\",\"msgid\":\"m2\",\"sign_string\":\"\",\"exp_content\":\"原交易不存在\"}";
+                var ex = Assert.ThrowsAny<YBException>(() => plug.Reversal(new Dictionary<string, object> { ["mdtrt_id"] = "D3" }));
+                Assert.Contains("原交易不存在", ex.Message);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void ACatalogueQueryFillsTheListOfItsCode()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN9\\\"}}\"}";
+                var plug = new GzOrgYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                var output = JsonConvert.SerializeObject(new
+                {
+                    ivocmid_data = new
+                    {
+                        fnatlleveitptflag = "1", fmedmatdicatlg = "1", fifmedinflag = "1", fszerptcostflag = "0",
+                        fselfpayprop = "0.1", fszhifattcashpayflag = "0", fifgenediflag = "0", fifbasimedinsdrugflag = "0",
+                        fifbasidrgflag = (string)null, fifbsidrgflag = "1"
+                    }
+                });
+                centre.Answer = r => JsonConvert.SerializeObject(new { respinfo = "000", transcode = "0000", msgid = "m2", sign_string = "", output });
+                var args = new RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments.CallMuLuArgs { MuLuApi = "11302", MuLuApiName = "目录查询", med_list_codg = "X1" };
+                plug.CallMuLuApi(args);
+
+                var sent = JObject.Parse(centre.Requests.Last().Body);
+                Assert.Equal("11302", sent["infno"].ToString());
+                Assert.Equal("X1", sent["input"]["data"]["med_list_codg"].ToString());
+                Assert.Single(args.list11302);
+                Assert.Null(args.list_11301);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
     }
 }

@@ -33,6 +33,10 @@ namespace RenneZa.His.YiBao.Model
         /// </summary>
         public string Key { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return wte; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { wte = value; } }
         /// <summary>
+        /// 查询值: the value searched for under Key (e.g. the patient's number when Key is "patientId").
+        /// </summary>
+        public string Value { get; set; }
+        /// <summary>
         /// 门诊类型
         /// </summary>
         public string MzOrZy { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return wtf; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { wtf = value; } }

@@ -157,5 +157,32 @@ namespace RenneZa.His.Models.Db
             get { return GetString(nameof(Uploader)); }
             set { SetValue(value, nameof(Uploader)); }
         }
+        /// <summary>
+        /// 住院人员特殊标志类型、再入院标志（文字）及其编码
+        /// </summary>
+        [JsonProperty]
+        public string IPT_PSN_SP_FLAG_TYPE
+        {
+            get { return GetString(nameof(IPT_PSN_SP_FLAG_TYPE)); }
+            set { SetValue(value, nameof(IPT_PSN_SP_FLAG_TYPE)); }
+        }
+        [JsonProperty]
+        public string RIPT_PSN_SP_FLAG
+        {
+            get { return GetString(nameof(RIPT_PSN_SP_FLAG)); }
+            set { SetValue(value, nameof(RIPT_PSN_SP_FLAG)); }
+        }
+        [JsonProperty]
+        public string IPT_PSN_SP_FLAG_TYPE_MAP
+        {
+            get { return GetString(nameof(IPT_PSN_SP_FLAG_TYPE_MAP)); }
+            set { SetValue(value, nameof(IPT_PSN_SP_FLAG_TYPE_MAP)); }
+        }
+        [JsonProperty]
+        public string RIPT_PSN_SP_FLAG_MAP
+        {
+            get { return GetString(nameof(RIPT_PSN_SP_FLAG_MAP)); }
+            set { SetValue(value, nameof(RIPT_PSN_SP_FLAG_MAP)); }
+        }
     }
 }

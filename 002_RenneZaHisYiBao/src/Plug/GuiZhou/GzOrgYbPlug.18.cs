@@ -302,7 +302,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 else if (parameter.Option == YBCommand.就医特殊属性上传)
                 {
-                    OnUploadSpecialFlag(parameter);
+                    SpecialFlag(parameter);
                 }
                 else if (parameter.Option == YBCommand.就医特殊属性查询)
                 {

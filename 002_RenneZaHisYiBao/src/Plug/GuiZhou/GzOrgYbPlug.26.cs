@@ -107,12 +107,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 			// model.
 			DuiZhangPanelVM = duiZhangPanel.Model;
 			vm.SetDuiZhangPanel(duiZhangPanel);
-			vm.SearchCommand = new ActionCommand(OnDuiZhangSearchCommand, 500L);
+			vm.SearchCommand = new ActionCommand(o => ShowDuiZhang(null), 500L);
 			vm.JieSuanUndoCommand = new ActionCommand(OnDuiZhangJieSuanUndoCommand, 500L);
 			vm.JieSuanRefundCommand = new ActionCommand(OnDuiZhangJieSuanRefundCommand, 500L);
 			vm.DeleteChuYuanCommand = new ActionCommand(OnDuiZhangDeleteChuYuanCommand, 500L);
 			vm.DeleteRuYuanCommand = new ActionCommand(OnDuiZhangDeleteRuYuanCommand, 500L);
-			duiZhangPanel.Model.DuiZhangCommand = new ActionCommand(OnDuiZhangCommand, 500L);
+			duiZhangPanel.Model.DuiZhangCommand = new ActionCommand(o => DoDuiZhang(), 500L);
 			// Keys 1 to 3 are the ownership levels offered; the blank key stands for no ownership.
 			vm.GuiShuTypeMap = new Dictionary<string, string>{{"", "未归属"}, {"1", "省级"}, {"2", "市级"}, {"3", "区级"}};
 			vm.GuiShuType = "";

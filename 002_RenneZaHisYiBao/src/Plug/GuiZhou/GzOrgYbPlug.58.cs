@@ -127,8 +127,8 @@ namespace  RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     // Display text is mapped to its code. Text with no match maps to an empty
                     // string.
-                    property.IPT_PSN_SP_FLAG_TYPE_MAP = FieldValueMap["IPT_PSN_SP_FLAG_TYPE"].Find(it => it["text"] == property.IPT_PSN_SP_FLAG_TYPE)?["value"] ?? "";
-                    property.RIPT_PSN_SP_FLAG_MAP = FieldValueMap["RIPT_PSN_SP_FLAG"].Find(it => it["text"] == property.RIPT_PSN_SP_FLAG)?["value"] ?? "";
+                    property.IPT_PSN_SP_FLAG_TYPE_MAP = FieldValueMap["IPT_PSN_SP_FLAG_TYPE"].FirstOrDefault(it => it.Value == property.IPT_PSN_SP_FLAG_TYPE).Key ?? "";
+                    property.RIPT_PSN_SP_FLAG_MAP = FieldValueMap["RIPT_PSN_SP_FLAG"].FirstOrDefault(it => it.Value == property.RIPT_PSN_SP_FLAG).Key ?? "";
                 });
 
                 var flags = await RenneZa.Api.V2.His.Api.YbPatientSpecialFlagApi.List(RenneZa.His.Common.His.his.HospitalCode,patient.ZhuYuanNo, patient.YiBaoId);

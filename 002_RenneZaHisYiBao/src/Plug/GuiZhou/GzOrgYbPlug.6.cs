@@ -88,7 +88,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     // Dispatcher.Invoke blocks until the dialog call returns on the UI thread.
-                    InvokeMethodInPrintWindow(patientName, patientCode, pdfPath, isDownload, title);
+                    RenneZa.His.Common.Util.Pdf.WdPdfViewer.OpenPdfViewer(title, pdfPath);
                 });
             }
             catch (YBException)

@@ -11,7 +11,7 @@ using RenneZa.His.YiBao.Service;
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     /// <summary>
-    /// Written for the pending sign-in/command piece (GzOrgYbPlug.18): its transaction codes and the
+    /// The sign-in/command piece's (GzOrgYbPlug.18) transaction codes and the
     /// command handlers it calls that stand in no piece.
     /// </summary>
     public partial class GzOrgYbPlug
@@ -40,29 +40,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 throw ex;
             }
-        }
-
-        /// <summary>
-        /// 就医特殊属性上传: puts the inpatient's stored special flags on the patient (sent with its next calls).
-        /// </summary>
-        private async void OnUploadSpecialFlag(YBCommandParameter parameter)
-        {
-            var obj = new YBCallbackObject { IsOk = true };
-            try
-            {
-                var patient = parameter.Data as Model.YBZhuYuanPatient ?? throw new Exception("病人为空");
-                var flags = await RenneZa.Api.V2.His.Api.YbTyScxxApi.ListPatientYbProperties(RenneZa.His.Common.His.his.HospitalCode, patient.ZhuYuanNo, int.Parse(patient.PatientCostType), patient.YiBaoId);
-                flags?.ForEach(new PatientFieldSetter { patient = patient }.SetPatientField);
-            }
-            catch (Exception e)
-            {
-                context.Exception = e;
-                obj.Event = YBCallbackEvent.EndCommand;
-                obj.Exception = e as YBException ?? new YBException(e.Message, context);
-                obj.IsOk = false;
-                obj.Source = this;
-            }
-            parameter.Callback?.Invoke(obj);
         }
 
         /// <summary>

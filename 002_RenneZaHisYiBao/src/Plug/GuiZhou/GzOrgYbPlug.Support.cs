@@ -216,5 +216,16 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
         }
 
+
+        /// <summary>
+        /// Context keys the settlement-list print reads: the patient's name and id as the cost-upload page sets
+        /// them, and whether the PDF is kept.
+        /// </summary>
+        private static class AttachOptions
+        {
+            public const string PatientName = "PatientName";
+            public const string PatientCode = "PatientId";
+            public const string IsDownload = "IsDownload";
+        }
     }
 }

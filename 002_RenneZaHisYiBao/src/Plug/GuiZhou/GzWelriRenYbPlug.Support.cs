@@ -76,6 +76,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
     public sealed partial class GzWelriRenYbPlug
     {
+        /// <summary>
+        /// Holder of the request text a cost line is written into (closure of the request writer).
+        /// </summary>
+        private sealed partial class CostLineWriter
+        {
+            public System.Text.StringBuilder requestBuilder;
+        }
+
         // Keys of the medical reconciliation (.55): the input's data key, the text the calls are
         // logged under, the reply's output key (the national interface's "data"/"output"), and the
         // four transaction codes, each its own code name (this build's choice).

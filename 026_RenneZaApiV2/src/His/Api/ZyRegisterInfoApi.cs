@@ -673,6 +673,19 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 按病人ID查住院登记记录（医保上传用）；没有时为 null
+        /// </summary>
+        /// <param name="hospCode"></param>
+        /// <param name="patId">病人ID</param>
+        /// <returns></returns>
+        public static async Task<dynamic> Query(string hospCode, string patId)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.Query)
+                .Arg("hospCode", hospCode).Arg("patId", patId).RequestAsync();
+            return resp.One();
+        }
+
+        /// <summary>
         /// 病案的医保病历段（每行 类别、数据：Base64 的 JSON）
         /// </summary>
         /// <param name="caseNo">病案号</param>

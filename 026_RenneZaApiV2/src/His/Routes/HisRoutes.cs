@@ -32,6 +32,7 @@ namespace RenneZa.Api.V2.His.Api
             public const string ListZyPatientYbCostProps = "Api/Emr/ZyRegisterInfo/ListZyPatientYbCostProps";
             public const string ListZyYbCost = "Api/Emr/ZyRegisterInfo/ListZyYbCost";
             public const string ListYbOperation = "Api/Emr/ZyRegisterInfo/ListYbOperation";
+            public const string Query = "Api/Emr/ZyRegisterInfo/Query";
             public const string RuKe = "Api/Emr/ZyRegisterInfo/RuKe";
             public const string UndoRegister = "Api/Emr/ZyRegisterInfo/UndoRegister";
             public const string ZhuanKe = "Api/Emr/ZyRegisterInfo/ZhuanKe";

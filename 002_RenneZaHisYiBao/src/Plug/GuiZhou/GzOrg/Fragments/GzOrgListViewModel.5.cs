@@ -58,7 +58,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             if (SelectedRec == null)
             {
-                ShowErrorMsg(StringTable.StringLookup.Lookup(358460), Constant.IconType.Error);
+                ShowErrorMsg(StringTable.StringLookup.Lookup(358460), RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             object record = SelectedRec;
@@ -81,7 +81,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             if (SelectedRec == null)
             {
-                ShowErrorMsg(StringTable.StringLookup.Lookup(234606), Constant.IconType.Error);
+                ShowErrorMsg(StringTable.StringLookup.Lookup(234606), RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             // Binder and send failures alike end up as an error message rather than an exception.
@@ -103,7 +103,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg(StringTable.StringLookup.Lookup(234812) + e.Message, Constant.IconType.Error);
+                ShowErrorMsg(StringTable.StringLookup.Lookup(234812) + e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 

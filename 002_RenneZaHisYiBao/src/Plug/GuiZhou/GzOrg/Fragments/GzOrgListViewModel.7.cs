@@ -24,10 +24,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 await System.Threading.Tasks.Task.Delay(500);
                 var param = new Dictionary<string, object>
                 {
-                    ["Rec"] = SelectedRec.Rec,
+                    ["Rec"] = ((dynamic)SelectedRec).Rec,
                     ["模拟"] = "模拟",
                 };
-                await LoadData();
+                await ListPatient(PageIndex);
             }
             catch (Exception ex)
             {

@@ -24,16 +24,16 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // a numeric string, loads with 0.
                 if (param is int HosNo)
                 {
-                    await LoadData(HosNo);
+                    await ListPatient(HosNo);
                 }
                 else
                 {
-                    await LoadData(0);
+                    await ListPatient(0);
                 }
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("故障：" + ex.Message, IconType.Identification);
+                ShowErrorMsg("故障：" + ex.Message, IconType.Error);
             }
             finally
             {

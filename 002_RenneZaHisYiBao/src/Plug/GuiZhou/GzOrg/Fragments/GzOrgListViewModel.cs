@@ -277,7 +277,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         /// <summary>
         /// Each read of this property creates a new ActionCommand instance.
         /// </summary>
-        public ICommand SearchCommand => new ActionCommand(async o => await ListPatient(0), 500);
+        public ICommand SearchCommand => new ActionCommand(LoadData, 500);
 
         public ICommand UploadCommand => new ActionCommand(OnSave, 500);
         public ICommand CheckUploadCommand => new ActionCommand(async o => await ListPatient(PageIndex), 500);
