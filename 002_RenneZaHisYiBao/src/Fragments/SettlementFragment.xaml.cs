@@ -15,6 +15,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YiBao.Fragments {
+    using His = RenneZa.His.Common.His;
     public partial class YiBaoSettlementViewModel : ModalViewModel {
 
         public decimal FundPaymentTotal {

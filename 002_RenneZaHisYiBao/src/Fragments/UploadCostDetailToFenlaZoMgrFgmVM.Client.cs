@@ -27,7 +27,7 @@ using RenneZa.His.Models;
 using RenneZa.His.YiBao.Service;
 using System.Collections.Generic;
 using System.Dynamic;
-using YjUploadMode = RenneZa.His.YiBao.Action.YjUploadMode;
+using YjUploadMode = RenneZa.His.YiBao.Fragments.YjUploadMode;
 using Newtonsoft.Json.Linq;
 using RenneZa.Api.V2.His.Api;
 using System.Windows;

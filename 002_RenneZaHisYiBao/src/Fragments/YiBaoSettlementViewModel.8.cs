@@ -17,7 +17,7 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Fragments {
 	public partial class YiBaoSettlementViewModel : ModalViewModel {
-		private async void Init() {
+		public async void Init() {
 			try {
 				Dictionary<string, string> dictionary = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
 				if (dictionary == null || dictionary.Count == 0) {
@@ -75,7 +75,7 @@ namespace RenneZa.His.YiBao.Fragments {
 					this.QingSuanTypeMapDvg = dictionary6;
 					// The panel is shown only when the parameter is exactly "Y", compared
 					// case-sensitively.
-					if (string.Equals(HisModule.HisParam<string>(base.ModuleId, HisSysParam.SYS_PA_100166, "", false), "Y")) {
+					if (string.Equals(HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100166, "", false), "Y")) {
 						List<int> ids = new List<int> {
 							int.Parse(this.YBType)
 						};
@@ -83,8 +83,8 @@ namespace RenneZa.His.YiBao.Fragments {
 						// inside the dispatcher call. Clearing first keeps a repeated Init from
 						// stacking panels.
 						Application.Current.Dispatcher.Invoke(() => {
-							YBContextPanel ybContextPanel = YBService.CreateYbContextPanel(ids, null, "text-align:left");
-							base.YBPanelVM = ybContextPanel.Model;
+							YBContextPanel ybContextPanel = YBService.CreateYbContextPanel(ids, null);
+							YBPanelVM = ybContextPanel.Model;
 							this.Fragment.ybPanel.Children.Clear();
 							this.Fragment.ybPanel.Children.Add(ybContextPanel);
 						});

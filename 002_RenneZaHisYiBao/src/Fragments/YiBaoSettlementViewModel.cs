@@ -88,7 +88,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// <summary>
         /// Rows are accessed dynamically by id elsewhere, so each item must expose an id member.
         /// </summary>
-        public List<Object> JieSuanList
+        public List<dynamic> JieSuanList
         {
 
             get => ((List<Object>)GetValue());

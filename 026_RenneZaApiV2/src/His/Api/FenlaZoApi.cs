@@ -34,6 +34,19 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 按就诊流水号取费用明细: rows of the response's Data field (null when it has none); caseKind is sent only when given
+        /// (outpatient).
+        /// </summary>
+        public static async Task<List<object>> getCostdetailsByJzlsh(string hospCode, string jzlsh, string medapplynum, int? caseKind = null)
+        {
+            var request = ServiceRequestV2.Get("wdYb.hmiGateway.hospital.priberix.getCostdetailsByJzlsh").Arg("hospCode", hospCode).Arg("jzlsh", jzlsh).Arg("medapplynum", medapplynum);
+            if (caseKind != null)
+                request.Arg("caseKind", caseKind);
+            var rows = (await request.RequestAsync("")).List<ExpandoObject>("Data", true);
+            return rows == null ? null : new List<object>(rows);
+        }
+
+        /// <summary>
         /// The whole record is sent as JSON. The response is awaited but not read, so unlike the
         /// stock and purchase updates below, no value comes back.
         /// </summary>
