@@ -14,7 +14,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.YiBao.Util;
 using RenneZa.His.Models.Model;
 using RenneZa.Controls.ViewModel;
-using ZhuYuanWeb.Model.Entity;
 using RenneZa.ThirdParty.Interface;
 using System.Windows.Controls;
 using RenneZa.ThirdParty.Interface.YST;
@@ -238,6 +237,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             LoadData();
         }
 
+#if false // repeat: the list load of another version (Domain.QueryInHospitalCostByDeptCode, LoginCache, SelectedCostColor); the copy built is .10's, on the page's patient filters
         private async void LoadData(String patientCode = "")
         {
             try
@@ -304,6 +304,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 WdWinUtils.Alert($"费用列表查询异常：{e.Message}");
             }
         }
+#endif
 
         private async void LoadPatientYiBaoInfo(PatientCostModel cost)
         {

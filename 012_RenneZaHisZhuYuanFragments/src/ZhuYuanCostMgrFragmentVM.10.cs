@@ -16,8 +16,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using RenneZa.His.Models.Model;
-using CardAPI.Interface;
-using CardAPI.CardType;
 using RenneZa.ThirdParty.Api;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.Api.V2.His.Api;

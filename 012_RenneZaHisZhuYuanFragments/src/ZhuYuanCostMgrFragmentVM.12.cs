@@ -12,7 +12,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Fragments;
-using RenneZa.His.Common.Utils;
 using RenneZa.His.Models.Db;
 using RenneZa.ThirdParty.Interface.JWSys;
 
@@ -162,7 +161,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
                 // A department or user id missing from KeShiMap or UserMap, or an empty EnterTime,
                 // throws here and is reported as a print failure.
-                await ZhuYuanDengJiFragmentVM.PrintRuYuanPingZheng(Cost.Name, KeShiMap[Cost.EnterDeptId].ToString(), Cost.ZyCode, Cost.IdNo, Cost.EnterTime.Value, Domain.UserMap[Cost.OpUserId].ToString());
+                await ZhuYuanDengJiFragmentVM.PrintRuYuanDengJiAsync(Cost.Name, KeShiMap[Cost.EnterDeptId].ToString(), Cost.ZyCode, Cost.IdNo, Cost.EnterTime.Value, Domain.UserMap[Cost.OpUserId].ToString());
             }
             catch (Exception e)
             {

@@ -350,6 +350,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
         }
 
+#if false // repeat: the settlement invoice print of another version (domain.BizBo, WdBizDb, YBComService, FPArgs, JieSuanDetailModel, PrintFinishRequest); the copy built is .9's, on the program's invoice dialog and ZhuYuanPrintUtil.PrintFaPiao
         /// <summary>
         /// Returns the print result. Failures come back prefixed with "Error:" for the instance
         /// wrapper to strip.
@@ -472,6 +473,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             return data;
         }
+#endif
 
         public static async Task<string> CostTypeFaPiaoPrint(CostDomain domain, object cost, bool isPreview, string type = "0")
         {
@@ -912,6 +914,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             #endregion
         }
 
+#if false // repeat: TuiHao of another version (costInfo.Fragment.ProcessLongMessagerAsync); the copy built is .13's, which the ward admission page calls
         public async static Task TuiHao(PatientCostModel costInfo, bool alert = true)
         {
             // Clears the selection first; OnTuiHaoCommand sets it to 1 just before calling here.
@@ -1022,6 +1025,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
             }, "正在退号...");
         }
+#endif
 
         async void OnTuiHaoCommand(object obj)
         {

@@ -48,7 +48,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     liItems["YBLEVELNAME"] = "自费";
                 else
                     liItems["YBLEVELNAME"] = "维修基金";
-                liItems["JQ"] = domain.PatientCostTypeMap[cost.cost?.ToString()];
+                liItems["JQ"] = Domain.PatientCostTypeMap[cost.cost?.ToString()];
                 var EMPNO = (cost.NurseRegName == null ? null : cost.NurseRegName.ToString()) as string;
                 // A blank name or "0" counts as no nurse, so the operator is printed instead.
                 if (!string.IsNullOrWhiteSpace(EMPNO)&&!cost.NurseRegName.ToString().Equals("0"))

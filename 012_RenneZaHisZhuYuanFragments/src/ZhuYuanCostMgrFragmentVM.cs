@@ -67,15 +67,15 @@ namespace RenneZa.His.ZhuYuan.Fragments
             CommandImportFareCompare = new ActionCommand(ImportFareCompare, 500);
             CommandAddAreaCommanRecord = new ActionCommand(UploadAreaCommanRecord, 500);
             CommandGzHealthCodeVerify = new ActionCommand(GzHealthCodeVerify, 500);
-            CopyIdNoCommand = new ActionCommand(CopyIdNo, 500);
+            CopyIdNoCommand = new ActionCommand(OnCopyIdNo, 500);
 
-            SelectAllCommand = new ActionCommand(OnSelectAllCommand, 500);
+            SelectAllCommand = new ActionCommand(OnCheckAllCommand, 500);
 
             CleanCommand = new ActionCommand(OnCleanCostCommand, 500);
 
             PrintDayCostCommand = new ActionCommand(OnPrintDayCostCommand, 500);
 
-            RuYuanPingZhengCommand = new ActionCommand(OnRuYuanPingZhengCommand, 500);
+            RuYuanPingZhengCommand = new ActionCommand(o => PrintRuYuanPingZheng(), 500);
 
             TestCommand = new ActionCommand(OnTestCommand, 500);
             UndoPayCommand = new ActionCommand(OnUndoPayCommand, 500);

@@ -102,7 +102,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
         }
 
-        private async Task PrintRuYuanDengJiAsync(string name, string deptName, string zyCode, string patientIdNo, DateTime ryDate, string operatorName)
+        internal static async Task PrintRuYuanDengJiAsync(string name, string deptName, string zyCode, string patientIdNo, DateTime ryDate, string operatorName)
         {
             var data = new Dictionary<string, object>();
             data["姓名"] = name;

@@ -159,9 +159,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 CommandChooseClear = new ActionCommand(OnCommandChooseClear);
                 CommandLoadHuiZong = new ActionCommand(async obj => await QueryHuiZongRecord());
                 CommandFaYao = new ActionCommand(obj => FaYao_Click());
-#if false // the rollback is written against another version only (ZYHuiZongFaYaoViewModel.cs)
                 CommandRollback = new ActionCommand(HuiZongDanRollback);
-#endif
                 CommandPrint = new ActionCommand(obj => PrintZyHzSendDrugRec());
                 CommandRowCheckedChanged = new ActionCommand(RowCheckedChanged);
 

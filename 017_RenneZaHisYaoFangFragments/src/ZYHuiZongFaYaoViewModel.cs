@@ -844,7 +844,7 @@ namespace RenneZa.His.YaoFang.Fragments
 #endif
         #endregion
 
-#if false // another version's summary detail, summary dispensing (yiBaoIFService, PrintManager, ConfirmDialog, ...) and rollback (err, TryParseLong, WriteErr, KnownException); .4's TaskLoadDetail and .2's FaYao_Click are built; the rollback has no copy written against this program
+#if false // another version's summary detail and summary dispensing (yiBaoIFService, ChufftYiBaoService, YiBaoManagementFragment, PrintManager, ConfirmDialog, TransactionScope.Rollback, ...; no part has a counterpart of its insurance settlement calls); .4's TaskLoadDetail and .2's FaYao_Click are built
         private async void LoadHuiZongChuFangDetail()
         {
             try
@@ -1232,36 +1232,33 @@ namespace RenneZa.His.YaoFang.Fragments
                 Loading?.Hide();
             }
         }
+#endif
 
         /// <summary>
         /// 汇总回退
         /// </summary>
         public async void HuiZongDanRollback(object obj)
         {
-            err = "";
             try
             {
                 Loading?.Show();
                 if (HZChuFangMainRowData == null) return;
                 // An ApplyNo that is not a number becomes 0. The list is reloaded only when
                 // HuiZongFaYao returns true.
-                var huiZongCode = HZChuFangMainRowData.ApplyNo.TryParseLong(0);
+                var huiZongCode = RenneZa.Common.Util.NumberUtil.ToLong(HZChuFangMainRowData.ApplyNo, 0);
 
                 if (await HuiZongFaYao(huiZongCode))
-                    LoadHuiZongDatas(null);
+                    await QueryHuiZongRecord();
             }
             catch (Exception ex)
             {
-                WriteErr(ex);
-                if (ex is KnownException)
-                    MessageBox.Show(ex.Message);
+                RenneZa.His.Common.WdWinUtils.Alert(Messager, ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
                 Loading?.Hide();
             }
         }
-#endif
         #endregion
 
         #region 私有方法

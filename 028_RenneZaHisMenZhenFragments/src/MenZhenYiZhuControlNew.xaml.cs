@@ -44,7 +44,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // With false, all edit buttons show except template import.
             HidEditButton(false);
 
-            // The module id and fragment go to the model before loading, which calls InitData.
+            // The module id and fragment go to the model before loading, which calls Init.
             Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
         }
@@ -52,7 +52,7 @@ namespace RenneZa.His.MenZhen.Fragments
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
-            Model.InitData();
+            Model.Init();
         }
 
         public void Init(bool isMbEdit = false)

@@ -97,13 +97,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 if (model != null)
                 {
-                    string showText = Convert.ToString(model.TiShiText);
+                    string showText = Convert.ToString(((dynamic)model).TiShiText);
                     if (string.IsNullOrEmpty(showText))
                         showText = "药品剂型信息只能在医嘱登记修改";
 
                     // With a duration of int.MaxValue and AutoClose(false), the notice stays open
                     // until CloseNotifier closes it.
-                    builder = Notifier?.Builder(showText, "提示", IconType.Information, int.MaxValue).AutoClose(false);
+                    builder = Notifier?.Builder(showText, "提示", IconType.Info, int.MaxValue).AutoClose(false);
                     builder?.Notice();
                 }
             }

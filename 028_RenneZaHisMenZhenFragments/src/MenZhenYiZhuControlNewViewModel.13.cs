@@ -57,7 +57,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     item.FrequenceName = yzModel.FrequenceName;
                     continue;
                 }
-                if (type == SynchronizeType.DrugWay)
+                if (type == SynchronizeType.GyCode)
                 {
                     item.DrugWayCode = yzModel.DrugWayCode;
                 }

@@ -77,13 +77,13 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     // Only the first open order with the bind item's product code is used, and the
                     // bind item is skipped when no order has it.
-                    var temp2 = OpenYiZhuDatas.FirstOrDefault(x => x.ProductCode == bindItem.ProductCode);
+                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ProductCode == bindItem.ProductCode);
                     if (temp2 != null)
                     {
-                        MzYzCostRecViewModel ket = BuildMzYzCostModel(5, yzModel, temp2);
+                        MzYzCostRecViewModel ket = GetSelYzDataToCostRec(5, yzModel, temp2);
                         ket.Source = "给药途径";
                         // For a nullable value with no value, ToString gives an empty string, so
-                        // the fee keeps the department set by BuildMzYzCostModel when the matched
+                        // the fee keeps the department set by GetSelYzDataToCostRec when the matched
                         // order has none.
                         if (!string.IsNullOrEmpty(temp2.ReceiveDeptId.ToString()))
                         {
@@ -100,10 +100,10 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 foreach (var bindItem in bindItemsChild)
                 {
-                    var temp2 = OpenYiZhuDatas.FirstOrDefault(x => x.ProductCode == bindItem.ProductCode);
+                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ProductCode == bindItem.ProductCode);
                     if (temp2 != null)
                     {
-                        MzYzCostRecViewModel ket = BuildMzYzCostModel(4, yzModel, temp2);
+                        MzYzCostRecViewModel ket = GetSelYzDataToCostRec(4, yzModel, temp2);
                         ket.Source = "给药途径";
                         if (!string.IsNullOrEmpty(temp2.ReceiveDeptId.ToString()))
                         {

@@ -155,6 +155,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			return true;
 		}
 
+#if false // another version's withdrawal: nothing calls it; it reads inpatient order states (YzStatus "06"/"09"/"04", a text Status "9") and a RecipeCode the order does not carry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UndoYz(bool isAll)
 		{
@@ -209,6 +210,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			}
 			Fragment.UndoYz?.Invoke(source.ToList());
 		}
+#endif
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool YiZhuIsHaveEmptyItem(List<MzYzRecViewModel> yzList, out string msg)

@@ -442,7 +442,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Errors are shown through the parent fragment's messenger instead of escaping
                 // from the UI event. If there is no parent fragment or messenger, the error is
                 // dropped without any notice.
-                this.Fragment.ParentFragment?.Messager?.Send(err.Message, IconType.Currency);
+                this.Fragment.ParentFragment?.Messager?.Send(err.Message, IconType.Error);
             }
         }
 

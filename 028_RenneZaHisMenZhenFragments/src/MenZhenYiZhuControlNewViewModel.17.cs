@@ -6,7 +6,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Common.HisCache;
 using RenneZa.Api.V2;
 using RenneZa.His.YiBao;
-using ApiRegisterPointInfoEditVM = RenneZa.Api.V2.ApiRegisterPointInfoEditVM;
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
@@ -19,6 +18,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 修改医嘱时，重新绑定关联信息
         /// </summary>
+#if false // another version's unit reset: nothing calls it; HisBizType and NumberUtil.ConvertToDecimal exist nowhere
         private void ReseatUnitInfo(MzYzRecViewModel item)
         {
 
@@ -81,6 +81,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
         }
+#endif
 
     }
 }

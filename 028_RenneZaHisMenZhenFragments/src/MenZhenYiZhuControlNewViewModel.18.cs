@@ -92,6 +92,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // A row is hidden only when the filter value is an order with status above 4, and then
             // only the row with the same YzCode, or an exam/lab category row with a child of that
             // code. Any other filter value keeps every row visible.
+#if false // another version's row filter: SetItemFilter, YiJiCategory and YiJiViewModelChild exist nowhere, and nothing sets a filter value
             this.SetItemFilter((rowData, filterValue) =>
             {
 
@@ -114,6 +115,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
                 return true;
             });
+#endif
         }
 
         // 将当前医嘱导入模板
@@ -240,14 +242,14 @@ namespace RenneZa.His.MenZhen.Fragments
             if (string.Equals(c.Source, "HosStock"))
             {
                 // A min package number that cannot be converted counts as 0 here.
-                c.MinPackageNum = SelectedYiZhuItem.MinPackageNum.ToDecimal(0);
+                c.MinPackageNum = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum, 0);
                 if (c.IsDispart)
                 {
-                    c.Quantity = SelectedYiZhuItem.MinPackageNum.ToDecimal(0);
+                    c.Quantity = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum, 0);
                 }
                 else
                 {
-                    c.Quantity = c.MinPackageNum.ToDecimal(0) * SelectedYiZhuItem.MeterFactor;
+                    c.Quantity = NumberUtil.ToDecimal(c.MinPackageNum, 0) * SelectedYiZhuItem.MeterFactor;
                 }
             }
 
@@ -273,14 +275,14 @@ namespace RenneZa.His.MenZhen.Fragments
             // Same recount as before edit, but without the explicit 0 fallback on conversion.
             if (string.Equals(c.Source, "HosStock"))
             {
-                c.MinPackageNum = SelectedYiZhuItem.MinPackageNum.ToDecimal();
+                c.MinPackageNum = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum);
                 if (c.IsDispart)
                 {
-                    c.Quantity = SelectedYiZhuItem.MinPackageNum.ToDecimal();
+                    c.Quantity = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum);
                 }
                 else
                 {
-                    c.Quantity = c.MinPackageNum.ToDecimal() * SelectedYiZhuItem.MeterFactor;
+                    c.Quantity = NumberUtil.ToDecimal(c.MinPackageNum) * SelectedYiZhuItem.MeterFactor;
                 }
             }
         }
@@ -300,7 +302,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 YiZhuList.ToList().ForEach(oo =>
                 {
-                    totalAumont += WholesaleUtil.GetZongJEByMz(oo);
+                    totalAumont += NumberUtil.GetTotalAmount(oo.UnitPrice, oo.TotalNum);
                 });
             }
             // The fee summary text is rebuilt on every change to the order list.

@@ -11,6 +11,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class MenZhenYiZhuControlNewViewModel : ListViewModel<object>
     {
+#if false // another version's order builder: nothing calls it; MzYzRecViewModel has no Id or YzType there
         private void CreateYzOrder(MzYzRecViewModel yz)
         {
             HisUtils.GetYbMatchItemByCode(yz.ItemCode, yz);
@@ -35,10 +36,11 @@ namespace RenneZa.His.MenZhen.Fragments
             yz.SpiritCode = costlist?.QuantityDesc + "";
             YiZhuList.Add(yz);
         }
+#endif
 
         private void CalcYzCost(MzYzRecViewModel yz)
         {
-            var count = YzCostCacheList.Where(t => t.YzCode == yz.Id).Count();
+            var count = YzCostCacheList.Where(t => t.YzCode == yz.YzCode).Count();
 
             // An order with no cached cost lines throws rather than being saved empty.
             if (count == 0)

@@ -15,14 +15,9 @@ using RenneZa.His.Models;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.YiBao;
-using IFlagshipRemote = RenneZa.ThirdParty.Interface.IFlagshipRemote;
-using AutoPopForm = RenneZa.Controls.AutoPopForm;
-using MzYzRecEntity = RenneZa.His.MenZhen.Models.Song.MzYzRecEntity;
 using RenneZa.Common.Controls;
 using MessageBoxResult = System.Windows.MessageBoxResult;
 using TextBox = System.Windows.Controls.TextBox;
-using PopForm = RenneZa.Common.Controls.PopForm;
-using IChufangyaopinService = RenneZa.His.Models.Remoting.IChufangyaopinService;
 using System.Windows.Controls.Primitives;
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -396,8 +391,8 @@ namespace RenneZa.His.MenZhen.Fragments
                         oldRow = YiZhuList[YiZhuList.Count - 1];
                     }
                 }
-                // Template editing uses the template code. Otherwise ZsCode is used.
-                string zhenduanCode = IsMbEdit ? Fragment.PageModel.MbCode : ZsCode;
+                // Template editing uses the empty Guid, as the child-order and insert commands do. Otherwise ZsCode is used.
+                string zhenduanCode = IsMbEdit ? Guid.Empty.ToString() : ZsCode;
                 MzYzRecViewModel newAddYzRow = ChuFangUtil.AddInitYz(false, 1, zhenduanCode, oldRow);//新增一条医嘱
                 // The row is added to the list before it is selected, so the selection always
                 // points to a row in YiZhuList.

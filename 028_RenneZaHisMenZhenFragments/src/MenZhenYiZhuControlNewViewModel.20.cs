@@ -106,6 +106,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 修改医嘱数量逻辑 增加了长期处方按最小包装修改数量逻辑
         /// </summary>
+#if false // another version's long-prescription quantity: nothing calls it; FareTypeEnum exists nowhere
         public void ChangeLongPrescriptionQty(MzYzRecViewModel c)
         {
             // Orders with status 20 or higher keep their cost items unchanged.
@@ -162,6 +163,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
         #endregion
     }
 }

@@ -12,6 +12,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class MenZhenYiZhuControlNewViewModel : ListViewModel<object>
     {
+#if false // another version's antibiotic-use request: nothing calls it; MzPatientRec, YaoPinZdjsControl and YaoPinZdjs exist nowhere
         public void validateKfLevel(MzPatientRec patientRec, MzYzRecViewModel CurrentYzRec)
         {
             YaoPinZdjsControl control = new YaoPinZdjsControl();
@@ -31,6 +32,7 @@ namespace RenneZa.His.MenZhen.Fragments
             };
             popUpwindow.Show();
         }
+#endif
         /// <summary>
         /// Items whose FyzCode equals yzModel's current FyzCode are moved over to yzModel's YzCode.
         /// </summary>
@@ -126,25 +128,32 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// Returns the record with this YzCode plus every record whose FyzCode points to it.
         /// </summary>
+#if false // another version's list helper: nothing calls it; itemList, MzYzCostRecViewList and ValidateUtil exist nowhere
         public List<MzYzRecViewModel> getRemoveArrayByYzCode(string yzCode)
         {
             return (List<MzYzRecViewModel>)itemList.Where(t => t.FyzCode == yzCode || t.YzCode == yzCode).ToList();
         }
+#endif
 
+#if false // another version's list helper: nothing calls it; itemList, MzYzCostRecViewList and ValidateUtil exist nowhere
         public List<MzYzRecViewModel> getRemoveArrayByYaofangTemplate(string yzCode)
         {
             return itemList.Where(t => t.FyzCode == yzCode || t.YzCode == yzCode).ToList();
         }
+#endif
 
+#if false // another version's list helper: nothing calls it; itemList, MzYzCostRecViewList and ValidateUtil exist nowhere
         public List<MzYzCostRecViewModel> getMzYzCostRecViewByYzCode(string yzCode)
         {
             var resultList = this.MzYzCostRecViewList.Where(t => t.YzCode == yzCode).ToList();
             return resultList;
         }
+#endif
 
         /// <summary>
         /// First record with this YzCode, or null when none matches.
         /// </summary>
+#if false // another version's list helper: nothing calls it; itemList, MzYzCostRecViewList and ValidateUtil exist nowhere
         public MzYzRecViewModel getMzYzRecViewModelFyzCode(string yzCode)
         {
             var resultList = this.itemList.Where(t => t.YzCode == yzCode).ToList();
@@ -154,12 +163,15 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             return null;
         }
+#endif
 
+#if false // another version's list helper: nothing calls it; itemList, MzYzCostRecViewList and ValidateUtil exist nowhere
         public int getKaiFangCount()
         {
             // Only records whose YzType is "2" are counted.
             var resultItemList = this.itemList.Where(t => t.YzType == "2").ToList();
             return resultItemList.Count;
         }
+#endif
     }
 }

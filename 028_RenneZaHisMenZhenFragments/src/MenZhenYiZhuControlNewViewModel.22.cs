@@ -22,6 +22,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 已经确认数据
         /// </summary>
+#if false // another version's loader on lists no piece declares (yzRecYiQueViewModels, _godobject, MzYzSunHelper, MzYzRecRefStatus): nothing calls it
         void LoadYzRecYiQue( List<MzYzCostRec> AdditionCostRecList= null)
         {
             // When parameter SYS_PA_100132 is "是", orders with Status 10 are taken out before
@@ -136,11 +137,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
             yzRecYiQueViewModels.Refresh();
         }
+#endif
         /// <summary>
         /// Removes everything tied to one order code: its cost lines, cached copies, and sub-orders
         /// whose FyzCode is this code. Each list is copied with ToList first, so removing does not
         /// change the list being searched.
         /// </summary>
+#if false // repeats DeleteYzMoedl of .3 (built) on another version's lists that no piece declares
         void DeleteYzMoedl(MzYzRecViewModel yzRecModel)
         {
 
@@ -194,5 +197,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 yzRecYiQueViewModels.Remove(c);
             });
         }
+#endif
     }
 }

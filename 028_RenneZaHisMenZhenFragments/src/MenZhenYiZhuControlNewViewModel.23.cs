@@ -116,7 +116,7 @@ namespace RenneZa.His.MenZhen.Fragments
             yzRecViewModel.MinPackageName = minPackageName;
 
             // When several open entries share the item code, the first one wins.
-            var openYizhuModel = OpenYiZhuDatas.FirstOrDefault(t => t.ItemCode == yzRecViewModel.ItemCode);
+            dynamic openYizhuModel = OpenYiZhuDatas.FirstOrDefault(t => ((dynamic)t).ItemCode == yzRecViewModel.ItemCode);
             // Appending "" turns a missing match or null code into an empty string rather than
             // null.
             yzRecViewModel.DrugCode = openYizhuModel?.DrugCode + "";
@@ -164,7 +164,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The lookup keys on the order from the most recent Ygfy call, not on this fee
                 // line's own item. Ygfy must therefore run before Yffy, and each fee is judged by
                 // the drug of that last order.
-                var yaocaiModel = OpenYiZhuDatas.FirstOrDefault(t => t.ItemCode == yzRecViewModel.ItemCode);
+                dynamic yaocaiModel = OpenYiZhuDatas.FirstOrDefault(t => ((dynamic)t).ItemCode == yzRecViewModel.ItemCode);
                 isDispart = NumberUtil.ToInt(yaocaiModel?.FareType) == (int)FareType.Yaofei;
             }
             costRecModel.IsDispart = isDispart;

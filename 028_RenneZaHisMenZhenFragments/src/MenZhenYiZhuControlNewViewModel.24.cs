@@ -35,7 +35,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         // The group is sent as one request carrying the first order's FlowNo. The
                         // count check above keeps collect[0] in range.
                         var ls = new List<string>();
-                        collect.ForEach(t => { ls.Add(t.YZCode); });
+                        collect.ForEach(t => { ls.Add(t.YzCode); });
                         // ÊЬЙ
                         var rst = await DelServerYz(ls, collect[0].FlowNo.ToString());
                         // Rows leave the screen only after the server reports success. On failure

@@ -23,7 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// async void cannot be awaited by callers, so every step is wrapped in try/catch here. An
         /// exception escaping this method would not reach the caller.
         /// </summary>
-        private async void Init()
+        internal async void Init()
         {
             try
             {
@@ -33,7 +33,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 YiZhuList = new ObservableCollection<MzYzRecViewModel>();
                 // The handler is bound to this collection instance only. A new YiZhuList assigned
                 // elsewhere needs its own subscription.
-                YiZhuList.CollectionChanged += YiZhuListOnCollectionChanged;
+                YiZhuList.CollectionChanged += OnYiZhuListChanged;
                 YzCostCacheList = new ObservableCollection<MzYzCostRecViewModel>();
                 YiZhuFeiYongList = new List<MzYzCostRecViewModel>();
                 // Loading is shown only after the cache wait, which receives the same Loading.
@@ -70,10 +70,10 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (CommDataCache.MzYiZhuLeiXingList == null || CommDataCache.MzYiZhuLeiXingList.Count == 0)
                     CommDataCache.MzYiZhuLeiXingList = await ServiceRequestV2.Get("OrderService/GetDicYzType").Arg("type", SysConstant.MZ.ToString()).RequestList<GyDictYzType>("1.0.0");
                 //医嘱类型
-                YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary(z => z.Code, z => z.Name);
+                YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary(z => (object)z.ItemCode, z => (object)z.ItemName);
                 _jieDanDeptList = HisLocalCacheUtil.HospitalDeptsByAttr("2");
                 //接单科室
-                ZxksDict = _jieDanDeptList.ToDictionary(z => z.Code, z => z.Name);
+                ZxksDict = _jieDanDeptList.ToDictionary(z => (object)((dynamic)z).Code, z => (object)((dynamic)z).Name);
                 //剂型
                 JxDict = CommDataCache.JiXing?.ToDictionary(z => z.Code, z => z.Name);
                 //费用类型
@@ -134,7 +134,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if ("1".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100223, "")))
                     IsPrintVis = false;
                 //医嘱录入弹筐延迟
-                CommandYzZhuTuoLostFocus = new ActionCommand(OnCommandYzZhuTuoLostFocus, 500);
+                CommandYzZhuTuoLostFocus = new ActionCommand(LoseAnchorFocus, 500);
                 // Unlike most commands here, this one is built without the 500 argument.
                 CommandDoctZtGotFocus = new ActionCommand(DoctZtGotFocus);
                 //打开医嘱主托弹框

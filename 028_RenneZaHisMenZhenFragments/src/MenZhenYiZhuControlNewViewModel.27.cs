@@ -34,6 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// other rows are prepared for in-place editing. Because this is async void, the outer
         /// catch is the only place its errors get reported.
         /// </summary>
+#if false // another version's edit button: nothing calls it; IsOwnSave exists nowhere
         async void EditButtonClick(object obj)
         {
             try
@@ -103,6 +104,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Fragment.ParentFragment?.Messager?.Send(e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
+#endif
     }
 
 }

@@ -110,7 +110,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             // A new order code is issued for every pick, so adding the same item twice gives two
             // distinct orders.
-            thingViewModel.YzCode = UuidUtil.GetUuidOrder();
+            thingViewModel.YzCode = UuidUtil.GetUuid();
             thingViewModel.Fyf = "0";
             thingViewModel.IsXz = true;
             thingViewModel.Nhour = "00";
@@ -146,11 +146,11 @@ namespace RenneZa.His.MenZhen.Fragments
             var jianYanType = 37;
             if (itemViewData.YjType == 1)
             {
-                jianYanType = int.Parse(EnumUtil.GetValue(ConstantEnum.CheckItemType.HuaYan));
+                jianYanType = 37;
             }
             else if (itemViewData.YjType == 2)
             {
-                jianYanType = int.Parse(EnumUtil.GetValue(ConstantEnum.CheckItemType.TiJian));
+                jianYanType = 38;
             }
             //获取所有本地配置体检明细
             var filterData = new Dictionary<string, object>();
@@ -345,7 +345,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     {
                         return;
                     }
-                    var batchCode = UuidUtil.GetUuidOrder();
+                    var batchCode = UuidUtil.GetUuid();
                     // Picks the first unfinished order (status below 10) in the selected order's
                     // batch. The batch's parent item is skipped, so the copy becomes a plain order
                     // rather than another batch prescription.
@@ -372,7 +372,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         // own fresh YzCode. The copy therefore shares no recipe or order codes
                         // with the source batch.
                         item.RecipeCode = batchCode;
-                        item.YzCode = UuidUtil.GetUuidOrder();
+                        item.YzCode = UuidUtil.GetUuid();
                         copyListBatch.Add(item);
                         MzCacheUtil.CopyYzCostList.Add(item);
                     }

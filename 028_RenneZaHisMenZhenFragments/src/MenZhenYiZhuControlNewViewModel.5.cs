@@ -18,6 +18,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class MenZhenYiZhuControlNewViewModel : ListViewModel<object>
     {
+#if false // another version's copy: nothing calls it; YzId, IsSelected and NumberUtil.sDecimalEx exist nowhere
         private void CopyYiZhu()
         {
             try
@@ -92,5 +93,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 ((Fragment)Fragment).ParentFragment?.Messager?.Warning(ex.Message);
             }
         }
+#endif
     }
 }

@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         /// <param name="templateInfo"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void TemplateSaveAs(Models.Db.MzDictYzTemplateInfo templateInfo)
+        public void TemplateSaveAs(RenneZa.His.Models.Db.MzDictYzTemplateInfo templateInfo)
         {
             if (this.YiZhuList == null || this.YiZhuList.Count == 0)
             {

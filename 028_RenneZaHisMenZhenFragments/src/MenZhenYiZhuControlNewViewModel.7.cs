@@ -110,11 +110,11 @@ namespace RenneZa.His.MenZhen.Fragments
             // MeterFactor, so 2 packages with a factor of 10 give 20.
             if (SelectedYiZhuItem.IsDispart == true)
             {
-                SelectedYiZhuItem.TotalNum = SelectedYiZhuItem.MinPackageNum.ToDecimal();
+                SelectedYiZhuItem.TotalNum = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum);
             }
             else
             {
-                SelectedYiZhuItem.TotalNum = SelectedYiZhuItem.MinPackageNum.ToDecimal(0) * SelectedYiZhuItem.MeterFactor;
+                SelectedYiZhuItem.TotalNum = NumberUtil.ToDecimal(SelectedYiZhuItem.MinPackageNum, 0) * SelectedYiZhuItem.MeterFactor;
             }
 
             costs.ForEach(item => item.Number = SelectedYiZhuItem.ProjectNum);
@@ -187,6 +187,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 初始化数据
         /// </summary>
+#if false // another version's order loader (YiZhuService.FindYzRecs/FindYzCosts by SerialNumber and RegisterTime, PropIntVal, EqualityComparison, ResetYzCostList, OnLoad exist nowhere); the control starts the program's Init (.26), and a visit's orders load through LoadYz
         public async void InitData()
         {
             // Orders and charges are both looked up by the visit's SerialNumber and RegisterTime,
@@ -228,8 +229,10 @@ namespace RenneZa.His.MenZhen.Fragments
             // OnLoad runs only after every order and its charges have been added.
             OnLoad();
         }
+#endif
         #region 私有函数
 
+#if false // helper of that loader only; the order has no RowData/SourceRowData
         private async Task FillModelWithYzThing(object rowData)
         {
             MzYzRecViewModel newData = rowData as MzYzRecViewModel;
@@ -239,6 +242,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             newData.SourceRowData = newData.RowData.CloneDynamicToModel<MzYzRec>();
         }
+#endif
         #endregion
     }
 }

@@ -19,9 +19,7 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using RenneZa.Admin;
 using RenneZa.ThirdParty.Api;
-using TimePicker = RenneZa.Controls.Control.TimePicker;
 
-using TextBox = RenneZa.Controls.Control.TextBox;
 
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -34,6 +32,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// Binds the selected order's medicine-project items as fee records. It only runs when both
         /// the caller's package and the system parameter equal GroupPackage.
         /// </summary>
+#if false // another version's package binding: nothing calls it; GroupPackage, NumberUtil.ConvertToDecimal/ConvertToLong exist nowhere
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GroupBindProject(string package)
         {
@@ -133,5 +132,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 ShowFareToView(rec);
             }
         }
+#endif
     }
 }

@@ -29,6 +29,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         /// <param name="itemType"></param>
         /// <returns></returns>
+#if false // another version's item type: nothing calls it; GlobalMemoryCacheHelper, SysConstant.YzExecuteType/CaiWuCode exist nowhere
         private string GetItemTypeCode(string itemType, string caiWuCode)
         {
             // Items whose type matches none of the known codes fall through as Western medicine
@@ -78,6 +79,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             return codeText;
         }
+#endif
 
         /// <summary>
         /// 获取医嘱类型
@@ -253,7 +255,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private MzYzRecViewModel GetParentYz(string yzCode)
         {
             if (YiZhuList == null || YiZhuList.Count == 0) return null;
-            return YiZhuList.Where(t => string.Equals(t.MzYzCode, yzCode)).First();
+            return YiZhuList.Where(t => string.Equals(t.YzCode, yzCode)).First();
         }
 
         /// <summary>
@@ -371,7 +373,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // A FyzCode of "queue" never counts as a parent link.
                 if (string.IsNullOrWhiteSpace(yzModel.FyzCode) || string.Equals(yzModel.FyzCode, "queue")) return false;
                 // First throws when no parent exists; the catch turns that into false.
-                return YiZhuList.First(t => string.Equals(t.MzYzCode, yzModel.FyzCode)) != null;
+                return YiZhuList.First(t => string.Equals(t.YzCode, yzModel.FyzCode)) != null;
             }
             catch
             {
@@ -384,6 +386,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// 删除共享医嘱组
         /// </summary>
         /// <returns></returns>
+#if false // another version's group delete: nothing calls it; GlobalMemoryCacheHelper, MzYzControlViewModel, RefreshYzList, ShowCalcView exist nowhere
         private async Task DelGorupYz(string yzCode)
         {
             //查找数据
@@ -455,6 +458,7 @@ namespace RenneZa.His.MenZhen.Fragments
             YiZhuList = new ObservableCollection<MzYzRecViewModel>(YiZhuListTemp.OrderBy(t => t.MyrqTime));
             RefreshYzList();
         }
+#endif
 
         /// <summary>
         /// 后台删除医嘱

@@ -47,13 +47,13 @@ namespace RenneZa.His.MenZhen.Fragments {
                     // match is passed on as the row data.
                     dynamic ownerDept= OpenYiZhuDatas.FirstOrDefault(fil => ((ZdMzCwsy)fil).BedNo == ((ZdMzCwsy)item).BedNo);
                     if (ownerDept == null) continue;
-                    MzYzCostRecViewModel yzRecModel2 = CreateYzCostRec(fareCostType, yzRecModel, ownerDept, NumberUtil.ToInt(item.BedNo));
+                    MzYzCostRecViewModel yzRecModel2 = GetSelYzDataToCostRec(fareCostType, yzRecModel, ownerDept, NumberUtil.ToInt(item.BedNo));
                     YzCostCacheList.Add(yzRecModel2);
                 }
             }
             else
             {
-                MzYzCostRecViewModel yzRecModel1 = CreateYzCostRec(fareCostType, yzRecModel, rowData, NumberUtil.ToDecimal(yzRecModel.MinPackageNum));
+                MzYzCostRecViewModel yzRecModel1 = GetSelYzDataToCostRec(fareCostType, yzRecModel, rowData, NumberUtil.ToDecimal(yzRecModel.MinPackageNum));
                 YzCostCacheList.Add(yzRecModel1);
             }
             ShowFareToView(yzRecModel);

@@ -41,9 +41,9 @@ namespace RenneZa.His.MenZhen.Fragments
         /// Each read of this property builds a new ActionCommand that wraps the handler. The same
         /// applies to the two commands below.
         /// </summary>
-        public ICommand CommandImportYiZhu { get { return new ActionCommand(CommandImportYiZhuEvent); } }//协定方导入
-        public ICommand CommandRecvDeptChanged { get { return new ActionCommand(CommandRecvDeptChangedEvent); } }
-        public ICommand CommandMoveToNext { get { return new ActionCommand(CommandMoveToNextEvent); } }
+        public ICommand CommandImportYiZhu { get { return new ActionCommand(ImportToTemplate); } }//协定方导入
+        public ICommand CommandRecvDeptChanged { get { return new ActionCommand(SelectReceiveDept); } }
+        public ICommand CommandMoveToNext { get { return new ActionCommand(FocusMoveTo); } }
         public ActionCommand CommandYzZhuTuoLostFocus { get { return (ActionCommand)GetValue(); } set { SetValue(value); } }
         /// <summary>
         /// Copies the ordering and receiving departments of an edited order onto the orders entered

@@ -133,7 +133,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg(e.Message, IconType.ERROR);
+                ShowErrorMsg(e.Message, IconType.Error);
             }
             finally
             {
@@ -242,7 +242,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             if (SelMdtrtInfoItem.Status > 1)
             {
-                ShowErrorMsg("已审核以上的处方不能急使作废", IconType.ERROR);
+                ShowErrorMsg("已审核以上的处方不能急使作废", IconType.Error);
                 return;
             }
             var resList = await Renneza.Service.Client.ServiceRequestV2.Post(SqlKey.MenZhenPwPrescriptionService.OFFLINE_ABANDON_PRESCRIPTION)

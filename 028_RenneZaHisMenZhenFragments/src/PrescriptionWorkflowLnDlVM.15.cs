@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
+using Renneza.Service.Client;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 

@@ -10,6 +10,7 @@ namespace RenneZa.His.MenZhen.Fragments
     using RenneZa.Common.Constant;
     using RenneZa.Common.Fragments;
     using RenneZa.Common.Util;
+    using Renneza.Service.Client;
     using RenneZa.His.Common.Helper;
     using RenneZa.His.Models.Db;
     using RenneZa.His.YiBao.Api;
@@ -33,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // Templates can only be created while Status is 1 or below.
             if (SelMdtrtInfoItem.Status > 1)
             {
-                base.ShowErrorMsg("只能创建未拍摄的处方。", IconType.WARNING);
+                base.ShowErrorMsg("只能创建未拍摄的处方。", IconType.Warning);
                 return;
             }
 

@@ -36,7 +36,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 ShowErrorMsg("每次服用剂量只能为数字！", IconType.Error);
                 return;
             }
-            if (SinDoscnt.ToDecimal() <= 0)
+            if (NumberUtil.ToDecimal(SinDoscnt) <= 0)
             {
                 ShowErrorMsg("每次服用剂量只能为数字！", IconType.Error);
                 return;
@@ -51,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 ShowErrorMsg("药品数量只能为数字！", IconType.Error);
                 return;
             }
-            if (DrugCnt.ToDecimal() <= 0)
+            if (NumberUtil.ToDecimal(DrugCnt) <= 0)
             {
                 ShowErrorMsg("药品数量只能为数字！", IconType.Error);
                 return;

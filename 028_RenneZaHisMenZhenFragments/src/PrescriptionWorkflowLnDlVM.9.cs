@@ -254,7 +254,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg(ex.Message, IconType.WARN);
+                ShowErrorMsg(ex.Message, IconType.Warning);
             }
         }
         #endregion

@@ -197,6 +197,12 @@ namespace RenneZa.ThirdParty.Interface.Tests
             Assert.True(audit.ZyYuJieSuan(null).Result);
             Assert.True(audit.CheckAggregationNew(new System.Dynamic.ExpandoObject(), fees).Result);
 
+            // The HeiLongJiang and LiaoNing insurance plug-ins' ids choose the plugs that audit through their centres.
+            RenneZa.His.Common.His.his.SysParam = new Dictionary<string, object> { { "100250", "2306;1" } };
+            Assert.IsType<RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang.HljSmartAuditPlug>(RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditInterfaceFactory.Create());
+            RenneZa.His.Common.His.his.SysParam = new Dictionary<string, object> { { "100250", "2106;1" } };
+            Assert.Equal("LnDlSmartAuditPlug", RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditInterfaceFactory.Create().GetType().Name);
+
             // A setting that names no plug stops the audit before anything is sent; "0" switches it off.
             RenneZa.His.Common.His.his.SysParam = new Dictionary<string, object> { { "100250", "X;0" } };
             Assert.False(RenneZa.ThirdParty.Interface.SmartAudit.SmartAuditService.IsUse());

@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 正面辅考上传
     /// </summary>
-    public partial class PatientUploadViewModel : ListViewModel<dynamic>
+    public partial class PatientUploadViewModel : ListViewModel<object>
     {
         #region 入院上传
         /// <summary>

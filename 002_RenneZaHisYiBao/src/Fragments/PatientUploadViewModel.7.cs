@@ -8,7 +8,7 @@ using RenneZa.His.YiBao.Plug.GuiZhou;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class PatientUploadViewModel : RenneZa.Common.Fragments.ListViewModel<dynamic>
+    public partial class PatientUploadViewModel : RenneZa.Common.Fragments.ListViewModel<object>
     {
         /// <param name="errContinu">是否错误继续，是则捕获错误继续执行，否则抛出错误</param>
         public async Task<int> UploadYbXiaoPriberixAsync(List<dynamic> recList, bool errContinu, bool onlyUploadBindingTRC = false, string mzOrZy = "", string registerId = "", Action<int, dynamic> uploadPreCall = null)

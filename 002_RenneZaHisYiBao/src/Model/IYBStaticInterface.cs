@@ -16,7 +16,8 @@ namespace RenneZa.His.YiBao.Model
         DataCenterCode=1,
         IsUseGeRen=2,
         DeleteApplyList=3,
-        ChuYuanType=4
+        ChuYuanType=4,
+        DeleteApplyInfoStr=5
     }
 
     /// <summary>

@@ -33,5 +33,12 @@ namespace RenneZa.His.YiBao
             /// <summary>检验费</summary>
             public const string 检验费 = "JY";
         }
+
+        /// <summary>Transaction codes the plug-ins' callers name.</summary>
+        public static class Plug
+        {
+            /// <summary>明细审核事前分析 (the smart-audit check sent through the plug-in's centre call).</summary>
+            public const string xing = "3101";
+        }
     }
 }

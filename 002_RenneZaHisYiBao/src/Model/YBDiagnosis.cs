@@ -77,5 +77,8 @@ namespace RenneZa.His.YiBao.Model
 
         /// <summary>结算经办机构</summary>
         public string SetlOptins { get; set; }
+
+        /// <summary>是否并发症</summary>
+        public string Comp { get; set; }
     }
 }

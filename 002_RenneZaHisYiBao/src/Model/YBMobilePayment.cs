@@ -108,6 +108,23 @@ namespace RenneZa.His.YiBao.Model
         public string Name { get; set; }
         /// <summary>证件类型</summary>
         public string IDType { get; set; }
+        public string AuthNo { get; set; }
+        public string EcToken { get; set; }
+        public string CenterCode { get; set; }
+        public string Sex { get; set; }
+        public string Nationality { get; set; }
+        public string Email { get; set; }
+
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The scan reply's fields under their own keys; an absent key reads as null.
+        /// </summary>
+        public object this[string key]
+        {
+            get { return values.TryGetValue(key, out var value) ? value : null; }
+            set { values[key] = value; }
+        }
     }
 
     /// <summary>

@@ -82,5 +82,13 @@ namespace RenneZa.His.YiBao.Model
         public string BldOpsCnt { get; set; }
         /// <summary>手术级别代码</summary>
         public string OprtOprnLvCode { get; set; }
+        /// <summary>手术收费类型</summary>
+        public string ApplyType { get; set; }
+        /// <summary>第一助手</summary>
+        public string Assistant1 { get; set; }
+        /// <summary>第二助手</summary>
+        public string Assistant2 { get; set; }
+        /// <summary>是否急诊手术</summary>
+        public string IsJzOp { get; set; }
     }
 }

@@ -226,5 +226,15 @@ namespace RenneZa.His.YiBao.Model
         /// Null means no end bound was given.
         /// </summary>
         public DateTime? End { get; set; }
+
+        /// <summary>
+        ///     是否省增
+        /// </summary>
+        public string Rc3 { get; set; }
+
+        /// <summary>
+        ///     中文商品名
+        /// </summary>
+        public string Rc18 { get; set; }
     }
 }

@@ -53,6 +53,9 @@ namespace RenneZa.His.YiBao.Plug
     {
         public const string RegistrationCode = nameof(RegistrationCode);
         public const string YiBaoId = nameof(YiBaoId);
+        public const string Id = nameof(Id);
+        public const string InsruanceNo = nameof(InsruanceNo);
+        public const string Name = nameof(Name);
     }
 
     public static class Const

@@ -41,7 +41,8 @@ namespace RenneZa.His.YiBao.Service
     {
         CheckYuJieSuanCanChuYuan,
         CanZhuanYuanBeiAn,
-        CanQueryOut
+        CanQueryOut,
+        ZhuanYuanBeiAn
     }
     /// <summary>
     /// None is 0, so an unset event reads as None.

@@ -20,7 +20,9 @@ namespace RenneZa.His.YiBao.Service
         {
             { 5201, () => new GzWeldaNexYbPlug() },  // GzWeldaNexYbPlug.ID
             { 2101, () => new JinZhouLiXiuYbPlug() },  // JinZhouLiXiuYbPlug.ID
+            { 2106, () => new HuaXinYbPlug() },  // HuaXinYbPlug.ID
             { 2301, () => new JinBaoGongChengYbPlug() },  // JinBaoGongChengYbPlug.ID
+            { 2306, () => new RaldaVioYbPlug() },  // RaldaVioYbPlug.ID
             { 3101, () => new WelriRenYbPlug() },  // WelriRenYbPlug.ID
             { 5202, () => new GzWelriRenYbPlug() },  // GzWelriRenYbPlug.ID
             { 5206, () => new GzOrgYbPlug() },  // GzOrgYbPlug.ID

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Interface;
+using RenneZa.His.YiBao.Plug.GuiZhou;
 
 namespace RenneZa.His.YiBao.Service
 {
@@ -12,7 +13,10 @@ namespace RenneZa.His.YiBao.Service
     /// </summary>
     public static class YBJinXiaoCunService
     {
-        private static readonly Dictionary<int, Func<IYBJinXiaoCunInterface>> Plugs = new Dictionary<int, Func<IYBJinXiaoCunInterface>>();
+        private static readonly Dictionary<int, Func<IYBJinXiaoCunInterface>> Plugs = new Dictionary<int, Func<IYBJinXiaoCunInterface>>
+        {
+            { 5206, () => new GzOrgYbJinXiaoCunPlug() },  // GzOrgYbPlug.ID
+        };
 
         public static IYBJinXiaoCunInterface New(int ybCode)
         {

@@ -19,8 +19,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             InitializeComponent();
             Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
-            // Init runs last so that ModuleId and Fragment are already set when it runs.
-            Model.Init();
+            // The load runs last so that ModuleId and Fragment are already set when it runs.
+            Model.LoadDataAsync();
         }
     }
 }

@@ -16,6 +16,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
+#if false // another version's cost summing: reads a unit price and an insurer code (RecPrice, InsCode) the program's PatientCostRec does not have; nothing calls it
         /// <summary>
         /// 转换为湖南花钱明细，根据费用
         /// 4140 西医治疗费
@@ -90,6 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             detail["4"] = otherCost;
             return cost;
         }
+#endif
 
         private void OnCopyDipApiAddressCommand(object obj)
         {
@@ -112,6 +114,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             Fragment.FragmentPushTab(fgm, "医保数据管理");
         }
 
+#if false // written against another client (GxApi.His_10120, ErrorItem, BadResultException, HomePageUploadFgm, FragmentPushHidden, a patInfo in no file); the settings command runs the program's settings dialog EditSettingsDialog (PatientBLHomeExportFgmVM.35.cs)
         private async void OnSettingsCommand(object obj)
         {
             ErrorItem item = default;
@@ -146,5 +149,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var fgm = new HomePageUploadFgm(url);
             Fragment.FragmentPushHidden(fgm);
         }
+#endif
     }
 }

@@ -409,6 +409,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set { SetValue(value, "BatchDays"); }
         } // end property
 
+#if false // written against a local insurer configuration the program lacks (HisLocalConfig.WNMedicalInsuranceConfig) and another knowledge-service client (WnDipApi(ip, port)); the page starts with the program's LoadDataAsync (PatientBLHomeExportFgmVM.28.cs), which also creates the program's WnDipApi
         /// <summary>
         /// 初始化数据
         /// </summary>
@@ -421,6 +422,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // A later change to the config affects queries only after Init runs again.
             WnDipApi = new WnDipApi(model.DipApiQueryIp, model.DipApiQueryPort);
         }
+#endif
         /// <summary>
         /// 医生缓存
         /// </summary>

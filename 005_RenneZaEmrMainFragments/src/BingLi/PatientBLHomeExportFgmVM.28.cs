@@ -77,7 +77,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 var keShiDict = Enumerable.ToDictionary<RenneZa.His.Common.HisCache.CachedDepartment, string, string>(
                     LocalCachedQuery<CachedDepartment>.New().Where(IsDisabled0, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).Query(),
-                    (CachedDepartment dept) => dept.Id, (Func<CachedDepartment, string>)((CachedDepartment dept) => dept.Name));
+                    (CachedDepartment dept) => dept.Id.ToString(), (Func<CachedDepartment, string>)((CachedDepartment dept) => dept.Name));
                 // The "" key is the all-departments entry, and KeShiId "" selects it. A department
                 // whose Id is "" would replace it.
                 var keShiMap = new Dictionary<object, object>()
@@ -96,11 +96,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 var hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
                 HospDoctorList = hospDoctorList;
-                var doctors = hospDoctorList.FindAll(doctor => doctor.IsDoctor);
+                var doctors = hospDoctorList.FindAll(doctor => doctor.IsDoctor == 1);
                 // ToDictionary throws on a duplicate doctor Id. That aborts the whole load through
                 // the outer catch.
                 this.DoctorMap = doctors?.ToDictionary(x => (object)x.Id, x => (object)x.Name);
-                var nurses = hospDoctorList.FindAll(doctor => doctor.IsNurse);
+                var nurses = hospDoctorList.FindAll(doctor => doctor.WorkName == "护士");
                 this.NurseMap = (nurses as List<CachedDoctor>).ToDictionary(x => (object)x.Id, x => (object)x.Name);
                 this.NurseConverter = new KeyValueConverter();
                 this.NurseConverter.KeyValues = this.NurseMap;
@@ -113,7 +113,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     (CachedBaseDict dept) => (object)dept.Code, (Func<CachedBaseDict, object>)((CachedBaseDict dept) => (object)dept.Name));
                 this.UserMap = Enumerable.ToDictionary<CachedUser, object, object>(
                     LocalCachedQuery<CachedUser>.New().Query(),
-                    (CachedUser dept) => (object)dept.Username, (Func<CachedUser, object>)((CachedUser dept) => (object)dept.Name));
+                    (CachedUser dept) => (object)dept.UserAcct, (Func<CachedUser, object>)((CachedUser dept) => (object)dept.Name));
                 this.DipStatusMap = new Dictionary<object, object>
                 {
                     {TypesCode, Types},

@@ -23,7 +23,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     {
         private async void ExportDip()
         {
-            if (SelectItem == null)
+            if (Patient == null)
             {
                 WdWinUtils.Alert("请选择左侧查询列表查询后在数据表格中选择查询结果。", "DIP上传");
                 return;
@@ -62,7 +62,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // Empty contact fields are sent as "无" rather than blank.
                     patient.ContactName = string.IsNullOrEmpty(patient.ContactName) ? "无" : patient.ContactName;
                     patient.ContactTel = string.IsNullOrEmpty(patient.ContactTel) ? "无" : patient.ContactTel;
-                    await this.InitHospitalDipInfo();
+                    await this.LoadHospitalDipInfo();
 
                     var client = new DefaultWdDIPClient(this.HospitalDipInfo.ReqAddr);
                     BelviVexDIPMedicalSettleInfoUploadRequest request = new BelviVexDIPMedicalSettleInfoUploadRequest();

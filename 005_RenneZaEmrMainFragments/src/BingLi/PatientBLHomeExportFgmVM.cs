@@ -329,7 +329,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             this.YbUploadCommand = new ActionCommand(OnYbUploadCommand, 500);
             this.CopyDipApiAddressCommand = new ActionCommand(OnCopyDipApiAddressCommand, 500);
             this.GxDipMgrCommand = new ActionCommand(OnGxDipMgrCommand, 500);
-            this.SettingsCommand = new ActionCommand(OnSettingsCommand, 500);
+            this.SettingsCommand = new ActionCommand(EditSettingsDialog, 500);
         }
 
 
@@ -400,9 +400,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// <summary>
         /// 病例列表
         /// </summary>
-        public List<object> PatientList
+        public List<dynamic> PatientList
         {
-            get { return (List<object>)this.GetValue("PatientList"); }
+            get { return (List<dynamic>)this.GetValue("PatientList"); }
             set { this.SetValue(value, "PatientList"); }
         }
         /// <summary>

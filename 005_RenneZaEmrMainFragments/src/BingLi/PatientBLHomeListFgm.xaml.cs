@@ -3,6 +3,7 @@ using RenneZa.Emr.Models;
 using RenneZa.Controls;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
@@ -29,11 +30,22 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     public PatientBLHomeListFgmVM()
     {
     }
+
+    /// <summary>
+    /// The listed front pages: the rows the export list keeps under PatientList.
+    /// </summary>
+    public List<object> Patients => (List<object>) this.GetValue("PatientList") ?? new List<object>();
   }
 
   public partial class PatientBLHomeListFgm : DialogFragmentModal
   {
     public static int MODULE_ID = 902000;
+
+    /// <summary>
+    /// The listed front pages, read by the DIP page's window import (their IsSelect marks, Id,
+    /// PKey and HospitalId).
+    /// </summary>
+    public IEnumerable<dynamic> Patients => this.Model.Patients;
 
     private void OnSubmit(object obj)
     {

@@ -10,6 +10,7 @@ using System.Windows.Threading;
 using log4net;
 using System.Windows.Interop;
 using RenneZa.Common.Attach;
+using RenneZa.Common.Extension;
 
 namespace RenneZa.Emr.Main.Fragments.DIP
 {
@@ -24,6 +25,19 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             // Creates the EditPatientDipFgmVM DataContext and the named sections, such as
             // DIP_PATIENT and the tab items, that are reachable as fields.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The submit hands the case to the page's save (PatientDIPMgrFgmVM.DivergeManulImport),
+        /// which closes the editor once the save succeeds; a failed save leaves it open with its
+        /// message.
+        /// </summary>
+        protected override void OnCommandSubmit(object obj)
+        {
+            if (Model.ValidateWithMessage())
+            {
+                ActionSubmited?.Invoke(Model);
+            }
         }
     }
 }

@@ -129,7 +129,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                     try
                     {
                         List<IDictionary<string, object>> patients = new List<IDictionary<string, object>>();
-                        fgm.Patients.Where(p => p.IsSelected).ToList().ForEach(p =>
+                        fgm.Patients.Where(p => p.IsSelect).ToList().ForEach(p =>
                         {
                             patients.Add(new Dictionary<string, object>
                                         {
@@ -151,6 +151,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             dialog.ShowDialog();
         }
 
+#if false // written against an entity-dialog framework, a data-dictionary helper, a DIP helper and data proxies the program lacks (EditFragmentDialogVM, PatientDIPEditFgm, DataDictHelper, EditDialogWindow, EmrDataProxy, DataSuper, DIPHelp, BooksYbDataProxy); the edit command runs the program's editor DivergeManulImport (PatientDIPMgrFgmVM.5.cs)
         private async void OnEditCommand(object obj)
         {
             if (Patient == null)
@@ -195,6 +196,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 MessageBox.Show("抱歉，此病人不能修改！");
             }
         }
+#endif
 
         private async Task<ResponseEntityV2> NodeRequestApi(WorkDriver work, DataNode node, params object[] ps)
         {

@@ -14,6 +14,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 {
     public partial class PatientDIPMgrFgmVM : ListViewModel<Object>
     {
+#if false // another version's import and editor: the bodies of lambdas lifted out of their methods (captured fgm, dialog, isImporting), written against a list of another shape and a WinForms message card (WdMessageCard, RenneZaLanguage, PatientDipInfoVM) the program lacks; nothing calls them, the program's import and edit are ImportHisPatient (.2) and DivergeManulImport (.5)
         private async void ImportPatient(dynamic obj)
         {
             // ImportPatient is async void and can be invoked again while it awaits, so this flag
@@ -113,5 +114,6 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 dlgEdit.ShowDialogInCenterScreen();
             }
         }
+#endif
     }
 }

@@ -34,12 +34,44 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             await DipPatientApi.Import(parameters);
         }
 
+        /// <summary>
+        /// The work (of the DIP work file InitLocalCache loads) whose nodes DipPatient,
+        /// DipMzManTeDiag, DipCost, DipIcu, DipChuYuanDiag and DipSurgery the editor shows.
+        /// </summary>
+        private const string DIP_EDIT_WORK = "DipPatientWork";
+
         public void DivergeManulImport()
         {
-            WorkDriver work = new WorkDriver();
-            // The third callback saves the edited case. It receives the node data keyed by node
-            // id.
-            work.InitDataDriver(null, null, async input =>
+            if (Patient == null)
+            {
+                ShowErrorMsg("请先选择病人!");
+                return;
+            }
+            // The selected patient's case is edited in EditPatientDipFgm, one section per node.
+            long patientId = Patient.Id;
+            var fgm = new EditPatientDipFgm();
+            WorkDriver work = WorkDriverManager.GetWork(DIP_EDIT_WORK);
+            work.BindingView("DipPatient", fgm.DIP_PATIENT)
+                .BindingView("DipMzManTeDiag", fgm.DIP_MZ_MAN_TE_DIAG)
+                .BindingView("DipCost", fgm.DIP_COST)
+                .BindingView("DipIcu", fgm.DIP_ICU)
+                .BindingView("DipChuYuanDiag", fgm.DIP_CHU_YUAN_DIAG)
+                .BindingView("DipSurgery", fgm.DIP_SURGERY);
+            // The editor's submit builds the input from the nodes (ExcuteWork) and hands it to the
+            // save below.
+            fgm.ActionSubmited = m =>
+            {
+                try
+                {
+                    work.ExcuteWork(false);
+                }
+                catch (Exception err)
+                {
+                    fgm.Model.ShowErrorMsg(err.Message);
+                }
+            };
+            // The save receives the node data keyed by node id.
+            work.OnSubmitEvent = async input =>
             {
                 try
                 {
@@ -64,18 +96,25 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 {
                     fgm.Model.ShowErrorMsg("保存失败,原因:" + err.Message);
                 }
-            });
-            // Node data must be loaded before ExcuteWork can show the editor.
+            };
+            // Node data must be loaded before the editor is shown; a failed load shows its message
+            // and no editor.
+            bool loadFailed = false;
             NodeRequestApi(work, patientId, o =>
             {
-                try
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    work.ExcuteWork(false);
-                }
-                catch (Exception err)
-                {
-                    WdWinUtils.Alert(err.Message, "提示");
-                }
+                    if (o is Exception err)
+                    {
+                        loadFailed = true;
+                        WdWinUtils.Alert(err.Message, "提示");
+                        return;
+                    }
+                    if (!loadFailed)
+                    {
+                        Fragment.FragmentStackPushToTopParent(new FragmentHolder(fgm));
+                    }
+                });
             });
         }
 
@@ -96,9 +135,9 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                         {
                             data = NodeRequestApi(work, node, new object[] { patientId }).Result.One();
                             // A missing case is reported as an Exception through the callback, and
-                            // FilterParams is left unset.
+                            // the node's data is left unset.
                             if (data == null) { callback?.Invoke(new Exception("未查询到该病案")); return; };
-                            node.FilterParams = data;
+                            node.FillData((IDictionary<string, object>)data);
                         }
                         else
                         {
@@ -108,7 +147,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                                 var list = new List<IDictionary<string, object>>();
                                 dataList.ForEach(d =>
                                 {
-                                    list.Add(d);
+                                    list.Add((IDictionary<string, object>)d);
                                 });
                                 work.RefreshNodeDataList(node, list);
                             }
@@ -130,6 +169,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             });
         }
 
+#if false // another version's settlement query, calculation and cancel: written against a request framework (AssemblyRequest, WD.Api, UrlConst), a swap-out service, a scoring service (SiService, Todo, App) and a WorkDriver flavour with node filter parameters that the program lacks; nothing calls them
         public async Task Query(BelviVexDIPMedicalSettleInfoUploadRequest request)
         {
             BelviVexDIPMedicalSettleInfoUploadResponse response = null;
@@ -352,5 +392,6 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 }
             });
         }
+#endif
     }
 }

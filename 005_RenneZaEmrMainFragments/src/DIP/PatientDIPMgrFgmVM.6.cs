@@ -38,8 +38,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 // the catch block.
                 DoctorMap = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode)?.ToDictionary(v => (object)v.Id, v => (object)v.Name);
                 var doctos = LocalCachedQuery<CachedDoctor>.New().Query();
-                // Nurses are the cached doctors flagged _isNurse.
-                NurseMap = doctos.FindAll(e => e._isNurse).ToDictionary(v => (object)v.Id, v => (object)v.Name);
+                // Nurses are the cached doctors whose work name is 护士, as the front page picks them.
+                NurseMap = doctos.FindAll(e => e.WorkName == "护士").ToDictionary(v => (object)v.Id, v => (object)v.Name);
                 NurseConverter = new KeyValueConverter();
                 NurseConverter.KeyValues = NurseMap;
                 NurseConverter.SplitChar = ",";
@@ -171,6 +171,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
         }
         #endregion
+#if false // another version's upload: written against a WorkDriver flavour with a data bus and shared callbacks the program lacks (TemporaryCallback, ShareArgs, GetUploadArgs, FindNode, DataBus); nothing calls it, the upload command runs UploadDipAsync (PatientDIPMgrFgmVM.8.cs)
         #region UploadPaitentsWork
         private async Task UploadPaitentsWork(global::BribeFen.TDataDriver.WorkDriver work, long patientId, Action<object> callback)
         {
@@ -203,6 +204,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             });
         }
         #endregion
+#endif
         #region Execute
         private async Task<ResponseEntityV2> Execute(global::BribeFen.TDataDriver.DataNode node, params object[] ps)
         {

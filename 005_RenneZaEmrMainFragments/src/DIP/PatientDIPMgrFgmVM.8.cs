@@ -32,7 +32,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 		/// </summary>
 		public async Task UploadDipAsync()
 		{
-			var datas= PatientList?.FindAll(s => s.IsRead);
+			var datas= PatientList?.FindAll(s => s.IsSelect);
 			if(datas == null || datas.Count == 0)
 			{
 				if (this.Patient != null)

@@ -83,7 +83,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
             CommandPage = new ActionCommand(OnCommandPage, 500);
             ImportCommand = new ActionCommand(OnImportCommand, 500);
-            EditCommand = new ActionCommand(OnEditCommand, 500);
+            EditCommand = new ActionCommand(o => DivergeManulImport(), 500);
             DeleteCommand = new ActionCommand(o => DeletePatientCmd(), 500);
 
             DipUploadCommand = new ActionCommand(async o => await UploadDipAsync(), 500);

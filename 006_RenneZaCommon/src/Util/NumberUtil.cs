@@ -95,6 +95,16 @@ namespace RenneZa.Common.Util
             return result;
         }
         /// <summary>
+        /// 转int类型，小于0（以及null、空白、非整数文本）取0
+        /// </summary>
+        /// <param name="obj"></param>
+        /// <returns></returns>
+        public static int LessThanZero(object obj)
+        {
+            int result = ToInt(obj);
+            return result < 0 ? 0 : result;
+        }
+        /// <summary>
         /// 转int?类型：null、DBNull 或非整数文本为 null
         /// </summary>
         /// <param name="obj"></param>

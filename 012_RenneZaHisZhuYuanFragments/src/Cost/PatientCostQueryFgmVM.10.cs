@@ -6,6 +6,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
+using RenneZa.His.Models.Db;
 using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
@@ -16,7 +17,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// Async void, so callers cannot await or catch; every failure must be handled by the catch
         /// at the end, which reports it on screen.
         /// </summary>
-        public async void Search(CostQueryType queryType)
+        public async void LoadData(CostQueryType queryType)
         {
             try
             {

@@ -201,9 +201,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                         });
                         break;
                 }
-                // The custom display fields are filled before the list is published, so the filter
-                // and bindings see them.
+#if false // another version's row model method; the rows here are the route's plain JSON objects, which have no FillCustomFields
                 CostDatas?.ForEach(c => c.FillCustomFields("UserName", "KsName", "PcName", "PfName", "YwCode"));
+#endif
                 // Assigns the property. The local variable of the same name shadows it.
                 this.CostDatas = CostDatas;
                 // Must run after the assignment, because the filter reads the CostDatas property.

@@ -22,7 +22,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 if (fyxmdm == 0 || fyxmdm == 4) return;
                 // A refund line with no original charge has nothing to look up.
                 if (fyxmdm == 3 && Cost.Quantity < 0 && Cost.SourceId == null) return;
-                var value = DynamicUtil.Get(Cost, "mebm_mebm_id", "");
+                var value = DynamicUtil.TryGetDynamicData(Cost, "mebm_mebm_id", "");
                 if (value == null || string.IsNullOrEmpty(value + "")) return;
                 // For a category 3 refund, the query uses the original charge's id and tracing id,
                 // so the codes shown belong to the refunded charge.

@@ -41,12 +41,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "QING_DAN_0_A5":
                     await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, "QING_DAN_0_A4"), val, true);
                     break;
+#if false // another version's XSLT bill print (.3's PrintQinDan under #if false)
                 case "QING_DAN_1_A4":
                     PrintQinDan(val, true, false);
                     break;
                 case "QING_DAN_1_A5":
                     PrintQinDan(val, true, true);
                     break;
+#endif
                 case "CHU_FANG_1_YL":
                     PrintChuFang(val, true, false);
                     break;
@@ -59,6 +61,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "CHU_FANG_0_ZY":
                     PrintChuFang(val, false, true);
                     break;
+#if false // .4's PrintHuiZong/PrintJiFeiDan are another version's (under #if false); the invoice prints JieSuanFaPiaoPrint/CostTypeFaPiaoPrint stand in the still-pending cost manager (ZhuYuanCostMgrFragmentVM.2), written against a data layer no part has (BizBo, YBComService, PrintHelper, FPArgs)
                 case "HUI_ZONG_0_YL":
                     PrintHuiZong(val, false, false);
                     break;
@@ -97,6 +100,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "ji_fei_single_A5":
                     paynostr = await ZhuYuanCostMgrFragmentVM.CostTypeFaPiaoPrint(Domain, PatientCost, true, "");
                     break;
+#endif
                 default:
 
                     break;

@@ -61,7 +61,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             string reportEasyFile = yaoPin?.ReportEasyFile.ToString() ?? "";
             if ("".Equals(reportFile) && "".Equals(reportEasyFile))
             {
-                printPath = HisUtils.GetChuFangReportFile(ModuleId, row0.YaoFangId.ToString(), useA5);
+                printPath = HisUtils.ChuFangReportCode(ModuleId, row0.YaoFangId.ToString(), useA5);
             }
             else
             {

@@ -7,7 +7,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Helper;
 using Renneza.Service.Client;
-using Fragments = RenneZa.Common.Fragments;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
@@ -84,7 +83,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // FilterCostDatas runs, leaving Prescriptions empty.
                 if (prescriptions == null || prescriptions.Count == 0)
                 {
-                    Fragments.WdMessageBox.Alert("当前查询条件下没有处方信息！", "查询");
+                    WdMessageBox.Alert("当前查询条件下没有处方信息！", "查询");
                     TracingCode = "";
 
                     return;

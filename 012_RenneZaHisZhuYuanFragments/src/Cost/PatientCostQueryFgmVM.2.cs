@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
 using System.Windows;
 using RenneZa.Controls;
 using RenneZa.His.Models.Model;
@@ -65,14 +66,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// 处方
         /// </summary>
         public List<dynamic> Prescriptions { get => ilq; set => ilq = value; }
+        private List<dynamic> ilq;
 
 
         public async void Init()
         {
-            LoadData(CostQueryType.PatByAdmCost);
+            // Its callers set ZhuYuanNo and call Init: the patient, the dictionaries and the current view kind are
+            // loaded by DoLoaded (the PatByAdm… kinds are another version's, whose loader stands under #if false).
+            DoLoaded();
         }
 
-#if false // repeat: LoadData of another version (SpecialStream, PatientHelper, MsgHelper); the copy built is .9's LoadData(CostQueryType)
+#if false // repeat: LoadData of another version (the PatByAdm… kinds from SpecialStream, PatientHelper, MsgHelper); the copy built is .10's LoadData(CostQueryType)
         private async void LoadData(CostQueryType queryType)
         {
             // With no SpecialStream the screen stays as it is and shows no message.
@@ -154,9 +158,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 // Copies the fields named by str1 to str3 into the shared type, desc and sumFee
                 // members read by the grid.
-                item.type = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str1);
-                item.desc = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str2);
-                item.sumFee = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str3);
+                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
+                item.sumFee = DynamicUtil.TryGetDynamicData(item, str3, null);
             });
             return list;
         }
@@ -184,9 +188,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             dynamic lastCost = null;
             list.ForEach(item =>
             {
-                item.type = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str1);
-                item.desc = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str2);
-                item.sumFee = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str3);
+                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
+                item.sumFee = DynamicUtil.TryGetDynamicData(item, str3, null);
 
                 // Rows must arrive sorted by type. When the type changes, the previous row is the
                 // last of its group, so its fee becomes the subtotal text. For types A, A, B with
@@ -228,11 +232,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
             list.ForEach(item =>
             {
-                item.type = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str1);
-                item.desc = RenneZa.Helper.SerializeHelper.ReflectionOperate(item, str2);
+                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
             });
         }
 
+#if false // another version: the PatByAdm… kinds' detail load from SpecialStream (RenneZa.Helper.SerializeHelper), which no part has; called by nothing
         private async void LoadDetail(dynamic type)
         {
             // This switches on the CostQueryType property, not a parameter. Other query types
@@ -271,5 +276,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
 
         }
+#endif
     }
 }

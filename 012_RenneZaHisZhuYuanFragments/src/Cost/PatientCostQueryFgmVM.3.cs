@@ -132,6 +132,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             LoadData(QueryType);
         }
 
+#if false // another version's bill print: an XSLT/FlowDocument page (XmlTool, FlowDocumentPaginator, PCostPreviewPrint, APMOperationManager, LoadingView, ThreadPoolUtil, IDispatcherService) filled from a patient model (Patient.patientno, sectName, noMain, ...) that no part has; the page's PrintCommand runs .13's ToChuFangPrint, which prints through the program's ReportHelper
         private async void OnPrintCommand(object obj)
         {
             bool byDay = false;
@@ -344,5 +345,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 }));
             }
         }
+#endif
     }
 }

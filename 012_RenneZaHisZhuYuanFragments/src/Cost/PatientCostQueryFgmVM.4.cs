@@ -65,6 +65,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
   }
 
 #endif
+#if false // another version's summary and charge-slip prints: they only mark the sheets printed, through YiZhuUtils.UpdateBlanceHasPrint/UpdateFeeItemPrintStatus, CloudSyncUtils.BeginTime, ReportCenter report ids, MedicalType codes, Domain.ReportMap and IDictionary.ItemEx, which no part has; their menu keys in .13 stand under #if false with them
   [MethodImpl(MethodImplOptions.NoInlining)]
   private async void PrintHuiZong(Dictionary<string, object> printParams,
    bool byType, bool isPreview)
@@ -144,6 +145,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
    await Task.Run(() => YiZhuUtils.UpdateFeeItemPrintStatus(this.ZhuYuanNo, null, CloudSyncUtils.BeginTime, date, "记费单"));
   }
 
+#endif
   [MethodImpl(MethodImplOptions.NoInlining)]
   private Dictionary<string, object> BuildPatientPrintParams(PatientCostModel dr)
   {
@@ -251,9 +253,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
   [MethodImpl(MethodImplOptions.NoInlining)]
   private async void TracingCodeLostFocus(object obj)
   {
-   this.LoadTracingDetail();
+   // The selected charge's tracing codes are loaded by .12's LoadYfTracingCodeData.
+   await this.LoadYfTracingCodeData();
   }
 
+#if false // another version: LoadTracingDetail reads a visit track kept in the patient's user data (FindUserData, VisitTrack, TracingService, WdHelper), and BindAgent is the admission page's insurance-card binding (MedicalCard, YiBaoInterfaceC, NewCardC, PatientExt, Emzh controls this page does not have); the page loads tracing codes with .12's LoadYfTracingCodeData and binds agents with .8's ShowBindAgent
   [MethodImpl(MethodImplOptions.NoInlining)]
   private async void LoadTracingDetail()
   {
@@ -343,6 +347,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
      break;
    }
   }
+#endif
 #pragma warning restore CS1591
 
 #pragma warning disable CS1591
@@ -353,12 +358,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
    if (option != null)
    {
     // Start and stop events only toggle the loading overlay and return before any result checks.
-    if (o.Event == YBCallbackEvent.StartAsync)
+    if (o.Event == YBCallbackEvent.BeginCommand)
     {
      this.Fragment?.Loading?.Show(string.Format("正在查询{0}", option.Option));
      return;
     }
-    else if (o.Event == YBCallbackEvent.StopAsync)
+    else if (o.Event == YBCallbackEvent.EndCommand)
     {
      this.Fragment?.Loading?.Hide();
      return;
@@ -377,12 +382,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
      return;
     }
 
-    // A successful AUTH_UPLOAD shows no success message.
+#if false // another version's command AUTH_UPLOAD, which the program's YBCommand does not have: every success is reported
     if (option.Option == YBCommand.AUTH_UPLOAD)
     {
      /*保存页面说明情况后，在设置状态*/
     }
     else
+#endif
     {
      WdWinUtils.Alert(string.Format("{0}成功", option.Option),
       "提示");

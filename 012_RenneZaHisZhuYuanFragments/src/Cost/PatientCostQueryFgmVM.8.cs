@@ -12,7 +12,7 @@ public partial class PatientCostQueryFgmVM : ModalViewModel
     {
         var cost = Cost;
         if (cost == null) return;
-        var yaoPin = YaoPinDatas.FirstOrDefault(a => a == null);
+        var yaoPin = YaoPinDatas.FirstOrDefault(a => a.YaoPinId == cost.YaoPinId);
         string drugName = yaoPin?.name.ToString() ?? "";
         string drugPackage = yaoPin?.package.ToString() ?? "";
         // Opens no form when neither a name nor a package is known.

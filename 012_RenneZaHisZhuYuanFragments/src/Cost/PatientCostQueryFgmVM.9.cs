@@ -105,7 +105,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 }
                 else
                 {
-                    menu = YBService.CreateMenu(PatientCost.MedicalTypeCode.GetValueOrDefault(), ZhuYuanCostMgrFragmentVM.BuildYBPatient(Domain, PatientCost), OnMenuCallback, YBPanelVM);
+                    menu = YBService.CreateMenu(PatientCost.MedicalTypeCode.GetValueOrDefault(), ZhuYuanCostMgrFragmentVM.BuildYBPatient(Domain, PatientCost), OnYiBaoCallback, YBPanelVM);
                 }
                 PatientCostMenu = menu;
                 // Not awaited, so its failures are handled inside LoadData itself.
@@ -121,6 +121,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 WaitMessage = null;
             }
         }
+#if false // another version: the English view kinds (All, YaoFang, FeiYong, ChuFang, TieKa, YiBao) on routes and list-page members no part has (ZyRegisterInfoApi.GetPatientCostList/ZyCostStaticsListByTypeAsync/ZyCostListByPkidAndDateAsync, MedicineCostApi, DoYiBaoAction, DataResult, BtnTypeList, Keyword, ZyCostList); it also sets QueryType, whose setter calls LoadData again. The page's view kinds (the constructor's 逐日明细 …) are loaded by .10's LoadData
         public async void LoadData(CostQueryType queryType)
         {
             // The view is recorded before fetching, so it stays selected even if the fetch fails.
@@ -219,5 +220,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 WaitMessage = null;
             }
         }
+#endif
     }
 }

@@ -32,18 +32,21 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
           this.QueryType = CostQueryType.逐日明细;
           List<object> tableData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, (Dictionary<string, object>) null, "");
           // Maps each drug row's YPMC value to its YPSBH value. ToDictionary throws if two rows
-          // share a YPMC or one has a null YPMC, and the cast throws if a cached row isn't a
-          // Dictionary<string, object>. That makes one bad row in the cache stop the constructor.
-          this.MaterialModes = tableData.ToDictionary<object, object, object>((Func<object, object>) (row => Kw_Record.GetKw<string, object>((Dictionary<string, object>) row, "YPMC")), (Func<object, object>) (row => Kw_Record.GetKw<string, object>((Dictionary<string, object>) row, "YPSBH")));
+          // share a YPMC or one has a null YPMC. The cached rows are ExpandoObjects, read through
+          // IDictionary<string, object> (a cast to Dictionary<string, object> fails on every row).
+          this.MaterialModes = tableData.ToDictionary<object, object, object>((Func<object, object>) (row => Kw_Record.GetKw<string, object>((IDictionary<string, object>) row, "YPMC")), (Func<object, object>) (row => Kw_Record.GetKw<string, object>((IDictionary<string, object>) row, "YPSBH")));
           // Reads the same cache table a second time and keeps the whole rows, where MaterialModes
           // above keeps only the name-to-YPSBH pairs.
           this.YaoPinDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, (Dictionary<string, object>) null, "");
           this.RefreshCommand = (ICommand) new ActionCommand(new Action<object>(this.OnRefreshCommand), 500L, new bool?());
           this.SearchCommand = (ICommand) new ActionCommand(new Action<object>(this.OnSearchCommand), 500L, new bool?());
-          this.PrintCommand = (ICommand) new ActionCommand(new Action<object>(this.OnPrintCommand), 500L, new bool?());
+          // The print keys of the page's split-button menus go to ToChuFangPrint (.13); OnPrintCommand (.3) is another
+          // version's XSLT bill print.
+          this.PrintCommand = (ICommand) new ActionCommand(new Action<object>(this.ToChuFangPrint), 500L, new bool?());
           this.FareBackCommand = (ICommand) new ActionCommand(new Action<object>(this.OnFareBackCommand), 500L, new bool?());
           this.CommandCodeLostFocus = (ICommand) new ActionCommand(new Action<object>(this.TracingCodeLostFocus), 500L, new bool?());
-          this.CommandBindAgent = (ICommand) new ActionCommand(new Action<object>(this.BindAgent), 500L, new bool?());
+          // The agent binding of the selected charge is .8's ShowBindAgent; .4's BindAgent is the admission page's card binding.
+          this.CommandBindAgent = (ICommand) new ActionCommand(new Action<object>(o => this.ShowBindAgent()), 500L, new bool?());
           this.Prescriptions = new List<object>();
           this.IsYaoPin = true;
           this.IsCaiLiao = true;
@@ -315,7 +318,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
         }
 
-        public object CostType
+        public dynamic CostType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -349,7 +352,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
         }
 
-        public object Cost
+        public dynamic Cost
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -361,9 +364,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             set
             {
                 this.SetValue(value, "Cost");
-                // Each change of the selected charge loads its tracing detail, including a change
+                // Each change of the selected charge loads its tracing codes, including a change
                 // to null when the selection is cleared.
-                this.LoadTracingDetail();
+                _ = this.LoadYfTracingCodeData();
             }
         }
 
@@ -491,13 +494,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
         }
 
-        private List<object> CostDatas;
+        private List<dynamic> CostDatas;
         private string zhuYuanNo;
         private PatientCostQueryFgm fragment;
         private PatientCostModel patientCost;
         private YBContextVM YBPanelVM;
         private List<object> detailDatas;
-        private List<object> YaoPinDatas;
+        private List<dynamic> YaoPinDatas;
 
         public PatientCostModel PatientCost
         {

@@ -129,7 +129,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // otherwise.
                     int priceTang = IsOpenFreeYz ? 40 : 0;
                     YiZhuEditViewModel yzEditModel = new YiZhuEditViewModel();
-                    await yzEditModel.InitData(model, true, 1);
+                    await yzEditModel.init(model, true, 1);
                     yzEditModel.Fragment = Fragment;
                     yzEditModel.YiZhuDatas = new List<PatientYiZhuRec>();
                     yzEditModel.YiZhuType = 2;
@@ -149,12 +149,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             {
                                 continue;
                             }
-                            yzEditModel.NewYiZhuRow();
+                            yzEditModel.NewYiZhuRow("1");
                             PatientYiZhuRec openDr = yzEditModel.YiZhuEditRow;
-                            var openYzItem = yzEditModel.OpenYiZhuDatas.FirstOrDefault(a => yjId.Equals(a.YzId));
+                            dynamic openYzItem = yzEditModel.OpenYiZhuDatas.FirstOrDefault(a => yjId.Equals(a.Value("YzId")));
                             openDr.YzTypeCode = openYzItem.YzType;
                             yzEditModel.YzItemTypeChanged(null);
-                            await yzEditModel.YiZhuItemValueChanged(openYzItem);
+                            yzEditModel.YiZhuNameSeachRow = openYzItem;
                         }
                     }
 

@@ -52,7 +52,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         protected override async void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
-            await Model.InitData(patientInfo, isAdd, stationType);
+            await Model.init(patientInfo, isAdd, stationType);
         }
 
         public override void OnClosed(EventArgs e)

@@ -207,7 +207,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         {
                             if (rowInfo.Contains("西药") || rowInfo.Equals("98") || rowInfo.Equals("36"))
                             {
-                                var yaoPinYaoRow = YaoPinDatas.FirstOrDefault(x => ((YaoPinRec) x).YpCode == fareRow.ItemCode);
+                                var yaoPinYaoRow = YaoPinDatas.FirstOrDefault(x => x.Value("YpCode") == fareRow.ItemCode);
 
                                 // Amounts below 1 are raised to 1; for example, 0.5 becomes 1.
                                 decimal totalNum = quantity < 1 ? 1 : quantity;
@@ -244,7 +244,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         private Dictionary<string, Object> TotalBigInfo(string ypCode, decimal quantity, decimal? singNum)
         {
 
-            dynamic yaoPinRow = YaoPinDatas.FirstOrDefault(x => ((YaoPinRec) x).YpCode == ypCode);
+            dynamic yaoPinRow = YaoPinDatas.FirstOrDefault(x => x.Value("YpCode") == ypCode);
             // The same floor applies here, so PrintQuantity is at least 1 when no packaging rule
             // applies.
             var totalQuantity = quantity < 1 ? 1 : quantity;

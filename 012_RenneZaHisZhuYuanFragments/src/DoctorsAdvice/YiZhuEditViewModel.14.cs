@@ -352,6 +352,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 
 #endif
+#if false // another version's insurance post (HisService.GetChargeType, EnumCharge, SYS_ZY_972, ThirdPartyClient.YiBaoPost, UserInfo, IsDocTemp/YzSourceModule/EditTime); the save posts through .26's PostMedicalCommunityService
         private async void postToYGT(ObservableCollection<PatientYiZhuRec> yzEditDatas)
         {
             EnumCharge enumChargetype = HisService.GetChargeType(PatientInfo);
@@ -387,6 +388,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 yzEditDatas.ToList().ForEach(item => item.IsDocTemp = null);
             }
         }
+#endif
 
         private void AfterYjApplySucc(bool yjApplySucc)
         {
@@ -415,7 +417,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // open with fresh data.
                 YiZhuEditDatas = null;
                 FareInfoDatas = null;
-                LoadYiZhuEditDatas(true);
+                YiZhuEditInit(true);
             }
             return confirm;
         }
@@ -427,16 +429,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // Charge statuses 2 and 8 count as a skin test that has already been charged.
             List<PatientYiZhuRec> psSubChargeSucc = YiZhuDatas.FindAll(item => item.IsPs
-                               && (EnumCharge.ChargeStatus_2 == item.ChargeStatus || EnumCharge.ChargeStatus_8 == item.ChargeStatus));
+                               && (2 == item.ChargeStatus || 8 == item.ChargeStatus));
             if (psSubChargeSucc.Count > 0)
             {
                 List<PatientYiZhuRec> noPsYiZhu = YiZhuEditDatas?.ToList().FindAll(item => !item.IsPs) ?? new List<PatientYiZhuRec>();
                 foreach (var coppItem in noPsYiZhu)
                 {
-                    // A row is linked to a skin test through OpenYiZhuNo or a shared YzParentId.
+                    // A row is linked to a skin test through OpenYiZhuNo or a shared group head (FyzNo, or
+                    // the row's own YzNo when it heads no group).
                     // The first linked row ends the check, and the message gives its zero-based
                     // position in the edit list.
-                    var findFirstPs = psSubChargeSucc.FirstOrDefault(psItem => psItem.YzNo == coppItem.OpenYiZhuNo || psItem.YzParentId == coppItem.YzParentId);
+                    var findFirstPs = psSubChargeSucc.FirstOrDefault(psItem => psItem.YzNo == coppItem.OpenYiZhuNo || (psItem.FyzNo == 0 ? psItem.YzNo : psItem.FyzNo) == (coppItem.FyzNo == 0 ? coppItem.YzNo : coppItem.FyzNo));
                     if (findFirstPs != null)
                     {
                         int itemIndex = YiZhuEditDatas.IndexOf(coppItem);

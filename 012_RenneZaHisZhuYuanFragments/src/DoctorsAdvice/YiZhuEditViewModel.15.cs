@@ -178,7 +178,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         {
                             // Runs only when YiZhuType is not 1 and the row is not IsZt. Looks up
                             // the fare row's drug by both cost category and item id.
-                            var fareItem = YaoPinDatas.FirstOrDefault(p => (int?)p.CostCategoryId == row.CostCategoryId && p.Id == row.ItemId);
+                            dynamic fareItem = YaoPinDatas.FirstOrDefault(p => (int?)((dynamic)p).CostCategoryId == row.CostCategoryId && ((dynamic)p).Id == row.ItemId);
                             if (fareItem != null && (int)fareItem.IsZhuanShuYao == 0)
                             {
                                 // ChaFangNum must be non-zero, or the modulo throws
@@ -213,7 +213,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         }
                         else
                         {
-                            var rows2 = KuCunDatas.FirstOrDefault(p => p.key_id == yiZhuRow.ProjectId);
+                            var rows2 = KuCunDatas.FirstOrDefault(p => ((dynamic)p).key_id == yiZhuRow.ProjectId);
                             if (rows2 == null)//库存没有
                             {
                                 throw new Exception(string.Format(@"项目第{0}行{1}没有库存！", i + 1, yiZhuRow.YzThing));

@@ -27,7 +27,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // the source alone.
             return YiZhuEditDatas?.ToList()?.FindAll(eit =>
             {
-                return eit.GroupYzNo == parentYzno;
+                return eit.FyzNo == parentYzno;
             });
         }
 
@@ -61,7 +61,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 fareRow.ItemCode = "";
                 fareRow.Quantity = 1;
                
-                fareRow.Farely = 0;
+                fareRow.Farely = "0";
               
                 fareRow.CaiWuType = "";
                 fareRow.Flag = 0;
@@ -166,6 +166,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             needCleanRow = false;
         }
 
+#if false // another version's fee picker (PopupQueryWindow, GetYzPopupQueryWindow, RenneZaMessageBox); CommandOpeningFareItem runs .23's OpeningSearchPane
         /// <summary>
         /// 打开费用名称查询。
         /// </summary>
@@ -425,6 +426,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             RenneZaMessageBox.Show(queryWindow, RenneZaMessageBox.Boxlayer);
 
         }
+#endif
 
     }
   

@@ -11,6 +11,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Api;
 using RenneZa.His.Common.HisCache;
+using RenneZa.His.Common.Util;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
@@ -30,6 +31,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             Fragment.ParentFragment.Close();
         }
 
+#if false // another version's start (HisProviderV2 through InitYzAndFareDatas, QueryClause); the page starts with .22's init, which has the same parameters
         /// <summary>
         /// 加载数据
         /// </summary>
@@ -44,6 +46,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // Not awaited, so InitData returns before the edit rows are set and IsBusy is cleared.
             LoadYiZhuEditDatas(true);
         }
+#endif
 
         /// <summary>
         /// 医嘱数据源（医嘱+记费）
@@ -68,13 +71,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <returns></returns>
         async Task InitYzAndFareDatas(string patientCode)
         {
-            var result = await HisProviderV2.Instance.ZyYzisYzModel.FindByCodeFareInfo(patientCode);
+            var result = await ZhuYuanUtils.LoadPatientYiZhuRecs(Loading, patientCode, 1, true);
 
             YiZhuDatas = result;
 
             YiZhuDatasProcess();
         }
 
+#if false // another version's edit-area load (QueryClause, YzStatusCode, IsRegist, SYSTEM_VIEW, MessageBoxEx, HDictionaryCache, themes); the copy built is .23's YiZhuEditInit
         /// <summary>
         /// 加载编辑区医嘱数据
         /// </summary>
@@ -143,6 +147,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             IsBusy = false;
             #endregion
         }
+#endif
 
         /// <summary>
         /// 医嘱数据处理
@@ -178,16 +183,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 //新增的药品数量做处理
                 if (typeName.Contains("口服药品") || typeName.Contains("注射药品") || typeName.Contains("输液药品") || typeName.Contains("医技") || typeName.Contains("一次性用药") || typeName.Contains("药品"))
                 {
-                    var packDesc = OpenYiZhuDatas.FirstOrDefault(a => a.ITEM_CODE == yiZhuRow.ItemCode);
+                    var packDesc = OpenYiZhuDatas.FirstOrDefault(a => a.Value("ITEM_CODE") == yiZhuRow.ItemCode);
 
                     yiZhuRow.PackageSetting = PackageSetting(packDesc);
 
                     // TotalNum must have a value, because reading Value on an empty nullable
                     // throws.
-                    var totalInfo = TotalBigInfo(yiZhuRow.ItemCode, yiZhuRow.TotalNum.Value);
-                    yiZhuRow.SellTotalInfo = totalInfo["SELLTOTALINFO"].ToString();
+                    var totalInfo = TotalBigInfo(yiZhuRow.ItemCode, yiZhuRow.TotalNum.Value, yiZhuRow.SingleNum);
+                    yiZhuRow.SellTotalInfo = totalInfo["SellTotalInfo"].ToString();
 
-                    quan = Convert.ToDecimal(totalInfo["TOTALQUANTITY"]);
+                    quan = Convert.ToDecimal(totalInfo["PrintQuantity"]);
                 }
 
                 //记费

@@ -264,7 +264,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 dynamic findYzRow = OpenYiZhuDatas.FirstOrDefault(o =>
                 {
                     dynamic tempRow = o;
-                    return tempRow.no == yzRow.No;
+                    return tempRow.no == yzRow.ItemCode;
                 });
                 if (findYzRow != null)
                 {

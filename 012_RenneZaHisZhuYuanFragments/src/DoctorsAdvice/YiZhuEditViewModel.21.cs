@@ -18,6 +18,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     /// </summary>
     public partial class YiZhuEditViewModel : ListViewModel<ExpandoObject>
     {
+#if false // called by nothing; names kindId and SetTargetItemCode, which stand nowhere
         /// <summary>
         /// Callers cannot await this async void method or catch its exceptions. An empty list adds
         /// no rows.
@@ -39,5 +40,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 TotalCountChanged(null);
             }
         }
+#endif
     }
 }

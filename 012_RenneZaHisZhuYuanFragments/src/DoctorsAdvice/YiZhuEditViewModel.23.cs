@@ -72,7 +72,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             }
                         }
                         dynamic yzProductInfo = foundList.FirstOrDefault((oryzCost) => { return (oryzCost as dynamic).ProductCode == yzRow.ProductCode; });
-                        var toolTipInfo = BuildYaoPinToolTipInfo(yzProductInfo);
+                        var toolTipInfo = YaoPingToolTip(yzProductInfo);
                         // An empty tooltip never overwrites one already set on the row.
                         if (!string.IsNullOrEmpty(toolTipInfo))
                         {
@@ -103,7 +103,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             // The flag is false only for the AddYiZhuRow call and is set back to
                             // true right after it.
                             IsAddOrEdit = false;
-                            AddYiZhuRow();
+                            AddYiZhuRow(false);
                             IsAddOrEdit = true;
                             var newSaveYizhu = YiZhuEditRow;
                             // int.Parse throws if the constant is not numeric; the catch below

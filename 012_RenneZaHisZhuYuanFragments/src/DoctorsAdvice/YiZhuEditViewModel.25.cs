@@ -280,7 +280,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     }
 
                     //调用互联网医院接口
-                    postToYGT(YiZhuEditDatas);
+                    PostMedicalCommunityService(YiZhuEditDatas);
                 }
                 catch (Exception ex)
                 {

@@ -123,7 +123,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             set
             {
-                SetFareSeachRow(value);
+                FareItemSelectedChanged(value);
             }
         }
 

@@ -220,7 +220,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //执行时间改变
             CommandKdDateChanged = new ActionCommand(KdDateChanged);
             //药品改变
-            CommandOpeningItem = new ActionCommand(OpeningYpName, 500);
+            CommandOpeningItem = new ActionCommand(YzNameBeforeRowOpenEvent, 500);
             //转授/备用改变
             CommandZhuTuoChecked = new ActionCommand(ZhuTuoChecked);
             //开嘱科室改变
@@ -257,7 +257,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //项目类型改变
             CommandItemTypeChanged = new ActionCommand(ItemTypeSelectChanged, 500);
             //打开项目详情
-            CommandOpeningFareItem = new ActionCommand(OpeningFareName, 500);
+            CommandOpeningFareItem = new ActionCommand(OpeningSearchPane, 500);
             //组成套餐
             CommandGroupSetting = new ActionCommand(GroupSetting, 500);
             //当前选中行
@@ -271,15 +271,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             CommandCancle = new ActionCommand(arg =>
             {
                 // Cancel does nothing while no patient orders are loaded.
-                if (PatientYis == null)
+                if (YiZhuDatas == null)
                 {
                     return;
                 }
 
                 // Answering no keeps the current edits in the editor untouched.
-                if (RenneZaDialogUtils.ShowYesNoDialogResult("是否取消医嘱信息修改?"))
+                if (WdWinUtils.WinConfirm("是否取消医嘱信息修改?"))
                 {
-                    LoadYzData();
+                    YiZhuEditInit(false);
                 }
             }, 500);
 

@@ -64,7 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     foreach (var yiZhuRow in RenneZa.His.Common.Util.ZhuYuanUtils.YzParentDatas(yiZhuDatas))
                     {
                         var yiZhuType = yiZhuRow.YzTypeCode;
-                        var checkOpen = OpenYiZhuDatas.FirstOrDefault(item => item.ItemCode == yiZhuRow.ItemCode);
+                        dynamic checkOpen = OpenYiZhuDatas.FirstOrDefault(item => item.Value("ItemCode") == yiZhuRow.ItemCode);
                         // An item that is orderable but whose type differs from the orderable
                         // entry is reported and not added, along with its sub rows.
                         if (checkOpen != null && !yiZhuType.Equals(checkOpen.YzTypeCode))
@@ -84,7 +84,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                     {
                                         if (checkOpen == null)
                                         {
-                                            WdWinUtils.Alert(yiZhuRow.ItemNames + "：设置状态为不可开，请修改医嘱模板信息", MessageWindowState.Block);
+                                            WdWinUtils.Alert(yiZhuRow.ItemNames + "：设置状态为不可开，请修改医嘱模板信息", "提示");
                                             continue;
                                         }
                                     }
@@ -92,7 +92,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                     {
                                         // Factor is rounded to one decimal place, e.g. 1.26
                                         // becomes 1.3. ShuYe rows keep the template's factor.
-                                        yiZhuRow.ZyFactor = NumberUtil.Round(checkOpen.ZyFactor, 1);
+                                        yiZhuRow.ZyFactor = Math.Round(Convert.ToDouble(checkOpen.ZyFactor), 1);
                                     }
                                 }
                             }
@@ -102,7 +102,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                 {
                                     if (!string.IsNullOrEmpty(yiZhuRow.ItemCode))
                                     {
-                                        WdWinUtils.Alert(yiZhuRow.ItemNames + "：医保状态为不可开，请修改医嘱模板信息", MessageWindowState.Block);
+                                        WdWinUtils.Alert(yiZhuRow.ItemNames + "：医保状态为不可开，请修改医嘱模板信息", "提示");
                                         continue;
                                     }
                                 }
@@ -113,7 +113,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                     var ksValue = Convert.ToString(checkOpen.ItemKs);
                                     if (string.IsNullOrEmpty(ksValue))
                                     {
-                                        WdWinUtils.Alert(yiZhuRow.ItemNames + "：未获取到皮试数值，请修改医嘱模板信息", MessageWindowState.Block);
+                                        WdWinUtils.Alert(yiZhuRow.ItemNames + "：未获取到皮试数值，请修改医嘱模板信息", "提示");
                                         continue;
                                     }
                                     yiZhuRow.CheckEq = ksValue;
@@ -129,7 +129,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             // to an insurance item.
                             if (checkOpen != null && "Y".Equals(checkOpen.ItemYesNo))
                             {
-                                Floattextinput6_LostKeyboardFocus(newParentRow, checkOpen.ItemCode);
+                                GroupBindClDetail(newParentRow, checkOpen.ItemCode);
                                 foreach (var tempItem in newParentRow.YzFareDatas)
                                 {
                                     HisUtils.GetYbMatchItemByCode(tempItem.ItemCode, tempItem, false);
@@ -138,7 +138,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             foreach (var subRow in yzRows)
                             {
                                 var subYiZhuType = subRow.YzTypeCode;
-                                var checkSubOpen = OpenYiZhuDatas.FirstOrDefault(item => item.ItemCode == subRow.ItemCode);
+                                dynamic checkSubOpen = OpenYiZhuDatas.FirstOrDefault(item => item.Value("ItemCode") == subRow.ItemCode);
                                 if (YiZhuTypes.ChangYong.Equals(subYiZhuType) || YiZhuTypes.ZhiLiao.Equals(subYiZhuType)
                                    || YiZhuTypes.ShiXian.Equals(subYiZhuType) || YiZhuTypes.ShuYe.Equals(subYiZhuType)
                                    || YiZhuTypes.MoRen.Equals(subYiZhuType))
@@ -148,7 +148,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                         {
                                             if (checkSubOpen == null)
                                             {
-                                                WdWinUtils.Alert(yiZhuRow.ItemNames + "：设置状态为不可开，请修改医嘱模板信息", MessageWindowState.Block);
+                                                WdWinUtils.Alert(yiZhuRow.ItemNames + "：设置状态为不可开，请修改医嘱模板信息", "提示");
                                                 // A rejected sub row is simply left out; its parent
                                                 // stays added.
                                                 continue;
@@ -156,7 +156,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                         }
                                         if (!YiZhuTypes.ShuYe.Equals(subYiZhuType))
                                         {
-                                            subRow.ZyFactor = NumberUtil.Round(checkSubOpen.ZyFactor, 1);
+                                            subRow.ZyFactor = Math.Round(Convert.ToDouble(checkSubOpen.ZyFactor), 1);
                                         }
                                     }
                                 }
@@ -167,7 +167,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                         // only the orderable check.
                                         if (checkSubOpen == null && !string.IsNullOrEmpty(subRow.ItemCode))
                                         {
-                                            WdWinUtils.Alert(yiZhuRow.ItemNames + "：医保状态为不可开，请修改医嘱模板信息", MessageWindowState.Block);
+                                            WdWinUtils.Alert(yiZhuRow.ItemNames + "：医保状态为不可开，请修改医嘱模板信息", "提示");
                                             continue;
                                         }
                                     }

@@ -64,8 +64,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (string.IsNullOrEmpty(item.ItemCode))
                     continue;
 
-                var transType = OpenYiZhuDatas.FirstOrDefault(
-                    it => it.TransTypeCode == item.TransType);
+                dynamic transType = OpenYiZhuDatas.FirstOrDefault(
+                    it => it.Value("TransTypeCode") == item.TransType);
                 if (transType == null)
                 {
                     if ("检查".Equals(yzTypeCode))

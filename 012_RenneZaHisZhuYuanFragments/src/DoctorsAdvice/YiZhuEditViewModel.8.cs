@@ -180,7 +180,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             {
                 return;
             }
-            LoadYiZhuEditDatas(true);
+            YiZhuEditInit(true);
         }
 
         private void DelYiZhuRow(object obj)
@@ -357,7 +357,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // Rows of type "ZT" are not counted in the checked total.
             List<PatientYiZhuRec> selectedDatas = YiZhuEditDatas.ToList().FindAll((info) =>
             {
-                return info.IsChecked && info.YzType != "ZT";
+                return info.IsSelected && info.YzTypeCode != ZT_TYPE_CODE;
             });
             foreach (PatientYiZhuRec yzRow in selectedDatas)
             {
@@ -526,10 +526,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 yzRow.YzFareDatas = new ObservableCollection<ZyYzCostRecExt>();
             }
             // Only non-ZhuYuanPublic types try to load an agreed prescription.
+#if false // OpeningYpName is another version's agreed-prescription loader (see above)
             if (!rowType.Contains(YiZhuUtils.YzTypeZhuYuanPublic))
             {
                 OpeningYpName(null);
             }
+#endif
             // The item field is focused only when the change came with a parameter.
             yzRow.YzThingFocus = (obj != null);
         }
@@ -558,6 +560,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 
 
+#if false // another version's agreed-prescription loader (CxGoodFindContext, Yaofang.QueryCxGoodDetail, UpdateOperateUtil, OpenEntName); CommandOpeningItem runs .24's YzNameBeforeRowOpenEvent
         private async void OpeningYpName(object obj)
         {
             PatientYiZhuRec yzRow = YiZhuEditRow;
@@ -653,5 +656,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
 
         }
+#endif
     }
 }

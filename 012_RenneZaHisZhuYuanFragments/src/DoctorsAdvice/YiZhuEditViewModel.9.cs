@@ -287,8 +287,8 @@ SELECT t.*,'1' as one FROM zy_yz_thing t WHERE t.group_id = '0') WHERE one='0'",
                 // Bound items must match the route code and the receiving department, and be lab
                 // or exam items.
                 var bindItems = CacheConstant.DrugWayBindItems.FindAll(eie =>
-                    yzRow.DrugWayCode.Equals(eie.DrugWayCode) &&
-                    yzRow.ReceiveDeptId == eie.DeptId &&
+                    yzRow.DrugWayCode.Equals(eie.GyCode) &&
+                    yzRow.ReceiveDeptId == eie.InDeptId &&
                     (eie.ItemType == (int)ItemTypeEnum.检验 || eie.ItemType == (int)ItemTypeEnum.检查));
                 if (bindItems == null || bindItems.Count == 0) { return; }
                 foreach (var bindItem in bindItems)
@@ -354,7 +354,7 @@ SELECT t.*,'1' as one FROM zy_yz_thing t WHERE t.group_id = '0') WHERE one='0'",
                         fareRow.IsFareDbData = true;//数据库查询出来的费用
                         fareRow.IsTuJingData = true;//是否涂经带出的费用
                         fareRow.Farely = "涂经";
-                        SetFareRowItem(btItem);
+                        FareItemSelectedChanged(btItem);
                         // Quantity is set after SetFareRowItem so that the bound quantity is the
                         // value that stays on the line.
                         fareRow.Quantity = quantity;

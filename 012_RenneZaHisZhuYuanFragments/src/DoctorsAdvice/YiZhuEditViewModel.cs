@@ -104,7 +104,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             set { this.SetValue(value, "PatientInfo");
                 // Every patient assignment, including the same patient again, reloads the edit
                 // data.
-                this.LoadYiZhuEditDatas(false);
+                this.YiZhuEditInit(false);
             }
         }
 
@@ -138,7 +138,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // GyPinLvDatas null.
                     this.GyPinLvDatas = this.GeiYaoPinLvDatas?.FindAll(s =>
                     {
-                        return (int)(s as object as ExpandoObject).Val("Type") == (int)YaoPinType.Pill;
+                        return System.Convert.ToInt32(((object)s).Value("Type") ?? "0") == (int)YaoPinType.Pill;
                     });
                 }
                 else
@@ -148,7 +148,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // one list.
                     this.GyPinLvDatas = this.GeiYaoPinLvDatas;
                 }
-                this.LoadYiZhuEditDatas(false);
+                this.YiZhuEditInit(false);
             }
         }
 

@@ -64,7 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             base.OnFragmentLoaded(sender, e);
             // Orders and template are handed over on load rather than in the constructor; WPF can
             // raise Loaded more than once, which would pass the same collections again.
-            Model.InitData(yzTemplateDatas, templateInfo);
+            Model.InitDatas(templateInfo, yzTemplateDatas);
         }
 
         /// <summary>

@@ -18,6 +18,8 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.View;
 using Renneza.Service.Client;
 
+using RenneZa.His.Common.Md;
+
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
     public partial class YiZhuTemplateViewModel : ListViewModel<ExpandoObject>
@@ -39,7 +41,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 HospitalDeptDatas = AllDepartments;
                 // Throws on a duplicate department id; the catch below then reports a load failure
                 // and later lists stay unset.
-                ReceiveDeptDatas = AllDepartments.ToDictionary(t => t["id"], t => t);
+                ReceiveDeptDatas = AllDepartments.ToDictionary(t => (object)((object)t).Value("Id"), t => (object)t);
                 if (template == null)
                 {
                     template = new ZyDictYzModelInfo();
@@ -69,24 +71,24 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 //是否
                 List<dynamic> trueFalse = HisLocalCacheUtil.LoadGroupData("是否");
-                TrueFalseDatas = trueFalse.ToDictionary(t => t["code"], t => t);
+                TrueFalseDatas = trueFalse.ToDictionary(t => (object)GroupComboBox.Of(t).ColValue, t => (object)t);
 
                 //用药途径
                 List<dynamic> gyTuJing = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
-                GyTuJinDatas = gyTuJing.ToDictionary(t => t["id"], t => t);
+                GyTuJinDatas = gyTuJing.ToDictionary(t => (object)((object)t).Value("cHowId"), t => (object)t);
 
                 //频率
                 List<dynamic> gyPinLv = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Give_Rate);
                 GyPinLv = gyPinLv;
-                GyPinLvDatas = gyPinLv.ToDictionary(t => t["id"], t => t);
+                GyPinLvDatas = gyPinLv.ToDictionary(t => (object)((object)t).Value("cGiveCode"), t => (object)t);
 
                 //医嘱类型
                 List<GyDictYzType> yzTypes = await ServiceRequestV2.Get("gyYzType/find").Arg("gdybz", "1").RequestList<GyDictYzType>("sj.gy_dict_yz_type"); 
-                TemplateItemType = yzTypes.ToDictionary(t => t.TypeCode, t => t);
+                TemplateItemType = yzTypes.ToDictionary(t => (object)t.ItemCode, t => (object)t.ItemName);
 
                 //计量单位
                 List<dynamic> jiLiangUtils = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
-                JiLiangUtilDatas = jiLiangUtils.ToDictionary(t => t["id"], t => t);
+                JiLiangUtilDatas = jiLiangUtils.ToDictionary(t => (object)((object)t).Value("Id"), t => (object)((object)t).Value("TypeName"));
                 // Static, so every PatientYiZhuRec shares this unit map; it is replaced on each
                 // load.
                 PatientYiZhuRec.JiLiangUtilDatas = JiLiangUtilDatas;
@@ -106,7 +108,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     if ("0601".Equals(item.YzTypeCode)
                         || "0603".Equals(item.YzTypeCode))
                     {
-                        var rec = OpenYiZhuDatas.FirstOrDefault(p => item.YzNameCode == p.YzNameCode);
+                        dynamic rec = OpenYiZhuDatas.FirstOrDefault(p => item.ItemCode == p.Value("ItemCode"));
                         if (rec != null)
                         {
                             item.ZyFactor = Convert.ToDouble(rec.ZyFactor);
@@ -162,7 +164,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     return;
                 }
                 // Null when OpenYiZhuDatas is null; otherwise only rows with ZtRemind "1".
-                var temporaryData = OpenYiZhuDatas?.FindAll(t => "1".Equals(t.ZtRemind));
+                var temporaryData = OpenYiZhuDatas?.FindAll(t => "1".Equals(t.Value("ZtRemind")));
                 YiZhuEditRow.SetDisenableColumn();
                 YiZhuEditRow.TotalUnit = "克";
                 YiZhuEditRow.IsWeightUnitEdit = false;

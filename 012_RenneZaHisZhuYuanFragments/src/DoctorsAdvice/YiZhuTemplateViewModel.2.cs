@@ -21,6 +21,8 @@ using System.Windows;
 using System.Security.Cryptography;
 using RenneZa.Common.Constant;
 
+using static RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.YiZhuEditViewModel;
+
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
     public partial class YiZhuTemplateViewModel : ListViewModel<ExpandoObject>
@@ -141,7 +143,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             CommandNewTemplateSub = new ActionCommand(NewTemplateSub);
             CommandDelTemplateRow = new ActionCommand(DelTemplateRow); 
             CommandTemplateItemTypeChanged = new ActionCommand(TemplateItemTypeChanged);
-            CommandOpeningItem = new ActionCommand(OpeningItem, 500);
+            CommandOpeningItem = new ActionCommand(YiZhuEditSearchBox_beforeSelected, 500);
             CommandZhuTuoChecked = new ActionCommand(ZhuTuoChecked);
             CommandTemplateTuJinChanged = new ActionCommand(TemplateTuJinChanged);
             CommandTemplatePinLvChanged = new ActionCommand(TemplatePinLvChanged);
@@ -154,7 +156,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             CommandRemoveNewFareRow = new ActionCommand(RemoveNewFareRow);
             CommandItemTypeChanged = new ActionCommand(ItemTypeSelectChanged);
             CommandSaveTemplate = new ActionCommand(SaveTemplate, 500);
-            CommandCancle = new ActionCommand(o=> Result = DialogResult.Cancel, 500);
+            CommandCancle = new ActionCommand(ButtomClose, 500);
         }
         /// <summary>
         /// 添加一行医嘱
@@ -168,7 +170,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     YiZhuEditDatas = new ObservableCollection<PatientYiZhuRec>();
                 }
                 PatientYiZhuRec addRow = new PatientYiZhuRec();
-                addRow.YzTypeCode = YzTypeConstant.YZ_YP;
+                addRow.YzTypeCode = YP_TYPE_CODE;
                 // FyzNo 0 marks the row as a top-level order that can become a group parent.
                 addRow.FyzNo = 0;
                 // A fresh id is needed here because sub-orders refer to this row by it through
@@ -256,7 +258,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 // The type is set to the drug type only after the parent's fields are copied,
                 // whatever type the parent has.
-                addRow.YzTypeCode = YzTypeConstant.YZ_YP;
+                addRow.YzTypeCode = YP_TYPE_CODE;
                 var subList =QuerySubYiZhuInfo(addRow.FyzNo);
                 int subIndex = 0;
                 if (subList?.Count > 0)
@@ -336,7 +338,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // below.
             if (data != null && data.IsZt)
             {
-                data.YzTypeCode = YzTypeConstant.YZ_ZT;
+                data.YzTypeCode = ZT_TYPE_CODE;
                 return;
             }
             if(data == null || string.IsNullOrEmpty(data.YzTypeCode))
@@ -344,21 +346,21 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 return;
             }
             string typeName =RowTypeName(data);
-            if (YzTypeConstant.YZ_CQ.Equals(typeName))
+            if (YiZhuUtils.YzTypeMedicine.Equals(typeName))
             {
                 data.ItemType = 1;
                 data.YjType = 0;
                 data.ItemNames = "";
                 data.ItemCode = "";
             }
-            else if (YzTypeConstant.YZ_CZ.Equals(typeName))
+            else if (YiZhuUtils.YzTypeMaterial.Equals(typeName))
             {
                 data.ItemType = 2;
                 data.YjType = 0;
                 data.ItemNames = "";
                 data.ItemCode = "";
             }
-            else if (YzTypeConstant.YZ_HL.Equals(typeName))
+            else if (YiZhuUtils.YzTypeZhuYuanPublic.Equals(typeName))
             {
                 data.SetDisenableColumn();
                 // A parent that already has sub-orders is put back to the first sub-order's type
@@ -404,15 +406,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // Every type except YZ_JZ is looked up with a prefix chosen by YiZhuType, and that
             // prefixed name also drives the default values and the receiving-department list
             // below. YZ_JZ uses the bare name and clears all column disabling.
-            if (!YzTypeConstant.YZ_JZ.Equals(typeName))
+            if (!YiZhuUtils.YzTypeMemo.Equals(typeName))
             {
-                if ((YzSearchTypeEnum.SearchYz.Equals(YiZhuType)))
+                if (YiZhuType == 1)
                 {
-                    typeName = YpTypeConstant.YP_RECORD + typeName;
+                    typeName = YiZhuUtils.YzTypeTemp + typeName;
                 }
                 else
                 {
-                    typeName = YpTypeConstant.YP_TEMPLATE + typeName;
+                    typeName = YiZhuUtils.YzTypeLong + typeName;
                 }
                 var lm = CisUtils.GetJzLm(typeName);
                 data.SetDisenableColumn(lm);
@@ -493,7 +495,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 data.IsZt = true;
                 data.ItemNames = "脱注明:";
                 data.ItemType = 4;
-                data.YzTypeCode = YzTypeConstant.YZ_ZT;
+                data.YzTypeCode = ZT_TYPE_CODE;
                 // A note order is received by the current department and its receiving department
                 // is locked against editing.
                 data.ReceiveDeptId = RenneZa.His.Common.His.his.DepartmentIdInt;

@@ -18,6 +18,8 @@ using RenneZa.His.ZhuYuan.Common.Utils;
 using RenneZa.Emr.Main;
 using RenneZa.Common.Fragments;
 
+using static RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice.YiZhuEditViewModel;
+
 namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 {
     public partial class YiZhuTemplateViewModel : ListViewModel<ExpandoObject>
@@ -33,7 +35,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 return;
 
             // If the code matches no frequency, the row keeps its old name, interval and schedule.
-            var pinLvWu = GyPinLv.FirstOrDefault(w => w.Code == YiZhuEditRow.FrequenceCode);
+            dynamic pinLvWu = GyPinLv.FirstOrDefault(w => YiZhuEditRow.FrequenceCode == w.Value("cGiveCode"));
 
             if (pinLvWu == null)
             {
@@ -50,7 +52,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             string type = RowTypeName(YiZhuEditRow);
             // Drug and treatment rows are always recalculated. Other types are recalculated only
             // when both the single and total counts are editable.
-            if (ModelOrder.MODEL_NAME_DURGITEM.Equals(type) || ModelOrder.MODEL_NAME_TREATMENT.Equals(type) || (YiZhuEditRow.IsOnceCountEdit && YiZhuEditRow.IsTotailCountEdit))
+            if (YiZhuUtils.YzTypeMedicine.Equals(type) || YiZhuUtils.YzTypeTreat.Equals(type) || (YiZhuEditRow.IsOnceCountEdit && YiZhuEditRow.IsTotailCountEdit))
             {
                 YiZhuEditRow.TotalNum = CalculateTotalNumberUtil.CalcTotalNum(YiZhuEditRow, type);
                 // When the recalculated total is null or 0, the fare items get the single dose as

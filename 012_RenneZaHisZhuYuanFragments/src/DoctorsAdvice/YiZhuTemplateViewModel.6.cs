@@ -50,7 +50,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // CheckEmptyData throws on the first invalid field, so SaveYzModel is not reached and
             // nothing is saved.
             CheckEmptyData();
-            await SaveYzModel();
+            SaveUsingTemplate();
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // Returns null when there are no edit rows. Otherwise it returns a new list of the
             // rows whose ParentYzno matches.
-            return YiZhuEditDatas?.ToList().FindAll(it => it.ParentYzno == parentYzno);
+            return YiZhuEditDatas?.ToList().FindAll(it => it.FyzNo == parentYzno);
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     {
         #region 加载模板.
 
+#if false // another version's template load (ViewServices.GetZyYzTemplateDetail, SimpleLog, ShowMessageBoxError, Datas); the page loads through .10's InitDatas
         /// <summary>
         /// 初始化模板窗口数据.
         /// </summary>
@@ -73,6 +74,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
             LoadFareDatas();
         }
+#endif
 
 
         /// <summary>
@@ -84,12 +86,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // hospital (3); right 5000000014 alone adds only department.
             var useRange = new Dictionary<object, object>() { { 1, "个人" } };
             //科室模板
-            if (His.HaveRight(HisSysRight.SYS_Right_5000000013))
+            if (RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000013))
             {
                 useRange.Add(2, "科室");
                 useRange.Add(3, "全院");
             }
-            else if (His.HaveRight(HisSysRight.SYS_Right_5000000014))
+            else if (RenneZa.His.Common.His.HaveRight(HisSysRight.SYS_Right_5000000014))
             {
                 useRange.Add(2, "科室");
             }

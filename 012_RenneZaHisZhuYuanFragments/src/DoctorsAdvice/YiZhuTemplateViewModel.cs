@@ -45,7 +45,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <summary>
         /// 当前选中医嘱序列
         /// </summary>
-        public Dictionary<object, object> TrueFalseDatas { get => (Dictionary<object, object>)GetValue(ZyIoc.TrueFalseData); set => SetValue(value, ZyIoc.TrueFalseData); }
+        public Dictionary<object, object> TrueFalseDatas { get => (Dictionary<object, object>)GetValue(nameof(TrueFalseDatas)); set => SetValue(value, nameof(TrueFalseDatas)); }
 
         /// <summary>
         /// 频率列表
@@ -54,16 +54,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <summary>
         /// 频率
         /// </summary>
-        public Dictionary<object, object> GyPinLvDatas { get => (Dictionary<object, object>)GetValue(ZyIoc.GyPinLvData); set => SetValue(value, ZyIoc.GyPinLvData); }
+        public Dictionary<object, object> GyPinLvDatas { get => (Dictionary<object, object>)GetValue(nameof(GyPinLvDatas)); set => SetValue(value, nameof(GyPinLvDatas)); }
 
         /// <summary>
         /// 途径
         /// </summary>
-        public Dictionary<object, object> GyTuJinDatas { get => (Dictionary<object, object>)GetValue(ZyIoc.GyTuJinData); set => SetValue(value, ZyIoc.GyTuJinData); }
+        public Dictionary<object, object> GyTuJinDatas { get => (Dictionary<object, object>)GetValue(nameof(GyTuJinDatas)); set => SetValue(value, nameof(GyTuJinDatas)); }
         /// <summary>
         /// 剂量单位
         /// </summary>
-        public Dictionary<object, object> JiLiangUtilDatas { get => (Dictionary<object, object>)GetValue(ZyIoc.JiLiangUtilData); set => SetValue(value, ZyIoc.JiLiangUtilData); }
+        public Dictionary<object, object> JiLiangUtilDatas { get => (Dictionary<object, object>)GetValue(nameof(JiLiangUtilDatas)); set => SetValue(value, nameof(JiLiangUtilDatas)); }
         #endregion
 
         #region 模板配置
@@ -253,10 +253,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // The long-term or temporary prefix depends on YiZhuType, which is why setting
                     // YiZhuType re-runs this method on the current row. A NULL row type gets no
                     // prefix.
-                    if (OpenFlag.CHANGQI.Equals(YiZhuType))
-                        rowType = YiZhuItemType.YIZHU + rowType;
+                    if (YiZhuType == 0)
+                        rowType = YiZhuUtils.YzTypeLong + rowType;
                     else
-                        rowType = YiZhuItemType.LINSHI + rowType;
+                        rowType = YiZhuUtils.YzTypeTemp + rowType;
                 }
                 var FlagMode = CisUtils.GetJzLm(rowType);
                 value.SetDisenableColumn(FlagMode);
@@ -395,7 +395,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <summary>
         /// 费用项目类别查询
         /// </summary>
-        public dynamic FareSeachRow { set => SeachFare(value); }
+        public dynamic FareSeachRow { set => FareItemSelectedChanged(value); }
         #endregion
 
         #region 按钮命令

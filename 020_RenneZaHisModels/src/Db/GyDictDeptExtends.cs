@@ -12,6 +12,12 @@ namespace RenneZa.His.Models.Db
     /// </summary>
     public class GyDictDeptExtends : DictionaryModel
     {
+        /// <summary>
+        /// 上传状态（UploadStatus 的文本）：0 未上传，1 已上传
+        /// </summary>
+        public const string UploadStatus_0_WeiShangChuanSrt = "0";
+        public const string UploadStatus_1_YiShangChuanSrt = "1";
+
         [JsonProperty]
         public long Id
         {

@@ -548,6 +548,42 @@ namespace RenneZa.His.Models.Db
         public string Frequency { get => GetString(); set => SetValue(value); }
 
         /// <summary>
+        /// Columns of the list-cost rows (/zy-prescription-detail/list-cost), keyed by their own names.
+        /// </summary>
+        [JsonProperty]
+        public string decDate { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchDate { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchChargeTypeName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchPrescriptionNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchReceiveName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchOpenName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchDeptName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchUserName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string vchStatName { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string title { get => GetString(); set => SetValue(value); }
+
+        /// <summary>
         /// Response node holding the detail rows of the patient cost-detail and audit queries.
         /// </summary>
         public const string GET_PRESCRIPTION_DETAIL = "zy_prescription_detail";

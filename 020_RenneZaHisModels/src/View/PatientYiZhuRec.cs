@@ -657,5 +657,13 @@ namespace RenneZa.His.Models.View
         public decimal Quantity { get => GetDecimal(); set => SetValue(value); }
         public decimal Farely { get => GetDecimal(); set => SetValue(value); }
         public string YZ_BLKEY { get => GetString(); set => SetValue(value); }
+        /// <summary>
+        /// 手术医嘱标记、对应项目ID、本地保存状态、药品产品编码、医嘱类别分类编码（201药疗/202检验/203检查）
+        /// </summary>
+        public bool IsOpDoc { get => GetBool(); set => SetValue(value); }
+        public long ProjectId { get => GetLong(); set => SetValue(value); }
+        public int IsLocalSave { get => GetInt(); set => SetValue(value); }
+        public string ProductCode { get => GetString(); set => SetValue(value); }
+        public string yZLBFBM { get => GetString(); set => SetValue(value); }
     }
 }

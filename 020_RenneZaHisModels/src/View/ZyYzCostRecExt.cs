@@ -81,5 +81,11 @@ namespace RenneZa.His.Models.View
         /// </summary>
         public int Stoped { get { return GetInt("Stoped"); } set { SetValue(value, "Stoped"); } }
         public int? ChargeType { get { return (int?)GetValue("ChargeType"); } set { SetValue(value, "ChargeType"); } }
+        /// <summary>
+        /// 费用项目ID、费用ID、交易类别
+        /// </summary>
+        public long ItemId { get { return GetLong("ItemId"); } set { SetValue(value, "ItemId"); } }
+        public long CostId { get { return GetLong("CostId"); } set { SetValue(value, "CostId"); } }
+        public string TransType { get { return GetString("TransType"); } set { SetValue(value, "TransType"); } }
     }
 }

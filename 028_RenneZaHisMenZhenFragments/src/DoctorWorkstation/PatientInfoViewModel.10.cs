@@ -100,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             else
             {
-                obj.Jbrq =DateTimeUtil.GetNowDate((DateTimeUtil.GetModelTime(patientInfo)).Value.ToString(DateTimeUtil.DateFormatShort)).ToString(DateTimeUtil.DateFormatShort);
+                obj.Jbrq =DateTimeUtil.GetNowDate(DateTimeUtil.GetDateTime(patientInfo.InTime?.ToString()).ToString(DateTimeUtil.DateFormatShort)).ToString(DateTimeUtil.DateFormatShort);
             }
             // Success is reported only for edits; a silent call gives no feedback either way.
             if (AreaCommanUtil.FirstBloodPressure(obj, isAlter))
@@ -116,11 +116,12 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// <summary>
         /// 预警记录命令
         /// </summary>
-        public ICommand CommandEarlyWarning => new ActionCommand(OnCommandEarlyWarning);
+        public ICommand CommandEarlyWarning => new ActionCommand(OnBtnEarlyWarningClicked);
         /// <summary>
         /// 预警记录
         /// </summary>
         /// <param name="isAlter"></param>
+#if false // another version's public-health warning (BelviVexZPHLevelEarlyWarningRecordRequest exists nowhere and AreaCommanUtil.EarlyWarning takes no such request); the warning button runs the program's DiaoYongYiqian (.13)
         private async void EarlyWarning(bool isAlter = false)
         {
             if (AreaCommanHealth == null)
@@ -158,11 +159,12 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             return;
         }
+#endif
 
         /// <summary>
         /// 创建临时档案命令
         /// </summary>
-        public ICommand CommandCreateTempHistory => new ActionCommand(OnCommandCreateTempHistory);
+        public ICommand CommandCreateTempHistory => new ActionCommand(OnBtnUpdateRecordClicked);
         /// <summary>
         /// 广州健康码病人备案接口
         /// </summary>
@@ -176,6 +178,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// 病人快速挂号
         /// </summary>
         /// <param name="param"></param>
+#if false // nothing calls it; AddPatient exists nowhere
         private void 病人快速挂号(object param)
         {
             try
@@ -206,6 +209,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 Messager?.Warning(ex.Message);
             }
         }
+#endif
 
         /// <summary>
         /// 权限查询函数

@@ -34,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             RenneZa.Common.Util.ICCardUtil iCCardUtil = RenneZa.Common.Util.ICCardUtil.New(HisConfiguration.GetConfig("Device.HISLocalIP", ""));
             // Subscribe before reading so the completion event raised during ReadICCard is not
             // missed. Each call creates a new instance and attaches the handler to it.
-            iCCardUtil.ReadICCardComplete += this.iCCardUtil_ReadICCardComplete;
+            iCCardUtil.ReadICCardComplete += this.OnBtnReadIdCardClicked;
             try
             {
                 // The reader model version comes from configuration and falls back to 0 when the

@@ -47,12 +47,12 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 if (IsExeYb)
                 {
                     string brlx = "";
-                    // Takes the first patient type whose number YBCommUtil.IdentificationTypeName
+                    // Takes the first patient type whose number YBCommUtil.IsYbPatient
                     // accepts. If none matches, the patient type is left unchanged and
                     // ReadPatientInfo is not called.
                     foreach (dynamic item in CommDataCache.BingRenType)
                     {
-                        if (YBCommUtil.IdentificationTypeName(NumberUtil.ToInt(item.LbBh)))
+                        if (YBCommUtil.IsYbPatient(NumberUtil.ToInt(item.LbBh)))
                         {
                             brlx = item.LbBh + "";
                             break;
@@ -114,7 +114,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             if (AreaCommanHealth != null)
             {
-                EarlyWarning(true);
+                DiaoYongYiqian(true);
             }
             else
             {

@@ -92,7 +92,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
 
 
-                IsExeYb = HisConfiguration.GetBoolConfig(HisSysParam.SYS_MZ_INSURANCE_EXE_WITH_PI);
+                IsExeYb = HisConfiguration.GetBoolConfig(HisConfigCodeConstant.AUTO_CALL_WAIT_NO);
                 Loading?.Show();
                 BrlxDict = CommDataCache.BingRenType?.ToDictionary(i => i, i => i);
                 SexDict = HisLocalCacheUtil.LoadBaseDict(SysConstant.XingBie).ToDictionary(i => (object)i.Code, i => (object)i.Name);
@@ -161,12 +161,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // fields are set.
                 if (optType != PatientInfoWindow.ADD)
                 {
-                    await InitPatientInfo();
+                    await LoadPatientInfo();
                     if (optType == PatientInfoWindow.JIE_ZHEN)
                     {
-                        MzRegisterInfoApi.GetById(
-                            this.patientInfo.brid.ToString()
-                            , 1, RenneZa.His.Common.His.his.HospitalCode);
+                        MzRegisterInfoApi.Get(
+                            this.patientInfo.brid.ToString());
                     }
                 }
                 else
@@ -182,7 +181,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
                 // Only illnesses with a PyCodeBZ are kept, ordered by code and then by that
                 // column.
-                IllnessDatasBZ = HisLocalCacheUtil.FindIllnessDatas().FindAll(i => !string.IsNullOrWhiteSpace(i.PyCodeBZ)).OrderBy(i => i[HisCacheColumn.CODE]).ThenBy(i => i[HisCacheColumn.PY_CODE_BZ]).ToList();
+                IllnessDatasBZ = HisLocalCacheUtil.FindIllnessDatas().FindAll(i => !string.IsNullOrWhiteSpace(((dynamic)i).PyCodeBZ)).OrderBy(i => ((dynamic)i)[HisCacheColumn.CODE]).ThenBy(i => ((dynamic)i)[HisCacheColumn.PY_CODE_BZ]).ToList();
                 IsShowYZ = RenneZa.His.Common.His.his.HospitalCode.StartsWith(HospitalVersion.JIAXING_YZ);
             }
             catch (Exception e)

@@ -53,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             string isEmergencyStr = patientInfo.isEmergency;
             // Same text comparison as the return-visit flag; any other value, including null,
             // means not emergency.
-            IsJiZhen = string.Equals(isEmergencyStr, ((int)IsOrNotEnum.SHI).ToString());
+            IsJiZhen = string.Equals(isEmergencyStr, Constant.TRUE);
 
             //病人类型
             SelBrlxIndex = (BrlxDict.ToList().FindIndex(kvp => kvp.Key == patientInfo.patientType));
@@ -77,13 +77,13 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
 
             // The long format is used only when ShowHHMMSS is set.
-            this.FaBingRiQi = DateTimeUtil.ParseLocal(patientInfo.onSetTime, ShowHHMMSS ? DateTimeUtil.DateFormatLong : DateTimeUtil.DateFormatShort);
+            this.FaBingRiQi = DateTimeUtil.GetDateTime(patientInfo.onSetTime, ShowHHMMSS ? DateTimeUtil.DateFormatLong : DateTimeUtil.DateFormatShort);
 
             SelZjlxIndex = ZjlxDict.ToList().FindIndex(kvp => kvp.Key == patientInfo.certificateType);
 
             this.Zjhm = patientInfo.certificateNum;
 
-            this.Csrq = DateTimeUtil.ParseLocal(patientInfo.birthday, DateTimeUtil.DateFormatShort);
+            this.Csrq = DateTimeUtil.GetDateTime(patientInfo.birthday, DateTimeUtil.DateFormatShort);
 
             this.Lxr = patientInfo.contactName;
 
@@ -144,7 +144,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 this.EthnicGroupCode = patientInfo.ethnicGroupCode?.ToString();
             }
 
-            await LoadJzlx(patientInfo.registerId.ToString());
+            await LoadCaseRecAsync(patientInfo.registerId.ToString());
         }
     }
 }

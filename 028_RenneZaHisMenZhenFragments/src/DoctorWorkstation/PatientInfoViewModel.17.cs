@@ -23,7 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
     public partial class PatientInfoViewModel : ListViewModel<Object>
     {
-        async void OnSave()
+        internal async void OnSave()
         {
             try
             {
@@ -61,10 +61,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         return;
                     }
 
-                    // For an edit, a successful server lookup by ID number is enough to continue.
-                    // Its result is not kept, so the insurance fields below are still built from
-                    // ybPatientInfo.
-                    if (await YbTyGrxx01Api.QueryYbGrxxAsync(patientInfo.zjhm.ToString(), RenneZa.His.Common.His.his.HospitalCode, NumberUtil.ToLong(SelBrlxValue), 1) == null)
+                    // For an edit, the registration's insurance record found on the server is enough
+                    // to continue. Its result is not kept, so the insurance fields below are still
+                    // built from ybPatientInfo.
+                    if (YbTyGrxx01Api.GetByRegisterId(patientInfo.registerId.ToString(), RenneZa.His.Common.His.his.HospitalCode, NumberUtil.ToLong(SelBrlxValue), 1) == null)
                     {
                         Messager?.Warning("医保患者未获取医保信息不能保存");
                         return;

@@ -39,11 +39,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // check. A failed check clears the health-code data and keeps the other fields.
                 if (result.IsSuccess == true)
                 {
-                    string ageUnit;
+                    int ageUnit;
                     SickAge = HisUtils.GetBrAge(result.BirthDate, out ageUnit);
                     Csrq = DateTime.Parse(result.BirthDate);
                     // FindIndex gives -1 when no age unit key matches.
-                    SelNldwIndex = NldwDict.ToList().FindIndex(x => x.Key.AsString() == ageUnit);
+                    SelNldwIndex = NldwDict.ToList().FindIndex(x => x.Key.AsString() == ageUnit + "");
                     // Matching uses Contains, so the first key that contains the sex text is
                     // selected.
                     SelSexIndex = SexDict.ToList().FindIndex(it => Convert.ToString(it.Key).Contains(result.Sex));
@@ -51,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     // Earlier registrations are loaded only when adding a new entry.
                     if (OptType == PatientInfoWindow.ADD)
                     {
-                        await LatelyTreatmentRegistInfo();
+                        await LoadJzRecAsync();
                     }
                 }
                 else
@@ -121,7 +121,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     chronicDiseaseOption.Value = ChronicDiseaseName;
                     SelChronicDisease = chronicDiseaseOption;
 
-                    await LatelyTreatmentRegistInfo();
+                    await LoadJzRecAsync();
                 }
             }
             catch (Exception ex)

@@ -76,14 +76,14 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             get => GetString(nameof(Zjhm));
             set
             {
-                // The value is stored and checked before ZhenJianHaoMaChanged is called, so an
+                // The value is stored and checked before OnIDNoChanged is called, so an
                 // empty number still reaches that handler.
                 SetValue(value, nameof(Zjhm));
                 // These checks run only for fields listed in requiredFeilds, and again on every
                 // set. A field that is not listed is never flagged as empty.
                 if (requiredFeilds.Contains(nameof(Zjhm)))
                     Validate(value.IsNotEmpty, "请输入证件号码。", nameof(Zjhm));
-                ZhenJianHaoMaChanged(value);
+                OnIDNoChanged(value);
             }
         }
 
@@ -110,7 +110,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 if (requiredFeilds.Contains(nameof(Lxdh)))
                     Validate(value.IsNotEmpty, "请填写联系电话。", nameof(Lxdh));
                 else
-                    Validate(() => !value.IsNotEmpty() || Validator.IsMobile(value) || Validator.IsPhone(value), "请输入正确的联系电话。", nameof(Lxdh));
+                    Validate(() => !value.IsNotEmpty() || HisUtils.IsPhoneNo(value), "请输入正确的联系电话。", nameof(Lxdh));
             }
         }
 

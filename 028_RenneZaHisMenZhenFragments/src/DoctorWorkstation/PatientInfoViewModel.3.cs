@@ -64,8 +64,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     if (SelICDItem == null) return;
                     // The code goes into Icd and the name into IcdName, both read from the picked
                     // item.
-                    SelICDItem.Icd = DataUtil.GetIcdName(value, "Icd10");
-                    SelICDItem.IcdName = DataUtil.GetIcdName(value, "Icdn");
+                    SelICDItem.Icd = DataUtil.GetItemValue(value, "Icd10");
+                    SelICDItem.IcdName = DataUtil.GetItemValue(value, "Icdn");
                 }
             }
         }

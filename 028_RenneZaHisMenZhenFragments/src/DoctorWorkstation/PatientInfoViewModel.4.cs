@@ -11,7 +11,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// <summary>
         /// 这个是设置必填的字段
         /// </summary>
+#if false // repeat: requiredFeilds is built from PatientInfoViewModel.cs (the notifying copy)
         public HashSet<string> requiredFeilds { get; set; }
+#endif
 
         /// <summary>
         /// Every validated setter below reads requiredFeilds, so it must be assigned before any of

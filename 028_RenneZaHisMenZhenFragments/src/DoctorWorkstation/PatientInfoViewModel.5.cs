@@ -13,6 +13,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 {
     public partial class PatientInfoViewModel : ListViewModel<object>
     {
+#if false // another version of LoadViewData (.14, built), written against OutPatientManager, RegisterInfo, ElectroCardiograph, Patient, Admis/AdmisQuery, MzHospitalSystemParamParticular, which exist nowhere; the window starts LoadViewData
         public async void InitData(dynamic patientInfo, string deptCode, string zhenShiCode, int optType)
         {
             #region 特殊病种判断
@@ -182,6 +183,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             #endregion 
         }
+#endif
 
         #region 初始化登记类型字典
         private void ChangeDjlxDict(string brlx)

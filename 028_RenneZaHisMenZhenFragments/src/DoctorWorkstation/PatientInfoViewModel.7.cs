@@ -32,6 +32,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         /// 初始化问诊电头数据
         /// </summary>
 
+#if false // another version's loader of the visit being edited, written against an EMR store no part has (GlobalStore, CurrentRegistInfo, MzDoctorWzCfgLib, AdministrationFactory.OutpRecPersistence, HCViewDataAdapter, EmrWytzRecention, PatientStatusData, SendAndReceiveDataAsync, Client2, ...); LoadViewData (.14) runs the program's LoadPatientInfo (.15)
         private async Task InitPatientInfo()
         {
             // IsYiMiao is the inverse of SYS_PA_100375 for the current doctor. Setting
@@ -167,9 +168,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
             }
         }
+#endif
 
 
         //健康信息
+#if false // repeats LoadCaseRecAsync (.16) through another version's EMR store (MzCaseRecord, DataUtil.CustomField, CurrentRegistInfo); nothing calls it
         private async Task LoadCaseRec(string flowNo)
         {
 
@@ -255,6 +258,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
             }
         }
+#endif
 
         /// <summary>
         /// 验证数据完整性 
@@ -371,13 +375,14 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
 
             // The method is async void, so callers cannot await it or catch its exceptions.
-            await LatelyTreatmentRegistInfo();
+            await LoadJzRecAsync();
 
         }
 
         /// <summary>
         /// 读取最近的门诊问诊电头
         /// </summary>
+#if false // another version's reader of the latest visit (RecPatientReadUnSubImmediatelyRequestBody, SendAndReceiveDataAsync, CurrentRegistInfo, GlobalStore, QueryAllergy, QueryTCM, GeneralUtils, JsonConver exist nowhere); the program reads it through LoadJzRecAsync (.16), which its callers now call
         private async Task LatelyTreatmentRegistInfo()
         {
             this.Messager.Progress(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(18878));
@@ -454,6 +459,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
             }
         }
+#endif
 
         /// <summary>
         /// 获取云家庭医生记录
@@ -505,9 +511,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 objICD.Icd = SelZhenDuan.Icd;
                 objICD.IcdName = SelZhenDuan.IcdName;
                 //地区编码
-                objICD.IcdCountry = Renneza.Service.Client.Data.DataUtil.CustomField(SelZhenDuan, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(50548));
+                objICD.IcdCountry = Renneza.Service.Client.Data.DataUtil.GetItemValue(SelZhenDuan, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(50548));
                 //地区国标术语
-                objICD.IcdNameCountry = Renneza.Service.Client.Data.DataUtil.CustomField(SelZhenDuan, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(50564));
+                objICD.IcdNameCountry = Renneza.Service.Client.Data.DataUtil.GetItemValue(SelZhenDuan, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(50564));
             }
             else
             {

@@ -29,6 +29,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
         }
 
+#if false // another version's save (an empty CaseRecField posted through DuPostVoAsync/APIConst, then UpShowDialog; none exists); the window's save command runs the program's OnSave (.17)
         internal async void OnCommandSave(object obj)
         {
 
@@ -46,6 +47,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 ShowErrorMsg(ret.msg, IconType.Error);
             }
         }
+#endif
         /// <summary>
         /// Builds the case record from the form fields and the logged-in doctor.
         /// </summary>
@@ -166,7 +168,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 regInfo.RegSource = 0;
             }
             regInfo.DeptId = NumberUtil.ToLong(this._deptCode);
-            regInfo.DeptName = regInfo.DeptId.FindDeptNameById();
+            regInfo.DeptName = HisUtils.FindDeptNameById(regInfo.DeptId);
             // Same precondition as the case record: the first diagnosis is the registration's main
             // ICD.
             regInfo.IcdCode = this.ICDList[0].Icd;

@@ -279,7 +279,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             get
             {
-                ICommand commandExtract = new ActionCommand(OnCommandExtract);
+                ICommand commandExtract = new ActionCommand(ReadYbCard);
                 return commandExtract;
             }
         }
@@ -289,7 +289,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             get
             {
-                return new ActionCommand(OnCommandReadIdCardInfo);
+                return new ActionCommand(ReadICCard);
             }
         }
         #endregion
@@ -299,7 +299,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             get
             {
-                return new ActionCommand(OnCommandHealthInfo, 500);
+                return new ActionCommand(OnBtnUploadPatientInfoClicked, 500);
             }
         }
         #endregion
@@ -309,7 +309,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             get
             {
-                return new ActionCommand(OnCommandBloodPressure, 500);
+                return new ActionCommand(OnBtnBloodPressureClicked, 500);
             }
         }
         #endregion

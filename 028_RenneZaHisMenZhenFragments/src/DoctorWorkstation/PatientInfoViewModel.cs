@@ -42,7 +42,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public ICommand CommandMoveDown { get { return (ICommand)GetValue(); } set { SetValue(value); } }
 
         /// 病人搜索
+#if false // another version's patient search: nothing binds it, and its handler CommandPatientSearch exists nowhere
         public ICommand SearchPatientCommand { get { return new ActionCommand(o => CommandPatientSearch(o), 500); } }
+#endif
 
         private dynamic patientInfo;
         private RenneZa.His.Models.Db.MzCaseRec caseRec;
@@ -71,6 +73,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         }
         /*--搜索在弹出界面选择以后以后--*/
 
+#if false // another version's search selection: nothing binds it or sets it, and its handler OnSelRecPatientChanged exists nowhere
         /// <summary>
         /// 选择病人信息
         /// </summary>
@@ -91,6 +94,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
             }
         }
+#endif
 
         public HashSet<string> requiredFeilds
         {

@@ -73,7 +73,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             base.OnFragmentLoaded(sender, e);
             // Fills the record from the constructor's arguments; with the parameterless
             // constructor these are null and optType is 0, which is ADD.
-            this.Model.AddOrEditMzPatientInfo(patientInfo, deptCode, zhenShiCode, optType);
+            this.Model.LoadViewData(patientInfo, deptCode, zhenShiCode, optType);
             MzDiagnosisControl.ParentFragment = this;
         }
 
@@ -83,7 +83,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             base.InitialCommand();
             this.Model.CommandAddZhenDuan = new ActionCommand(this.Model.OnCommandAddZhenDuan, 500);
             this.Model.CommandDelZhenDuan = new ActionCommand(this.Model.OnCommandDelZhenDuan, 500);
-            this.Model.CommandSave = new ActionCommand(this.Model.OnCommandSave, 1000);
+            this.Model.CommandSave = new ActionCommand(o => this.Model.OnSave(), 1000);
             this.Model.CommandClose = new ActionCommand(this.Model.OnCommandClose, 500);
             this.Model.CommandPreviewKeyDown = new ActionCommand(OnCommandPreviewKeyDown, 0);
             this.Model.CommandGzHealthCodeRegister = new ActionCommand(this.Model.GzHealthCodeRegister, 500);

@@ -1,7 +1,7 @@
 namespace RenneZa.His.MenZhen
 {
     /// <summary>Codes and flags the outpatient screens compare with.</summary>
-    public static class Constants
+    public static partial class Constants
     {
         /// <summary>Parent-order code of a stopped (终止) order.</summary>
         public const string FyzZZ = "ZZ";

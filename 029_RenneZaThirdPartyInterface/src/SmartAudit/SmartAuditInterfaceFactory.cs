@@ -2,7 +2,9 @@ using RenneZa.His.Common;
 using RenneZa.ThirdParty.Interface.KeDong;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;
 using RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou;
+using RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang;
 using RenneZa.ThirdParty.Interface.SmartAudit.Pulg.KeDong;
+using RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing;
 
 namespace RenneZa.ThirdParty.Interface.SmartAudit
 {
@@ -15,6 +17,14 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
     {
         /// <summary>The Guizhou insurance audit plug's id (GzSmartAuditPlug.ID).</summary>
         public const string GZ = "23305";
+
+        /// <summary>The HeiLongJiang audit plug's id: that of the insurance plug-in whose centre it
+        /// calls (RaldaVioYbPlug.ID).</summary>
+        public const string HLJ = "2306";
+
+        /// <summary>The LiaoNing audit plug's id: that of the insurance plug-in whose centre it
+        /// calls (HuaXinYbPlug.ID).</summary>
+        public const string LN = "2106";
 
         public static ISmartAuditInterface Create()
         {
@@ -31,6 +41,14 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
             if (KeDongApi.ID.ToString().Equals(plugId))
             {
                 return new KeDongSmartAuditPlug();
+            }
+            if (HLJ.Equals(plugId))
+            {
+                return new HljSmartAuditPlug();
+            }
+            if (LN.Equals(plugId))
+            {
+                return new LnDlSmartAuditPlug();
             }
             return null;
         }

@@ -201,7 +201,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         birthday = string.Concat(birthday.Substring(0, 4), StringTable.StringLookup.Lookup(193582), birthday.Substring(4, 2), StringTable.StringLookup.Lookup(193582), birthday.Substring(6, 2));
                         // The age is worked out from the rebuilt birthday, so it has to follow the
                         // reformatting above.
-                        age = HisUtils.GetBrAge(birthday, ref ageUnit);
+                        age = HisUtils.GetBrAge(birthday, out ageUnit);
                     }
                     baseInfo.Add(StringTable.StringLookup.Lookup(128200), gend);
                     baseInfo.Add(StringTable.StringLookup.Lookup(193098), psnNo);

@@ -95,7 +95,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         exception = GzOrgYbPlug.CallServiceYD(context,
                             serviceId,
                              StringTable.StringLookup.Lookup(265196),
-                             sbZyJsxx01.ToString(), ref respStr, areaCode, false, "", false, inqData: gongService8200);
+                             sbZyJsxx01.ToString(), ref respStr, areaCode, false, "", false, headerDict: gongService8200);
                         if (exception != null)
                         {
                             throw exception;

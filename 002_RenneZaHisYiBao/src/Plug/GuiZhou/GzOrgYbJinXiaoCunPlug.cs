@@ -31,7 +31,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             // Lists one page of a patient's drug-sale details from the filter in data; size and
             // page are passed through unchanged.
-            return GzOrgListViewModel.ListPatientXiaoShouDetail(data, size, page);
+            return RenneZa.Api.V2.His.Api.RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(data, size, page);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -46,8 +46,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     // The item's ValuePath value becomes businessType, and its DisplayPath text is
                     // sent as businessInfo.
-                    businessType = ((dynamic)obj)[combo001.ValuePath];
-                    businessInfo = ((dynamic)obj)[combo001.DisplayPath];
+                    businessType = ((dynamic)obj)["ShiYonglei"];
+                    businessInfo = ((dynamic)obj)["YewuLeixingMc"];
                     dialog.Close();
                 };
 

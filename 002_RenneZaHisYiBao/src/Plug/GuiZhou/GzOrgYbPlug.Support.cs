@@ -229,3 +229,22 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         }
     }
 }
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou
+{
+    public partial class GzOrgYbPlug
+    {
+        // Input names of the disease-type download (DiseaseTypeDownload, .31), this build's choices: the
+        // modification time the discharge (.9) sends as "mtime", the organisation code under "orgCode"
+        // as the plug's other centre inputs, and the input group "input" as every CallService input.
+        private const string keyYYLB = "mtime";
+        private const string keyJGBM = "orgCode";
+        private const string keyParams = "input";
+    }
+
+    /// <summary>Service names of the centre's 2.0 methods (each its own name).</summary>
+    internal static class F2_0_Method
+    {
+        public const string F01_Zxbzxx = "F01_Zxbzxx";
+    }
+}

@@ -36,7 +36,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         public override List<Object> GetYiDiDuiZhangData(IDictionary<string, Object> data)
         {
             #region 不用改
-            var isCostMode = (bool)data["isCostModel"];
+            // The reversal page (GzWelriRenDuiZhangReversalYDVM) sends one date: a month ("yyyy-MM")
+            // when it queries through the baseline service, otherwise a day.
+            var isCostMode = (bool)data["useYibaoQueryType"];
+            DateTime queryBegin = DateTimeUtil.GetDateTime(data["QueryDate"]);
+            DateTime queryEnd = isCostMode ? queryBegin.AddMonths(1).AddDays(-1) : queryBegin;
             var retData = new List<Object>();
 
             if (isCostMode)
@@ -50,8 +54,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 var parameterBuilder = new StringBuilder();//入参
 
-                DateTime dtzz = DateTimeUtil.GetDateTime(data[EnumData.DataParameters.beginTime.ToString()]);
-                var dayServer = DateTimeUtil.GetDateTime(data[EnumData.DataParameters.endTime.ToString()]) - dtzz;
+                DateTime dtzz = queryBegin;
+                var dayServer = queryEnd - dtzz;
                 // The range includes both ends: begin on the 1st and end on the 3rd gives 3
                 // queries. TimeSpan.Days truncates, so an end time earlier in the day than the
                 // begin time drops the last day. An end before the begin gives a negative count,
@@ -64,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // The builder is reused, so each day's input must start empty.
                     parameterBuilder.Clear();
                     parameterBuilder.AppendLine("<input>");
-                    parameterBuilder.AppendLine("<akb020>" + baseLineService.Context.OrgYb.yylb.Value + "</akb020>");//经办机构
+                    parameterBuilder.AppendLine("<akb020>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode + "</akb020>");//经办机构
                     parameterBuilder.AppendLine("<aka130>" + GzInsConst.YbType.ZJMYB_YLJGXZHL + "</aka130>");
                     parameterBuilder.Append("<bka616>").Append("0").AppendLine("</bka616>");
                     // Begin and end are the same date, so each request covers exactly one day.
@@ -105,8 +109,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             }
             else
             {
-                DateTime dtzz = DateTimeUtil.GetDateTime(data[EnumData.DataParameters.beginTime.ToString()]);
-                var dayServer = DateTimeUtil.GetDateTime(data[EnumData.DataParameters.endTime.ToString()]) - dtzz;
+                DateTime dtzz = queryBegin;
+                var dayServer = queryEnd - dtzz;
                 int daycount = dayServer.Days + 1;
                 for (int i = 0; i < daycount; i++)
                 {
@@ -129,9 +133,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
                     // inputFormat must hold a {0} slot for this fragment. The field is overwritten
                     // on every day's loop.
-                    this.astr_jysr_xml = string.Format(this.inputFormat, sbuilder.ToString());
+                    astr_jysr_xml = string.Format(inputFormat, sbuilder.ToString());
                     string result = "";
-                    CallSvr(context, GzInsConst.AppCode.GH, GzInsConst.YdSvr.FYCXDZ, this.astr_jysr_xml, ref result);
+                    CallSvr(context, GzInsConst.AppCode.GH, GzInsConst.YdSvr.FYCXDZ, astr_jysr_xml, ref result);
                     // This service returns its rows under "result", not "output" as in the cost
                     // branch.
                     foreach (var item in XElement.Parse(result.ToString()).Element("result")?.Elements() ?? Enumerable.Empty<XElement>())

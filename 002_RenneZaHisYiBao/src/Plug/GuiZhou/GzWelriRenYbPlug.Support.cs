@@ -139,3 +139,40 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         }
     }
 }
+
+namespace RenneZa.His.YiBao.Plug.GuiZhou
+{
+    /// <summary>
+    /// Codes the cross-region reconciliation query (GzWelriRenYbPlug.GetYiDiDuiZhangData) sends
+    /// (this build's choices): the service and transaction names hold their own names.
+    /// </summary>
+    internal static class GzInsConst
+    {
+        internal static class YbType
+        {
+            /// <summary>aka130 of the baseline cost query.</summary>
+            public const string ZJMYB_YLJGXZHL = "ZJMYB_YLJGXZHL";
+        }
+
+        internal static class YdSvr
+        {
+            public const string ZJMREP_YLJGXZHL = "ZJMREP_YLJGXZHL";
+            public const string FYCXDZ = "FYCXDZ";
+        }
+
+        internal static class AppCode
+        {
+            public const string GH = "GH";
+        }
+    }
+
+    /// <summary>
+    /// source_model of the cross-region reconciliation query: yl_type "02" is 外伤, any other
+    /// is 省内外就医 (values this build's choice).
+    /// </summary>
+    internal enum EnumInsSourceType
+    {
+        省内外就医 = 1,
+        外伤 = 2
+    }
+}

@@ -42,7 +42,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 {
                     ["PSN_NO"] = vm.BASEINFO.Value<string>("PSN_NO"),
                     ["INSU_TYPE"] =vm.SelectedPatient.InsureType,
-                    ["FIXMEDINS_CODE"] =((His)His.his).YBHospitalCode,
+                    ["FIXMEDINS_CODE"] =RenneZa.His.Common.His.his.YBHospitalCode,
                     ["MED_TYPE"] = vm.MED_TYPE,
                     ["MDTRT_STAT_TIME"] = vm.BEGNTIME?.ToString(DateTimeFormat) ?? DateTime.Now.ToString(DateTimeFormat),
                     ["MDTRT_END_TIME"] = "",

@@ -82,8 +82,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 for (int i = 0; i < detail.YbCostList.Count; i++)
                 {
 
-                    DrugAmount = detail.YbCostList[i].CostActpayAmount != null ? (decimal)detail.YbCostList[i].CostActpayAmount : decimal.Zero;
-                    CostMedinsPayAmount = detail.YbCostList[i].CostMedinsPayAmount != null ? (decimal)detail.YbCostList[i].CostMedinsPayAmount : decimal.Zero;
+                    DrugAmount = ((dynamic)detail.YbCostList[i]).CostActpayAmount != null ? (decimal)((dynamic)detail.YbCostList[i]).CostActpayAmount : decimal.Zero;
+                    CostMedinsPayAmount = ((dynamic)detail.YbCostList[i]).CostMedinsPayAmount != null ? (decimal)((dynamic)detail.YbCostList[i]).CostMedinsPayAmount : decimal.Zero;
                     CostMedinsPayAmountYbCostList = CostMedinsPayAmountYbCostList + DrugAmount;
                     CostactOwnpayYbCostList = CostactOwnpayYbCostList + CostMedinsPayAmount;
 

@@ -142,7 +142,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 while (!flag)
                 {
                     ++num;
-                    exception = this.CallService(context, transName, StringTable.StringLookup.Lookup(204816), inItems1, ref output, uploadCostDetail.YBProperties[StringTable.StringLookup.Lookup(191254)].ToString(), false, "");
+                    exception = CallService(context, transName, StringTable.StringLookup.Lookup(204816), inItems1, ref output, uploadCostDetail.YBProperties[StringTable.StringLookup.Lookup(191254)].ToString(), false, "");
                     // Retries only when the failure text contains the busy-service marker. It
                     // stops on success, on any other error, or once num passes 10000, so there are
                     // at most 10001 calls with no pause between them.

@@ -10,6 +10,7 @@ using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Service;
 using System.Windows;
+using System.Linq;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
 
@@ -39,8 +40,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // Falls back to the numeric UserId when UserYbCode is null, empty or whitespace.
                 payload["operator"] = string.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.UserYbCode) 
                     ? RenneZa.His.Common.His.his.UserId.ToString() : RenneZa.His.Common.His.his.UserYbCode;
-                payload["macAddr"] = SystemInfoUtil.GetMacAddress();
-                payload["ip"] = SystemInfoUtil.GetClientLocalIPv4Address();
+                payload["macAddr"] = NetworkUtil.LocalMACAddress();
+                payload["ip"] = NetworkUtil.LocalIPAddress().FirstOrDefault();
 
                 Dictionary<string, object> parameter = new Dictionary<string, object>();
                 parameter["payload"] = payload;

@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 { "EMPPHO", "EMPPHO" },
             });
 
-            var panel = new RaldaVioDuiZhangPanel();
+            var panel = new GuiZhou.GzOrg.Fragments.GzOrgDuiZhangPanel();
             // The panel's model is kept so the DuiZhang command below can be attached to it.
             DuiZhangPanelVM = panel.Model;
             vm.SetDuiZhangPanel(panel);

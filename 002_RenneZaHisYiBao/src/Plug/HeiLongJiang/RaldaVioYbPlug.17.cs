@@ -82,9 +82,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 {
                     var ybMobilePayment = new YbMobilePayment();
 
-                    // PayRec must be a numeric string. Otherwise long.Parse throws and the refund,
-                    // though done on the platform, is not recorded here.
-                    ybMobilePayment.Id = long.Parse(refundInfo.PayRec);
+                    // The refund is recorded on the payment record it refunds.
+                    ybMobilePayment.Id = refundInfo.PayRec.Id;
                     ybMobilePayment.RefdSn = OrigRefdSn;
                     ybMobilePayment.HiFefdSn = OrigHiRefdSn;
                     ybMobilePayment.HiTrnsDate = RefdDate;

@@ -9,7 +9,6 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Model.View;
 using RenneZa.Controls.Component;
 using RenneZa.His.Common;
-using RenneZa.His.Models.新农合与城镇及城乡参保人员医疗费用审批处理系统;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
 using RenneZa.His.YiBao.Interface;

@@ -12,14 +12,13 @@ using RenneZa.His.YiBao.Service;
 using Newtonsoft.Json.Linq;
 using RenneZa.Common.Fragments;
 using Newtonsoft.Json;
-using RenneZa.His.YiBao.RaldaVio66.HeiLongJiang.Model.缴费明细;
-using RenneZa.His.YiBao.Model.职工门特申请明细;
 using RenneZa.His.YiBao.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
     public partial class RaldaVioYbPlug : YBBase
     {
+#if false // another version: a filing dialog with a hospital list (Hospitals, SelectedHospital, TTJHTYBXD_OF, Load, Fgm) and a MakeCall helper that stand nowhere; the built OnEditZhuanYuanBeiAn (RaldaVioYbPlug.Support.cs) opens the dialog through EditZhuanYuanBeiAnState/EditFragmentHolder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnEditZhuanYuanBeiAn(YBCommandParameter parameter)
         {
@@ -131,6 +130,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 parameter.Callback?.Invoke(callback);
             }
         }
+#endif
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnQuerySpecialFlag(YBCommandParameter parameter)
         {
@@ -172,7 +172,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 YBException ex = null;
                 string result = null;
                 string type = "0";
-                ex = this.CallService(context, type, "1341", param, out result, "");
+                ex = CallService(context, type, "1341", param, ref result, "");
                 if (ex != null) throw ex;
                 // A response without a deselect array yields null here. The foreach then throws,
                 // and the general catch reports it as a failed command.
@@ -187,7 +187,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     group.Name = "7-患者特殊标记";
                     foreach (KeyValuePair<string, JToken> pair in item)
                     {
-                        this.AddGroupProperty<YBProperty>(group, pair.Key, pair.Value.Value<string>());
+                        AddGroupProperty<YBProperty>(group, pair.Key, pair.Value.Value<string>());
                     }
                     lists.Add(group.Properties);
                 }
@@ -631,7 +631,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 string result = null;
                 string infno = "1901";
                 string method = "字典信息";
-                ex = this.CallService(context, infno, method, param, out result, "");
+                ex = CallService(context, infno, method, param, ref result, "");
                 if (ex != null) throw ex;
                 // Each dictionary entry gets a readable text for its vali_flag. args.list is only
                 // assigned when the whole call succeeds.
@@ -670,7 +670,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 };
                 // ex is typed as Exception, but a YBException thrown from here still matches the
                 // first catch and passes through unwrapped.
-                ex = this.CallService(context, call, method, param, out result, "");
+                ex = CallService(context, call, method, param, ref result, "");
                 if (ex != null) throw ex;
                 // Each row gets a readable name for its ylxmdj code. args.feedetail stays
                 // untouched when any step fails.
@@ -712,15 +712,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 string result = null;
                 string infno = "5102";
                 string method = "医师信息查询";
-                ex = this.CallService(context, infno, method, param, out result, "");
+                ex = CallService(context, infno, method, param, ref result, "");
                 if (ex != null) throw ex;
                 var json = JsonConvert.DeserializeObject<JObject>(result).Value<JArray>("druglist");
                 foreach (var item in json)
                 {
                     // Two display names are added per practitioner row. Codes missing from the
                     // lookup produce whatever GetFieldValueByKey returns for them.
-                    item["psn_cert_type_name"] = this.GetFieldValueByKey("prac_psn_type", item.Value<string>("prac_psn_type"));
-                    item["prac_psn_status_name"] = this.GetFieldValueByKey("prac_psn_zt", item.Value<string>("prac_psn_zt"));
+                    item["psn_cert_type_name"] = GetFieldValueByKey("prac_psn_type", item.Value<string>("prac_psn_type"));
+                    item["prac_psn_status_name"] = GetFieldValueByKey("prac_psn_zt", item.Value<string>("prac_psn_zt"));
                 }
                 args.feedetail = json;
             }

@@ -243,7 +243,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 if (detailFiltered != null && detailFiltered.Count > 0)
                 {
                     StringBuilder sbErr = new StringBuilder();
-                    detailFiltered.ForEach(x => sbErr.Append(x.ItemName + "(" + x.HisItemCode + "),"));
+                    detailFiltered.ForEach(x => sbErr.Append(x.HisItemName + "(" + x.HisItemCode + "),"));
                     throw new Exception(sbErr.Append("未选择医保收费项目！").ToString());
                 }
                 var detailGroups = new List<List<YBZhuYuanCostDetailItem>>();
@@ -334,22 +334,22 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         // itemserialnumber, bizsn, maxcost and selfpayamount must be present in
                         // each result. A missing one throws and is wrapped as a YBException.
                         // Results are appended in response order, positive batch first.
-                        resObj.HisItemSerialNumber = r["itemserialnumber"].ToString();
-                        resObj.YBItemSerialNumber = r["bizsn"].ToString();
-                        resObj.YBMaxCost = decimal.Parse(r["maxcost"].ToString());
-                        resObj.SelfPayAmount = decimal.Parse(r["selfpayamount"].ToString());
-                        resObj.Exp1 = r["producingArea"]?.ToString(); //产地
-                        resObj.Exp2 = r["manufacturer"]?.ToString(); //生产厂家
-                        resObj.Exp3 = r["yfyRate"]?.ToString(); //乙丙类
-                        resObj.Exp4 = r["yfyRateLevel"]?.ToString(); //乙丙类准用等级
-                        resObj.Exp5 = r["specialFlag"]?.ToString(); //特检特治标识
-                        resObj.Exp6 = r["specialFlagName"]?.ToString(); //特检特治名称
-                        resObj.Exp7 = r["identInducFlag"]?.ToString(); //项目诱导标识
-                        resObj.Exp8 = r["overDoseflag"]?.ToString(); //重复用药标识
-                        resObj.Exp9 = r["strikePrice"]?.ToString(); //先行自付金额
-                        resObj.Exp11 = r["electronRecordRet"]?.ToString();
-                        resObj.Exp12 = r["msgUniquelyIden"]?.ToString();
-                        resObj.Exp13 = r["listPriceRatio"]?.ToString();
+                        resObj["HisItemSerialNumber"] = r["itemserialnumber"].ToString();
+                        resObj["YBItemSerialNumber"] = r["bizsn"].ToString();
+                        resObj["YBMaxCost"] = decimal.Parse(r["maxcost"].ToString());
+                        resObj["SelfPayAmount"] = decimal.Parse(r["selfpayamount"].ToString());
+                        resObj["Exp1"] = r["producingArea"]?.ToString(); //产地
+                        resObj["Exp2"] = r["manufacturer"]?.ToString(); //生产厂家
+                        resObj["Exp3"] = r["yfyRate"]?.ToString(); //乙丙类
+                        resObj["Exp4"] = r["yfyRateLevel"]?.ToString(); //乙丙类准用等级
+                        resObj["Exp5"] = r["specialFlag"]?.ToString(); //特检特治标识
+                        resObj["Exp6"] = r["specialFlagName"]?.ToString(); //特检特治名称
+                        resObj["Exp7"] = r["identInducFlag"]?.ToString(); //项目诱导标识
+                        resObj["Exp8"] = r["overDoseflag"]?.ToString(); //重复用药标识
+                        resObj["Exp9"] = r["strikePrice"]?.ToString(); //先行自付金额
+                        resObj["Exp11"] = r["electronRecordRet"]?.ToString();
+                        resObj["Exp12"] = r["msgUniquelyIden"]?.ToString();
+                        resObj["Exp13"] = r["listPriceRatio"]?.ToString();
                         response.Add(resObj);
                     });
                     

@@ -17,7 +17,6 @@ using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
 using RenneZa.His.YiBao.Service;
 using Exception = System.Exception;
 using File = System.IO.File;
-using IDataDriver = BribeFen.TDataDriver.IDataDriver;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
@@ -366,56 +365,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             }
 
             var work = manager.GetWork("ybWork3101");
-            work.InitDataDriver(o =>
-            {
-                // 该工作流所有的数据驱动加载到内存中,无数据源
-                var mem = new MemDataDriver();
-                IDataDriver pDataDriver = mem;
-                DataDriverParameters parameters = new XmlDataDriverParameters(o);
-
-                // Works only when the XML parameters object is a HisDataDriverParameters.
-                // Otherwise the cast throws InvalidCastException.
-                HisDataDriverParameters p = (HisDataDriverParameters)parameters;
-                // The memory driver is handed to the wrapping driver through these parameters, so
-                // both share one in-memory store.
-                p.MemDataDriver = mem;
-                p.WorkFlowId = "ybWork3101";
-
-                pDataDriver = new HisDataDriver(pDataDriver, parameters);
-                mem.PreInitialize(parameters); // 先初始化
-                pDataDriver.Initialize(parameters);
-                // The memory driver, not the wrapper, is returned as the work's data driver.
-                return mem;
-            }, null);
-            // 注册事件
-            work.OnViewEvent = (WorkDriver.OnViewHandle)Delegate.Combine(work.OnViewEvent, new WorkDriver.OnViewHandle(delegate (OnViewEnum onView, object view, object viewData1, object viewData2)
-            {
-                if (onView == OnViewEnum.GetDataSource)
-                {
-                    var dataSourceParameter = (DataSourceParameter)viewData1;
-                    // Only the ybDict data source is filled here. Every other data source request
-                    // is left to other handlers.
-                    if ("ybDict".Equals(dataSourceParameter.Id))
-                    {
-                        var list = new List<DataItem>();
-                        // Items are appended dictionary by dictionary in this order. For example,
-                        // an entry named "4051" with code "1" shows as "4051-1" and stores "1".
-                        foreach (var s in new List<string>
-                        {
-                            "4051","4202","4208","1101","1102","4300","1127"
-                        })
-                        {
-                            var dicts = BribeFen.Models.Dictionary.GetObjects<BribeFen.Models.Dictionary>("Name=@0", s);
-                            foreach (var dict in dicts)
-                            {
-                                list.Add(new DataItem {Text = dict.Name + "-" + dict.Code, Value = dict.Code});
-                            }
-                        }
-
-                        dataSourceParameter.ItemsSource = list;
-                    }
-                }
-            }));
+            // The program's work driver builds its data drivers itself; the plug-in attaches its
+            // node hook and places the work's message view in the dialog.
+            work.InitDataDriver(new DelegateCache().OnDataNode);
+            work.OnViewEvent += new ContentNodeHandler { EditFragment = fgm }.ApplyContentView;
             var dialog = new FragmentDialogWindow(fgm, null);
             var result = dialog.ShowDialog();
             // ShowDialog returns a nullable bool. Closing or cancelling yields false or null, and
@@ -814,7 +767,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             set { ReconcileModel = value; }
         }
 
-        private Fragments.RaldaVioDuiZhangPanelVM DuiZhangPanelVM
+        private GuiZhou.GzOrg.Fragments.GzOrgDuiZhangPanelVM DuiZhangPanelVM
         {
             get { return ReconcilePanel; }
             set { ReconcilePanel = value; }

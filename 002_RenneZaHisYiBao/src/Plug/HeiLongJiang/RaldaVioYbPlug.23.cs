@@ -8,7 +8,6 @@ using RenneZa.His.Models;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Controls;
-using YBDuiZhangVM = RenneZa.His.YiBao.Plug.HeiLongJiang.DuiZhangViewModel;
 using System;
 using System.Data.SqlClient;
 using RenneZa.Common;
@@ -21,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
 		private void OnDuiZhangJieSuanRefundCommand(object obj)
 		{
-			var jiuzhenka = DuiZhangViewModel.YBPatient;
+			dynamic jiuzhenka = DuiZhangViewModel.YBPatient;
 			// A null record or an empty card number means the patient was never registered.
 			if (jiuzhenka == null || "".Equals(jiuzhenka.jiuzhenkahao))
 			{
@@ -34,7 +33,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 				DuiZhangViewModel.ShowErrorMsg("该记录未结算，不能取消", IconType.Error);
 				return;
 			}
-			object typeName = GetDicName("jiuzhenleixing", jiuzhenka.leixing);
+			object typeName = GetFieldValueByKey("jiuzhenleixing", jiuzhenka.leixing);
 			if (WdWinUtils.AskYesNo($"您确定要对{typeName}的医院登记数据进行取消操作",
 					"对账确认") != MessageBoxResult.Yes)
 			{

@@ -435,7 +435,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             int areaType = 0;
             // Returns 0 for local, 1 for in-province and 2 for out-of-province. The first two
             // characters decide the province, so the code needs at least two characters.
-            if (string.Equals(insuplc_admdvs.Substring(0, 2), this._his.AreaCode.Substring(0, 2)))
+            if (string.Equals(insuplc_admdvs.Substring(0, 2), AreaCode.Substring(0, 2)))
             {
                 // Codes of four characters or fewer in the same province stay 0.
                 if (insuplc_admdvs?.Length > 4)

@@ -10,7 +10,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
     /// process. Most fields are public and not readonly, so any caller can reassign them at run
     /// time. Static initializers run in the order written, when the class is first used.
     /// </summary>
-    public class RaldaVioYbPlug : YBBase
+    public partial class RaldaVioYbPlug : YBBase
     {
         /// <summary>
         /// The format is read from the string table once, at type initialization. Assigning a new
@@ -200,7 +200,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// entries through either name changes the one shared dictionary. Reading this field first
         /// runs RaldaVioDict's static initializer if it has not run yet.
         /// </summary>
-        public static Dictionary<string, string> FieldValueMap = RaldaVioDict.DICT;
+        public static Dictionary<string, Dictionary<string, string>> FieldValueMap = RaldaVioDict.DICT;
 
         /// <summary>
         /// Duplicate entries in a HashSet initializer are ignored without error, unlike the
@@ -286,7 +286,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// This stays null until something assigns it. Readers must handle null, because no empty
         /// list is created here.
         /// </summary>
-        public static List<MediTable> DEPT_LIST = null;
+        public static List<object> DEPT_LIST = null;
         /// <summary>
         /// The bool fields start as false. Each flag is set on its own, and nothing here keeps
         /// IS_SIGN_IN and IS_SIGN_OUT mutually exclusive.

@@ -23,7 +23,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     // Either the code or the name is enough. The institution type is always sent.
                     if (String.IsNullOrEmpty(vm.FIXMEDINS_NAME) && String.IsNullOrEmpty(vm.FIXMEDINS_CODE))
                     {
-                        vm.ShowErrorMsg("请输入医疗机构编码或名称", RenneZa.Common.Constant.IconType.Danger);
+                        vm.ShowErrorMsg("请输入医疗机构编码或名称", RenneZa.Common.Constant.IconType.Error);
                         return;
                     }
                     var input = new Dictionary<string, object>();
@@ -59,7 +59,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 catch (Exception e)
                 {
                     // Service and parsing failures are shown to the user, not rethrown.
-                    vm.ShowErrorMsg("请求定点医药机构失败：" + e.Message, RenneZa.Common.Constant.IconType.Danger);
+                    vm.ShowErrorMsg("请求定点医药机构失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
                 }
             }
         }
@@ -73,8 +73,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             {
                 dynamic d = new ExpandoObject();
                 d.Content = "";
-                // Content is preset so the member exists even when Confirm leaves it unset.
-                EditFragment.Model.Confirm(d);
+                // Content is preset so the member exists even when FillData leaves it unset.
+                EditFragment.Model.FillData(d);
                 MedinsClosure.parameter.Data = d;
                 MedinsClosure.Owner.OnZhuanYuanBeiAn(MedinsClosure.parameter);
             }

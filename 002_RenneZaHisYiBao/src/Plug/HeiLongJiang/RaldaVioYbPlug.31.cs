@@ -4,10 +4,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
     public partial class RaldaVioYbPlug : YBBase
     {
-        private sealed class PatientBatch
+        private sealed partial class PatientBatch
         {
-            public List<object> ybPatients;
-
             internal void UpdateMatchingPatient(object dp)
             {
                 FlagChecker checker = new FlagChecker();
@@ -23,7 +21,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             }
         }
 
-        private sealed class ConditionEvaluator
+        private sealed partial class ConditionEvaluator
         {
             public IDictionary<string, object> Parameters;
             public decimal Amount;

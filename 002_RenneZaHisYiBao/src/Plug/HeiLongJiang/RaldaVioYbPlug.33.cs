@@ -99,7 +99,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 var state = new CostUploadState();
                 state.Context = this;
                 // Any other command, or an empty list, returns before any status update or alert.
-                if (args.Command != YiBaoCostDetailListFgmVMArgsCommand.Upload) return;
+                if (args.Command != YiBaoCostDetailListFgmVMCommand.UploadCostToHis) return;
                 if (list.Count == 0) return;
 
                 state.items = new Dictionary<string, string>();
@@ -114,7 +114,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     list.ForEach(state.UploadCostList);
                 }
 
-                PatientCostApi.UpdateUploadStatus(((His)His.his).HospitalCode, patient.ZhuYuanNo, timeStamp, state.items, state.ybCostList);
+                PatientCostApi.UpdateUploadStatus(RenneZa.His.Common.His.his.HospitalCode, patient.ZhuYuanNo, timeStamp, state.items, state.ybCostList);
                 WdWinUtils.Alert("部分项目上传成功，请刷新。", "确认");
             }
         }

@@ -76,7 +76,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // running) stop here. Any other result goes on to the detail download.
                 if ("0".Equals(DuiZhangPanelVM.STMT_RSLT))
                 {
-                    DuiZhangViewModel.ShowErrorMsg(Constant.医保端统计失败, IconType.Warn);
+                    DuiZhangViewModel.ShowErrorMsg(Constant.医保端统计失败, IconType.Warning);
                     return;
                 }
                 else if ("101".Equals(DuiZhangPanelVM.STMT_RSLT))

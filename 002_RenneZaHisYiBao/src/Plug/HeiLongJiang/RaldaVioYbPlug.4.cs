@@ -14,7 +14,6 @@ using Newtonsoft.Json.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using RenneZa.His.YiBao.Util;
-using RenneZa.His.YiBao.DataSource.东软地区;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {

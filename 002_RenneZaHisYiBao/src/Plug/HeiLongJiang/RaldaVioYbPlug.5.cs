@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // The insurer reversal must succeed before anything changes locally. On failure
                 // the returned YBException is thrown, so the discharge and cost details stay as
                 // they were.
-                exception = this.CallService(this.context, url, "住院退费", param, ref resultstr, patient["iszhuanyuan"].ToString(), false, "");
+                exception = CallService(this.context, url, "住院退费", param, ref resultstr, patient["iszhuanyuan"].ToString(), false, "");
                 if (exception != null)
                 {
                     throw exception;

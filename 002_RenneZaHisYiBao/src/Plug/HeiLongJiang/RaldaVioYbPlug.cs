@@ -41,9 +41,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             dataDict = new Dictionary<string, object>() {
                 { "DATAINFO",dataInfo }
             };
-            // When the area type resolves to a non-default value, orgCode is passed on as the
+            // When the area type resolves to a non-local value, orgCode is passed on as the
             // center code for this query; otherwise an empty string is passed.
-            ex = CallService(context, "query", "CommonQuery", dataDict, ref outResult, schema != default(AreaType) ? orgCode : "", false);
+            ex = CallService(context, "query", "CommonQuery", dataDict, ref outResult, schema != 0 ? orgCode : "", false);
             if (ex != null)
             {
                 throw new YBException(ex.Message, context);
@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // The card-read group properties follow INPATIENTNO in the single output group.
                 pt.Groups.ForEach(i =>
                 {
-                    i.ForEach(pro => { AddGroupProperty(baseGroup, pro.Code, pro.Value); });
+                    i.Properties.ForEach(pro => { AddGroupProperty(baseGroup, pro.Code, pro.Value); });
                 });
                 context.SetOutput( OutputProperty.YiBaoId, cardId).SetOutput(OutputProperty.DataCenterCode,pt["orgid"]);
                 return groups;

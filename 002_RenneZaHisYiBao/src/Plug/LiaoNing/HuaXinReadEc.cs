@@ -30,7 +30,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             args["com"] = HuaXinConst.YB_CA_CONFIG_TYPE_AUTO;
             // Always sent as an empty string.
             args["msgid"] = "";
-            args["mac"] = SystemInfoUtil.GetClientLocalIPv4Address();
+            args["mac"] = System.Linq.Enumerable.FirstOrDefault(NetworkUtil.LocalIPAddress());
             // Only the user id is converted to a string; the other operator fields go as they are.
             args["opter"] = RenneZa.His.Common.His.his.UserId.ToString();
             args["opter_name"] = RenneZa.His.Common.His.his.UserName;

@@ -21,13 +21,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
   /// <summary>
   /// 达州城审（华信）医保客户端
   /// </summary>
-    public class HuaXinYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
+#if false // repeats: ID (2106), AREA_CODE and AREA_CODE_Map are built in HuaXinYbPlug.18.cs, context in .6
         public static readonly int ID = (int)YBType.YB_HUAXIN;
         private YBContext context;
 
         private static String AREA_CODE;
         private static List<string> AREA_CODE_Map;
+#endif
 
         private bool isUploadDel = false;
         #region 门诊结算及其它
@@ -44,7 +46,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 data["ybdjh"] = patient.YiBaoDjId;
                 data["grbm"] = patient.GeRenCode;
                 // list is sent as a JSON string nested inside data, not as a nested object.
-                data["list"] = JsonConvert.SerializeObject(new ValuePair<string, string>(jsxx.Rc5, jsxx.Rc10));
+                data["list"] = JsonConvert.SerializeObject(new KeyValuePair<string, string>(jsxx.Rc5, jsxx.Rc10));
 
                 sendDic["aa016"] = data;
                 // The settlement centre code is used as the area for this call, and it is copied
@@ -203,19 +205,19 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
                 list.ForEach(x=> {
                     Dictionary<string, object> obj = new Dictionary<string, object>();
-                    obj["cbkdm"] = x.Rc2;              //诊疗人机材材保库
-                    obj["cbkmc"] = x.Rc4;              //保库中名称
+                    obj["cbkdm"] = x.YBCode;              //诊疗人机材材保库
+                    obj["cbkmc"] = x.YBName;              //保库中名称
                     obj["upstime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");          //上传批次时间
                     obj["scphkdm"] = uploadBatchId;          //上传批次号
-                    obj["jymc"] = x.Rc11;              //剂型中文名称
+                    obj["jymc"] = x.JiXing;              //剂型中文名称
                     obj["jsdw"] = x.Unit; ;              //计算单位
-                    obj["isjz"] = x.Rc13;              //是否急诊
+                    obj["isjz"] = x.JinJi;              //是否急诊
                     obj["ispro"] = x.Rc3;              //是否省增
                     obj["pzcjmc"] = x.Rc18;            //中文商品名
-                    obj["pzwh"] = x.Rc19;              //药品批准文号
-                    obj["cd"] = x.Specification;       //产地
-                    obj["kingerrcode"] = x.XmCode;     //医院医嘱表唯一编码
-                    obj["kingerrname"] = x.XmName;     //医院医嘱表名称
+                    obj["pzwh"] = x.PZWH;              //药品批准文号
+                    obj["cd"] = x.Producer;       //产地
+                    obj["kingerrcode"] = x.Code;     //医院医嘱表唯一编码
+                    obj["kingerrname"] = x.Name;     //医院医嘱表名称
                     obj["price"] = x.Price;            //价格
                     obj["modflag"] = "";               //区域标识
                     data.Add(obj);
@@ -268,10 +270,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 list.ForEach(x => 
                 {
                     YBXiangMuMapping mapping = new YBXiangMuMapping();
-                    mapping.XmCode = x.XmCode;
-                    mapping.XmName = x.XmName;
-                    mapping.YbXmCode = "";//查不到
-                    mapping.HospitalCode = this.context.HospitalCode;
+                    mapping.Code = x.Code;
+                    mapping.Name = x.Name;
+                    mapping.YBCode = "";//查不到
+                    mapping.HospCode = RenneZa.His.Common.His.his.HospitalCode;
                     mappings.Add(mapping);
                 });
                 return mappings;
@@ -306,7 +308,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     String returnStr = null;
                     List<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
                     Dictionary<string, object> obj = new Dictionary<string, object>();
-                    obj["cbkdm"] = x.Rc2;              //诊疗人机材材保库
+                    obj["cbkdm"] = x.YBCode;              //诊疗人机材材保库
                     data.Add(obj);
                     String url = DUDUYB_URLSTR;
                     sendDic["list"] = data;

@@ -9,7 +9,7 @@ using RenneZa.His.Common;
 using Newtonsoft.Json.Linq;
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public class HuaXinYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         public override void BuildCaseCostDetail(YBUploadCostDetail detail)
         {
@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             nodeCaseInfo.INSURCODE = GetFieldValueByKey(nodeCaseInfo.INSURCODE, nodeCaseInfo.INSURCODE);
             Dictionary<string, string> dic = new Dictionary<string, string>();
             // Inpatient settlement takes precedence over outpatient when both are present.
-            string ybJsxx04 = detail.ZyYBJieSuanProperties != null ? detail.ZyYBJieSuanProperties.Find(o => o.IsCurrent).Value : detail.MzYBJieSuanProperties.Find(o => o.IsCurrent).Value;
+            string ybJsxx04 = detail.ZyYBJieSuanProperties != null ? detail.ZyYBJieSuanProperties.Find(o => o.Code == "ybJsxx04").Value : detail.MzYBJieSuanProperties.Find(o => o.Code == "ybJsxx04").Value;
             if (!string.IsNullOrEmpty(ybJsxx04))
             {
                 JArray payArray = JsonConvert.DeserializeObject<JArray>(ybJsxx04);

@@ -14,7 +14,6 @@ using BribeFen;
 using RenneZa.Common;
 using RenneZa.Emr.Models;
 using RenneZa.His.Models;
-using static RenneZa.His.YiBao.Plug.BaseAbstract;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
@@ -65,7 +64,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     }
                 }
                 var opspdiseinfo = new List<Dictionary<string, object>>();
-                uploadCostDetail?.OpspDiseInfo.ForEach(o =>
+                uploadCostDetail?.OpspDiseInfo.ForEach((dynamic o) =>
                 {
                     opspdiseinfo.Add(new Dictionary<string, object>() {
                           { "QTZD",  o?.QTZD},
@@ -80,7 +79,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 bool mainFlag = false;
                 diseConst.ForEach(d =>
                 {
-                    string diseaseCateType = d.DiseaseCateType ?? "";
+                    string diseaseCateType = d.Type ?? "";
                     if (!mainFlag)
                     {
                         diseaseCateType = "1";
@@ -88,11 +87,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     }
                     diseinfo.Add(new Dictionary<string, object>() {
                           { "DISETYPE",  diseaseCateType},
-                          { "ICDCODE",  d.IcdCode},
-                          { "DISENAME",  d.IcdName},
+                          { "ICDCODE",  d.ICDCode},
+                          { "DISENAME",  d.Name},
                           { "ISDISE",  "1"},
                           { "ISDIAG",  "1"},
-                          { "ISMAIN",  parseBool(d.Main) == true ? "1" : "0"},
+                          { "ISMAIN",  parseBool(d.MaindiagFlag) == true ? "1" : "0"},
                           { "ISCOMP",  (d.Comp != null && parseBool(d.Comp) == true) ? "1" : "0"},
                           { "PATHOJZH",  "EMPTY"},
                           { "ISAIDS",  "0"},
@@ -111,13 +110,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 oprnConst.ForEach(s =>
                 {
                     oprninfo.Add(new Dictionary<string, object>() {
-                          { "OPERATLEVEL", s.OpLevel },
+                          { "OPERATLEVEL", s.OprtOprnLvCode },
                           { "CHARGETYPE",s.ApplyType },
-                          { "OPERATNAME",s.OpsName },
-                          { "OPERATCODE", s.OpsCode},
-                          { "OPERATSTARTDATE", Convert.ToDateTime(s.OpTime).ToString(DateTimeFormat)},
+                          { "OPERATNAME",s.Name },
+                          { "OPERATCODE", s.Code},
+                          { "OPERATSTARTDATE", Convert.ToDateTime(s.Date).ToString(DateTimeFormat)},
                           { "OPERATENDDATE","" },
-                          { "OPERATDOCT", s.Doctor },
+                          { "OPERATDOCT", s.DoctorName },
                           { "ASSISTANT1", s.Assistant1 },
                           { "ASSISTANT2", s.Assistant2 },
                           { "ANEASTHESIATYPE","" },
@@ -130,7 +129,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // The inpatient settlement properties take precedence and the outpatient ones are
                 // read only when they are null. The value is a JSON array of objects carrying
                 // PERSONCODE and BLSH. A null or empty value leaves CD_BASQT empty.
-                var caseProperties = uploadCostDetail.ZyYBJieSuanProperties != null ? uploadCostDetail.ZyYBJieSuanProperties.Find(o => o.Key == "92HXVAIDCODE").Value : uploadCostDetail.MzYBJieSuanProperties.Find(o => o.Key == "92HXVAIDCODE").Value;
+                var caseProperties = uploadCostDetail.ZyYBJieSuanProperties != null ? uploadCostDetail.ZyYBJieSuanProperties.Find(o => o.Code == "92HXVAIDCODE").Value : uploadCostDetail.MzYBJieSuanProperties.Find(o => o.Code == "92HXVAIDCODE").Value;
                 if (!string.IsNullOrEmpty(caseProperties))
                 {
                     foreach (var cd_baqt_blsh in JsonConvert.DeserializeObject<JArray>(caseProperties))

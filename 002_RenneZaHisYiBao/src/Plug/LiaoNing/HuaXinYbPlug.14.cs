@@ -45,8 +45,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // The operator is identified by the insurance user code when one is set; a null or
                 // whitespace code falls back to the HIS user id as text.
                 signinParam["user"] = string.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.UserYbCode) ? RenneZa.His.Common.His.his.UserId.ToString() : RenneZa.His.Common.His.his.UserYbCode;
-                signinParam["netWorkMacAddr"] = RenneZa.Common.Util.SystemInfoUtil.GetMacAddress();
-                signinParam["serverIp"] = RenneZa.Common.Util.SystemInfoUtil.GetClientLocalIPv4Address();
+                signinParam["netWorkMacAddr"] = HisUtils.GetMACAddress();
+                signinParam["serverIp"] = System.Linq.Enumerable.FirstOrDefault(NetworkUtil.LocalIPAddress());
 
                 Dictionary<string, object> request = new Dictionary<string, object>();
                 request["inputParam"] = signinParam;
@@ -320,7 +320,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 }
                 else if (parameter.Option == YBCommand.就医特殊属性上传)
                 {
-                    OnUploadSpecialFlag(parameter);
+                    UploadTejianInBatchAsync(parameter);
                 }
                 else if (parameter.Option == YBCommand.就医特殊属性查询)
                 {
@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 }
                 else if (parameter.Option == YBCommand.护理操作生命体征测量记录)
                 {
-                    OnUploadNursingRecCommand(parameter);
+                    UploadNursingRecordAsync(parameter);
                 }
 
                 else

@@ -270,14 +270,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
       // that is shown.
       DuiZhangPanelVM = huaXinDuiZhangPanel.Model;
       vm.SetDuiZhangPanel(huaXinDuiZhangPanel);
-      vm.SearchCommand = new ActionCommand(OnDuiZhangSearchCommand, 500L);
+      vm.SearchCommand = new ActionCommand(o => PerformDuiZhangAsync(), 500L);
       vm.JieSuanUndoCommand = new ActionCommand(OnDuiZhangJieSuanUndoCommand, 500L);
       vm.JieSuanSearchCommand = new ActionCommand(OnDuiZhangJieSuanSearchCommand, 500L);
-      vm.RepairDataCommand = new ActionCommand(OnDuiZhangRepairDataCommand, 500L);
+      vm.RepairDataCommand = new ActionCommand(o => WdBtnRepairData_Click(o, null), 500L);
       vm.JieSuanRefundCommand = new ActionCommand(OnDuiZhangJieSuanRefundCommand, 500L);
       vm.DeleteChuYuanCommand = new ActionCommand(OnDuiZhangDeleteChuYuanCommand, 500L);
       vm.DeleteRuYuanCommand = new ActionCommand(OnDuiZhangDeleteRuYuanCommand, 500L);
-      huaXinDuiZhangPanel.Model.DuiZhangCommand = new ActionCommand(OnDuiZhangCommand, 500L);
+      huaXinDuiZhangPanel.Model.DuiZhangCommand = new ActionCommand(o => DuiZhang(), 500L);
       vm.GuiShuTypeMap = new Dictionary<string, string>
       {
         {

@@ -25,6 +25,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
         }
 
+#if false // repeats the import in HuaXinYbPlug.cs
         /// <summary>
         /// With CharSet.Ansi and StdCall, the byte arrays are passed as pointers into caller-owned
         /// memory, so outData must be allocated large enough before the call.
@@ -36,6 +37,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             byte[] outData,
             StringBuilder outDataLength
         );
+#endif
 
         #region 入院登记
 
@@ -414,7 +416,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 context = new YBContext();
                 this.Init(context);
             }
-            YBException error = this.CallService(context, infon, infoName, input, ref output);
+            YBException error = CallService(context, infon, infoName, input, ref output);
 
             // Service errors are thrown here, so callers get output only on success.
             if (error != null)

@@ -30,8 +30,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     /// </summary>
     public partial class HuaXinYbPlug : YBBase
     {
-        public static string DateFormat;
-        public static string DateTimeFormat;
+        public static string DateFormat = "yyyy-MM-dd";
+        public static string DateTimeFormat = "yyyy-MM-dd HH:mm:ss";
         /// <summary>
         /// Public and static, so any code in the process can lock on it.
         /// </summary>
@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// Read once when the type initializes, so a later reassignment of HuaXinDict.DICT is not
         /// seen here.
         /// </summary>
-        public static Dictionary<string, string> FieldValueMap = HuaXinDict.DICT;
+        public static Dictionary<string, Dictionary<string, string>> FieldValueMap = HuaXinDict.DICT;
 
         public static string URL;
         /// <summary>
@@ -63,14 +63,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         public static List<string> AREA_CODE_Map = new List<string>();
         public static string READ_CAR_NET_CODE = "";
 
-        public static string CONTEXT_CALL_INDEX;
+        public static string CONTEXT_CALL_INDEX = "CONTEXT_CALL_INDEX";
         public static string CONTEXT_VERSION;
 
          /// <summary>
          /// Process-wide state shared by every plug instance. The flags start false and DEPT_LIST
          /// starts null.
          /// </summary>
-         public static JObject DEPT_LIST;
+         public static List<dynamic> DEPT_LIST;
          public static bool IS_INITED;
          public static bool IS_SIGN_IN;
          public static bool IS_SIGN_OUT;

@@ -198,7 +198,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         return b;
       }
       // Only Hospitalization is handled. Any other type throws ArgumentOutOfRangeException.
-      if (type == YBValidateType.Hospitalization)
+      if (type == YBValidateType.ZhuYuanDengJi)
       {
         YBZhuYuanPatient patient = data as YBZhuYuanPatient;
         // The checks run in this order, so the user sees the first missing field only.
@@ -359,7 +359,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         // Every item of every patient group is copied after the registration fields.
         p.Groups.ForEach(group =>
         {
-          group.Items.ForEach(item =>
+          group.Properties.ForEach(item =>
           {
             AddGroupProperty(baseGroup, item.Code, item.Value);
           });

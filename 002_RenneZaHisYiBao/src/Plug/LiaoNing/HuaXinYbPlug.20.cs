@@ -106,7 +106,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var list = DynamicUtil.ParseJsonArray(result);
                 // Each parsed row is reshaped in place before the screen binds to it. A null list
                 // skips this step.
-                list?.ForEach(DelegateCache.Instance.MapFieldValuesByKeys);
+                list?.ForEach(DelegateCache.Instance.ApplyFieldValueMap);
                 // A null parse becomes an empty list, so the screen never binds to null.
                 vm.FEEDETAIL5205 = list ?? new System.Collections.Generic.List<object>();
             }
@@ -142,7 +142,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var list = DynamicUtil.ParseJsonArray(result);
                 // Same handling as the fee details, but each row is reshaped with
                 // MapFieldValuesToArray.
-                list?.ForEach(DelegateCache.Instance.MapFieldValuesToArray);
+                list?.ForEach(DelegateCache.Instance.ApplyFieldValueMap);
                 vm.PSNFIXMEDIN = list ?? new System.Collections.Generic.List<object>();
             }
             catch (YBException)
@@ -178,7 +178,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // unlike the other calls.
                 var result = JsonConvert.DeserializeObject<JObject>(resultStr).Value<JArray>(StringTable.StringLookup.Lookup(191184));
                 var list = DynamicUtil.ParseJsonArray(result);
-                list?.ForEach(DelegateCache.Instance.MapFieldValuesArrayCopy);
+                list?.ForEach(DelegateCache.Instance.ApplyFieldValueMap);
                 vm.DATA5303 = list ?? new System.Collections.Generic.List<object>();
             }
             catch (YBException)
@@ -214,7 +214,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var list = DynamicUtil.ParseJsonArray(result);
                 // Same pattern as the other loaders, with each row reshaped by
                 // MapFieldValuesByPairs.
-                list?.ForEach(DelegateCache.Instance.MapFieldValuesByPairs);
+                list?.ForEach(DelegateCache.Instance.ApplyFieldValueMap);
                 vm.REFMEDIN = list ?? new System.Collections.Generic.List<object>();
             }
             catch (YBException)

@@ -22,7 +22,6 @@ using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
 using RenneZa.His.YiBao.Service;
-using ScriptEngine = RenneZa.His.YiBao.ScriptEngine;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {

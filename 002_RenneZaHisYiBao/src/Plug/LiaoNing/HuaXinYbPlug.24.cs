@@ -92,11 +92,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // This is checked again because the read attempt may still leave BASEINFO empty.
                 if (model.BASEINFO == null)
                 {
-                    model.ShowErrorMsg("未读取卡内信息", global::RenneZa.Common.Constant.IconType.Cancel);
+                    model.ShowErrorMsg("未读取卡内信息", global::RenneZa.Common.Constant.IconType.Error);
                 }
                 else if (string.IsNullOrEmpty(model.OPT_TYPE))
                 {
-                    model.ShowErrorMsg("请选择密码验证类型", global::RenneZa.Common.Constant.IconType.Cancel);
+                    model.ShowErrorMsg("请选择密码验证类型", global::RenneZa.Common.Constant.IconType.Error);
                 }
                 else
                 {
@@ -105,14 +105,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // 999998. "012345" parses to 12345 and is rejected.
                     if ((string.IsNullOrEmpty(model.CARD_PWD_OLD) || (!int.TryParse(model.CARD_PWD_OLD, out oldPwd) || (oldPwd <= 0x186a0))) || (oldPwd >= 0xf423f))
                     {
-                        model.ShowErrorMsg("辽宁华信开发的211050省密码卡6字节信息校验码(原始密码卡6字节信息校验码)格式错误", global::RenneZa.Common.Constant.IconType.Cancel);
+                        model.ShowErrorMsg("辽宁华信开发的211050省密码卡6字节信息校验码(原始密码卡6字节信息校验码)格式错误", global::RenneZa.Common.Constant.IconType.Error);
                     }
                     else
                     {
                         int newPwd;
                         if ((string.IsNullOrEmpty(model.CARD_PWD_NEW) || (!int.TryParse(model.CARD_PWD_NEW, out newPwd) || (newPwd <= 0x186a0))) || (newPwd >= 0xf423f))
                         {
-                            model.ShowErrorMsg("辽宁华信开发的211050省密码卡6字节信息校验码(新密码卡6字节信息校验码)格式错误", global::RenneZa.Common.Constant.IconType.Cancel);
+                            model.ShowErrorMsg("辽宁华信开发的211050省密码卡6字节信息校验码(新密码卡6字节信息校验码)格式错误", global::RenneZa.Common.Constant.IconType.Error);
                         }
                         else
                         {
@@ -157,7 +157,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                             {
                                 // This reports service, parsing and null-reference failures
                                 // through the model rather than an alert.
-                                model.ShowErrorMsg("辽宁华信211050省密码卡6字节信息校验码操作出错：" + ex.Message, global::RenneZa.Common.Constant.IconType.Cancel);
+                                model.ShowErrorMsg("辽宁华信211050省密码卡6字节信息校验码操作出错：" + ex.Message, global::RenneZa.Common.Constant.IconType.Error);
                             }
                         }
                     }

@@ -280,6 +280,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             }
         }
 
+#if false // the compiler's state machine of an async method (a decompiler leftover); nothing uses it
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
         private partial struct DuiZhangCommandStateMachine : System.Runtime.CompilerServices.IAsyncStateMachine
         {
@@ -291,5 +292,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
             private System.Runtime.CompilerServices.TaskAwaiter<List<object>> Awaiter;
         }
+#endif
     }
 }

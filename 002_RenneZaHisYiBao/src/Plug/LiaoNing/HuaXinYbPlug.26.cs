@@ -29,7 +29,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// Being async void, this method must catch every error itself. The try/catch shows each
         /// one to the user.
         /// </summary>
-        public async override void DuiZhang()
+        public async void DuiZhang()
         {
             try
             {
@@ -292,7 +292,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             {
                 DuiZhangViewModel.ShowErrorMsg("对账文件对账失败:" + e.Message, IconType.Error);
                 //排查对账问题
-                YBLogger.Log(HuaXinYbPlug.ID, "【山西华信对账文件对账失败】", e.StackTrace);
+                YBLogger.Log(HuaXinYbPlug.ID, "【山西华信对账文件对账失败】", e.StackTrace, "");
             }
         }
     }

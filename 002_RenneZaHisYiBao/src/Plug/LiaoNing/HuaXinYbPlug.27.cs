@@ -23,7 +23,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         {
             try
             {
-                var ybPatient = DuiZhangViewModel.YBPatient;
+                dynamic ybPatient = DuiZhangViewModel.YBPatient;
                 // All three identifiers are required; whitespace-only values count as missing.
                 if (String.IsNullOrWhiteSpace(ybPatient.でいり無え) || String.IsNullOrWhiteSpace(ybPatient.ていーどAuth) || String.IsNullOrWhiteSpace(ybPatient.でいり良っ))
                 {

@@ -37,6 +37,7 @@ using RenneZa.Api.V2.His.Api.Auto;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
+    using His = RenneZa.His.Common.His;
     public partial class HuaXinYbPlug : YBBase
     {
         #region 对账
@@ -63,7 +64,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         { "ENDTIME",DuiZhangViewModel.End?.Date.AddDays(1).AddSeconds(-1)},
                         { "CLINTYPE",DuiZhangViewModel.GuiShuType}
                     };
-                var data = await HuaXinYbApi.ListDuiZhang(searchObj);
+                List<dynamic> data = await HuaXinYbApi.ListDuiZhang(searchObj);
                 try
                 {
                     // The cache file name depends on the hospital code and the string form of
@@ -122,7 +123,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 DuiZhangPanelVM.FIXMEDINS_SETL_CNT = data?.Count() ?? 0;
                 DuiZhangPanelVM.SETL_OPTINS = AREA_CODE;
                 DuiZhangPanelVM.CanDoDuiZhang = true;
-                DuiZhangViewModel.ShowErrorMsg("查询完成",IconType.Ok);
+                DuiZhangViewModel.ShowErrorMsg("查询完成",IconType.Success);
             }
             catch (Exception ex)
             {

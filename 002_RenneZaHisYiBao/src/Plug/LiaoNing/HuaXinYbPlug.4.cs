@@ -35,7 +35,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     StringBuilder sbErr = new StringBuilder();
                     list2.ForEach(delegate(YBZhuYuanCostDetailItem dItem)
                     {
-                        sbErr.Append(Lang.str("His项目编号为空的费用明细为：级联编号：") + dItem.CascadeNo + Lang.str("+His项目编号：") + dItem.HisItemCode + Lang.str("+医保项目代码:") + dItem.YBItemCode + Lang.str("+费用金额:") + dItem.TotalAmount + Lang.str("；"));
+                        sbErr.Append(Lang.str("His项目编号为空的费用明细为：级联编号：") + dItem["CascadeNo"] + Lang.str("+His项目编号：") + dItem.HisItemCode + Lang.str("+医保项目代码:") + dItem.YBItemCode + Lang.str("+费用金额:") + dItem.TotalAmount + Lang.str("；"));
                     });
                     // Every item with an empty HisItemCode is listed in one message, so all of
                     // them can be corrected at once.
@@ -46,8 +46,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // Items with YXYF at or below 0 form the first batch and items with YXYF equal to
                 // 1 the second. Items with any other YXYF value fall in neither batch and are
                 // never sent.
-                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => x.YXYF <= 0L));
-                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => x.YXYF == 1));
+                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) <= 0L));
+                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) == 1));
                 List<string> list4 = new List<string>();
                 Dictionary<object, object> dictionary = new Dictionary<object, object>();
                 // Distinct drug codes are collected so the pack sizes can be fetched in one query.
@@ -103,7 +103,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                                 // values above 1 change the item. For example, quantity 2, WZSL 10
                                 // and total 30.00 become cnt 20 and pric 1.500000, while
                                 // medfee_sumamt stays 30.00.
-                                decimal d = NumberUtil.ToDoubleString(((dynamic)value).WZSL, 1);
+                                decimal d = NumberUtil.ToDecimal(((dynamic)value).WZSL, 1);
                                 if (d == 0m)
                                 {
                                     d = 1m;
@@ -216,11 +216,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // Batches are sent one after another. If the second batch fails, the first has
                     // already been uploaded, yet the exception discards the records gathered for
                     // it.
-                    YBException yBException = CallService(context, "01", string.Format("{0:0000000000}", detailList.Count), dictionary3, ref resultReader, patient["SearchNo"].ToString(), checkSuccessCode: false);
+                    YBException yBException = CallService(context, "01", string.Format("{0:0000000000}", detailList.Count), dictionary3, ref resultReader, patient["SearchNo"].ToString());
                     if (yBException != null)
                     {
-                        // With checkSuccessCode false, CallService reports failure through its
-                        // return value instead of throwing, so the result must be checked here.
+                        // CallService reports a refusal through its return value instead of
+                        // throwing, so the result must be checked here.
                         throw yBException;
                     }
                     ((List<object>)DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject<JObject>(resultReader).Value<JArray>("detail"))).ForEach(delegate(dynamic item4)
@@ -233,13 +233,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         {
                             list.Add(new YBUploadedCostDetailItem
                             {
-                                CascadeNo = cItem["CascadeNo"],
-                                CostId = cItem["CostId"],
-                                OutpatientCostId = "",
-                                HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
-                                HospitalName = RenneZa.His.Common.His.his.HospitalName,
-                                YBFlowingNo = item4.feedetl_sn,
-                                OutPut1 = ""
+                                ["CascadeNo"] = cItem["CascadeNo"],
+                                ["CostId"] = cItem["CostId"],
+                                ["OutpatientCostId"] = "",
+                                ["HospitalCode"] = RenneZa.His.Common.His.his.HospitalCode,
+                                ["HospitalName"] = RenneZa.His.Common.His.his.HospitalName,
+                                ["YBFlowingNo"] = item4.feedetl_sn,
+                                ["OutPut1"] = ""
                             });
                         }
                     });

@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
 
-    public class HuaXinYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         private YBContext context;
 
@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // thrown at once, so nothing is changed locally when the insurer rejects the
                 // cancellation. A missing "JsjlhQx" entry on the patient fails here before
                 // anything is sent.
-                exception = this.CallService(this.context, user, "ZYQXJS-001", dictionary, ref responeInfo, patient["JsjlhQx"].ToString(), false, "");
+                exception = CallService(this.context, user, "ZYQXJS-001", dictionary, ref responeInfo, patient["JsjlhQx"].ToString(), false, "");
                 if (exception != null)
                 {
                     throw exception;

@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 err = null;
                 str_Result = null;
                 serviceName = "YB330102006000002.gadj30601";
-                err = base.CallService(context, serviceName, "输入", reqData, ref str_Result, ys_dbaae011);
+                err = CallService(context, serviceName, "输入", reqData, ref str_Result, ys_dbaae011);
                 if (err != null) throw err;
 
                 // The response must hold a _datastore object. If it is missing, this line throws
@@ -163,7 +163,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 err = null;
                 str_Result = null;
                 serviceName = "YB330102006000002.gadj30602";
-                err = base.CallService(context, serviceName, "输入", reqDataPreSettle_param, ref str_Result, ys_dbaae011);
+                err = CallService(context, serviceName, "输入", reqDataPreSettle_param, ref str_Result, ys_dbaae011);
                 if (err != null) throw err;
                 // 门诊预结算  ---------------------------------------------------------------- end
 

@@ -25,9 +25,11 @@ using System.Linq;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
+    using His = RenneZa.His.Common.His;
     public partial class HuaXinYbPlug : YBBase
     {
 
+#if false // repeats: these fields are built once, with their values, in HuaXinYbPlug.18.cs (context in .6)
         static readonly string DateFormat;
         static readonly string DateTimeFormat;
         static readonly object lockObject;
@@ -47,7 +49,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         static string KEY;
         static string AREA_CODE;
         static List<string> AREA_CODE_Map;
+#endif
         public static string AreaCode => AREA_CODE;
+#if false // repeats (HuaXinYbPlug.18.cs)
         static string READ_CAR_NET_CODE;
         static readonly string CONTEXT_CALL_INDEX;
         static string CONTEXT_VERSION;
@@ -55,12 +59,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         static List<object> DEPT_LIST;
 
         static readonly string CHECK_FEE_DETAIL_FIELDS;
+#endif
 
         YBDuiZhangVMBase duiZhangBase;
         HuaXinDuiZhangPanelVM duiZhangPanel;
 
+#if false // repeats (HuaXinYbPlug.18.cs)
         static readonly string DUI_ZHANG_MODE;
         static readonly Dictionary<string, string> DUI_ZHANG_RESULT_MAP;
+#endif
 
         [DllImport("OltpTransIc2101.dll", EntryPoint = "OltpReadPSNInfo", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         static extern int OltpReadPSNInfo(byte[] inData, byte[] inDataLength, byte[] outData, StringBuilder outDataLength);
@@ -326,13 +333,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             return ID;
         }
 
+#if false // repeats (HuaXinYbPlug.18.cs)
         static bool IS_INITED = false;
         static bool IS_SIGN_IN = false;
         static bool IS_SIGN_OUT = false;
         static string SIGN_NO;
         static bool isOnlyIdCardCheck = false;
+#endif
 
-        bool isUploadDel = false;
+        // isUploadDel: built once in HuaXinYbPlug.11.cs
 
         public override bool Init(YBContext context)
         {
@@ -476,7 +485,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 fgm.Model.OnQuery5304 += LoadRefMedIn;
                 fgm.Model.UpdatePasswordCommand = new ActionCommand((m) =>
                 {
-                    var flag = WdWinUtils.ShowDialog(new UpdatePasswordFgm() { Model = { Model = fgm.Model, } }, fgm.Model.Title);
+                    var flag = new FragmentDialogWindow(new UpdatePasswordFgm() { Model = { Model = fgm.Model, } }).ShowDialog();
                     if (flag == true)
                     {
                         throw new YBException(null, context) { IsCancel = true };

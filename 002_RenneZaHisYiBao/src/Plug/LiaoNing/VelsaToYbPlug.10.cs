@@ -17,7 +17,7 @@ using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-	public partial class VelsaToYbPlug : YBBase
+	public partial class HuaXinYbPlug : YBBase
 	{
 		public async Task DuiZhang()
 		{
@@ -85,7 +85,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 						idcode = "99007";
 						if (val == null)
 						{
-							result3 = (await VelsaToYbApi.YBHX_getSettleParam(member, ID, RenneZa.His.Common.His.his.HospitalCode)).Result;
+							result3 = (await HuaXinYbApi.YBHX_getSettleParam(member, ID, RenneZa.His.Common.His.his.HospitalCode)).Result;
 						}
 					}
 					else if ("390".Equals(qingSuanType))
@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 						idcode = "99009";
 						if (val == null)
 						{
-							result3 = (await VelsaToYbApi.YBHX_rollback(member, ID, RenneZa.His.Common.His.his.HospitalCode)).Result;
+							result3 = (await HuaXinYbApi.YBHX_rollback(member, ID, RenneZa.His.Common.His.his.HospitalCode)).Result;
 						}
 					}
 					else

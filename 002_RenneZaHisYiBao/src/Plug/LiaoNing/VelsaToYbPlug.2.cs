@@ -26,7 +26,7 @@ using System.Windows;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-	public partial class VelsaToYbPlug:YBBase
+	public partial class HuaXinYbPlug:YBBase
 	{
 		/// <summary>
 		/// ■嵌套辅助弹窗：编辑民政/医保转诊报案
@@ -43,14 +43,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 			{
 				
 				if (dataContext == null) { throw new Exception("程序错误."); }
-				var fgm = new EditVelsaToZhuanYuanBeiAnFgm();
+				var fgm = new EditHuaXinZhuanYuanBeiAnFgm();
 				fgm.Model.OnQueryHospitalEvent += (m) =>
 				 {
 				 };
 				fgm.Model.OnUploadEvent += (m) =>
 				 {
 				 };
-				fgm.Model.OnInit(dataContext);
+				fgm.Model.Init(null, dataContext);
 				var window = new FragmentDialogWindow(fgm);
 				window.ShowDialog();
 			}
@@ -154,6 +154,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 				parameter.Callback?.Invoke(callbackObject);
 			}
 		}
+#if false // another version of the special-flag upload (an extension-command framework: YBCommandParameter.Name/ConfigOptions, ExtCommandAsync); the command runs UploadTejianInBatchAsync (HuaXinYbPlug.28.cs)
 		/// <summary>
 		/// 专项上传
 		/// </summary>
@@ -229,6 +230,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 		}
 
 
+#endif
 		/// <summary>
 		/// 2-1 获取医院目录信息
 		/// </summary>

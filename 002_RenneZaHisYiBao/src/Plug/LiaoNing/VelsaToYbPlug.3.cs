@@ -25,7 +25,7 @@ using System.Net.Http.Headers;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         /// <summary>
         /// 医保理赔
@@ -192,7 +192,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             // The name must match the manifest name of the embedded resource. If it is not found,
             // the stream is null and the StreamReader constructor throws.
             string workTemplateName = "Plug.EditWorkDriver.EditWork3101_0.xaml";
-            using (var filestream = System.Reflection.Assembly.GetAssembly(typeof(VelsaToYbPlug)).GetManifestResourceStream(workTemplateName))
+            using (var filestream = System.Reflection.Assembly.GetAssembly(typeof(HuaXinYbPlug)).GetManifestResourceStream(workTemplateName))
             {
                 using (var reader = new StreamReader(filestream, Encoding.UTF8))
                 {
@@ -216,6 +216,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 driver.ExcuteWork(true);
             }
         }
+#if false // another version of the nursing-record upload (an exchange server at a fixed address, His helpers that stand nowhere); the command runs UploadNursingRecordAsync (HuaXinYbPlug.28.cs)
         /// <summary>
         /// This is async void, so any exception thrown here, including the wrapped one at the end,
         /// reaches the dispatcher instead of the command's caller.
@@ -286,6 +287,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             }
         }
 
+#endif
         #endregion
 
         public string Call2507(Fragments.Call2507Args args)

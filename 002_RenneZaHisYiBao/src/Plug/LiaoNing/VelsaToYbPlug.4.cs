@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     /// <summary>
     /// 医保的实现
     /// </summary>
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         /// <summary>
         /// 生成清分表
@@ -112,7 +112,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// <summary>
         /// 医保对账面板机构特殊需求的额外信息
         /// </summary>
-        private VelsaToDuiZhangPanelVM DuiZhangPanelVM
+        private HuaXinDuiZhangPanelVM DuiZhangPanelVM
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return duiZhangPanel; }

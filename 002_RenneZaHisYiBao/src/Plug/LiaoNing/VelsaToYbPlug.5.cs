@@ -10,13 +10,13 @@ using RenneZa.His.YiBao.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : RenneZa.His.YiBao.Interface.YBBase
+    public partial class HuaXinYbPlug : RenneZa.His.YiBao.Interface.YBBase
     {
         private void OnDuiZhangJieSuanSearchCommand(object obj)
         {
             try
             {
-                var p = DuiZhangViewModel.YBPatient;
+                dynamic p = DuiZhangViewModel.YBPatient;
                 // All three identifiers must be non-empty. Otherwise no service call is made and
                 // the user only sees the error.
                 if (string.IsNullOrEmpty(p.PI_ID) || string.IsNullOrEmpty(p.VisitId) || string.IsNullOrEmpty(p.Times))
@@ -53,7 +53,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 Group.Name = "个人账户信息";
                 foreach (var item in Data)
                 {
-                    base.AddGroupProperty(Group, item.Key, item.Value.Value<string>());
+                    AddGroupProperty(Group, item.Key, item.Value.Value<string>());
                 }
 
 
@@ -68,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     listGroup.Name = "诊断数据";
                     foreach (var item1 in item)
                     {
-                        base.AddGroupProperty(listGroup, item1.Key, item1.Value.Value<string>());
+                        AddGroupProperty(listGroup, item1.Key, item1.Value.Value<string>());
                     }
 
                     listGroupList.Add(listGroup.Properties);

@@ -10,7 +10,7 @@ using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDuiZhangJieSuanRefundCommand(object obj)
@@ -32,7 +32,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 return;
             }
 
-            var name = GetDictName("YBRegType", patient.YBRegType);
+            var name = GetFieldValueByKey("YBRegType", patient.YBRegType);
             if (WdWinUtils.AskYesNo($"确定要取消患者[{name}]的结算, 并进行微信退款?", "退款确认") != MessageBoxResult.Yes)
                 return;
 

@@ -5,7 +5,7 @@ using RenneZa.His.YiBao.Interface;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         #region 派生字段
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -31,7 +31,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         {
             // A new call site is built on each call, so no binding is cached. A missing member
             // fails at run time.
-            var site = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, name, typeof(VelsaToYbPlug),
+            var site = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, name, typeof(HuaXinYbPlug),
                 new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
             return site.Target(site, target);
         }
@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// </summary>
         private static void SetDynamicMember(object target, string name, object value)
         {
-            var site = CallSite<Func<CallSite, object, object, object>>.Create(Binder.SetMember(CSharpBinderFlags.None, name, typeof(VelsaToYbPlug),
+            var site = CallSite<Func<CallSite, object, object, object>>.Create(Binder.SetMember(CSharpBinderFlags.None, name, typeof(HuaXinYbPlug),
                 new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null), CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
             site.Target(site, target, value);
         }
@@ -53,7 +53,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         {
             // The text is flagged a constant of compile-time type string, so the method binds on
             // string; only the argument binds by its runtime type.
-            var site = CallSite<Func<CallSite, string, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, methodName, null, typeof(VelsaToYbPlug),
+            var site = CallSite<Func<CallSite, string, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, methodName, null, typeof(HuaXinYbPlug),
                 new[]
                 {
                     CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null),
@@ -69,7 +69,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         {
             // InvokeSimpleName with this as compile-time type lets private methods of this class
             // bind; the overload is picked by the argument's runtime type.
-            var site = CallSite<Func<CallSite, VelsaToYbPlug, string, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, methodName, null, typeof(VelsaToYbPlug),
+            var site = CallSite<Func<CallSite, HuaXinYbPlug, string, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, methodName, null, typeof(HuaXinYbPlug),
                 new[]
                 {
                     CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null),

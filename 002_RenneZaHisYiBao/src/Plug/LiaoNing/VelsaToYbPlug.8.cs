@@ -14,7 +14,7 @@ using RenneZa.His.YiBao.Interface;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         private sealed partial class ParamMatcher
         {
@@ -44,18 +44,18 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // so every later call reuses the same sites and their binding caches.
                 if (CallSiteCache3.TestListValidSite == null)
                 {
-                    CallSiteCache3.TestListValidSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.Convert(CSharpBinderFlags.None, typeof(bool), typeof(VelsaToYbPlug)));
+                    CallSiteCache3.TestListValidSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.Convert(CSharpBinderFlags.None, typeof(bool), typeof(HuaXinYbPlug)));
                 }
                 if (CallSiteCache3.InvokeListSite == null)
                 {
                     // The first argument uses its compile-time type because the receiver is this
                     // plug instance. InvokeSimpleName binds the name as a simple method call on
                     // that instance.
-                    CallSiteCache3.InvokeListSite = CallSite<Func<CallSite, VelsaToYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
+                    CallSiteCache3.InvokeListSite = CallSite<Func<CallSite, HuaXinYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
                 }
                 if (CallSiteCache3.ReadListSummarySite == null)
                 {
-                    CallSiteCache3.ReadListSummarySite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.ReadListSummarySite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 // The member is read from the record at run time. If the record lacks it, the
                 // binder throws RuntimeBinderException.
@@ -66,22 +66,22 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // second comparison never runs.
                 if (CallSiteCache3.TestListEmptySite == null)
                 {
-                    CallSiteCache3.TestListEmptySite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.TestListEmptySite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 object second = first;
                 if (!CallSiteCache3.TestListEmptySite.Target(CallSiteCache3.TestListEmptySite, first))
                 {
                     if (CallSiteCache3.ListPairSite == null)
                     {
-                        CallSiteCache3.ListPairSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ListPairSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                     }
                     if (CallSiteCache3.InvokeListIndexSite == null)
                     {
-                        CallSiteCache3.InvokeListIndexSite = CallSite<Func<CallSite, VelsaToYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
+                        CallSiteCache3.InvokeListIndexSite = CallSite<Func<CallSite, HuaXinYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
                     }
                     if (CallSiteCache3.ReadListIndexSite == null)
                     {
-                        CallSiteCache3.ReadListIndexSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ReadListIndexSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
                     }
                     object next = CallSiteCache3.InvokeListIndexSite.Target(CallSiteCache3.InvokeListIndexSite, Owner, CallSiteCache3.ReadListIndexSite.Target(CallSiteCache3.ReadListIndexSite, his), Parameters[StringTable.StringLookup.Lookup(198024)]);
                     // Reached only when the first result is not false. The two results are joined
@@ -91,7 +91,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
                 if (CallSiteCache3.TestListFullSite == null)
                 {
-                    CallSiteCache3.TestListFullSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.TestListFullSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 object result = second;
                 // The same short-circuit rule applies to the third condition. A false from the
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {
                     if (CallSiteCache3.TestListFlagSite == null)
                     {
-                        CallSiteCache3.TestListFlagSite = CallSite<Func<CallSite, object, bool, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(VelsaToYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
+                        CallSiteCache3.TestListFlagSite = CallSite<Func<CallSite, object, bool, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(HuaXinYbPlug), ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.UseCompileTimeType)));
                     }
                     // object.Equals returns true when both values are null and false when only one
                     // is. Otherwise it defers to the first value's Equals, so a parameter stored
@@ -121,7 +121,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         private sealed class ItemMatcher
         {
             public object Item;
-            public VelsaToYbPlug.ParamMatcher Parent;
+            public HuaXinYbPlug.ParamMatcher Parent;
 
             /// <summary>
             /// The same three-step short-circuit as ParamMatcher.Matches. Each condition is
@@ -131,23 +131,23 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             {
                 if (CallSiteCache3.TestListDoneSite == null)
                 {
-                    CallSiteCache3.TestListDoneSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.Convert(CSharpBinderFlags.None, typeof(bool), typeof(VelsaToYbPlug)));
+                    CallSiteCache3.TestListDoneSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.Convert(CSharpBinderFlags.None, typeof(bool), typeof(HuaXinYbPlug)));
                 }
                 if (CallSiteCache3.InvokeListTypeSite == null)
                 {
                     // IsStaticType marks the first argument as a type name. The method is
                     // therefore bound as a static member of System.String that takes the two field
                     // values.
-                    CallSiteCache3.InvokeListTypeSite = CallSite<Func<CallSite, Type, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(212564), null, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.IsStaticType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.InvokeListTypeSite = CallSite<Func<CallSite, Type, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(212564), null, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.IsStaticType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                 }
                 if (CallSiteCache3.ReadListAnswerSite == null)
                 {
-                    CallSiteCache3.ReadListAnswerSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.ReadListAnswerSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 object hisValue = CallSiteCache3.ReadListAnswerSite.Target(CallSiteCache3.ReadListAnswerSite, his);
                 if (CallSiteCache3.ReadListResultSite == null)
                 {
-                    CallSiteCache3.ReadListResultSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.ReadListResultSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206560), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 // The record's value is read before the item's value, and they are passed to the
                 // static string method in that order.
@@ -155,7 +155,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
                 if (CallSiteCache3.TestListHasSite == null)
                 {
-                    CallSiteCache3.TestListHasSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.TestListHasSite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 object second = first;
                 // When the first comparison is false, the second pair of fields is never read.
@@ -163,20 +163,20 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {
                     if (CallSiteCache3.ListInsertSite == null)
                     {
-                        CallSiteCache3.ListInsertSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ListInsertSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                     }
                     if (CallSiteCache3.InvokeListTypedSite == null)
                     {
-                        CallSiteCache3.InvokeListTypedSite = CallSite<Func<CallSite, Type, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(212564), null, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.IsStaticType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.InvokeListTypedSite = CallSite<Func<CallSite, Type, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(212564), null, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.IsStaticType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                     }
                     if (CallSiteCache3.ReadListBodySite == null)
                     {
-                        CallSiteCache3.ReadListBodySite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ReadListBodySite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                     }
                     object hisNext = CallSiteCache3.ReadListBodySite.Target(CallSiteCache3.ReadListBodySite, his);
                     if (CallSiteCache3.ReadListHeadSite == null)
                     {
-                        CallSiteCache3.ReadListHeadSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ReadListHeadSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206450), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                     }
                     object next = CallSiteCache3.InvokeListTypedSite.Target(CallSiteCache3.InvokeListTypedSite, typeof(string), hisNext, CallSiteCache3.ReadListHeadSite.Target(CallSiteCache3.ReadListHeadSite, Item));
                     second = CallSiteCache3.ListInsertSite.Target(CallSiteCache3.ListInsertSite, first, next);
@@ -184,31 +184,31 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
                 if (CallSiteCache3.TestListReadySite == null)
                 {
-                    CallSiteCache3.TestListReadySite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                    CallSiteCache3.TestListReadySite = CallSite<Func<CallSite, object, bool>>.Create(Binder.UnaryOperation(CSharpBinderFlags.None, ExpressionType.IsFalse, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                 }
                 object result = second;
                 if (!CallSiteCache3.TestListReadySite.Target(CallSiteCache3.TestListReadySite, second))
                 {
                     if (CallSiteCache3.ListRemoveSite == null)
                     {
-                        CallSiteCache3.ListRemoveSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ListRemoveSite = CallSite<Func<CallSite, object, object, object>>.Create(Binder.BinaryOperation(CSharpBinderFlags.BinaryOperationLogical, ExpressionType.And, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                     }
                     if (CallSiteCache3.InvokeListPairSite == null)
                     {
-                        CallSiteCache3.InvokeListPairSite = CallSite<Func<CallSite, VelsaToYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.InvokeListPairSite = CallSite<Func<CallSite, HuaXinYbPlug, object, object, object>>.Create(Binder.InvokeMember(CSharpBinderFlags.InvokeSimpleName, StringTable.StringLookup.Lookup(212564), null, typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.UseCompileTimeType, CSharpArgumentInfoFlags.None, CSharpArgumentInfoFlags.None)));
                     }
                     // Unlike the first two comparisons, the third goes through an instance method
                     // of the plug that owns the parent matcher. Parent must therefore be set
                     // before Matches is called.
-                    VelsaToYbPlug owner = Parent.Owner;
+                    HuaXinYbPlug owner = Parent.Owner;
                     if (CallSiteCache3.ReadListTailSite == null)
                     {
-                        CallSiteCache3.ReadListTailSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206700), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ReadListTailSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206700), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                     }
                     object hisLast = CallSiteCache3.ReadListTailSite.Target(CallSiteCache3.ReadListTailSite, his);
                     if (CallSiteCache3.ReadListMetaSite == null)
                     {
-                        CallSiteCache3.ReadListMetaSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206700), typeof(VelsaToYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
+                        CallSiteCache3.ReadListMetaSite = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(206700), typeof(HuaXinYbPlug), ParamMatcher.ArgumentInfos(CSharpArgumentInfoFlags.None)));
                     }
                     // The record's value is passed first and the item's value second, matching the
                     // argument order used in ParamMatcher.

@@ -13,7 +13,7 @@ using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
         private sealed partial class CostDetailHolder
         {
@@ -71,7 +71,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
         private sealed class CostDetailContext
         {
-            public VelsaToYbPlug Plug;
+            public HuaXinYbPlug Plug;
             public YBZhuYuanPatient patient;
             public List<object> list;
 
@@ -80,7 +80,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 CostUploadContext context = new CostUploadContext();
                 context.Owner = this;
                 // Nothing is saved and no alert is shown unless uploading with at least one row.
-                if (args.Command != YiBaoCostDetailListFgmVMArgs.BusinessCommand.OnUploading || this.list.Count == 0)
+                if (args.Command != YiBaoCostDetailListFgmVMCommand.UploadCostToHis || this.list.Count == 0)
                 {
                     return;
                 }

@@ -25,7 +25,7 @@ using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing
 {
-    public partial class VelsaToYbPlug : YBBase
+    public partial class HuaXinYbPlug : YBBase
     {
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // By this point the platform has already accepted the refund, so a failure
                     // while saving is rethrown after the refund went through.
                     YbMobilePayment model = new YbMobilePayment();
-                    model.Id = (long)refundInfo.PayRec;
+                    model.Id = refundInfo.PayRec.Id;
                     model.RefdSn = refdSn;
                     model.HiFefdSn = hiRefdSn;
                     model.HiTrnsDate = hiTrnsDate;
@@ -663,7 +663,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     {
                         // Every field value is read as a string. A nested object or array in a
                         // field cannot be converted this way and fails the whole display.
-                        base.AddGroupProperty(ybPropertyGroup, item.Key, item.Value.Value<string>());
+                        AddGroupProperty(ybPropertyGroup, item.Key, item.Value.Value<string>());
                     }
                     infoGroups.Add(ybPropertyGroup.Properties);
                 }

@@ -61,7 +61,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         var data1 = new YBPropertyGroup<YBProperty> { Id = "0", Name = "" };
                         foreach (var pair in item)
                         {
-                            this.AddGroupProperty<YBProperty>(data1, pair.Key, pair.Value.Value<string>());
+                            AddGroupProperty<YBProperty>(data1, pair.Key, pair.Value.Value<string>());
                         }
                         listRow.Add(data1.Properties);
                     }
@@ -387,7 +387,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         var data1 = new YBPropertyGroup<YBProperty> { Id = "0", Name = "" };
                         foreach (var pair in item)
                         {
-                            this.AddGroupProperty<YBProperty>(data1, pair.Key, pair.Value.Value<string>());
+                            AddGroupProperty<YBProperty>(data1, pair.Key, pair.Value.Value<string>());
                         }
                         listRow.Add(data1.Properties);
                     }

@@ -8,6 +8,11 @@ namespace RenneZa.Api.V2.His.Api
     public class YfBindAgentApi
     {
         /// <summary>
+        /// The agent agreement recorded earlier for a patient name and prescription code (arguments named by YfMatch).
+        /// </summary>
+        public const string Match = "/his/static-data/hisapi/yiaol/agent-agreement/match";
+
+        /// <summary>
         /// Awaits the post and returns no result.
         /// </summary>
         public static async Task Save(int type, string id, string name, string phone, string idNo)
@@ -25,5 +30,14 @@ namespace RenneZa.Api.V2.His.Api
                 .AddDataValues(valueMap, false, false)
                 .RequestAsync("", true, 1);
         }
+    }
+
+    /// <summary>
+    /// The query arguments of YfBindAgentApi.Match.
+    /// </summary>
+    public class YfMatch
+    {
+        public string dname { get; set; }
+        public string cfCode { get; set; }
     }
 }

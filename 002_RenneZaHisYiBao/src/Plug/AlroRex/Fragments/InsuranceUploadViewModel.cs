@@ -10,7 +10,7 @@ using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 
-namespace RenneZa.His.YiBao.Plug.AlroRex.Fragments
+namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public partial class InsuranceUploadViewModel : ListViewModel<object>
     {
@@ -106,17 +106,19 @@ namespace RenneZa.His.YiBao.Plug.AlroRex.Fragments
             };
 
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
-            UploadCommand = new ActionCommand(OnUploadCommand, 2000);
+            UploadCommand = new ActionCommand(o => RegisterPatientInfo(), 2000);
             CommandPage = new ActionCommand(OnCommandPage, 500);
+#if false // the upload-settings dialog of another version (OnSettingsCommand, under #if false in LiaoNing's InsuranceUploadViewModel.cs)
             SettingsCommand = new ActionCommand(OnSettingsCommand, 500);
+#endif
         }
 
-        private VelsaToMgrPanelVM mgrPanel;
+        private HuaXinMgrPanelVM mgrPanel;
         /// <summary>
         /// Unlike the other properties, this one uses a plain backing field and does not go through
         /// GetValue and SetValue.
         /// </summary>
-        public VelsaToMgrPanelVM MgrPanelVm
+        public HuaXinMgrPanelVM MgrPanelVm
         {
             get => mgrPanel;
             set => mgrPanel = value;

@@ -15,7 +15,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             Loading?.Show("正在获取明细信息...");
             try
             {
-                await LoadData(0);
+                await GoPage(0);
             }
             catch (Exception ex)
             {

@@ -125,7 +125,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         // The line's status is whatever the server returns, not the 1 requested
                         // here. A result other than 1 blocks the stock-change stage and leaves the
                         // line eligible for retry.
-                        int result = await Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
+                        int result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
                         {
                             HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
                             OrderId = Item.OrderId,
@@ -173,7 +173,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         RaldaVioYbPlug ybService = (RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID, true).Interface;
                         string uploadId = ybService.UploadKuCunChangeInfo(kcData, "");
                         DateTime uploadTime = DateTime.Now;
-                        int result = await Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailChangeStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
+                        int result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailChangeStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
                         {
                             HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
                             OrderId = Item.OrderId,
@@ -202,7 +202,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 };
                 // Sent after every line is processed, so the order status reflects the server's
                 // view of all its lines, including any that failed.
-                Order.UploadStatus = await Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouStatus(temp);
+                Order.UploadStatus = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouStatus(temp);
                 ShowInfoMsg("登记成功");
             }
             catch (Exception e)

@@ -37,14 +37,14 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // checked at compile time.
                     foreach (dynamic item in list)
                     {
-                        CachedDoctor doctor = HisUtils.FindDoctor(item.zbrq);
+                        CachedDoctor doctor = HisUtils.FindDoctorById(item.zbrq);
                         // A name is set only when a doctor matches; otherwise the record keeps its
                         // own value.
                         if (doctor != null)
                         {
                             item.brjsczyMc = doctor.Name;
                         }
-                        CachedDoctor doctor2 = HisUtils.FindDoctor(item.zdyssfzh);
+                        CachedDoctor doctor2 = HisUtils.FindDoctorById(item.zdyssfzh);
                         if (doctor2 != null)
                         {
                             item.shyjysMc = doctor2.Name;

@@ -16,7 +16,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     /// Lists purchase and return records for the insurance interface and uploads or cancels the
     /// selected one.
     /// </summary>
-    public class DataListViewModel : ListViewModel<object>
+    public partial class DataListViewModel : ListViewModel<object>
     {
         public RaldaVioMgrPanelVM MgrPanelVm { get; set; }
 
@@ -126,11 +126,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             set
             {
                 SetValue(value);
-                // Every assignment, including null, resets OrderList.
-                LoadOrderItems(value);
+                // Every assignment, including null, reloads the record's lines (Search).
+                Search(value);
             }
         }
 
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand SearchCommand => new ActionCommand(async (param) =>
         {
             // A null MgrPanelVm counts as not signed in.
@@ -147,7 +148,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             Loading?.Show("加载数据中……");
             await LoadData(0);
         });
+#endif
 
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand UploadCommand => new ActionCommand(async (param) =>
         {
             if (MgrPanelVm?.InYb != true)
@@ -223,9 +226,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 await LoadData(0);
             }
         });
+#endif
 
 
         public ICommand OnCommandPage => CommandPage;
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand CancelCommand => new ActionCommand(async (param) =>
         {
             if (MgrPanelVm?.InYb != true)
@@ -263,6 +268,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 Loading?.Hide();
             }
         });
+#endif
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand CommandPage => new ActionCommand(async (param) =>
         {
             // Any parameter that isn't an int loads the first page.
@@ -275,8 +282,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 await LoadData(0);
             }
         });
+#endif
 
 
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         private async Task LoadData(int index)
         {
             // Nullable DateTime.ToString gives an empty string when no date is set; otherwise the
@@ -307,10 +316,62 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             SelectedRec = RecList?.FirstOrDefault();
             this.TotalRows = table?.Tables[0].Rows.Count ?? 0;
         }
+#endif
 
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         private async void LoadOrderItems(object order)
         {
             OrderList = new List<object>();
+        }
+#endif
+
+        /// <summary>
+        /// 查询: the first page of purchase records (GoPage).
+        /// </summary>
+        public ICommand SearchCommand => new ActionCommand(async (param) => await GoPage(0));
+
+        /// <summary>
+        /// 上传: registers the selected record's lines (Upload).
+        /// </summary>
+        public ICommand UploadCommand => new ActionCommand((param) => Upload());
+
+        /// <summary>
+        /// 撤销: sends the selected record's cancel to the centre, then reloads the first page.
+        /// </summary>
+        public ICommand CancelCommand => new ActionCommand(async (param) =>
+        {
+            try
+            {
+                if (SelectedRec == null)
+                {
+                    throw new Exception("未选择数据!");
+                }
+                Loading?.Show("加载数据中……");
+                var request = new Dictionary<string, object>();
+                request["YbUploadModel"] = SelectedRec;
+                request["operType"] = "2";
+                ((RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID).Interface).UploadShangPinCancel(request);
+                await GoPage(0);
+            }
+            catch (Exception e)
+            {
+                ShowErrorMsg($"{"撤销失败"}！{e.Message}");
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
+        });
+
+        public ICommand CommandPage => new ActionCommand(async (param) => await GoPage(param is int index ? index : 0));
+
+        /// <summary>
+        /// Upload states of the purchase lines.
+        /// </summary>
+        private static class IsUpload
+        {
+            public const string NO = "0";
+            public const string YES = "1";
         }
     }
 }

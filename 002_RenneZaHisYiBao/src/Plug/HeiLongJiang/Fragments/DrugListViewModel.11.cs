@@ -11,7 +11,7 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
-    public partial class DrugListViewModel : ListViewModel<dynamic>
+    public partial class DrugListViewModel : ListViewModel<object>
     {
         private async Task OnCommandBySbc3508ShubmitExecute(object obj)
         {

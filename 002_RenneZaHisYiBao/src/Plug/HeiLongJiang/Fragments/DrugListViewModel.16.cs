@@ -16,14 +16,9 @@ using RenneZa.His.YiBao.Constant;
 
 
 using Renneza.Service.Client.Data;
-using AS_JieSuan = RenneZa.Api.V2.AS.Models.M01.JieSuan;
 using RenneZa.His.Common.Fragments;
-using WI_RuYuan = RenneZa.Api.V2.Wi.Models.M01.RuYuan;
 
-using YB_YiBao = RenneZa.Api.V2.He.Models.M127.YiBao;
 
-using YB_Shu = RenneZa.Api.V2.He.Models.M129.Shu;
-using YB_TeDuanJieSuan = RenneZa.Api.V2.He.Models.M129.TeDuanJieSuan;
 
 #pragma warning restore CS1591
 

@@ -47,7 +47,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message, IconType.错误2);
+                this.ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message, IconType.Error);
             }
             finally
             {
@@ -75,7 +75,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
             catch (Exception ex)
             {
-                this.ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message, IconType.错误2);
+                this.ShowErrorMsg(StringTable.StringLookup.Lookup(405660) + ex.Message, IconType.Error);
             }
             finally
             {

@@ -46,7 +46,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
             var k = 0;
             var nn = 1;
-            foreach(var nm in szlist)
+            foreach(dynamic nm in szlist)
             {
                 // The counter shows 1/cc for the first item and cc/cc for the last.
                 MgrPanelVm.Loading?.Show($"正在处理 {nn++}/{cc}");

@@ -7,12 +7,12 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Models;
 using Renneza.Service.Client;
-using WdLogger = BribeFen.WdLogger;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
     public partial class DrugListViewModel : ListViewModel<Object>
     {
+#if false // repeats DeleteTracingCode in another form (SelectedTracingCode, tracebackInfos, which no piece holds); DrugListViewModel.8 holds the built one
 		public async void DeleteTracingCode()
 		{
 		    try
@@ -66,5 +66,6 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 ShowErrorMsg("追溯码删除，请求服务异常," +ex.Message, IconType.Error);
 		    }
         }
+#endif
     }
 }

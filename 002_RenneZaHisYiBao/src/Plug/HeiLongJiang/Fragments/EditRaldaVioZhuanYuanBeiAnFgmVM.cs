@@ -234,7 +234,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
             catch (Exception e)
             {
-                base.ShowErrorMsg("初始化转院备案信息失败！" + e.Message, RenneZa.Common.Constant.IconType.错误);
+                base.ShowErrorMsg("初始化转院备案信息失败！" + e.Message, RenneZa.Common.Constant.IconType.Error);
                 WdWinUtils.Alert(e.StackTrace, "");
             }
         }
@@ -289,7 +289,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             {
                 // Deletes by the loaded record's Id. The null check above guarantees a record
                 // exists.
-                await ZyPatientZybaApi.DeleteDrZhuanYuanBeiAn(Patient.Id);
+                await ZyPatientZybaApi.Delete(Patient.Id);
                 WdWinUtils.Alert("删除成功!", "转院备案");
                 // The dialog closes only after a successful delete. On failure it stays open with
                 // the error shown.

@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             try
             {
                 Loading?.Show(StringTable.StringLookup.Lookup(407318));
-                await LoadData();
+                await Load(0);
             }
             catch (Exception ex)
             {
@@ -41,11 +41,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 if (param is int)
                 {
                     var patID = (int)param;
-                    await LoadData(patID);
+                    await Load(patID);
                 }
                 else
                 {
-                    await LoadData();
+                    await Load(0);
                 }
             }
             catch (Exception ex)

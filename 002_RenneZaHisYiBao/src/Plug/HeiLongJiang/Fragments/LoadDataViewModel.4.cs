@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
     using His = RenneZa.His.Common.His;
 
-    public partial class LoadDataViewModel : ListViewModel<dynamic>
+    public partial class LoadDataViewModel : ListViewModel<object>
     {
         public async void RefreshData()
         {
@@ -104,7 +104,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 						item.InvChgUploadId = uploadId;
 					}
 					// The list is reloaded after each record that was not skipped.
-					await LoadData(0);
+					await Load(0);
 				}
                 catch (Exception e)
                 {

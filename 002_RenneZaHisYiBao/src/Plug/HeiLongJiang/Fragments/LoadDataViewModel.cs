@@ -118,6 +118,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get { return new ActionCommand(OnCancel, 500); }
         }
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async Task LoadData(int index)
         {
             IsBusy = true;
@@ -196,7 +197,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 IsBusy = false;
             }
         }
+#endif
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async Task LoadTracingCode(dynamic rec)
         {
             IsBusy = true;
@@ -219,7 +222,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 IsBusy = false;
             }
         }
+#endif
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnSearch(object param)
         {
             try
@@ -243,7 +248,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 this.ShowEx(RenneZa.Controls.MessageBox.ShowErrorHandle, ex, (HospConnectDto)GetValue("hospconnect"));
             }
         }
+#endif
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnUpload(object param)
         {
             try
@@ -262,13 +269,17 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 this.ShowEx(RenneZa.Controls.MessageBox.ShowErrorHandle, ex, (HospConnectDto)GetValue("hospconnect"));
             }
         }
+#endif
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnPageChanged(object param)
         {
             // There is no try block here because LoadData catches and shows its own errors.
             await LoadData(CurrPageIndex);
         }
+#endif
 
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnCancel(object param)
         {
             try
@@ -285,6 +296,46 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             {
                 this.ShowEx(RenneZa.Controls.MessageBox.ShowErrorHandle, ex, (HospConnectDto)GetValue("hospconnect"));
             }
+        }
+#endif
+
+        /// <summary>
+        /// 查询: loads the first page of stock-check records (Load).
+        /// </summary>
+        private async void OnSearch(object param)
+        {
+            await Load(0);
+        }
+
+        /// <summary>
+        /// 上传: uploads the listed records that are not yet uploaded (RefreshData).
+        /// </summary>
+        private void OnUpload(object param)
+        {
+            if (RecList == null || RecList.Count == 0)
+            {
+                ShowErrorMsg("请先查询盘点信息");
+                return;
+            }
+            RefreshData();
+        }
+
+        private async void OnPageChanged(object param)
+        {
+            await Load(param is int index ? index : 0);
+        }
+
+        /// <summary>
+        /// 取消: loads the selected record's tracing codes again (UploadPD), dropping the checks.
+        /// </summary>
+        private async void OnCancel(object param)
+        {
+            if (SelectedRec == null)
+            {
+                ShowErrorMsg("请选择取消的药品库项目");
+                return;
+            }
+            await UploadPD(SelectedRec);
         }
     }
 }

@@ -12,6 +12,8 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
+    using His = RenneZa.His.Common.His;
+
     /// <summary>
     /// 业务名称：3401科室信息上传/撤销/编辑
     /// 功能编号：3401

@@ -17,7 +17,6 @@ using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Service;
 using Renneza.Service.Client.Data;
-using static RenneZa.Common.Constant.Common;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
@@ -410,7 +409,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 {
                     var fzff = DbDataConvert.ParseCamelCase<ZyPatientFzff>(data);
                     if (isNew) {
-                        await ZyPatientFzffApi.Create(fzff);
+                        await ZyPatientFzffApi.Insert(fzff);
                     }
                     else
                     {

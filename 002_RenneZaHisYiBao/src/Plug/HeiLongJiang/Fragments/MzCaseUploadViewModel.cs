@@ -127,15 +127,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
          try
          {
-            var caseInfo = await HisYiBaoApi.GetPatientMzYbCase(SelectedRec.id.ToString());
+            var caseInfo = await HisYiBaoApi.FindMzCaseInfo(SelectedRec.id.ToString());
             if (caseInfo == null)
             {
                this.ShowErrorMsg("未找到医保病历信息。", IconType.Error);
                return;
             }
 
-            List<dynamic> chufaList = await HisYiBaoApi.ListMzChufaByCid(SelectedRec.cid.ToString());
-            List<dynamic> chufayzList = await HisYiBaoApi.ListMzChufayzByCid(SelectedRec.patient_mz_id.ToString());
+            List<dynamic> chufaList = await HisYiBaoApi.FindMzDiagList(SelectedRec.cid.ToString());
+            List<dynamic> chufayzList = await HisYiBaoApi.FindMzRxInfo(SelectedRec.patient_mz_id.ToString());
             // Missing prescription details block the upload. An empty or null diagnosis list does
             // not, and only leaves diseINFO empty.
             if (chufayzList == null || chufayzList.Count == 0)

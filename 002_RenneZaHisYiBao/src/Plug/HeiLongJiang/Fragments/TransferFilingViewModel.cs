@@ -311,7 +311,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return;
             }
             //判断备案或者取消备案
-            var param = new YBCommandParameter { Option = !"1".Equals(SelectedRec.IsBeian) ? YBCommand.转院备案备案上传 : YBCommand.转院备案取消备案上传, Data = SelectedRec };
+            var param = new YBCommandParameter { Option = !"1".Equals(SelectedRec.IsBeian) ? YBCommand.转院备案 : YBCommand.转院备案撤销, Data = SelectedRec };
             // The lambda captures param so the error message can name which upload, send or
             // cancel, failed.
             param.Callback = o =>

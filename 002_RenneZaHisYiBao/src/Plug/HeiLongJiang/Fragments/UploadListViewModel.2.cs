@@ -75,6 +75,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
         }
 
+#if false // another version: the case-home list through a middle-driver framework (HisMiddleDriver, GetYibaoDriver, Prop, MessageWindow, a work file among the resources) that stands nowhere; LoadData routes to .5's Page below, the case upload is .6's Upload
         /// <summary>
         /// 执行批量上传操作
         /// </summary>
@@ -95,6 +96,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
 
         }
+#endif
 
         /// <summary>
         /// 属性值组织
@@ -132,6 +134,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             LoadData(0);
         }
 
+#if false // another version: the case-home list through a middle-driver framework (HisMiddleDriver, GetYibaoDriver, Prop, MessageWindow, a work file among the resources) that stands nowhere; LoadData routes to .5's Page below, the case upload is .6's Upload
         /// <summary>
         /// 病案配置
         /// </summary>
@@ -197,7 +200,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
             dialog.ShowDialog();
         }
+#endif
 
+#if false // another version: the case-home list through a middle-driver framework (HisMiddleDriver, GetYibaoDriver, Prop, MessageWindow, a work file among the resources) that stands nowhere; LoadData routes to .5's Page below, the case upload is .6's Upload
         /// <summary>
         /// 页面加载
         /// </summary>
@@ -253,6 +258,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 wsItemSource.ItemsSource = Data.CheckKeyNumber("_page", 0) >= 1 ? Data.GetDict("_pagenode").GetDataView(0) : null;
 
             });
+        }
+#endif
+
+        /// <summary>
+        /// Loads one page of the case-home list (.5's Page).
+        /// </summary>
+        private void LoadData(int index)
+        {
+            Page(null, index);
         }
     }
 }

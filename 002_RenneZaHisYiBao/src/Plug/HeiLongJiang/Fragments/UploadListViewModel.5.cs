@@ -14,13 +14,15 @@ using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
-using static RenneZa.His.YiBao.Plug.HeiLongJiang.Bis;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
+    using His = RenneZa.His.Common.His;
+
     //MGR4701 住院登记信息   
     public partial class UploadListViewModel : ListViewModel<object>
     {
+#if false // another version: the settings work's submit handler on a work field (work.SubmitOk/SubmitFailed) no piece holds; nothing calls it
         /// <summary>
         /// 保存日志配置
         /// </summary>
@@ -57,6 +59,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 work.SubmitFailed(err);
             }
         }
+#endif
 
         /// <summary>
         /// 分页

@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
                 param_upload["grbh"] = SelectedRec.grbh;
 
-                ((RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID, true).Interface).UploadShangPinCancel(param_upload, SelectedRec.dydjhmoss);
+                ((RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID, true).Interface).UploadShangPinCancel(param_upload);
 
                 ShowInfoMsg("上传完成");
             }

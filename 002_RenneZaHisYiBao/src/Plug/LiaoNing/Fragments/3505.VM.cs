@@ -35,7 +35,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("患者失效解除失败！原因："+ex.Message, IconType.错误);
+                ShowErrorMsg("患者失效解除失败！原因："+ex.Message, IconType.Error);
             }
         }
     }

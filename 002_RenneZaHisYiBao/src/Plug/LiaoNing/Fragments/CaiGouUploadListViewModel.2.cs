@@ -8,8 +8,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Service;
-using MessageBox = RenneZa.Controls.MessageBox;
-using ValidText = RenneZa.Common.MAttribute.ValidText;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
@@ -36,7 +34,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 var parm0 = new Dictionary<string, object>();
                 parm0["商品编码"] = SelectedRec.商品编码;
                 parm0["医药机构编码"] = "";
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).UploadShangPinCancel(parm0);
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).UploadShangPinCancel(parm0);
                 // Reloads from the first page only when the withdrawal call did not throw.
                 await LoadData(0);
             }
@@ -76,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     throw new Exception("请确定要上传的记录。");
                 }
                 var rec = SelectedRec;
-                var plug = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+                var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
                 var parm = new Dictionary<string, object>();
                 parm["医药机构编码"] = His.Common.His.his.PointOrgCode;
                 parm["贵重标志"] = rec.贵重标志;

@@ -13,6 +13,7 @@ using RenneZa.His.YiBao.Service;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
+    using His = RenneZa.His.Common.His;
     public partial class CaiGouUploadListViewModel : ListViewModel<object>
     {
 
@@ -20,7 +21,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// Uploads each line of the selected order that has not been uploaded yet, records the
         /// result of each line, then updates the order's upload status.
         /// </summary>
-        public override async Task OnUpload()
+        public async Task OnUpload()
         {
             try
             {
@@ -40,10 +41,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
                 // If any line has less stock than its purchase quantity, the whole upload is
                 // refused before anything is sent. No line is uploaded in part.
-                var ss = RecList.FindAll(e => Util.New(e).Get<long>("remainNum") < Util.New(e).Get<long>("pinCount"));
+                var ss = RecList.FindAll(e => Convert.ToInt64(((dynamic)e).remainNum) < Convert.ToInt64(((dynamic)e).pinCount));
                 if (ss.Any())
                 {
-                    var msg = string.Join(",", ss.Select(e => Util.New(e).Get<string>("DrugName")));
+                    var msg = string.Join(",", ss.Select(e => (string)(((dynamic)e).DrugName + "")));
                     msg = "以下药品数量不足不允许上传：" + msg;
                     WdWinUtils.Alert(msg, "提示");
                     return;
@@ -65,7 +66,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         if (rec.CgUploadStatus != 1)
                         {
 
-                            var plug = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+                            var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
                             var recordID = "";
                             // The order's insurance code picks the branch. Within it, the line's
                             // item type decides between a purchase upload and a stock-change
@@ -209,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                             };
 
-                            var ss0 = await VelsaToYbApi.UpdateCaiGouDetailStatus(hiss);
+                            var ss0 = await HuaXinYbApi.UpdateCaiGouDetailStatus(hiss);
                             // The local row takes the status returned by the save, not a fixed 1,
                             // so the grid shows what was stored.
                             rec.CgUploadStatus = ss0;

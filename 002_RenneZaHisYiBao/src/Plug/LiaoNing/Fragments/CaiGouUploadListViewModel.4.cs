@@ -26,13 +26,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// Loads one page for the current filters, sets the paging state and fills operator display
         /// names before publishing the list.
         /// </summary>
-        protected override async Task LoadPage(int index = 1)
+        protected async Task LoadPage(int index = 1)
         {
             try
             {
                 MgrPanelVm.Loading?.Show("加载中");
 
-                var paged = await VelsaToYbApi.ListYbUploadCaiGouInfo(
+                var paged = await HuaXinYbApi.ListYbUploadCaiGouInfo(
                    new Dictionary<string, object>()
                     {
                         { "hospitalcode", RenneZa.His.Common.His.his.HospitalCode },
@@ -58,10 +58,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     // operator code, otherwise the name field is left unchanged.
                     foreach (dynamic item in Orders)
                     {
-                        HisCache.CachedDoctor doctor = HisUtils.GetDoctor(item.INPUT_OPER);
+                        RenneZa.His.Common.HisCache.CachedDoctor doctor = HisUtils.FindDoctorById(item.INPUT_OPER + "");
                         if (doctor != null) item.INPUT_OPER_NAME = doctor.Name;
 
-                        doctor = HisUtils.GetDoctor(item.EXE_OPER);
+                        doctor = HisUtils.FindDoctorById(item.EXE_OPER + "");
                         if (doctor != null) item.EXE_OPER_NAME = doctor.Name;
                     }
                 }
@@ -79,6 +79,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         }
 
 
+#if false // a refresh of another version: rows of a type Obj that stands nowhere, raising the base's PropertyChanged event directly; nothing calls TorefreshItems
         /// <summary>
         /// Re-queries the same filters and page, then matches records by PLA_ID, ORDER_NO and
         /// ORDER_SUB_NO.
@@ -86,7 +87,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         private async void TorefreshItems(object order)
         {
             var order1 = order;
-            var paged = await VelsaToYbApi.ListYbUploadCaiGouInfo(
+            var paged = await HuaXinYbApi.ListYbUploadCaiGouInfo(
             new Dictionary<string, object>()
             {
                             { "hospitalcode", RenneZa.His.Common.His.his.HospitalCode },
@@ -118,5 +119,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
         }
 
+#endif
     }
 }

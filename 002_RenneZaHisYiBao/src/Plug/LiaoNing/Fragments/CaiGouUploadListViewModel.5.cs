@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// 查询药品采购订单(要求先收到表3501消息)
         /// </summary>
-        public override async void LoadData(dynamic order)
+        public async void LoadData(dynamic order)
         {
             // With no order selected, the list is cleared and no platform query is made.
             if (order==null)

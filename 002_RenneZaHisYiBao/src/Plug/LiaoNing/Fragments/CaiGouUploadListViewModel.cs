@@ -18,7 +18,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Net.NetworkInformation;
-using RenneZa.His.YiBao.Plug.Dto.虎林市医保;
 using Newtonsoft.Json;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
@@ -37,7 +36,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             
             // PAN_DIAN_DATE is set only when the parameter is non-empty and parses as a date, and
             // stays null otherwise.
-            var param = HisModule.HisParam<string>(-1, HisSysParam.SUPER_SYS_PA_1);
+            var param = HisModule.HisParam<string>(-1, HisSysParam.SUPER_SYS_PA_1, null);
             if (!string.IsNullOrEmpty(param) && DateTime.TryParse(param, out var date) )
             {
                 this.PAN_DIAN_DATE = date;
@@ -111,7 +110,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// A tracing-code load runs only for a non-null selection. It uses whatever Order holds at
         /// that moment.
         /// </summary>
-        public object SelectedRec
+        public dynamic SelectedRec
         {
             get => this.GetValue();
             set
@@ -119,7 +118,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 this.SetValue(value);
                 if (value != null)
                 {
-                    LoadTracingCode(this.Order, value);
+                    LoadTracingCode(value, this.Order);
                 }
             }
         }
@@ -133,7 +132,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// Items are reloaded on every assignment, null included.
         /// </summary>
-        public object Order
+        public dynamic Order
         {
             get => this.GetValue();
             set
@@ -166,6 +165,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             await LoadData(2);
         });
 
+#if false // the list loader of another version: stored procedures through an engine (HisEngine.QueryJToList, MgrPanelVm.BeginTran, EhpVm), a dispatch framework (DispatchCallBack) and an Error state the tab lacks; LoadData(int) loads through the tab's own LoadPage (CaiGouUploadListViewModel.4.cs)
         /// <summary>
         /// index 0 searches, 1 uploads, 2 searches uploaded rows. It also selects the
         /// DispatchCallBack name, and any other index leaves that name empty.
@@ -303,6 +303,16 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             
         }
 
+#endif
+
+        /// <summary>
+        /// Loads the given page of purchase orders through the tab's loader (LoadPage).
+        /// </summary>
+        private Task LoadData(int index)
+        {
+            return LoadPage(index);
+        }
+
         public ICommand OnCommandPage { get; }
 
         public ICommand CancelCommand => new ActionCommand(async param =>
@@ -316,11 +326,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         private void LoadOrderItems(object order)
         {
-         
+            LoadData((dynamic)order);
         }
+#if false // repeats: the fuller LoadTracingCode(rec, order) is built in CaiGouUploadListViewModel.6.cs
         private async Task LoadTracingCode(object order, object rec)
         {
             
         }
+#endif
     }
 }

@@ -10,7 +10,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-    public partial class CsvUploadViewModel : ListViewModel<dynamic>
+    public partial class CsvUploadViewModel : ListViewModel<object>
     {
         /// <summary>
         /// The method is async void, so callers cannot await it or catch from it; every failure is
@@ -34,9 +34,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 Loading?.Show("上传中...");
                 // Appending "" turns field01 into a string, so a null value is sent as an empty
                 // string.
-                List<object> records = await VelsaToYbApi.QueryJianChaItems(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
-                List<object> filteredRecords = await VelsaToYbApi.QueryJianChaSamples(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
-                List<object> imageRecords = await VelsaToYbApi.QueryJianChaImages(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
+                List<object> records = await HuaXinYbApi.ListYbUploadJianChaItemInfo(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
+                List<object> filteredRecords = await HuaXinYbApi.ListYbUploadJianChaSampleInfo(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
+                List<object> imageRecords = await HuaXinYbApi.ListYbUploadJianChaImageInfo(RenneZa.His.Common.His.his.HospitalCode, SelectedRec.field01 + "");
                 Dictionary<string, object> input = new Dictionary<string, object>();
                 Dictionary<string, object> examInfo = new Dictionary<string, object>();
                 examInfo["key01"] = SelectedRec.field02;
@@ -65,9 +65,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 examInfo["key23"] = SelectedRec.field22;
                 examInfo["key24"] = SelectedRec.field23;
                 examInfo["key25"] = RenneZa.His.Common.His.his.PointOrgName;
-                examInfo["key26"] = HisUtils.FormatValue(SelectedRec.field24 + "");
-                examInfo["key27"] = HisUtils.FormatValue(SelectedRec.field25 + "");
-                examInfo["key28"] = HisUtils.FormatValue(SelectedRec.field26 + "");
+                examInfo["key26"] = HisUtils.Fmt(SelectedRec.field24 + "");
+                examInfo["key27"] = HisUtils.Fmt(SelectedRec.field25 + "");
+                examInfo["key28"] = HisUtils.Fmt(SelectedRec.field26 + "");
                 examInfo["key29"] = SelectedRec.field27;
                 examInfo["key30"] = SelectedRec.field28;
                 examInfo["key31"] = SelectedRec.field29;
@@ -84,13 +84,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 query.imageinfoDict = new List<IDictionary<string, object>>();
                 imageRecords?.ForEach(query.AddImageInfo);
                 input["Imagedata"] = query.imageinfoDict;
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).UploadJianChaInfo(input);
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).UploadJianChaInfo(input);
                 // One timestamp is taken so the server record and the local row get the same
                 // update time.
                 DateTime cutoff = System.DateTime.Now;
                 // This runs only if the upload call returned without throwing; if this update
                 // throws, the local row keeps its old status.
-                await VelsaToYbApi.UpdateJianChaUploadStatus(new Dictionary<string, object>
+                await HuaXinYbApi.UpdateJianChaUploadStatus(new Dictionary<string, object>
                 {
                     { "pk", SnowflakeTool.NextId().ToString() },
                     { "hospitalid", RenneZa.His.Common.His.his.HospitalCode },

@@ -48,9 +48,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// The query is scoped to the current hospital code plus the screen's period, keyword and
         /// upload-state filters.
         /// </summary>
-        public async override Task Load(int index)
+        public async Task Load(int index)
         {
-            var paged = await VelsaToYbApi.ListYbUploadJianChaInfo(new Dictionary<string, object>
+            var paged = await HuaXinYbApi.ListYbUploadJianChaInfo(new Dictionary<string, object>
             {
                 {"jgid", RenneZa.His.Common.His.his.HospitalCode},
                 {"begin", Begin},
@@ -192,7 +192,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             };
             parm.Add("fj", fj);
 
-            ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).UploadJianChaInfo(parm);
+            ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).UploadJianChaInfo(parm);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// 记录
         /// </summary>
-        public object SelectedRec
+        public dynamic SelectedRec
         {
             get { return GetValue(); }
             set { SetValue(value); }
@@ -102,7 +102,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public ICommand UploadCommand
         {
-            get { return new ActionCommand(UploadAsync, 500); }
+            get { return new ActionCommand(o => Upload(), 500); }
         }
 
         public ICommand CommandPage
@@ -139,7 +139,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
             try
             {
-                await this.LoadData(0);
+                await this.Load(0);
             }
             catch (Exception ex)
             {
@@ -226,7 +226,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                             // loop goes on. Rows are awaited one at a time, in file order.
                             try
                             {
-                                await UploadFromCsvRow(rowData);
+                                await Upload(rowData);
                                 successList.Add($"第{i}行: {GetRowValue(rowData, "VISIT_NO")} 上传成功");
                             }
                             catch (Exception ex)
@@ -267,12 +267,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         }
                         else
                         {
-                            ShowErrorMsg($"导入成功！共上传 {successList.Count} 条数据。报告已保存到: {reportPath}", IconType.Information);
+                            ShowErrorMsg($"导入成功！共上传 {successList.Count} 条数据。报告已保存到: {reportPath}", IconType.Info);
                         }
                         
                         // Reloads the page the user was on rather than page 0, so the list shows
                         // updated statuses in place.
-                        await this.LoadData(this.PageIndex);
+                        await this.Load(this.PageIndex);
                     }
                 }
             }
@@ -297,11 +297,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 {
                     var index = (int)param;
 
-                    await this.LoadData(index);
+                    await this.Load(index);
                 }
                 else
                 {
-                    await this.LoadData(0);
+                    await this.Load(0);
                 }
             }
             catch (Exception ex)

@@ -115,7 +115,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("功能错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("功能错误：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -155,8 +155,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                             { "_his_dept_code_",        item.ID },
                             { "_attribute_",            item._attribute_ },
                             { "_dept_name_",            item._dept_name_ },
-                            { "_create_time_",          DateTimeUtil.ShowDateFormatStr(item._create_time_, DateTimeUtil.DateFormatLong) },
-                            { "LST_EDIT_TIME",          DateTimeUtil.ShowDateFormatStr(item.LST_EDIT_TIME, DateTimeUtil.DateFormatLong) },
+                            { "_create_time_",          DateTimeUtil.DateFormatString(item._create_time_, DateTimeUtil.DateFormatLong) },
+                            { "LST_EDIT_TIME",          DateTimeUtil.DateFormatString(item.LST_EDIT_TIME, DateTimeUtil.DateFormatLong) },
                             { "_hospital_dept_code_",   item._hospital_dept_code_ },
                             { "_hospital_dept_name_",   item._hospital_dept_name_ },
                             { "_hospital_parent_id_",   item._hospital_parent_id_ },
@@ -174,7 +174,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         deptinfos.Add(deptinfo);
                     });
 
-                    ((VelsaToYbPlug)(YBService.New(VelsaToYbPlug.ID, true).Interface)).UploadDeptsInfo(deptinfos);
+                    ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).UploadDeptsInfo(deptinfos);
                 }
                 else
                 {
@@ -184,8 +184,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     param_["_his_dept_code_"] = item.ID;         // his系统科室编码
                     param_["_attribute_"] = item._attribute_;             // 科室属性（疾病诊断科室必须上传）
                     param_["_dept_name_"] = item._dept_name_;             // 科室名称
-                    param_["_create_time_"] = DateTimeUtil.ShowDateFormatStr(item._create_time_, DateTimeUtil.DateFormatLong);           // 科室创建时间
-                    param_["LST_EDIT_TIME"] = DateTimeUtil.ShowDateFormatStr(item.LST_EDIT_TIME, DateTimeUtil.DateFormatLong);            // 科室最后修改时间
+                    param_["_create_time_"] = DateTimeUtil.DateFormatString(item._create_time_, DateTimeUtil.DateFormatLong);           // 科室创建时间
+                    param_["LST_EDIT_TIME"] = DateTimeUtil.DateFormatString(item.LST_EDIT_TIME, DateTimeUtil.DateFormatLong);            // 科室最后修改时间
                     param_["_hospital_dept_code_"] = item._hospital_dept_code_;   // 医院（科室）编码
                     param_["_hospital_dept_name_"] = item._hospital_dept_name_;   // 医院（科室）名称
                     param_["_hospital_parent_id_"] = item._hospital_parent_id_;   // 上级医院（科室）编码
@@ -200,7 +200,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     param_["_xdkyn_"] = item._xdkyn_;                 // 是否下单科室（Y 是 N 否）
                     param_["_ksdm_memo_"] = item._ksdm_memo_;            // 备注（中心老字段）
                     Loading?.Show();
-                    ((VelsaToYbPlug)(YBService.New(VelsaToYbPlug.ID, true).Interface)).UploadDeptInfo(param_);
+                    ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).UploadDeptInfo(param_);
 
                     // This runs only after UploadDeptInfo returns without throwing. If the center
                     // call fails, the local status stays at not uploaded and the row can be
@@ -220,7 +220,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("功能错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("功能错误：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -257,8 +257,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 param_["_his_dept_code_"] = SelectedRec.ID;         // his系统科室编码
                 param_["_attribute_"] = SelectedRec._attribute_;             // 科室属性（疾病诊断科室必须上传）
                 param_["_dept_name_"] = SelectedRec._dept_name_;             // 科室名称
-                param_["_create_time_"] = DateTimeUtil.ShowDateFormatStr(SelectedRec._create_time_, DateTimeUtil.DateFormatLong);           // 科室创建时间
-                param_["LST_EDIT_TIME"] = DateTimeUtil.ShowDateFormatStr(SelectedRec.LST_EDIT_TIME, DateTimeUtil.DateFormatLong);            // 科室最后修改时间
+                param_["_create_time_"] = DateTimeUtil.DateFormatString(SelectedRec._create_time_, DateTimeUtil.DateFormatLong);           // 科室创建时间
+                param_["LST_EDIT_TIME"] = DateTimeUtil.DateFormatString(SelectedRec.LST_EDIT_TIME, DateTimeUtil.DateFormatLong);            // 科室最后修改时间
                 param_["_hospital_dept_code_"] = SelectedRec._hospital_dept_code_;   // 医院（科室）编码
                 param_["_hospital_dept_name_"] = SelectedRec._hospital_dept_name_;   // 医院（科室）名称
                 param_["_hospital_parent_id_"] = SelectedRec._hospital_parent_id_;   // 上级医院（科室）编码
@@ -272,7 +272,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 param_["_ksfz_"] = SelectedRec._ksfz_;                  // 是否科室分支（Y 是 N 否）
                 param_["_xdkyn_"] = SelectedRec._xdkyn_;                 // 是否下单科室（Y 是 N 否）
                 param_["_ksdm_memo_"] = SelectedRec._ksdm_memo_;            // 备注（中心老字段）
-                ((VelsaToYbPlug)(YBService.New(VelsaToYbPlug.ID, true).Interface)).EdidDeptInfo(param_);
+                ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).EdidDeptInfo(param_);
 
                 RenneZa.His.Models.Db.GyDictDeptExtends gyDictDeptExtends = new RenneZa.His.Models.Db.GyDictDeptExtends();
                 // An edit leaves the record as uploaded (1) and replaces the uploader and time
@@ -288,7 +288,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("功能错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("功能错误：" + ex.Message, IconType.Error);
             }
             finally
             {
@@ -316,10 +316,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     {
                         {"_his_dept_code_",SelectedRec.ID },     // his系统科室编码
                         {"_dept_name_",SelectedRec._dept_name_ }, // 科室名称
-                        {"_create_time_",DateTimeUtil.ShowDateFormatStr(SelectedRec._create_time_, DateTimeUtil.DateFormatLong) } // 科室创建时间
+                        {"_create_time_",DateTimeUtil.DateFormatString(SelectedRec._create_time_, DateTimeUtil.DateFormatLong) } // 科室创建时间
                     };
 
-                ((VelsaToYbPlug)(YBService.New(VelsaToYbPlug.ID, true).Interface)).CancelDeptInfo(dto);
+                ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).CancelDeptInfo(dto);
 
                 RenneZa.His.Models.Db.GyDictDeptExtends gyDictDeptExtends = new RenneZa.His.Models.Db.GyDictDeptExtends();
                 // Status 0 with no uploader or date puts the row back into the not-uploaded
@@ -335,7 +335,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("功能错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("功能错误：" + ex.Message, IconType.Error);
             }
             finally
             {

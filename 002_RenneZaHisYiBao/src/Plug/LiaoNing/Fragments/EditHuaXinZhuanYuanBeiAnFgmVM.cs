@@ -249,7 +249,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("加载备案出错：" + e.Message, IconType.Stop);
+                ShowErrorMsg("加载备案出错：" + e.Message, IconType.Error);
             }
         }
 
@@ -292,13 +292,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (Patient == null)
             {
-                ShowErrorMsg("修改操作异常6522", IconType.Stop);
+                ShowErrorMsg("修改操作异常6522", IconType.Error);
                 return;
             }
 
             if ("1".Equals(Patient?.refl_type))
             {
-                ShowErrorMsg("当前备案不允许删除", IconType.Stop);
+                ShowErrorMsg("当前备案不允许删除", IconType.Error);
                 return;
             }
 
@@ -306,7 +306,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
             try
             {
-                await ZyPatientZybaApi.DeleteDrZhuanYuanBeiAn(Patient.Id);
+                await ZyPatientZybaApi.Delete(Patient.Id);
 
                 WdWinUtils.Alert("删除成功!");
 
@@ -314,7 +314,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("删除出错：" + e.Message, IconType.Stop);
+                ShowErrorMsg("删除出错：" + e.Message, IconType.Error);
             }
         }
 
@@ -325,7 +325,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if ("1".Equals(Patient?.refl_type))
             {
-                ShowErrorMsg("修改操作异常3168", IconType.Stop);
+                ShowErrorMsg("修改操作异常3168", IconType.Error);
                 return;
             }
 
@@ -381,7 +381,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("保存出错：" + e.Message, IconType.Stop);
+                ShowErrorMsg("保存出错：" + e.Message, IconType.Error);
             }
         }
 
@@ -442,7 +442,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("读卡出错," + ex.Message, IconType.Stop);
+                ShowErrorMsg("读卡出错," + ex.Message, IconType.Error);
             }
         }
     }

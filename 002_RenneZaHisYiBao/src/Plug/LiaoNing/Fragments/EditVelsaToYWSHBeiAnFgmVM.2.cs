@@ -7,7 +7,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     /// <summary>  
     ///EditVelsaToYWSHBeiAn  
     /// </summary>
-    public partial class EditVelsaToYWSHBeiAnFgmVM : RenneZa.Common.Fragments.ModalViewModel
+    public partial class EditHuaXinYWSHBeiAnFgmVM : RenneZa.Common.Fragments.ModalViewModel
     {
 		/// <summary>
 		/// Builds a new record on every call, so callers may change it without touching this view

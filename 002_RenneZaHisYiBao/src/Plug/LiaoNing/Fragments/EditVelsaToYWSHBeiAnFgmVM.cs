@@ -5,7 +5,7 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-    public partial class EditVelsaToYWSHBeiAnFgmVM : ModalViewModel
+    public partial class EditHuaXinYWSHBeiAnFgmVM : ModalViewModel
     {
 
         /// <summary>

@@ -65,21 +65,21 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // anything is sent.
             if (string.IsNullOrEmpty(UploadFile)|| !File.Exists(UploadFile))
             {
-                this.ShowErrorMsg("文件路径不存在", IconType.异常);
+                this.ShowErrorMsg("文件路径不存在", IconType.Error);
                 return;
             }
             try
             {
-                var result = ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call9101(UploadFile);
+                var result = ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call9101(UploadFile);
                 // A null result leaves UploadResult null instead of throwing.
                 UploadResult = result?.ToString();
-                this.ShowErrorMsg("操作成功" +result, IconType.异常);
+                this.ShowErrorMsg("操作成功" +result, IconType.Error);
             }
             catch (Exception e)
             {
                 // Exceptions from the service are reported on screen, and UploadResult keeps its
                 // earlier value.
-                this.ShowErrorMsg("操作失败" + e.Message, IconType.异常);
+                this.ShowErrorMsg("操作失败" + e.Message, IconType.Error);
             }
         }
 
@@ -96,17 +96,17 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // nothing is sent.
             if(string.IsNullOrEmpty(file_qury_no) || string.IsNullOrEmpty(filename))
             {
-                this.ShowErrorMsg("文件编号或下载路径不能为空", IconType.异常);
+                this.ShowErrorMsg("文件编号或下载路径不能为空", IconType.Error);
                 return ;
             }
             try
             {
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call9102(file_qury_no,filename);
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call9102(file_qury_no,filename);
                 // Reached only when Call9102 returns without throwing.
-                this.ShowErrorMsg("操作成功", IconType.异常);
+                this.ShowErrorMsg("操作成功", IconType.Error);
 
             }
-            catch (Exception e) { this.ShowErrorMsg("操作失败" + e.Message, IconType.异常); }
+            catch (Exception e) { this.ShowErrorMsg("操作失败" + e.Message, IconType.Error); }
         }
     }
 }

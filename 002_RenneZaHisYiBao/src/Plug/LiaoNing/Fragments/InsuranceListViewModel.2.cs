@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// Runs as async void, so no caller can await it; every failure must be caught and shown
         /// here.
         /// </summary>
-        public async override void OnLoadFragment(object param = null)
+        public async void OnLoadFragment(object param = null)
         {
             try
             {
@@ -29,11 +29,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 // Anything other than an int, including null, loads with 0.
                 if (param is int)
                 {
-                    await LoadData((int)param);
+                    await Query((int)param);
                 }
                 else
                 {
-                    await LoadData(0);
+                    await Query(0);
                 }
             }
             catch (Exception ex)
@@ -46,14 +46,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 Loading?.Hide();
             }
         }
-        public async override void Refresh()
+        public async void Refresh()
         {
             try
             {
                 Loading?.Show(StringTable.StringLookup.Lookup(407318));
 
                 // Always loads with 0, not any number passed when the screen opened.
-                await LoadData(0);
+                await Query(0);
             }
             catch (Exception ex)
             {

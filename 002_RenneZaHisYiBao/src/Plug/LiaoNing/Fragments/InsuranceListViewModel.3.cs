@@ -99,7 +99,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     }
                     // This runs inside the try, so a record that throws gets no reload. The loop
                     // bound re-reads RecList.Count on every pass.
-                    await LoadData(0);
+                    await Query(0);
                 }
                 catch (Exception ex)
                 {

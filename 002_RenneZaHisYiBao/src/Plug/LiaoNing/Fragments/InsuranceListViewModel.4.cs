@@ -15,7 +15,6 @@ using RenneZa.Common.Constant;
 using RenneZa.Common;
 using Renneza.Service.Client.Data;
 using RenneZa.Api.V2.His.Api;
-using static RenneZa.Common.Sys;
 using RenneZa.Emr.Models;
 using System.Net.Http;
 using RenneZa.Common.Model;
@@ -35,7 +34,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // A count date is required before any request is sent.
             if (!PAN_DIAN_DATE.HasValue)
             {
-                this.ShowErrorMsg("请选择盘点日期", IconType.错误);
+                this.ShowErrorMsg("请选择盘点日期", IconType.Error);
                 return;
             }
             try
@@ -92,7 +91,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             catch (Exception e)
             {
                 // On failure the codes stay unset, so the next call fetches them again.
-                this.ShowErrorMsg("数据导出失败：" + e.Message, IconType.错误);
+                this.ShowErrorMsg("数据导出失败：" + e.Message, IconType.Error);
             }
         }
     }

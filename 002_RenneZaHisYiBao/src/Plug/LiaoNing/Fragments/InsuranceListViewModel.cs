@@ -102,7 +102,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     selectItem.UploadId = result;
                 }
 
-                await LoadData(0);
+                await Query(0);
             }
             catch (Exception ex)
             {

@@ -27,6 +27,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public partial class InsuranceUploadViewModel : ListViewModel<object>
     {
+#if false // the upload-directory setting of another version (ActionMessage, WorkDriver, WdProgram, a tree-filling EditUploadSettingsFgm constructor): nothing calls it
         /// <summary>
         /// 设置上传目录
         /// </summary>
@@ -98,6 +99,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             };
         }
 
+#endif
         private sealed partial class ConditionMatcher
         {
             internal void DispatchRecord(object c)

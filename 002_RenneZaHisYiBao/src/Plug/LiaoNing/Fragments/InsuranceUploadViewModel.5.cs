@@ -17,7 +17,7 @@ using RenneZa.Emr.Models.Db;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-public partial class InsuranceUploadViewModel : ListViewModel<dynamic>
+public partial class InsuranceUploadViewModel : ListViewModel<object>
 {
     async void RegisterPatientInfo()
     {
@@ -34,7 +34,7 @@ public partial class InsuranceUploadViewModel : ListViewModel<dynamic>
         }
         try
         {
-            PatientStructuredCase casedata = await PatientStructuredCaseApi.GetCaseData(SelectedRec.regid);
+            PatientStructuredCase casedata = await PatientStructuredCaseApi.GetPatientStructuredCase(Convert.ToInt64(SelectedRec.regid));
             if (casedata == null)
             {
                 ShowErrorMsg("患者病案编辑信息不存在，请检查病案编辑界面中是否有数据", IconType.Warning);
@@ -121,14 +121,14 @@ public partial class InsuranceUploadViewModel : ListViewModel<dynamic>
                             var project_code = node[item.Key + "project_code"];
                             var is_trauma_flag = node[item.Key + "istrauma_flag"];
                             var rescinf = new Dictionary<string, dynamic>();
-                            foreach (var dy in adminfo_bound)
+                            foreach (var dy in node)
                             {
                                 // A mapping value with exactly one '#' goes through BuildData. Any
                                 // other value copies that column directly, and null becomes an
                                 // empty string.
                                 if (!string.IsNullOrEmpty(dy.Value) && dy.Value.Split('#').Length == 2)
                                 {
-                                    BuildData(adminfo_bound, v, rescinf);
+                                    BuildData(node, v, rescinf);
                                 }
                                 else
                                 {
@@ -170,7 +170,7 @@ public partial class InsuranceUploadViewModel : ListViewModel<dynamic>
             // sent as an empty string.
             ZyRegisterInfo registerinfo = await ZyRegisterInfoAutoApi.Get((string)SelectedRec.visitno, His.Common.His.his.HospitalCode);
             dic["grbh"] = registerinfo.CenterNo ?? "";
-            ((VelsaToYbPlug)(YBService.New(VelsaToYbPlug.ID, true).Interface)).UploadYbCaseDetail(dic);
+            ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).UploadYbCaseDetail(dic);
 
             // A row without zyid gets a new id and is inserted. Otherwise the existing status
             // record is updated under the same id.
@@ -199,7 +199,7 @@ public partial class InsuranceUploadViewModel : ListViewModel<dynamic>
             }
 
             // Reloading the current page shows the new upload status.
-            LoadData(PageIndex);
+            Load(PageIndex);
         }
         catch (Exception ex)
         {

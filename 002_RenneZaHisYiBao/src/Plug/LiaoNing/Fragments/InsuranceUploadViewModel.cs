@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             set => SetValue(value, "_RecList");
         }
 
-        public Object SelectedRec
+        public dynamic SelectedRec
         {
             get { return GetValue("_SelectedRec"); }
             set { SetValue((dynamic)value, "_SelectedRec"); }
@@ -75,14 +75,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (parameter is int value)
             {
-                this.LoadData(value);
+                this.Load(value);
             }
             else
             {
-                this.LoadData(0);
+                this.Load(0);
             }
         }
 
+#if false // the upload of another version (YiBaoUtil BS3030, FacadeApi, ParaConfig, HisConvertUtil, ModelBase, InsureAgentUtil); the command runs the tab's own RegisterPatientInfo
         async private void OnUploadCommand(Object obj)
         {
             // 组合数据
@@ -322,6 +323,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
         }
 
+#endif
         /// <summary>
         /// Copies each listed key under the spelling given in fields. It falls back to the
         /// upper-case key in sourceData. A key found in neither form is left out of data, unless
@@ -348,9 +350,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         private void OnSearchCommand(Object obj)
         {
-            this.LoadData(0);
+            this.Load(0);
         }
 
+#if false // the upload-settings dialog of another version: a work driver with node callbacks of four arguments and RuntimeWork, HisModule.SaveParam1 (the program's WorkDriver takes one node); nothing else opens it
         private void OnSettingsCommand(Object obj)
         {
             var driver = new WorkDriverManager();
@@ -393,6 +396,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// index is zero-based with 10 rows per page. For example, index 2 reads rows 20 to 29.
         /// </summary>
+#endif
+#if false // the list loader of another version (a table ORM ModelBase, InsureAgentUtil); the tab's own Load (InsuranceUploadViewModel.4.cs) is built
         async private void LoadData(int index)
         {
             var page = 10;
@@ -443,5 +448,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // 更新VM
             OnPropertyChanged("RecList");
         }
+#endif
     }
 }

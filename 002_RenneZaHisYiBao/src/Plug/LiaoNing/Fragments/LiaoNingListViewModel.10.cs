@@ -13,9 +13,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public partial class LiaoNingListViewModel : ListViewModel<object>
     {
-        override public async void BtnDelete()
+        public async void BtnDelete()
         {
-            var patient = base.Patient;
+            var patient = this.Patient;
             var rec = SelectedRec;
             if (rec == null || rec.Status == 1 || rec.Status == 1)
             {
@@ -60,7 +60,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     hBody.Add("P_OperatorCode", item.TracingCode + "");
                     hBody.Add("yb_break_reason", item.Reason);
                     hBody.Add("yb_break_user", item.OperatorName);
-                    await VelsaToYbApi.DeleteTracingCode(hBody);
+                    await HuaXinYbApi.DeleteTracingCode(hBody);
                 }
                 catch (Exception)
                 {

@@ -44,7 +44,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     return;
                 }
 
-                if (!BelvaTro.WinConfirm("删除当前记录时，将会尝试清除在医院端采集的7天内相同追溯码的所有补传记录。是否继续？",""))
+                if (!WdWinUtils.WinConfirm("删除当前记录时，将会尝试清除在医院端采集的7天内相同追溯码的所有补传记录。是否继续？",""))
                     return;
 
                 Dictionary<string, object> inpatientInfo = new Dictionary<string, object>();
@@ -58,7 +58,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 // Details are cleared only after this call succeeds, so a failed delete leaves
                 // them in place.
-                await VelsaToYbApi.DeleteTracingCode(inpatientInfo);
+                await HuaXinYbApi.DeleteTracingCode(inpatientInfo);
 
                 ShowSuccessMsg("删除成功，请重新登录一次HIS！");
 

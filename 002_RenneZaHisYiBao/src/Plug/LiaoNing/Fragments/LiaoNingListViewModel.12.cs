@@ -11,7 +11,7 @@ using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-    public partial class LiaoNingListViewModel : ListViewModel<dynamic>
+    public partial class LiaoNingListViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 上传销售状态
@@ -33,7 +33,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // value is rejected like true.
             if (!(SelectedRec.AftermathStatus is false))
             {
-                ShowErrorMsg("病人预出院归档之后不能再上传供销平台。", IconType.错误);
+                ShowErrorMsg("病人预出院归档之后不能再上传供销平台。", IconType.Error);
                 return;
             }
 
@@ -88,7 +88,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 Rec.SaleType = -1 * Rec.SaleType;
                 Rec.RefundStatus = RefundStatus;
 
-                ShowErrorMsg("医保信息上传失败：" + e.Message, IconType.错误);
+                ShowErrorMsg("医保信息上传失败：" + e.Message, IconType.Error);
             }
         }
     }

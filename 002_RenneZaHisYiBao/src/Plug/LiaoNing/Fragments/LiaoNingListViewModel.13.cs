@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
         /// </summary>
         public async void InitData() {
             try {
-                Loading?.Show(this, "加载中...");
+                Loading?.Show("加载中...");
                 await LoadData();
             } catch (Exception ex) {
                 ShowErrorMsg("有数据异常请联系技术人员，请勿关闭此页面\r\n，错误信息：" + ex.Message);

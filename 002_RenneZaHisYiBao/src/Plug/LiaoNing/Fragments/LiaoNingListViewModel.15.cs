@@ -19,7 +19,7 @@ using RuntimeBinder = Microsoft.CSharp.RuntimeBinder.Binder;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-    public partial class LiaoNingListViewModel : ListViewModel<dynamic>
+    public partial class LiaoNingListViewModel : ListViewModel<object>
     {
         private sealed partial class PredicateCache
         {

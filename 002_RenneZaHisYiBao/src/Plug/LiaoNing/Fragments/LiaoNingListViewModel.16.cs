@@ -24,9 +24,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             return site.Target(site, target, argument);
         }
 
-        private sealed class FilterHelper
+        private sealed partial class FilterHelper
         {
-            public object item;
+            // item: built once in LiaoNingListViewModel.ajc.cs
 
             internal bool IsMatch(object t)
             {
@@ -74,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
         }
 
-        private sealed class AsyncRunner
+        private sealed partial class AsyncRunner
         {
             public List<object> list;
             public string Code;

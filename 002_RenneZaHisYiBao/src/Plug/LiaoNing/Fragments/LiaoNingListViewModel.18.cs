@@ -16,7 +16,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     {
         private async Task<Paged<object>> LoadMgrPager(string data, int size, int page)
         {
-            Paged<object> result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(data, size, page);
+            Paged<object> result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(data), size, page);
 
             List<object> patients = result.DataList;
             if (patients != null && patients.Any())
@@ -36,7 +36,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     // A negative doctorType switches the treating and consulting doctor lookups to
                     // by-code and enables linking.
                     bool isDoctorExit = item.doctorType < 0;
-                    CachedDoctor doctor = HisUtils.GetCachedDoctor(item.E5_YSGH + "");
+                    CachedDoctor doctor = HisUtils.FindDoctorById(item.E5_YSGH + "");
                     if (doctor != null)
                     {
                         item.doctorFlag = StringTable.StringLookup.Lookup(804);
@@ -47,11 +47,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     CachedDoctor doctor1;
                     if (isDoctorExit)
                     {
-                        doctor1 = HisUtils.GetCachedDoctorByCode(item.E31_JZYSGH + "");
+                        doctor1 = HisUtils.FindDoctorByUserAccout(item.E31_JZYSGH + "");
                     }
                     else
                     {
-                        doctor1 = HisUtils.GetCachedDoctor2(item.E31_JZYSGH + "");
+                        doctor1 = HisUtils.FindDoctorById(item.E31_JZYSGH + "");
                     }
                     if (doctor1 != null)
                     {
@@ -64,11 +64,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     CachedDoctor doctor2;
                     if (isDoctorExit)
                     {
-                        doctor2 = HisUtils.GetCachedDoctorByCode(item.E34_HZYSXM + "");
+                        doctor2 = HisUtils.FindDoctorByUserAccout(item.E34_HZYSXM + "");
                     }
                     else
                     {
-                        doctor2 = HisUtils.GetCachedDoctor2(item.E34_HZYSXM + "");
+                        doctor2 = HisUtils.FindDoctorById(item.E34_HZYSXM + "");
                     }
                     if (doctor2 != null)
                     {

@@ -19,7 +19,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
     {
         public async Task ListPatientXiaoShou(int index)
         {
-            base.MgrPanelVm.Loading?.Show("正在加载数据...");
+            MgrPanelVm.Loading?.Show("正在加载数据...");
             try
             {
                 // The query waits until the local cache has finished loading before it is sent.
@@ -61,13 +61,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             finally
             {
                 // Runs on success and on error, so the loading indicator never stays visible.
-                base.MgrPanelVm.Loading?.Hide();
+                MgrPanelVm.Loading?.Hide();
             }
         }
 
         public async Task ListPatientXiaoShouDetail(dynamic patient)
         {
-            base.MgrPanelVm.Loading?.Show("正在加载数据...");
+            MgrPanelVm.Loading?.Show("正在加载数据...");
             try
             {
                 if(patient != null)
@@ -80,7 +80,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                     // One page of up to 99999 rows is requested from index 0, so a patient's
                     // details come back in a single call.
-                    var pageDto = await ListPatientXiaoShouDetail(argIn,99999,0);
+                    var pageDto = await RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(argIn,99999,0);
                     DataList = pageDto.DataList;
                 }
                 else
@@ -95,7 +95,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             finally
             {
-                base.MgrPanelVm.Loading?.Hide();
+                MgrPanelVm.Loading?.Hide();
             }
         }
     }

@@ -87,6 +87,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
         }
 
+#if false // the 3511 query body of another version (a key table Query3511In that stands nowhere); nothing calls BuildQuery3511Data
         /// <summary>
         /// Both arguments are dynamic, so every member read here is bound at runtime. A renamed or
         /// missing member on patient or rec throws RuntimeBinderException only when this query is
@@ -146,6 +147,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             };
 
         }
+
+#endif
 
         /// <summary>
         /// 重置医保上传状态

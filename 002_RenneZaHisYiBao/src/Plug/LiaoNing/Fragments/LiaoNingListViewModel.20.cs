@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
     public partial class LiaoNingListViewModel : ListViewModel<Object>
     {
-        protected async override Task OnFragmentInited()
+        private async Task LoadTracingCode(string mzOrZy, dynamic rec)
         {
             // Query only when a record exists and has no list yet, so a list that is already
             // loaded is kept.
@@ -62,7 +62,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// Reads a member by name at runtime through the C# binder. A missing member throws
         /// RuntimeBinderException.
         /// </summary>
-        private static object GetRecValue(object target, string name)
+        private static dynamic GetRecValue(object target, string name)
         {
             var site = CallSite<Func<CallSite, object, object>>.Create(Binder.GetMember(CSharpBinderFlags.None, name, typeof(LiaoNingListViewModel), new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
             return site.Target(site, target);

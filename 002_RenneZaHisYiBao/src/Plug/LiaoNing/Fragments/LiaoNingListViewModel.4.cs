@@ -12,7 +12,7 @@ using RenneZa.His.Common;
 
 namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 {
-    public partial class LiaoNingListViewModel : ListViewModel<dynamic>
+    public partial class LiaoNingListViewModel : ListViewModel<object>
     {
         /// <summary>
         /// 设置选择状态
@@ -26,7 +26,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 return;
             }
-            foreach (var x in PatientList)
+            foreach (dynamic x in PatientList)
             {
                 switch (obj)
                 {
@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // The command parameter is not used; the handler works only on the current selection.
             if (SelectedRec == null)
             {
-                ShowErrorMsg("请先选择需要处理的数据！", IconType.错误);
+                ShowErrorMsg("请先选择需要处理的数据！", IconType.Error);
                 return;
             }
             try
@@ -80,7 +80,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     ["field_14"] = null,
                     ["field_15"] = null
                 };
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Query3513(input);
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Query3513(input);
             }
             catch (Exception ex)
             {
@@ -97,7 +97,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (SelectedRec == null)
             {
-                ShowErrorMsg("请先选择需要处理的数据！", IconType.错误);
+                ShowErrorMsg("请先选择需要处理的数据！", IconType.Error);
                 return;
             }
             try
@@ -105,13 +105,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 var rec = SelectedRec;
                 var patient = Patient;
                 var input = BuildUploadInput(patient, rec);
-                var plug = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+                var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
                 plug.Query3603(input);
             }
             catch (Exception ex)
             {
                 // Upload errors are shown to the user and not rethrown.
-                ShowErrorMsg("定时上传" + ex.Message, IconType.错误);
+                ShowErrorMsg("定时上传" + ex.Message, IconType.Error);
             }
         }
 

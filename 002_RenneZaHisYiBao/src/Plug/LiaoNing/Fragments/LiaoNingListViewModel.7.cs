@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// Async void gives callers no task to observe, so every failure must be caught here.
         /// </summary>
-        protected async override void ToolBarAction(dynamic arg)
+        protected async void ToolBarAction(dynamic arg)
         {
             try
             {

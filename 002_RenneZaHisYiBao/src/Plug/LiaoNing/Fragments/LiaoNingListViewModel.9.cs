@@ -8,7 +8,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// <summary>
         /// Callers cannot await this, so all load failures are caught and reported here.
         /// </summary>
-        public override async void SearchSelect(object param)
+        public async void SearchSelect(object param)
         {
             try
             {

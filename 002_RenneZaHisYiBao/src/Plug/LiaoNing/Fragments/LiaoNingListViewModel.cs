@@ -313,6 +313,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
         }
 
+#if false // the sale upload of another version (DrugMainModel, SaleDetailModel, TranModel, YiBaoConfig, RetCallHelper, HisDbServer, ...: a framework the program does not have); nothing calls LiaoNingListViewModel.UploadXiaoShou
         /// <summary>
         /// Processes recList strictly in order, awaiting each record's transfer and database writes
         /// before starting the next.
@@ -867,6 +868,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // SaleDetailRet and Error.
             return 0;
         }
+
+#endif
 
         public ICommand CommandPage
         {

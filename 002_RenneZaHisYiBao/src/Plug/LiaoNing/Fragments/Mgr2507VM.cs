@@ -126,7 +126,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             try
             {
-                EditVelsaToYWSHBeiAnFgm fgm = new EditVelsaToYWSHBeiAnFgm();
+                EditHuaXinYWSHBeiAnFgm fgm = new EditHuaXinYWSHBeiAnFgm();
                 fgm.Model.SetData(SelectedRec);
                 FragmentDialogWindow fw = new FragmentDialogWindow(fgm);
                 if (fw.ShowDialog() != true)
@@ -173,8 +173,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 // Reads the card before the dialog opens. A failed read is reported by the outer
                 // catch and no dialog is shown.
-                var patient = YBService.New(VelsaToYbPlug.ID).GetPatient();
-                EditVelsaToYWSHBeiAnFgm fgm = new EditVelsaToYWSHBeiAnFgm();
+                var patient = YBService.New(HuaXinYbPlug.ID).GetPatient();
+                EditHuaXinYWSHBeiAnFgm fgm = new EditHuaXinYWSHBeiAnFgm();
                 fgm.Model.DCLA_SOUC = "";
                 fgm.Model.INSUTYPE = patient.InsureType;
                 fgm.Model.PersonNo = patient.Id;
@@ -190,7 +190,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 fgm.Model.INSU_ADMDVS = patient.CenterCode;
                 fgm.Model.EmployeeNumber = "";
                 fgm.Model.EMP_NAME = "";
-                fgm.Model.MDTRTAREA_ADMDVS = VelsaToYbPlug.AreaCode;
+                fgm.Model.MDTRTAREA_ADMDVS = HuaXinYbPlug.AreaCode;
                 fgm.Model.FIXMEDINS_CODE = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
                 fgm.Model.FIXMEDINS_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
                 fgm.Model.HOSP_LV = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel;
@@ -226,7 +226,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 try
                 {
                     var zypatientYwshba = DbDataConvert.ParseCamelCase<ZyPatientYwshba>(fmodel);
-                    await ZyPatientYwshbaApi.Add(zypatientYwshba);
+                    await ZyPatientYwshbaApi.Insert(zypatientYwshba);
                     LoadData(PageIndex);
                 }
                 catch (Exception ex)
@@ -247,7 +247,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         private void OnReadCardCommand(object obj)
         {
-            var patient = YBService.New(VelsaToYbPlug.ID).GetPatient();
+            var patient = YBService.New(HuaXinYbPlug.ID).GetPatient();
             Key = patient.Id;
         }
 
@@ -296,7 +296,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
                 // The call runs synchronously. If it throws, the record is left unflagged and
                 // without a code.
-                var retString = ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID).Interface).Call2507(new Call2507Args()
+                var retString = ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID).Interface).Call2507(new Call2507Args()
                 {
                     Data = data
                 });

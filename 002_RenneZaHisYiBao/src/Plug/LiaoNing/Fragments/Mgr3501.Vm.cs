@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
     /// Screen model for the insurance upload log. Every property is stored through
     /// GetValue/SetValue under its own name, so the getter and setter keys must stay identical.
     /// </summary>
-    public class InsuranceListViewModel : ListViewModel<object> {
+    public partial class InsuranceListViewModel : ListViewModel<object> {
 
 
         DateTime? PAN_DIAN_DATE;
@@ -113,12 +113,22 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
         public ICommand SearchCommand {
             get {
                 return new ActionCommand(async (param) => {
-                    await this.LoadData(0);
+                    await this.Query(0);
                 }, 500);
             }
         }
 
 
+        /// <summary>
+        /// Uploads the listed records (the tab's own ExeUpload).
+        /// </summary>
+        public ICommand UploadCommand {
+            get {
+                return new ActionCommand(param => ExeUpload(), 500);
+            }
+        }
+
+#if false // the 3501 tab of another version: a module framework the program does not have (HisModule.Error/Alert/HttpPost/HisYb.Execute on the insurer's tables, CommonUtil, YbFactory, Mgr3501Com/Win3502); the tab's own loader (Query), upload (ExeUpload) and tracing-code import (ImportDatas) are built
         public ICommand UploadCommand {
             get {
                 return new ActionCommand(async (param) => {
@@ -446,5 +456,6 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
             rec[StringTable.StringLookup.Lookup(231412)] = datas;
             rec[StringTable.StringLookup.Lookup(231344)] = DateTime.Now;
         }
+#endif
     }
 }

@@ -165,7 +165,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // moves the row to "6", which is the flag the 3601 lookup requires.
             if (SelectedRec == null || !"4".Equals(SelectedRec.UPLOAD_FLAG))
             {
-                base.ShowErrorMsg("请先选择患者", Constant.IconType.Error);
+                base.ShowErrorMsg("请先选择患者", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             try
@@ -179,7 +179,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 {
                     param[key] = row[key.ToUpper()];
                 }
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call3602(param);
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call3602(param);
 
                 // The local row changes only after 3602 returns without throwing. If the upload
                 // fails, the row keeps "4" and can be sent again.
@@ -197,7 +197,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                base.ShowErrorMsg("转存失败：" + e.Message, Constant.IconType.Error);
+                base.ShowErrorMsg("转存失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -208,7 +208,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // wrong flag.
             if (!"6".Equals(SelectedRec?.UPLOAD_FLAG))
             {
-                base.ShowErrorMsg("请先选择患者", Constant.IconType.Error);
+                base.ShowErrorMsg("请先选择患者", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             try
@@ -216,7 +216,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 var data = SelectedRec;
                 // Only the person and admission numbers narrow the query. The other filters go out
                 // empty.
-                var result = ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call3601(new Dictionary<string, object>()
+                var result = ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call3601(new Dictionary<string, object>()
                 {
                     { "dbir_flag", "" },
                     { "psn_no", data.PSN_NO },
@@ -228,7 +228,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                base.ShowErrorMsg("查询失败：" + e.Message, Constant.IconType.Error);
+                base.ShowErrorMsg("查询失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -240,10 +240,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             OnSearchYbCommand(null);
             if (Rec3601 == null)
             {
-                base.ShowErrorMsg("请先在医保平台登记患者", Constant.IconType.Error);
+                base.ShowErrorMsg("请先在医保平台登记患者", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
-            EditVelsaToFZFFFgm editFgm = new EditVelsaToFZFFFgm();
+            EditHuaXinFZFFFgm editFgm = new EditHuaXinFZFFFgm();
             editFgm.Model.SetData(SelectedRec);
             // The dialog carries the platform list id, so 3603 changes that registration.
             editFgm.Model.APPY_CHK_SETL_LIST_ID = Rec3601.Value<String>("appy_chk_setl_list_id");
@@ -261,7 +261,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 try
                 {
-                    ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call3603(new Dictionary<string, object>()
+                    ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call3603(new Dictionary<string, object>()
                     {
                         {"appy_chk_setl_list_id",editFgm.Model.APPY_CHK_SETL_LIST_ID},
                         {"vali_flag", editFgm.Model.VALI_FLAG}
@@ -273,7 +273,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
                 catch (Exception e)
                 {
-                    base.ShowErrorMsg("修改失败：" + e.Message, Constant.IconType.Error);
+                    base.ShowErrorMsg("修改失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
                 }
             }
         }
@@ -285,12 +285,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             OnSearchCommand(null);
             if (Rec3601 == null)
             {
-                base.ShowErrorMsg("请先在医保平台登记患者", Constant.IconType.Error);
+                base.ShowErrorMsg("请先在医保平台登记患者", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             try
             {
-                var rec = ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).Call3604(new Dictionary<string, object>()
+                var rec = ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).Call3604(new Dictionary<string, object>()
                 {
                     {"appy_chk_setl_list_id",Rec3601.Value<String>("appy_chk_setl_list_id")},
                     {"psn_no","" },
@@ -305,7 +305,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                base.ShowErrorMsg("预结算失败："+ e.Message, Constant.IconType.Error);
+                base.ShowErrorMsg("预结算失败："+ e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
 
@@ -328,11 +328,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // ("4"). Uploaded rows and any other flag are refused.
             if (SelectedRec == null || (!String.IsNullOrEmpty(SelectedRec.UPLOAD_FLAG) && !"4".Equals(SelectedRec.UPLOAD_FLAG)))
             {
-                base.ShowErrorMsg("请先选择患者", Constant.IconType.Error);
+                base.ShowErrorMsg("请先选择患者", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
 
-            EditVelsaToFZFFFgm editFgm = new EditVelsaToFZFFFgm();
+            EditHuaXinFZFFFgm editFgm = new EditHuaXinFZFFFgm();
             editFgm.Model.Title = "编辑转存";
             editFgm.Model.EXIT_TYPEMap = this.EXIT_TYPEMap;
             editFgm.Model.SetData(SelectedRec);
@@ -369,7 +369,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
                 catch (Exception e)
                 {
-                    base.ShowErrorMsg("编辑失败：" + e.Message, Constant.IconType.Error);
+                    base.ShowErrorMsg("编辑失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
                 }
             }
         }
@@ -403,7 +403,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception e)
             {
-                ShowErrorMsg("加载数据失败：" + e.Message, Constant.IconType.Error);
+                ShowErrorMsg("加载数据失败：" + e.Message, RenneZa.Common.Constant.IconType.Error);
             }
         }
     }

@@ -56,8 +56,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     { "PageSize", this.PageSize },
                     { "setl_id", this.setl_id },
                 };
-                var yb = YBService.New(VelsaToYbPlug.ID, true);
-                var result = ((VelsaToYbPlug)yb.Interface).Call3605(input);
+                var yb = YBService.New(HuaXinYbPlug.ID, true);
+                var result = ((HuaXinYbPlug)yb.Interface).Call3605(input);
                 // Each search replaces the earlier results instead of adding to them.
                 RecList =  result;
             }
@@ -65,7 +65,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 // Any failure, including in the service call, is shown here and leaves RecList
                 // unchanged.
-                this.ShowErrorMsg("操作失败:" + e.Message, IconType.异常);
+                this.ShowErrorMsg("操作失败:" + e.Message, IconType.Error);
             }
         }
     }

@@ -68,13 +68,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                      { "PageNumber", PageIndex+1 },
                     { "PageSize", PageSize }
                 };
-                var hxyb = YBService.New(VelsaToYbPlug.ID, true);
-                RecList = ((VelsaToYbPlug)hxyb.Interface).Call4104(param);
+                var hxyb = YBService.New(HuaXinYbPlug.ID, true);
+                RecList = ((HuaXinYbPlug)hxyb.Interface).Call4104(param);
             }
             catch (Exception e)
             {
                 // On failure the previous RecList stays in place.
-                this.ShowErrorMsg("操作失败" + e.Message, IconType.异常);
+                this.ShowErrorMsg("操作失败" + e.Message, IconType.Error);
             }
         }
     }

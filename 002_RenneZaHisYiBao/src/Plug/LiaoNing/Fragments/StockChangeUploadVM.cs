@@ -156,7 +156,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 await Task.Delay(500);
 
-                ((VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface).UploadShangPinCancel(new Dictionary<string, object>
+                ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).UploadShangPinCancel(new Dictionary<string, object>
                 {
                     {"erpId", (SelectedRec as dynamic).Id },
                     {"memo", "冲正" }
@@ -180,7 +180,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// </summary>
         private async Task LoadData(int index = 0)
         {
-            var ret = await VelsaToYbApi.ListYbUploadKuCunChangeInfo(new Dictionary<string, object>
+            var ret = await HuaXinYbApi.ListYbUploadKuCunChangeInfo(new Dictionary<string, object>
             {
                 {"HospitalCode",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
                 {"begin",Begin },
@@ -250,7 +250,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     {"ApproveDate", (SelectedRec as dynamic).ApproveDate }
                 };
 
-                var plug = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+                var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
 
                 // This pre-generated id is kept only when the stock-shortage error below is
                 // swallowed.
@@ -292,7 +292,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 };
 
                 // The id returned by the save replaces the row's Id.
-                var id = await VelsaToYbApi.UpdatePanCunStatus(erpYbYkPanCunUpload);
+                var id = await HuaXinYbApi.UpdatePanCunStatus(erpYbYkPanCunUpload);
                 // The captured row is updated in place rather than reloading the list.
                 rec.Id = id;
                 rec.Changetime = now;

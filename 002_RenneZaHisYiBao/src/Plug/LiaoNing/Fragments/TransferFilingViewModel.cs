@@ -256,11 +256,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (SelectedRec == null)
             {
-                ShowErrorMsg("没有选择转院备案。", IconType.ERROR);
+                ShowErrorMsg("没有选择转院备案。", IconType.Error);
             }
             else if (StringTable.StringLookup.Lookup(804).Equals(SelectedRec?.status))
             {
-                ShowErrorMsg(StringTable.StringLookup.Lookup(405402), IconType.ERROR);
+                ShowErrorMsg(StringTable.StringLookup.Lookup(405402), IconType.Error);
             }
             // 弹出提示信息，确认后执行删除操作
             else if (WdWinUtils.AskYesNo("【确认操作】\r\n确定要取消转院备案吗?", "尊敬的用户") == MessageBoxResult.Yes)
@@ -270,7 +270,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 try
                 {
                     // 删除转院备案
-                    await ZyPatientZybaApi.Remove(SelectedRec.id);
+                    await ZyPatientZybaApi.Delete(SelectedRec.id);
                     // 操作成功提示
                     WdWinUtils.Alert("【操作提示】\r\n取消转院备案，操作成功。", "尊敬的用户");
                     // 刷新页面
@@ -279,7 +279,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 catch (Exception ex)
                 {
                     // 返回错误信息
-                    ShowErrorMsg("【异常提示】\r\n取消转院备案，操作失败。" + ex.Message, IconType.ERROR);
+                    ShowErrorMsg("【异常提示】\r\n取消转院备案，操作失败。" + ex.Message, IconType.Error);
                 }
             }
         }
@@ -292,7 +292,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (SelectedRec == null)
             {
-                ShowErrorMsg("没有选择转院备案。", IconType.ERROR);
+                ShowErrorMsg("没有选择转院备案。", IconType.Error);
             }
             else
             {
@@ -380,7 +380,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("新增转院备案发生的错误：" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("新增转院备案发生的错误：" + ex.Message, IconType.Error);
             }
         }
 
@@ -417,7 +417,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("加载转院备案列表失败。" + ex.Message, IconType.ERROR);
+                ShowErrorMsg("加载转院备案列表失败。" + ex.Message, IconType.Error);
             }
         }
 
@@ -430,14 +430,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             if (SelectedRec == null)
             {
                 // 返回错误信息
-                ShowErrorMsg("没有选择转院备案。", IconType.ERROR);
+                ShowErrorMsg("没有选择转院备案。", IconType.Error);
                 return;
             }
 
             // 未备案时执行备案，已备案时取消备案
             YBCommandParameter parameter = new YBCommandParameter()
             {
-                Option = !StringTable.StringLookup.Lookup(804).Equals(SelectedRec.status) ? YBCommand.转院备案 : YBCommand.取消转院备案,
+                Option = !StringTable.StringLookup.Lookup(804).Equals(SelectedRec.status) ? YBCommand.转院备案 : YBCommand.转院备案撤销,
                 Data = SelectedRec
             };
             // The callback captures this parameter, so the error message can name the command that
@@ -447,7 +447,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 if (!o.IsOk)
                 {
-                    ShowErrorMsg($"【错误提示】\r\n执行 {parameter.Option} 命令失败：{o.Exception.Message}", IconType.ERROR);
+                    ShowErrorMsg($"【错误提示】\r\n执行 {parameter.Option} 命令失败：{o.Exception.Message}", IconType.Error);
                     return;
                 }
 
@@ -464,7 +464,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (!o.IsOk)
             {
-                ShowErrorMsg("修改转院备案发生的错误：" + o.Exception.Message, IconType.ERROR);
+                ShowErrorMsg("修改转院备案发生的错误：" + o.Exception.Message, IconType.Error);
             }
             else
             {
@@ -476,7 +476,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             if (!o.IsOk)
             {
-                ShowErrorMsg("新增转院备案发生的错误：" + o.Exception.Message, IconType.ERROR);
+                ShowErrorMsg("新增转院备案发生的错误：" + o.Exception.Message, IconType.Error);
             }
             else
             {

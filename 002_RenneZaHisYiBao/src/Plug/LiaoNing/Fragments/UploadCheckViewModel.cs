@@ -177,8 +177,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         private async Task Upload(dynamic rec)
         {
             //获取检验项目及检验样本
-            List<dynamic> itemList = await VelsaToYbApi.ListJianYanItemInfo(HIS.his.HospitalCode, rec.ReportNo + "", rec.ApplyNo);
-            List<dynamic> sampleList = await VelsaToYbApi.ListJianYanSampleInfo(HIS.his.HospitalCode, rec.ReportNo + "", rec.ApplyNo);
+            List<dynamic> itemList = await HuaXinYbApi.ListYbUploadJianYanItemInfo(HIS.his.HospitalCode, rec.ApplyNo + "", rec.TestCode + "");
+            List<dynamic> sampleList = await HuaXinYbApi.ListYbUploadJianYanSampleInfo(HIS.his.HospitalCode, rec.ApplyNo + "", rec.TestCode + "");
 
             //组装请求参数
             Dictionary<string, object> para = new Dictionary<string, object>();
@@ -193,8 +193,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             testInfo["apply_dept_name"] = rec.ApplyDeptName;
             testInfo["exe_org_code"] = HIS.his.PointOrgCode;
             testInfo["exe_org_name"] = HIS.his.PointOrgName;
-            testInfo["apply_doctor"] = HisUtils.GetString(rec.ApplyDoctor + "");
-            testInfo["check_doctor"] = HisUtils.GetString(rec.CheckDoctor + "");
+            testInfo["apply_doctor"] = HisUtils.Fmt(rec.ApplyDoctor + "");
+            testInfo["check_doctor"] = HisUtils.Fmt(rec.CheckDoctor + "");
             testInfo["test_code"] = rec.TestCode;
             testInfo["visit_no"] = rec.VisitNo;
             testInfo["test_name"] = rec.TestName;
@@ -244,7 +244,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             para["sampleinfoDict"] = sampleinfoDict; //检验标本
             
             //上传医保
-            var plug = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+            var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
             // The local status is written only after the platform call returns. If it throws, the
             // record stays not uploaded locally. If the later status update fails, the record is
             // reported as failed but has already reached the platform.
@@ -267,7 +267,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             dto.Add("UpdName", HIS.his.UserName);
             dto.Add("UploadTime", nowTime.ToString(DateTimeUtil.DateFormatLong));
 
-            await VelsaToYbApi.UpdateJianYanUploadStatus(dto);
+            await HuaXinYbApi.UpdateJianYanUploadStatus(dto);
             
             // The in-memory row is updated to match what was stored, in case the reload afterwards
             // fails.
@@ -310,7 +310,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         private async Task LoadData(int index)
         {
-            var api = await VelsaToYbApi.ListYbUploadJianYanInfo(new Dictionary<string, object>()
+            var api = await HuaXinYbApi.ListYbUploadJianYanInfo(new Dictionary<string, object>()
             {
                 {"hospital_code", HIS.his.HospitalCode}, //医院代码
                 {"lower_create_time", Begin}, //开始时间

@@ -152,16 +152,16 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             try
             {
                 // 病例信息
-                var caseInfo = await HisYiBaoApi.CaseInfo(SelectedRec.case_id.ToString());
+                var caseInfo = await HisYiBaoApi.FindMzCaseInfo(SelectedRec.case_id.ToString());
                 if (caseInfo == null)
                 {
                     ShowErrorMsg("未找到病例信息，禁止上传");
                     return;
                 }
                 // 诊断信息
-                List<dynamic> diseInfos = await HisYiBaoApi.CaseDiagInfo(SelectedRec.case_id.ToString());
+                List<dynamic> diseInfos = await HisYiBaoApi.FindMzDiagList(SelectedRec.case_id.ToString());
                 // 处方信息
-                List<dynamic> rxInfos = await HisYiBaoApi.CaseRxInfo(SelectedRec.case_id.ToString());
+                List<dynamic> rxInfos = await HisYiBaoApi.FindMzRxInfo(SelectedRec.case_id.ToString());
                 // Upload is refused when the case has no prescriptions; an empty or null diagnosis
                 // list is still allowed and sends an empty diseInfos.
                 if (rxInfos == null || rxInfos.Count == 0)
@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     { "diseInfos", diseInfoDicts },
                     { "rxInfoDicts", rxInfoDicts },
                 };
-                VelsaToYbPlug api = (VelsaToYbPlug)YBService.New(VelsaToYbPlug.ID, true).Interface;
+                HuaXinYbPlug api = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;
                 api.UploadCaseInfo(data, SelectedRec.case_id.ToString());
 
                 // The record is marked uploaded only after the plugin call returns without

@@ -1,4 +1,4 @@
-namespace RenneZa.His.YiBao.Plug.ValraNor.Fragments
+namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
     using System;
     using System.Collections.Generic;
@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Plug.ValraNor.Fragments
             }
         }
 
-        public object Patient
+        public dynamic Patient
         {
             get => 
                 this.GetValue(StringTable.StringLookup.Lookup(219390));
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Plug.ValraNor.Fragments
             }
         }
 
-        public object SelectedTracingCode
+        public dynamic SelectedTracingCode
         {
             get => 
                 this.GetValue(StringTable.StringLookup.Lookup(233224));
@@ -110,7 +110,7 @@ namespace RenneZa.His.YiBao.Plug.ValraNor.Fragments
             }
         }
 
-        public object SelectedRec
+        public dynamic SelectedRec
         {
             get => 
                 this.GetValue(StringTable.StringLookup.Lookup(226800));

@@ -33,7 +33,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             dynamic sisInput = GetPostData(person, fee, ratio, diag, "MZ", 1);
 
             string JudgedResult = "";
-            YBException yex = RaldaVioYbPlug.YbInteface(context, "MsissJudge", "sisInput", sisInput, ref JudgedResult);
+            YBException yex = RaldaVioYbPlug.CallService(context, "MsissJudge", "sisInput", sisInput, ref JudgedResult);
             // Service errors abort settlement by exception rather than returning false.
             if (yex != null) { throw new Exception(yex.Message); }
 

@@ -30,7 +30,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             var parms = GetPostData(yd, yyzq, lxdh, sfzh, "11", 2);
 
             string res = "";
-            YBException error = RaldaVioYbPlug.Post(context, "/inter/s2100", "", parms, ref res);
+            YBException error = RaldaVioYbPlug.CallService(context, "/inter/s2100", "", parms, ref res);
             // A failed audit call throws rather than returning false, so the caller sees the
             // error.
             if (error != null) throw new Exception(error.Message);

@@ -46,7 +46,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             // Passes 2 for mzOrZy, overriding the default of 1.
             var postData = GetPostData(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst, "TRIG_SCEN", 2);
             string outMsg = "";
-            YBException erro = RaldaVioYbPlug.DoService(context, "SMART_AUDIT_FUNC", "SMART_AUDIT_TYPE", postData, ref outMsg);
+            YBException erro = RaldaVioYbPlug.CallService(context, "SMART_AUDIT_FUNC", "SMART_AUDIT_TYPE", postData, ref outMsg);
             // A service error is thrown, not returned as false, so the caller sees the message
             // instead of a plain refusal.
             if (erro != null) { throw new Exception(erro.Message); }

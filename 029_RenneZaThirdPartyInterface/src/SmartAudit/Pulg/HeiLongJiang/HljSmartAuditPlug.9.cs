@@ -68,7 +68,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             string medinsLv = RenneZa.His.Common.His.his.YBLevel;
             Dictionary<string, string> leDic = new Dictionary<string, string>()
             {
-                {"1","11" },{"2","2"},{"1","1"},{"2","2"},{"3","2"},{"4","11"},{"5","3"},{"3","3"},{"2","33"},{"3","2"},{"2","3"}
+                {"1","11" },{"2","2"},{"3","2"},{"4","11"},{"5","3"}
             };
             if (leDic.ContainsKey(medinsLv))
             {

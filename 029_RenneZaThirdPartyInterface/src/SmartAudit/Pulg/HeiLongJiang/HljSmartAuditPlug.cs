@@ -55,7 +55,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             string responseStr = "";
             // Only the message of a failed call is kept. The response is parsed only after this
             // succeeds.
-            YBException yiBaoException = RaldaVioYbPlug.InvokeMethod(context, sysCode, "CostUpload", result, ref responseStr);
+            YBException yiBaoException = RaldaVioYbPlug.CallService(context, sysCode, "CostUpload", result, ref responseStr);
             if (yiBaoException != null)
                 throw new Exception(yiBaoException.Message);
 

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Api;
+using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.ThirdParty.Interface.SmartAudit.Interface;

@@ -36,7 +36,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             string strResult="";
             // A service error stops pre-settlement with an exception that carries only its
             // message, rather than returning false.
-            YBException errorinfo = VelsaToYbPlug.CallService(service.Context, "1", "2", resData, ref strResult);
+            YBException errorinfo = HuaXinYbPlug.CallService(service.Context, "1", "2", resData, ref strResult);
             if (errorinfo != null)
             {
                 throw new Exception(errorinfo.Message);

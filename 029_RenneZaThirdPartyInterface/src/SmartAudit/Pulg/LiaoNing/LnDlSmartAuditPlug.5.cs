@@ -20,7 +20,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 patientDtos.PatnName = (string)ybPatientInfo.psn_name?.ToString();
                 // Gender and birth date call ToString directly on the util results, so these two
                 // lines depend on those results not being null.
-                patientDtos.Gend = (string)RenneZa.Common.Util.NumberUtil.NoSNull(ybPatientInfo.gend).ToString();
+                patientDtos.Gend = (string)RenneZa.Common.Util.NumberUtil.ToInt(ybPatientInfo.gend).ToString();
                 patientDtos.Brdy = (string)RenneZa.Common.Util.DateTimeUtil.GetDateTime(ybPatientInfo.brdy).ToString(RenneZa.Common.Util.DateTimeUtil.DateFormatShort); //生日
                 patientDtos.Poolarea = (string)ybPatientInfo.poolarea?.ToString();
                 patientDtos.CurrMdtrtId = (string)jiuZhenInfo.mdtrt_id?.ToString();

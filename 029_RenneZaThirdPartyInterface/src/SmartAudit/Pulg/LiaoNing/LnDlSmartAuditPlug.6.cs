@@ -39,14 +39,14 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             fsiEncounterDtos.DscgDeptName =
                 RenneZa.His.Common.HisUtils.FindDeptNameById(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.DscgDeptCodg =
-                new VelsaToYbPlug().GetDeptCode(jiuZhenInfo.DeptId?.ToString());
+                new HuaXinYbPlug().GetDeptCode(jiuZhenInfo.DeptId?.ToString());
             fsiEncounterDtos.SetlTotlnum = NumberUtil.ToInt(jiuZhenInfo.CardNo).ToString();
 
             fsiEncounterDtos.DscgDate = DateTimeUtil.GetDateTime(jiuZhenInfo.OutTime).ToString(DateTimeUtil.DateFormatLong);
             fsiEncounterDtos.Wardno = GetString(jiuZhenInfo.WbltNo);
             fsiEncounterDtos.MdtrtId = GetString(jiuZhenInfo.MdtrtId);
             fsiEncounterDtos.AdmDeptName = RenneZa.His.Common.HisUtils.FindDeptNameById(jiuZhenInfo.InDeptId?.ToString());
-            fsiEncounterDtos.AdmDeptCodg = new VelsaToYbPlug().GetDeptCode(jiuZhenInfo.InDeptId?.ToString());
+            fsiEncounterDtos.AdmDeptCodg = new HuaXinYbPlug().GetDeptCode(jiuZhenInfo.InDeptId?.ToString());
 
             fsiEncounterDtos.TrigScen = trigScen;
 

@@ -33,7 +33,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
         private string GetTaskID()
         {
             var org = RenneZa.His.Common.His.his.PointOrgCode;
-            var time = DateTime.Now.ToString("D13");
+            var time = RenneZa.Common.Util.DateTimeUtil.DateTimeToLongTimeStamp().ToString("D13");
 
             // The id is the organisation code with the time text appended directly and no
             // separator, so the code always comes first.

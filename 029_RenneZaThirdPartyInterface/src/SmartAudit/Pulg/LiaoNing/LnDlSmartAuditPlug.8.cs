@@ -59,9 +59,9 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
                 dDto.DrordBegnDate = DateTimeUtil.GetDateTime(item.DrordBegnDate).ToString(DateTimeUtil.DateFormatLong);
                 dDto.DrordStopDate ="";
                 // The department code is mapped through DeptFunc, but the department name on the
-                // next line is looked up from the raw code. A new VelsaToYbPlug is built for
+                // next line is looked up from the raw code. A new HuaXinYbPlug is built for
                 // every item.
-                dDto.DrordDeptCodg = new VelsaToYbPlug().DeptFunc(item.DrordDeptCodg?.ToString());
+                dDto.DrordDeptCodg = new HuaXinYbPlug().DeptFunc(item.DrordDeptCodg?.ToString());
                 dDto.DrordDeptName = HisUtils.FindDeptNameById(item.DrordDeptCodg?.ToString());
                 // Doctor code and doctor name are both derived from the same raw DrordDrCodg
                 // value.

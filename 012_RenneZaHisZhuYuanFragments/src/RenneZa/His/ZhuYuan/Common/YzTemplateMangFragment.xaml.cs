@@ -43,7 +43,8 @@ namespace RenneZa.His.ZhuYuan.Common
         {
             base.OnFragmentLoaded(sender, e);
             this.Model.InitCommand();
-            this.YzTemplate.InitDatas();
+            // The list opens on the templates page's current order type, dated now.
+            this.YzTemplate.InitDatas(this.YzTemplate.Model.YiZhuType, DateTime.Now);
         }
     }
 
