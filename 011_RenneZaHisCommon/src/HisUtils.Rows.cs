@@ -125,6 +125,46 @@ namespace RenneZa.His.Common
             return "";
         }
 
+        /// <summary>
+        /// 入库查询的行: its unit fields are shown by the unit's name (see SetUnitNames).
+        /// </summary>
+        public static void R(object id, dynamic row)
+        {
+            SetUnitNames((IDictionary<string, object>)row, "Unit", "PackingUnit");
+        }
+
+        /// <summary>
+        /// 出库查询的行: its physical and basic unit are shown by the unit's name.
+        /// </summary>
+        public static void QdSet(object storeItemsId, dynamic row)
+        {
+            SetUnitNames((IDictionary<string, object>)row, "出库物理单位", "出库基本单位");
+        }
+
+        /// <summary>
+        /// 调拨查询的行: its in and out units are shown by the unit's name.
+        /// </summary>
+        public static void Project_UnitgetAll(object source, dynamic row)
+        {
+            SetUnitNames((IDictionary<string, object>)row, "IN_UNIT_ID", "OUT_UNIT_ID");
+        }
+
+        /// <summary>
+        /// A query row's unit fields hold a unit's id or code; each is replaced by the name of the Project_Unit row it
+        /// names. A blank field, a field the row lacks, or a value no unit row has stays as it is.
+        /// </summary>
+        static void SetUnitNames(IDictionary<string, object> row, params string[] fields)
+        {
+            var units = (HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit) ?? new List<dynamic>())
+                .OfType<IDictionary<string, object>>().ToList();
+            foreach (var field in fields)
+            {
+                if (!row.TryGetValue(field, out var value) || string.IsNullOrWhiteSpace(value + "")) continue;
+                var unit = units.FirstOrDefault(u => FieldOf(u, "id") + "" == value + "" || FieldOf(u, "code") + "" == value + "");
+                if (unit != null) row[field] = FieldOf(unit, "name");
+            }
+        }
+
         static IDictionary<string, object> FindDrug(string field, object value)
         {
             var drugs = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info) ?? new List<dynamic>();

@@ -158,13 +158,13 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
             // Begin shows the loading overlay with the option name. End hides it and reports the
             // outcome.
-            if (o.Event == YBCallbackEvent.Begin)
+            if (o.Event == YBCallbackEvent.BeginCommand)
             {
                 Fragment?.Loading?.Show(string.Format(Sys.app.ol99ukmDA(7812), param.Option));
                 return;
             }
 
-            if (o.Event == YBCallbackEvent.End)
+            if (o.Event == YBCallbackEvent.EndCommand)
             {
                 Fragment?.Loading?.Hide();
                 if (!o.IsOk)

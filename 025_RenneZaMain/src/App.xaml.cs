@@ -245,7 +245,7 @@ namespace RenneZa.Main
             //时间格式化统一定义（不支持程序中重复改变）
             RenneZa.Common.Util.DateTimeUtil.SetWindowsSysDateTimeFormat();
             //是否空格搜索
-            SearchBox.IsUseSpaceSearch = HisConfiguration.GetBoolConfig(CacheConstant.SpaceSearch, false);
+            SearchBox.IsUseSpaceSearch = HisConfiguration.GetBoolConfig("输入空格进行模糊查询", false);
             // With no API URL there is no server to ask, so the update check and login-record
             // upload are skipped.
             if (string.IsNullOrEmpty(RenneZa.Common.Model.AppConfig.Config.ApiUrl))

@@ -28,22 +28,22 @@ namespace RenneZa.His.MenZhen.Fragments
             // The base commands are set up first. The commands below each forward to a handler on
             // the view model.
             base.InitialCommand();
-            Model.CommandSave = new ActionCommand(Model.OnCommandSave);
+            Model.CommandSave = new ActionCommand(o => Model.YsSaveDrugInterface());
             Model.CommandAgain = new ActionCommand(Model.OnCommandAgain);
             Model.CommandAddDrug = new ActionCommand(Model.OnCommandAddDrug);
             Model.CommandDeleteDrug = new ActionCommand(Model.OnCommandDeleteDrug);
             Model.CommandExtract = new ActionCommand(Model.OnCommandExtract);
             Model.CommandQuery = new ActionCommand(Model.OnCommandQuery);
-            Model.CommandPreVerification = new ActionCommand(Model.OnCommandPreVerification);
-            Model.CommandElectronicSignature = new ActionCommand(Model.OnCommandElectronicSignature);
-            Model.CommandUpload = new ActionCommand(Model.OnCommandUpload);
-            Model.CommandOneClickUpload = new ActionCommand(Model.OnCommandOneClickUpload);
-            Model.CommandRevokeUpload = new ActionCommand(Model.OnCommandRevokeUpload);
-            Model.CommandAuditSearch = new ActionCommand(Model.OnCommandAuditSearch);
-            Model.CommandRetrieveMedicineSearch = new ActionCommand(Model.OnCommandRetrieveMedicineSearch);
-            Model.CommandPrint = new ActionCommand(Model.OnCommandPrint);
-            Model.CommandSaveDrug = new ActionCommand(Model.OnCommandSaveDrug);
-            Model.CommandDelPrescription = new ActionCommand(Model.OnCommandDelPrescription);
+            Model.CommandPreVerification = new ActionCommand(Model.UploadChkSingle);
+            Model.CommandElectronicSignature = new ActionCommand(o => Model.FixmedinsSing());
+            Model.CommandUpload = new ActionCommand(o => Model.CaptureUpload());
+            Model.CommandOneClickUpload = new ActionCommand(o => Model.RxCte());
+            Model.CommandRevokeUpload = new ActionCommand(o => Model.RXUndoFee());
+            Model.CommandAuditSearch = new ActionCommand(o => Model.PresConvResume());
+            Model.CommandRetrieveMedicineSearch = new ActionCommand(o => Model.RXSettClear());
+            Model.CommandPrint = new ActionCommand(Model.btnPreview_Click);
+            Model.CommandSaveDrug = new ActionCommand(Model.OnCommandAddDrug);
+            Model.CommandDelPrescription = new ActionCommand(o => Model.NowAbandonPrescription());
             Model.CommandQueryPatient = new ActionCommand(Model.OnCommandQueryPatient);
 
         }
@@ -53,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             base.OnFragmentLoaded(sender, e);
             // Model.Init runs only once the fragment has loaded, after the base loading logic.
-            Model.Init();            
+            Model.initialized();            
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -27,7 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class PrescriptionWorkflowLnDlVM: ListViewModel<object>
     {        
-        async void initialized()
+        internal async void initialized()
         {
             try
             {
@@ -39,17 +39,17 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Only insurance entries whose YiBaoType is "100" become patient types. A
                 // duplicate YiBaoCode makes ToDictionary throw, which the catch below reports as
                 // an initialization failure.
-                BingRenType = hospitalInfoList?.FindAll(x => ("100").Equals(((HospitalYiBao)x).YiBaoType)).ToDictionary(x => ((HospitalYiBao)x).YiBaoCode, x => ((HospitalYiBao)x).Name);
+                BingRenType = hospitalInfoList?.FindAll(x => ("100").Equals(((dynamic)x).YiBaoType)).ToDictionary(x => ((dynamic)x).YiBaoCode, x => ((dynamic)x).Name);
                 BingRenTypeIndex = 0;
 
                 List<object> xingBieList = HisLocalCacheUtil.LoadTableData(SqlKey.CommCacheService.QUERY_COMM_SEX, new Dictionary<string, object> { { "groupid", 1121 } }, "typecode,typename");
                 // Sex codes come from group 1121. TypeCode must be unique or ToDictionary throws.
-                XingBie = xingBieList.ToDictionary(x => ((CommDsidx)x).TypeCode, x => ((CommDsidx)x).TypeName);
+                XingBie = xingBieList.ToDictionary(x => ((dynamic)x).TypeCode, x => ((dynamic)x).TypeName);
 
                 _allDeptList = LocalCachedQuery<CachedDepartment>.New().Where("HospitalCode", RenneZa.His.Common.His.his.HospitalCode).Query();
                 KaiDanKeShiDatas = HisLocalCacheUtil.DepartmentDatas(true);
                 JieDanKeShiDatas = HisLocalCacheUtil.DepartmentDatas(false);
-                JieDanDept = JieDanKeShiDatas.ToDictionary(x => ((CachedDepartment)x).DeptCode, x => ((CachedDepartment)x).Name);
+                JieDanDept = JieDanKeShiDatas.ToDictionary(x => (object)Renneza.Service.Client.Data.DataUtil.GetItemValue(x, "BUMEN_ID"), x => (object)Renneza.Service.Client.Data.DataUtil.GetItemValue(x, "BUMEN"));
 
                 // The first patient type, the one selected by BingRenTypeIndex = 0, scopes the
                 // outpatient type lookup below. If there are no patient types, this key is null.
@@ -61,14 +61,14 @@ namespace RenneZa.His.MenZhen.Fragments
                     { "AdmType", SysConstant.MZ},
                 };
                 var list = HisLocalCacheUtil.LoadTableData("MenZhenTypeService.GetListByPatnRescType", inputJarg, "PatnRescCode,PatnRescName");
-                MenZhenTypeDatas = list.ToDictionary(x => ((CommDsidx)x).TypeCode, x => ((CommDsidx)x).TypeName);
+                MenZhenTypeDatas = list.ToDictionary(x => ((dynamic)x).TypeCode, x => ((dynamic)x).TypeName);
 
                 DoctorStyle = "jVadfwergredfsffesrdw423";
                 PharProfttlStyle = "20182731211939L830350115";
                 KaiDanDoctorDatas = HisLocalCacheUtil.DoctorDatas(true, false);
                 JieDanDoctorDatas = HisLocalCacheUtil.DoctorDatas(false, false);
                 IllnessItemStyle = "H5268X 6H262D 454OD8 2W4MN8";                      
-                IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(x => ((HospDAdiseD)x).IllnessName).ThenBy(x => ((HospDAdiseD)x).SpellCode).ToList();
+                IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?.OrderBy(x => ((dynamic)x).IllnessName).ThenBy(x => ((dynamic)x).SpellCode).ToList();
                 RxUsedWayList = CommDataCache.DrugWayList;
                 RxFrquList = CommDataCache.FrequenceList;
                 NameItemStyle = "Y257SQ D26D20 3QM48U FH06XY";
@@ -141,7 +141,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
-        async void PresConvResume()
+        internal async void PresConvResume()
         {
             if (SelMdtrtInfoItem == null)
             {
@@ -233,7 +233,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// Voids a saved prescription at once. Only status 0 or 1 is accepted.
         /// </summary>
-        async void NowAbandonPrescription()
+        internal async void NowAbandonPrescription()
         {
             if (SelMdtrtInfoItem == null)
             {

@@ -24,7 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 补充提取信息打印
         /// </summary>
-        private async void FixmedinsSing()
+        internal async void FixmedinsSing()
         {
             if (SelMdtrtInfoItem == null)
             {

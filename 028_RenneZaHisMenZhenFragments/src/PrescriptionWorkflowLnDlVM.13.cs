@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class PrescriptionWorkflowLnDlVM : RenneZa.Common.Fragments.ListViewModel<object>
     {
         //for single
-        private async void UploadChkSingle(object sender)
+        internal async void UploadChkSingle(object sender)
         {
             if (SelMdtrtInfoItem == null)
             {
@@ -124,7 +124,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
-        private async void btnPreview_Click(object sender)
+        internal async void btnPreview_Click(object sender)
         {
             if (SelMdtrtInfoItem == null)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
@@ -14,11 +15,11 @@ namespace RenneZa.His.MenZhen.Fragments
         /// This is async void, so an exception escaping it would be raised on the UI context rather
         /// than to a caller; the catch below shows it in a dialog instead.
         /// </summary>
-        public async void OnLoad()
+        public async Task OnLoad()
         {
             try
             {
-                Loading?.Show(WdStrings.LOADING);
+                Loading?.Show(Lang.ReadingData);
                 dynamic regResp = await ServiceRequestV2.Get("prescription-workflow/list/for-ln-dl")
                  .Arg("pageSize", PageSize.ToString())
                  .Arg("pageIndex", PageIndex.ToString())

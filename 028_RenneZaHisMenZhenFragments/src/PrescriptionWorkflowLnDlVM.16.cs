@@ -114,9 +114,9 @@ namespace RenneZa.His.MenZhen.Fragments
 					Messager.Warning("请维护药剂师的职业资格证号");
 					return;
 				}
-				// The department is matched on its Code against the pharmacist's Departids as a
-				// string. Its Id and Name then go on the prescription.
-				var dept = _allDeptList.FirstOrDefault(item => item.Code == doctInfo.Departids.ToString());
+				// The department is matched on its Id against the pharmacist's department. Its Id and
+				// Name then go on the prescription.
+				var dept = _allDeptList.FirstOrDefault(item => item.Id == doctInfo.DeptCode);
 				if (dept == null)//药剂师科室是否存在
 				{
 					PharProfttlFocus = true;

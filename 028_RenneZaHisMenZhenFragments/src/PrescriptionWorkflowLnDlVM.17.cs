@@ -50,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             Messager.Success("处方模板创建成功");
             // Reload the drug details so the list shows what the server stored.
-            LoadDrugDetails(SelMdtrtInfoItem);
+            QueryConvension(SelMdtrtInfoItem);
         }
 
         public async void CaptureUpload()

@@ -24,7 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // their previous values.
                 if (value != null)
                 {
-                    var row = KaiDanKeShiDatas.FirstOrDefault(r => r.KeShiCode == value.KeShiCode);
+                    dynamic row = KaiDanKeShiDatas.FirstOrDefault(r => ((dynamic)r).KeShiCode == value.KeShiCode);
                     // With no matching department the old name and code stay; the receiving
                     // department below works the same way.
                     if (row != null)
@@ -34,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                     this.JieDanDoctorText = value.KeShiMingCheng;//默认开单医生为接单医生
                     this.JieDanDoctorValue = value.KeShiCode.ToString();//默认开单医生为接单医生
-                    var row2 = JieDanKeShiDatas.FirstOrDefault(y => y.KeShiCode == value.KeShiCode);
+                    dynamic row2 = JieDanKeShiDatas.FirstOrDefault(y => ((dynamic)y).KeShiCode == value.KeShiCode);
                     if (row2 != null)
                     {
                         this.JieDanKeShiText = row2.KeShiMingCheng;

@@ -75,9 +75,9 @@ namespace RenneZa.His.MenZhen.Fragments
             set { SetValue(value, "JieDanYiShengRowItem"); if (value == null) return;
                 // The department list must be set before a non-null doctor is chosen;
                 // FirstOrDefault on a null list throws ArgumentNullException. A department matches
-                // when its cnvHeader result equals the doctor's. If nothing matches, the
-                // department stays unchanged.
-                dynamic data = JieDanKeShiDatas.FirstOrDefault(p => out_hos_dept_clinic_trans.cnvHeader(p) == out_hos_dept_clinic_trans.cnvHeader(value));
+                // when its KeShiCode equals the doctor's, as for the ordering doctor. If nothing
+                // matches, the department stays unchanged.
+                dynamic data = JieDanKeShiDatas.FirstOrDefault(p => ((dynamic)p).KeShiCode == value.KeShiCode);
                 if (data != null)
                 {
                     JieDanKeShiText = data.HDCT1_NAME;

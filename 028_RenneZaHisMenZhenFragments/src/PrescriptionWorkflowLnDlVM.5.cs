@@ -166,7 +166,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 SetValue(value);
                 // The drug detail list is reloaded on every assignment, including null and
                 // re-selecting the same patient, because this call is not guarded by any check.
-                LoadDrugDetails(value);
+                QueryConvension(value);
             }
         }
 

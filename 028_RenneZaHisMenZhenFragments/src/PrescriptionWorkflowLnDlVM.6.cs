@@ -112,12 +112,14 @@ namespace RenneZa.His.MenZhen.Fragments
 
         }
 
+#if false // another version's start-up: a gate check through RenneZa.Api.V3, which no part has; the fragment starts the page's own initialized() (.10)
         public async void Init()
         {
             // This overwrites the visibility chosen in the constructor with the gateway result.
             bool flagV3 = IsShowView = await new Api.V3.RenneZaApiV3().YbChkXzFkGate();
         }
 
+#endif
         //获取医保病人信息
         internal void OnCommandExtract(object obj)
         {
@@ -196,6 +198,7 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 
 
+#if false // another version's save: a gate check through RenneZa.Api.V2.RenneZaApiV2/Request.XzYgYbMedicalCheck and Program.State, which no part has; the save command runs the page's own YsSaveDrugInterface (.16)
         /// <summary>
         /// 上传并查看处方详细信息
         /// </summary>
@@ -230,6 +233,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
+#endif
         /// <summary>
         /// 清除病人信息
         /// </summary>

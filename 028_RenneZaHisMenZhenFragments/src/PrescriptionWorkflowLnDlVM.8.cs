@@ -70,7 +70,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             YbTyGrxx01 item = SelRegisterItem;
             // This is awaited first because the reload may replace RegisterList and
             // SelRegisterItem, and the lookup below must see the new list.
-            await SetPatnRegisterInfoAsync();
+            await OnLoad();
             if (SelRegisterItem != null) {
                 // The selection is captured before the reload and then looked up again by Id. This
                 // makes it point at the instance in the reloaded RegisterList, not a stale one. If
@@ -80,6 +80,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             }
         }
 
+#if false // another version's platform steps through a facade no part has (BelviVexFacade.MzApiV2, CsGlobal, ActionResult, a DiagDataList, YjUtil, WdDocFacade/DocumentForMzYb, CommomPrescription); the page's commands run its own steps (see PrescriptionWorkflowLnDlFgm.InitialCommand)
         /// <summary>
         /// 提交医疗保障前进行校验
         /// </summary>
@@ -298,7 +299,9 @@ namespace RenneZa.His.MenZhen.Fragments {
             }
         }
 
+#endif
 
+#if false // another version's drug save and prescription delete (RxMateriallibrary, FieldName, OneClickUploadService, CsGlobal.YiBaoCore exist nowhere); the page adds drugs with OnCommandAddDrug and voids a prescription with NowAbandonPrescription
         /// <summary>
         /// 保存药品
         /// </summary>
@@ -402,6 +405,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             DrugDetailList = new ObservableCollection<PwDrugDetail>();
         }
 
+#endif
         /// <summary>
         /// 查询患者并设置挂号基础信息
         /// </summary>
@@ -413,7 +417,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             if (SelRegisterItem == null) {
                 SelRegisterItem = new YbTyGrxx01();
             }
-            await SetPatnRegisterInfoAsync();
+            await OnLoad();
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.MenZhen.Fragments.Model;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Exceptions;
+using RenneZa.His.YiBao.Plug.LiaoNing;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
 
@@ -218,7 +219,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
             }
 
-            var findIndex = _allDeptList.Find(t => t.Id == id);
+            var findIndex = _allDeptList.Find(t => t.Id + "" == id);
             if (findIndex != null)
             {
                 if (!string.Equals(sysParam100272Arr[0], "0"))

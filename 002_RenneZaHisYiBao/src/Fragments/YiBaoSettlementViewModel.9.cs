@@ -44,6 +44,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+#if false // another version: the clearing submit on a combine record (CurCombine), HisYiBaoApi.QingSuan, a follow-up list and dialog navigation (navigate/okResult/hide) that stand nowhere; nothing calls it
         public async void Qingsuan()
         {
             try
@@ -79,5 +80,6 @@ namespace RenneZa.His.YiBao.Fragments
                 Loading?.Hide();
             }
         }
+#endif
     }
 }

@@ -119,7 +119,7 @@ namespace RenneZa.His.YiBao.Fragments
                     }
                     else if (string.Equals(QingSuanType, StringTable.StringLookup.Lookup(127808)))
                     {
-                        JieSuanList = JieSuanList.FindAll(EvaluateCondition);
+                        JieSuanList = JieSuanList.FindAll(new DelegateCache().EvaluateCondition);
                     }
 
                     ShowErrorMsg(string.Format("查询完成。共{0}人", JieSuanList.Count),IconType.Info);

@@ -26,6 +26,19 @@ namespace RenneZa.His.YiBao.Util
         public static readonly string RYLX_JTCY = "家庭成员";
 
         /// <summary>
+        /// 病人类型：医保取消 (this build's choice: the type's name).
+        /// </summary>
+        public static readonly string BRLX_YBQX = "医保取消";
+
+        /// <summary>
+        /// Whether the chosen patient type (its name) is the one whose insurance is cancelled.
+        /// </summary>
+        public static bool IsYbCancel(object typeName)
+        {
+            return (typeName + "").Trim() == BRLX_YBQX;
+        }
+
+        /// <summary>
         /// 判断是否医保病人
         /// </summary>
         /// <param name="yllb">医疗类别编码</param>

@@ -20,12 +20,16 @@ namespace RenneZa.Main.Fragments
             this.Model.Fragment = this;
         }
 
-        protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
+        protected override async void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
 
             // Data is loaded here, using the window passed in, rather than in the constructor.
             Model.InitDatas(window);
+            // The hospital picker lists the hospitals the server knows; choosing one sets HospitalRow.
+            HospitalList.ItemsSource = await RenneZa.Api.V2.His.Api.GyDictHospitalInfoApi.Hospitals();
         }
+
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e) => Model.ChangeModel.Password = ((System.Windows.Controls.PasswordBox)sender).Password;
     }
 }

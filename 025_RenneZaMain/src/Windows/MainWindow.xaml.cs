@@ -302,9 +302,9 @@ namespace RenneZa.Main.Windows
                     if (Model.Now.Second == 0)
                     {
                         isDefaultPwd = HisLocalCacheUtil.IsDefaultPwd();
-                        int lockTimer = HisConfiguration.GetIntConfig("SettingsLockTime", 30);
+                        int lockTimer = HisConfiguration.GetIntConfig("启动后自动锁屏的时间", 30);
                         // With a default password the seat locks after 10 idle minutes. Otherwise
-                        // it uses the SettingsLockTime config, which falls back to 30.
+                        // it uses the lock time the settings page saves, which falls back to 30.
                         SettingsLockTime = isDefaultPwd ? 10 : lockTimer;
                     }
 
@@ -604,8 +604,8 @@ namespace RenneZa.Main.Windows
         {
          
             Container.CommandMenuSelected?.Execute(obj);
-            // With IsMinimize configured, the left menu collapses to icons after each selection.
-            bool isMinimize = HisConfiguration.GetBoolConfig("IsMinimize", false);
+            // With the settings page's auto-collapse on, the left menu collapses to icons after each selection.
+            bool isMinimize = HisConfiguration.GetBoolConfig("菜单栏自动收起", false);
             if (isMinimize)
             {
                 Model.IsIcon = true;

@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             set { SetValue(value, "RecList"); }
         }
 
-        public object SelectedRec
+        public dynamic SelectedRec
         {
             get { return GetValue("SelectedRec"); }
             set { SetValue((dynamic)value, "SelectedRec"); }

@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
             try
             {
-                PatientStructuredCase mrinfo = await PatientStructuredCaseApi.GetByOrderNoAsync(SelectedRec.PatientCode);
+                PatientStructuredCase mrinfo = await PatientStructuredCaseApi.Get(SelectedRec.PatientCode);
 
                 if (mrinfo == null)
                 {
@@ -132,7 +132,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // This drops the trailing comma, so "A1," becomes "A1".
                     errorMsg = errorMsg.Substring(0, errorMsg.Length - 1);
 
-                    List<object> itemList = await ZyRegisterInfoApi.ListByCodes(SelectedRec.PatientCode + "", errorMsg);
+                    List<object> itemList = await ZyRegisterInfoApi.ListYbOperation(SelectedRec.PatientCode + "", errorMsg);
 
                     // Every pair is matched, including the ApplyDoc ones excluded from the query.
                     // Each pair gets its own matcher, and all of them write into the same bundle.
@@ -193,8 +193,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
                 //患者住院号获取基本信息
                 ZyRegisterInfo zyBasicinfo = await ZyRegisterInfoAutoApi.Get((string)SelectedRec.RegisterCode, RenneZa.His.Common.His.his.HospitalCode);
-                // A null CenterNo is sent as an empty string.
-                serviceObj["centerno"] = zyBasicinfo.CenterNo ?? "";
+                // A null CenterNo is sent as an empty string (the plug-in then uses its area code).
+                serviceObj["insured_admin_division_code"] = zyBasicinfo.CenterNo ?? "";
 
                 ((RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID, true).Interface).UploadYbCaseDetail(serviceObj);
 

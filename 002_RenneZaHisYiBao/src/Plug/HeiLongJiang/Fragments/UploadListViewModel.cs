@@ -53,9 +53,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 { "1", "上传中" },
             };
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
-#if false // the upload handler stands only in another version (UploadListViewModel.2); the case upload (.6) waits on its gaps
-            UploadCommand = new ActionCommand(OnUploadCommand, 2000);
-#endif
+            UploadCommand = new ActionCommand(param => Upload(), 2000);
             CommandPage = new ActionCommand(OnCommandPage, 500);
 #if false // the settings handler stands only in another version (UploadListViewModel.2: a work file among the resources, MessageWindow)
             SettingsCommand = new ActionCommand(OnSettingsCommand, 500);
