@@ -106,18 +106,19 @@ namespace RenneZa.His.YiBao.Fragments {
         }
 #endif
 
-        private void OnSearchCommand(object obj) {
+        private async void OnSearchCommand(object obj) {
 
             // Tab 0 fetches settlement data from the insurance interface. Any other tab reads
-            // stored clearing records from the database.
+            // stored clearing records through the API server.
             if (this.MainTabIndex == 0) {
-                this.LoadJieSuanData();
+                await this.Search();
             } else {
-                this.LoadQingSuanData();
+                this.GetList();
             }
 
         }
 
+#if false // another version: lists records through an entity-query helper and an interface call (GetYbQingSuanRecord) that stand nowhere; the program lists them through GetList (.9) and searches settlements through Search
         private async void LoadQingSuanData() {
             
             try {
@@ -198,7 +199,9 @@ namespace RenneZa.His.YiBao.Fragments {
 
 
         }
+#endif
 
+#if false // another version: confirms through insurer plug-ins 2 and 31, a settings model with an event bus, Growl and an entity-save command that stand nowhere; the program clears through BtSave
         private async void OnQingSuanCommand( object obj ) {
 
             try {
@@ -395,8 +398,15 @@ namespace RenneZa.His.YiBao.Fragments {
             }
 
         }
+#endif
+
+        // The clearing button submits the searched settlements to the insurance centre and stores the record (BtSave).
+        private void OnQingSuanCommand(object obj) {
+            BtSave();
+        }
 
 
+#if false // another version: cancels through a confirmation bus (Growl), a settings model with an event bus and an entity-save command that stand nowhere; the program cancels through QingSuanSingleUndo (.10)
         private async void OnQingSuanUndoCommand(object obj) {
 
             try {
@@ -481,6 +491,12 @@ namespace RenneZa.His.YiBao.Fragments {
                 WdWinUtils.Alert(e.Message, "错误提示");
             }
 
+        }
+#endif
+
+        // The undo button cancels the selected clearing with the insurance centre and then in the program (.10).
+        private void OnQingSuanUndoCommand(object obj) {
+            QingSuanSingleUndo();
         }
 
         private void OnQingSuanPrintCommand(object obj) {
@@ -632,6 +648,7 @@ namespace RenneZa.His.YiBao.Fragments {
         }
 
 
+#if false // another version: details through a query helper (GetQingSuanDetail) and a detail page model (YiBaoQingSuanDetailFgm) that stand nowhere; the selection loads its details through GetDetails (.9)
         private async void LoadQingSuanDetail(YbQingSuanRecord value) {
 
             try {
@@ -654,5 +671,6 @@ namespace RenneZa.His.YiBao.Fragments {
                 WdWinUtils.Alert(e.Message ,"错误提示");
             }
         }
+#endif
     }
 }

@@ -120,7 +120,7 @@ namespace RenneZa.His.YiBao.Fragments
                 SetValue(value);
                 if (value != null)
                 {
-                    LoadQingSuanDetail(value);
+                    GetDetails(value);
                 }
             }
         }

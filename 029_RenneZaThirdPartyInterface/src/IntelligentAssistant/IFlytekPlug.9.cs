@@ -17,7 +17,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
         /// 医嘱申请
         /// </summary>
         /// <returns></returns>
-        public static async Task OrganizeApplyUpload(List<string> prescriptionIdList, bool isInvalid = false)
+        public static async Task OrganizeApplyUpload(string flowNo, List<string> prescriptionIdList, bool isInvalid = false)
         {
             // The chosen prescription ids go as one comma-separated appId. enableFlag is "1" only
             // when isInvalid is set.

@@ -16,6 +16,24 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
         /// </summary>
         private static string stepUrl { set; get; } = "/third_api/followup/upload?token=";
 
+        /// <summary>
+        /// The assistant's third-party route prefix, before the route names of API (OrganizeApplyUpload
+        /// posts it against strUrl, as UplodaData does stepUrl). No setting holds it: this build's own choice.
+        /// </summary>
+        private static string STRURL { set; get; } = "/third_api";
+
+        /// <summary>
+        /// The routes of the inpatient order-application upload (OrganizeApplyUpload): the API server's
+        /// CustomService route that gives the order's record for the flow number and the ids, as
+        /// GetPatient/GetPrescription get theirs, and the assistant's upload route after STRURL.
+        /// No setting holds them: this build's own choice.
+        /// </summary>
+        private static class API
+        {
+            internal const string getZYGrowupInfo = "CustomService/IFlytek_GetZYGrowupInfo";
+            internal const string UPLOAD_CONTENTYZSQ = "/content/yzsq/upload";
+        }
+
         private static object GetPatient(string flowNo)
         {
             return ServiceRequestV2.Post("CustomService/IFlytek_GetPatient").Arg("FlowCode", flowNo)
