@@ -291,5 +291,13 @@ namespace RenneZa.His.Common
 			{
 			}
 		}
+
+		/// <summary>
+		/// 单条记录的查询条件: the signed-in hospital's code and the given key.
+		/// </summary>
+		public Dictionary<string, object> MakeQueryData(string key, object value)
+		{
+			return new Dictionary<string, object> { { "hospital_code", HospitalCode }, { key, value } };
+		}
 	}
 }

@@ -442,6 +442,13 @@ namespace RenneZa.His.Common
         public const string CASE_HOME_UPLOAD_ADDRESS = "CASE_HOME_UPLOAD_ADDRESS";
 
         /// <summary>
+        /// 首页导出设置 (the JSON of SYS_PA_100353) 的字段名: hospital name, health-commission id, institution id
+        /// </summary>
+        public static readonly string XX_SYS_PA = "HospName";
+        public static readonly string KOU_JING_KEY = "wjwId";
+        public static readonly string KOU_JING_VAL = "YLJGID";
+
+        /// <summary>
         /// Names under which a PACS apply request carries the values of SYS_PA_100069 and SYS_PA_100241.
         /// </summary>
         public static readonly string SysParams = "SysParams";

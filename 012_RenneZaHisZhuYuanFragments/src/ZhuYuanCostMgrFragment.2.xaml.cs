@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             Model.ExcelCommand = new ActionCommand(OnExcelCommand);
 
             Model.Fragment = this;
-            Model.Init();
+            Model.InitData();
         }
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {

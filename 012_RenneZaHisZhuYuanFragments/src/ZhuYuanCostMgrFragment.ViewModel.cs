@@ -73,7 +73,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 {
                     if (YBCommUtil.IsYbPatient((int)this.Cost.MedicalTypeCode))
                     {
-                        LoadPatientYiBaoInfo(this.Cost);
+                        IsInitYBPatient(this.Cost);
                     }
                 }
             }
@@ -207,6 +207,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             get { return GetValue<string>(); }
             set { SetValue(value); }
         }
+#if false // another version of the page's start (Domain.Service.Token, LoginCache, Domain.QueryKeShi/QueryEnumFeeType/InsuTypeMap/AreaTypeMap): the program's is .8's InitData, which fills the same maps from the local cache; the code-behind calls it
         /// <summary>
         /// 初始化数据，这个部分是独立的，模块加载时的数据逻辑全部写在这里
         /// </summary>
@@ -236,6 +237,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // void and is not awaited.
             LoadData();
         }
+#endif
 
 #if false // repeat: the list load of another version (Domain.QueryInHospitalCostByDeptCode, LoginCache, SelectedCostColor); the copy built is .10's, on the page's patient filters
         private async void LoadData(String patientCode = "")
@@ -306,6 +308,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         }
 #endif
 
+#if false // another version of the selected patient's insurance load (Domain.QueryYbRegInfo, ZyPatYbReg, ZyPatSettleInfo, CommHosConf, the host App's Logger): the program's is .10's IsInitYBPatient
         private async void LoadPatientYiBaoInfo(PatientCostModel cost)
         {
             try
@@ -330,6 +333,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 ((App)Application.Current).Logger.Error("ZhuYuanCostMgrFragmentVM LoadPatientYiBaoInfo a1 --> ", ex);
             }
         }
+#endif
 
         #region Action
 
@@ -383,14 +387,15 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // Settlement is followed by an upload. Reversal uploads nothing.
             if (Cost.IsSettlement != 1)
             {
-                JieSuan(false);
+                AuditClickExecute(false);
                 AreaCommanUtil.UploadZyToService(this.Cost.ZyCode,false);
             }
             else
             {
-                JieSuanRefund(); 
+                RefundSettlement(); 
             }
         }
+#if false // another version of the JW report command (a discharge list and prescription bill on App.piciNull, CommNetRule, DrugBillInfo, VMResMasInfo, CommPrint, LoginCache, PatientCostModel.ZyInfo0/ZyInfo1/JzInfo/Rislist/Chargelist): the menu entry opens the report through .12's ShowJWReport on JWSysPlug, which .8 initialises before adding the entry
         //出院办理清单
         private async void OnJWReportCommand(object obj)
         {
@@ -697,6 +702,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             return parms;
         }
+#endif
         /// <summary>
         /// 预结算
         /// </summary>
@@ -706,7 +712,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // Pre-settlement is refused for settled patients. JieSuan(true) runs the same path as
             // a trial.
             if (Cost.IsSettlement == 1) { ShowErrorMsg("病人已结算，无法预结算！"); return; }
-            JieSuan(true);
+            AuditClickExecute(true);
 
         }
         /// <summary>

@@ -12,6 +12,7 @@ using RenneZa.Emr.Main.Fragments.BingLi;
 using RenneZa.Emr.Models.Db;
 using RenneZa.His.Common;
 using RenneZa.His.Models.Db;
+using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
@@ -24,7 +25,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
     public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
 	{
 		// 住院结算
-		private async void ZhuYuanJieSuanLoop(ZhuYuanPatient cost, bool isOnlyYuJieSuan, bool isAudit)
+		private async void ZhuYuanJieSuanLoop(PatientCostModel cost, bool isOnlyYuJieSuan, bool isAudit)
 		{
 			// The smart audit can stop the settlement only by returning false; an exception there
 			// is shown and settlement still goes on.
@@ -36,7 +37,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 					form.RegisterId = cost.RegisterId;
 					form.MedicalTypeCode = cost.MedicalTypeCode;
 
-					bool taskRes = await SmartAuditService.New().StartSmartAuditAsync(form);
+					bool taskRes = await SmartAuditService.New().ZyYuJieSuan(form);
 					if (!taskRes)
 					{
 						return;
@@ -54,7 +55,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 			{
 				YBJieSuanStep step = YBJieSuanStep.Init;
 				Fragment.Loading?.Show("医保出院登记中...");
-				ybService = YBService.New(cost.MedicalTypeCode.Value, YBPanelVM.NewContext(), isOnline: true);
+				ybService = YBService.New(cost.MedicalTypeCode.Value, YBPanelVM.NewContext(), true);
 				Fragment.Loading?.Show("住院-预结算中...");
 				await PatientCostApi.GetYbSettlementStatus(RenneZa.His.Common.His.his.HospitalCode, cost.RegisterId);
 
@@ -127,7 +128,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 					}
 
 					Fragment.Loading?.Show("正在进行住院费用预结算...");
-					YBZhuYuanJieSuan ybZhuYuanJieSuan = ybService.ZhuYuanJieSuan(productId, isView: true);
+					YBZhuYuanJieSuan ybZhuYuanJieSuan = ybService.ZhuYuanJieSuan(productId, isYuJieSuan: true);
 					// A mismatch needs both local totals off by more than 0.01. For example, local
 					// 120.50 against insurer 120.49 differs by exactly 0.01 and passes silently.
 					if (Math.Abs(productId.Cost - ybZhuYuanJieSuan.Cost) > 0.01m && Math.Abs(productId.Cost2 - ybZhuYuanJieSuan.Cost) > 0.01m && WdWinUtils.AskYesNo($"费用校验不匹配，\n本地费用：{productId.Cost}\n医保：{ybZhuYuanJieSuan.Cost}\n是否确认继续？", "询问框") != MessageBoxResult.Yes)
@@ -143,6 +144,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 					// Invisible ones are ignored.
 					List<YBProperty> list = new List<YBProperty>();
 					list.AddRange(productId.YBPropertyMap[productId.ZhuYuanNo].Properties);
+#if false // another version's merge (YBProperty.Visibility/IsRequire/Key/DisplayText, which 002's YBProperty does not have): the settlement's property groups are added through .4's AddJieSuanProperties
 					ybZhuYuanJieSuan.Properties.ForEach(delegate(YBJieSuanPropertyGroup group)
 					{
 						group.Properties.ForEach(delegate(YBProperty item)
@@ -174,6 +176,9 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 							}
 						});
 					});
+#else
+					ybZhuYuanJieSuan.Properties.ForEach(g => AddJieSuanProperties(list, g));
+#endif
 					YiBaoJieSuanFgm fgm = new YiBaoJieSuanFgm();
 					// Without the audit flag, the settlement screen is limited to pre-settlement.
 					fgm.Model.IsOnlyYuJieSuan = !isAudit;
@@ -190,10 +195,10 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 					fgm.Model.Cost = (decimal)costDetail.Cost;
 					fgm.Model.YuJiaoJin = (decimal)costDetail.YuJiaoJin;
 					// A missing output counts as false.
-					fgm.Model.IsUseYBGeRen = ((bool?)ybService.Context.GetOutput(OutputProperty.IsSelfEnough)).GetValueOrDefault();
+					fgm.Model.IsUseYBGeRen = ((bool?)ybService.Context.GetOutput(OutputProperty.IsUseGeRen)).GetValueOrDefault();
 					fgm.ClosedEventAction = delegate
 					{
-						Close();
+						OnSelectJieSuanCommand(fgm);
 					};
 					await fgm.Model.Init();
 					Fragment.FragmentStackPush(new FragmentHolder(fgm));
@@ -221,7 +226,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 
 				// The registration is undone only when the insurer status is Ready. A failed undo
 				// is only reported.
-				if (ex3.Context.YBStatus == YBStatus.Ready)
+				if (ex3.Context.YBStatus == YBStatus.ChuYuan)
 				{
 					// productId stays null if the failure came before the insurance data was
 					// built.

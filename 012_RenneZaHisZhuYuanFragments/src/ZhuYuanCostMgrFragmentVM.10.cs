@@ -96,7 +96,7 @@ WdWinUtils.Alert("电子发票退结算发生错误：" + ex.Message);
 }
 if (!string.IsNullOrEmpty(cost.PayOrderNo)) {
 try {
-bool result = await PayService.New(cost.SettlementPayType.ToInt()).Refund(Fragment, cost.PayOrderNo);
+bool result = await PayService.New(cost.SettlementPayType.GetValueOrDefault()).Refund(Fragment, cost.PayOrderNo);
 // A false result is turned into an exception so it gets the same failure alert.
 if (!result) {
 throw new Exception("退结算失败:" + cost.PayOrderNo);
@@ -161,7 +161,7 @@ if (list != null) {
 // Each insurance row starts its own background property load; the list is shown without waiting
 // for them.
 list.ForEach(cost => {
-if (cost.IsYb) {
+if (YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault())) {
 IsInitYBPatient(cost);
 }
 });
@@ -169,11 +169,15 @@ IsInitYBPatient(cost);
 // If CostColorValue does not parse, no rows are highlighted. The test is inclusive: with a
 // threshold of 5000, a balance of 5000 is highlighted.
 if (decimal.TryParse(CostColorValue, out var cost1)) {
+#if false // another version's row colour (PatientCostModel.RowColor, on the balance owed): the page marks rows by its colour filter through .4's MarkCostColor
 list?.ForEach(cost => {
 if (cost.LeaveJiaoNa >= cost1) {
 cost.RowColor = "#ffcc33";
 }
 });
+#else
+list?.ForEach(cost => MarkCostColor(cost, cost1));
+#endif
 }
 CostList = list;
 } catch (Exception ex) {
@@ -193,6 +197,7 @@ var ybCode = cost.MedicalTypeCode.Value;
 var registerId = cost.RegisterId;
 var propertyList = await YbTyScxxApi.ListPatientYbProperties(His.his.HospitalCode, cost.RegisterId, ybCode, cost.YbRegisterCode);
 Dictionary<string, YBPropertyGroup<YBProperty>> map = new Dictionary<string, YBPropertyGroup<YBProperty>>();
+#if false // another version's grouping (YbTyScxx.PatientId/PropertyCode/…, YBProperty.Id/PropertyVal/…, YBPropertyGroup as a dictionary): the program groups the rows by GroupId through .4's AddYbPropertyToGroup, as ZhuYuanCostApi.BuildYBPatientWithProperty does; the patient's own group is keyed by its register id
 propertyList?.ForEach(prop => {
 // Properties are grouped by patient, then by property code; repeated codes add to the same list.
 if (!map.TryGetValue(prop.PatientId, out YBPropertyGroup<YBProperty> yBPropertyGroup)) {
@@ -215,6 +220,9 @@ LoadDict = prop.LoadDict,
 CRC = prop.CRC
 });
 });
+#else
+propertyList?.ForEach(prop => AddYbPropertyToGroup(map, prop));
+#endif
 Cost.YiBaoProperties = YBService.New(ybCode).BuildShowProperties(map[registerId]?.Properties);
 } catch (Exception e) {
 cost.IsInitYB = null;

@@ -34,7 +34,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             try
             {
                 Loading?.Show();
-                var res = await JWSysPlug.GetJWReportUrl(new Dictionary<string, object>()
+                dynamic res = await JWSysPlug.GetJWReportUrl(new Dictionary<string, object>()
                 {
                     {"DoctorId",Cost.ZyDoctorId},
                     {"DoctorName",HisUtils.FindDoctorNameById(Cost.ZyDoctorId?.ToString())},
@@ -50,21 +50,22 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 {
                     // Only status "30" opens the report page; any other status is shown to the
                     // user together with the returned Url text.
-                    if (res.Status == "30")
+                    if (res.Code == "30")
                     {
 
-                        string resUrl = res.Url;
+                        string resUrl = res.JwUrl;
 
                         var webView2Fragment = new WebViewFragment(768, 1024);
 
                         webView2Fragment.FragmentLoadedAction = () =>
                         {
+                            OpenResultUrl(webView2Fragment, resUrl);
                         };
                         Fragment.FragmentStackPush(new FragmentHolder(webView2Fragment));
                     }
                     else
                     {
-                        ShowErrorMsg($"{res.Status}\r\n{res.Url}", IconType.Error);
+                        ShowErrorMsg($"{res.Code}\r\n{res.JwUrl}", IconType.Error);
                     }
                 }
                 else
@@ -179,7 +180,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // shown in an alert.
                 foreach (var hospFile in File.ReadAllLines(@"D:\\DATA\\Service\\valviria\\BackupHospFiles.txt"))
                 {
-                    await CaseCommonApi.BackupHospFiles(hospFile, UpdateFragmentLoadingLabelValue);
+                    await CaseCommonApi.BackupHospFiles(hospFile, ShowLoading);
                 }
             }
             catch (Exception _Exception)

@@ -41,42 +41,43 @@ namespace RenneZa.His.ZhuYuan.Fragments
             switch (obj as string)
             {
                 case "fp_jiesuan_print":
-                    JieSuanFaPiaoPrint(Cost, false);
+                    PatientCostManageJieSuanFaPiaoPrintClickExecuteIng(Cost, false);
                     break;
                 case "fp_jiesuan_print_preview":
-                    JieSuanFaPiaoPrint(Cost, true);
+                    PatientCostManageJieSuanFaPiaoPrintClickExecuteIng(Cost, true);
                     break;
                 case "fp_dayin":
                     // The "A" variants pass type "A"; the self-pay variants use the default "0".
-                    CostTypeFaPiaoPrint(Cost, false, "A");
+                    PrintCostTypeFaPiao(Cost, false, "A");
                     break;
                 case "fp_dayin_preview":
-                    CostTypeFaPiaoPrint(Cost, true, "A");
+                    PrintCostTypeFaPiao(Cost, true, "A");
                     break;
                 case "fp_dayin_zifei":
-                    CostTypeFaPiaoPrint(Cost, false);
+                    PrintCostTypeFaPiao(Cost, false, "0");
                     break;
                 case "fp_dayin_zifei_preview":
-                    CostTypeFaPiaoPrint(Cost, true);
+                    PrintCostTypeFaPiao(Cost, true, "0");
                     break;
                 case "FP_SUBMIT_ELECTRONIC":
-                    SubmitElectronicInvoice(Cost);
+                    Kapiao(Cost);
                     break;
                 case "FP_KaiFa_ELECTRONIC":
-                    ElectronicInvoicePrint(Cost, false);
+                    invoicePrint(Cost, false);
                     break;
                 case "FP_KaiFa_ELECTRONIC_Preview":
-                    ElectronicInvoicePrint(Cost, true);
+                    invoicePrint(Cost, true);
                     break;
                 case "fp_jiao_na_tui_kuan":
-                    JiaoNaOrTuiKuanPrint(Cost, false);
+                    ContextAuditClickExecuteIng(Cost, false);
                     break;
                 case "fp_dayin_jiao_na_tui_kuan":
-                    JiaoNaOrTuiKuanPrint(Cost, true);
+                    ContextAuditClickExecuteIng(Cost, true);
                     break;
             }
         }
 
+#if false // another version's print and invoice handlers (Fragment.ProcessLongMessagerAsync, PrintJiaoNaOrTuiKuan/PrintYST/PrintJieSuan/PrintCostType, Models.v3, WdBizDb, FaPiaoService, YBComService, IMessager.Ok): OnOperateCommand calls the program's: .9's ContextAuditClickExecuteIng (deposit/refund slip) and PatientCostManageJieSuanFaPiaoPrintClickExecuteIng (settlement invoice), .7's invoicePrint (electronic invoice print), .13's Kapiao (electronic invoice issue), .5's PrintCostTypeFaPiao (cost-type invoice)
         async void JiaoNaOrTuiKuanPrint(PatientCostModel cost, bool preview)
         {
             string data = await Fragment.ProcessLongMessagerAsync(async () =>
@@ -219,11 +220,13 @@ namespace RenneZa.His.ZhuYuan.Fragments
             Messager.Error("打印失败：" + data);
         }
 
+#endif
         void OnOpenMenuCommand(object obj)
         {
             OnOpenYBMenu();
         }
 
+#if false // another version of the patient edit (Domain.BizBo.RetrieveZyInPatient, CostQingDanWindow, YBDomainImpl, Fragment.ProcessLongMessagerAsync): the program's edit of the admission record is the ward page's RuChuZhuanKeMgrFragmentVM.EditPatientInfo, which Support/ZhuYuanCostMgrFragmentVM.Edit.cs's OnEditPatientCommand opens as the charger
         async void OnEditPatientCommand(object obj)
         {
             await Fragment.ProcessLongMessagerAsync(async () =>
@@ -285,10 +288,11 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }, "正在打开病人登记信息!");
         }
 
+#endif
         void OnUploadCost2YBCommand(object obj)
         {
             // Only selected rows whose cost type is not an insurance type are taken.
-            var list = CostList?.FindAll(cost => cost.SelectState == 1 && !YBCommUtil.IsYbPatient(cost.PatientCostType));
+            var list = CostList?.FindAll(cost => cost.IsSelected && !YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault()));
             if (list == null || list.Count == 0)
             {
                 WdWinUtils.Alert("没有选中任何病人", "提示");
@@ -337,9 +341,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
         private void UploadAreaCommanRecord(object obj)
         {
-            AreaCommanUtil.UploadZyToService(Cost.ZyCode, hintInfo: true);
+            AreaCommanUtil.UploadZyToService(Cost.ZyCode, isShowResult: true);
         }
 
+#if false // another version of the health-code check (SiCommUtil.QueryCode, IMessager.OkOrError): the command runs .7's GzHealthCodeAsync
         private async void GzHealthCodeVerify(object obj)
         {
             var pc = Cost as PatientCostModel;
@@ -349,6 +354,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 Messager.OkOrError(qc);
             }
         }
+#endif
 
 #if false // repeat: the settlement invoice print of another version (domain.BizBo, WdBizDb, YBComService, FPArgs, JieSuanDetailModel, PrintFinishRequest); the copy built is .9's, on the program's invoice dialog and ZhuYuanPrintUtil.PrintFaPiao
         /// <summary>
@@ -475,6 +481,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         }
 #endif
 
+#if false // another version's cost-type invoice print, settlement undo, settlement and insurance settlement (domain.BizBo, RetrieveOperator, RetrieveNext0001FP/0003FP, YBComService, FPArgs, PrintHelper, WdBizDb, FaPiaoService, YBZhuYuanJieSuanModel, Fragment.ProcessLongMessager, Domain.YbDomain, NucleinConfig, CheckCardUtil): the program's are Support/ZhuYuanCostMgrFragmentVM.CostTypeFaPiao.cs's CostTypeFaPiaoPrint, .10's RefundSettlement, .9's AuditClickExecute and YiBaoJieSuan in ZhuYuanCostMgrFragment.xaml.cs (the insurance settlement through YBService and YiBaoJieSuanFgm)
         public static async Task<string> CostTypeFaPiaoPrint(CostDomain domain, object cost, bool isPreview, string type = "0")
         {
             ZyRegisterInfo zyReq = null;
@@ -914,6 +921,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             #endregion
         }
 
+#endif
 #if false // repeat: TuiHao of another version (costInfo.Fragment.ProcessLongMessagerAsync); the copy built is .13's, which the ward admission page calls
         public async static Task TuiHao(PatientCostModel costInfo, bool alert = true)
         {
@@ -1027,6 +1035,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         }
 #endif
 
+#if false // another version of the undo-registration command (IfYbSumBigger, Domain.RetrieveOperator/DataContext, MenuTree, SelectState): the command runs .13's TuiHao()
         async void OnTuiHaoCommand(object obj)
         {
             if (IfYbSumBigger(Cost as ZyRegisterInfo))
@@ -1060,6 +1069,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             await TuiHao(model);
         }
 
+#endif
         void OnOpenYBMenu()
         {
             if (Cost == null)
@@ -1075,7 +1085,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             else
             {
-                menu = YBService.CreateMenu(reg.MedicalTypeCode.GetValueOrDefault(), BuildYBPatient(Cost), new Action<YBCallbackObject>(OnYBMenuCallback), YBPanelVM);
+                menu = YBService.CreateMenu(reg.MedicalTypeCode.GetValueOrDefault(), BuildYBPatient(Cost), new Action<YBCallbackObject>(OnYbCallback), YBPanelVM);
             }
             // The fixed items always follow the insurance items.
             menu.AddRange(_PatientCostMenu);

@@ -80,6 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             set => SetValue(value, Sys.app.ol99ukmDA(7708));
         }
 
+#if false // another version's second-level settlement audit and its check (SettlementService.GetAudit2ndList, Audit2ndContextPanel, the page's audit2ndPanel, PatientCostModel.ZhuyuanCostId, WdDataContextManager, WdBackupTask, HttpClientUtils, ZYSettlementConstants): the program's check is .5's CheckJieSuanAudit2nd (ZyPatientUploadStatusApi), which .9's settlement calls; the command is Support/ZhuYuanCostMgrFragmentVM.Program.cs's OnJieSuanAudit2ndCommand on the same status records
         private async void OnJieSuanAudit2ndCommand(object obj)
         {
             // Every selected row gives an id, and a null ZhuyuanCostId becomes 0. CostList must be
@@ -137,6 +138,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 .Do();
         }
 
+#endif
         private void OnCopyIdNo(object o)
         {
             if (Cost != null) Clipboard.SetText(Cost.IdNo);
@@ -188,7 +190,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
 
             // Only non-query options show a completion alert and reload the list.
-            if (param.Option != YBCommand.Query)
+            if (!(param.Option == YBCommand.已上传费用查看 || param.Option == YBCommand.就诊信息查询 || param.Option == YBCommand.结算信息查询 || param.Option == YBCommand.诊断信息查询 || param.Option == YBCommand.就医特殊属性查询))
             {
                 WdWinUtils.Alert(string.Format(Sys.app.ol99ukmDA(7882), param.Option), Sys.app.ol99ukmDA(6874));
                 LoadData("");

@@ -242,6 +242,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
         }
 
+#if false // another version's per-patient preview, called by nothing (CostDomain.CurrentTitle/Costs, PatientCostModel.FeeChaYi/FeeTotalY/FeeTotalN/IsReQuery/Taxis/PreviewLoading/PatientCostPreview, ZhuYuanCostPlugController, MessageDisplay)
         /// <summary>
         /// 分类查询
         /// </summary>
@@ -308,5 +309,6 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 WaitMessage = null;
             }
         }
+#endif
     }
 }

@@ -96,7 +96,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
             try
             {
-                var isSuccess = await CheckAudit2nd(patientCost);
+                var isSuccess = await CheckJieSuanAudit2nd(patientCost);
                 // In pre-settlement mode a failed second check does not stop the flow. It only
                 // clears isHaveYuji, so the dialog stays in pre-settlement mode.
                 isHaveYuji = isHaveYuji && isSuccess;
@@ -117,7 +117,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             //医保病人结算
             if (YBCommUtil.IsYbPatient(patientCost.MedicalTypeCode.Value))
             {
-                YiBaoJieSuan(patientCost, isHaveYuji, isOnlyYuJieSuan);
+                ZhuYuanJieSuanLoop(patientCost, isOnlyYuJieSuan, isHaveYuji);
                 return;
             }
             var fgm = new ZiFeiJieSuanFgm();

@@ -50,7 +50,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
             JieSuanCommand = new ActionCommand(OnJieSuanCommand, 500);
 
-            TuiHaoCommand = new ActionCommand(OnTuiHaoCommand, 500);
+            TuiHaoCommand = new ActionCommand(o => TuiHao(), 500);
 
             JieSuanQueryCommand = new ActionCommand(OnJieSuanQueryCommand, 500);
 
@@ -66,26 +66,26 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
             CommandImportFareCompare = new ActionCommand(ImportFareCompare, 500);
             CommandAddAreaCommanRecord = new ActionCommand(UploadAreaCommanRecord, 500);
-            CommandGzHealthCodeVerify = new ActionCommand(GzHealthCodeVerify, 500);
+            CommandGzHealthCodeVerify = new ActionCommand(o => GzHealthCodeAsync(), 500);
             CopyIdNoCommand = new ActionCommand(OnCopyIdNo, 500);
 
             SelectAllCommand = new ActionCommand(OnCheckAllCommand, 500);
 
-            CleanCommand = new ActionCommand(OnCleanCostCommand, 500);
+            CleanCommand = new ActionCommand(OnCheckAllCancelCommand, 500);
 
             PrintDayCostCommand = new ActionCommand(OnPrintDayCostCommand, 500);
 
             RuYuanPingZhengCommand = new ActionCommand(o => PrintRuYuanPingZheng(), 500);
 
-            TestCommand = new ActionCommand(OnTestCommand, 500);
-            UndoPayCommand = new ActionCommand(OnUndoPayCommand, 500);
+            TestCommand = new ActionCommand(o => BackupHospFiles(), 500);
+            UndoPayCommand = new ActionCommand(o => Refund(), 500);
 
             CopyPatientCommand = new ActionCommand(OnCopyPatientCommand, 500);
 
             FixSettlementCommand = new ActionCommand(OnFixSettlementCommand, 500);
 
             JieSuanAudit2ndCommand = new ActionCommand(OnJieSuanAudit2ndCommand, 500);
-            JWReportCommand = new ActionCommand(OnJWReportCommand, 500);
+            JWReportCommand = new ActionCommand(o => ShowJWReport(), 500);
 
         }
 

@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             // Shared state: the settlement records, the surgery collectors and the fund entries
             // all write into this context.
-            var context = new UploadContext();
+            var context = new UploadContext2();
 
             var caseInfo = await CallStaticByKey(typeof(ZyRegisterInfoApi), 434976, new object[]
             {
@@ -56,9 +56,9 @@ namespace RenneZa.His.YiBao.Fragments
 
             context.hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisContext)HisContext.his).HospitalCode);//医院医生列表
             context.ybCostProperties = new Dictionary<string, string>();
-            // The doctor list and the property dictionary are set before StoreZyProperty runs.
+            // The doctor list and the property dictionary are set before AddCostProperty runs.
             // Null records leave ybCostProperties empty but not null.
-            records?.ForEach(context.StoreZyProperty);
+            records?.ForEach(context.AddCostProperty);
 
             var costList = await CallStaticByKey(typeof(ZyRegisterInfoApi), 434570, new object[]
             {
@@ -154,9 +154,9 @@ namespace RenneZa.His.YiBao.Fragments
             // null or empty.
             if (diagnosisList != null && diagnosisList.Any())
             {
-                var collector = new DiagnosisCollector();
+                var collector = new DiagnosisCollector2();
                 collector.diagnoses = new List<YBDiagnosis>();
-                diagnosisList.ForEach(collector.AddPatientDiagnosis);
+                diagnosisList.ForEach(collector.AddDiagnosis);
                 result.Diagnoses = collector.diagnoses;
             }
             else

@@ -34,7 +34,7 @@ namespace RenneZa.His.YiBao.Fragments
 
 
                 // Loaded before the branch because both print paths need the case cost detail.
-                YBUploadCostDetail caseCost = await GetCaseCostDetail(context, patient);
+                YBUploadCostDetail caseCost = await GetUploadQueryCostDetail(context, patient);
 
 
 
@@ -162,12 +162,12 @@ namespace RenneZa.His.YiBao.Fragments
                                 dr["surgery_name"] = obj.Name;
                                 dr["surgery_code"] = obj.Code;
                                 dr["ss_nature"] = obj.Type;
-                                dr["surgery_grade"] = obj.Level;
-                                dr["surgery_oper"] = obj.OperName;
-                                dr["surgery_assis"] = obj.AssistantName;
-                                dr["surgery_narc"] = obj.Anesthesia;
-                                dr["surgery_narc_peop"] = obj.Anesthetist;
-                                dr["healing"] = obj.Healing;
+                                dr["surgery_grade"] = obj.OprtOprnLvCode;
+                                dr["surgery_oper"] = obj.DoctorName;
+                                dr["surgery_assis"] = obj.Assistant1;
+                                dr["surgery_narc"] = obj.AnesthesiaType;
+                                dr["surgery_narc_peop"] = obj.AnesthesiaDoctorName;
+                                dr["healing"] = obj.IncisType;
                                 // These columns hold field tags, not times. The first surgery gets
                                 // the base names and later ones get an index suffix, e.g. the
                                 // third surgery (i = 2) gives "surgery_2" and "surgery_end_2".

@@ -47,7 +47,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
-        private sealed class UploadContext2
+        private sealed partial class UploadContext2
         {
             public dynamic patient;
             public Dictionary<string, string> ybCostProperties;

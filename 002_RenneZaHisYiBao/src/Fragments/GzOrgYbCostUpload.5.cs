@@ -19,13 +19,13 @@ namespace RenneZa.His.YiBao.Fragments
     {
         public async Task<YBUploadCostDetail> BuildInfo(dynamic patient)
         {
-            dynamic caseInfo = await ZyRegisterInfoApi.Get(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+            dynamic caseInfo = await ZyRegisterInfoApi.GetGzOrgYbUploadCost(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
 
-            Dictionary<string, string> ybProperties = await YbTyScxxApi.GetInfo(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
-            List<YbZyJsxx02> zyJsSettleds = YbZyJsxx02Api.List(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+            List<YbZyJsxx02> zyJsSettleds = YbZyJsxx02Api.ListPatientYbJsxx02(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
 
             //管理人员加载
-            IEnumerable<BaseDictDoctorModel> hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisEnv)HisEnv.his).HospitalCode);
+            IEnumerable<CachedDoctor> hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisEnv)HisEnv.his).HospitalCode);
             //医保配置
             Dictionary<string, string> ybCostProperties = new Dictionary<string, string>();
             // FindAll with an always-true predicate copies the settlement list, so the loop below
@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Fragments
                 YBProperties = ybProperties,
                 YBCostProperties = ybCostProperties,
                 ZyYBJieSuanProperties = zyJsSettleds,
-                YbCostList = await ZyRegisterInfoApi.GetYbCostList(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo),
+                YbCostList = await ZyRegisterInfoApi.ListZyYbCost(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo),
             };
             // The fill date, department and user are always overwritten with the current session's
             // values, whatever the record held.
@@ -115,7 +115,7 @@ namespace RenneZa.His.YiBao.Fragments
             // are left as they are.
             if (caseInfo.nl == null && caseInfo.nly == null && caseInfo.nlt == null && caseInfo.nls == null)
             {
-                Dictionary<string, int> ageInfo = await PatientCaseInfoApi.Get(patient.PatientId);
+                Dictionary<string, int> ageInfo = await PatientCaseInfoApi.GetPatientCaseInfo((long)patient.PatientId);
                 caseInfo.nl = ageInfo["year"];
                 caseInfo.nly = ageInfo["month"];
                 caseInfo.nlt = ageInfo["day"];
@@ -125,7 +125,7 @@ namespace RenneZa.His.YiBao.Fragments
             retObj.OpspDiseInfo = new List<object>();
 
             //组装诊断
-            List<YbPatientDiag> diags = await YbPatientDiagApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId);
+            List<YbPatientDiag> diags = await YbPatientDiagApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId, null);
             // Upload-side diagnoses take priority. Patient diagnosis records are read only when
             // that list is null or empty.
             if (diags != null && diags.Any())
@@ -134,36 +134,36 @@ namespace RenneZa.His.YiBao.Fragments
                 diags.ForEach(d =>
                 {
                     YBDiagnosis yd = new YBDiagnosis();
-                    yd.DiseCode = d.Icd_code;
-                    yd.DiseName = d.Icd_name;
-                    yd.DiagMainFlag = d.If_main == 1 ? "1" : "0";
+                    yd.ICDCode = d.DiagCode;
+                    yd.Name = d.DiagName;
+                    yd.MaindiagFlag = "1".Equals(d.MaindiagFlag) ? "1" : "0";
                     diagnoses.Add(yd);
                 });
                 retObj.Diagnoses = diagnoses;
             }
             else
             {
-                List<object> unDiagList = await PatientDiagnosisRecApi.List(patient.PatientId, false);
+                List<RenneZa.Emr.Models.Db.PatientDiagnosisRec> unDiagList = await PatientDiagnosisRecApi.List((long)patient.PatientId, false);
                 List<YBDiagnosis> diagnoses = new List<YBDiagnosis>();
                 string zdError = "";
                 unDiagList?.ForEach(dn =>
                 {
-                    bool isMainDiag = (dn as PatientDiagnosisRecModel).IsMainDiag;
+                    bool isMainDiag = dn.IsZhuZhenDuan;
 
                     // Diagnoses not marked as main are left out of the upload. Their names are
                     // gathered, comma-terminated, for the prompt.
                     if (!isMainDiag)
                     {
-                        zdError += $"{(dn as PatientDiagnosisRecModel).DiseaseName},";
+                        zdError += $"{dn.Name},";
                         return;
                     }
 
                     YBDiagnosis yd = new YBDiagnosis();
-                    yd.DiseCode = (dn as PatientDiagnosisRecModel).DiseaseCode;
-                    yd.DiseName = (dn as PatientDiagnosisRecModel).DiseaseName;
-                    // The main flag sent comes from DiagnosisLevel, not from IsMainDiag, so a kept
+                    yd.ICDCode = dn.Code;
+                    yd.Name = dn.Name;
+                    // The main flag sent comes from Type, not from IsZhuZhenDuan, so a kept
                     // diagnosis can still be sent as "0".
-                    yd.DiagMainFlag = (dn as PatientDiagnosisRecModel).DiagnosisLevel == "主要诊断" ? "1" : "0";
+                    yd.MaindiagFlag = dn.Type == "主要诊断" ? "1" : "0";
                     diagnoses.Add(yd);
                 });
                 if (!string.IsNullOrEmpty(zdError))
@@ -179,7 +179,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
 
             //手术
-            List<YbPatientSurgery> surgeryAll = await YbPatientSurgeryApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId);
+            List<YbPatientSurgery> surgeryAll = await YbPatientSurgeryApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId, null);
             List<YbPatientSurgery> surgerys = surgeryAll ?? new List<YbPatientSurgery>();
             if (surgerys.Any())
             {
@@ -188,46 +188,46 @@ namespace RenneZa.His.YiBao.Fragments
                 {
 
                     YBSurgery item = new YBSurgery();
-                    item.OperatItemCode = s.Op_code;
-                    item.OperatItemName = s.Op_name;
-                    item.OperatDate = s.Op_begin_time.ToSmartString("yyyy-MM-dd");
-                    item.OperatDocCode = s.Op_doctor_number;
-                    item.OperatDocName = s.Op_doctor_name;
+                    item.Code = s.OprnOprtCode;
+                    item.Name = s.OprnOprtName;
+                    item.Date = s.OprnOprtBegntime.GetValueOrDefault().Date;
+                    item.DoctorId = s.OperDrCode.ToString();
+                    item.DoctorName = s.OperDrName;
 
                     // Every surgery gets the fixed anaesthesia type "3".
-                    item.AnstTypeCode = "3";
-                    item.AnstDocCode = s.Anaes_doctor_number;
+                    item.AnesthesiaType = "3";
+                    item.AnesthesiaDoctorId = s.AnstDrCode?.ToString();
                     item.IncisType = s.Incl_healing_type;
                     item.OperatLesRislvl = s.Risk_level;
 
-                    // A Main_surgery_flag of 0 marks the main operation here. Any other value is
+                    // An operation type of "1" marks the main operation here. Any other value is
                     // sent as "0".
-                    item.IsMainOper = s.Main_surgery_flag == 0 ? "1" : "0";
+                    item.Type = "1".Equals(s.OprnOprtType) ? "1" : "0";
                     surgeries.Add(item);
                 });
                 retObj.Surgeries = surgeries;
             }
             else
             {
-                List<PatientSurgeryRecModel> surgeryRecs = await PatientSurgeryRecApi.List(patient.PatientId);
+                List<PatientSurgeryRecModel> surgeryRecs = await PatientSurgeryRecApi.ListWithYb2((long)patient.PatientId);
                 List<YBSurgery> surgeries = new List<YBSurgery>();
                 bool isMainSurgery = true;
                 surgeryRecs?.ForEach(m =>
                 {
                     YBSurgery item = new YBSurgery();
-                    item.OperatItemCode = m.SurgeryCode;
-                    item.OperatItemName = m.SurgeryName;
+                    item.Code = m.Code;
+                    item.Name = m.Name;
 
-                    item.OperatDate = m.SurgeryDate;
-                    item.OperatDocCode = m.SurgeonNumber;
-                    item.OperatDocName = m.SurgeonName;
-                    item.AnstTypeCode = "3"; //随便写得，模型上没有
-                    item.AnstDocCode = m.AnaesthetistNumber;
-                    item.AnstDocName = m.AnaesthetistName;
-                    item.IncisType = m.IncisionHealingLevel;
-                    item.OperatLesRislvl = m.RiskLevel;
+                    item.Date = m.SurgeryDate;
+                    item.DoctorId = m.DoctorId?.ToString();
+                    item.DoctorName = m.Doctor;
+                    item.AnesthesiaType = "3"; //随便写得，模型上没有
+                    item.AnesthesiaDoctorId = m.AnesthesiaDoctorId?.ToString();
+                    item.AnesthesiaDoctorName = m.AnesthesiaDoctor;
+                    item.IncisType = m.HealingLevel;
+                    item.OperatLesRislvl = m.DangerLevel;
                     // Known risk texts map to "1"–"3". Any other text is sent unchanged.
-                    switch (m.RiskLevel)
+                    switch (m.DangerLevel)
                     {
                         case "轻度危险":
                             item.OperatLesRislvl = "1";
@@ -242,7 +242,7 @@ namespace RenneZa.His.YiBao.Fragments
                     }
 
                     // Only the first record in list order is sent as the main operation.
-                    item.IsMainOper = isMainSurgery ? "1" : "0";
+                    item.Type = isMainSurgery ? "1" : "0";
                     if (isMainSurgery)
                     {
                         isMainSurgery = false;
@@ -252,7 +252,7 @@ namespace RenneZa.His.YiBao.Fragments
                 retObj.Surgeries = surgeries;
             }
 
-            retObj.CostList = await ZyPrescriptionDetailApi.List2(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+            retObj.CostList = await ZyPrescriptionDetailApi.FindPatientCostMap(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
             retObj.ZhongZhengJianHu = new List<object>();
             retObj.PayMap = new Dictionary<string, string>();
             return retObj;

@@ -18,7 +18,6 @@ namespace RenneZa.His.YiBao.Fragments
 
     public partial class GzOrgYbCostUpload : IUploadYbCostDetailInterface
     {
-#if false // repeat: BuildMzInfo0 is built from GzOrgYbCostUpload.cs
         /// <summary>
         /// Builds the outpatient settlement upload for one patient's registration and settlement.
         /// It throws if the settlement record has no JZID.
@@ -76,6 +75,5 @@ namespace RenneZa.His.YiBao.Fragments
 
             return context.detail;
         }
-#endif
     }
 }

@@ -14,6 +14,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// </summary>
     public partial class GzOrgYbCostUpload : IUploadYbCostDetailInterface
     {
+#if false // another version's direct upload: its converter ConvertngCostUploadData and caller YbComm stand nowhere, and nothing calls it (the page uploads through the plug-in)
         public async Task<YBUploadCostDetail> UploadYbCosts(YBContext context, dynamic patient)
         {
             // The conversion runs synchronously on the calling thread; Task.FromResult only wraps
@@ -21,8 +22,8 @@ namespace RenneZa.His.YiBao.Fragments
             var costUploadData = await Task.FromResult(ConvertngCostUploadData(patient));
             return await YbComm.ServiceCallAsync(context, costUploadData);
         }
+#endif
 
-#if false // repeat: BuildMzInfoYd0 is built from GzOrgYbCostUpload.cs
         /// <summary>
         /// The out-of-area variant builds exactly what BuildMzInfo builds.
         /// </summary>
@@ -30,6 +31,5 @@ namespace RenneZa.His.YiBao.Fragments
         {
             return await BuildMzInfo(patient);
         }
-#endif
     }
 }

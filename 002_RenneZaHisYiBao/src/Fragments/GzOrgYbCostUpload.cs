@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Fragments
             return detail;
         }
 
-#if false // repeat: BuildInfo0 is built from GzOrgYbCostUpload.5.cs
+#if false // another version of BuildInfo: it picks the builder from an e-voucher status read through YbTaskFactory, which the program does not have; .9's UploadYbCostDetail picks the builders and .5's BuildInfo is built
         /// <summary>
         /// The builder is chosen from the e-voucher status. A non-200 result throws with the
         /// response text. When either issuccess or isopen matches the value, BuildInfoYd is used,
@@ -96,6 +96,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
 #endif
 
+#if false // another version of BuildMzInfo, on a client the program does not have (MzIcdUtils, Dao, DbService, DictUtils, Config, SurplusItemService); the one on the program's ZyRegisterInfoApi/YbMzJsxx02Api is built from GzOrgYbCostUpload.7.cs
         private async Task<YBUploadCostDetail> BuildMzInfo(dynamic patient)
         {
             YBUploadCostDetail detail = new YBUploadCostDetail();
@@ -291,7 +292,9 @@ namespace RenneZa.His.YiBao.Fragments
             return detail;
         }
 
-#if false // repeat: BuildInfoYd0 is built from GzOrgYbCostUpLoad.6.cs
+#endif
+
+#if false // another version of BuildInfoYd, on a client the program does not have (Dao, DbService, ZyIcdUtils, YdUtils, YbTaskFactory); GzOrgYbCostUpLoad.6.cs's copy is built
         /// <summary>
         /// Builds the inpatient-format record. Diagnoses here is never null, unlike in BuildMzInfo.
         /// </summary>
@@ -413,6 +416,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
 #endif
 
+#if false // another version of BuildMzInfoYd, on the same other client as the BuildMzInfo above; GzOrgYbCostUpload.8.cs's copy is built
         /// <summary>
         /// Like BuildMzInfo, but it loads its fund properties with a different query and gates on a
         /// different config value.
@@ -556,6 +560,8 @@ namespace RenneZa.His.YiBao.Fragments
 
             return detail;
         }
+
+#endif
 
         public void PrintCostDetail(YBContext context, dynamic patient, bool isPreview)
         {

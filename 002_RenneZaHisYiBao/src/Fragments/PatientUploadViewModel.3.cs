@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             Paged<object> pagedList;
             List<object> items;
-            pagedList = await FenlaZoApi.ListYbUploadPatientXiaoShouDetail(data, size, page);
+            pagedList = await FenlaZoApi.ListYbUploadPatientXiaoShouDetail((Dictionary<string, object>)data, size, page);
 
             items = pagedList.DataList;
             // A null or empty page is returned unchanged.
@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     // Appending an empty string turns the dynamic value into a string, and a null
                     // into an empty one.
-                    CachedDoctor prescriber = HisUtils.GetDoctor(item.PRDOCTOR1 + "");
+                    CachedDoctor prescriber = HisUtils.FindDoctorById(item.PRDOCTOR1 + "");
                     // When no cached staff match is found, these fields keep whatever the query
                     // returned.
                     if (prescriber != null)
@@ -53,11 +53,11 @@ namespace RenneZa.His.YiBao.Fragments
                     // lookup must follow the quantity sign.
                     if (isReturn)
                     {
-                        pharmacist = HisUtils.GetDoctorByCode(item.PRDOCTOR2 + "");
+                        pharmacist = HisUtils.FindDoctorByUserAccout(item.PRDOCTOR2 + "");
                     }
                     else
                     {
-                        pharmacist = HisUtils.GetDoctorById(item.PRDOCTOR2 + "");
+                        pharmacist = HisUtils.FindDoctorById(item.PRDOCTOR2 + "");
                     }
                     if (pharmacist != null)
                     {
@@ -71,11 +71,11 @@ namespace RenneZa.His.YiBao.Fragments
                     // The operator follows the same code-or-id rule as the pharmacist.
                     if (isReturn)
                     {
-                        doc = HisUtils.GetDoctorByCode(item.DOCID + "");
+                        doc = HisUtils.FindDoctorByUserAccout(item.DOCID + "");
                     }
                     else
                     {
-                        doc = HisUtils.GetDoctorById(item.DOCID + "");
+                        doc = HisUtils.FindDoctorById(item.DOCID + "");
                     }
                     if (doc != null)
                     {

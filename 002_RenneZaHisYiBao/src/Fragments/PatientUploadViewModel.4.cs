@@ -64,7 +64,7 @@ namespace RenneZa.His.YiBao.Fragments
                     param.Add("aac002", HisUtils.GetYbCode());
                     // A page size of 99999 from index 0 fetches every detail line of the patient
                     // in one request.
-                    var r = await ListPatientXiaoShouDetail(param, 99999, 0);
+                    var r = await DoQuery(param, 99999, 0);
                     RecList = r.DataList;
                 }
                 else

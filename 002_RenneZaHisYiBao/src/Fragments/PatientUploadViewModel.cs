@@ -43,7 +43,7 @@ namespace RenneZa.His.YiBao.Fragments
             MzOrZyMap.Add("门诊", "1");
             MzOrZyMap.Add("住院", "2");
             // Set to display text, not a code. It is later passed as the type code to
-            // UploadXiaoShou and LoadTracingCode, which compare it with "1" and "2".
+            // the search, the tracing-code lookup and the upload.
             OutpatientNo = "全部";
             SETL_STATUSMap = new Dictionary<object, object>();
             SETL_STATUSMap.Add("上传成功", "1");
@@ -95,8 +95,8 @@ namespace RenneZa.His.YiBao.Fragments
         }
 
         /// <summary>
-        /// Setting a record starts a trace-code lookup without waiting for it, so TRACINGCODE may
-        /// still be blank right after the set.
+        /// Setting a record starts a trace-code lookup without waiting for it, so Code and CodeList
+        /// may still be unset right after the set.
         /// </summary>
         public dynamic SelectedRec
         {
@@ -104,7 +104,7 @@ namespace RenneZa.His.YiBao.Fragments
             set
             {
                 SetValue(value, nameof(SelectedRec));
-                LoadTracingCode(value);
+                Init(value, Key, OutpatientNo);
             }
         }
 
@@ -115,8 +115,8 @@ namespace RenneZa.His.YiBao.Fragments
         }
 
         /// <summary>
-        /// Setting a patient reloads PatientList. Load errors appear in a message box and leave the
-        /// previous list in place.
+        /// Setting a patient reloads RecList with the patient's sale lines. Load errors appear as a
+        /// message and leave the previous list in place.
         /// </summary>
         public dynamic Patient
         {
@@ -124,7 +124,7 @@ namespace RenneZa.His.YiBao.Fragments
             set
             {
                 SetValue(value, nameof(Patient));
-                LoadPatientCostList(value);
+                ListRecord(value);
             }
         }
 
@@ -150,6 +150,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         public ICommand UploadCommand { get { return new ActionCommand(Upload, 500); } }
 
+#if false // another version of the 3505 sale upload: a transaction client (Yb.PutData) and its row type PriberixXMZ, with the lookup of the other-version LoadTracingCode, that stand nowhere; the program uploads the records through UploadYbXiaoPriberixAsync (.7)
         /// <summary>
         /// Uploads the sale receipt of each eligible record with transaction 0x3505 and returns how
         /// many the platform accepted (result Code "0"). A null or empty list throws. With
@@ -230,9 +231,11 @@ namespace RenneZa.His.YiBao.Fragments
 
             return sucNum;
         }
+#endif
 
         public ICommand CommandPage { get { return new ActionCommand(GoToPage, 500); } }
 
+#if false // another version of the paged search: a list framework's GetData/Page/SearchTerm over a SQL catalogue (Goip.GetSQL) that stand nowhere; the program searches the tab's patients through FindPatientData (.4)
         /// <summary>
         /// A blank card number only shows a warning and returns. An empty type throws, and the
         /// caller turns that into an error message.
@@ -271,7 +274,9 @@ namespace RenneZa.His.YiBao.Fragments
                 }
             }
         }
+#endif
 
+#if false // another version of the patient's detail list: a SQL catalogue (Goip.GetSQL) run on local and remote rows through a client context (API.Context), and a pager (Paged with DataList/Paging) that stand nowhere; the program lists a patient's sale lines through ListRecord (.4) and DoQuery (.3)
         /// <summary>
         /// Accepts the type as a code or as display text ("1"/门诊, "2"/住院). The list is built from
         /// three queries per type, and SEQ runs on across them. For example, 3 rows and then 2 rows
@@ -437,7 +442,9 @@ namespace RenneZa.His.YiBao.Fragments
             }, new DataList<dynamic>(), new Paging());
             return r;
         }
+#endif
 
+#if false // another version of the record's tracing-code lookup: a SQL catalogue (Goip.GetSQL) run through a client context (API.Context.GetRemoteRowsAsync) that stands nowhere; the program loads a record's tracing codes through Init (.5) and LoadXiaoShouDetailsAsync (.7)
         /// <summary>
         /// Queries only when the code is null or "". A miss is stored as "", so every later call
         /// queries again. When several rows match, the first row's code is taken.
@@ -470,6 +477,7 @@ namespace RenneZa.His.YiBao.Fragments
             // The card number in Key is passed as the register id.
             await LoadTracingCode(OutpatientNo, Key, rec);
         }
+#endif
 
         /// <summary>
         /// A search always starts at page index 0.
@@ -479,7 +487,7 @@ namespace RenneZa.His.YiBao.Fragments
             try
             {
                 Loading.Show("正在加载数据");
-                await LoadData(0);
+                await FindPatientData(0);
             }
             catch (Exception ex)
             {
@@ -496,9 +504,9 @@ namespace RenneZa.His.YiBao.Fragments
             try
             {
                 Loading.Show("正在上传数据");
-                // OutpatientNo is passed as the type code, and UploadXiaoShou accepts only "1" or
-                // "2" for eligible records.
-                await UploadXiaoShou(OutpatientNo, Key, RecList);
+                // OutpatientNo is passed as the type code and Key as the register id; only records
+                // with tracing codes are sent, and the first failure ends the run.
+                await UploadYbXiaoPriberixAsync(RecList, false, true, OutpatientNo, Key);
             }
             catch (Exception ex)
             {
@@ -517,9 +525,9 @@ namespace RenneZa.His.YiBao.Fragments
                 Loading?.Show("正在加载数据");
                 // Any parameter that is not an int loads page index 0.
                 if (param is int index)
-                    await LoadData(index);
+                    await FindPatientData(index);
                 else
-                    await LoadData(0);
+                    await FindPatientData(0);
             }
             catch (Exception ex)
             {

@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Fragments
     using System.Linq;
     using System.Windows;
 
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
         
 

@@ -14,7 +14,7 @@ using RenneZa.His.Models.Db;
 namespace RenneZa.His.YiBao.Fragments {
 	using His = RenneZa.His.Common.His;
 
-	public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage {
+	public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage {
 		/// <summary>
 		/// Assembles the outpatient settlement-list record for one visit; throws if the institution
 		/// name or code, certificate type or certificate number ends up empty.

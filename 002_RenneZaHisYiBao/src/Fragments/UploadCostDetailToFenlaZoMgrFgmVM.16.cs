@@ -34,7 +34,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 费用明细校验
     /// </summary>
-    public class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<Object>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<Object>, IYbProcessMessage
     {
         /// <summary>
         /// Patient is read through dynamic, so a record without Zylsh or Mzlsh fails at run time

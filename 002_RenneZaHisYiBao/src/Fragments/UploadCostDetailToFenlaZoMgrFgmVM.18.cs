@@ -8,7 +8,7 @@ using RenneZa.His.YiBao.Model;
 using static RenneZa.His.Common.His;
 
 namespace RenneZa.His.YiBao.Fragments {
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage {
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage {
         private async Task<Dictionary<string, object>> Upload2(dynamic patient) {
             // Because patient is dynamic, a missing regist_id or xt_regist_id member fails only at
             // run time, when this call is bound.

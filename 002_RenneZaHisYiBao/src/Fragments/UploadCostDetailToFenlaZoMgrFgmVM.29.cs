@@ -8,7 +8,7 @@ using RenneZa.His.YiBao.Plug.GuiZhou;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
 
         /// <summary>

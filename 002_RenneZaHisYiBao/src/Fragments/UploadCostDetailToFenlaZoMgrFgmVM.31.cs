@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Fragments {
     /// <summary>
     /// 上传收费信息到贵州职能付款平台
     /// </summary>
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage {
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage {
         /// <summary>
         /// Uploads one patient's fees for the given service, then records the overall upload as
         /// done with the current operator and time.

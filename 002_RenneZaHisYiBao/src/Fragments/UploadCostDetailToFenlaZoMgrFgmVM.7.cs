@@ -9,7 +9,7 @@ namespace RenneZa.His.YiBao.Fragments
     using RenneZa.Common.Fragments;
     using RenneZa.His.YiBao.Model;
 
-    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<dynamic>, IYbProcessMessage
+    public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
         private sealed partial class DiseaseInfoCollector
         {

@@ -8,6 +8,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 using RenneZa.Common;
 using RenneZa.Common.Fragments;
+using RenneZa.Common.Constant;
 
 using System.Reflection;
 
@@ -17,7 +18,7 @@ namespace RenneZa.His.YiBao.Fragments
     {
         private void OnEditBLHomeCommand(object obj)
         {
-            if (Patient == null) { ShowErrorMsg("没有选择病人", Constant.IconType.Critical); return; }
+            if (Patient == null) { ShowErrorMsg("没有选择病人", IconType.Error); return; }
 
             try
             {
@@ -27,7 +28,7 @@ namespace RenneZa.His.YiBao.Fragments
                 var t = System.Reflection.Assembly.Load("DALMEVIA.HIS.YiBao").GetType("RenneZa.His.YiBao.YBListManagerPanel");
                 if (t == null)
                 {
-                    ShowErrorMsg("医生站没有载入程序集：DALMEVIA.HIS.YiBao", Constant.IconType.Critical);
+                    ShowErrorMsg("医生站没有载入程序集：DALMEVIA.HIS.YiBao", IconType.Error);
                     return;
                 }
 
@@ -42,7 +43,7 @@ namespace RenneZa.His.YiBao.Fragments
                 var v = $"病人({Patient.Name}) 的医保记录列表";
                 Fragment.ParentFragment.Add(p, v);
             }
-            catch (Exception ex) { ShowErrorMsg("没有找到医保记录列表加载方法：" + ex.Message, Constant.IconType.Critical); }
+            catch (Exception ex) { ShowErrorMsg("没有找到医保记录列表加载方法：" + ex.Message, IconType.Error); }
         }
 
         private void OnPrintCommand(object obj)
@@ -74,7 +75,7 @@ namespace RenneZa.His.YiBao.Fragments
         #region cmd yilB 取消转院备案
         private void OnZhuanYuanBeiAnCancelCommand(object obj)
         {
-            if (Patient == null) { ShowErrorMsg("没有选择病人", Constant.IconType.Critical); return; }
+            if (Patient == null) { ShowErrorMsg("没有选择病人", IconType.Error); return; }
 
             try
             {
@@ -91,7 +92,7 @@ namespace RenneZa.His.YiBao.Fragments
                 });
 
             }
-            catch (Exception ex) { ShowErrorMsg("执行转院备案撤销异常：" + ex.Message, Constant.IconType.Critical); }
+            catch (Exception ex) { ShowErrorMsg("执行转院备案撤销异常：" + ex.Message, IconType.Error); }
         }
         #endregion
     }

@@ -48,7 +48,7 @@ namespace RenneZa.His.YiBao.Fragments
         #endregion
 
         #region 初始化
-        private async void Init()
+        public async void Init()
         {
             try
             {

@@ -46,8 +46,8 @@ namespace RenneZa.His.YiBao.Fragments
 
         void IYbProcessMessage.OnYBMessageProcess(string msg)
         {
-            // The Loading icon marks this as a progress message.
-            this.ShowErrorMsg(msg, IconType.Loading);
+            // The Info icon marks this as a progress message.
+            this.ShowErrorMsg(msg, IconType.Info);
         }
 
         private void ClearYbPanel()

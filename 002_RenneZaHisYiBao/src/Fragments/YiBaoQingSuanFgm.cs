@@ -25,14 +25,15 @@ namespace RenneZa.His.YiBao.Fragments
     /// </summary>
     public partial class YiBaoQingSuanFgm : FragmentModal
     {
+        // The view model is the XAML's "Model" resource; it exists once InitializeComponent has run.
+        public YiBaoQingSuanFgmVM Model => (YiBaoQingSuanFgmVM)Resources["Model"];
+
         public YiBaoQingSuanFgm()
         {
-            // Model is the x:Name'd resource in the XAML, so the field is set only by this call
-            // and must not be used before it.
             InitializeComponent();
 
             this.Model.Fragment = this;
-            this.Model.Init();
+            this.Model.InitData();
         }
 
         public void PostParams(dynamic type)

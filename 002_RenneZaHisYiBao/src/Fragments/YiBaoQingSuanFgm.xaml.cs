@@ -33,7 +33,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// <summary>
         /// 初始化数据
         /// </summary>
-        private async void InitData()
+        public async void InitData()
         {
             // Every failure below, including a non-numeric first key reaching int.Parse, ends in
             // the catch, and WaitMessage is still cleared by finally.
@@ -64,7 +64,10 @@ namespace RenneZa.His.YiBao.Fragments
                     List<int> ids = new List<int>() { int.Parse(YBType) };
                     Application.Current.Dispatcher.Invoke(delegate
                     {
-                        Fragments.AddFgm<HisCsbScFgm>(ref HisCsbScFgmVM.newObj, "此数据上传医保", ids.ToString());
+                        YBContextPanel ybContextPanel = YBService.CreateYbContextPanel(ids, null);
+                        YBPanelVM = ybContextPanel.Model;
+                        Fragment.ybPanel.Children.Clear();
+                        Fragment.ybPanel.Children.Add(ybContextPanel);
                     });
                 }
 
@@ -147,11 +150,11 @@ namespace RenneZa.His.YiBao.Fragments
                 // Each record adds totalCost plus deyCost; records of 100 + 20 and 50 + 0 give
                 // 170. Decimal.Parse throws on a null, empty or non-numeric field, which aborts
                 // all the totals below.
-                Zje = JieSuanList.Select(p => Decimal.Parse(p["totalCost"].ToString()) + Decimal.Parse(p["deyCost"].ToString())).Sum();
-                JjzfZje = JieSuanList.Select(p => Decimal.Parse(p["medInsurePay"].ToString())).Sum();  // 基金支付总金额
-                BigPay = JieSuanList.Select(p => Decimal.Parse(p["officialPay"].ToString())).Sum();
-                GwyfZje = JieSuanList.Select(p => Decimal.Parse(p["officialEnjoyPay"].ToString())).Sum();
-                ZhzfZje = JieSuanList.Select(p => Decimal.Parse(p["accountCash"].ToString())).Sum(); 
+                Zje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["totalCost"].ToString()) + Decimal.Parse(p["deyCost"].ToString())).Sum();
+                JjzfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["medInsurePay"].ToString())).Sum();  // 基金支付总金额
+                BigPay = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["officialPay"].ToString())).Sum();
+                GwyfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["officialEnjoyPay"].ToString())).Sum();
+                ZhzfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["accountCash"].ToString())).Sum(); 
                 Count = JieSuanList.Count();
 
                 Loading?.Show("查询清算号");

@@ -164,6 +164,7 @@ namespace RenneZa.His.YiBao.Fragments
             set { SetValue(value, nameof(QingSuanNo)); }
         }
 
+#if false // another version of the page start: reads the insurance type from a settings object (My.YiBao) that stands nowhere; the page starts through InitData (YiBaoQingSuanFgm.xaml.cs)
         /// <summary>
         /// YBType must be set here before any command runs, because every platform call parses it
         /// with int.Parse and a non-numeric value throws.
@@ -174,20 +175,22 @@ namespace RenneZa.His.YiBao.Fragments
             // Every classification other than "DK", including null or empty, becomes "SX".
             YBClassifyType = My.YiBao.YBCLassify == "DK" ? "DK" : "SX";
         }
+#endif
         /// <summary>
         /// 查询医保消息
         /// </summary>
         private void OnSearchCommand(object obj)
         {
-            // Tab 0 loads settlement details, tab 1 loads clearing details, and any other index
-            // loads clearing records from the platform.
+            // Tab 0 loads the period's settlements, tab 1 the stored clearing records, and any
+            // other index the clearing records of the entered number from the platform.
             if(MainTabIndex==0)
-            LoadJieSuanData();
+            QingSuanProcessInfoAsync();
             else if(MainTabIndex==1)
-            LoadQingSuanData();
-            else LoadYbQinagSuanRec();
+            QsRecListAsync();
+            else HandleRecBtnClick();
         }
 
+#if false // another version of the three searches: records, clearing details and settlement details read through a local entity database (NHibernateHelper over Db.YbQingSuanRecord), a settings object (My), IYBInterface.GetQingSuanRecord/GetQingSuanDetails/GetSettledDetail and grids (dgvQingSuanRecords, dgvJieSuanDetail, lbQingSuanHao) that stand nowhere; the page searches through QingSuanProcessInfoAsync, QsRecListAsync and HandleRecBtnClick (YiBaoQingSuanFgm.xaml.cs)
         private async void LoadYbQinagSuanRec()
         {
             try
@@ -324,6 +327,8 @@ namespace RenneZa.His.YiBao.Fragments
                 Loading?.Hide();
             }
         }
+#endif
+#if false // another version of the clearing submit: a local entity database (NHibernateHelper over Db.YbJieSuanRecord/YbJieSuanDetailRecord/YbQingSuanRecord), ShiSystem dictionaries, a settings object (My.YiBao, My.PrinterSettings), CrntHospitalActivity, Printer/PrinterAlias, YiBaoControl, ErrorLogUp, RestoreHiStatusCommand, IYBInterface.CreateQingsuan and about 15 YBQingSuanResult fields, which stand nowhere; the page clears through .5's OnLoaded
         /// <summary>
         /// 清算
         /// </summary>
@@ -626,7 +631,15 @@ namespace RenneZa.His.YiBao.Fragments
                 GetWindow().Loading.Hide();
             }
         }
+#endif
 
+        // The clearing button submits the searched settlements to the insurance centre and stores the record (.5's OnLoaded).
+        private void OnQingSuanCommand(object obj)
+        {
+            OnLoaded();
+        }
+
+#if false // another version of the clearing undo: a local entity database (NHibernateHelper over Db.YbQingSuanRecord), a settings object (My.YiBao), CrntHospitalActivity/GetWindow, IYBInterface.CreateQingsuanUndo and YBQingSuanResult.code/message, which stand nowhere; the page undoes through .6's OnSettleUndo
         /// <summary>
         /// 清算撤销
         /// </summary>
@@ -723,6 +736,13 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 GetWindow().Loading.Hide();
             }
+        }
+#endif
+
+        // The undo button cancels the selected clearing with the insurance centre and then in the program (.6's OnSettleUndo).
+        private void OnQingSuanUndoCommand(object obj)
+        {
+            OnSettleUndo();
         }
 
 

@@ -55,7 +55,7 @@ namespace RenneZa.His.YiBao.Fragments
                     result.ClrYbSerialNumber = SelYBQingSanRecItem.ClrYbSerialNumber;
                     result.YBHospitalCode = SelYBQingSanRecItem.YBHospitalCode;
                     result.ClrApplyUserName = HIS.his.UserName;
-                    result.ClrApplyDate = DateTimeUtil.GetNow(SelYBQingSanRecItem.ClrNumber);
+                    result.ClrApplyDate = DateTimeUtil.GetDateTime(SelYBQingSanRecItem.ClrNumber);
                     result.InsureType = SelYBQingSanRecItem.InsureType;
                     result.QingSuanType = SelYBQingSanRecItem.QingSuanType;
                     result.ClrNumber = SelYBQingSanRecItem.ClrNumber;

@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// 结算方式列表
         /// </summary>
 
-        public List<Object> JieSuanList
+        public List<dynamic> JieSuanList
         {
             get { return (List<object>)GetValue(); }
             set { SetValue(value); }
@@ -120,13 +120,13 @@ namespace RenneZa.His.YiBao.Fragments
             get { return (YbQingSuanRecord)GetValue(); }
             set
             {
-                // The value is stored before LoadQingSuanDetail runs, so the property already
+                // The value is stored before QingSuanDetailAsync runs, so the property already
                 // returns the new record while details load. Clearing the selection to null does
                 // not touch QingSuanDetailList, which keeps the previous record's details.
                 SetValue(value);
                 if (value != null)
                 {
-                    LoadQingSuanDetail(value);
+                    QingSuanDetailAsync(value);
                 }
             }
         }
@@ -167,12 +167,22 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+        /// <summary>
+        /// A settlement row matches an insurer result when its id is the result's first expense
+        /// detail, as the settlement page matches them. Every access is dynamic, so a missing
+        /// member or an empty detail list throws.
+        /// </summary>
+        private bool IsMatchedJieSuanItem(dynamic item, dynamic value)
+        {
+            return item.id == value.TransReqData.ExpenseDetails[0].ExpenseDetails;
+        }
+
         public List<Object> YBQingSanRecList
         {
             get { return (List<Object>)GetValue(); }
             set { SetValue(value); }
         }
-        public Object SelYBQingSanRecItem
+        public dynamic SelYBQingSanRecItem
         {
             get { return GetValue(); }
             set

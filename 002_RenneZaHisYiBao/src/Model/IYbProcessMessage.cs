@@ -10,5 +10,15 @@ namespace RenneZa.His.YiBao.Model
         void ShowMessage(string message, IconType iconType = IconType.Info);
 
         void ShowLoading(string message);
+
+        /// <summary>
+        /// Told when a cost-detail upload has finished successfully.
+        /// </summary>
+        void OnYBUploadCostDetailOk();
+
+        /// <summary>
+        /// Told of a progress message of the insurance processing.
+        /// </summary>
+        void OnYBMessageProcess(string msg);
     }
 }

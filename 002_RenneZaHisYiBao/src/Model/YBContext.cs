@@ -28,6 +28,12 @@ namespace RenneZa.His.YiBao.Model {
         public const string KeySource = "KeySource";
 
         /// <summary>
+        /// Key of the flag "1"/"0": the patient whose costs are uploaded is an outpatient (set by the
+        /// Guizhou cost builder, read back to pick its builder; holds its own name, this build's choice).
+        /// </summary>
+        public const string YB_Key_Patient_IsOut = "YB_Key_Patient_IsOut";
+
+        /// <summary>
         /// 医保服务实例
         /// </summary>
         public YBService Service { get; internal set; }

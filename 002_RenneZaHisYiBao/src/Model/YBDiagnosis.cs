@@ -80,5 +80,17 @@ namespace RenneZa.His.YiBao.Model
 
         /// <summary>是否并发症</summary>
         public string Comp { get; set; }
+
+        /// <summary>是否手术诊断</summary>
+        public bool IsOperation { get; set; }
+
+        /// <summary>诊断科室</summary>
+        public string Dept { get; set; }
+
+        /// <summary>诊断排序号</summary>
+        public string Order { get; set; }
+
+        /// <summary>骨肿瘤标志（4101 病例上传 scty）</summary>
+        public string BoneTumors { get; set; }
     }
 }

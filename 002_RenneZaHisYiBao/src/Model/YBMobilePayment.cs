@@ -48,6 +48,21 @@ namespace RenneZa.His.YiBao.Model
     /// </summary>
     public class YBMpJieSuan
     {
+        /// <summary>
+        /// 门诊结算信息
+        /// </summary>
+        public YBMenZhenJieSuan MzJieSuan { get; set; }
+
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Further values of the payment (order id, token, code path) by name; null for a name never set.
+        /// </summary>
+        public object this[string key]
+        {
+            get { return values.TryGetValue(key, out var value) ? value : null; }
+            set { values[key] = value; }
+        }
     }
 
     /// <summary>

@@ -90,5 +90,21 @@ namespace RenneZa.His.YiBao.Model
         public string Assistant2 { get; set; }
         /// <summary>是否急诊手术</summary>
         public string IsJzOp { get; set; }
+        /// <summary>切口愈合类别</summary>
+        public string IncisType { get; set; }
+        /// <summary>手术风险等级</summary>
+        public string OperatLesRislvl { get; set; }
+        /// <summary>手术操作方法名称</summary>
+        public string MethodName { get; set; }
+        /// <summary>手术操作麻醉级别</summary>
+        public string AnaesthesiaLevel { get; set; }
+        /// <summary>ASA 麻醉分级</summary>
+        public string Grade { get; set; }
+        /// <summary>手术时间</summary>
+        public string OperationTime { get; set; }
+        /// <summary>上传日期（4101 病例上传 opt_indg_name）</summary>
+        public string UploadDate { get; set; }
+        /// <summary>手术序号</summary>
+        public string OprnSN { get; set; }
     }
 }

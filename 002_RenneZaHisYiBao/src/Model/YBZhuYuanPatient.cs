@@ -673,6 +673,11 @@ namespace RenneZa.His.YiBao.Model
             set { _InsuplcAdmdvs = value; }
         }
 
+        /// <summary>
+        /// 住院状态
+        /// </summary>
+        public int ZhuYuanStatus { get; set; }
+
         public int AreaType
         {
             get { return _AreaType; }

@@ -56,6 +56,10 @@ namespace RenneZa.His.YiBao.Plug
         public const string Id = nameof(Id);
         public const string InsruanceNo = nameof(InsruanceNo);
         public const string Name = nameof(Name);
+        public const string Gender = nameof(Gender);
+        public const string InsuplcPsnno = nameof(InsuplcPsnno);
+        public const string InsuplcCertType = nameof(InsuplcCertType);
+        public const string InAdmWay = nameof(InAdmWay);
     }
 
     public static class Const

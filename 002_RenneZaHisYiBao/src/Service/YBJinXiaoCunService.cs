@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Interface;
 using RenneZa.His.YiBao.Plug.GuiZhou;
+using RenneZa.His.YiBao.Plug.HeiLongJiang;
 
 namespace RenneZa.His.YiBao.Service
 {
@@ -16,6 +17,7 @@ namespace RenneZa.His.YiBao.Service
         private static readonly Dictionary<int, Func<IYBJinXiaoCunInterface>> Plugs = new Dictionary<int, Func<IYBJinXiaoCunInterface>>
         {
             { 5206, () => new GzOrgYbJinXiaoCunPlug() },  // GzOrgYbPlug.ID
+            { 2306, () => new DrJinXiaoCunPlug() },  // RaldaVioYbPlug.ID
         };
 
         public static IYBJinXiaoCunInterface New(int ybCode)

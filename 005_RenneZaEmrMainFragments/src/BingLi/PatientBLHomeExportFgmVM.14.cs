@@ -20,9 +20,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         private async void ExportN041File(string filePath)
         {
             var n041Items = await BuildN041Data(true);
-            var kc21Items = await BuildKC21();
-            var kc22Items = await BuildKC22();
-            var kc24Items = await BuildKC24();
+            var kc21Items = await GetKC21Text();
+            var kc22Items = await GetKC22Text();
+            var kc24Items = await BuildKC24LinesAsync();
             // A null or empty set creates no file. An existing file is appended to, not replaced.
             if (n041Items?.Count > 0)
             {

@@ -431,11 +431,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// <summary>
         /// 加载数据
         /// </summary>
-        private async void LoadData(int index = 1)
+        private void LoadData(int index = 1)
         {
-            // LoadData is async void, so callers cannot await it or catch its exceptions. A
-            // failure in LoadNotFinished is raised on the synchronization context instead.
-            await LoadNotFinished();
+            // The page's load (OnLoading, .29) runs the not-finished view or the page query.
+            OnLoading(index);
         }
 
         /// <summary>

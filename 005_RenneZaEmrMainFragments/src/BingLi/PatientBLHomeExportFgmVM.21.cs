@@ -311,6 +311,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             return ret;
         }
 
+#if false // another version's card export: runs an ExportKC21Then22 that stands in no file; nothing calls it
         /// <summary>
         /// 获取卡片
         /// </summary>
@@ -323,5 +324,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             await Task.Run(() => ExportKC21Then22());
             Fragment?.Loading?.Hide();
         }
+#endif
     }
 }

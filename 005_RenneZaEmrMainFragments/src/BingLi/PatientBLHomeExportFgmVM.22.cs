@@ -122,7 +122,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // export as 0 rather than being absent.
                 detail[key] = decimal.Zero;
             }
-            foreach (var cost in costs)
+            foreach (var cost in (dynamic)costs)
             {
                 IDictionary<string, object> values = cost;
                 // A repeated item key overwrites the earlier amount, and keys outside the list are

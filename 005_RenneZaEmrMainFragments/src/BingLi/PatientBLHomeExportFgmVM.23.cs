@@ -24,7 +24,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
     {
 
-        public async Task<List<string>> GenExportN041()
+        public async Task<List<string>> BuildN041Data(bool isExportDip)
 		{
 			Loading?.Show("正在获取首页数据...");
 			List<dynamic> list = await PatientCaseInfoApi.ListN041(BuildQueryData());
@@ -198,7 +198,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				}
 				if (!string.IsNullOrEmpty(case_info.PATIENT_NAME))
 				{
-					case_info.PATIENT_NAME = NurseConverter.ConvertTo(case_info.PATIENT_NAME, typeof(string), null, CultureInfo.DefaultThreadCurrentCulture);
+					case_info.PATIENT_NAME = NurseConverter.Convert(case_info.PATIENT_NAME, typeof(string), null, CultureInfo.DefaultThreadCurrentCulture);
 				}
 				if (case_info.ZZRYS != null && DoctorMap.ContainsKey(case_info.ZZRYS))
 				{

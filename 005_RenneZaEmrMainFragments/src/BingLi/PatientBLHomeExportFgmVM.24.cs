@@ -15,7 +15,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// returns null after an alert when the query finds nothing. A reconciliation failure or an
         /// empty required field throws and aborts the whole export.
         /// </summary>
-        public async Task<List<string>> ExportRecordAsync()
+        public async Task<List<string>> BuildN042Data()
         {
             Fragment?.Loading?.Show("正在获取对象...");
             //1.自主引出查询表
@@ -148,7 +148,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                 }
                 //8.重新补齐费用兼容性
-                var costRec = costList?.FindAll(p => p.PID == pid);
+                var costRec = costList?.FindAll(p => p.PatientId == pid);
                 // The recomputed cost is compared with the personal total the record already
                 // carries.
                 decimal reCost = BuildN042Cost(costRec, dict);

@@ -14,7 +14,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// Returns null when the query finds no records. Otherwise it returns one CSV line per
         /// exported record, preceded by the header line when IsExportHeader is set.
         /// </summary>
-        public async Task<List<string>> LoadCSVDataAsync()
+        public async Task<List<string>> BuildN043Data()
         {
             Fragment?.Loading?.Show("正在查询住院病案...");
             var inpaDatas = await PatientCaseInfoApi.ListN043(BuildQueryData());
@@ -118,11 +118,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // Costs are only looked up for records with a nonzero total cost.
                     if (item.TotalCost != 0)
                     {
-                        await BuildN043CostV2(ypcid, dict);
+                        await LoadZyFyMap(ypcid, dict);
                     }
 
-                    FormatAddress(dict, "homeplace");
-                    FormatAddress(dict, "presidaddr");
+                    FormatYbCaseAddress(dict["homeplace"]?.ToString(), "homeplace", dict);
+                    FormatYbCaseAddress(dict["presidaddr"]?.ToString(), "presidaddr", dict);
 
                     string tmpStr = "";
                     var sErrMsg = "";

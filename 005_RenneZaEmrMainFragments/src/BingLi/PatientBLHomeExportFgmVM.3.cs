@@ -174,7 +174,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                     Dictionary<string, object> detailCases = await new V1021HQMSOne().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021" + pKey);
-                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021:" + detailCases.ToJson());
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                     // A stored record is merged only when it has a CreateDate key. UpdateDate is
                     // removed after each merge so it never reaches the payload.
                     if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
@@ -188,7 +188,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                     detailCases = await new V1021HQMSTwo().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021" + pKey);
-                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021:" + detailCases.ToJson());
+                    LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                     if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
                     {
                         foreach (var key in detailCases.Keys)
@@ -269,7 +269,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 Dictionary<string, object> detailCases = await new V1061TCMMSYiZhu().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
                 LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061" + pKey);
-                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061:" + detailCases.ToJson());
+                LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                 // Only a stored record that has CreateDate overrides the sheet values. UpdateDate
                 // is dropped after the merge.
                 if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
@@ -345,6 +345,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             ShowErrorMsg("导出成功！", IconType.Info);
         }
 
+#if false // another version of BuildN043Data, BuildN043CostV2 and BuildN042Data: they post each case to a rule service (a security component and insurer settings that stand in no file: KeConsts, LD.LSysconfig, InsuEnv, AppInfos, XGuiHuaRuleRequestBodyRequest, ExecInfoRequest, CostInfo) and return null where the callers write the returned lines; the program's copies build the N042/N043 lines from PatientCaseInfoApi (.24, .26) and fill the N043 costs with LoadZyFyMap (.25)
         /// <summary>
         /// For each searched patient, fetches cost lines from the last three days up to now and
         /// posts every line to the rule service. Always returns null.
@@ -661,6 +662,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             return null;
         }
+#endif
     }
 
 }

@@ -211,7 +211,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                           var pageData = DicKit.GetPageData((IDictionary<string, object>)R.Result.data);
                           if (pageData == null || pageData.Count == 0)
                           {
-                              ShowMsg("已没有已上传的病例");
+                              ShowErrorMsg("已没有已上传的病例", IconType.Info);
                           }
                           if(pageData!=null && pageData.Count!=0)
                           {
@@ -252,7 +252,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                                             {
                                                                 {"drg_id",drg_id },
                                                             } });
-                                                             ShowMsg("删除成功");
+                                                             ShowSuccessMsg("删除成功");
                                                          }
                                                        
                                                      });

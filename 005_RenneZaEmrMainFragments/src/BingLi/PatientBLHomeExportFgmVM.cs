@@ -408,7 +408,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// <summary>
         /// 病例id
         /// </summary>
-        public object Patient
+        public dynamic Patient
         {
             get { return this.GetValue("Patient"); }
             set

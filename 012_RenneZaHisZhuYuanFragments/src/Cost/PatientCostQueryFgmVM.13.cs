@@ -61,7 +61,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "CHU_FANG_0_ZY":
                     PrintChuFang(val, false, true);
                     break;
-#if false // .4's PrintHuiZong/PrintJiFeiDan are another version's (under #if false); the invoice prints JieSuanFaPiaoPrint/CostTypeFaPiaoPrint stand in the still-pending cost manager (ZhuYuanCostMgrFragmentVM.2), written against a data layer no part has (BizBo, YBComService, PrintHelper, FPArgs)
+#if false // .4's PrintHuiZong/PrintJiFeiDan are another version's (under #if false)
                 case "HUI_ZONG_0_YL":
                     PrintHuiZong(val, false, false);
                     break;
@@ -80,6 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "ji_fei_list":
                     PrintJiFeiDan(val, true);
                     break;
+#endif
                 case "lvyuan_fee_a4_yb":
                     paynostr = await ZhuYuanCostMgrFragmentVM.JieSuanFaPiaoPrint(Domain, PatientCost, false);
                     break;
@@ -100,7 +101,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 case "ji_fei_single_A5":
                     paynostr = await ZhuYuanCostMgrFragmentVM.CostTypeFaPiaoPrint(Domain, PatientCost, true, "");
                     break;
-#endif
                 default:
 
                     break;

@@ -873,12 +873,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
                     #region DRG 上报
 
-#if false // another version's DRG report: 005's PatientBLHomeExportFgmVM.UploadDrg stands only in a pending piece built on names no part has (DRGController, MutliParameterCmd); called with an empty DRG id it sends nothing
                     if ("0".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100253, "", false)))
                     {
                         await PatientBLHomeExportFgmVM.UploadDrg(ZhuYuanNo, "", Domain.UserMap);
                     }
-#endif
                     #endregion
 
                     #region 项目明细上传

@@ -5,7 +5,7 @@ using RenneZa.His.ZhuYuan.Fragments.Cost;
 
 namespace RenneZa.His.ZhuYuan.Fragments
 {
-    // The cost manager's day-cost print command (ZhuYuanCostMgrFragmentVM, still pending): the print date and copies
+    // The cost manager's day-cost print command (ZhuYuanCostMgrFragmentVM): the print date and copies
     // are asked for, then the checked patients' fee lists print through the page's OnPrintAllCostCommand.
     public partial class ZhuYuanCostMgrFragmentVM : ModalViewModel
     {

@@ -1,6 +1,6 @@
 namespace RenneZa.His.ZhuYuan.Fragments
 {
-    // The cost manager's list filters and its cost-colour mark (ZhuYuanCostMgrFragmentVM, still pending): the
+    // The cost manager's list filters and its cost-colour mark (ZhuYuanCostMgrFragmentVM): the
     // patient filter and the special-patient filter are sent to the list query as numbers (this build's choice:
     // the order in which the page's filter switch names them), the colour says how a patient's cost stands against
     // the deposit.

@@ -26,6 +26,12 @@ namespace RenneZa.His.Models.Db
         public string OprnOprtName { get => GetString(); set => SetValue(value); }
 
         [JsonProperty]
+        public string Incl_healing_type { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string Risk_level { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
         [JsonConverter(typeof(JavaDateTimeConvert))]
         public DateTime? OprnOprtBegntime { get => GetValue<DateTime?>(); set => SetValue(value); }
 

@@ -101,5 +101,23 @@ namespace RenneZa.His.Models.Db
 
         [JsonProperty]
         public int ValueNo { get => GetInt(); set => SetValue(value); }
+
+        /// <summary>
+        /// 单据类型 (1 / -1)
+        /// </summary>
+        [JsonProperty]
+        public int Djlx { get { return GetInt("djlx"); } set { SetValue(value, "djlx"); } }
+
+        /// <summary>
+        /// 医保范围金额
+        /// </summary>
+        [JsonProperty]
+        public decimal Ybfdje { get { return GetDecimal("ybfdje"); } set { SetValue(value, "ybfdje"); } }
+
+        /// <summary>
+        /// 项目医审类型
+        /// </summary>
+        [JsonProperty]
+        public string Xmyslx { get { return GetString("xmyslx"); } set { SetValue(value, "xmyslx"); } }
     }
 }

@@ -102,6 +102,12 @@ namespace RenneZa.His.Models.Model
         public decimal ActuallyAmount { get => GetDecimal(); set => SetValue(value); }
 
         [JsonProperty]
+        public string VisitId { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string ItemGroupNo { get => GetString(); set => SetValue(value); }
+
+        [JsonProperty]
         public decimal Aumont { get => GetDecimal(); set => SetValue(value); }
 
         [JsonProperty]

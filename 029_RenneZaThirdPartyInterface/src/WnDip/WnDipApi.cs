@@ -94,6 +94,16 @@ namespace RenneZa.ThirdParty.Interface.WnDip
             PatientName = patientName;            
         }
         
+        /// <summary>
+        /// The selected record's patient and department for the panel's address; the address has no field for the
+        /// organisation, so belongOrg is not sent.
+        /// </summary>
+        public void AddPatientInfo(string patientId, string belongOrg, string deptId)
+        {
+            PatientId = patientId;
+            DeptCode = deptId;
+        }
+
         public void SetDoctor(string deptName, string doctorName, string deptCode)
         {
             DeptName = deptName;

@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             sBody = "1502";
             // The region argument is patient.InsuplcAdmdvs, and YiBaoPatientId travels in the
             // extra dictionary rather than in the XML.
-            ybError = GzOrgYbPlug.CallServiceYD(context: base.context, pServiceName: sBody, pMethodName: "write", inputxml: input, respXml: out respXml, patient.InsuplcAdmdvs, false, "", false, new Dictionary<string, object> {
+            ybError = GzOrgYbPlug.CallServiceYD(context: base.context, infno: sBody, infoName: "write", input_xml: input, result: ref respXml, patient.InsuplcAdmdvs, false, "", false, new Dictionary<string, object> {
         {
             "YiBaoPatientId",
             patient.YiBaoPatientId
@@ -128,7 +128,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string sBody = "1401";
             // This is a "read" call routed by ybPatient.CenterCode. The raw response XML is
             // returned without being parsed, so callers must extract the fields themselves.
-            ybError = GzOrgYbPlug.CallServiceYD(context: context, pServiceName: sBody, pMethodName: "read", inputxml: input, respXml: out respXml, ybPatient.CenterCode, false, "", false, new Dictionary<string, object> {
+            ybError = GzOrgYbPlug.CallServiceYD(context: context, infno: sBody, infoName: "read", input_xml: input, result: ref respXml, ybPatient.CenterCode, false, "", false, new Dictionary<string, object> {
         {
             "YiBaoPatientId",
             ybPatient.Id
@@ -239,7 +239,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             sMdtrt_cert_type = "2361";
             // This request goes through CallService as a JSON dictionary, not through
             // CallServiceYD as XML. It uses the insured-place division as its region argument.
-            ybError = GzOrgYbPlug.CallService(context: base.context, pServiceName: sMdtrt_cert_type, pMethodName: "interface_intf_zyjsp_002", request, out result, patient.InsuplcAdmdvs, false, "", false);
+            ybError = GzOrgYbPlug.CallService(context: base.context, infno: sMdtrt_cert_type, infoName: "interface_intf_zyjsp_002", request, ref result, patient.InsuplcAdmdvs, false, "", false);
             if (ybError != null)
             {
                 throw ybError;
@@ -277,7 +277,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string sBody = "1301";
             // No input XML is sent. Every value travels in dataIn, and insuplc_admdvs and
             // mdtrtarea_admvs default to empty strings when the caller omits them.
-            ybError = GzOrgYbPlug.CallServiceYD(context: context, pServiceName: sBody, pMethodName: "batchoutpdjs", inputxml: "", respXml: out respXml, insuplc_admdvs, false, mdtrtarea_admvs, false, dataIn);
+            ybError = GzOrgYbPlug.CallServiceYD(context: context, infno: sBody, infoName: "batchoutpdjs", input_xml: "", result: ref respXml, insuplc_admdvs, false, mdtrtarea_admvs, false, dataIn);
             if (ybError != null)
             {
                 throw ybError;
@@ -302,7 +302,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             ybError = null;
             respXml = null;
             sMdtrt_cert_type = "2660";
-            ybError = GzOrgYbPlug.CallService(context: base.context, pServiceName: sMdtrt_cert_type, pMethodName: "interface_intf_zyrygl_wdyy001", data, out respXml, insuplc_admdvs, false, "", false);
+            ybError = GzOrgYbPlug.CallService(context: base.context, infno: sMdtrt_cert_type, infoName: "interface_intf_zyrygl_wdyy001", data, ref respXml, insuplc_admdvs, false, "", false);
             if (ybError != null)
             {
                 throw ybError;

@@ -163,7 +163,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 else
                 {
                     requestBuilder.Append("<OpspDiseInfo>").AppendLine();
-                    uploadCostDetail?.OpspDiseInfo?.ForEach(table =>
+                    uploadCostDetail?.OpspDiseInfo?.ForEach((dynamic table) =>
                     {
                         // Entry names are sent in upper case, whatever case KeyName has.
                         requestBuilder.Append(XmlNode.Left).Append(table.KeyName.ToUpper()).Append(XmlNode.Right)
@@ -240,12 +240,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         requestBuilder.Append(XmlNode.SurName).Append(surgery.Name).Append(XmlNode.SurName_END)
                             .AppendLine();
                         // The time is written in 24-hour format, for example 2024-03-05 14:07:00.
-                        requestBuilder.Append(XmlNode.SurDateTime).Append(surgery.Time.ToString("yyyy-MM-dd HH:mm:ss"))
+                        requestBuilder.Append(XmlNode.SurDateTime).Append(surgery.Date.ToString("yyyy-MM-dd HH:mm:ss"))
                             .Append(XmlNode.SurDateTime_END).AppendLine();
-                        requestBuilder.Append(XmlNode.SurDoctCode).Append(surgery.DoctCode)
+                        requestBuilder.Append(XmlNode.SurDoctCode).Append(surgery.DoctorId)
                             .Append(XmlNode.SurDoctCode_END)
                             .AppendLine();
-                        requestBuilder.Append(XmlNode.SurDoctName).Append(surgery.DoctName)
+                        requestBuilder.Append(XmlNode.SurDoctName).Append(surgery.DoctorName)
                             .Append(XmlNode.SurDoctName_END)
                             .AppendLine();
                         requestBuilder.Append("</Surgery>").AppendLine();
@@ -266,7 +266,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 else
                 {
                     requestBuilder.Append("<Detailss>").AppendLine();
-                    uploadCostDetail.CostList?.ForEach(cost =>
+                    uploadCostDetail.CostList?.ForEach((dynamic cost) =>
                     {
                         requestBuilder.Append("<Details>").AppendLine();
                         // Each property of a cost entry becomes one element named after that
@@ -314,7 +314,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // anything is sent.
                 exc = GzOrgYbPlug.CallServiceYD(context, orderId, SendOrderidWithToken, xml,
                     ref outPut, uploadCostDetail.YBProperties[GzYbExtendFields.MedicalLogonPWD].ToString(),
-                    petitionPrinting: false);
+                    isDownloadFile: false);
 
                 // Service-level errors already carry context and are rethrown unchanged.
                 if (exc != null) throw exc;

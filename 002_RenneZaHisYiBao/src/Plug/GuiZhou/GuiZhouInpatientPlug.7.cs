@@ -231,7 +231,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         .Append("<DISE_INFO_HIS>")
                         .AppendLine();
 
-                    ((List<object>)diseaseHistory)?.ForEach(x => AppendCost(requestBuilder, x));
+                    ((List<object>)diseaseHistory)?.ForEach(new CostDetailRequestBuilder { requestBuilder = requestBuilder }.AppendCost);
 
                     requestBuilder
                         .Append("</DISE_INFO_HIS>")
@@ -250,17 +250,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // so they must pass through EscapeCData.
                         requestBuilder.Append("<SSSZ_INFO_ROW>")
 .Append("<SSMS><![CDATA[")
-.Append(EscapeCData(x.SsfsCodeStr))
+.Append(EscapeCData(x.MethodName))
 .Append("]]>")
 .Append("</SSMS>")
 .Append("<SSRQ><![CDATA[")
-.Append(EscapeCData(x.SyssStartTime))
+.Append(EscapeCData(x.Begin?.ToString(YdDateTimeFormat)))
 .Append("]]></SSRQ>")
 .Append("<SSBM2><![CDATA[")
-.Append(EscapeCData(x.OperationCode))
+.Append(EscapeCData(x.Code))
 .Append("]]></SSBM2>")
 .Append("<SSMC><![CDATA[")
-.Append(EscapeCData(x.operDesName))
+.Append(EscapeCData(x.Name))
 .Append("]]></SSMC>")
 .Append("</SSSZ_INFO_ROW>")
                                 .AppendLine();

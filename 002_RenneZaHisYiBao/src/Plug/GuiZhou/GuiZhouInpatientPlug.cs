@@ -51,9 +51,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             var context = base.context;
 
-            YBInputData input = context.Input;
+            Dictionary<string, object> input = context.Input;
 
-            YBOutputData output = context.Output;
+            Dictionary<string, object> output = context.Output;
 
 
             YBPatient pat = context.GetData<YBPatient>(YBDataProperty.Patient);
@@ -68,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
 
             string accntNo = "";
-            var fg = new Fragments.SelectDialogFgm();
+            var fg = new RenneZa.His.YiBao.Fragments.SelectDialogFgm();
             fg.Model.FieldName = "入院方式";
 
             fg.Model.FieldMap = new Dictionary<string, string>(){
@@ -87,10 +87,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
 
             var rList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Emr.Models.Db.PatientDiagnosisRec>>(patient.RuYuanZhenDuanList);
-            // The entry whose IsZuZhuangChild is "0" is the principal diagnosis. It goes in
+            // The entry marked as the main diagnosis is the principal one. It goes in
             // diag_code/diag_name, and it is removed from the list so it is not repeated under
             // diag_infos.
-            var yzZhenDuan = rList.Find((z) => { return ("0").Equals(z.IsZuZhuangChild); });
+            var yzZhenDuan = rList.Find((z) => { return z.IsZhuZhenDuan; });
             rList.Remove(yzZhenDuan);
 
             string par = "";
@@ -222,7 +222,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             // The remote-insurance group comes first, followed by the patient's own groups in
             // their existing order.
-            pat.Groups.ForEach(t => result.Add(t));
+            pat.Groups.ForEach(t => result.Add(ToOutputGroup(t)));
 
             // Outputs are set only after a successful call, so a failed registration leaves
             // YiBaoId and DataCenterCode unset.
@@ -261,7 +261,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string msg = ouputXml.Element("error_msg")?.Value;
             if (!String.IsNullOrEmpty(msg))
             {
-                RenneZa.His.Common.WdWinUtils.Alert("业务撤消提示："+msg,caption:"提示");
+                RenneZa.His.Common.WdWinUtils.Alert("业务撤消提示："+msg,"提示");
             }
         }
 

@@ -71,7 +71,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
             Dictionary<string, string> DicPay = new Dictionary<string, string>();
             // The inpatient settlement list takes precedence. When ZyYBJieSuanProperties is null,
             // MzYBJieSuanProperties must be non-null or this line throws.
-            string _payPojo = detail.ZyYBJieSuanProperties != null ? detail.ZyYBJieSuanProperties.Find(x => x.Key.Equals(StringTable.StringLookup.Lookup(198512))).Value : detail.MzYBJieSuanProperties.Find(x => x.Key.Equals(StringTable.StringLookup.Lookup(198524))).Value;
+            string _payPojo = detail.ZyYBJieSuanProperties != null ? detail.ZyYBJieSuanProperties.Find(x => x.Code.Equals(StringTable.StringLookup.Lookup(198512))).Value : detail.MzYBJieSuanProperties.Find(x => x.Code.Equals(StringTable.StringLookup.Lookup(198524))).Value;
             if (!string.IsNullOrEmpty(_payPojo))
             {
                 foreach (var pojo in JsonConvert.DeserializeObject<JArray>(_payPojo))

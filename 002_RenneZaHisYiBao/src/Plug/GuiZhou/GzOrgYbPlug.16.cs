@@ -63,8 +63,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // only when the inpatient list is null. Entry "908001" holds a JSON array of
                 // charge items.
                 var props = uploadCostDetail.ZyYBJieSuanProperties != null
-                    ? uploadCostDetail.ZyYBJieSuanProperties.Find(o => o.Xh == "908001").Value
-                    : uploadCostDetail.MzYBJieSuanProperties.Find(o => o.Xh == "908001").Value;
+                    ? uploadCostDetail.ZyYBJieSuanProperties.Find(o => o.Code == "908001").Value
+                    : uploadCostDetail.MzYBJieSuanProperties.Find(o => o.Code == "908001").Value;
                 // When the entry is null or empty, chrgitmlv_mtd is still sent as an empty list.
                 if (!string.IsNullOrEmpty(props))
                 {
@@ -87,7 +87,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     iteminfo = new List<Dictionary<string, object>>(),
                     oprninfo = new List<Dictionary<string, object>>()
                 };
-                uploadCostDetail?.OpspDiseInfo.ForEach(o =>
+                uploadCostDetail?.OpspDiseInfo.ForEach((dynamic o) =>
                 {
 #pragma warning disable CS0618 // 类型或成员已过时
                     // IsMajor drives both fields: a main diagnosis sends sequence "1" with flag
@@ -112,22 +112,22 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var diagnosis = uploadCostDetail.Diagnoses;
                 obj.diseinfo.AddRange(diagnosis.Select(o => new Dictionary<string, object>()
                 {
-                        { "man_dise_seqn", o.IsMajor?"1":"2" },
+                        { "man_dise_seqn", "1".Equals(o.MaindiagFlag)?"1":"2" },
                         { "opp_flag", o.IsOperation?"1":"0" },
-                        { "maindiag_flag", o.IsMajor?"1":"0" },
+                        { "maindiag_flag", "1".Equals(o.MaindiagFlag)?"1":"0" },
                         { "diag_type", o.Type },
                         { "diag_dept", o.Dept },
                         { "dise_dorgname", o.Doctor },
                         { "vali_flag", "1" },
                         { "diag_srt_no", o.Order },
-                        { "diag_time", o.DiagTime.ToString(DateTimeFormat) },
-                        { "dise_code", o.Icd10 },
+                        { "diag_time", o.Date.ToString(DateTimeFormat) },
+                        { "dise_code", o.ICDCode },
                         { "scty", o.BoneTumors }
 
                 }));
 
                 var cost = uploadCostDetail.CostList;
-                cost?.ForEach(o => obj.iteminfo.Add(new Dictionary<string, object>
+                cost?.ForEach((dynamic o) => obj.iteminfo.Add(new Dictionary<string, object>
                 {
                        { "feedetl_sn", o.SerialNumber },
                        { "mdtrt_cert_type", o.MdtrtCertType },
@@ -145,19 +145,19 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var surgerys = uploadCostDetail.Surgeries;
                 obj.oprninfo.AddRange(surgerys.Select(o => new Dictionary<string, object>()
                 {
-                       {"opter_name", o.Surgeon },
-                       {"opter_titl", o.Title },
+                       {"opter_name", o.DoctorName },
+                       {"opter_titl", o.OprtDocSpec },
                        {"opter_code", o.Code },
                        {"oprt_mtd_name", o.MethodName },
                        {"oprn_oprt_anst_lv", o.AnaesthesiaLevel },
-                       {"narc_way", o.AnaesthesiaMethod },
+                       {"narc_way", o.AnesthesiaType },
                        {"oprt_asa_anst_lv", o.Grade },
                        {"oper_time", o.OperationTime },
                        {"opt_indg_name", o.UploadDate },
-                       {"oprn_code", o.OprnCode},
-                       {"oprn_name", o.OprnName },
+                       {"oprn_code", o.Code},
+                       {"oprn_name", o.Name },
                        {"oprn_sn", o.OprnSN },
-                       {"oprn_oprt_date", o.OperationDate }
+                       {"oprn_oprt_date", o.Date }
                 }).ToList());
 
                 // This overwrites any value copied from CaseInfo with the number of distinct
@@ -165,7 +165,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 iteminfo["diag_name_cnt"] = diagnosis.Select(o=>o.Name).Distinct().ToList().Count;
 
                 // This counts distinct operation names the same way, replacing the copied value.
-                iteminfo["oprn_oprt_cnt"] = surgerys.Select(o => o.OprnName).Distinct().ToList().Count;
+                iteminfo["oprn_oprt_cnt"] = surgerys.Select(o => o.Name).Distinct().ToList().Count;
 
                 // Supplementary operation info is always sent as an empty list.
                 var supinfo = new List<Dictionary<string, object>>();

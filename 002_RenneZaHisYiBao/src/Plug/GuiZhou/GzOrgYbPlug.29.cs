@@ -14,6 +14,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     using RenneZa.His.YiBao.Fragments;
     using RenneZa.His.YiBao.Interface;
     using RenneZa.His.YiBao.Model;
+    using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
 
     public partial class GzOrgYbPlug : YBBase
     {
@@ -114,7 +115,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 payInfo.MzPatient.DiagList?.ForEach((i) =>
                 {
                     var jObject = new Dictionary<string, object>();
-                    jObject.TryAdd("DiagType", i.DiagType);
+                    jObject.TryAdd("DiagType", i.Type);
                     jObject.TryAdd("DiagGuid", "");
                     jObject.TryAdd("MainDiag", "");
                     jObject.TryAdd("DiagNo", 0);
@@ -198,8 +199,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     jObject.TryAdd("SetyTyp", "");
                     jObject.TryAdd("ExtData", "");
                     
-                    jObject.TryAdd("DiagCode", i.DiagCode);
-                    jObject.TryAdd("DiagName", i.DiagExplain);
+                    jObject.TryAdd("DiagCode", i.ICDCode);
+                    jObject.TryAdd("DiagName", i.Name);
                     jObject.TryAdd("DiagSrtNo", 0);
                     
                     diseinfoList.Add(jObject);
@@ -210,7 +211,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // ignores the second. ItemCode goes into MedListCodg, MedListCode and ItemCode,
                 // and ItemCount into both GivQty and ItemQuantity.
                 var feedetailList = new List<Dictionary<string, object>>();
-                payInfo.MzPatient.ChuFangList?.ForEach((i) =>
+                MobilePayCostLine.Of(payInfo.MzPatient.ChuFangList)?.ForEach((i) =>
                 {
                     var jObject = new Dictionary<string, object>();
                     jObject.TryAdd("PrscfeeChrgitmLv", i.PrescType);
@@ -363,7 +364,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 // The local row is written with Status 0 only after the platform accepted the
                 // order. Its Id is the value DeleteSync removes on failure.
-                Api.YbMobilePaymentApi.InsertSync(new YbMobilePayment()
+                global::RenneZa.Api.V2.His.Api.YbMobilePaymentApi.InsertSync(new YbMobilePayment()
                 {
                     Id = long.Parse(id),
                     HospCode = His.his.HospitalCode,
@@ -420,7 +421,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Status becomes 1 once the first detail query succeeds. These amounts come from
                 // that first query. The figures read after the dialog closes are not written back
                 // to this row.
-                Api.YbMobilePaymentApi.UpdateSync(new YbMobilePayment()
+                global::RenneZa.Api.V2.His.Api.YbMobilePaymentApi.UpdateSync(new YbMobilePayment()
                 {
                     Id = long.Parse(id),
                     OwnPayAmt = medicalAmt,
@@ -590,7 +591,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // This runs even when the cancel failed, and even when InsertSync itself
                         // was what failed. A delete failure throws at once as YBException, so
                         // context.Exception is not set.
-                        Api.YbMobilePaymentApi.DeleteSync(id);
+                        global::RenneZa.Api.V2.His.Api.YbMobilePaymentApi.DeleteSync(id);
                     }
                     catch (Exception e)
                     {

@@ -377,6 +377,15 @@ namespace RenneZa.Api.V2.Emr.Api
         }
 
         /// <summary>
+        /// 病案记录的诊断、手术、抢救、会诊次数 ("0".."3" -> count)
+        /// </summary>
+        public static async Task<Dictionary<string, int>> CountMap(long patientId)
+        {
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/CountMap")
+                .Arg("patientId", patientId.ToString()).RequestAsync()).One<Dictionary<string, int>>("result");
+        }
+
+        /// <summary>
         /// 查询病案明细：服务器返回的键值写入 detail
         /// </summary>
         public static async Task GetSearchInfo(string patientCode, IDictionary<string, object> detail)

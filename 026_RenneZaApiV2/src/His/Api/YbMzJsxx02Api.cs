@@ -22,6 +22,18 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 门诊结算的全部医保费用属性
+        /// </summary>
+        public static async Task<List<YbMzJsxx02>> GetListAll(string hospCode, string registerId, string settleId)
+        {
+            return (await ServiceRequestV2.Get("/his/v4/yb_mz_jsxx02/query/listAll")
+               .Arg("hospCode", hospCode)
+               .Arg("registerId", registerId)
+               .Arg("settleId", settleId)
+               .RequestAsync()).List<YbMzJsxx02>();
+        }
+
+        /// <summary>
         /// 根据门诊号查询病人的医保费用属性
         /// </summary>
         public static List<YbMzJsxx02> ListPatientYbJsxx02(string hospCode, string registerId, string ybId)

@@ -832,6 +832,62 @@ namespace RenneZa.Api.V2.His.Api
         }
 
         /// <summary>
+        /// 医保结算的病人全部信息（门诊或住院）
+        /// </summary>
+        public static async Task<dynamic> GetYBSettleAllInfo(string hospCode, string registerId, bool isMz = false)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.GetYBSettleAllInfo)
+                .Arg("hospCode", hospCode).Arg("registerId", registerId).Arg("mz", isMz ? "门诊" : "住院")
+                .RequestAsync();
+
+            return resp.One();
+        }
+
+        /// <summary>
+        /// 医保结算的费用明细
+        /// </summary>
+        public static async Task<dynamic> GetYbCostDetail(string hospCode, object id)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.GetYbCostDetail)
+                .Arg("hospCode", hospCode).Arg("id", id).RequestAsync();
+
+            return resp.Dynamics(false);
+        }
+
+        /// <summary>
+        /// 病人的诊断信息
+        /// </summary>
+        public static async Task<List<object>> GetDiseInfo(string hospCode, object patientId)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.GetDiseInfo)
+                .Arg("hospCode", hospCode).Arg("patientId", patientId).RequestAsync();
+
+            return resp.Dynamics(false);
+        }
+
+        /// <summary>
+        /// 费用类别汇总
+        /// </summary>
+        public static async Task<List<object>> GetCostCategoryList(string hospCode, object registerId)
+        {
+            var resp = await ServiceRequestV2.Get(HisRoutes.ZyRegisterInfo.GetCostCategoryList)
+                .Arg("hospCode", hospCode).Arg("registerId", registerId).RequestAsync();
+
+            return resp.Dynamics(false);
+        }
+
+        /// <summary>
+        /// 接收一体机的在院病人记录
+        /// </summary>
+        public static async Task<dynamic> InstateHospitalCode(Dictionary<string, object> data)
+        {
+            var resp = await ServiceRequestV2.Post(HisRoutes.ZyRegisterInfo.InstateHospitalCode)
+                .Json().AddDataValues(data, true, false).RequestAsync();
+
+            return resp.One();
+        }
+
+        /// <summary>
         /// 复制登记信息
         /// </summary> 
         /// <param name="data"></param>

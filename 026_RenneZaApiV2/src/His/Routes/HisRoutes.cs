@@ -20,6 +20,11 @@ namespace RenneZa.Api.V2.His.Api
             public const string FindById = "Api/Emr/ZyRegisterInfo/FindById";
             public const string FindRepeat = "Api/Emr/ZyRegisterInfo/FindRepeat";
             public const string GetModel = "Api/Emr/ZyRegisterInfo/GetModel";
+            public const string GetCostCategoryList = "Api/Emr/ZyRegisterInfo/GetCostCategoryList";
+            public const string GetDiseInfo = "Api/Emr/ZyRegisterInfo/GetDiseInfo";
+            public const string GetYBSettleAllInfo = "Api/Emr/ZyRegisterInfo/GetYBSettleAllInfo";
+            public const string GetYbCostDetail = "Api/Emr/ZyRegisterInfo/GetYbCostDetail";
+            public const string InstateHospitalCode = "Api/Emr/ZyRegisterInfo/InstateHospitalCode";
             public const string GetPatientYbCaseInfo = "Api/Emr/ZyRegisterInfo/GetPatientYbCaseInfo";
             public const string ListDrMzYbDiag = "Api/Emr/ZyRegisterInfo/ListDrMzYbDiag";
             public const string ListForBed = "Api/Emr/ZyRegisterInfo/ListForBed";

@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return new ActionCommand(async (parm) =>
                 {
                     var recs = this.GetList();
-                    if (recs.IsEmpty())
+                    if (recs.Count == 0)
                     {
                         return;
                     }
@@ -113,7 +113,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // register_no are listed.
                     dict["create_time"] = DateTime.Now.ToString("yyyy-MM-dd");
                     dict["status"] = 1;
-                    dict["psn_no"] = TabItem.FindLogic(VMLocator.patientregVM.CurrentPatient).register_no;
+                    dict["psn_no"] = Patient.register_no;
                     this.PageData = await DrugListViewModel.ListPatientXiaoShouDetail(dict, this.PageSize, this.PageIndex);
                 });
             }
@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return new ActionCommand(async (parm) =>
                 {
                     var recs = this.GetList();
-                    if (recs.IsEmpty())
+                    if (recs.Count == 0)
                     {
                         ShowErrorMsg("未选择记录。", IconType.Info);
                         return;
@@ -253,7 +253,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return new ActionCommand(async (parm) =>
                 {
                     var recs = this.GetList();
-                    if (recs.IsEmpty())
+                    if (recs.Count == 0)
                     {
                         return;
                     }
@@ -283,7 +283,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     {
                         return;
                     }
-                    if (WindowHelper.ShowMessageBoxQuesion("标大病会清除所有已上传医保终端的数据,请及时清除有在平台多次标大病可能确定要继续吗?") != MessageBoxResult.OK)
+                    if (WdWinUtils.AskYesNo("标大病会清除所有已上传医保终端的数据,请及时清除有在平台多次标大病可能确定要继续吗?") != MessageBoxResult.Yes)
                     {
                         return;
                     }
@@ -295,7 +295,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // list lacks this flag.
                     if (!f.Contains("ybyy_1010088182225362951"))
                     {
-                        if (WindowHelper.ShowMessageBoxQuesion("当前配置不允许清除记录，即点击进行确定后，数据还是存在。是要继续吗?") != MessageBoxResult.OK)
+                        if (WdWinUtils.AskYesNo("当前配置不允许清除记录，即点击进行确定后，数据还是存在。是要继续吗?") != MessageBoxResult.Yes)
                         {
                             return;
                         }
@@ -339,7 +339,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // The first row of the current page supplies inout_no and mzOrZy, so the page
                     // must hold at least one row. The row is captured before the reload replaces
                     // the page.
-                    var patient = this.PageData.RecordList.GetList()[0];
+                    var patient = this.PageData.DataList[0];
                     await this.LoadData(this.PageIndex);
                     var rows = new List<dynamic>();
                     // The first element of the response array must read "success" for the
@@ -390,8 +390,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         // than the server total.
                         this.PageData = new Paged<object>()
                         {
-                            TotalCount = rows.Count,
-                            RecordList = rows
+                            Total = rows.Count,
+                            DataList = rows
                         };
                         ShowErrorMsg("存在问题数据", IconType.Info);
                     }
@@ -417,6 +417,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
         private async Task LoadData(int index)
         {
+            await ListPatients(index);
         }
 
         private async Task LoadPatientCostList(object patient)
@@ -424,16 +425,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 
         /// <summary>
-        /// ServiceClient.List returns JSON text, which is deserialized into one page of the
-        /// requested size.
+        /// One page of the requested size of the patients' sale detail, from the API server.
         /// </summary>
         public static async Task<Renneza.Service.Client.Data.Paged<object>> ListPatientXiaoShouDetail(Dictionary<string, object> data, int size, int page)
         {
-            return await ATask<Renneza.Service.Client.Data.Paged<object>>.Factory.StartNew(() =>
-            {
-                var ret = ServiceClient.List("yb_patient_xiaoshou_detail", data, size: size, page: page);
-                return Newtonsoft.Json.JsonConvert.DeserializeObject<Renneza.Service.Client.Data.Paged<object>>(ret);
-            });
+            return await RenneZa.Api.V2.His.Api.RaldaVioYbApi.ListYbUploadPatientXiaoShouDetail(data, size, page);
         }
 
         private static async Task LoadTracingCode(string mzOrZy, object rec)
@@ -443,10 +439,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             dict["mzOrZy"] = mzOrZy;
             dict["inout_no"] = ((dynamic)rec).inout_no;
             dict["rid"] = ((dynamic)rec).rid;
-            // Grid rows are read through GetValue and other records through dynamic members.
-            var detail = rec as Hgrid.GridData;
-            var sfjzlsh = detail != null ? detail.GetValue("sfjzlsh") : ((dynamic)rec).sfjzlsh;
-            var zyjzlsh = detail != null ? detail.GetValue("zyjzlsh") : ((dynamic)rec).zyjzlsh;
+            // Grid rows are read by key and other records through dynamic members.
+            var detail = rec as IDictionary<string, object>;
+            var sfjzlsh = detail != null ? (detail.TryGetValue("sfjzlsh", out object sf) ? sf : null) : ((dynamic)rec).sfjzlsh;
+            var zyjzlsh = detail != null ? (detail.TryGetValue("zyjzlsh", out object zy) ? zy : null) : ((dynamic)rec).zyjzlsh;
             // The serial numbers come as one '#'-separated string, so "A#B" becomes ["A","B"]; a
             // missing value becomes an empty array.
             dict["sfjzlshs"] = sfjzlsh != null ? ((string)sfjzlsh).Split('#') : new string[] { };
@@ -466,18 +462,19 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             // in the list.
             await LoadTracingCode(((dynamic)rec).mzOrZy, rec);
             // A grid row keeps its place with the tracing fields cleared, and the uploaded list is
-            // reloaded. Any other record is dropped from Data.
-            if (rec is Hgrid.GridData gdata)
+            // reloaded. Any other record is dropped from DataList.
+            if (rec is IDictionary<string, object> gdata)
             {
                 ((dynamic)rec).tracing_code = null;
                 ((dynamic)rec).tracing_name = null;
-                gdata.SetValue(null, "tracing_code");
-                gdata.SetValue(null, "tracing_name");
+                gdata["tracing_code"] = null;
+                gdata["tracing_name"] = null;
                 await LoadUploadedTCData();
             }
             else
             {
-                this.Data.Remove(rec);
+                this.DataList.Remove(rec);
+                this.RecList = this.DataList;
             }
         }
 
@@ -492,7 +489,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             int ret = -1;
             foreach (var rec in recList)
             {
-                ATask.Delay(2000);
+                await Task.Delay(2000);
                 // The progress callback's int is first the record's position and then a stage of
                 // 10, 60, 80 and 100. IndexOf reports the first position when the same object
                 // appears twice.
