@@ -49,6 +49,8 @@ namespace Renneza.Service.Client
         public static string Token = "";
         public static string Code = "";
         private static string EncryptKey = "";
+        /// <summary>The key the server handed for encrypted requests (blank until one was fetched).</summary>
+        public static string SessionEncryptKey => EncryptKey;
 
         private string requestEncryptKey = "";
 

@@ -36,5 +36,14 @@ namespace RenneZa.His.Common
         {
             return BuildRuYuanDays(DateTime.Parse(start), DateTime.Parse(end));
         }
+
+        /// <summary>
+        /// 数字日期(yyyyMMdd)与时间(HHmmss)合成时间, e.g. 20240305, 93015 -> 2024-03-05 09:30:15
+        /// </summary>
+        public static DateTime IntToDateTime(long date, long time)
+        {
+            return new DateTime((int)(date / 10000), (int)(date / 100 % 100), (int)(date % 100),
+                (int)(time / 10000), (int)(time / 100 % 100), (int)(time % 100));
+        }
     }
 }

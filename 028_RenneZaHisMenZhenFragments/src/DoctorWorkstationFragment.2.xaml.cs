@@ -163,7 +163,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public void SetPatientInfo(dynamic patientInfo)
         {
-            YzControl.SetPatientInfo(patientInfo);
+            YzControl.SetSelPatientInfo(patientInfo);
         }
 
         public void AddYz(List<MzYzRecViewModel> yzList, List<MzYzCostRecViewModel> yzfyList)
@@ -173,12 +173,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public async Task LoadBingLiRec(dynamic patientInfo)
         {
-            await MzBingLi.Reload(patientInfo);
+            await MzBingLi.LoadBingLiRec(patientInfo);
         }
         public bool CheckBingLiWrighted()
         {
             return MzBingLi.IsNullOrEmptyBingLi();
         }
+#if false // another version's LoadLis: nothing calls it; it names LisControl.Reload, which no part has
         public async Task LoadLis(dynamic patientInfo)
         {
             // No patient means nothing is loaded; the control keeps its previous content.
@@ -188,7 +189,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             await MzLis.Reload(patientInfo.Id.ToString(), patientInfo);
         }
+#endif
 
+#if false // another version's LoadPacs: nothing calls it; it names PacsControl.Reload, which no part has
         public async Task LoadPacs(dynamic patientInfo)
         {
             if (patientInfo == null)
@@ -197,7 +200,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             await MzPacs.Reload(patientInfo.Id.ToString());
         }
+#endif
 
+#if false // another version's LoadEcg: nothing calls it; it names EcgControl.Reload, which no part has
         public async Task LoadEcg(dynamic patientInfo)
         {
             if (patientInfo == null)
@@ -206,6 +211,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             await MzEcg.Reload(patientInfo.Id.ToString());
         }
+#endif
 
         public void LoadSurgeryApply(dynamic patientInfo)
         {
@@ -216,7 +222,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public void LoadHealthGuideRec(dynamic patientInfo)
         {
-            HealthGuid.Reload(patientInfo);
+            HealthGuid.LoadHealthGuideRec(patientInfo);
         }
 
         public void CommandYzTempSave()
@@ -250,12 +256,12 @@ namespace RenneZa.His.MenZhen.Fragments
             Model.CommandDeleteMzCase = new ActionCommand(Model.MzDeleteMzCase);//删除门诊病历
             Model.CommandReloadMzCase = new ActionCommand(Model.MzReloadMzCaseCommand);//刷新门诊病历
             Model.CommandCallingDisplaySetting = new ActionCommand(Model.CallingDisplaySetting);
-            Model.CommandCallingPatient = new ActionCommand(Model.CallingPatient);
+            Model.CommandCallingPatient = new ActionCommand(Model.SaveCallInfo);
             Model.CommandSkippingPatient = new ActionCommand(Model.SkippingPatien);
             Model.CommandJWReport = new ActionCommand(Model.OnCommandJWReport);
             Model.CommandJKReport = new ActionCommand(Model.OnCommandJKReport);
             // This is the only command here given a 1500 ms delay.
-            Model.CommandFuZhen = new ActionCommand(Model.OnCommandFuZhen, delayMilliseconds: 1500);
+            Model.CommandFuZhen = new ActionCommand(Model.OnCommandFuZhen, minInterval: 1500);
 
 
             Model.InitPwCommand();

@@ -47,26 +47,26 @@ namespace RenneZa.His.MenZhen.Fragments
             var yjRes = YjIsRegister(yzLst, out var msg);
             if (!yjRes)
             {
-                WarningBox(msg);
+                Messager.Warning(msg);
                 return;
             }
             var sb = new StringBuilder();
             foreach (var item in yzLst)
             {
-                sb.Append(item.MzYzRecId);
+                sb.Append(item.Id);
             }
-            if (MessageBoxYesNo("作废医嘱"))
+            if (WdWinUtils.AlertConfirm("作废医嘱"))
             {
                 var res = await HisYzService.UndoYz(sb.ToString());
                 // Only status 1 reloads the order list. Any other status shows the returned
                 // message.
                 if (res.Status == 1)
                 {
-                    MzMainFragment.BMzMainFragment.LoadYzList();
+                    await Fragment.LoadYz(yzLst[0].FlowNo.ToString());
                 }
                 else
                 {
-                    ErrorBox("作废医嘱失败" + res.Msg);
+                    Messager.Error("作废医嘱失败" + res.Msg);
                 }
             }
         }

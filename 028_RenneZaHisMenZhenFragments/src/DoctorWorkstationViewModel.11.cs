@@ -16,6 +16,7 @@ using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.ThirdParty.Interface.MellaTix;
 using Ihis = RenneZa.His.Common.His;
+using JzSdk;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -61,12 +62,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
         }
 
+#if false // another version's OnCommandRefresh: nothing calls it; it names RefreshList, DialogConfigs, DoctorWorkstationViewModel.loadData, HideWait, which no part has
         public override async void OnCommandRefresh(object parameter)
         {
             // Tabs 4 and 7 only reload the list and skip the background load.
             if (MainTabIndex == 4 || MainTabIndex == 7)
             {
-                RefreshList();
+                Refresh();
                 return;
             }
             const double _progress = 0d;
@@ -86,6 +88,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             HideWait();
         }
+#endif
 
         internal async void OnCommandQueryPatient(object obj)
         {
@@ -152,7 +155,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             if (!isAdd)
             {
-                RefreshList();
+                Refresh();
                 return;
             }
             SelectedJiuZhenItem = val;
@@ -313,14 +316,13 @@ namespace RenneZa.His.MenZhen.Fragments
                             return;
                         default:
                             showMessage = "该患者当前状态不允许进行此操作!";
-                            Messager.Show(showMessage);
+                            Messager.Info(showMessage);
                             return;
 
                     }
 
-                    var backRes = Messager.Show(showMessage, RenneZa.Common.Fragments.MessagerIcon.Question, RenneZa.Common.Fragments.MessagerButton.OKCancel);
-                    // Anything but an OK reply, compared case-insensitively, cancels the action.
-                    if (!"OK".Equals(backRes.ToUpper())) { return; }
+                    // Anything but an OK reply cancels the action.
+                    if (!WdWinUtils.AlertConfirm(showMessage)) { return; }
 
                     var jzInfo = (MzJzRec)SelectedJiuZhenItem;
                     var response = await HttpPost(JzSdkServerPath.WSGET_JZ_JIE_SUO_BJZ, new { id = jzInfo.Id });
@@ -329,7 +331,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     if ("0".Equals(response.code + ""))
                     {
                         ((MzJzRec)SelectedJiuZhenItem).JzConf = 3;
-                        Messager.Show(content + "成功!");
+                        Messager.Info(content + "成功!");
                     }
                 }
                 catch (Exception ex)
@@ -373,7 +375,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     { "zhushu", ""},
                     { "bingshi", "" },
                     { "fuzhu", "" },
-                    { "jwToken",  Ihis.dm.getKeyValueByKey("jwToken")},
+                    { "jwToken",  RenneZa.His.Common.Util.HisConfiguration.GetConfig("jwToken")},
                     { "yyId", ((Ihis)Ihis.his).OrganizationCode },                   
                 { "bl_xx", "{}" },
                 { "method", "jwbg.1.0" }
@@ -382,10 +384,11 @@ namespace RenneZa.His.MenZhen.Fragments
             // whole string is Base64-encoded into the page's query.
             string docStr = string.Join("&", doctorInfo.Select(x => $"{x.Key}={x.Value}"));
             string url = "file:///" + Directory.GetCurrentDirectory() + @"/HtmlView/hocIndex.html" + "?"
-                + UrlArgsHelp.Base64Encode(docStr);
-            var win = new BrowserWindow(url, "体征") { Margin = new Thickness(50), SHowRefresh = false, Title = "静维健康服务处方" };
-
-            await Ihis.mainWind.MainWindowPanel.WindowLayerService.showWindowAsync(win);
+                + RenneZa.Common.Util.StringUtil.Base64Encode(docStr, System.Text.Encoding.UTF8);
+            // The page opens in the program's web view, pushed over the workstation.
+            var win = new RenneZa.His.Common.Fragments.WebViewFragment(768, 1024) { Margin = new Thickness(50) };
+            win.FragmentLoadedAction = () => win.CallUrlFromSys(url, "静维健康服务处方");
+            Fragment.FragmentStackPush(new FragmentHolder(win, false), -1);
         }
         internal async void OnCommandJKReport(object obj)
         {
@@ -399,7 +402,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 if ("1".Equals(res.code + ""))
                 {
-                    Messager.Show(res.message + "");
+                    Messager.Info(res.message + "");
                     return;
                 }
 
@@ -409,7 +412,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             else
             {
-                Messager.Show(res.message + "");
+                Messager.Info(res.message + "");
             }
         }
 

@@ -172,15 +172,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 await Task.Run(() => RalriDorApi.Instance.DelayForwardData());
                 MzJiuZhenHuanZheInfo huanZhe = jiuZhen;
                 var fuzhen = UtilComm.ToConvert<MzJiuZhenHuanZheInfo>(huanZhe.ConvertToFuZhen());
-                var json = JsonConvertHelper.SerializeObject(fuzhen);
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(fuzhen);
                 // The follow-up is sent as a doctor-originated push, tagged with the signed-in
                 // user's name.
-                var content = new JPushHttpContent() { jpushdata = json, isdoctor = true, staff = HttpConfig.User.YongHuXingMing };
+                var content = new JPushHttpContent() { jpushdata = json, isdoctor = true, staff = RenneZa.His.Common.His.his.UserName };
                 Debug.WriteLine(json);
                 SaveHttpRespond res = SaveHttpRequest.Post(WebApiServices.MzKaiDan.新增复诊A(), content);
                 if (res.Result == SaveHttpResult.Success)
                 {
-                    Messager.Show(str.复诊病人成功());
+                    Messager.Info(str.复诊病人成功());
                 }
                 else
                 {

@@ -25,17 +25,17 @@ namespace RenneZa.His.MenZhen.Fragments
   {
     internal void QueryHealthInfo(object obj)
     {
-      // dynamic lets QrCode be read at runtime from whatever item type is selected.
+      // dynamic lets IdentifyCode be read at runtime from whatever item type is selected.
       dynamic jiuZhenItem = SelectedJiuZhenItem;
       if (SelectedJiuZhenItem == null)
       {
         Messager.Warning("请先选择一名就诊患者");
         return;
       }
-      var verify = AreaCommanUtil.CodeAnalyzePatientXX(jiuZhenItem.QrCode);
+      var verify = AreaCommanUtil.HealthInfo(jiuZhenItem.IdentifyCode?.ToString());
       if (verify.IsError)
       {
-        WdWinUtils.Alert("二维码解析错误：" + verify.ErrMess);
+        WdWinUtils.Alert("二维码解析错误：" + verify.Message);
         return;
       }
       HealthInfoFragment healthInfo = new HealthInfoFragment(verify);

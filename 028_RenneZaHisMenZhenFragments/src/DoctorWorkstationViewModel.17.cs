@@ -13,7 +13,6 @@ using System.Net.Http.Headers;
 using Process = System.Diagnostics.Process;
 using RenneZa.Api.V2;
 using RenneZa.DocView.Models;
-using PatientModel = RenneZa.Models.PatientModel;
 using RenneZa.His.MenZhen.Models;
 using RenneZa.Emr.View;
 using RenneZa.Admin;

@@ -22,6 +22,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
         #region UI - 当前状态 - 开单明细 - 医嘱列表
+#if false // another version's OnInsertYiZhuCommand: nothing calls it (its command is made only in the main file's InitMzCaseDoc, itself under #if false); it names ConClass and ResultName, which no part has
         /// <summary>
         /// 插入医嘱片段命令
         /// </summary>
@@ -287,6 +288,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
         #endregion
     }
 }

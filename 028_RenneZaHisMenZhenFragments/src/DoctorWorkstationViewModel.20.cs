@@ -13,6 +13,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's GotoCallBack: nothing calls it; it names ZhujiService, which no part has
         /// <summary>
         /// Opens the configured management page in Chrome for the selected patient. Does nothing
         /// when the setting is blank.
@@ -81,5 +82,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 WdWinUtils.Alert(ex.Message, "提示");
             }
         }
+#endif
     }
 }

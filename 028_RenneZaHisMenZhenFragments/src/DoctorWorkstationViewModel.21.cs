@@ -17,10 +17,12 @@ namespace RenneZa.His.MenZhen.Fragments
 			return t["患者姓名"].ToString().Contains(QueryKey) || t["就诊号码"].ToString().Contains(QueryKey) || t["拼音"].ToString().Contains(QueryKey) || t["拼音"].ToString().ToUpper().Contains(QueryKey);
 		}
 
+#if false // another version's ApplyQuery: nothing calls it; it names RunQueryText, which no part has
 		private void ApplyQuery(dynamic val)
 		{
 			RunQueryText(val, true);
 		}
+#endif
 
 		private void HideReport()
 		{

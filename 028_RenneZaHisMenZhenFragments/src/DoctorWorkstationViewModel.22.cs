@@ -11,9 +11,7 @@ using Newtonsoft.Json;
 
 using RenneZa.Calling.Core;
 using Renneza.Service.Client;
-using System.Data.Entity;
 using RenneZa.Api.V2.His.Api;
-using HcRoutedEventArgs = HCView.Core.HcRoutedEventArgs;
 using System.Windows.Interop;
 using RenneZa.ThirdParty.Api;
 
@@ -21,11 +19,14 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's OnReport: nothing calls it; it names OpenReport, which no part has
         void OnReport(dynamic val)
         {
             OpenReport(val, true);
         }
+#endif
 
+#if false // another version's OnZhenDuanItemDoubleClick: nothing calls it; it names MzRegisterInfoApi.GetAsync, which 026 has not
         async void OnZhenDuanItemDoubleClick(dynamic val)
         {
             await MzRegisterInfoApi.GetAsync(val?.Id?.ToString(), 0, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
@@ -45,16 +46,19 @@ namespace RenneZa.His.MenZhen.Fragments
             // save have finished.
             await QueryHzDatas("",false);
         }
+#endif
 
         void OnCloseReport()
         {
             ReportVis = Visibility.Collapsed;
         }
 
+#if false // another version's OnWWReportSdjs: nothing calls it; it names OpenReport, which no part has
         void OnWWReportSdjs(dynamic val)
         {
             OpenReport(val, false);
         }
+#endif
 
         void OnCloseWWReportSdjs()
         {

@@ -24,6 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 
 
 
+#if false // another version's SubmitHospitalizeApply: nothing calls it; it names HisServiceUrl, As, StatReport, which no part has
         /// <summary>
         /// 提交住院申请
         /// </summary>
@@ -92,6 +93,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             }
 
         }
+#endif
 
 
     }

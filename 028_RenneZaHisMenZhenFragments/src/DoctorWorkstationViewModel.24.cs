@@ -49,8 +49,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
     private sealed partial class PatientCodeFilter
     {
+#if false // another version's IsSamePatient: nothing calls it; it names patientCode, which no part has
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal bool IsSamePatient(object item) => patientCode.Equals(LateBound.GetMember(item, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(66708)));
+#endif
     }
 
     private sealed class PatientKeyFilter

@@ -12,6 +12,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's beauty: nothing calls it (an order tree of another version's rows: xh, pyz, ejmc)
         /// <summary>
         /// Groups each order with its children, whose pyz equals the order's xh. Parent and
         /// children share one ejmc object whose mc is the parent's xh. Every item's pyz must be
@@ -46,6 +47,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 tree.AddRange(c);
             });
         }
+#endif
+#if false // another version's nextVisit: nothing calls it; it names NextVisitRsl and a message object msg that no piece declares
         public void nextVisit()
         {
             // The request runs on a pool thread; the window is created through DispatcherInvoke
@@ -67,6 +70,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             });
         }
+#endif
+#if false // another version's CheckYJItemReturn: nothing calls it; it names ExcuteItem and a message object msg that no piece declares
         public void CheckYJItemReturn(List<ExcuteItem> itemList, bool ajz)
         {
             ThreadPool.QueueUserWorkItem(cb =>
@@ -101,6 +106,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             });
         }
+#endif
+#if false // another version's GetPrescriptions: nothing calls it; it names HttpService and a message object msg that no piece declares
         public void GetPrescriptions(List<object> bllist)
         {
             // Checked before queuing, because the background request reads msg.Sjmzh without a
@@ -131,6 +138,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             });
         }
+#endif
 
     }
 }

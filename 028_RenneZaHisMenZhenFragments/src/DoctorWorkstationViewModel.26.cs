@@ -24,6 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's UpdateMzCaseAsync: nothing calls it; it names Commond, DoctorWorkstationViewModel.MzCase, DialogWindow, which no part has
         /// <summary>
         /// 添加或修改病例
         /// </summary>
@@ -39,7 +40,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 await new DialogWindow("保存成功", "", true) { Owner = System.Windows.Application.Current.MainWindow }.ShowDialogAsync();
             }
         }
+#endif
 
+#if false // another version's OnRecordLinkCase: nothing calls it; it names ZhuanZhenView, ZhuanZhenViewModel, DoctorWorkstationViewModel.Model, which no part has
         /// <summary>
         /// 记录转诊
         /// </summary>
@@ -60,5 +63,6 @@ namespace RenneZa.His.MenZhen.Fragments
             // ShowDialog is modal, so this method returns only after the dialog closes.
             zzView.ShowDialog();
         }
+#endif
     }
 }

@@ -22,6 +22,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : RenneZa.Common.Fragments.ListViewModel<object>
     {
+#if false // another version's reloadHtml: nothing calls it; it names WebViewFragment.LoadData, LoadPatient, DoctorWorkstationViewModel.GetPatientBrInfo, SurgeryApplyMgrFgm.LoadData, IFlytekPlug.SetPatientInfo and more, which no part has
         /// <summary>
         /// Opens a patient's visit. When isAdd is true it loads the records itself and shows the
         /// report pages; otherwise LoadPatient handles it. Both paths then load the patient details
@@ -121,5 +122,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 surgeryApplyControl.LoadData(val.JzId.ToString());
             }
         }
+#endif
     }
 }

@@ -14,6 +14,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's ThirdDiagnosisCheck: nothing calls it; it names LogType, which no part has
         /// <summary>
         /// Exceptions are logged here rather than rethrown, since async void gives the caller
         /// nothing to await.
@@ -43,6 +44,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 BiiLogger.Log(-1, "ThirdDiagnosisCheck异常", LogType.Error, ex.Message);
             }
         }
+#endif
         private async Task<int> GetDocId(long templateId, long flowCode, string name)
         {
             int docId = 1;

@@ -233,12 +233,14 @@ namespace RenneZa.His.MenZhen.Fragments
         #endregion
         #region 门诊诊断 -> 医技
 
+#if false // another version's OnRefreshYiJiCommand: nothing calls it (its command is made only in InitMzCaseDoc, under #if false)
         private void OnRefreshYiJiCommand(object obj)
         {
             // The command parameter is ignored; the patient always comes from the active tab's
             // selection.
             LoadYiJi();
         }
+#endif
 
         /// <summary>
         /// 加载医技
@@ -260,7 +262,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 // The message name must match what the exam module listens for. The id is appended
                 // to an empty string so it is always sent as text, whatever its runtime type.
-                iRemoteInterface.ReceiveRemoteMessage("ReloadYiJi", currentPatient.JiuZhenId + "");
+                iRemoteInterface.OnRemoteInvoke("ReloadYiJi", currentPatient.JiuZhenId + "");
             }
         }
 
@@ -289,6 +291,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
 
 
+#if false // another version's LoadYiZhuYiJi: only .49's LoadLastCaseContent calls it (under #if false); it names LoadYiZhu, which no part has
         /// <summary>
         /// 加载医嘱和医技
         /// </summary>
@@ -299,6 +302,7 @@ namespace RenneZa.His.MenZhen.Fragments
             LoadYiZhu();
             LoadYiJi();
         }
+#endif
 
         #endregion
     }

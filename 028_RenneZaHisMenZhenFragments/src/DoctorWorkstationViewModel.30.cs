@@ -12,6 +12,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's Load: nothing calls it; it names UpdateSelected, DoctorWorkstationFragment.Refresh, DoctorWorkstationFragment.LoadMedicalAdvice, LoadExamItem, DoctorWorkstationFragment.LoadTransfusion and more, which no part has
         public async Task Load(dynamic val, int dgvType)
         {
             // The selection updates first, so it changes even when nothing is loaded below.
@@ -77,5 +78,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
     }
 }

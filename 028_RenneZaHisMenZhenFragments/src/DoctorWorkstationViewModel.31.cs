@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using System.Web.Script.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -17,11 +16,14 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's QueryOriginalPatientList: nothing calls it; it names YiRemoteApi, which no part has
         public async Task<object> QueryOriginalPatientList()
         {
             return await YiJiRemoteInterface?.OnRemoteInvoke(YiRemoteApi.DrApplicationQueryOriginalList);
         }
+#endif
 
+#if false // another version's QueryDeptKsList: nothing calls it; it names YiRemoteApi, which no part has
         public async Task<List<object>> QueryDeptKsList()
         {
             var dynData = await YiJiRemoteInterface?.OnRemoteInvoke(YiRemoteApi.QueryDrDeptKssk);
@@ -40,6 +42,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // null as well as for an empty list.
             return null;
         }
+#endif
 
         /// <summary>
         /// This is async void, so nothing outside can await it or catch its errors; every await

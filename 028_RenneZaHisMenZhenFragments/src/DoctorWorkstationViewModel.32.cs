@@ -24,6 +24,7 @@ namespace RenneZa.His.MenZhen.Fragments
     {
         #region Override
 
+#if false // another version's start: it overrides a PreView that ListViewModel has not; the fragment starts the program's InitData (.9)
         /// <summary>
         /// This is async void, so callers cannot await it. Every error is handled here, and the
         /// loading indicator is always hidden.
@@ -201,6 +202,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 this.Loading?.Hide();
             }
         }
+#endif
 
         #endregion
     }

@@ -21,6 +21,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<Object>
     {
+#if false // another version's SetInHospInfo: nothing calls it; it names ServiceRequestV2.AddQueryParameter, which no part has
         /// <summary>
         /// 获取用户住院申请信息
         /// </summary>
@@ -54,5 +55,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 this.IsHasZhuYuanShenQing = false;
             }
         }
+#endif
     }
 }

@@ -15,6 +15,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's OnLoadedAsync: nothing calls it; MzZhuangTai.CXSQ exists nowhere
         public async Task OnLoadedAsync(dynamic val)
         {
             JiuZhenList = await QueryPatientList("");
@@ -27,7 +28,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 SwithPatient(SelectedJiuZhenItem);
             }
         }
+#endif
 
+#if false // another version's SwithPatient: nothing calls it; it carries an attribute (NotifyPropertyChanged) and an API (MzYzRecApi.ListPatientYz) no part has
         [NotifyPropertyChanged(ErrorLog = true)]
         public virtual async void SwithPatient(dynamic jiuZhenItem)
         {
@@ -62,5 +65,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 ShowErrorMsg("获取病人医嘱信息失败\n：" + ex.Message, IconType.Error);
             }
         }
+#endif
     }
 }

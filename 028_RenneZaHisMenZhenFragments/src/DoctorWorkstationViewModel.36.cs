@@ -16,6 +16,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<Object>
     {
+#if false // another version's MainTabSelectChangedHandler: nothing calls it; IMainWindow and NavigationBarWindowCommands exist nowhere
         /// <summary>
         /// async void because it runs as an event handler. Every failure must be caught inside,
         /// since nothing outside can observe the returned task.
@@ -83,5 +84,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 Loading.Hide();
             }
         }
+#endif
     }
 }

@@ -15,6 +15,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class DoctorWorkstationViewModel : ListViewModel<Object>
     {
         #region 病例相关
+#if false // another version's ReloadCaseContent: nothing calls it; it names CreateCaseDoc, which no part has
         /// <summary>
         /// 刷新病例内容
         /// </summary>
@@ -53,6 +54,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 _CanReloadCaseDoc = true;
             }
         }
+#endif
 
         /// <summary>
         /// 删除当前病例

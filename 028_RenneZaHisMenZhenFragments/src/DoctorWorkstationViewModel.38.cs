@@ -7,12 +7,12 @@ using RenneZa.Common.Fragments;
 using System.Xaml;
 using RenneZa.DocView;
 using Renneza.Service.Client;
-using DoctorWorkStationListScreen = RenneZa.His.MenZhen.Fragments.Params.DoctorWorkStationListScreen;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's OpenPatientDoc: nothing calls it; it names DoctorWorkstationViewModel.LoadPatientDoc, which no part has
         public async Task OpenPatientDoc(dynamic patient)
         {
             // With no patient, open a blank editor for document id 0L instead of loading a record.
@@ -24,7 +24,9 @@ namespace RenneZa.His.MenZhen.Fragments
 
             await this.LoadPatientDoc(patient);
         }
+#endif
 
+#if false // another version's PatientTabChange: nothing calls it; it names GetYiJiList, which no part has
         public async void PatientTabChange(object obj)
         {
             // Tabs are matched by their exact caption text, so renaming a caption stops that tab's
@@ -44,7 +46,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
         }
+#endif
 
+#if false // another version's SelectNavItemClick: nothing calls it; it names ShowViewCond, which no part has
         public async void SelectNavItemClick()
         {
             dynamic current = null;
@@ -58,5 +62,6 @@ namespace RenneZa.His.MenZhen.Fragments
 
             await ShowViewCond(current);
         }
+#endif
     }
 }

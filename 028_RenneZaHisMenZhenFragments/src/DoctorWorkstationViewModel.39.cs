@@ -11,6 +11,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's YuJianHouXuZhen: nothing binds or calls it; it passes RequestAsync a parameter (async) that ServiceRequestV2 has not
         /// <summary>
         /// Exceptions thrown before the try block are not caught here; only the request and the
         /// list refresh below are.
@@ -70,5 +71,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 WdWinUtils.Alert(ex.Message, "提示信息");
             }
         }
+#endif
     }
 }

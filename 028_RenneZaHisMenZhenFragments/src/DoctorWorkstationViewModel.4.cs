@@ -19,7 +19,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // PwYzThing is cleared before SelectPwYiZhu runs, so the selection starts from
                     // an empty value.
                     PwYzThing = "";
-                    this.SelectPwYiZhu(value);
+                    this.AddSelectedRow(value);
                 }
             }
         }

@@ -25,6 +25,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's EndPatient: nothing calls it; it names EnvironmentConfig, his, which no part has
         /// <summary>
         /// Ends the visit selected on the current tab. Tab 1 reads the waiting list's selection and
         /// tab 2 the finished list's; any other tab leaves the id empty and only warns.
@@ -105,7 +106,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
 
+#if false // another version's CancelEndPatient: nothing calls it; it names EnvironmentConfig, his, LocatePatient, which no part has
         /// <summary>
         /// Undoes a finished visit by posting to the same endpoint as EndPatient, with
         /// jiuzhen_status fixed to "0". It sends no doctor or department fields and shows no
@@ -149,5 +152,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
     }
 }

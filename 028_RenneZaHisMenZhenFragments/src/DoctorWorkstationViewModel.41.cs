@@ -17,6 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's LaunchJiuZhenDetail: nothing calls it; it names ServiceRequestV2.AddParam, JKSysPlug.GetResUrlAsync, WebViewFragment.LoadUrl, which no part has
         public async void LaunchJiuZhenDetail()
         {
             // Checked before the request because the visit id sent to the server is read from the
@@ -49,5 +50,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 Fragment.FragmentStackPush(new FragmentHolder(fragment, false), -1);
             }
         }
+#endif
     }
 }

@@ -26,6 +26,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's ShowJWReport: nothing calls it; it names a request builder (SetData/Build/PostAsync) and GetJWReportParameter, which no part has
         /// <summary>
         /// Shows the external report for the selected visit. Being async void, every failure must
         /// be caught here, since no caller can observe it.
@@ -85,5 +86,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 Loading?.Hide();
             }
         }
+#endif
     }
 }

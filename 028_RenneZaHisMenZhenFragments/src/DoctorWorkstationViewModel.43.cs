@@ -8,6 +8,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's JieZhen: nothing calls it; it names PatientServiceMethod and ShowPatientList, which no part has
         /// <summary>
         /// 接诊操作(查询患者明细)
         /// </summary>
@@ -60,7 +61,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
         }
+#endif
 
+#if false // another version's JiuZhen: nothing calls it; it names YiFanDatas and RYV, which no part has
         /// <summary>
         /// 就诊操作  [原：患者列表双击]
         /// </summary>
@@ -125,5 +128,6 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             Fragment.FragmentStackPush(new FragmentHolder(patientInfoWindow), -1);
         }
+#endif
     }
 }

@@ -18,6 +18,7 @@ namespace RenneZa.His.MenZhen.Fragments
    
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's OnPresProscription: nothing calls it; it names YBCommUtil.IsYiBao, SmartAuditService.PresUpload, CachedDoctor.DeptId, HisYiBaoApi.GetYBPatientInfo, which no part has
         /// <summary>
         /// 开处方单
         /// </summary>
@@ -285,6 +286,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Loading?.Hide();
             }
         }
+#endif
     }
 
 }

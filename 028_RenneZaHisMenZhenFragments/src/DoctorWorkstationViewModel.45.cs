@@ -14,20 +14,19 @@ using RenneZa.His.Common;
 using RenneZa.Common.Fragments;
 using RenneZa.Controls;
 using System.Linq.Expressions;
-using FrmYzlsdc = RenneZa.His.MenZhen.View.FrmYzlsdc;
 using Microsoft.CSharp.RuntimeBinder;
 using System.Windows.Media.Media3D;
 using Renneza.Service.Client;
 using RenneZa.Api.V2;
 using RenneZa.Calling.Core;
 using RenneZa.ThirdParty.Interface.IntelligentAssistant;
-using YzzbSettingPage = RenneZa.His.YiZhu.Views.YzzbSettingPage;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
         #region 叫号
+#if false // another version's CanclePatientHandler: nothing calls it; it names MzYzRecViewModel.LcStatus, Const.UrlCore, SetPatientList, which no part has
         /// <summary>
         /// 取消就诊
         /// </summary>
@@ -82,8 +81,10 @@ namespace RenneZa.His.MenZhen.Fragments
                 WD.Alert(e.Message);
             }
         }
+#endif
         #endregion
 
+#if false // another version's RefreshPatientListHandler: nothing calls it; it names SetPatientList, which no part has
         /// <summary>
         /// 重新查询患者列表
         /// </summary>
@@ -92,7 +93,9 @@ namespace RenneZa.His.MenZhen.Fragments
             var keyValuePairs = await QueryPatientList();
             SetPatientList(keyValuePairs);
         }
+#endif
 
+#if false // another version's ClickRefreshHandler: nothing calls it; it names SetPatientList, which no part has
         /// <summary>
         /// 刷新列表方法
         /// </summary>
@@ -107,5 +110,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 SetPatientList(keyValuePairs);
             }
         }
+#endif
     }
 }

@@ -6,6 +6,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's SelectAllYiZhu: nothing calls it; it names VueMainPageTabItemsEnum, GetYiJiList, ForYJZhuYuanYiZhu, which no part has
         private async void SelectAllYiZhu(object obj)
         {
             if (VueMainPageTabItemsEnum.西药.DescriptionToString().Equals(obj))
@@ -29,7 +30,9 @@ namespace RenneZa.His.MenZhen.Fragments
                     });
             }
         }
+#endif
 
+#if false // another version's VTabControl_MouseDoubleClick: nothing calls it; it names VueMainPageTabItemsEnum, GetYiJiList, ForYJZhuYuanYiZhu, which no part has
         /// <summary>
         /// Drug orders have their check state inverted; medical-technology requests are always
         /// cleared rather than inverted.
@@ -57,7 +60,9 @@ namespace RenneZa.His.MenZhen.Fragments
                     });
             }
         }
+#endif
 
+#if false // another version's VTabControl_Selected: nothing calls it; it names SetPatientList, which no part has
         private async void VTabControl_Selected(int value)
         {
             // Only tab value 1 shows the detail button and turns preview mode off; every other
@@ -69,5 +74,6 @@ namespace RenneZa.His.MenZhen.Fragments
             dynamic result = await QueryPatientList("");
             SetPatientList(result);
         }
+#endif
     }
 }

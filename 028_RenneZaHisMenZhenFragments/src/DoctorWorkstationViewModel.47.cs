@@ -14,6 +14,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's ExecuteAsync: nothing calls it; it overrides an ExecuteAsync that ListViewModel has not
         public async override Task<object> ExecuteAsync(object sender, object args, bool isTimer = false, string patientCode = "")
         {
             // Timer refreshes ask for int.MaxValue rows so the calling display sees the whole
@@ -77,5 +78,6 @@ namespace RenneZa.His.MenZhen.Fragments
             // Returns the first entry, or null when the list is null or empty.
             return HouZhenList != null && HouZhenList.Count > 0 ? HouZhenList[0] : null;
         }
+#endif
     }
 }

@@ -10,10 +10,8 @@ using RenneZa.Controls;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
 using DateTimeUtil = RenneZa.Common.Util.DateTimeUtil;
-using EmrRecworkstationWIN = RenneZa.Emr.EmrRecworkstationWIN;
 using System.Windows.Interop;
 using System.Windows.Controls;
-using DiseaseBrowserWIN = RenneZa.DoctorOrder.DiseaseBrowserWIN;
 using System.IO.Compression;
 using RenneZa.His.YiBao;
 using RenneZa.Admin;
@@ -27,6 +25,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's QueryJiuZhenDatas: nothing calls it; it names object.Id, which no part has
         /// <summary>
         /// Loads the patient list for the current tab and returns its first row, or null when there
         /// are no rows or the load fails.
@@ -172,5 +171,6 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             return null;
         }
+#endif
     }
 }

@@ -20,6 +20,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's LoadLastCaseContent: nothing calls it but itself; it names PatientCurrent, CreateCaseDoc, which no part has
         public async Task LoadLastCaseContent(dynamic pateint, bool isNotOnce = false)
         {
             // Cleared first so an early return or failure leaves no documents from the previous
@@ -74,5 +75,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 _CanReloadCaseDoc = true;
             }
         }
+#endif
     }
 }

@@ -15,6 +15,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
 
+#if false // repeats of the notifying copies in .3
         public ObservableCollection<PwDrugDetail> PwDrugDetailList { get; set; }
 
         public PwDrugDetail PwDrugDetailRowItem { get; set; }
@@ -22,6 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments
         public ObservableCollection<PwDrugRecordModel> PwDrugHistoryDatas { get; set; }
 
         public PwDrugRecordModel PwDrugHistoryRow { get; set; }
+#endif
 
         internal void OnCommandDelPwDrugHistoryRow(object obj)
         {

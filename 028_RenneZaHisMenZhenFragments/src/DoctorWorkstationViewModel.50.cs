@@ -9,6 +9,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's InputGhQueuing: nothing calls it; it names WindowTitle, which no part has
         /// <summary>
         /// 保存排队号状态
         /// </summary>
@@ -55,5 +56,6 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             return null;
         }
+#endif
     }
 }

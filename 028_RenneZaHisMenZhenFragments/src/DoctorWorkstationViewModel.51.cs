@@ -64,6 +64,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
 
         }
+#if false // another version of SaveYzToService (MzApi.kmzYzSave, WdSqlUtil.CopyModel): .9's fuller copy (save, then the order-state check) is the one kept
         public async Task<Renneza.Service.Client.ResponseEntityV2> SaveYzToService(List<MzYzRecViewModel> yzLst,List<RenneZa.His.Models.Model.MzYzCostRecViewModel> yzFyLst,string flowCode)
         {
            
@@ -106,5 +107,6 @@ namespace RenneZa.His.MenZhen.Fragments
 
 
         }
+#endif
     }
 }

@@ -27,6 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's AddPateint: nothing calls it; it names AddOrderDialog, DoctorWorkstationViewModel.GetQueueing, which no part has
         /// <summary>
         /// Returns void, so the caller neither waits for the queue reload nor sees its exceptions.
         /// </summary>
@@ -48,5 +49,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 await this.GetQueueing();
             }
         }
+#endif
     }
 }

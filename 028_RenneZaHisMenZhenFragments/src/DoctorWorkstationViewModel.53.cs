@@ -13,6 +13,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's ShowPatientInfo: nothing calls it; it names GetAge, YbTyGrxx01Api.YbQzCx, SurgeryApplyMgrFgm.LoadMy, which no part has
         private async void ShowPatientInfo(dynamic pateint)
         {
             if (pateint == null)
@@ -57,6 +58,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // only after the service replies.
             SurgeryApplyControl?.LoadMy(long.Parse(pateint.BingRenId.ToString()));
         }
+#endif
     }
 }
 #pragma warning restore 0618

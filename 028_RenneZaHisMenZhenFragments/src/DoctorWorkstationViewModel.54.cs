@@ -7,7 +7,6 @@ using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.YiBao;
 using Renneza.Service.Client;
-using Parameter = RenneZa.Common.Parameter;
 
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -18,6 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
 
+#if false // another version's JieShu_Click: nothing calls it; it passes RequestAsync a parameter mask that ServiceRequestV2 has not
         private async void JieShu_Click()
         {
             if (SelectedHouZhenItem == null)
@@ -77,6 +77,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
        
         }
+#endif
 
     }
 }

@@ -23,6 +23,7 @@ namespace RenneZa.His.MenZhen.Fragments {
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<object> {
 
+#if false // another version's IhOpenYzToWork: nothing calls it; it names His.Instance, HisApis, MzYzRecViewModel.Choice, MzYzRecViewModel.ModelObject, SmartAuditService.DgnSelCheck and more, which no part has
         /// <summary>
         /// 发送处方
         /// </summary>
@@ -310,6 +311,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                 Loading.Hide();
             }
         }
+#endif
 
     }
 }

@@ -20,7 +20,6 @@ namespace RenneZa.His.MenZhen.Fragments
     using RenneZa.His.Common;
     using RenneZa.His.Common.Views;
     using RenneZa.His.MenZhen.Models;
-    using RenneZa.His.MenZhen.Views;
     using RenneZa.His.Models.Db;
     using RenneZa.His.YiBao;
     using RenneZa.Controls;
@@ -30,6 +29,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's SaveDocWord: nothing calls it; it names BaseResp<>, FileResult, datas, WordControl, ConfigProvider and more, which no part has
         /// <summary>
         /// 提交处方
         /// </summary>
@@ -163,7 +163,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 Console.WriteLine(e);
             }
         }
+#endif
 
+#if false // another version's Confim: nothing calls it; it names RequestModel, which no part has
         /// <summary>
         /// 签名确认
         /// </summary>
@@ -188,5 +190,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 MessageBox.Show(this.GetType().ToString() + ":" + e.ToString());
             }
         }
+#endif
     }
 }

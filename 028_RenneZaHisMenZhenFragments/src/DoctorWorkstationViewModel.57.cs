@@ -14,7 +14,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 
         public async void Refresh() {
             var patients = await QueryPatientList("");
-            Refresh(patients);
+            SetItems(patients);
         }
 
         public async Task<bool> GetTimingState()
@@ -41,6 +41,7 @@ namespace RenneZa.His.MenZhen.Fragments {
             return false;
         }
 
+#if false // another version's CancelOperationYz: nothing calls it; it names MzYzRecViewModel.YzLb, MzYzRecViewModel.YzBm, MzYzRecViewModel.GyFs, which no part has
         /// <summary>
         /// 撤销医嘱操作
         /// </summary>
@@ -95,6 +96,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                 this.Loading.Hide();
             }
         }
+#endif
 
         /// <summary>
         /// 导入模板

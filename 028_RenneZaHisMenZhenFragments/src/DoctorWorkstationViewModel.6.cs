@@ -13,7 +13,6 @@ using RenneZa.Emr.View;
 using RenneZa.His.Common;
 using RenneZa.His.Common.Util;
 using RenneZa.His.Models.Db;
-using Medical = RenneZa.His.YiBao.Convert.Medical;
 
 namespace RenneZa.His.MenZhen.Fragments
 {

@@ -481,6 +481,7 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 
         #region Toogle按钮事件
+#if false // another version's CommandRuYuanShenQing: nothing calls it; it names OnRuYuanShenQing, which no part has
         /// <summary>
         /// 入院申请
         /// </summary>
@@ -493,7 +494,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnRuYuanShenQing, 500, null);
             }
         }
+#endif
 
+#if false // another version's CommandRuYuanCancel: nothing calls it; it names OnRuYuanCancel, which no part has
         /// <summary>
         /// 入院申请撤销
         /// </summary>
@@ -504,7 +507,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnRuYuanCancel, 500, null);
             }
         }
+#endif
 
+#if false // another version's CommandLiShiJiuZhenRec: nothing calls it; it names OnLiShiJiuZhenRec, which no part has
         /// <summary>
         /// 历史就诊
         /// </summary>
@@ -515,6 +520,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnLiShiJiuZhenRec, 500, null);
             }
         }
+#endif
+#if false // another version's CommandResetHouZhenStatus: nothing calls it; it names OnResetHouZhenStatus, which no part has
         /// <summary>
         /// 重置候诊状态
         /// </summary>
@@ -525,6 +532,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnResetHouZhenStatus, 500, null);
             }
         }
+#endif
+#if false // another version's CommandGoZYGZSK: nothing calls it; it names OnGoZYGZSK, which no part has
         /// <summary>
         /// Like the other commands in this region, a new command is created on every read.
         /// </summary>
@@ -535,6 +544,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnGoZYGZSK, 500, null);
             }
         }
+#endif
+#if false // another version's CommandHistoryMedicationQuery: nothing calls it; it names OnHistoryMedicationQuery, which no part has
         /// <summary>
         /// 历史用药查询
         /// </summary>
@@ -545,7 +556,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnHistoryMedicationQuery, 500, null);
             }
         }
+#endif
 
+#if false // another version's CommandZhuanZhen: nothing calls it; it names OnZhuanZhen, which no part has
         /// <summary>
         /// 转诊
         /// </summary>
@@ -556,6 +569,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return new ActionCommand(OnZhuanZhen, 500, null);
             }
         }
+#endif
         #endregion
     }
 }

@@ -19,6 +19,8 @@ using RenneZa.Emr.View;
 using RenneZa.DocView;
 using RenneZa.ThirdParty;
 using RenneZa.His.Models.Model;
+using RenneZa.His.Client;
+using RenneZa.His.Common.Util;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -27,6 +29,7 @@ namespace RenneZa.His.MenZhen.Fragments
     /// </summary>
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
+#if false // another version's CommandPatientHealthFile: nothing binds it; it names PreViewWindow, which no part has
         /// <summary>
         /// 点击电子病历命令
         /// </summary>
@@ -39,7 +42,9 @@ namespace RenneZa.His.MenZhen.Fragments
             PreViewWindow previewWindow = new PreViewWindow(this, element);
             previewWindow.ShowDialog();
         }); }
+#endif
 
+#if false // another version's CommandAreaTreatmentItemsInfo: nothing calls it; it names GetAreaTreatmentItemsWindow, which no part has
         /// <summary>
         /// 显示区域治疗项目信息命令
         /// </summary>
@@ -58,6 +63,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 });
             }
         }
+#endif
 
         /// <summary>
         /// 点击跳过命令
@@ -96,21 +102,21 @@ namespace RenneZa.His.MenZhen.Fragments
         public async void InitData()
         {
             //取诊室数据
-            string deptId = RenneZa.His.Common.GlobalCache.GetDeptId();
+            string deptId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId;
             try
             {
                 var body = new Dictionary<string, object>
                 {
                     { "deptId", deptId }
                 };
-                string url = RenneZa.Common.GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
-                    + RenneZa.His.Client.WebApiRouter.ClientApi_MZ_GetPhysicianRooms;
+                string url = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
+                    + WebApiRouter.ClientApi_MZ_GetPhysicianRooms;
                 // When the request returns null, the cloud refresh is skipped and rooms come from
                 // whatever the local cache already holds.
                 var resJwt = await this.PostApiRequest(url, body);
                 if (resJwt != null)
                 {
-                    if (resJwt.Code != 0) throw new Exception("查询诊室数据失败！错误消息：" + resJwt.Msg);
+                    if (resJwt.Code != 0) throw new Exception("查询诊室数据失败！错误消息：" + resJwt.Message);
                     // Rows with a null or blank code are dropped because code becomes the
                     // dictionary key below.
                     var cloudZhenShiDatas = JsonUtil.ToObject<List<dynamic>>(resJwt.Data)
@@ -263,6 +269,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
         }
 
+#if false // another version's LoadInHospApplyRec: nothing calls it; it names HttpServiceMZ, which no part has
         /// <summary>
         /// 加载入院申请记录列表
         /// </summary>
@@ -285,6 +292,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
             }
         }
+#endif
 
         /// <summary>
         /// 设置患者列表项
@@ -328,11 +336,11 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             var body = new Dictionary<string, object>()
             {
-                { "deptId",GlobalCache.GetDeptId()},
+                { "deptId",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId},
                 { "zhenshiId",await QueryZhenshiId()},
                 { "name",patientCode}
             };
-            string url = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+            string url = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                     + WebApiRouter.MZAPI_DOC_GetPatientList;
             var resJwt = await this.PostApiRequest(url, body);
 
@@ -344,7 +352,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         /// <param name="patientCode">患者名或读卡数据</param>
         /// <returns>候诊信息</returns>
-        internal async Task<dynamic> QueryHzDatas(string patientCode, bool isTimer = false)
+        internal async Task<dynamic> QueryHzDatas(string patientCode = "", bool isTimer = false)
         {
             if (string.IsNullOrWhiteSpace(patientCode))
             {
@@ -352,11 +360,11 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             var body = new Dictionary<string, object>()
             {
-                { "deptId",GlobalCache.GetDeptId()},
+                { "deptId",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId},
                 { "zhenshiId",await QueryZhenshiId()},
                 { "patientCode",patientCode}
             };
-            string url = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+            string url = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                     + (isTimer ? WebApiRouter.MZAPI_DOC_GetWaitingPatientList : WebApiRouter.MZAPI_DOC_GetPatientList);
             var resJwt = await this.PostApiRequest(url, body);
             return resJwt;
@@ -393,6 +401,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
+#if false // another version's ShowPatientToView: nothing calls it; it sets the current patient (read from the visit lists here) and names DoctorWorkstationViewModel.YzHelper, JudgeZhenshiAuthentication, BtnJiuZhenAndBroadcast_Click and more, which no part has
         /// <summary>
         /// 显示患者到界面
         /// </summary>
@@ -461,6 +470,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
             }
         }
+#endif
+#if false // another version's GetAgeUnitName: nothing calls it; it names Year, Month, which no part has
         /// <summary>
         /// 获取患者年龄单位
         /// </summary>
@@ -482,6 +493,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return "天";
             }
         }
+#endif
 
         /// <summary>
         /// 数据选项改变前判断
@@ -500,7 +512,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         /// <param name="dgvType">数据选项卡类型</param>
         /// <param name="val">数据</param>
-        private async void DgvSelectChange(int dgvType, dynamic val)
+        private async void DtgSelectionChange(int dgvType, dynamic val)
         {
             // Choosing the tab that is already active does nothing. Types outside the three enum
             // cases are ignored.
@@ -556,7 +568,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var ret = await SaveYzToService(yzLst, yzFyLst, Pateint?.flowCode);
                 if (ret.Code != 0)
                 {
-                    throw new Exception(ret.Msg);
+                    throw new Exception(ret.Message);
                 }
 
             }
@@ -576,10 +588,10 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             // This default result, code -1, is returned when the save gets an empty response or
             // one that does not parse. A server error code and message overwrite it.
-            ResponseEntityV2 errRes = new ResponseEntityV2()
+            ResponseEntityV2 errRes = new ResponseEntityV2(new Newtonsoft.Json.Linq.JObject(), 0)
             {
                 Code = -1,
-                Msg = "医嘱保存失败,请重试!"
+                Message = "医嘱保存失败,请重试!"
             };
             var yzDatas = new
             {
@@ -600,7 +612,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 { "yzJson" , RenneZa.His.Common.HisSecurityCryptoUtil.EncryptString(JsonUtil.ToJson(yzLst))}
             };
 
-            string yzSaveUrl = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+            string yzSaveUrl = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                 + WebApiRouter.MZAPI_DOC_SaveDoctorAdvices;
             bool isSuccess = false;
             var res = await this.PostApiRequestToString(yzSaveUrl, yzBody);
@@ -616,7 +628,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     else
                     {
                         errRes.Code = resJwt.Code;
-                        errRes.Msg = resJwt.Msg;
+                        errRes.Message = resJwt.Message;
                     }
                 }
             }
@@ -627,7 +639,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return errRes;
             }
 
-            string yzCheckUrl = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+            string yzCheckUrl = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                 + WebApiRouter.MZAPI_COMM_CheckYzListState;
             var resCheck = await this.PostApiRequest(yzCheckUrl, checkBody);
             // A null check response is reported as code 2 with a reissue message. A non-zero code
@@ -638,12 +650,12 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (resCheck.Code != 0)
                 {
                     errRes.Code = resCheck.Code;
-                    errRes.Msg = resCheck.Msg + "[医嘱状态校验异常],请联系维护商!";
+                    errRes.Message = resCheck.Message + "[医嘱状态校验异常],请联系维护商!";
                     //医嘱异常
                     if (resCheck.Code == 2)
                     {
                         errRes.Code = 2;
-                        errRes.Msg = resCheck.Msg;
+                        errRes.Message = resCheck.Message;
                     }
 
                     return errRes;
@@ -652,7 +664,7 @@ namespace RenneZa.His.MenZhen.Fragments
             else
             {
                 errRes.Code = 2;
-                errRes.Msg = "医嘱数据异常，请关闭界面，重新签发之后再进行提交!";
+                errRes.Message = "医嘱数据异常，请关闭界面，重新签发之后再进行提交!";
 
                 return errRes;
             }
@@ -694,7 +706,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     { "yzJson", HisSecurityCryptoUtil.EncryptString(JsonUtil.ToJson(advicesObj)) }
                 };
-                string url = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+                string url = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                     + WebApiRouter.MZAPI_DOC_SubmitDoctorAdvices;
                 var res = await this.PostApiRequestToString(url, body);
                 // An empty or unparsable submit response ends the method without any message to
@@ -714,7 +726,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     Messager.Warning(res);
                 }
 
-                string yzCheckUrl = GlobalAppVar.GetConfigValue(RenneZa.His.MenZhen.Common.MzSystemCode.HisCloudApiAddr)
+                string yzCheckUrl = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                 + WebApiRouter.MZAPI_COMM_CheckYzListState;
 
                 dynamic yzBody = new
@@ -727,11 +739,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     if (resCheck.Code != 0)
                     {
-                        Messager.Warning(resCheck.Msg + "[医嘱状态校验异常],请联系维护商!");
+                        Messager.Warning(resCheck.Message + "[医嘱状态校验异常],请联系维护商!");
                         //医嘱异常
                         if (resCheck.Code == 2)
                         {
-                            Messager.Warning(resCheck.Msg);
+                            Messager.Warning(resCheck.Message);
                             return;
                         }
 
@@ -746,7 +758,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
                 // The completion alert appears only when both the submit response parsed and the
                 // state check returned code 0.
-                Messager.Alert("操作完成!");
+                Messager.Success("操作完成!");
             }
             catch (Exception ex)
             {

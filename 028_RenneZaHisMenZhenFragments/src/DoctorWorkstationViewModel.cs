@@ -27,7 +27,9 @@ namespace RenneZa.His.MenZhen.Fragments
     public partial class DoctorWorkstationViewModel : ListViewModel<Object>
     {
         #region 病历相关
+#if false // another version of MzDocView: .14's copy (backing field asy) is built
         internal EditPatientDocFgm MzDocView { get; set; }
+#endif
         #endregion 病历相关
 
         #region 医嘱医技相关
@@ -154,7 +156,7 @@ namespace RenneZa.His.MenZhen.Fragments
         #endregion 叫诊
 
         #region 后诊接诊/开诊
-        private List<Object> HouZhenDatas;
+        private List<dynamic> HouZhenDatas;
         #endregion
 
 
@@ -171,6 +173,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private static string[] sysParam100272Arr = null;
 
         #endregion
+#if false // another version's InitMzCaseDoc: nothing calls it; it names OnInsertYiJiCommand, OnSelectAllCommand, OnInvertSelectCommand, OnCancelSelectAllCommand, DoctorMenuManager, which no part has
         /// <summary>
         /// Wires the order and lab-order commands, loads the Western and traditional medicine text
         /// templates and the lab format map, then embeds the lab panel with its right-click menu.
@@ -252,7 +255,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             }
         }
+#endif
         #region 医嘱相关
+#if false // another version's OnRefreshYiZhuCommand: nothing calls it (its command is made only in InitMzCaseDoc, under #if false); it names LoadYiZhu, which no part has
         /// <summary>
         /// Refreshing reloads the whole order list rather than updating single rows.
         /// </summary>
@@ -260,6 +265,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             LoadYiZhu();
         }
+#endif
         #endregion
     }
 }

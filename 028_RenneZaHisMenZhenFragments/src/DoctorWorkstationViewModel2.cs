@@ -9,6 +9,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : RenneZa.Common.Fragments.ListViewModel<object>
     {
+#if false // another version's CopyYiJi: nothing calls it; it names HCControlBorderSide, GetYiJiList, GetCurSelectedYiJi, which no part has
         public async void CopyYiJi(object obj)
         {
 			string yjContent = null;
@@ -157,5 +158,6 @@ namespace RenneZa.His.MenZhen.Fragments
 			
 			doc.EndUpdate();
 		}
+#endif
     }
 }

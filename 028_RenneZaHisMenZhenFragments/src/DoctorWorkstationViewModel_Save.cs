@@ -25,7 +25,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // A toast appears only when Tips has visible text.
             if (!string.IsNullOrWhiteSpace(rowItem.Tips))
             {
-                WdWinUtils.Toast(rowItem.Tips);
+                Messager.Info(rowItem.Tips);
             }
         }
 
@@ -39,17 +39,17 @@ namespace RenneZa.His.MenZhen.Fragments
 
         internal async void OnCommandPwSave(object obj)
         {
+            // The prescription number is read before the save, whose callback clears PwDrugDetailList.
+            string rxNo = PwDrugDetailList[0].RxNo;
             // The service gets a copied list, so the callback can clear PwDrugDetailList.
-            await DoctorService.AddDrugRecordByRegister(PwDrugDetailList.ToList(), Register, () =>
+            await DoctorService.AddDrugRecordByRegister(PwDrugDetailList.ToList(), (object)Register, () =>
             {
-                PwDrugDetailList.Clear();
-                RequiredReload();
-
                 OnSavedRewriteFile();
+                PwDrugDetailList.Clear();
+                ClearPwDrugView();
 
             });
 
-            string rxNo = PwDrugDetailList[0].rxNo;
             var registerId = Register.registerId;
             InsertProcess process = new InsertProcess
             {
@@ -176,7 +176,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     // History entries are matched by drugCode, so each drug keeps a single counted
                     // entry.
-                    PwDrugRecordModel item = PwDrugHistoryDatas.FirstOrDefault<dynamic>(m => m.drugCode == PwDrugRow.drugCode);
+                    PwDrugRecordModel item = PwDrugHistoryDatas.FirstOrDefault<dynamic>(m => m.FixmedinsHilistId == PwDrugRow.FixmedinsHilistId);
                     if (item != null)
                     {
                         item.UseCount += 1;

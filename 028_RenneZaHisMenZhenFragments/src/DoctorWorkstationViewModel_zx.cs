@@ -7,6 +7,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel
     {
+#if false // another version's DiagUpdate: nothing calls it; it names object.GetPropertyValue, globalData, Commond, MzDiags, MzCase, which no part has
         /// <summary>
         /// 更新诊断
         /// </summary>
@@ -50,6 +51,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 var diagres = await Commond.DianZhen.DiagMenzhenRecordEditAsync(val);
             }
         }
+#endif
+#if false // another version of YiJiFormat: get-only with built-in formats; the built copy (DoctorWorkstationViewModel.cs) is set from the configuration
         /// <summary>
         /// 医技格式
         /// </summary>
@@ -74,6 +77,8 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 
         private System.Collections.Generic.Dictionary<string, string> _YiJiFormat;
+#endif
+#if false // another version's YjUpdate: nothing calls it; it names MzYjxms, DoctorWorkstationViewModel.MzCase, Commond, object.GetPropertyValue, object.GetPropertyValueInt and more, which no part has
         /// <summary>
         /// 更新医技
         /// </summary>
@@ -125,5 +130,6 @@ namespace RenneZa.His.MenZhen.Fragments
                 var yjt = await Commond.DianZhen.MzYjxmEditAsync(val);
             }
         }
+#endif
     }
 }

@@ -75,9 +75,9 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 foreach (var bindItem in bindItemsNoCharge)
                 {
-                    // Only the first open order with the bind item's product code is used, and the
+                    // Only the first open order with the bind item's item code is used, and the
                     // bind item is skipped when no order has it.
-                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ProductCode == bindItem.ProductCode);
+                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
                     if (temp2 != null)
                     {
                         MzYzCostRecViewModel ket = GetSelYzDataToCostRec(5, yzModel, temp2);
@@ -100,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 foreach (var bindItem in bindItemsChild)
                 {
-                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ProductCode == bindItem.ProductCode);
+                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
                     if (temp2 != null)
                     {
                         MzYzCostRecViewModel ket = GetSelYzDataToCostRec(4, yzModel, temp2);

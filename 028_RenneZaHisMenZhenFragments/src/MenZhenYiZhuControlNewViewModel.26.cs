@@ -106,10 +106,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 SpecialUseDatas = HisLocalCacheUtil.LoadTableData("GY_DICTTEMPLATE", new Dictionary<string, object>() { { "MMODULAR", "1" } });
                 YaoFangDatas = HisLocalCacheUtil.YaoFangDatas(true, false);
                 KuCunDatas = HisLocalCacheUtil.KuCunCacheData(true, false);
-                // With a selected patient, earlier orders are limited to that patient and visit.
-                // Otherwise the general list for "1" is loaded.
+                // The outpatient ("1") orderable-item list, with or without a selected patient.
                 if (SelectJiuZhenPatient != null)
-                    OpenYiZhuDatas = HisLocalCacheUtil.PatPreYzs("1", SelectJiuZhenPatient.PatientId, SelectJiuZhenPatient.VisitId);
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
                 else
                     OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
                 // ToList makes two separate lists, so filtering the view list leaves the cache
@@ -168,7 +167,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 //费用切换
                 CommandYzfyChanged = new RenneZa.Common.Command.ActionCommand(OnCommandYzfyChanged, 500);
                 //标本列表
+#if false // binds another version's item pick (.4's OnOpeningYzThingCommand, left out); nothing in the view raises it
                 OpeningYzThingCommand = new ActionCommand(OnOpeningYzThingCommand, 500);
+#endif
                 OpeningYzFareItemCommand = new ActionCommand(OnOpeningYzFareItemCommand, 500);
                 //药品按统筹选中
                 YzPsCheckedCommand = new RenneZa.Common.Command.ActionCommand(OnYzPsCheckedCommand);

@@ -31,6 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
         }
 
+#if false // another version's item pick (a Telerik grid cell, a selection dialog): GridViewCellInfo, DataSelectionUtil, LoginUtil, SelectedPatientModel, userConfig, CurrentRecipeList exist nowhere; the program picks an item through YzThingsChange (.16)
         internal async void OnOpeningYzThingCommand(object obj)
         {
             if (obj == null)
@@ -128,6 +129,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // Selection moves to the new top row.
             SelectedYiZhuItem = thingViewModel;
         }
+#endif
 
         /// <summary>
         /// 查询体格检查数据

@@ -55,10 +55,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Setting a null patient keeps the previous patient's lists.
                 if (value != null)
                 {
-                    // Dynamic binding resolves PatNo and FlowNo at run time, so a patient object
-                    // without them throws. A missing value is passed on as null rather than as
-                    // text.
-                    OpenYiZhuDatas = HisLocalCacheUtil.GetYiZhuList("MzYiZhu", value.PatNo?.ToString(), value.FlowNo?.ToString());
+                    // The outpatient ("1") orderable-item list is reloaded for the new patient.
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
                     // The view list and the cache are separate List instances built from the
                     // loaded list, so adding or removing rows in one leaves the others unchanged.
                     // Items themselves are shared, so edits to an order show in all three. The

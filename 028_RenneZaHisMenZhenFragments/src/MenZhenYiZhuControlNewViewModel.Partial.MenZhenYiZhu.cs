@@ -14,6 +14,7 @@ using RenneZa.His.MenZhen.ViewModel;
 
 namespace RenneZa.His.MenZhen.Fragments {
     public partial class MenZhenYiZhuControlNewViewModel {
+#if false // another version's rule pricing (per-bed fees): nothing calls it; YzFareTypeEnum, HisLocalConf, TableCons and ZdMzCwsy exist nowhere
         /// <summary>
         /// 加载规则计价的费用（操作YzCostCacheList缓存列表）
         /// </summary>
@@ -60,5 +61,6 @@ namespace RenneZa.His.MenZhen.Fragments {
             // This returns true even when no bed matched and no line was added.
             return true;
         }
+#endif
     }
 }

@@ -62,11 +62,11 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 return;
             }
-            // Linked rows share the changed order's YzId and YzName, are not that row itself, and
+            // Linked rows share the changed order's item code and name, are not that row itself, and
             // were entered within 3 seconds of it in either direction. For example, rows entered 3
             // seconds apart are linked, and rows 4 seconds apart are not.
-            var LdModel = YiZhuList.Where(e => e.YzId == yzModel.YzId && e.YzName == yzModel.YzName && e != yzModel
-             && Math.Abs((e.EntryTime - yzModel.EntryTime).TotalSeconds) <= 3);
+            var LdModel = YiZhuList.Where(e => e.ItemCode == yzModel.ItemCode && e.YzThing == yzModel.YzThing && e != yzModel
+             && Math.Abs((e.SendDate - yzModel.SendDate).TotalSeconds) <= 3);
             if (LdModel == null)
             {
                 return;
@@ -77,9 +77,9 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 // Ids and names are copied together so that each department id stays paired with
                 // its display name.
-                ldModel.KfDeptId = yzModel.KfDeptId;
+                ldModel.SendDeptId = yzModel.SendDeptId;
                 ldModel.KfDeptName = yzModel.KfDeptName;
-                ldModel.RecvDeptId = yzModel.RecvDeptId;
+                ldModel.ReceiveDeptId = yzModel.ReceiveDeptId;
                 ldModel.RecvDeptName = yzModel.RecvDeptName;
                 // Only the linked rows get this flag; the edited row passed in is left as it was.
                 ldModel.IsChangeMoveDept = true;

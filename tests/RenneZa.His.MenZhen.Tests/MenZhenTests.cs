@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.DocView.Api.Tests;
+using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
+using RenneZa.His.MenZhen.Fragments;
+using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Util;
 using RenneZa.His.YiBao.Model;
 using RenneZa.Common.Model;
@@ -80,6 +83,51 @@ namespace RenneZa.His.MenZhen.Tests
             Assert.Equal(head.YzCode, child.FyzCode);
             Assert.Equal(2, child.GroupOrder);
             Assert.Equal("bid", child.FrequenceCode);
+        }
+
+        [Fact]
+        public async Task Prescription_SavedForTheVisitsRegistration_TheEntryClearsOnlyWhenTheServerTookIt()
+        {
+            His.Common.His.his.HospitalCode = "H01";
+            server.Answer = (r, b) => r.Contains("/pw/addDrugRecordByRegister") ? DocServer.Ok("null") : null;
+            var drugs = new List<PwDrugDetail> { new PwDrugDetail { RxNo = "RX1", FixmedinsHilistId = "D01", DrugCnt = 2 } };
+            var service = new DoctorApiService();
+            bool cleared = false;
+            await service.AddDrugRecordByRegister(drugs, JObject.Parse("{\"registerId\":\"R9\"}"), () => cleared = true);
+            Assert.True(cleared);
+            var body = JObject.Parse(server.Bodies.Single(kv => kv.Key.Contains("/pw/addDrugRecordByRegister")).Value);
+            Assert.Equal("R9", (string)body["registerId"]);
+            Assert.Equal("H01", (string)body["hospitalCode"]);
+            Assert.Equal("RX1", (string)body["drugDetails"][0]["RxNo"]);
+
+            // A save the server refuses keeps the entry and tells why.
+            server.Answer = (r, b) => "{\"status\":200,\"code\":400,\"message\":\"处方已提交\"}";
+            cleared = false;
+            var ex = await Assert.ThrowsAnyAsync<Exception>(() =>
+                service.AddDrugRecordByRegister(drugs, JObject.Parse("{\"registerId\":\"R10\"}"), () => cleared = true));
+            Assert.Contains("处方已提交", ex.Message);
+            Assert.False(cleared);
+        }
+
+        [Fact]
+        public async Task PatientState_ARefusalShowsTheServersMessage_AnUnreachedChangeIsSentAgainLater()
+        {
+            server.Answer = (r, b) => "{\"status\":500,\"code\":500,\"message\":\"病人已结账\"}";
+            var visit = new MzJiuZhenHuanZheInfo { HuanZheXingMing = "张三", HuanZheZhuangTai = MzJiuZhenHuanZheInfo.HuanZheStatus.结账 };
+            var refused = SaveHttpRequest.Post(WebApiServices.MzKaiDan.修改病人就诊状态(),
+                new PatientStatusHttpContent { YuanQuId = "H01", BingRenXinXi = visit, HuanZheZhuangTai = 1 });
+            Assert.Equal(SaveHttpResult.Failed, refused.Result);
+            Assert.Equal("病人已结账", refused.ErrMsg);
+
+            // The server's address answers nothing (a page error): the change is kept and sent again before the next one.
+            server.Answer = (r, b) => null;
+            var lost = SaveHttpRequest.Post(WebApiServices.MzKaiDan.删除病人A(), new DelPatientHttpContent { YuanQuId = "H01", BingRenXinXi = visit });
+            Assert.Equal(SaveHttpResult.Failed, lost.Result);
+            server.Requests.Clear();
+            server.Answer = (r, b) => DocServer.Ok("null");
+            await Task.Delay(1100); // the client refuses the same call twice within a second
+            RalriDorApi.Instance.DelayForwardData();
+            Assert.Contains(server.Requests, r => r.Contains("/MzKaiDan/DeletePatient"));
         }
     }
 }

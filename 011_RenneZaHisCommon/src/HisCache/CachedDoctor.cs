@@ -41,6 +41,11 @@ namespace RenneZa.His.Common.HisCache
         public string WbCode { get; set; }
 
         /// <summary>
+        /// 签名图片
+        /// </summary>
+        public string SignPic { get; set; }
+
+        /// <summary>
         /// 性别
         /// </summary>
         public string Sex { get; set; }

@@ -483,7 +483,7 @@ namespace RenneZa.His.Common.HisCache
                 {
                     { "HospitalCode", hospCode}
                 }
-            , " ORDER BY DepartmentId")));
+            , "DepartmentId")));
         }
 
         public static async Task<List<CachedDoctor>> LoadDoctorListAsync(string hospCode)

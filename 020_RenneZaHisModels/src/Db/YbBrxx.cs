@@ -127,6 +127,9 @@ namespace RenneZa.His.Models.Db
 
         [JsonProperty]
         public int ValueNo { get => GetInt(); set => SetValue(value); }
+
+        [JsonProperty]
+        public string CENTRAL_MEDICAL_CODE { get => GetString(); set => SetValue(value); }
     }
 
     /// <summary>

@@ -119,5 +119,29 @@ namespace RenneZa.His.Models.Db
         /// </summary>
         [JsonProperty]
         public string Xmyslx { get { return GetString("xmyslx"); } set { SetValue(value, "xmyslx"); } }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        [JsonProperty]
+        public decimal Je { get { return GetDecimal("je"); } set { SetValue(value, "je"); } }
+
+        /// <summary>
+        /// 类型
+        /// </summary>
+        [JsonProperty]
+        public string Lx { get { return GetString("lx"); } set { SetValue(value, "lx"); } }
+
+        /// <summary>
+        /// 费用名称
+        /// </summary>
+        [JsonProperty]
+        public string Fymc { get { return GetString("fymc"); } set { SetValue(value, "fymc"); } }
+
+        /// <summary>
+        /// 医疗服务代码
+        /// </summary>
+        [JsonProperty]
+        public string Ylfwdm { get { return GetString("ylfwdm"); } set { SetValue(value, "ylfwdm"); } }
     }
 }

@@ -4,7 +4,7 @@ using RenneZa.His.Common.Util;
 namespace RenneZa.His.MenZhen
 {
     /// <summary>The signed-in user as the charging screens name it.</summary>
-    public static class LoginInfo
+    public static partial class LoginInfo
     {
         /// <summary>The hospital (organisation) the user works for.</summary>
         public static string CompanyId => RenneZa.His.Common.His.his.HospitalCode;

@@ -386,6 +386,15 @@ namespace RenneZa.Api.V2.Emr.Api
         }
 
         /// <summary>
+        /// 病案统计值 ("1", "2", "extra3", "extra4" -> count)
+        /// </summary>
+        public static async Task<Dictionary<string, int>> GetCaseStatistics(long caseHistoryId)
+        {
+            return (await ServiceRequestV2.Get("/Api/PatientCaseInfo/GetCaseStatistics")
+                .Arg("caseHistoryId", caseHistoryId.ToString()).RequestAsync()).One<Dictionary<string, int>>("result");
+        }
+
+        /// <summary>
         /// 查询病案明细：服务器返回的键值写入 detail
         /// </summary>
         public static async Task GetSearchInfo(string patientCode, IDictionary<string, object> detail)

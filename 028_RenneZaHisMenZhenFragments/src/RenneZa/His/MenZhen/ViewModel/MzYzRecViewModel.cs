@@ -8,7 +8,7 @@ namespace RenneZa.His.MenZhen.ViewModel
     /// accessors must use the same string, or the getter reads a slot the setter never writes, so a
     /// rename has to update both strings together.
     /// </summary>
-    public class MzYzRecViewModel : MzYzRec
+    public partial class MzYzRecViewModel : MzYzRec
     {
         /// <summary>
         /// 处置项目清单编码、收费编码：与给药途径的输液项目(oplistcode/feeoplistcode)对照
