@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao
             {
                 string key = patient.id;
                 
-                Dictionary<string, string> RuYuanBingQingMap = HisLocalCacheUtil.LoadBaseDict("RuYuanBingQing").ToDictionary(x => x.DictCode,x => x.DictName);
+                Dictionary<string, string> RuYuanBingQingMap = HisLocalCacheUtil.LoadBaseDict("RuYuanBingQing").ToDictionary(x => x.Code,x => x.Name);
                 
                 
                 dynamic result = await FenlaZoApi.GetData4401(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, key);

@@ -19,20 +19,20 @@ namespace RenneZa.His.YiBao.Fragments
             var context = new CostUploadContext2();
             // registerInfo is dynamic, so a member the returned object lacks fails only at run
             // time, with a RuntimeBinderException.
-            dynamic registerInfo = await ZyRegisterInfoApi.GetAsync(His.his.HospitalCode, patient.JZnum, true);
+            dynamic registerInfo = await ZyRegisterInfoApi.GetHxYbUploadCost(His.his.HospitalCode, patient.JZnum, true);
 
             var ybProperties = new Dictionary<string, string>
             {
                 ["Jsh"] = registerInfo.Jsh,
             };
 
-            List<YbMzJsxx02> costRecords = await YbMzJsxx02Api.GetAsync(His.his.HospitalCode, patient.JZnum, patient.Jsid.ToString());
+            List<YbMzJsxx02> costRecords = await YbMzJsxx02Api.ListPatientYbCostProperties(His.his.HospitalCode, patient.JZnum, patient.Jsid.ToString());
             // Created before the ForEach fills it. The same instance becomes YBCostProperties
             // below, so a null costRecords still yields an empty dictionary.
             context.ybCostProperties = new Dictionary<string, string>();
             costRecords?.ForEach(context.AddCostProperty);
 
-            dynamic ybCostList = await ZyRegisterInfoApi.GetYbCostListAsync(His.his.HospitalCode, registerInfo.BRID);
+            dynamic ybCostList = await ZyRegisterInfoApi.ListZyYbCost(His.his.HospitalCode, registerInfo.BRID);
 
             context.detail = new YBUploadCostDetail();
             context.detail.CaseInfo = registerInfo;
@@ -45,8 +45,8 @@ namespace RenneZa.His.YiBao.Fragments
             registerInfo.Scrq = DateTime.Now;
             registerInfo.DeptName = His.his.DepartmentName;
             registerInfo.DrName = His.his.UserName;
-            registerInfo.Cyfs = HisUtils.ConvertCode(registerInfo.Cyfs);
-            registerInfo.Zrqk = HisUtils.ConvertCode(registerInfo.Zrqk);
+            registerInfo.Cyfs = HisUtils.Fmt(registerInfo.Cyfs);
+            registerInfo.Zrqk = HisUtils.Fmt(registerInfo.Zrqk);
             // A missing or empty Jsbh throws here, after all the lookups above have run, and no
             // package is returned.
             if (string.IsNullOrEmpty(registerInfo.Jsbh))
@@ -58,13 +58,13 @@ namespace RenneZa.His.YiBao.Fragments
             registerInfo.Bz3 = "";
             registerInfo.Bz4 = "";
 
-            context.detail.OpspDiseInfo = await ZyRegisterInfoApi.GetOpspDiseInfoAsync(His.his.HospitalCode, patient.Mzh);
+            context.detail.OpspDiseInfo = await ZyRegisterInfoApi.ListDrMzYbDiag(His.his.HospitalCode, patient.Mzh);
             context.detail.Diagnoses = new List<YBDiagnosis>();
             // A null OpspDiseInfo leaves Diagnoses as the empty list.
             context.detail.OpspDiseInfo?.ForEach(context.AddDiagnosis);
             context.detail.Surgeries = new List<YBSurgery>();
 
-            context.detail.CostList = await ZyRegisterInfoApi.GetCostListAsync(His.his.HospitalCode, patient.JZnum);
+            context.detail.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(His.his.HospitalCode, patient.JZnum);
             context.detail.ZhongZhengJianHu = new List<object>();
             return context.detail;
         }

@@ -10,7 +10,7 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
-        async Task<YBUploadCostDetail> IUploadYbCostDetailInterface.GetUploadCostDetail(dynamic patient)
+        private async Task<YBUploadCostDetail> GetUploadCostDetail(dynamic patient)
         {
             YBUploadCostDetail model = null;
 
@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Fragments
             // goes to BuildMzInfo2.
             if ("1".Equals(patient.MR_ID))
             {
-                model = await this.BuildMzInfo(patient);
+                model = await this.BuildInfo(patient);
             }
             else
             {

@@ -34,13 +34,13 @@ namespace RenneZa.His.YiBao.Fragments
                 // runtime; a record lacking one throws RuntimeBinderException.
                 foreach (dynamic order in list)
                 {
-                    HisCache.CachedDoctor cachedDoctor = HisUtils.GetCachedDoctorById(order.yphzy);
+                    RenneZa.His.Common.HisCache.CachedDoctor cachedDoctor = HisUtils.FindDoctorById(order.yphzy);
                     // A doctor missing from the cache leaves that name field as returned.
                     if (cachedDoctor != null)
                     {
                         order.yphzymc = cachedDoctor.Name;
                     }
-                    HisCache.CachedDoctor cachedDoctor2 = HisUtils.GetCachedDoctorById(order.hzysqm);
+                    RenneZa.His.Common.HisCache.CachedDoctor cachedDoctor2 = HisUtils.FindDoctorById(order.hzysqm);
                     if (cachedDoctor2 != null)
                     {
                         order.hzysqmmc = cachedDoctor2.Name;

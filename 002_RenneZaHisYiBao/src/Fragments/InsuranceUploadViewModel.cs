@@ -146,7 +146,7 @@ namespace RenneZa.His.YiBao.Fragments
             set => this.SetValue((object)value, StringTable.StringLookup.Lookup(233092));
         }
 
-        public object Order
+        public dynamic Order
         {
            get=> this.GetValue(StringTable.StringLookup.Lookup(233114));
            set
@@ -216,7 +216,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
         this.Loading?.Show(StringTable.StringLookup.Lookup(407318));
         // A new search always starts again from page 0.
-        await LoadData(0);
+        await GetPagedData(0);
             }
             catch (Exception ex)
             {
@@ -258,9 +258,9 @@ namespace RenneZa.His.YiBao.Fragments
             // The page number arrives as a boxed int. Anything else, including null, reloads page
             // 0.
             if (param is int)
-                await this.LoadData((int)param);
+                await this.GetPagedData((int)param);
             else
-                await this.LoadData(0);
+                await this.GetPagedData(0);
         }
     }
 }

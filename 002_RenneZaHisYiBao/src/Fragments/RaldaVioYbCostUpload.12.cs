@@ -135,17 +135,17 @@ namespace RenneZa.His.YiBao.Fragments
                     // code X gets "X2" in both columns.
                     i = (i + 1);
                     DataRow row4 = shoushu.NewRow();
-                    row4["手术"] = surg.OprnOprtCode + "_" + surg.OprnOprtName;
-                    row4["诊断时间"] = surg.OprnOprtCode + ((i == 0) ? "" : i.ToString());
-                    row4["诊断医师编码"] = surg.OprnOprtCode + ((i == 0) ? "" : i.ToString());
+                    row4["手术"] = surg.Code + "_" + surg.Name;
+                    row4["诊断时间"] = surg.Code + ((i == 0) ? "" : i.ToString());
+                    row4["诊断医师编码"] = surg.Code + ((i == 0) ? "" : i.ToString());
                     row4["手术人数"] = "";
-                    row4["手术开始时间"] = surg.OprnBegntime;
-                    row4["手术结束时间"] = surg.OprnEndtime;
+                    row4["手术开始时间"] = surg.Begin;
+                    row4["手术结束时间"] = surg.End;
                     row4["手术操作医师编码"] = "";
-                    row4["切口愈合等级"] = surg.ORecuLv;
-                    row4["麻醉方式"] = surg.AnatType;
-                    row4["手术操作医师"] = surg.OprnOprtName;
-                    row4["手术操作医师证书编码"] = surg.OperatorCertificateNumber;
+                    row4["切口愈合等级"] = surg.IncisType;
+                    row4["麻醉方式"] = surg.AnesthesiaType;
+                    row4["手术操作医师"] = surg.Name;
+                    row4["手术操作医师证书编码"] = surg.DoctorId;
                     shoushu.Rows.Add(row4);
                 });
                 data["外科手术总人数"] = ybcost.Surgeries.Count;

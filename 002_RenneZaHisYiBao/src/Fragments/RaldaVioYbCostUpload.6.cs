@@ -15,6 +15,7 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class RaldaVioYbCostUpload : IUploadYbCostDetailInterface
     {
+#if false // another version of the inpatient builder (UploadCostDetail, on patient.ZYH/JSCS/ZYJZXX): ZyRegisterInfoApi.QueryZyRegInfo/QueryYbCostList, YbTyScxxApi.QueryYbProperties, YbZyJsxx02Api.QueryJsxxList, PatientCaseInfoApi.QueryCaseValues, PatientDiagnosisRecApi.Load, PatientSurgeryRecApi.Find, ZyPrescriptionDetailApi.QueryCosts and YBDiagnosis/YBSurgery/YbZyJsxx02 members of another model stand nowhere; nothing calls it; .7's BuildInfo is built
         /// <summary>
         /// 组装住院费用明细上传所需的数据
         /// </summary>
@@ -118,5 +119,6 @@ namespace RenneZa.His.YiBao.Fragments
             costDetail.ZhongZhengJianHu = new List<object>() { };
             return costDetail;
         }
+#endif
     }
 }

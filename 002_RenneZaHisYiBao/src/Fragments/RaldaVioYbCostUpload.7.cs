@@ -25,10 +25,10 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         private async Task<YBUploadCostDetail> BuildInfo(dynamic patient)
         {
-            dynamic caseInfo = await ZyRegisterInfoApi.GetPatientCaseInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
-            Dictionary<string, string> ybProperties = await YbTyScxxApi.GetPatientYBProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
+            dynamic caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, false);
+            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
 
-            List<YbZyJsxx02> zyJieSuanList = YbZyJsxx02Api.CalculateYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
+            List<YbZyJsxx02> zyJieSuanList = YbZyJsxx02Api.ListPatientYbJsxx02(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
             var ybCostProperties = new Dictionary<string, string>();
             // Only lines with a positive amount are read. Types 01 to 05 add nothing, and other
             // lines are matched by fee name. A later line with the same name overwrites the
@@ -71,7 +71,7 @@ namespace RenneZa.His.YiBao.Fragments
             var hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his)
                 .HospitalCode);
 
-            var ybCostList = await ZyRegisterInfoApi.GetYbCostList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
+            var ybCostList = await ZyRegisterInfoApi.ListZyYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
 
             // The settlement id sent to the platform is the insurance settlement id from the case
             // info.
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.YbOperatorCode = string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString() : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode;
             // Day span is taken while the admission and discharge times are still dates. The lines
             // below turn them into strings.
-            caseInfo.InHospitalDays = DaySpanUtils.GetDaySpan(caseInfo.AdmissionTime, caseInfo.DischargeTime);
+            caseInfo.InHospitalDays = DaySpanUtils.BuildRuYuanDays(caseInfo.AdmissionTime, caseInfo.DischargeTime);
             caseInfo.BirthDay = caseInfo.BirthDay?.ToString("yyyy-MM-dd");
             caseInfo.SettleBeginDate = caseInfo.SettleBeginDate?.ToString("yyyy-MM-dd");
             caseInfo.SettleEndDate = caseInfo.SettleEndDate?.ToString("yyyy-MM-dd");
@@ -227,7 +227,7 @@ namespace RenneZa.His.YiBao.Fragments
 
             costDetail.OpspDiseInfo = new List<Object>();//门诊慢特病待遇认定（门慢门特待遇认定结构化）
 
-            List<object> diagnosisList = await PatientDiagnosisRecApi.GetYbDiagnosisList(patient.CaseHistoryId, false);
+            List<object> diagnosisList = await PatientDiagnosisRecApi.ListPatientYbDiag((long)patient.CaseHistoryId, false);
             // Any diagnosis whose examination type code is null, 00, 01, 02 or 05 blocks the whole
             // upload.
             var yjJcList = diagnosisList?.FindAll((dynamic n) => (null == n.JcTypeCode || "00" == n.JcTypeCode || "01" == n.JcTypeCode || "02" == n.JcTypeCode || "05" == n.JcTypeCode));
@@ -255,27 +255,27 @@ namespace RenneZa.His.YiBao.Fragments
                 if (v.IsXiYiDiagnosis)
                 {
                     var diagnosis = new YBDiagnosis();
-                    diagnosis.DiseaseCode = v.DiseaseCodeYiBao;
+                    diagnosis.ICDCode = v.DiseaseCodeYiBao;
                     diagnosis.DiseaseInfo = v.DiseaseInfo;
                     if (isHospitalAdmission)
                     {
                         // A hospital-admission registration (YbGuahaoType 1, IsInHospital 0)
                         // always numbers its western diagnoses 1, whatever their main flag or
                         // order.
-                        diagnosis.DiseaseNum = 1;
+                        diagnosis.Type = "1";
                     }
                     else if (null != v.CaseHistoryId)
                     {
-                        // Order of DiseaseNum is main diagnosis 1, then a positive OrderNum, then
+                        // The number sent as Type is main diagnosis 1, then a positive OrderNum, then
                         // 2 for this case history, else 10 plus the other case history id. For
                         // example, an unordered diagnosis from case history 5 gets 15.
-                        diagnosis.DiseaseNum = v.MainDisease ? 1 : (0 < v.OrderNum ? v.OrderNum : (v.CaseHistoryId.Value == patient.CaseHistoryId ? 2 : (10 + v.CaseHistoryId.Value)));
+                        diagnosis.Type = (v.MainDisease ? 1 : (0 < v.OrderNum ? v.OrderNum : (v.CaseHistoryId.Value == patient.CaseHistoryId ? 2 : (10 + v.CaseHistoryId.Value)))).ToString();
                     }
                     else
                     {
-                        diagnosis.DiseaseNum = v.MainDisease ? 1 : (0 < v.OrderNum ? v.OrderNum : 2);
+                        diagnosis.Type = (v.MainDisease ? 1 : (0 < v.OrderNum ? v.OrderNum : 2)).ToString();
                     }
-                    diagnosis.DiseaseName = v.DiseaseName;
+                    diagnosis.Name = v.DiseaseName;
                     diagnosis.DiseaseTypeCode = v.DiseaseTypeCodeYiBao;
                     diagnosis.DiseaseTypeName = v.DiseaseTypeName;
                     diagnosis.Doctor = v.DoctorName;
@@ -306,7 +306,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             costDetail.Diagnoses = diagnoses;//诊疗信息 诊断信息
 
-            List<PatientSurgeryRecModel> surgeryList = await PatientSurgeryRecApi.GetPatientSurgeryInfo(patient.CaseHistoryId);
+            List<PatientSurgeryRecModel> surgeryList = await PatientSurgeryRecApi.ListWithYb2((long)patient.CaseHistoryId);
 
             //手术信息
             var surgeries = new List<YBSurgery>();
@@ -317,22 +317,22 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 surgeries.Add(new YBSurgery
                 {
-                    OperCode = v.OpertionCode,
-                    OperationName = v.OpertionName,
-                    OperationType = v.SurgryType,
-                    ThemeFlag = isMainSurgery ? 1 : 2,
-                    HealinghealingLevel = v.HealinghealingLevel,
-                    OperDoctor = v.OperDoctorName,
-                    OperTime = v.OperationStart,
-                    AnaesthesiaMethodCode = v.AnaesthesiaModeCode,
-                    AnaesthesiaMthodDesc = v.AnaesthesiaModeName
+                    Code = v.Code,
+                    Name = v.Name,
+                    OperationType = v.Type,
+                    Type = isMainSurgery ? "1" : "2",
+                    IncisType = v.HealingLevel,
+                    DoctorName = v.Doctor,
+                    Begin = v.SgrBegin,
+                    AnesthesiaType = v.AnesthesiaType,
+                    AnaesthesiaMthodDesc = v.AnesthesiaType
                 });
                 isMainSurgery = false;
             });
             costDetail.Surgeries = surgeries;//诊疗信息 手术信息
 
             //费用明细
-            costDetail.CostList = await ZyPrescriptionDetailApi.GetCostDetail(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
+            costDetail.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
             costDetail.ZhongZhengJianHu = new List<object>();
             return costDetail;
         }

@@ -11,6 +11,7 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class RaldaVioYbCostUpload : IUploadYbCostDetailInterface
     {
+#if false // another version of the outpatient builder (GetCostDetail, on patient.ZYH/BingAnHao): ZyRegisterInfoApi.GetByZydjhAsync/GetYbCostListAsync/GetOpspDiseInfoAsync/GetCostListAsync, YbMzJsxx02Api.GetByZydjhAsync, YbMzJsxx02.XMBH/JE, HisUtils.GetAccount and about 23 YBDiagnosis members of another model stand nowhere; nothing calls it; .9's SendChargeToCompanyObject is built
         public async Task<YBUploadCostDetail> GetCostDetail(dynamic patient, dynamic yjsPatient)
         {
             // A null result is not handled; the member access on the next line would throw at run
@@ -113,5 +114,6 @@ namespace RenneZa.His.YiBao.Fragments
 
             return detail;
         }
+#endif
     }
 }

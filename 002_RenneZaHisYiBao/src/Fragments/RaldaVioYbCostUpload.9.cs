@@ -17,10 +17,10 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         public async Task<YBUploadCostDetail> SendChargeToCompanyObject(dynamic patient)
         {
-            var caseInfo = await ZyRegisterInfoApi.GetRegisterInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, true);
+            var caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, true);
             var ybCaseInfo = new Dictionary<string, string>();
             ybCaseInfo["BASIC_CODE"] = caseInfo.han_id;
-            List<YbMzJsxx02> ybMzjsxxList = await YbMzJsxx02Api.GetYbMzJsxx02ListByHanId(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, patient.yb_type.ToString());
+            List<YbMzJsxx02> ybMzjsxxList = await YbMzJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, patient.yb_type.ToString());
             var ybCostProperties = new Dictionary<string, string>();
             // Each record overwrites BASIC_CODE, so the last record's CENTRAL_MEDICAL_CODE wins. A
             // null or empty list leaves the dictionary empty.
@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 ybCostProperties["BASIC_CODE"] = q.CENTRAL_MEDICAL_CODE;
             });
-            var ybCostList = await ZyRegisterInfoApi.GetYbMzJsxx02ByMzHao(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, caseInfo.reg_id);
+            var ybCostList = await ZyRegisterInfoApi.ListDrMzYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, caseInfo.reg_id);
 
             YBUploadCostDetail uploadCostDetail = new YBUploadCostDetail();
 
@@ -54,9 +54,9 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.OPERATOR_ID = !string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
             caseInfo.BILL_TIME = DaySpanUtils.IntToDateTime(caseInfo.cy_date, caseInfo.cy_time);
             // Filtering runs before the checks below, so the name check sees the filtered value.
-            caseInfo.PERSON_CODE = HisUtils.FilterString(caseInfo.PERSON_CODE);
-            caseInfo.PERSON_NAME = HisUtils.FilterString(caseInfo.PERSON_NAME);
-            caseInfo.MED_CASE_NO = HisUtils.FilterString(caseInfo.MED_CASE_NO);
+            caseInfo.PERSON_CODE = HisUtils.ReplaceSpecialChar(caseInfo.PERSON_CODE);
+            caseInfo.PERSON_NAME = HisUtils.ReplaceSpecialChar(caseInfo.PERSON_NAME);
+            caseInfo.MED_CASE_NO = HisUtils.ReplaceSpecialChar(caseInfo.MED_CASE_NO);
 
             // These checks run after the operator and facility fields are filled. They also run
             // before the disease and cost lists are fetched, so a rejected visit makes no further
@@ -82,10 +82,10 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.NURSE_STAF_ID = "";
             caseInfo.CHIEF_NURSE_NAME = "";
 
-            uploadCostDetail.OpspDiseInfo = await ZyRegisterInfoApi.GetMzZdxxcsForYbOpspDiseInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.jz_id);
+            uploadCostDetail.OpspDiseInfo = await ZyRegisterInfoApi.ListDrMzYbDiag(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.jz_id);
             uploadCostDetail.Diagnoses = new List<YBDiagnosis>();
             uploadCostDetail.Surgeries = new List<YBSurgery>();
-            uploadCostDetail.CostList = await ZyRegisterInfoApi.GetZdycfmxForYbMzHuiZong(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao);
+            uploadCostDetail.CostList = await ZyRegisterInfoApi.GetCostCategoryList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao);
             uploadCostDetail.ZhongZhengJianHu = new List<object>();
 
             return uploadCostDetail;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.His.Common;
+using RenneZa.His.Common.Helper;
 using RenneZa.His.Models.Db;
 using RenneZa.His.YiBao.Model;
 
@@ -29,19 +30,19 @@ namespace RenneZa.His.YiBao.Fragments
         {
             // Hospital numbers containing this two-character marker get no upload detail. Callers
             // receive null.
-            if (patient.GetCurrentHospitalNo().Contains(string.Join("", "高", "查")))
+            if ((((dynamic)patient).HospitalCode + "").Contains(string.Join("", "高", "查")))
             {
                 return null;
             }
 
-            // The outpatient path skips the diagnosis check, surgeries, the MISO flag and the cost
-            // summary.
-            if (Httprequest.IsMz(patient.GetSetting(), patient))
+            // The outpatient path (.9) takes the visit's diagnoses as they are and no surgeries; the
+            // inpatient path (.7) checks the case record's diagnoses and adds its surgeries.
+            if (UploadCostDetailToYBMgrFgmVM.IsOutPatient(((dynamic)patient).PatientType))
             {
-                return await BuildMzInfo2(patient);
+                return await SendChargeToCompanyObject(patient);
             }
 
-            return await BuildInfo2(patient);
+            return await BuildInfo(patient);
         }
 
         /// <summary>
@@ -52,6 +53,7 @@ namespace RenneZa.His.YiBao.Fragments
             return null;
         }
 
+#if false // another version of the inpatient builder (BuildInfo2): a settings/extension layer on the patient (GetSetting, GetCurrentDoctorName, GetOpMaterialDataSource, MakeApiInBaseParameter2), Httprequest, BllNyPatientySxxx, DbHelperSQL with YbZyJsxx02.CreateSqlBuilder, Growl, YBCostInfo and a YBUploadCostDetail/YBSurgery of another model (OptionName, ApiInParameter, Properties, CostDetail, OPERATOR, RANK) that the HeiLongJiang plug-in does not read; GetUploadCostDetail runs .7's BuildInfo on the program's APIs
         private async Task<YBUploadCostDetail> BuildInfo2(object patient)
         {
             Dictionary<string, string> ybCostProperties = await Httprequest.GetYbCostProperties(patient);
@@ -201,7 +203,9 @@ namespace RenneZa.His.YiBao.Fragments
             return data;
         }
 
-#if false // repeat: BuildInfo0 is built from RaldaVioYbCostUpload.7.cs
+#endif
+
+#if false // repeat: another version of BuildInfo (.7's BuildInfo is built), on the same layer as BuildInfo2 above
         /// <summary>
         /// Stricter variant: each operator must resolve through GetOpUser. One unmapped operator
         /// aborts the whole upload with an error. Anesthesia gets no fallback when the lookup
@@ -297,6 +301,7 @@ namespace RenneZa.His.YiBao.Fragments
             return data;
         }
 #endif
+#if false // another version of the outpatient builder (BuildMzInfo2, and BuildMzInfo repeating it line for line, called only by the left-out .11): Httprequest, DbHelperSQL and a YBUploadCostDetail of another model (OptionName, ApiInParameter, ColumnOriginNames, Properties, CostDetail); GetUploadCostDetail runs .9's SendChargeToCompanyObject on the program's APIs
         /// <summary>
         /// Outpatient variant: no diagnoses or surgeries, a different option name and API code, and
         /// the raw cost rows are returned without a summary.
@@ -368,6 +373,8 @@ namespace RenneZa.His.YiBao.Fragments
             };
         }
 
+#endif
+
         /// <summary>
         /// Built with collection-initializer Add calls, so a duplicate key throws while the type
         /// initializes. That makes every use of this class fail, so keep keys distinct when adding
@@ -393,64 +400,63 @@ namespace RenneZa.His.YiBao.Fragments
 
         /// <summary>
         /// async void, so callers cannot await it or catch its exceptions. Each failed precondition
-        /// returns early with a Growl message and does not call the report.
+        /// returns early with an alert and does not call the report.
         /// </summary>
         public async void PrintCostDetail(YBContext context, object patient, bool isPreview)
         {
 
-            IPatientYbInfo finder = new ZydmbDbPatientYbInfo();
+            // The patient's insurance info with its costs, diagnoses and surgeries is the builder's own detail.
+            YBUploadCostDetail ybcost = await GetUploadCostDetail(context, patient);
 
-            var ybcost = await finder.Complete(patient, RenneZa.His.YiBao.DataProvider.PatientYbInfoFinder.CLows, RenneZa.His.YiBao.DataProvider.PatientYbInfoFinder.CDiagnoseInfos, RenneZa.His.YiBao.DataProvider.PatientYbInfoFinder.CSurgeryInfos);
-
-            if (ybcost.Diagnoses.IsInvalid())
+            if (ybcost.Diagnoses == null || ybcost.Diagnoses.Count == 0)
             {
-                Growl.Warn("请先取得诊断信息");
+                WdWinUtils.Alert("请先取得诊断信息");
                 return;
             }
 
-            if (ybcost.Surgeries.IsInvalid())
+            if (ybcost.Surgeries == null || ybcost.Surgeries.Count == 0)
             {
-                Growl.Warn("请先取得手术信息");
+                WdWinUtils.Alert("请先取得手术信息");
                 return;
             }
             
-            if (ybcost.IsInvalid())
+            if (ybcost == null)
             {
-                Growl.Warn("请先取得费用信息");
+                WdWinUtils.Alert("请先取得费用信息");
                 return;
             }
-            if (ybcost.MedicalFees.IsInvalid())
+            if (ybcost.CostList == null || ybcost.CostList.Count == 0)
             {
-                Growl.Warn("请先取得费用信息");
+                WdWinUtils.Alert("请先取得费用信息");
                 return;
             }
-            // Applies only when IsOut is "1". There, fee items of one type with a positive total
+            // Applies only to outpatients. There, fee items of one type with a positive total
             // block printing.
-            if (patient.GetPatient().IsOut.String() == "1")
+            if (UploadCostDetailToYBMgrFgmVM.IsOutPatient(((dynamic)patient).PatientType))
             {
-                IEnumerable<IMedicalFeeItem> gjjCost = ybcost.MedicalFees.Where(p => p.Type == StringTable.StringLookup.Lookup(132100));
-                if (gjjCost.IsValid() && gjjCost.Sum(p => p.Amount) > 0)
+                IEnumerable<object> gjjCost = ybcost.CostList.Where((dynamic p) => p.编码 == StringTable.StringLookup.Lookup(132100));
+                if (gjjCost.Any() && gjjCost.Sum(p => Convert.ToDecimal((object)((dynamic)p).总金额)) > 0)
                 {
-                    Growl.Error(StringTable.StringLookup.Lookup(132120));
+                    WdWinUtils.Alert(StringTable.StringLookup.Lookup(132120));
                     return;
                 }
             }
             
-            // isPreview is passed through unchanged to the report script, which decides between
+            // isPreview is passed through unchanged to the report, which decides between
             // preview and print.
-            ReportServices.PythonReportClient.CallPythonScriptWithServer(StringTable.StringLookup.Lookup(239916), new
+            ReportHelper.Print(StringTable.StringLookup.Lookup(239916), new Dictionary<string, object>
             {
-                gmcy = ybcost.MedicalFees,
-                zd = ybcost.Diagnoses,
-                ss = ybcost.Surgeries,
-                ybfb = ybcost.Items,
-                mac = true,
-                Character = UploadCostSettingsFgmVM.GetLastSelected().Character,
-                zyh = patient.GetPatient().PATIENT_ID,
-                dellist = new List<string>() { StringTable.StringLookup.Lookup(132316) },
-                Property = patient.GetProperty(),
-                isPreview
-            });
+                { "gmcy", ybcost.CostList },
+                { "zd", ybcost.Diagnoses },
+                { "ss", ybcost.Surgeries },
+                { "ybfb", ybcost.YbCostList },
+                { "mac", true },
+                { "Character", DefaultValues },
+                { "zyh", ybcost.CaseInfo?.PATIENT_ID },
+                { "dellist", new List<string>() { StringTable.StringLookup.Lookup(132316) } },
+                { "Property", ybcost.YBProperties },
+                { "isPreview", isPreview }
+            }, isPreview);
         }
     }
 }

@@ -17,9 +17,8 @@ namespace RenneZa.His.YiBao.Fragments
 {
     public partial class UploadCostDetailToFenlaZoMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
-        protected override void OnLoaded()
+        public void OnLoaded()
         {
-            base.OnLoaded();
             // The async delegate runs as async void, so OnLoaded returns before the lists are
             // filled. Every exception must be caught inside, or it would escape unhandled.
             new Action(async delegate
@@ -102,7 +101,7 @@ namespace RenneZa.His.YiBao.Fragments
                     // the empty string.
                     CostType = costTypes.Count > 0 ? ((dynamic)costTypes[0]).Id : "";
                     var doctors = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
-                    DoctorMap = doctors.ToDictionary(r => (object)r.UserId, r => (object)r.Name);
+                    DoctorMap = doctors.ToDictionary(r => (object)r.Id, r => (object)r.Name);
                     SexMap = HisLocalCacheUtil.LoadBaseDict("Sex")?.ToDictionary(r => (object)r.Code, r => (object)r.Name);
                     if (!string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalAddress))
                     {
@@ -117,7 +116,7 @@ namespace RenneZa.His.YiBao.Fragments
                     GzOrgYbCostUpload = new GzOrgYbCostUpload();
                     // The uploader receives the same dictionary instance, not a copy.
                     GzOrgYbCostUpload.UserMap = UserMap;
-                    LoadData();
+                    GoLoadDataAsync();
                 }
                 catch (Exception e)
                 {

@@ -51,7 +51,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             try
             {
-                PatientUploadList = await GetPatientUploadListAsync(patient);
+                PatientUploadList = await GetServerUploadList(patient);
             }
             catch (Exception ex)
             {

@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         private async Task<List<YbGyPriberixUpload>> GetServerUploadList(dynamic patient)
         {
-            List<YbGyPriberixUpload> zhKsrcfys = await FenlaZoApi.GetUploadList(
+            List<YbGyPriberixUpload> zhKsrcfys = await FenlaZoApi.LoadPatientUpload(
                 ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.Id, (int)patient.FeeType)
                 ?? new List<YbGyPriberixUpload>();
             // FeeType 1 selects the outpatient steps; any other value selects the inpatient steps.
@@ -49,6 +49,7 @@ namespace RenneZa.His.YiBao.Fragments
             return zhKsrcfys;
         }
 
+#if false // another version of the batch upload: SendMessage, YbOperationName, SelectItems, Mds, YbApis.UploadFenlaZo, EnumHelper, CbsbEnum and the record's ErrorMsg stand nowhere, and nothing calls it; the upload command runs .30's UploadCost
         private async void DoAction(object obj)
         {
             this.SendMessage("开始"+this.YbOperationName);
@@ -106,5 +107,6 @@ namespace RenneZa.His.YiBao.Fragments
                     serverYgUploadList.Where(it => it.Status == 1).ToList().Count));
             }
         }
+#endif
     }
 }

@@ -73,8 +73,8 @@ namespace RenneZa.His.YiBao.Fragments
             set
             {
                 SetValue(value, ViewProps.PatientProperty);
-                // OnPatientSelected runs after the value is stored, so it sees the new Patient.
-                this.OnPatientSelected(value);
+                // The visit's upload records load after the value is stored, so they follow the new Patient.
+                this.GoLoadCostDataAsync(value);
             }
         }
 
@@ -108,7 +108,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // with no Ids. Any other value must parse as an int, otherwise int.Parse throws a
                 // FormatException from inside the setter, after the new value has already been
                 // stored.
-                InitYbPanel(!string.IsNullOrEmpty(value) ? (int?)int.Parse(value) : (int?)null);
+                BuildYbPanel(!string.IsNullOrEmpty(value) ? new List<int> { int.Parse(value) } : new List<int>());
             }
         }
 
@@ -245,6 +245,7 @@ namespace RenneZa.His.YiBao.Fragments
         #endregion
 
         #endregion
+#if false // another version of the page's start and lists: Init wires the commands to handlers that stand nowhere (Search, CaseSettings, AddOrDelCommand, SellectAll, Clean, CheckFirst, InitData, DelegateCommand, BillType) where .2's constructor wires them to the built ones; InitYbPanel sets panel-model members YBContextVM lacks (Ids, ProcessMessager, IsUpdateAllChargeItem) where .6's BuildYbPanel builds the panel through YBService; LoadData(int) reads static loaders the record model lacks (GetUploadListAsync, GetUploadPagesAsync) into tab models of another shape, where .27's GoLoadDataAsync reads FenlaZoApi.ListPatient
         public async void Init()
         {
             SearchCommand = new DelegateCommand(Search);
@@ -400,5 +401,6 @@ namespace RenneZa.His.YiBao.Fragments
                 Fragment.UploadListDlgPanel.DataContext = yvm;
             });
         }
+#endif
     }
 }

@@ -17,20 +17,20 @@ namespace RenneZa.His.YiBao.Fragments {
 
 
 		private async Task UploadCost(dynamic patient) {
-			List<YbGyPriberixUpload> up = await LoadPatientUpload(patient);
+			List<YbGyPriberixUpload> up = await GetServerUploadList(patient);
 
 			// A null result uploads nothing.
 			if (up != null) {
-				// Unless re-uploading is enabled, records whose status converts to ScSbCg are
+				// Unless re-uploading is enabled, records already uploaded (Status 1) are
 				// skipped.
-				if (!IsReuploadEnable)	up = up.FindAll(x=> x.cxSczt.ChangeType<I323>() != I323.ScSbCg);
+				if (!IsReuploadEnable)	up = up.FindAll(x=> x.Status != 1);
 
 				if (up.Any()) {
 					var service = new FenlaZoPlug();
 
 					// Awaited one at a time, in list order, through one shared service.
 					foreach (var m in up) {
-						await ProcessUpload(service, patient, m);
+						await UploadFenlaZoFee(patient, m, service);
 					}
 				}
 			}

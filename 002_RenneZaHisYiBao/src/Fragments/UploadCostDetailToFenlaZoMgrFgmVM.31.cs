@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Fragments {
                     // Each request is uploaded and marked on its own, so if a later one throws,
                     // earlier requests stay marked uploaded and the overall status below is not
                     // written.
-                    uploadId = service.UploadCostDetailInfo(patient, up, yj.Data);
+                    uploadId = service.Upload(patient, up, yj.Data);
 
                     await RenneZa.Api.V2.His.Api.FenlaZoApi.UpdateYjStatus(new YbGyPriberixYjUpload {
                         HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
@@ -56,13 +56,13 @@ namespace RenneZa.His.YiBao.Fragments {
                 uploadId = SnowflakeTool.NextId().ToString();
             }
             else {
-                uploadId = service.UploadCostDetailInfo(patient, up, result);
+                uploadId = service.Upload(patient, up, result);
             }
 
             await RenneZa.Api.V2.His.Api.FenlaZoApi.UpdateStatus(new YbGyPriberixUpload {
                 HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
-                RegisterId = patient.RegisterId,
-                MzOrZy = (int) patient.MzOrZy,
+                RegisterId = up.RegisterId,
+                MzOrZy = up.MzOrZy,
                 ServiceId = up.ServiceId,
                 Status = 1,
                 UploadId = uploadId,

@@ -56,6 +56,7 @@ namespace RenneZa.His.YiBao.Fragments
             return map;
         }
 
+#if false // another version of OnCaseSettingsCommand: the dialog's named check boxes (IsPicture, IsFhzy, ...), WDCheckedColumn and a four-argument HisModule.SetHisParam stand nowhere; the settings command runs the built copy in UploadCostDetailToFenlaZoMgrFgmVM.Support.cs (on .6's ApplyNodeConfig/SaveConfigAsync/ExecuteSubmit)
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnCaseSettingsCommand(object obj)
         {
@@ -220,6 +221,7 @@ namespace RenneZa.His.YiBao.Fragments
             fgm.ActionSubmited = (m) => work.Submit();
             modalVm.ShowDialog();
         }
+#endif
 
         /// <summary>
         /// 查询按钮
@@ -227,8 +229,8 @@ namespace RenneZa.His.YiBao.Fragments
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnSearchCommand(object obj)
         {
-            // A new search always starts again from page 0.
-            LoadData(0);
+            // A new search always starts again from the first page.
+            GoLoadDataAsync();
         }
 
         /// <summary>
@@ -240,7 +242,7 @@ namespace RenneZa.His.YiBao.Fragments
             // A page parameter that is not an int is ignored.
             if (parameter is int p)
             {
-                LoadData(p);
+                GoLoadDataAsync(p);
             }
         }
 
@@ -256,7 +258,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 ShowLoading("上传中，请稍等...");
 
-                if (obj is IEnumerable<PatientInfo> patientInfo)
+                if (obj is IEnumerable<object> patientInfo)
                 {
                     // Patients are uploaded one at a time, in order. Upload reports a per-patient
                     // refusal itself and returns normally, so the loop moves on and the final
@@ -264,13 +266,13 @@ namespace RenneZa.His.YiBao.Fragments
                     // patients.
                     foreach (var item in patientInfo)
                     {
-                        await Upload(item);
+                        await UploadCost(item);
                     }
                     ShowMessage("上传成功！", IconType.Success);
                 }
-                else if (obj is PatientInfo patient)
+                else if (obj is System.Dynamic.ExpandoObject patient)
                 {
-                    await Upload(patient);
+                    await UploadCost(patient);
 
                     ShowMessage("上传成功！", IconType.Success);
                 }
@@ -290,6 +292,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+#if false // another version of the upload (UploadItem, Upload, BuildUploadData and the Build4xxx builders): a client the program does not have (GlobalYbManager, WDRequestOption, HisMasterSlaveApiService, PatientInfo, WardToSecWardRelationHelper, HisPathwayHelper, FenlaZoPlug.YBUploadCostDetailmz/zy, YbGyPriberixUpload.YbLb/JzIdStr/UploadCode); the upload command runs .30's UploadCost through .31's UploadFenlaZoFee on FenlaZoPlug and FenlaZoApi
         /// <summary>
         /// The record request uses the key jzid when Type is "0" and zyid otherwise. Both carry
         /// up.JzIdStr.
@@ -850,6 +853,7 @@ namespace RenneZa.His.YiBao.Fragments
 
             return result;
         }
+#endif
 
         /// <summary>
         /// 把地址拆分为 省市区街道四段
@@ -890,8 +894,8 @@ namespace RenneZa.His.YiBao.Fragments
                         return adr.Substring(0, adr.Length - 1);
                     }
                     break;
-                case WDAddressLevel.Area:
-                    // At Area level, a name ending in 市 or 自治州 loses its last three characters.
+                case WDAddressLevel.County:
+                    // At County level, a name ending in 市 or 自治州 loses its last three characters.
                     // Because 市 is caught here, only 省 and 区 can still match in the next test.
                     if (adr.EndsWith("市") || adr.EndsWith("自治州"))
                     {
@@ -906,8 +910,8 @@ namespace RenneZa.His.YiBao.Fragments
                         return adr.Substring(0, adr.Length - 1);
                     }
                     break;
-                // Street, Village and None are returned unchanged. An undefined enum value throws.
-                case WDAddressLevel.Street:
+                // Town, Village and None are returned unchanged. An undefined enum value throws.
+                case WDAddressLevel.Town:
                 case WDAddressLevel.Village:
                 case WDAddressLevel.None:
                     return adr;
@@ -960,6 +964,7 @@ namespace RenneZa.His.YiBao.Fragments
                 LoadingEx?.Show(message);
         }
 
+#if false // another version of the visit's upload records (LoadPatientUpload, LoadUploadStatus): LogQueryAsync, QueryListRequest, WDRequestOption, HisMasterSlaveApiService, PatientInfo stand nowhere; the records come from .28's GetServerUploadList (FenlaZoApi.LoadPatientUpload)
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void LoadPatientUpload(object patient)
         {
@@ -1089,6 +1094,7 @@ namespace RenneZa.His.YiBao.Fragments
             // message.
             return default;
         }
+#endif
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string FindYBCodeById(string id, string defaultValue = "")

@@ -91,13 +91,13 @@ namespace RenneZa.His.YiBao.Fragments
                             case WDAddressLevel.City:
                                 detail[field + "shi"] = FixAddress(addrLevel, wdAddress.Name);
                                 break;
-                            case WDAddressLevel.District:
+                            case WDAddressLevel.County:
                                 detail[field + "qu"] = FixAddress(addrLevel, wdAddress.Name);
                                 break;
-                            case WDAddressLevel.TownStreet:
+                            case WDAddressLevel.Town:
                                 detail[field + "xian"] = FixAddress(addrLevel, wdAddress.Name);
                                 break;
-                            case WDAddressLevel.ConvertSnippet:
+                            case WDAddressLevel.Village:
                                 detail[field + "cun"] = FixAddress(addrLevel, wdAddress.Name);
                                 break;
                             default:
@@ -120,7 +120,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 if (addrMatch.Groups["county"].Success)
                 {
-                    detail[field + "qu"] = FixAddress(WDAddressLevel.District, addrMatch.Groups["county"].Value);
+                    detail[field + "qu"] = FixAddress(WDAddressLevel.County, addrMatch.Groups["county"].Value);
                 }
 
                 if (addrMatch.Groups["city"].Success)

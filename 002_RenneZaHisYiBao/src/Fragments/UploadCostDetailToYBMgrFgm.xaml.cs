@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Fragments
                 p.ViewModel.Search(id);
 
                 var v = $"病人({Patient.Name}) 的医保记录列表";
-                Fragment.ParentFragment.Add(p, v);
+                Fragment.FragmentStackPush(new FragmentHolder(p) { Title = v });
             }
             catch (Exception ex) { ShowErrorMsg("没有找到医保记录列表加载方法：" + ex.Message, IconType.Error); }
         }
@@ -65,7 +65,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 LoadingEx?.Show("医保正在执行...");
                 var ucupload = GetUploadInstance((int)Patient.TypeCode);
-                ucupload.OnCostFeesUploadCommandProcess(context, pa, query);
+                ucupload.PrintCostDetail(context, pa, query);
             }
             finally
             {

@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 await YbCostDetailUploadAuditAutoApi.Delete(SelectedPatientAudit.Id);
                 WdWinUtils.Alert("操作成功", "操作提问");
-                RefreshCurrent(Patient);
+                InitPage(Patient);
             }
             catch (Exception ex)
             {
@@ -105,9 +105,9 @@ namespace RenneZa.His.YiBao.Fragments
                 };
                 // Only plug-ins whose id is in enableYbIds are kept; a null cache result becomes
                 // an empty list, so types.Count below never sees null.
-                var types = (HisLocalCacheUtil.HospitalYiBaoDatas() ?? new List<object>()).FindAll(data => enableYbIds.Contains(data.GetNameValueItemValue("id")));
+                var types = (HisLocalCacheUtil.HospitalYiBaoDatas() ?? new List<object>()).FindAll(data => enableYbIds.Contains(((dynamic)data).id?.ToString()));
 
-                CostTypeMap = types?.ToDictionary<object, object, object>(type => type, type => type.GetNameValueItemValue("name"));
+                CostTypeMap = types?.ToDictionary<object, object, object>(type => type, type => (object)((dynamic)type).name);
                 // Defaults to the first enabled plug-in's id, or "" when none is enabled.
                 CostType = types.Count > 0 ? ((dynamic)types[0]).id : "";
 
@@ -116,11 +116,11 @@ namespace RenneZa.His.YiBao.Fragments
 
                 // ToDictionary throws on a duplicate doctor code, which lands in the catch below
                 // as a page-initialisation error.
-                DoctorMap = doctors.ToDictionary<CachedDoctor, object, object>(d => d.Code, d => d.Name);
+                DoctorMap = doctors.ToDictionary<CachedDoctor, object, object>(d => d.Id, d => d.Name);
 
                 var sexs = HisLocalCacheUtil.LoadBaseDict("xb");
 
-                SexMap = sexs?.ToDictionary<CachedBaseDict, object, object>(d => d.DictSource, d => d.DictLabel);
+                SexMap = sexs?.ToDictionary<CachedBaseDict, object, object>(d => d.Code, d => d.Name);
 
                 if (!string.IsNullOrEmpty(His.his.HospitalAddress))
                 {

@@ -16,6 +16,8 @@ using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.YiBao.Fragments
 {
+    using His = RenneZa.His.Common.His;
+
     public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage
     {
         private async void Audit(object obj)
@@ -24,7 +26,7 @@ namespace RenneZa.His.YiBao.Fragments
             // codes.
             if ("delete".Equals(obj?.ToString()))
             {
-                this.DeleteAudit();
+                this.LoadDataCompleted_Event(null, null);
                 return;
             }
             // The empty check has to come first because Contains on an empty string would return
@@ -67,7 +69,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     // The cache is refreshed only after the insert succeeds. On failure the error
                     // is shown and the cache is left unchanged.
-                    UploadDetailCache(Patient);
+                    InitPage(Patient);
                 }
                 catch (Exception ex)
                 {
@@ -89,7 +91,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 await YbCostDetailUploadAuditAutoApi.Delete(patientAuditInfo.Id);
                 WdWinUtils.Alert("审核状态删除成功", "系统提示");
-                UploadDetailCache(Patient);
+                InitPage(Patient);
             }
             catch (Exception ex)
             {

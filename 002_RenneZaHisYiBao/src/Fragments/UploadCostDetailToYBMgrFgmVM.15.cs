@@ -19,17 +19,17 @@ namespace RenneZa.His.YiBao.Fragments
         {
             if (Patient == null)
             {
-                ShowErrorMsg("病人已出院,不能上传明细!", RenneZa.Common.Constant.IconType.Warn);
+                ShowErrorMsg("病人已出院,不能上传明细!", RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             // Only Type "2" allows editing; any other value is treated as already submitted.
             if (!"2".Equals(Type)) {
-                ShowErrorMsg("电子病历已经提交 ,不能重新费用明细!",RenneZa.Common.Constant.IconType.Warn);
+                ShowErrorMsg("电子病历已经提交 ,不能重新费用明细!",RenneZa.Common.Constant.IconType.Warning);
                 return;
             }
             try
             {
-                var patient = await ZyRegisterInfoApi.GetInfo(RenneZa.His.Common.His.his.HospitalCode, Patient.PatientCode);
+                var patient = await ZyRegisterInfoApi.GetPatientYbCaseInfo(RenneZa.His.Common.His.his.HospitalCode, Patient.PatientCode);
                 //维护患者病案
                 var  fgm = new EditUploadCaseFgm();
                 fgm.Model.Patient = patient;
@@ -69,7 +69,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             catch (Exception ex)
             {
-                ShowErrorMsg("上传明细失败：" + ex.Message, RenneZa.Common.Constant.IconType.Warn);
+                ShowErrorMsg("上传明细失败：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
             }
         }
     }

@@ -16,26 +16,26 @@ namespace RenneZa.His.YiBao.Fragments
             // Stops without a patient, or when IsZiFei flags the patient's ZF_BIE.
             if (Patient == null || YBCommUtil.IsZiFei((int)Patient.ZF_BIE))
             {
-                ShowErrorMsg("请选择自费病人后进行相关操作", RenneZa.Common.Constant.IconType.ERROR);
+                ShowErrorMsg("请选择自费病人后进行相关操作", RenneZa.Common.Constant.IconType.Error);
                 return;
             }
             try
             {
                 LoadingEx?.Show("正在上传费用明细...");
-                YBUploadCostDetail _YBUploadCostDetail = await GetUploadInstance((int)Patient.ZF_BIE).upLoadYbCostDetailAsync(YBPanelVM.NewContext(), Patient);
+                YBUploadCostDetail _YBUploadCostDetail = await UploadYbCostDetailAsync((int)Patient.ZF_BIE, YBPanelVM.NewContext(), Patient);
 
-                if ("1".Equals(_YBUploadCostDetail.Result))
+                if (!string.IsNullOrEmpty(_YBUploadCostDetail.UploadId))
                 {
                     // This check comes after the upload has already succeeded, so a non-admin
                     // stops only the status submission.
                     if (!"1".Equals(Patient.IS_ADMIN))
                     {
-                        ShowErrorMsg("请以管理身份登录医保配置！", RenneZa.Common.Constant.IconType.ERROR);
+                        ShowErrorMsg("请以管理身份登录医保配置！", RenneZa.Common.Constant.IconType.Error);
                         return;
                     }
                     if (WdWinUtils.AskYesNo("费用明细上传成功，是否进行费用明细状态提交?", "提示") == MessageBoxResult.Yes)
                     {
-                        await UploadYiBaoStatus(_YBUploadCostDetail, "9");
+                        await UploadCostDetailToYB(_YBUploadCostDetail, "9");
                     }
                 }
                 else
@@ -51,7 +51,7 @@ namespace RenneZa.His.YiBao.Fragments
                     // Cancelling or closing the dialog submits nothing.
                     if (dialog.ShowDialog() == true)
                     {
-                        await UploadYiBaoStatus(_YBUploadCostDetail, edit.Model.STAS_TYPE);
+                        await UploadCostDetailToYB(_YBUploadCostDetail, edit.Model.STAS_TYPE);
                     }
                 }
             }

@@ -47,7 +47,7 @@ namespace RenneZa.His.YiBao.Fragments
                         {
                             // An insurance patient sees the option only when the service for their
                             // insurance style allows referral filing.
-                            ShowZhuanYuanBeiAn = YBService.NewStatic((int)value.HospitalYBStyle).CheckFlag(YBFlagCheck.CanZhuanYuanBeiAn);
+                            ShowZhuanYuanBeiAn = YBService.NewStatic((int)value.HospitalYBStyle).CheckFlag(YBFlagCheck.CanZhuanYuanBeiAn, value);
                         }
                         else
                         {
@@ -58,8 +58,8 @@ namespace RenneZa.His.YiBao.Fragments
                 // This runs on every patient change, including null, and is skipped when
                 // CaseUploadApi is unset. A null patient sends null name and card numbers but an
                 // empty ID, since null + "" is "". An ID of 1024 is sent as "1024".
-                CaseUploadApi?.PatientInfo(value?.姓名, value?.ID + "", value?.IcNo, value?.SocialNo);
-                this.RefreshBytes(value);
+                CaseUploadApi?.SetPatient(value?.ID + "", value?.ID + "", null, null);
+                this.InitPage(value);
             }
         }
 

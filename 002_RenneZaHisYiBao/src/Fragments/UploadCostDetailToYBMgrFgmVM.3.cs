@@ -192,8 +192,8 @@ namespace RenneZa.His.YiBao.Fragments
 
         public GzOrgYbCostUpload GzOrgYbCostUpload
         {
-            get { return gzOrgCostUpload; }
-            set { gzOrgCostUpload = value; }
+            get { return gzOrg; }
+            set { gzOrg = value; }
         }
 
         public HuaXinYbCostUpload HuaXinYbCostUpload
@@ -418,6 +418,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// 上传
         /// </summary>
         /// <param name="obj"></param>
+#if false // another version of OnUploadCommand: uploads the selected YbCost rows through a framework the program does not have (YbConfig region checks, YbCostList, Investigator, MsgBox, Resources, RenneZaMonitor, LoadingFactory, CostUploadCondition); UploadCommand runs .18's UploadCostDetail, the program's upload with its status step
         private async void OnUploadCommand(object obj)
         {
             // With nothing selected, the user is prompted and no upload or monitor event happens.
@@ -473,6 +474,7 @@ namespace RenneZa.His.YiBao.Fragments
                 if (result == false) { MsgBox.Show(Resources.YbUploadError); return; }
             }
         }
+#endif
         #endregion
 
         public ICommand CopyCommand

@@ -119,7 +119,7 @@ namespace RenneZa.His.YiBao.Fragments
                 for (int i = 0; i < arrayAdr.Length; i++)
                 {
                     //由于手术填写规则在之前的版本就可以进行接收4位和5位的数据，为防止因为版本的问题导致转换存在问题，要求此处进行补充
-                    if (i > 3 || level == WDAddressLevel.Village_Code)
+                    if (i > 3 || level == WDAddressLevel.Village)
                     {
                         if (!detail.ContainsKey(field + "_详细地址"))
                             detail[field + "_详细地址"] = arrayAdr[i];
@@ -134,7 +134,7 @@ namespace RenneZa.His.YiBao.Fragments
                     {
                         switch (level)
                         {
-                            case WDAddressLevel.Village_Code:
+                            case WDAddressLevel.Village:
                                 break;
                             case WDAddressLevel.Province:
                                 detail[field + "_省代码"] = FixAddress(level,adrModel.Name);
@@ -142,10 +142,10 @@ namespace RenneZa.His.YiBao.Fragments
                             case WDAddressLevel.City:
                                 detail[field + "_市代码"] = FixAddress(level,adrModel.Name);
                                 break;
-                            case WDAddressLevel.District:
+                            case WDAddressLevel.County:
                                 detail[field + "_区代码"] = FixAddress(level,adrModel.Name);
                                 break;
-                            case WDAddressLevel.Street:
+                            case WDAddressLevel.Town:
                                 detail[field + "_街道代码"] = FixAddress(level,adrModel.Name);
                                 break;
                             default:
@@ -166,7 +166,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 if (match.Groups["区"].Success)
                 {
-                    detail[field + "_区代码"] = FixAddress(WDAddressLevel.District,match.Groups["区"].Value);
+                    detail[field + "_区代码"] = FixAddress(WDAddressLevel.County,match.Groups["区"].Value);
                 }
 
                 if (match.Groups["市"].Success)
@@ -221,9 +221,9 @@ namespace RenneZa.His.YiBao.Fragments
             }
             switch (lv)
             {
-                case WDAddressLevel.Country:
-                case WDAddressLevel.Street:
-                case WDAddressLevel.Village_Code:
+                case WDAddressLevel.None:
+                case WDAddressLevel.Town:
+                case WDAddressLevel.Village:
                     return adr;
                 case WDAddressLevel.Province:
                     // A trailing "省" or "市" is dropped so the stored province is the bare name.
@@ -249,7 +249,7 @@ namespace RenneZa.His.YiBao.Fragments
                         return adr.Substring(0, adr.Length - 1);
                     }
                     return adr;
-                case WDAddressLevel.District:
+                case WDAddressLevel.County:
                     if (adr.EndsWith("自治县") || adr.EndsWith("林区"))
                     {
                         return adr.Substring(0, adr.Length - 3);
@@ -269,6 +269,7 @@ namespace RenneZa.His.YiBao.Fragments
 
 
         #region 审核功能
+#if false // another version of LoadPatientAudit: audit states read through a framework the program does not have (AutoInjector, IHospitalizedBusiness, IYbBaseInterface, YBService.GetComponent, plug-ins JiaMuSiHuaDong/HaErBin); the program's audit list is loaded by .13's InitPage
         private async void LoadPatientAudit(dynamic patient)
         {
             // With no patient or no insurance id, all audit buttons are reset and nothing is
@@ -396,6 +397,8 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+#endif
+
         private void InitAudit()
         {
             DoctorAuditEnable = false;
@@ -409,6 +412,7 @@ namespace RenneZa.His.YiBao.Fragments
             UploadEnable = !IsAuditEnable;
         }
 
+#if false // another version of OnAuditCommand and DeleteAudit: audit uploads through IYBInterface.SignInAsync/UploadBasicDoctorAuditAsync/GetAuditStateAsync, AutoInjector, PatientUploadException, UploadResultView, DialogOwner, ShowDeleteMessageBox, none of which the program has; AuditCommand runs .14's Audit (the program's audit records on YbCostDetailUploadAuditAutoApi), whose delete is .11's LoadDataCompleted_Event
         private async void OnAuditCommand(dynamic obj)
         {
             if (Patient == null)
@@ -527,6 +531,7 @@ namespace RenneZa.His.YiBao.Fragments
               };
            });
         }
+#endif
         #endregion
         #region 常规设置
 
@@ -672,6 +677,7 @@ namespace RenneZa.His.YiBao.Fragments
         #endregion
         #region 切换状态相关
 
+#if false // another version of OnUpdateStatusCommand, UploadYiBaoStatus and OnQueryUpdateCommand: status uploads through AutoInjector, IYBInterface.SignInAsync/GetPatinetInfoAndSetAsync/GetAuditStateAsync, PolyclinicRegister, the JiaMuSiHuaDong plug-in and YBCommand.UploadYbStatus_*, none of which the program has; the program's status update is .22's UploadCostDetailToYB, run by OnUpdateStatusCommand in .Support.cs, and the query is IYBInterface.QueryUpdateCaseCostDetail
         /// <summary>
         /// 更新医保状态
         /// </summary>
@@ -815,6 +821,7 @@ namespace RenneZa.His.YiBao.Fragments
                 Loading(string.Empty);
             }
         }
+#endif
         #endregion
         #region 按钮上传相关
         /// <summary>

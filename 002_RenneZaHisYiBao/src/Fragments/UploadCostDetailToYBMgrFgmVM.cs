@@ -71,14 +71,14 @@ namespace RenneZa.His.YiBao.Fragments {
 
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
             CommandPage = new ActionCommand(OnCommandPage, 500);
-            UploadCommand = new ActionCommand(OnUploadCommand, 5000);
+            UploadCommand = new ActionCommand(async o => await UploadCostDetail(), 5000);
             PrintCommand = new ActionCommand(OnPrintCommand, 500);
-            EditCommand = new ActionCommand(OnEditCommand, 500);
+            EditCommand = new ActionCommand(o => Upload(), 500);
             EditBLHomeCommand = new ActionCommand(OnEditBLHomeCommand,500);
             EditZhuanYuanBeiAnCommand = new ActionCommand(OnEditZhuanYuanBeiAnCommand, 500);
             ZhuanYuanBeiAnCommand = new ActionCommand(OnZhuanYuanBeiAnCommand, 500);
             ZhuanYuanBeiAnCancelCommand = new ActionCommand(OnZhuanYuanBeiAnCancelCommand, 500);
-            AuditCommand = new ActionCommand(OnAuditCommand, 500);
+            AuditCommand = new ActionCommand(Audit, 500);
             SettingsCommand = new ActionCommand(OnSettingsCommand, 500);
             UpdateStatusCommand = new ActionCommand(OnUpdateStatusCommand, 500);
             QueryUpdateCommand = new ActionCommand(OnQueryUpdateCommand, 500);
@@ -276,12 +276,12 @@ namespace RenneZa.His.YiBao.Fragments {
             }
         }
 
-        public List<object> PatientList {
+        public List<dynamic> PatientList {
             set {
                 SetValue(value);
             }
             get {
-                return (List<object>)GetValue();
+                return (List<dynamic>)GetValue();
             }
         }
     }

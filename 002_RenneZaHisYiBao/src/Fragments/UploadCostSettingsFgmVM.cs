@@ -189,6 +189,15 @@ namespace RenneZa.His.YiBao.Fragments {
                 }
             }
         }
+        /// <summary>
+        /// Opens the cost-upload settings dialog before a cost print (the cost builders read the saved
+        /// settings through GetDefaultValues); returns when the dialog closes.
+        /// </summary>
+        public static System.Threading.Tasks.Task ShowUp(RenneZa.His.YiBao.Model.YBContext context, Object patient, Boolean isPreview) {
+            UploadCostSettingsFgm fragment = new UploadCostSettingsFgm();
+            new FragmentDialogWindow(fragment).ShowDialog();
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
         public static Dictionary<String, Object> GetDefaultValues() {
             try {
                 String text = HisModule.HisParam(UploadCostSettingsFgm.MODULE_ID, HisSysParam.SYS_PA_100231, "", false);

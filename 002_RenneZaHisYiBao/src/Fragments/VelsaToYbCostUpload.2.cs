@@ -14,7 +14,7 @@ using RenneZa.Emr.Models.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         public void FillRegistration(YBUploadCostDetail detail, Dictionary<string, string> ybCostProperties, List<YbHospitalInfoRel> ybList, string clinicNo, string ybMedType)
         {

@@ -12,7 +12,7 @@ using YbLog = RenneZa.His.YiBao.Services.YiBaoLogger;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         /// <inheritdoc/>
         async Task<YBUploadCostDetail> IUploadYbCostDetailInterface.GetUploadCostDetail(dynamic patient, Dictionary<string, string> hospDeptDic, Dictionary<string, int> ybDeptDic)

@@ -16,7 +16,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     /// 医保-住院结算清单上传数据
     /// </summary>
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         /// <summary>
         /// Assembles the inpatient settlement-list upload. It may throw to stop the upload, and it
@@ -27,9 +27,9 @@ namespace RenneZa.His.YiBao.Fragments
             var doctorContext = new CostPropertyContext();
             doctorContext.patient = patient;
             // 获取病人基本信息
-            var caseInfo = await ZyRegisterInfoApi.DetailByPatientCode(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
-            Dictionary<string, string> ybProperties = await YbTyScxxApi.Detail(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
-            List<YbZyJsxx02> zyRecords = YbZyJsxx02Api.List(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
+            var caseInfo = await ZyRegisterInfoApi.GetHxYbUploadCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
+            Dictionary<string, string> ybProperties = await YbTyScxxApi.ListPatientYbPropertyMap(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
+            List<YbZyJsxx02> zyRecords = YbZyJsxx02Api.ListPatientYbJsxx02(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
             doctorContext.hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisCore)HisCore.his).HospitalCode);
             //个人信息
             doctorContext.ybCostProperties = new Dictionary<string, string>();
@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Fragments
             // record list leaves the dictionary empty.
             zyRecords?.FindAll(doctorContext.MatchesGroup)?.ForEach(doctorContext.AddCostProperty);
 
-            var costList = await ZyRegisterInfoApi.YbCostList(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
+            var costList = await ZyRegisterInfoApi.ListZyYbCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
 
             //返回数据
             var result = new YBUploadCostDetail()
@@ -97,7 +97,7 @@ namespace RenneZa.His.YiBao.Fragments
             else
             {
                 var reportContext = new DiagnosisBuilder();
-                List<object> diagRecList = await PatientDiagnosisRecApi.DefaultDiag(patient.PatientId, false);
+                List<object> diagRecList = await PatientDiagnosisRecApi.ListPatientYbDiag(patient.PatientId, false);
                 reportContext.diagnoses = new List<YBDiagnosis>();
                 reportContext.zdError = "";
                 diagRecList?.ForEach(reportContext.BuildDiagnoses);
@@ -127,7 +127,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 var emrSurgeryContext = new EmrSurgeryContext();
                 emrSurgeryContext.HospitalDoctors = doctorContext;
-                List<PatientSurgeryRecModel> surgeryRecList = await PatientSurgeryRecApi.List(patient.PatientId);
+                List<PatientSurgeryRecModel> surgeryRecList = await PatientSurgeryRecApi.ListWithYb2(patient.PatientId);
                 emrSurgeryContext.surgeries = new List<YBSurgery>();
                 emrSurgeryContext.isMainSurgery = true;
                 surgeryRecList?.ForEach(emrSurgeryContext.AddEmrSurgery);
@@ -135,7 +135,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
 
             //费用列表list
-            result.CostList = await ZyPrescriptionDetailApi.List(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
+            result.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
             result.ZhongZhengJianHu = new List<object>();
 
             return result;

@@ -10,7 +10,7 @@ namespace RenneZa.His.YiBao.Fragments
     /// <summary>
     ///     上传费用明细
     /// </summary>
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         /// <summary>
         /// patient is dynamic, so ZyNo, ZyId and YbLx are resolved at run time, and a missing
@@ -18,18 +18,18 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         public async Task<YBUploadCostDetail> GetReportCostInfo(dynamic patient)
         {
-            var caseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetPatientInfoByZyNo(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, true);
+            var caseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetHxYbUploadCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, true);
             var ybProperties = new Dictionary<string, string>();
             ybProperties["姓名"] = caseInfo.PatientName;
-            List<YbMzJsxx02> diseInfo = await RenneZa.Api.V2.His.Api.YbMzJsxx02Api.Select(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, patient.YbLx.ToString());
+            List<YbMzJsxx02> diseInfo = await RenneZa.Api.V2.His.Api.YbMzJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, patient.YbLx.ToString());
             var ybCostProperties = new Dictionary<string, string>();
             diseInfo?.ForEach(it =>
             {
                 // Add throws on a repeated field name, so the settlement rows must have unique
                 // names. A null result leaves the dictionary empty.
-                ybCostProperties.Add(it.m_sFieldName, it.m_sFieldValue);
+                ybCostProperties.Add(it.Code, it.ValueCode);
             });
-            var ybCostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetYbCostList(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, caseInfo.RegisterNo);
+            var ybCostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListZyYbCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, caseInfo.RegisterNo);
 
             var zd = new YBUploadCostDetail
             {
@@ -53,7 +53,7 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.YbOperator = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserName;
             // Falls back to the numeric user id when the user has no insurance code.
             caseInfo.OperatorCode = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserId.ToString();
-            caseInfo.HospitalDays = DaySpanUtils.GetDays(caseInfo.AdmissionDate, caseInfo.DischargeDate);
+            caseInfo.HospitalDays = DaySpanUtils.BuildRuYuanDays(caseInfo.AdmissionDate, caseInfo.DischargeDate);
             caseInfo.InHospitalDate = HisUtils.Format(caseInfo.InHospitalDate);
             caseInfo.OutHospitalDate = HisUtils.Format(caseInfo.OutHospitalDate);
             // The checks run after the session values are copied in, so an empty session point org
@@ -85,11 +85,11 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.Reserve12 = "";
             caseInfo.Reserve13 = "";
             // Looked up by ZyId, while the other calls use ZyNo or the register number.
-            zd.OpspDiseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetOpspDiseInfo(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyId);
+            zd.OpspDiseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListDrMzYbDiag(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyId);
             // Empty lists rather than null, so the package always carries these collections.
             zd.Diagnoses = new List<YBDiagnosis>();
             zd.Surgeries = new List<YBSurgery>();
-            zd.CostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetCostList(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo);
+            zd.CostList = await RenneZa.Api.V2.His.Api.ZyPrescriptionDetailApi.ListPatientDrYbCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo);
             zd.ZhongZhengJianHu = new List<object>();
             return zd;
         }

@@ -13,14 +13,14 @@ namespace RenneZa.His.YiBao.Fragments
     using RenneZa.His.YiBao.Service;
     using Strings = StringTable.StringLookup;
 
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         public async Task Upload(bool isPreview, dynamic patient, YBContext context, dynamic orders, dynamic applyItems)
         {
             try
             {
                 CostRowBuilder rowBuilder = new CostRowBuilder();
-                YBUploadCostDetail detail = await BuildInfo(context, patient);
+                YBUploadCostDetail detail = await GetUploadData(patient);
                 // The flag is set before BuildCaseCostDetail receives this detail.
                 detail.NeedConvertDict = true;
                 // InsuranceType is read through dynamic, so a missing or non-numeric member fails
@@ -249,6 +249,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
+#if false // another version of CostMap: its 48 keys are YbConstant fee categories that stand in no file; the map of VelsaToYbCostUpload.cs is built
         /// <summary>
         /// A new dictionary is built on every read, so changes made to the returned map never carry
         /// over to the next call. Upload walks it in enumeration order, so its entries set the
@@ -446,5 +447,6 @@ namespace RenneZa.His.YiBao.Fragments
                     "0004000"
                 }
             };
+#endif
     }
 }

@@ -16,11 +16,9 @@ using RenneZa.His.YiBao.Util;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-#if false // repeat: an empty piece; VelsaToYbCostUpload and its interface are declared in VelsaToYbCostUpload.cs (still pending)
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
     }
-#endif
 
     public class SelectDialogFgmVM : ModalViewModel
     {

@@ -7,17 +7,18 @@ using RenneZa.His.Models;
 using System.Windows;
 using RenneZa.His.Common;
 using RenneZa.Api.V2;
+using RenneZa.Api.V2.His.Api;
 using Newtonsoft.Json;
 using RenneZa.Controls;
 using RenneZa.His.YiBao.Model;
 
 namespace RenneZa.His.YiBao.Fragments
 {
-    public partial class VelsaToYbCostUpload : IUploadYbCostDetailInterface
+    public partial class HuaXinYbCostUpload : IUploadYbCostDetailInterface
     {
         public Dictionary<object, object> UserMap { get; set; }
         public static Dictionary<string, object> DefaultValues = new Dictionary<string, object>();
-#if false // repeat: CostMap is built from VelsaToYbCostUpload.6.cs
+        // CostMap: the category codes the print maps (the 14-entry shape of the sibling builders); VelsaToYbCostUpload.6.cs holds another version
         private static Dictionary<string, string> CostMap = new Dictionary<string, string>
         {
             {"1001","0101"},
@@ -36,9 +37,8 @@ namespace RenneZa.His.YiBao.Fragments
             {"1034","0211"},
 
         };
-#endif
 
-        public VelsaToYbCostUpload()
+        public HuaXinYbCostUpload()
         {
             // DefaultValues is static, so each new instance replaces it for all instances. A null
             // result is stored as an empty dictionary.
@@ -206,7 +206,7 @@ namespace RenneZa.His.YiBao.Fragments
             
             result.diagnose_list = disease;
 
-            var costData = await DataRequestHelper.GetUploadCostData2(patient);
+            var costData = await ZyRegisterInfoApi.GetHxYbUploadCostV2(RenneZa.His.Common.His.his.HospitalCode, patient.RegNo, true);
 
             List<OrderInfo> order = new List<OrderInfo>(); 
             int j = 1;
@@ -278,13 +278,13 @@ namespace RenneZa.His.YiBao.Fragments
         {
             // The settings view opens only after the cost data has loaded. The loading indicator
             // hides only when both awaits complete without an exception.
-            WaitingControl.ShowLoading(new Action(async delegate {
+            Application.Current.Dispatcher.BeginInvoke(new Action(async delegate {
 
-                WaitingControl.SetText("正在查询医保费用信息，请稍后···");
-                var re1 = await DataRequestHelper.GetUploadCostData(context, patient);
+                Global.MainLoadingDialogControl.ShowOnDialog("正在查询医保费用信息，请稍后···");
+                var re1 = await ZyRegisterInfoApi.GetHxYbUploadCost(RenneZa.His.Common.His.his.HospitalCode, patient.RegNo, true);
                 // 再显示界面
                 await UploadCostSettingsFgmVM.ShowUp(context, patient,isPreview);
-                WaitingControl.HideLoading();
+                Global.MainLoadingDialogControl.CloseDialog();
             }));
 
 

@@ -13,6 +13,14 @@ namespace RenneZa.His.YiBao
         public const string ZYDJH = "ZYDJH";
         public const string TYSCXXBSQDJHBS = "TYSCXXBSQDJHBS";
 
+        /// <summary>
+        /// The diagnosis types of the LiaoNing cost builder's record rows (HuaXinYbCostUpload): no file shows the
+        /// centre's codes, so each holds its own name.
+        /// </summary>
+        public const string DIAGNOSIS_TYPE_NM = "DIAGNOSIS_TYPE_NM";
+        public const string DIAGNOSIS_TYPE_XY = "DIAGNOSIS_TYPE_XY";
+        public const string DIAGNOSIS_TYPE_TNB = "DIAGNOSIS_TYPE_TNB";
+
         /// <summary>What the electronic-voucher DLL returns on success.</summary>
         public const string SUCCESS = "0";
 

@@ -92,5 +92,20 @@ namespace RenneZa.His.YiBao.Model
 
         /// <summary>骨肿瘤标志（4101 病例上传 scty）</summary>
         public string BoneTumors { get; set; }
+
+        /// <summary>疾病信息（HeiLongJiang 费用上传）</summary>
+        public string DiseaseInfo { get; set; }
+
+        /// <summary>医保疾病类型代码</summary>
+        public string DiseaseTypeCode { get; set; }
+
+        /// <summary>医保疾病类型名称</summary>
+        public string DiseaseTypeName { get; set; }
+
+        /// <summary>诊断记录时间</summary>
+        public DateTime? Time { get; set; }
+
+        /// <summary>确诊代码（疾病类型 02 为 1，04 为 2）</summary>
+        public string ThoroughCode { get; set; }
     }
 }

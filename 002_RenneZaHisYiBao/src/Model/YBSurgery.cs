@@ -106,5 +106,9 @@ namespace RenneZa.His.YiBao.Model
         public string UploadDate { get; set; }
         /// <summary>手术序号</summary>
         public string OprnSN { get; set; }
+        /// <summary>手术类型（HeiLongJiang 费用上传）</summary>
+        public string OperationType { get; set; }
+        /// <summary>麻醉方式描述</summary>
+        public string AnaesthesiaMthodDesc { get; set; }
     }
 }
