@@ -665,7 +665,7 @@ namespace RenneZa.Emr.Main.Fragments
                     dict["CreateUserId"] = His.his.UserId;
                     dict["CreateUserName"] = His.his.UserName;
                     dict["CreateDate"] = DateTime.Now;
-                    dict["BinData"] = WDEmrViewVM.GetEmptyTemplateBase64String();
+                    dict["dataBase64"] = WDEmrViewVM.GetEmptyTemplateBase64String();
                     dict["HospitalCode"] = His.his.HospitalCode;
                     dict["OperatorUserId"] = His.his.UserId;
                     dict["OperatorUserName"] = His.his.UserName;
@@ -673,6 +673,7 @@ namespace RenneZa.Emr.Main.Fragments
 
                     EditPatientBLFgmVM model = editFgm.Model;
                     dict["Name"] = model.Name;
+                    dict["docName"] = model.Name;
                     dict["StandardTypeId"] = model.StandardTypeId;
                     dict["Remark"] = model.Remark;
                     dict["IsPrinted"] = model.IsPrinted ? 1 : 0;
@@ -762,8 +763,8 @@ namespace RenneZa.Emr.Main.Fragments
                 Action<EditPatientBLDocFgm> updateDocCacheAction = (blFgm) =>
                 {
                     EditPatientBLDocFgmVM varient = blFgm.Model;
-                    string pathIdx = AppDomain.CurrentDomain.BaseDirectory + $"CaseCacheData\\{His.his.HospitalCode}\\{His.his.UserId}\\";
-                    string path = string.Format("{0}{1}-{2}.bingli", pathIdx, varient.EmrVM.Patient.Id, varient.EmrVM.Document.Id);
+                    string pathIdx = AppDomain.CurrentDomain.BaseDirectory + $"Err\\{His.his.HospitalCode}\\{His.his.UserId}\\";
+                    string path = string.Format("{0}{1}_{2}.emr", pathIdx, varient.EmrVM.Patient.Id, varient.EmrVM.Document.Id);
                     try
                     {
                         System.IO.Directory.CreateDirectory(pathIdx);

@@ -33,6 +33,7 @@ namespace RenneZa.His.YaoKu.Fragments
             this.FragmentStackPush(new FragmentHolder(jxcFragment, true));
         }
 
+#if false // another version's stock-in bill drill-down: its title format Strings.YaoPinRuKuDanTitle exists nowhere and nothing shows its text; nothing calls it
         /// <summary>
         /// 药品入库单
         /// </summary>
@@ -49,6 +50,7 @@ namespace RenneZa.His.YaoKu.Fragments
             YaoPinRuKuDanFragment danFragment = new YaoPinRuKuDanFragment(yaopinName, title);
             this.FragmentStackPush(new FragmentHolder(danFragment, true));
         }
+#endif
 
         /// <summary>
         /// 药品异常分析
@@ -71,6 +73,7 @@ namespace RenneZa.His.YaoKu.Fragments
             this.FragmentStackPush(new FragmentHolder(dongJieYaoPinFenXiFragment, true));
         }
 
+#if false // another version's 对单 drill-down: the page ManageDaoDanFragment exists nowhere and nothing shows what it holds; nothing calls it
         /// <summary>
         /// 对单
         /// </summary>
@@ -84,6 +87,7 @@ namespace RenneZa.His.YaoKu.Fragments
             ManageDaoDanFragment f = new ManageDaoDanFragment(yaopinId);
             this.FragmentStackPush(new FragmentHolder(f, true));
         }
+#endif
 
     }
 }

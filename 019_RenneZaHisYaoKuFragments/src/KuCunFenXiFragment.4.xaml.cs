@@ -18,6 +18,7 @@ namespace RenneZa.His.YaoKu.Fragments
 				return ((dynamic)v).Snum;
 			}
 
+#if false // another version's row totals: HisUtils.LoopBackView exists nowhere and nothing shows its work (nor the mangled field it parses); nothing calls it
 			/// <summary>
 			/// Each field becomes text and is parsed under the current culture; blank or
 			/// non-numeric values throw FormatException.
@@ -30,6 +31,7 @@ namespace RenneZa.His.YaoKu.Fragments
 				((dynamic)item).獗見 = decimal.Parse(((dynamic)item).獗見 + "");
 				return item;
 			}
+#endif
 		}
 
 		private sealed partial class RowState

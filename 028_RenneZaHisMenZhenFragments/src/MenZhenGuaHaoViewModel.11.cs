@@ -43,6 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments
             return message;
         }
 
+#if false // another version's form filling: it binds WinForms drop-downs (SelSex, SelAgeUnit, CbSfzLx, SelDept, SelType, SelStatus, CbZy) through ComboxDataBind and HisCacheManager, which exist nowhere; the screen shows a registration through setShow (.5); nothing calls it
         public void setRegDatas(MzRegisterInfo rgisterInfo)
         {
             // Each drop-down is bound only to entries matching the stored value, so it shows that
@@ -58,6 +59,7 @@ namespace RenneZa.His.MenZhen.Fragments
             ComboxDataBind<CachedBaseDict>(this.SelStatus, HisCacheManager.Instance().BaseDict[StringTable.Get(23010)].FindAll((CachedBaseDict t) => string.Equals(t.Id.ToString(), rgisterInfo.RegStatus.ToString())));
             ComboxDataBind<KeyValuePair<object, object>>(this.CbZy, this.zyType.FindAll((KeyValuePair<object, object> t) => string.Equals(t.Key.ToString(), rgisterInfo.PatientProfession)));
         }
+#endif
 
         /// <summary>
         /// This is async void, so a failure cannot reach the caller; the catch below is the only

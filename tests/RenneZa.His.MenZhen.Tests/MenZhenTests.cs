@@ -5,6 +5,8 @@ using System.Threading.Tasks;
 using RenneZa.DocView.Api.Tests;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.Common;
+using RenneZa.His.Common.Api;
+using RenneZa.Api.V2.His.Api;
 using RenneZa.His.MenZhen.Fragments;
 using RenneZa.His.Models.Db;
 using RenneZa.His.MenZhen.Util;
@@ -50,6 +52,35 @@ namespace RenneZa.His.MenZhen.Tests
 
             His.Common.His.his.IsInvoiceEnable = false;
             Assert.Equal("", await CommUtil.GetFPcode((short)SysConstant.MZ));
+        }
+
+        [Fact]
+        public async Task SelfPayRegistration_SettlesUnderANewRegisterId_ARefusalThrowsTheServersMessage()
+        {
+            // The registration page's self-pay path: a new id, no insured person, the fee rows, one settlement call.
+            server.Answer = (r, b) => r.Contains("/wudiapi/File/SnowId") ? DocServer.Ok("{\"data\":\"R77\"}")
+                : r.Contains("RegisterSettlement") ? DocServer.Ok("{\"Id\":\"S1\",\"RegisterId\":\"R77\",\"ShiShouMoney\":12.5}") : null;
+            string registerId = await BaseModuleApi.GetSnowId();
+            Assert.Equal("R77", registerId);
+            Assert.Null(CommUtil.GetYbTyGrxx01(null));
+            var param = new Dictionary<string, object>
+            {
+                ["settlement"] = new MzSettlement { RegisterId = registerId, TotalMoney = 12.5m, ShiShouMoney = 12.5m },
+                ["registerFees"] = new List<MzSettlementDetail> { new MzSettlementDetail { FeeCode = "GH01", FeeName = "挂号费", Price = 12.5m, Money = 12.5m } },
+                ["hasFare"] = "1",
+            };
+            MzSettlement settlement = await MzSettlementApi.RegisterSettlement(param);
+            Assert.Equal("S1", settlement.Id);
+            Assert.Equal(12.5m, settlement.ShiShouMoney);
+            var body = JObject.Parse(server.Bodies.Single(kv => kv.Key.Contains("RegisterSettlement")).Value);
+            Assert.Equal("R77", (string)body["settlement"]["RegisterId"]);
+            Assert.Equal("GH01", (string)body["registerFees"][0]["FeeCode"]);
+
+            // A settlement the server refuses (the next attempt, under a new id) reaches the page as an error with the server's message.
+            ((MzSettlement)param["settlement"]).RegisterId = "R78";
+            server.Answer = (r, b) => "{\"status\":500,\"code\":500,\"message\":\"号源已满\"}";
+            var ex = await Assert.ThrowsAnyAsync<Exception>(() => MzSettlementApi.RegisterSettlement(param));
+            Assert.Contains("号源已满", ex.Message);
         }
 
         [Fact]

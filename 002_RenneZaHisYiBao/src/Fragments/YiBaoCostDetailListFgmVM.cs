@@ -202,6 +202,96 @@ namespace RenneZa.His.YiBao.Fragments
         }
 
         /// <summary>
+        /// 已确认（按下回调按钮）
+        /// </summary>
+        public bool IsConfirmed
+        {
+            get { return this.GetBool(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 直接打印
+        /// </summary>
+        public bool? IsDirectPrint
+        {
+            get { return (bool?)this.GetValue(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：业务流水号
+        /// </summary>
+        public string PrintBusinessNo
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：证件类型
+        /// </summary>
+        public string CertificationType
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：证件号码
+        /// </summary>
+        public string CertificationNo
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：定点医药机构编号
+        /// </summary>
+        public string FixmedinsCode
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：制单人
+        /// </summary>
+        public string PrintEmployee
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：收款员
+        /// </summary>
+        public string PrintCashier
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：主管医师
+        /// </summary>
+        public string PrintMedicalDoctor
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
+        /// 打印：治疗医师
+        /// </summary>
+        public string PrintTreatmentDoctor
+        {
+            get { return this.GetString(); }
+            set { this.SetValue(value); }
+        }
+
+        /// <summary>
         /// 构造函数
         /// </summary>
         public YiBaoCostDetailListFgmVM()
@@ -440,6 +530,8 @@ namespace RenneZa.His.YiBao.Fragments
 
             try
             {
+                // Pressing the callback button is the user's confirmation of the list.
+                this.IsConfirmed = true;
                 // The view model itself is passed, so the caller can read its data and filter
                 // state.
                 this.Callback(new YiBaoCostDetailListFgmVMArgs()

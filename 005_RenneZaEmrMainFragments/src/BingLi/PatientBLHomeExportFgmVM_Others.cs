@@ -53,7 +53,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                         // This saves what LoadExportReport just loaded into the shared helper, so
                         // it must follow that call.
-                        reportHelper.Rpt_GetAndSave(rootPath + "\\" + item.PatientName + ".pdf");
+                        reportHelper.ExportPdf(rootPath + "\\" + item.PatientName + ".pdf");
 
                         successCount++;
                     }

@@ -184,6 +184,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     ["userName"] = RenneZa.His.Common.His.his.UserName,
                     ["hospCode"] = RenneZa.His.Common.His.his.HospitalCode,
                     ["dataBase64"] = this.SaveBase64String(),
+                    ["docName"] = Document.Name,
 
 
                     ["leftData"] = WDEmrViewVM.GetEmptyTemplateBase64String(),

@@ -10,9 +10,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
     /// Rows are ExpandoObject, so each listed fee entry carries members added at runtime, not fixed
     /// fields.
     /// </summary>
-    public class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>
+    public partial class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>
     {
-        private FareDetailModel _model;
+        private RenneZa.His.Models.View.ZyPrescriptionDetailExt _model;
 
         public string MedicalNo { get; set; }
     }

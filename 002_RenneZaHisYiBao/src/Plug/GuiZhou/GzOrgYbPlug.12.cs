@@ -208,8 +208,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             printTreatmentDoctor = p.PrintTreatmentDoctor
                         };
                         var url = DingDanServiceClient.Instance.ParseAsUrl();
-                        var response = HttpUtil.Post(url, downloadParam);
-                        var fileInfo = new JsonProcessor(response.Stream).AsDynamic();
+                        var response = Renneza.Service.Client.ServiceRequestV2.Post(url).Json().AddDataValues(downloadParam).Request("", false, 99);
+                        dynamic fileInfo = JsonConvert.DeserializeObject<ExpandoObject>(response.ServiceResult);
                         // A null response body is reported as a failure to get the export file.
                         if (fileInfo == null)
                             throw new Exception("无法获取ExportWzPrintRecord文件");
@@ -219,13 +219,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         switch ((int?)fileInfo.resultCode)
                         {
                             case 0:
-                                FileDown.GetFile(fileInfo.fileName, fileInfo.downLoadUrl);
+                                RenneZa.His.Common.Util.HisFileUtils.ServiceFileDownload(AppDomain.CurrentDomain.BaseDirectory + "Down", fileInfo.fileName, false, fileInfo.downLoadUrl);
                                 break;
                             case 2:
-                                FileDown.GetFile(fileInfo.fileName, fileInfo.downLoadUrl);
+                                RenneZa.His.Common.Util.HisFileUtils.ServiceFileDownload(AppDomain.CurrentDomain.BaseDirectory + "Down", fileInfo.fileName, false, fileInfo.downLoadUrl);
                                 throw new Exception((string)fileInfo.message);
                             case 3:
-                                FileDown.GetFile(fileInfo.fileName, fileInfo.downLoadUrl);
+                                RenneZa.His.Common.Util.HisFileUtils.ServiceFileDownload(AppDomain.CurrentDomain.BaseDirectory + "Down", fileInfo.fileName, false, fileInfo.downLoadUrl);
                                 break;
                         }
                     });

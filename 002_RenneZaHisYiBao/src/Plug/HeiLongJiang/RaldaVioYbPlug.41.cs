@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         /// <param name="parameter">回调参数 Data 里面包含了 病人的挂号信息，报名号码，医保信息等</param>
         /// <returns></returns>
-        public async Task WriteZhuYuanZhongXinYeWu(YBCallbackObject parameter)
+        public async Task WriteZhuYuanZhongXinYeWu(YBCommandParameter parameter)
         {
             var data = parameter.Data;
             YBCallbackObject resultCallbackObj = new YBCallbackObject();

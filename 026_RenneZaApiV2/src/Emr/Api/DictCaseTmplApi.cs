@@ -49,7 +49,7 @@ namespace RenneZa.Api.V2.Emr.Api
         }
 
         /// <summary>
-        /// postData must hold a string under "content": a missing key throws KeyNotFoundException
+        /// postData must hold a string under "Content" (the key its callers fill): a missing key throws KeyNotFoundException
         /// and a non-string throws InvalidCastException.
         /// </summary>
         public static async Task Add(Dictionary<string, object> postData)
@@ -57,10 +57,10 @@ namespace RenneZa.Api.V2.Emr.Api
             string file = null;
             // The upload runs first, so if it throws, nothing is posted and postData is left as it
             // was.
-            file = await CaseCommonApi.UploadCaseFile((string)postData["content"]);
+            file = await CaseCommonApi.UploadCaseFile((string)postData["Content"]);
             // This changes the caller's dictionary. The inline content becomes a placeholder, and
             // readers must fetch the text through fileId.
-            postData["content"] = CaseCommonApi.EmptyBase64String;
+            postData["Content"] = CaseCommonApi.EmptyBase64String;
             postData["isZip"] = 1;
             postData["fileId"] = file;
             await ServiceRequestV2.Post(Common.Config.Get(AppSetting.API_DICT_CASE_TMPL_URL)).Json()

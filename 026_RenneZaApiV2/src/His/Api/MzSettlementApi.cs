@@ -9,7 +9,7 @@ namespace RenneZa.Api.V2.His.Api
         /// Both actions append their name straight to this prefix, so the prefix must carry its own
         /// trailing separator.
         /// </summary>
-        private static readonly string strApiUrl;
+        private static readonly string strApiUrl = Setting.GetValue("HisServiceRequestUrl");
 
         /// <summary>
         /// 医保挂号结算

@@ -35,7 +35,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 				}
 				else if ("2".Equals(patient.CaseType))
 				{
-					data = isInHos ? (IsGzOrgYb ? await BuildInfo(patient) : await BuildInfo(patient)) : await BuildMzInfo3(patient);
+					data = isInHos ? (IsGzOrgYb ? await BuildMzNonlocalInfo(patient) : await BuildMzNonlocalInfo(patient)) : await BuildMzInfo3(patient);
 				}
 				LoadingEx?.Show("病历基础数据上传中...");
 				// The platform status moves from old to new before the hospital record is written,
