@@ -72,7 +72,7 @@ public class SysConstant
     public static readonly string DaBaoCode;
     public static readonly string ZhenLiaoCode;
 
-    public static readonly string SplitText;
+    public static readonly string SplitText = "|";
     /// <summary>
     /// Separator for joined values. A part that itself contains '|' would split into extra pieces
     /// when read back.

@@ -187,8 +187,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
 
                 // Sent only after the record is saved. The message carries the department id.
-                var udp = LANBroadcast.New("BROADCAST_ADDRESS", 9999);
-                udp.BroadcastMessage(SysConstant.BroadcastDoctor, KeShiId.ToString(), "BROADCAST_MESSAGE");
+                var udp = LANBroadcast.New(System.Net.IPAddress.Broadcast.ToString(), 9999);
+                udp.BroadcastMessage(SysConstant.BroadcastDoctor, KeShiId.ToString(), SysConstant.SplitText);
 
                 if (ybService != null && !model.PatientVM.IsZiFei)
                 {

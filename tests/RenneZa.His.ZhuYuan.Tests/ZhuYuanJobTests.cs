@@ -103,7 +103,7 @@ namespace RenneZa.His.ZhuYuan.Tests
                 HisApp.his.DepartmentId = "12";
                 HisApp.his.DepartmentIdInt = 12;
                 // As the doctor's stop sends it (StopDoctorAdviceViewModel, after the stop is saved).
-                Assert.True(LANBroadcast.New("255.255.255.255", 9999).BroadcastMessage(SysConstant.BroadcastNurse, HisApp.his.DepartmentId, ""));
+                Assert.True(LANBroadcast.New("255.255.255.255", 9999).BroadcastMessage(SysConstant.BroadcastNurse, HisApp.his.DepartmentId, SysConstant.SplitText));
 
                 Assert.True(got.Task.Wait(5000));
                 // WorkStations_DataReceived reloads the nurse's notices only on this exact text.

@@ -90,7 +90,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         await StationAbolishBtnHandle(YiZhuOptType.DoctorAuth, "", "", false);
                         // Nurses are notified only after approval has completed without throwing,
                         // never before.
-                        LANBroadcast.New("NetMsgBroadcast", 9999).BroadcastMessage(SysConstant.BroadcastNurse, His.his.DepartmentId, "解决");
+                        LANBroadcast.New(System.Net.IPAddress.Broadcast.ToString(), 9999).BroadcastMessage(SysConstant.BroadcastNurse, His.his.DepartmentId, SysConstant.SplitText);
                         // The selection is read again after approval, and that list is what the
                         // follow-up apply call receives.
                         var selectYiZhuDatas = ZhuYuanUtils.SelectedYzDatas(YiZhuDatas);

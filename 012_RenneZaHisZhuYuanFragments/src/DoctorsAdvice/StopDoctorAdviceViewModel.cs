@@ -289,7 +289,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 WdWinUtils.Alert("停止成功!");
                 // This runs only after the stop succeeds, and sends a limited broadcast on port
                 // 9999 carrying the current department id.
-                LANBroadcast.New("255.255.255.255", 9999).BroadcastMessage(RenneZa.His.Common.SysConstant.BroadcastNurse, RenneZa.His.Common.His.his.DepartmentId, "");
+                LANBroadcast.New("255.255.255.255", 9999).BroadcastMessage(RenneZa.His.Common.SysConstant.BroadcastNurse, RenneZa.His.Common.His.his.DepartmentId, RenneZa.His.Common.SysConstant.SplitText);
                 // Passing "0" makes ActionSubmited receive true.
                 this.CloseFragment("0");
             }
