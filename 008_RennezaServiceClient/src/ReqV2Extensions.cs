@@ -5,18 +5,21 @@ namespace Renneza.Service.Client
 {
     /// <summary>
     /// The chain methods (Api, Json, Add, ...) return ServiceRequestV2, so a chain started with
-    /// new ReqV2() reaches ReqV2's paged requests through these.
+    /// new ReqV2() or with ServiceRequestV2.Get/Post reaches the paged requests through these. They
+    /// read the reply as ReqV2's do: "totalCount" and "list".
     /// </summary>
     public static class ReqV2Extensions
     {
-        public static Task<Paged<T>> ListPage<T>(this ServiceRequestV2 request)
+        public static async Task<Paged<T>> ListPage<T>(this ServiceRequestV2 request)
         {
-            return ((ReqV2)request).ListPage<T>();
+            var response = await request.RequestAsync("", true, 1);
+            return new Paged<T>(response.One<int>("totalCount"), response.List<T>("list"));
         }
 
-        public static Task<Paged<object>> ListPageDynamics(this ServiceRequestV2 request)
+        public static async Task<Paged<object>> ListPageDynamics(this ServiceRequestV2 request)
         {
-            return ((ReqV2)request).ListPageDynamics();
+            var response = await request.RequestAsync("", true, 1);
+            return new Paged<object>(response.One<int>("totalCount"), response.Dynamics());
         }
     }
 }

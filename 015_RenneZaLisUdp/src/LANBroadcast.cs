@@ -62,8 +62,9 @@ namespace RenneZa.Lis.Udp
                 //转换信息
                 byte[] data = Encoding.UTF8.GetBytes(type + splitText + message);
 
-                // Each call opens a new client, which the finally block closes.
-                send = new UdpClient();
+                // Each call opens a new client, which the finally block closes. Sending to a
+                // broadcast address needs the broadcast option, or the send is refused.
+                send = new UdpClient { EnableBroadcast = true };
                 send.Send(data, data.Length, endpoint);
             }
             catch (Exception)

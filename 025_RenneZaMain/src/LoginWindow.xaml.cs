@@ -263,6 +263,8 @@ namespace RenneZa.Main
                 if (AdminUtil.CheckNeedUpdatePwd())
                 {
                     AdminUtil.UpdatePwd();
+                    this.Show();
+                    this.LoginWaiting.Hide();
                     return;
                 }
                 //启动前的授权

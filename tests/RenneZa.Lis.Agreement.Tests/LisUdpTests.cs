@@ -23,7 +23,8 @@ namespace RenneZa.Lis.Agreement.Tests
             station.Start();
             try
             {
-                var broadcast = LANBroadcast.New("127.0.0.1", port);
+                // The loopback network's broadcast address: refused unless the sender enables broadcast.
+                var broadcast = LANBroadcast.New("127.255.255.255", port);
                 Assert.False(broadcast.BroadcastMessage("nurse", " "));
                 Assert.True(broadcast.BroadcastMessage("nurse", "床位12 呼叫"));
                 var e = Loopback.Take(got);

@@ -85,6 +85,13 @@ namespace Renneza.Service.Client.Tests
             Assert.Equal("{\"page\":1}", server.RequestBody);
             Assert.Equal(7, page.Total);
             Assert.Equal(3, page.DataList[0].Id);
+
+            // A chain started by ServiceRequestV2.Get pages the same way (017's ward returns, 028's rabies list).
+            server.Reply(Ok("{\"totalCount\":4,\"data\":[{\"Id\":8}]}"));
+            Paged<object> dyn = await ServiceRequestV2.Get("drug/page").Arg("page", 2).ListPageDynamics();
+            Assert.Equal("GET", server.Method);
+            Assert.Equal(4, dyn.Total);
+            Assert.Equal(8L, ((IDictionary<string, object>)dyn.DataList[0])["Id"]);
         }
 
         [Fact]
@@ -142,6 +149,9 @@ namespace Renneza.Service.Client.Tests
 
             NetUtils.SetApiUrl("http://localhost:8080");
             Assert.Equal("localhost", (string)NetUtils.AddressRowByCurrentUrl().Name);
+            // The hospital's own address, on no line of the list, gives no line name (the main window's read).
+            NetUtils.SetApiUrl("http://127.0.0.1:9");
+            Assert.Equal("", (string)(NetUtils.AddressRowByCurrentUrl()?.IndexName ?? ""));
             NetUtils.SetApiUrl("");
             AppConfig.Config.GroupIds = "5";
             AppConfig.Config.ApiUrl = "http://localhost:8080";

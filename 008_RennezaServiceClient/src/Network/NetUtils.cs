@@ -207,8 +207,9 @@ namespace Renneza.Service.Client.Network
             string apiUrl = GetApiUrl();
             List<ExpandoObject> groups = AddreeSettings();
 
-            // Returns an empty object rather than null when no entry matches the current url.
-            dynamic row = new ExpandoObject();
+            // Returns null when no entry matches the current url, so callers reading a field with
+            // ?. get no name.
+            dynamic row = null;
             foreach (dynamic item in groups)
             {
                 if (apiUrl.Equals(item.url))

@@ -317,12 +317,13 @@ namespace RenneZa.Main.Controls
         }
 
         /// <summary>
-        /// Searches only assemblies already loaded into the AppDomain, first by full name, then by
-        /// simple name. The first match in load order wins, and null is returned if neither pass
-        /// finds it.
+        /// Searches the assemblies loaded into the AppDomain, after the parts' assemblies beside the
+        /// exe are loaded, first by full name, then by simple name. The first match in load order
+        /// wins, and null is returned if neither pass finds it.
         /// </summary>
         public static Type GetTypeByName(string typeName)
         {
+            RenneZa.Main.Commons.PartAssemblies.LoadFromFolder(AppDomain.CurrentDomain.BaseDirectory);
             Type t = null;
             var asms = AppDomain.CurrentDomain.GetAssemblies();
             var length = asms.Length;

@@ -126,8 +126,17 @@ namespace RenneZa.Main.Windows
             Loaded += MainWindow_Loaded;
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
+            // The local tables are registered, and offline the lease is checked, before anything
+            // reads them; a failed start ends the program, as its message says.
+            await HisLocalCacheUtil.CacheInitData("");
+            if (!HisLocalCacheUtil.IsInitComplete)
+            {
+                Application.Current.Shutdown();
+                return;
+            }
+
             Model.CommandToggle = new ActionCommand(OnCommandToggle);
             Model.CommandSetting =new ActionCommand(OnCommandSetting);
             Model.CommandOutLineSetting = new ActionCommand(OutLineSetting);
