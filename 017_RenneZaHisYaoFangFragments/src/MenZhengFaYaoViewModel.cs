@@ -989,7 +989,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     .Arg("SearchKey", this.SearchKey)
                     .Arg("ControlType", controlType)
                     .Arg("ControlInfo", departmentId)
-                    .Arg("FaYaoRenYuanName", FaYaoRenYuanName)
+                    .Arg("FaYaoRenYuanCode", FaYaoRenYuanCode)
                     .RequestList<MzSettlementExt>();
                 PrescriptionDatas = new ObservableCollection<MzSettlementExt>(datas);
                 // Selecting a row runs the row-changed command, which loads that row's details.
@@ -1149,12 +1149,12 @@ namespace RenneZa.His.YaoFang.Fragments
                                 ShowErrorMsg(ex.Message, Constant.IconType.Error);
                             }
                         }
-                        // For example, 10 rows with 2 failures report TotalCount 10 and
-                        // SuccessCount 8.
+                        // For example, 10 rows with 2 failures report total 10 and success 8,
+                        // the names the page reads.
                         var batchResult = new Dictionary<string, object>
                         {
-                            { "TotalCount", totalCount },
-                            { "SuccessCount", successCount }
+                            { "total", totalCount },
+                            { "success", successCount }
                         };
                         BatchFaYaoResult?.Invoke(batchResult);
                         return;

@@ -88,7 +88,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 }
 
                 var message = $"确定对【{data.Name}】进行药品退药操作？";
-                if (!WdWinUtils.AlertConfirm(message)) {
+                if (WdWinUtils.AlertConfirm(message)) {
                     return;
                 }
 

@@ -55,7 +55,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 sb.Append(item.Id);
             }
-            if (WdWinUtils.AlertConfirm("作废医嘱"))
+            if (!WdWinUtils.AlertConfirm("作废医嘱"))
             {
                 var res = await HisYzService.UndoYz(sb.ToString());
                 // Only status 1 reloads the order list. Any other status shows the returned

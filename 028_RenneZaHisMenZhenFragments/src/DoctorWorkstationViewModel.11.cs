@@ -321,8 +321,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     }
 
-                    // Anything but an OK reply cancels the action.
-                    if (!WdWinUtils.AlertConfirm(showMessage)) { return; }
+                    // AlertConfirm gives true when the doctor declines; that cancels the action.
+                    if (WdWinUtils.AlertConfirm(showMessage)) { return; }
 
                     var jzInfo = (MzJzRec)SelectedJiuZhenItem;
                     var response = await HttpPost(JzSdkServerPath.WSGET_JZ_JIE_SUO_BJZ, new { id = jzInfo.Id });

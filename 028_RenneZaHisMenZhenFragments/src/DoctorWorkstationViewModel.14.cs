@@ -65,21 +65,21 @@ namespace RenneZa.His.MenZhen.Fragments
       }
     }
 
-    internal ICommand CommandCallingDisplaySetting
+    public ICommand CommandCallingDisplaySetting
     {
       get { return (ICommand)this.GetValue("CommandCallingDisplaySetting"); }
       set { this.SetValue(value, "CommandCallingDisplaySetting"); }
     }
 
 
-    internal ICommand CommandCallingPatient
+    public ICommand CommandCallingPatient
     {
       get { return (ICommand)this.GetValue("CommandCallingPatient"); }
       set { this.SetValue(value, "CommandCallingPatient"); }
     }
 
 
-    internal ICommand CommandSkippingPatient
+    public ICommand CommandSkippingPatient
     {
       get { return (ICommand)this.GetValue("CommandSkippingPatient"); }
       set { this.SetValue(value, "CommandSkippingPatient"); }

@@ -21,7 +21,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
             // Declining the confirmation sends no request.
-            if (WdWinUtils.AlertConfirm(string.Format("确认接诊患者【{0}】?", SelectedJiuZhenItem.Name), "消息") == false)
+            if (WdWinUtils.AlertConfirm(string.Format("确认接诊患者【{0}】?", SelectedJiuZhenItem.Name), "消息") == true)
             {
                 return;
             }

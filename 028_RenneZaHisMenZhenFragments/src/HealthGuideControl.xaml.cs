@@ -47,7 +47,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 foreach (dynamic _ in DGHealthGuidList.SelectedItems)
                 {
                     // Rows are only ever ticked here; deselected rows stay checked.
-                    _.IsChecked = true;
+                    _.Checked = true;
                 }
             } 
        

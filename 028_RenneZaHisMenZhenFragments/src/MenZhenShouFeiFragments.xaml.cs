@@ -50,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
             base.InitialCommand();
             Model.CommandQuery = new ActionCommand(Model.OnCommandQuery, 500L, null);
             Model.CommandGzHealthCodeVerify = new ActionCommand(Model.GzHealthCodeVerify, 500L, null);
-            Model.CommandSettlement = new ActionCommand(Model.OnCommandSettlement, 3000L, null);
+            Model.CommandSettlement = new ActionCommand(obj => Model.JieSuanAsync(), 3000L, null);
             Model.CommandExtract = new ActionCommand(Model.OnCommandExtract, 500L, null);
             Model.CheckedChangeCommand = new ActionCommand(Model.OnCheckedChangeCommand, 0L, null);
             Model.CommandMenu = new ActionCommand(Model.OnCommandMenu, 500L, null);

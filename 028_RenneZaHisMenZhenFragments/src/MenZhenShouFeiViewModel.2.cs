@@ -106,13 +106,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
         internal async void OnCommandQuery(dynamic obj)
         {
-           
+            RefreshSettlementPatient();
         }
 
 
         internal async void OnCommandReadYBCard(dynamic obj)
         {
-           
+            ReadYbPatient();
         }
 
         internal async void GzHealthCodeVerify(dynamic obj)
@@ -127,12 +127,12 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void ToSettlementView(Dictionary<string, dynamic> param)
         {
-            
+            FareSettlementSucc(param);
         }
 
         private async void ZiFeiSettlementSucc(Dictionary<string, dynamic> param)
         {
-          
+            JieSuanAfter(param);
         }
          
         private async Task LoadYzDatasPrint(string flowNo)

@@ -21,7 +21,7 @@ namespace RenneZa.His.MenZhen.Fragments
 	public partial class MenZhenShouFeiViewModel : ListViewModel<object>
 	{
         // 结算
-        private async void JieSuanAsync()
+        internal async void JieSuanAsync()
         {
             if (RenneZa.His.Common.His.IsHospitalAdmin)
             {
@@ -215,8 +215,8 @@ namespace RenneZa.His.MenZhen.Fragments
             // "settPrescriptionCodeList" that readers of the map look up.
             mapJieSuanParam[nameof(settPrescriptionCodeList)] = settPrescriptionCodeList;
 			// When parameter 100040 equals Value1 and more than one prescription is checked, the
-			// cashier is asked to confirm. Confirming (true) cancels the settlement; declining
-			// continues.
+			// cashier is asked to confirm. AlertConfirm gives true when the cashier declines, which
+			// cancels the settlement; agreeing continues.
 			if (string.Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100040, "", false),
 				AppResource.Value1) && settPrescriptionCodeList.Count > 1)
 			{

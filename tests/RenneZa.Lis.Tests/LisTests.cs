@@ -139,5 +139,18 @@ namespace RenneZa.Lis.Tests
             dynamic result = await RenneZa.Emr.Main.Dao.LisPacsRisDao.ListAppJCResult("J1");
             Assert.Equal("未见异常", (string)result.ReportResult);
         }
+
+        [Fact]
+        public void BarcodeRuleAndSysParam_FailedCheckShowsItsMessage()
+        {
+            // The code-rule and system-parameter dialogs alert ErrorMessage when Validate fails.
+            var rule = new EquipMachineNumber { MachineLength = 8, MachineMin = "1001", MachineNumber = "1002" };
+            Assert.False(rule.Validate());
+            Assert.Equal("请设置初始条码！", rule.ErrorMessage);
+
+            var param = new DictSysParam { Code = "C1" };
+            Assert.False(param.Validate());
+            Assert.Equal("参数名称不能为空！", param.ErrorMessage);
+        }
     }
 }

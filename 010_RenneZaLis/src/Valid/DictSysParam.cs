@@ -13,17 +13,17 @@ namespace RenneZa.Lis.Valid
             // shows at a time. The base checks run only when all three are filled.
             if (string.IsNullOrWhiteSpace(this.Code))
             {
-                SetError("参数编码不能为空！", new[] { nameof(this.Code) });
+                SetError(nameof(this.Code), new[] { "参数编码不能为空！" });
                 return false;
             }
             if (string.IsNullOrWhiteSpace(this.Name))
             {
-                SetError("参数名称不能为空！", new[] { nameof(this.Name) });
+                SetError(nameof(this.Name), new[] { "参数名称不能为空！" });
                 return false;
             }
             if (string.IsNullOrWhiteSpace(this.Value))
             {
-                SetError("参数值不能为空！", new[] { nameof(this.Value) });
+                SetError(nameof(this.Value), new[] { "参数值不能为空！" });
                 return false;
             }
             return base.Validate();

@@ -62,7 +62,7 @@ namespace RenneZa.His.Common.Fragments
             }
         }
 
-        internal ObservableCollection<object> HaveSelectedDatas
+        public ObservableCollection<object> HaveSelectedDatas
         {
             get
             {

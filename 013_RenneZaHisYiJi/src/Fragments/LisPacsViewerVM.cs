@@ -35,8 +35,8 @@ namespace RenneZa.His.YiJi.Fragments {
             set { _patientCode = value; }
         }
 
-        public DataRow PatientInfo {
-            get { return (DataRow)GetValue("PatientInfo"); }
+        public dynamic PatientInfo {
+            get { return GetValue("PatientInfo"); }
             set { SetValue(value, "PatientInfo"); }
         }
 
@@ -190,7 +190,7 @@ namespace RenneZa.His.YiJi.Fragments {
             TryDoAddItemAction(checkInfo, () => 
             {
                 dynamic info = checkInfo;
-                string checkType = info["CHECK_TYPE"];
+                string checkType = info.CHECK_TYPE;
                 if("CT".Equals(checkType) || "MR".Equals(checkType) || "DR".Equals(checkType)) {
                     // 影像报告查看
                     PacsViewer fragment = new PacsViewer();

@@ -21,5 +21,11 @@ namespace RenneZa.Admin.Fragments.Admin
             // GetIndex is zero-based; adding one numbers the rows from one.
             e.Row.Header = e.Row.GetIndex() + 1;
         }
+
+        private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // CommandSelectedChanged reads the event's new value as the current menu.
+            Model.CommandSelectedChanged.Execute(e);
+        }
     }
 }

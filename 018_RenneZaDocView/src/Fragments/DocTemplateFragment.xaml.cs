@@ -286,6 +286,11 @@ namespace RenneZa.DocView.Fragments
             }
         }
 
+        private void BtnDeleteTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            this.Model.DeleteTemplate_Clicked(sender, e);
+        }
+
         private void BLTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             // A cleared selection reaches SelectType as null, but any other item type makes this

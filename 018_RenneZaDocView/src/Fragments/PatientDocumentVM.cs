@@ -129,10 +129,10 @@ namespace RenneZa.DocView.Fragments
                 {
                     { "PatientId", Document.PatientId },
                     { "DocId", Document.DocId },
-                    { "UserId", DocSysParam.UserId },
+                    { "createUserId", DocSysParam.UserId },
                     { "UserName", DocSysParam.UserName },
                     { "HospCode", DocSysParam.HospitalCode },
-                    { "DocContent", SaveBase64String() },
+                    { "content", SaveBase64String() },
                     { "SignContent", WDEmrViewVM.GetEmptyTemplateBase64String() },
                     { "SyncSignContent", WDEmrViewVM.GetEmptyTemplateBase64String() },
                     { "PaperCode", _paper.Code },
@@ -233,13 +233,13 @@ namespace RenneZa.DocView.Fragments
 
             // The server's empty marker is swapped for the empty template so the decode and load
             // get a real document.
-            if (dynContent.DocContent == DocCommon.EmptyBase64String)
+            if (dynContent.content == DocCommon.EmptyBase64String)
             {
-                dynContent.DocContent = WDEmrViewVM.GetEmptyTemplateBase64String();
+                dynContent.content = WDEmrViewVM.GetEmptyTemplateBase64String();
             }
 
             var _OldChanged = false;
-            var docContent = Encoding.UTF8.GetString(Convert.FromBase64String(dynContent.DocContent));
+            var docContent = Encoding.UTF8.GetString(Convert.FromBase64String(dynContent.content));
             if(this.DocVersion == null)
             {
                 string signContent = Encoding.UTF8.GetString(Convert.FromBase64String(dynContent.SignContent));
@@ -691,7 +691,7 @@ namespace RenneZa.DocView.Fragments
         {
             dynamic _DynamicContent = await api.DocContentApi.FindDocContentByDocId(patientId, docId);
 
-            string docContent = Encoding.UTF8.GetString(Convert.FromBase64String(_DynamicContent.DocContent));
+            string docContent = Encoding.UTF8.GetString(Convert.FromBase64String(_DynamicContent.content));
             if (string.IsNullOrEmpty(docContent))
             {
                 return null;

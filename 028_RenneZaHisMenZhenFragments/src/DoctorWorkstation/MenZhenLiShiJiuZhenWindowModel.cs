@@ -297,8 +297,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // finished.
                 Window.btn_import_province.IsEnabled = false;
                 Window.btn_import_city.IsEnabled = false;
-                //门诊药嘱
-                await Task.Run(() => { GetPatientChengBenRec(param.GetDictValue<string>("FlowNo")); });
+                //门诊历史就诊列表: the patient's visits; the first one becomes the selected visit
+                await GetPatientJiuZhenList(null);
+                //门诊药嘱: of the given visit, else of the selected one (its rows are JSON objects)
+                string flowNo = param.GetDictValue<string>("FlowNo") ?? SelPatientJiuZhenItem?.FlowNo?.ToString();
+                await Task.Run(() => { GetPatientChengBenRec(flowNo); });
                 if (yzRecList != null)
                 {
                     // Scrolls to the first order of the first group found.

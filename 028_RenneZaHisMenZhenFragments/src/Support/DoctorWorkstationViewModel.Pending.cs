@@ -294,7 +294,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>Asks the doctor to confirm (title and text); the action runs when he agrees.</summary>
         public static void Warning(this RenneZa.Common.Interfaces.IMessager messager, string title, string message, Action onConfirmed)
         {
-            if (WdWinUtils.AlertConfirm(message, title))
+            if (!WdWinUtils.AlertConfirm(message, title))
             {
                 onConfirmed?.Invoke();
             }

@@ -103,7 +103,7 @@ namespace RenneZa.Lis.Business.ViewModel
             get { return (ObservableCollection<AppplyGroup>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(11834)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(11834)); }
         }
-        internal AppplyGroup ApplyGroupItem
+        public AppplyGroup ApplyGroupItem
         {
             get { return (AppplyGroup) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25000)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25000)); }

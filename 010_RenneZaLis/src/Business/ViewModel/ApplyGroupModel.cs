@@ -17,7 +17,7 @@ namespace RenneZa.Lis.Business.ViewModel
 {
     class ApplyGroupModel : ModalViewModel
     {
-        internal ICommand CommandAddGroup
+        public ICommand CommandAddGroup
         {
             get { return (ICommand)GetValue(); }
             set { SetValue(value); }

@@ -104,7 +104,6 @@ namespace RenneZa.Lis.Business.ViewModel
                 string crmQueryAuth = dicts?.FirstOrDefault(d => d.Code.Equals("CRM_INFO_AUTH"))?.Value ?? "";
                 if (!string.IsNullOrWhiteSpace(crmQueryAuth))
                     LisConstant.CRM_INFO_AUTH = crmQueryAuth;
-                FileConstant.FILE_REQUEST_URL = reqfileUrl;
                 //文件链接
                 if (!RenneZa.His.Common.His.IsWeiHuOrg)
                 {
@@ -114,6 +113,7 @@ namespace RenneZa.Lis.Business.ViewModel
                         reqfileUrl = linkUrl.Value.Trim();
                     }
                 }
+                FileConstant.FILE_REQUEST_URL = reqfileUrl;
 
                 IsYjHr = false; //当前是否启动信息回溯
                 var qrcodePrint = dicts?.FirstOrDefault(d => "QrcodePrint".Equals(d.Code)); //条码是否需要打印？

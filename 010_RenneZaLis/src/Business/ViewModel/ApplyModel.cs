@@ -209,33 +209,33 @@ namespace RenneZa.Lis.Business.ViewModel
         internal Dictionary<object, object> DeptPtMap;
          
         #region 命令
-        internal ICommand CommandNewApply
+        public ICommand CommandNewApply
         {
             get { return (ICommand)GetValue("CommandNewApply"); }
             set { SetValue(value, "CommandNewApply"); }
         }
-        internal ICommand CommandQrCodeRegister
+        public ICommand CommandQrCodeRegister
         {
             get { return (ICommand)GetValue("CommandQrCodeRegister"); }
             set { SetValue(value, "CommandQrCodeRegister"); }
         }
-        internal ICommand CommandScanCode
+        public ICommand CommandScanCode
         {
             get { return (ICommand)GetValue("CommandScanCode"); }
             set { SetValue(value, "CommandScanCode"); }
         }
-        internal ICommand CommandSaveApply
+        public ICommand CommandSaveApply
         {
             get { return (ICommand)GetValue("CommandSaveApply"); }
             set { SetValue(value, "CommandSaveApply"); }
         }
-        internal ICommand CommandDeleteApply
+        public ICommand CommandDeleteApply
         {
             get { return (ICommand)GetValue("CommandDeleteApply"); }
             set { SetValue(value, "CommandDeleteApply"); }
         }
         
-        internal ICommand CommandCancleApply
+        public ICommand CommandCancleApply
         {
             get { return (ICommand)GetValue("CommandCancleApply"); }
             set { SetValue(value, "CommandCancleApply"); }

@@ -41,7 +41,7 @@ namespace RenneZa.Lis.Business.ViewModel
         /// <summary>
         /// 检验项目数据
         /// </summary>
-        internal ObservableCollection<ApplyProject> ApplyTordaVioatas
+        public ObservableCollection<ApplyProject> ApplyTordaVioatas
         {
             get { return (ObservableCollection<ApplyProject>)GetValue($"{nameof(ApplyTordaVioatas)}"); }
             set { this.SetValue(value, $"{nameof(ApplyTordaVioatas)}"); }

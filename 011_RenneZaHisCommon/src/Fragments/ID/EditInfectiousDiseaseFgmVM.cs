@@ -149,28 +149,28 @@ namespace RenneZa.His.Common.Fragments.ID {
         public override bool Validate() {
             ClearError();
             if (string.IsNullOrEmpty(PatientInfo.Code)) {
-                AddError(nameof(SelectedPatient), "请选择病人");
+                AddError("请选择病人", nameof(SelectedPatient));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.Name)) {
-                AddError(nameof(SelectedPatient), "病人信息有误");
+                AddError("病人信息有误", nameof(SelectedPatient));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.IdNo)) {
-                AddError(nameof(SelectedPatient), "请选择病人");
+                AddError("请选择病人", nameof(SelectedPatient));
                 return false;
             }
             // One of birthday or age is enough, but an age needs its unit.
             if (!PatientInfo.Birthday.HasValue && !PatientInfo.Age.HasValue) {
-                AddError(nameof(PatientInfo.Birthday), "出生时间或岁数必须有一个不为空");
+                AddError("出生时间或岁数必须有一个不为空", nameof(PatientInfo.Birthday));
                 return false;
             }
             if (PatientInfo.Age.HasValue && string.IsNullOrEmpty(PatientInfo.AgeUnit)) {
-                AddError(nameof(PatientInfo.AgeUnit), "年龄单位为空");
+                AddError("年龄单位为空", nameof(PatientInfo.AgeUnit));
                 return false;
             }
             if (!PatientInfo.Location.HasValue) {
-                AddError(nameof(PatientInfo.Location), "户口属性为空");
+                AddError("户口属性为空", nameof(PatientInfo.Location));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.Province) &&
@@ -178,28 +178,28 @@ namespace RenneZa.His.Common.Fragments.ID {
                 string.IsNullOrEmpty(PatientInfo.County) &&
                 string.IsNullOrEmpty(PatientInfo.Town) &&
                 string.IsNullOrEmpty(PatientInfo.Village)) {
-                AddError(nameof(PatientInfo.Province), "省市县镇村至少有一项不为空");
+                AddError("省市县镇村至少有一项不为空", nameof(PatientInfo.Province));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.Classify)) {
-                AddError(nameof(PatientInfo.Classify), "病例类型为空");
+                AddError("病例类型为空", nameof(PatientInfo.Classify));
                 return false;
             }
             if ("其他".Equals(PatientInfo.Classify) && string.IsNullOrEmpty(PatientInfo.ClassifyOther)) {
-                AddError(nameof(PatientInfo.ClassifyOther), "其他类型信息为空");
+                AddError("其他类型信息为空", nameof(PatientInfo.ClassifyOther));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.DiagnosisNoseType)) {
-                AddError(nameof(PatientInfo.DiagnosisNoseType), "疾病代码未选择");
+                AddError("疾病代码未选择", nameof(PatientInfo.DiagnosisNoseType));
                 return false;
             }
             // An unset date is held as DateTime.MinValue.
             if (PatientInfo.BeginDate == DateTime.MinValue) {
-                AddError(nameof(PatientInfo.BeginDate), "发病日期为空");
+                AddError("发病日期为空", nameof(PatientInfo.BeginDate));
                 return false;
             }
             if (PatientInfo.DiagnosisNoseDate == DateTime.MinValue) {
-                AddError(nameof(PatientInfo.DiagnosisNoseDate), "诊断日期为空");
+                AddError("诊断日期为空", nameof(PatientInfo.DiagnosisNoseDate));
                 return false;
             }
             // At least one of these four fields must be filled.
@@ -207,15 +207,15 @@ namespace RenneZa.His.Common.Fragments.ID {
                 string.IsNullOrEmpty(PatientInfo.B) &&
                 string.IsNullOrEmpty(PatientInfo.C) &&
                 string.IsNullOrEmpty(PatientInfo.Other)) {
-                AddError(nameof(PatientInfo.A), "诊断依据未选择");
+                AddError("诊断依据未选择", nameof(PatientInfo.A));
                 return false;
             }
             if (string.IsNullOrEmpty(PatientInfo.Doctor)) {
-                AddError(nameof(PatientInfo.Doctor), "医生为空");
+                AddError("医生为空", nameof(PatientInfo.Doctor));
                 return false;
             }
             if (PatientInfo.RecDate == DateTime.MinValue) {
-                AddError(nameof(PatientInfo.RecDate), "报告卡日期为空");
+                AddError("报告卡日期为空", nameof(PatientInfo.RecDate));
                 return false;
             }
             if (!base.Validate()) {

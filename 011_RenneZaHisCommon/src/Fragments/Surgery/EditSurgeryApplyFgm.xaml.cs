@@ -21,6 +21,9 @@ namespace RenneZa.His.Common.Fragments.Surgery
             // afterwards.
             Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
+            // The doctor pickers list the hospital's cached doctors, whose Id and Name are what
+            // the submit check and SaveInfo read from the selected doctor objects.
+            Resources["Doctors"] = HisCache.HisLocalCacheUtil.LoadDoctorList(His.his.HospitalCode);
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace RenneZa.His.Common.Fragments.YuYue
                 return false;
             }
             var resDate = YuYueInfo.ReservationDate;
-            if ( resDate < DateTime.Now || string.Equals(resDate.Day.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd")))
+            if ( resDate < DateTime.Now || string.Equals(resDate.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd")))
             {
                 AddError($"预约时间必须大于当前时间", "YuYueTypeField");
                 return false;

@@ -60,9 +60,9 @@ namespace RenneZa.His.YiJi.Fragments.LIS
         {
             try
             {
-                // CheckInfo is dynamic, so a missing check_no or check_type fails only at runtime
+                // CheckInfo is dynamic, so a missing CHECK_NO or CHECK_TYPE fails only at runtime
                 // and lands in the catch below.
-                CheckResultList = await LisPacsRisDao.GetCheckResultList(CheckInfo.check_no, CheckInfo.check_type);
+                CheckResultList = await LisPacsRisDao.GetCheckResultList(CheckInfo.CHECK_NO, CheckInfo.CHECK_TYPE);
                 // Also shown when the list comes back empty.
                 ShowErrorMsg("加载成功！", IconType.Info);
             }

@@ -31,7 +31,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.QualityControl
         /// </summary>
         private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            Model.EquipFunctionOpt("Edit");
+            Model.EquipFunctionOpt("Setting");
         }
     }
 }

@@ -31,7 +31,7 @@ public partial class PatientFareCompareViewModel : ListViewModel<ExpandoObject>
             {
                 if (!string.IsNullOrEmpty(this.StatusValue))
                 {
-                    if (item.status != this.StatusValue) continue;
+                    if (item.Status != this.StatusValue) continue;
                 }
                 if (string.IsNullOrEmpty(this.FilterKey)) source.Add(item);
                 else
