@@ -74,6 +74,64 @@ namespace RenneZa.His.YaoKu.Fragments
             root.Children.Add(pager);
             root.Children.Add(Grid);
             Content = root;
+
+            // The page's view: the filters the query reads, the commands, and the stock rows.
+            RbExpire.Content = "近效期";
+            RbExpire.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsCheckedPassedExpire"));
+            RbLeftStock.Content = "库存不足";
+            RbLeftStock.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsCheckedLeftStock"));
+            options.Text("天数", "RemainPassedExpireDays", 50);
+            options.Text("库存", "LeftStock", 50);
+            var filters = new WrapPanel();
+            filters.Combo("库房", "Places", "Value.ctitle", "Key", "PlaceValue");
+            filters.Combo("类别", "Classes", "Value", "Key", "ClassValue");
+            filters.Combo("费用类型", "FareTypes", "Value", "Key", "FareTypeValue");
+            filters.Combo("剂型", "Dosages", "Value", "Key", "DosageValue");
+            filters.Combo("基药", "Basics", "Value", "Key", "BasicValue");
+            filters.Text("药品", "DrugName");
+            filters.Text("厂家", "Producer");
+            filters.Text("供应商", "Supplier");
+            var hasStock = new CheckBox { Content = "有库存" };
+            hasStock.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsCheckedHasStock"));
+            filters.Children.Add(hasStock);
+            var lowStock = new CheckBox { Content = "低库存" };
+            lowStock.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsCheckedLowStock"));
+            filters.Children.Add(lowStock);
+            var bar = new WrapPanel();
+            bar.Button("查询", "CommandRefresh");
+            bar.Button("明细", "CommandDetail");
+            bar.Button("统计", "CommandSumDetail");
+            bar.Button("重置统计", "CommandSumReset");
+            bar.Button("库存", "CommandStorage");
+            bar.Button("分院", "CommandBranch");
+            bar.Button("冻结", "CommandFrozen");
+            bar.Button("重置", "CommandReset");
+            bar.Button("条码", "CommandBarCode");
+            bar.Button("效期", "CommandPeriod");
+            bar.Button("停用", "CommandStopUse");
+            bar.Button("停用记录", "CommandStopRecord");
+            bar.Button("采购计划", "CommandProcurePlane");
+            bar.Button("货位号", "CommandContainerNumber");
+            bar.Button("导出", "CommandExcel");
+            bar.Button("打印", "CommandPrint");
+            bar.Show("Message");
+            DockPanel.SetDock(filters, Dock.Top);
+            DockPanel.SetDock(bar, Dock.Top);
+            root.Children.Insert(0, bar);
+            root.Children.Insert(0, filters);
+            Grid.IsReadOnly = true;
+            Grid.AutoGenerateColumns = false;
+            Grid.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Items"));
+            Grid.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new System.Windows.Data.Binding("SelectedItem"));
+            Grid.Column("药品编码", "DrugCode");
+            Grid.Column("药品名称", "drugName");
+            Grid.Column("批号", "batchNo");
+            Grid.Column("有效期", "ExpiryDate");
+            Grid.Column("厂家", "Manufacturer");
+            Grid.Column("单位", "PackageUnit");
+            Grid.Column("单价", "Price");
+            Grid.Column("金额", "Money");
+            Grid.Column("归集ID", "DrugStockId");
         }
 
         /// <summary>

@@ -45,7 +45,71 @@ namespace RenneZa.His.YaoKu.Fragments
             var root = new Grid();
             root.Children.Add(GridEditable);
             root.Children.Add(GridReadonly);
-            Content = root;
+
+            // The page's view: the header the save reads, the commands, and the two grids on the lines (editable while
+            // IsEditable, read-only otherwise).
+            GridReadonly.IsReadOnly = true;
+            foreach (var grid in new[] { GridEditable, GridReadonly })
+            {
+                grid.AutoGenerateColumns = false;
+                grid.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Items"));
+                grid.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new System.Windows.Data.Binding("SelectedItem"));
+                grid.Column("药品编码", "yaopinID", true);
+                grid.Column("药品名称", "yaoPinName", true);
+                grid.Column("单位", "unit", true);
+                grid.Column("库存", "stockCount", true);
+                grid.Column("出库数量", "operationCount");
+                grid.Column("进价", "costing", true);
+                grid.Column("零售价", "retail", true);
+                grid.Column("ChuKuShuLiang", "ChuKuShuLiang");
+                grid.Column("ZhongBiaoJia", "ZhongBiaoJia");
+                grid.Column("XiaojiyuanLingShouJia", "XiaojiyuanLingShouJia");
+                grid.Column("WuZiJinGe", "WuZiJinGe", true);
+                grid.Column("Xiaojiyuan", "Xiaojiyuan", true);
+            }
+            GridEditable.VisibleWhen("IsEditable", true);
+            GridReadonly.VisibleWhen("IsEditable", false);
+
+            var header = new WrapPanel();
+            header.Text("单号", "DocumentNumber", 120, true);
+            header.Date("日期", "CreateDate").Enable("IsEnableDate");
+            header.Combo("出库方式", "Waies", "Value", "Key", "WayValue", "WayIndex").Enable("IsEnableWay");
+            header.Combo("库房", "Places", "Value.ctitle", "Key", "PlaceValue", "PlaceIndex").Enable("IsEnablePlace");
+            header.Combo("发药科室", "Departments", "Value", "Key", "DepartmentValue", "DepartmentIndex").Enable("IsEnableDepartment");
+            header.Text("供应商编码", "ManufacturerId");
+            header.Text("供应商", "ManufacturerName", 120);
+            header.Text("备注", "Remark", 150);
+            header.Text("进价合计", "TotalCost", 80, true);
+            header.Text("零售合计", "TotalRetail", 80, true);
+
+            var bar = new WrapPanel();
+            bar.Children.Add(new TextBlock { Text = "药品" });
+            var drug = new RenneZa.Controls.Component.SearchBox { MinWidth = 150 };
+            drug.SetBinding(RenneZa.Controls.Component.SearchBox.RequestParamsStrProperty, new System.Windows.Data.Binding("YaoPinRequestParams"));
+            drug.SetBinding(RenneZa.Controls.Component.SearchBox.KVColumnsProperty, new System.Windows.Data.Binding("KVColumns"));
+            drug.SetBinding(RenneZa.Controls.Component.SearchBox.SelectedDataProperty, new System.Windows.Data.Binding("DrugName") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
+            drug.Enable("IsEditable");
+            bar.Children.Add(drug);
+            bar.Button("添加", "CommandAdd").Enable("IsEnableAdd");
+            bar.Button("删除", "CommandDel").Enable("IsEditable");
+            bar.Button("统计", "CommandStatistics");
+            bar.Button("保存", "CommandSave").Enable("IsEditable");
+            bar.Button("提交", "CommandSubmit").Enable("IsEditable");
+            bar.Button("审核", "CommandAudit");
+            bar.Button("退回", "CommandBack");
+            bar.Button("取消审核", "CommandCancel");
+            bar.Button("刷新", "CommandRefresh");
+            bar.Button("导出", "CommandExcel");
+            bar.Button("打印", "CommandPrint");
+            bar.Show("Message");
+
+            var page = new DockPanel();
+            DockPanel.SetDock(header, Dock.Top);
+            DockPanel.SetDock(bar, Dock.Top);
+            page.Children.Add(header);
+            page.Children.Add(bar);
+            page.Children.Add(root);
+            Content = page;
         }
 
         #endregion

@@ -238,6 +238,20 @@ namespace RenneZa.His.ZhuYuan.Tests
         }
 
         [Fact]
+        public void NurseProofread_AListedCopyFindsItsOrderByNumber()
+        {
+            var first = new PatientYiZhuRec { YzNo = 1, Virtue = 2, Status = 1 };
+            var second = new PatientYiZhuRec { YzNo = 2, Virtue = 2, Status = 1 };
+            var yzDatas = new List<PatientYiZhuRec> { first, second };
+            // The page lists copies made as its load makes them (LoadDoctAdviceData); the view model holds a WPF
+            // fragment and does not load under Mono, so the status update's lookup is driven directly.
+            var listed = Renneza.Service.Client.Data.TransExp<PatientYiZhuRec, PatientYiZhuRec>.Trans(second);
+
+            Assert.NotSame(second, listed);
+            Assert.Same(second, NurseProofreadRows.YzDataRow(yzDatas, listed));
+        }
+
+        [Fact]
         public async Task NurseProofread_AServerRefusalComesBackAsTheServersMessage()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

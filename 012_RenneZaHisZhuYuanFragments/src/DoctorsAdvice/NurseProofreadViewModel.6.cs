@@ -216,9 +216,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             await RefuseYiZhu(isSend ? YiZhuOptType.HuSHangZhenDuan : YiZhuOptType.ChexiaoHushizhenDuan, nurseId, nurseName);
             foreach (var item in seldatas)
             {
-                // Selected rows get status 3 when isSend is true and 2 otherwise. First throws if
-                // a selected row is not in YzDatas.
-                YzDatas.First(it => it == item).Status = isSend ? 3 : 2;
+                // Selected rows get status 3 when isSend is true and 2 otherwise. The listed rows
+                // are copies, so the row is found in YzDatas by its order number.
+                NurseProofreadRows.YzDataRow(YzDatas, item).Status = isSend ? 3 : 2;
             }
             //如果停医嘱自动停口服药 需刷新医嘱 包括长期不按份数发药的停止
             if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100124, "0", "", false)

@@ -29,9 +29,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 await RefuseYiZhu(YiZhuOptType.Doubt, "", "");
                 foreach (PatientYiZhuRec item in ZhuYuanUtils.SelectedYzDatas(YiZhuInfoDatas))
                 {
-                    // First throws if no record in YzDatas equals the selected item. That
-                    // exception is caught below and shown as an alert.
-                    YzDatas.First(i => i == item).Status = -1;
+                    // The listed rows are copies, so the row is found in YzDatas by its order
+                    // number; First throws if none has it, shown as an alert below.
+                    NurseProofreadRows.YzDataRow(YzDatas, item).Status = -1;
                 }
 
                 // Reloading after the status change makes the list show the new statuses.
@@ -78,6 +78,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
 
             return;
+        }
+    }
+
+    internal static class NurseProofreadRows
+    {
+        /// <summary>
+        /// 列表行（TransExp 副本）在 YzDatas 中对应的医嘱，按医嘱号查找
+        /// </summary>
+        internal static PatientYiZhuRec YzDataRow(List<PatientYiZhuRec> yzDatas, PatientYiZhuRec item)
+        {
+            return yzDatas.First(it => it.YzNo == item.YzNo);
         }
     }
 }

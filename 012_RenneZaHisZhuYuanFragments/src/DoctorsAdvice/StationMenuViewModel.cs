@@ -80,6 +80,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             CommandDoctorOptYz = new ActionCommand(MenuClickEventHandler);
             //护士修改医嘱
             CommandNurseEditYz = new ActionCommand(NurseEditYz);
+            //护士操作医嘱（作废、停止、校对、取消、发送、撤销停止）
+            CommandNurseOptYz = new ActionCommand(YiZhuOptMenuEvent);
             //医嘱打印
             CommandPrintYz = new ActionCommand(PrintYiZhu);
             //医嘱执行
@@ -486,6 +488,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// 护士修改医嘱
         /// </summary>
         public ICommand CommandNurseEditYz
+        {
+            get => (ICommand)this.GetValue();
+            set => this.SetValue(value);
+        }
+
+        /// <summary>
+        /// 护士操作医嘱
+        /// </summary>
+        public ICommand CommandNurseOptYz
         {
             get => (ICommand)this.GetValue();
             set => this.SetValue(value);

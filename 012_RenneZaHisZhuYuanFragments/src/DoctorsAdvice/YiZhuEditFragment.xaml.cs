@@ -31,11 +31,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             InitializeComponent();
 
             // Any assembly version below 3.6.0, such as 3.5.9, shows the outdated-client alert and
-            // closes the screen.
+            // closes the screen. The screen has no parent yet here, so the constructor just ends.
             if (Assembly.GetExecutingAssembly().GetName().Version < new Version(3, 6, 0))
             {
                 WdWinUtils.Alert("软件版本过低，请更新操作端", "提示");
-                ParentFragment.Close();
+                ParentFragment?.Close();
+                return;
             }
 
             Model.ModuleId = MODULE_ID;

@@ -17,6 +17,9 @@ namespace RenneZa.His.WeiHu.Dialogs
             InitializeComponent();
             Model = new ConfigTypeViewModel();
             this.DataContext = Model;
+            // The view model is set after InitializeComponent, so its submit and cancel commands are
+            // wired here (FragmentModal wires them only for a data context present at initialization).
+            InitialCommand();
             if (w_Sel == 1) Model.IfZfjk = true; else Model.IfYbjk = true;
             Model.ResultVal = w_Sel;
         }

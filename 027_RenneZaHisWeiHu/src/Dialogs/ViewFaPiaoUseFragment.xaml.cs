@@ -31,6 +31,9 @@ namespace RenneZa.His.WeiHu.Dialogs
             InitializeComponent();
             // The XAML only holds the model as a resource, so it is bound as DataContext here.
             DataContext = Model;
+            // The view model becomes the data context only here, so the close command is wired
+            // here (FragmentModal wires it only for a data context present at initialization).
+            InitialCommand();
             Model.ModuleId = MODULE_ID;
             Model.InitData(id);
         }

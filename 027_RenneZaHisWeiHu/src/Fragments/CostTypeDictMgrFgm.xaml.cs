@@ -24,6 +24,26 @@ namespace RenneZa.His.WeiHu.Fragments
             // come after it.
             Model.Init();
         }
+        /// <summary>
+        /// 确定: ends the dialog with the pick (DssFylxbm, DssName) for the caller to read; without a
+        /// pick it stays open.
+        /// </summary>
+        protected override void OnCommandSubmit(object obj)
+        {
+            if (string.IsNullOrEmpty(Model.DssFylxbm))
+            {
+                Model.Message = "请双击选择第三方费用类型";
+                return;
+            }
+            if (Window.GetWindow(this) is FragmentDialogWindow window)
+            {
+                window.ResultOk();
+            }
+            else
+            {
+                Close();
+            }
+        }
         private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // ThirdDictId is the selected row's Key; when no row is selected, nothing is copied.

@@ -42,8 +42,9 @@ namespace RenneZa.His.WeiHu.Fragments
             try
             {
                 Loading?.Show();
-                // The keyword is trimmed so surrounding spaces do not change the search.
-                var datas = await ServiceRequestV2.Get(ServiceChannels.YaoPinChangShang_GetSuppliersByKeywords).Arg(Key.Keywords, SearchKeywords.Trim()).RequestList<BaseSupplierInfo>(Key.SupplierInfos);
+                // The keyword is trimmed so surrounding spaces do not change the search; an empty box
+                // (as on the first load) searches with "".
+                var datas = await ServiceRequestV2.Get(ServiceChannels.YaoPinChangShang_GetSuppliersByKeywords).Arg(Key.Keywords, (SearchKeywords ?? "").Trim()).RequestList<BaseSupplierInfo>(Key.SupplierInfos);
                 BaseSupplierInfoDatas = new ObservableCollection<BaseSupplierInfo>(datas);
                 Messager?.Success("加载完成。");
             }
