@@ -19,10 +19,9 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         public List<BaseDjlx> RuYuanTypeList
         {
-            // Store keys differ in casing from the property names, for example "RuyuanTypeList".
-            // Keep each getter and setter on the same key.
-            get { return (List<BaseDjlx>)GetValue("RuyuanTypeList"); }
-            set { this.SetValue(value, "RuyuanTypeList"); }
+            // Store keys are the property names, so the change notice reaches the page's bindings.
+            get { return (List<BaseDjlx>)GetValue("RuYuanTypeList"); }
+            set { this.SetValue(value, "RuYuanTypeList"); }
         }
 
         public String PatientName
@@ -33,30 +32,30 @@ namespace RenneZa.His.YiBao.Fragments
 
         public String ZhuYuanNo
         {
-            get { return GetString("ZhuyuanNo"); }
-            set { this.SetValue(value, "ZhuyuanNo"); }
+            get { return GetString("ZhuYuanNo"); }
+            set { this.SetValue(value, "ZhuYuanNo"); }
         }
 
 
         /// <summary>
         /// Checked on every assignment. A null or empty value records the error under the
-        /// "RuyuanType" key.
+        /// "RuYuanType" key.
         /// </summary>
         [Validate]
         public String RuYuanType
         {
-            get { return GetString("RuyuanType"); }
+            get { return GetString("RuYuanType"); }
             set
             {
-                this.SetValue(value, "RuyuanType");
-                Validate(() => !String.IsNullOrEmpty(value), "请选择入院类别", "RuyuanType");
+                this.SetValue(value, "RuYuanType");
+                Validate(() => !String.IsNullOrEmpty(value), "请选择入院类别", "RuYuanType");
             }
         }
 
         public String PatientIDNo
         {
-            get { return GetString("PatientIdNo"); }
-            set { this.SetValue(value, "PatientIdNo"); }
+            get { return GetString("PatientIDNo"); }
+            set { this.SetValue(value, "PatientIDNo"); }
         }
 
         public String ZyCode

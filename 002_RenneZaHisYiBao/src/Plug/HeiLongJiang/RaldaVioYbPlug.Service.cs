@@ -119,6 +119,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         {
             RaldaVioReadCardFgm fgm = new RaldaVioReadCardFgm();
             fgm.Model.DevInfo = READ_CAR_NET_CODE;
+            fgm.Model.Init(true);
             fgm.Model.OnQueryPatients = LoadPatientData;
             fgm.Model.OnQueryManTe = LoadFeeDetails;
             fgm.Model.OnCheckDaiYu = LoadTreatmentInfo;

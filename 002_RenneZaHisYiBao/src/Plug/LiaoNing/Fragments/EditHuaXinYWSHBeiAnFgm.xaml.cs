@@ -107,10 +107,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public string PersonNo
         {
-            // The storage key is "PSN_NO", not the property name. Code or bindings that go through
-            // GetValue or SetValue must use "PSN_NO".
-            get { return GetString("PSN_NO"); }
-            set { this.SetValue(value, "PSN_NO"); }
+            // Stored under the property name, so the form's binding hears the change.
+            get { return GetString(nameof(PersonNo)); }
+            set { this.SetValue(value, nameof(PersonNo)); }
         }
 
         public string PSN_INSU_RLTS_ID
@@ -159,9 +158,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public string Telephone
         {
-            // This property is stored under "TEL".
-            get { return GetString("TEL"); }
-            set { this.SetValue(value, "TEL"); }
+            // Stored under the property name, so the form's binding hears the change.
+            get { return GetString(nameof(Telephone)); }
+            set { this.SetValue(value, nameof(Telephone)); }
         }
 
         public string ADDR
@@ -178,9 +177,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public string EmployeeNumber
         {
-            // This property is stored under "EMP_NO".
-            get { return GetString("EMP_NO"); }
-            set { this.SetValue(value, "EMP_NO"); }
+            // Stored under the property name, so the form's binding hears the change.
+            get { return GetString(nameof(EmployeeNumber)); }
+            set { this.SetValue(value, nameof(EmployeeNumber)); }
         }
 
         public string EMP_NAME

@@ -15,8 +15,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// </summary>
         public string ItemType
         {
-            // Stored under "type", not "ItemType". AdministrativeDivisionCode, Date and Items
-            // below also use their own keys.
+            // Stored under "type", not "ItemType". AdministrativeDivisionCode and Date below also
+            // use their own keys.
             get => GetString("type");
             set => SetValue(value, "type");
         }
@@ -49,9 +49,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public Newtonsoft.Json.Linq.JArray Items
         {
-            // The getter only casts, so the value under "list" must be a JArray or null.
-            get => (Newtonsoft.Json.Linq.JArray)GetValue("list");
-            set => SetValue(value, "list");
+            // Stored under its own name, so the manager panel's list hears the change. The getter
+            // only casts, so the value must be a JArray or null.
+            get => (Newtonsoft.Json.Linq.JArray)GetValue(nameof(Items));
+            set => SetValue(value, nameof(Items));
         }
     }
     
@@ -342,10 +343,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public Newtonsoft.Json.Linq.JArray Data
         {
-            // Stored under lowercase "data". The value must be a JArray or null for the cast to
-            // succeed.
-            get => (Newtonsoft.Json.Linq.JArray)GetValue("data");
-            set => SetValue(value, "data");
+            // Stored under its own name, so the manager panel's list hears the change. The value
+            // must be a JArray or null for the cast to succeed.
+            get => (Newtonsoft.Json.Linq.JArray)GetValue(nameof(Data));
+            set => SetValue(value, nameof(Data));
         }
     }
 }

@@ -24,10 +24,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         /// </summary>
         [Validate]
         public string GeRenJieSuanType {
-            get { return GetString("geRenState"); }
-            set { SetValue(value, "geRenState");
-                // The error is keyed to "geRenState", the same key that stores the value.
-                Validate(() => !string.IsNullOrEmpty(value), "请选择个人结算方式", "geRenState");
+            get { return GetString(nameof(GeRenJieSuanType)); }
+            set { SetValue(value, nameof(GeRenJieSuanType));
+                // The error is keyed to the property name, the same key that stores the value.
+                Validate(() => !string.IsNullOrEmpty(value), "请选择个人结算方式", nameof(GeRenJieSuanType));
                 // Pipes wrap the value so only whole codes match. For example, "11" becomes "|11|"
                 // and is found, while "1" becomes "|1|" and is not.
                 IsShowBingZhong = !string.IsNullOrEmpty(value) && "|11|12|13|".Contains("|" + value + "|");
@@ -51,37 +51,37 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         /// 诊断列表
         /// </summary>
         public List<object> DiagList {
-            get { return (List<object>)GetValue("diagList"); }
-            set { SetValue(value, "diagList"); }
+            get { return (List<object>)GetValue(nameof(DiagList)); }
+            set { SetValue(value, nameof(DiagList)); }
         }
         /// <summary>
         /// 选择的诊断
         /// </summary>
         public object SelectedDiag {
-            get { return GetValue("selectedDiag"); }
+            get { return GetValue(nameof(SelectedDiag)); }
             set {
-                // diag.Type is bound at runtime, so a selected item without a Type member throws
-                // here.
+                // The list's rows carry the type under DiseaseType (GzOrgYbPlug builds them), so it
+                // is read under that name; a row without it throws here.
                 dynamic diag = value;
-                SetValue(diag, "selectedDiag");
+                SetValue(diag, nameof(SelectedDiag));
                 if (diag != null)
-                    DiagType = diag.Type;
+                    DiagType = diag.DiseaseType;
                 else
                     DiagType = "";
             }
         }
         public string DiagName {
-            get { return GetString("diagName"); }
-            set { SetValue(value, "diagName"); }
+            get { return GetString(nameof(DiagName)); }
+            set { SetValue(value, nameof(DiagName)); }
         }
         public string RegisterId { get; internal set; }
         public string DiagCode {
-            get { return GetString("diagCode"); }
-            set { SetValue(value, "diagCode"); }
+            get { return GetString(nameof(DiagCode)); }
+            set { SetValue(value, nameof(DiagCode)); }
         }
         public string DiagType {
-            get { return GetString("diagType"); }
-            set { SetValue(value, "diagType"); }
+            get { return GetString(nameof(DiagType)); }
+            set { SetValue(value, nameof(DiagType)); }
         }
         public ICommand SubmitCommand {
             get { return (ICommand)GetValue("SubmitCommand"); }
