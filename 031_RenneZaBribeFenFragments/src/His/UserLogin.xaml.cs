@@ -17,5 +17,13 @@ namespace RenneZa.BribeFen.Fragments.His
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A PasswordBox does not bind its password; the login reads it from the view model.
+        /// </summary>
+        private void PasswordBox_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Model.Password = ((PasswordBox)sender).Password;
+        }
     }
 }

@@ -390,6 +390,14 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
         private List<TDataField> searchFieldList;
         #endregion
 
+        /// <summary>
+        /// The copy and delete commands act on the fields picked in the list (DataFields).
+        /// </summary>
+        private void lbDataFields_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DataFields = new ObservableCollection<TDataField>(((ListBox)sender).SelectedItems.Cast<TDataField>());
+        }
+
         public TDataFieldsMgrFgm()
         {
             SearchFieldList = new List<TDataField>(TDataField.Properties);

@@ -52,5 +52,14 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
         {
             this.Model.OnSelectionTable();
         }
+
+        /// <summary>
+        /// The delete and copy commands act on the fields picked in the list (Model.DataFields).
+        /// </summary>
+        private void lbDataFields_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (global::BribeFen.TSqlBuilder.TDbDataFieldBinding field in e.RemovedItems) Model.DataFields.Remove(field);
+            foreach (global::BribeFen.TSqlBuilder.TDbDataFieldBinding field in e.AddedItems) Model.DataFields.Add(field);
+        }
     }
 }

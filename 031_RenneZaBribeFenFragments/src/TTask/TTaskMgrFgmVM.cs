@@ -695,8 +695,8 @@ namespace RenneZa.BribeFen.Fragments.TTask
         public void StopSchedule()
         {
             // After shutdown, this scheduler cannot be started again, so Init is required before
-            // any further scheduling.
-            scheduler.Shutdown();
+            // any further scheduling. When Init failed before creating it, there is none to stop.
+            scheduler?.Shutdown();
         }
 
         /// <summary>

@@ -158,7 +158,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                 Loading?.Show("正在获取药品目录");
                 // The service is called before the local delete, so if it throws, the local record
                 // is kept.
-                this._IDRSApi.CallPostService(IDRSServiceId.base_dept, "DEPT_ID=" + this.DeptInfo.DEPT_ID);
+                this._IDRSApi.CallDeleteService(IDRSServiceId.base_dept, "DEPT_ID=" + this.DeptInfo.DEPT_ID);
 
                 await ThirdIdrsBaseDeptApi.Delete(this.DeptInfo.HOSPITAL_ID, this.DeptInfo.DEPT_ID);
 
