@@ -13,18 +13,22 @@ namespace RenneZa.Emr.View
     /// The record view control: a toolbar (save, print), the document's text and its elements.
     /// Double-clicking an element opens its popup (frmRecordPop); the element menu offers "编辑"
     /// to the view's menu handlers. The document itself is the engine view HCEmrView.
+    /// The text shown is the document's; the user types into the input below it: "插入" puts the
+    /// typed text into the document at the caret (after the element picked in the list, inside a
+    /// picked group), "填写" gives the picked element the typed text as its value.
     /// </summary>
     public class WDEmrView : UserControl
     {
         private readonly TextBox _text = new TextBox { IsReadOnly = true, TextWrapping = TextWrapping.Wrap, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
         private readonly ListBox _elements = new ListBox { Width = 220, DisplayMemberPath = "Key" };
+        private readonly TextBox _input = new TextBox { AcceptsReturn = true, TextWrapping = TextWrapping.Wrap, Height = 60, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
 
         public WDEmrView()
         {
             HCEmrView = new WDEmrBaseView();
             HCEmrView.OnChange += (s, e) => { if (!HCEmrView.IsUpdating) RefreshText(); };
             HCEmrView.OnUpdateView += (s, e) => RefreshText();
-            HCEmrView.FocusRequested += (s, e) => _text.Focus();
+            HCEmrView.FocusRequested += (s, e) => _input.Focus();
 
             var save = new Button { Content = "保存" };
             save.Click += (s, e) => (DataContext as WDEmrViewVM)?.OnSave?.Invoke(DataContext, EventArgs.Empty);
@@ -55,10 +59,38 @@ namespace RenneZa.Emr.View
             _elements.ContextMenu = new ContextMenu();
             _elements.ContextMenu.Items.Add(edit);
 
+            var insert = new Button { Content = "插入" };
+            insert.Click += (s, e) =>
+            {
+                if (HCEmrView.InsertText(_input.Text))
+                {
+                    _input.Clear();
+                }
+            };
+            var fill = new Button { Content = "填写" };
+            fill.Click += (s, e) =>
+            {
+                if (_elements.SelectedItem is KeyValuePair<string, HCCustomItem> kv && kv.Value is DeItem de && DataContext is WDEmrViewVM vm)
+                {
+                    bool cancel = HCEmrView.ReadOnly || (de.OwnerData?.ReadOnly ?? false);
+                    new frmRecordPop(vm).OnSetActiveItemText(de, _input.Text, ref cancel);
+                    RefreshText();
+                }
+            };
+            var inputBar = new DockPanel();
+            DockPanel.SetDock(inputBar, Dock.Bottom);
+            var inputButtons = new StackPanel();
+            DockPanel.SetDock(inputButtons, Dock.Right);
+            inputButtons.Children.Add(insert);
+            inputButtons.Children.Add(fill);
+            inputBar.Children.Add(inputButtons);
+            inputBar.Children.Add(_input);
+
             var panel = new DockPanel();
             DockPanel.SetDock(toolBar, Dock.Top);
             DockPanel.SetDock(_elements, Dock.Right);
             panel.Children.Add(toolBar);
+            panel.Children.Add(inputBar);
             panel.Children.Add(_elements);
             panel.Children.Add(_text);
             Content = panel;
@@ -113,6 +145,10 @@ namespace RenneZa.Emr.View
                     if (item is DeItem de)
                     {
                         elements.Add(new KeyValuePair<string, HCCustomItem>(de[DeProp.Name] + "：" + de.Text, de));
+                    }
+                    else if (item is DeGroup group && group.MarkType == MarkType.cmtBeg)
+                    {
+                        elements.Add(new KeyValuePair<string, HCCustomItem>("[组] " + group[DeProp.Name], group));
                     }
                     else if (item is DeTable table)
                     {

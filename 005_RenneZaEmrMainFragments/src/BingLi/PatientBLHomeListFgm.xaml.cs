@@ -47,6 +47,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     /// </summary>
     public IEnumerable<dynamic> Patients => this.Model.Patients;
 
+    // The page loads its view and the front-page list as the export page does; its submit and cancel
+    // commands (declared on the list view model, which is no ModalViewModel) end the dialog.
+    public PatientBLHomeListFgm()
+    {
+      InitializeComponent();
+      this.Model.ModuleId = MODULE_ID;
+      this.Model.Fragment = this;
+      this.Model.CommandSubmit = new RenneZa.Common.Command.ActionCommand(OnSubmit);
+      this.Model.CommandCancel = new RenneZa.Common.Command.ActionCommand(OnCommandCancel);
+      this.Model.LoadDataAsync();
+    }
+
     private void OnSubmit(object obj)
     {
       // Copying the handler to a local first means the null check and the call use the same

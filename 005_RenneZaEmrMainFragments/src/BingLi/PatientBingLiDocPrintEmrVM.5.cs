@@ -87,7 +87,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     {
                         ShowDocItems.Add(docItem);
                         dynamic contentInfo = await CaseContentApi.FindDocContentByDocId((long)docItem.PatientId, (int)docItem.DocId);
-                        String contentText = Encoding.UTF8.GetString(Convert.FromBase64String(contentInfo.DataBase64));
+                        String contentText = Encoding.UTF8.GetString(Convert.FromBase64String(contentInfo.DocContent));
                         if (bFirst)
                         {
                             LoadFromBase64String(contentText, null, null);

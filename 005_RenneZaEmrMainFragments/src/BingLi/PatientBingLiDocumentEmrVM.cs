@@ -301,15 +301,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 dynamic docContent = await CaseContentApi.FindDocContentByDocId(doc.Patient.Id, doc.Id, (DocVersion == null));
                 // Content that decrypts to nothing is replaced with the empty template so that
                 // there is still something to load.
-                if (CaseCommonApi.EmptyBase64String.Equals(docContent.DataBase64))
+                if (CaseCommonApi.EmptyBase64String.Equals(docContent.DocContent))
                 {
                     //处理解密后无数据的情况
-                    docContent.DataBase64 = WDEmrViewVM.GetEmptyTemplateBase64String();
+                    docContent.DocContent = WDEmrViewVM.GetEmptyTemplateBase64String();
                 }
                 var hasExtAction = false;
-                // The stored DataBase64 decodes to text that is itself Base64. The Weihu branch
-                // below probes it for that, and GetDocContentText decodes the same field twice.
-                string text = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DataBase64));
+                // The content (DocContent, downloaded from the record's file, or the template's for a
+                // record without a saved version) decodes to text that is itself Base64. The Weihu
+                // branch below probes it for that, and GetDocContentText decodes the same field twice.
+                string text = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DocContent));
                 // Only a document without a saved version is loaded with its left and right data.
                 if (DocVersion == null)
                 {
@@ -1008,7 +1009,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             dynamic docContent = await CaseContentApi.FindDocContentByDocId(pid, caseDoc.DocId);
 
-            string base64Data = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DataBase64));
+            string base64Data = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DocContent));
             if (string.IsNullOrEmpty(base64Data))
             {
                 return null;
@@ -1052,7 +1053,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     try
                     {
                         dynamic docContent = await CaseContentApi.FindDocContentByDocId(patientId, doc.DocId);
-                        string base64Data = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DataBase64));
+                        string base64Data = Encoding.UTF8.GetString(Convert.FromBase64String(docContent.DocContent));
                         if (!string.IsNullOrEmpty(base64Data))
                         {
                             using (MemoryStream ms = new MemoryStream())

@@ -38,11 +38,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 		{
 			foreach (var child in config.DataNode.Children)
 			{
-				// Binds by field code, e.g. code "T1" gives the path PData.Data.T1.
+				// Binds by field code into the row's form data, e.g. code "T1" gives the path Data.T1.
 				dgHuli.Columns.Add(new DataGridTextColumn()
 				{
 					Header = child.Name,
-					Binding = new Binding(@"PData.Data." + child.Code)
+					Binding = new Binding(@"Data." + child.Code)
 				});
 			}
 		}

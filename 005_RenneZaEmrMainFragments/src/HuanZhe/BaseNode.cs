@@ -65,7 +65,10 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         /// <summary>
         /// 图标
         /// </summary>
-        public ImageSource Source { get; set; }
+        public ImageSource Source { get => (ImageSource)_source; set => _source = value; }
+
+        // Kept as object so that the node loads without WPF (the record view model's tests under Mono).
+        private object _source;
 
         /// <summary>
         /// 图标类型

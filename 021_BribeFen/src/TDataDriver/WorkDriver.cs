@@ -230,13 +230,13 @@ namespace BribeFen.TDataDriver
                     return;
                 }
                 node.Init();
-                if("Object".Equals(node.DataType))
+                if(DataNode.DATA_TYPE_OBJECT.Equals(node.DataType))
                 {
-                    // The shared context holds the node's Data for "Object" nodes and its DataList
-                    // for "List" nodes. Other data types get no entry.
+                    // The shared context holds the node's Data for "object" nodes and its DataList
+                    // for "list" nodes (the names DataNode.Init reads). Other data types get no entry.
                     context[node.Id] = node.Data;
                 }
-                else if("List".Equals(node.DataType))
+                else if(DataNode.DATA_TYPE_LIST.Equals(node.DataType))
                 {
                     context[node.Id] = node.DataList;
                 }
@@ -276,15 +276,15 @@ namespace BribeFen.TDataDriver
 
                         // The data context is set after OnViewEvent returns, so the handler
                         // receives the element before its DataContext is assigned. Nodes whose
-                        // DataType is neither "Object" nor "List" get no DataContext.
+                        // DataType is neither "object" nor "list" get no DataContext.
                         if (viewContent is FrameworkElement viewContentBox)
                         {
-                            if ("Object".Equals(node.DataType))
+                            if (DataNode.DATA_TYPE_OBJECT.Equals(node.DataType))
                             {
                                 viewContentBox.DataContext = dataContext;
                             }
 
-                            if ("List".Equals(node.DataType))
+                            if (DataNode.DATA_TYPE_LIST.Equals(node.DataType))
                             {
                                 viewContentBox.DataContext = dataContext;
                             }
@@ -305,7 +305,7 @@ namespace BribeFen.TDataDriver
             dataContext["ItemsSourceCache"] = this.DataDriver.ItemsSourceCache;
             TExpandoObject itemsSourceMap = new TExpandoObject();
             dataContext["ItemsSourceMap"] = itemsSourceMap;
-            if ("List".Equals(node.DataType))
+            if (DataNode.DATA_TYPE_LIST.Equals(node.DataType))
             {
                 // Two-way bound to the DataGrid's SelectedItem. The delete command reads the
                 // selected row from here.
@@ -340,7 +340,7 @@ namespace BribeFen.TDataDriver
                     this.DataDriver.DataContext[node.Id] = node.DataList;
                 }, 500);
             }
-            else if ("Object".Equals(node.DataType))
+            else if (DataNode.DATA_TYPE_OBJECT.Equals(node.DataType))
             {
                 IDictionary<string, string> itemsSourceCacheBindingMap = new Dictionary<string, string>();
                 node.Children.ForEach(field =>

@@ -92,7 +92,10 @@ namespace RenneZa.Emr.Main.ViewModel
         /// <summary>
         /// 病历视图
         /// </summary>
-        private RenneZa.Emr.View.WDEmrView WDEmrView { get; set; }
+        private RenneZa.Emr.View.WDEmrView WDEmrView { get => (RenneZa.Emr.View.WDEmrView)_wdEmrView; set => _wdEmrView = value; }
+
+        // Kept as object so that the view model loads without WPF (its tests under Mono).
+        private object _wdEmrView;
 
         /// <summary>
         /// 病历文书操作器
