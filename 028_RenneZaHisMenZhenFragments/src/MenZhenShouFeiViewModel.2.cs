@@ -22,6 +22,8 @@ using RenneZa.His.YiBao.Model;
 using RenneZa.His.Common.Util;
 using RenneZa.Common;
 using RenneZa.ThirdParty;
+using Renneza.Service.Client;
+using Renneza.Service.Client.Data;
 namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class MenZhenShouFeiViewModel : ListViewModel<object>
@@ -347,7 +349,7 @@ namespace RenneZa.His.MenZhen.Fragments
             isMenuCheck = true;
             var chufanglist = ChuFangList;
             if (chufanglist != null)
-                chufanglist.ToList().ForEach(aa => {  });
+                chufanglist.ToList().ForEach(aa => { aa.isSelect = Equals(obj, KeyConst.VALUE_YES); });
             isMenuCheck = false;
             try
             {
@@ -439,7 +441,21 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void JieSuanSelChange(dynamic val)
         {
-           
+            // Lists the picked visit's prescriptions, then their fees (OnCommandSettlement, handed the charge code).
+            string chargeCode = val.ChargeCode?.ToString();
+            ChuFangList = null;
+            try
+            {
+                var chuFangs = await ServiceRequestV2.Get(CHUFANG_LIST_API).Arg("chargeCode", chargeCode)
+                    .Arg("HospitalCode", RenneZa.His.Common.His.his.HospitalCode).RequestList<Dictionary<string, object>>("data");
+                ChuFangList = new ObservableCollection<MzPrescriptionViewModel>(DbDataConvert.ParseCameCaseList<MzPrescriptionViewModel>(chuFangs));
+            }
+            catch (Exception e)
+            {
+                if (!e.Message.Contains("数据为空"))
+                    Messager.Error(e.Message);
+            }
+            OnCommandSettlement(chargeCode);
         }
 
         private void ClearView()
@@ -460,7 +476,29 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void LoadChuFangFare(string patientCode = "")
         {
-           
+            // The fees of the ticked prescriptions, priced for the chosen patient type: the request
+            // OnCommandSettlement makes for all of the visit's prescriptions. Nothing ticked leaves the list as it is.
+            var prescriptionCodeList = ChuFangList?.Where(cf => cf.isSelect).Select(cf => cf.PrescriptionCode).ToList();
+            if (prescriptionCodeList == null || prescriptionCodeList.Count == 0)
+                return;
+            try
+            {
+                List<MzSettCostViewModel> fares = DbDataConvert.ParseCameCaseList<MzSettCostViewModel>(await ServiceRequestV2.Post("PostMzDetailAndPayList")
+                    .Json()
+                    .Add("prescriptionCodeList", prescriptionCodeList)
+                    .Add("brlx", SelBrlxValue)
+                    .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
+                    .RequestList<Dictionary<string, object>>("data"));
+                fares.ForEach(b => { if (b.HjTotalCost == null) b.HjTotalCost = b.TotalCost; });
+                FareList = new ObservableCollection<MzSettCostViewModel>(fares);
+                FareList.CollectionChanged += FareList_CollectionChanged;
+                ShowFareInfo();
+            }
+            catch (Exception e)
+            {
+                if (!e.Message.Contains("数据为空"))
+                    Messager.Error(e.Message);
+            }
         }
 
         private void ShowFareInfo()

@@ -250,6 +250,20 @@ namespace RenneZa.His.MenZhen.Fragments
             // ToList hands the view a new list, so later changes to FareList's membership do not
             // alter it; the fee objects themselves are shared.
             mapJieSuanParam["MzSettPatientFee"] = FareList.ToList();
+            // The settlement screens read the patient, total, record and fee rows under their own names (ZiFeiFragment's
+            // MzRegister/FyRow/MzPrice keys, YiBaoJieSuanViewModel's lower-case ones), as the registration screen hands them over.
+            mapJieSuanParam[MzRegister.NAME] = mapJieSuanParam["name"] = settlementRecord.PatientName;
+            mapJieSuanParam[MzRegister.SEX] = mapJieSuanParam["sex"] = settlementRecord.PatientSex;
+            mapJieSuanParam[MzRegister.MZHM] = mapJieSuanParam["mzhm"] = mapJieSuanParam[BillFeeModule.MENZHENNO_FIELD] = chuFang.MzNo;
+            mapJieSuanParam[MzRegister.NO] = settlementRecord.RegisterId;
+            mapJieSuanParam[FyRow.JE] = mapJieSuanParam["zongFeiYong"] = settlementRecord.TotalMoney;
+            mapJieSuanParam[MzSettlement.TABLE_NAME] = mapJieSuanParam["settMent"] = settlementRecord;
+            mapJieSuanParam[MzPrice.TABLE_NAME] = mapJieSuanParam[BillFeeModule.CHUFANGSETT_FIELD] = mapJieSuanParam["MzSettPatientFee"];
+            mapJieSuanParam[FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_QX] = "";
+            mapJieSuanParam["insuranceTypeNo"] = SelBrlxValue;
+            mapJieSuanParam[MzSetttlementProper._LIN_DIAG_CODE] = settlementRecord.DiseaseCode;
+            mapJieSuanParam[MzSetttlementProper._LIN_DIAG_NAME] = settlementRecord.DiseaseName;
+            mapJieSuanParam[KeyConst.KEY_YB_PAYTYPE] = settlementRecord.RegisterType;
             ToSettlementView(mapJieSuanParam);
         }
 	}

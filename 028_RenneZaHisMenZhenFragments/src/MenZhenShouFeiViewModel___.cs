@@ -30,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments {
 				}
 				// The value is stored before the prescription load runs for it.
 				this.SetValue(value, "SelJieSuanPatientItem");
-				OnCommandSettlement(value.ChargeCode?.ToString());
+				JieSuanSelChange(value);
 			}
 		}
 

@@ -199,7 +199,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     foreach (dynamic applyPrintData in ApplyPrintDatas)
                     {
-                        applyPrintData.Checked = true;
+                        applyPrintData.IsSelected = true;
                     }
                 }
 
@@ -302,7 +302,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             bool flag = string.Equals("0", obj?.ToString());
             foreach (dynamic applyPrintData in ApplyPrintDatas)
             {
-                applyPrintData.Checked = flag;
+                applyPrintData.IsSelected = flag;
             }
         }
     }

@@ -83,7 +83,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
             foreach (dynamic item in YiZhuInfoDatas)
             {
-                item.IsChecked = isOnlySelected;
+                item.IsSelected = isOnlySelected;
             }
 
             // The drug summary and the selected total are recalculated after the check flags

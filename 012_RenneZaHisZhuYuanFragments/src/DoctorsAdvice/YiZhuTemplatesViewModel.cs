@@ -227,10 +227,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // "Select" checks every row. Any other value, null included, clears every row.
             var isSelect = "Select".Equals(obj?.ToString());
             if ((YiZhuDetailDatas?.Count ?? 0) < 1) return;
-            // The rows are dynamic so ItemSelect can be set without a cast.
+            // The rows are dynamic so IsSelected can be set without a cast.
             foreach (dynamic model in YiZhuDetailDatas)
             {
-                model.ItemSelect = isSelect;
+                model.IsSelected = isSelect;
             }
         }
         private void RowCheckedChange(object obj)

@@ -77,7 +77,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             set { SetValue(value, "SexMap"); }
         }
 
-        public List<BedPatientModel> BedList { get; set; }
+        public List<BedPatientModel> BedList { get { return (List<BedPatientModel>)GetValue("BedList"); } set { SetValue(value); } }
         public ZyRegisterInfoModel Patient { get { return (ZyRegisterInfoModel)GetValue("Patient"); } set { SetValue(value); } }
         public string ShareBed { get; private set; }
 

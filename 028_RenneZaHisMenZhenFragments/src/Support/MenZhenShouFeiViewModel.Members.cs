@@ -9,6 +9,12 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>API route that undoes a settlement (the one the settlement management screen's refund ends with).</summary>
         public const string REFUND_API = "His.Menzhen.PatientSettlementUndoV3";
 
+        /// <summary>
+        /// API route that lists a visit's prescriptions by its charge code (this build's own choice: no request in the
+        /// code lists them; named as its neighbours PostMzDetailAndPayList and PostMzYizhuListByFlowNo, answering in "data").
+        /// </summary>
+        public const string CHUFANG_LIST_API = "PostMzChuFangListByChargeCode";
+
         private readonly MzSettDataSource mzSetDataSource = new MzSettDataSource();
 
         /// <summary>The charged patient whose invoice is reprinted.</summary>

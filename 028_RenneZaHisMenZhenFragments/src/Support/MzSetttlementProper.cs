@@ -16,6 +16,6 @@ namespace RenneZa.His.MenZhen
         public const string _LIN_DIAG_CODE = "zhenDuanCode";
         public const string _LIN_DIAG_NAME = "zhenDuanName";
         /// <summary>已读取的医保病人(YBPatient)</summary>
-        public const string YB_PATIENT = "ybPatient";
+        public const string YB_PATIENT = "YbPatientInfo";
     }
 }

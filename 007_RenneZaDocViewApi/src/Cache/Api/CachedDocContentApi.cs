@@ -26,7 +26,7 @@ namespace RenneZa.DocView.Api.Cache.Api
                 // An ExpandoObject lets template members be present or absent per call, so callers
                 // must read members dynamically.
                 dynamic o = new ExpandoObject();
-                o.Content = c.Content;
+                o.content = c.Content;
                 o.PatientId = c.PatientId;
                 o.DocId = c.DocId;
                 o.PaperCode = c.PaperCode;
@@ -58,7 +58,7 @@ namespace RenneZa.DocView.Api.Cache.Api
                         o.TmplOpId = t.TmplOpId;
                         // With fromTmpl the template's content replaces the cached document text,
                         // so the result carries the template body, not the saved document.
-                        o.Content = t.Content;
+                        o.content = t.content;
                         o.TmplParent = t.TmplParent;
                         o.TmplPYCode = t.TmplPYCode;
                     }

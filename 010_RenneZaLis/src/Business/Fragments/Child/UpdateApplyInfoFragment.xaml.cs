@@ -24,13 +24,13 @@ namespace RenneZa.Lis.Business.Fragments.Child
             Model.InitDatas();
         }
 
-        protected override void OnCommandSubmit(object obj)
+        protected override async void OnCommandSubmit(object obj)
         {
             try
             {
-                Model.UpdateApplyInfo();
-                // Set only when UpdateApplyInfo returns without throwing; an exception skips the
-                // alert and the close and leaves the flag false.
+                if (!await Model.UpdateApplyInfo()) return;
+                // Set only when UpdateApplyInfo passes its checks and its save completes; a failed
+                // check or an exception skips the alert and the close and leaves the flag false.
                 updateSuccess = true;
                 
                 WdWinUtils.Alert("修改成功！", "提示");

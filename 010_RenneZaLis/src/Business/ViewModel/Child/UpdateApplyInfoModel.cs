@@ -230,7 +230,7 @@ namespace RenneZa.Lis.Business.ViewModel.Child
 
         #endregion 方法
 
-        internal async void UpdateApplyInfo()
+        internal async System.Threading.Tasks.Task<bool> UpdateApplyInfo()
         {
             // The patient source chosen on the request is copied to the patient first, so the
             // patient's validation sees it.
@@ -240,15 +240,16 @@ namespace RenneZa.Lis.Business.ViewModel.Child
             if (!Patient.Validate())
             {
                 WdWinUtils.Alert(Patient.ErrorMessage);
-                return;
+                return false;
             }
             if (!ApplyInfo.Validate())
             {
                 WdWinUtils.Alert(ApplyInfo.ErrorMessage);
-                return;
+                return false;
             }
 
             await LisApiUtils.UpdateApplyData(Patient, ApplyInfo);
+            return true;
         }
     }
 }

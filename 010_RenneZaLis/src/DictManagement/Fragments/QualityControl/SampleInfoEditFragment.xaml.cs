@@ -13,7 +13,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.QualityControl
     public partial class SampleInfoEditFragment : FragmentModal
     {
         /// <summary>
-        /// Called with the saved sample only after SaveSampleInfo completes without throwing.
+        /// Called with the saved sample only after SaveSampleInfo passes its checks and completes without throwing.
         /// </summary>
         public Action<QcSampleInfo> AddSuccessAction;
         
@@ -50,7 +50,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.QualityControl
         {
             try
             {
-                await Model.SaveSampleInfo();
+                if (!await Model.SaveSampleInfo()) return;
                 AddSuccessAction?.Invoke(Model.SampleInfo);
                 Close();
             }

@@ -33,34 +33,34 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
         }
         /// <summary>
         /// Checks stop at the first gap, so one warning shows per save; without a Messager the save
-        /// still stops, silently.
+        /// still stops, silently. Returns false when a check stops the save.
         /// </summary>
-        internal async Task SaveSampleInfo() {
+        internal async Task<bool> SaveSampleInfo() {
 
             if (string.IsNullOrEmpty(SampleInfo.EquipId)) {
                 base.Messager?.Warning("请选择仪器");
-                return;
+                return false;
             }
             if (string.IsNullOrEmpty(SampleInfo.QualityControlName))
             {
                 base.Messager?.Warning("请输入质控品名称");
-                return;
+                return false;
             }
             if (string.IsNullOrEmpty(SampleInfo.Batch))
             {
                 base.Messager?.Warning("请输入批号");
-                return;
+                return false;
             }
             // Zero counts as no level chosen; the offered levels run 1 to 5.
             if (SampleInfo.LevelFigure == 0)
             {
                 base.Messager?.Warning("请输入水平");
-                return;
+                return false;
             }
             if (string.IsNullOrEmpty(SampleInfo.Concentration))
             {
                 base.Messager?.Warning("请输入浓度");
-                return;
+                return false;
             }
             // An empty Id marks a sample not yet on the server; storing the returned Id makes the
             // next save an edit, not a second add.
@@ -77,6 +77,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                 .AddDataValues(SampleInfo).RequestOne<string>("data");
                 RenneZa.His.Common.WdWinUtils.Alert("编辑成功");
             }
+            return true;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             base.OnFragmentLoaded(sender, e);
             // A missing config entry means no automatic face check.
-            Model.IsDefFace = Common.Util.HisConfiguration.GetBoolConfig("贵州医保卡药店.默认刷脸验证", false);
+            Model.IsDefFace = Common.Util.HisConfiguration.GetBoolConfig(Common.Util.HisConfiguration.YB_REGISTER_CARD, false);
             if (Model.IsDefFace)
             {
                 // Runs only when the view model has set the command; "刷脸" is passed as the command
