@@ -74,7 +74,9 @@ namespace RenneZa.Common.Fragments
 
         protected void Pagination_PageIndexChanged(object sender, RoutedEventArgs e)
         {
-            var t = this.Model.CommandRefresh;
+            // Pages that keep their list model as a resource give it to an inner panel, not to the page: the pager
+            // then finds it in its own data context.
+            var t = (this.Model ?? (sender as FrameworkElement)?.DataContext as IListViewModel).CommandRefresh;
             if (t != null)
             {
                 // Marked handled only when a refresh command exists; otherwise the event keeps
