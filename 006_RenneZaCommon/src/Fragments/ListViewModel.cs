@@ -37,9 +37,9 @@ namespace RenneZa.Common.Fragments
         /// The interface SelectedItem also passes "SelectedItem", so both setters update
         /// SelectedItemLast. Null assignments keep the previous value.
         /// </summary>
-        protected override void SetValue(object value, [CallerMemberName] string propertyName = "")
+        protected override void SetValue(object value, [CallerMemberName] string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            base.SetValue(value, propertyName);
+            base.SetValue(value, propertyName, callerName);
             if ("SelectedItem" == propertyName && value != null)
             {
                 SelectedItemLast = SelectedItem;
@@ -50,7 +50,7 @@ namespace RenneZa.Common.Fragments
         /// value must be null or a boxed KeyValuePair&lt;object, object&gt;, since other types fail
         /// the cast. A pair with a null key is stored as null.
         /// </summary>
-        public void SetKeyValuePair(object value, [CallerMemberName] string propertyName = "")
+        public void SetKeyValuePair(object value, [CallerMemberName] string propertyName = "", [CallerMemberName] string callerName = "")
         {
             if (value != null)
             {
@@ -59,7 +59,7 @@ namespace RenneZa.Common.Fragments
             }
             // Calls the base directly, so SelectedItemLast is not updated here even for
             // "SelectedItem".
-            base.SetValue(value, propertyName);
+            base.SetValue(value, propertyName, callerName);
         }
 
         /// <summary>

@@ -21,8 +21,6 @@ public class ModalViewModel : WaitableViewModel
 		set
 		{
 			SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51884));
-			// The value is stored under its hidden key; the page's binding listens by the property's name.
-			OnPropertyChanged(nameof(CommandCancel));
 		}
 	}
 
@@ -37,8 +35,6 @@ public class ModalViewModel : WaitableViewModel
 		set
 		{
 			SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51914));
-			// The value is stored under its hidden key; the page's binding listens by the property's name.
-			OnPropertyChanged(nameof(CommandSubmit));
 		}
 	}
 
@@ -53,8 +49,6 @@ public class ModalViewModel : WaitableViewModel
 		set
 		{
 			SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(51944));
-			// The value is stored under its hidden key; the page's binding listens by the property's name.
-			OnPropertyChanged(nameof(CommandRefreshCache));
 		}
 	}
 

@@ -42,7 +42,7 @@ namespace RenneZa.Common.Model
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected virtual void SetValue(object value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
+        protected virtual void SetValue(object value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "", [CallerMemberName] string callerName = "")
         {
             object old_value = GetValue(propertyName);
             // The value is always written, but listeners hear only of a real change by
@@ -50,7 +50,13 @@ namespace RenneZa.Common.Model
             KeyValues[propertyName] = value;
 
             if (!object.Equals(old_value, value))
+            {
                 OnPropertyChanged(propertyName);
+                // A setter that stores its value under another key also announces its own name,
+                // which is the one its bindings listen to.
+                if (!string.IsNullOrEmpty(callerName) && callerName != propertyName)
+                    OnPropertyChanged(callerName);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,7 +75,7 @@ namespace RenneZa.Common.Model
                 return default(T);
             T defaultValue = defaultFunc();
             // Storing the default raises PropertyChanged when it differs from the old value.
-            SetValue(defaultValue,propertyName);
+            SetValue(defaultValue,propertyName, propertyName);
             return defaultValue;
         }
 
@@ -80,9 +86,9 @@ namespace RenneZa.Common.Model
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetString(string value,[CallerMemberName]string propertyName = "")
+        protected void SetString(string value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,9 +102,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as bool?).GetValueOrDefault(defaultion);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetBool(bool value,[CallerMemberName]string propertyName = "")
+        protected void SetBool(bool value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -114,9 +120,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as int?).GetValueOrDefault(defaultValue);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetInt(int value,[CallerMemberName]string propertyName = "")
+        protected void SetInt(int value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -125,9 +131,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as long?).GetValueOrDefault();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetLong(long value,[CallerMemberName]string propertyName = "")
+        protected void SetLong(long value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -136,9 +142,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as float?).GetValueOrDefault();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetFloat(float value,[CallerMemberName]string propertyName = "")
+        protected void SetFloat(float value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -147,9 +153,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as double?).GetValueOrDefault();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetDouble(double value,[CallerMemberName]string propertyName = "")
+        protected void SetDouble(double value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -158,9 +164,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as decimal?).GetValueOrDefault();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetDecimal(decimal value,[CallerMemberName]string propertyName = "")
+        protected void SetDecimal(decimal value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -180,9 +186,9 @@ namespace RenneZa.Common.Model
             return (GetValue(propertyName) as DateTime?).GetValueOrDefault(defaultValue);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void SetDateTime(DateTime value,[CallerMemberName]string propertyName = "")
+        protected void SetDateTime(DateTime value,[CallerMemberName]string propertyName = "", [CallerMemberName] string callerName = "")
         {
-            SetValue(value,propertyName);
+            SetValue(value,propertyName, callerName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -212,7 +218,7 @@ namespace RenneZa.Common.Model
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
             // Goes through SetValue, so a dynamic set notifies only when the value changes.
-            SetValue(value, binder.Name);
+            SetValue(value, binder.Name, binder.Name);
             return true;
         }
 
@@ -231,7 +237,7 @@ namespace RenneZa.Common.Model
                 if (errors != null && new List<string>(errors).Count > 0)
                 {
                     this.isFocused = true;
-                    SetValue(true, propertyName + "IsFocused");
+                    SetValue(true, propertyName + "IsFocused", propertyName + "IsFocused");
                 }
             }
 

@@ -544,7 +544,7 @@ namespace RenneZa.His.Common.HisCache
                     sWhere.Append("(instr(DepartmentAttrs,'" + attrItem + ",')>0) or ");
                 }
             }
-            sWhere.Length = sWhere.Length - 1;
+            sWhere.Length = sWhere.Length - 4;
             Dictionary<string, object> parames = new Dictionary<string, object>()
             {
                 { "HospitalCode", His.his.HospitalCode },

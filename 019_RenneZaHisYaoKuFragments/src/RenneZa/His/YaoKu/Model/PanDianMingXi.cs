@@ -13,7 +13,7 @@ namespace RenneZa.His.YaoKu.Model
         /// The old value is read and compared only when a callback is attached. Otherwise the write
         /// goes straight to the base store.
         /// </summary>
-        protected override void SetValue(object value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
+        protected override void SetValue(object value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "", [System.Runtime.CompilerServices.CallerMemberName] string callerName = "")
         {
             if (ChangedAction != null)
             {
@@ -21,7 +21,7 @@ namespace RenneZa.His.YaoKu.Model
                 // value.
                 var _old = base.GetValue(propertyName);
 
-                base.SetValue(value, propertyName);
+                base.SetValue(value, propertyName, callerName);
 
                 // 实存数量 is stored under the G.是否盘盈 key, so a changed counted quantity or a changed
                 // remark fires the callback. Writing an equal value does not.
@@ -29,7 +29,7 @@ namespace RenneZa.His.YaoKu.Model
             }
             else
             {
-                base.SetValue(value, propertyName);
+                base.SetValue(value, propertyName, callerName);
             }
         }
 
