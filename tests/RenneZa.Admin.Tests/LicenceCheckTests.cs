@@ -18,11 +18,11 @@ namespace RenneZa.Admin.Tests
         private static object Field(string name) =>
             typeof(ShowAuthFragmentVM).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        private static async Task CheckWith(ApiServer server, string hospital, DateTime endDate, int beforeDays, bool enabled = true)
+        private static async Task CheckWith(ApiServer server, string hospital, DateTime endDate, int beforeDays, bool enabled = true, int serverDaysAhead = 0)
         {
             // Each check names another hospital: the client refuses the same request twice within a second.
             RenneZa.His.Common.His.his.HospitalCode = hospital;
-            RenneZa.His.Common.His.his.PlatformDate = DateTime.Now;
+            RenneZa.His.Common.His.his.PlatformDate = DateTime.Now.AddDays(serverDaysAhead);
             server.On("V2/GyHospAuthorization/list", ApiServer.Ok("{\"totalCount\":1,\"list\":[{\"Id\":\"1\"," +
                 $"\"IsauthEnable\":{enabled.ToString().ToLower()},\"EndDate\":\"{endDate:yyyy-MM-dd HH:mm:ss}\",\"BeforeDays\":{beforeDays}," +
                 "\"Islocklogin\":true,\"IsShowMessage\":true,\"ShowInterval\":15,\"ShowMessage\":\"请续费\",\"LoginauthCode\":\"K-2024\"}]}"));
@@ -51,6 +51,17 @@ namespace RenneZa.Admin.Tests
 
                 await CheckWith(server, "H04", DateTime.Now.AddDays(-1), 10, enabled: false);
                 Assert.False((bool)Field("AuthEnable"));
+            }
+        }
+
+        [Fact]
+        public async Task ExpiryIsJudgedByTheServersClock_APcClockSetBackDoesNotPassIt()
+        {
+            using (var server = new ApiServer())
+            {
+                // ended 5 days ago by the server's clock, the PC 10 days behind it
+                await CheckWith(server, "H06", DateTime.Now.AddDays(5), 10, serverDaysAhead: 10);
+                Assert.True((bool)Field("MustShow"));
             }
         }
 

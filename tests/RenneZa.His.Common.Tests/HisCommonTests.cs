@@ -105,6 +105,33 @@ namespace RenneZa.His.Common.Tests
             Assert.Equal("内科", HisUtils.FindDeptName("1"));
         }
 
+        [Fact]
+        public async Task OnlineStart_FillsEveryRegisteredTable_AndStaysOnline()
+        {
+            var defs = new List<object>();
+            foreach (var t in new[] { (HisLocalCacheUtil.YaoPin_Info, "drug"), (HisLocalCacheUtil.Department, "dept"), (HisLocalCacheUtil.Dict_Group, "group") })
+            {
+                IDictionary<string, object> def = new ExpandoObject();
+                def["AllowLocal"] = "2378"; def["DbTableType"] = "2422"; def["2518"] = "1";
+                def["TableName"] = t.Item1; def["DtoType"] = t.Item2; def["Type"] = "-";
+                defs.Add(def);
+                LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + t.Item1);
+                LocalDbCacheHelper.ExecutSql("CREATE TABLE " + t.Item1 + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT)");
+            }
+            LocalDbCacheHelper.InitializeDb(defs);
+            server.Routes["/QUERY_DATA_V2_BYENTITY_ASYNCdrug"] = Ok("[{\"Name\":\"阿莫西林\"}]");
+            server.Routes["/QUERY_DATA_V2_BYENTITY_ASYNCdept"] = Ok("[{\"Name\":\"内科\"},{\"Name\":\"外科\"}]");
+            server.Routes["/QUERY_DATA_V2_BYENTITY_ASYNCgroup"] = Ok("[{\"Name\":\"一组\"}]");
+            HisLocalCacheUtil.IsOutLineRuning = false;
+
+            await HisLocalCacheUtil.LoadCacheDatas(true, false, null);
+
+            Assert.Equal(2, LocalDbCacheHelper.QueryDatas("select Name from " + HisLocalCacheUtil.Department, null).Count);
+            Assert.Single(LocalDbCacheHelper.QueryDatas("select Name from " + HisLocalCacheUtil.Dict_Group, null));
+            Assert.False(HisLocalCacheUtil.IsOutLineRuning);
+            Assert.True(HisLocalCacheUtil.IsInitComplete);
+        }
+
         [Theory]
         [InlineData(-1, false)]  // client clock before the stored server time
         [InlineData(4, false)]   // more than three days past it

@@ -15,7 +15,7 @@ namespace RenneZa.Common.Controls
             DependencyProperty.Register("Message", typeof(string), typeof(LoadingControl), new PropertyMetadata(null));
 
         public static readonly DependencyProperty LoadingProperty =
-            DependencyProperty.Register("Loading", typeof(bool), typeof(LoadingControl), new PropertyMetadata(null));
+            DependencyProperty.Register("Loading", typeof(bool), typeof(LoadingControl), new PropertyMetadata(false));
 
         public static readonly DependencyProperty CoverBrushProperty =
             DependencyProperty.Register("CoverBrush", typeof(Brush), typeof(LoadingControl), new PropertyMetadata(null));

@@ -48,6 +48,7 @@ namespace RenneZa.Common.Fragments
             grid.Children.Add(fragment);
             // Shares the fragment's view model so bindings on the window see the same data.
             DataContext = fragment.DataContext;
+            GiveServices(fragment);
         }
 
         public FragmentDialogWindow(FragmentModal fragment, Window parent = null)
@@ -78,6 +79,7 @@ namespace RenneZa.Common.Fragments
 
             grid.Children.Add(fragment);
             DataContext = fragment.DataContext;
+            GiveServices(fragment);
             // A plain FragmentModal has no cancel callback, so the view model's cancel command is
             // replaced to close this window with a false result.
             ModalViewModel vm = fragment.DataContext as ModalViewModel;
@@ -88,6 +90,16 @@ namespace RenneZa.Common.Fragments
                     ResultCancel();
                 });
             }
+        }
+
+        /// <summary>
+        /// A page in its own window has no parent page: its messages and loading show in this
+        /// window unless it has its own.
+        /// </summary>
+        private void GiveServices(Fragment fragment)
+        {
+            if (fragment.Messager == null) fragment.Messager = messager;
+            if (fragment.Loading == null) fragment.Loading = loading;
         }
 
         /// <summary>

@@ -302,6 +302,8 @@ namespace RenneZa.His.Common.HisCache
                 LoadingPrint("数据缓存检测完成");
                 // Set only after the check completes without going offline.
                 LastUpdate = DateTime.Now;
+                // Every registered table is checked and downloaded, not the drug table alone.
+                await InitCache(loadCache, loadKuCun, initDatas);
 
                 LoadingPrint("正在缓存药品库存数据...");
                 if (loadKuCun)
@@ -328,9 +330,6 @@ namespace RenneZa.His.Common.HisCache
                     });
                 }
                 LoadingPrint("数据缓存完成，正在进行数据初始化...");
-                // This writes the backing field directly, so unlike the IsOutLineRuning setter it
-                // leaves LocalDbCacheHelper.IsOutLineRuning as it was.
-                isOutLine = true;
                 IsInitComplete = true;
                 IsRefreshing = false;
                 return result;

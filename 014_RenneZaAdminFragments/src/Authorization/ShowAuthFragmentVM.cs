@@ -26,7 +26,7 @@ namespace RenneZa.Admin.Fragments.Authorization
         static DateTime SysDateTimeNow 
         { 
             get {
-                return DateTime.Now.Add(TimeOffset);
+                return DateTime.Now - TimeOffset;
             }
         }
         static String AuthCode = "";

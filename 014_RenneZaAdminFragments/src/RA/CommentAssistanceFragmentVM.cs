@@ -16,14 +16,15 @@ namespace RenneZa.Admin.Fragments.RA
         public CommentAssistanceFragmentVM()
         {
             this.Title = "协助评价";
-            // Keys are the stored score codes and values are the labels shown to the user.
+            // Keys are the stored scores (the number the save parses, higher is better) and values
+            // are the labels shown to the user.
             this.ScoreMap = new Dictionary<string, string>
             {
-                { "good" , "好"},
-                { "middle", "中等"},
-                { "bad", "差"},
-                { "verybad", "很差"},
-                { "extremelybad", "非常差"}
+                { "5" , "好"},
+                { "4", "中等"},
+                { "3", "差"},
+                { "2", "很差"},
+                { "1", "非常差"}
             };
         }
 

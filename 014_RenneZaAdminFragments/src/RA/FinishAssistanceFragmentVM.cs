@@ -12,16 +12,16 @@ namespace RenneZa.Admin.Fragments.RA
         public FinishAssistanceFragmentVM()
         {
             this.Title = "完成指派";
-            // Keys are the stored result codes and values are the labels shown to the user.
+            // Keys are the stored result codes (the number the save parses) and values are the
+            // labels shown to the user.
             this.ResultStatusMap = new Dictionary<string, string>
             {
-                { "good" , "好"},
-                { "bad", "差"},
-                { "other", "其他"}
+                { "1" , "好"},
+                { "2", "差"},
+                { "3", "其他"}
             };
-            // Preselects the "good" key, so the required ResultStatus is valid without a user
-            // choice.
-            this.ResultStatus = "good";
+            // Preselects "好", so the required ResultStatus is valid without a user choice.
+            this.ResultStatus = "1";
         }
 
         [Validate]

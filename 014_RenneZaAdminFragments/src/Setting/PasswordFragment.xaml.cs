@@ -18,6 +18,10 @@ namespace RenneZa.Admin.Fragments.Setting
     /// </summary>
     public partial class PasswordFragment : Fragment
     {
+        public PasswordFragment()
+        {
+            InitializeComponent();
+        }
     }
     public class SettingsPasswordViewModel : ViewModelModule
     {
@@ -104,7 +108,7 @@ namespace RenneZa.Admin.Fragments.Setting
                         IsSuccess = true;
                         WdWinUtils.Alert("修改密码成功,请重新登陆。");
                         ///重启
-                        Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RenneZa.Admin.exe"), $"0");
+                        Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RenneZa.Main.exe"), $"0");
                         Application.Current.Shutdown();
                     }
                     catch (Exception ex)

@@ -191,6 +191,8 @@ namespace RenneZa.Main.Fragments
             MainWindow.Model.UserInfo.MenuDatas = new List<object>();
             if (await LoginWaiting.LoginAsync(ChangeModel))
             {
+                // The same licence check as the login's, for the hospital now logged into.
+                await RenneZa.Admin.Fragments.Authorization.ShowAuthFragmentVM.Show(1);
                 LoginWaiting.Close();
                 Fragment.Close();
                 //触发登录成功事件

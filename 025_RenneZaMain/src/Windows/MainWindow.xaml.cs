@@ -128,6 +128,13 @@ namespace RenneZa.Main.Windows
 
         private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
+            // The pages' services: a pushed page goes on the window's stack, and messages, notices
+            // and loading come from the window's panels, reached through the parent chain.
+            Container.ParentFragment = Fragment;
+            Fragment.Messager = Messager;
+            Fragment.Notifier = Notifier;
+            Fragment.Loading = PageLoading;
+
             // The local tables are registered, and offline the lease is checked, before anything
             // reads them; a failed start ends the program, as its message says.
             await HisLocalCacheUtil.CacheInitData("");
