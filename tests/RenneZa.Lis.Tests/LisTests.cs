@@ -41,15 +41,17 @@ namespace RenneZa.Lis.Tests
         }
 
         [Fact]
-        public async Task Request_IsCreatedOnlyWithGroups_ThenReceivedAuditedAndReportedByTheServer()
+        public async Task Request_NewPatientPassesTheFormCheck_IsCreatedOnlyWithGroups_KeepsTheSavedIds_ThenReceivedAuditedAndReported()
         {
             server.Handler = (path, query, body) =>
-                path.EndsWith("/SaveApplyData") ? LoopbackServer.Ok("{\"applyBill\":{\"Id\":\"A1\",\"State\":2},\"groups\":[]}")
+                path.EndsWith("/SaveApplyData") ? LoopbackServer.Ok("{\"applyBill\":{\"Id\":\"A1\",\"State\":2},\"patientInfo\":{\"Id\":\"P1\"},\"groups\":[]}")
                 : query.Contains("applyId=A1&state=") ? LoopbackServer.Ok(query.Substring(query.Length - 1))
                 : LoopbackServer.Ok("null");
             var bill = new ApplyBillModel { IsAddApply = true, Patient = new PatientInfo { PatientName = "张三", Sex = 1 } };
             bill.ApplyInfo = new ApplyBill { Age = 30, ApplyDept = "D02", ApplyDoctor = "U1", HospitalEquipId = "E1" };
             bill.ApplyInfo.AgeUnit = "1";
+            // The form's check (before the save) takes the patient source from the bill, as the save does.
+            Assert.True(bill.Valid());
 
             Assert.Null(await bill.SaveApplyInfo(false));
             Assert.Empty(server.Requests);
@@ -57,6 +59,9 @@ namespace RenneZa.Lis.Tests
             bill.ApplyGroupDatas = new ObservableCollection<AppplyGroup> { new AppplyGroup { Id = "G1", CombinationName = "血常规" } };
             var saved = await bill.SaveApplyInfo(false);
             Assert.Equal("A1", saved.ApplyInfo.Id);
+            // The projects are saved against the ids the save gave the bill and the patient.
+            Assert.Equal("A1", bill.ApplyInfo.Id);
+            Assert.Equal("P1", bill.Patient.Id);
             Assert.Equal(2, bill.ApplyInfo.State);
             Assert.Contains("\"ExamineDept\":\"D01\"", server.Requests.Single());
             Assert.StartsWith("POST /RenneZaLis/LisApiUtils/SaveApplyData", server.Requests.Single());

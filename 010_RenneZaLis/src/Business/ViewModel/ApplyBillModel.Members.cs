@@ -17,6 +17,8 @@ namespace RenneZa.Lis.Business.ViewModel
                 Messager?.Warning("请先选择或新建申请单！");
                 return false;
             }
+            // As in SaveApplyInfo: the patient rules read the patient source chosen on the bill.
+            Patient.PatientSource = ApplyInfo.PatientSource;
             if (!Patient.Validate())
             {
                 Messager?.Warning(Patient.ErrorMessage);

@@ -123,12 +123,12 @@ namespace RenneZa.Lis.Business.ViewModel
             get { return (Dictionary<object, object>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(17386)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(17386)); }
         }
-        internal Dictionary<object, object> SexDatas
+        public Dictionary<object, object> SexDatas
         {
             get { return (Dictionary<object, object>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(15678)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(15678)); }
         }
-        internal Dictionary<object, object> AgeUtilDatas
+        public Dictionary<object, object> AgeUtilDatas
         {
             get { return (Dictionary<object, object>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(20584)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(20584)); }
@@ -138,7 +138,7 @@ namespace RenneZa.Lis.Business.ViewModel
             get { return GetInt(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25108)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25108)); }
         }
-        internal Dictionary<object, object> HospitalEquipDatas
+        public Dictionary<object, object> HospitalEquipDatas
         {
             get { return (Dictionary<object, object>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(15202)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(15202)); }
@@ -199,7 +199,7 @@ namespace RenneZa.Lis.Business.ViewModel
             get { return GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25276)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25276)); }
         }
-        internal List<object> HospitalDoctorDatas
+        public List<object> HospitalDoctorDatas
         {
             get { return (List<object>) GetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25314)); }
             set { SetValue(value, btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(25314)); }
@@ -469,6 +469,21 @@ namespace RenneZa.Lis.Business.ViewModel
             ApplyInfo.State = isAuthor ? 3 : 2;
             ApplyInfo.ExamineDept = RenneZa.His.Common.His.his.DepartmentId;
             applyPatientInfo = await LisApiUtils.SaveApplyData(Patient, ApplyInfo, ApplyGroupDatas.ToList());
+            // The saved record carries the ids the server gave a new bill and patient; the caller
+            // saves the bill's projects against them, so they are kept on the bill and patient.
+            ApplyBill savedBill = applyPatientInfo?.ApplyInfo;
+            if (!string.IsNullOrEmpty(savedBill?.Id))
+            {
+                ApplyInfo.Id = savedBill.Id;
+                ApplyInfo.RegId = savedBill.RegId ?? ApplyInfo.RegId;
+                ApplyInfo.ApplyCode = savedBill.ApplyCode ?? ApplyInfo.ApplyCode;
+                ApplyInfo.PatientId = savedBill.PatientId ?? ApplyInfo.PatientId;
+            }
+            if (!string.IsNullOrEmpty(applyPatientInfo?.Patient?.Id))
+            {
+                Patient.Id = applyPatientInfo.Patient.Id;
+                Patient.PatientApplyId = applyPatientInfo.Patient.PatientApplyId ?? Patient.PatientApplyId;
+            }
             // After a save the model leaves add mode, so later ApplyInfo or EquipmentId changes no
             // longer apply new-bill defaults.
             IsAddApply = false;

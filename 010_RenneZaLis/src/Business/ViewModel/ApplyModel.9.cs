@@ -63,6 +63,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 ApplyBillModel.EquipmentSelectedAction = EquipmentSelectedAction; //选择设备
 
                 PatientModel.OnPatientRowChangedAction = OnPatientChangedAsync;        //绑定列表选中行改变方法
+                PatientModel.BillModel = ApplyBillModel;                               //当前病人即申请单表单上的病人
                 PatientModel.OnEquipSelectedChangedAction = OnEquipSelectedChanged;    //医院设备变更
 
                 ApplyProjectModel.OnTordaVioatasChangeAction = ProjectChangeAction;   //项目列表变化 刷新价格

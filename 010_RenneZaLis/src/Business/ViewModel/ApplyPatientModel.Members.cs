@@ -13,25 +13,37 @@ namespace RenneZa.Lis.Business.ViewModel
         /// <summary>结果审核校验服务</summary>
         internal RiqBillService RiqBillService { get; } = new RiqBillService();
 
-        /// <summary>当前选中行的病人</summary>
+        /// <summary>申请单表单（ApplyModel 交给它），它的病人与申请单就是当前的。</summary>
+        internal ApplyBillModel BillModel;
+
+        /// <summary>
+        /// 当前申请单的病人：表单上的病人，即选中行的病人，新建时是新病人；没有表单时为选中行的病人。
+        /// </summary>
         internal PatientInfo CurrentPatient
         {
-            get { return PatientItem?.Patient; }
+            get { return BillModel?.Patient ?? PatientItem?.Patient; }
             set
             {
-                if (PatientItem != null)
+                if (BillModel != null)
+                {
+                    BillModel.Patient = value;
+                }
+                else if (PatientItem != null)
                 {
                     PatientItem.Patient = value;
                 }
             }
         }
 
-        /// <summary>保存当前病人到他的申请单；失败时提示（isAlert）并返回 false。</summary>
+        /// <summary>
+        /// 保存当前病人到他的申请单；失败时提示（isAlert）并返回 false。还没保存过的新病人（没有 Id）
+        /// 随申请单一起保存，这里不用更新。
+        /// </summary>
         internal async Task<bool> SavePatient(bool isAlert)
         {
             var patient = CurrentPatient;
-            var apply = PatientItem?.ApplyInfo;
-            if (patient == null || apply == null)
+            var apply = BillModel?.ApplyInfo ?? PatientItem?.ApplyInfo;
+            if (patient == null || apply == null || string.IsNullOrEmpty(patient.Id))
             {
                 return true;
             }

@@ -308,8 +308,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             Loading?.Show();
             try
             {
-                // A non-int page index, such as null, is treated as page 0.
-                var r = await LisApiUtils.BaseEquipmentDatas(StateType.All, SearchEquipmentKey, PageSize, pageIndex as int? ?? 0, TestType);
+                // A non-int page index, such as null, is treated as page 0. The pager shows the
+                // page being loaded; the page framework leaves its index to the model.
+                PageIndex = pageIndex as int? ?? 0;
+                var r = await LisApiUtils.BaseEquipmentDatas(StateType.All, SearchEquipmentKey, PageSize, PageIndex, TestType);
                 var datas = r.List<BaseEquipInfo>("InstrumentList");
                 foreach (var item in datas)
                 {

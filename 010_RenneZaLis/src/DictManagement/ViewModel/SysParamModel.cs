@@ -400,6 +400,8 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         }
         internal async Task RequestRootSysParams(int pageIndex)
         {
+            // The pager shows the page being loaded; the page framework leaves its index to the model.
+            PageIndex = pageIndex;
             var args = new Dictionary<string, object>
                     {
                         { JsonHandleType.PAGE_SIZE, PageSize },
