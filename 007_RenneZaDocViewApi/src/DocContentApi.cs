@@ -26,11 +26,11 @@ namespace RenneZa.DocView.Api
 			ResponseEntityV2 asyncReturn这是强制转换方法21050315功能= await ServiceRequestV2.Get(ApiRoot + "/p_对应任务xml").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).Arg("fromTmpl", fromTmpl ? "true" : "").RequestAsync("", true,1);
 			dynamic asyncResult = asyncReturn这是强制转换方法21050315功能.One();
 			if (fromTmpl) {
-				// Appending "" lets a null content compare as an empty string instead of throwing.
-				// Only content of exactly "true" is replaced by the download.
-				if ("true".Equals(asyncResult.content + ""))
+				// A zipped body (isZip set) is replaced by its uploaded file, fetched through fileId.
+				string fileId = ZippedFileId(asyncResult);
+				if (fileId != null)
 				{
-					string content = await DocApiCommon.FileApi(ParentModule).DownloadDocFile((string)(asyncResult.content));
+					string content = await DocApiCommon.FileApi(ParentModule).DownloadDocFile(fileId);
 					asyncResult.content = content;
 				}
 				// This runs whether or not a download happened. A null templateId is cached under
@@ -38,14 +38,23 @@ namespace RenneZa.DocView.Api
 				WdCachedDocViewApiFactory.Instance.CachedDictDocTmplContentApi.UpdateContent(
 templateId.GetValueOrDefault(), asyncResult);
 			} else {
-				if ("true".Equals(asyncResult.content + ""))
+				string fileId = ZippedFileId(asyncResult);
+				if (fileId != null)
 				{
-					string content =(string)(await DocApiCommon.FileApi(ParentModule).DownloadDocFile((string)(asyncResult.content)));
+					string content =(string)(await DocApiCommon.FileApi(ParentModule).DownloadDocFile(fileId));
 					asyncResult.content = content;
 				}
 			}
 			return (object)asyncResult;
         }
+
+		// The save (DocInfoApi) keeps only an empty marker in content, with isZip 1 and the uploaded
+		// file's fileId; as DocHistoryApi.GetContent does, a zipped reply is read from that file.
+		private static string ZippedFileId(IDictionary<string, object> reply)
+		{
+			return reply != null && reply.TryGetValue(Literal.IsZip, out object isZip) && ("1".Equals(isZip + "") || true.Equals(isZip))
+				&& reply.TryGetValue(Literal.FileId, out object fileId) ? fileId as string : null;
+		}
 
     }
 }
