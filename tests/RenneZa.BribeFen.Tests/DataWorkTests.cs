@@ -71,6 +71,12 @@ namespace RenneZa.BribeFen.Tests
                 Assert.Equal(new[] { "成功", "错误", "成功" }, worker.TaskItems.Select(t => t.Status));
                 Assert.Contains("请求服务时发生了异常", worker.TaskItems[1].Error);
                 Assert.All(worker.TaskItems, t => Assert.True(t.End >= t.Begin));
+
+                // The scheduler runs the same worker at every firing (here a second later: the client refuses a
+                // repeated request within a second): a run reports its own items only.
+                System.Threading.Thread.Sleep(1100);
+                worker.Run(context);
+                Assert.Equal(new[] { "a-1", "b-2", "c-3" }, worker.TaskItems.Select(t => t.Name));
             }
         }
 

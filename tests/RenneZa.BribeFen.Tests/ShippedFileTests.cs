@@ -99,16 +99,21 @@ namespace RenneZa.BribeFen.Tests
                 Assert.Equal("下载", TTaskInfo.FromObject(paged.DataList.Single()).Name);
                 Assert.Equal(1, server.Requests.Last().Body["data"].Value<int>("start"));
 
-                // LoadTaskJobs and SaveTaskJob: the works of the LOAD_JOB and SAVE_JOB commands.
+                // LoadTaskJobs and SaveTaskJob: the works of the LOAD_JOB and SAVE_JOB commands, with the filter the
+                // job page (TTaskJobFgmVM.LoadData) puts and the record TTaskJob.SaveData gives.
                 string Start(string code) => itf.Commands.Find(c => c.Code.Equals(code)).StartWorkId;
                 var load = itf.Works.Find(w => w.Code.Equals(Start("LOAD_JOB")));
-                context = Context(itf.SelectedItemDataId, new Dictionary<string, object> { { "TASK_ID", "t1" } });
+                var begin = new DateTime(2026, 3, 1);
+                context = Context(itf.SelectedItemDataId, new Dictionary<string, object> { { "TASKBEGIN", begin }, { "TASKEND", begin.AddDays(7).AddSeconds(-1) }, { "TASKID", "t1" } });
                 load.Run(context);
                 Assert.Single((List<object>)context[load.Loaders.First().DataId]);
-                Assert.Equal("t1", server.Requests.Last().Body["data"].Value<string>("TASK_ID"));
-                itf.Works.Find(w => w.Code.Equals(Start("SAVE_JOB"))).Run(Context(itf.SelectedItemDataId, new Dictionary<string, object> { { "TASK_ID", "t1" } }));
+                var filter = server.Requests.Last().Body["data"];
+                Assert.Equal("t1", filter.Value<string>("TASKID"));
+                Assert.Equal(begin, filter.Value<DateTime>("TASKBEGIN"));
+                Assert.Equal(begin.AddDays(7).AddSeconds(-1), filter.Value<DateTime>("TASKEND"));
+                itf.Works.Find(w => w.Code.Equals(Start("SAVE_JOB"))).Run(Context(itf.SelectedItemDataId, new TTaskJob { TaskId = "t1", JobId = "j1" }.SaveData()));
                 Assert.StartsWith("v2/admin/data_work", server.Requests.Last().Path);
-                Assert.Equal("t1", server.Requests.Last().Body["data"].Value<string>("TASK_ID"));
+                Assert.Equal("t1", server.Requests.Last().Body["data"].Value<string>("TaskId"));
             }
         }
     }

@@ -33,6 +33,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                     WdWinUtils.Alert("系统授权认证未成功，请检查授权配置", "提示信息");
                     return;
                 }
+                // The page's commands start disabled (constructor) and run only once this check has passed.
+                SetCommandsExecutable(true);
                 WaitMessage = "正在载入基础数据...";
                 // Any ToDictionary here throws on a duplicate key, which ends the whole load in
                 // the catch block.
@@ -100,6 +102,16 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             finally
             {
                 WaitMessage = null;
+            }
+        }
+        #endregion
+        #region SetCommandsExecutable
+        private void SetCommandsExecutable(bool executable)
+        {
+            foreach (var command in new[] { SearchCommand, CommandPage, ImportCommand, EditCommand, DeleteCommand, DipUploadCommand,
+                DipDeleteCommand, DipUploadQueryCommand, DipExportCommand, SellectAllCommand, CleanCommand }.OfType<RenneZa.Common.Command.ActionCommand>())
+            {
+                command.Executable = executable;
             }
         }
         #endregion

@@ -126,6 +126,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 
                 }
             }, 500);
+            // Nothing on the page acts until InitLocalCache's licence check (DipAuthCode) has passed.
+            SetCommandsExecutable(false);
         }
 
         #region Property

@@ -90,7 +90,8 @@ namespace RenneZa.BribeFen.Fragments.TTask
         /// <param name="context"></param>
         public override void Run(TDataWorkContext context)
         {
-            // 初始化任务列表
+            // 初始化任务列表: one worker serves every firing, so each run lists (and reports) only its own items.
+            TaskItems = new List<TTaskItem>();
             int pageSize = this.PageSize;
             // Each page covers start to end, and the next page starts at the previous end. With
             // PageSize 50 the requests are 0–50, 50–100, 100–150. PageSize must be positive or
