@@ -230,6 +230,20 @@ namespace RenneZa.His.YaoFang.Fragments
                     // Otherwise it stays open for another attempt.
                     if (!haveerrorrcode && !haveredsetold)
                     {
+                        // A return handed its details to the dialog (the pages skip their own post on
+                        // success): it is posted here, as the pages post it, once its codes are bound.
+                        if (MzBackDetails != null)
+                        {
+                            await ServiceRequestV2.Post("MzClinicService/MZBackDrug").Json().Add("details", MzBackDetails, true).RequestAsync("", true, 1);
+                        }
+                        else if (ZyBackDetails != null && MzZyType == 3)
+                        {
+                            await ServiceRequestV2.Post("BackAuth + ZhuYuanBindBackAuth").Json().Add("request", ZyBackDetails, true).RequestAsync("", true, 1);
+                        }
+                        else if (ZyBackDetails != null)
+                        {
+                            await ServiceRequestV2.Post("InpatientYf/ZyYao/UserBack").Json().Add("Entity", ZyBackDetails).RequestAsync();
+                        }
                         OnDialogCloseAction?.Invoke(true);
                     }
                 }
@@ -286,7 +300,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
                         // The code must share its first 7 characters with a known identification
                         // code. Otherwise it is listed as an error.
-                        var tmpYnIds = ynIds.FindAll(x => ((string)x).StartsWith(key7)).Select(x => x).ToList();
+                        var tmpYnIds = ynIds.FindAll(x => ((string)((dynamic)x).IdentificationCode).StartsWith(key7)).Select(x => x).ToList();
                         if (tmpYnIds.Count == 0)
                         {
                             if (!ret_errorCode.Contains(code))
@@ -295,9 +309,9 @@ namespace RenneZa.His.YaoFang.Fragments
                             }
                             continue;
                         }
-                        // The first row whose TracingCode equals the 7-character prefix takes the
-                        // full scanned code.
-                        var tracing = sendTraceCodes.FirstOrDefault(x => x.TracingCode == key7);
+                        // The first row whose TracingCode equals the 7-character prefix, else the first
+                        // row of a matched drug that has no code yet, takes the full scanned code.
+                        var tracing = sendTraceCodes.FirstOrDefault(x => x.TracingCode == key7 || (string.IsNullOrEmpty(x.TracingCode) && tmpYnIds.Exists(y => x.ItemCode == Convert.ToString((object)((dynamic)y).ItemCode))));
                         if (tracing == null)
                         {
                             tracing = sendTraceCodes.FirstOrDefault(x => x.TracingCode == key16);

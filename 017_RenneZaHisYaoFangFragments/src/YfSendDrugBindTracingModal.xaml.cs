@@ -73,11 +73,14 @@ namespace RenneZa.His.YaoFang.Fragments
                      item => DbUtils.GetDbValue(item, "YdbwId"));
             SpecMap = yaopinDatas.ToDictionary(item => DbUtils.GetDbValue(item, "ItemCode"),
                                         item => DbUtils.GetDbValue(item, "SpecifID"));
-            CommandSave = new ActionCommand(SaveTracingCode);
+            // A return (the pages open the dialog with isSend false) binds its codes and posts the return
+            // (BindTraceAsync); dispensing keeps the machine save.
+            CommandSave = new ActionCommand(IsSend ? SaveTracingCode : (Action<object>)(o => BindTraceAsync()));
             CommandPrint = new ActionCommand(PrintTracingCode);
             CommandCommit = new ActionCommand(BackTracingCode);
             CommandCopyTrace = new ActionCommand(CopyTrace);
-            CommandScanChanged = new DelegateCommand(SelectChanged);
+            // A scan applies the codes to their rows, then focus moves as before.
+            CommandScanChanged = new DelegateCommand(async () => { await TracingBindCode(); SelectChanged(); });
 
             // One parameter drives both flags, so auto-scan mode starts with the scan box focused.
             bool autoScan = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100348, "0", "0");
