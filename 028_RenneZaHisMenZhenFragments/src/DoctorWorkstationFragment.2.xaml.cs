@@ -104,6 +104,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 YzControl.UndoYz += Model.UndoYz;
                 YzControl.Print += Model.Print;
                 YzControl.TemplateSaveAs += Model.TemplateSaveAs;
+                YzControl.ImportTemplate += OpenYzTemplateWindow;
                 MzBingLi.SaveBingLi += Model.RefreshJiezhenPatient;
 
             }
@@ -179,7 +180,6 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             return MzBingLi.IsNullOrEmptyBingLi();
         }
-#if false // another version's LoadLis: nothing calls it; it names LisControl.Reload, which no part has
         public async Task LoadLis(dynamic patientInfo)
         {
             // No patient means nothing is loaded; the control keeps its previous content.
@@ -187,31 +187,26 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 return;
             }
-            await MzLis.Reload(patientInfo.Id.ToString(), patientInfo);
+            await MzLis.LoadLis(patientInfo.Id.ToString(), patientInfo);
         }
-#endif
 
-#if false // another version's LoadPacs: nothing calls it; it names PacsControl.Reload, which no part has
         public async Task LoadPacs(dynamic patientInfo)
         {
             if (patientInfo == null)
             {
                 return;
             }
-            await MzPacs.Reload(patientInfo.Id.ToString());
+            await MzPacs.LoadPacs(patientInfo.Id.ToString());
         }
-#endif
 
-#if false // another version's LoadEcg: nothing calls it; it names EcgControl.Reload, which no part has
         public async Task LoadEcg(dynamic patientInfo)
         {
             if (patientInfo == null)
             {
                 return;
             }
-            await MzEcg.Reload(patientInfo.Id.ToString());
+            await MzEcg.LoadEcg(patientInfo.Id.ToString());
         }
-#endif
 
         public void LoadSurgeryApply(dynamic patientInfo)
         {

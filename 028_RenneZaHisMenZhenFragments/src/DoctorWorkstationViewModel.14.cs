@@ -270,12 +270,6 @@ namespace RenneZa.His.MenZhen.Fragments
           {
             if (detpId == item.BillToDept)
             {
-              // With isCall true the loop stops at the first matching patient before counting, so
-              // huhao stays 0.
-              if (isCall)
-              {
-                break;
-              }
               huhao = huhao + 1;
             }
           }

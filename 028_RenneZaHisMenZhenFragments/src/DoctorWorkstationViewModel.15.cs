@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using RenneZa.Calling.Core.Model;
 using RenneZa.Common.Fragments;
@@ -29,9 +30,9 @@ namespace RenneZa.His.MenZhen.Fragments
             foreach (dynamic item in datas)
             {
                 long id;
-                // A row whose clinicregid cannot convert to long is skipped, so one bad row does
+                // A row whose Id cannot convert to long is skipped, so one bad row does
                 // not stop the display.
-                try { id = (long)item.clinicregid; } catch { continue; }
+                try { id = Convert.ToInt64(item.Id?.ToString()); } catch { continue; }
                 // -1 stands in when no patient is current, so no row is left out unless its id is
                 // -1.
                 if (id != (CurrentPatient?.Id ?? -1))
@@ -39,10 +40,11 @@ namespace RenneZa.His.MenZhen.Fragments
                     items.Add(new CallingItem()
                     {
                         Id = id,
-                        Name = item.patientname,
-                        Sex = item.patientsex,
-                        Age = item.clinicbornday + item.patientage,
-                        IdNo = (item.patientcardtype?.ToString() == "1") ? (item.patientcardid) : ("")
+                        Name = item.Name,
+                        No = item.his_mz_flow_no?.ToString(),
+                        Sex = item.Sex,
+                        Age = item.Age + item.AgeOffset,
+                        IdNo = item.idcard_no
                     });
                 }
             }
@@ -55,6 +57,21 @@ namespace RenneZa.His.MenZhen.Fragments
             var list = await GetItemData();
             if (list != null && list.Length > 0)
             {
+                data = list;
+            }
+            // The configured screens get the waiting queue and, when a patient is called (0), the called patient.
+            var callingDisplayMng = CallingDisplayMng;
+            if (callingDisplayMng != null)
+            {
+                var called = CurrentPatient;
+                await Task.Run(() =>
+                {
+                    callingDisplayMng.PushQueue(list?.ToList() ?? new List<CallingItem>());
+                    if (Status == 0 && called != null)
+                    {
+                        callingDisplayMng.Call(called);
+                    }
+                });
             }
             return data;
         }

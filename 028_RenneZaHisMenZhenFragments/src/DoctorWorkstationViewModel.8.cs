@@ -558,7 +558,6 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 #endif
 
-#if false // another version's CommandZhuanZhen: nothing calls it; it names OnZhuanZhen, which no part has
         /// <summary>
         /// 转诊
         /// </summary>
@@ -566,10 +565,20 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             get
             {
-                return new ActionCommand(OnZhuanZhen, 500, null);
+                return new ActionCommand(evtZhuanZhenShenQingCmd_excute, 500, null);
             }
         }
-#endif
+
+        /// <summary>
+        /// 健康档案
+        /// </summary>
+        public ICommand CommandJianKangDangAn
+        {
+            get
+            {
+                return new ActionCommand(evtLiShiSqdCmd_excute, 500, null);
+            }
+        }
         #endregion
     }
 }

@@ -343,7 +343,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     foreach (dynamic ks in keshiList)
                     {
-                        KeShiMap.Add(ks.Id, ks.Name);
+                        KeShiMap.Add(ks.DepartmentId, ks.DepartmentName);
                     }
                 }
                 // The selection is assigned after the map is built so that it matches the

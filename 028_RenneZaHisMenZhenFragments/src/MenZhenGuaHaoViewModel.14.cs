@@ -98,7 +98,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     {
                         // Adds a pinyin code to each department row before listing it, so the list
                         // can be searched by pinyin.
-                        dd.NAMEPYM = PyWbCode.getPyCode(dd.NAME, 9);
+                        dd.NAMEPYM = PyWbCode.getPyCode(dd.DepartmentName, 9);
                         RegDeptList.Add(dd);
                     }
                 }
@@ -107,7 +107,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 var defaultDeptName = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100332);
                 if (!string.IsNullOrWhiteSpace(defaultDeptName))
                 {
-                    var regDeptData = deptDatas.FirstOrDefault(item => { return ((dynamic)item).NAME == defaultDeptName; });
+                    var regDeptData = deptDatas.FirstOrDefault(item => { return ((dynamic)item).DepartmentName == defaultDeptName; });
                     if (regDeptData != null)
                     {
                         DeptText = defaultDeptName;

@@ -45,8 +45,8 @@ namespace RenneZa.His.MenZhen.Fragments
             SelectedDjlx = djlx == null ? Djlx?[0] : djlx;
             // There is no fallback here. An unknown DeptId leaves SelectedDept null, and the next
             // line throws.
-            SelectedDept = RegDeptList.Find(d => d.DeptId == rgisterInfo.DeptId);
-            DeptText = SelectedDept.Name;
+            SelectedDept = RegDeptList.Find(d => RenneZa.Common.Util.NumberUtil.ToLong(d.DepartmentId) == rgisterInfo.DeptId);
+            DeptText = SelectedDept.DepartmentName;
 
             if (rgisterInfo.DoctorId != null)
             {

@@ -27,7 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 PatientName = Brxm,
                 PatientSex = SelectedSex.Id,
                 PatientAge = Age,
-                PrescriptDept = SelectedDept.Id.ToString(),
+                PrescriptDept = SelectedDept.DepartmentId.ToString(),
                 PrescribeDoctor = SelectedDoctor == null ? Common.His.his.DoctorId : SelectedDoctor.Id,
                 TotalMoney = ghSumFare,
                 IsSettlement = 1,
@@ -99,8 +99,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 regModel.DoctorId = SelectedDoctor.Id;
                 regModel.DoctorName = SelectedDoctor.Name;
             }
-            regModel.DeptId = SelectedDept.Id;
-            regModel.DeptName = SelectedDept.Name;
+            regModel.DeptId = NumberUtil.ToLong(SelectedDept.DepartmentId);
+            regModel.DeptName = SelectedDept.DepartmentName;
             regModel.RegKind = SelectedDjlx.Id;
             // 0 is passed as the fallback value for the registration type.
             regModel.RegType = NumberUtil.ToInt(SelectedGhlx.Id, 0);

@@ -53,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
             diagItem.Code = ICDCode;
             diagItem.Name = ICDName;
             // SelectedDept must be set before this runs.
-            diagItem.DeptCode = SelectedDept.Key.ToString();
+            diagItem.DeptCode = SelectedDept.DepartmentId.ToString();
             // With no doctor selected, the logged-in user's id and name stand in as the diagnosing
             // doctor.
             diagItem.DoctorCode = SelectedDoctor == null ? (((Common.His)Common.His.his).UserId.ToString() ?? "") : SelectedDoctor.Key + "";

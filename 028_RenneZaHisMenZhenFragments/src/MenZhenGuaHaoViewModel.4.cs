@@ -40,8 +40,8 @@ namespace RenneZa.His.MenZhen.Fragments
             ybChuFang.KaiDanDeptName = RenneZa.His.Common.His.his.DepartmentName;
             ybChuFang.KaiDanDoctorId = SelectedDoctor != null ? SelectedDoctor.Id + "" : RenneZa.His.Common.His.his.UserId.ToString() ?? "";
             ybChuFang.KaiDanDoctorName = SelectedDoctor != null ? SelectedDoctor.Name + "" : RenneZa.His.Common.His.his.UserName;
-            ybChuFang.JieDanDeptId = SelectedDept.Id + "";
-            ybChuFang.JieDanDeptName = SelectedDept.Name + "";
+            ybChuFang.JieDanDeptId = SelectedDept.DepartmentId + "";
+            ybChuFang.JieDanDeptName = SelectedDept.DepartmentName + "";
             ybChuFang.JieDanDoctorId = SelectedDoctor != null ? SelectedDoctor.Id + "" : "";
             ybChuFang.JieDanDoctorName = SelectedDoctor != null ? SelectedDoctor.Name + "" : "";
             ybChuFang.ShouFeiDate = DateTime.Now;

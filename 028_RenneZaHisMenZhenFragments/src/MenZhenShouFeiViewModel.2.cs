@@ -134,6 +134,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
         private async void ZiFeiSettlementSucc(Dictionary<string, dynamic> param)
         {
+            MzSettlementAfterKeys.Fill(param, SelJieSuanPatientItem, param["BrlxName"], RenneZa.His.Common.His.his.UserName);
+            param["realMoneyUpper"] = new RenneZa.His.Common.Helper.ReportBuilder().ToDaXie((decimal)param["real_money"]);
             JieSuanAfter(param);
         }
          

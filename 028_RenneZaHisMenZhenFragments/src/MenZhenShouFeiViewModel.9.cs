@@ -264,6 +264,10 @@ namespace RenneZa.His.MenZhen.Fragments
             mapJieSuanParam[MzSetttlementProper._LIN_DIAG_CODE] = settlementRecord.DiseaseCode;
             mapJieSuanParam[MzSetttlementProper._LIN_DIAG_NAME] = settlementRecord.DiseaseName;
             mapJieSuanParam[KeyConst.KEY_YB_PAYTYPE] = settlementRecord.RegisterType;
+            // The insured screen posts these with the settlement diagnosis update and the settlement: the ticked prescriptions.
+            mapJieSuanParam[BillFeeModule.HUANGJIAODAIS_FIELD] = ChuFangList.Where(item => item.IsCheck).ToList();
+            // The prescription print's main id: the settled (first ticked) prescription.
+            mapJieSuanParam["drugUseId"] = chuFang.Code;
             ToSettlementView(mapJieSuanParam);
         }
 	}

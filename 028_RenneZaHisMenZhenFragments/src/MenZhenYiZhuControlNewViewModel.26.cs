@@ -73,7 +73,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary(z => (object)z.ItemCode, z => (object)z.ItemName);
                 _jieDanDeptList = HisLocalCacheUtil.HospitalDeptsByAttr("2");
                 //接单科室
-                ZxksDict = _jieDanDeptList.ToDictionary(z => (object)((dynamic)z).Code, z => (object)((dynamic)z).Name);
+                ZxksDict = _jieDanDeptList.ToDictionary(z => (object)((dynamic)z).DepartmentId, z => (object)((dynamic)z).DepartmentName);
                 //剂型
                 JxDict = CommDataCache.JiXing?.ToDictionary(z => z.Code, z => z.Name);
                 //费用类型

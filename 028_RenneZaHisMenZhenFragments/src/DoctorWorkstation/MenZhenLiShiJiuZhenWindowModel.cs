@@ -301,7 +301,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 await GetPatientJiuZhenList(null);
                 //门诊药嘱: of the given visit, else of the selected one (its rows are JSON objects)
                 string flowNo = param.GetDictValue<string>("FlowNo") ?? SelPatientJiuZhenItem?.FlowNo?.ToString();
-                await Task.Run(() => { GetPatientChengBenRec(flowNo); });
+                GetPatientChengBenRec(flowNo);
                 if (yzRecList != null)
                 {
                     // Scrolls to the first order of the first group found.

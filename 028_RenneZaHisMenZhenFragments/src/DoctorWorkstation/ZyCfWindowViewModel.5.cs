@@ -158,7 +158,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     item.IsYZThingVis = true;
                     var whereDept = CisUtils.GetDpetWhere("JD");
 
-                    var recvDict = this._jieDanDeptList.ToDictionary(obj => ((dynamic)obj).Code, obj => ((dynamic)obj).Name);
+                    var recvDict = this._jieDanDeptList.ToDictionary(obj => ((dynamic)obj).DepartmentId, obj => ((dynamic)obj).DepartmentName);
                     item.RecvDeptDict =  recvDict;
                 }
                 else

@@ -4,6 +4,7 @@ using RenneZa.Common.Fragments;
 using RenneZa.His.MenZhen.ViewModel;
 using RenneZa.His.Models;
 using RenneZa.His.Models.Db;
+using RenneZa.His.Models.Model;
 
 namespace RenneZa.His.MenZhen.Fragments
 {
@@ -49,12 +50,26 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
-        /// <summary>Shows the chosen visit's patient in the order entry, the case record and the health guide.</summary>
+        /// <summary>Shows the chosen visit's patient in the order entry, the case record, the health guide and the LIS, PACS and ECG result tabs.</summary>
         internal void InitSickInfo(dynamic patientInfo)
         {
             SetPatientInfo(patientInfo);
             _ = LoadBingLiRec(patientInfo);
             LoadHealthGuideRec(patientInfo);
+            _ = LoadLis(patientInfo);
+            _ = LoadPacs(patientInfo);
+            _ = LoadEcg(patientInfo);
+        }
+
+        /// <summary>
+        /// The order entry's template import ("协定方导入"): opens the order template window; the orders ticked there
+        /// and imported go into the order entry (its ImportTemplateAction).
+        /// </summary>
+        private void OpenYzTemplateWindow(List<MzYzRecViewModel> yzList, List<MzYzCostRecViewModel> yzfyList)
+        {
+            var window = new DoctorWorkstation.MenZhenYiZhuMuBanWindow { ImportTemplate = YzControl.Model.ImportTemplateAction };
+            window.HidEditFunction(false);
+            FragmentStackPush(new FragmentHolder(window), -1);
         }
 
         /// <summary>Saves the case record (the record control's save), as its save button does.</summary>
