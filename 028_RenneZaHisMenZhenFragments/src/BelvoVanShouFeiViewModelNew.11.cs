@@ -34,10 +34,10 @@ namespace RenneZa.His.MenZhen.Fragments
             // A null list counts as empty and leaves the amount at zero.
             foreach (dynamic item in (this.YaoPinDgDatas ?? new ObservableCollection<ExpandoObject>()))
             {
-                // Each row's zongJia is read dynamically, and a null value hands null to
+                // Each row's Money (as AddRowData's rows carry it) is read dynamically, and a null value hands null to
                 // ToDecimal instead of calling ToString on it. Rows of 12.50 and 3.20 give
                 // 15.70.
-                this.ChuFangJinE += (NumberUtil.ToDecimal(item.zongJia?.ToString()));
+                this.ChuFangJinE += (NumberUtil.ToDecimal(item.Money?.ToString()));
             }
             return this.ChuFangJinE;
         }

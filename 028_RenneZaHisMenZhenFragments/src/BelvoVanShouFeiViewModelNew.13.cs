@@ -30,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                 }
 
-                item.jzje = NumberUtil.GetTotalAmount(item.pricer.ToString(), item.unqty.ToString());
+                item.Money = NumberUtil.GetTotalAmount(item.Price.ToString(), item.Amount.ToString());
 
                 CalcTotalMoeny();
             }

@@ -42,6 +42,8 @@ namespace RenneZa.His.MenZhen.Fragments
             CommandReadIdCardInfo = new ActionCommand(new Action<object>(ReadIdCardInfo), 500);
             CommandYzDeptChanged = new ActionCommand(new Action<object>(YzDeptChanged));
             CommandGzHealthCodeRegister = new ActionCommand(new Action<object>(GzHealthCodeRegister), 500);
+            // The item picked from the catalogue (YiZhuNameSeachRow) is priced into the grid.
+            CommandOpeningItem = new ActionCommand(new Action<object>(o => { if (o != null) AddSelectedRow(o); }), 500);
         }
 
         public bool IsNonlocalYb

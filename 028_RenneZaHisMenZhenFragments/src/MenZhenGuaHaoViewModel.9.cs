@@ -38,9 +38,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 detail.CostCategoryId = item.CostCategoryId;
                 detail.YbCode = item.YbCode;
                 // SelectedDept must be set before choosing, or this throws.
-                detail.ReceiveDept = NumberUtil.ToLong(SelectedDept.DepartmentId);
+                detail.ReceiveDept = SelectedDept.Id;
                 detail.ExecUnitPrice = NumberUtil.GetRound(item.Price);
-                detail.PrescriptDept = NumberUtil.ToLong(SelectedDept.DepartmentId);
+                detail.PrescriptDept = SelectedDept.Id;
                 detail.PrescribeDoctor = SelectedDoctor != null ? SelectedDoctor.Id.ToString() : RenneZa.His.Common.His.his.DoctorIdString;
                 detail.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 detail.Status = RenneZa.His.Common.His.hisEndo.ArrivalStationYes;

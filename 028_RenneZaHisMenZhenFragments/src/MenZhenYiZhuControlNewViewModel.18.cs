@@ -51,6 +51,12 @@ namespace RenneZa.His.MenZhen.Fragments
             var obj1 = new YiJiApplyFragment(OpenYiZhuDatas?.FindAll(x => (x as MzYzRecViewModel)?.SectionCode == kindId), deptList);
             obj1.HaveSubmitYiJiAction = (ShenQingList) =>
             {
+                // Each chosen request item becomes a new order carrying that item and its fee.
+                foreach (var item in ShenQingList)
+                {
+                    OnCommandYzAdd(null);
+                    OnOpeningYzThingCommand(item);
+                }
             };
 
             Fragment.FragmentStackPush(new FragmentHolder(obj1));

@@ -167,9 +167,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 //费用切换
                 CommandYzfyChanged = new RenneZa.Common.Command.ActionCommand(OnCommandYzfyChanged, 500);
                 //标本列表
-#if false // binds another version's item pick (.4's OnOpeningYzThingCommand, left out); nothing in the view raises it
                 OpeningYzThingCommand = new ActionCommand(OnOpeningYzThingCommand, 500);
-#endif
                 OpeningYzFareItemCommand = new ActionCommand(OnOpeningYzFareItemCommand, 500);
                 //药品按统筹选中
                 YzPsCheckedCommand = new RenneZa.Common.Command.ActionCommand(OnYzPsCheckedCommand);

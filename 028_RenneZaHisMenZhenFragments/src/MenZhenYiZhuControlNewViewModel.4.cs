@@ -31,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
         }
 
-#if false // another version's item pick (a Telerik grid cell, a selection dialog): GridViewCellInfo, DataSelectionUtil, LoginUtil, SelectedPatientModel, userConfig, CurrentRecipeList exist nowhere; the program picks an item through YzThingsChange (.16)
+#if false // another version's item pick (a Telerik grid cell, a selection dialog): GridViewCellInfo, DataSelectionUtil, LoginUtil, SelectedPatientModel, userConfig, CurrentRecipeList exist nowhere; the program's pick is Support/MenZhenYiZhuControlNewViewModel.YzThing.cs over OpenYiZhuViewDatas
         internal async void OnOpeningYzThingCommand(object obj)
         {
             if (obj == null)

@@ -138,7 +138,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(RxUsedWayRowItem));
+                RxUsedWayCodg = value?.cHowId?.ToString() ?? "";
+                RxUsedWayName = value?.cHowName?.ToString() ?? "";
             }
         }
         /// <summary>
@@ -207,7 +209,9 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(RxFrquRowItem));
+                RxFrquCodg = value?.cGiveCode?.ToString() ?? "";
+                RxFrquName = value?.cGiveName?.ToString() ?? "";
             }
         }
         /// <summary>
@@ -288,7 +292,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(YiZhuNameSeachRow));
 
 
                 // Only a non-null pick clears the search text and goes on to ControlFocus;

@@ -165,6 +165,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The property name is passed explicitly for the dynamic row properties, while the
                 // string and bool properties call SetValue without a name.
                 SetValue(value, nameof(RxUsedWayRowItem));
+                // The route list's rows (WD_How_Give) carry the code and name the drug line takes.
+                RxUsedWayCodg = value?.cHowId?.ToString() ?? "";
+                RxUsedWayName = value?.cHowName?.ToString() ?? "";
             }
         }
         /// <summary>
@@ -242,6 +245,9 @@ namespace RenneZa.His.MenZhen.Fragments
             set
             {
                 SetValue(value, nameof(RxFrquRowItem));
+                // The frequency list's rows (WD_Give_Rate) carry the code and name the drug line takes.
+                RxFrquCodg = value?.cGiveCode?.ToString() ?? "";
+                RxFrquName = value?.cGiveName?.ToString() ?? "";
             }
         }
 
