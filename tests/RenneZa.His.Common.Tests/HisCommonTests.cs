@@ -168,6 +168,15 @@ namespace RenneZa.His.Common.Tests
         }
 
         [Fact]
+        public void AmountInCapitals_UnitsPerDigit_ZeroInsideWrittenOnce_WholeEndsInZheng()
+        {
+            var builder = new ReportBuilder();
+            Assert.Equal("壹拾贰元叁角整", builder.ToDaXie(12.30m));
+            Assert.Equal("壹拾元零伍分", builder.ToDaXie(10.05m));
+            Assert.Equal("零圆整", builder.ToDaXie(0m));
+        }
+
+        [Fact]
         public void Fzzb_NameFromTheDictionary_ElseTheCode_EmptyWithoutCode()
         {
             LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.Dict_Group);

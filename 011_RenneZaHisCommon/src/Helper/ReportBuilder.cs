@@ -101,7 +101,7 @@ namespace RenneZa.His.Common.Helper {
             [MethodImpl(MethodImplOptions.NoInlining)]
             public string ToDaXie(decimal num) {
                 string strCapDigit = "零壹贰叁肆伍陆柒捌玖";
-                string strLower = "0123456789";
+                string strLower = "万仟佰拾亿仟佰拾万仟佰拾元角分";
                 string strUpper = "";
                 string strLowerTemp = "";
                 string strTemp;
@@ -137,7 +137,7 @@ namespace RenneZa.His.Common.Helper {
                             // k counts consecutive zero digits and is reset by any non-zero digit.
                             k++;
                         } else if (strTemp != "0" && k != 0) {
-                            strUnit = "整" + strCapDigit.Substring(digit, 1);
+                            strUnit = "零" + strCapDigit.Substring(digit, 1);
                             strCapTemp = strLower.Substring(i, 1);
                             k = 0;
                         } else {
@@ -148,7 +148,7 @@ namespace RenneZa.His.Common.Helper {
                     } else        //元
                     {
                         if (strTemp != "0" && k != 0) {
-                            strUnit = "整" + strCapDigit.Substring(digit, 1);
+                            strUnit = "零" + strCapDigit.Substring(digit, 1);
                             strCapTemp = strLower.Substring(i, 1);
                             k = 0;
                         } else if (strTemp != "0" && k == 0) {
