@@ -78,6 +78,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments
         /// </summary>
         protected override void InitialCommand()
         {
+            base.InitialCommand();
             Model.CommandCodeLostFocus = new Common.Command.ActionCommand(CodeLostFocus, 500);
         }
         /// <summary>
