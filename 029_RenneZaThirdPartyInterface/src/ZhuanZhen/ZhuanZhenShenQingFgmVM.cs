@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Dynamic;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Command;
 using RenneZa.His.Common;
 using RenneZa.Common.Util;
+using Renneza.Service.Client;
 
 namespace RenneZa.ThirdParty.Interface.ZhuanZhen
 {
@@ -50,12 +53,22 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
 
         public string MzOrZyLab { get => GetString("MzOrZyLab"); set => SetValue(value); }
 
-        public void InitData()
+        public async Task InitData()
         {
 
             try
             {
                 Loading?.Show();
+
+                // The doctor is the one logged in; with no login the referral stops at "请在医生站登陆".
+                var his = RenneZa.His.Common.His.his;
+                if (!string.IsNullOrEmpty(his?.UserAccount))
+                {
+                    dynamic doctor = new ExpandoObject();
+                    doctor.DOC_NAME = his.UserName;
+                    doctor.LOGIN_NAME = his.UserAccount;
+                    dlxx = doctor;
+                }
 
                 // Only 1 gives the outpatient label; every other value, including the default 0,
                 // gives the inpatient one.
@@ -65,7 +78,8 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 // Only 2 switches to the inpatient endpoint.
                 if (mzOrZy == 2) url = "/hys-sjbdxx-core/appointmentRegister/inpatientDoctorInquiryInfo?id=";
 
-                Console.WriteLine(url);
+                brxx = await ServiceRequestV2.Get(url + id).RequestOne();
+                initView(brxx);
 
             }
             catch (Exception e)

@@ -12,6 +12,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
+#if false // another version's fee-detail binding: it hands a string where 026's ListPatientFareDetail takes the filter map, and looks doctors up through HisCache.CachedDoctor/HisUtils.GetDoctorById/GetDoctorByCode, which exist nowhere; nothing calls it
         public async Task<Paged<dynamic>> DataBind(string data,int size,int page)
         {
             Paged<dynamic> paged = await AliHealthTraceCodeApi.ListPatientFareDetail(data, size, page);
@@ -73,5 +74,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 
             return paged;
         }
+#endif
     }
 }

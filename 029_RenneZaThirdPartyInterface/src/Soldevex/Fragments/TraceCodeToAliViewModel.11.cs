@@ -17,7 +17,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// <summary>
         /// 数据列表
         /// </summary>
-        public override async Task ListData(int index)
+        public async Task ListData(int index)
         {
             try
             {

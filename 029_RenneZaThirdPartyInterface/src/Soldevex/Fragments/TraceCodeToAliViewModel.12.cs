@@ -5,6 +5,7 @@ using RenneZa.Common.Constant;
 using RenneZa.Common.Fragments;
 using RenneZa.His.Common;
 using RenneZa.His.Models;
+using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
@@ -25,7 +26,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                     aliPay.Add("ybjylsh", patient.ybjylsh);
                     aliPay.Add("dylsh", HisUtils.GetYbCode());
                     // One page of 99999 from offset 0 fetches all sale lines in a single call.
-                    Paged<object> paged = await ListPatientXiaoShouDetail(aliPay, 99999, 0);
+                    Paged<object> paged = await AliHealthTraceCodeApi.ListPatientFareDetail(aliPay, 99999, 0);
                     DataList = paged.DataList;
                     WdMessageBox.Alert(Messager, $"查询到({DataList.Count})条记录", IconType.Success, "提示");
                 }

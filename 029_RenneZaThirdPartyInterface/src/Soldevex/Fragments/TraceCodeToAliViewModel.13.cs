@@ -9,6 +9,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
+#if false // another version's list hook (ListViewModel has no List) reading a 'rec' this class never declares; the record's codes load through TraceCodeToAli (.11)
         public async override Task List()
         {
             // A non-null tracingCodeList means the codes were already fetched, so the service is
@@ -54,5 +55,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 rec.tracingMedicalCodeList = 0;
             }
         }
+#endif
     }
 }

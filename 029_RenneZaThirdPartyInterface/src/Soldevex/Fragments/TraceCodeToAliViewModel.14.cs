@@ -6,6 +6,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
 	public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
 	{
+#if false // posts and reloads through Post/Get, which exist nowhere; nothing calls it
 		private async Task UploadTraceCode(dynamic rec)
 		{
 			try
@@ -29,5 +30,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 				Loading?.Hide();
 			}
 		}
+#endif
 	}
 }

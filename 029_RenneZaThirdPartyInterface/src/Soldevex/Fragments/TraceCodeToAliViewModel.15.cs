@@ -25,7 +25,9 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             patient.ret = await AliHealthTraceCodeApi.UpdatePatientStatus(data);
         }
 
+#if false // an empty repeat of Soldevex.UploadTracingCodeResult, which the upload returns; inside the class it hid that one
         public class UploadTracingCodeResult
         { }
+#endif
     }
 }

@@ -13,6 +13,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic> 
     {
+#if false // another version's trace-code loads (GlobalClass.His_DB over the tables o_mrecipedetail/s_med_tracing_code, VmRoot, GetTraceCodeList/TracingMedicineInfo, SysPublicInfo, an HTTP helper 'hu', LoadTraceCodeRelation: none exists in the program); a selected row's codes load through TraceCodeToAli (.11)
         /// <summary>
         /// 载入药品追溯码
         /// </summary>
@@ -155,5 +156,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             }
 
         }
+#endif
     }
 }

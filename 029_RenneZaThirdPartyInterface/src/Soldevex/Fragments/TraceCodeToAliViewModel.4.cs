@@ -36,7 +36,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                     // its previous upload state.
                     try
                     {
-                        UploadTracingCodeResult r = await UploadTracingCode(Patient, recitem, true);
+                        UploadTracingCodeResult r = await UploadRowToSoldevex(Patient, recitem, true);
                         if (r.CallSuccess)
                         {
                             sb.Append(r.ShowMsg);

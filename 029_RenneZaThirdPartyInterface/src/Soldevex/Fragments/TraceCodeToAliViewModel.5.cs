@@ -15,6 +15,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
     /// </summary>
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
+#if false // another version's upload of pharmacy sales to an insurance direct-pay platform (AliMedicalInsClient, MedicalInsCommonDataManager's PostOrder, MedTmbTrade, queries through Client.Call over V_MED_* views, ProgressService, MessageWindow: none exists in the program); nothing calls it; trace codes go to the platform through AliSoldevexApiUtil
         private async void ContinueUpload()
         {
             var hospId = SHisCommonDataManager.Instance.V_HOSPITAL_ID;
@@ -133,5 +134,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 ProgressService.Instance.ProgressValue = progressValue;
             }
         }
+#endif
     }
 }

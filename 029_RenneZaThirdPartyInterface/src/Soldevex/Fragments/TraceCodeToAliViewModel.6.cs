@@ -12,6 +12,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
+#if false // another version's single-prescription upload (rows by clinicNo, SendToHis and SaveAsFile exist nowhere); nothing calls it; the page uploads through UpLoadTraceItems (.4)
         /// <summary>
         /// Runs as async void, so every failure must be caught here. The finally block always hides
         /// the loading indicator.
@@ -77,5 +78,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 Loading?.Hide();
             }
         }
+#endif
     }
 }

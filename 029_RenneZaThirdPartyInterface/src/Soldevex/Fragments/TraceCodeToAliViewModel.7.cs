@@ -8,6 +8,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
     public partial class TraceCodeToAliViewModel : ListViewModel<dynamic>
     {
+#if false // saves through PostTraceCode, which exists nowhere; nothing calls it
         public async void Save()
         {
             // As async void, an escaping exception would not reach any caller, so every failure is
@@ -33,13 +34,14 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 Loading?.Hide();
             }
         }
+#endif
 
         public async void Query()
         {
             try
             {
                 Loading?.Show("Loading...");
-                await LoadData(0);
+                await ListData(0);
             }
             catch (Exception exception)
             {

@@ -19,7 +19,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// <summary>
         /// 加载窗口时执行
         /// </summary>
-        protected override async void OnLoaded()
+        protected async Task OnLoaded()
         {
            
             // Filter maps and their defaults are set only after the local cache has loaded.
@@ -90,11 +90,14 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             IsUseSoldevex = SysConstant.IsUseAliSoldevex;
         }
 
+#if false // repeats IsUseSoldevex of TraceCodeToAliViewModel.cs, which keeps its value in the model
         /// <summary>
         /// 商户账号是否启用阿里非现金药品
         /// </summary>
         public bool IsUseSoldevex { get; private set; }
+#endif
 
+#if false // another version's paging hook (ListViewModel has no GetData) on a route 026 lacks (GetAliFreeDrugTraceCode); nothing calls it
         public override async Task<Renneza.Service.Client.Data.Paged<object>> GetData(Dictionary<string, object> data, int size, int page)
         {
 
@@ -122,6 +125,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             
             return await AliHealthTraceCodeApi.GetAliFreeDrugTraceCode(dLabel);
         }
+#endif
 
         /// <summary>
         /// 上传追溯码

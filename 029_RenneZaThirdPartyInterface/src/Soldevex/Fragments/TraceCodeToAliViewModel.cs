@@ -12,6 +12,7 @@ using Renneza.Service.Client.Data;
 using System.Windows.Input;
 using RenneZa.His.Common;
 using Newtonsoft.Json.Linq;
+using RenneZa.Api.V2.His.Api;
 
 namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 {
@@ -49,7 +50,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> UploadStatusMap
         {
-            get { return GetValue("UploadStatusMap"); }
+            get { return (Dictionary<dynamic, dynamic>)GetValue("UploadStatusMap"); }
             set { SetValue(value, "UploadStatusMap"); }
         }
         public string UploadStatus
@@ -62,7 +63,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public List<dynamic> DataList
         {
-            get { return GetValue("DataList"); }
+            get { return (List<dynamic>)GetValue("DataList"); }
             set
             {
                 SetValue(value, "DataList");
@@ -76,7 +77,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public List<dynamic> RecList
         {
-            get { return GetValue("RecList"); }
+            get { return (List<dynamic>)GetValue("RecList"); }
             // Every assignment is filtered here, so callers always assign the full DataList. A row
             // must pass all checks: fully refunded rows are always hidden, and each checked
             // category flag hides its 成药分类 value.
@@ -89,7 +90,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                         // When Key is set, the first check needs a case-sensitive match on patient
                         // number, name or drug name. When the box is focused, an exact 条码号 match
                         // is also accepted.
-                        if (Key.IsPresent())
+                        if (!string.IsNullOrEmpty(Key))
                         {
                             bool ret = d.患者编号.Contains(Key) ||
                                        d.发药明细.姓名.Contains(Key) ||
@@ -132,7 +133,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                         // or "全部" also requires an exact drug-name match.
                         if(IsUseSoldevex)
                         {
-                            if (DrugKey.IsMissing() || DrugKey == "全部")
+                            if (string.IsNullOrEmpty(DrugKey) || DrugKey == "全部")
                             {
                                 return d.上传状态 == 1;
                             }
@@ -157,7 +158,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             set
             {
                 SetValue(value, "SelectedRec");
-                LoadTracingCode(value);
+                TraceCodeToAli(value);
             }
         }
 
@@ -172,7 +173,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 
         public List<dynamic> PatientList
         {
-            get { return GetValue("PatientList"); }
+            get { return (List<dynamic>)GetValue("PatientList"); }
             set { SetValue(value, "PatientList"); }
         }
 
@@ -182,7 +183,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             set
             {
                 SetValue(value, "Patient");
-                LoadPatientCostList(value);
+                QueryDataList(value);
             }
         }
 
@@ -191,7 +192,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> MzOrZyMap
         {
-            get { return GetValue("MzOrZyMap"); }
+            get { return (Dictionary<dynamic, dynamic>)GetValue("MzOrZyMap"); }
             set { SetValue(value, "MzOrZyMap"); }
         }
 
@@ -200,7 +201,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         ///</summary>
         public Dictionary<dynamic, dynamic> SETL_STATUSMap
         {
-            get { return GetValue("SETL_STATUSMap"); }
+            get { return (Dictionary<dynamic, dynamic>)GetValue("SETL_STATUSMap"); }
             set { SetValue(value, "SETL_STATUSMap"); }
         }
 
@@ -209,7 +210,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> UploadStatusMap1
         {
-            get { return GetValue("UploadStatusMap1"); }
+            get { return (Dictionary<dynamic, dynamic>)GetValue("UploadStatusMap1"); }
             set { SetValue(value, "UploadStatusMap1"); }
         }
 
@@ -218,7 +219,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         /// </summary>
         public Dictionary<dynamic, dynamic> PatientCostTypeMap
         {
-            get { return GetValue("PatientCostTypeMap"); }
+            get { return (Dictionary<dynamic, dynamic>)GetValue("PatientCostTypeMap"); }
             set { SetValue(value, "PatientCostTypeMap"); }
         }
 
@@ -309,22 +310,24 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         public async void InitData()
         {
             // The range runs from server today to server tomorrow, not from the local clock.
-            DateTime today = (await Api.SystemTime()).Date;
+            await OnLoaded();
+            DateTime today = (await HisCommonApi.GetSysDate()).Date;
             this.Begin = today;
             this.End = today.AddDays(1);
-            await LoadData(0);
+            await ListData(0);
         }
 
         public ICommand SearchCommand
         {
-            get { return new ActionCommand(o => LoadData(0), 500); }
+            get { return new ActionCommand(o => ListData(0), 500); }
         }
 
         public ICommand CommandPageChanged
         {
-            get { return new ActionCommand(o => LoadData((int)o)); }
+            get { return new ActionCommand(o => ListData((int)o)); }
         }
 
+#if false // another version's upload commands: they read rows and results of another shape (上传状态, HospitalId, preRet.Success/Message/TracingCodes, which UploadTracingCodeResult lacks), a cost-type table through HisApiHelper.ListCostTypeConfig, cprintf and Opertration, which exist nowhere; the page uploads through UpLoadTraceItems (.4)
         public ICommand RefreshPatientStatusCommand
         {
             get { return new ActionCommand(o => UpdatePatientStatus(o)); }
@@ -515,6 +518,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 });
             }
         }
+#endif
 
         /// <summary>
         /// Gets the codes for one row. In batch mode the dispensed quantity is passed as length; a
@@ -535,9 +539,10 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             if (SelectedTracingCode != null && SelectedTracingCode.SerialNo != rec.SerialNo)
                 codes = ((string)SelectedTracingCode.AliTradeTracingCode).Split(',').ToList();
 
-            return TraceCodeToAliHelper.UploadTracingCodeToSoldevex(rec, patient.MedicalCode, codes, patient);
+            return await TraceCodeToAliHelper.UploadTracingCodeToSoldevex(rec, patient.MedicalCode, codes, patient);
         }
 
+#if false // after-upload and status refresh of another version (HisApiHelper.SoldevexDispenseUpdate, List.Compact/UrlEncode, TraceCodeToAliHelper.PlanListHospitalTrace/GetTraceCodeInfo2/UpdatePatientByTrace, Api.SystemTime exist nowhere); called only by the commands above
         /// <summary>
         /// 单行数据上传后
         /// </summary>
@@ -570,6 +575,8 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             }, true);
             TraceCodeToAliHelper.UpdatePatientByTrace(data, patient);
         }
+#endif
+#if false // another version's loaders (HisApiHelper.ListDrugReceiveDetail/ListOutputDetail/GetDataDictItem, Api.Config/GetDataDictAsDictionary/ListPatientXiaoShouDetailFromHis, paging members ListViewModel lacks); the page lists patients through ListData (.11) and a patient's sale lines through QueryDataList (.12), both on 026's AliHealthTraceCodeApi
         /// <summary>
         /// 加载发药明细列表
         /// </summary>
@@ -779,5 +786,6 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 
             return await Api.ListPatientXiaoShouDetailFromHis(data, size, page);
         }
+#endif
     }
 }
