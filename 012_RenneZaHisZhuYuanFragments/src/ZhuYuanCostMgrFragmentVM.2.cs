@@ -301,7 +301,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             List<object> objs = new List<object>();
             list.ForEach(p =>
             {
-                objs.Add(BuildYBPatient(p));
+                objs.Add(UploadCostToYiBaoRows.Row(BuildYBPatient(p)));
             });
             var fgm = new UploadCostToYiBaoFgm();
             fgm.Model.Domain = Domain;

@@ -30,13 +30,14 @@ namespace RenneZa.His.ZhuYuan.Fragments
         //防止点击右上角关闭按钮，触发 CancelSelect 动作， 导致病人结算状态变更
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A first selection removes nothing, so it is not treated as a cost-type change.
-            if (handleSelection && e.RemovedItems.Count > 0)
+            // The items are PatientCostTypeList's pairs (Key: the cost type). With nothing selected before, the form
+            // held a type the list lacks: the cleared self-pay type NewInfo sets (the view model may already have
+            // stored the new type, as the ID-card read does). A cleared selection adds nothing.
+            if (handleSelection && e.AddedItems.Count > 0)
             {
-                dynamic oldM = e.RemovedItems[0];
                 dynamic newM = e.AddedItems[0];
-                int oldValue = oldM.PatCostChgType;
-                int newValue = newM.PatCostChgType;
+                int oldValue = e.RemovedItems.Count > 0 ? ((dynamic)e.RemovedItems[0]).Key : SysYllbConstant.ZiFei;
+                int newValue = newM.Key;
                 int result = this.Model.PatientCostTypeChanged(oldValue, newValue);
                 this.Model.PatientCostType = result;
                 // A result equal to the old value means the change was refused, so the old item is
@@ -45,7 +46,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 if (result.Equals(oldValue))
                 {
                     handleSelection = false;
-                    ((ComboBox)sender).SelectedItem = e.RemovedItems[0];
+                    ((ComboBox)sender).SelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
                     return;
                 }
             }

@@ -18,43 +18,43 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             ZyYzCostRecExt fareInfo = FareInfoRow;
             if (fareInfo == null || rowData == null) return;
-            fareInfo.ItemName = rowData.Name;
-            fareInfo.ItemCode = rowData.HisCode;
-            HisUtils.GetYbMatchItemByCode(rowData.HisCode, fareInfo);
+            fareInfo.ItemName = rowData.yzName;
+            fareInfo.ItemCode = rowData.yzCode;
+            HisUtils.GetYbMatchItemByCode(rowData.yzCode, fareInfo);
             fareInfo.PriceTang = 0;
             // Formatting with "0.0" before parsing rounds the price to one decimal place, e.g.
             // 12.34 becomes 12.3.
-            fareInfo.Price = decimal.Parse(rowData.Price.ToString("0.0")); 
+            fareInfo.Price = decimal.Parse(rowData.retailPrice.ToString("0.0")); 
             fareInfo.RetailPrice = fareInfo.Price;
-            // JiliangId must be numeric text, or long.Parse throws.
-            fareInfo.UnitId = long.Parse(rowData.JiliangId);
-            fareInfo.UnitName = rowData.MeasuringUnit;
-            fareInfo.FareTypeName = rowData.InvoicingTypeName;
-            fareInfo.CostCategoryId = rowData.InvoicingTypeId;
-            fareInfo.CaiWuType = rowData.FinancialCode;
-            fareInfo.FareType = (int)rowData.InvoicingTypeId;
+            // measureUnit must be numeric text, or long.Parse throws.
+            fareInfo.UnitId = long.Parse(rowData.measureUnit);
+            fareInfo.UnitName = rowData.measureUnitName;
+            fareInfo.FareTypeName = rowData.yzTypeName;
+            fareInfo.CostCategoryId = rowData.costCateGoryId;
+            fareInfo.CaiWuType = rowData.caiWuType;
+            fareInfo.FareType = (int)rowData.costCateGoryId;
             // A database null keeps the department already on the cost row, because DBNull cannot
             // be assigned to it.
-            if (!(rowData.ReceiveDeptId is DBNull))
+            if (!(rowData.receiveDeptId is DBNull))
             {
-                fareInfo.ReceiveDeptId = rowData.ReceiveDeptId;
+                fareInfo.ReceiveDeptId = rowData.receiveDeptId;
             }
             if (fareInfo.Flag == 0) //药品
             {
 
-                // Blank JiLiangUtil falls back to the measuring unit instead of the lookup table.
-                if (string.IsNullOrEmpty(rowData.JiLiangUtil?.ToString()))
+                // A blank instruction falls back to the measuring unit instead of the lookup table.
+                if (string.IsNullOrEmpty(rowData.instruction?.ToString()))
                 {
-                    fareInfo.MeasureUnit = rowData.MeasuringUnit;
+                    fareInfo.MeasureUnit = rowData.measureUnitName;
                 }
                 else
                 {
-                    fareInfo.MeasureUnit = JiLiangUtilDatas[rowData.JiLiangUtil.ToString()];
+                    fareInfo.MeasureUnit = JiLiangUtilDatas[rowData.instruction.ToString()];
                 }
                
-                fareInfo.Spec = rowData.Spec;
-                fareInfo.Jx = rowData.Jx;
-                fareInfo.DictMeterFactor= NumberUtil.ToDecimal(rowData.UnitRatio, 1);
+                fareInfo.Spec = rowData.spec;
+                fareInfo.Jx = rowData.jx;
+                fareInfo.DictMeterFactor= NumberUtil.ToDecimal(rowData.dictMeterFactor, 1);
             }
         }
 

@@ -195,6 +195,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 JiLiangUtilDatas = unitList.ToDictionary(it => it.Code, it => it.Name);
 
                 InitCommand();
+                // The page lists the orders as soon as it is loaded, before the awaited cache: they are listed again
+                // now that the audit and run-time offsets are read.
+                LoadDoctAdviceData();
             }
             catch (Exception)
             {

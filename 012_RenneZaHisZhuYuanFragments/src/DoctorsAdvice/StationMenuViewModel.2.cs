@@ -161,6 +161,36 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 
         /// <summary>
+        /// 远程会诊列表
+        /// </summary>
+        public ICommand CommandRemoteConsultationList
+        {
+            get
+            {
+                return (ICommand)GetValue();
+            }
+            set
+            {
+                SetValue(value);
+            }
+        }
+
+        /// <summary>
+        /// 健康档案
+        /// </summary>
+        public ICommand CommandPersonInformation
+        {
+            get
+            {
+                return (ICommand)GetValue();
+            }
+            set
+            {
+                SetValue(value);
+            }
+        }
+
+        /// <summary>
         /// 退药
         /// </summary>
         public ICommand CommandBackDrug

@@ -110,6 +110,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // All commands are built here, but CommandRefreshYz and CommandSuccessExecute are not
             // assigned in this constructor.
             CommandPatientSurgery = new ActionCommand(PatientSurgeryApply);
+            //远程会诊列表（029 RemoteConsultationFragment）
+            CommandRemoteConsultationList = new ActionCommand(hlg);
+            //健康档案（030 PersonInformationFragment）
+            CommandPersonInformation = new ActionCommand(o => PatientInfoService());
             //GxDip社保初始化
             this.GxDipApi = new GxDipApi();
         }
