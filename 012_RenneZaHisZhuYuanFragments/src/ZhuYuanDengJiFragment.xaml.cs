@@ -40,14 +40,14 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 int newValue = newM.Key;
                 int result = this.Model.PatientCostTypeChanged(oldValue, newValue);
                 this.Model.PatientCostType = result;
-                // A result equal to the old value means the change was refused, so the old item is
-                // put back. The flag is cleared first so the SelectionChanged raised by that reset
-                // skips the check. That nested call sets the flag back to true.
-                if (result.Equals(oldValue))
+                // A result equal to the old value (when it differs from the new one) means the change was
+                // refused, so the old item is put back. The flag is cleared first so the SelectionChanged
+                // raised by that reset skips the check; it is set again below, also when putting back
+                // raised none (the selection already cleared).
+                if (result.Equals(oldValue) && !result.Equals(newValue))
                 {
                     handleSelection = false;
                     ((ComboBox)sender).SelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
-                    return;
                 }
             }
             handleSelection = true;
