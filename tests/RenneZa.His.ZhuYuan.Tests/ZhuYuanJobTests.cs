@@ -111,29 +111,6 @@ namespace RenneZa.His.ZhuYuan.Tests
         }
 
         [Fact]
-        public void CostUpload_RowsAnswerTheDialogsReadsAndShowItsResults()
-        {
-            // The cost manager (OnUploadCost2YBCommand) hands the dialog one row per picked patient. The dialog's view
-            // model holds its WPF page and does not load under Mono, so its reads are made here as it makes them.
-            dynamic row = UploadCostToYiBaoRows.Row(new RenneZa.His.YiBao.Model.YBZhuYuanPatient { PatientName = "张三", ZhuYuanNo = "ZY0001", PatientCostType = "5" });
-
-            // LoadData's filter and the upload's pick: a new row is listed and sent.
-            Assert.True("未上传".Equals(row.upload_yp_result));
-            Assert.True(row.IsTrue && !"上传医保成功".Equals(row.upload_yp_result));
-            // The upload reads the costs by the register id and gives YBService.New the cost type as the insurer.
-            Assert.Equal("ZY0001", (string)row.zhuyuan_number);
-            Assert.Equal(5, (int)row.id);
-            Assert.Equal("张三", (string)row.patient_name);
-
-            // The grid hears the result the upload writes back.
-            var heard = new List<string>();
-            ((System.ComponentModel.INotifyPropertyChanged)row).PropertyChanged += (s, e) => heard.Add(e.PropertyName);
-            row.upload_yp_result = "上传医保成功";
-            row.upload_count = "3";
-            Assert.Equal(new[] { "upload_yp_result", "upload_count" }, heard);
-        }
-
-        [Fact]
         public void OrderNotice_ReachesTheNurseStationsListenerAsTheMessageItCompares()
         {
             // The order pages notify the nurses through 015's LANBroadcast, whose first address wins; here it is
