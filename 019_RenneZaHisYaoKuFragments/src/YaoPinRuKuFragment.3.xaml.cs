@@ -254,6 +254,8 @@ namespace RenneZa.His.YaoKu.Fragments
             item.STOCK_TYPE_DESC = "";
             item.ALI_UPLOADED = false;
             item.ASSOCIATION_UNIT = "盒";
+            // The drug's id: set by the pick (FillModelWithDrug) or typed in the line's 药品编号 column.
+            item.yaopc_id = null;
             object STOCK_TYPE = this.hiskjDb.ExecuteScalar("select getGlobalParameter('DrugAdditionStockType','77')");
             stockType = STOCK_TYPE.ToString();
 

@@ -70,6 +70,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
             item.IsEnableBatchPrice = false;
             var priceList = Units.Where(x => x.Value == item.DrugId).ToDictionary(x => x.Key, x => x.Value);
+            // The line carries its drug's id under the name Validate groups the lines by.
+            item.yaopc_id = item.DrugId;
 
             item.ZhanKai = priceList;
             item.Price = value.DrugPrice;
