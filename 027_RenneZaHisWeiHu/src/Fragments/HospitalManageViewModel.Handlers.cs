@@ -34,8 +34,16 @@ namespace RenneZa.His.WeiHu.Fragments
         public void InitData()
         {
             CommandDelRelation = new ActionCommand(OnCommandDelRelation);
+            // 新增/修改机构: HospitalOptation compares its parameter with these two lookups, and only
+            // they turn on the add mode (IsAddOrg) the save needs.
+            CommandAddOrg = new ActionCommand(obj => HospitalOptation(ProtectedStrings.Get(12008)));
+            CommandEditOrg = new ActionCommand(obj => HospitalOptation(ProtectedStrings.Get(12018)));
             LoadSetting();
         }
+
+        public System.Windows.Input.ICommand CommandAddOrg { get => GetValue("CommandAddOrg") as System.Windows.Input.ICommand; set => SetValue(value, "CommandAddOrg"); }
+
+        public System.Windows.Input.ICommand CommandEditOrg { get => GetValue("CommandEditOrg") as System.Windows.Input.ICommand; set => SetValue(value, "CommandEditOrg"); }
 
         /// <summary>
         /// 保存机构(新增或修改)
