@@ -84,7 +84,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
             var bar = new WrapPanel();
             bar.Children.Add(new TextBlock { Text = "药品" });
-            var drug = new RenneZa.Controls.Component.SearchBox { MinWidth = 150 };
+            // The store's stock, through the box's service-2 mode; YaoPinRequestParams is the page's filter.
+            var drug = new RenneZa.Controls.Component.SearchBox { MinWidth = 150, ServiceId = RenneZa.Api.V2.His.Api.YkDrugStockRoutes.ListStock, IsService2 = true };
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.RequestParamsStrProperty, new System.Windows.Data.Binding("YaoPinRequestParams"));
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.KVColumnsProperty, new System.Windows.Data.Binding("KVColumns"));
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.SelectedDataProperty, new System.Windows.Data.Binding("DrugName") { Mode = System.Windows.Data.BindingMode.OneWayToSource });

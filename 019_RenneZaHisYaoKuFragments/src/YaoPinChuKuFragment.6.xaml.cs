@@ -114,8 +114,8 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 var ymCodes = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // Duplicate codes in the cache make ToDictionary throw, and the whole load is
-                // reported as failed.
-                Model.MaterialModes = ymCodes.ToDictionary(x => x["Code"], x => x["Code"]);
+                // reported as failed. The cached rows are ExpandoObjects, read by key through their dictionary.
+                Model.MaterialModes = ymCodes.ToDictionary(x => ((IDictionary<string, object>)x)["Code"], x => ((IDictionary<string, object>)x)["Code"]);
 
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100331, HisSysParam.IS_USEING_PARAM_VALUE, "允许供应商为空");
 

@@ -89,6 +89,8 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);
             Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged, 0);
+            // The drug box lists the store's stock (service-2 mode).
+            Model.YaoPinServiceId = RenneZa.Api.V2.His.Api.YkDrugStockRoutes.ListStock;
         }
 #if false // repeat: the constructors run LoadData (YaoPinDiaoBoFragment.cs); this copy is written against a framework the program does not have (LoadStorageAsync, Login.Session)
         async void InitializeData(string documentId)
