@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using RenneZa.Common.Controls;
 using RenneZa.His.Models;
 using RenneZa.His.Common;
-using RenneZa.His.YaoKu.Common;
 using RenneZa.Controls;
 using System.Windows;
 
@@ -18,9 +17,21 @@ namespace RenneZa.His.YaoKu.Fragments
     {
         private void OnCommandStatistics(object obj)
         {
-            // The line amounts and sums are worked out in BillLines.SumTransfer; when Items is null,
-            // both totals are set to zero.
-            BillLines.SumTransfer(this.Model.Items, out decimal amount, out decimal amount2);
+            decimal amount = 0;
+            decimal amount2 = 0;
+            if (this.Model.Items != null)
+            {
+                foreach (dynamic d in this.Model.Items)
+                {
+                    // QTY must format as a whole number, or long.Parse throws, including on null.
+                    // Example: QTY 3 at FPPRICE 2.50 gives FPAMOUNT 7.50.
+                    d.FPAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.FPPRICE));
+                    d.LSAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.LSPRICE));
+                    amount += d.FPAMOUNT;
+                    amount2 += d.LSAMOUNT;
+                }
+            }
+            // When Items is null, both totals are set to zero.
             this.Model.TotalCost = amount;
             this.Model.TotalRetail = amount2;
         }

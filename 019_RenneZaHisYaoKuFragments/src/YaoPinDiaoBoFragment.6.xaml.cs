@@ -55,11 +55,13 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
                 // "detailList" is sent as a JSON string, not a nested object. Item keys are
                 // converted with '_' as the separator before serializing.
-                var bill = new Dictionary<string, object>()
+                var result = await YkTransferRecApi.Save(new Dictionary<string, object>()
                 {
                     { "createDate",Model.CreateDate},
                     { "sendKuId",Model.OutPlaceValue},
                     { "receiveKuId",Model.InPlaceValue},
+                    {"moveOutCost",Model.TotalCost },
+                    {"moveOutRetail",Model.TotalRetail },
                     {"remark",remark },
                     { "status",isSave?"DJZT02":"DJZT03"},
                     { "author",RenneZa.His.Common.His.his.HospitalCode+ Model.Author },
@@ -80,13 +82,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     }).ToList(),ServiceRequestV2.CamelCaseSettings)
                     },
                     { "docId",Model.DocumentNumber}
-                };
-                // moveOutCost is the purchase-price sum (TotalCost), moveOutRetail the retail sum.
-                foreach (var total in RenneZa.His.YaoKu.Common.BillLines.TransferTotals(Model.TotalCost, Model.TotalRetail))
-                {
-                    bill[total.Key] = total.Value;
-                }
-                var result = await YkTransferRecApi.Save(bill);
+                });
                 // When not adding, the window closes after the message. In add mode, the form is
                 // reset for the next transfer.
                 if (Model.Mode != Constant.ViewMode.Add)
