@@ -31,6 +31,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             Dictionary<string, string> FUNC3204_INDATAS = new Dictionary<string, string>();
             Dictionary<string, string> FUNC3304_INDATAS = new Dictionary<string, string>();
             Dictionary<string, string> FUNC3404_INDATAS = new Dictionary<string, string>();
+            // 读卡窗体的国家医保字典
+            Dictionary<string, string> MDTRT_CERT_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> PSN_CERT_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> MED_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> BIZ_APPY_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> OPT_TYPE = new Dictionary<string, string>();
             
             #region CR_GXB
 
@@ -82,6 +88,70 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
             #endregion
 
+            #region MDTRT_CERT_TYPE 就诊凭证类型
+
+            MDTRT_CERT_TYPE.Add("01", "医保电子凭证");
+            MDTRT_CERT_TYPE.Add("02", "居民身份证");
+            MDTRT_CERT_TYPE.Add("03", "社会保障卡");
+
+            #endregion
+
+            #region PSN_CERT_TYPE 人员证件类型
+
+            PSN_CERT_TYPE.Add("01", "居民身份证（户口簿）");
+            PSN_CERT_TYPE.Add("02", "中国人民解放军军官证");
+            PSN_CERT_TYPE.Add("03", "中国人民武装警察警官证");
+            PSN_CERT_TYPE.Add("04", "香港特区护照/港澳居民来往内地通行证");
+            PSN_CERT_TYPE.Add("05", "澳门特区护照/港澳居民来往内地通行证");
+            PSN_CERT_TYPE.Add("06", "台湾居民来往大陆通行证");
+            PSN_CERT_TYPE.Add("07", "外国人永久居留证");
+            PSN_CERT_TYPE.Add("08", "外国人护照");
+            PSN_CERT_TYPE.Add("09", "残疾人证");
+            PSN_CERT_TYPE.Add("10", "军烈属证明");
+            PSN_CERT_TYPE.Add("11", "外国人就业证");
+            PSN_CERT_TYPE.Add("12", "外国专家证");
+            PSN_CERT_TYPE.Add("13", "外国人常驻记者证");
+            PSN_CERT_TYPE.Add("14", "台港澳人员就业证");
+            PSN_CERT_TYPE.Add("15", "回国（来华）定居专家证");
+            PSN_CERT_TYPE.Add("16", "中国护照");
+            PSN_CERT_TYPE.Add("17", "港澳台居民居住证");
+            PSN_CERT_TYPE.Add("90", "社会保障卡");
+            PSN_CERT_TYPE.Add("99", "其他身份证件");
+
+            #endregion
+
+            #region MED_TYPE 医疗类别
+
+            MED_TYPE.Add("11", "普通门诊");
+            MED_TYPE.Add("12", "门诊挂号");
+            MED_TYPE.Add("13", "急诊");
+            MED_TYPE.Add("14", "门诊慢特病");
+            MED_TYPE.Add("21", "普通住院");
+            MED_TYPE.Add("22", "外伤住院");
+            MED_TYPE.Add("23", "转外诊治住院");
+            MED_TYPE.Add("24", "急诊转住院");
+            MED_TYPE.Add("41", "定点药店购药");
+            MED_TYPE.Add("51", "生育门诊");
+            MED_TYPE.Add("52", "生育住院");
+            MED_TYPE.Add("53", "计划生育手术费");
+
+            #endregion
+
+            #region BIZ_APPY_TYPE 业务申请类型
+
+            BIZ_APPY_TYPE.Add("01", "门诊慢特病备案");
+            BIZ_APPY_TYPE.Add("02", "转院备案");
+            BIZ_APPY_TYPE.Add("03", "人员定点备案");
+
+            #endregion
+
+            #region OPT_TYPE 修改密码：密码验证类型
+
+            OPT_TYPE.Add("01", "验证手机");
+            OPT_TYPE.Add("02", "不验证手机");
+
+            #endregion
+
             
             DICT.Add("CR_SEXDICT", CR_SEXDICT);
             DICT.Add("CR_GXB", CR_GXB);
@@ -99,6 +169,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             DICT.Add("FUNC3204_INDATAS", FUNC3204_INDATAS);
             DICT.Add("FUNC3304_INDATAS", FUNC3304_INDATAS);
             DICT.Add("FUNC3404_INDATAS", FUNC3404_INDATAS);
+            DICT.Add("MDTRT_CERT_TYPE", MDTRT_CERT_TYPE);
+            DICT.Add("PSN_CERT_TYPE", PSN_CERT_TYPE);
+            DICT.Add("MED_TYPE", MED_TYPE);
+            DICT.Add("BIZ_APPY_TYPE", BIZ_APPY_TYPE);
+            DICT.Add("OPT_TYPE", OPT_TYPE);
         }
 
         public RaldaVioDict()

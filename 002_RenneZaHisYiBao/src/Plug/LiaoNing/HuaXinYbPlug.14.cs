@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 YBException err = null;
                 string returnData = null;
 
-                string sbm = null;
+                string sbm = "9001"; // 签到
                 // Sign-in passes an empty region code, unlike the patient queries, which pass the
                 // patient's insured region.
                 err = CallService(context, sbm, "IS_SIGN_IN", request, ref returnData, "", false, "");

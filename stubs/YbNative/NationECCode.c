@@ -1,0 +1,26 @@
+/* Stand-in for Libs/NationECCode.dll, the national medical-insurance e-certificate library whose
+   NationEcTrans the Guizhou, HeiLongJiang and LiaoNing card dialogs call (the real one, with its
+   code scanner, can't be had here).
+   NationEcTrans hands inputData to requestUrl, the e-certificate service address the caller
+   takes from its setting, and copies the reply into outData (the callers give 2048 bytes).
+   Returns "0" when done, "-1" when the service can't be reached. */
+#include "yb_centre.h"
+#include <stdlib.h>
+#include <string.h>
+
+#define OUT_SIZE 2048
+
+const char *NationEcTrans(const char *requestUrl, const char *inputData, char *outData)
+{
+    char *reply;
+    size_t n;
+    if (yb_post(requestUrl, inputData, strlen(inputData), &reply, &n) != 0) {
+        outData[0] = '\0';
+        return "-1";
+    }
+    if (n > OUT_SIZE - 1) n = OUT_SIZE - 1;
+    memcpy(outData, reply, n);
+    outData[n] = '\0';
+    free(reply);
+    return "0";
+}

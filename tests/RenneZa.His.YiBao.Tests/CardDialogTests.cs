@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
+using RenneZa.His.YiBao.Plug.HeiLongJiang;
+using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
+using RenneZa.His.YiBao.Plug.LiaoNing;
+using RenneZa.His.YiBao.Plug.LiaoNing.Fragments;
+using RenneZa.His.YiBao.Util;
+using Xunit;
+
+namespace RenneZa.His.YiBao.Tests
+{
+    /// <summary>
+    /// The card dialogs' view models (their windows are WPF and don't open under Mono) with the
+    /// plug-ins' dictionaries, and the typed-number query and the LiaoNing sign-in against a
+    /// listener on loopback standing for the insurance centre.
+    /// </summary>
+    [Collection("yb hosts")]
+    public class CardDialogTests
+    {
+        private const string HospitalList = "yb-hospital-use-rec/list";
+        private readonly Host api;
+
+        public CardDialogTests(HostsFixture hosts)
+        {
+            api = hosts.Api;
+        }
+
+        [Fact]
+        public void EachCardDialogOpensOnItsListsWithItsDefaultsAmongThem()
+        {
+            var gz = new GzOrgReadCardFgmVM();
+            gz.Init(true);
+            Assert.Null(gz.Message);
+            Assert.Equal("门诊挂号", gz.MED_TYPE_Map[gz.MED_TYPE]);
+            Assert.Equal("医保电子凭证", gz.MDTRT_CERT_TYPE_MAP[gz.MDTRT_CERT_TYPE]);
+            Assert.Equal("居民身份证（户口簿）", gz.PSN_CERT_TYPE_MAP["01"]);
+            Assert.Contains(gz.OPT_TYPE, gz.OPT_TYPE_Map.Keys);
+            Assert.NotEmpty(gz.BIZ_APPY_TYPE_Map);
+
+            var hlj = new RaldaVioReadCardFgmVM();
+            hlj.Init(true);
+            Assert.Null(hlj.Message);
+            Assert.Equal("普通门诊", hlj.MED_TYPE_Map[hlj.MED_TYPE]);
+            Assert.Equal("社会保障卡", hlj.MDTRT_CERT_TYPE_MAP[hlj.MDTRT_CERT_TYPE]);
+            Assert.Contains(hlj.OPT_TYPE, hlj.OPT_TYPE_Map.Keys);
+
+            var ln = new HuaXinReadCardFgmVM();
+            ln.Init();
+            Assert.Null(ln.Message);
+            Assert.Equal("门诊", ln.MED_TYPE_Map[ln.MED_TYPE]);
+            Assert.Equal("居民身份证", ln.MDTRT_CERT_TYPE_MAP[ln.MDTRT_CERT_TYPE]);
+            Assert.Contains(ln.OPT_TYPE, ln.OPT_TYPE_Map.Keys);
+
+            // LiaoNing's outside-hospital filing form takes its lists from the same dictionary.
+            var filing = new EditHuaXinYWSHBeiAnFgmVM();
+            Assert.Equal("汉族", filing.NationalityOptions["01"]);
+            Assert.Equal("男", filing.GenderOptions["1"]);
+            Assert.Equal("职工基本医疗保险", filing.insutype["310"]);
+            Assert.Contains("01", filing.psn_cert_type.Keys);
+            Assert.NotEmpty(filing.dcla_souc);
+            Assert.NotEmpty(filing.hosp_lv);
+        }
+
+        [Fact]
+        public void ATypedIdNumberReachesTheHeiLongJiangCentreAndGivesItsPatientBack()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2306", IsRequestYb = true, YbParams1 = centre.Url + "/fsi", YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "230100;230200", YbParams8 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                var plug = new RaldaVioYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                // The first call names the person behind the typed number, the second gives them.
+                centre.Answer = r => JObject.Parse(r.Body)["input"]["data"]["mdtrtCertNo"] == null
+                    ? Reply(new { baseinfo = new { mdtrtCertType = "02", mdtrtCertNo = "110101199003074514", psnCertType = "01", certno = "110101199003074514", psnName = "张三", insuinfo = new[] { new { admdvs = "230100" } } } })
+                    : Reply(new
+                    {
+                        baseinfo = new { psn_no = "P01", psnCertType = "01", certno = "110101199003074514", psnName = "张三", sex = "1", naty = "01", brdy = "1990-03-07", age = "36" },
+                        insuinfo = new[] { new { insutype = "310", admdvs = "230100", balc = "12.5", psn_insu_stas = "1", hospLv = "05" } },
+                        idetinfo = new object[0],
+                    });
+
+                var vm = new RaldaVioReadCardFgmVM();
+                vm.Init(true);
+                vm.OnQueryPatients = Handler<RaldaVioReadCardFgmVM>(plug, "LoadPatientData");
+                vm.MDTRT_CERT_NO = "110101199003074514";
+                vm.CARD_PWD = "D1";   // the data confirmation code an ID-card query asks for
+                vm.QueryCommand.Execute(null);
+
+                Assert.Equal("02", vm.MDTRT_CERT_TYPE);
+                var sent = centre.Requests.Select(r => JObject.Parse(r.Body)).ToList();
+                Assert.Equal(new[] { "cardInfoRead", "cardInfoRead" }, sent.Select(s => s["infno"].ToString()));
+                Assert.Equal("110101199003074514", sent[0]["input"]["data"]["certno"].ToString());
+                Assert.Equal("02", sent[1]["input"]["data"]["mdtrtCertType"].ToString());
+                // The first insured record is picked, and with it the patient the dialog hands back.
+                Assert.Equal("P01", vm.SelectedPatient.Id);
+                Assert.Equal("张三", vm.SelectedPatient.Name);
+                Assert.Equal("310", vm.SelectedPatient.InsureType);
+                Assert.Equal("230100", vm.SelectedPatient.CenterCode);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void TheLiaoNingPlugSignsInThroughTheCentreLibraryAndARefusalFailsInit()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2106", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "210100", YbParams8 = "", YbParams9 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                // The centre library's stand-in hands each message to the address of this setting.
+                Environment.SetEnvironmentVariable("YB_CENTRE_URL", centre.Url + "/fsi");
+                try
+                {
+                    centre.Answer = r => "{\"infcode\":\"-1\",\"err_msg\":\"操作员未登记\"}";
+                    var refused = new YBContext();
+                    Assert.False(new HuaXinYbPlug().Init(refused));
+                    Assert.True(refused.Exception.Message.Contains("操作员未登记"), refused.Exception.ToString());
+
+                    centre.Answer = r => "{\"infcode\":\"0\",\"output\":{\"Response\":{\"heusBizCode\":\"0\",\"output\":\"SN21\"}}}";
+                    var context = new YBContext();
+                    Assert.True(new HuaXinYbPlug().Init(context), context.Exception?.ToString());
+                    var signIn = JObject.Parse(centre.Requests.Last().Body);
+                    Assert.Equal("/fsi", centre.Requests.Last().Path);
+                    Assert.Equal("210100", signIn["mdtrtarea_admvs"].ToString());
+                    Assert.NotNull(signIn["input"]["inputParam"]["user"]);
+
+                    // Later calls carry the sign-in number the centre gave.
+                    centre.Answer = r => "{\"infcode\":\"0\",\"output\":\"{}\"}";
+                    string result = null;
+                    Assert.Null(HuaXinYbPlug.CallService(context, "1101", "人员信息获取", new Dictionary<string, object>(), ref result));
+                    Assert.Equal("SN21", JObject.Parse(centre.Requests.Last().Body)["sign_no"].ToString());
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("YB_CENTRE_URL", null);
+                    YBCommUtil.hospitalUseYB = null;
+                }
+            }
+        }
+
+        private static string Reply(object output) =>
+            JsonConvert.SerializeObject(new { infcode = "0", output });
+
+        /// <summary>The plug-in's handler for the dialog's query, as its GetPatients attaches it.</summary>
+        private static Action<T> Handler<T>(object plug, string name) =>
+            (Action<T>)Delegate.CreateDelegate(typeof(Action<T>), plug,
+                plug.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic));
+    }
+}
