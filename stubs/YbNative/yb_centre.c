@@ -8,6 +8,18 @@
 #include <sys/socket.h>
 #include <unistd.h>
 
+static int send_all(int fd, const char *data, size_t len)
+{
+    ssize_t r;
+    while (len > 0) {
+        r = send(fd, data, len, MSG_NOSIGNAL);
+        if (r <= 0) return -1;
+        data += r;
+        len -= (size_t)r;
+    }
+    return 0;
+}
+
 const char *yb_centre_url(void)
 {
     const char *url = getenv("YB_CENTRE_URL");
@@ -50,10 +62,10 @@ int yb_post(const char *url, const char *body, size_t len, char **reply, size_t 
     }
     freeaddrinfo(ai);
 
-    head = malloc(strlen(path) + strlen(host) + 160);
+    head = malloc(strlen(path) + strlen(host) + 256);
     sprintf(head, "POST %s HTTP/1.0\r\nHost: %s:%s\r\nContent-Type: application/json; charset=utf-8\r\n"
                   "Content-Length: %zu\r\nConnection: close\r\n\r\n", path, host, port, len);
-    if (send(fd, head, strlen(head), 0) < 0 || (len > 0 && send(fd, body, len, 0) < 0)) {
+    if (send_all(fd, head, strlen(head)) != 0 || send_all(fd, body, len) != 0) {
         free(head);
         close(fd);
         return -1;

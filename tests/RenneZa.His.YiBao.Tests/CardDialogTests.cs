@@ -5,6 +5,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
 using RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments;
@@ -109,6 +110,56 @@ namespace RenneZa.His.YiBao.Tests
                 Assert.Equal("310", vm.SelectedPatient.InsureType);
                 Assert.Equal("230100", vm.SelectedPatient.CenterCode);
                 YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void TheGuizhouDialogsReadAsksTheECertificateServiceAndACardReadEndsInNoCard()
+        {
+            using (var ec = new Host())
+            {
+                string before = GzOrgReadEc.REQUEST_URL;
+                GzOrgReadEc.REQUEST_URL = ec.Url + "/TRANS/";
+                try
+                {
+                    ec.Answer = r => JsonConvert.SerializeObject(new
+                    {
+                        code = "200",
+                        data = new { ecToken = "EC9", userName = "李四", idNo = "110101199003074514", idType = "01", ecQrCode = "QR9", insuOrg = "520100" },
+                    });
+                    GzOrgReadCardFgmVM asked = null;
+                    // A dialog as it opens, read once (a command runs at most once in 500 ms).
+                    Func<string, GzOrgReadCardFgmVM> read = certType =>
+                    {
+                        var m = new GzOrgReadCardFgmVM();
+                        m.Init(true);
+                        m.OnQueryPatients = q => asked = q;
+                        if (certType != null) m.MDTRT_CERT_TYPE = certType;
+                        m.ReadCardCommand.Execute(null);
+                        return m;
+                    };
+
+                    // The dialog opens on the e-certificate; reading asks the service (2.2) and
+                    // queries the person it names.
+                    var vm = read(null);
+                    Assert.Same(vm, asked);
+                    Assert.Equal("2.2", JObject.Parse(ec.Requests.Single().Body)["funcId"].ToString());
+                    Assert.Equal("EC9", vm.MDTRT_CERT_NO);
+                    Assert.Equal("李四", vm.PSN_NAME);
+                    Assert.Equal("520100", vm.InsuOrg);
+
+                    // A refused code comes back as its message.
+                    ec.Answer = r => "{\"code\":\"54114\"}";
+                    Assert.Contains("电子凭证码已被使用", read(null).Message);
+
+                    // With the social-security card chosen, the reader answers that no card is
+                    // present, and the dialog says so.
+                    Assert.Contains("未检测到社保卡", read("03").Message);
+                }
+                finally
+                {
+                    GzOrgReadEc.REQUEST_URL = before;
+                }
             }
         }
 
