@@ -17,9 +17,9 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 dynamic item = YaoPinDgRowItem;
 
-                // Only lines flagged "1" are limit-checked; a null flag skips the check but the
-                // amount is still recalculated.
-                if ("1".Equals(item.hasUnqty?.ToString()))
+                // Only lines flagged "1" are limit-checked; a null or absent flag (the priced rows
+                // carry none) skips the check but the amount is still recalculated.
+                if ("1".Equals(Renneza.Service.Client.Data.DataUtil.GetItemValue((object)item, "hasUnqty")))
                 {
                     // A non-integer maxUnqty or unqty makes int.Parse throw, so neither the amount
                     // nor the total is updated.

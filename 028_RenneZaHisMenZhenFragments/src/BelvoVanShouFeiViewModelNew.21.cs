@@ -162,7 +162,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 { "SfAmount", this.ChuFangJinE.ToString("f2")},
                 { "YsAmount", this.ChuFangJinE.ToString("f2")},
                 { "DeptCode", this.BingRenTypeItem.Value },
-                { "DeptName", this.BingRenTypeItem.Text },
+                { "DeptName", this.BingRenTypeItem.Value },
                 { "ZhongLei", this.MenZhenValue },
                 { "CostSignFlag", 0 },
                 { "HospitalCode", RenneZa.His.Common.His.his.HospitalCode },

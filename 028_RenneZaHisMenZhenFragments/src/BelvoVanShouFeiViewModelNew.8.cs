@@ -37,7 +37,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // patient type. No cached rows means nothing is added and no prompt is shown.
             if ("1".Equals(rowItem.pdsign.ToString()))
             {
-                List<dynamic> daBaoDatas = HisLocalCacheUtil.GroupPackageDatas(rowItem.itemCode, BingRenTypeItem.Code);
+                List<dynamic> daBaoDatas = HisLocalCacheUtil.GroupPackageDatas(rowItem.itemCode, BingRenTypeItem.Key);
                 if ((daBaoDatas?.Count ?? 0) == 0)
                 {
                     return;
@@ -171,6 +171,11 @@ namespace RenneZa.His.MenZhen.Fragments
 
                         param.Amount = 1;
                         param.ButtonType = 0;
+                        // The grid, the total, the amount change, the delete and the save read the item's
+                        // name, price and money, as the rows above carry them.
+                        param.ItemName = rowItem.Val;
+                        param.Price = rowItem.prices;
+                        param.Money = NumberUtil.GetTotalAmount(rowItem.prices?.ToString(), "1");
 
                         param.OrderDeptCode = ((dynamic)m).Code;
 

@@ -51,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments
             if (rgisterInfo.DoctorId != null)
             {
                 SelectedDoctor = new System.Dynamic.ExpandoObject();
-                SelectedDoctor.UserId = rgisterInfo.DoctorId;
+                SelectedDoctor.Id = rgisterInfo.DoctorId;
                 SelectedDoctor.Name = rgisterInfo.DoctorName;
                 DoctorText = SelectedDoctor.Name;
             }

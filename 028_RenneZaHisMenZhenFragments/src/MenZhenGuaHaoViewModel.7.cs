@@ -31,11 +31,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The empty check runs only when the field is listed as required; otherwise a null
                 // department is accepted.
                 if (requiredFeilds.Contains("SelectedDept")) Validate(() => value != null, "不能为空", "SelectedDept");
-                // A null department leaves DeptDoctorParam at its previous value.
+                // A null department leaves DeptDoctorParam and the doctor list at their previous values.
                 if (value != null)
                 {
-                    // The doctor lookup is filtered by this department's value.
-                    DeptDoctorParam = value.MzKsssdrSj.ToString();
+                    // The doctor lookup is filtered by this department (its rows carry DepartmentId/DepartmentName):
+                    // the doctor list holds the cached doctors of the department, as other pages pick a department's doctors.
+                    DeptDoctorParam = value.DepartmentId.ToString();
+                    long deptId = RenneZa.Common.Util.NumberUtil.ToLong(value.DepartmentId);
+                    DoctorList = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode)?
+                        .FindAll(d => d.DeptCode == deptId && d.IsDoctor == 1).ToList<dynamic>();
                 }
             }
         }
