@@ -291,8 +291,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
 #endif
         void OnUploadCost2YBCommand(object obj)
         {
-            // Only selected rows whose cost type is not an insurance type are taken.
-            var list = CostList?.FindAll(cost => cost.IsSelected && !YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault()));
+            // Only selected rows whose cost type is an insurance type are taken: their costs go to that insurer.
+            var list = CostList?.FindAll(cost => cost.IsSelected && YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault()));
             if (list == null || list.Count == 0)
             {
                 WdWinUtils.Alert("没有选中任何病人", "提示");

@@ -117,6 +117,9 @@ namespace RenneZa.His.YaoFang.Fragments
                         await ZyBackDrue(backInfos, data.PatientCode);
                     } else if (backResult == 2) {
                         return;
+                    } else if (this.Model.BackDrugAndFree) {
+                        // The dialog posted the return itself; the refund and its counts are still the page's.
+                        await ZyBackDrue(backInfos, data.PatientCode, false);
                     }
                 } else {
                     await ZyBackDrue(backInfos, data.PatientCode);
@@ -155,9 +158,9 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <summary>
         /// 退药到自动发药机
         /// </summary>
-        private async Task ZyBackDrue(List<object> backInfos, string patientCode) {
+        private async Task ZyBackDrue(List<object> backInfos, string patientCode, bool postReturn = true) {
             // The return is posted before any refund, so a refund failure never undoes it.
-            await ServiceRequestV2.Post($"InpatientYf/ZyYao/UserBack").Json().Add("Entity", backInfos).RequestAsync();
+            if (postReturn) await ServiceRequestV2.Post($"InpatientYf/ZyYao/UserBack").Json().Add("Entity", backInfos).RequestAsync();
 
             if (this.Model.BackDrugAndFree) {
                 var list = this.Model.PrescriptionDetailDatas;
