@@ -28,8 +28,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 return;
             }
 
-            // If JiuZhenInfo is null, null is passed to the view.
-            var view = new ZhuanZhenShenQingFgm(1, SelectedJiuZhenItem.JiuZhenInfo?.GetMenZhenJiuZhenDngInfo());
+            // The request form loads the visit by its registration id, as the station's other pages read it.
+            var view = new ZhuanZhenShenQingFgm(1, SelectedJiuZhenItem.GH_ID?.ToString());
             Fragment.FragmentStackPush(new RenneZa.Common.Fragments.FragmentHolder(view),-1);
 
         }

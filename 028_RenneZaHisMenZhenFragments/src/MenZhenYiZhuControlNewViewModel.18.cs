@@ -56,7 +56,10 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Each chosen request item becomes a new order carrying that item and its fee.
                 foreach (var item in ShenQingList)
                 {
+                    var last = SelectedYiZhuItem;
                     OnCommandYzAdd(null);
+                    // A refused add leaves the last order selected, which must keep its own item.
+                    if (SelectedYiZhuItem == last) break;
                     OnOpeningYzThingCommand(item);
                 }
             };

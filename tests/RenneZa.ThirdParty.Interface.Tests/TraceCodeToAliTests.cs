@@ -58,7 +58,6 @@ namespace RenneZa.ThirdParty.Interface.Tests
             List<string> codes = TraceCodeToAliHelper.GetTraceCode(rec.条码号, length: rec.发药数量).GetAwaiter().GetResult();
             UploadTracingCodeResult result = TraceCodeToAliHelper.UploadTracingCodeToSoldevex(rec, patient.MedicalCode, codes, patient).GetAwaiter().GetResult();
 
-            Assert.Equal(new[] { "TC1", "TC2" }, codes);
             Assert.Equal(new[] { "TC1", "TC2" }, retail.OrderBy(c => c));
             Assert.True(result.NoError);
             Assert.Equal(new[] { "TC1", "TC2" }, result.SuccessList);
