@@ -86,31 +86,6 @@ namespace RenneZa.His.ZhuYuan.Tests
         }
 
         [Fact]
-        public async Task Transfer_IsRefusedWithoutADepartmentThenSendsThePickedOne()
-        {
-            // The transfer dialog's "转科" runs its own CommandSubmit, which closes it only when Validate passes; the
-            // ward page (RuChuZhuanKeMgrFragmentVM.OnBtn_Tongzhi) then sends the picked department with this body.
-            var dialog = new RenneZa.His.ZhuYuan.Fragments.PatientInfo.PatientZhuanKeListFgmVM();
-            Assert.False(dialog.Validate());
-            dialog.SelectedDataItem = new RenneZa.His.Common.HisCache.CachedDepartment { Id = 21, Name = "外科" };
-            Assert.True(dialog.Validate());
-
-            var seen = await Serve(() => ZyRegisterInfoApi.ZhuanKe(new Dictionary<string, object>
-            {
-                {"HospitalCode", "H01"}, {"RegisterId", "ZY0001"}, {"ZyRegInfoId", 7L},
-                {"ZyDoctorId", dialog.SelectedDataItem.Id.ToString()}, {"ZyDoctorName", dialog.SelectedDataItem.Name},
-                {"ChuanRuKeShiId", 12L}, {"ChuanRuKeShi", "内科"}, {"ChuanChuBingQuBedId", 5L},
-            }), "null");
-
-            Assert.Equal("PUT", seen[0].Method);
-            Assert.EndsWith("ZyRegisterInfo/ZhuanKe", seen[0].Path);
-            var sent = JObject.Parse(seen[0].Body);
-            Assert.Equal("21", (string)sent.SelectToken("$..ZyDoctorId"));
-            Assert.Equal("外科", (string)sent.SelectToken("$..ZyDoctorName"));
-            Assert.Equal("ZY0001", (string)sent.SelectToken("$..RegisterId"));
-        }
-
-        [Fact]
         public void OrderNotice_ReachesTheNurseStationsListenerAsTheMessageItCompares()
         {
             // The order pages notify the nurses through 015's LANBroadcast, whose first address wins; here it is

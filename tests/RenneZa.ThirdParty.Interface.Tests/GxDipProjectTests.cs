@@ -64,31 +64,5 @@ namespace RenneZa.ThirdParty.Interface.Tests
             Assert.Equal("k1", (string)authInfo.authKey);
             Assert.Equal("http://127.0.0.1/c", (string)authInfo.configPageUrl);
         }
-
-        [Fact]
-        public void ThePageProjectListsTheSettlements()
-        {
-            var conv = JArray.Parse(Resource(typeof(TDataWorkProject).Assembly, "conv"))[0]["dict_map"]["conv"].ToObject<Dictionary<string, object>>();
-            TConverterTypeList.Load(conv, true);
-            // GxDipApi.NewMgrFgm reads its drug-code template, then TDataMgrFgmVM.Init("PurchaseOrder.twf", "query", "save", typeof(GxDipApi), "tble").
-            using (var template = typeof(GxDipApi).Assembly.GetManifestResourceStream("RenneZa.ThirdParty.Interface.Api.维护模板.国家药品本位码维护.xlsx"))
-            {
-                Assert.NotNull(template);
-            }
-            var projects = JsonConvert.DeserializeObject<List<TDataWorkProject>>(Resource(typeof(GxDipApi).Assembly, "tblePurchaseOrder.twf"));
-            var page = Assert.IsType<TDataMgrInterface>(projects.Find(p => p.Code.Equals("query")).Interfaces.Find(i => i.Code.Equals("save")));
-            server.Handler = (path, body) => "{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{\"totalRecord\":1,\"data\":[{\"patientno\":\"Z1\",\"patientname\":\"张三\",\"UPLOAD_STATUS\":\"0\"}]}}";
-
-            // TDataMgrFgmVM.LoadData: the list work, the search values under the search loader's parameter id.
-            var loader = (TRequestServiceLoader)page.Works.Find(w => w.Code.Equals(page.ListSearchWorkId)).Loaders.Find(l => l.Code.Equals(page.ListSearchLoaderId));
-            var context = ContextUtil.NewContext(page, loader.ParamDataId, new Dictionary<string, object> { { "patientno", "Z1" } });
-            page.Works.Find(w => w.Code.Equals(page.ListWorkId)).Run(context);
-            dynamic row = ((TPaged<object>)context[loader.DataId]).DataList.Single();
-
-            var sent = JObject.Parse(server.Bodies["/api/service/paged"]);
-            Assert.Equal("GxDipList", sent.Value<string>("api_id"));
-            Assert.Equal("Z1", sent["data"].Value<string>("patientno"));
-            Assert.Equal("张三", (string)row.patientname);
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using Newtonsoft.Json;
 using RenneZa.Common.Command;
@@ -44,6 +45,25 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var panel = new TextInputPanel("请输入输入", "请输入手术名称", "");
             panel.ActionSubmited += AddCustomColumn;
             Fragment.FragmentStackPush(new FragmentHolder(panel));
+        }
+
+        private void OnItemMgrCommand(object obj)
+        {
+            if (DataInfo == null)
+            {
+                ShowErrorMsg("请先选择一条记录", IconType.Warning);
+                return;
+            }
+            // The manager lists the entries added by hand; those deleted there leave the record on submit.
+            var added = (HashSet<string>)DataInfo.ShouZhongAddedColumns;
+            var fgm = new AnesthesiaItemMgrFgm();
+            fgm.Model.Init(added);
+            fgm.ActionSubmited += vm =>
+            {
+                added.IntersectWith(fgm.Model.Items.Select(i => (string)((IDictionary<string, object>)i)["item"]));
+                BuildShuZhong();
+            };
+            Fragment.FragmentStackPush(new FragmentHolder(fgm));
         }
 
         private void OnEditItemCommand(object obj)

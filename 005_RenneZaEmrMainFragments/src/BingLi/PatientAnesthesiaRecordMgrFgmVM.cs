@@ -50,6 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             AddItemCommand = new ActionCommand(OnAddItemCommand);
             EditItemCommand = new ActionCommand(OnEditItemCommand);
             DeleteItemCommand = new ActionCommand(OnDeleteItemCommand);
+            ItemMgrCommand = new ActionCommand(OnItemMgrCommand);
 
             AddTimeCommand = new ActionCommand(OnAddTimeCommand);
             EditTimeCommand = new ActionCommand(OnEditTimeCommand);

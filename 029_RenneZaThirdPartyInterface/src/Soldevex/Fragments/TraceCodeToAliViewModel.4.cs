@@ -60,7 +60,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                 if (sb.Length > 0)
                 {
                     WdMessageBox.Alert(sb.ToString(), "提示");
-                    if (RecList.FindAll(p => Convert.ToString(p?.GetType().GetProperty("cuploadtraceresult")) == "2")?.Count == RecList.Count)
+                    if (RecList.FindAll(p => Convert.ToString(p?.cuploadtraceresult) == "2")?.Count == RecList.Count)
                     {
                         await RefreshFromPayStateWithoutThirdPay(Patient);
                         WdMessageBox.Alert(Messager, "病人已缴费完成", Common.Constant.IconType.Info, "提示");
