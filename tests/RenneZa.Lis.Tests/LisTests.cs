@@ -75,6 +75,27 @@ namespace RenneZa.Lis.Tests
         }
 
         [Fact]
+        public async Task ResultEntry_CommitSendsEveryChannelValueAsJson_AndListsTheReply()
+        {
+            server.Handler = (path, query, body) => body.Contains("channelModel") ? LoopbackServer.Ok("{\"list\":[{\"ChannelName\":\"WBC\",\"ResultValue\":\"5.1\"}]}")
+                : path.EndsWith("/GroupDatas") ? LoopbackServer.Ok("{\"datas\":[]}") : LoopbackServer.Ok("[]");
+            var model = new ApplyProjectModel { ApplyId = "A100" };
+            model.InitDatas();
+            await Until(() => model.CommandCommit != null);
+            model.ApplyTordaVioatas = new ObservableCollection<ApplyProject> {
+                new ApplyProject { ChannelName = "WBC", ResultValue = "5.1", IsValueChanged = true }, new ApplyProject { ChannelName = "RBC", ResultValue = "4.2" } };
+            model.CommandCommit.Execute(null);
+            await Until(() => model.ApplyTordaVioatas.Count == 1);
+
+            var save = server.Requests.Last();
+            Assert.StartsWith("POST ", save);
+            Assert.Contains("\"applyId\":\"A100\"", save);
+            Assert.Contains("{\"ChannelCode\":\"WBC\",\"ChannelValue\":\"5.1\"", save);
+            Assert.Contains("{\"ChannelCode\":\"RBC\",\"ChannelValue\":\"4.2\"", save);
+            Assert.Equal("5.1", model.ApplyTordaVioatas.Single().ResultValue);
+        }
+
+        [Fact]
         public async Task LisClient_FailedReplyIsHandedBack_AndRemoteInterfacesThrowIt()
         {
             server.Handler = (path, query, body) => path.EndsWith("/MachineNumberExists") ? LoopbackServer.Ok("null", -1)

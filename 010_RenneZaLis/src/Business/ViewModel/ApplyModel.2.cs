@@ -683,6 +683,9 @@ namespace RenneZa.Lis.Business.ViewModel
                 this.ApplyProjectModel.ApplyTordaVioatas = new ObservableCollection<ApplyProject>(applyPatient.ApplyTordaVioatas);
                 this.ApplyProjectModel.ApplyId = applyPatient.ApplyInfo.Id;
                 this.ApplyProjectModel.ApplyState = applyPatient.ApplyInfo.State;
+                // No earlier bill's ids reach TableSelecteChanged; audit, withdraw and return then act on
+                // this bill's own groups, whose projects are already listed.
+                addGroupIds = new List<string>();
 
                 // During a batch operation the report reload is skipped.
                 if (!IsBatchOpt)
@@ -690,6 +693,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     LoadReportData(false);
                     TableSelecteChanged();
                 }
+                addGroupIds = applyPatient.ApplyGroupDatas.Select(g => g.Id).ToList();
             }
         }
 

@@ -66,7 +66,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 .Select(p => new ChannelModel { ChannelCode = p.ChannelName, ChannelValue = p.ResultValue }).ToList();
             try
             {
-                Task.Run(() => LisApiUtils.SaveProjectChange(applyBill.Id, channels)).GetAwaiter().GetResult();
+                Task.Run(() => LisApiUtils.ApplyProjectSaveA(applyBill.Id, channels)).GetAwaiter().GetResult();
                 ApplyId = applyBill.Id;
                 ApplyState = applyBill.State;
                 IsChanged = false;

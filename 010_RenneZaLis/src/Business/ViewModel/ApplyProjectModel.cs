@@ -374,7 +374,7 @@ namespace RenneZa.Lis.Business.ViewModel
                         ChannelValue = project.ResultValue
                     });
                 }
-                var applys = await LisApiUtils.SaveProjectChange(ApplyId, channels);
+                var applys = await LisApiUtils.ApplyProjectSaveA(ApplyId, channels);
                 // The collection is replaced with the server's returned list rather than updated
                 // in place.
                 ApplyTordaVioatas = new ObservableCollection<ApplyProject>(applys);
