@@ -341,6 +341,9 @@ namespace RenneZa.His.YaoKu.Fragments
             newLine.costPriceBefore = "0";
             newLine.numberBefore = "0";
             newLine.number = "0";
+            // Validate reads the pricing method and amount of every line (its 定价方式 and 成本定价金额 columns).
+            newLine.PRICE_PERCENTAGE = "";
+            newLine.PRICE_EXCHANGE = "0";
             newLine.isNew = true;
             Model.Items.Add(newLine);
 

@@ -42,9 +42,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 grid.AutoGenerateColumns = false;
                 grid.Column("药品编码", "drugId", true);
                 grid.Column("药品名称", "drugName", true);
-                grid.Column("数量", "MEASURE_UNIT");
-                grid.Column("进价", "PURCHASE_PRICE", true);
-                grid.Column("零售价", "RETAIL_PRICE", true);
+                grid.Column("数量", "amount");
+                grid.Column("进价", "manufacturerCost", true);
+                grid.Column("零售价", "manufacturerRetail", true);
                 grid.Column("进价金额", "PURCHASE_AMOUNT", true);
                 grid.Column("零售金额", "RETAIL_AMOUNT", true);
             }
@@ -65,7 +65,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
             var bar = new WrapPanel();
             bar.Children.Add(new TextBlock { Text = "药品" });
-            var drug = new RenneZa.Controls.Component.SearchBox { MinWidth = 150 };
+            var drug = new RenneZa.Controls.Component.SearchBox { MinWidth = 150, IsService2 = true };
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.ServiceIdProperty, new Binding("YaoPinServiceId"));
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.RequestParamsStrProperty, new Binding("YaoPinRequestParams"));
             drug.SetBinding(RenneZa.Controls.Component.SearchBox.KVColumnsProperty, new Binding("KVColumns"));

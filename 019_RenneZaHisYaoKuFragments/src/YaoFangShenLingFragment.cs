@@ -21,10 +21,10 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 foreach (dynamic item in Model.Items)
                 {
-                    // MEASURE_UNIT is taken as the whole-number quantity, e.g. 3 at 2.50 gives
-                    // 7.50; a null or non-integer value throws here.
-                    item.PURCHASE_AMOUNT = long.Parse(string.Format("{0}", item.MEASURE_UNIT)) * decimal.Parse(string.Format("{0}", item.PURCHASE_PRICE));
-                    item.RETAIL_AMOUNT = long.Parse(string.Format("{0}", item.MEASURE_UNIT)) * decimal.Parse(string.Format("{0}", item.RETAIL_PRICE));
+                    // The typed amount (checked by Validate) is the whole-number quantity at the picked drug's
+                    // manufacturerCost and manufacturerRetail, e.g. 3 at 2.50 gives 7.50; a non-integer value throws here.
+                    item.PURCHASE_AMOUNT = long.Parse(string.Format("{0}", item.amount)) * decimal.Parse(string.Format("{0}", item.manufacturerCost));
+                    item.RETAIL_AMOUNT = long.Parse(string.Format("{0}", item.amount)) * decimal.Parse(string.Format("{0}", item.manufacturerRetail));
                     totalCost += item.PURCHASE_AMOUNT;
                     totalRetail += item.RETAIL_AMOUNT;
                 }

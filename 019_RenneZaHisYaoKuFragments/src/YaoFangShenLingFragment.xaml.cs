@@ -88,6 +88,8 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);
             Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged, 0);
+            // The drug box lists the store's stock (service-2 mode), as the transfer page's does.
+            Model.YaoPinServiceId = RenneZa.Api.V2.His.Api.YkDrugStockRoutes.ListStock;
         }
 #if false // repeat: the constructors run Init (YaoFangShenLingFragment.3.xaml.cs); this copy reads a view model of another version (Book, DocumentDate)
         /// <summary>

@@ -61,11 +61,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 grid.Column("出库数量", "operationCount");
                 grid.Column("进价", "costing", true);
                 grid.Column("零售价", "retail", true);
-                grid.Column("ChuKuShuLiang", "ChuKuShuLiang");
-                grid.Column("ZhongBiaoJia", "ZhongBiaoJia");
-                grid.Column("XiaojiyuanLingShouJia", "XiaojiyuanLingShouJia");
-                grid.Column("WuZiJinGe", "WuZiJinGe", true);
-                grid.Column("Xiaojiyuan", "Xiaojiyuan", true);
+                grid.Column("进价金额", "Xiaojiyuan", true);
+                grid.Column("零售金额", "XiaojiyuanLingShouJia", true);
             }
             GridEditable.VisibleWhen("IsEditable", true);
             GridReadonly.VisibleWhen("IsEditable", false);

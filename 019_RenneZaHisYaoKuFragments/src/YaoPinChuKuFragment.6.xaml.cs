@@ -70,7 +70,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 };
 
                 Model.Dosages = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Jx).ToDictionary(x => (object)x.Code, x => (object)x.Name);
-                Model.Departments = LocalCachedQuery<CachedDepartment>.New().Query().ToDictionary(x => (object)x.Id, x => (object)x.Name);
+                Model.Departments = LocalCachedQuery<CachedDepartment>.New().Query().ToDictionary(x => (object)x.Id.ToString(), x => (object)x.Name);
                 // Same rule as for the methods: one department is preselected, otherwise none.
                 Model.DepartmentIndex = Model.Departments.Count == 1 ? 0 : -1;
 
@@ -209,8 +209,8 @@ namespace RenneZa.His.YaoKu.Fragments
                     throw new Exception(errors);
                 }
 
-                // The lookups below read these converted key names. A missing key throws
-                // KeyNotFoundException and the save fails.
+                // The lookups below read these converted key names (the typed 出库数量 operationCount becomes
+                // Operationcount). A missing key throws KeyNotFoundException and the save fails.
                 var detailRows = Renneza.Service.Client.Data.DbDataConvert.ParseCameCaseList<Dictionary<string, object>>(
                     Model.Items.Select(it => it as IDictionary<string, object>).ToList(), '_');
 
@@ -218,7 +218,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 detailRows.ForEach(it => detailList.Add(new
                 {
                     Code = it["PackingGoodsCode"],
-                    Num = it["PackingQuantity"],
+                    Num = it["Operationcount"],
                     UnitCode = it["PackingUnit"],
                     PackingNum = it["Multiple"],
                     UnitCodeOfPacking = it["UnitGp"],

@@ -30,8 +30,9 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     // Line amount is quantity times unit price, e.g. 3 × 2.50 = 7.50; 0 is passed
                     // as each value's fallback.
-                    item.Xiaojiyuan = NumberUtil.ToInt(item.ChuKuShuLiang, 0) * NumberUtil.ToDecimal(item.WuZiJinGe, 0);
-                    item.XiaojiyuanLingShouJia = NumberUtil.ToInt(item.ChuKuShuLiang, 0) * NumberUtil.ToDecimal(item.ZhongBiaoJia, 0);
+                    // The typed operationCount (checked by Validate) at the picked drug's costing and retail.
+                    item.Xiaojiyuan = NumberUtil.ToInt(item.operationCount, 0) * NumberUtil.ToDecimal(item.costing, 0);
+                    item.XiaojiyuanLingShouJia = NumberUtil.ToInt(item.operationCount, 0) * NumberUtil.ToDecimal(item.retail, 0);
 
                     totalCost += item.Xiaojiyuan;
                     totalRetail += item.XiaojiyuanLingShouJia;

@@ -23,10 +23,10 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 foreach (dynamic d in this.Model.Items)
                 {
-                    // QTY must format as a whole number, or long.Parse throws, including on null.
-                    // Example: QTY 3 at FPPRICE 2.50 gives FPAMOUNT 7.50.
-                    d.FPAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.FPPRICE));
-                    d.LSAMOUNT = long.Parse(String.Format("{0}", d.QTY)) * decimal.Parse(String.Format("{0}", d.LSPRICE));
+                    // The typed Quantity (checked by Validate) at the picked drug's Cost and Retail. Quantity must
+                    // format as a whole number, or long.Parse throws. Example: Quantity 3 at Cost 2.50 gives FPAMOUNT 7.50.
+                    d.FPAMOUNT = long.Parse(String.Format("{0}", d.Quantity)) * decimal.Parse(String.Format("{0}", d.Cost));
+                    d.LSAMOUNT = long.Parse(String.Format("{0}", d.Quantity)) * decimal.Parse(String.Format("{0}", d.Retail));
                     amount += d.FPAMOUNT;
                     amount2 += d.LSAMOUNT;
                 }

@@ -256,6 +256,8 @@ namespace RenneZa.His.YaoKu.Fragments
             item.ASSOCIATION_UNIT = "盒";
             // The drug's id: set by the pick (FillModelWithDrug) or typed in the line's 药品编号 column.
             item.yaopc_id = null;
+            // The save refuses lines that already carry a bill number; a new line has none yet.
+            item.DocumentNumber = "";
             object STOCK_TYPE = this.hiskjDb.ExecuteScalar("select getGlobalParameter('DrugAdditionStockType','77')");
             stockType = STOCK_TYPE.ToString();
 
