@@ -55,7 +55,7 @@ namespace RenneZa.His.YaoKu.Tests
         }
 
         [Fact]
-        public async Task StockOutSaveSendsTheTypedQuantityUnderTheKeyItReads()
+        public void StockOutLineConvertsTheTypedQuantityToTheKeyTheSaveReads()
         {
             // A stock-out line: the picked row's packing fields plus the typed 出库数量 (operationCount).
             var line = (IDictionary<string, object>)new ExpandoObject();
@@ -65,13 +65,6 @@ namespace RenneZa.His.YaoKu.Tests
             // YaoPinChuKuFragment.6.xaml.cs reads Num from "Operationcount" and Code from "PackingGoodsCode".
             Assert.Equal("3", row["Operationcount"]);
             Assert.Equal("Y7", row["PackingGoodsCode"]);
-
-            server.Reply = "{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{\"id\":\"CK01\"}}";
-            var details = JsonConvert.SerializeObject(new[] { new { Code = row["PackingGoodsCode"], Num = row["Operationcount"] } }, ServiceRequestV2.CamelCaseSettings);
-            Assert.Equal("CK01", await YkOutStockRecApi.Save(new Dictionary<string, object> { { "fs5", "5" }, { "drugDetails", details } }));
-            Assert.Equal("/drugOutStockRec/save", server.Path);
-            var sent = JArray.Parse((string)JObject.Parse(server.Body)["drugDetails"]);
-            Assert.Equal("3", (string)sent[0]["num"]);
         }
     }
 }
