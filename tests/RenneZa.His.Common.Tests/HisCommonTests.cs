@@ -267,5 +267,14 @@ namespace RenneZa.His.Common.Tests
             Assert.Equal(4, calls);
             Assert.Equal(4, third[0]);
         }
+
+        [Fact]
+        public void Id_number_with_a_29_February_birth_passes_with_its_birth_date()
+        {
+            var result = HisUtils.CheckIdentityCardNumber("110105200002290027");
+            Assert.True(result.IsSuccess);
+            Assert.Equal("2000-02-29", result.BirthDate);
+            Assert.False(HisUtils.CheckIdentityCardNumber("110105200002300027").IsSuccess);
+        }
     }
 }

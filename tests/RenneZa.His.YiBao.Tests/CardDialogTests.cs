@@ -114,6 +114,30 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void TheHeiLongJiangCardReadEndsInNoCard()
+        {
+            // The reader's assembly is loaded from the program's folder as BaseDirectory + name;
+            // the test host gives that folder without its closing separator (a program's own
+            // domain has it), so it is added here, through Mono's domain setup.
+            var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AppDomain.CurrentDomain);
+            string home = setup.ApplicationBase;
+            setup.ApplicationBase = home.TrimEnd('/') + "/";
+            try
+            {
+                var vm = new RaldaVioReadCardFgmVM();
+                vm.Init(true);
+                vm.MDTRT_CERT_TYPE = "03";
+                vm.CARD_PWD = "D1";
+                vm.ReadCardCommand.Execute(null);
+                Assert.StartsWith("查询参保信息失败:-1,未检测到社保卡", vm.Message);
+            }
+            finally
+            {
+                setup.ApplicationBase = home;
+            }
+        }
+
+        [Fact]
         public void TheGuizhouDialogsReadAsksTheECertificateServiceAndACardReadEndsInNoCard()
         {
             using (var ec = new Host())
@@ -155,6 +179,10 @@ namespace RenneZa.His.YiBao.Tests
                     // With the social-security card chosen, the reader answers that no card is
                     // present, and the dialog says so.
                     Assert.Contains("未检测到社保卡", read("03").Message);
+
+                    // An unreachable service: the library's failure answer is what the dialog shows.
+                    using (var gone = new Host()) GzOrgReadEc.REQUEST_URL = gone.Url + "/TRANS/";
+                    Assert.Contains("读卡失败，原因：未知错误", read(null).Message);
                 }
                 finally
                 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -97,7 +98,7 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
-        public void AReversalWithoutAPatientNumberSendsTheLoggedCallAsIs()
+        public void ThePanelsReversalSendsTheLoggedCallAsIs()
         {
             using (var centre = new Host())
             {
@@ -111,17 +112,60 @@ namespace RenneZa.His.YiBao.Tests
                 var plug = new GzOrgYbPlug();
                 Assert.True(plug.Init(new YBContext()));
 
-                // The manager panel's reversal passes the call picked from the log.
-                plug.Reversal(new Dictionary<string, object> { ["PSN_NO"] = "P1", ["OMSGID"] = "M7", ["OINFNO"] = "2207", ["mdtrt_id"] = "D3" });
+                // The manager panel's reversal passes the call picked from the log, under the panel's keys.
+                Func<string, Dictionary<string, object>> typed = msgid => new Dictionary<string, object> { ["PSN_NO"] = "P1", ["OMSGID"] = msgid, ["OINFNO"] = "2207", ["INSUPLC_ADMDVS"] = "" };
+                plug.Reversal(typed("M7"));
                 var sent = JObject.Parse(centre.Requests.Last().Body);
                 Assert.Equal("2405", sent["infno"].ToString());
                 Assert.Equal("M7", sent["input"]["input"]["OMSGID"].ToString());
 
                 // A refused reversal comes back as the exception.
                 centre.Answer = r => "{\"respinfo\":\"999\",\"transcode\":\"0000\",\"msgid\":\"m2\",\"sign_string\":\"\",\"exp_content\":\"原交易不存在\"}";
-                var ex = Assert.ThrowsAny<YBException>(() => plug.Reversal(new Dictionary<string, object> { ["mdtrt_id"] = "D3" }));
+                var ex = Assert.ThrowsAny<YBException>(() => plug.Reversal(typed("M8")));
                 Assert.Contains("原交易不存在", ex.Message);
                 YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void TheSettlementsDiagnosisUploadGoesThroughTheGatewayLibrary()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                // The gateway library's stand-in hands its input to the address of this setting.
+                Environment.SetEnvironmentVariable("YB_CENTRE_URL", centre.Url + "/gateway");
+                try
+                {
+                    centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN5\\\"}}\"}";
+                    var context = new YBContext();
+                    Assert.True(new GzOrgYbPlug().Init(context));
+
+                    // The formal outpatient settlement's 3204, as MenZhenJieSuan sends it (that
+                    // method can't be compiled under Mono: it asks a WPF question).
+                    string result = null;
+                    var input = new Dictionary<string, object> { ["mdtrt_cert_no"] = "C1", ["psn_name"] = "张三" };
+                    Assert.Null(GzOrgYbPlug.CallService(context, "3204", "诊断上传", input, ref result, "520100", false, "", true));
+                    Assert.Equal("{\"output\":{\"sign_no\":\"SN5\"}}", result);
+                    var sent = centre.Requests.Last();
+                    Assert.Equal("/gateway", sent.Path);
+                    Assert.Equal("3204", JObject.Parse(sent.Body)["infno"].ToString());
+                    Assert.Equal("张三", JObject.Parse(sent.Body)["input"]["psn_name"].ToString());
+
+                    // An unreachable centre ends the call with the library's reason.
+                    Environment.SetEnvironmentVariable("YB_CENTRE_URL", null);
+                    Assert.Contains("医保中心无法连接", Assert.ThrowsAny<YBException>(() => GzOrgYbPlug.CallService(context, "3204", "诊断上传", input, ref result, "520100", false, "", true)).Message);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("YB_CENTRE_URL", null);
+                    YBCommUtil.hospitalUseYB = null;
+                }
             }
         }
 

@@ -391,7 +391,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 else
                 {
                     prams = dictParam;
-                    option = dictParam["mdtrt_id"]?.ToString() ?? "";
+                    option = dictParam.TryGetValue("mdtrt_id", out var mdtrtId) ? mdtrtId?.ToString() ?? "" : "";
                 }
 
                 var input = new Dictionary<string, object>();

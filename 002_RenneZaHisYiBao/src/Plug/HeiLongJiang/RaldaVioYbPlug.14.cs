@@ -342,10 +342,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         }
 
         /// <summary>
-        /// data must contain "visitOpt" and "operCode", or the indexer throws and the error is
-        /// wrapped. The whole dictionary, those two keys included, is sent as the payload. With
-        /// visitOpt "x" the path is "medinsurance/x". Success means only that CallService returned
-        /// no exception, and the response body is not read.
+        /// data holds the manager panel's psn_no, omsgid, oinfno and insuplc_admdvs; the whole
+        /// dictionary is sent as the payload, to the insured place insuplc_admdvs (blank: the
+        /// plug-in's area). With oinfno "x" the call is logged as "medinsurance/x". Success means
+        /// only that CallService returned no exception, and the response body is not read.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]public override void Reversal(IDictionary<string, object> data)
         {
@@ -358,8 +358,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 string result = null;
                 string service = YBType.KHSPI;
                 ex = CallService(context, service,
-                    string.Format("medinsurance/{0}", data["visitOpt"]),
-                    param, ref result, data["operCode"].ToString());
+                    string.Format("medinsurance/{0}", data["oinfno"]),
+                    param, ref result, data["insuplc_admdvs"]?.ToString());
 
                 if (ex != null) { throw ex; }
             }

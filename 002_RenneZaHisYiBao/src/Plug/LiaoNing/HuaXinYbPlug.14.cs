@@ -382,18 +382,17 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             try
             {
                 Dictionary<string, object> request = new Dictionary<string, object>();
-                // The caller's dictionary is sent unchanged as inputParam, so it must already use
-                // the center's field names and must contain "geRenCode" and "YBCenterCode"; a
-                // missing key or a null YBCenterCode throws, and that error is wrapped into
-                // YBException.
+                // The caller's dictionary (the manager panel's psn_no, omsgid, oinfno and
+                // insuplc_admdvs) is sent unchanged as inputParam, to the insured place
+                // insuplc_admdvs (blank: the plug-in's area).
                 request["inputParam"] = data;
  
                 YBException err = null;
                 string returnData = null;
 
                 string sbm = null;
-                string msg = "医保退号：" + data["geRenCode"]; 
-                err = CallService(context, sbm, msg, request, ref returnData, data["YBCenterCode"].ToString(), false, "");
+                string msg = "医保退号：" + data["psn_no"]; 
+                err = CallService(context, sbm, msg, request, ref returnData, data["insuplc_admdvs"]?.ToString(), false, "");
 
                 if (err != null)
                 {
