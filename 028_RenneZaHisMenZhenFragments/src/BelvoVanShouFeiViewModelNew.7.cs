@@ -576,10 +576,11 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 try
                 {
+                    // The walk-in pricing hands over its one prescription, which the insured settlement
+                    // posts as huanJiaoDais.
                     var prescriptions = new List<MzPrescription>();
-                    // chuFangInfo must enumerate MzPrescription items for AddRange to bind at
-                    // runtime.
-                    prescriptions.AddRange(chuFangInfo);
+                    prescriptions.Add(chuFangInfo);
+                    param[BillFeeModule.HUANGJIAODAIS_FIELD] = prescriptions;
                     // as gives null if the entry is not a List<MzSettCostViewModel>. A missing key
                     // throws, and the catch shows it as a warning.
                     var settCostList = param[Constant.SettCostList] as List<MzSettCostViewModel>;

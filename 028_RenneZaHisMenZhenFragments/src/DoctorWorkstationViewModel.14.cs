@@ -182,16 +182,17 @@ namespace RenneZa.His.MenZhen.Fragments
             else
             {
               // Each line is parsed twice: once into CallingDisplay, once as a raw JObject to read
-              // the "deptName" key. Lines giving null or an empty display are skipped.
+              // the "deptId" key (the department id the queue filter compares). Lines giving null or
+              // an empty display are skipped.
               var display = JsonConvert.DeserializeObject<CallingDisplay>(lines[i]);
               var jobj = JsonConvert.DeserializeObject<JObject>(lines[i]);
               if (display != null && display.IsNotEmpty())
               {
                 displays.Add(display);
-                var deptName = jobj["deptName"]?.ToString();
-                if (!string.IsNullOrWhiteSpace(deptName))
+                var deptId = jobj["deptId"]?.ToString();
+                if (!string.IsNullOrWhiteSpace(deptId))
                 {
-                  FilterDepts.Add(deptName);
+                  FilterDepts.Add(deptId);
                 }
               }
             }

@@ -96,21 +96,22 @@ namespace RenneZa.His.MenZhen.Fragments
                     {"4","医嘱将销"},
                     {"5","已发药"},
                 };
-                // Each list and its code-to-name map come from the same cache list. A duplicate
-                // code throws.
+                // Each list and its code-to-name map come from the same cache list: the route rows
+                // (cHowId, cHowName) and the frequency rows (cGiveCode, cGiveName), keyed by the code
+                // as text, as the orders hold it. A duplicate code throws.
                 GyTuJinDatas = CommDataCache.DrugWayList;
-                GyTuJinMap = CommDataCache.DrugWayList?.ToDictionary(z => z.Code, z => z.Name);
+                GyTuJinMap = CommDataCache.DrugWayList?.ToDictionary(z => (object)z.cHowId?.ToString(), z => (object)z.cHowName);
                 GyPinLvDatas = CommDataCache.FrequenceList;
-                GyPinLvMap = CommDataCache.FrequenceList?.ToDictionary(z => z.Code, z => z.Name);
+                GyPinLvMap = CommDataCache.FrequenceList?.ToDictionary(z => (object)z.cGiveCode?.ToString(), z => (object)z.cGiveName);
                 DoctorZtDatas = HisLocalCacheUtil.LoadTableData("GY_DICTTEMPLATE", new Dictionary<string, object>() { { "MMODULAR", "0" } });
                 SpecialUseDatas = HisLocalCacheUtil.LoadTableData("GY_DICTTEMPLATE", new Dictionary<string, object>() { { "MMODULAR", "1" } });
                 YaoFangDatas = HisLocalCacheUtil.YaoFangDatas(true, false);
                 KuCunDatas = HisLocalCacheUtil.KuCunCacheData(true, false);
-                // The outpatient ("1") orderable-item list, with or without a selected patient.
+                // The outpatient orderable-item list (HisLocalCacheUtil.Mz_Flag), with or without a selected patient.
                 if (SelectJiuZhenPatient != null)
-                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas(HisLocalCacheUtil.Mz_Flag);
                 else
-                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas(HisLocalCacheUtil.Mz_Flag);
                 // ToList makes two separate lists, so filtering the view list leaves the cache
                 // copy intact. If OpenYiZhuDatas is null, this line throws into the catch.
                 OpenYiZhuViewDatas = OpenYiZhuDatas.ToList();

@@ -55,8 +55,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Setting a null patient keeps the previous patient's lists.
                 if (value != null)
                 {
-                    // The outpatient ("1") orderable-item list is reloaded for the new patient.
-                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
+                    // The outpatient orderable-item list (HisLocalCacheUtil.Mz_Flag) is reloaded for the new patient.
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas(HisLocalCacheUtil.Mz_Flag);
                     // The view list and the cache are separate List instances built from the
                     // loaded list, so adding or removing rows in one leaves the others unchanged.
                     // Items themselves are shared, so edits to an order show in all three. The

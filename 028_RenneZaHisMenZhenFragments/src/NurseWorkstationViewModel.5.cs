@@ -38,36 +38,26 @@ namespace RenneZa.His.MenZhen.Fragments
                 TuJinDatas = CommDataCache.DrugWayList;
                 GyTuJinMap = TuJinDatas?.ToDictionary(v => v, v => v);
                 //门诊静脉用药：查询excuteRouteId为静脉注射、静脉滴入、静脉推注的记录
+                // The rows are the outpatient routes (cHowId, cHowName, cShowName): a route is taken by its
+                // name, which carries no drug name.
                 var findAll = TuJinDatas.FindAll(i =>
                 {
-                    var via = "";
-                    var name = "";
-                    // Only null falls back to the second field; an empty wmd_ext_1 does not fall
-                    // back and the drug is skipped.
-                    via = i.wmd_ext_1 ?? i.wmd_drugattribute; //途径
-                    name = i.wmd_name ?? i.wmd_description; //名称
+                    string via = i.cHowName ?? i.cShowName; //途径
                     if (string.IsNullOrEmpty(via))
                         return false;
                     // The pattern is anchored with $, so the route must end with one of the three
                     // intravenous phrases.
-                    if (!Regex.IsMatch(via, "(静脉注射)$|(静脉滴入)$|(静脉推注)$"))
-                        return false;
-
-                    //所有输液
-                    if (Regex.IsMatch(name, "氯化钠注射液|葡萄糖注射液|林格氏注射液|碳酸氢钠|复方电解质"))
-                        return true;
-                    //所有注射
-                    return false;
+                    return Regex.IsMatch(via, "(静脉注射)$|(静脉滴入)$|(静脉推注)$");
                 });
                 // With no matching route the search would have no route codes to send, so loading
                 // stops here and the message is shown.
                 if ((findAll?.Count ?? 0) == 0)
                     throw new Exception("药品配置中无静脉注射路径，请联系管理员");
-                // These hospital codes are sent as infusionAwyCodeList in every search.
+                // These route codes are sent as infusionAwyCodeList in every search.
                 infusionAwyCodeList = new List<string>();
                 foreach (var item in findAll)
                 {
-                    infusionAwyCodeList.Add(item.HospitalCode);
+                    infusionAwyCodeList.Add(item.cHowId?.ToString());
                 }
                 PinLvDatas = CommDataCache.FrequenceList;
                 GyPinLvMap = PinLvDatas?.ToDictionary(v => v, v => v);
@@ -80,6 +70,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 DeptMap = deptData?.ToDictionary(v => v, v => v);
                 SelectedIndex = 0;
+                // The search starts on today's patients, with the patient and status filters empty.
+                SelectDateSpanType = 1;
+                SearchKey = "";
+                SelectedValue = "";
                 TaCtlIndex = 1;
                 IsLoaded = true;
 

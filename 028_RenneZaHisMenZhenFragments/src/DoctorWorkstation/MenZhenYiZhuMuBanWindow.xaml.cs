@@ -14,6 +14,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
     public partial class MenZhenYiZhuMuBanWindow : FragmentList
     {
         public Action<List<MzYzRecViewModel>, List<MzYzCostRecViewModel>> ImportTemplate;
+
+        /// <summary>The orders and fee lines handed in to be put into a template (将当前医嘱导入模板): copies join each template loaded.</summary>
+        public List<MzYzRecViewModel> HandedYzList;
+        public List<MzYzCostRecViewModel> HandedYzfyList;
         public MenZhenYiZhuMuBanWindow()
         {
             InitializeComponent();
@@ -40,6 +44,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public async Task LoadTemplate(string templateId,bool isUse)
         {
             await YzControl.LoadTemplate(templateId,isUse);
+            YzControl.Model.ImportTemplateAction(HandedYzList, HandedYzfyList);
         }
         public static int MODULE_ID = 103000;
 

@@ -35,6 +35,8 @@ namespace RenneZa.His.MenZhen
         public const string HIS_SERVICE_V2_BILL_MZ_DIAG_LIST_FEE = "bill/mz/diag/list/fee";
         public const string HIS_SERVICE_V2_BILL_UPDATE_MZSETTDIAG = "bill/mz/settdiag/update";
         public const string HIS_SERVICE_V2_BILL_YSHISGENERATE_MZSETT = "bill/mz/sett/generate";
+        /// <summary>The program's skin-test result save (the ward's key, 012 HisWs), sent under its own name.</summary>
+        public const string PATIENT_DOCTOR_ADVICE_PISHI = "PATIENT_DOCTOR_ADVICE_PISHI";
         /// <summary>The node of the HIS service's reply that holds the rows.</summary>
         public const string SERVICE_TYPE_V2_HIS = "result";
     }

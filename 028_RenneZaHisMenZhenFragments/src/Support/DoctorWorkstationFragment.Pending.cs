@@ -62,12 +62,13 @@ namespace RenneZa.His.MenZhen.Fragments
         }
 
         /// <summary>
-        /// The order entry's template import ("协定方导入"): opens the order template window; the orders ticked there
-        /// and imported go into the order entry (its ImportTemplateAction).
+        /// The order entry's template import ("协定方导入"): opens the order template window with the current orders and
+        /// fee lines, which join the template chosen there (to be saved into it); the orders ticked there and imported
+        /// go into the order entry (its ImportTemplateAction).
         /// </summary>
         private void OpenYzTemplateWindow(List<MzYzRecViewModel> yzList, List<MzYzCostRecViewModel> yzfyList)
         {
-            var window = new DoctorWorkstation.MenZhenYiZhuMuBanWindow { ImportTemplate = YzControl.Model.ImportTemplateAction };
+            var window = new DoctorWorkstation.MenZhenYiZhuMuBanWindow { ImportTemplate = YzControl.Model.ImportTemplateAction, HandedYzList = yzList, HandedYzfyList = yzfyList };
             window.HidEditFunction(false);
             FragmentStackPush(new FragmentHolder(window), -1);
         }

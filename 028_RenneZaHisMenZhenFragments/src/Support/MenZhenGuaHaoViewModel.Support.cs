@@ -64,7 +64,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
         /// <summary>
         /// The parameters the settlement pages (ZiFeiFragment, YiBaoJieSuanFragment) read for the
-        /// registration fee: the patient, the amount, the settlement record and the fee rows.
+        /// registration fee: the patient, the amount, the settlement record, the fee rows and the
+        /// (empty) prescriptions.
         /// </summary>
         private Dictionary<string, object> GetShoufeiParams(bool isYBPatient, decimal amount, MzSettlement settlement, MzRegisterInfo resultRegModel)
         {
@@ -93,6 +94,8 @@ namespace RenneZa.His.MenZhen.Fragments
                 ["zongFeiYong"] = amount,
                 ["settMent"] = settlement,
                 ["chuFangSetts"] = prices,
+                // The insured settlement posts the prescriptions handed over; a registration has none.
+                [BillFeeModule.HUANGJIAODAIS_FIELD] = new List<MzPrescription>(),
             };
         }
 

@@ -10,8 +10,8 @@ namespace RenneZa.His.MenZhen.Fragments
     {
         /// <summary>
         /// The catalogue pick of the order entry (OpeningYzThingCommand): the chosen row of OpenYiZhuViewDatas (the
-        /// outpatient orderable items of the local cache, read by the names the package binding reads them by) becomes
-        /// the selected order's item, and its fee row (one per order and item, as the package binding builds it) goes
+        /// outpatient orderable items of the local cache) becomes the selected order's item, with the row's fee type,
+        /// and its fee row is built from the row by GetSelYzDataToCostRec (category, fee type, units, pharmacy) and goes
         /// into the fee cache; then the focus moves on as after a typed item (YzThingsChange).
         /// </summary>
         internal void OnOpeningYzThingCommand(object obj)
@@ -28,30 +28,8 @@ namespace RenneZa.His.MenZhen.Fragments
             rec.YzThing = Field("ItemName")?.ToString();
             rec.Spec = Field("Spec")?.ToString();
             rec.UnitPrice = NumberUtil.ToDecimal(Field("Price"));
-            var cost = new MzYzCostRecViewModel()
-            {
-                Id = SnowflakeTool.NextId(),
-                YzCode = rec.YzCode,
-                ItemCode = rec.ItemCode,
-                ItemName = rec.YzThing,
-                Quantity = rec.TotalNum > 0 ? rec.TotalNum : 1,
-                Price = rec.UnitPrice,
-                RetailPrice = rec.UnitPrice,
-                Spec = rec.Spec,
-                JiXing = Field("JiXing")?.ToString(),
-                Unit = Field("Unit")?.ToString(),
-                MeterFactor = NumberUtil.ToDecimal(Field("MeterFactor"), 1),
-                MzMeterFactor = NumberUtil.ToDecimal(Field("MzMeterFactor"), 1),
-                PharmacyId = NumberUtil.ToLong(Field("PharmacyId")),
-                ReceiveDeptId = NumberUtil.ToLong(Field("DeptId")),
-                Source = "NotUploadHis",
-                HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
-                IsDb = false,
-                FlowNo = rec.FlowNo.ToString(),
-                IsDispart = string.Equals(Field("IsDispart")?.ToString(), "1"),
-            };
-            cost.Money = NumberUtil.GetTotalAmount(cost.Price, cost.Quantity);
-            cost.OriginalNumber = cost.Quantity;
+            rec.FareType = NumberUtil.ToInt(Field("FareType"));
+            var cost = GetSelYzDataToCostRec(rec.FareType, rec, thing, rec.TotalNum > 0 ? rec.TotalNum : 1);
             // One fee row per order: a new pick replaces the item the order had.
             foreach (var old in YzCostCacheList.Where(c => c.YzCode == rec.YzCode).ToList())
             {

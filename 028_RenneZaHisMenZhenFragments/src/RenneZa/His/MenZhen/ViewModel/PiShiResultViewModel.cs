@@ -11,13 +11,10 @@ namespace RenneZa.His.MenZhen.ViewModel
 {
     /// <summary>
     /// 门诊皮试结果填写：PiShiResult holds psValue, psResult ("0" 阳性, "1" 阴性), psDate, psRoomCode and
-    /// psBatch as the nurse station prepares them.
+    /// psBatch as the nurse station prepares them; the result is saved through the program's skin-test service.
     /// </summary>
     public class PiShiResultViewModel : ModalViewModel
     {
-        /// <summary>API route that records an outpatient order's skin-test result.</summary>
-        public const string SAVE_PISHI_API = "api/MzYzRec/SavePiShi";
-
         public dynamic PatientInfo { get => GetValue(); set => SetValue(value); }
 
         public MzYzRecViewModel YzInfo { get => (MzYzRecViewModel)GetValue(); set => SetValue(value); }
@@ -67,15 +64,16 @@ namespace RenneZa.His.MenZhen.ViewModel
                 string oper = RenneZa.His.Common.His.his.UserName;
                 if (!string.IsNullOrEmpty(PsRoomCode)) oper += "/" + PsRoomCode;
                 string psResult = IsPositive ? "0" : "1";
-                var resp = await ServiceRequestV2.Post(SAVE_PISHI_API).Json()
-                    .Add("yzCode", YzInfo.YzCode)
-                    .Add("flowNo", YzInfo.FlowNo)
-                    .Add("psValue", psResult)
-                    .Add("psResult", IsPositive ? "阳性" : "阴性")
-                    .Add("psDate", PsDate.ToString(DateTimeUtil.DateFormatLong))
-                    .Add("psBatch", PsBatch)
-                    .Add("psOperator", oper)
-                    .Add("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
+                // The program's skin-test save with the ward dialog's arguments; an outpatient order is known
+                // by its visit's flow number and its order code (it has no order number or kind).
+                var resp = await ServiceRequestV2.Post(ServiceApi.PATIENT_DOCTOR_ADVICE_PISHI)
+                    .Arg("RegisterId", YzInfo.FlowNo.ToString())
+                    .Arg("YzNo", YzInfo.YzCode)
+                    .Arg("PsValue", psResult)
+                    .Arg("PsResult", IsPositive ? "阳性" : "阴性")
+                    .Arg("PsDate", PsDate.ToString(DateTimeUtil.DateFormatLong))
+                    .Arg("PsBatch", PsBatch)
+                    .Arg("PsOperator", oper)
                     .RequestAsync();
                 if (!resp.Status) throw new Exception(resp.Message);
                 YzInfo.PsValue = IsPositive ? 0 : 1;
