@@ -479,8 +479,8 @@ namespace RenneZa.His.Common
                         return result;
                     }
                     result.BirthDate = katalogueBirth;
+                    result.IsSuccess = true;
                 }
-                result.IsSuccess = true;
                 return result;
             }
             return result;

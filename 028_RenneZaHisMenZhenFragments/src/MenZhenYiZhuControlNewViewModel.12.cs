@@ -105,12 +105,13 @@ namespace RenneZa.His.MenZhen.Fragments
                 // where frequency plays no part.
                 if (!string.IsNullOrWhiteSpace(frequenceCode) && !string.Equals(yzTypeCode, SysConstant.ZhongYaoCode))
                 {
-                    var frequenceObj = CommDataCache.FrequenceList.Find(t => t.Code == frequenceCode);
+                    // The cache's frequency rows (cGiveCode, cGiveName, dRate) give the times a day, as 012 reads them.
+                    var frequenceObj = CommDataCache.FrequenceList.Find(t => Convert.ToString(t.cGiveCode) == frequenceCode);
                     if (frequenceObj != null)
                     {
-                        int inc = NumberUtil.ToInt(frequenceObj.Inc);
-                        int space = NumberUtil.ToInt(frequenceObj.Space);
-                        string spaceUnit = frequenceObj.SpaceUnit + "";
+                        int inc = NumberUtil.ToInt(frequenceObj.dRate);
+                        int space = 1;
+                        string spaceUnit = "d";
                         var plCs = GetPlCs(inc, space, spaceUnit);
                         // This is the total number of administrations over the course, e.g. 3 days
                         // at 3 per day gives 9.

@@ -42,7 +42,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // name, which carries no drug name.
                 var findAll = TuJinDatas.FindAll(i =>
                 {
-                    string via = i.cHowName ?? i.cShowName; //途径
+                    string via = (i.cHowName as string) ?? (i.cShowName as string); //途径 (an empty column reads DBNull)
                     if (string.IsNullOrEmpty(via))
                         return false;
                     // The pattern is anchored with $, so the route must end with one of the three

@@ -275,6 +275,8 @@ namespace RenneZa.His.Common.Tests
             Assert.True(result.IsSuccess);
             Assert.Equal("2000-02-29", result.BirthDate);
             Assert.False(HisUtils.CheckIdentityCardNumber("110105200002300027").IsSuccess);
+            // 2001 is no leap year: the date check refuses it.
+            Assert.False(HisUtils.CheckIdentityCardNumber("110105200102290027").IsSuccess);
         }
     }
 }

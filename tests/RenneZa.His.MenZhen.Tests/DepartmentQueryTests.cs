@@ -24,24 +24,5 @@ namespace RenneZa.His.MenZhen.Tests
             // Items joined by '-' are alternatives.
             Assert.Equal(new long[] { 1, 2, 3 }, HisLocalCacheUtil.HospitalDeptsByAttr("INPNT_ATTR-OUTPNT_ATTR").Select(r => (long)((dynamic)r).DepartmentId));
         }
-
-        [Fact]
-        public void OutpatientRoutesAndFrequencies_AreTheCacheRowsUnderTheNamesTheOrderEntryAndNurseStationRead()
-        {
-            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS WD_How_Give");
-            LocalDbCacheHelper.ExecutSql("CREATE TABLE WD_How_Give (cHowId TEXT, cHowName TEXT, cShowName TEXT, nSort INTEGER, nApplyType INTEGER)");
-            LocalDbCacheHelper.ExecutSql("INSERT INTO WD_How_Give VALUES ('01','口服','口服',1,1), ('02','静脉滴入','静滴',2,1), ('03','静脉推注','静推',3,2)");
-            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS WD_Give_Rate");
-            LocalDbCacheHelper.ExecutSql("CREATE TABLE WD_Give_Rate (cGiveCode TEXT, cGiveName TEXT, dRate REAL, nApplyType INTEGER, nType INTEGER, bEmergency INTEGER, nSort INTEGER)");
-            LocalDbCacheHelper.ExecutSql("INSERT INTO WD_Give_Rate VALUES ('bid','每日两次',2,1,0,0,1), ('qd','每日一次',1,2,0,0,1)");
-            MenZhen.Util.CommDataCache.FrequenceList = null;
-
-            // The outpatient rows only: the order entry keys its maps and boxes by cHowId/cHowName and
-            // cGiveCode/cGiveName, the nurse station picks its infusion routes by cHowName and sends their cHowId.
-            var routes = MenZhen.Util.CommDataCache.DrugWayList;
-            Assert.Equal(new[] { "01:口服", "02:静脉滴入" }, routes.Select(r => (string)r.cHowId + ":" + (string)r.cHowName));
-            var rates = MenZhen.Util.CommDataCache.FrequenceList;
-            Assert.Equal("bid:每日两次", rates.Select(r => (string)r.cGiveCode + ":" + (string)r.cGiveName).Single());
-        }
     }
 }

@@ -78,8 +78,7 @@ namespace RenneZa.His.YiBao.Tests
                     centre.Answer = r => r.Body.Contains("\"9001\"") ? "{\"infcode\":\"-1\",\"err_msg\":\"refused\"}" : "{\"infcode\":\"0\",\"output\":\"{}\"}";
                     var plug = new HuaXinYbPlug();
                     plug.Init(new YBContext());
-                    // The reversal's service code is not shown (README), so only its arrival is checked.
-                    try { plug.Reversal(Typed("210200")); } catch (YBException) { }
+                    plug.Reversal(Typed("210200"));
                     var sent = JObject.Parse(centre.Requests.Last().Body);
                     Assert.Equal("210200", sent["insuplc_admdvs"].ToString());
                     Assert.Equal("M7", sent["input"]["inputParam"]["omsgid"].ToString());

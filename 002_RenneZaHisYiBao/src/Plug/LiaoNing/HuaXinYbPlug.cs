@@ -285,7 +285,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // This runs on every path, including the rethrow, so each call is logged once with
                 // whatever output was collected.
                 YBLogger.Log(ID, $"接口{infno}-{infoName}", log, output);
-                if (",1101,1102,9001,9002,9003,9004".Contains(infno))
+                // A call without a service code (the reversal) is logged above only.
+                if (infno != null && ",1101,1102,9001,9002,9003,9004".Contains(infno))
                 {
                     YbTyOpLogApi.AddLogBackgroud(new YbTyOpLog()
                     {

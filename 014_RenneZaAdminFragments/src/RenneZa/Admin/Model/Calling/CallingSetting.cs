@@ -5,7 +5,7 @@ namespace RenneZa.Admin.Model.Calling
     /// <summary>
     /// One calling display in the display-screen settings file: one JSON object per line, read back
     /// by the outpatient workstation as a calling display (queue, address, name, device type) plus
-    /// the "deptName" key it filters departments by.
+    /// the "deptId" key it filters departments by.
     /// </summary>
     public class CallingSetting
     {
