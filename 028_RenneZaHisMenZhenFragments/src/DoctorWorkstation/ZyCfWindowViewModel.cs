@@ -52,7 +52,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 SetValue(value, "SelectJiuZhenPatient");
                 if (value != null)
                 {
-                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
+                    OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas(HisLocalCacheUtil.Mz_Flag);
                     OpenYiZhuViewDatas = OpenYiZhuDatas?.FindAll(s => s.Type == 0);
                 }
 
