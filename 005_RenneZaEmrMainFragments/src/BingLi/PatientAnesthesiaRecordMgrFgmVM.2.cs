@@ -160,7 +160,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             IDictionary<string, object> newDataInfo = NewRecord();
             foreach (var kv in dataDic)
             {
-                if ("YongYaoTable".Equals(kv.Key))//用药列表
+                if ("YongYaoList".Equals(kv.Key))//用药列表
                 {
                     if (kv.Value is JArray jArray)
                     {
@@ -173,7 +173,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         this.YongYaoList = itemList;
                     }
                 }
-                else if ("ShuZhongTable".Equals(kv.Key))//术中生命体征表格数据
+                else if ("ShuZhongList".Equals(kv.Key))//术中生命体征表格数据
                 {
                     if (kv.Value is JArray jArray)
                     {
@@ -195,7 +195,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         newDataInfo[kv.Key] = jobject.ToObject<ExpandoObject>();
                     }
                 }
-                else if (",YiZhu,Cancel,ShuZuo,ShuMian,ChanWei,ChuangQian,XueZhi,NiaoLiang,CuiYaoYi,PinShuLv_30,PinShuLv_60,PinShuLv_90,PinShuLv_120,Vt_30,Vt_60,Vt_90,Vt_120,FZ_Time,FZ_Item,".Contains($",{kv.Key},"))
+                else if (",YiZhu,Cancel,ShuZuo,ShuMian,ChanWei,ChuangQian,XueZhi,NiaoLiang,CuiYaoYi,PinShuLv_30,PinShuLv_60,PinShuLv_90,PinShuLv_120,Vt_30,Vt_60,Vt_90,Vt_120,FZ_Time,FZ_Item,ShouZhongAddedColumns,".Contains($",{kv.Key},"))
                 {
                     // Only JArray values become a HashSet of strings, and duplicate options
                     // collapse into one entry. Non-array values are dropped.
@@ -260,6 +260,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             newDataInfo.SZ_XueZhi = new HashSet<string>();
             newDataInfo.SZ_NiaoLiang = new HashSet<string>();
             newDataInfo.SZ_CuiYaoYi = new HashSet<string>();
+            newDataInfo.ShouZhongAddedColumns = new HashSet<string>();
             return newDataInfo;
         }
     }

@@ -43,7 +43,8 @@ public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
             allTimes.Add(current.ToString("yyyy-MM-dd HH:mm:ss"));
         }
 
-        var allDataTimes = (HashSet<string>)DataInfo.GetAllDataTimes;
+        // The entries added by hand ("添加项目", "添加时间") are the list's further columns.
+        var allDataTimes = (HashSet<string>)DataInfo.ShouZhongAddedColumns;
         HashSet<string> merged = new HashSet<string>();
 
         // 添加所有生成的时间和已有数据的时间
@@ -104,23 +105,20 @@ public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
 
         ShuZhongList.ForEach(item =>
         {
-            DateTime dataTime = item.GetData().FstrDataTime;
-            dynamic newIndex = shuzhongList.FirstOrDefault(item =>
-            {
-                var s = item.GetData()?.FstrDataTime?.ToString();
-                return s == dataTime.ToString("yyyy-MM-dd HH:mm:ss");
-            });
+            // A row's FstrDataTime is its time (read back from a stored record as a date) or an item's name.
+            var old = (IDictionary<string, object>)item;
+            var dataTime = old["FstrDataTime"] is DateTime d ? d.ToString("yyyy-MM-dd HH:mm:ss") : old["FstrDataTime"]?.ToString();
+            var newIndex = (IDictionary<string, object>)shuzhongList.FirstOrDefault(n => ((IDictionary<string, object>)n)["FstrDataTime"]?.ToString() == dataTime);
 
             if (newIndex == null)
                 return;
-            var keys = item.Keys();
-            foreach (var key in keys)
+            foreach (var key in old.Keys)
             {
                 // Old values are copied only when non-empty, except "_K_B_" keys, which are always
                 // copied. Old rows with no matching time are dropped.
-                if (item[key] != "" || key.Contains("_K_B_"))
+                if (!"".Equals(old[key]) || key.Contains("_K_B_"))
                 {
-                    newIndex[key] = item[key];
+                    newIndex[key] = old[key];
                 }
             }
 

@@ -85,21 +85,22 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     if (!string.IsNullOrEmpty(arr[1]) && int.TryParse(arr[1], out mm) && mm >= 0)
                     {
                         // 检验时间格式是否符合时间范围
-                        DateTime chuRuShouShuShi = DataInfo.RuShouShuShi;
-                        DateTime chuLiShouShuShi = DataInfo.LiShouShuShi;
+                        // A record without its theatre times (a new one) has no range, so every time is refused.
+                        DateTime? chuRuShouShuShi = DataInfo.RuShouShuShi;
+                        DateTime? chuLiShouShuShi = DataInfo.LiShouShuShi;
                         // Hours and minutes are added to the entry day's midnight without an upper
                         // bound, so a stay crossing midnight is entered as hours of 24 or more,
                         // e.g. "25:10" is 01:10 the next day, and "10:75" becomes 11:15.
-                        DateTime user = chuRuShouShuShi.Date.AddHours(hh).AddMinutes(mm);
+                        DateTime user = chuRuShouShuShi.GetValueOrDefault().Date.AddHours(hh).AddMinutes(mm);
                         // 不符合时间范围
-                        if (user < chuRuShouShuShi || user > chuLiShouShuShi)
+                        if (!(user >= chuRuShouShuShi && user <= chuLiShouShuShi))
                         {
                             ShowErrorMsg($"{nameof(PatientAnesthesiaRecordMgrFgmVM)}.时间格式不符合时间范围", IconType.Error);
                             return;
                         }
 
                         // 判断用户输入时间是否存在
-                        if (((HashSet<string>)DataInfo.ShouZhongColumns).Contains(t))
+                        if (((HashSet<string>)DataInfo.ShouZhongAddedColumns).Contains(t))
                         {
                             ShowErrorMsg($"{nameof(PatientAnesthesiaRecordMgrFgmVM)}.该时间已存在", IconType.Error);
                             return;
