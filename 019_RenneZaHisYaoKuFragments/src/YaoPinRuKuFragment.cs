@@ -96,16 +96,16 @@ namespace RenneZa.His.YaoKu.Fragments
             decimal countOfUinit = 0, countOfRetail = 0;
             if (this.Model.Items != null)
             {
-                // Items are dynamic, so DrugNum, InPrice, RetailPrice and the amount members are
+                // Items are dynamic, so rukuzl, InPrice, RetailPrice and the amount members are
                 // resolved at run time.
                 foreach (dynamic item in this.Model.Items)
                 {
                     // Both amounts are recomputed on every call and overwrite the stored ones.
-                    // DrugNum must format as a whole number, or long.Parse throws. Prices parse
-                    // with the current culture. Example: DrugNum 3, InPrice 2.50 and RetailPrice
-                    // 4.00 give InAmount 7.50 and RetailAmount 12.00.
-                    item.InAmount = long.Parse($"{item.DrugNum}") * decimal.Parse($"{item.InPrice}");
-                    item.RetailAmount = long.Parse($"{item.DrugNum}") * decimal.Parse($"{item.RetailPrice}");
+                    // The typed 入库数量 rukuzl (checked by Validate) must format as a whole number, or
+                    // long.Parse throws. Prices parse with the current culture. Example: rukuzl 3,
+                    // InPrice 2.50 and RetailPrice 4.00 give InAmount 7.50 and RetailAmount 12.00.
+                    item.InAmount = long.Parse($"{item.rukuzl}") * decimal.Parse($"{item.InPrice}");
+                    item.RetailAmount = long.Parse($"{item.rukuzl}") * decimal.Parse($"{item.RetailPrice}");
                     countOfUinit += item.InAmount;
                     countOfRetail += item.RetailAmount;
                 }
