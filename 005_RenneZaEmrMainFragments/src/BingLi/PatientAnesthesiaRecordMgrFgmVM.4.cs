@@ -105,18 +105,18 @@ public partial class PatientAnesthesiaRecordMgrFgmVM : HuLiBaseFragment
 
         ShuZhongList.ForEach(item =>
         {
-            // A row's FstrDataTime is its time (read back from a stored record as a date) or an item's name.
+            // A row's FstrDataTime is its time ("yyyy-MM-dd HH:mm:ss") or an item's name.
             var old = (IDictionary<string, object>)item;
-            var dataTime = old["FstrDataTime"] is DateTime d ? d.ToString("yyyy-MM-dd HH:mm:ss") : old["FstrDataTime"]?.ToString();
+            var dataTime = old["FstrDataTime"]?.ToString();
             var newIndex = (IDictionary<string, object>)shuzhongList.FirstOrDefault(n => ((IDictionary<string, object>)n)["FstrDataTime"]?.ToString() == dataTime);
 
             if (newIndex == null)
                 return;
             foreach (var key in old.Keys)
             {
-                // Old values are copied only when non-empty, except "_K_B_" keys, which are always
-                // copied. Old rows with no matching time are dropped.
-                if (!"".Equals(old[key]) || key.Contains("_K_B_"))
+                // Old values of the columns still listed are copied only when non-empty, "_K_B_" keys
+                // always. Old rows with no matching time, and deleted columns, are dropped.
+                if ((newIndex.ContainsKey(key) && !"".Equals(old[key])) || key.Contains("_K_B_"))
                 {
                     newIndex[key] = old[key];
                 }
