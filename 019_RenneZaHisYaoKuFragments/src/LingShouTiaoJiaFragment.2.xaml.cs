@@ -390,17 +390,18 @@ namespace RenneZa.His.YaoKu.Fragments
             decimal number = 0, difference = 0;
             foreach (dynamic item in Model.Items)
             {
-                // The quantity is the typed 实盘 (takeNumberActu, checked by Validate). It goes through
-                // long.Parse, so a fractional or empty quantity throws here. Under DoCommit that
-                // exception is shown as a save or submit failure.
-                decimal storks = long.Parse($"{item.takeNumberActu}");
+                // The quantity is the typed 实盘 (takeNumberActu, checked by Validate; 0 while not typed, as
+                // Validate needs the key absent then). It goes through long.Parse, so a fractional or empty
+                // quantity throws here. Under DoCommit that exception is shown as a save or submit failure.
+                object typed = ((IDictionary<string, object>)item).TryGetValue("takeNumberActu", out object actu) ? actu : 0;
+                decimal storks = long.Parse($"{typed}");
                 // Values are read back as text so rows holding strings ("0") and rows holding
                 // decimals both parse. For quantity 3, original price 2.00 (set by the pick) and new
                 // price 2.50, the original amount is 6.00, the new amount 7.50 and the difference 1.50.
                 item.oldRetailAmount = storks * decimal.Parse($"{item.oldRetailPrice}");
                 item.newRetailAmount = storks * decimal.Parse($"{item.newRetailPrice}");
                 item.retailDifference = item.newRetailAmount - decimal.Parse($"{item.oldRetailAmount}");
-                number += decimal.Parse($"{item.takeNumberActu}");
+                number += storks;
                 difference += item.retailDifference;
             }
             Model.TotalNumber = number;

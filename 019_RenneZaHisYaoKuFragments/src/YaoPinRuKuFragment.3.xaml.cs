@@ -261,7 +261,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // Validate groups the lines by name, batch and maker before its checks; the statistics (run by
             // the save) price the typed 入库数量 (rukuzl) at the typed 进价 and 零售价.
             item.yaopm = item.pihao = item.yaopc_shcj_id = null;
-            item.InPrice = item.RetailPrice = "0";
+            item.rukuzl = item.InPrice = item.RetailPrice = "0";
             object STOCK_TYPE = this.hiskjDb.ExecuteScalar("select getGlobalParameter('DrugAdditionStockType','77')");
             stockType = STOCK_TYPE.ToString();
 

@@ -368,7 +368,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     + (isTimer ? WebApiRouter.MZAPI_DOC_GetWaitingPatientList : WebApiRouter.MZAPI_DOC_GetPatientList);
             var resJwt = await this.PostApiRequest(url, body);
             // The queue (no patient asked) is kept as the waiting list that the page shows and the calling sends.
-            if (resJwt != null && patientCode == "")
+            if (resJwt != null && resJwt.Code == 0 && patientCode == "")
             {
                 this.HouZhenDatas = JsonUtil.ToObject<List<dynamic>>(resJwt.Data) ?? new List<dynamic>();
                 this.FilterHouZhenDatas();

@@ -109,10 +109,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     var frequenceObj = CommDataCache.FrequenceList.Find(t => Convert.ToString(t.cGiveCode) == frequenceCode);
                     if (frequenceObj != null)
                     {
-                        int inc = NumberUtil.ToInt(frequenceObj.dRate);
-                        int space = 1;
-                        string spaceUnit = "d";
-                        var plCs = GetPlCs(inc, space, spaceUnit);
+                        var plCs = NumberUtil.ToDecimal(frequenceObj.dRate, 0);
                         // This is the total number of administrations over the course, e.g. 3 days
                         // at 3 per day gives 9.
                         var zl = (decimal)liaoCheng * plCs;
