@@ -101,7 +101,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// </summary>
         public decimal MaxLimit { get => GetDecimal(); set { SetValue(value); } }
 
-        public dynamic CheckObject { get => GetValue(); set { SetValue(value); } }
+        public dynamic CheckObject { get => GetValue(); set { SetValue(value, nameof(CheckObject)); } }
 
         public Emr.Main.Fragments.BingLi.PatientZhenDuanMgrFgmVM ZhenDuanVM { get; set; }
 

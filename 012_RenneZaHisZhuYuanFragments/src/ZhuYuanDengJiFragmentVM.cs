@@ -80,7 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         public dynamic RuYuanKeShiItem
         {
             get { return GetValue(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(RuYuanKeShiItem)); }
         }
 
         public ICommand AddCommand

@@ -126,7 +126,7 @@ namespace RenneZa.His.Dip.Fragments
         {
             get => GetValue();
 
-            set => SetValue(value);
+            set => SetValue(value, nameof(Patient));
         }
 
         public Dictionary<object, object> CostTypeMap

@@ -37,7 +37,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                 }
 
-                SetValue(value);
+                SetValue(value, nameof(YaoPinDgRowItem));
                 // Stored even when null, so after clearing, the row selected before it is never
                 // unlocked.
                 PreRowItem = value;

@@ -169,7 +169,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // The typed search text is cleared before the notification, so anything
                     // reacting to the change already sees an empty input box.
                     YzThing = "";
-                    SetValue(value);
+                    SetValue(value, nameof(YiZhuNameSeachRow));
                 }
             }
 

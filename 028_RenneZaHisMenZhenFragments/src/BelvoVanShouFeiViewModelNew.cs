@@ -90,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
             set
             {
               
-                SetValue(value);
+                SetValue(value, nameof(BingRenTypeItem));
                 // The medical certificate number flag is true only when system parameter
                 // SYS_PA_100365 is "是" and the chosen type is not RYLX_JTCY. IsEditYLZH is a plain
                 // auto-property and raises no change notice itself.
@@ -170,7 +170,7 @@ namespace RenneZa.His.MenZhen.Fragments
             get { return GetValue(nameof(XingBieItem)); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(XingBieItem));
                 // Every change of sex refilters the open data, including the change made from the
                 // ID number.
                 FilterOpenDatas();

@@ -77,7 +77,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
         #region 患者列表
         public List<object> PatientList { get { return (List<object>)GetValue(); } set { SetValue(value); } }
-        public dynamic Patient { get { return GetValue(); } set { SetValue(value); } }
+        public dynamic Patient { get { return GetValue(); } set { SetValue(value, nameof(Patient)); } }
         public int TotalCount { get { return GetInt(); } set { SetValue(value); } }
         #endregion
 

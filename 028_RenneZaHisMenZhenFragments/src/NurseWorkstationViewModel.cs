@@ -124,7 +124,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // orders.
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(PatientInfo));
                 if (value != null) LoadYzDatas();
             }
         }

@@ -40,7 +40,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(ZhenDuanRowItem));
             }
         }
 
@@ -49,7 +49,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // The getter names its key but the setter does not. Both must address the same stored
             // value, so keep the string equal to the property name.
             get { return GetValue("IllnessDatas"); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(IllnessDatas)); }
         }
         public string TextZhenDuan
         {

@@ -28,7 +28,7 @@ namespace RenneZa.His.MenZhen.Fragments
             get => GetValue();
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(JieDanYiShengRowItem));
                 // Null clears only the doctor, and the department fields keep their previous
                 // values.
                 if (value != null)
@@ -66,7 +66,7 @@ namespace RenneZa.His.MenZhen.Fragments
             get => GetString();
             set => SetValue(value);
         }
-        public dynamic PharProfttlRowItem { get => GetValue(); set => SetValue(value); }
+        public dynamic PharProfttlRowItem { get => GetValue(); set => SetValue(value, nameof(PharProfttlRowItem)); }
         /// <summary>
         /// dynamic and object are the same runtime type, so the stored Dictionary&lt;object,
         /// object&gt; works as this property's type.
@@ -75,7 +75,7 @@ namespace RenneZa.His.MenZhen.Fragments
         public dynamic XingBieItem
         {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(XingBieItem));
         }
         public bool SexFocus { get => GetBool(); set => SetValue(value); }
         public int SelSexIndex { get => GetInt(); set => SetValue(value); }

@@ -158,7 +158,7 @@ namespace RenneZa.His.MenZhen.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(BingRenTypeItem));
                 // The handler runs after SetValue has stored the new item, so anything it reads
                 // through this property sees the new selection. It runs on every assignment,
                 // including re-assigning the same item or null.

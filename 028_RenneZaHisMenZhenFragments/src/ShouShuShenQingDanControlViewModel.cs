@@ -41,7 +41,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(CheckObject));
             }
         }
 

@@ -56,7 +56,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region Command Property
         public List<object> RecList { get => (List<object>)GetValue(); set => SetValue(value); }
-        public dynamic SelectedRec { get => GetValue(); set => SetValue(value); }
+        public dynamic SelectedRec { get => GetValue(); set => SetValue(value, nameof(SelectedRec)); }
         public ICommand SearchCommand => new ActionCommand(async (param) =>
         {
             try

@@ -62,7 +62,7 @@ namespace RenneZa.His.YiBao.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelTypeRow));
                 FilterDatas();
             }
         }

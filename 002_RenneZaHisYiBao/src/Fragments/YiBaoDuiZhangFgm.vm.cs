@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelGsYBResultItem));
 
                 if (value != null)
                 {
@@ -50,7 +50,7 @@ namespace RenneZa.His.YiBao.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelYBResultYDItem));
 
                 if (value != null)
                 {
@@ -276,7 +276,7 @@ namespace RenneZa.His.YiBao.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(YiDiDuiZhangItem));
             }
         }
 

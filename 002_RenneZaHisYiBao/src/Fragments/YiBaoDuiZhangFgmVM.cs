@@ -211,7 +211,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelJieSuanItem));
             }
         }
         public List<dynamic> MxJieSuanList
@@ -233,7 +233,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelMxJieSuanItem));
             }
         }
         public List<dynamic> MxJieSuanYDList
@@ -255,7 +255,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelMxYDJieSuanItem));
             }
         }
         public List<dynamic> GsMxJieSuanList
@@ -277,7 +277,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelGsMxJieSuanItem));
             }
         }
         public List<object> YBResultList
@@ -325,7 +325,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // chosen result row. A null selection leaves SelMxJieSuanItem as it was. A null
                 // MxJieSuanList, or no matching row, sets it to null.
                 var item = value;
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelYBResultItem));
 				if(item!=null)
 				{
 					SelMxJieSuanItem = MxJieSuanList?.FirstOrDefault(x => x["INSUDITLOGID"] == item["INSUDITLOGID"]);

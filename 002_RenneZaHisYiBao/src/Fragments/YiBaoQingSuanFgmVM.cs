@@ -187,7 +187,7 @@ namespace RenneZa.His.YiBao.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelYBQingSanRecItem));
             }
         }
 

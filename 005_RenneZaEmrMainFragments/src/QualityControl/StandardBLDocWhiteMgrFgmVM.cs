@@ -47,7 +47,7 @@ namespace RenneZa.Emr.Main.Fragments.QualityControl
         public dynamic SelectedDoc
         {
             get { return GetValue(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(SelectedDoc)); }
         }
 
 

@@ -124,7 +124,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         public dynamic Cost
         {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(Cost));
         }
         public CostDomain Domain
         {

@@ -38,7 +38,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(MedicineRow));
             }
         }
 

@@ -31,7 +31,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         /// <summary>
         /// 模板信息
         /// </summary>
-        public dynamic TemplateInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic TemplateInfo { get => GetValue(); set => SetValue(value, nameof(TemplateInfo)); }
 
         /// <summary>
         /// 数据范围

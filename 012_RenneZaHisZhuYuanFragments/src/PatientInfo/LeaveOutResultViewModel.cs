@@ -13,7 +13,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {
     public class LeaveOutResultViewModel : ModalViewModel
     {
-        public dynamic LeaveOutInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic LeaveOutInfo { get => GetValue(); set => SetValue(value, nameof(LeaveOutInfo)); }
 
         /// <summary>
         /// async void cannot be awaited by callers, so every failure is caught here and shown as an

@@ -14,7 +14,7 @@ namespace RenneZa.Admin.Fragments.RA
         /// message under the Server key.
         /// </summary>
         [Validate]
-        public dynamic Server { get { return GetValue(); } set { SetValue(value); Validate(() => value != null, "请先选择服务器", "Server"); } }
+        public dynamic Server { get { return GetValue(); } set { SetValue(value, nameof(Server)); Validate(() => value != null, "请先选择服务器", "Server"); } }
     }
 
     /// <summary>

@@ -216,7 +216,7 @@ namespace RenneZa.Admin.Fragments.Setting
         public dynamic SelDept
         {
             get => this.GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(SelDept));
         }
 
         public bool IsFilterDept

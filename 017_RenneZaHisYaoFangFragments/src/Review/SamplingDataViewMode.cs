@@ -91,7 +91,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(ReviewExpertRow));
             }
         }
 

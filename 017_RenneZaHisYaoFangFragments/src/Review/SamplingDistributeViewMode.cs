@@ -57,7 +57,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(ShowDoctorItem));
             }
         }
 
@@ -75,7 +75,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(HiddenDoctorItem));
             }
         }
 

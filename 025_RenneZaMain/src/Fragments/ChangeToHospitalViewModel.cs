@@ -31,7 +31,7 @@ namespace RenneZa.Main.Fragments
             {
 
                 //用户切换了医院
-                SetValue(value);
+                SetValue(value, nameof(HospitalRow));
                 if (value == null)
                 {
                     return;

@@ -16,7 +16,7 @@ namespace RenneZa.His.WeiHu.Dialogs
         /// Rows are ExpandoObjects, so DrugId resolves at run time and a row without it throws
         /// RuntimeBinderException.
         /// </summary>
-        public dynamic SoldevexRow { get => GetValue(); set => SetValue(value); }
+        public dynamic SoldevexRow { get => GetValue(); set => SetValue(value, nameof(SoldevexRow)); }
     }
     /// <summary>
     /// SoldevexSelectDrugIdFragment.xaml 的交互逻辑

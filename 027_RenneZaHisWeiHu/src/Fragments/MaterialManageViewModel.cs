@@ -40,7 +40,7 @@ namespace RenneZa.His.WeiHu.Fragments
         public Dictionary<object, object> UseTargetMap { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }
         public Dictionary<object, object> UseGenderMap { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }
         public Dictionary<object, object> UseRangeDatas { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }
-        public dynamic MaterialStateItem { get => GetValue(); set => SetValue(value); }
+        public dynamic MaterialStateItem { get => GetValue(); set => SetValue(value, nameof(MaterialStateItem)); }
         public ObservableCollection<WdYaoPin> MaterialDatas { get => (ObservableCollection<WdYaoPin>)GetValue(); set => SetValue(value); }
         public WdYaoPin MaterialDataRow
         {

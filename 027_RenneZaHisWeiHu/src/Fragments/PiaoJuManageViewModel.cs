@@ -29,7 +29,7 @@ namespace RenneZa.His.WeiHu.Fragments
         /// Every assignment, including the initial one in InitData, reloads the batch list for the
         /// chosen type.
         /// </summary>
-        public dynamic BillTypeItem { get => GetValue(); set { SetValue(value); LoadDetailList(); } }
+        public dynamic BillTypeItem { get => GetValue(); set { SetValue(value, nameof(BillTypeItem)); LoadDetailList(); } }
         public ObservableCollection<GyInvoiceApplyRec> BillDetailsDatas { get => (ObservableCollection<GyInvoiceApplyRec>)GetValue(); set => SetValue(value); }
         public GyInvoiceApplyRec BillDetailItem { get => (GyInvoiceApplyRec)GetValue(); set { SetValue(value); CanEdit = value != null; } }
         public bool CanEdit { get => GetBool(false); set => SetValue(value); }

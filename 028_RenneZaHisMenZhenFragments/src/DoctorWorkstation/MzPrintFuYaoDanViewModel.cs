@@ -30,7 +30,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public dynamic SelItem
         {
             get { return GetValue<dynamic>(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(SelItem)); }
         }
 
         public Dictionary<dynamic, dynamic> GyCodeDict

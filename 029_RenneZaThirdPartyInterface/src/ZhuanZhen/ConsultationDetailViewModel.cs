@@ -29,17 +29,17 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
         /// <summary>
         /// 会诊申请信息
         /// </summary>
-        public dynamic ApplyInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic ApplyInfo { get => GetValue(); set => SetValue(value, nameof(ApplyInfo)); }
 
         /// <summary>
         /// 会诊分诊信息
         /// </summary>
-        public dynamic TriageInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic TriageInfo { get => GetValue(); set => SetValue(value, nameof(TriageInfo)); }
 
         /// <summary>
         /// 会诊意见信息
         /// </summary>
-        public dynamic OpinionsInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic OpinionsInfo { get => GetValue(); set => SetValue(value, nameof(OpinionsInfo)); }
 
         /// <summary>
         /// 值班医生-数据源

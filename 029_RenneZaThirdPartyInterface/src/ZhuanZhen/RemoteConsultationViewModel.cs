@@ -39,7 +39,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
         public dynamic ConsultationItem
         {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(ConsultationItem));
         }
 
         public Dictionary<string, object> ApplyType

@@ -25,7 +25,7 @@ namespace RenneZa.BribeFen.Fragments.His
             get => GetValue("OrganInfo");
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(OrganInfo));
                 OrganCode = value?.OrgCode;
                 OrganName = value?.OrgName;
             }
@@ -36,7 +36,7 @@ namespace RenneZa.BribeFen.Fragments.His
             get => GetValue("UserInfo");
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(UserInfo));
                 Account = OrganCode + value?.Account;
                 AccountText = value?.OrgName;
             }

@@ -26,7 +26,7 @@ namespace RenneZa.His.Common.Fragments.YuYue
             // Members of YuYueInfo are bound at run time, so a wrong member name fails only when
             // it is used.
             get { return GetValue(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(YuYueInfo)); }
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
             get => GetValue();
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SearchBoxSelData));
 
                 // A cleared selection is still stored for binding but leaves ParameterItem as it
                 // was.

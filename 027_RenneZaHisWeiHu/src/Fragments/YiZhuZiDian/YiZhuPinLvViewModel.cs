@@ -22,7 +22,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
     {
         public FragmentList Fragment { get; set; }
         public ObservableCollection<dynamic> YiZhuPinLvBaseDatas { get => (ObservableCollection<dynamic>)GetValue(); set => SetValue(value); }
-        public dynamic YiZhuPinLvBaseRow { get => GetValue(); set => SetValue(value); }
+        public dynamic YiZhuPinLvBaseRow { get => GetValue(); set => SetValue(value, nameof(YiZhuPinLvBaseRow)); }
         public ObservableCollection<GyDictFrequency> YiZhuPinLvDatas { get => (ObservableCollection<GyDictFrequency>)GetValue(); set => SetValue(value); }
         public GyDictFrequency YiZhuPinLvSelItem { get => (GyDictFrequency)GetValue(); set => SetValue(value); }
         public Dictionary<object, object> UseRangeDatas { get => (Dictionary<object, object>)GetValue(); set => SetValue(value); }

@@ -110,7 +110,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
         /// <summary>
         /// 人员
         /// </summary>
-        public dynamic Doctor { get => GetValue(); set => SetValue(value); }
+        public dynamic Doctor { get => GetValue(); set => SetValue(value, nameof(Doctor)); }
 
         private Fragment fragment;
 

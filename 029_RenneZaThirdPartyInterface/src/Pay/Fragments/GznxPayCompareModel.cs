@@ -67,7 +67,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
 
         public dynamic OrderPayResult {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(OrderPayResult));
         }
 
         async internal void InitData() {

@@ -63,7 +63,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments
         /// <summary>
         /// 比对结果
         /// </summary>
-        public dynamic OrderPayResult { get { return GetValue<dynamic>(); } set { SetValue(value); } }
+        public dynamic OrderPayResult { get { return GetValue<dynamic>(); } set { SetValue(value, nameof(OrderPayResult)); } }
         #endregion
 
         #region 方法

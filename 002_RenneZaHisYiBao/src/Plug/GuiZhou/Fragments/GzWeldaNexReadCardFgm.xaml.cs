@@ -79,7 +79,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments
 
         public dynamic Patient
         {
-            get => GetValue(); set => SetValue(value);
+            get => GetValue(); set => SetValue(value, nameof(Patient));
         }
 
         public void Init()

@@ -111,7 +111,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         public dynamic SelectedRec
         {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(SelectedRec));
         }
 
         public List<object> OrderList
@@ -125,7 +125,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get => GetValue();
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(Order));
                 // Every assignment, including null, reloads the record's lines (Search).
                 Search(value);
             }

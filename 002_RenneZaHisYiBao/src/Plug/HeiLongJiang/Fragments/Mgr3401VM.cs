@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedRec));
             }
         }
         /// <summary>

@@ -53,7 +53,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 		public dynamic SelectedRec
 		{
 			get { return this.GetValue(); }
-			set { this.SetValue(value); }
+			set { this.SetValue(value, nameof(SelectedRec)); }
 		}
 		/// <summary>
 		///  下载等待框

@@ -144,7 +144,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedService));
                 // A null selection leaves the four reversal fields holding the last picked entry.
                 // A later reversal or manual request can still use them.
                 if (value != null)
@@ -259,7 +259,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedRequestService));
                 // Unlike SelectedService, a null selection here clears both fields, so the request
                 // check below then rejects it.
                 INFNO = value?.INFNO;

@@ -74,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         /// <summary>
         /// 选中的数据
         /// </summary>
-        public dynamic SelectedRec { get => GetValue(); set => SetValue(value); }
+        public dynamic SelectedRec { get => GetValue(); set => SetValue(value, nameof(SelectedRec)); }
 
         /// <summary>
         /// The expression-bodied property builds a new command every time it is read.

@@ -115,7 +115,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get => this.GetValue();
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(SelectedRec));
                 if (value != null)
                 {
                     LoadTracingCode(value, this.Order);
@@ -137,7 +137,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get => this.GetValue();
             set
             {
-                this.SetValue(value);
+                this.SetValue(value, nameof(Order));
                 this.LoadOrderItems(value);
             }
         }

@@ -92,7 +92,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public dynamic SelectedRec
         {
             get { return GetValue(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(SelectedRec)); }
         }
 
         public ICommand SearchCommand

@@ -173,7 +173,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedService));
 
                 // When the selection is cleared, the reversal fields keep their last values
                 // instead of being reset. The member names read here must match the ones
@@ -283,7 +283,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedRequestService));
 
                 // Clearing the selection also clears INFNO and INFNO_NAME. OnRequestServiceCommand
                 // then refuses to run until another interface is chosen. InfCode and InfName must

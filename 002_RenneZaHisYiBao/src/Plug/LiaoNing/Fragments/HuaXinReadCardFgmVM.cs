@@ -280,7 +280,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedTRTINFO));
             }
         }
 
@@ -359,7 +359,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedCUMINFO));
             }
         }
 
@@ -419,7 +419,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(Selected5205));
             }
         }
 
@@ -467,7 +467,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedPSNFIXMEDIN));
             }
         }
 
@@ -527,7 +527,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(Selected5303));
             }
         }
 
@@ -587,7 +587,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedREFMEDIN));
             }
         }
 

@@ -170,7 +170,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedRec));
             }
         }
 
@@ -182,7 +182,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             get { return GetValue(); }
             set
             {
-                SetValue(value);
+                SetValue(value, nameof(SelectedTracingCode));
             }
         }
 
@@ -201,7 +201,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public dynamic Patient
         {
             get { return GetValue(); }
-            set { SetValue(value); }
+            set { SetValue(value, nameof(Patient)); }
         }
 
         /// <summary>

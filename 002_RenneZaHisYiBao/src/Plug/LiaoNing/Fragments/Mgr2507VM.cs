@@ -66,7 +66,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             get => GetValue();
             set {
-                SetValue(value);
+                SetValue(value, nameof(SelectedRec));
                 // The label follows the selected row: 备案标志 "1" (already submitted) shows 取消备案. Any
                 // other value, or no selection, shows 生成备案.
                 BeiAnCommandName = "1".Equals(value?.备案标志) ? "取消备案" : "生成备案";

@@ -50,7 +50,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public dynamic SelectedRec
         {
             get { return GetValue(); }
-            set { this.SetValue(value) ; }
+            set { this.SetValue(value, nameof(SelectedRec)) ; }
         }
 
         public ModalViewModel MgrPanelVm

@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         public dynamic SelectedRec
         {
             get => GetValue();
-            set => SetValue(value);
+            set => SetValue(value, nameof(SelectedRec));
         }
 
 

@@ -55,7 +55,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         /// Members of the selected row are bound at runtime. A missing member throws, and the
         /// surrounding handler reports that as a failure.
         /// </summary>
-        public dynamic SelectedRec { get => GetValue(); set => SetValue(value); }
+        public dynamic SelectedRec { get => GetValue(); set => SetValue(value, nameof(SelectedRec)); }
 
         public ICommand SearchCommand => new ActionCommand(OnSearch);
 

@@ -15,11 +15,11 @@ namespace RenneZa.His.MenZhen.ViewModel
     /// </summary>
     public class PiShiResultViewModel : ModalViewModel
     {
-        public dynamic PatientInfo { get => GetValue(); set => SetValue(value); }
+        public dynamic PatientInfo { get => GetValue(); set => SetValue(value, nameof(PatientInfo)); }
 
         public MzYzRecViewModel YzInfo { get => (MzYzRecViewModel)GetValue(); set => SetValue(value); }
 
-        public dynamic PiShiResult { get => GetValue(); set => SetValue(value); }
+        public dynamic PiShiResult { get => GetValue(); set => SetValue(value, nameof(PiShiResult)); }
 
         /// <summary>阳性 when true, 阴性 when false.</summary>
         public bool IsPositive { get => GetBool(); set => SetValue(value); }
