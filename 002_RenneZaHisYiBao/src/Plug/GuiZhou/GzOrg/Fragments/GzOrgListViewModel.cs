@@ -149,7 +149,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             {
                 // The cast to dynamic makes the handler call bind at run time, using the record's
                 // actual type.
-                SetValue((dynamic)value);
+                SetValue((dynamic)value, nameof(SelectedRec));
                 _ = Query((dynamic)value, "1".Equals(((dynamic)Patient)?.MEDICAL_TYPE + "") ? 1 : -1);
             }
         }
@@ -157,7 +157,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         public object SelectedTracingCode
         {
             get => GetValue();
-            set => SetValue((dynamic)value);
+            set => SetValue((dynamic)value, nameof(SelectedTracingCode));
         }
         public List<object> PatientList
         {
@@ -169,7 +169,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             get => GetValue();
             set
             {
-                SetValue((dynamic)value);
+                SetValue((dynamic)value, nameof(Patient));
                 _ = ListDataPatient((dynamic)value, OutpatientNo);
             }
         }
