@@ -380,7 +380,7 @@ namespace RenneZa.His.Common
             if (value.Length == 15)
             {
                 string id = value;
-                if (!Regex.Match(id, @"^[1-9]\d{5}\d{2}((0[1-9])|(10|11|12))(([0-2][1-9])|10|20|30|31)\d{3}[0-9Xx]$").Success)
+                if (!Regex.Match(id, @"^[1-9]\d{5}\d{2}((0[1-9])|(10|11|12))(([0-2][1-9])|10|20|30|31)\d{3}$").Success)
                 {
                     return result;
                 }
@@ -388,7 +388,7 @@ namespace RenneZa.His.Common
                 string month = id.Substring(8, 2);
                 string day = id.Substring(10, 2);
                 string sequence = id.Substring(14);
-                if (!Regex.Match(year, @"^(?:(?:1[89])|(?:[2-9]\d))\d{2}$").Success)
+                if (!Regex.Match("19" + year, @"^(?:(?:1[89])|(?:[2-9]\d))\d{2}$").Success)
                 {
                     return result;
                 }

@@ -269,7 +269,7 @@ namespace RenneZa.His.Common.Tests
         }
 
         [Fact]
-        public void Id_number_with_a_29_February_birth_passes_with_its_birth_date()
+        public void Id_number_of_18_or_15_digits_passes_with_its_birth_date_and_a_bad_date_is_refused()
         {
             var result = HisUtils.CheckIdentityCardNumber("110105200002290027");
             Assert.True(result.IsSuccess);
@@ -277,6 +277,13 @@ namespace RenneZa.His.Common.Tests
             Assert.False(HisUtils.CheckIdentityCardNumber("110105200002300027").IsSuccess);
             // 2001 is no leap year: the date check refuses it.
             Assert.False(HisUtils.CheckIdentityCardNumber("110105200102290027").IsSuccess);
+
+            // The 15-digit form: a two-digit year read as 19xx, the last digit gives the sex.
+            var old = HisUtils.CheckIdentityCardNumber("410101851231101");
+            Assert.True(old.IsSuccess);
+            Assert.Equal("1985-12-31", old.BirthDate);
+            Assert.Equal("男", old.Sex);
+            Assert.False(HisUtils.CheckIdentityCardNumber("410101850230101").IsSuccess);
         }
     }
 }
