@@ -258,10 +258,14 @@ namespace RenneZa.His.YaoKu.Fragments
             item.yaopc_id = null;
             // The save refuses lines that already carry a bill number; a new line has none yet.
             item.DocumentNumber = "";
-            // Validate groups the lines by name, batch and maker before its checks; the statistics (run by
-            // the save) price the typed 入库数量 (rukuzl) at the typed 进价 and 零售价.
-            item.yaopm = item.pihao = item.yaopc_shcj_id = null;
-            item.rukuzl = item.InPrice = item.RetailPrice = "0";
+            // Validate groups the lines by yaopc_id, pihao and yaopc_shcj_id before its checks and names a repeated
+            // drug by its yaopm; the statistics (run by the save) price the typed 入库数量 (rukuzl) at the typed 进价 and 零售价.
+            item.yaopm = null;
+            item.pihao = null;
+            item.yaopc_shcj_id = null;
+            item.rukuzl = "0";
+            item.InPrice = "0";
+            item.RetailPrice = "0";
             object STOCK_TYPE = this.hiskjDb.ExecuteScalar("select getGlobalParameter('DrugAdditionStockType','77')");
             stockType = STOCK_TYPE.ToString();
 
