@@ -51,7 +51,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (DataInfo == null)
             {
-                ShowErrorMsg("请先选择一条记录", IconType.Warning);
+                ShowErrorMsg("病历类型错误", IconType.Warning);
                 return;
             }
             // The manager lists the entries added by hand; those deleted there leave the record on submit.
@@ -74,9 +74,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
 
-            // Only entries with type "1" can be renamed; any other value is a category. A null
-            // type throws here.
-            if (!SelectedShuZhong.type.Equals("1"))
+            // Only entries added by hand can be renamed (a row's FstrDataTime is its entry's name);
+            // any other row is a category.
+            if (!((HashSet<string>)DataInfo.ShouZhongAddedColumns).Contains((string)SelectedShuZhong.FstrDataTime))
             {
                 ShowErrorMsg("分类不能修改!", IconType.Warning);
                 return;
@@ -84,8 +84,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             // The old name is captured now because the selection may change while the panel is
             // open, and the submit handler needs the name it is renaming.
-            string old = SelectedShuZhong.name;
-            var panel = new TextInputPanel("请输入输入", "请输入手术名称", SelectedShuZhong.name);
+            string old = SelectedShuZhong.FstrDataTime;
+            var panel = new TextInputPanel("请输入输入", "请输入手术名称", old);
             panel.ActionSubmited += x => RenameShuZhong(old, x);
             Fragment.FragmentStackPush(new FragmentHolder(panel));
         }

@@ -51,9 +51,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi { public partial class PatientAnesth
             if (string.IsNullOrEmpty(CurrentShuZhongColumn)) { base.ShowErrorMsg("请先选择列名"); return; }
             string old =CurrentShuZhongColumn;
 
-            var userXFields = (HashSet<string>)DataInfo.userXFields;
+            var userXFields = (HashSet<string>)DataInfo.ShouZhongAddedColumns;
 
-// Renaming is allowed only for a name already in userXFields.
+// Renaming is allowed only for a name already in the entries added by hand.
 if (!(userXFields.Contains(CurrentShuZhongColumn)))
             {
                 base.ShowErrorMsg("列名输入错误,请重新输入");
@@ -67,6 +67,7 @@ if (!(userXFields.Contains(CurrentShuZhongColumn)))
                 userXFields.Remove(CurrentShuZhongColumn);//移除此元素
 // If the new name is already in the set, Add does nothing, so the rename leaves one entry fewer.
 userXFields.Add(d);//添加值
+                BuildShuZhong();
             };
             Fragment.FragmentStackPush(new RenneZa.Common.Fragments.FragmentHolder(textPanel));
         }

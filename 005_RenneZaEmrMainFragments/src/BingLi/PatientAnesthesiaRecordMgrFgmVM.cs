@@ -158,8 +158,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         // The empty record: the fields the page's readers take from a new record, all unset.
         private static readonly string _EMPTY_DATA = @"{""RecDate"":null,""OP_START_DATETIME"":null,""OP_END_DATETIME"":null,""RuShouShuShi"":null,""LiShouShuShi"":null,""SurgeryBegin"":null,""SurgeryEnd"":null,""ASAType"":"""",""BloodGroup"":""""}";
 
-        // The intraoperative list's built-in rows (vital signs); names reserved against hand-added entries.
-        private static readonly HashSet<string> _Y_ITEMS = new HashSet<string> { "血压", "心率", "呼吸", "血氧饱和度", "体温" };
+        // The intraoperative list's built-in rows, names reserved against hand-added entries: nothing names any, so none.
+        private static readonly HashSet<string> _Y_ITEMS = new HashSet<string>();
 
         /// <summary>
         /// This is a plain backing field, unlike the GetValue/SetValue properties, so it raises no
