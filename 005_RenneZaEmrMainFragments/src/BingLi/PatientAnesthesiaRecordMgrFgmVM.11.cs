@@ -49,16 +49,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     ShowErrorMsg("该名称为系统保留项，不能使用", IconType.Error);
                     return;
                 }
-                HashSet<string> yFields = (HashSet<string>)DataInfo.YFields;
+                HashSet<string> yFields = (HashSet<string>)DataInfo.ShouZhongAddedColumns;
                 if (yFields.Contains(value))
                 {
                     ShowErrorMsg("名称已存在", IconType.Error);
                     return;
                 }
-                // YFields holds the old name; the rename swaps it for the new one.
+                // The entries added by hand hold the old name; the rename swaps it for the new one and the list is rebuilt.
                 yFields.Remove(old);
                 yFields.Add(value);
-                SelectedShuZhong.Name = value;
+                BuildShuZhong();
             }
         }
 
