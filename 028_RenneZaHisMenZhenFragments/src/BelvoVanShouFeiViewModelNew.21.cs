@@ -190,6 +190,20 @@ namespace RenneZa.His.MenZhen.Fragments
                 { "BackSource", "1" },
                 { "ChronicDiseCode", this.ChronicDiseaseCode},
                 { "ChronicDiseName", this.ChronicDiseaseName },
+                // The insured screen (YiBaoJieSuanViewModel) reads the patient, diagnosis and total under its own names, as the
+                // charging desk hands them over; the page has no medical type, syndrome or severity for its diagnosis row: empty.
+                { "name", this.BingRenName },
+                { "sex", this.XingBieItem?.Value },
+                { "mzhm", mzRegisterInfo.MzHm },
+                { BillFeeModule.MENZHENNO_FIELD, mzRegisterInfo.MzHm },
+                { "insuranceTypeNo", this.BingRenTypeItem.Value },
+                { "zongFeiYong", this.ChuFangJinE },
+                { MzSetttlementProper._LIN_DIAG_CODE, this.ZhenDuanCode },
+                { MzSetttlementProper._LIN_DIAG_NAME, this.TextZhenDuan },
+                { "medType", "" },
+                { "diseaseZzCode", "" },
+                { "diseaseZzName", "" },
+                { "sicknessQx", "" },
             };
             // YbInfo is attached only when an insurance lookup is cached, the patient type is an
             // insured one, and the cached ID number equals the one entered, so a lookup made for a
@@ -289,8 +303,9 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 }
             }
-            dictionary["Settlement_List"] = document;
-            dictionary["Cost_List"] = list;
+            dictionary["Settlement_List"] = dictionary["settMent"] = document;
+            dictionary["Cost_List"] = dictionary[BillFeeModule.CHUFANGSETT_FIELD] = list;
+            dictionary[KeyConst.KEY_YB_PAYTYPE] = document.RegisterType;
             dictionary["Prescription_List"] = null;
 
             // The settlement view receives the patient fields with Settlement_List and Cost_List,

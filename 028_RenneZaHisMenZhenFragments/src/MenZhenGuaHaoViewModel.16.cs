@@ -21,7 +21,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			var idenRes = HisUtils.CheckIdentityCardNumber(Zjhm);
 			if(idenRes.IsSuccess) {
 				Csrq = DateTime.Parse(idenRes.BirthDate);
-				CachedBaseDict dict = Sex.FirstOrDefault(sex => sex.Id == idenRes.Sex);
+				CachedBaseDict dict = Sex.FirstOrDefault(sex => sex.Name == idenRes.Sex);
 				SelectedSex = dict ?? Sex?[0];
 
 				// GetBrAge sets the age unit through ref. The unit list is searched only for a
@@ -53,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				HealthCodeVerifyResponse rec = await HealthCodeUtil.FindGzHealthCodeById(Zjhm);
 				if(rec != null) {
 					Brxm = rec.Name;
-					SelectedSex = Sex.FirstOrDefault(sex => sex.Id == idenRes.Sex);
+					SelectedSex = Sex.FirstOrDefault(sex => sex.Name == idenRes.Sex);
 					Jtdz = rec.Address;
 					Lxdh = rec.Mobilephone;
 				}

@@ -15,7 +15,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
     {
         public Action<List<MzYzRecViewModel>, List<MzYzCostRecViewModel>> ImportTemplate;
 
-        /// <summary>The orders and fee lines handed in to be put into a template (将当前医嘱导入模板): copies join each template loaded.</summary>
+        /// <summary>The orders and fee lines handed in to be put into a template (将当前医嘱导入模板): copies join the first template loaded.</summary>
         public List<MzYzRecViewModel> HandedYzList;
         public List<MzYzCostRecViewModel> HandedYzfyList;
         public MenZhenYiZhuMuBanWindow()
@@ -45,6 +45,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         {
             await YzControl.LoadTemplate(templateId,isUse);
             YzControl.Model.ImportTemplateAction(HandedYzList, HandedYzfyList);
+            HandedYzList = null; // handed over once: the grid keeps them when the next template joins
+            HandedYzfyList = null;
         }
         public static int MODULE_ID = 103000;
 

@@ -88,8 +88,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         internal void InitData()
         {
             // This is null when DrugWayList is null. ToDictionary throws if two routes share a
-            // GyCode.
-            GyCodeDict = CommDataCache.DrugWayList?.ToDictionary(k => k.GyCode, v => v.GyType);
+            // cHowId. The route rows carry no slip type: its value is empty.
+            GyCodeDict = CommDataCache.DrugWayList?.ToDictionary(k => k.cHowId, v => (object)"");
         }
 
         internal async Task Print(dynamic reportParam, bool isPrintAll, bool isPreview)
@@ -298,11 +298,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         private string GetInstructions(MzYzRecViewModel yiZhuModel)
         {
             var plCode = yiZhuModel.FrequenceCode;
-            var frequence = CommDataCache.FrequenceList.Where(c => string.Equals(c.PlCode.ToString(), plCode)).First();
-            string plName = frequence.PlName;
-            string plCouneName = frequence.PlCouneName;
-            var drugWay = CommDataCache.DrugWayList.Where(c => string.Equals(c.GyCode.ToString(), yiZhuModel.DrugWayCode)).First();
-            string gytjName = drugWay.GyName;
+            var frequence = CommDataCache.FrequenceList.Where(c => string.Equals(c.cGiveCode.ToString(), plCode)).First();
+            string plName = frequence.cGiveName;
+            string plCouneName = ""; // the frequency rows carry no count name
+            var drugWay = CommDataCache.DrugWayList.Where(c => string.Equals(c.cHowId.ToString(), yiZhuModel.DrugWayCode)).First();
+            string gytjName = drugWay.cHowName;
             string Instructions = yiZhuModel.LiaoCheng.ToString();
 
             var intructions = "用法:" + gytjName + " " + plName + " " + Instructions + " " + plCouneName;

@@ -48,9 +48,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             try
             {
                 var gyDrugWayLst = RenneZa.His.MenZhen.Util.CommDataCache.DrugWayList;
-                // This is null when the drug-way cache is null. A duplicate Code makes
+                // This is null when the drug-way cache is null. A duplicate cHowId makes
                 // ToDictionary throw into the catch below, which leaves YzFyBsDict unset.
-                GyCodeDict = gyDrugWayLst?.ToDictionary(k => k.Code, v => v.YzThing);
+                // The route rows carry no slip type: its value is empty.
+                GyCodeDict = gyDrugWayLst?.ToDictionary(k => k.cHowId, v => (object)"");
 
                 YzFyBsDict = new Dictionary<Object, Object>();
                 YzFyBsDict.Add("O", "1");  //外购药 1.写入附页2

@@ -69,9 +69,13 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         private Dictionary<string, object> GetShoufeiParams(bool isYBPatient, decimal amount, MzSettlement settlement, MzRegisterInfo resultRegModel)
         {
-            var prices = (RegisterFareDetailList ?? new ObservableCollection<object>()).OfType<MzRegisterFareInfo>()
-                .Select(fare => new MzSettCostViewModel { ItemId = fare.FeeKindId, ItemName = fare.FeeKindName, Money = fare.FeeMomey, YbCode = fare.YbItemCode, Num = 1 })
-                .ToList();
+            // The fee rows are built as the first commit's registration charge builds them (the page's rows are dynamic).
+            var prices = new List<MzSettCostViewModel>();
+            foreach (dynamic item in RegisterFareDetailList ?? new ObservableCollection<object>())
+            {
+                prices.Add(new MzSettCostViewModel { ItemName = item.ItemName, Money = (decimal)item.Money, CostCategoryType = item.CostCategoryType,
+                    FinanceCode = item.FinanceCode, Unit = item.Unit, YbCode = item.YbCode, Sign = 1 });
+            }
             return new Dictionary<string, object>
             {
                 [MzRegister.NAME] = resultRegModel.Name,

@@ -194,10 +194,10 @@ namespace RenneZa.His.MenZhen.Util
             }
 
             //取第一个
-            var c = CommDataCache.DrugWayList.Where(m => string.Equals(m.code.ToString(), gytjCode)).First();
+            CommDataCache.DrugWayList.Where(m => string.Equals(m.cHowId.ToString(), gytjCode)).First();
 
-            // Concatenation turns a null jsonData into an empty string.
-            return c.jsonData + "";
+            // The route rows (cHowId, cHowName, cShowName) carry no slip type: it reads as empty.
+            return "";
         }
 
         /// <summary>
