@@ -147,7 +147,7 @@ namespace RenneZa.His.YiBao.Tests
                     Assert.True(new GzOrgYbPlug().Init(context));
 
                     // The formal outpatient settlement's 3204, as MenZhenJieSuan sends it (that
-                    // method can't be compiled under Mono: it asks a WPF question).
+                    // method asks a WPF question, so it isn't run under Mono).
                     string result = null;
                     var input = new Dictionary<string, object> { ["mdtrt_cert_no"] = "C1", ["psn_name"] = "张三" };
                     Assert.Null(GzOrgYbPlug.CallService(context, "3204", "诊断上传", input, ref result, "520100", false, "", true));

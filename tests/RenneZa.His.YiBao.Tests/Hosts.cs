@@ -93,6 +93,13 @@ namespace RenneZa.His.YiBao.Tests
             his.UserId = 7;
             his.UserName = "tester";
             his.PlatformDate = DateTime.Now;
+            // YBService's type constructor starts the type-map load in the background (the program
+            // reaches every plug-in through YBService, so it has run first); let it end before a test
+            // sets the map, or it may overwrite it. Under Mono the plug-ins' base class YBBase, whose
+            // members name WPF types, loads only after that load has read the local cache; without it
+            // every plug-in's constructor throws a TypeLoadException.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(RenneZa.His.YiBao.Service.YBService).TypeHandle);
+            for (int i = 0; i < 100 && RenneZa.His.YiBao.Service.YBService.YBTypeMap == null; i++) System.Threading.Thread.Sleep(20);
         }
 
         public void Dispose() => Api.Dispose();

@@ -8,8 +8,7 @@ using Xunit;
 
 namespace RenneZa.His.YiBao.Tests
 {
-    // The plug-ins (YBBase and its subclasses) return WPF panels from their virtual members, so
-    // Mono cannot load them: these tests go through the service's paths that need no plug-in.
+    // The service's paths that need no plug-in.
     [Collection("yb hosts")]
     public class YBServiceTests
     {
@@ -19,10 +18,6 @@ namespace RenneZa.His.YiBao.Tests
         public YBServiceTests(HostsFixture hosts)
         {
             api = hosts.Api;
-            // The type constructor starts the type-map load in the background; let it end before a
-            // test sets the map, or it may overwrite it.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(YBService).TypeHandle);
-            for (int i = 0; i < 100 && YBService.YBTypeMap == null; i++) System.Threading.Thread.Sleep(20);
         }
 
         [Fact]

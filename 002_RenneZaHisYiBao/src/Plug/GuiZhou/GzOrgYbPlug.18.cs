@@ -391,7 +391,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 else
                 {
                     prams = dictParam;
-                    option = dictParam.TryGetValue("mdtrt_id", out var mdtrtId) ? mdtrtId?.ToString() ?? "" : "";
+                    option = dictParam.ContainsKey("mdtrt_id") ? dictParam["mdtrt_id"]?.ToString() ?? "" : "";
                 }
 
                 var input = new Dictionary<string, object>();
