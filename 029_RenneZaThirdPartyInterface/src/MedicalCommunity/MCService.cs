@@ -205,8 +205,8 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
                 {
                     // 通过xmlCode获取详情
                     var xmlResult = await ServiceRequestV2.Get("ClinicOrder1/api/xmlResult/getServerXmlDataBaseInfo")
-                        .Add("xmlCode", xmlCode)
-                        .Add("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Arg("xmlCode", xmlCode)
+                        .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
                         .ExecuteAsync();
                     prescriptionList.AddRange(xmlResult.GetList<object>());
                 }
