@@ -75,7 +75,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
 
                 var result = await ServiceRequestV2.Get("fp/view/spec/")
-                    .Add("invoceType", BillTypeItem.id)
+                    .Arg("invoceType", BillTypeItem.id)
                     .RequestList<GyInvoiceApplyRec>();
 
                 BillDetailsDatas = new ObservableCollection<GyInvoiceApplyRec>(result);

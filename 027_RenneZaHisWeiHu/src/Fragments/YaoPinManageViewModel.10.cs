@@ -104,18 +104,18 @@ namespace RenneZa.His.WeiHu.Fragments
                 //赠药途径datas
                 var giveDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
                 dynamic emptyGive = new ExpandoObject();
-                emptyGive.code = "";
-                emptyGive.name = "";
+                emptyGive.cHowId = "";
+                emptyGive.cHowName = "";
                 giveDatas.Insert(0, emptyGive);
-                GeiYaoTuJingDatas = giveDatas.ToDictionary(a => a.value, a => a.name);
+                GeiYaoTuJingDatas = giveDatas.ToDictionary(a => a.cHowId, a => a.cHowName);
 
                 //赠药比例datas
                 var giveRateDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Give_Rate);
                 dynamic emptyGiveRate = new ExpandoObject();
-                emptyGiveRate.code = "";
-                emptyGiveRate.name = "";
+                emptyGiveRate.cGiveCode = "";
+                emptyGiveRate.cGiveName = "";
                 giveRateDatas.Insert(0, emptyGiveRate);
-                GeiYaoPinLvDatas = giveRateDatas.ToList().ToDictionary(a => a.value, a => a.name);
+                GeiYaoPinLvDatas = giveRateDatas.ToList().ToDictionary(a => a.cGiveCode, a => a.cGiveName);
 
                 //抗生素datas
                 var kangShengSuDatas = HisLocalCacheUtil.LoadGroupData("Kang_Sheng_Su");

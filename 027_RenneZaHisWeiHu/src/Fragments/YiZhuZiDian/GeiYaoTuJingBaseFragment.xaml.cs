@@ -66,7 +66,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             {
                 Loading?.Show();
                 List<GyDrugWay> gyDrugWays = await ServiceRequestV2.Get("Syncretic/YzDict/GyDrugWay/Select")
-                    .Add("DelFlags", 0).RequestList<GyDrugWay>();
+                    .Arg("DelFlags", 0).RequestList<GyDrugWay>();
                 // An empty result is treated as a failure and reported, and the current list is
                 // kept.
                 if ((gyDrugWays?.Count ?? 0) == 0) throw new Exception("医嘱给药途径数据请求失败！");
