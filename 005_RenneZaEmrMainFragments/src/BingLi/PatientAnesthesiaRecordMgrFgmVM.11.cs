@@ -55,9 +55,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     ShowErrorMsg("名称已存在", IconType.Error);
                     return;
                 }
-                // The entries added by hand hold the old name; the rename swaps it for the new one and the list is rebuilt.
+                // The entries added by hand hold the old name; the rename swaps it for the new one, each row's
+                // value moves from the old key to the new one, and the list is rebuilt.
                 yFields.Remove(old);
                 yFields.Add(value);
+                ShuZhongList.ForEach(sz =>
+                {
+                    IDictionary<string, object> dict = sz;
+                    dict[value] = dict[old];
+                    dict.Remove(old);
+                });
                 BuildShuZhong();
             }
         }

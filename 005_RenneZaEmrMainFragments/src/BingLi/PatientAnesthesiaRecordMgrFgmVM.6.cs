@@ -33,26 +33,28 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             // The surgery's start and end are copied in so the dialog can bound the entry's times
             // by them.
-            model.SurgeryBegin = DataInfo.开始时间;
-            model.SurgeryEnd = DataInfo.结束时间;
-
-            model.Name = SelectedYongYao.药品名称;
-            model.Begin = SelectedYongYao.开始时间;
-            model.End = SelectedYongYao.结束时间;
-            model.YongLiang = SelectedYongYao.用量;
-            model.Unit = SelectedYongYao.计量;
-            model.UseType = SelectedYongYao.静脉;
-            model.IsSpan = SelectedYongYao.条码;
-            // IsSpan and IsNotSpan both come from the one 条码 flag, so exactly one of them is true.
-            model.IsNotSpan = !SelectedYongYao.条码;
-            model.IsTag = SelectedYongYao.药贴;
-            model.Type = SelectedYongYao.类型;
-
-            // Init is called only after every field is copied from the selected entry.
+            model.SurgeryBegin = DataInfo.SurgeryBegin;
+            model.SurgeryEnd = DataInfo.SurgeryEnd;
+            // Init sets Begin/End to the surgery window; it runs first so the entry's own times are kept.
             fgm.Model.Init();
+
+            model.Name = SelectedYongYao.YaoMing;
+            model.Begin = SelectedYongYao.BeginTime;
+            model.End = SelectedYongYao.EndTime;
+            model.YongLiang = SelectedYongYao.YaoLiang;
+            model.Unit = SelectedYongYao.YaoLiangDW;
+            model.UseType = SelectedYongYao.UseType;
+            model.IsSpan = SelectedYongYao.IsEditeTime;
+            // IsSpan and IsNotSpan both come from the one IsEditeTime flag, so exactly one of them is true.
+            model.IsNotSpan = !SelectedYongYao.IsEditeTime;
+            model.IsTag = SelectedYongYao.IsTag;
+            model.Type = SelectedYongYao.type;
+
             fgm.ActionSubmited += (mv) =>
             {
-
+                // The picked entry is replaced by the edited one, written as 添加用药 writes it.
+                YongYaoList.Remove(SelectedYongYao);
+                AddYongYao(fgm);
             };
             Fragment.FragmentStackPush(new FragmentHolder(fgm, false), -1);
         }

@@ -67,6 +67,14 @@ if (!(userXFields.Contains(CurrentShuZhongColumn)))
                 userXFields.Remove(CurrentShuZhongColumn);//移除此元素
 // If the new name is already in the set, Add does nothing, so the rename leaves one entry fewer.
 userXFields.Add(d);//添加值
+                // Each row's value moves to the new key; taken out first, so an unchanged name keeps it.
+                ShuZhongList.ForEach(sz =>
+                {
+                    IDictionary<string, object> dict = sz;
+                    object value = dict[old];
+                    dict.Remove(old);
+                    dict[d] = value;
+                });
                 BuildShuZhong();
             };
             Fragment.FragmentStackPush(new RenneZa.Common.Fragments.FragmentHolder(textPanel));
