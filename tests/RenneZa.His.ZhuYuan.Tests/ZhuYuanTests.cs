@@ -376,5 +376,21 @@ namespace RenneZa.His.ZhuYuan.Tests
                 Assert.Contains("库存不足", ex.Message);
             }
         }
+
+        [Fact]
+        public void OrderTotal_TakesTheTimesADayFromTheCachedFrequencyOfTheOrdersCode()
+        {
+            // The inpatient frequency rows as 011's LoadGiveRateData reads them (cGiveCode, cGiveName, dRate, ...).
+            RenneZa.DB.SQLite.LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS WD_Give_Rate");
+            RenneZa.DB.SQLite.LocalDbCacheHelper.ExecutSql("CREATE TABLE WD_Give_Rate (cGiveCode TEXT, cGiveName TEXT, dRate REAL, nApplyType INTEGER, nType INTEGER, bEmergency INTEGER, nSort INTEGER)");
+            RenneZa.DB.SQLite.LocalDbCacheHelper.ExecutSql("INSERT INTO WD_Give_Rate VALUES ('QD','每日一次',1,2,0,0,1), ('BID','每日两次',2,2,0,0,2)");
+            CisUtils.YiZhuRuleDatas = new List<RenneZa.His.Models.Db.GyDictYzRuleSet> { new RenneZa.His.Models.Db.GyDictYzRuleSet { TypeName = "住院嘱托单-danyao", Jszl = "1" } };
+            var order = new PatientYiZhuRec { YzNo = 1, YzTypeCode = "01", FrequenceCode = "BID", SingleNum = 1, ZyFactor = 1 };
+
+            // The order entry (YiZhuEditViewModel.10) recounts a changed frequency with the cached rows: BID, one a dose, is 2.
+            var total = RenneZa.His.ZhuYuan.Common.Utils.CalculateTotalNumberUtil.CalcTotalNum(order, "danyao", RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadGiveRateData(true));
+
+            Assert.Equal(2, total);
+        }
     }
 }

@@ -860,13 +860,13 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 //途径
                 var pLDatas = HisLocalCacheUtil.LoadHowGiveData();
-                GyTuJinDatas = pLDatas.ToDictionary(k => ((dynamic) k).Key, v => ((dynamic) v).Value);
+                GyTuJinDatas = pLDatas.ToDictionary(k => ((dynamic) k).cHowId, v => ((dynamic) v).cHowName);
 
                 //频率数据
                 var pLRateDatas = HisLocalCacheUtil.LoadGiveRateData();
                 GyPLDatas = pLRateDatas;
 
-                GyPinLvDatas = pLRateDatas.ToDictionary(k => ((dynamic) k).Key, v => ((dynamic) v).Value);
+                GyPinLvDatas = pLRateDatas.ToDictionary(k => ((dynamic) k).cGiveCode, v => ((dynamic) v).cGiveName);
 
                 //科室
                 var deptDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);

@@ -211,11 +211,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.YiZhuStateDatas = ZhuYuanUtils.YiZhuStateDatas;
                 List<dynamic> gytujindata = HisLocalCacheUtil.LoadHowGiveData(true);
                 // ToDictionary throws on a duplicate key, and that ends initialization early.
-                GyTuJinDatas = gytujindata.ToDictionary(k => k.k, v => v.v);
+                GyTuJinDatas = gytujindata.ToDictionary(k => k.cHowId, v => v.cHowName);
 
                 List<dynamic> gypinglvdatas = HisLocalCacheUtil.LoadGiveRateData(true);
                 this.GyPinLvDatas = gypinglvdatas;
-                this.GyPinLvMap = gypinglvdatas.ToDictionary(k => k.k, v => v.v);
+                this.GyPinLvMap = gypinglvdatas.ToDictionary(k => k.cGiveCode, v => v.cGiveName);
 
                 List<dynamic> hisdata = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // Keys are converted to strings, so lookups must use string keys.

@@ -280,10 +280,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.TrueFalseDatas = TrueFalseDatasList.ToDictionary(k => ((dynamic)k).code, v => ((dynamic)v).name);
                
                 List<dynamic> HowGiveDrugDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
-                GyTuJinDatas = HowGiveDrugDatas.ToDictionary(k => ((dynamic) k).code, v => ((dynamic) v).name);
+                GyTuJinDatas = HowGiveDrugDatas.ToDictionary(k => ((dynamic) k).cHowId, v => ((dynamic) v).cHowName);
 
                 List<dynamic> GiveRatedDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Give_Rate);
-                GyPinLvDatas = GiveRatedDatas.ToDictionary(k => ((dynamic) k).code, v => ((dynamic)v).name);
+                GyPinLvDatas = GiveRatedDatas.ToDictionary(k => ((dynamic) k).cGiveCode, v => ((dynamic)v).cGiveName);
 
                 List<dynamic> DeptDatasList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // Department keys are the code's string form, unlike the other tables, which are

@@ -208,9 +208,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // This is set before anything can throw, so it stays true even when loading fails.
                 this.IsPreview = true;
                 List<object> data = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadHowGiveData(true);
-                // A duplicate or null Gytj_bm makes ToDictionary throw, and that error reaches the
+                // A duplicate or null cHowId makes ToDictionary throw, and that error reaches the
                 // same catch and message.
-                this.GeiYaoTuJinMap = data.ToDictionary(k => ((dynamic)k).Gytj_bm, v => ((dynamic)v).Gytj_mc);
+                this.GeiYaoTuJinMap = data.ToDictionary(k => ((dynamic)k).cHowId, v => ((dynamic)v).cHowName);
 
                 // The parameter is read under the dialog's module id, not this list's. Its entries
                 // are separated by ';' and look like "name:key" or "name:key:Ignore", plus an

@@ -7,6 +7,7 @@ using RenneZa.His.Models;
 using System.Runtime.CompilerServices;
 using RenneZa.His.Models.View;
 using RenneZa.His.Models.Db;
+using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {
@@ -79,12 +80,12 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                         decimal pcs = 1;
                         if (!plIsNull)
                         {
-                            dynamic plCs = geiYaoPinLvDatas.FirstOrDefault(a => string.Equals(((dynamic)a).Names, pl));
+                            GiveRateRow plCs = geiYaoPinLvDatas.Select(GiveRateRow.Of).FirstOrDefault(a => string.Equals(a.GyFreq, pl));
                             if (plCs != null)
                             {
-                                int plTimes = (int)plCs.TimesNum;
-                                int plSpace = (int)plCs.SpaceNum;
-                                string spaceUnit = plCs.SpaceUnit.ToString();
+                                int plTimes = (int)plCs.Rate;
+                                int plSpace = 1;
+                                string spaceUnit = "d";
                                 pcs = GetPlCs(plTimes, plSpace, spaceUnit);
                                 if (pcs == 0)
                                 {
