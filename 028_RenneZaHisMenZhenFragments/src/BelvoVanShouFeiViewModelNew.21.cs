@@ -303,8 +303,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 }
             }
-            dictionary["Settlement_List"] = dictionary["settMent"] = document;
-            dictionary["Cost_List"] = dictionary[BillFeeModule.CHUFANGSETT_FIELD] = list;
+            dictionary["Settlement_List"] = document;
+            dictionary["settMent"] = document;
+            dictionary["Cost_List"] = list;
+            dictionary[BillFeeModule.CHUFANGSETT_FIELD] = list;
             dictionary[KeyConst.KEY_YB_PAYTYPE] = document.RegisterType;
             dictionary["Prescription_List"] = null;
 

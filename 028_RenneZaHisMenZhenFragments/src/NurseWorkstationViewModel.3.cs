@@ -28,13 +28,14 @@ namespace RenneZa.His.MenZhen.Fragments
 
             if (result.success)
             {
-                //所有用药医嘱信息
-                PatientYzDatas = result.data.patientYzData.ToObject<List<MzYzRecViewModel>>();
-
+                // The routes come first: setting PatientYzDatas builds the infusion sheet from them.
                 if (result.data.tuJinDatas != null)
                 {
                     TuJinDatas = result.data.tuJinDatas.ToObject<List<object>>();
                 }
+                //所有用药医嘱信息
+                PatientYzDatas = result.data.patientYzData.ToObject<List<MzYzRecViewModel>>();
+
                 // This must run after both lists are set, because it reads them. When tuJinDatas
                 // is null, the previous TuJinDatas is reused.
                 LoadShuYeDan();
@@ -211,7 +212,8 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             // Only records with submit mode "1" feed the infusion sheet. If there are none, the
             // sheet keeps its previous contents.
-            var list = TuJinDatas.FindAll(x => "1".Equals((x as dynamic).order_submit_mode));
+            // The server's rows are JSON objects: their values are compared as text.
+            var list = TuJinDatas.FindAll(x => "1".Equals(Convert.ToString((x as dynamic).order_submit_mode)));
             if (list == null || list.Count == 0)
             {
                 return;
@@ -220,7 +222,7 @@ namespace RenneZa.His.MenZhen.Fragments
             foreach (var yzRow in PatientYzDatas)
             {
                 // An order must match on both the list code and the fee code.
-                var x = list.FirstOrDefault(w => ((w as dynamic).oplistcode.Equals(yzRow.HyzListCode) && (w as dynamic).feeoplistcode.Equals(yzRow.HyzCode)));
+                var x = list.FirstOrDefault(w => (Convert.ToString((w as dynamic).oplistcode) == yzRow.HyzListCode && Convert.ToString((w as dynamic).feeoplistcode) == yzRow.HyzCode));
 
                 if (!(x == null))
                 {

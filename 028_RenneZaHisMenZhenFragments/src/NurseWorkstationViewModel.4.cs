@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using RenneZa.Common.Fragments;
+using RenneZa.Common.Util;
 using RenneZa.His.Common;
 
 namespace RenneZa.His.MenZhen.Fragments
@@ -14,7 +15,8 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <returns></returns>
         private decimal GetPlCount(string plCode)
         {
-            var model = PinLvDatas.FirstOrDefault(k => ((dynamic)k).plCode == plCode);
+            // The cache's frequency rows (cGiveCode, cGiveName, dRate) give the times a day, as the order entry reads them.
+            var model = PinLvDatas.FirstOrDefault(k => Convert.ToString(((dynamic)k).cGiveCode) == plCode);
 
             if (model == null)
             {
@@ -23,8 +25,8 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             else
             {
-                return this.GetPlCount(System.Convert.ToInt32(((dynamic)model).plTimes),
-                     System.Convert.ToInt32(((dynamic)model).plSpace), ((dynamic)model).plUnits);
+                // Rounded up, as the count below is: a fraction counts as a whole dose.
+                return Math.Ceiling(NumberUtil.ToDecimal(((dynamic)model).dRate, 0));
             }
         }
 

@@ -116,6 +116,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     dynamic.DbId = m.FareType;
                     dynamic.YzThing = m.YzThing;
                     dynamic.DrugWayCode = m.DrugWayCode;
+                    dynamic.DrugWayName = m.DrugWayName;
                     dynamic.YzCode = m.YzCode;  //医嘱Code
                     dynamics.Add(dynamic);
                 }

@@ -84,7 +84,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             {
                 // The value is stored even when it is null. The change handler runs only for a
                 // non-null selection, so clearing the selection sets off nothing else.
-                SetValue((dynamic)value, nameof(SelRecPatient));
+                SetValue((dynamic)value);
                 if (value != null)
                 {
                     // The dynamic cast makes the runtime type of the selected row choose the

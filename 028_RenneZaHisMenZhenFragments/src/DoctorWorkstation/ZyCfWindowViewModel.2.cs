@@ -502,19 +502,19 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 {
                     // ToDictionary throws on a duplicate frequency code. The catch below then
                     // skips the rest of the initialization.
-                    YzplDict = CommDataCache.FrequenceList.ToDictionary(u => u.GetProperty<object>("FrequenceCode"), v => v.GetProperty<object>("FrequenceName"));
+                    YzplDict = CommDataCache.FrequenceList.ToDictionary(u => (object)u.cGiveCode?.ToString(), v => (object)v.cGiveName);
                 }
 
                 if (CommDataCache.DrugWayList != null)
                 {
-                    GyCodeDict = CommDataCache.DrugWayList.ToDictionary(u => u.GetProperty<object>("DrugWayCode"), v => v.GetProperty<object>("DrugWayName"));
+                    GyCodeDict = CommDataCache.DrugWayList.ToDictionary(u => (object)u.cHowId?.ToString(), v => (object)v.cHowName);
                 }
 
                 GyTuJinDatas = CommDataCache.DrugWayList;
 
                 if (CommDataCache.ProjectUnit != null)
                 {
-                    DwDict = CommDataCache.ProjectUnit.ToDictionary(u => u.GetProperty<object>("UnitCode"), m => m.GetProperty<object>("UnitName"));
+                    DwDict = CommDataCache.ProjectUnit.ToDictionary(u => ObjectPropertyExtension.GetProperty((object)u, "UnitCode"), m => ObjectPropertyExtension.GetProperty((object)m, "UnitName"));
                 }
 
                 // Only rows with BZ_STATE "0" are loaded, sorted by USE_SORTNO.
@@ -524,7 +524,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }, "USE_SORTNO");
                 if (SpecialUseDatas != null)
                 {
-                    SpecialUseDict = SpecialUseDatas.ToDictionary(m => m.GetProperty<object>("SpecialUsage"), n => n.GetProperty<object>("SpecialUsage"));
+                    SpecialUseDict = SpecialUseDatas.ToDictionary(m => ObjectPropertyExtension.GetProperty((object)m, "SpecialUsage"), n => ObjectPropertyExtension.GetProperty((object)n, "SpecialUsage"));
                 }
                 #endregion
 

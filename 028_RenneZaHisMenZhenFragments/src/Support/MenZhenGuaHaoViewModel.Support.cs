@@ -69,7 +69,8 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         private Dictionary<string, object> GetShoufeiParams(bool isYBPatient, decimal amount, MzSettlement settlement, MzRegisterInfo resultRegModel)
         {
-            // The fee rows are built as the first commit's registration charge builds them (the page's rows are dynamic).
+            // Each of the page's fee rows (dynamic) becomes a cost row for the settlement screens: its name, money, cost
+            // category, finance code, unit and insurance code, with sign 1.
             var prices = new List<MzSettCostViewModel>();
             foreach (dynamic item in RegisterFareDetailList ?? new ObservableCollection<object>())
             {

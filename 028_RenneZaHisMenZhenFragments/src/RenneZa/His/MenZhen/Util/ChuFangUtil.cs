@@ -194,10 +194,11 @@ namespace RenneZa.His.MenZhen.Util
             }
 
             //取第一个
-            CommDataCache.DrugWayList.Where(m => string.Equals(m.cHowId.ToString(), gytjCode)).First();
+            var c = CommDataCache.DrugWayList.Where(m => string.Equals(m.cHowId.ToString(), gytjCode)).First();
 
-            // The route rows (cHowId, cHowName, cShowName) carry no slip type: it reads as empty.
-            return "";
+            // Read through the row's dictionary: a row without jsonData (011's route rows carry
+            // cHowId, cHowName, cShowName) reads it as null. Concatenation turns null into an empty string.
+            return ObjectPropertyExtension.GetProperty((object)c, "jsonData") + "";
         }
 
         /// <summary>
