@@ -149,12 +149,13 @@ namespace RenneZa.His.YiBao.Fragments
 
                 // Each record adds totalCost plus deyCost; records of 100 + 20 and 50 + 0 give
                 // 170. Decimal.Parse throws on a null, empty or non-numeric field, which aborts
-                // all the totals below.
-                Zje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["totalCost"].ToString()) + Decimal.Parse(p["deyCost"].ToString())).Sum();
-                JjzfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["medInsurePay"].ToString())).Sum();  // 基金支付总金额
-                BigPay = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["officialPay"].ToString())).Sum();
-                GwyfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["officialEnjoyPay"].ToString())).Sum();
-                ZhzfZje = JieSuanList.Select<dynamic, decimal>(p => Decimal.Parse(p["accountCash"].ToString())).Sum(); 
+                // all the totals below. The rows are ExpandoObjects, read by key as dictionaries.
+                var rows = JieSuanList.Cast<IDictionary<string, object>>();
+                Zje = rows.Select(p => Decimal.Parse(p["totalCost"].ToString()) + Decimal.Parse(p["deyCost"].ToString())).Sum();
+                JjzfZje = rows.Select(p => Decimal.Parse(p["medInsurePay"].ToString())).Sum();  // 基金支付总金额
+                BigPay = rows.Select(p => Decimal.Parse(p["officialPay"].ToString())).Sum();
+                GwyfZje = rows.Select(p => Decimal.Parse(p["officialEnjoyPay"].ToString())).Sum();
+                ZhzfZje = rows.Select(p => Decimal.Parse(p["accountCash"].ToString())).Sum(); 
                 Count = JieSuanList.Count();
 
                 Loading?.Show("查询清算号");
