@@ -56,7 +56,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     return;
                 }
                 // The entries added by hand hold the old name; the rename swaps it for the new one, each row's
-                // value moves from the old key to the new one, and the list is rebuilt.
+                // value moves from the old key to the new one, the entry's own row (FstrDataTime = old name,
+                // which the rebuild matches rows by) takes the new name, and the list is rebuilt.
                 yFields.Remove(old);
                 yFields.Add(value);
                 ShuZhongList.ForEach(sz =>
@@ -64,6 +65,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     IDictionary<string, object> dict = sz;
                     dict[value] = dict[old];
                     dict.Remove(old);
+                    if (old.Equals(dict["FstrDataTime"])) dict["FstrDataTime"] = value;
                 });
                 BuildShuZhong();
             }

@@ -45,7 +45,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             model.Unit = SelectedYongYao.YaoLiangDW;
             model.UseType = SelectedYongYao.UseType;
             model.IsSpan = SelectedYongYao.IsEditeTime;
-            // IsSpan and IsNotSpan both come from the one IsEditeTime flag, so exactly one of them is true.
+            // IsSpan and IsNotSpan both come from the one IsEditeTime flag, but the Type setter below then ticks
+            // 单次 (IsNotSpan) for BH/CH/WH and 持续 (IsSpan) for any other type, so both can open ticked.
             model.IsNotSpan = !SelectedYongYao.IsEditeTime;
             model.IsTag = SelectedYongYao.IsTag;
             model.Type = SelectedYongYao.type;

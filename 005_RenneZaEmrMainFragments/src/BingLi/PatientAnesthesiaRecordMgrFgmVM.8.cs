@@ -67,13 +67,15 @@ if (!(userXFields.Contains(CurrentShuZhongColumn)))
                 userXFields.Remove(CurrentShuZhongColumn);//移除此元素
 // If the new name is already in the set, Add does nothing, so the rename leaves one entry fewer.
 userXFields.Add(d);//添加值
-                // Each row's value moves to the new key; taken out first, so an unchanged name keeps it.
+                // Each row's value moves to the new key; taken out first, so an unchanged name keeps it. The entry's
+                // own row (FstrDataTime = old name, which the rebuild matches rows by) takes the new name too.
                 ShuZhongList.ForEach(sz =>
                 {
                     IDictionary<string, object> dict = sz;
                     object value = dict[old];
                     dict.Remove(old);
                     dict[d] = value;
+                    if (old.Equals(dict["FstrDataTime"])) dict["FstrDataTime"] = d;
                 });
                 BuildShuZhong();
             };
