@@ -705,8 +705,8 @@ namespace RenneZa.His.Common
             var req = ServiceRequestV2
                 .Get(ServiceUrlHis.YaopinKucun + "/getYbYaopinByCode")
                 .AddOrgCode()
-                .Add("code", code)
-                .Add("ybcode", ybcode)
+                .Arg("code", code)
+                .Arg("ybcode", ybcode)
                 .Request()
                 ;
             // Being async void, the method returns to its caller here. settingItem is filled in

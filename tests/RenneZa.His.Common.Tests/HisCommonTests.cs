@@ -285,5 +285,19 @@ namespace RenneZa.His.Common.Tests
             Assert.Equal("男", old.Sex);
             Assert.False(HisUtils.CheckIdentityCardNumber("410101850230101").IsSuccess);
         }
+
+        [Fact]
+        public void Insurance_match_lookups_send_their_own_code_and_ybcode_in_the_query()
+        {
+            server.Reply(Ok("{\"item\":{\"ZflxCode\":\"甲\",\"ZflxName\":\"甲类\"}}"));
+            dynamic first = new ExpandoObject(), second = new ExpandoObject();
+
+            HisUtils.GetYbMatchItemByCode("Y001", first, true);
+            Assert.Equal("orgCode=H01&code=Y001&ybcode=60", server.Query);
+            // a patient insured under 61... is looked up under CaiyuanCode
+            HisUtils.GetYbMatchItemByCode("Y002", second, true, false, 610001);
+            Assert.Equal("orgCode=H01&code=Y002&ybcode=61", server.Query);
+            Assert.Equal("甲", (string)second.YbCode);
+        }
     }
 }
