@@ -387,7 +387,8 @@ namespace RenneZa.His.ZhuYuan.Tests
             CisUtils.YiZhuRuleDatas = new List<RenneZa.His.Models.Db.GyDictYzRuleSet> { new RenneZa.His.Models.Db.GyDictYzRuleSet { TypeName = "住院嘱托单-danyao", Jszl = "1" } };
             var order = new PatientYiZhuRec { YzNo = 1, YzTypeCode = "01", FrequenceCode = "BID", SingleNum = 1, ZyFactor = 1 };
 
-            // The order entry (YiZhuEditViewModel.10) recounts a changed frequency with the cached rows: BID, one a dose, is 2.
+            // Runs CalculateTotalNumberUtil.CalcTotalNum on a single-drug order with the cached frequency rows (the count the
+            // order entry's frequency change calls, YiZhuEditViewModel.10): BID, one a dose, is 2.
             var total = RenneZa.His.ZhuYuan.Common.Utils.CalculateTotalNumberUtil.CalcTotalNum(order, "danyao", RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadGiveRateData(true));
 
             Assert.Equal(2, total);

@@ -626,23 +626,20 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 foreach (var yzRow in selectedRows ?? new List<PatientYiZhuRec>())
                 {
                     // fyd multiplies the fees of long-term orders by the count taken from their
-                    // frequency record, floored at 1. A missing record or a failed read leaves it
-                    // at 1. Example: Quantity 2, RetailPrice 3.5 and count 3 give 21.
+                    // frequency record (dRate, times a day), floored at 1. A missing record or a failed
+                    // read leaves it at 1. Example: Quantity 2, RetailPrice 3.5 and count 3 give 21.
                     decimal fyd = 1;
                     if (yzRow.Virtue == 1)
                     {
                         // A long-term order with no frequency code adds nothing to the total.
                         if (string.IsNullOrWhiteSpace(yzRow.FrequenceCode)) continue;
-                        dynamic plm = GyPLDatas.Find(a => string.Equals(((dynamic) a).Key, yzRow.FrequenceCode));
+                        dynamic plm = GyPLDatas.Find(a => string.Equals(((dynamic) a).cGiveCode, yzRow.FrequenceCode));
                         if (plm != null)
                         {
                             try
                             {
-                                int secondUnitQuantity = plm.SecondUnitQuantity;
-                                int thirdUnitQuantity = plm.ThirdUnitQuantity;
-                                string fourthUnitQuantity = plm.FourthUnitQuantity;
-                                fyd = CalculateTotalNumberUtil.GetPlCs(secondUnitQuantity, thirdUnitQuantity,
-                                    fourthUnitQuantity);
+                                int plTimes = (int) GiveRateRow.Of(plm).Rate;
+                                fyd = CalculateTotalNumberUtil.GetPlCs(plTimes, 1, "d");
                                 if (fyd < 1)
                                 {
                                     fyd = 1;
@@ -842,20 +839,20 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 OptTypeDatas = ZhuYuanUtils.OperateTypeDatas;
 
                 //医嘱类型
-                var doctAdviceTypeDatas = HisLocalCacheUtil.LoadGroupData("DOCT_ADVICE_TYPE");
-                DoctAdviceType = doctAdviceTypeDatas.ToDictionary(k => ((dynamic) k).Key, v => ((dynamic) v).Value);
+                var doctAdviceTypeDatas = HisLocalCacheUtil.LoadBaseDict("DOCT_ADVICE_TYPE");
+                DoctAdviceType = doctAdviceTypeDatas.ToDictionary(k => (object) k.Id, v => (object) v.Name);
 
-                // Key "1" is added to the execution-state group to form TrueFalseDatas. If that
-                // group already has key "1", ToDictionary throws and the rest of initialisation is
+                // Id "1" is added to the execution-state group to form TrueFalseDatas. If that
+                // group already has Id "1", ToDictionary throws and the rest of initialisation is
                 // skipped.
-                dynamic trueAndFalseDatas = new ExpandoObject();
-                trueAndFalseDatas.Key = "1";
-                trueAndFalseDatas.Value = "是";
+                var trueAndFalseDatas = new CachedBaseDict();
+                trueAndFalseDatas.Id = "1";
+                trueAndFalseDatas.Name = "是";
 
                 //执行状态分组
-                var executeStateGroupDatas = HisLocalCacheUtil.LoadGroupData("EXECUTE_STATE");
+                var executeStateGroupDatas = HisLocalCacheUtil.LoadBaseDict("EXECUTE_STATE");
                 executeStateGroupDatas.Add(trueAndFalseDatas);
-                TrueFalseDatas = executeStateGroupDatas.ToDictionary(k => ((dynamic) k).Key, v => ((dynamic) v).Value);
+                TrueFalseDatas = executeStateGroupDatas.ToDictionary(k => (object) k.Id, v => (object) v.Name);
 
 
                 //途径
@@ -872,7 +869,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 var deptDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
                 // Department keys are turned into strings, unlike the other lookups, so they must
                 // be looked up by string.
-                DeptDatas = deptDatas.ToDictionary(k => ((dynamic) k).Key.ToString(), v => ((dynamic) v).Value);
+                DeptDatas = deptDatas.ToDictionary(k => ((dynamic) k).Id.ToString(), v => ((dynamic) v).Name);
                 //选中行
                 CommandSelectedRows = new ActionCommand(OnSelectedRows);
                 //医嘱分类选中

@@ -219,7 +219,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 List<dynamic> hisdata = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // Keys are converted to strings, so lookups must use string keys.
-                this.DeptMap = hisdata.ToDictionary(k => k.k.ToString(), v => v.v);
+                this.DeptMap = hisdata.ToDictionary(k => k.Id.ToString(), v => v.Name);
                 CommandRowCheckedChange = new ActionCommand(OnRowCheckedChange);
                 CommandRowUnCheckedChange = new ActionCommand(OnRowUnCheckedChange);
                 CommandStopYz = new ActionCommand(StopYiZhu, 500L);

@@ -273,11 +273,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 YiZhuTypeDatas = ZhuYuanUtils.YiZhuTypeDatas;
                 YiZhuStateDatas = ZhuYuanUtils.YiZhuStateDatas;
                 JiJiaTypeDatas = ZhuYuanUtils.JiJiaTypeDatas;
-                var DocAdviceTypeList = HisLocalCacheUtil.LoadGroupData("ZY_DOCT_ADVICE_TYPE");
-                this.DoctAdviceType = DocAdviceTypeList.ToDictionary(k => ((dynamic)k).code, v => ((dynamic)v).name);
+                var DocAdviceTypeList = HisLocalCacheUtil.LoadBaseDict("ZY_DOCT_ADVICE_TYPE");
+                this.DoctAdviceType = DocAdviceTypeList.ToDictionary(k => (object)k.Id, v => (object)v.Name);
                 //显示是否的枚举表   
-                var TrueFalseDatasList = HisLocalCacheUtil.LoadGroupData("YES_NOT");
-                this.TrueFalseDatas = TrueFalseDatasList.ToDictionary(k => ((dynamic)k).code, v => ((dynamic)v).name);
+                var TrueFalseDatasList = HisLocalCacheUtil.LoadBaseDict("YES_NOT");
+                this.TrueFalseDatas = TrueFalseDatasList.ToDictionary(k => (object)k.Id, v => (object)v.Name);
                
                 List<dynamic> HowGiveDrugDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
                 GyTuJinDatas = HowGiveDrugDatas.ToDictionary(k => ((dynamic) k).cHowId, v => ((dynamic) v).cHowName);
@@ -288,7 +288,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 List<dynamic> DeptDatasList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // Department keys are the code's string form, unlike the other tables, which are
                 // keyed by the raw code value. Lookups into this table must use a string.
-                this.DeptDatas = DeptDatasList.ToDictionary(k => k.code.ToString(), v => v.name);
+                this.DeptDatas = DeptDatasList.ToDictionary(k => k.Id.ToString(), v => v.Name);
 
                 // True only when the parameter value is exactly "1".
                 this.IsPiShiValueCh = "1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100206, base.ModuleId.ToString(), false));

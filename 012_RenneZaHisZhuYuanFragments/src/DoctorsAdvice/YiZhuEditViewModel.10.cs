@@ -40,16 +40,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 return false;
             }
 
+            // The frequency rows hold no interval or times of day, so those stay as the row has them.
             //频率名称
-            YiZhuEditRow.FrequenceName = pinLvItem.Text;
-            //医嘱间隔天数
-            YiZhuEditRow.IntervalNum = (int)pinLvItem.CYCLE_DAYS;
-            //间隔时间单位
-            YiZhuEditRow.IntervalUnit = pinLvItem.INTERVAL_UNIT;
+            YiZhuEditRow.FrequenceName = pinLvItem.cGiveName;
             //单日执行次数
-            YiZhuEditRow.IntervalPerformTimes = (int)pinLvItem.CYCLE_TIMES;
-            //医嘱执行时间【多个用；分号隔开】09:00;15:30
-            YiZhuEditRow.PerformDate = pinLvItem.FREQUENCE_TIMES;
+            YiZhuEditRow.IntervalPerformTimes = (int)GiveRateRow.Of(pinLvItem).Rate;
             #region 总量计算
 
             var yzType=RowTypeName(YiZhuEditRow);
@@ -77,15 +72,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     //医嘱频率编码
                     row.FrequenceCode = YiZhuEditRow.FrequenceCode.ToString();
                     //频率名称
-                    row.FrequenceName = pinLvItem.Text;
-                    //医嘱间隔天数
-                    row.IntervalNum = (int)pinLvItem.CYCLE_DAYS;
-                    //间隔时间单位
-                    row.IntervalUnit = pinLvItem.INTERVAL_UNIT;
+                    row.FrequenceName = pinLvItem.cGiveName;
                     //单日执行次数
-                    row.IntervalPerformTimes = (int)pinLvItem.CYCLE_TIMES;
-                    //医嘱执行时间【多个用；分号隔开】09:00;15:30
-                    row.PerformDate = pinLvItem.FREQUENCE_TIMES;
+                    row.IntervalPerformTimes = (int)GiveRateRow.Of(pinLvItem).Rate;
                     // Each sub-order's own type decides whether its total is recalculated, so it
                     // can differ from the parent's.
                     var fyzType = RowTypeName(row);

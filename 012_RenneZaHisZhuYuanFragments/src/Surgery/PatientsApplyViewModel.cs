@@ -18,6 +18,7 @@ using RenneZa.His.Common.HisCache;
 using RenneZa.His.Models.Db;
 using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
+using RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Surgery
 {
@@ -172,12 +173,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
             await HisLocalCacheUtil.WaitCacheLoaded(Loading);
             DateSpanDatas = new Dictionary<Object, Object>() { { 1, "今天" }, { 2, "本日" }, { 3, "剩余" }, { 4, "昨天" }, { 5, "最近一周" }, { 6, "本月" }, { 7, "上月" } };
 
-            DepartmentMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department).ToDictionary(k => k.Str("id"), v => v.Str("name"));
+            DepartmentMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department).ToDictionary(k => CacheRowExtensions.Value(k, "id"), v => CacheRowExtensions.Value(v, "name"));
             // This comes after DateSpanDatas is filled, so the initial range is today.
             SelectDateSpanType = 1;
 
-            SurgeryLevelMap = HisLocalCacheUtil.LoadGroupData(Dicts.SurgeryLevel).ToDictionary(k => k.Str("code"), v => v.Str("name"));
-            SexMap = HisLocalCacheUtil.LoadGroupData(Dicts.Sex).ToDictionary(k => k.Str("code"), v => v.Str("name"));
+            SurgeryLevelMap = HisLocalCacheUtil.LoadGroupData(Dicts.SurgeryLevel).ToDictionary(k => CacheRowExtensions.Value(k, "code"), v => CacheRowExtensions.Value(v, "name"));
+            SexMap = HisLocalCacheUtil.LoadGroupData(Dicts.Sex).ToDictionary(k => CacheRowExtensions.Value(k, "code"), v => CacheRowExtensions.Value(v, "name"));
             StatusMap = SurgeryUtil.StatusMap;
 
             CommandSearch = new ActionCommand(FindScheduleDatas);
