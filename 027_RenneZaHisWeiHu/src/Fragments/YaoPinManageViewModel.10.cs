@@ -91,7 +91,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 allCaiWuType.value = "";
                 allCaiWuType.name = "全部";
                 caiWuTypeDatas.Insert(0, allCaiWuType);
-                QueryCaiWuTypeMap = caiWuTypeDatas.ToDictionary(a => a.code, a => a.name);
+                QueryCaiWuTypeMap = caiWuTypeDatas.ToDictionary(a => a.value, a => a.name);
 
                 var baseTypeDatas = HisLocalCacheUtil.LoadGroupData("Drug_Ybtype");
                 TrueFalseMap = baseTypeDatas.ToDictionary(a => a.value, a => a.name);
