@@ -207,8 +207,8 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
                     var xmlResult = await ServiceRequestV2.Get("ClinicOrder1/api/xmlResult/getServerXmlDataBaseInfo")
                         .Arg("xmlCode", xmlCode)
                         .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
-                        .ExecuteAsync();
-                    prescriptionList.AddRange(xmlResult.GetList<object>());
+                        .RequestList();
+                    prescriptionList.AddRange(xmlResult);
                 }
             }
             catch (Exception ex)
