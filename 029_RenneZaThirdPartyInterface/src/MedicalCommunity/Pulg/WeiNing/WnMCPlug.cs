@@ -15,7 +15,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
         private int ID;
         private string sysCode;//业务系统端标识
         private static string LoginXML;
-        private System.Collections.Generic.Dictionary<string, string> jxMap;
+        private System.Collections.Generic.Dictionary<string, string> jxMap = new System.Collections.Generic.Dictionary<string, string>();
         private System.Collections.Generic.Dictionary<object, object> unitMap;
 
         /// <summary>
