@@ -96,7 +96,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 && YiZhuEditRow.FyzNo == 0
                 && string.IsNullOrWhiteSpace(YiZhuEditRow.DoctorZt))
             {
-                YiZhuEditRow.DoctorZt = pinLvItem.USE_FREQUENCE_CODE;
+                YiZhuEditRow.DoctorZt = pinLvItem.cGiveCode;
             }
             return true;
         }
