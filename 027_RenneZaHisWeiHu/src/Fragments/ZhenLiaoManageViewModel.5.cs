@@ -86,7 +86,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 CaiWuTypeDatas = caiWus.ToDictionary(k => (object)k.cai_wu_lb_code, k => (object)k.cai_wu_lb_name);
                 all = new ExpandoObject();
                 all.cai_wu_lb_code = "";
-                all.N = "全部";
+                all.cai_wu_lb_name = "全部";
                 caiWus.Insert(0, all);
                 QueryCaiWuTypeDatas = caiWus.ToDictionary(k => (object)k.cai_wu_lb_code, k => (object)k.cai_wu_lb_name);
 
