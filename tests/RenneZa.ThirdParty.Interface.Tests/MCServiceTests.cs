@@ -9,8 +9,9 @@ using Xunit;
 
 namespace RenneZa.ThirdParty.Interface.Tests
 {
-    // MCService.New builds only the WeiNing plug (a native library; its Init reads an unset map) or
-    // the AI plug (the local cache), so the service is given a plug that keeps what it is handed.
+    // MCService.New builds only the WeiNing plug (it posts through the platform's native library) or
+    // the AI plug (it reads the local cache and posts to the audit server), and neither keeps or
+    // reads the prescription list it is handed, so the service is given a plug that keeps it.
     [Collection("loopback")]
     public class MCServiceTests
     {
