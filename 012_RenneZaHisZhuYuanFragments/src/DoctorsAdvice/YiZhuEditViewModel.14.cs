@@ -148,6 +148,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // With SYS_PA_100281, every row of the group is copied: the first as a new order
                 // and the rest as its subs. Otherwise only the skin-test row itself is copied.
                 var groupDatas = ZhuYuanUtils.FindZyYzGroupDatas(YiZhuEditDatas.ToList(), pisahRow);
+                groupDatas.Insert(0, pisahRow);
                 for (int i = 0; i < groupDatas.Count; i++)
                 {
                     PatientYiZhuRec subRow = groupDatas[i];

@@ -225,7 +225,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.SetValue(value, "GeiYaoRowItem");
                 // YiZhuEditRow must already be set, or this throws. A null selection clears
                 // DrugWayCode.
-                this.YiZhuEditRow.DrugWayCode = value?.Code;
+                this.YiZhuEditRow.DrugWayCode = ((object)value).Value("cHowId");
 
                 // The code is written to the row before the handlers run, so they see the newly
                 // chosen route.
@@ -250,7 +250,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // Same order as for the route: the row is updated first, then the change handler
                 // runs, then the next step. YiZhuEditRow must not be null here, and a null
                 // selection clears FrequenceCode.
-                this.YiZhuEditRow.FrequenceCode = value?.Code;
+                this.YiZhuEditRow.FrequenceCode = ((object)value).Value("cGiveCode");
                 this.YzPinLvChanged(null);
                 this.GyPinLvNext();
             }
