@@ -120,8 +120,8 @@ namespace RenneZa.His.WeiHu.Fragments
                 //接单科室
                 List<dynamic> department = HisLocalCacheUtil.DepartmentDatas(true);
                 dynamic jieDanKeShiAll = new ExpandoObject();
-                jieDanKeShiAll.V = "";
-                jieDanKeShiAll.N = "";
+                jieDanKeShiAll.dept_code = "";
+                jieDanKeShiAll.dept_name = "";
                 department.Insert(0, jieDanKeShiAll);
                 JieDanKeShiDatas = department.ToDictionary(e => (object)e.dept_code, e => (object)e.dept_name);
 
