@@ -208,6 +208,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // This is reached only if every lookup above succeeded. After a failure it keeps
                 // its previous value.
                 IsInited = true;
+                await QueryDataAsync();
             }
             catch (Exception ex)
             {

@@ -25,6 +25,7 @@ namespace RenneZa.His.WeiHu.Fragments
     {
         public async void InitDatas()
         {
+            Init();
         }
 
         public async override void OnCommandRefresh(object parameter)

@@ -37,6 +37,7 @@ namespace RenneZa.His.WeiHu.Fragments
         {
             base.OnFragmentLoaded(sender, e);
             Model.Fragment = this;
+            Model.OnCreateView();
             Model.InitDatas();
         }
 

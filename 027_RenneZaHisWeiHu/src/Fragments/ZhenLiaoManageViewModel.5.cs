@@ -137,6 +137,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 // This is reached only when every load above succeeded.
                 IsInited = true;
+                await GetZlListData();
 
 
                 IsShowWjUnitCode = ZhenLiaoEdit?.IsOutHospital == PA_0001.YesNo.YES;
