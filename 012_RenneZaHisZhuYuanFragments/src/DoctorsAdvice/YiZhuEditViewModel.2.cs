@@ -88,6 +88,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     SetValue(value);
                 }
+                // Every selection change empties the route and frequency boxes without running
+                // their setters, so a pick for this order reaches them even when it equals the last.
+                SetValue(null, nameof(GeiYaoRowItem), nameof(GeiYaoRowItem));
+                SetValue(null, nameof(GyPinLvRowItem), nameof(GyPinLvRowItem));
             }
         }
 
