@@ -53,7 +53,7 @@ namespace RenneZa.His.WeiHu
         public static async Task<dynamic> ajaxiRecord(string key, object args, int index)
         {
             var reply = await ServiceRequestV2.Post("gm/record/" + key).Json().Add("index", index).Add("args", args).RequestAsync();
-            return reply.Data is JObject record ? new GmRecord(record) : null;
+            return new GmRecord(reply.Data as JObject);
         }
 
         public static async Task ajaxiExecStore(string key, object args, int index)

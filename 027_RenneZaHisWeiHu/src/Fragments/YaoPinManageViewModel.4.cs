@@ -308,7 +308,8 @@ namespace RenneZa.His.WeiHu.Fragments
             Dictionary<object, object> DicPrams = new Dictionary<object, object>();
             DicPrams["DrugCode"] = yaoPin.DrugCode;
 
-            // A null reply becomes an empty object and leaves YiBaoDuiMaDatas null.
+            // A reply without a record comes as an empty record (Count 0) and leaves
+            // YiBaoDuiMaDatas null.
             var data = await Gm.ajaxiRecord(DataInterface.PATIENT_YB_DUI_MADaTA, DicPrams, -1) ?? new ExpandoObject();
 
             #region 加载医保对码数据

@@ -111,14 +111,15 @@ namespace RenneZa.His.WeiHu.Fragments
         public override async void OnCommandRefresh(object parameter)
         {
             string dataIndex = BaseViewModel.DataIndex?.ToString();
-            // An empty or whitespace DataIndex becomes 0, which LoadZhenLiaoDatas treats as "use
-            // the default selection". A non-numeric value makes int.Parse throw here, before any
-            // loading starts.
+            // An empty or whitespace DataIndex becomes 0. GetZlListData uses the index only with a
+            // code, as the row to reselect on the page it loads. A non-numeric value makes
+            // int.Parse throw here, before any loading starts.
             int index = string.IsNullOrWhiteSpace(dataIndex) ? 0 : int.Parse(dataIndex);
-            string code = (parameter as dynamic)?.code;
-            await LoadZhenLiaoDatas(null, index, code);
-
-            OnSelectedZhenLiaoRow();
+            // Callers hand null, a plain object or the pager's int (GetZlListData's page); only an
+            // object with a code property gives a code.
+            string code = parameter?.GetType().GetProperty("code")?.GetValue(parameter) as string;
+            // Does nothing until the set-up is done; its row pick runs OnSelectedZhenLiaoRow.
+            await GetZlListData(parameter, code, index);
             // DataIndex is cleared after one use, so the next refresh goes back to the default
             // selection.
             BaseViewModel.DataIndex = null;
