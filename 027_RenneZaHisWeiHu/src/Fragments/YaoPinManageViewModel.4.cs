@@ -30,7 +30,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         public async override void OnCommandRefresh(object parameter)
         {
-            await LoadYaoPinDatas(Pager.CurPage);
+            await QueryDataAsync("", parameter);
         }
 
 
