@@ -98,7 +98,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
         public override async void OnCommandRefresh(dynamic parameter)
         {
-            // The parameter must be "patientCode,patientId". Without a comma, res[1] throws, and
+            // Anything but text (a pager's page, or null) changes the settlement page.
+            if (!(parameter is string))
+            {
+                ChangeSettlementPage((object)parameter);
+                return;
+            }
+            // Text must be "patientCode,patientId". Without a comma, res[1] throws, and
             // in this async void handler that exception is not caught here.
             var  res = parameter.Split(',');
             string patientCode = res[0];

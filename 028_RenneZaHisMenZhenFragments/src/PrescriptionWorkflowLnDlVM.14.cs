@@ -44,5 +44,17 @@ namespace RenneZa.His.MenZhen.Fragments
                 Loading?.Hide();
             }
         }
+
+        public override async void OnCommandRefresh(object parameter)
+        {
+            // With no pages loaded there is nothing to refresh. A parameter that is not an int
+            // resets the page index to 0.
+            if (PageTotal == 0)
+            {
+                return;
+            }
+            PageIndex = parameter as int? ?? 0;
+            await OnLoad();
+        }
     }
 }

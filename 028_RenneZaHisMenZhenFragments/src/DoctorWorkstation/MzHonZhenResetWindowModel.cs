@@ -230,6 +230,18 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 Loading?.Hide();
             }
         }
+
+        public override void OnCommandRefresh(object parameter)
+        {
+            // With no pages loaded there is nothing to refresh. A parameter that is not an int
+            // resets the page index to 0.
+            if (PageTotal == 0)
+            {
+                return;
+            }
+            PageIndex = parameter as int? ?? 0;
+            LoadPatientFreezeList();
+        }
         private async void OnResetStatus()
         {
             try

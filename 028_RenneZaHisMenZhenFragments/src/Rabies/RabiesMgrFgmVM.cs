@@ -31,6 +31,8 @@ namespace RenneZa.His.MenZhen.Fragments.Rabies
 
         public override async void OnCommandRefresh(object parameter)
         {
+            // A pager's page is asked for; anything else (查询) asks for the first page.
+            PageIndex = parameter as int? ?? 0;
             try
             {
                 Loading?.Show();
