@@ -42,18 +42,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // A null list skips mapping. The sex name and the ward text are copied into the
                 // fields the list displays.
                 PatientList?.ForEach(item=> {
-                    item.FieldValue("xingbie_dm", item.FieldValue("xingbie_mc"));
-                    item.FieldValue("ch_yuanbq_dm", item.FieldValue("ch_yuanbq"));
+                    item.xingbie_dm = item.xingbie_mc;
+                    item.ch_yuanbq_dm = item.ch_yuanbq;
 
                     // Admission code "2" or "4" replaces the ward text with a transfer label;
                     // other codes keep the ward.
-                    if (item.FieldValue("zhuyuan_dm") == "2")
+                    if (item.zhuyuan_dm == "2")
                     {
-                        item.FieldValue("ch_yuanbq_dm", "门诊转住院");
+                        item.ch_yuanbq_dm = "门诊转住院";
                     }
-                    else if (item.FieldValue("zhuyuan_dm") == "4" )
+                    else if (item.zhuyuan_dm == "4" )
                     {
-                        item.FieldValue("ch_yuanbq_dm", "急诊转住院");
+                        item.ch_yuanbq_dm = "急诊转住院";
                     }
                 });
 
