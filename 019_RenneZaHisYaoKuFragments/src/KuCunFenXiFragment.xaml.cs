@@ -240,7 +240,7 @@ namespace RenneZa.His.YaoKu.Fragments
         //冻结单
         private void OnCommandFrozen(object obj)
         {
-            this.Model.ConfirmSelectedItem(t => t.OnSearchFrozen());
+            this.Model.ConfirmSelectedItem(Button_Click_V3_3_0_v4);
         }
 
 #if false // repeat: OnCommandReset is built from KuCunFenXiFragment.Event.cs (the fuller copy)
@@ -287,7 +287,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <param name="obj"></param>
         private void OnStopRecord(object obj)
         {
-            this.Model.ConfirmSelectedItem(t => t.OnSearchStopRecord());
+            this.Model.ConfirmSelectedItem(ShowStopRecords);
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 }                
                 var materialModes = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // A duplicate PkPm throws and is reported like any other load failure.
-                Model.MaterialModes = materialModes.ToDictionary(model => model.GetProperty("PkPm"), model => model.GetProperty("Zuzhuang"));
+                Model.MaterialModes = materialModes.ToDictionary(model => model.PkPm, model => model.Zuzhuang);
                 Model.ProdoctorRequestParam = His.Common.His.his.HospitalCode + "-PRODUCTOR";
                 Model.RuKuRequestParam = HisUtils.GetYbCode() + "-INPUT-" + His.Common.His.his.HospitalCode + "-DOCUMENT";
                 Model.ClearError();
