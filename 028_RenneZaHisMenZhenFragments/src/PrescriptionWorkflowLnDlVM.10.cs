@@ -42,9 +42,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 BingRenType = hospitalInfoList?.FindAll(x => ("100").Equals(((dynamic)x).YiBaoType)).ToDictionary(x => ((dynamic)x).YiBaoCode, x => ((dynamic)x).Name);
                 BingRenTypeIndex = 0;
 
-                List<object> xingBieList = HisLocalCacheUtil.LoadTableData(SqlKey.CommCacheService.QUERY_COMM_SEX, new Dictionary<string, object> { { "groupid", 1121 } }, "typecode,typename");
-                // Sex codes come from group 1121. TypeCode must be unique or ToDictionary throws.
-                XingBie = xingBieList.ToDictionary(x => ((dynamic)x).TypeCode, x => ((dynamic)x).TypeName);
+                XingBie = HisLocalCacheUtil.LoadBaseDict(SysConstant.XingBie).ToDictionary(i => (object)i.Code, i => (object)i.Name);
 
                 _allDeptList = LocalCachedQuery<CachedDepartment>.New().Where("HospitalCode", RenneZa.His.Common.His.his.HospitalCode).Query();
                 KaiDanKeShiDatas = HisLocalCacheUtil.DepartmentDatas(true);
@@ -57,11 +55,11 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 var inputJarg = new Dictionary<string, object>
                 {
-                    { "YibaoPatnType", bingRenTypeKey},
-                    { "AdmType", SysConstant.MZ},
+                    { "Brlx", bingRenTypeKey},
+                    { "Category", SysConstant.MZ},
                 };
-                var list = HisLocalCacheUtil.LoadTableData("MenZhenTypeService.GetListByPatnRescType", inputJarg, "PatnRescCode,PatnRescName");
-                MenZhenTypeDatas = list.ToDictionary(x => ((dynamic)x).TypeCode, x => ((dynamic)x).TypeName);
+                var list = HisLocalCacheUtil.LoadTableData(CacheConstant.O_MEDICAL_TYPE, inputJarg);
+                MenZhenTypeDatas = list.ToDictionary(x => Renneza.Service.Client.Data.DataUtil.GetItemValue(x, "value"), x => x);
 
                 DoctorStyle = "jVadfwergredfsffesrdw423";
                 PharProfttlStyle = "20182731211939L830350115";

@@ -81,7 +81,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // prescription again overwrites the earlier file.
                 var reportPath = AppDomain.CurrentDomain.BaseDirectory + "FastReport/MenZhen/PlReport/" + rxNo + ".pdf";
 
-                ReportHelper.ExportPdf(reportPath, _reptName, reptData, null);
+                ReportHelper.ExportPdf(reportPath, HisModule.HisReport(ModuleId, _reptName), reptData, null);
                 // A missing file stops the flow before anything is sent to the platform.
                 if (!File.Exists(reportPath))
                 {

@@ -146,7 +146,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The file is named after the prescription number, for example "config/R001.pdf"
                 // under the application directory.
                 string file = AppDomain.CurrentDomain.BaseDirectory + "config/" + _rxNo + ".pdf";
-                ReportHelper.ExportPdf(file, _reptName, _para1);
+                ReportHelper.ExportPdf(file, HisModule.HisReport(ModuleId, _reptName), _para1);
                 // A missing file after export is reported as no printer being set.
                 if (!File.Exists(file))
                 {

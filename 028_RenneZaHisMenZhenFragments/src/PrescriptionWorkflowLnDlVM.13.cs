@@ -139,7 +139,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 dic.Add("rxNo", SelMdtrtInfoItem.RxNo);
                 // The report is filled from the selected row's register id and prescription
                 // number.
-                await ReportHelper.PrintAsync(_reptName, dic);
+                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, _reptName), dic);
             }
             catch (Exception ex)
             {

@@ -23,15 +23,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 dynamic regResp = await ServiceRequestV2.Get("prescription-workflow/list/for-ln-dl")
                  .Arg("pageSize", PageSize.ToString())
                  .Arg("pageIndex", PageIndex.ToString())
-                .Arg("pat_type", BingRenTypeItem.PatTypeId?.ToString())
+                .Arg("pat_type", BingRenTypeItem.Key?.ToString())
                 .Arg("queryKey", QueryKey)
                 .Arg("start", StartTime.ToString(DateTimeUtil.DateFormatStart))
                 .Arg("end", EndTime.ToString(DateTimeUtil.DateFormatEnd))
                 .Arg("hospitalCode", ((Common.His)Common.His.his).HospitalCode)
-                .ExecAsync();
+                .RequestAsync();
 
-                PageTotal = regResp.GetTotal();
-                RegisterList = regResp.GetRecordList<YbTyGrxx01>();
+                PageTotal = regResp.TotalRecord();
+                RegisterList = regResp.PageList<YbTyGrxx01>();
             }
             catch (Exception ex)
             {

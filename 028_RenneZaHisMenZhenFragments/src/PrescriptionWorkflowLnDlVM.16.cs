@@ -254,7 +254,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				diagList.Add(HospitalDiag);
 				ybPatient.DiagList = diagList;
 				// A non-numeric patient type throws here and is reported through the outer catch.
-				int currBingRenType = int.Parse(((dynamic)BingRenTypeItem).Value);
+				int currBingRenType = int.Parse(((dynamic)BingRenTypeItem).Key);
 				ybService = YBService.New(currBingRenType, true);
 				// Registration must come before the post because MdtrtId comes from its result. If
 				// the post later fails, this method does not undo the registration.

@@ -115,7 +115,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // The PDF goes into a PDF folder under the application base directory, named
                     // by prescription number, so each prescription always maps to one path.
                     var file = AppDomain.CurrentDomain.BaseDirectory + "PDF\\" + rxNo + ".pdf";
-                    ReportHelper.ExportPdf(file, _reptName, parameter, null);
+                    ReportHelper.ExportPdf(file, RenneZa.His.Common.HisModule.HisReport(ModuleId, _reptName), parameter, null);
                     // ExportPdf is judged only by whether the file exists afterwards; if it is
                     // missing, nothing is sent to the insurance service.
                     if (!System.IO.File.Exists(file))

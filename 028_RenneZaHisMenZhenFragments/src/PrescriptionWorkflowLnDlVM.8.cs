@@ -78,6 +78,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                 // cleared.
                 SelRegisterItem = RegisterList.Find(v => v.Id == item?.Id);
             }
+            QueryMdtrtInfoList(obj);
         }
 
 #if false // another version's platform steps through a facade no part has (BelviVexFacade.MzApiV2, CsGlobal, ActionResult, a DiagDataList, YjUtil, WdDocFacade/DocumentForMzYb, CommomPrescription); the page's commands run its own steps (see PrescriptionWorkflowLnDlFgm.InitialCommand)

@@ -167,7 +167,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // The exported PDF is named after rxNo under Reports in the application folder.
                 // Exporting the same prescription again targets the same path.
                 var fileName = AppDomain.CurrentDomain.BaseDirectory + "\\Reports\\" + rxNo + ".pdf";
-                ReportHelper.ExportPdf(fileName, _reptName, pars);
+                ReportHelper.ExportPdf(fileName, HisModule.HisReport(ModuleId, _reptName), pars);
 
                 // If the export leaves no file, this throws, and the catch below shows the message
                 // as an error.

@@ -163,7 +163,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     // 导出pdf
                     var pdfPath = $@"{AppDomain.CurrentDomain.BaseDirectory}temp\{rxNo}_{_reptName}.pdf";
-                    ReportHelper.ExportPdf(pdfPath, _reptName, param2);
+                    ReportHelper.ExportPdf(pdfPath, HisModule.HisReport(ModuleId, _reptName), param2);
                     // The export gives no result of its own, so the file's presence is the only
                     // success test.
                     if (!File.Exists(pdfPath))

@@ -150,7 +150,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 args.Add("rxNo", SelMdtrtInfoItem.RxNo);
                 // The report receives the same registerId and rxNo pair that identifies the
                 // prescription for upload.
-                await ReportHelper.PrintAsync(_reptName, args);
+                await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, _reptName), args);
             }
             catch (Exception ex)
             {

@@ -96,6 +96,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <param name="mdtrtInfo">当前就诊id</param>
         private async void LoadDrugDetails(PwMdtrtInfo mdtrtInfo)
         {
+            LoadRetailDetailInfos(mdtrtInfo);
         }
     }
 }

@@ -79,7 +79,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// A static readonly field can be assigned only in a static initializer or static
         /// constructor. After that it is fixed and shared by all instances.
         /// </summary>
-        private static readonly string _reptName;
+        private static readonly string _reptName = "电子处方模板";
         /// <summary>
         /// 挂号身份证号码
         /// </summary>

@@ -43,7 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     SickAge = HisUtils.GetBrAge(result.BirthDate, out ageUnit);
                     Csrq = DateTime.Parse(result.BirthDate);
                     // FindIndex gives -1 when no age unit key matches.
-                    SelNldwIndex = NldwDict.ToList().FindIndex(x => x.Key.AsString() == ageUnit + "");
+                    SelNldwIndex = NldwDict.ToList().FindIndex(x => Convert.ToString(x.Key) == ageUnit + "");
                     // Matching uses Contains, so the first key that contains the sex text is
                     // selected.
                     SelSexIndex = SexDict.ToList().FindIndex(it => Convert.ToString(it.Key).Contains(result.Sex));
