@@ -5,6 +5,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Model;
+using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
 using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
 using RenneZa.His.YiBao.Plug.HeiLongJiang;
@@ -188,6 +189,46 @@ namespace RenneZa.His.YiBao.Tests
                 {
                     GzOrgReadEc.REQUEST_URL = before;
                 }
+            }
+        }
+
+        [Fact]
+        public void TheGuizhouDialogsMonthlyTotalsKeepTheChronicRowsInOrder()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN6\\\"}}\"}";
+                var plug = new GzOrgYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                var output = JsonConvert.SerializeObject(new
+                {
+                    data = new[]
+                    {
+                        new { ID_REL = "2", MED_TYPE = "21", insutype = "310", EXT = "E1", CUM = "30" },
+                        new { ID_REL = "0", MED_TYPE = "11", insutype = "310", EXT = "E1", CUM = "99" },
+                        new { ID_REL = "1", MED_TYPE = "21", insutype = "310", EXT = "E1", CUM = "10" },
+                    }
+                });
+                centre.Answer = r => JsonConvert.SerializeObject(new { respinfo = "000", transcode = "0000", msgid = "m2", sign_string = "", output });
+                var vm = new GzOrgReadCardFgmVM();
+                vm.Init(true);   // the month to query is this one
+                vm.BASEINFO = JObject.FromObject(new { psn_no = "P01" });
+                vm.SelectedPatient = new YBPatient { CenterCode = "520100" };
+                vm.OnQueryLeiJi = Handler<GzOrgReadCardFgmVM>(plug, "LoadCumulativeInfo");
+                vm.LeiJiSearchCommand.Execute(null);
+
+                Assert.Null(vm.Message);
+                Assert.Equal("P01", JObject.Parse(centre.Requests.Last().Body)["input"]["data"]["psn_no"].ToString());
+                // With a month, only the chronic-disease rows (21) are shown, in ID_REL order.
+                Assert.Equal(new[] { "10", "30" }, vm.CUMINFO.Select(d => (string)((dynamic)d).CUM));
+                YBCommUtil.hospitalUseYB = null;
             }
         }
 

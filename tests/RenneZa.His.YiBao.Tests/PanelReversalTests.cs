@@ -15,7 +15,8 @@ namespace RenneZa.His.YiBao.Tests
     /// <summary>
     /// 冲正 of the HeiLongJiang and LiaoNing manager panels (their view models hold sub-lists that
     /// don't load under Mono): the plug-ins' Reversal with the keys each panel sends, calling a
-    /// listener on loopback that stands for the insurance centre.
+    /// listener on loopback that stands for the insurance centre; and the HeiLongJiang panel's
+    /// catalogue query.
     /// </summary>
     [Collection("yb hosts")]
     public class PanelReversalTests
@@ -56,6 +57,45 @@ namespace RenneZa.His.YiBao.Tests
                 centre.Answer = r => "{\"infcode\":\"-1\",\"err_msg\":\"原交易不存在\"}";
                 Assert.Contains("原交易不存在", Assert.ThrowsAny<YBException>(() => plug.Reversal(Typed(null))).Message);
                 Assert.Equal("230100", JObject.Parse(centre.Requests.Last().Body)["insuplc_admdvs"].ToString());
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
+        public void TheHeiLongJiangCatalogueQueryEmptiesTheBlankFieldsItKnows()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2306", IsRequestYb = true, YbParams1 = centre.Url + "/fsi", YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "230100;230200", YbParams8 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                var plug = new RaldaVioYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                centre.Answer = r => JsonConvert.SerializeObject(new
+                {
+                    infcode = "0",
+                    output = new
+                    {
+                        lmtpric_list = new[] { new { limit_begndate = "", limit_enddate = "2024-12-31", pric = 5 } },
+                        selfpay_array = new[] { new { protYn = "", lmt_used_flag = " " } },
+                        lmtpric_list_hi_list = new { caty = "", inscp_scp_amt = "8" },
+                        med_list_codg_iteminfo = new { fpric = "", tisode = "T1" },
+                    },
+                });
+                var args = new RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments.CallMuLuArgs { MuLuApi = "20111119", MuLuApiName = "目录查询", med_list_codg = "X1" };
+                plug.CallMuLuApi(args);
+
+                // A present "" becomes null, other values stay, and absent keys are not added.
+                Func<List<object>, JObject> row = list => JObject.FromObject(list.Single());
+                Assert.Equal("{\"limit_begndate\":null,\"limit_enddate\":\"2024-12-31\",\"pric\":5}", row(args.lmtpric_list).ToString(Formatting.None));
+                Assert.Equal("{\"protYn\":null,\"lmt_used_flag\":\" \"}", row(args.selfpay_array).ToString(Formatting.None));
+                Assert.Equal("{\"caty\":null,\"inscp_scp_amt\":\"8\"}", row(args.hilist_list).ToString(Formatting.None));
+                Assert.Equal("{\"fpric\":null,\"tisode\":\"T1\"}", row(args.list_11301).ToString(Formatting.None));
+                Assert.Equal("X1", JObject.Parse(centre.Requests.Last().Body)["input"]["data"]["med_list_codg"].ToString());
                 YBCommUtil.hospitalUseYB = null;
             }
         }

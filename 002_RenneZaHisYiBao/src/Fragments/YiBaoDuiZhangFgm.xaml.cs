@@ -126,11 +126,11 @@ namespace RenneZa.His.YiBao.Fragments
                 }
                 var objList = await PatientCostApi.ListYbSettlementRec(YBType, InsureType, QingSuanType, Begin, End, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, MainTabIndex.ToString(), ybClassifyType, IsHaveRefund ? "1" : "0");
                 ShowErrorMsg($"共查询出{objList.Count}条记录", RenneZa.Common.Constant.IconType.Info);
-                // The unboxing cast only succeeds when each property holds a boxed decimal; any
-                // other type throws and is reported as "查询失败".
-                Zje = objList.Select(m => (decimal)m.GetPropertyValue("Zje")).Sum();
-                JjzfZje = objList.Select(m => (decimal)m.GetPropertyValue("JjzfZje")).Sum();
-                ZhzfZje = objList.Select(m => (decimal)m.GetPropertyValue("ZhzfZje")).Sum();
+                // The rows are ExpandoObjects: the cast converts each field's number to decimal; a
+                // missing, null or text field throws and is reported as "查询失败".
+                Zje = objList.Select(m => (decimal)m.Zje).Sum();
+                JjzfZje = objList.Select(m => (decimal)m.JjzfZje).Sum();
+                ZhzfZje = objList.Select(m => (decimal)m.ZhzfZje).Sum();
                 Count = objList.Count();
                 // Only the list of the current tab is replaced; any index other than 0–2 fills
                 // GsMxJieSuanList.

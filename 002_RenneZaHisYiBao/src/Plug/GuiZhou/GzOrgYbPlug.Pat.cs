@@ -212,13 +212,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // With a CUM_YM set, only rows whose MED_TYPE is "21" are kept.
                 if (vm.CUM_YM.HasValue && cumList != null && cumList.Count > 0)
                 {
-                    cumList = cumList.Where(d => d.AsDynamic().MED_TYPE == "21").ToList();
+                    cumList = cumList.Where(d => d.MED_TYPE == "21").ToList();
                 }
                 // CUMINFO is never null. Rows are ordered by ID_REL.
                 if (cumList == null)
                     vm.CUMINFO = new List<object>();
                 else
-                    vm.CUMINFO = new List<object>(cumList.OrderBy(d => d.AsDynamic().ID_REL));
+                    vm.CUMINFO = new List<object>(cumList.OrderBy(d => d.ID_REL));
             }
             catch (YBException)
             {
@@ -260,7 +260,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     // fee_Item_Lv gets the readable form of chrgitm_lv, and the raw code stays in
                     // place.
-                    r.AsDynamic().fee_Item_Lv = GetFieldValueByKey("CHRGITM_LV", ((object)r.AsDynamic().chrgitm_lv).ToStr());
+                    r.fee_Item_Lv = GetFieldValueByKey("CHRGITM_LV", ((object)r.chrgitm_lv).ToStr());
                 });
                 // FEEDETAIL5205 is never null, even when the reply has no fee rows.
                 vm.FEEDETAIL5205 = feedetail5205 ?? new List<object>();
@@ -300,7 +300,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 psnFixmedinsList?.ForEach(r =>
                 {
                     // Each row's DUTYSE takes the value of its SELSEeng field.
-                    r.AsDynamic().DUTYSE = r.AsDynamic().SELSEeng;
+                    r.DUTYSE = r.SELSEeng;
                 });
                 // PSNFIXMEDIN is never null.
                 vm.PSNFIXMEDIN = psnFixmedinsList ?? new List<object>();

@@ -64,7 +64,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 var job = JsonConvert.DeserializeObject<JObject>(output);
                 var jarray = job.Value<JArray>("lmtpric_list"); // 限价数组:[{"max_amt":0,"pric":0,"limit_flag":"0","begndate":"2016-01-01 00:00:00.0","pric_uplmt_amt":0,"enddate":"2016-01-01 00:00:00.0"}]
-                args.lmtpric_list = DynamicUtil.ParseJsonArray(jarray);
+                args.lmtpric_list = jarray?.ToObject<List<object>>();
                 // Blank limit dates and category are turned into nulls so they read as absent
                 // rather than as empty strings. The same rule is applied to each list below, each
                 // with its own set of keys.
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 var selfPayArray = job.Value<JArray>("selfpay_array"); // 自费子项目表:[{"deic_bchmk_name":"24小时静脉推注泵","label_name":"","notllt_day_clac_flag":"","deccCodg":"呼-6","bchmk_ecod":"1904","bchmk_name":"24小时静脉推注泵","pric":0}]
                 // Unlike lmtpric_list, which can stay null, this falls back to an empty list so
                 // the ForEach below always has a target.
-                args.selfpay_array = DynamicUtil.ParseJsonArray(selfPayArray) ?? new List<object>();
+                args.selfpay_array = selfPayArray?.ToObject<List<object>>() ?? new List<object>();
                 args.selfpay_array.ForEach((dynamic o) =>
                 {
                     // 不区分大小写!
@@ -126,10 +126,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 args.hilist_list = new List<object>();
                 if (historyList != null)
                 {
-                    // The history node is a single object, not an array. Wrapping it in a
-                    // one-element JArray lets the same array parser be reused, so this list has at
-                    // most one entry.
-                    var historyListJson = DynamicUtil.ParseJsonArray(new JArray { historyList });
+                    // The history node is a single object, not an array, so this list holds just
+                    // that object.
+                    var historyListJson = new List<object> { historyList };
                     historyListJson?.ForEach((dynamic o) =>
                     {
                         // 不区分大小写!
@@ -207,9 +206,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 if (null != list)
                 {
-                    // Same single-object wrapping as the history node: at most one item-info
-                    // entry.
-                    ls = DynamicUtil.ParseJsonArray(new JArray {list});
+                    // Same single-object wrapping as the history node: one item-info entry.
+                    ls = new List<object> { list };
                     ls?.ForEach((dynamic o) =>
                     {
                         // 不区分大小写
