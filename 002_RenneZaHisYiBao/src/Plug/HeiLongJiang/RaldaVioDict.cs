@@ -34,6 +34,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             // 读卡窗体的国家医保字典
             Dictionary<string, string> MDTRT_CERT_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> PSN_CERT_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> PRAC_PSN_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> MED_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> BIZ_APPY_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> OPT_TYPE = new Dictionary<string, string>();
@@ -120,6 +121,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
             #endregion
 
+            #region PRAC_PSN_TYPE 执业人员分类
+
+            PRAC_PSN_TYPE.Add("1", "医师");
+            PRAC_PSN_TYPE.Add("2", "护士");
+            PRAC_PSN_TYPE.Add("3", "药师");
+            PRAC_PSN_TYPE.Add("4", "医技人员");
+
+            #endregion
+
             #region MED_TYPE 医疗类别
 
             MED_TYPE.Add("11", "普通门诊");
@@ -171,6 +181,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             DICT.Add("FUNC3404_INDATAS", FUNC3404_INDATAS);
             DICT.Add("MDTRT_CERT_TYPE", MDTRT_CERT_TYPE);
             DICT.Add("PSN_CERT_TYPE", PSN_CERT_TYPE);
+            DICT.Add("psn_cert_type", PSN_CERT_TYPE);
+            DICT.Add("prac_psn_type", PRAC_PSN_TYPE);
             DICT.Add("MED_TYPE", MED_TYPE);
             DICT.Add("BIZ_APPY_TYPE", BIZ_APPY_TYPE);
             DICT.Add("OPT_TYPE", OPT_TYPE);

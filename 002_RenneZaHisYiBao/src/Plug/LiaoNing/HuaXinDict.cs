@@ -57,6 +57,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"90", "社会保障卡"},
                 {"99", "其他身份证件"},
             };
+            // 执业人员分类
+            Dictionary<string, string> pracPsnType = new Dictionary<string, string>
+            {
+                {"1", "医师"},
+                {"2", "护士"},
+                {"3", "药师"},
+                {"4", "医技人员"},
+            };
             // 医疗类别
             Dictionary<string, string> medType = new Dictionary<string, string>
             {
@@ -213,6 +221,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"MDTRT_CERT_TYPE", mdtrtCertType},
                 {"PSN_CERT_TYPE", psnCertType},
                 {"psn_cert_type", psnCertType},
+                {"prac_psn_type", pracPsnType},
                 {"MED_TYPE", medType},
                 {"BIZ_APPY_TYPE", bizAppyType},
                 {"OPT_TYPE", optType},

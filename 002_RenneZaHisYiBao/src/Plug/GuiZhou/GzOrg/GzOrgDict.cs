@@ -84,6 +84,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
                 }
             },
             {
+                "PRAC_PSN_TYPE", new Dictionary<string, string> // 执业人员分类
+                {
+                    {"1", "医师"},
+                    {"2", "护士"},
+                    {"3", "药师"},
+                    {"4", "医技人员"},
+                }
+            },
+            {
                 "MED_TYPE", new Dictionary<string, string> // 医疗类别
                 {
                     {"10", "住院"}, // the dialog's inpatient default (Init(false)), not a national code
@@ -124,6 +133,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
                 }
             },
         };
+
+        static GzOrgDict()
+        {
+            // The 5102 rows (GzOrgYbPlug.Call5102) read both lists back under lower-case names.
+            DICT.Add("prac_psn_type", DICT["PRAC_PSN_TYPE"]);
+            DICT.Add("psn_cert_type", DICT["PSN_CERT_TYPE"]);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TryGetDictCode(string dictCode, string code, string defaultCode)
