@@ -305,7 +305,7 @@ namespace RenneZa.Main
         {
             var reports = await BaseModuleReportApi.List();
             HIS.his.ModuleReportMap = new Dictionary<string, string>();
-            reports?.ForEach(rp => HIS.his.ModuleReportMap[rp.ModuleId + "_" + rp.Code] = rp.ReportCode);
+            reports?.ForEach(rp => HIS.his.ModuleReportMap[rp.ModuleId + "___" + rp.Code] = rp.ReportCode);
         }
         /// <summary>
         /// 获取系统药品操作方式
