@@ -171,7 +171,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 prescription.RegisterId = registerId;
                 prescription.HospitalCode = Common.His.his.HospitalCode;
                 prescription.RxNo = RxNo;
-                prescription.MdtrtCertType = ybPatientInfo["IDType"].ToString();//就诊凭证类型
+                prescription.MdtrtCertType = ybPatientInfo.IDType;//就诊凭证类型
                 prescription.MdtrtCertNo = ybPatientInfo.IDNo;
                 prescription.CardSn = ybPatientInfo.RCArray[7];
                 prescription.EcToken = "";
