@@ -33,5 +33,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             this.FirstControl = this.dtHuLi;
             this.LastControl = this.txtInfo;
         }
+
+        private void TemplateTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Model.TemplateVM.SelectElement(e.NewValue as WDTreeItem);
+        }
     }
 }

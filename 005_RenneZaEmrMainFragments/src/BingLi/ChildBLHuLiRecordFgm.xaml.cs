@@ -30,5 +30,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             FirstControl = dtHuLi;
             LastControl = txtInfo;
         }
+
+        private void TemplateTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Model.TemplateVM.SelectElement(e.NewValue as WDTreeItem);
+        }
     }
 }

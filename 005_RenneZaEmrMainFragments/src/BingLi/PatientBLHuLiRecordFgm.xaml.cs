@@ -34,5 +34,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             this.FirstControl = dtHuLi;
             this.LastControl = txtInfo;
         }
+
+        private void TemplateTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Model.TemplateVM.SelectElement(e.NewValue as WDTreeItem);
+        }
     }
 }

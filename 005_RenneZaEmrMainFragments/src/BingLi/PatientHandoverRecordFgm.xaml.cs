@@ -1,4 +1,6 @@
+using System.Windows;
 using RenneZa.Common.Model.View;
+using RenneZa.Controls.Component;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -26,6 +28,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     Model.Init();
                 }
             );
+        }
+
+        private void TemplateTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Model.TemplateVM.SelectElement(e.NewValue as WDTreeItem);
         }
     }
 }

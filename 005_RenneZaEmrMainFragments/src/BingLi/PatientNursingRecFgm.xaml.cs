@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using RenneZa.Controls.Component;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
@@ -28,6 +29,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			FirstControl = dtHuLi;
 
 			LastControl = txtInfo;
+		}
+
+		private void TemplateTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+		{
+			Model.TemplateVM.SelectElement(e.NewValue as WDTreeItem);
 		}
 
 		/// <summary>
