@@ -156,8 +156,11 @@ namespace gregn6Lib
         void ExportDirect(GRExportType exportType, string fileName, bool showOptionDlg, bool doneOpenFile);
     }
 
+    public delegate void _IGridppReportEvents_PrintEndEventHandler();
+
     public interface GridppReport : IGridppReport
     {
+        event _IGridppReportEvents_PrintEndEventHandler PrintEnd;
     }
 
     /// <summary>
@@ -191,6 +194,8 @@ namespace gregn6Lib
         public double DesignLeftMargin { get; set; } = 10;
         public double DesignRightMargin { get; set; } = 10;
         public short DesignPaperSize { get; set; } = 9;
+
+        public event _IGridppReportEvents_PrintEndEventHandler PrintEnd;
 
         /// <summary>
         /// The licence registration: the stand-in holds no licence and refuses every serial number.
@@ -250,10 +255,12 @@ namespace gregn6Lib
         public IGRControl ControlByName(string name) => _controls.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>
-        /// There is no renderer and no printer behind the stand-in: nothing is printed.
+        /// There is no renderer and no printer behind the stand-in: nothing is printed, but the
+        /// print run ends, so PrintEnd is raised.
         /// </summary>
         public void Print(bool showPrintDialog)
         {
+            PrintEnd?.Invoke();
         }
 
         public IGRExportOption PrepareExport(GRExportType exportType) => _export = new GRExportOption(exportType);

@@ -13,6 +13,17 @@ using RenneZa.Common;
 
 namespace RenneZa.His.ZhuYuan.Fragments.Cost
 {
+    /// <summary>
+    /// PayYuJiaoJinFgm.xaml 的交互逻辑
+    /// </summary>
+    public partial class PayYuJiaoJinFgm : DialogFragmentModal
+    {
+        public PayYuJiaoJinFgm()
+        {
+            InitializeComponent();
+        }
+    }
+
     public class PayYuJiaoJinFgmVM : ModalViewModel
     {
         public PayYuJiaoJinFgmVM()

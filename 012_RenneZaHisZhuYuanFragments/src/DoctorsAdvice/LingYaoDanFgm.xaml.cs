@@ -27,6 +27,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         public static int MODULE_ID = 804001;
         public Action ClosedEventAction;
 
+        public LingYaoDanFgm()
+        {
+            InitializeComponent();
+            Model.ModuleId = MODULE_ID;
+            Model.Fragment = this;
+            Model.Reporter.Binding(PrintReport);
+            PrintReport.Report.PrintEnd += Model.ReportPrintEnd;
+        }
+
         protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
         {
             base.OnFragmentLoaded(sender, e);
