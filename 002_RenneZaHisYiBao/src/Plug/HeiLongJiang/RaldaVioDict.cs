@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg;
+using RenneZa.His.YiBao.Plug.LiaoNing;
 
 namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 {
@@ -38,6 +40,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             Dictionary<string, string> MED_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> BIZ_APPY_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> OPT_TYPE = new Dictionary<string, string>();
+            Dictionary<string, string> CLR_TYPE = new Dictionary<string, string>();
             
             #region CR_GXB
 
@@ -162,6 +165,14 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
             #endregion
 
+            #region CLR_TYPE 清算类别
+
+            CLR_TYPE.Add("11", "门诊");
+            CLR_TYPE.Add("21", "住院");
+            CLR_TYPE.Add("41", "定点药店");
+
+            #endregion
+
             
             DICT.Add("CR_SEXDICT", CR_SEXDICT);
             DICT.Add("CR_GXB", CR_GXB);
@@ -186,6 +197,24 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             DICT.Add("MED_TYPE", MED_TYPE);
             DICT.Add("BIZ_APPY_TYPE", BIZ_APPY_TYPE);
             DICT.Add("OPT_TYPE", OPT_TYPE);
+            DICT.Add("bf_fk_qsbz", CLR_TYPE);
+            // The lists the LiaoNing and Guizhou dictionaries hold, under the names the
+            // HeiLongJiang readers ask for.
+            DICT.Add("YB_DONGR_GERENJSLB", HuaXinDict.DICT["geRenJieSuanType"]);
+            DICT.Add("zxdjlb", HuaXinDict.DICT["insutype"]);
+            DICT.Add("ordStas", HuaXinDict.DICT["ordStas"]);
+            DICT.Add("AC_TYP", HuaXinDict.DICT["JSLX"]);
+            DICT.Add("IPT_PSN_SP_FLAG_TYPE", GzOrgDict.DICT["IPT_PSN_SP_FLAG_TYPE"]);
+            DICT.Add("RIPT_PSN_SP_FLAG", GzOrgDict.DICT["RIPT_PSN_SP_FLAG"]);
+            DICT.Add("dcla_souc", HuaXinDict.DICT["dcla_souc"]);
+            DICT.Add("insutype", HuaXinDict.DICT["insutype"]);
+            DICT.Add("INSUTYPE", HuaXinDict.DICT["insutype"]);
+            DICT.Add("gend", HuaXinDict.DICT["gend"]);
+            DICT.Add("naty", HuaXinDict.DICT["naty"]);
+            DICT.Add("hosp_lv", HuaXinDict.DICT["hosp_lv"]);
+            DICT.Add("chk_pay_flag", HuaXinDict.DICT["chk_pay_flag"]);
+            DICT.Add("agnter_rlts", HuaXinDict.DICT["agnter_rlts"]);
+            DICT.Add("FIXMEDINS_TYPE", GzOrgDict.DICT["FIXMEDINS_TYPE"]);
         }
 
         public RaldaVioDict()

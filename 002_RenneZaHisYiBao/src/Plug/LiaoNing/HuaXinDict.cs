@@ -215,6 +215,68 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"70", "兄弟姐妹"},
                 {"99", "其他"},
             };
+            // 有效标志
+            Dictionary<string, string> valiFlag = new Dictionary<string, string>
+            {
+                {"0", "无效"},
+                {"1", "有效"},
+            };
+            // 基金支付类型
+            Dictionary<string, string> fundPayType = new Dictionary<string, string>
+            {
+                {"310100", "职工基本医疗保险统筹基金"},
+                {"310200", "职工基本医疗保险个人账户基金"},
+                {"320100", "公务员医疗补助资金"},
+                {"330100", "职工大额医疗费用补助基金"},
+                {"340100", "离休人员医疗保障基金"},
+                {"390100", "城乡居民基本医疗保险基金"},
+                {"390200", "城乡居民大病医疗保险基金"},
+                {"510100", "生育基金"},
+                {"610100", "医疗救助基金"},
+            };
+            // 个人结算方式, also read by the HeiLongJiang and Guizhou dictionaries
+            Dictionary<string, string> psnSetlway = new Dictionary<string, string>
+            {
+                {"01", "按项目结算"},
+                {"02", "按定额结算"},
+            };
+            // 移动支付订单状态, also read by the HeiLongJiang and Guizhou dictionaries
+            Dictionary<string, string> ordStas = new Dictionary<string, string>
+            {
+                {"0", "已保存"},
+                {"1", "预结算完成"},
+                {"2", "结算中"},
+                {"3", "自费完成"},
+                {"4", "医保支付完成"},
+                {"5", "院内结算完成"},
+                {"6", "结算完成"},
+                {"7", "已退款"},
+                {"8", "已医保全部退款"},
+                {"9", "仅自费全部退款"},
+                {"10", "仅自费部分退款"},
+                {"11", "医保全部退自费部分退款"},
+                {"12", "已撤销"},
+                {"13", "医保已撤销"},
+                {"14", "异常"},
+                {"15", "结算失败"},
+                {"16", "医保结算失败自费冲正失败"},
+            };
+            // 电子凭证取码业务类型, also read by the HeiLongJiang and Guizhou dictionaries
+            Dictionary<string, string> qrBusinessType = new Dictionary<string, string>
+            {
+                {"01101", "门诊挂号"},
+                {"01102", "住院建档"},
+                {"01103", "入院登记"},
+                {"01104", "缴纳预缴金"},
+                {"01201", "问诊"},
+                {"01202", "预约检查"},
+                {"01203", "检查"},
+                {"01204", "治疗"},
+                {"01301", "结算"},
+                {"01302", "获取报告"},
+                {"02121", "药店购药"},
+                {"02122", "下载外购处方"},
+            };
 
             DICT = new Dictionary<string, Dictionary<string, string>>
             {
@@ -232,6 +294,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"hosp_lv", hospLv},
                 {"chk_pay_flag", chkPayFlag},
                 {"agnter_rlts", agnterRlts},
+                {"vali_flag", valiFlag},
+                {"fund_pay_type", fundPayType},
+                {"geRenJieSuanType", psnSetlway},
+                {"ge_ren_jie_suan_type", psnSetlway},
+                {"ordStas", ordStas},
+                {"JSLX", qrBusinessType},
             };
         }
     }

@@ -1,4 +1,5 @@
 using RenneZa.His.Common.HisCache;
+using RenneZa.His.YiBao.Plug.LiaoNing;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -126,6 +127,26 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
                 }
             },
             {
+                "IPT_PSN_SP_FLAG_TYPE", new Dictionary<string, string> // 住院人员特殊标志类型
+                {
+                    {"1", "再入院"},
+                }
+            },
+            {
+                "RIPT_PSN_SP_FLAG", new Dictionary<string, string> // 再入院标志
+                {
+                    {"0", "否"},
+                    {"1", "是"},
+                }
+            },
+            {
+                "opspFlag", new Dictionary<string, string> // 普通/慢病
+                {
+                    {"0", "普通"},
+                    {"1", "慢病"},
+                }
+            },
+            {
                 "I21.104", new Dictionary<string, string> //性别
                 {
                     {"1", "1"}, // 男
@@ -139,6 +160,20 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
             // The 5102 rows (GzOrgYbPlug.Call5102) read both lists back under lower-case names.
             DICT.Add("prac_psn_type", DICT["PRAC_PSN_TYPE"]);
             DICT.Add("psn_cert_type", DICT["PSN_CERT_TYPE"]);
+            DICT.Add("psnCertType", DICT["PSN_CERT_TYPE"]);
+            // The lists the LiaoNing dictionary holds, under the names the Guizhou readers ask for.
+            DICT.Add("$gerenjiesuantype", HuaXinDict.DICT["geRenJieSuanType"]);
+            DICT.Add("GeRenJieSuanType", HuaXinDict.DICT["geRenJieSuanType"]);
+            DICT.Add("OrdStas", HuaXinDict.DICT["ordStas"]);
+            DICT.Add("取码业务类型", HuaXinDict.DICT["JSLX"]);
+            DICT.Add("DCLA_SOUC", HuaXinDict.DICT["dcla_souc"]);
+            DICT.Add("INSUTYPE", HuaXinDict.DICT["insutype"]);
+            DICT.Add("GEND", HuaXinDict.DICT["gend"]);
+            DICT.Add("gend", HuaXinDict.DICT["gend"]);
+            DICT.Add("NATY", HuaXinDict.DICT["naty"]);
+            DICT.Add("HOSP_LV", HuaXinDict.DICT["hosp_lv"]);
+            DICT.Add("CHK_PAY_FLAG", HuaXinDict.DICT["chk_pay_flag"]);
+            DICT.Add("AGNTER_RLTS", HuaXinDict.DICT["agnter_rlts"]);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
