@@ -48,6 +48,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 {
                     fgm.Model.ZhuYuanNo = values["住院号"]?.ToString();
                 }
+                fgm.Model.Init(fgm.Model.ZhuYuanNo, data);
                 new FragmentDialogWindow(fgm).ShowDialog();
             }
             catch (YBException ex)
