@@ -33,8 +33,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 var combo001 = new ComboBoxPanel(title001, field001)
                 {
-                    ValuePath = "ShiYonglei",
-                    DisplayPath = "YewuLeixingMc",
+                    ValuePath = "Key",
+                    DisplayPath = "Value",
                     Items = FieldValueMap[("取码业务类型")].ToList()
                 };
 
@@ -46,8 +46,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     // The item's ValuePath value becomes businessType, and its DisplayPath text is
                     // sent as businessInfo.
-                    businessType = ((dynamic)obj)["ShiYonglei"];
-                    businessInfo = ((dynamic)obj)["YewuLeixingMc"];
+                    businessType = (string)obj;
+                    businessInfo = FieldValueMap[("取码业务类型")][businessType];
                     dialog.Close();
                 };
 

@@ -33,12 +33,34 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private void OnZhuanYuanBeiAnCancel(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
-            if (ex != null)
+            var callbackObject = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = ex;
+                callbackObject.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = new YBException(ex.Message, context);
+                callbackObject.IsOk = false;
+                callbackObject.Source = this;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callbackObject);
             }
         }
 

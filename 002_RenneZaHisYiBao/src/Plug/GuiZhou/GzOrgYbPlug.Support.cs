@@ -152,16 +152,38 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
         /// <summary>
         /// 转院备案: sends the filing the dialog filled (parameter.Data) to the centre (2501, the
-        /// transfer-filing service, as Mgr2501VM's tab names it); a refusal is thrown to the dialog.
+        /// transfer-filing service, as Mgr2501VM's tab names it); a refusal goes to parameter.Callback.
         /// </summary>
         private void OnZhuanYuanBeiAn(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2501", "转院备案", input, ref result);
-            if (ex != null)
+            var callbackObject = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2501", "转院备案", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = ex;
+                callbackObject.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = new YBException(ex.Message, context);
+                callbackObject.IsOk = false;
+                callbackObject.Source = this;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callbackObject);
             }
         }
 

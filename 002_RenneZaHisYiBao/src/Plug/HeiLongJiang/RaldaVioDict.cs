@@ -40,7 +40,6 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             Dictionary<string, string> MED_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> BIZ_APPY_TYPE = new Dictionary<string, string>();
             Dictionary<string, string> OPT_TYPE = new Dictionary<string, string>();
-            Dictionary<string, string> CLR_TYPE = new Dictionary<string, string>();
             
             #region CR_GXB
 
@@ -165,14 +164,6 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
             #endregion
 
-            #region CLR_TYPE 清算类别
-
-            CLR_TYPE.Add("11", "门诊");
-            CLR_TYPE.Add("21", "住院");
-            CLR_TYPE.Add("41", "定点药店");
-
-            #endregion
-
             
             DICT.Add("CR_SEXDICT", CR_SEXDICT);
             DICT.Add("CR_GXB", CR_GXB);
@@ -197,7 +188,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             DICT.Add("MED_TYPE", MED_TYPE);
             DICT.Add("BIZ_APPY_TYPE", BIZ_APPY_TYPE);
             DICT.Add("OPT_TYPE", OPT_TYPE);
-            DICT.Add("bf_fk_qsbz", CLR_TYPE);
+            DICT.Add("bf_fk_qsbz", HuaXinDict.DICT["CLR_TYPE"]);
             // The lists the LiaoNing and Guizhou dictionaries hold, under the names the
             // HeiLongJiang readers ask for.
             DICT.Add("YB_DONGR_GERENJSLB", HuaXinDict.DICT["geRenJieSuanType"]);

@@ -9,6 +9,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         private async void OnDuiZhangSearchCommand(object obj)
         {
+            DuiZhang();
         }
 
         /// <summary>
@@ -16,6 +17,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         private async void OnDuiZhangCommand(object obj)
         {
+            BizPullYbDuiZhang();
         }
     }
 }

@@ -21,19 +21,5 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
     /// </summary>
     public partial class RaldaVioYbPlug : YBBase
     {
-        /// <summary>
-        /// Members of p are bound at run time, so a record missing one of these fields fails only
-        /// when this runs.
-        /// </summary>
-        private void UpdateDynamicMembers(dynamic p)
-        {
-            // Equals is called on the looked-up string, so a null LCIsDownload compares false and
-            // picks the second text instead of throwing.
-            p.LCIsSkip = StringTable.StringLookup.Lookup(804).Equals(p.LCIsDownload) ? StringTable.StringLookup.Lookup(129544) : StringTable.StringLookup.Lookup(129564);
-
-            p.LCIsLocallyDownloadNotUploaded = GetDictionaryText(StringTable.StringLookup.Lookup(131102), p.LCIsUpload);
-
-            p.LCIsUploadWhenAlreadyCanceled = GetDictionaryText(StringTable.StringLookup.Lookup(129524), p.LCIsCancel);
-        }
     }
 }

@@ -72,16 +72,37 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
         /// <summary>
         /// 转院备案: sends the filing the dialog filled (parameter.Data) to the centre (2501); a
-        /// refusal is thrown to the dialog.
+        /// refusal goes to parameter.Callback.
         /// </summary>
         private void OnZhuanYuanBeiAn(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2501", "转院备案", input, ref result);
-            if (ex != null)
+            var callback = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2501", "转院备案", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callback.Event = YBCallbackEvent.EndCommand;
+                callback.Exception = ex;
+                callback.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callback.Event = YBCallbackEvent.EndCommand;
+                callback.Exception = new YBException(ex.Message, context);
+                callback.IsOk = false;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callback);
             }
         }
 
@@ -90,12 +111,33 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         private void OnZhuanYuanBeiAnCancel(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
-            if (ex != null)
+            var callback = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callback.Event = YBCallbackEvent.EndCommand;
+                callback.Exception = ex;
+                callback.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callback.Event = YBCallbackEvent.EndCommand;
+                callback.Exception = new YBException(ex.Message, context);
+                callback.IsOk = false;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callback);
             }
         }
 

@@ -277,6 +277,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"02121", "药店购药"},
                 {"02122", "下载外购处方"},
             };
+            // 清算类别, also read by the HeiLongJiang and Guizhou dictionaries
+            Dictionary<string, string> clrType = new Dictionary<string, string>
+            {
+                {"11", "门诊"},
+                {"21", "住院"},
+                {"41", "定点药店"},
+            };
 
             DICT = new Dictionary<string, Dictionary<string, string>>
             {
@@ -300,6 +307,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {"ge_ren_jie_suan_type", psnSetlway},
                 {"ordStas", ordStas},
                 {"JSLX", qrBusinessType},
+                {"CLR_TYPE", clrType},
             };
         }
     }

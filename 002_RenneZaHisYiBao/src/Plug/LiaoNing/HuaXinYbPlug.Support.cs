@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Fragments;
@@ -118,16 +119,38 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
         /// <summary>
         /// 转院备案: sends the filing the dialog filled (parameter.Data) to the centre (2501, the
-        /// transfer-filing service); a refusal is thrown to the dialog (as the Guizhou plug-in).
+        /// transfer-filing service); a refusal goes to parameter.Callback (as the Guizhou plug-in).
         /// </summary>
         private void OnZhuanYuanBeiAn(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2501", "转院备案", input, ref result);
-            if (ex != null)
+            var callbackObject = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2501", "转院备案", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = ex;
+                callbackObject.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = new YBException(ex.Message, context);
+                callbackObject.IsOk = false;
+                callbackObject.Source = this;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callbackObject);
             }
         }
 
@@ -136,12 +159,34 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// </summary>
         private void OnZhuanYuanBeiAnCancel(YBCommandParameter parameter)
         {
-            var input = new Dictionary<string, object> { ["data"] = parameter.Data };
-            string result = null;
-            YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
-            if (ex != null)
+            var callbackObject = new YBCallbackObject { IsOk = true };
+            try
             {
-                throw ex;
+                var input = new Dictionary<string, object> { ["data"] = parameter.Data };
+                string result = null;
+                YBException ex = CallService(context, "2502", "转院备案撤销", input, ref result);
+                if (ex != null)
+                {
+                    throw ex;
+                }
+            }
+            catch (YBException ex)
+            {
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = ex;
+                callbackObject.IsOk = false;
+            }
+            catch (Exception ex)
+            {
+                context.Exception = ex;
+                callbackObject.Event = YBCallbackEvent.EndCommand;
+                callbackObject.Exception = new YBException(ex.Message, context);
+                callbackObject.IsOk = false;
+                callbackObject.Source = this;
+            }
+            finally
+            {
+                parameter.Callback?.Invoke(callbackObject);
             }
         }
 

@@ -161,6 +161,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
             DICT.Add("prac_psn_type", DICT["PRAC_PSN_TYPE"]);
             DICT.Add("psn_cert_type", DICT["PSN_CERT_TYPE"]);
             DICT.Add("psnCertType", DICT["PSN_CERT_TYPE"]);
+            DICT.Add("certtype", DICT["PSN_CERT_TYPE"]);
             // The lists the LiaoNing dictionary holds, under the names the Guizhou readers ask for.
             DICT.Add("$gerenjiesuantype", HuaXinDict.DICT["geRenJieSuanType"]);
             DICT.Add("GeRenJieSuanType", HuaXinDict.DICT["geRenJieSuanType"]);
@@ -168,6 +169,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
             DICT.Add("取码业务类型", HuaXinDict.DICT["JSLX"]);
             DICT.Add("DCLA_SOUC", HuaXinDict.DICT["dcla_souc"]);
             DICT.Add("INSUTYPE", HuaXinDict.DICT["insutype"]);
+            DICT.Add("InsureTypeMap", HuaXinDict.DICT["insutype"]);
+            DICT.Add("QingSuanTypeMap", HuaXinDict.DICT["CLR_TYPE"]);
             DICT.Add("GEND", HuaXinDict.DICT["gend"]);
             DICT.Add("gend", HuaXinDict.DICT["gend"]);
             DICT.Add("NATY", HuaXinDict.DICT["naty"]);
