@@ -117,19 +117,19 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 DuiZhangPanelVM.MEDFEE_SUMAMT = list.Select(x =>
                 {
                     dynamic dynamic = x;
-                    decimal MEDFEE = dynamic.MEDFEE_SUMAMT;
+                    decimal MEDFEE = Convert.ToDecimal(dynamic.MEDFEE_SUMAMT);
                     return MEDFEE;
                 }).Sum(x => x);
                 DuiZhangPanelVM.FUND_PAY_SUMAMT = list.Select(x =>
                 {
                     dynamic dynamic = x;
-                    decimal FUND_PAY_SUMAMT = dynamic.FUND_PAY_SUMAMT;
+                    decimal FUND_PAY_SUMAMT = Convert.ToDecimal(dynamic.FUND_PAY_SUMAMT);
                     return FUND_PAY_SUMAMT;
                 }).Sum(x => x);
                 DuiZhangPanelVM.ACCT_PAY = list.Select(x =>
                 {
                     dynamic dynamic = x;
-                    decimal ACCT_PAY = dynamic.ACCT_PAY;
+                    decimal ACCT_PAY = Convert.ToDecimal(dynamic.ACCT_PAY);
                     return ACCT_PAY;
                 }).Sum(x => x);
                 DuiZhangPanelVM.FIXMEDINS_SETL_CNT = list.Count;
