@@ -151,6 +151,35 @@ namespace RenneZa.Lis.Agreement.Tests
             }
         }
 
+        private sealed class FailingFileReceiver : FileReadBase
+        {
+            public FailingFileReceiver(string path) : base(path) { }
+            protected override object ReadReceived(object datas = null, object obj = null)
+                => throw new FormatException("bad line");
+        }
+
+        [Fact]
+        public void FileReceiverReportsAFailureOfReadReceived()
+        {
+            string path = Path.GetTempFileName();
+            System.IO.File.WriteAllLines(path, new[] { "S01|GLU" });
+            var receiver = new FailingFileReceiver(path) { HospitalEquipID = "EQ3" };
+            var got = new BlockingCollection<ReceiveDatasEventArgs>();
+            receiver.DataReceivedAction = got.Add;
+            receiver.Start();
+            try
+            {
+                var e = Loopback.Take(got);
+                Assert.Null(e.RecDates);
+                Assert.Equal("bad line", e.OptMsg);
+                Assert.Equal("EQ3", e.EquipmentID);
+            }
+            finally
+            {
+                receiver.Stop();
+            }
+        }
+
         private sealed class SerialReceiver : SerialReceiveBase
         {
             public readonly BlockingCollection<byte[]> Got = new BlockingCollection<byte[]>();

@@ -148,11 +148,18 @@ namespace RenneZa.Lis.Agreement.File
                 strHisMsg = null;
                 OnFileErrors(this.HospitalEquipID, ex.Message);
             }
-            // This call sits outside the try, so exceptions from processing are not reported as
-            // file errors.
+            // This call sits outside the read try; exceptions from processing are caught and
+            // reported here so they do not end the worker thread.
             if (strHisMsg != null)
             {
-                this.ReadReceived(strHisMsg, null);
+                try
+                {
+                    this.ReadReceived(strHisMsg, null);
+                }
+                catch (Exception ex)
+                {
+                    OnFileErrors(this.HospitalEquipID, ex.Message);
+                }
             }
         }
 
