@@ -242,5 +242,15 @@ namespace RenneZa.Lis.Agreement.Tests
             serial.Feed(0x05, 0x02, 0x43, 0x44, 0x03, 0x04);
             Assert.Equal(new byte[] { 0x02, 0x43, 0x44, 0x03 }, serial.Got.Take());
         }
+
+        [Fact]
+        public void SerialHandshakePacketSplitOverTwoShortReadsIsDelivered()
+        {
+            var serial = new SerialReceiver("05", "06", "04", "06", "02", "03", 3);
+            serial.Feed(0x05);
+            serial.Feed(0x02, 0x41);
+            serial.Feed(0x42, 0x03, 0x04);
+            Assert.Equal(new byte[] { 0x02, 0x41, 0x42, 0x03 }, Loopback.Take(serial.Got));
+        }
     }
 }

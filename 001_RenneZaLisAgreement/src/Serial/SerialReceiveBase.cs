@@ -260,7 +260,7 @@ namespace RenneZa.Lis.Agreement.Serial
                                 {//结束握手和结束标识符在一起
                                     // The size check uses the counts before any handshake byte is
                                     // stripped.
-                                    if (minPackageLength < currentIndex|| minPackageLength < iRecLen)
+                                    if (minPackageLength < currentIndex + iRecLen)
                                     {
                                         iRecLen = iRecLen - 1;
                                         isWrite = true;
