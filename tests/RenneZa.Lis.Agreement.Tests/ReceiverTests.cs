@@ -55,7 +55,7 @@ namespace RenneZa.Lis.Agreement.Tests
 
         private sealed class ClientReceiver : TcpClientBase
         {
-            public ClientReceiver(int port) : base("127.0.0.1", port, 64) { }
+            public ClientReceiver(int port, int bufferSize = 64) : base("127.0.0.1", port, bufferSize) { }
             protected override object ReadReceived(object datas = null, object obj = null)
                 => new byte[] { 0x06, ((byte[])datas)[0] };
         }
@@ -87,6 +87,56 @@ namespace RenneZa.Lis.Agreement.Tests
             var refused = new ClientReceiver(port);
             Assert.ThrowsAny<Exception>(() => refused.Start());
             Assert.False(refused.ConnectResult);
+        }
+
+        [Fact]
+        public void TcpClientKeepsReceivingAfterALargerClientStarts()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var small = new ClientReceiver(port, 8);
+            var large = new ClientReceiver(port, 64);
+            try
+            {
+                small.Start();
+                using (var instrument = listener.AcceptSocket())
+                {
+                    large.Start();
+                    instrument.Send(new byte[] { 0x05 });
+                    Assert.Equal(new byte[] { 0x06, 0x05 }, Loopback.ReadSome(instrument));
+                    instrument.Send(new byte[] { 0x07 });
+                    Assert.Equal(new byte[] { 0x06, 0x07 }, Loopback.ReadSome(instrument));
+                }
+            }
+            finally
+            {
+                small.Stop();
+                large.Stop();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void TcpClientClosesTheConnectionWhenTheInstrumentCloses()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var client = new ClientReceiver(((IPEndPoint)listener.LocalEndpoint).Port);
+            try
+            {
+                client.Start();
+                using (var instrument = listener.AcceptSocket())
+                {
+                    instrument.Shutdown(SocketShutdown.Send);
+                    Assert.Empty(Loopback.ReadSome(instrument));
+                }
+            }
+            finally
+            {
+                client.Stop();
+                listener.Stop();
+            }
         }
 
         private sealed class UdpReceiver : UdpServiceBase

@@ -81,7 +81,7 @@ namespace RenneZa.Lis.Agreement.Tcp
             {
                 TcpClientStateObject state = new TcpClientStateObject(this.BufferSize);
                 state.WorkSocket = client;
-                client.BeginReceive(state.buffer, 0, TcpClientStateObject.BufferSize, 0, new AsyncCallback(ReceiveCallback), state);
+                client.BeginReceive(state.buffer, 0, state.buffer.Length, 0, new AsyncCallback(ReceiveCallback), state);
             }
             catch (System.Exception e)
             {
@@ -109,13 +109,14 @@ namespace RenneZa.Lis.Agreement.Tcp
                         // The reply is sent before the next receive is posted.
                         Send(recSent as byte[]);
                     }
-                    client.BeginReceive(state.buffer, 0, TcpClientStateObject.BufferSize, 0, new AsyncCallback(ReceiveCallback), state);
+                    client.BeginReceive(state.buffer, 0, state.buffer.Length, 0, new AsyncCallback(ReceiveCallback), state);
                 }
                 else
                 {
                     // Zero bytes means the remote side closed the connection; no further receive
                     // is posted.
-                    receiveDone.WaitOne();
+                    receiveDone.Set();
+                    client.Close();
                 }
             }
             catch (System.Exception)
