@@ -53,9 +53,9 @@ namespace RenneZa.Lis.Agreement.Tcp
             {
                 lock (lstPool)
                 {
-                    if (lstPool.IndexOf(arg, Boundary) < 0)
+                    if (lstPool.IndexOf(arg) < 0)
                     {
-                        lstPool[Boundary--] = arg;
+                        return Add(arg);
                     }
                 }
                 return true;
@@ -64,13 +64,13 @@ namespace RenneZa.Lis.Agreement.Tcp
         }
         /// <summary>
         /// Add is the only method that grows the list. Each new entry counts as available, up to
-        /// iCapacity.
+        /// iCapacity; it is inserted at Boundary so handed-out entries stay above it.
         /// </summary>
         internal bool Add(SocketAsyncEventArgs arg)
         {
             if (arg != null && lstPool.Count < iCapacity)
             {
-                lstPool.Add(arg);
+                lstPool.Insert(Boundary, arg);
                 Boundary++;
                 return true;
             }
