@@ -172,6 +172,27 @@ namespace RenneZa.Lis.Agreement.Tests
             }
         }
 
+        [Fact]
+        public void UdpReceiverKeepsListeningAfterAnEmptyDatagram()
+        {
+            int port = Loopback.FreePort(SocketType.Dgram);
+            var receiver = new UdpReceiver(port);
+            receiver.Start();
+            try
+            {
+                using (var udp = new UdpClient())
+                {
+                    udp.Send(new byte[0], 0, new IPEndPoint(IPAddress.Loopback, port));
+                    udp.Send(new byte[] { 7 }, 1, new IPEndPoint(IPAddress.Loopback, port));
+                    Assert.Equal(new byte[] { 7 }, Loopback.Take(receiver.Got));
+                }
+            }
+            finally
+            {
+                receiver.Stop();
+            }
+        }
+
         private sealed class FileReceiver : FileReadBase
         {
             public readonly BlockingCollection<string[]> Got = new BlockingCollection<string[]>();

@@ -59,8 +59,8 @@ namespace RenneZa.Lis.Agreement.Udp
         }
         private void ProcessReceived(SocketAsyncEventArgs e)
         {
-            // Receiving is re-armed only after a successful, non-empty datagram. A socket error or
-            // empty datagram ends the loop until StartReceive is called again.
+            // Receiving is re-armed after every completion except one aborted by closing the
+            // socket; a socket error or empty datagram is skipped without calling the handler.
             if (e.BytesTransferred > 0 && e.SocketError == SocketError.Success)
             {
                 if (OnDataReceived != null)
@@ -69,6 +69,10 @@ namespace RenneZa.Lis.Agreement.Udp
                 }
                 // Re-arming after the handler returns keeps the next datagram from overwriting the
                 // buffer while the handler reads it.
+                StartReceive();
+            }
+            else if (e.SocketError != SocketError.OperationAborted)
+            {
                 StartReceive();
             }
         }
