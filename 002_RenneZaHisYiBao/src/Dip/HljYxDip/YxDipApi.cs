@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                 ,
                 {
                     "updatefeeinfo",
-                    "/benefit/saveoperinfosimple"
+                    "/benefit/updatefeeinfo"
                 }
             };
             YBLogger.RegisterLog(ID, log4net.LogManager.GetLogger("RenneZa.His.YiBao.Dip.HljYxDip.YxDipApi"));
@@ -173,7 +173,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                             {
                                 value2 = JsonConvert.SerializeObject(obj2);
                                 HttpContent content2 = new StringContent(value2, Encoding.UTF8, "application/json");
-                                content = httpClient.PostAsync(str, content2).Result.Content.ReadAsStringAsync().Result;
+                                content = await (await httpClient.PostAsync(str, content2)).Content.ReadAsStringAsync();
                                 JObject jObject = JsonConvert.DeserializeObject<JObject>(content);
                                 // Only resultCode "1" counts as success. Any other code throws
                                 // with resultContent as the message, so it lands in the per-record
