@@ -222,6 +222,13 @@ namespace RenneZa.His.YiBao.Fragments
                             Item.item_attr = "";
                             Item.self_attr = "";
                             Item.spec_flag = "";
+                            Item.RECIPENO = "";
+                            Item.BILLDETAILNO = "";
+                            Item.ITEM_AMT = "0";
+                            Item.ITEM_PRICE = "0";
+                            Item.ITEM_CODE = kv.Key;
+                            Item.ITEM_NAME = "";
+                            Item.SEN_ITEM_TIME = null;
                         }
                         costData.Add(Item);
                         // Taking the matched row out of CostList keeps AddRange from adding it
