@@ -118,7 +118,7 @@ namespace RenneZa.His.YiBao.Fragments
             ybCaseInfo.CsdXian = "";
             if (!string.IsNullOrEmpty(ybCaseInfo.Csd))
             {
-                string[] csdParts = "".Split('/');
+                string[] csdParts = ybCaseInfo.Csd.Split('/');
                 for (int index = 0; index < csdParts.Length; index++)
                 {
                     if (index == 0)
@@ -156,7 +156,7 @@ namespace RenneZa.His.YiBao.Fragments
             ybCaseInfo.XzzXian = "";
             if (!string.IsNullOrEmpty(ybCaseInfo.Xzz))
             {
-                string[] xzzParts = "".Split('/');
+                string[] xzzParts = ybCaseInfo.Xzz.Split('/');
                 for (int index = 0; index < xzzParts.Length; index++)
                 {
                     if (index == 0)
