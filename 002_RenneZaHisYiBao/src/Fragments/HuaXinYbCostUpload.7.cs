@@ -36,7 +36,15 @@ namespace RenneZa.His.YiBao.Fragments
                 return;
             }
             YBUploadCostDetail cost;
-            var result=await HuaXinYBApi.上传费用明细(context,patient);
+            dynamic result;
+            try
+            {
+                result = await HuaXinYBApi.上传费用明细(context, patient);
+            }
+            catch (Exception)
+            {
+                result = false;
+            }
             if (result)
             {
                 cost = new YBUploadCostDetail()
