@@ -31,19 +31,26 @@ namespace RenneZa.His.YiBao.Fragments
         {
             YBUploadCostDetail ret;
 
-            // patientKind must be set, since Value throws on an empty nullable. When it is false,
-            // nothing is uploaded.
-            if (context.patientKind.Value)
+            try
             {
-                // Bound at run time because patient is dynamic.
-                dynamic task = Uploader.UploadOutpatientExpensesDetailsAsync(
-                    patient.Id,
-                    patient.RegistDate.Date,
-                    (int)patient.JsOrder.Value,
-                    isPreview,
-                    YBCostDetailFilters.FilterCostImpItemList);
+                // patientKind must be set, since Value throws on an empty nullable. When it is false,
+                // nothing is uploaded.
+                if (context.patientKind.Value)
+                {
+                    // Bound at run time because patient is dynamic.
+                    dynamic task = Uploader.UploadOutpatientExpensesDetailsAsync(
+                        patient.Id,
+                        patient.RegistDate.Date,
+                        (int)patient.JsOrder.Value,
+                        isPreview,
+                        YBCostDetailFilters.FilterCostImpItemList);
 
-                ret = await task ?? null;
+                    ret = await task ?? null;
+                }
+            }
+            catch (Exception ex)
+            {
+                RenneZa.His.Common.WdWinUtils.Alert("上传医保患者费用明细发生异常:" + ex.Message, "");
             }
         }
     }
