@@ -68,10 +68,10 @@ namespace RenneZa.His.YiBao.Fragments
                 Zhengduan2.Columns.Add("入院病情");
                 int num = 0;
                 int count = 0;
-                // Sorted by name, so the prefixes depend on name order. num counts type 1 and 4
+                // Type 1 rows come first, then rows are sorted by name. num counts type 1 and 4
                 // rows together: "主要诊断:" only if the first such row is type 1, and "第二诊断:" only if
                 // the second is type 4.
-                foreach (YBDiagnosis d in ybcost.Diagnoses.OrderBy((YBDiagnosis a) => a.Name))
+                foreach (YBDiagnosis d in ybcost.Diagnoses.OrderBy((YBDiagnosis a) => "1".Equals(a.Type) ? 0 : 1).ThenBy((YBDiagnosis a) => a.Name))
                 {
                     if ("1".Equals(d.Type) || "4".Equals(d.Type))
                     {
