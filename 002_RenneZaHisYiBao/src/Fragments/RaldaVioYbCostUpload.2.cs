@@ -39,7 +39,7 @@ namespace RenneZa.His.YiBao.Fragments
 				// The entry is kept with the local code; this only adds a note to zdError.
 				if (string.IsNullOrEmpty(zd.YbDiaCode))
 				{
-					zdError = zdError + string.Format("诊断{0}的入院时间为空\r\n", zd.DiaName, zd.DiaCode);
+					zdError = zdError + string.Format("诊断{0}({1})的医保编码为空\r\n", zd.DiaName, zd.DiaCode);
 				}
 			}
 		}
