@@ -147,7 +147,7 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.ContactCounty = "";
             if (!string.IsNullOrWhiteSpace(caseInfo.ContactAddress))
             {
-                string[] contactParts = "".Split('/');
+                string[] contactParts = caseInfo.ContactAddress.Split('/');
                 for (int r = 0; r < contactParts.Length; r++)
                 {
                     if (r == 0)
@@ -196,7 +196,7 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.NativeCounty = "";
             if (!string.IsNullOrWhiteSpace(caseInfo.NativeAddress))
             {
-                string[] nativeParts = "".Split('/');
+                string[] nativeParts = caseInfo.NativeAddress.Split('/');
                 for (int v = 0; v < nativeParts.Length; v++)
                 {
                     if (v == 0)
