@@ -47,8 +47,8 @@ namespace RenneZa.His.YiBao.Fragments
             ybCaseInfo.TimeUpload = DateTime.Now;
             ybCaseInfo.UploadHospitalName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName; //当前机构名
             ybCaseInfo.UploadParamacardiologistName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName; //当前操作员名
-            ybCaseInfo.UploadParamacardiologistCode = HisUtils.GetAccount(ybCaseInfo.UploadParamacardiologistCode); //当前操作员编号
-            ybCaseInfo.UploadParamacardiologistNo = HisUtils.GetAccount(ybCaseInfo.UploadParamacardiologistNo);//当前操作员编号
+            ybCaseInfo.UploadParamacardiologistCode = HisUtils.GetAccount(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName); //当前操作员编号
+            ybCaseInfo.UploadParamacardiologistNo = HisUtils.GetAccount(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName);//当前操作员编号
 
             // This check runs after the upload stamps above, so a rejected case has already had
             // its time and operator fields changed.
