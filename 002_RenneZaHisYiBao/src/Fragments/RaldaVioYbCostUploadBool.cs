@@ -124,8 +124,8 @@ namespace RenneZa.His.YiBao.Fragments
 								}
 								ybItem.BasCostClassCode = item.YBCostClassCode;
 
-								ybItem.BasOwnExp = item.Zfbl * item.YPJG * item.returnedNum;
-								ybItem.BasBounded = -(item.TotlAmt - item.returnedNum);
+								ybItem.BasOwnExp = item.Zfbl * item.YPJG * (item.Num - item.returnedNum);
+								ybItem.BasBounded = item.TotlAmt;
 								ybItem.BasYpCount = item.Num - item.returnedNum;
 								ybItem.BasYpDose = item.Dose;
 								ybItem.BasYpUnit = item.Unit;
@@ -410,8 +410,8 @@ namespace RenneZa.His.YiBao.Fragments
 								}
 								ybItem.BasCostClassCode = item.YBCostClassCode;
 
-								ybItem.BasOwnExp = item.Zfbl * item.YPJG * item.returnedNum;
-								ybItem.BasBounded = -(item.TotlAmt - item.returnedNum);
+								ybItem.BasOwnExp = item.Zfbl * item.YPJG * (item.Num - item.returnedNum);
+								ybItem.BasBounded = item.TotlAmt;
 								ybItem.BasYpCount = item.Num - item.returnedNum;
 								ybItem.BasYpDose = item.Dose;
 								ybItem.BasYpUnit = item.Unit;
