@@ -421,6 +421,7 @@ namespace RenneZa.His.YiBao.Fragments {
                 Growl.AskGlobal("提示确撤销清算", (confirmed) => {
 
                     if (confirmed) {
+                      try {
 
 
                         // When the cancellation succeeds, it writes the same record updates and
@@ -479,6 +480,10 @@ namespace RenneZa.His.YiBao.Fragments {
                             return;
                         }
 
+                      } catch (Exception e) {
+                          WdWinUtils.Alert(e.Message, "错误提示");
+                          return;
+                      }
 
                     }
 
