@@ -97,7 +97,7 @@ namespace RenneZa.His.YiBao.Fragments
                     DynamicSet(item, StringTable.StringLookup.Lookup(416000), StringTable.StringLookup.Lookup(164078));
                 }
 
-                object frequency = MemberText(item, StringTable.StringLookup.Lookup(232618));
+                object frequency = MemberText(item, StringTable.StringLookup.Lookup(232482));
                 // Three outcomes: a mapped code, one default for a present but unknown value, and
                 // another for a blank value.
                 if (!IsBlank(frequency) && (bool)DynamicInvoke(this.frqu_map, StringTable.StringLookup.Lookup(402618), frequency))
