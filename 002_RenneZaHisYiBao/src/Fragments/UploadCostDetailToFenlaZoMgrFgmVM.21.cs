@@ -321,6 +321,7 @@ namespace RenneZa.His.YiBao.Fragments
                             {
                                 dictionary["content"] = caseText ?? "无";
                             }
+                            userinfo.Add(dictionary);
                         }
                     }
                 }
