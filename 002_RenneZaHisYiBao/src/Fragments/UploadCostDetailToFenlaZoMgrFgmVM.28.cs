@@ -59,6 +59,8 @@ namespace RenneZa.His.YiBao.Fragments
             
             foreach (var item in patientIds)
             {
+                try
+                {
                 List<string> missingProps;
                 this.SendMessage(string.Format("{0}，请稍等", this.YbOperationName));
                 dynamic patient = await Mds.FindByIdAsync<dynamic>(item);
@@ -105,6 +107,11 @@ namespace RenneZa.His.YiBao.Fragments
                 // Reached when no step is pending or after a successful upload.
                 this.SendMessage(String.Format("{0}已成功上传{1}", item,
                     serverYgUploadList.Where(it => it.Status == 1).ToList().Count));
+                }
+                catch (Exception ex)
+                {
+                    this.SendMessage(string.Format("{0}：{1}", item, ex.Message));
+                }
             }
         }
 #endif
