@@ -48,6 +48,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         private void OnPrintCommand(object obj)
         {
+            if (Patient == null) { ShowErrorMsg("没有选择病人", IconType.Error); return; }
             // "预览" and "预览2" both run as a preview. Only "预览" marks the request as a 门诊处方.
             var query = "预览".Equals(obj) || "预览2".Equals(obj);
             var context = YBPanelVM.NewContext();
