@@ -31,7 +31,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             // The empty check has to come first because Contains on an empty string would return
             // true.
-            if (string.IsNullOrEmpty(obj?.ToString()) || !"123".Contains(obj.ToString()))
+            if (string.IsNullOrEmpty(obj?.ToString()) || obj.ToString().Length != 1 || !"123".Contains(obj.ToString()))
             {
                 this.ShowErrorMsg($"输入的编码【{obj}】未定义", IconType.Error);
                 return;
