@@ -457,15 +457,21 @@ namespace RenneZa.His.YiBao.Fragments
                 LoadingEx = LoadingFactory.Instance.Get();
                 LoadingEx.ShowSync("正在上传中...");
 
-                // ToList copies the selection, so selection changes made while the await runs do
-                // not alter the batch being uploaded.
-                List<object> list = this.SelectedItems.ToList();
-                await Investigator.ybRuanjian.UpCost.UploadCost.UploadHnRmyyCostListAsync(list, YbConfig.Instance.YBContext.HospitalType, new CostUploadCondition(CostUploadCondition.ItemTypeEnum.Comprehensive));
-
-                // If LoadingEx was cleared while awaiting, a new indicator is fetched so StopSync
-                // still has a target.
-                if (LoadingEx == null) LoadingEx = LoadingFactory.Instance.Get();
-                LoadingEx.StopSync();
+                try
+                {
+                    // ToList copies the selection, so selection changes made while the await runs do
+                    // not alter the batch being uploaded.
+                    List<object> list = this.SelectedItems.ToList();
+                    await Investigator.ybRuanjian.UpCost.UploadCost.UploadHnRmyyCostListAsync(list, YbConfig.Instance.YBContext.HospitalType, new CostUploadCondition(CostUploadCondition.ItemTypeEnum.Comprehensive));
+                }
+                catch (Exception ex) { MsgBox.WriteError(ex); }
+                finally
+                {
+                    // If LoadingEx was cleared while awaiting, a new indicator is fetched so StopSync
+                    // still has a target.
+                    if (LoadingEx == null) LoadingEx = LoadingFactory.Instance.Get();
+                    LoadingEx.StopSync();
+                }
             }
             else
             {
