@@ -109,7 +109,7 @@ namespace RenneZa.His.YiBao.Fragments
                         ybSurge.Id = s.Id.ToString();
                         ybSurge.Code = s.OprnOprtCode;
                         ybSurge.Name = s.OprnOprtName;
-                        ybSurge.Date = s.OprnOprtBegntime.Value;
+                        ybSurge.Date = s.OprnOprtBegntime.GetValueOrDefault();
                         ybSurge.Type = s.OprnOprtType;
                         ybSurge.DoctorName = s.OperDrName;
                         // Hospital records match doctors by id; when nothing matches, the job code
