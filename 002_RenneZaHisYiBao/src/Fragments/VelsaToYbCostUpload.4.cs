@@ -54,7 +54,7 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.YSDM = ((HisCore)HisCore.his).UserName;
 
             // The upload is refused when either of these two fields is blank.
-            if (String.IsNullOrWhiteSpace(caseInfo.ZKSJ))
+            if (String.IsNullOrWhiteSpace(caseInfo.RYSJ))
                 throw new Exception("入院日期为空不允许上传");
             if (String.IsNullOrWhiteSpace(caseInfo.CYSJ))
                 throw new Exception("出院日期为空不允许上传");
@@ -66,8 +66,8 @@ namespace RenneZa.His.YiBao.Fragments
                 caseInfo.CYRQ = caseInfo.CYRQ.ToString().Substring(0, 10);
 
             // Only line feeds are stripped.
-            caseInfo.XZZDZ = caseInfo.XZZDZ.ToString().Replace("\n", "");
-            caseInfo.LXRDZ = caseInfo.LXRDZ.ToString().Replace("\n", "");
+            caseInfo.XZZDZ = caseInfo.XZZDZ?.ToString().Replace("\n", "");
+            caseInfo.LXRDZ = caseInfo.LXRDZ?.ToString().Replace("\n", "");
             caseInfo.TQNYD = "0";
 
             // Counts are fetched only when all four are null. If any one is set, all four stay as
