@@ -296,7 +296,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             finally
             {
-                this.Loading.Hide();
+                this.Loading?.Hide();
             }
         }
 
