@@ -476,7 +476,7 @@ namespace RenneZa.His.YiBao.Fragments
                         IDictionary<string, object> dic = (IDictionary<string, object>)c;
                         if (dic.ContainsKey(f))
                         {
-                            line += $"{dic[f]},";
+                            line += $"{CsvCell(dic[f])},";
                         }
                         else
                         {
@@ -508,10 +508,24 @@ namespace RenneZa.His.YiBao.Fragments
                 }
             }catch(Exception e)
             {
-                // Failures are only written to the console; the user sees no message.
+                // Failures are written to the console and shown to the user.
                 Console.WriteLine(e.Message);
+                ShowErrorMsg("导出失败" + e.Message, IconType.Error);
             }
 
+        }
+
+        /// <summary>
+        /// CSV单元格
+        /// </summary>
+        private static string CsvCell(object value)
+        {
+            string s = value?.ToString() ?? "";
+            if (s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+            {
+                s = "\"" + s.Replace("\"", "\"\"") + "\"";
+            }
+            return s;
         }
       
         /// <summary>
