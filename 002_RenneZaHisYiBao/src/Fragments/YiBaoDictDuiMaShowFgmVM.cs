@@ -214,7 +214,7 @@ namespace RenneZa.His.YiBao.Fragments
                     try
                     {
                         req.Arg("page", i);
-                        var r0 = await req.RequestList();
+                        var r0 = req.RequestList().GetAwaiter().GetResult();
                         SurgeryDatas.AddRange(r0);
                         break;
                     }
