@@ -65,7 +65,11 @@ namespace RenneZa.His.YiBao.Fragments
         public string DuiMaType
         {
             get { return GetString(); }
-            set { SetValue(value); }
+            set
+            {
+                SetValue(value);
+                IsShowCityLevel = "1".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100202, "0", false)) && "2".Equals(value);
+            }
         }
         /// <summary>
         /// 获取 或者设置 是否是诊疗项目
@@ -302,8 +306,8 @@ namespace RenneZa.His.YiBao.Fragments
         {
             try
             {
-                // Shown only when system parameter SYS_PA_100202 is "1" and DuiMaType is "2" at
-                // the moment this runs; this is the only line that computes it.
+                // Shown only when system parameter SYS_PA_100202 is "1" and DuiMaType is "2"; it is
+                // computed again whenever DuiMaType is set.
                 IsShowCityLevel = "1".Equals(HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100202, "0", false)) && "2".Equals(DuiMaType);
 
                 YbPageSize = 20;
@@ -597,11 +601,19 @@ namespace RenneZa.His.YiBao.Fragments
                 api = HospitalDataApi.BasicHospitalDuiMaApi;
             }
 
-            await ServiceRequestV2.Post(api).Json()
-                .Add("dmType", DuiMaType, false)
-                .Add("matchedAuthor", matchedAuthor, false)
-                .Add("dataList", detailList, false)
-                .RequestAsync();
+            try
+            {
+                await ServiceRequestV2.Post(api).Json()
+                    .Add("dmType", DuiMaType, false)
+                    .Add("matchedAuthor", matchedAuthor, false)
+                    .Add("dataList", detailList, false)
+                    .RequestAsync();
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert(Messager, ex.Message, IconType.Warning);
+                return;
+            }
 
             // The selected row is updated in place once the request returns, so the grid shows the
             // new match without a reload; ExpandoObject raises property change notifications for
