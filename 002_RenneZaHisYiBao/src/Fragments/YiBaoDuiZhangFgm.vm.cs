@@ -434,10 +434,6 @@ namespace RenneZa.His.YiBao.Fragments
                 // and the result list is reloaded.
                 await New.YiBao.医保业务V2().异地对账(YiDiDuiZhangItem.ID, Begin, End, 1);
                 下载医保账户信息(YiDiDuiZhangItem.ID);
-                // Not awaited, so the load may still be running when the totals below are
-                // computed. Its synchronous start sets YBResultYDList to null before its first
-                // await.
-                OnSearchCommand(null);
                 DuiZhangJieGuo = "成功";
                 // A null list gives zero totals. A TOT_FEE, MEDFEE_SUMAMT or PSNACCT_PAY value
                 // that cannot cast to decimal throws into the catch, and the result shows as
@@ -445,7 +441,10 @@ namespace RenneZa.His.YiBao.Fragments
                 Zje = YBResultYDList?.Sum(x => (decimal)x.TOT_FEE) ?? 0;
                 JjzfZje = YBResultYDList?.Sum(x => (decimal)x.MEDFEE_SUMAMT) ?? 0;
                 ZhzfZje = YBResultYDList?.Sum(x => (decimal)x.PSNACCT_PAY) ?? 0;
-                JieGuoShuoMing = "本地交易" + YBResultYDList.Count + "条" + ",对账成功!";
+                JieGuoShuoMing = "本地交易" + (YBResultYDList?.Count ?? 0) + "条" + ",对账成功!";
+                // Not awaited. The totals above come from the list loaded before this reload,
+                // whose synchronous start sets YBResultYDList to null before its first await.
+                OnSearchCommand(null);
 
             }
             catch (Exception ex)
@@ -473,7 +472,7 @@ namespace RenneZa.His.YiBao.Fragments
                 Zje = YBResultYDList?.Sum(x => (decimal)x.TOT_FEE) ?? 0;
                 JjzfZje = YBResultYDList?.Sum(x => (decimal)x.MEDFEE_SUMAMT) ?? 0;
                 ZhzfZje = YBResultYDList?.Sum(x => (decimal)x.PSNACCT_PAY) ?? 0;
-                JieGuoShuoMing = "本地交易" + YBResultYDList.Count + "条" + ",对账成功!";
+                JieGuoShuoMing = "本地交易" + (YBResultYDList?.Count ?? 0) + "条" + ",对账成功!";
 
 
             }
