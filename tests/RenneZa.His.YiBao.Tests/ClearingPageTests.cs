@@ -82,5 +82,47 @@ namespace RenneZa.His.YiBao.Tests
                 YBCommUtil.hospitalUseYB = null;
             }
         }
+
+        [Fact]
+        public void TheReconciliationSendsTheTotalsOfTheLedgerTabAfterASearchOnAnotherTab()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN1\\\"}}\"}";
+                var vm = new YiBaoDuiZhangFgmVM();
+                // The setters store the value, then fill the pick lists from the plug-in's dictionaries.
+                Record.Exception(() => vm.YBType = "5206");
+                Record.Exception(() => vm.InsureType = "310");
+                vm.QingSuanType = "1";
+                // The ledger tab (0), then the local-detail tab (1).
+                api.Routes["His/PatientCost/ListYbSettlementRec"] = Host.Ok("[{\"Zje\":100,\"JjzfZje\":80,\"ZhzfZje\":20},{\"Zje\":50,\"JjzfZje\":40,\"ZhzfZje\":10}]");
+                vm.Search();
+                for (int i = 0; i < 200 && vm.JieSuanList == null; i++) Thread.Sleep(25);
+                api.Routes["His/PatientCost/ListYbSettlementRec"] = Host.Ok("[{\"Zje\":999,\"JjzfZje\":900,\"ZhzfZje\":99}]");
+                vm.MainTabIndex = 1;
+                vm.Search();
+                for (int i = 0; i < 200 && vm.MxJieSuanList == null; i++) Thread.Sleep(25);
+                vm.MainTabIndex = 0;
+                vm.DuiZhangYBActive();
+                JToken sent = null;
+                for (int i = 0; i < 200 && sent == null; i++)
+                {
+                    Thread.Sleep(25);
+                    sent = centre.Requests.Select(q => JObject.Parse(q.Body).SelectToken("$..zfy")?.Parent?.Parent).FirstOrDefault(t => t != null);
+                }
+                Assert.True(sent != null, vm.Message);
+                Assert.Equal(150m, sent["zfy"].Value<decimal>());
+                Assert.Equal(120m, sent["tczfe"].Value<decimal>());
+                Assert.Equal(30m, sent["zhzfe"].Value<decimal>());
+                Assert.Equal(2, sent["ljsl"].Value<int>());
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
     }
 }

@@ -162,8 +162,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
         public async void DuiZhangYBActive()
         {
-            // The totals sent are the Zje, JjzfZje, ZhzfZje and Count of the most recent search,
-            // whichever tab it ran on.
+            // The totals sent are summed from JieSuanList, the settlement list of the first tab.
             if (JieSuanList == null || JieSuanList.Count == 0)
             {
                 ShowErrorMsg("请先查询数据");
@@ -174,10 +173,10 @@ namespace RenneZa.His.YiBao.Fragments
             fy.QingSuanType = QingSuanType;
             fy.StartDate = Begin;
             fy.EndDate = End;
-            fy.TotalAmount = Zje;
-            fy.FundPaymentAmount = JjzfZje;
-            fy.AccountPaymentAmount = ZhzfZje;
-            fy.TotalNumber = Count;
+            fy.TotalAmount = JieSuanList.Select(m => (decimal)((dynamic)m).Zje).Sum();
+            fy.FundPaymentAmount = JieSuanList.Select(m => (decimal)((dynamic)m).JjzfZje).Sum();
+            fy.AccountPaymentAmount = JieSuanList.Select(m => (decimal)((dynamic)m).ZhzfZje).Sum();
+            fy.TotalNumber = JieSuanList.Count;
             fy.AreaClassify = YBClassifyType;
             fy.IsHaveRefund = IsHaveRefund;
             try
