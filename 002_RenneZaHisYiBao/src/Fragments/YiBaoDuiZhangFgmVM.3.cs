@@ -67,7 +67,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                 // foreach already holds the enumerator of the selected rows, so reassigning source
                 // here does not change which settlements the outer loop visits.
-                list = DataGridDuiZhangsY_QingFen.ItemsSource;
+                list = DataGridDuiZhangsY_QingFen.DetailsSource;
                 source = list.Cast<object>().Where<object>(item => "1".Equals(((dynamic)item).detlindent));
                 try
                 {
@@ -246,8 +246,8 @@ namespace RenneZa.His.YiBao.Fragments
 
 
 
-                                    // From here on, the remaining count comes from DetailsSource
-                                    // rows with detlindent "1", not from ItemsSource.
+                                    // The remaining count is read again from the DetailsSource
+                                    // rows with detlindent "1".
                                     list = DataGridDuiZhangsY_QingFen.DetailsSource;
                                     source = list.Cast<object>().Where<object>(item3 => "1".Equals(((dynamic)item3).detlindent));
                                     mxMxSum += 1m;
@@ -357,7 +357,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // The settlement turns green only when no DetailsSource row with detlindent "1"
                 // remains. Any remaining line marks it red and shows the page, whatever the state
                 // of DetailsSource.
-                if (source.Cast<object>().Count<object>() == 0)
+                if (source != null && source.Cast<object>().Count<object>() == 0)
                 {
                     obj1.EnabledQz = true;
                     obj1.ColorQz = Colors.Green;
