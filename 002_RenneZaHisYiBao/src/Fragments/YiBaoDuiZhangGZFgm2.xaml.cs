@@ -197,7 +197,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     var tjHosPartAmt = retList.Select(x => { return (decimal)x.HosPartAmt; }).Sum();
 
-                    string tjStr = string.Format("共：{0}条。总金额：{1}，统筹基金：{2}，大病保险基金：{3}，公务员补助基金：{4}，账户基金：{5}", new object[]
+                    string tjStr = string.Format("共：{0}条。总金额：{1}，统筹基金：{3}，大病保险基金：{4}，公务员补助基金：{5}，账户基金：{6}", new object[]
                     {
                         retList.Count,
                         TotalAmount,
@@ -286,7 +286,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                         var tjOwnpayAmt = retList.Select(x => { return (decimal)x.OwnpayAmt; }).Sum();
 
-                        string tjStr = string.Format("共：{0}条。总金额：{1}，基本医疗：{2}，大病医疗：{3}，公务员补助：{4}，账户:{5}，商业补充医疗：{6}，企业补充医疗：{7}，医疗救助或困难补助：{8}，大额补助：{9}，居民自费：{10}", new object[]
+                        string tjStr = string.Format("共：{0}条。总金额：{1}，基本医疗：{3}，大病医疗：{4}，公务员补助：{5}，账户:{6}，商业补充医疗：{7}，企业补充医疗：{8}，医疗救助或困难补助：{9}，大额补助：{10}，居民自费：{11}", new object[]
                         {
                             retList.Count,
                             TotalAmount,
