@@ -93,6 +93,7 @@ namespace RenneZa.His.YiBao.Fragments
                     if (_list.Count == 0)
                     {
                         WdWinUtils.Alert("查不到已缴数据，请查看是否在该时间段内缴费!", "医保缴费查询");
+                        return;
                     }
 
                     ModalResult = true;
