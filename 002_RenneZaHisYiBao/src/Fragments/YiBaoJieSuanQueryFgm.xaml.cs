@@ -56,7 +56,7 @@ namespace RenneZa.His.YiBao.Fragments
 			this.dgPatients.ItemsSource = data.PatientList;
 			foreach (var item in data.ShowFields)
 			{
-				this.dgPatients.Columns.Add(new DataGridTextColumn() { Header = item.Value, Binding = new System.Windows.Data.Binding("[" + item.Key) });
+				this.dgPatients.Columns.Add(new DataGridTextColumn() { Header = item.Value, Binding = new System.Windows.Data.Binding("[" + item.Key + "]") });
 			}
 		}
 
