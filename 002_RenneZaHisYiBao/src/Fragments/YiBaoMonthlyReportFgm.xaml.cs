@@ -128,6 +128,8 @@ public class YiBaoMonthlyReportFgmVM : ModalViewModel
 
     public async void Init()
     {
+        try
+        {
         var dict = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
         if (dict == null || dict.Count == 0)
         {
@@ -152,6 +154,11 @@ public class YiBaoMonthlyReportFgmVM : ModalViewModel
         Begin = new DateTime(se.Year, se.Month, 1);
         var lastDay = DateTime.DaysInMonth(se.Year, se.Month);
         End = new DateTime(se.Year, se.Month, lastDay);
+        }
+        catch (Exception ex)
+        {
+            WdWinUtils.Alert(ex.Message, "提示");
+        }
     }
 
     private void YbChange(string val)
