@@ -446,7 +446,7 @@ namespace RenneZa.His.YiBao.Fragments
                 YBPatient.YBCenterCode = Patient.CenterCode;
                 YBPatient.SourceData = Patient.SourceData;
             }
-            YBService.Context["Person_No"] = "ZY202004070003";
+            YBService.Context["Person_No"] = YBPatient.YiBaoPatientId;
             YBService.Context["Patient"] = YBPatient;
             YBService.Input(InputProperty.UserName, ((His.Common.His)His.Common.His.his).UserName);
             return YBService;
