@@ -224,15 +224,15 @@ namespace RenneZa.His.YiBao.Fragments
                     }
                 }
                 //其他的默认值赋值
-                data["ItemCode"] = "";
-                data["ItemName"] = "";
-                data["ItemPrice"] = "";
-                data["SelfRatio"] = "";
-                data["InsuranceClass"] = "";
-                data["InsuranceLevel"] = "";
-                data["MedItemCode"] = "";
-                data["MedItemName"] = "";
-                data["LegalProjectCode"] = "";
+                if (!data.ContainsKey("ItemCode")) data["ItemCode"] = "";
+                if (!data.ContainsKey("ItemName")) data["ItemName"] = "";
+                if (!data.ContainsKey("ItemPrice")) data["ItemPrice"] = "";
+                if (!data.ContainsKey("SelfRatio")) data["SelfRatio"] = "";
+                if (!data.ContainsKey("InsuranceClass")) data["InsuranceClass"] = "";
+                if (!data.ContainsKey("InsuranceLevel")) data["InsuranceLevel"] = "";
+                if (!data.ContainsKey("MedItemCode")) data["MedItemCode"] = "";
+                if (!data.ContainsKey("MedItemName")) data["MedItemName"] = "";
+                if (!data.ContainsKey("LegalProjectCode")) data["LegalProjectCode"] = "";
 
                 var dlg = new EditYbProjectFgm();
                 dlg.Model.Data = data;
