@@ -62,6 +62,10 @@ namespace RenneZa.His.YiBao.Fragments
                 // message or refresh follows.
                 WdWinUtils.Alert(ex.Message, "提示");
             }
+            finally
+            {
+                Loading?.Hide();
+            }
         }
     }
 }
