@@ -125,7 +125,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// Submits every selected row as a billing-item link. One row without Code or HisCode
         /// rejects the whole batch before anything is cleared or sent.
         /// </summary>
-        public void AddYiLiaoXiangMu()
+        public async void AddYiLiaoXiangMu()
         {
             try
             {
@@ -179,10 +179,10 @@ namespace RenneZa.His.YiBao.Fragments
                     return;
                 }
                 parent.IsList = true;
+                // The request is awaited. "添加成功" shows only after the service answers, and errors
+                // from the request reach the catch below.
+                await YbRequest.addMedInfoAsync(postDataList);
                 this.ShowMessage("添加成功", IconType.Info);
-                // The request is not awaited. "添加成功" shows before the service answers, and errors
-                // from the request do not reach the catch below.
-                _ = YbRequest.addMedInfoAsync(postDataList);
             }
             catch (Exception ex)
             {
@@ -193,7 +193,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// Same flow as AddYiLiaoXiangMu, but for surgical procedures. It uses the fields ending in
         /// 1 and sends the catalogue code as ShsscCode.
         /// </summary>
-        public void AddShouShuXiangMu()
+        public async void AddShouShuXiangMu()
         {
             try
             {
@@ -237,8 +237,8 @@ namespace RenneZa.His.YiBao.Fragments
                     return;
                 }
                 parent.IsList = true;
+                await YbRequest.addOpTreatHisItemAsync(postDataList);
                 this.ShowMessage("添加成功", IconType.Info);
-                _ = YbRequest.addOpTreatHisItemAsync(postDataList);
             }
             catch (Exception ex)
             {
@@ -249,7 +249,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// Same flow as AddYiLiaoXiangMu, but for diagnoses. It uses the fields ending in 2, and
         /// the HIS side is keyed DiseaseCode/DiseaseName instead of FareItemID/FareItemName.
         /// </summary>
-        public void AddzdzhuanXiangMu()
+        public async void AddzdzhuanXiangMu()
         {
             try
             {
@@ -293,8 +293,8 @@ namespace RenneZa.His.YiBao.Fragments
                     return;
                 }
                 parent.IsList = true;
+                await YbRequest.addYbDiseaseDictHisItemAsync(postDataList);
                 this.ShowMessage("添加成功", IconType.Info);
-                _ = YbRequest.addYbDiseaseDictHisItemAsync(postDataList);
             }
             catch (Exception ex)
             {
@@ -305,7 +305,7 @@ namespace RenneZa.His.YiBao.Fragments
         /// Same flow as AddYiLiaoXiangMu, but for outpatient therapies. It uses the fields ending
         /// in 3, and the HIS side is keyed TherapyCode/TherapyName.
         /// </summary>
-        public void AddwaiZhen()
+        public async void AddwaiZhen()
         {
             try
             {
@@ -350,8 +350,8 @@ namespace RenneZa.His.YiBao.Fragments
                     return;
                 }
                 parent.IsList = true;
+                await YbRequest.addYbTherapyItemOutpatientHisItemAsync(postDataList);
                 this.ShowMessage("添加成功", IconType.Info);
-                _ = YbRequest.addYbTherapyItemOutpatientHisItemAsync(postDataList);
             }
             catch (Exception ex)
             {
