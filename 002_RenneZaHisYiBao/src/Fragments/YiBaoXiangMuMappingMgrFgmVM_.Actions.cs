@@ -192,7 +192,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                 Loading?.Show("正在上传通用映射...");
 
-                var success = await YbHisItemApi.UpdateStatus(BdlbHelper.XYTongYong, yyjdjBM, postDataList);
+                var success = await YbHisItemApi.UpdateStatus(BdlbHelper.XYTongYongQJ, yyjdjBM, postDataList);
 
                 WdWinUtils.Alert($"操作完成，总共上传通用映射数据：{postDataList.Count}条；成功上传：{success}条！", "提示");
 
