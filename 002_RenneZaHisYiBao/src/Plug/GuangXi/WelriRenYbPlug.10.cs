@@ -140,7 +140,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                 // On final settlement no prompt is shown, so this reads the IsUseGeRen value
                 // stored in the context earlier. The cast needs a Boolean to be stored there. True
                 // is sent as "0" and false as "1".
-                sb.Append("<ROW><IS_USECASH>").Append((Boolean)context.GetInput(InputProperty.IsUseGeRen) ? "0" : "1").Append("</IS_USECASH>");
+                sb.Append("<IS_USECASH>").Append((Boolean)context.GetInput(InputProperty.IsUseGeRen) ? "0" : "1").Append("</IS_USECASH>");
                 sb.Append("<INSUTYPE>").Append(patient.SpouseIDNo).Append("</INSUTYPE>");
                 sb.Append("<INSUTYPE>").Append(patient.SpouseName).Append("</INSUTYPE>");
                 
@@ -212,7 +212,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                     // INSU_OPSP_PAY 80 plus FIX_BLNC_PAY 20 gives 100 for that row.
                     jieSuanInfo.YBTotalPay += Decimal.Parse(xele.Element("INSU_OPSP_PAY").Value) + Decimal.Parse(xele.Element("FIX_BLNC_PAY").Value);
                     jieSuanInfo.YBTongChouCost += Decimal.Parse(xele.Element("FUND_PAY_SUMAMT").Value); //统筹基金支付总金额
-                    jieSuanInfo.YBOtherCost = Decimal.Parse(xele.Element("INSU_OPSP_PAY").Value) - Decimal.Parse(xele.Element("FUND_PAY_SUMAMT").Value);//其他支出
+                    jieSuanInfo.YBOtherCost += Decimal.Parse(xele.Element("INSU_OPSP_PAY").Value) - Decimal.Parse(xele.Element("FUND_PAY_SUMAMT").Value);//其他支出
                     jieSuanInfo.GeRenCash += Decimal.Parse(xele.Element("SPEC_FUND_PAY_SUMAMT").Value);//现金支付
                     jieSuanInfo.YBBigCost += Decimal.Parse(xele.Element("IT_CIVIL_SERV_SUBS_PAY").Value);//公务员补助支付
                     jieSuanInfo.YBTongChouSecondCost += Decimal.Parse(xele.Element("OVERALL_PLAY_SUM_AMT2").Value);//自负段二统筹基金支付
