@@ -162,6 +162,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 			catch (Exception e)
 			{
 				context.Exception = e;
+				Com_yhYBClass = null;
 				return false;
 			}
 		}
