@@ -80,6 +80,10 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                         {
                             throw new YBException("病人属性组“广西民族”有重复，请联系医院管理员！", context);
                         }
+                        if (nationgroupList.Count == 0)
+                        {
+                            break;
+                        }
                         // Ethnicity properties are marked editable before they are added to the
                         // locked insurance group.
                         nationgroupList[indx].Properties.ForEach(x => x.Editable = true);
