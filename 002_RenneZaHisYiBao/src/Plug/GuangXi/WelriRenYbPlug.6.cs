@@ -152,7 +152,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                     list.ForEach(_item =>
                     {
                         msg += string.Format(
-                            "交易明细顺序号：{0},就诊ID：{1}，医院项目编码：{2}，医院项目名称：{3}，医保项目编码{4}", _item.OrderNo,
+                            "交易明细顺序号：{0}，医院项目编码：{1}，医保项目编码{2}", _item.OrderNo,
                             _item.HospitalCode, _item.Ybxmbm);
                     });
                     throw new Exception(msg);
