@@ -123,7 +123,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                     jieSuanInfo.YBTotalPay += decimal.Parse(element.Element("AKC255").Value) + decimal.Parse(element.Element("AKC258").Value);
                     jieSuanInfo.YBTongChouCost += decimal.Parse(element.Element("AKC255").Value);
                     jieSuanInfo.YBGeRenCost += decimal.Parse(element.Element("AKC258").Value);
-                    jieSuanInfo.YBOtherCost += decimal.Parse(element.Element("AKC255").Value) - decimal.Parse(element.Element("AKC255").Value);
+                    jieSuanInfo.YBOtherCost += decimal.Parse(element.Element("AKC264").Value) - decimal.Parse(element.Element("AKC255").Value) - decimal.Parse(element.Element("AKC258").Value) - decimal.Parse(element.Element("DWGRZF").Value);
                     jieSuanInfo.GeRenCash += decimal.Parse(element.Element("DWGRZF").Value);
                     jieSuanInfo.YBBigCost += decimal.Parse(element.Element("AKC254").Value);
                     jieSuanInfo.YBTongChouCost2nd += decimal.Parse(element.Element("JBJJYLZF").Value);
