@@ -105,7 +105,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 					inputXmlFormat.Append("<fpsc_no>").Append("").Append("</fpsc_no>");
 					inputXmlFormat.Append("<trt_cons>").Append("").Append("</trt_cons>");
 					inputXmlFormat.Append(StringTable.StringLookup.Lookup(370420)).Append(StringTable.StringLookup.Lookup(370440));
-					inputXmlFormat.Append("<exp_amt>").Append(patient.RuYuanZhenDuan).Append("</exp_amt>");
+					inputXmlFormat.Append("<exp_amt>").Append("").Append("</exp_amt>");
 					inputXmlFormat.Append("<mdtrt_doctor_id>").Append(patient.ZhuYuanDoctorId).Append("</mdtrt_doctor_id>");
 					inputXmlFormat.Append("<mdtrt_doctor_name>").Append(patient.ZhuYuanDoctor).Append("</mdtrt_doctor_name>");
 					inputXmlFormat.Append("<inpt_bed_no>").Append(patient.BedNo).Append("</inpt_bed_no>");
