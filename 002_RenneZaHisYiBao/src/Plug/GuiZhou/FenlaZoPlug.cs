@@ -226,9 +226,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
                     else
                     {
-                        // The error text comes from "message", not "respInfo"; a reply without
-                        // that key ends in the general catch instead.
-                        return new YBException(tmp["message"]?.ToString() ?? "", context);
+                        // The error text comes from "message"; a reply without that key uses
+                        // "respInfo" instead.
+                        return new YBException((tmp.ContainsKey("message") ? tmp["message"]?.ToString() : message?.ToString()) ?? "", context);
                     }
                 }
                 return null;
