@@ -42,7 +42,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             caseInfo.registerNo = YBProperties[YBConstant.TYSCXXBSQDJHBS];
             caseInfo.fillDept = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
             caseInfo.fillUser = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-            if (string.IsNullOrEmpty(caseInfo.admissionTime) || string.IsNullOrEmpty(caseInfo.admissionWard) || string.IsNullOrEmpty(caseInfo.dischargeDept) || string.IsNullOrEmpty(caseInfo.dischargeTime))
+            if (string.IsNullOrEmpty(caseInfo.admissionTime) || string.IsNullOrEmpty(caseInfo.admissionDept) || string.IsNullOrEmpty(caseInfo.admissionWard) || string.IsNullOrEmpty(caseInfo.dischargeDept) || string.IsNullOrEmpty(caseInfo.dischargeTime))
             {
                 throw new Exception("病案首页入出院信息不完整，请检查");
             }
