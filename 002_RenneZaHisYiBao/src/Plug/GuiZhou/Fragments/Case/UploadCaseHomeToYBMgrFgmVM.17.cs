@@ -30,7 +30,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             ybProperties[StringTable.StringLookup.Lookup(191254)] = caseInfo.Ryzd;
 
             //加载医保费用明细
-            List<YbMzJsxx02> ybCost = await YbMzJsxx02Api.GetMzYbCostInfo(((HisContext)HisContext.his).HospitalCode, patient.Zyh, Patient.Mzlsh);
+            List<YbMzJsxx02> ybCost = await YbMzJsxx02Api.GetMzYbCostInfo(((HisContext)HisContext.his).HospitalCode, patient.Zyh, patient.Mzlsh);
 
             var ybCostProperties = new Dictionary<string, string>();
 
