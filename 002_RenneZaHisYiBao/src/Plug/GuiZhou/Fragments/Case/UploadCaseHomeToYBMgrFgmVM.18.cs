@@ -67,9 +67,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                     { "2", "上传时间" },
                 };
                 this.TimeType = "1";
-                // Names are the keys, so two doctors with the same name make ToDictionary throw,
-                // and the load ends with the error message.
-                this.UserMap = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode).ToDictionary(m => m.Name, m => m.Name);
+                // Names are the keys, so a name shared by two doctors
+                // appears only once.
+                this.UserMap = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode).Select(m => m.Name).Distinct().ToDictionary(n => n, n => n);
                 this.OrgSearchKey = "他院住院病人";
                 this.DoctorParams = RenneZa.His.Common.His.his.HospitalCode + "|2";
                 var depts = LocalCachedQuery<CachedDepartment>
