@@ -41,10 +41,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                             }
                             else
                             {
-                                // A null xmmc gives false, and so does a match at position 0,
-                                // because only an index above 0 counts; both cases fall back to
+                                // A null xmmc gives false, and so does a name without the keyword;
+                                // a match at any position counts. Both false cases fall back to
                                 // the 798 code and label.
-                                dynamic matched = current.xmmc?.IndexOf(StringTable.StringLookup.Lookup(436766)) > 0;
+                                dynamic matched = current.xmmc?.IndexOf(StringTable.StringLookup.Lookup(436766)) >= 0;
                                 current.hmxmbm = matched ? StringTable.StringLookup.Lookup(804) : StringTable.StringLookup.Lookup(798);
                                 current.tempName = matched ? StringTable.StringLookup.Lookup(283344) : StringTable.StringLookup.Lookup(207074);
                             }
