@@ -22,9 +22,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 				return;
 			}
 
-            // Exact, case-sensitive match that includes the trailing space; any other value of
+            // Case-sensitive match that ignores surrounding whitespace; any other value of
             // Type stops the upload.
-            if(!"已结算 ".Equals(Type))
+            if(!"已结算".Equals(Type?.Trim()))
             {
                 ShowErrorMsg("住院号为空该病人已结算才能上传!", IconType.Warning);
 				return;
