@@ -95,8 +95,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                        
                         diag.SortNo = i + 1;
                         // Only the first character of the admission condition is sent. An empty
-                        // cell makes Substring throw.
-                        diag.AdmCondition = trd.GetCell(DiagnosisInfo.DIAG_ADM_CON).Substring(0, 1);
+                        // cell is sent as it is.
+                        string admCon = trd.GetCell(DiagnosisInfo.DIAG_ADM_CON);
+                        diag.AdmCondition = string.IsNullOrEmpty(admCon) ? admCon : admCon.Substring(0, 1);
                         if (ybAreaCode == YbAreaCodes.GUIYANG_XIAN)
                         {
                             // In Guiyang county, an empty name is rejected only when the code is
@@ -112,6 +113,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                             }
                         }
                         diagnoses.Add(diag);
+                    }
+                    if (!string.IsNullOrEmpty(zdError))
+                    {
+                        MessageBox.Show(zdError);
+                        continue;
                     }
                     //操作
                     bool isMainSurgery = true;
