@@ -50,6 +50,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
 
             var ybUploadItems = new List<YBUploadedCostDetailItem>();
+            var pendingTotals = new Dictionary<string, object>();
 
             var reqXml = "";
 
@@ -159,56 +160,56 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // The running totals live in patient.SourceData and are added to, never reset,
                     // so repeated calls for the same patient keep summing. A value that fails to
                     // parse is skipped rather than counted as zero. The stored value must be a
-                    // boxed decimal or the cast throws. These totals are updated before the
-                    // service is called and stay as they are if the call fails.
+                    // boxed decimal or the cast throws. These totals are collected per item and
+                    // added to the patient only after the service call succeeds.
                     if (decimal.TryParse(ybMatch.Value<string>(StringTable.StringLookup.Lookup(261144)), out nonInsuredAmount))
                     {
-                        if (patient.SourceData.ContainsKey(StringTable.StringLookup.Lookup(259308)))
+                        if (pendingTotals.ContainsKey(StringTable.StringLookup.Lookup(259308)))
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259308)] = (decimal)patient.SourceData[StringTable.StringLookup.Lookup(259308)] + nonInsuredAmount;
+                            pendingTotals[StringTable.StringLookup.Lookup(259308)] = (decimal)pendingTotals[StringTable.StringLookup.Lookup(259308)] + nonInsuredAmount;
                         }
                         else
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259308)] = nonInsuredAmount;
+                            pendingTotals[StringTable.StringLookup.Lookup(259308)] = nonInsuredAmount;
                         }
                     }
 
                     decimal einsuredamt;
                     if (decimal.TryParse(ybMatch.Value<string>(StringTable.StringLookup.Lookup(196878)), out einsuredamt))
                     {
-                        if (patient.SourceData.ContainsKey(StringTable.StringLookup.Lookup(259500)))
+                        if (pendingTotals.ContainsKey(StringTable.StringLookup.Lookup(259500)))
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259500)] = (decimal)patient.SourceData[StringTable.StringLookup.Lookup(259500)] + einsuredamt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259500)] = (decimal)pendingTotals[StringTable.StringLookup.Lookup(259500)] + einsuredamt;
                         }
                         else
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259500)] = einsuredamt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259500)] = einsuredamt;
                         }
                     }
 
                     decimal medfeeSumAmt;
                     if (decimal.TryParse(ybMatch.Value<string>(StringTable.StringLookup.Lookup(196806)), out medfeeSumAmt))
                     {
-                        if (patient.SourceData.ContainsKey(StringTable.StringLookup.Lookup(259108)))
+                        if (pendingTotals.ContainsKey(StringTable.StringLookup.Lookup(259108)))
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259108)] = (decimal)patient.SourceData[StringTable.StringLookup.Lookup(259108)] + medfeeSumAmt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259108)] = (decimal)pendingTotals[StringTable.StringLookup.Lookup(259108)] + medfeeSumAmt;
                         }
                         else
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259108)] = medfeeSumAmt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259108)] = medfeeSumAmt;
                         }
                     }
 
                     decimal cashPayAmt;
                     if (decimal.TryParse(ybMatch.Value<string>(StringTable.StringLookup.Lookup(196844)), out cashPayAmt))
                     {
-                        if (patient.SourceData.ContainsKey(StringTable.StringLookup.Lookup(259420)))
+                        if (pendingTotals.ContainsKey(StringTable.StringLookup.Lookup(259420)))
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259420)] = (decimal)patient.SourceData[StringTable.StringLookup.Lookup(259420)] + cashPayAmt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259420)] = (decimal)pendingTotals[StringTable.StringLookup.Lookup(259420)] + cashPayAmt;
                         }
                         else
                         {
-                            patient.SourceData[StringTable.StringLookup.Lookup(259420)] = cashPayAmt;
+                            pendingTotals[StringTable.StringLookup.Lookup(259420)] = cashPayAmt;
                         }
                     }
 
@@ -292,6 +293,18 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             if (lastException != null)
             {
                 throw lastException;
+            }
+
+            foreach (var kvp in pendingTotals)
+            {
+                if (patient.SourceData.ContainsKey(kvp.Key))
+                {
+                    patient.SourceData[kvp.Key] = (decimal)patient.SourceData[kvp.Key] + (decimal)kvp.Value;
+                }
+                else
+                {
+                    patient.SourceData[kvp.Key] = kvp.Value;
+                }
             }
 
             // Only area type 1 reads records back from the reply. For other area types the reply
