@@ -178,8 +178,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             data["lmtpric_hosp_lv"] = GetLmtpricHospLv();
             data["dedc_hosp_lv"] = GetDedcHospLv(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel);
             data["hosp_lv"] = patient.YiLiaoType;
-            data["out_diag_dise_name"] = patient.ChuYuanZhenDuanCode;
-            data["out_diag_dise_code"] = patient.ChuYuanZhenDuan;
+            data["out_diag_dise_name"] = patient.ChuYuanZhenDuan;
+            data["out_diag_dise_code"] = patient.ChuYuanZhenDuanCode;
             data["diag_code"] = patient.BingZhongCode;
             data["diag_name"] = patient.BingZhongName;
             Dictionary<string, object> request = new Dictionary<string, object>();
@@ -209,8 +209,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 detail["fee_ocur_time"] = DateTime.Parse(item.ChuFangDate).ToString(DateTimeFormat);
                 detail["medins_list_codg"] = item.YBItemCode;
                 detail["rxno"] = item.HisItemCode;
-                detail["dscg_tkdrug_flag"] = item.TotalAmount;
-                detail["det_item_fee_sumamt"] = item.Quantity;
+                detail["dscg_tkdrug_flag"] = item.ChuYuanDaiYaoFlag;
+                detail["det_item_fee_sumamt"] = item.TotalAmount;
                 detail["pric"] = item.UnitPrice;
                 detail["medc_way_name"] = item.JiXing;
                 detail["medc_frqu_name"] = item.PinCi;
