@@ -304,6 +304,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     requestBuilder.Append("</DAID>").AppendLine();
                 }
 
+                requestBuilder.Append("</Cost>").Append("</Costs>").AppendLine();
+
                 // The built fragment is placed into the shared settlement template.
                 string xml = String.Format(TempletXmls.SettlementPublicTool, requestBuilder);
 
