@@ -158,7 +158,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Only two values are written: a type equal to the first string is kept, and every
                 // other type becomes the second.
                 requestBuilder.Append(StringTable.StringLookup.Lookup(425392))
-                    .Append(s.Type.Equals(StringTable.StringLookup.Lookup(804)) ? StringTable.StringLookup.Lookup(804) : StringTable.StringLookup.Lookup(798))
+                    .Append(StringTable.StringLookup.Lookup(804).Equals(s.Type) ? StringTable.StringLookup.Lookup(804) : StringTable.StringLookup.Lookup(798))
                     .Append(StringTable.StringLookup.Lookup(425428)).AppendLine();
                 requestBuilder.Append(StringTable.StringLookup.Lookup(425244)).Append(s.Name).Append(StringTable.StringLookup.Lookup(425280)).AppendLine();
                 requestBuilder.Append(StringTable.StringLookup.Lookup(425318)).Append(s.Code).Append(StringTable.StringLookup.Lookup(425354)).AppendLine();
