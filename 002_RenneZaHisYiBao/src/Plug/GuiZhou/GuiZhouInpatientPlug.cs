@@ -246,6 +246,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // ipt_medreg_id is filled from patient.YiBaoId.
             par += "<data>"+"<ipt_medreg_id>" + patient.YiBaoId + "</ipt_medreg_id> ";
             par += "<canc_optins>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</canc_optins>";
+            par += "</data>";
             par = BuildDataInputsInputXml(par);
             YBException exec = null;
             string outPut = null;
@@ -285,7 +286,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             par += "<dscg_cond>" + patient.RuYuanZhenDuan + "</dscg_cond>";
             par += "<dise_code>" + FindYdDeptYBCodeById(patient.RuYuanKeShi) + "</dise_code>";
             par += "<dise_name>" + patient.RuYuanKeShiName + "</dise_name>";
-            par += "<divo_code>" + FindYBCodeById(patient.ZhuYuanDoctorId) + "</divo_code>";
+            par += "<divo_code>" + FindYBCodeById(patient.MenZhenDoctorId) + "</divo_code>";
             par += "<divo_name>" + patient.MenZhenDoctor + "</divo_name>";
             par += "<bed_no>" + patient.BedNo + "</bed_no>";
             par += "<hosp_med_rcd_no>" + (!String.IsNullOrEmpty(patient.BingLiNo) ? patient.BingLiNo : patient.ZhuYuanNo) + "</hosp_med_rcd_no>";
