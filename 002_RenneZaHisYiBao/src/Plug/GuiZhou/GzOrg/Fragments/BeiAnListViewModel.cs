@@ -329,6 +329,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // The local record is marked filed only after Call2507 returns. If the call
                 // throws, the record keeps its previous state.
                 await ZyPatientYwshbaAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientYwshba>(dic, '_'));
+                this.LoadData(this.PageIndex);
             }
             catch (Exception ex)
             {
