@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Exceptions;
 using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
+using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
 using RenneZa.His.YiBao.Util;
 using Xunit;
 
@@ -204,6 +205,20 @@ namespace RenneZa.His.YiBao.Tests
                 Assert.Null(args.list_11301);
                 YBCommUtil.hospitalUseYB = null;
             }
+        }
+
+        [Fact]
+        public void AReferralFilingSavedLocallyKeepsItsEndDate()
+        {
+            api.Routes["api/entity8/zyPatientZybas"] = Host.Ok("1");
+            var vm = new EditGzOrgZhuanYuanBeiAnFgmVM();
+            vm.BEGNDATE = new DateTime(2026, 1, 5);
+            vm.ENDDATE = new DateTime(2026, 1, 25);
+            vm.SaveCommand.Execute(null);
+
+            for (int i = 0; i < 100 && api.To("zyPatientZybas").Count == 0; i++) System.Threading.Thread.Sleep(20);
+            var saved = JObject.Parse(api.To("zyPatientZybas").Single().Body);
+            Assert.Equal(20L * 86400000, (long?)saved["EndDate"] - (long?)saved["BegnDate"]);
         }
     }
 }
