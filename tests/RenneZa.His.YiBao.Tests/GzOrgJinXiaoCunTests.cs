@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments;
 using RenneZa.His.YiBao.Service;
 using RenneZa.His.YiBao.Util;
 using Xunit;
@@ -99,6 +100,23 @@ namespace RenneZa.His.YiBao.Tests
                 Assert.Throws<ArgumentException>(() => YBJinXiaoCunService.New(9999));
                 YBCommUtil.hospitalUseYB = null;
             }
+        }
+
+        [Fact]
+        public void TheSaleDialogTakesTheTradeFlagOfEachRecordItIsGiven()
+        {
+            var vm = new GzOrg3505YiDianFgmVM();
+            vm.SetRec(new UploadModel3505 { medListCodg = "X1" },
+                new UploadModel3505 { medListCodg = "X1", trdnFlag = "1" });
+            Assert.True(vm.IsTran);
+
+            // The next record's insurer copy has no trade flag, so the count cannot be built.
+            vm.ResetRec();
+            vm.SetRec(new UploadModel3505 { medListCodg = "X2" },
+                new UploadModel3505 { medListCodg = "X2" });
+            Assert.Null(vm.IsTran);
+            vm.BuildCommand.Execute(null);
+            Assert.Equal("获取不到交易非周期字段", vm.Message);
         }
     }
 }

@@ -320,13 +320,18 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             // Static Equals treats two null codes as matching.
             IsEqualsYb = Equals(hisRec.medListCodg, ybRec.medListCodg);
             IsMatchYbCode = IsEqualsYb ? "匹配" : "不匹配";
-            // IsTran and IsNotTran change only when trdnFlag is non-empty. Otherwise they keep the
-            // values from the previous record, because ResetRec does not clear them.
+            // IsTran and IsNotTran are set from trdnFlag when it is non-empty. Otherwise both are
+            // cleared to null.
             if (!string.IsNullOrEmpty(ybRec.trdnFlag))
             {
                 IsTran = "1".Equals(ybRec.trdnFlag);
                 // IsTran is never null here, so IsNotTran is just its negation.
                 IsNotTran = IsTran != null ? !IsTran : null;
+            }
+            else
+            {
+                IsTran = null;
+                IsNotTran = null;
             }
             reason = null;
             YbCostListJson = hisRec.CostInfo != null ? JsonConvert.SerializeObject(hisRec.CostInfo, Formatting.Indented) : null;
@@ -446,7 +451,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             // ResetRec zeroes leftRelNum and BuildNeedNum sets it, so a nonzero value here means
             // both code sets below have been filled.
-            if (leftRelNum == 0)
+            if (leftRelNum <= 0)
             {
                 ShowErrorMsg("上传数量已大于等于开立数量，不允许重新上传，如上传有误，请下载后重新匹配上传");
                 return;
