@@ -17,12 +17,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 
             if (selectedRec == null || selectedRec.RecId == 1 || selectedRec.RecId == 1)
             {
-                throw new Exception("没有选中任何记录");
+                ShowSuccessMsg("没有选中任何记录");
+                return;
             }
 
             var records = (List<object>)selectedRec.Children ?? new List<object>();
 
-            if (records.Count <= selectedRec.ChildCount)
+            if (records.Count <= 0)
             {
                 ShowSuccessMsg("当前疫情防控记录没有任何子记录，操作中断");
                 return;
