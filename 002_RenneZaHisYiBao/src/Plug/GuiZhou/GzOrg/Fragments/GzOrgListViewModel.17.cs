@@ -63,7 +63,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         }
                         // Database time, not the local clock, stamps the saved result.
                         var timeInfo = ybPlug.HisFrame.BaseService.GetDbCurrentDateTime();
-                        ToolLib.UploadToolZy.SaveUploadInfo(ybPlug, Category, "3505", ybRec, json.ToString(), null, null, timeInfo);
+                        ToolLib.UploadToolZy.SaveUploadInfo(ybPlug, Category, "3505", hisRec, json.ToString(), null, null, timeInfo);
                         return true;
                     };
                     var uploadRes = UploadTool3505.Job1UploadCombined(ybPlug, ybPlug.ConfigInfo, data.ToString(), operaStr, "", "", false, RowMatcher);
