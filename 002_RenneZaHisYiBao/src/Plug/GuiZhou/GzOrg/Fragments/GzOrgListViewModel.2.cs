@@ -67,7 +67,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                  { "status_code",rec.status_code },
                  { "send_type",rec.status },
                  { "INHOS_DATE",rec.INHOS_DATE?.ToString("yyyy-MM-dd HH:mm:ss") },
-                 { "OUTP_DATE",rec.INHOS_DATE?.ToString("yyyy-MM-dd HH:mm:ss") },
+                 { "OUTP_DATE",rec.OUTP_DATE?.ToString("yyyy-MM-dd HH:mm:ss") },
                  { "yb_upd_comt","" },
                  { "ss",rec.enc_no },
                  { "se_ar_code","" },
