@@ -86,7 +86,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
 				dynamic cost0=costInfoList.Find(c=>
 				UiDynamicUtil.GetCtlValue(c,YBZhuYuanPatient.BEN_ZYBRXX_DJH)+""
 				==
-				""+UiDynamicUtil.GetCtlValue(selectRec+"",YBZhuYuanPatient.BEN_ZYBRXX_DJH));
+				""+UiDynamicUtil.GetCtlValue(selectRec,YBZhuYuanPatient.BEN_ZYBRXX_DJH));
 				if (cost0!=null) {
 					hisRec.CostInfo = cost0;
 					hisRec.medListCodg = cost0.medListCodg;
@@ -183,7 +183,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
 				// Detail queries run only for uploads whose trdnFlag matches the selected
 				// record's.
 				foreach (var item in (validUploadCostList.Where(m=>(m["trdnFlag"]+"")
-					.Equals(UiDynamicUtil.GetCtlValue(selectRec+"","trdnFlag")+""))))
+					.Equals(UiDynamicUtil.GetCtlValue(selectRec,"trdnFlag")+""))))
 				{
 					IDictionary<string, object> rec3513 = this.Create3513Params(pendingValue, selectRec);
 					rec3513["Ben_ZYBRXX_DJH"] = selectRec.djh;
@@ -217,13 +217,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
 					ybRec1.drugTracCodgSet = drugTracCodgSet;
 				}
 			}
-			// The dialog is built once. Closing it refreshes the list.
+			// The dialog is built once per opening. Closing it refreshes the list and releases it.
 			if (yiDianFragment == null)
 			{
 				yiDianFragment = new GzOrg3505YiDianFgm();
 				var fragmentDialogWindow = new FragmentDialogWindow(yiDianFragment, null);
 				fragmentDialogWindow.Closed += delegate
 				{
+					yiDianFragment = null;
 					this.QueryWisData();
 				};
 				fragmentDialogWindow.Show();
