@@ -71,6 +71,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         if (recList == null || !recList.Any())
                         {
                             await GetListOfrec(this.Patient.Entity, rec);
+                            recList = (List<object>)rec.Details;
                         }
 
                         if (recList == null || !recList.Any())
