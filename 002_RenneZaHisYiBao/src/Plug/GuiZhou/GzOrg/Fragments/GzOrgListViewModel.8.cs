@@ -39,8 +39,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 ShowErrorMsg("请选择需要下载的明细", IconType.Warning);
                 return;
             }
-            // Answering No does not cancel. It only skips the reload-and-retry for failed records.
+            // Answering No cancels the download. Answering Yes also enables the reload-and-retry for failed records.
             bool downloadAgain = WdWinUtils.AskYesNo($"确定下载选中的 {recList.Count} 条处方信息?", "确定") == MessageBoxResult.Yes;
+            if (!downloadAgain)
+            {
+                return;
+            }
 
             var yb = YBService.New(GzOrgYbPlug.ID, true);
             var guiZhouYb = (GzOrgYbPlug)yb.Interface;
