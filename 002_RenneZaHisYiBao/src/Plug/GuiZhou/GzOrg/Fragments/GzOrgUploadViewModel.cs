@@ -206,6 +206,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 {"确定","全部" },
                 {"已上传","已上传" }
             };
+            // Starts on "确定" (全部), the status every query sent before the choice was passed on.
+            UploadStatus = "确定";
         }
         #endregion
         #region 方法
@@ -219,7 +221,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                ["Begin"]=Begin,
                ["End"]=End,
                ["yybs"]=Key,
-               ["status"]="确定"
+               ["status"]=UploadStatus
         }, PageSize, index);
 
             PageIndex = index;
