@@ -296,11 +296,18 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         //读取备案住院信息
         private void OnReadCardCommand(object obj)
         {
-            var ybsvc = YBService.New(RaldaVioYbPlug.ID, true);
-            var patient = ybsvc.GetPatient();
-            // This only fills the search key from the card. The list is not reloaded until a
-            // search is run.
-            this.Key = patient.Id;
+            try
+            {
+                var ybsvc = YBService.New(RaldaVioYbPlug.ID, true);
+                var patient = ybsvc.GetPatient();
+                // This only fills the search key from the card. The list is not reloaded until a
+                // search is run.
+                this.Key = patient.Id;
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("读卡出错" + ex.Message);
+            }
         }
         //备案
         private void OnBeiAnCommand(object obj)

@@ -397,8 +397,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// </summary>
         private void OnReadCardCommand(object obj)
         {
-            var patient = YBService.New(HuaXinYbPlug.ID, true).GetPatient(null, null);
-            Key = patient.Id;
+            try
+            {
+                var patient = YBService.New(HuaXinYbPlug.ID, true).GetPatient(null, null);
+                Key = patient.Id;
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("读卡出错" + ex.Message, IconType.Error);
+            }
         }
 
         /// <summary>

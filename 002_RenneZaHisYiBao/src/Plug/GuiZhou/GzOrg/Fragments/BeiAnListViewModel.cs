@@ -254,8 +254,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 
         private void OnReadCardCommand(object obj)
         {
-            var patient = YBService.New(GzOrgYbPlug.ID, true).GetPatient();
-            this.Key = patient.Id;
+            try
+            {
+                var patient = YBService.New(GzOrgYbPlug.ID, true).GetPatient();
+                this.Key = patient.Id;
+            }
+            catch (Exception ex)
+            {
+                this.ShowErrorMsg("读卡时错误：" + ex.Message, RenneZa.Common.Constant.IconType.Warning);
+            }
         }
 
         /// <summary>

@@ -252,8 +252,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 
         private void OnReadCardCommand(object obj)
         {
-            var patient = YBService.New(GzOrgYbPlug.ID, true).GetPatient();
-            this.Key = patient.Id;
+            try
+            {
+                var patient = YBService.New(GzOrgYbPlug.ID, true).GetPatient();
+                this.Key = patient.Id;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMsg("读卡出错" + e.Message);
+            }
         }
 
         private async void LoadData(int index)
