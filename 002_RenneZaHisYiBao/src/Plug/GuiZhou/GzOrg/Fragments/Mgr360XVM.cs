@@ -130,6 +130,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     data["UPLOAD_ID"] = SnowflakeTool.NextId().ToString();
 
                     await ZyPatientFzffAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientFzff>((IDictionary<string, Object>)data, '_'));
+
+                    LoadData(PageIndex);
                 }
                 catch (Exception ex)
                 {
@@ -140,6 +142,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
 
         private void OnSearchYbCommand(Object obj)
         {
+            Rec3601 = null;
             // A null selection gives null here, so it fails the check just as a row that is not
             // uploaded does.
             if (!"1".Equals((SelectedRec as dynamic)?.UPLOAD_STATUS))
