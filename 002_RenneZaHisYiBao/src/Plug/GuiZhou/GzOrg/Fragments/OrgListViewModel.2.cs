@@ -18,10 +18,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         /// Any argument that is not an int, including null, loads with 0.
         /// </summary>
         public async void LoadData(object param) {
-            if (param is int) {
-                await LoadData((int)param);
-            } else {
-                await LoadData(0);
+            try {
+                if (param is int) {
+                    await LoadData((int)param);
+                } else {
+                    await LoadData(0);
+                }
+            } catch (Exception e) {
+                ShowErrorMsg("操作失败：" + e.Message);
             }
         }
 
