@@ -10,7 +10,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
         public async Task InitUI(dynamic rec, dynamic order) {
             // Codes already on the record are reused: only their check flags are cleared, and no
             // request is sent.
-            if (rec == null || rec.TracingCodeList != null) {
+            if (rec == null) {
+                return;
+            }
+            if (rec.TracingCodeList != null) {
                 foreach (dynamic item in rec.TracingCodeList) {
                     item.IsChecked = false;
                 }
