@@ -268,7 +268,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         InvChgUploadStatus = 0,
                         InvChgUploadUserId = His.his.UserId,
                         InvChgUploadUserName = His.his.UserName,
-                        InvChgUploadTime = (DateTime)rec.UploadTime,
+                        InvChgUploadTime = uploadTime,
                         InvChgUploadId = uploadId,
                     });
                     rec.InvChgUploadStatus = ret;
