@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 Lookup(228464), Lookup(228476), Lookup(228498), Lookup(169544), Lookup(228522), Lookup(228544),
                 Lookup(228562), Lookup(228584), Lookup(228596), Lookup(228618), Lookup(228668), Lookup(228708),
                 Lookup(228722), Lookup(228754), Lookup(228776), Lookup(169586), Lookup(228796), Lookup(228818),
-                Lookup(228838), Lookup(228860),
+                Lookup(228838), Lookup(228860), Lookup(204340),
                 "PAGE"
             };
             coursrinfo_fields = new HashSet<string>
