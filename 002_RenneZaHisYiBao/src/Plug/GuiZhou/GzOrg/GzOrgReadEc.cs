@@ -141,7 +141,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg
             // The QR path sends a single request under the funcId "2.2" set above. It has no
             // busniessSeq or authNo.
             funcInput["hosId"] = His.his.YBHospitalCode;
-            funcInput["faceFlag"] = "1";
+            funcInput["faceFlag"] = "0";
             funcInput["cardSecret"] = "";
             funcInput["opter"] = His.his.UserId.ToString();
             funcInput["opterName"] = His.his.UserName;
