@@ -555,7 +555,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 xml.Append(StringTable.StringLookup.Lookup(263806)).Append("").AppendLine(StringTable.StringLookup.Lookup(263838));
                 if (areaType == 1)
                 {
-                    xml.Append(StringTable.StringLookup.Lookup(263872)).Append(gongJi.MdtrtId).AppendLine(StringTable.StringLookup.Lookup(263912));
+                    xml.Append(StringTable.StringLookup.Lookup(263872)).Append(gongJi.InitMdtrtId).AppendLine(StringTable.StringLookup.Lookup(263912));
                     xml.Append(StringTable.StringLookup.Lookup(263954)).Append(gongJi.InitSetlId).AppendLine(StringTable.StringLookup.Lookup(263992));
                     xml.Append(StringTable.StringLookup.Lookup(264032)).Append(gongJi.InitCertno).AppendLine(StringTable.StringLookup.Lookup(264068));
                     xml.Append(StringTable.StringLookup.Lookup(264106)).Append(gongJi.InitMedType).AppendLine(StringTable.StringLookup.Lookup(264146));
@@ -583,8 +583,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 xmlText = xmlText.Replace(StringTable.StringLookup.Lookup(264858), StringTable.StringLookup.Lookup(264864)).Replace(StringTable.StringLookup.Lookup(264874), "");
                 exception = CallServiceYD(context, fun, isYuJieSuan ? StringTable.StringLookup.Lookup(264896) : StringTable.StringLookup.Lookup(264880), xmlText, ref returnValue, insuplc_admdvs, false, "", false, headers);
                 // The local id replaces gongJi.MdtrtId before the failure check. A failed call
-                // still leaves the new id on gongJi, and an area type 1 settle after it sends that
-                // id in its XML.
+                // still leaves the new id on gongJi.
                 gongJi.MdtrtId = localMdtrtId;
                 if (exception != null) throw exception;
             }
