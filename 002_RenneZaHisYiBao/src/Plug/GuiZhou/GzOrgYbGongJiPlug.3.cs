@@ -202,8 +202,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 { YbDict.sfzhm, yBPatients[YbDict.sfzhm]},
                 { YbDict.xb, yBPatients[YbDict.xb]},
                 { YbDict.csrq, yBPatients[YbDict.csrq]},
-                { YbDict.cbzchbm, yBPatients[YbDict.xb]},
-                { YbDict.ywzchbm, yBPatients[YbDict.csrq]},
+                { YbDict.cbzchbm, yBPatients[YbDict.cbzchbm]},
+                { YbDict.ywzchbm, yBPatients[YbDict.ywzchbm]},
                 { YbDict.ryzt, yBPatients[YbDict.ryzt]}
             };
             input = inputs;
