@@ -324,7 +324,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                                 model.Jsxx01List[0].Rc18 = jieSuan.YiBaoId;
                                 model.Jsxx01List[0].Rc19 = jieSuan.JieSuanId;
 
-                                model.YBTotalPay += jieSuan.YBGeRenCost;
+                                model.YBTotalPay += jieSuan.YBTotalPay;
                                 model.YBGeRenCost += jieSuan.YBGeRenCost;
                                 // As in the JSON branch, cash is replaced rather than added.
                                 model.GeRenCash = jieSuan.GeRenCash;
