@@ -69,7 +69,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // The area code of the fetched settlement record decides whether the refund
                     // goes through the cross-region service or the local one.
                     int areaType = GetAreaType(areaCode);
-                    InitBuss(firstPatient.AreaType);
+                    InitBuss(areaType);
                     if (IsYdPatient(areaType.ToString()))
                     {
                         // The cross-region service takes an XML body, with the settlement and
