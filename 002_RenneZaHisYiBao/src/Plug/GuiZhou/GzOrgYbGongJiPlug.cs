@@ -185,14 +185,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             jieSuan1.HospitalPay = NumberUtil.ToDecimal(setlinfo_Json.Value<decimal?>("hifob_pay"));
                             // For example, Cost 150 with cash_payamt 30 gives 120.
                             jieSuan1.YBTotalPay = jieSuan1.Cost - jieSuan1.GeRenCash;
-                            var ybJsId = setlinfo_Json.Value<string>("YBJieSuanId");
+                            var ybJsId = setlinfo_Json.Value<string>("setl_id");
                             // This overwrites any earlier value under this key with the second
                             // settlement's id.
                             patient["YBJieSuanId"] = ybJsId;
                             jieSuan1.YBJieSuanId = ybJsId;
-                            // The response must contain hsp_pay03list here. Its raw JSON text is
-                            // kept in RCArray[13].
-                            var _jsonStr = ((result_Json.Value<JArray>("hsp_pay03list")).ToString());
+                            // The raw JSON text of hsp_pay03list is kept in RCArray[13], or an
+                            // empty list when the response has none.
+                            var _jsonStr = hsp_pay03list != null ? hsp_pay03list.ToString() : "[]";
                             jieSuan1.RCArray[13] = _jsonStr;
                             // The first record belongs to the base settlement. It receives the
                             // second fund's personal amount and ids so the two records point to
@@ -323,7 +323,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                                 jieSuan.Jsxx01List[0].Rc17 = "0";
                                 jieSuan.Jsxx01List[0].Rc18 = jieSuan1.YiBaoDengJiId;
                                 jieSuan.Jsxx01List[0].Rc19 = jieSuan1.YBJieSuanId;
-                                jieSuan.YBTotalPay += jieSuan1.YBGeRenCost;
+                                jieSuan.YBTotalPay += jieSuan1.YBTotalPay;
                                 jieSuan.YBGeRenCost += jieSuan1.YBGeRenCost;
                                 jieSuan.GeRenCash = jieSuan1.GeRenCash;
                                 var jiesuan01 = YBCommUtil.GetMzJs01(GzOrgYbPlug.ID.ToString(), patient.MenZhenNo, gongJi.AutherMedType, jieSuan1);
