@@ -95,7 +95,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var param2 = new Dictionary<string, object>();
                 param2["mdtrt_id"] = mdtrt_id;
                 param2["psn_no"] = patient.GeRenCode;
-                param2["psn_type"] = patient.YBPayType;
+                param2["psn_type"] = patient.InsureType;
 
                 // Must equal setl_time from the registration call exactly, so both are derived
                 // from the same settleTime (BeginDate 09:15:30 becomes 09:05:30, sent as
