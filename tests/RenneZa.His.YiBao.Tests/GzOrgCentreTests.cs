@@ -171,6 +171,44 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void UndoingAnOutpatientSettlementCallsTheCentreForEveryPendingStep()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN4\\\"}}\"}";
+                var plug = new GzOrgYbPlug();
+                var context = new YBContext();
+                Assert.True(plug.Init(context));
+
+                // The second and third undo steps pending on the context (the keys the settlement
+                // left there), for a patient with its visit and batch numbers.
+                var patient = new YBMenZhenPatient { GeRenCode = "P1" };
+                patient["193748"] = "M1";
+                patient["200750"] = "B1";
+                patient["191254"] = "520100";
+                context["202668"] = "S2";
+                context["202756"] = "S3";
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m2\",\"sign_string\":\"\",\"output\":\"{}\"}";
+                int before = centre.Requests.Count;
+                plug.MenZhenJieSuanUndo(patient);
+
+                var sent = centre.Requests.Skip(before).Select(r => JObject.Parse(r.Body)).ToList();
+                Assert.Equal(2, sent.Count);
+                Assert.Contains("B1", sent[0]["input"].ToString());
+                Assert.Contains("M1", sent[1]["input"].ToString());
+                Assert.False(context.ContainsKey("202668"));
+                Assert.False(context.ContainsKey("202756"));
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
         public void ACatalogueQueryFillsTheListOfItsCode()
         {
             using (var centre = new Host())

@@ -67,6 +67,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     ex = null;
                     outInfo = null;
                     command = StringLookup.Lookup(202694);
+                    ex = CallService(context, command, command, input, ref outInfo, patient[StringLookup.Lookup(191254)].ToString(), false, "", false);
                     if (ex != null)
                     {
                         throw ex;
@@ -87,6 +88,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     ex = null;
                     outInfo = null;
                     command = StringLookup.Lookup(163042);
+                    ex = CallService(context, command, command, input, ref outInfo, patient[StringLookup.Lookup(191254)].ToString(), false, "", false);
                     if (ex != null)
                     {
                         throw ex;
