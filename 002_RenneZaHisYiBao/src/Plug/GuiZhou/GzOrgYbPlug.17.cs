@@ -261,7 +261,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 checkData = new Dictionary<string, object>();
                 checkData[StringTable.StringLookup.Lookup(193098)] = setlinfo[StringTable.StringLookup.Lookup(193098)];
-                checkData[StringTable.StringLookup.Lookup(193748)] = StringTable.StringLookup.Lookup(193748);
+                checkData[StringTable.StringLookup.Lookup(193748)] = setlinfo[StringTable.StringLookup.Lookup(193748)];
                 data = new Dictionary<string, object>();
                 data[StringTable.StringLookup.Lookup(191184)] = checkData;
                 ybException = null;
