@@ -91,7 +91,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 //发送请求参数：
                 var dictInput = new Dictionary<string, object>();
-                dictInput["opter_id"] = RenneZa.His.Common.His.his.UserYbCode; //操作员编号
+                dictInput["opter_id"] = string.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.UserYbCode) ? RenneZa.His.Common.His.his.UserId.ToString() : RenneZa.His.Common.His.his.UserYbCode; //操作员编号
                 // A null or empty signNo falls back to SIGN_NO, the value stored by the last
                 // successful SignIn.
                 dictInput["sign_no"] = string.IsNullOrEmpty(signNo) ? SIGN_NO : signNo;
