@@ -22,9 +22,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         public override Dictionary<string, string> GetDictByCode(string code)
         {
-            // Both 60 and 61 become 190 here, before any other check runs.
-            if (string.Equals(code, "60")
-             || string.Equals(code, "61"))
+            // 60 becomes 190 here, before any other check runs.
+            if (string.Equals(code, "60"))
                 code = "190";
 
             // 53 and 55 are aliases that take the fixed lists of 105 and 107 further down.
