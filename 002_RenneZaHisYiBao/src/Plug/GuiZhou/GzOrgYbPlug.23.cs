@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 				// Only admission, discharge and outpatient registration write a yw_type element;
 				// outpatient charges send none, and registration sends it empty.
 				if (param.QingSuanType == "住院入院登记" || param.QingSuanType == "住院出院办理") {
-					strBuilder.Append("<!--yw_type:0预结算、1结算、2登记、3出院-->").Append("<yw_type>").Append(param.QingSuanType).AppendLine("</yw_type>");
+					strBuilder.Append("<!--yw_type:0预结算、1结算、2登记、3出院-->").Append("<yw_type>").Append(param.QingSuanType == "住院入院登记" ? "2" : "3").AppendLine("</yw_type>");
 				} else if (string.Equals(param.QingSuanType, "门诊挂号")) {
 					strBuilder.Append("<!--yw_type:0预结算、1结算、2登记、3出院-->").Append("<yw_type>").AppendLine("</yw_type>");
 				}
