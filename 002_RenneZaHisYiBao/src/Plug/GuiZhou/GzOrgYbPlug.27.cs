@@ -258,9 +258,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 							throw ex;
 
 						var xmlElement = XElement.Parse(Output).Element("balanceinfos");
-						// A response without balanceinfos makes this loop throw, and the error
-						// surfaces as a YBException.
-						foreach (var element in xmlElement?.Elements())
+						// A response without balanceinfos adds no records for that day.
+						foreach (var element in xmlElement?.Elements() ?? Enumerable.Empty<XElement>())
 						{
 							IDictionary<string, object> resultData = new ExpandoObject();
 							foreach (var it in fieldMap)
