@@ -443,6 +443,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Maps a status code to the dialog title. For a code missing from the map,
                 // GetValueOrDefault gives a null title.
                 var ordStasMap = FieldValueMap["OrdStas"];
+                var pollMethod = method;
+                var pollPostData = postData;
 
                 #region 循环查询方法
                 // Polling runs on a thread-pool task that is not awaited, and it stops only when
@@ -456,7 +458,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // A failed query is skipped and retried after the next delay without
                         // closing the dialog. While the platform keeps failing, only the user can
                         // end the wait.
-                        ex = CallService(context, method, "QueryOrderDetail", postData, ref result, "", false, "", false);
+                        ex = CallService(context, pollMethod, "QueryOrderDetail", pollPostData, ref result, "", false, "", false);
                         if (ex != null)
                         {
                             continue;
@@ -492,6 +494,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // throw sends the flow to the catch, which cancels the order.
                 if (dialog.ShowDialog() == false)
                 {
+                    isBreak = true;
                     throw new Exception("支付中断，请重新支付");
                 }
                 else

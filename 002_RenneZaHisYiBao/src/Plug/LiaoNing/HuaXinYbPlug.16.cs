@@ -254,6 +254,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // FieldValueMap supplies the title text for a status. An unmapped status shows
                 // "中".
                 var ordStasMap = FieldValueMap["ordStas"];
+                var pollMethod = method;
+                var pollPostData = postData;
 
                 Task.Run(async () =>
                 {
@@ -262,10 +264,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         // Each status query waits 3 seconds, so the first poll comes 3 seconds
                         // after the initial J-QueryPayStas.
                         await Task.Delay(3000);
-                        // The poll reuses method and postData from the J-QueryPayStas call, so
-                        // both must still hold that request when this task starts; each poll
-                        // therefore sends the same sendUid.
-                        ex = CallService(context, method, "scripts/LiaoNing/Service.groovy", postData, ref result1, "", false, "");
+                        // The poll keeps the J-QueryPayStas request, so each poll sends the same
+                        // sendUid.
+                        ex = CallService(context, pollMethod, "scripts/LiaoNing/Service.groovy", pollPostData, ref result1, "", false, "");
                         if (ex != null)
                         {
                             isBreak = true;
@@ -294,6 +295,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // catch block and cancels the remote order.
                 if (dialog.ShowDialog() == false)
                 {
+                    isBreak = true;
                     throw new Exception("您手动取消了本次交易");
                 }
 
