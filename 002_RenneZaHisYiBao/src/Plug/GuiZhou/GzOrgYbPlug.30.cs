@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 string methodName = "0000";
                 string res = null;
                 string url = MetodUrl.UploadCaseInfo;
-                err = CallService(context, url, methodName, data, ref res);
+                err = CallService(context, url, methodName, para, ref res);
 
                 if (err != null) { throw err; }
 
