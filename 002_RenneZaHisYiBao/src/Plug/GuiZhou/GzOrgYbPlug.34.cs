@@ -211,7 +211,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         item.fsystemname = GetFieldValueByKey("fsystemname", item.fsystemname);
                         item.flmttypcode = GetFieldValueByKey("flmttypcode", item.flmttypcode);
                         item.flmtpricstd = GetFieldValueByKey("flmtpricstd", item.flmtpricstd);
-                        item.flmttypunt = GetFieldValueByKey("flmttypcode", item.flmttypunt);
+                        item.flmttypunt = GetFieldValueByKey("flmttypunt", item.flmttypunt);
                         item.fprodiclcobllmtflag = GetFieldValueByKey("fprodiclcobllmtflag", item.fprodiclcobllmtflag);
                         item.fdivgetinsupthdrugtypflag = GetFieldValueByKey("fdivgetinsupthdrugtypflag", item.fdivgetinsupthdrugtypflag);
                         item.flmttypname = GetFieldValueByKey("flmttypname", item.flmttypname);
