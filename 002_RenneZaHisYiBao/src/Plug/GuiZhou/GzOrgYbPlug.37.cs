@@ -354,22 +354,18 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     {
                         ret = 1; //异地
                     }
-
-
-                    //苏州异地医保
-                    if (!string.IsNullOrWhiteSpace(SZ_URL))
-                    {
-                        if ("3205".Equals(insuplc_admdvs.Substring(0, 4)))
-                        {
-                            ret = 3; //异地苏州
-                        }
-                    }
                 }
             }
             else
             {
                 //异地
                 ret = 2;
+
+                //苏州异地医保
+                if (!string.IsNullOrWhiteSpace(SZ_URL) && insuplc_admdvs.StartsWith("3205"))
+                {
+                    ret = 3; //异地苏州
+                }
             }
 
             return ret;
