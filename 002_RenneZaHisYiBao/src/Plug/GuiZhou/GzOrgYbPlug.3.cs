@@ -118,7 +118,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     string p1_json = JsonConvert.SerializeObject(dic_p1_head);
                     inputLog = $"URL：{_URL}，参数集合{"{p1_head:" + (string.IsNullOrEmpty(API_KEY) ? p1_json : p1_json.Replace(API_KEY, "******")) + "}" }";
 
-                    var sendByte = new byte[1024];
+                    var sendByte = new byte[1024 * 1024];
                     int returnCode = 0;
                     try
                     {

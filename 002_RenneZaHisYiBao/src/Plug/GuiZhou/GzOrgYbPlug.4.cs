@@ -97,9 +97,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     input = URL + "&input=" + ybInputStr;
 
-                    // The reply is read back from a fixed 1024-byte buffer. Unused bytes decode as
+                    // The reply is read back from a fixed 1 MB buffer. Unused bytes decode as
                     // '\0' and are trimmed below.
-                    byte[] strbtye = new byte[1024];
+                    byte[] strbtye = new byte[1024 * 1024];
                     int count = 0;
                     try
                     {
