@@ -189,9 +189,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                     fileIndex++;
                 }
                 else {
-                    // A service error ends the download without throwing, and files already
-                    // written for earlier pages are kept.
+                    // A service error ends the download and is thrown to the caller, and files
+                    // already written for earlier pages are kept.
                     isCotinue = false;
+                    throw ex;
                 }
             } while (isCotinue);
         }
