@@ -196,11 +196,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // ends the loop with an error. Exactly 6 polls again.
                         if (status < 6)
                         {
-                            fgm.Model.Text = global::StringTable.StringLookup.Lookup(452716) + ordStasMap[global::StringTable.StringLookup.Lookup(174954)] + global::StringTable.StringLookup.Lookup(452752);
+                            fgm.Model.Text = global::StringTable.StringLookup.Lookup(452716) + ordStasMap[ordStas] + global::StringTable.StringLookup.Lookup(452752);
                         }
                         else if (status > 6)
                         {
-                            throw new Exception(global::StringTable.StringLookup.Lookup(452774) + ordStasMap[global::StringTable.StringLookup.Lookup(174954)]);
+                            throw new Exception(global::StringTable.StringLookup.Lookup(452774) + ordStasMap[ordStas]);
                         }
                         // Awaited, so the UI thread stays free between polls, 800 ms apart.
                         await Task.Delay(800);
