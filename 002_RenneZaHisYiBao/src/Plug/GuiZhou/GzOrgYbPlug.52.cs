@@ -76,8 +76,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             // An unset begndate or enddate yields null from ?.ToString, and
                             // concatenation turns that null into an empty element value.
                             string inputsin = baseInput +
-                                "<opter_id>" + conditionFgm.Model.crterId + "</opter_id>" +
-                                "<opter_name>" + conditionFgm.Model.crterName + "</opter_name>" +
+                                "<crter_id>" + conditionFgm.Model.crterId + "</crter_id>" +
+                                "<crter_name>" + conditionFgm.Model.crterName + "</crter_name>" +
                                 StringTable.StringLookup.Lookup(427616) + conditionFgm.Model.opterId + StringTable.StringLookup.Lookup(427640) +
                                 StringTable.StringLookup.Lookup(262262) + conditionFgm.Model.opterName + StringTable.StringLookup.Lookup(262290) +
                                 "<begndate>" + conditionFgm.Model.begndate?.ToString(StringTable.StringLookup.Lookup(216580)) + "</begndate>" +
