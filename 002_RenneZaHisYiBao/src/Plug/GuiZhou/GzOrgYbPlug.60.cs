@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// <summary>
         /// 本地结算
         /// </summary>
-        public async override void BLQingSuan(YBQingSuanResult param)
+        public override void BLQingSuan(YBQingSuanResult param)
         {
             // These stay empty when the service returns no rows, so the report then shows blank
             // header fields.
@@ -106,8 +106,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 ybhostException = CallServiceYD(context, methodName, "6103".Equals(param.QingSuanType) ? "1003" : "1002", xmlParam.ToString(), ref strXMLResponse, "", false, "", false, null);
                 if (ybhostException != null)
                 {
-                    // Because the method is async void, this exception cannot be caught by the
-                    // caller.
+                    // This exception reaches the caller directly.
                     throw ybhostException;
                 }
                 XElement signInResponseXML = XElement.Parse(strXMLResponse);
