@@ -120,8 +120,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // the cross-region error is rethrown unchanged.
                     throw ex;
                 }
-                // If the reply lacks the expected output element, this yields null.
-                IEnumerable<XElement> outputElements = XElement.Parse(returnStr).Element(StringTable.StringLookup.Lookup(258798))?.Elements();
+                // If the reply lacks the expected output element, this yields an empty sequence.
+                IEnumerable<XElement> outputElements = XElement.Parse(returnStr).Element(StringTable.StringLookup.Lookup(258798))?.Elements() ?? new List<XElement>();
                 // The cross-region reply carries no ethnic group. It is stored as an empty string
                 // so the display lookup below still receives a value.
                 baseInfo.Add(StringTable.StringLookup.Lookup(127676), data.IdType);
