@@ -286,7 +286,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 data["admdrnm"] = patient.ZhuYuanDoctor;
                 data["main_cond_dscr"] = patient.RuYuanZhenDuan;
                 data["adm_caty"] = this.FindDeptYBCodeById(patient.RuYuanKeShi);
-                data["adm_caty_name"] = patient.RuYuanKeShi;
+                data["adm_caty_name"] = patient.RuYuanKeShiName;
                 data["bed_id"] = patient.BedNo;
                 data["disc_diag"] = patient.ChuYuanZhenDuanCode ?? "";
                 data["disc_diag_chn"] = patient.ChuYuanZhenDuan ?? "";
