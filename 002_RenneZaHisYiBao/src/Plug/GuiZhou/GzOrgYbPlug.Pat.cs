@@ -206,7 +206,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     json["medListCode"] = Newtonsoft.Json.Linq.JToken.FromObject(GetFieldValueByKey("insutype", json.Value<string>("insutype")));
                     var exts = json.Value<string>("EXT");
                     // An EXT code with no dictionary entry is shown as the raw code.
-                    json["exts2"] = extDict.TryGetValue(exts, out string res) ? Newtonsoft.Json.Linq.JToken.FromObject(res) : exts;
+                    json["exts2"] = exts != null && extDict.TryGetValue(exts, out string res) ? Newtonsoft.Json.Linq.JToken.FromObject(res) : exts;
                 }
                 var cumList = DynamicUtil.ParseJsonArray(cumInfo);
                 // With a CUM_YM set, only rows whose MED_TYPE is "21" are kept.
