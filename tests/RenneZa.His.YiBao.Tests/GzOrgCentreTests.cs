@@ -171,6 +171,41 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void TheInpatientQueryFetchesEveryPageAndStopsAtTheLast()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN6\\\"}}\"}";
+                var plug = new GzOrgYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                // Two pages of one inpatient each.
+                centre.Answer = r =>
+                {
+                    var pageIndex = JObject.Parse(r.Body)["input"]["params"]["pageIndex"].ToString();
+                    var output = JsonConvert.SerializeObject(new
+                    {
+                        Output = new { totlecount = 2, pageCount = 2 },
+                        hospInfoOutput = new[] { new { CARD_NO = "C" + pageIndex, AAE170 = "P" + pageIndex, AAE140 = "310", AKA130 = "21", AAE135 = "张三" } }
+                    });
+                    return JsonConvert.SerializeObject(new { respinfo = "000", transcode = "0000", msgid = "m" + pageIndex, sign_string = "", output });
+                };
+                int before = centre.Requests.Count;
+                var result = plug.ZhuYuanPatientQuery(new YBZhuYuanPatientQueryParams { TimeType = "AAE030", Begin = DateTime.Today, End = DateTime.Today });
+
+                Assert.Equal(new[] { "C1", "C2" }, result.PatientList.Select(p => p.YiBaoId));
+                Assert.Equal(2, centre.Requests.Count - before);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
         public void UndoingAnOutpatientSettlementCallsTheCentreForEveryPendingStep()
         {
             using (var centre = new Host())

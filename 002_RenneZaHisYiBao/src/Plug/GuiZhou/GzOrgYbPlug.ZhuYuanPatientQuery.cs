@@ -136,22 +136,19 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 									
 					if (err != null) throw err;
 
-                    // The page number is advanced before the stop check, so that check compares
-                    // against the next page, not the one just fetched.
-                    page++;
 					var json_obj = (JObject)JsonConvert.DeserializeObject(jsonResult);//转换成JSON格式
 					var Output = json_obj.Value<JObject>("Output");
 					var total = Output.Value<int>("totlecount");
 					var pageCount = Output.Value<int>("pageCount");
 					
-					// The loop stops when pageCount is zero or when the already advanced page
-					// equals pageCount % pageSize. For example, after page 2 is fetched, page is
-					// 3, so a pageCount of 3 ends the loop. The rows of the current response are
-					// still added below.
-					if (page == pageCount % pageSize || pageCount == 0)
+					// The loop stops when pageCount is zero or when the page just fetched is the
+					// last one. The page number is advanced after this check. The rows of the
+					// current response are still added below.
+					if (page >= pageCount || pageCount == 0)
 					{
 						hasPage = false;
 					}
+					page++;
 					
 					// The patient array is read from the root of the response, not from Output. If
 					// it is absent, Count throws.
