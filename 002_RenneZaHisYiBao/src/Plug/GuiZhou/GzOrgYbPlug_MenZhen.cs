@@ -307,8 +307,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     dicData["kdsj"] = patient["kdsj"];
                     dicData["certtype"] = patient["certtype"];
                     dicData["certno"] = patient["certno"];
-                    dicData["optins_set_enddate"] = patient["certtype"];
-                    dicData["optins_set_optins"] = patient["certno"];
+                    dicData["optins_set_enddate"] = patient["optins_set_enddate"];
+                    dicData["optins_set_optins"] = patient["optins_set_optins"];
                     dicData["psn_name"] = patient["psn_name"];
                     funcName = "3204"; //确认正式结算前，先进行业务交易上传
                     // 3204 must succeed before 3209 is sent.
@@ -379,7 +379,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         {
                             if (ylmlDic.TryGetValue(item.HisItemCode, out object ylmlRow))
                             {
-                                decimal rate = NumberUtil.ToDecimal(((dynamic)ylmlRow).YBCODE);
+                                decimal rate = NumberUtil.ToDecimal(((dynamic)ylmlRow).YBJYJBL);
                                 // A ratio of zero skips the item, so the division below never
                                 // divides by zero.
                                 if (rate == 0)
