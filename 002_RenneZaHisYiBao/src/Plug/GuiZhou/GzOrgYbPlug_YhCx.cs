@@ -81,6 +81,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 if (oError != null)
                     throw oError;
 
+                if (String.IsNullOrWhiteSpace(strOutPut))
+                    return listResult;
+
                 IEnumerable<XElement> itemsMzmtb = XElement.Parse(strOutPut).Element("items")?.Elements();
                 // A reply with no items element returns the category records collected so far.
                 if (itemsMzmtb == null)
