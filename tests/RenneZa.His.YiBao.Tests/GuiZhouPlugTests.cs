@@ -1,7 +1,13 @@
 using System;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using RenneZa.His.YiBao.Interface;
+using RenneZa.His.YiBao.Model;
 using RenneZa.His.YiBao.Plug.GuiZhou;
 using RenneZa.His.YiBao.Service;
+using RenneZa.His.YiBao.Util;
 using Xunit;
 
 namespace RenneZa.His.YiBao.Tests
@@ -11,6 +17,13 @@ namespace RenneZa.His.YiBao.Tests
     [Collection("yb hosts")]
     public class GuiZhouPlugTests
     {
+        private readonly Host api;
+
+        public GuiZhouPlugTests(HostsFixture hosts)
+        {
+            api = hosts.Api;
+        }
+
         [Fact]
         public void TheFactoryServesTheGuizhouPlugUnderItsId()
         {
@@ -54,6 +67,37 @@ namespace RenneZa.His.YiBao.Tests
             Assert.Equal("医保待遇享受中", GzOrgYbPlug.GetMapByField("DUTY_CODE")["1"]);
             var ex = Assert.Throws<Exception>(() => GzOrgYbPlug.GetMapByField("NO_SUCH_DICT"));
             Assert.Contains("NO_SUCH_DICT", ex.Message);
+        }
+
+        [Fact]
+        public void AWeldaNexValueWhoseBase64HoldsAPlusReachesTheCentreUnchanged()
+        {
+            using (var centre = new Host())
+            {
+                // Parameters 1-5 of the hospital's 5201 record: user, password, centre, hospital code, service address.
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5201", IsRequestYb = true, YbParams1 = "u1", YbParams2 = "p1", YbParams3 = "520100", YbParams4 = "H01", YbParams5 = centre.Url },
+                }));
+                Func<string, string> b64 = s => Convert.ToBase64String(Encoding.Default.GetBytes(s));
+                centre.Answer = r => JsonConvert.SerializeObject(new { akc190 = b64("ZY1") });
+                var context = new YBContext();
+                context.SetInput(InputProperty.ChosCode, "H01");
+                var plug = new GzWeldaNexYbPlug();
+                Assert.True(plug.Init(context));
+                var card = new YBPatient { Id = "P1" };
+                card["381"] = "C1";
+                context.SetData(YBDataProperty.Patient, card);
+
+                // The admission diagnosis 冠心病 encodes with a '+', which a query reads as a space unless escaped.
+                Assert.Contains("+", b64("冠心病"));
+                plug.ZhuYuanDengJi(new YBZhuYuanPatient { ZhuYuanNo = "Z1", OtherZhenDuanId = "冠心病" });
+
+                var sent = centre.Requests.Last();
+                Assert.EndsWith("/InHosReg", sent.Path);
+                string value = sent.Query.Split('&').Single(p => p.StartsWith("Diseasename=")).Substring("Diseasename=".Length);
+                Assert.Equal(b64("冠心病"), Uri.UnescapeDataString(value.Replace('+', ' ')));
+            }
         }
     }
 }

@@ -285,11 +285,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 string queryString = "";
                 foreach (var f in postData)
                 {
-                    queryString += string.Format("&{0}={1}", f.Key, f.Value);
+                    queryString += string.Format("&{0}={1}", f.Key, Uri.EscapeDataString(f.Value?.ToString() ?? ""));
                 }
                 // This drops the leading '&'. An empty dictionary makes Substring throw, and the
-                // catch below turns that into a returned YBException. Values go into the query as
-                // they stand after encoding, and a null value becomes an empty parameter.
+                // catch below turns that into a returned YBException. Values are URL-escaped after
+                // encoding, and a null value becomes an empty parameter.
                 queryString = queryString.Substring(1, queryString.Length - 1);
 
                 return DoGet(context, action, queryString, out result);
@@ -589,14 +589,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // The centre number is used when the dialog has no area selected.
                 string area = !string.IsNullOrEmpty(vm.Area) ? vm.Area : centerNo;
 
-                string queryString = "account=" + B64(userName)
-                    + "&password=" + B64(userPwd)
-                    + "&AreaCode=" + B64(area)
-                    + "&Hospcode=" + B64(hospCode)
-                    + "&CardNo=" + B64(vm.CardNo)
-                    + "&Cardtype=" + B64(vm.CardNo)
-                    + "&Idcard=" + B64(vm.CardNo)
-                    + "&DateStr=" + B64(DateTime.Now.Year.ToString());
+                string queryString = "account=" + Uri.EscapeDataString(B64(userName) ?? "")
+                    + "&password=" + Uri.EscapeDataString(B64(userPwd) ?? "")
+                    + "&AreaCode=" + Uri.EscapeDataString(B64(area) ?? "")
+                    + "&Hospcode=" + Uri.EscapeDataString(B64(hospCode) ?? "")
+                    + "&CardNo=" + Uri.EscapeDataString(B64(vm.CardNo) ?? "")
+                    + "&Cardtype=" + Uri.EscapeDataString(B64(vm.CardNo) ?? "")
+                    + "&Idcard=" + Uri.EscapeDataString(B64(vm.CardNo) ?? "")
+                    + "&DateStr=" + Uri.EscapeDataString(B64(DateTime.Now.Year.ToString()) ?? "");
 
                 YBException ex = null;
                 string result = null;
@@ -1894,11 +1894,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 // The values are encoded one by one here because this overload of DoGet takes a
                 // finished query string.
-                string queryString = "account=" + B64(userName)
-                    + "&password=" + B64(userPwd)
-                    + "&AreaCode=" + B64(centerNo)
-                    + "&Hospcode=" + B64(hospCode)
-                    + "&DateStr=" + B64(DrugYear);
+                string queryString = "account=" + Uri.EscapeDataString(B64(userName) ?? "")
+                    + "&password=" + Uri.EscapeDataString(B64(userPwd) ?? "")
+                    + "&AreaCode=" + Uri.EscapeDataString(B64(centerNo) ?? "")
+                    + "&Hospcode=" + Uri.EscapeDataString(B64(hospCode) ?? "")
+                    + "&DateStr=" + Uri.EscapeDataString(B64(DrugYear) ?? "");
 
                 YBException ex = null;
                 string result = null;
