@@ -291,9 +291,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             inputstr.Append("<AAZ218>").Append(jiesuanjieguo.YiBaoDengJiId).Append("</AAZ218>").AppendLine();//医保登记号
                             inputstr.Append("<AAZ263>").Append(jiesuanjieguo.YBJieSuanId).Append("</AAZ263>").AppendLine();//医保结算号
                             inputstr.Append("<AAC002>").Append(jiesuanjieguo.IDNo).Append("</AAC002>").AppendLine();//身份证id
-                            inputstr.Append("<KKE100>").Append(jiesuanjieguo.YBPayType).Append("</KKE100>").AppendLine();//业务类型
+                            inputstr.Append("<KKE100>").Append("2").Append("</KKE100>").AppendLine();//业务类型
                             inputstr.Append("<Aka120>").Append(patient.TotalAmount).Append("</Aka120>").AppendLine();//发生医疗费用
-                            inputstr.Append("<AAE019>").Append(jiesuanjieguo.FundPaymentCost).Append("</AAE019>").AppendLine();//基金支付
+                            inputstr.Append("<AAE019>").Append(jiesuanjieguo.GeRenCash).Append("</AAE019>").AppendLine();//个人现金支付金额
                             inputstr.Append("<AAE020>").Append(jiesuanjieguo.YBGeRenCost).Append("</AAE020>").AppendLine();//医疗支付
                             inputstr.Append("<AAE042>").Append(jiesuanjieguo.GeRenCash).Append("</AAE042>").AppendLine();//个人现金支付
                             inputstr.Append("<AAC001>").Append(jiesuanjieguo.GeRenCode).Append("</AAC001>").AppendLine();//个人编号
