@@ -18,6 +18,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
        [MethodImpl(MethodImplOptions.NoInlining)]
         public override YBZhuYuanPatientQueryResult ZhuYuanPatientQuery(YBZhuYuanPatientQueryParams query)
         {
+            string fileName = null;
             try
             {
                 PatientListFilter result = new PatientListFilter();
@@ -30,7 +31,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 string pi_medical_type = "1010";
                 // GetTempFileName creates an empty file and returns its path for the service to
                 // fill.
-                string fileName = Path.GetTempFileName();
+                fileName = Path.GetTempFileName();
                 StringBuilder AST_jysr_xml = new StringBuilder(500);
                 // Dates are sent as eight digits, year, month and day with no separators.
                 AST_jysr_xml.Append("<START_TIME>" + query.Begin.ToString("yyyyMMdd") + "</START_TIME>").AppendLine();
@@ -246,6 +247,19 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             {
                 context.Exception = ea;
                 throw new YBException(ea.Message, context);
+            }
+            finally
+            {
+                if (fileName != null)
+                {
+                    try
+                    {
+                        File.Delete(fileName);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
             }
         }
     }
