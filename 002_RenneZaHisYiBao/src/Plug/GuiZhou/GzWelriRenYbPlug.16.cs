@@ -103,7 +103,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         IDictionary<string, object> fobj = new ExpandoObject();
                         foreach (var pair in showFields)
                         {
-                            value = cols[index];
+                            value = index < cols.Length ? cols[index] : "";
                             var k = pair.Key;
                             fobj[k] = value;
                             // A prefixed key takes precedence over the plain key. A value with no
