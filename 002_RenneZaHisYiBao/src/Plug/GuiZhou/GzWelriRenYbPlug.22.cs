@@ -159,7 +159,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                             hissetail["billdept"].ToString(),//11
 
                             "11",//12
-                            "0",//13、14
+                            "0",//13
+                            "0",//14
 
                             "0",//15
                             "-1",//16
