@@ -99,5 +99,37 @@ namespace RenneZa.His.YiBao.Tests
                 Assert.Equal(b64("冠心病"), Uri.UnescapeDataString(value.Replace('+', ' ')));
             }
         }
+
+        [Fact]
+        public void TheYinhaiBaselineSettlementTrialSendsTheTotalCostAsTheFeeTotal()
+        {
+            string template = Environment.CurrentDirectory + @"\Plug\GuiZhou\WelriRen\YbFun\YinHayb_Jsr_入参格式.xml";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(template));
+            if (!System.IO.File.Exists(template)) System.IO.File.WriteAllText(template, "<input>{0}</input>");
+            using (var centre = new Host())
+            {
+                // The trial goes through the Guizhou plug-in (5206), which signs in first.
+                api.Routes["yb-hospital-use-rec/list"] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "5206", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "520100;520200", YbParams8 = "", YbParams9 = "key9" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                centre.Answer = r => "{\"respinfo\":\"000\",\"transcode\":\"0000\",\"msgid\":\"m1\",\"sign_string\":\"\",\"output\":\"{\\\"output\\\":{\\\"sign_no\\\":\\\"SN3\\\"},\\\"stt_rslt_no\\\":\\\"R1\\\"}\"}";
+                try
+                {
+                    var plug = (GzWelriRenYbPlug)YBInterfaceFactory.Create(5202, null);
+                    var param = new YBQingSuanParam { QingSuanType = "11", TotalCost = 1234.56m, TotalNum = 3, BegnDate = DateTime.Today, EndDate = DateTime.Today, ClrApplyDate = DateTime.Now };
+                    Assert.Equal("R1", plug.YBQingSuanBaseLine(param).ClrYbSerialNumber);
+
+                    var sent = JObject.Parse(centre.Requests.Last().Body);
+                    Assert.Equal(1234.56m, sent["input"]["data"]["medfee_sumamt"].Value<decimal>());
+                }
+                finally
+                {
+                    YBCommUtil.hospitalUseYB = null;
+                }
+            }
+        }
     }
 }

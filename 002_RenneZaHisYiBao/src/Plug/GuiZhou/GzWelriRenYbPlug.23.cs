@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         dictBody["mdtrtsn"] = "";
                         dictBody["mdtrt_cert_no"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
                         dictBody["fixmedins_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
-                        dictBody["medfee_sumamt"] = param.TotalNum;
+                        dictBody["medfee_sumamt"] = param.TotalCost;
                         dictInput["data"] = dictBody;
                     }
                     YBException error = null;
