@@ -64,7 +64,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             // Runs the print on the thread pool, so the caller returns before the request
             // completes.
-            await Task.Run(() => YBQingSuanPrint(param));
+            // A failure cannot reach the caller here, so it is shown to the user instead.
+            try
+            {
+                await Task.Run(() => YBQingSuanPrint(param));
+            }
+            catch (Exception e)
+            {
+                RenneZa.His.Common.WdWinUtils.Alert(e.Message, "提示");
+            }
         }
     }
 }
