@@ -106,9 +106,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					AddGroupProperty(yBPatientGroup, "AKB023", item);
 					AddGroupProperty(yBPatientGroup, "AKB024", item);
 					AddGroupProperty(yBPatientGroup, "BKC229", item);
-					// The group is created once before the loop, so every row adds the same
-					// group's Properties list.
+					// Each row adds its own group's Properties list, then a new group is made for
+					// the next row.
 					list.Add(yBPatientGroup.Properties);
+					yBPatientGroup = new YBPatientGroup
+					{
+						Name = "基本信息",
+						Id = "BaseMessage"
+					};
 				}
 				YBInfoShowFgm2 yBInfoShowFgm = new YBInfoShowFgm2();
 				yBInfoShowFgm.Model.Title = "结算信息查询";
