@@ -59,7 +59,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     throw ex;
                 }
 
-                foreach (XElement resultXElement in XElement.Parse(res).Element("records")?.Elements())
+                foreach (XElement resultXElement in XElement.Parse(res).Element("records")?.Elements() ?? Enumerable.Empty<XElement>())
                 {
                     dynamic ed = new ExpandoObject();
                     // A missing element yields "", so every member filled on this path is a
