@@ -30,7 +30,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou{
 			{
 				var mdtrtId = param.挂号ID;
 				string msg = "冲正成功";
-				string sendZxdIds = "yerRegIsSendZxd";
+				string sendZxdIds = context.ContainsKey("yerRegIsSendZxd") ? Convert.ToString(context["yerRegIsSendZxd"]) : "";
 				if (sendZxdIds.Contains(mdtrtId))
 				{
 					msg = "冲正成功, 请到中心端取消患者挂号";
