@@ -178,7 +178,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// <returns></returns>
         private bool IsMenZhen(string ylType)
         {
-            return "0120,0220,0320".Contains($",{ylType},");
+            return ",0120,0220,0320,".Contains($",{ylType},");
         }
 
         #endregion
