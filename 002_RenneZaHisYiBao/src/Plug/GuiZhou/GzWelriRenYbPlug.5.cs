@@ -332,7 +332,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 string outputFormat = "";
 
-                CallSvr(context, "2711", "TranB144", astr_jysr_xml, ref outputFormat, false);
+                YBException exResult = CallSvr(context, "2711", "TranB144", astr_jysr_xml, ref outputFormat, false);
+                if (exResult != null)
+                    throw exResult;
             }
             catch (YBException)
             {
