@@ -147,7 +147,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     { "stmt_enddate", this.DuiZhangPanelVM.STMT_ENDDATE?.ToString(DateTimeFormat) },
                     { "medfee_sumamt", this.DuiZhangPanelVM.MEDFEE_SUMAMT },
                     { "fund_pay_sumamt", this.DuiZhangPanelVM.FUND_PAY_SUMAMT },
-                    { "acct_pay", this.DuiZhangPanelVM.MEDFEE_SUMAMT - this.DuiZhangPanelVM.FUND_PAY_SUMAMT -this.DuiZhangPanelVM.ACCT_PAY },
+                    { "acct_pay", this.DuiZhangPanelVM.ACCT_PAY },
                     { "fixmedins_setl_cnt", this.DuiZhangPanelVM.FIXMEDINS_SETL_CNT }
                 };
                 inputDict[INFO] = data;
@@ -268,7 +268,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     {
                         if (upd_item != null)
                         {
-                            his_patients.Remove(upd_item);
+                            his_patients.Remove(his_patients.Find(row.Matches));
                         }
                     }
                 }
