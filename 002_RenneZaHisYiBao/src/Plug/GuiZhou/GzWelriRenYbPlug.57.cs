@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// print preview. There is no await, so the whole method runs synchronously on the calling
         /// thread.
         /// </summary>
-        public async void DataQingSuan(YBQingSuanResult param)
+        public void DataQingSuan(YBQingSuanResult param)
         {
            
             // Created on the first call and reused by later calls on this instance.
@@ -141,7 +141,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         dtRow[StringTable.StringLookup.Lookup(286186)] = GetXElementValue(item, StringTable.StringLookup.Lookup(286186).ToUpper(), "");
                         dtRow[StringTable.StringLookup.Lookup(196776)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(196776).ToUpper(), ""));
                         dtRow[StringTable.StringLookup.Lookup(197422)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197422).ToUpper(), ""));
-                        dtRow[StringTable.StringLookup.Lookup(197152)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197422).ToUpper(), ""));
+                        dtRow[StringTable.StringLookup.Lookup(197152)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197152).ToUpper(), ""));
                         dtRow[StringTable.StringLookup.Lookup(197242)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197242).ToUpper(), ""));
                         dtRow[StringTable.StringLookup.Lookup(197172)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197172).ToUpper(), ""));
                         dtRow[StringTable.StringLookup.Lookup(197328)] = NumberUtil.ToDecimal(GetXElementValue(item, StringTable.StringLookup.Lookup(197328).ToUpper(), ""));
