@@ -62,8 +62,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 astr_jysr_xml = String.Format(inputFormat, sb.ToString());
                 string output = "";
                 YBException ex = null;
-                // This is kept so the finally block can put it back after the out-of-province
-                // call.
+                // This is the collection code read before the first settlement call.
                 var verifyCode = context["采集码"].ToString();
                 ex = CallSvr(context, svrUrl, isYuJieSuan ? "住院预结算" : "出院自然结算", astr_jysr_xml, ref output, true);
                 if (ex != null) throw ex;
@@ -140,10 +139,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             jsxx01.Rc16 = js2.Id;
                             jsxx01.Rc17 = "2"; //这里标识是省外就诊
 
-                            // The merge adds the out-of-province YBGeRenCost to both totals but
-                            // replaces GeRenCash. For example, a local 300 plus 120 gives
-                            // YBGeRenCost 420, and YBTotalPay also rises by 120.
-                            js.YBTotalPay += js2.YBGeRenCost;
+                            // The merge adds the out-of-province YBTotalPay and YBGeRenCost to the
+                            // local totals but replaces GeRenCash. For example, a local 300 plus 120
+                            // gives YBGeRenCost 420.
+                            js.YBTotalPay += js2.YBTotalPay;
                             js.YBGeRenCost = js.YBGeRenCost + js2.YBGeRenCost;
                             js.GeRenCash = js2.GeRenCash;
 
@@ -162,8 +161,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         finally
                         {
                             // This runs on success and on failure. It writes back the value read
-                            // before the first service call, not the one used for the undo.
-                            context["采集码"] = verifyCode;//恢复外地结算之前的采集码，否则回医保后退费
+                            // after the first service call, the same one used for the undo.
+                            context["采集码"] = verifyCode2;//恢复外地结算之前的采集码，否则回医保后退费
                         }
                     }
                 }
