@@ -62,10 +62,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             //totalPay = cost - personalCash
             jiesuan.YBTotalPay = jiesuan.Cost - jiesuan.GeRenCash;
-            jiesuan.YBTongChouCost = NumberUtil.ToDecimal(root.Element("overlmt_amt").Value);
+            jiesuan.YBTongChouCost = NumberUtil.ToDecimal(root.Element("hifp_payamt").Value);
 
             // This depends on the cost, cash, personal and pooled values set above, so those
-            // assignments must come first. For example, a cost of 1000, cash of 200, over-limit of
+            // assignments must come first. For example, a cost of 1000, cash of 200, pooled cost of
             // 150 and personal cost of 300 give a total of 800 and other of 350. Nothing stops the
             // result from going negative.
             jiesuan.YBOtherCost = jiesuan.YBTotalPay - jiesuan.YBTongChouCost - jiesuan.YBGeRenCost;
