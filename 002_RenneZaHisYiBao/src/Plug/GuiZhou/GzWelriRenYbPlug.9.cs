@@ -34,10 +34,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				sb.Append("     <input CalFlag='0'>").Append(patient.YiBaoId).Append("</input>").AppendLine();
 				sb.Append("     <input MedType='0'>").Append(patient.YiLiaoType).Append("</input>").AppendLine();
 				sb.Append("     <input MedNo='0'>").Append(patient["YLFKFSband"]).Append("</input>").AppendLine();
-				sb.Append("     <input FilePath='").Append(file_path).Append("</input>").AppendLine();
+				sb.Append("     <input FilePath='").Append(file_path).Append("'></input>").AppendLine();
 				if (isNonlocal && context.ContainsKey("consume_start_date"))
 				{
-					sb.Append("     <input ConsumeDate='").Append(patient["consume_start_date"]).Append("</input>").AppendLine();
+					sb.Append("     <input ConsumeDate='").Append(patient["consume_start_date"]).Append("'></input>").AppendLine();
 				}
 				astr_jysr_xml = string.Format(inputFormat, sb.ToString());
 
