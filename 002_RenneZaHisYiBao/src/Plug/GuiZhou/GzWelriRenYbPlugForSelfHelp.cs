@@ -119,7 +119,7 @@ public sealed class GzWelriRenYbPlugForSelfHelp : YBBase
         // The response must fit in dataLength bytes. It is 2000 by default, and the settlement
         // calls pass 3000.
         byte[] data = new byte[dataLength];
-        dynamic retCode = YhSelfMachineAppExt(Encoding.UTF8.GetBytes(requestJson), data);
+        dynamic retCode = YhSelfMachineAppExt(Encoding.UTF8.GetBytes(requestJson + "\0"), data);
         
         //去除结果中所有的\0
         List<byte> newDatas = [];
