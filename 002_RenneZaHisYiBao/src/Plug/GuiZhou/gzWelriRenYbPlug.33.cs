@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             // only after the service call succeeds.
             try
             {
-                HashSet<string> tags = new HashSet<string>
+                List<string> tags = new List<string>
                 {
                     "diag_msg",
                     "opsp_cnd",
@@ -142,7 +142,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     // CaseInfo keys are looked up in upper case, so the dictionary must hold
                     // "OPSP_CND" rather than "opsp_cnd". A tag with no key still gets an empty
-                    // element, so every tag in the set is always sent.
+                    // element, so every tag in the list is always sent.
                     if (data.ContainsKey(tag.ToUpper()))
                     {
                         // A null value becomes an empty string, so it produces an empty element
@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         {
                             value = "0";
                         }
-                        requestBuilder.Append("<" + tag + ">").Append(value).Append("</" + tag + ">").AppendLine();
+                        requestBuilder.Append("<" + tag + ">").Append(System.Security.SecurityElement.Escape(value)).Append("</" + tag + ">").AppendLine();
                     }
                     else
                     {
