@@ -146,7 +146,14 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return;
             }
             Loading?.Show("加载数据中……");
-            await LoadData(0);
+            try
+            {
+                await LoadData(0);
+            }
+            finally
+            {
+                Loading?.Hide();
+            }
         });
 #endif
 
@@ -164,6 +171,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return;
             }
             Loading?.Show("加载数据中……");
+            try
+            {
             // Exactly one history row must exist for the selected SO_NO; none or several throw
             // before anything is uploaded.
             var rsp = (ResultSet)ClientPool.Client.DatabasePool.Database.ExecuteTable(HTSqlAdvNew.sqlBasic("ZZ_GET_UPLOAD_INFO", null, null, null, HTSqlAdvNew.Trim(new
@@ -224,6 +233,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             if (errCode == 0)
             {
                 await LoadData(0);
+            }
+            }
+            catch (Exception e)
+            {
+                Loading?.Hide();
+                ShowErrorMsg($"{"上传失败"}！{e.Message}");
             }
         });
 #endif
