@@ -41,10 +41,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 // LoadTracingCode may still leave zsmList null, so an empty list stands in and the
                 // upload goes ahead with no codes.
                 List<dynamic> items = (List<dynamic>)item.zsmList ?? new List<dynamic>();
-                // Built from every loaded code before the list is trimmed below, so the 3505/3506
-                // request carries all of them.
+                // Built from the codes that survive the trim below, so the 3505/3506
+                // request carries the same codes as the local record.
                 List<Dictionary<string, dynamic>> copy = new List<Dictionary<string, dynamic>>();
-                foreach (var it in items)
+                foreach (var it in items.Take((int)item.sl))
                 {
                     Dictionary<string, dynamic> di = new Dictionary<string, dynamic>();
                     di.Add("zsm", it.zsm);
