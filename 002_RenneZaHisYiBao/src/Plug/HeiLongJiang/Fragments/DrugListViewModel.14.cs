@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 if(!(whether ?? false))
                 {
                     rec.hyresult = "fail";
-                    rec.hymessage = jos["complianceTips"] + "";
+                    rec.hymessage = jos?["complianceTips"] + "";
                 }
                 else
                 {
