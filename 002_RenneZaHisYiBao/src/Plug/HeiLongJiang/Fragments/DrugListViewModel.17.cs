@@ -13,6 +13,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     {
         async public void Read(dynamic rec, string VisitType)
         {
+            try
+            {
             // Fetches only while rec.List is null. A non-null result fills it, so later calls skip
             // the request; a null result leaves it null, so the next call retries.
             if (rec != null && rec.List == null)
@@ -45,6 +47,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     rec.Tooltip = "";
                     rec.List = null;
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                // rec.List stays null, so the next call retries.
+                ShowErrorMsg(ex);
             }
         }
     }
