@@ -74,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                             InvChgUploadStatus = 0,
                             InvChgUploadUserId = RenneZa.His.Common.His.his.UserId,
                             InvChgUploadUserName = RenneZa.His.Common.His.his.UserName,
-                            InvChgUploadTime = (DateTime)result.UploadTime,
+                            InvChgUploadTime = timestamp,
                             InvChgUploadId = message
                         });
                         // Takes the status from the server reply rather than the 0 that was sent.
