@@ -45,7 +45,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         // 上传
         private async Task UploadPD(dynamic rec)
         {
-            if (rec == null || rec.tracingCode != null)
+            if (rec == null)
+                return;
+            if (rec.tracingCode != null)
             {
                 foreach (var item in rec.tracingCode)
                     item.IsChecked = false;
