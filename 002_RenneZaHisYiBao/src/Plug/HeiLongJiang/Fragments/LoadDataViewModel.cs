@@ -242,6 +242,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     System.Windows.MessageBox.Show("该险种无药品目录，请先下载药品目录", "提示");
                     return;
                 }
+
+                await LoadData(0);
             }
             catch (Exception ex)
             {
