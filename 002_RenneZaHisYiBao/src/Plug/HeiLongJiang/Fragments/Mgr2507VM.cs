@@ -492,8 +492,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void OnReadCardCommand(object obj)
     {
-        var patient = YBService.New(RaldaVioYbPlug.ID, true).GetPatient(null, null);
-        Key = patient.Id;
+        try
+        {
+            var patient = YBService.New(RaldaVioYbPlug.ID, true).GetPatient(null, null);
+            Key = patient.Id;
+        }
+        catch (Exception ex)
+        {
+            this.ShowErrorMsg(ex.Message, IconType.Error);
+        }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -551,6 +558,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             updateData[LookupText(219760)] = LookupText(804);
             updateData[LookupText(226922)] = result;
             await ZyPatientYwshbaAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientYwshba>(updateData, '_'));
+            this.LoadData(this.PageIndex);
         }
         catch (Exception ex)
         {

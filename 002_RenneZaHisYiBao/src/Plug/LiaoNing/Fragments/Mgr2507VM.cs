@@ -247,8 +247,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         private void OnReadCardCommand(object obj)
         {
-            var patient = YBService.New(HuaXinYbPlug.ID).GetPatient();
-            Key = patient.Id;
+            try
+            {
+                var patient = YBService.New(HuaXinYbPlug.ID).GetPatient();
+                Key = patient.Id;
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("读卡出现异常" + ex.Message);
+            }
         }
 
         //加载病人
@@ -311,6 +318,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 fmodel["医保编码"] = retString;
                 var zypatientYwshba = DbDataConvert.ParseCamelCase<ZyPatientYwshba>(fmodel);
                 await ZyPatientYwshbaAutoApi.Update(zypatientYwshba);
+                LoadData(PageIndex);
             }
             catch (Exception ex)
             {
