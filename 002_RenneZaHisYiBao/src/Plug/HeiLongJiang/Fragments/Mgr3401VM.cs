@@ -214,6 +214,18 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
                         var ybPlug = (RaldaVioYbPlug)YBService.New(RaldaVioYbPlug.ID).Interface;
                         ybPlug.UploadDeptsInfo(deptinfos);
+
+                        foreach (var dept in list)
+                        {
+                            GyDictDeptExtends extend = new GyDictDeptExtends();
+                            extend.UploadStatus = 1;
+                            extend.UploadUserId = His.his.UserId;
+                            extend.UploadDate = DateTime.Now;
+                            extend.DeptId = dept.DeptId;
+                            extend.HospitalCode = His.his.HospitalCode;
+
+                            await GyDictDeptExtendsAutoApi.Update(extend);
+                        }
                     }
 
                     // Re-runs the search so the list shows the new statuses, and every selection
