@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 		{
 			setl_ym = DateTime.Now;
 			setl_id = "";
-			PageIndex = 1;
+			PageIndex = 0;
 			PageSize = 100;
 			// The second argument sets the gap between search runs, in the same unit as the 500
 			// given here.
