@@ -228,8 +228,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 recToSave["OPTER_TIME"] = DateTime.Now;
                 recToSave["OPTER_ID"] = His.Common.His.his.UserId;
                 recToSave["HisUploadFlag"] = "20";
-                recToSave["VALI_FLAG"] = SnowflakeTool.NextId().ToString();
+                recToSave["VALI_FLAG"] = rec.TryGetValue("VALI_FLAG", out object valiFlag) ? valiFlag : null;
                 await ZyPatientFzffAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientFzff>(recToSave, '_'));
+                LoadData(PageIndex);
             }
             catch (Exception e)
             {

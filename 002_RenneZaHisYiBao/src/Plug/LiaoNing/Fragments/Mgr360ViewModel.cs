@@ -194,6 +194,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 velsaToFzff["UPLOAD_NO"] = SnowflakeTool.NextId().ToString();
 
                 await ZyPatientFzffAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientFzff>(velsaToFzff, '_'));
+                LoadData(PageIndex);
             }
             catch (Exception e)
             {
