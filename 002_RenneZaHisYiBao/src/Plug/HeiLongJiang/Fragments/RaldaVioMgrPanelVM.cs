@@ -690,8 +690,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 if (!string.IsNullOrEmpty(dialog.FileName))
                 {
                     // Log files are read as GB2312. A file in another encoding will garble the
-                    // Chinese markers, and no line will match. A read error is not caught here.
-                    LogInfo = File.ReadAllText(dialog.FileName, Encoding.GetEncoding("GB2312"));
+                    // Chinese markers, and no line will match. A read or parse error is shown as a message.
+                    try
+                    {
+                        LogInfo = File.ReadAllText(dialog.FileName, Encoding.GetEncoding("GB2312"));
+                    }
+                    catch (Exception ex)
+                    {
+                        ShowErrorMsg("执行失败:" + ex.Message);
+                    }
                 }
             }
         }
@@ -746,11 +753,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     // of this method, and nothing here catches it.
                     var json = JsonConvert.DeserializeObject<JObject>(item.Replace("【request】", ""));
                     var jycs = json.Value<string>("jycs");
-                    // The list has no comma before 1 or after 4, so only jycs "2" and "3" match.
-                    // For example, "1" becomes ",1,", which does not occur in "1,2,3,4". A missing
-                    // jycs becomes ",,". Anything rejected clears currItem, so its response cannot
-                    // be pinned onto an earlier entry.
-                    if (!"1,2,3,4".Contains("," + jycs + ","))
+                    // The list is wrapped in commas, so jycs "1" to "4" each match whole. A missing
+                    // jycs becomes ",,", which does not match. Anything rejected clears currItem, so
+                    // its response cannot be pinned onto an earlier entry.
+                    if (!",1,2,3,4,".Contains("," + jycs + ","))
                     {
                         currItem = null;
                         continue;

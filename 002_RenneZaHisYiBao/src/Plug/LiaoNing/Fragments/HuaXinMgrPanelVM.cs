@@ -675,7 +675,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 // The log is read as GB2312. A file in another encoding would garble the Chinese
                 // markers that BuildServiceList searches for, and no entries would be found.
-                LogInfo = File.ReadAllText(openFileDialog.FileName, Encoding.GetEncoding("gb2312"));
+                try
+                {
+                    LogInfo = File.ReadAllText(openFileDialog.FileName, Encoding.GetEncoding("gb2312"));
+                }
+                catch (Exception ex)
+                {
+                    ShowErrorMsg("读取日志失败: " + ex.Message, IconType.Error);
+                }
             }
         }
 
@@ -722,7 +729,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     // valid JSON throws, and the exception leaves the LogInfo setter.
                     var data = JsonConvert.DeserializeObject<JObject>(v.Replace("data(业务参数)：", ""));
                     var MSGID = data.Value<string>("MSGID");
-                    if (!"1101,1201,1401".Contains(string.Format(",{0},", MSGID)))
+                    if (!",1101,1201,1401,".Contains(string.Format(",{0},", MSGID)))
                     {
                         // service is reset so that the output line of a skipped call cannot change
                         // the status of the previous entry.
