@@ -96,8 +96,8 @@ namespace RenneZa.His.YiBao.Tests
                 var vm = new RaldaVioReadCardFgmVM();
                 vm.Init(true);
                 vm.OnQueryPatients = Handler<RaldaVioReadCardFgmVM>(plug, "LoadPatientData");
+                // An ID-card query asks for no data confirmation code (only the card, 03, does).
                 vm.MDTRT_CERT_NO = "110101199003074514";
-                vm.CARD_PWD = "D1";   // the data confirmation code an ID-card query asks for
                 vm.QueryCommand.Execute(null);
 
                 Assert.Equal("02", vm.MDTRT_CERT_TYPE);

@@ -642,15 +642,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 				return;
 			}
 
-            // Rules per credential type: "03" needs the card identification code and "02" needs
-            // CARD_PWD. "01" needs only the common fields above.
+            // Rules per credential type: "03" needs the card identification code and CARD_PWD.
+            // "01" and "02" need only the common fields above.
             if ("03".Equals(MDTRT_CERT_TYPE) && string.IsNullOrEmpty(CARD_SN))
 			{
 				ShowErrorMsg("卡识别码不能为空");
 				return;
 			}
 
-			if ("02".Equals(MDTRT_CERT_TYPE) && string.IsNullOrEmpty(CARD_PWD))
+			if ("03".Equals(MDTRT_CERT_TYPE) && string.IsNullOrEmpty(CARD_PWD))
 			{
 				ShowErrorMsg("读卡时数据认证码不能为空");
 				return;
