@@ -200,7 +200,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 data.DiagCode = "";
                 data.DiagName = "";
                 data.PatientId = patient.Id;
-                data.Sex = patient.InsureType;
+                data.Sex = patient.Sex;
                 data.InsurePlace = "";
                 data.ToHospitalCode = "";
                 data.CenterCode = patient.CenterCode;
