@@ -82,8 +82,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 patientInfo["zkysname"] = HisUtils.FindUseNameById(dataval);
 
                 dataval = patientInfo["optrpsn"]?.ToString();
-                patientInfo["optrpsn"] = HisUtils.FindUseNameById(dataval); //编目人
-                patientInfo["optrpsnname"] = HisUtils.FindJobNumberById(dataval, "");
+                patientInfo["optrpsn"] = HisUtils.FindJobNumberById(dataval, ""); //编目人
+                patientInfo["optrpsnname"] = HisUtils.FindUseNameById(dataval);
 
                 patientInfo["aid"] = "20";
 

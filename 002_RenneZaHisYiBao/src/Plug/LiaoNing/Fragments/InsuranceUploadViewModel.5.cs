@@ -65,8 +65,8 @@ public partial class InsuranceUploadViewModel : ListViewModel<object>
             adminfo["zzysbm"] = HisUtils.FindJobNumberById(zzysbm, "");
             adminfo["zzysxm"] = HisUtils.FindUseNameById(zzysbm);
             string zkyssfzh = adminfo["zkyssfzh"]?.ToString();
-            adminfo["zkyssfzh"] = HisUtils.FindUseNameById(zkyssfzh);
-            adminfo["zkys"] = HisUtils.FindJobNumberById(zkyssfzh, "");
+            adminfo["zkyssfzh"] = HisUtils.FindJobNumberById(zkyssfzh, "");
+            adminfo["zkys"] = HisUtils.FindUseNameById(zkyssfzh);
             adminfo["jbr"] = "1";
 
             var diagparams = new Dictionary<string, dynamic>();
