@@ -236,7 +236,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 //关键字
                 {"key" , Key },
                 //医保上传状态
-                {"flag" , "已上传" },
+                {"flag" , UploadStatus },
             };
             // PageIndex, PageTotal and RecList are assigned only after the query returns, so a
             // failed query leaves the previous page on screen.
