@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -244,7 +245,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 "",
                 patient.BedNo,
                 patient.ZhuYuanDoctor,
-                patient.ChuYuanDate.ToString("yyyyMMddhhmmss"),
+                patient.ChuYuanDate.ToString("yyyyMMddHHmmss"),
                 patient.ChuYuanZhenDuan,
                 IsUseGeRen,
                 GetJobNumber()
@@ -290,7 +291,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     patient.ChuYuanZhenDuan,
                     IsUseGeRen.ToString(),
                     "N",
-                    patient.ChuYuanDate.ToString("yyyyMMddhhmmss")
+                    patient.ChuYuanDate.ToString("yyyyMMddHHmmss")
                     };
             string result = "";
 
@@ -1259,6 +1260,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     var detailTimedao = q.prescriptionNo.ToString();
                     // Items are sent grouped by prescription number, in first-seen group order.
                     var detail = detailList.FindAll(d => d["未收费处方号"].Equals(detailTimedao));
+                    var detailTime = GetStrDateTime(detail[0]["开单时间"]);
                     foreach (YBZhuYuanCostDetailItem data in detail)
                     {
                         //获取HIS项目编码并记录原上传费用
@@ -1279,14 +1281,14 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         sbDetailParams.Append(GetParam(data["string.195962"]?.ToString() ?? "", "string.1266"));
                         // All items of one prescription share the order time of the group's first
                         // item, formatted yyyyMMddHHmmss.
-                        sbDetailParams.Append(GetParam(GetStrDateTime(detail[0]["开单时间"])?.ToString() ?? "", "string.1266"));
+                        sbDetailParams.Append(GetParam(detailTime, "string.1266"));
                         sbDetailParams.Append(GetParam("", "string.1266"));
                         sbDetailParams.Append(GetParam("", "string.1266"));
 
                         sbDetailParams.Append("</item>");
                         // Writes the normalized time back onto the source item. The reply matching
                         // below compares against this rewritten value.
-                        data["开单时间"] = GetStrDateTime(detail[0]["开单时间"]);
+                        data["开单时间"] = detailTime;
                     }
                 });
 
@@ -1319,8 +1321,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     //获取原未上传的数据信息
                     YBZhuYuanCostDetailItem ybCostDetailItem = detailList.FirstOrDefault(t =>
                                                                             string.Equals(t.HisItemCode, etElement[8].Value)
-                                                                         && DateTime.Compare(DateTime.Parse(etElement[2].Value),
-                                                                                            DateTime.Parse(t["开单时间"].ToString())) == 0
+                                                                         && DateTime.Compare(ParseOrderTime(etElement[2].Value),
+                                                                                            ParseOrderTime(t["开单时间"].ToString())) == 0
                                                                          && NumberUtil.ToDecimal(t["药品数量"]) == NumberUtil.ToDecimal(etElement[11].Value)
                                                                          && NumberUtil.ToDecimal(t["药品单价"]) == NumberUtil.ToDecimal(etElement[10].Value));
                     if (ybCostDetailItem == null)
@@ -1405,7 +1407,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     paramBuild.Append(GetParam(xmm.YBProducer));
                     paramBuild.Append(GetParam(xmm.YBType));
                     paramBuild.Append(GetParam(xmm.YBCode));
-                    paramBuild.Append(GetParam(DateTime.Now.ToString("yyyyMMddhhmmss")));
+                    paramBuild.Append(GetParam(DateTime.Now.ToString("yyyyMMddHHmmss")));
 
                     //参数拼接完毕，进行黑龙江目录上传
                     string result = null;
@@ -1645,6 +1647,19 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             {
                 return DateTime.Now.ToString("yyyyMMddHHmmss");
             }
+        }
+
+        /// <summary>
+        /// 解析开单时间，接受 yyyyMMddHHmmss 或常规时间格式
+        /// </summary>
+        private static DateTime ParseOrderTime(string s)
+        {
+            DateTime d;
+            if (DateTime.TryParseExact(s, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+            {
+                return d;
+            }
+            return DateTime.Parse(s);
         }
 
         /// <summary>
