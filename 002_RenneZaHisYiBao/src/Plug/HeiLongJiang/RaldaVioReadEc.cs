@@ -65,8 +65,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang {
                 handlerInfo["czmc"] = "";
                 handlerInfo["czybh"] = RenneZa.His.Common.His.his.UserId.ToString();
                 handlerInfo["czyxm"] = RenneZa.His.Common.His.his.UserName;
-                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentId;
-                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentId;
                 jsonParams["invokeInfCode"] = StringTable.StringLookup.Lookup(239826);
                 jsonParams["handlerInfo"] = handlerInfo;
 
@@ -101,8 +101,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang {
                 handlerInfo["czmc"] = "";
                 handlerInfo["czybh"] = RenneZa.His.Common.His.his.UserId.ToString();
                 handlerInfo["czyxm"] = RenneZa.His.Common.His.his.UserName;
-                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentId;
-                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentId;
                 jsonParams["invokeInfCode"] = "ecSignUpBeginFacialCheck";
                 jsonParams["handlerInfo"] = handlerInfo;
                 jsonParam = JsonConvert.SerializeObject(jsonParams);
@@ -133,8 +133,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang {
                 handlerInfo["czmc"] = "";
                 handlerInfo["czybh"] = RenneZa.His.Common.His.his.UserId.ToString();
                 handlerInfo["czyxm"] = RenneZa.His.Common.His.his.UserName;
-                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentId;
-                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksmc"] = RenneZa.His.Common.His.his.DepartmentName;
+                handlerInfo["czksbh"] = RenneZa.His.Common.His.his.DepartmentId;
                 jsonParams["handlerInfo"] = handlerInfo;
 
                 var jsonParam = JsonConvert.SerializeObject(jsonParams);
