@@ -115,6 +115,35 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void TheHeiLongJiang5303QueryListsTheRowsOfTheCentresData()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2306", IsRequestYb = true, YbParams1 = centre.Url + "/fsi", YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "230100;230200", YbParams8 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                var plug = new RaldaVioYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                centre.Answer = r => Reply(new { data = new[] { new { psn_no = "P01", fixmedins_name = "定点医院" } } });
+                var vm = new RaldaVioReadCardFgmVM();
+                vm.Init(true);
+                vm.BASEINFO = JObject.FromObject(new { PSN_NO = "P01" });
+                vm.SelectedPatient = new YBPatient { CenterCode = "230100" };
+                vm.BEGNTIME_5303 = new DateTime(2024, 1, 1);
+                vm.ENDTIME_5303 = new DateTime(2024, 1, 31);
+                Handler<RaldaVioReadCardFgmVM>(plug, "LoadPeriodData")(vm);
+
+                Assert.Equal("5303", JObject.Parse(centre.Requests.Last().Body)["infno"].ToString());
+                Assert.Equal("P01", (string)((dynamic)vm.DATA5303.Single()).psn_no);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
         public void TheHeiLongJiangCardReadEndsInNoCard()
         {
             // The reader's assembly is loaded from the program's folder as BaseDirectory + name;

@@ -296,9 +296,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 err = CallService(context, TRADE_CODE, "门诊特药备案明细查询", Data, ref resp, vm.SelectedPatient.CenterCode);
                 if (err != null) throw err;
 
-                // Rows are read from the "input" array. The null-conditional keeps a null
+                // Rows are read from the "data" array. The null-conditional keeps a null
                 // deserialize result from throwing at this point.
-                var List = DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject<JObject>(resp)?.Value<JArray>("input"));
+                var List = DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject<JObject>(resp)?.Value<JArray>("data"));
                 List?.ForEach(AddDesc);
 
                 vm.DATA5303 = List ?? new List<dynamic>();
