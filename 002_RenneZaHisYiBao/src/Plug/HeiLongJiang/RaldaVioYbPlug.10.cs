@@ -197,7 +197,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         realcs["mzjzjzks"] = "";
                         realcs["zycyks"] = "";
                     }
-                    else if ("23;24;25".Contains(realcs["gwyylbzByte"].ToString() + ";"))
+                    else if (";23;24;25;".Contains(";" + realcs["gwyylbzByte"].ToString() + ";"))
                     {
                         realcs["jhzbzk"] = "商业保险报销";
                         realcs["mzjzjzks"] = "";
