@@ -189,7 +189,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         CaseInfoDict["SpcHospTypeNo"] = "";
                         CaseInfoDict["HouseArrTypeNo"] = "";
                     }
-                    else if ("A005,A008,A007,A009,A017,A018".Contains(CaseInfoDict["Id"].ToString() + ","))
+                    else if ("A005,A008,A007,A009,A017,A018,".Contains(CaseInfoDict["Id"].ToString() + ","))
                     {
                         CaseInfoDict["InwHospTypeNo"] = "32";
                         CaseInfoDict["SpcHospTypeNo"] = "";
