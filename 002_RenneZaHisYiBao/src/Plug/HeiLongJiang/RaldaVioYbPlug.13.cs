@@ -86,8 +86,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // caseInfo1 and dictionary1 both point at uploadCostDetail.CaseInfo, so the
                 // changes made here stay on the caller's object.
                 dynamic caseInfo1 = uploadCostDetail.CaseInfo;
-                caseInfo1.opspdiseinfo = caseInfo1.opspdiseinfo?.ToString(StringTable.StringLookup.Lookup(204430), "");
-                if (!string.IsNullOrEmpty(caseInfo1.opspdiseinfo) && caseInfo1.opspdiseinfo.ToString == 1)
+                caseInfo1.opspdiseinfo = caseInfo1.opspdiseinfo?.Replace(StringTable.StringLookup.Lookup(204430), "");
+                if (!string.IsNullOrEmpty(caseInfo1.opspdiseinfo) && caseInfo1.opspdiseinfo.ToString().Length == 1)
                     caseInfo1.opspdiseinfo += StringTable.StringLookup.Lookup(798);
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
                 IDictionary<string, object> dictionary1 = uploadCostDetail.CaseInfo;
