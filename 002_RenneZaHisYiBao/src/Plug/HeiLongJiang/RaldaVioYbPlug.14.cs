@@ -81,9 +81,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             try
             {
                 Dictionary<string, object> payload = new Dictionary<string, object>();
-                // Sends UserYbCode as it stands. The UserId fallback used in SignIn is not applied
-                // here.
-                payload["operator"] = RenneZa.His.Common.His.his.UserYbCode;
+                // Falls back to the numeric UserId when UserYbCode is null, empty or whitespace,
+                // as in SignIn.
+                payload["operator"] = string.IsNullOrWhiteSpace(RenneZa.His.Common.His.his.UserYbCode) 
+                    ? RenneZa.His.Common.His.his.UserId.ToString() : RenneZa.His.Common.His.his.UserYbCode;
                 // A null or empty argument signs out the number cached by the last successful
                 // SignIn.
                 payload["signNo"] = string.IsNullOrEmpty(signNo) ? SIGN_NO : signNo;                
