@@ -278,6 +278,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 #region 6-医疗机构订单交易支付查询（2307）
                 //循环中断标志
                 bool isBreak = false;
+                object pollLock = new object();
                 //打开进度条对话框, 需要用户手动关闭
                 WaitingTitleDialog fgm = new WaitingTitleDialog();
                 FragmentDialogWindow dialog = new FragmentDialogWindow(fgm);
@@ -299,13 +300,23 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         data["psnName"] = ybPatient.Name;      //人员姓名
                         data["psnCertType"] = ybPatient.IDType;   //人员身份证件类型
                         data["evtOrdId"] = "";    //第三方订单和交易流水   退费、退号、退药发生的时候使用
-                        postData = new Dictionary<string, object>();
-                        postData["data"] = data;
+                        Dictionary<string, object> _postData = new Dictionary<string, object>();
+                        _postData["data"] = data;
                         //调用
-                        ex = CallService(context, "f2307", "1.0.0", postData, ref result);
-                        if (ex == null)
+                        string _result = null;
+                        Exception _ex = CallService(context, "f2307", "1.0.0", _postData, ref _result);
+                        lock (pollLock)
                         {
-                            dynamic javaScriptSerializerObj = JsonConvert.DeserializeObject<JObject>(result);
+                            if (isBreak)
+                            {
+                                break;
+                            }
+                            ex = _ex;
+                            result = _result;
+                        }
+                        if (_ex == null)
+                        {
+                            dynamic javaScriptSerializerObj = JsonConvert.DeserializeObject<JObject>(_result);
                             dynamic javaScriptSerializerData = (JObject)javaScriptSerializerObj.Value<JObject>("data");
                             _ordStas = (string)javaScriptSerializerData.Value<string>("ordStas");
                         }
@@ -332,6 +343,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // This blocks until the operator closes the dialog. A result of false counts as a
                 // cancellation.
                 bool? lu1 = dialog.ShowDialog();
+                lock (pollLock)
+                {
+                    isBreak = true;
+                }
                 if (lu1 == false)
                 {
                     // This ends in the catch block, which cancels the order on the platform and
@@ -339,7 +354,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     throw new Exception("已取消");
                 }
                 // This only asks the loop to stop at its next check. A poll already in flight
-                // still finishes and can still write ex and result.
+                // still finishes but no longer writes ex and result.
                 isBreak = true;
                 // ex is the variable the polling task writes, so here it holds the outcome of the
                 // last 2307 call. If that call failed, the payment aborts even when the dialog
@@ -350,6 +365,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 // The settlement fields below are read from resultData and copied into the
                 // returned model and the patient group.
+                if (result != null)
+                {
+                    resultObj = JsonConvert.DeserializeObject<JObject>(result);
+                    resultData = (JObject)resultObj.Value<JObject>("data");
+                }
                 ordStas = (string)resultData.Value<string>("ordStas");
                 string ordNo = (string)resultData.Value<string>("ordNo");
                 string setlTime = (string)resultData.Value<string>("setlTime");
