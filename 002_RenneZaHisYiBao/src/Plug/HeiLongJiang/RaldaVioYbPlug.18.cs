@@ -67,7 +67,6 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 YBException retval = null;
                 string retParm = null;
                 string v1 = "0091";
-                dic = new Dictionary<string, dynamic>();
                 retval = CallService(context, v1, "0091", dic, ref retParm);
                 if (retval != null)
                     throw retval;
