@@ -115,6 +115,41 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void TheHeiLongJiangPatientKeepsTheCentresCodesForSexIdTypeAndEthnicGroup()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2306", IsRequestYb = true, YbParams1 = centre.Url + "/fsi", YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "230100;230200", YbParams8 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                var plug = new RaldaVioYbPlug();
+                Assert.True(plug.Init(new YBContext()));
+
+                // The e-certificate (52) asks the centre once.
+                centre.Answer = r => Reply(new
+                {
+                    baseinfo = new { psn_no = "P02", psnCertType = "01", certno = "110101199003074514", psnName = "李四", sex = "2", naty = "01", brdy = "1990-03-07", age = "36" },
+                    insuinfo = new[] { new { insutype = "310", admdvs = "230100", balc = "0", psn_insu_stas = "1", hospLv = "05" } },
+                    idetinfo = new object[0],
+                });
+                var vm = new RaldaVioReadCardFgmVM();
+                vm.Init(true);
+                vm.MDTRT_CERT_TYPE = "52";
+                vm.InsuOrg = "230100";
+                Handler<RaldaVioReadCardFgmVM>(plug, "LoadPatientData")(vm);
+
+                var patient = vm.Patients.Single();
+                Assert.Equal("2", patient.Sex);
+                Assert.Equal("01", patient.IDType);
+                Assert.Equal("01", patient.EthnicGroupCode);
+                YBCommUtil.hospitalUseYB = null;
+            }
+        }
+
+        [Fact]
         public void TheHeiLongJiang5303QueryListsTheRowsOfTheCentresData()
         {
             using (var centre = new Host())

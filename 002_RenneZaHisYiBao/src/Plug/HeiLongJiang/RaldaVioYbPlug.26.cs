@@ -151,9 +151,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 InsuOrg = admdvs_admdvs.Value<string>("admdvs");
             }
 
-            BASEINFO["fixmedins_code"] = JToken.FromObject(GetFieldValueByKey("psnCertType", BASEINFO.Value<string>("psnCertType")));
-            BASEINFO["fixmedins_name"] = JToken.FromObject(GetFieldValueByKey("sex", BASEINFO.Value<string>("sex")));
-            BASEINFO["sex"] = JToken.FromObject(GetFieldValueByKey("naty", BASEINFO.Value<string>("naty") ?? ""));
+            BASEINFO["psnCertTypeName"] = JToken.FromObject(GetFieldValueByKey("psnCertType", BASEINFO.Value<string>("psnCertType")));
+            BASEINFO["sexName"] = JToken.FromObject(GetFieldValueByKey("sex", BASEINFO.Value<string>("sex")));
+            BASEINFO["natyName"] = JToken.FromObject(GetFieldValueByKey("naty", BASEINFO.Value<string>("naty") ?? ""));
             foreach (JToken item in INSUINFO)
             {
                 item["psn_type"] = JToken.FromObject(GetFieldValueByKey("insutype", item.Value<string>("insutype")));
