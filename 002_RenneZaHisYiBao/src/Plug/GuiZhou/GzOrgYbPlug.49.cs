@@ -151,7 +151,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             }
 
             /// <summary>
-            /// Polls the payment order until isBreak is set or an error occurs. Failures are stored
+            /// Polls the payment order until isBreak is set, payment settles or an error occurs. Failures are stored
             /// in ex rather than thrown to the caller.
             /// </summary>
             internal async Task RunPaymentAsync()
@@ -193,7 +193,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // into a YBException.
                         int status = int.Parse(ordStas);
                         // Below 6 the order is still in progress and polling continues. Above 6
-                        // ends the loop with an error. Exactly 6 polls again.
+                        // ends the loop with an error. Exactly 6 means settled, so polling ends
+                        // and the dialog is closed.
                         if (status < 6)
                         {
                             fgm.Model.Text = global::StringTable.StringLookup.Lookup(452716) + ordStasMap[ordStas] + global::StringTable.StringLookup.Lookup(452752);
@@ -201,6 +202,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         else if (status > 6)
                         {
                             throw new Exception(global::StringTable.StringLookup.Lookup(452774) + ordStasMap[ordStas]);
+                        }
+                        else
+                        {
+                            dialog.ResultOk();
+                            break;
                         }
                         // Awaited, so the UI thread stays free between polls, 800 ms apart.
                         await Task.Delay(800);

@@ -197,7 +197,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             }
 
             /// <summary>
-            /// Polls order status every 800 ms until isBreak is set or a query fails. Failures are
+            /// Polls order status every 800 ms until isBreak is set, payment settles or a query fails. Failures are
             /// not rethrown: they end up in ex, so the caller must read ex after the dialog
             /// returns.
             /// </summary>
@@ -247,8 +247,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         // turns that into a YBException.
                         var o = int.Parse(ordStas);
 
-                        // Below 6 shows progress and above 6 fails. Exactly 6 falls through both
-                        // branches and keeps polling with the generic text.
+                        // Below 6 shows progress and above 6 fails. Exactly 6 means settled, so
+                        // polling ends and the dialog is closed.
                         if (o < 6)
                         {
                             // A status code absent from ordStasMap throws KeyNotFoundException
@@ -258,6 +258,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         else if (o > 6)
                         {
                             throw new Exception("支付失败：" + ordStasMap[ordStas]);
+                        }
+                        else
+                        {
+                            dialog.ResultOk();
+                            break;
                         }
 
                         await Task.Delay(800);

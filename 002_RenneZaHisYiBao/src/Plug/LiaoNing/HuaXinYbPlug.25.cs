@@ -201,7 +201,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             }
 
             /// <summary>
-            /// Polls the platform until isBreak is set or an error occurs. Every failure ends the
+            /// Polls the platform until isBreak is set, payment settles or an error occurs. Every failure ends the
             /// loop and is stored in ex as a YBException, so callers read ex rather than catching.
             /// </summary>
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -248,9 +248,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         // ordStasMap throws KeyNotFoundException below. Both are wrapped into ex
                         // by the catch further down.
                         int num2 = int.Parse(ordStas);
-                        // Below 6 shows a retry message and keeps polling, exactly 6 keeps polling
-                        // silently, and above 6 ends the loop with the mapped status as the error
-                        // text.
+                        // Below 6 shows a retry message and keeps polling, exactly 6 means settled,
+                        // so polling ends and the dialog is closed, and above 6 ends the loop with
+                        // the mapped status as the error text.
                         if (num2 < 6)
                         {
                             WaitDialog.Model.Text = "本次" + ordStasMap[ordStas] + "失败，1秒后重试...";
@@ -259,7 +259,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         {
                             throw new Exception("订单" + ordStasMap[ordStas]);
                         }
-                        // A fixed 800 ms pause between queries, including after status 6.
+                        else
+                        {
+                            dialog.ResultOk();
+                            break;
+                        }
+                        // A fixed 800 ms pause between queries.
                         await Task.Delay(800);
                     }
                 }
