@@ -258,7 +258,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     }
                 }
 
-                ybPatients.FindAll(delegate (object o) { return ((string)((dynamic)o).SaveType) == "0"; }).ForEach(r => ybPatients.Add(r));
+                ybPatients.FindAll(delegate (object o) { return ((IDictionary<string, object>)o).TryGetValue("SaveType", out var saveType) && "0".Equals(saveType as string); }).ForEach(r => { if (!ybPatients.Contains(r)) ybPatients.Add(r); });
 
                 // What is left on each side is what could not be paired.
                 DuiZhangViewModel.SetYBResultPatients(ybPatients);
