@@ -282,11 +282,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     if (!RaldaVioYBStatus.ExcludeKeys.Contains(item.Key))
                         AddGroupProperty<YBProperty>(group, item.Key, item.Value.Value<string>());
                 }
-                // DealList is read again here without the null check used above, so every DealList
-                // entry is also stored as a group property.
+                // DealList is read again here, and a missing DealList is treated as empty, so every
+                // DealList entry is also stored as a group property.
                 var arr = ((JToken)result1).Value<JArray>("DealList");
-                AddGroupProperty<YBProperty>(group, "DealList", arr.ToString());
-                foreach (var item in arr)
+                AddGroupProperty<YBProperty>(group, "DealList", arr?.ToString());
+                foreach (var item in arr ?? new JArray())
                 {
                     if (string.Equals(item.Value<string>("fundType"), "ImpactFund"))
                     {
