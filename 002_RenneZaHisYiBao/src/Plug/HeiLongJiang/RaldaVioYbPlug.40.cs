@@ -112,7 +112,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             {
                 // Runs in finally, so the caller hears back on success and on every failure alike;
                 // async void gives it no other way to see the result.
-                parameter.Callback?.Invoke(obj);
+                if (callback != null) callback.Invoke(obj);
+                else parameter.Callback?.Invoke(obj);
             }
         }
     }
