@@ -232,7 +232,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         costs.Add(cost);
                     }
                 }
-                var keys = new List<string>("ItemName,ItemClass,Quantity,SalePrice".Split(','));
+                var keys = new List<string>("ItemName,Quantity,SalePrice,MedicarePrice".Split(','));
                 var titles = new List<string>("名称,数量,单价,医保单价,项目类,药品类型,费用明细Id,费用类别Id,病人费用Id,原始费用关联Id,用于退费者,退费原因,医疗机构明细项目代码,是否病理,是否基药,是否选围药品,代本位码,药品厂商名称,药品产地,药品规格,药品剂型,药品批号,会计执行科室Id,保险中心代码".Split(','));
                 // The upload callback gets the raw insurer list, not the merged rows shown in the
                 // view.
