@@ -389,7 +389,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     {
                         // Single quotes in item codes are doubled before they are joined into the
                         // IN list. The hospital code goes in as the {0} parameter.
-                        var sql = "select hilist_code as id, standard_num from YB_DONGR_FEE_CODE_MAP where hospcode={0} and hilist_code in('" + string.Join("','", ids.Select(s => (s ?? "").Replace("'", "''"))) + "')";
+                        var sql = "select hilist_code, standard_num from YB_DONGR_FEE_CODE_MAP where hospcode={0} and hilist_code in('" + string.Join("','", ids.Select(s => (s ?? "").Replace("'", "''"))) + "')";
                         Dictionary<string, object> sqlWhere = new Dictionary<string, object>();
                         sqlWhere.Add("hospcode", RenneZa.His.Common.His.his.HospitalCode);
                         // ToDictionary throws if the lookup returns two rows with the same code,
@@ -546,9 +546,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     AddGroupProperty<YBProperty>(group, item.Key, item.Value.Value<string>());
                 }
 
-                // Unlike the check above, this line needs selinfs in the reply. Without it
-                // ToString throws and the outer catch wraps the error.
-                AddGroupProperty<YBProperty>(group, "selinfs", ((object)json.Value<JArray>("selinfs")).ToString());
+                // Like the check above, selinfs is optional in the reply. Without it an empty
+                // value is recorded.
+                AddGroupProperty<YBProperty>(group, "selinfs", ((object)json.Value<JArray>("selinfs"))?.ToString() ?? "");
                 jieSuan.Properties.Add(group);
                 jieSuan.CostDetailList = uploadCostDetailReturnList;
 
