@@ -83,6 +83,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             table.Columns.Add(new DataColumn("itemname"));
             table.Columns.Add(new DataColumn("medinstinfo"));
             table.Columns.Add(new DataColumn("upload_batch_id"));
+            foreach (var row in ybCostList)
+            {
+                DataRow dr = table.NewRow();
+                foreach (var kv in row)
+                {
+                    dr[kv.Key] = kv.Value ?? DBNull.Value;
+                }
+                table.Rows.Add(dr);
+            }
             ExecuteInsert();
             CommandResultClass commandResult = new CommandResultClass();
             // Data holds context.yb_Data first, then table.
@@ -160,7 +169,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             {
                 // The first failing area ends this page with err in YBMessage, and the remaining
                 // areas are not called.
-                YBException exception = CallService(context, "BS0064", data, out Dictionary<string, object> costClassList, out string err, "", false, area);
+                List<Dictionary<string, Object>> areaData = data.Where((d, idx) => (ybExceptionHandle.getArea(mappings[idx].Code).Substring(0, 4) + "02").Equals(area)).ToList();
+                YBException exception = CallService(context, "BS0064", areaData, out Dictionary<string, object> costClassList, out string err, "", false, area);
                 if (exception != null)
                 {
                     exception.YBMessage = err;
