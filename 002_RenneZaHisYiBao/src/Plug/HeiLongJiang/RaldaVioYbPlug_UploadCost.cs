@@ -73,8 +73,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             YBException exception = null;
             costClassList = null;
             // A null exception with an empty reply moves on to the next area. A non-empty reply
-            // stores out_bat and stops. An exception is recorded through breakpoint and the loop
-            // moves on to the next area.
+            // stores out_bat and stops. An exception moves on to the next area, and only the last
+            // one is raised when no area succeeds.
             foreach (var area in areaMap)
             {
                 exception = ybException.CallService( "BS0024", dataMap, out costClassList, out err, "", false, area);
@@ -93,10 +93,15 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 else
                 {
-                    ybException.breakpoint(exception);
+                    continue;
                 }
             }
-            // If no area produced a reply, the earlier batch id is returned unchanged.
+            // The last area's call error, or a mapping error recorded above, is raised here
+            // instead of returning the earlier batch id.
+            if (exception != null || ybException.transactionABNormal)
+            {
+                throw exception ?? new YBException("费用明细对照不全，上传失败", context);
+            }
             return context.UploadCostBatchID;
         }
     }
