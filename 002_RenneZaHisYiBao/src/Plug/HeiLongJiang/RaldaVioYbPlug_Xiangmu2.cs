@@ -61,13 +61,13 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         UploadIypp(mappings);
                     }else
                     {
-                        // Integer division drops the remainder, so 250 rows at page size 100 gives
-                        // 2.
-                        int times = item_len / context.Pagesize;
-                        for (int i = 0; i < times; i += (int)context.Pagesize)
+                        // The page count is rounded up, so 250 rows at page size 100 gives
+                        // 3.
+                        int times = (item_len + context.Pagesize - 1) / context.Pagesize;
+                        for (int i = 0; i < times; i++)
                         {
-                            string sql_item = $" select Top {context.Pagesize} * from data_product_item";
-                            List<YBXiangMuMapping> mappings = iData.ExecuteReadObject<YBXiangMuMapping>(sql_item, null);
+                            string sql_item = $" select * from data_product_item";
+                            List<YBXiangMuMapping> mappings = iData.ExecuteReadObject<YBXiangMuMapping>(sql_item, null).Skip(i * (int)context.Pagesize).Take((int)context.Pagesize).ToList();
                             mappings.ForEach(_ =>
                             {
                                 _.UploadId = "1";
