@@ -13,7 +13,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public async Task LoadTracingCode(dynamic rec, dynamic order)
         {
             // Codes already loaded are not fetched again; each one is collapsed instead.
-            if (rec == null || rec.TracingCodes != null)
+            if (rec == null)
+            {
+                return;
+            }
+            if (rec.TracingCodes != null)
             {
                 foreach (var item in rec.TracingCodes)
                 {
