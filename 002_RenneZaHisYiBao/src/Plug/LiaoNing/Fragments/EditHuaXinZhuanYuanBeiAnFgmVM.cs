@@ -351,6 +351,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     ReflType = REFL_TYPE,
                     ReflDate = REFL_DATE,
                     BegnDate = BEGNDATE,
+                    EndDate = ENDDATE,
                     HospAgreReflFlag = IS_HOSP_AGRE_REFL_FLAG ? "1" : "0",
                     ReflRea = REFL_REA,
                     ReflOpnn = REFL_OPNN,
