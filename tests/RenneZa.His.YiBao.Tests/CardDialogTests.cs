@@ -150,6 +150,21 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void ATypedIdNumberPassesTheLiaoNingDialogsChecksToItsQuery()
+        {
+            var vm = new HuaXinReadCardFgmVM();
+            vm.Init();
+            HuaXinReadCardFgmVM asked = null;
+            vm.OnQueryPatients = q => asked = q;
+            // An ID-card query asks for no card identification code (only the card, 03, does).
+            vm.MDTRT_CERT_NO = "110101199003074514";
+            vm.QueryCommand.Execute(null);
+
+            Assert.Null(vm.Message);
+            Assert.Same(vm, asked);
+        }
+
+        [Fact]
         public void TheHeiLongJiang5303QueryListsTheRowsOfTheCentresData()
         {
             using (var centre = new Host())

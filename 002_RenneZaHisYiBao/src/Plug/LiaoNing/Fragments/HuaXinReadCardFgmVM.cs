@@ -803,8 +803,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 ShowErrorMsg("请选择人员证件类型!");
                 return;
             }
-            // Credential type "02" also requires a card identification code.
-            if ("02".Equals(MDTRT_CERT_TYPE) && string.IsNullOrEmpty(CARD_SN))
+            // Insurance card credentials (types other than "01" and "02") also require a card
+            // identification code.
+            if (!"01".Equals(MDTRT_CERT_TYPE) && !"02".Equals(MDTRT_CERT_TYPE) && string.IsNullOrEmpty(CARD_SN))
             {
                 ShowErrorMsg("请输入卡识别码!");
                 return;
