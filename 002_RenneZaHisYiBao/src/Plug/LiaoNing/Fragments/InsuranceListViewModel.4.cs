@@ -71,7 +71,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             // Codes already loaded are not fetched again; a second call only unticks every loaded
             // code.
-            if (rec == null || rec.YbTraceCode != null)
+            if (rec == null)
+                return;
+            if (rec.YbTraceCode != null)
             {
                 foreach (var item in rec.YbTraceCode)
                 {
