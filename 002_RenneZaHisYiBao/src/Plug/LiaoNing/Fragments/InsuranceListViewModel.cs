@@ -43,7 +43,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 await Task.Delay(500);
                 var p = new Dictionary<string, object>();
-                p["hospitalCode"] = selectItem.StoreInId;
+                p["hospitalCode"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
                 if (selectItem.InvChgUploadStatus == 1)
                 {
                     p["businessType"] = "1";
