@@ -97,6 +97,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     WdWinUtils.Alert(ex.Message, "提示");
                 }
             };
+
+            dialog.ShowDialog();
         }
 
 #endif
