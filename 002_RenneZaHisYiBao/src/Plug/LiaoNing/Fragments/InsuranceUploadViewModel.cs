@@ -245,9 +245,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         if (ParaConfig.GetConfig("0100000003", false))
                         {
                             // 门诊诊疗方式 住院类别
-                            a1["trtType"] = adminfo.GetValueOrDefault("IN_WAY") is string IN_WAY ? HisConvertUtil.ConvertIn2Yb(IN_WAY) : "";
+                            a1["trtType"] = oItem.GetValueOrDefault("IN_WAY") is string IN_WAY ? HisConvertUtil.ConvertIn2Yb(IN_WAY) : "";
                             // 住院是否取药，是否带药
-                            a1["isIptMtiz"] = (adminfo.GetValueOrDefault("IN_WAY") as string) == "2" ? "1" : (adminfo.GetValueOrDefault("IN_WAY") as string) == "3" ? "2" : "3";
+                            a1["isIptMtiz"] = (oItem.GetValueOrDefault("IN_WAY") as string) == "2" ? "1" : (oItem.GetValueOrDefault("IN_WAY") as string) == "3" ? "2" : "3";
                             // 电子病历编号
                             a1["emrno"] = adminfo["PATIENT_ID"];
                         }
@@ -265,7 +265,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         data["dscginfo"] = dscginfo;
                         data["diseinfo"] = diseinfo;
                         // 是否签字
-                        data["fileSignl"] = HisConvertUtil.ConvertIn2YbColumn("IN_WAY", (adminfo.GetValueOrDefault("IN_WAY")));
+                        data["fileSignl"] = HisConvertUtil.ConvertIn2YbColumn("IN_WAY", (oItem.GetValueOrDefault("IN_WAY")));
                         var hsm = (await new ModelBase().Source("model:BsPubClac", new
                         {
                             PATIENT_ID = oItem["PATIENT_ID"],
@@ -289,7 +289,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                             InsureAgentUtil.GetFormatInput(
                                 argument,
                                 data,
-                                func + "(" + oItem["prgCode"]),
+                                func + "(" + oItem.GetValueOrDefault("prgCode")),
                             func,
                             uploadType
                             ), "住院上传结果");
