@@ -46,9 +46,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             }
 
             int failed = 0;
+            string lastError = null;
             int i = 1;
-            // Codes are withdrawn one at a time, each awaited before the next. A failed call only
-            // raises the failure count, so the remaining codes are still sent.
+            // Codes are withdrawn one at a time, each awaited before the next. A failed call is
+            // counted and its message kept, so the remaining codes are still sent.
             foreach (dynamic item in pending)
             {
                 MgrPanelVm.Loading?.Show(string.Format("正在处理，请稍候...", i++, total));
@@ -62,14 +63,17 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     hBody.Add("yb_break_user", item.OperatorName);
                     await HuaXinYbApi.DeleteTracingCode(hBody);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     failed++;
+                    lastError = ex.Message;
                 }
             }
 
             MgrPanelVm.Loading?.Hide();
-            ShowSuccessMsg(string.Format("撤销成功！", total, total - failed));
+            ShowSuccessMsg(failed > 0
+                ? string.Format("撤销完成：共{0}条，成功{1}条，失败{2}条。{3}", total, total - failed, failed, lastError)
+                : string.Format("撤销成功！", total, total - failed));
             // The list is cleared once the loop ends, even when some withdrawals failed.
             SelectedRec.TracingCodes = null;
             SelectedRec = SelectedRec;
