@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 var filter = new RowFilter();
                 filter.StateHolder = this;
                 filter.tcode = tcode;
-                var center = list.Find(filter.Matches);
+                dynamic center = list.Find(filter.Matches);
                 // With no matching row, this throws before any save.
                 if (center == null)
                 {
@@ -49,8 +49,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 tracing.Add("interfacecode", "3505");
                 // Code decides which of mzh or zyh gets mdtrt_id; the match is exact and
                 // case-sensitive, and any other Code leaves both null.
-                tracing.Add("mzh", "mz".Equals(Code) ? rec.mdtrt_id : null);
-                tracing.Add("zyh", "zy".Equals(Code) ? rec.mdtrt_id : null);
+                tracing.Add("mzh", "mz".Equals(Code) ? ((dynamic)rec).mdtrt_id : null);
+                tracing.Add("zyh", "zy".Equals(Code) ? ((dynamic)rec).mdtrt_id : null);
                 // If the save throws, no success message is shown and TracingCode stays set.
                 await HuaXinYbApi.SaveTracingCode(tracing, Code);
 
