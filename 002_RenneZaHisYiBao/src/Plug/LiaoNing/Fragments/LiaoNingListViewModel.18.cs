@@ -40,8 +40,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     if (doctor != null)
                     {
                         item.doctorFlag = StringTable.StringLookup.Lookup(804);
-                        item.E18_YSXM = doctor.IdNo;
-                        item.E19_YSBM = doctor.Name;
+                        item.E18_YSXM = doctor.Name;
+                        item.E19_YSBM = doctor.IdNo;
                     }
 
                     CachedDoctor doctor1;
@@ -72,7 +72,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     }
                     if (doctor2 != null)
                     {
-                        item.E36_HZYSGH = doctor2.Name;
+                        item.E36_HZYSGH = doctor2.IdNo;
                         item.E35_HZYSBM = doctor2.Name;
                     }
 
