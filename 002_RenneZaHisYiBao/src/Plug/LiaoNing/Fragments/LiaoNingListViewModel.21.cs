@@ -9,7 +9,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public async Task doUploadRec(dynamic rec)
         {
             // A record with detail lines is never uploaded here; its lines are only unchecked.
-            if (rec == null || rec.Details != null)
+            if (rec == null)
+            {
+                return;
+            }
+            if (rec.Details != null)
             {
                 foreach (var item in rec.Details)
                 {
