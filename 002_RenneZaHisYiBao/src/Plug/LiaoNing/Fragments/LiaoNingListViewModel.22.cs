@@ -210,10 +210,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                             paraInp[Lookup(234638)] = GetRowValue(currentItem, Lookup(414248));
                             paraInp[Lookup(414280)] = GetRowValue(currentItem, Lookup(414312));
                             paraInp[Lookup(414344)] = GetRowValue(currentItem, Lookup(414368));
-                            // The sign is applied a second time from another field. Example: sale
-                            // count -3 with package size 10 gives -10, which becomes 10 when the
-                            // field does not match.
-                            paraInp[Lookup(414392)] = quantity * (Lookup(412578).Equals(GetRowValue(currentItem, Lookup(411252))) ? 1 : -1);
+                            // The sign is taken from another field. Example: sale count -3 with
+                            // package size 10 gives -10, which stays -10 when the field does not
+                            // match.
+                            paraInp[Lookup(414392)] = Math.Abs(quantity) * (Lookup(412578).Equals(GetRowValue(currentItem, Lookup(411252))) ? 1 : -1);
                             paraInp[Lookup(234124)] = GetRowValue(currentItem, Lookup(234154));
                             paraInp[Lookup(234184)] = GetRowValue(currentItem, Lookup(413418));
                             paraInp[Lookup(196202)] = GetRowValue(currentItem, Lookup(234350));
