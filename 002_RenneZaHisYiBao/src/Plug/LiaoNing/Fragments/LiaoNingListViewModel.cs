@@ -395,9 +395,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         }
                         else
                         {
-                            // When the 1111 lookup fails, the record is skipped quietly:
-                            // TransferRet and Error keep their earlier values and nothing is
-                            // saved.
+                            // When the 1111 lookup fails, the record is skipped with the lookup
+                            // result on TransferRet and Error, and nothing is saved.
+                            recDrug.TransferRet.RetCode = ret1.RetCode;
+                            recDrug.TransferRet.RetMsg = ret1.RetMsg;
+                            recDrug.Error = ret1.RetMsg;
                             continue;
                         }
                     }
@@ -589,8 +591,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         kvs.Add(nameof(SaleDetailModel.CFMX00Id), recDrug.DrugDetailNo);
                         kvs.Add(nameof(SaleDetailModel.PatientId), recDrug.PatientId);
                         kvs.Add(nameof(SaleDetailModel.OpManId), YiBaoConfig.OptCode);
-                        kvs.Add(nameof(SaleDetailModel.SaleListNo), recDrug.TransferRet.RetVal.TRC1());
-                        kvs.Add(nameof(SaleDetailModel.SaleListDetailNo), recDrug.TransferRet.RetVal.TRC2());
+                        kvs.Add(nameof(SaleDetailModel.SaleListNo), saleDetailRet.RetVal.TRC1());
+                        kvs.Add(nameof(SaleDetailModel.SaleListDetailNo), saleDetailRet.RetVal.TRC2());
                         kvs.Add(nameof(SaleDetailModel.RuleMoney), recDrug.DrugRuleMoney);
                         kvs.Add(nameof(SaleDetailModel.ManMadeMoney), recDrug.DrugManMadeMoney);
                         kvs.Add(nameof(SaleDetailModel.Price), recDrug.Price);
