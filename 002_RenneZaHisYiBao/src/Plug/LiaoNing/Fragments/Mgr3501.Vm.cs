@@ -137,6 +137,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
                         HisModule.Error("请选择上传参数");
                         return;
                     }
+                    if (this.MgrPanelVm.RyXX == null) {
+                        HisModule.Error("请先获取病人信息");
+                        return;
+                    }
 
                     // Only "1", "2" and "3" are accepted. Any other value leaves name empty and is
                     // rejected before a request is sent.
@@ -406,7 +410,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments {
 
             // The tracing lookup is awaited before RecList is assigned, so fields it writes are
             // already present when the list is bound.
-            await this.LoadTracingCode(oo);
+            foreach (var r in oo) {
+                await this.LoadTracingCode(r);
+            }
             this.Set("UploadStatusMap", MgrPanelVm.UploadStatus);
             this.RecList = this.Set(StringTable.StringLookup.Lookup(231930), oo);
 
