@@ -116,14 +116,16 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
 
                 int succ = 0;
+                int skip = 0;
                 string err = "";
                 for (int i = 0; i < recList.Count; i++)
                 {
                     var rec = recList[i];
                     // Records already marked "0" are skipped with no platform call and no entry in
-                    // the failure text, but they still count in recList.Count.
+                    // the failure text, and are counted as skipped, not as failures.
                     if (rec == null || rec.UploadStatus == "0")
                     {
+                        skip++;
                         continue;
                     }
                     
@@ -147,9 +149,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 MgrPanelVm?.LoadingEx?.Hide();
 
                 //上传完成提示
-                if (succ != recList.Count)
+                if (succ + skip != recList.Count)
                 {
-                    WdWinUtils.Alert($"共{recList.Count}个需要上传，失败 {recList.Count - succ} 个," +
+                    WdWinUtils.Alert($"共{recList.Count - skip}个需要上传，失败 {recList.Count - skip - succ} 个," +
                                      $" 上传失败样本明细：\n{err}", "提示");
                 }
                 else
