@@ -218,6 +218,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
          {
             this.ShowErrorMsg("Upload时发生错误：" + ex.Message, IconType.Error);
          }
+         finally
+         {
+            Loading?.Hide();
+         }
       }
 
 

@@ -224,7 +224,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 map["trans_id"] = SnowflakeTool.NextId().ToString();
                 map["upload_status"] = "1";
                 Loading?.Show("上传中，请稍后...");
-                await HisYiBaoApi.UpdateMzUploadCaseInfo(map);
+                try
+                {
+                    await HisYiBaoApi.UpdateMzUploadCaseInfo(map);
+                }
+                finally
+                {
+                    Loading?.Hide();
+                }
 
                 // Reloads the current page so the row shows its new status.
                 LoadData(PageIndex);
