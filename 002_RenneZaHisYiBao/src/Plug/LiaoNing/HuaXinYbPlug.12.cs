@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             Dictionary<string, string> qsbz = detail.YBCostProperties;
             nodeCaseInfo.INSURTYPE = detail.YBProperties["YBXZ"];
             nodeCaseInfo.INSURLEVEL = "";
-            nodeCaseInfo.INSURCODE = GetFieldValueByKey(nodeCaseInfo.INSURCODE, nodeCaseInfo.INSURCODE);
+            nodeCaseInfo.INSURCODE = GetFieldValueByKey("INSURCODE", nodeCaseInfo.INSURCODE);
             Dictionary<string, string> dic = new Dictionary<string, string>();
             // Inpatient settlement takes precedence over outpatient when both are present.
             string ybJsxx04 = detail.ZyYBJieSuanProperties != null ? detail.ZyYBJieSuanProperties.Find(o => o.Code == "ybJsxx04").Value : detail.MzYBJieSuanProperties.Find(o => o.Code == "ybJsxx04").Value;
