@@ -146,7 +146,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 if (!string.IsNullOrEmpty(cd_baSyDic["CSXXHJR"]?.ToString()))
                 {
                     CSXXHJRARR.Add(new Dictionary<string, object>() {
-                        {"LXRMC",cd_baSyDic["LXDZ"]},
+                        {"LXRMC",cd_baSyDic["JJLXR"]},
                         {"BRXZ",cd_baSyDic["BRXZ"] },
                         {"HZXM",cd_baSyDic["HZXM"]},
                         {"LXDZ",cd_baSyDic["LXDZ"]},
