@@ -353,6 +353,37 @@ namespace RenneZa.His.YiBao.Tests
             }
         }
 
+        [Fact]
+        public void TheLiaoNingSignOutReachesTheCentreWithItsNumber()
+        {
+            using (var centre = new Host())
+            {
+                api.Routes[HospitalList] = Host.Ok(JsonConvert.SerializeObject(new object[]
+                {
+                    new { YlType = "2106", IsRequestYb = true, YbParams1 = centre.Url, YbParams2 = "V1.0", YbParams3 = "",
+                          YbParams4 = "", YbParams5 = "u1", YbParams6 = "", YbParams7 = "210100", YbParams8 = "", YbParams9 = "" },
+                }));
+                YBCommUtil.hospitalUseYB = null;
+                Environment.SetEnvironmentVariable("YB_CENTRE_URL", centre.Url + "/fsi");
+                try
+                {
+                    // The sign-in is refused, so the sign-in state other tests rely on stays as it is.
+                    centre.Answer = r => r.Body.Contains("\"9001\"") ? "{\"infcode\":\"-1\",\"err_msg\":\"refused\"}" : "{\"infcode\":\"0\",\"output\":\"{}\"}";
+                    var plug = new HuaXinYbPlug();
+                    plug.Init(new YBContext());
+                    plug.SignOut("SN9");
+                    var sent = JObject.Parse(centre.Requests.Last().Body);
+                    Assert.Equal("9002", sent["infno"].ToString());
+                    Assert.Equal("SN9", sent["input"]["inputParam"]["output"].ToString());
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("YB_CENTRE_URL", null);
+                    YBCommUtil.hospitalUseYB = null;
+                }
+            }
+        }
+
         private static string Reply(object output) =>
             JsonConvert.SerializeObject(new { infcode = "0", output });
 

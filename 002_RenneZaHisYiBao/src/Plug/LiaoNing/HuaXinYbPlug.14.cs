@@ -109,9 +109,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 
                 YBException err = null;
                 string returnData = null;
+                string sbm = "9002"; // 签退
+                err = CallService(context, sbm, "IS_SIGN_OUT", request, ref returnData, "", false, "");
                 if (err != null) { throw err; } //表达医保签退失败
 
-                if (returnData != null)
+                if (!string.IsNullOrEmpty(returnData))
                 {
                     JObject respObj = JsonConvert.DeserializeObject<JObject>(returnData);
                     string info = respObj.Value<string>("heusBizCode");
@@ -478,7 +480,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             inputParam["filingEndTime"] = data["geRenRiQi"].ToString();
             inputParam["validityStartTime"] = data["beiAnValidity"].ToString();
             inputParam["validityEndTime"] = DateTimeUtil.GetDateTime(data["beiAnEnd"]).ToString(DateFormat);
-            inputParam["unitName"] = data["beiAnDocName"] == null ? "" : DateTimeUtil.GetDateTime(data["beiAnDocName"]).ToString(DateFormat);
+            inputParam["unitName"] = data["beiAnDocName"] == null ? "" : data["beiAnDocName"].ToString();
 
             // These four fields are always sent as empty strings.
             inputParam["recCause"] = "";
