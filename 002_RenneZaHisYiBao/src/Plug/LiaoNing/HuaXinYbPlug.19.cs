@@ -80,11 +80,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             text2 = text;
             JObject jObject = (JObject)JsonConvert.DeserializeObject(text);
             JObject jObject2 = (JObject)jObject[StringTable.StringLookup.Lookup(192714)];
-            JArray jArray = (JArray)jObject[StringTable.StringLookup.Lookup(192734)];
+            JArray jArray = (JArray)jObject[StringTable.StringLookup.Lookup(192734)] ?? new JArray();
             JArray jArray2 = (JArray)jObject[StringTable.StringLookup.Lookup(192754)];
-            // Requires the response to hold at least one insurance entry. The first entry's
-            // organization is the default, and a match from IsExpectedToken below replaces it.
-            insuOrg = jArray[0].Value<string>(StringTable.StringLookup.Lookup(191254));
+            // When the response holds an insurance entry, the first entry's organization is the
+            // default, and a match from IsExpectedToken below replaces it.
+            if (jArray.Count > 0)
+            {
+                insuOrg = jArray[0].Value<string>(StringTable.StringLookup.Lookup(191254));
+            }
             JToken val = jArray.FirstOrDefault(DelegateCache.Instance.IsExpectedToken);
             if (val != null)
             {
