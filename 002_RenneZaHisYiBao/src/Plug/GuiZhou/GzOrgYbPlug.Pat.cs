@@ -200,7 +200,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var result = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
                 var cumInfo = result.Value<JArray>("data");
                 var extDict = GzOrgDict.GetDict("EXT");
-                foreach (var json in cumInfo)
+                foreach (var json in cumInfo ?? new JArray())
                 {
                     // medListCode holds the readable form of the row's insutype code.
                     json["medListCode"] = Newtonsoft.Json.Linq.JToken.FromObject(GetFieldValueByKey("insutype", json.Value<string>("insutype")));

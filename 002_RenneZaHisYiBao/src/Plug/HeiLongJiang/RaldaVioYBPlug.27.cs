@@ -144,7 +144,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 var data = JsonConvert.DeserializeObject<JObject>(resp);
                 var npdo = data.Value<JArray>("npdo");
-                foreach (JToken fee in npdo)
+                foreach (JToken fee in npdo ?? new JArray())
                 {
                     // biztypedesc is added to the raw tokens before ParseJsonArray runs, so the
                     // parsed rows include it.

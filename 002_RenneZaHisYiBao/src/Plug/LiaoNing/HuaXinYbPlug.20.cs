@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 }
 
                 var result = JsonConvert.DeserializeObject<JObject>(resultStr).Value<JArray>(StringTable.StringLookup.Lookup(202508));
-                foreach (JToken item in result)
+                foreach (JToken item in result ?? new JArray())
                 {
                     // Each item gets an extra field derived from another of its fields before
                     // parsing, so the parsed objects already carry it.
