@@ -129,14 +129,14 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var qzStr = DuiZhangViewModel.Begin?.Date.ToString("yyyyMMdd") + "-" + DuiZhangViewModel.End?.Date.ToString("yyyyMMdd");
                 var duizhangyongFileName = "HIS门诊对账+" + qzStr + ".txt";
                 var duizhangyongFilePath = saveFilePath + "\\" + duizhangyongFileName;
-                // The old file for the same date range is removed first, because AppendAllLines
+                // The old file for the same date range is removed first, because AppendAllText
                 // would otherwise add to it.
                 if (File.Exists(duizhangyongFilePath))
                 {
                     File.Delete(duizhangyongFilePath);
                 }
                 // The file is written as UTF-8 without a byte order mark.
-                File.AppendAllLines(duizhangyongFilePath, items, new UTF8Encoding(false));
+                File.AppendAllText(duizhangyongFilePath, string.Concat(items), new UTF8Encoding(false));
 
                 // The upload returns xmmtz_id, which the file download request below needs.
                 JObject downLoadResult = Call9101(duizhangyongFilePath);
