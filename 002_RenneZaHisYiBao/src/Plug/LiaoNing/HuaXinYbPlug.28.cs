@@ -89,9 +89,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                             data = data?.FindAll(m => {
                                 DateTime dt_fjzf_time_bd = Convert.ToDateTime(m.FJZF_TIME_BD);
                                 // Begin and End are nullable, so if either is null every
-                                // comparison is false and all rows are dropped. End is compared as
-                                // stored, without the end-of-day extension sent as ENDTIME.
-                                return DuiZhangViewModel.Begin <= dt_fjzf_time_bd && dt_fjzf_time_bd <= DuiZhangViewModel.End;
+                                // comparison is false and all rows are dropped. End is extended to
+                                // cover the whole end day, as for ENDTIME.
+                                return DuiZhangViewModel.Begin <= dt_fjzf_time_bd && dt_fjzf_time_bd < DuiZhangViewModel.End?.Date.AddDays(1);
                             });
                         }
                     }
@@ -118,8 +118,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 DuiZhangPanelVM.STMT_ENDDATE = DuiZhangViewModel.End;
                 // A null amount converts to 0. A null list gives totals of 0.
                 DuiZhangPanelVM.MEDFEE_SUMAMT = data?.Select(m => (decimal)Convert.ToDecimal(m.MEDFEE_SUMAMT)).Sum(m => m) ?? 0;
-                DuiZhangPanelVM.FUND_PAY_SUMAMT = data?.Select(m => (decimal)Convert.ToDecimal(m.ACCT_PAY)).Sum(m => m) ?? 0;
-                DuiZhangPanelVM.ACCT_PAY = data?.Select(m => (decimal)Convert.ToDecimal(m.FUND_PAY_SUMAMT)).Sum(m => m) ?? 0;
+                DuiZhangPanelVM.FUND_PAY_SUMAMT = data?.Select(m => (decimal)Convert.ToDecimal(m.FUND_PAY_SUMAMT)).Sum(m => m) ?? 0;
+                DuiZhangPanelVM.ACCT_PAY = data?.Select(m => (decimal)Convert.ToDecimal(m.ACCT_PAY)).Sum(m => m) ?? 0;
                 DuiZhangPanelVM.FIXMEDINS_SETL_CNT = data?.Count() ?? 0;
                 DuiZhangPanelVM.SETL_OPTINS = AREA_CODE;
                 DuiZhangPanelVM.CanDoDuiZhang = true;
