@@ -107,7 +107,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 Dictionary<string, object> reqDataPreSettle = new Dictionary<string, object>();
                 reqDataPreSettle["pi_si_person_id"] = PI_SI_PERSON_ID;
                 reqDataPreSettle["ge_ren_bian_hao"] = patient.GeRenCode;
-                reqDataPreSettle["yi_bao_type"] = patient.YBPayType;
+                reqDataPreSettle["yi_bao_type"] = patient.InsureType;
                 reqDataPreSettle["fa_sheng_shi_jian"] = beginDate.AddMinutes(-10).ToString(DateTimeFormat);  // 发生时间
                 reqDataPreSettle["zhu_su"] = (patient.ZhuSu ?? patient.ZhenDuanName);
                 reqDataPreSettle["women_shen_qing_fan_dao_zxfs"] = "";
