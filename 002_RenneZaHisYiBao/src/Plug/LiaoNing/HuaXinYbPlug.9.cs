@@ -454,21 +454,19 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                                 if (disList.TryGetValue(itemDetail.HisItemCode, out var price))
                                 {
                                     decimal bzsl = NumberUtil.ToDecimal(price.MIN_UNT_BILAMT);
-                                    // A zero packing count is skipped, which also avoids dividing
-                                    // by zero.
+                                    // A zero packing count is skipped.
                                     if (bzsl != decimal.Zero)
                                     {
                                         if (itemDetail.HilistType.Equals(YesNo.Yes))
                                         {
-                                            // The count is whole packages, rounded up. For
-                                            // example, 25 units with a packing count of 10 count
-                                            // as 3. Items with a zero count, or with no row in
-                                            // YB_RELASERV, add nothing.
-                                            geRenJieSuanCi += (int)Math.Ceiling(itemDetail.Quantity / bzsl);
+                                            // The quantity is already in packages and is rounded
+                                            // up, so 2.5 counts as 3. Items with a zero count, or
+                                            // with no row in YB_RELASERV, add nothing.
+                                            geRenJieSuanCi += (int)Math.Ceiling(itemDetail.Quantity);
                                         }
                                         else if (itemDetail.HilistType.Equals(StringTable.StringLookup.Lookup(125668)))
                                         {
-                                            geRenAuthJieSuanCi += (int)Math.Ceiling(itemDetail.Quantity / bzsl);
+                                            geRenAuthJieSuanCi += (int)Math.Ceiling(itemDetail.Quantity);
                                         }
                                     }
 
@@ -608,7 +606,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     }
                     
                 }
-                AddGroupProperty<YBProperty>(ybPropertyGroup, "setlRediatFundInfo", jsonObj.Value<JArray>("setlRediatFundInfo").ToString());
+                AddGroupProperty<YBProperty>(ybPropertyGroup, "setlRediatFundInfo", jsonObj.Value<JArray>("setlRediatFundInfo")?.ToString());
                 ret.Properties.Add(ybPropertyGroup);
                 ret.CostDetailList = costDetailList;
 
