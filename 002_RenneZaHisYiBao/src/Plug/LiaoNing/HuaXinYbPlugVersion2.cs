@@ -266,10 +266,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     }
                 }
                 var fundJsArr = json.Value<JArray>("fundjs");
-                AddGroupProperty<YBProperty>(mainPg, "fundjs", fundJsArr.ToString());
+                AddGroupProperty<YBProperty>(mainPg, "fundjs", fundJsArr?.ToString());
                 // The loop breaks on the first "01" entry, so tc_fundpayamout keeps the first
                 // match.
-                foreach(var fundJsItem in fundJsArr)
+                foreach(var fundJsItem in fundJsArr ?? new JArray())
                 {
                     if (string.Equals(fundJsItem.Value<string>("_id"), "01"))
                     {
