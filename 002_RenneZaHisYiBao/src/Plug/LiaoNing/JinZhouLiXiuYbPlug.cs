@@ -653,7 +653,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         /// </summary>
         private static decimal CalculatePreSelfPayAmount(decimal totalAmount, decimal selfPayRatio)
         {
-            // 先行自付金额 = 总金额 × 自付比例
+            // 先行自付金额 = 总金额 × 自付比例（100%自付已计入全自付金额）
+            if (selfPayRatio >= 0.999m)
+            {
+                return 0;
+            }
+
             return totalAmount * (selfPayRatio);
         }
 
@@ -663,8 +668,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         private static decimal CalculateOverLimitAmount(decimal totalAmount, decimal priceUpperLimit)
         {
             // Only the part of the total above the upper limit counts, and at or below the limit
-            // the result is 0. Example: a total of 120 against a limit of 100 gives 20.
-            if (totalAmount > priceUpperLimit)
+            // the result is 0. A limit of 0 or less means no limit is set and also gives 0.
+            // Example: a total of 120 against a limit of 100 gives 20.
+            if (priceUpperLimit > 0 && totalAmount > priceUpperLimit)
             {
                 return totalAmount - priceUpperLimit;
             }
