@@ -199,7 +199,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 				Dictionary<string, object> groupData1 = new Dictionary<string, object>();
 				Dictionary<string, object> inputData = new Dictionary<string, object>();
 				inputData["feedetail"] = param1.feedetail;
-				// The druginfo node takes the feedetail array from Call5102, after its item_id and
+				// The druginfo node takes the feedetail array from Call5102, after its prac_psn_type and
 				// item_type values have been replaced by the lookups.
 				inputData["druginfo"] = param2.feedetail;
 				groupData1["input"] = inputData;
@@ -344,9 +344,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 				JArray jArray = JsonConvert.DeserializeObject<JObject>(serviceResult).Value<JArray>("feedetail");
 				foreach (var item in jArray)
 				{
-					// item_id is overwritten with the lookup of the record's prac_psn_type code,
-					// not of its own value.
-					item["item_id"] = JToken.FromObject(GetFieldValueByKey("prac_psn_type", item.Value<string>("prac_psn_type")));
+					// The raw prac_psn_type code is overwritten in place by its looked-up value.
+					item["prac_psn_type"] = JToken.FromObject(GetFieldValueByKey("prac_psn_type", item.Value<string>("prac_psn_type")));
 					item["item_type"] = JToken.FromObject(GetFieldValueByKey("item_type", item.Value<string>("item_type")));
 				}
 				args.feedetail = jArray;
