@@ -242,7 +242,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             // wrapped with the upload-failure prefix.
             if (int.TryParse(weekQuery.Rows[0][0].ToString(),out int week))
             {
-                if (week != 0 && week != 6 && week != 7)
+                if (week != 1 && week != 2 && week != 3)
                 {
                     ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).ShowMessageBox($"当前工作日为周{week}，不符合规定！只允许在周日、周五、六日进行补传载入！", "警告", MessageBoxButton.OK,MessageBoxImage.Warning);
                     // After a rejected day, nothing is uploaded.
