@@ -30,6 +30,22 @@ namespace RenneZa.His.YiBao.Tests
         }
 
         [Fact]
+        public void ACommandNoPlugInServesEndsInAFailedCallback()
+        {
+            var told = new List<YBCallbackObject>();
+            var ended = new System.Threading.ManualResetEventSlim();
+            YBService.InputCommand(new YBCommandParameter
+            {
+                YBId = 9999,
+                Option = YBCommand.就诊信息查询,
+                Callback = o => { lock (told) told.Add(o); if (o.Event == YBCallbackEvent.EndCommand) ended.Set(); },
+            });
+            Assert.True(ended.Wait(5000));
+            var failed = told.Single(o => !o.IsOk);
+            Assert.Contains("9999", failed.Exception.Message);
+        }
+
+        [Fact]
         public void MenuOffersSelfPayPatientsEveryInsuranceTypeAndInsuredOnesOnlyWhatTheirPlugInServes()
         {
             // The hospital's insurance list: 21 is insured, 31 is listed without insurance.

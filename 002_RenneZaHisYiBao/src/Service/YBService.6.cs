@@ -287,10 +287,21 @@ namespace RenneZa.His.YiBao.Service
 					case YBCommand.预结算:
 						break;
 					default:
-						YBService.New(parameter.YBId, parameter.YbContextVM?.NewContext(), true)
-							.Input(InputProperty.OptDate, HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"))
-							.Interface
-							.OnYiBaoCommand(parameter);
+						try
+						{
+							YBService.New(parameter.YBId, parameter.YbContextVM?.NewContext(), true)
+								.Input(InputProperty.OptDate, HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"))
+								.Interface
+								.OnYiBaoCommand(parameter);
+						}
+						catch (YBException e)
+						{
+							parameter.Callback?.Invoke(new YBCallbackObject { Source = parameter, IsOk = false, Exception = e });
+						}
+						catch (Exception e)
+						{
+							parameter.Callback?.Invoke(new YBCallbackObject { Source = parameter, IsOk = false, Exception = new YBException(e.Message, new YBContext { Exception = e }) });
+						}
 						break;
 
 				}
