@@ -176,7 +176,7 @@ namespace RenneZa.Controls.Component
 
                     foreach (dynamic v in ItemsSource)
                     {
-                        dynamic k = GetValue(v, key);
+                        string k = ((object)GetValue(v, key))?.ToString() ?? "";
                         if (!d.ContainsKey(k))
                         {
                             d[k] = 0;
