@@ -65,18 +65,17 @@ namespace RenneZa.Controls.Component
                 case TimeInterval.上月:
                     TimeStart =
                         DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 00:00:00"));
-                    // Last month ends at 00:00:00 on its last day, not 23:59:59. On the 15th of a
-                    // month this gives the last day of the previous month at midnight, so later
-                    // times on that day fall outside the range.
+                    // Last month ends at 23:59:59 on its last day, one second before the first
+                    // day of the current month.
                     TimeEnd =
-                        DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                     break;
                 case TimeInterval.本月:
                     TimeStart =
                         DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
 
                     TimeEnd =
-                        DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                     break;
                 case TimeInterval.本年:
                     TimeStart =
@@ -120,9 +119,9 @@ namespace RenneZa.Controls.Component
             {
                 // A cleared selection (-1) matches no case, so the times keep their old values
                 // while TimeIntervalIndex becomes -1.
+                UpdateDateTime((TimeInterval)SelectedIndex);
                 if (SelectedIndex != (int)this.TimeIntervalIndex)
                 {
-                    UpdateDateTime((TimeInterval)SelectedIndex);
                     this.TimeIntervalIndex = (TimeInterval)this.SelectedIndex;
                 }
             }
