@@ -900,7 +900,7 @@ DependencyProperty.Register("IsDoubleSpaceOpen", typeof(bool), typeof(SearchBox)
                 if (TextField != null)
                     Text = selectData[TextField]?.ToString()??"";
                 else
-                    Text = selectData[selectData.Keys.ToArray()[0]].ToString();
+                    Text = selectData[selectData.Keys.ToArray()[0]]?.ToString()??"";
                 
                 if (ValueFiled != null)
                     Value = selectData[ValueFiled];
