@@ -679,15 +679,15 @@ namespace RenneZa.Controls.Component
 
             // Columns are written as x:{name} in the style string. A preceding backslash or "x"
             // stops that occurrence from being read as a column.
-            var colString = @"(?<!\\|x)x:{(?<key>[^}]+)}";
-            var propString = @"(?<key>[^\s]+)\s*=([""']((?<value>.*?)(?=\k<1>))\k<1>|(?<value>.*?)(?=\s))";
+            var colString = @"(?<!\\|x)x:{(?<key>[^\s}]+)(?<value>[^}]*)}";
+            var propString = @"(?<key>[^\s]+)\s*=((?<q>[""'])((?<value>.*?)(?=\k<q>))\k<q>|(?<value>.*?)(?=\s))";
 
             var propRegex = new Regex(propString);
             for (var colMatch = new Regex(colString).Match(stylies); colMatch.Success; colMatch = colMatch.NextMatch())
             {
                 // Gets the column name for the attached column
                 var columnName = colMatch.Result("${key}");
-                var otherAttrs = colMatch.Result("${value}");
+                var otherAttrs = colMatch.Result("${value}") + " ";
 
                 var column = new DataGridTextColumn { Header = columnName };
                 Columns.Add(column);
