@@ -21,7 +21,7 @@ namespace RenneZa.Controls.Component
         /// 6 the remaining text. The lazy quantifiers make each level end at its first suffix
         /// character. This pattern is used only when the address contains no separator.
         /// </summary>
-        public static readonly string AddressRegex = @"((?<1>[^省]+省|[^自]+自治区)|上海|北京|天津|重庆)(?<2>.*?(市|州|盟))?(?<3>.*?(区|县|市|旗))?(?<4>[^区县市旗]+镇)?(?<5>.*?(区|县|市|旗))?(?<6>.+)?";
+        public static readonly string AddressRegex = @"((?<1>[^省]+省|[^自]+自治区|(?:上海|北京|天津|重庆)市?))(?<2>.*?(市|州|盟))?(?<3>.*?(区|县|市|旗))?(?<4>[^区县市旗]+镇)?(?<5>.*?(区|县|市|旗))?(?<6>.+)?";
         /// <summary>
         /// This must equal the manifest resource name of the embedded CSV. If it does not match,
         /// GetManifestResourceStream returns null and the reader cannot be built.
@@ -601,9 +601,10 @@ namespace RenneZa.Controls.Component
             box.Village = "";
             if (address.Contains(box.SplitChar))
             {
-                // This splits on a literal '#' even though the check above uses SplitChar.
-                var arr = address.Split(new char[] { '#' });
+                // This splits on SplitChar, the same separator the check above uses.
+                var arr = address.Split(new string[] { box.SplitChar }, StringSplitOptions.None);
                 var level = WDAddressLevel.Province;
+                string parentId = null;
                 for (int i = 0; i < arr.Length; i++)
                 {
                     // Segments after the fourth, or any reached once the level is Village, are
@@ -615,7 +616,10 @@ namespace RenneZa.Controls.Component
                         continue;
                     }
 
-                    WDAddress at = box.FindAddressByName(arr[i], level,false);
+                    WDAddress at = parentId == null
+                        ? box.FindAddressByName(arr[i], level,false)
+                        : box.FindAddressByPId(parentId, level).Find(a => a.Name == arr[i]);
+                    parentId = at?.Id;
                     // An unknown segment is appended to Village, but the level still advances
                     // below. A town name that is not found therefore leaves the following segment
                     // to be looked up one level lower.
@@ -864,8 +868,8 @@ namespace RenneZa.Controls.Component
                     var item = box.FindAddressById(id);
                     if (item != null)
                     {
-                        // The separator here is a literal "#" and does not use SplitChar.
-                        addr = item.Name + "#" + addr;
+                        // The separator here is SplitChar.
+                        addr = item.Name + box.SplitChar + addr;
                     }
                     id = item?.PId;
                 }
