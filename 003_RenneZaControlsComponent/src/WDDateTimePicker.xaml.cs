@@ -265,6 +265,7 @@ namespace RenneZa.Controls.Component
                         else
                         {
                             text.Text = "";
+                            BuildDate();
                         }
                         e.Handled = true;
                     }
@@ -434,10 +435,9 @@ namespace RenneZa.Controls.Component
                 CanRefreshText = true;
                 return;
             }
-            // The first of the next month minus one day gives the last day of this month.
+            // The first of the month plus its day count minus one gives the last day of this month.
             var _date = new DateTime(int.Parse(txtYear.Text), int.Parse(txtMonth.Text), 1);
-            _date = _date.AddMonths(1);
-            DateTime monthEnd = _date.AddDays(-1);//所在月最后一天
+            DateTime monthEnd = _date.AddDays(DateTime.DaysInMonth(_date.Year, _date.Month) - 1);//所在月最后一天
             int day = int.Parse(txtDay.Text);
             // A day past the month's end is clamped. For example, 2023-02-31 becomes 2023-02-28.
             // The final SelectedDate assignment runs with refresh enabled, so the day field is
