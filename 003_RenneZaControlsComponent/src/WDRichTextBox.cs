@@ -22,7 +22,7 @@ namespace RenneZa.Controls.Component
     {
 
         #region 标签模式
-        private static string _tagPattern = "@\\[##..##*{.*?}.*?@\\|{[0-9a-fA-F]*?}@\\]";
+        private static string _tagPattern = "@\\[##{[0-9a-fA-F]{6}}|@\\[##}@\\|}@\\]";
         #endregion 标签模式
 
         #region Text依赖属性
@@ -163,9 +163,9 @@ namespace RenneZa.Controls.Component
                     str += "@[##}@|}@]";
                 }
             }
-            // The length check keeps Substring from receiving -1 when the document has no
-            // paragraphs.
-            return str.Length <= 0 ? str : str.Substring(0, str.Length - 1);
+            // The length check keeps Substring from receiving a negative length when the document
+            // has no paragraphs.
+            return str.Length <= 0 ? str : str.Substring(0, str.Length - "@[##}@|}@]".Length);
         }
 
         /// <summary>
@@ -224,9 +224,9 @@ namespace RenneZa.Controls.Component
             var re = new List<dynamic>();
             foreach (System.Text.RegularExpressions.Match m in ms)
             {
-                // Only a 10-character match starting with "@[##{" opens a span. Other matches seen
+                // Only a 12-character match starting with "@[##{" opens a span. Other matches seen
                 // while no span is open are ignored.
-                if (start == null && m.Length == 10 && m.Value.StartsWith("@[##{"))
+                if (start == null && m.Length == 12 && m.Value.StartsWith("@[##{"))
                 {
                     start = m;       //开始匹配
                 }
@@ -244,16 +244,16 @@ namespace RenneZa.Controls.Component
                         re.Add(nomalTag);
                     }
                     // An empty span adds no tag.
-                    if (start.Index + 10 < end.Index)
+                    if (start.Index + start.Length < end.Index)
                     {
                         dynamic colorTag = new ExpandoObject();
                         colorTag.Foreground = start;
                         colorTag.ForegroundEnd = end;
-                        colorTag.Text = str.Substring(start.Index + 10, end.Index - start.Index - 10);
-                        colorTag.ForegroundKey = start.Value.Substring(3, 6);
+                        colorTag.Text = str.Substring(start.Index + start.Length, end.Index - start.Index - start.Length);
+                        colorTag.ForegroundKey = start.Value.Substring(5, 6);
                         re.Add(colorTag);
                     }
-                    index = end.Index + 4;
+                    index = end.Index + end.Length;
                     start = null;
                 }
             }
@@ -327,6 +327,7 @@ namespace RenneZa.Controls.Component
             IsFromChanged = true;
             this.Text=GetText();
             IsFromChanged = false;
+            base.OnTextChanged(e);
         }
     }
 }
