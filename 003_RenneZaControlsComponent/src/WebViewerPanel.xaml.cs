@@ -50,9 +50,14 @@ namespace RenneZa.Controls.Component
             }
             else
             {
-                // WebSite must be an absolute URI here, since new Uri throws for relative or
-                // malformed text and this branch does not catch it.
-                webBrowser.Source = new Uri(WebSite);
+                // WebSite must be an absolute URI here; relative or malformed text is rejected
+                // with a message instead of being loaded.
+                if (!Uri.TryCreate(WebSite, UriKind.Absolute, out var uri))
+                {
+                    MessageBox.Show("请输入正确的网址");
+                    return;
+                }
+                webBrowser.Source = uri;
                 webBrowser.EnsureCoreWebView2Async();
             }
         }
@@ -71,9 +76,10 @@ namespace RenneZa.Controls.Component
             // AutoGo is read only when WebSite changes, so AutoGo must be set before WebSite for
             // the first value to load.
             if (d is WebViewerPanel panel)
-                if (panel.AutoGo && !string.IsNullOrEmpty(panel.WebSite))
+                if (panel.AutoGo && !string.IsNullOrEmpty(panel.WebSite)
+                    && Uri.TryCreate(panel.WebSite, UriKind.Absolute, out var uri))
                 {
-                    panel.webBrowser.Source = new Uri(panel.WebSite);
+                    panel.webBrowser.Source = uri;
                     panel.webBrowser.EnsureCoreWebView2Async();
                 }
         }
