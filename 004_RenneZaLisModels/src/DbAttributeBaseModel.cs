@@ -28,9 +28,9 @@ namespace RenneZa.Lis.Models
                 if (prop.IsDefined(typeof(IntTypeValueAttribute), false) && prop.SetMethod != null)
                 {
                     var val = prop.GetValue(this);
-                    // A null value fails this test, so only empty or whitespace strings are
+                    // Null, empty or whitespace string values are
                     // replaced with "0".
-                    if (val is string)
+                    if (val is string || prop.PropertyType == typeof(string))
                     {
                         if (string.IsNullOrWhiteSpace(val?.ToString())) {
                             prop.SetValue(this, "0");

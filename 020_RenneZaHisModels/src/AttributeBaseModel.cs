@@ -27,9 +27,8 @@ namespace RenneZa.His.Models
                     if (item.SetMethod != null)
                     {
                         var value = item.GetValue(this);
-                        // A null value fails this type test, so null strings stay null; only empty
-                        // or whitespace strings become "0".
-                        if (value is string)
+                        // Null, empty or whitespace strings become "0".
+                        if (value is string || item.PropertyType == typeof(string))
                         {
                             if (string.IsNullOrWhiteSpace(value?.ToString()))
                             {

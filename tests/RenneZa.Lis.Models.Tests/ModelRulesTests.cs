@@ -19,6 +19,18 @@ namespace RenneZa.Lis.Models.Tests
         }
 
         [Fact]
+        public void Validate_fills_unset_int_type_strings_with_zero()
+        {
+            var project = new DbExamineProject { MaxValue = "12" };
+
+            Assert.True(project.Validate());
+
+            Assert.Equal("0", project.Charge);
+            Assert.Equal("12", project.MaxValue);
+            Assert.Null(project.Unit);
+        }
+
+        [Fact]
         public void Reference_range_fills_min_and_max_only_while_they_are_empty()
         {
             var project = new DbExamineProject { MaxValue = "9" };
