@@ -429,7 +429,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 var datalist = await BabyNursingSheetApi.List(PatientId,babyId);
                 HuLiList = datalist;
-                // An empty list leaves the previous selection and form as they were.
+                // An empty list clears the selection and leaves the form as it was.
                 if (HuLiList?.Count > 0)
                 {
                     BabyNursingSheet info = null;
@@ -450,6 +450,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                     if (info == null) { info = HuLiList[0]; }
                     SelectedHuLi = info;
+                }
+                else
+                {
+                    SelectedHuLi = null;
                 }
             }
             catch (Exception e)
@@ -554,6 +558,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (IsEdit)
             {
+                if (HuLiDate == null)
+                {
+                    ShowErrorMsg("请选择护理日期", IconType.Warning);
+                    return;
+                }
                 // Copies the form fields into HuLiInfo. This must come before the Id is set and
                 // the model is sent.
                 SaveInfo();
@@ -645,9 +654,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if (RenneZa.His.Common.WdWinUtils.AskYesNo("确定要删除该记录吗?", "删除确认") == System.Windows.MessageBoxResult.Yes)
             {
                 //把当前选择的记录从列表里删除并刷新
-                await BabyNursingSheetAutoApi.Delete(SelectedHuLi.Id);
-                // No id is passed, so the first entry is selected afterwards.
-                LoadData(this.BabyInfoMgrVM.SelectedBaby.No);
+                try
+                {
+                    await BabyNursingSheetAutoApi.Delete(SelectedHuLi.Id);
+                    // No id is passed, so the first entry is selected afterwards.
+                    LoadData(this.BabyInfoMgrVM.SelectedBaby.No);
+                }
+                catch (System.Exception e)
+                {
+                    ShowErrorMsg("操作失败：" + e.Message);
+                }
             }
         }
 
@@ -676,6 +692,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         private async void PreviewPrinter()
         {
+            if (BabyInfoMgrVM == null) { return; }
             if (BabyInfoMgrVM?.SelectedBaby == null)
             {
                 ShowErrorMsg("婴儿信息为空");
@@ -786,11 +803,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 CaldaBexTitle = $"护理记录单--第{selPage + 1}页({selLine})";
 
             }
-            // The selected summary row is recorded after every fill, summary or detailed, for the
-            // check above.
+            // The selected summary row is recorded after a detailed fill, for the check above. A
+            // summary fill clears it, so the next detailed preview is rebuilt.
             _report.FillData(data);
             //刷新值
-            PreCaldaBexIndex = Report.SelRowNo();
+            PreCaldaBexIndex = ReportIndex == 1 ? Report.SelRowNo() : int.MinValue;
         }
         #endregion
 
@@ -801,7 +818,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             DataTable data = new DataTable();
             // These names must match the template's field names. Columns added by name alone are
             // string columns.
-            foreach (String col in "NursingName,FullDate,Time,Content,TimeContent,Tt,Bp,Pula,Rr,IntakeName,Intake,OutputName,Output,Tenddiag,OpUserName,Id,NursingLevel,Weight,PiFuColor,PiFuStatus,QiBuShenXue,QiBuHongZhong,MuRu,NaiFen,SugarWater,Feces,WenXiangBtIn,Urine,WenXiangBtOut,ContentAllow,IsHuiZongLine,IsNewLine,IsNewQz,IsNewDate".Split(','))
+            foreach (String col in "NursingName,FullDate,Time,Content,TimeContent,Tt,Bp,Pula,Rr,IntakeName,Intake,OutputName,Output,Tenddiag,OpUserName,Id,NursingLevel,Weight,PiFuColor,PiFuStatus,QiBuShenXue,QiBuHongZhong,MuRu,NaiFen,SugarWater,Feces,WenXiangBtIn,Urine,WenXiangBtOut,ContentAllow,IsHuiZongLine,IsNewLine,IsNewQz,IsNewDate,NursingDate".Split(','))
             {
                 data.Columns.Add(col);
             }

@@ -647,8 +647,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 CaldaBexTitle = $"续打单（{pageNo + 1}-{pageLineNo}）";
             }
             selReport.FillData(data);
-            // Remembered so the check above can skip rebuilding for the same row.
-            PreCaldaBexIndex = Report.SelRowNo();
+            // Remembered after a continuation build so the check above can skip rebuilding for the
+            // same row. An ordinary build clears it, so the next continuation preview is rebuilt.
+            PreCaldaBexIndex = ReportIndex == 1 ? Report.SelRowNo() : int.MinValue;
         }
 
         private DataTable CreatePrintRecordTable()
