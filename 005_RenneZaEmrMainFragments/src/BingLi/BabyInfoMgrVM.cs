@@ -97,7 +97,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         public async void LoadBabyData(int? babyId = null) {
             try {
                 BabyList = await BabyInfoApi.List(PatientId);
-                // On an empty list the previous selection is left as it is.
+                // On an empty list the selection is cleared.
                 if (BabyList?.Count>0) {
                     var selectBaby = default(Object);
                     if (babyId != null) { 
@@ -110,6 +110,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                         selectBaby = BabyList[0];
                     }
                     SelectedBaby = (BabyInfo)selectBaby;
+                } else {
+                    SelectedBaby = null;
                 }
             } catch(Exception ex) {
                 WdWinUtils.Alert("加载数据异常：" + ex.Message, "提示");
@@ -123,23 +125,23 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                 WdWinUtils.Alert("先选中一个新生儿", "提示");
                 return;
             }
-            // 校验护理记录单
-            var sheets = await BabyNursingSheetApi.List(PatientId, SelectedBaby.No);
-            if (sheets?.Count > 0) {
-                WdWinUtils.Alert($"请先删除{ SelectedBaby.No }号新生儿的护理记录单", "提示");
-                return;
-            }
-            // 校验体温单
-            var sheetsForTemperature = await BabyTemperatureSheetApi.ListDate(PatientId, SelectedBabyId.Value);
-            if(sheetsForTemperature?.Count > 0) {
-                WdWinUtils.Alert($"请先删除{ SelectedBaby.No }号新生儿的体温记录", "提示");
-                return;
-            }
-
-            if(WdWinUtils.AskYesNo($"是否要删除{ SelectedBaby.No }号新生儿？", "提示") != System.Windows.MessageBoxResult.Yes) {
-                return;
-            }
             try {
+                // 校验护理记录单
+                var sheets = await BabyNursingSheetApi.List(PatientId, SelectedBaby.No);
+                if (sheets?.Count > 0) {
+                    WdWinUtils.Alert($"请先删除{ SelectedBaby.No }号新生儿的护理记录单", "提示");
+                    return;
+                }
+                // 校验体温单
+                var sheetsForTemperature = await BabyTemperatureSheetApi.ListDate(PatientId, SelectedBabyId.Value);
+                if(sheetsForTemperature?.Count > 0) {
+                    WdWinUtils.Alert($"请先删除{ SelectedBaby.No }号新生儿的体温记录", "提示");
+                    return;
+                }
+
+                if(WdWinUtils.AskYesNo($"是否要删除{ SelectedBaby.No }号新生儿？", "提示") != System.Windows.MessageBoxResult.Yes) {
+                    return;
+                }
                 await BabyInfoApi.Delete(PatientId, SelectedBaby.No);
                 // No id is passed, so the deleted newborn cannot be found again and the first
                 // remaining one is selected.
@@ -182,7 +184,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             var editBabyCtrl = new EditBabyInfoFgm();
             editBabyCtrl.Model.SexList = SexList;
             // Suggests the next number. For example, with 2 newborns listed it proposes 3.
-            editBabyCtrl.Model.Times = BabyList.Count + 1;
+            editBabyCtrl.Model.Times = (BabyList?.Count ?? 0) + 1;
             editBabyCtrl.Model.Init(false);
             // Only the add dialog registers the duplicate-number check.
             editBabyCtrl.Model.ValidateTimes(ValidateTimes);
