@@ -395,10 +395,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
             // Form fields must be copied into HuLiInfo before the Id is set and the model is sent.
-            SaveInfo();
-            HuLiInfo.Id = EditingInfo.Id;
             try
             {
+                SaveInfo();
+                HuLiInfo.Id = EditingInfo.Id;
                 await ChildNursingSheetApi.Save(HuLiInfo);
                 // Edit mode ends before LoadData, so the reload can refill the form through
                 // SelectedHuLi.
@@ -515,8 +515,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 else if (WdWinUtils.AskYesNo("确定要删除选中护理记录单？", "删除提示") == System.Windows.MessageBoxResult.Yes)
                 {
-                    await ChildNursingSheetAutoApi.Delete(SelectedHuLi.Id, SelectedHuLi.PatientId);
-                    LoadData();
+                    try
+                    {
+                        await ChildNursingSheetAutoApi.Delete(SelectedHuLi.Id, SelectedHuLi.PatientId);
+                        LoadData();
+                    }
+                    catch (Exception ex)
+                    {
+                        ShowErrorMsg("删除护理单失败：" + ex.Message);
+                    }
                 }
             }
         }
