@@ -24,5 +24,12 @@ namespace RenneZa.Emr.Main.Tests
             vm.DeleteCommand.Execute(null);
             Assert.Equal("81.5101", ((IDictionary<string, object>)vm.Items.Single())["item"]);
         }
+
+        [Fact]
+        public void AnEventWithANameAndWholeMinutesCanBeSaved()
+        {
+            var vm = new EditAnesthesiaItemFgmVM { Name = "插管", Minutes = 5, Seconds = 0 };
+            Assert.True(vm.Validate());
+        }
     }
 }

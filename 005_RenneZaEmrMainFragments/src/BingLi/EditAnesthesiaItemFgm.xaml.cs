@@ -46,7 +46,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set
             {
                 this.SetValue(value, "Name"); this.Validate(
-                    () => string.IsNullOrEmpty(value),
+                    () => !string.IsNullOrEmpty(value),
                     "事件名称不能为空!", "Name"
                 );
             }
@@ -72,7 +72,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set
             {
                 this.SetValue(value, "Seconds"); this.Validate(
-                    () => value > 0,
+                    () => value >= 0,
                     "秒数必填!", "Seconds"
                 );
             }

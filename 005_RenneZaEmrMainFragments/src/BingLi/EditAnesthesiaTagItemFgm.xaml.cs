@@ -77,7 +77,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set
             {
                 this.SetValue(value, "Seconds"); this.Validate(
-                    () => value > 0,
+                    () => value >= 0,
                     "秒数必填!", "Seconds"
                 );
             }
