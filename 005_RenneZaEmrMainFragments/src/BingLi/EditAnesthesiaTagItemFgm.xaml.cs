@@ -48,7 +48,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set
             {
                 this.SetValue(value, "Name"); this.Validate(
-                    () => string.IsNullOrEmpty(value),
+                    () => !string.IsNullOrEmpty(value),
                     "事件名称不能为空!", "Name"
                 );
             }
