@@ -51,7 +51,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if ("yizhutmpl".Equals(obj))
             {
                 var yiZhus = YiZhuList;
-                var list = yiZhus?.GroupBy(p => p).Distinct().Select(p => p);
+                var list = yiZhus?.GroupBy(p => p).Distinct().Select(p => p.Key);
                 if (list != null)
                 {
                     foreach (dynamic item in list)
