@@ -463,7 +463,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     List<object> valueList = (List<object>)obj2;
                     string operationId = valueList[0]?.ToString();
                     var beForeOpInfo = valueList[1] as RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.BeForeOpInfo;
-                    List<string> mainValues = getValuesFromList(new object[]{operationId, Propertys.TryGetValue(operationId, out string value) ? value : beForeOpInfo.OpName, beForeOpInfo.OpDate.ToStr("yyyy-MM-dd"),
+                    List<string> mainValues = getValuesFromList(new object[]{operationId, YiJiFormat.TryGetValue(operationId, out string value) ? value : beForeOpInfo.OpName, beForeOpInfo.OpDate.ToStr("yyyy-MM-dd"),
                 beForeOpInfo.OpTime.ToStr("hh:mm")});
                     // The operation header D50 and each operation's D51 row share
                     // OPERATION2_{AppId}.
