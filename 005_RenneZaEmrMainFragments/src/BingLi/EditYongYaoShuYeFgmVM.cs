@@ -117,15 +117,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 SetValue(value);
                 Validate(() => !string.IsNullOrEmpty(value), "请选择药品类型");
-                // These three types set IsTag and IsNotSpan, which makes End optional. Nothing
-                // here sets either flag back to false.
+                // These three types set IsTag and IsNotSpan, which makes End optional. Other
+                // types set both flags back to false.
                 if ("BH" .Equals(value) || "CH".Equals(value) || "WH".Equals(value))
                 {
                     IsTag = true;
                     IsNotSpan = true;
+                    IsSpan = false;
                 }
                 else
                 {
+                    IsTag = false;
+                    IsNotSpan = false;
                     IsSpan = true;
                 }
             }
