@@ -175,7 +175,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         SetValue(value, "ZhenDuanTypeName");
         // Any type name other than the two listed maps to rule "3".
         string rule = "门诊诊断".Equals(value) ? "1" : "住院诊断".Equals(value) ? "2" : "3";
-        ZhenDuanParamsStr = rule + "',wsjCodes:'" + His.Common.His.his.WsjCode + "',wsjCodes:'" + His.Common.His.his.HospitalCode + "',ruleType:'0'}";
+        ZhenDuanParamsStr = "{fromWays:'" + rule + "',wsjCodes:'" + His.Common.His.his.HospitalCode + "',ruleType:'0'}";
       }
     }
 
