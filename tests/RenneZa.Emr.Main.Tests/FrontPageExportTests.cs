@@ -10,6 +10,9 @@ using NPOI.XSSF.UserModel;
 using Renneza.Service.Client.Network;
 using RenneZa.Common.Model;
 using RenneZa.Emr.Main.Fragments.BingLi;
+using RenneZa.Emr.Models.Db;
+using RenneZa.Emr.Models.Model;
+using RenneZa.His.Models.Db;
 using Xunit;
 
 namespace RenneZa.Emr.Main.Tests
@@ -74,6 +77,22 @@ namespace RenneZa.Emr.Main.Tests
                     new Dictionary<string, object>(), "检索患者费用信息失败", true));
                 Assert.StartsWith("检索患者费用信息失败", ex.Message);
             });
+        }
+
+        [Fact]
+        public void OpeningAFrontPageLeavesTheStayAddressAsStored()
+        {
+            var model = new PatientCaseModel
+            {
+                Info = new PatientInfo { Name = "张三" },
+                CaseInfo = new PatientCaseInfo { Address = "广州市天河区" },
+                ZhuYuanInfo = new ZyRegisterInfo { Address = "深圳市南山区" },
+            };
+            var page = new HomePatientInfo();
+            page.SetData(model);
+
+            Assert.Equal("广州市天河区", page.Address);
+            Assert.Equal("深圳市南山区", model.ZhuYuanInfo.Address);
         }
 
         private static async Task WithServer(string answer, Action<string, string> seen, Func<Task> run)

@@ -24,7 +24,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             Info = model;
             var info = model.Info;
-            model.ZhuYuanInfo.Address = Address;
 
             Name = info.Name;
             Sex = info.Sex;
