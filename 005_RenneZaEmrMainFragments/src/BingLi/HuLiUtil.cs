@@ -127,7 +127,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         if (index == matchEnd.Index)
                         {
                             temp += matchEnd.Value;
-                            index = matchEnd.Index + 7;
+                            index = matchEnd.Index + 6;
                             listMatchs.RemoveAt(0);
                             continue;
                         }
