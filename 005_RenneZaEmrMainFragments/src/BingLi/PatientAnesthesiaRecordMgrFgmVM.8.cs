@@ -64,7 +64,7 @@ if (!(userXFields.Contains(CurrentShuZhongColumn)))
             var textPanel = new RenneZa.Controls.Component.TextInputPanel("添加数值", "请输入数值名称（例如：术中最低血压）",old);
             textPanel.ActionSubmited += (d) =>
             {
-                userXFields.Remove(CurrentShuZhongColumn);//移除此元素
+                userXFields.Remove(old);//移除此元素
 // If the new name is already in the set, Add does nothing, so the rename leaves one entry fewer.
 userXFields.Add(d);//添加值
                 // Each row's value moves to the new key; taken out first, so an unchanged name keeps it. The entry's
