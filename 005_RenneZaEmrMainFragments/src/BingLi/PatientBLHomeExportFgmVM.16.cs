@@ -145,6 +145,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {"Body",dat_order_diagnose_drgs},
             }, (success, body, zd, result) =>
             {
+                this.IsBusy = false;
             });
         }
         #endregion
