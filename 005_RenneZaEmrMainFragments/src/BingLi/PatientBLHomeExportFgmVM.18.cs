@@ -40,7 +40,7 @@ List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
 // = "1". Only the surgery loop advances this counter, numbering surgery rows 1, 2, 3 and so on.
 int i = 1;
 //中医
-var ZhongYi = DiseaseList.Where(d => d.Zhuyaozhenduan != "Y" && !"100000,610000,620000".Contains(d.BmType)).Select(d => new Dictionary<string, object>
+var ZhongYi = DiseaseList.Where(d => d.Zhuyaozhenduan != "Y" && !"100000,610000,620000,620101".Contains(d.BmType)).Select(d => new Dictionary<string, object>
 {
 {
 "timeo" , i.ToString()
@@ -261,8 +261,8 @@ var XiYi = DiseaseList.Where(e => e.RuyuanBqId != "4" && "100000,610000,620000,6
 }
 }).ToList();
 // These rows carry "diag_type" "3", like the first set. The second filter skips admission
-// condition "4" but does not look at Zhuyaozhenduan. Its list adds 620101, which is not found in
-// the first list's text, so the two sets never share a BmType.
+// condition "4" but does not look at Zhuyaozhenduan. Its list holds the same types, 620101
+// included, that the first list's text excludes, so the two sets never share a BmType.
 list.AddRange(XiYi);
 //手术
 List<Dictionary<string, object>> oprninfo = this.GetOPRNInformation();
