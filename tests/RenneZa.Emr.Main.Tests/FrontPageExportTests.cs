@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using NPOI.SS.UserModel;
@@ -93,6 +94,27 @@ namespace RenneZa.Emr.Main.Tests
 
             Assert.Equal("广州市天河区", page.Address);
             Assert.Equal("深圳市南山区", model.ZhuYuanInfo.Address);
+        }
+
+        [Fact]
+        public void TheCostsOfACategoryAreSummedAgainOnEachReconciliation()
+        {
+            // The row's cost summary (what BuildN042Cost makes for each pass over a case's costs).
+            Type summary = typeof(PatientBLHomeExportFgmVM).GetNestedType("CostSummary", BindingFlags.NonPublic);
+            var row = new Dictionary<string, object>();
+            void Sum()
+            {
+                object s = Activator.CreateInstance(summary, true);
+                summary.GetField("detail").SetValue(s, row);
+                foreach (decimal cost in new[] { 10m, 5m })
+                    summary.GetMethod("Add", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s, new object[] { new PatientCostRec { CostType = "2", Cost = cost } });
+            }
+
+            Sum();
+            Assert.Equal(15m, row["key_47832"]);
+            // The export sums the same row again after fetching the costs once more.
+            Sum();
+            Assert.Equal(15m, row["key_47832"]);
         }
 
         private static async Task WithServer(string answer, Action<string, string> seen, Func<Task> run)
