@@ -96,8 +96,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         val += ",";
                     }
                 }
-                // Every space in the line is removed, including spaces inside quoted values.
-                ret.Add(val.Replace(" ", ""));
+                // Values keep their spaces.
+                ret.Add(val);
 
 
 
@@ -161,8 +161,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     if (!string.IsNullOrEmpty(v1))
                     {
                         //换行
-                        v1 = v1.Replace("\n", "");
                         v1 = v1.Replace("\r\n", "");
+                        v1 = v1.Replace("\n", "");
 
                         if (v1.Contains(",") || v1.Contains("\n") || _StringFields.Contains(item.ToUpper()))
                         {
@@ -178,7 +178,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         val += ",";
                     }
                 }
-                ret.Add(val.Replace(" ", ""));
+                ret.Add(val);
 
 
 
@@ -242,7 +242,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         val += ",";
                     }
                 }
-                ret.Add(val.Replace(" ", ""));
+                ret.Add(val);
 
 
 
@@ -283,8 +283,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     if (!string.IsNullOrEmpty(v1))
                     {
                         //换行
-                        v1 = v1.Replace("\n", "");
                         v1 = v1.Replace("\r\n", "");
+                        v1 = v1.Replace("\n", "");
                         if (v1.Contains(",") || v1.Contains("\n") || _StringFields.Contains(item.ToUpper()))
                         {
 
@@ -301,7 +301,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         val += ",";
                     }
                 }
-                ret.Add(val.Replace(" ", ""));
+                ret.Add(val);
 
 
 
