@@ -62,7 +62,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				long pid = case_info.patient_id;
 				string caseNo = case_info.case_no;
 				ExportPatientName = case_info.name;
-				dictionary["patient_name"] = HospName;
+				dictionary["hosp_name"] = HospName;
 				if (isExportDip)
 				{
 					dictionary["hosp_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + case_info.case_no;
