@@ -28,8 +28,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             foreach (var item in rbl)
             {
                 // A repeated charge type keeps the last price, and a name outside the list adds a
-                // new key. A null price becomes an empty string, which decimal.Parse rejects.
-                detail[item.chargeTypeName] = decimal.Parse(item.price + "");
+                // new key. A null price is taken as zero.
+                detail[item.chargeTypeName] = decimal.Parse((item.price ?? 0) + "");
             }
         }
     }
