@@ -46,7 +46,7 @@ public partial class PatientBLHomeExportFgmVM : ListViewModel<object>
         }
         catch (Exception ex)
         {
-
+            WdWinUtils.Alert($" 数据导出失败，{ex.Message}", "提示");
         }
     }
     
