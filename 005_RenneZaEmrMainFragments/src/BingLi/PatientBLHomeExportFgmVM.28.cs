@@ -148,7 +148,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     yiBaoDatas.Insert(0, all);
                 }
-                this.PatientCostTypeList = Enumerable.ToDictionary<object, string, string>(yiBaoDatas, a => (string)((dynamic)a).Id, a => (string)((dynamic)a).Name);
+                this.PatientCostTypeList = yiBaoDatas != null ? Enumerable.ToDictionary<object, string, string>(yiBaoDatas, a => (string)((dynamic)a).Id, a => (string)((dynamic)a).Name) : null;
                 this.PatientCostType = "";
 
                 // The current static value is the default, and the static is shared by every
