@@ -112,7 +112,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
 
-            var result = new List<object>();
+            var result = new List<object>(dataList);
             await PatientCaseInfoApi.ListPatientChuYuanDiagOnlyCase(BuildQueryData());
             PageIndex = 0;
             PageTotal = result.Count;
