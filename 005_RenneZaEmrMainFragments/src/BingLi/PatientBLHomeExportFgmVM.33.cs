@@ -187,6 +187,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         try
                         {
                             this.DipBack(response.QDLSH);
+                            string failMsg = $"姓名:{patient.Name},数据更新异常,已退回:{ex.Message}";
+                            errMsg = errMsg + failMsg + "\r\n";
+                            continue;
                         }
                         catch (Exception backEx)
                         {
