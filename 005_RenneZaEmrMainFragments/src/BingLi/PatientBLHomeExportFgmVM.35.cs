@@ -123,7 +123,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 {
                                     await this.ExportByPage(async () =>
                                     {
-                                        await this.BuildHQMS();
+                                        lines = await this.BuildHQMS();
                                     });
                                 }
                                 else
