@@ -142,7 +142,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             foreach (var entry in this.PatientList)
             {
                 // Rows are awaited one at a time. The list is reloaded only after the loop ends.
-                await UploadDrg(DicKit.GetString(entry, "base_id"),DicKit.GetString(((dynamic)entry)["diagnosis_info"], "drg_id"),DoctorMap);
+                try
+                {
+                    await UploadDrg(DicKit.GetString(entry, "base_id"),DicKit.GetString(((dynamic)entry)["diagnosis_info"], "drg_id"),DoctorMap);
+                }
+                catch (Exception e)
+                {
+                    ShowErrorMsg("上传失败：" + e.Message);
+                }
             }
             await ResetAsyncCommand();
         }
@@ -154,21 +161,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if(long.TryParse(drgId,out long _drgId))
             {
                 // The insurer check must succeed before the submit is sent.
-                DRGController.DRGCheckSubmit(_drgId, "", DicKit.GetString(userMap, "uploadInsuId"))
-                        .ContinueWith(R =>
+                var R = await DRGController.DRGCheckSubmit(_drgId, "", DicKit.GetString(userMap, "uploadInsuId"));
                         {
-                            if (R.Result.IsSuccess)
+                            if (R.IsSuccess)
                             {
-                                DRGController.DRGSubmit(_drgId, "DRGunknowExpense", null)
-                                .ContinueWith(R1 =>
+                                var R1 = await DRGController.DRGSubmit(_drgId, "DRGunknowExpense", null);
                                 {
-                                    if (R1.Result.IsSuccess)
+                                    if (R1.IsSuccess)
                                     {
                                         // The local status becomes 2 only after the submit
                                         // succeeds. Status 2 is what the delete command looks for
                                         // as uploaded. The update is limited to both drg_id and
                                         // patient_code.
-                                        MutliParameterCmd.ExecuteAsyncAll(
+                                        await MutliParameterCmd.ExecuteAsyncAll(
                                         new string[] { "update diagnosis_info set drg_submit_status=2 where drg_id=@drg_id and patient_code=@patient_code" },
                                         new Dictionary<string, object>[] {
                                         new Dictionary<string, object>
@@ -177,9 +182,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                             {"patient_code", patientCode },
                                         }});
                                     }
-                                });
+                                }
                             }
-                        });
+                        }
             }
         }
 
