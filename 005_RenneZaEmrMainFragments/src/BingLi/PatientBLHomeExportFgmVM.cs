@@ -38,7 +38,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// that lets the whole pattern match. The xian, zhen and cun groups may be empty. The else
         /// group needs at least one character after the matched levels.
         /// </summary>
-        public static readonly string AddressRegex = @"(?<sheng>xx省|..自治区|..市|上海|北京|天津|重庆)(?<shi>.+?州|.+?盟|市辖区|.+?市|.+?县)(?<xian>.+?区|.+?市|.+?县|市辖区)?(?<zhen>.+?街道|.+?镇|.+?乡)?(?<cun>.+?村)?(?<else>.+)";
+        public static readonly string AddressRegex = @"(?<sheng>.+?省|..自治区|..市|上海|北京|天津|重庆)(?<shi>.+?州|.+?盟|市辖区|.+?市|.+?县)(?<xian>.+?区|.+?市|.+?县|市辖区)?(?<zhen>.+?街道|.+?镇|.+?乡)?(?<cun>.+?村)?(?<else>.+)";
         private static readonly string _HospitalName;
         private static readonly string _DefaultAddress;
 
