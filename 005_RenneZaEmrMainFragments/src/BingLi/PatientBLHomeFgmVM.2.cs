@@ -283,7 +283,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // The handler is attached last, so the assignments above cannot trigger validation
             // while the sub-models are still missing. It reads ZhenDuanVM, SurgeryVM and Info
             // through GetValidateData.
-            PropertyChanged += eh;
+            PatientInfo.PropertyChanged += eh;
+            DocumentInfo.PropertyChanged += eh;
         }
 #endif
 
@@ -296,8 +297,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     { "DISCHARGEDATE", "PATIENTNAME", "PHONENO", "FAMILYADDRESS", "FAMILYTELNO" },
                 QueryModel = new Dictionary<string, object> { { "PATIENTID", patientId }, { "VISITID", -1 } }
             }.GetDataAsync<DataModel>();
-            // This assumes the query returns at least one row; an empty result throws here.
-            var data = model.DataItems[0];
+            // An empty result means no stay record, so nothing is validated.
+            var data = model.DataItems.FirstOrDefault();
+            if (data == null) return;
 
             // With no patient name on record, no contact validation is requested.
             if (string.IsNullOrEmpty(data["PATIENTNAME"].ToString())) return;
@@ -418,11 +420,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             // Later writes win on shared keys. ZhuYuanInfo is the base, DocumentInfo overrides it,
             // PatientInfo overrides both, and the diagnosis and surgery lists go under the
-            // ConstData keys last. Info and its ZhuYuanInfo must be set, because serializing null
-            // yields "null", which deserializes back to null.
+            // ConstData keys last. A missing Info or ZhuYuanInfo serializes to "null", so an empty
+            // base is used instead.
             IDictionary<string, object> data =
                 JsonConvert.DeserializeObject<IDictionary<string, object>>(
-                    JsonConvert.SerializeObject(Info.ZhuYuanInfo));
+                    JsonConvert.SerializeObject(Info?.ZhuYuanInfo)) ?? new Dictionary<string, object>();
             foreach (var item in DocumentInfo.KeyValues) data[item.Key] = item.Value;
             foreach (var item in PatientInfo.KeyValues) data[item.Key] = item.Value;
             data[ConstData.ZhenDuan] = zhenDuanList;
