@@ -312,7 +312,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             detail["treat"] = (decimal)detail["ambulance"] + (decimal)detail["testfee"];
             // jdmt is the sum of Special rows and every row whose type has no case.
             detail["jdmt"] = otherCost;
-            detail["dbf"] = xyf;
+            detail["dbf"] = (decimal)detail["xyf"];
             return cost;
         }
 
