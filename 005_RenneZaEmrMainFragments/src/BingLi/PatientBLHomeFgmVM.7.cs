@@ -312,11 +312,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             paramMap.Add("C20346", homeDept);//出院科别
             paramMap.Add("C20033", string.IsNullOrEmpty(homeDoc.ChuYuanBingFang) || !SickroomMap.ContainsKey(homeDoc.ChuYuanBingFang) ? "" : SickroomMap[homeDoc.ChuYuanBingFang]);//出院病房
             paramMap.Add("C20356", homeDoc.ZhuYuanDays);//实际住院天数
-            paramMap.Add("C20346", string.IsNullOrEmpty(homeDoc.ZhiLiaoType) || !ZhiLiaoTypeList.ContainsKey(homeDoc.ZhiLiaoType) ? "" : ZhiLiaoTypeList[homeDoc.ZhiLiaoType]);//治疗类别
+            if (!paramMap.ContainsKey("C20346")) paramMap.Add("C20346", string.IsNullOrEmpty(homeDoc.ZhiLiaoType) || !ZhiLiaoTypeList.ContainsKey(homeDoc.ZhiLiaoType) ? "" : ZhiLiaoTypeList[homeDoc.ZhiLiaoType]);//治疗类别
             paramMap.Add("C20184", homeDoc.MenJiZhenZhenDuan);//门（急）诊诊断
             paramMap.Add("C20048", homeDoc.MenJiZhenZhenDuanCode);//门（急）诊诊断编码
             paramMap.Add("C20357", homeDoc.TraumaOrPoisoning);//损伤、中毒的外部原因
-            paramMap.Add("C20260", homeDoc.TraumaOrPoisoningCode);//损伤、中毒的外部原因编码
+            if (!paramMap.ContainsKey("C20260")) paramMap.Add("C20260", homeDoc.TraumaOrPoisoningCode);//损伤、中毒的外部原因编码
             paramMap.Add("C20051", homeDoc.BingLiZhenDuan);//病理诊断
             paramMap.Add("C20336", homeDoc.BingLiZhenDuanCode);//病理诊断编码
             paramMap.Add("C20024", homeDoc.BingLiZhenDuanNumber);//病理诊断号
@@ -326,7 +326,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // An unknown or null blood group prints "不祥" instead of blank.
             paramMap.Add("C20293", homeDoc.BloodGroup == null || !BloodGroupList.ContainsKey(homeDoc.BloodGroup) ? "不祥" : BloodGroupList[homeDoc.BloodGroup]);//血型
             paramMap.Add("C20176", homeDoc.RH);//Rh
-            paramMap.Add("C20360", homeDoc.MenJiZhenZhenDuanCh);//门（急）诊诊断（中医）
+            if (!paramMap.ContainsKey("C20360")) paramMap.Add("C20360", homeDoc.MenJiZhenZhenDuanCh);//门（急）诊诊断（中医）
             paramMap.Add("C20186", homeDoc.MenJiZhenZhenDuanChCode);//门（急）诊诊断（中医）编码
             paramMap.Add("C20329", homeDoc.ShiShiLinChuangLuJing > -1 ? ShiShiLinChuangLuJingMap[homeDoc.ShiShiLinChuangLuJing] : "");//实施临床路径
             paramMap.Add("C20321", homeDoc.UseYiLiaoJiGouZhiJiCh ? "是" : "否");//采用医疗机构中药制剂
@@ -355,9 +355,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             paramMap.Add("C20206", homeDoc.DocQualityDate?.ToString("yyyy-MM-dd"));//质控日期
             paramMap.Add("C20108", homeDoc.LeaveHospitalType == null || !LeaveHospitalTypeList.ContainsKey(homeDoc.LeaveHospitalType) ? "" : LeaveHospitalTypeList[homeDoc.LeaveHospitalType]);//离院方式
             paramMap.Add("C20319", homeDoc.ReceiveHospital);//接收机构
-            paramMap.Add("C20350", homeDoc.IsComeBack ? "是" : "否");//计划重返
-            paramMap.Add("C20033", homeDoc.ComeBackFor);//重返目的
-            paramMap.Add("222", homeDoc.UnconsciousTimeOfBeforeIn);//入院前昏迷
+            if (!paramMap.ContainsKey("C20350")) paramMap.Add("C20350", homeDoc.IsComeBack ? "是" : "否");//计划重返
+            if (!paramMap.ContainsKey("C20033")) paramMap.Add("C20033", homeDoc.ComeBackFor);//重返目的
+            if (!paramMap.ContainsKey("222")) paramMap.Add("222", homeDoc.UnconsciousTimeOfBeforeIn);//入院前昏迷
             paramMap.Add("334", homeDoc.UnconsciousTimeOfAfterIn);//入院后昏迷
             paramMap.Add("日", homeDoc.LeaveHospitalType);
             // Both receiving-unit keys are always present. The one that does not match the leave
