@@ -33,12 +33,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             catch (Exception ex)
             {
                 this.IsEdit = false;
+                isEdit = false;
                 ShowErrorMsg("加载首页数据失败：" + ex.Message, IconType.Error);
             }
             finally
             {
-                // Whatever try or catch set, IsEdit ends at its value on entry, so editing is
-                // locked only while loading.
+                // After a successful load IsEdit ends at its value on entry; a failed load
+                // leaves editing locked.
                 this.IsEdit = isEdit;
                 this.Loading.Hide();
             }
