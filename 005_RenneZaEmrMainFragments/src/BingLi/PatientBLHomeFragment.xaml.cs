@@ -72,7 +72,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             // A copy is made so the empty placeholder added next goes only into KeShiDoctorList
             // and never into DeptDoctorList.
             List<dynamic> keShiDoctors = new List<dynamic>(deptDoctors);
-            keShiDoctors.Insert(0, cachedDoctor1);
+            dynamic placeholderDoctor = new ExpandoObject();
+            placeholderDoctor.ID = cachedDoctor1.Id;
+            placeholderDoctor.UserName = cachedDoctor1.Name;
+            keShiDoctors.Insert(0, placeholderDoctor);
             KeShiDoctorList = keShiDoctors.ToDictionary<dynamic, long, string>((dynamic p) => p.ID, (dynamic p) => p.UserName);
             List<CachedBaseDict> list2 = HisLocalCacheUtil.LoadBaseDict("病案质量水平");
             list2.Insert(0, new CachedBaseDict() { Id = "", Name = "" });
