@@ -420,9 +420,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             try
             {
                 DateTime testDate = record.NursingDate;
-                // The admission day counts as day 1. For example, admitted on the 3rd with an
-                // entry on the 5th gives 2 + 1 = 3.
-                int days = (testDate - PatientInfo.RuYuanDate).Days + 1;
+                // The admission day counts as day 1, by calendar date. For example, admitted on the
+                // 3rd with an entry on the 5th gives 2 + 1 = 3, whatever the hours.
+                int days = (testDate.Date - PatientInfo.RuYuanDate.Date).Days + 1;
                 // Entries dated before admission are not synced, and neither are entries after
                 // discharge.
                 if (days <= 0)

@@ -390,10 +390,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // 将护理记录同步到体温单
                 var testDate = record.NursingDate;
-                // TimeSpan.Days counts whole 24-hour spans. For an admission on the 1st at 08:00
-                // and a record on the 3rd at 07:00, the span is 47 hours, giving 1, so the record
-                // lands on day 2. Only records earlier by a full day or more are skipped.
-                var days = (testDate - PatientInfo.RuYuanDate).Days + 1;
+                // Days are counted by calendar date. For an admission on the 1st at 08:00 and a
+                // record on the 3rd at 07:00, the record lands on day 3. Records dated before the
+                // admission day are skipped.
+                var days = (testDate.Date - PatientInfo.RuYuanDate.Date).Days + 1;
                 if (days <= 0) return;
 
                 // 出院日期检查
@@ -452,7 +452,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (SelectedHuLi != null)
             {
-                if (HuLiInfo.SignUserId != null)
+                if (SelectedHuLi.SignUserId != null)
                 {
                     ShowErrorMsg("系统检测到此条记录已签字，如需操作请先取消签字再进行此操作。", IconType.Error);
                     return;
@@ -469,7 +469,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 if (WdWinUtils.AskYesNo("提示：确定要删除此条护理记录吗？", "删除护理记录") == System.Windows.MessageBoxResult.Yes)
                 {
-                    await PatientNursingSheetAutoApi.Delete(SelectedHuLi.Id);
+                    try
+                    {
+                        await PatientNursingSheetAutoApi.Delete(SelectedHuLi.Id);
+                    }
+                    catch (Exception ex)
+                    {
+                        ShowErrorMsg("删除失败：" + ex.Message, IconType.Error);
+                        return;
+                    }
                     // Clearing EditingInfo makes the next Edit reload the form from the selection.
                     EditingInfo = null;
                     LoadData();
@@ -573,6 +581,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             report.TemplateId = tId;
             report.LoadTemplate();
 
+            try
+            {
             // 拼接 bc 诊断
             var dict = HisLocalCacheUtil.LoadBaseDict("ListDiagnoseEdge").ToDictionary(s => s.Id, s => s.Name);
             string bcContent = await BuildZhenDuan();
@@ -648,11 +658,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             report.FillData(dt);
 
             PreCaldaBexIndex = Report.SelRowNo();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("打印预览出错：" + ex.Message, IconType.Error);
+            }
         }
         private DataTable CreatePrintRecordTable()
         {
             var dt = new DataTable();
-            string[] fields = "护理日期,记录时间,护理等级,记录时间,体温,脉搏,呼吸,血压,血氧饱和度,神志,饮食情况,吸氧,皮肤,入量项,入量,常规,出量,尿量_渗出_尿,大便_引流,痰液,颜色,补充,备注,心率,导管情况,签字".Split(',');
+            string[] fields = "护理日期,记录时间,护理等级,记录时间2,体温,脉搏,呼吸,血压,血氧饱和度,神志,饮食情况,吸氧,皮肤,入量项,入量,常规,出量,尿量_渗出_尿,大便_引流,痰液,颜色,补充,备注,心率,导管情况,签字,出量项,病情观察,BingQing,是否汇总,是否合并_是_否,是否签字_是_否,是否换日_是_否,血糖".Split(',');
             fields.ToList().ForEach(f => dt.Columns.Add(f));
             return dt;
         }
