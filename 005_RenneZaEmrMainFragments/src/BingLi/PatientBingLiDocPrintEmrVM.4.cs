@@ -59,7 +59,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 					StringBuilder stringBuilder = new StringBuilder();
 					foreach (dynamic docItem in ShowDocItems)
 					{
-						stringBuilder.Append(string.Format("{0}-{1}-{2}", docItem.mr_doc_scene_name, docItem.mr_doc_template_name, docItem.url));
+						stringBuilder.Append(string.Format("{0}-{1}-{2},", docItem.mr_doc_scene_name, docItem.mr_doc_template_name, docItem.url));
 					}
 					if (stringBuilder.Length > 0)
 					{
