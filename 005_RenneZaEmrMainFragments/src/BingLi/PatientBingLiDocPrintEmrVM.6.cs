@@ -67,7 +67,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             }
             //医嘱打印小签判断是否可编辑
-            if (this.Data.CategoryCode == "011")
+            if (wdDoc != null && this.Data.CategoryCode == "011")
             {
                 // Order labels (category 011) are made non-editable here.
                 wdDoc.IsCanEdit = false;
@@ -81,6 +81,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
 
             bool blRet = true;
+
+            if (wdDoc == null)
+            {
+                return false;
+            }
 
             wdDoc.Content.Sections[0].PaperOri = (PaperOrientation)wdDoc.PageOri;
 
