@@ -350,9 +350,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 //今日病程从新保存病历时有未保存的问题提示
                 EmrView.IsChanged = false;
                 DocType = type;
-                // Children[0] is never listed; rows start at the second child, so a type with zero
-                // or one child adds nothing. Rows are appended to whatever DocList already holds.
-                for (int i = 1; i < type.Children.Count; i++)
+                // Every child is listed, starting at Children[0], so a type with zero children
+                // adds nothing. Rows are appended to whatever DocList already holds.
+                for (int i = 0; i < type.Children.Count; i++)
                 {
                     var doc = type.Children[i].Info;
                     // Each row is an ExpandoObject, so every key of the document's KeyValues
