@@ -710,7 +710,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             runtimeMacroItems.Add(vDeItem);
                         }
                     }
-                    else if (vDeItem.Propertys.ContainsKey("wd:sys:type"))
+                    else if (vDeItem.Propertys.ContainsKey("wd:sys:type") && !IsWdRefDeItem(vDeItem.Propertys))
                     {
                         var t = vDeItem["wd:sys:type"];
                         //处理那些被静态化的计算项
