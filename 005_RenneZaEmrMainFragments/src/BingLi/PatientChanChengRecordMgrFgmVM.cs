@@ -320,6 +320,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 DataInfo = NewRecord();
                 DataInfo.Id = rec.Id;
+                ChanChengList = new List<dynamic>();
+                CheckList = new List<dynamic>();
                 return;
             }
 
@@ -451,7 +453,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         private dynamic NewChanChengObject()
         {
-            return JsonConvert.DeserializeObject<ExpandoObject>(@"{""YuanChanqi"":false,""WouSheshu"":null,""TinghuanTime"":null,""RuyuanTime"":null,""ChushengZhongliang"":null,""ChushengShichang"":null,""YuanChanqiR"":false,""ChushengZhongliangR"":null,""ChushengShichangR"":null,""WouSheshuTime"":null,""PuZhanfuFangfa"":""row5"",""FangbenFangfa"":""row8"",""RuWuFangshiGongfu"":null,""ChanhouZhuyao"":false,""JinJuShaoJing"":false,""JinJuShaoJingJunzhi"":false,""JinJuShaoJingBangjian"":false,""YinDaoChanMianfu"":false,""YinDaoChanBandao"":false,""XiaShenFangshi"":null,""XinSheChan"":false,""CeJiaoChan"":false,""QianPuChan"":false,""QiTaFanShi"":false,""TingFangShi"":null,""FenQianFangShi"":null,""PuShiWouZuoFuShu"":null,""ChanhouChujiaoZhuliang"":"""",""ChanBuXueliang"":"""",""ChanhouChujiaoYuanyin"":""26""}");
+            return JsonConvert.DeserializeObject<ExpandoObject>(@"{""Id"":0,""YuanChanqi"":false,""WouSheshu"":null,""TinghuanTime"":null,""RuyuanTime"":null,""ChushengZhongliang"":null,""ChushengShichang"":null,""YuanChanqiR"":false,""ChushengZhongliangR"":null,""ChushengShichangR"":null,""WouSheshuTime"":null,""PuZhanfuFangfa"":""row5"",""FangbenFangfa"":""row8"",""RuWuFangshiGongfu"":null,""ChanhouZhuyao"":false,""JinJuShaoJing"":false,""JinJuShaoJingJunzhi"":false,""JinJuShaoJingBangjian"":false,""YinDaoChanMianfu"":false,""YinDaoChanBandao"":false,""XiaShenFangshi"":null,""XinSheChan"":false,""CeJiaoChan"":false,""QianPuChan"":false,""QiTaFanShi"":false,""TingFangShi"":null,""FenQianFangShi"":null,""PuShiWouZuoFuShu"":null,""ChanhouChujiaoZhuliang"":"""",""ChanBuXueliang"":"""",""ChanhouChujiaoYuanyin"":""26""}");
         }
 
         #region Commands
@@ -508,11 +510,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 var old = ChanChengList.Find(cc => cc.Id == ChanChengInfo.Id);
                 if(old != null)
                 {
-                    // Only these three fields are copied onto the stored entry; other fields
-                    // edited in ChanChengInfo are not written back here.
-                    old.YuanChanqi = ChanChengInfo.YuanChanqi;
-                    old.WouSheshu = ChanChengInfo.WouSheshu;
-                    old.TinghuanTime = ChanChengInfo.TinghuanTime;
+                    // Every field edited in ChanChengInfo is copied onto the stored entry. A copy
+                    // is walked, because a newly added entry is ChanChengInfo itself.
+                    foreach (var kv in ((IDictionary<string, object>)ChanChengInfo).ToList())
+                    {
+                        ((IDictionary<string, object>)old)[kv.Key] = kv.Value;
+                    }
                 }
             }
 
@@ -538,7 +541,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         private dynamic NewCheckInfo()
         {
-            var info = JsonConvert.DeserializeObject<ExpandoObject>(@"{""ItemId"":null,""ItemDep"":"""",""ItemTime"":""""}");
+            var info = JsonConvert.DeserializeObject<ExpandoObject>(@"{""Id"":0,""SignUserName"":"""",""ItemId"":null,""ItemDep"":"""",""ItemTime"":""""}");
             return info;
         }
 
