@@ -143,7 +143,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // Copies each value to the name its NVPList entry maps it to and keeps the
                     // original key. For example, entry {"A": "B"} makes "B" hold the same value as
                     // "A".
-                    nameValues[dv.Value.ToString()] = nameValues[dv.Key];
+                    if (nameValues.TryGetValue(dv.Key, out var mappedValue))
+                        nameValues[dv.Value.ToString()] = mappedValue;
                 }
                 Report.TemplateId = HisModule.HisReport(ModuleId, "BaoabtPrint", "");
                 Report.LoadTemplate();
