@@ -409,12 +409,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // 日期格式
                 for (int i = 0; i < 3; i++)
                 {
-                    // Each shift entry must split on '-' into exactly two parts. Each part must
+                    // After its label, each shift entry must split on '~' into two parts. Each part must
                     // parse as a time once joined to a fixed date; the parsed value itself is
                     // discarded. Fewer than three entries, or any bad part, goes to the alert, and
                     // Timespans keeps its earlier values because it is only replaced after all
                     // three parse.
-                    string[] timeInfos = printTimeInfos[i].Split('-');
+                    string[] timeInfos = printTimeInfos[i].Substring(printTimeInfos[i].IndexOf(':') + 1).Split('~');
                     DateTime.Parse("1949-10-01 " + timeInfos[0]);
                     DateTime.Parse("1949-10-01 " + timeInfos[1]);
                     timespans[timeIndex++]= timeInfos[0];
@@ -724,10 +724,17 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 if (WdWinUtils.AskYesNo("确定删除该条记录？", "温馨提示") == MessageBoxResult.Yes)
                 {
-                    await ZyHandoverRecAutoApi.Delete(RecordInfo.Id);
-                    // The deleted Id is no longer in the list, so selection falls back to the
-                    // first row.
-                    LoadData(PageIndex);
+                    try
+                    {
+                        await ZyHandoverRecAutoApi.Delete(RecordInfo.Id);
+                        // The deleted Id is no longer in the list, so selection falls back to the
+                        // first row.
+                        LoadData(PageIndex);
+                    }
+                    catch (Exception ex)
+                    {
+                        ShowErrorMsg("删除出现异常：" + ex.Message);
+                    }
                 }
             }
         }
@@ -752,16 +759,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     PatientList = await ZyHandoverPatientApi.List(recId);
                     if (PatientList?.Count > 0)
                     {
+                        ZyHandoverPatientModel target = null;
                         if (!string.IsNullOrEmpty(patientId))
                         {
                             // Find may return null, and then the first patient is used.
-                            Patient = PatientList.Find(p => patientId.Equals(p.PatientId));
+                            target = PatientList.Find(p => patientId.Equals(p.PatientId));
                         }
 
-                        if (Patient == null)
-                        {
-                            Patient = PatientList[0];
-                        }
+                        Patient = target ?? PatientList[0];
                     }
                     else
                     {
@@ -926,7 +931,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
 
             helper.FillData(dataTable);
-            PreCaldaBexIndex = Report.SelRowNo();
+            // Remembered after a continuation build only; an ordinary build clears it, so the next
+            // continuation preview is rebuilt.
+            PreCaldaBexIndex = ReportIndex == 1 ? Report.SelRowNo() : int.MinValue;
         }
 
         private DataTable CreatePrintRecordTable()
@@ -1031,7 +1038,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 ShowErrorMsg("新建交接患者信息失败，请联系软件提供商");
             }
-            else if (!string.IsNullOrEmpty(Record.KeyValues[$"{Type}Sign"]?.ToString()))
+            else if (string.IsNullOrEmpty(Record.KeyValues[$"{Type}Sign"]?.ToString()))
             {
                 ShowErrorMsg("交接护理记录未签名，请先保存护理记录后签名，再保存交接记录。");
             }
@@ -1174,7 +1181,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     var endTimeStr = "";
                     
                     // The shift window is taken from Timespans, and both times are placed on
-                    // RecDate. Any other Type leaves both strings empty.
+                    // RecDate; an end before the start moves to the next day. Any other Type
+                    // leaves both strings empty.
                     if ("早班".Equals(Type)) {
                         startTimeStr = Timespans[0];
                         endTimeStr = Timespans[1];
@@ -1189,6 +1197,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     var dateStr = RecordInfo.RecDate.ToString("yyyy-MM-dd");
                     var startTime = DateTime.Parse(dateStr + " " + startTimeStr);
                     var endTime = DateTime.Parse(dateStr + " " + endTimeStr);
+                    if (endTime < startTime)
+                    {
+                        endTime = endTime.AddDays(1);
+                    }
                     dynamic result = await ZyHandoverRecApi.GetSummary(His.Common.His.his.HospitalCode, RecordInfo.DeptId?.ToString(), startTime, endTime);
                     if (result != null)
                     {
