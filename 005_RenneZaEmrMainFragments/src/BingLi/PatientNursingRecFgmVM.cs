@@ -477,7 +477,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             // A new record has nothing to restore, so the form is left as it is and only edit mode
             // ends.
-            if( EditingInfo.Rec.Id == 0 )
+            if( EditingInfo == null || EditingInfo.Rec.Id == 0 )
             {
                 IsEdit = false;// 如果是新增状态,直接退出编辑状态
                 return;
@@ -543,8 +543,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         private async void OnDeleteCommand(object obj)
         {
             if( SelectedHuLi == null ) return;
-            // This checks the record shown in the form, not the list item.
-            if( HuLiInfo.SignUserId != null )
+            // This checks the selected list item, not the record shown in the form.
+            if( SelectedHuLi.Rec.SignUserId != null )
             {
                 ShowErrorMsg("不允许对已签字的记录操作");
                 return;
@@ -563,10 +563,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if( WdWinUtils.AskYesNo("确定要删除旧档该记录吗?删除后不可恢复，如需恢复请联系医院人员。", "提示") != System.Windows.MessageBoxResult.Yes )
                 return;
 
-            await PatientNursingRecApi.Delete(Config.Conf.RecTable, SelectedHuLi.Rec.Id);
-            // EditingInfo is cleared so the next edit loads the form from the selection.
-            EditingInfo = null;
-            LoadData();
+            try
+            {
+                await PatientNursingRecApi.Delete(Config.Conf.RecTable, SelectedHuLi.Rec.Id);
+                // Unless an edit is in progress, EditingInfo is cleared so the next edit loads the
+                // form from the selection.
+                if( !IsEdit ) EditingInfo = null;
+                LoadData();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("网络出现了一些问题：" + ex.Message);
+            }
         } // end OnDeleteCommand()
 
         /// <summary>
@@ -615,6 +623,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if( ReportIndex == 1 ) report = CaldaBexReport;
             var tid = TemplateId;
             report.TemplateId = tid;
+            try
+            {
             report.LoadTemplate();
             var userMap = (List<CachedBaseDict>)HisLocalCacheUtil.LoadBaseDict("sex");
             var master = userMap.ToDictionary(k => k.Id, v => v.Name);
@@ -697,9 +707,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 CaldaBexTitle = $"续打 第{pageNo+1}页 第{curLine}行";
             }
             report.FillData(data);
-            // This is recorded after both kinds of preview, so the comparison above always refers
-            // to the latest fill.
-            PreCaldaBexIndex = Report.SelRowNo();
+            // This is recorded only after a continued preview, so the comparison above refers to
+            // the latest continued fill.
+            if( ReportIndex == 1 )
+                PreCaldaBexIndex = Report.SelRowNo();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("网络出现了一些问题：" + ex.Message);
+            }
         } // end PreviewPrinter()
 
         /// <summary>
@@ -746,6 +762,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             newRow["is_new_line"] = hl.IsNewLine;
             newRow["is_new_qz"] = hl.IsNewQz ? "1" : "0";
             newRow["is_new_date"] = hl.IsNewDate;
+            newRow["sign_user_name_mgr"] = hl.SignUserName;
             foreach( var print in recordData )
             {
                 // Every RecData key must match a column from CreatePrintRecordTable, because the
