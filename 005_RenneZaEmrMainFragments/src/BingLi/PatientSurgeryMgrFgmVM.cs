@@ -167,9 +167,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Only a Yes answer removes the record. Any other answer leaves the list unchanged.
             if (His.Common.WdWinUtils.AskYesNo($"确定要删除手术『{SelectedSurgery.Name}』吗？", " ") == MessageBoxResult.Yes)
             {
-                SurgeryList.Remove(SelectedSurgery);
+                var surgery = SelectedSurgery;
+                SurgeryList.Remove(surgery);
                 IsChanged = true;
-                OnSurgeryChangedEvent?.Invoke(this, SelectedSurgery, System.Collections.Specialized.NotifyCollectionChangedAction.Remove);
+                OnSurgeryChangedEvent?.Invoke(this, surgery, System.Collections.Specialized.NotifyCollectionChangedAction.Remove);
             }
         }
 
