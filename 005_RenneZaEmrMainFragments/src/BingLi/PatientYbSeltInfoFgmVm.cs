@@ -171,8 +171,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             OPRN_OPRT_TYPEMap = new Dictionary<object, object>
             {
-                {"1","其他手术" },
-                {"2","主要手术" },
+                {"1","主要手术" },
+                {"2","其他手术" },
             };
 
             // The blank first entry lets an empty anesthesia way be shown and chosen.
@@ -455,7 +455,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             List<YbPatientDiag> list = new List<YbPatientDiag>();
 
-            bool mianDiagFlag = false;
+            bool mianDiagFlag = DiagList.Any(x => "1".Equals(x.MaindiagFlag));
             string registerId = this.Model.ZhuYuanInfo.RegisterId;
             foreach (PatientDiagnosisRec zd in zhenDuanList)
             {
@@ -471,8 +471,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // three are null, EnterTime.Value throws.
                 d.DiagDate = zd.DiagDate ?? Model.ZhuYuanInfo.LeaveTime ?? Model.ZhuYuanInfo.EnterTime.Value;
 
-                // Only the first imported entry whose mapped type is "1" or "3" becomes the main
-                // diagnosis, so at most one import gets MaindiagFlag "1". If none qualifies, every
+                // While the list holds no main diagnosis, only the first imported entry whose mapped
+                // type is "1" or "3" becomes the main diagnosis, so at most one import gets
+                // MaindiagFlag "1". If none qualifies, every
                 // imported entry stays "0".
                 if (!mianDiagFlag && ("3".Equals(d.DiagType) || "1".Equals(d.DiagType)))//在没有主诊断的情况下，将第一个【门诊诊断或入院诊断】设置为【主诊断】
                 {
@@ -483,8 +484,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 list.Add(d);
             }
 
-            // The imported entries replace whatever DiagList held before.
-            DiagList = list;
+            // The imported entries are appended to whatever DiagList held before.
+            DiagList = new List<YbPatientDiag>(DiagList.Concat(list));
             ShowSuccessMsg($"成功导入{list.Count}条诊断");
         }
         #region 手术
@@ -504,12 +505,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             List<YbPatientSurgery> list = new List<YbPatientSurgery>();
 
-            bool surgeryFlag = false;
+            bool surgeryFlag = SurgeryList.Any(x => "1".Equals(x.OprnOprtType));
             string registerId = this.Model.ZhuYuanInfo.RegisterId;
             foreach (PatientSurgeryRec s in surgeryList)
             {
 
-                // The first imported surgery gets OprnOprtType "1" and every later one gets "2".
+                // The first imported surgery gets OprnOprtType "1" when the list holds no type "1"
+                // yet, and every later one gets "2".
                 // The save check allows at most one "1".
                 YbPatientSurgery d = new YbPatientSurgery()
                 {
@@ -542,8 +544,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 list.Add(d);
             }
 
-            // The imported surgeries replace whatever SurgeryList held before.
-            SurgeryList = list;
+            // The imported surgeries are appended to whatever SurgeryList held before.
+            SurgeryList = new List<YbPatientSurgery>(SurgeryList.Concat(list));
             ShowSuccessMsg($"成功导入{list.Count}条手术信息");
         }
 
