@@ -396,7 +396,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var fgm = new PatientZhenDuanMgrDialog();
             fgm.Model.Title = isRuyuan ? "入院诊断" : "出院诊断";
             // long.Parse throws if the element's PatientId attribute is missing or not numeric.
-            fgm.Model.Init(long.Parse(patientId), null, patientCode, isRuyuan);
+            try
+            {
+                Task.Run(() => fgm.Model.Init(long.Parse(patientId), null, patientCode, isRuyuan)).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert("诊断信息加载出错：" + ex.Message, "提示");
+                return true;
+            }
             FragmentDialogWindow win = new FragmentDialogWindow(fgm);
             var r = win.ShowDialog();
             // Data is saved only when the dialog closes with a true result.
