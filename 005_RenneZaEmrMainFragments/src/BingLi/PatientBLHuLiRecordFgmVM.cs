@@ -566,8 +566,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             //打印选项置为指定值“全部”
             ReportIndexFrom = 0;
             // A resume preview is skipped when the row picked on the full sheet has not changed
-            // since the last build; PreCaldaBexIndex starts at int.MinValue so the first one always
-            // builds.
+            // since the last resume build; PreCaldaBexIndex starts at int.MinValue, and a full
+            // build resets it, so the first resume after either always builds.
             if (PreCaldaBexIndex == Report.SelRowNo() && ReportIndex == 1) return;//同一个续打选项也不重复刷新
             // The full sheet goes into Report and the resume sheet into CaldaBexReport, while the
             // resume row is always read from Report.SelRowNo(), the row chosen on the full sheet.
@@ -657,7 +657,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             report.FillData(dt);
 
-            PreCaldaBexIndex = Report.SelRowNo();
+            PreCaldaBexIndex = report == CaldaBexReport ? Report.SelRowNo() : int.MinValue;
             }
             catch (Exception ex)
             {

@@ -474,8 +474,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
             ReportIndexFrom = 0;
-            // PreCaldaBexIndex holds the selected row of the main report at the last build. A
-            // continuation request for that same row is skipped.
+            // PreCaldaBexIndex holds the selected row of the main report at the last continuation
+            // build; a normal build clears it. A continuation request for that same row is skipped.
             if (PreCaldaBexIndex == Report.SelRowNo() && ReportIndex == 1)
             { 
                 return;
@@ -573,7 +573,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 CaldaBexTitle = $"第{pageNo + 1}页第{pageIndex}行";
             }
             report.FillData(hlTable);
-            PreCaldaBexIndex = Report.SelRowNo();
+            PreCaldaBexIndex = report == CaldaBexReport ? Report.SelRowNo() : int.MinValue;
         }
 
         #endregion
@@ -585,7 +585,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var hlTable = new DataTable();
             // Column names are the field names the print template binds to. All columns hold
             // strings.
-            string filed = "Jl_Sta_Date_Time,Jl_Sta_Date,Jl_Sta_Time,nursing_level,temperature,Jl_Sta_Pulse,Jl_Sta_Breathe,Bp,spo2,conscious,J_Content,I_Content,Salary,volume,Faeces,Sputum,Vomit,P_Content,Qt_In_Out,Main_Bladder_Name,Main_Bladder_Raw,Amniotic_Flu,JL_Sta_UC,Bleeding,htd,tmd,gxd,hlzt,zj,md,Comments/Else_Work,userid,create_user,CreateUser/Datetime,Sign_Date,nurse_sign,Number,Operator,Operation_name,adddate,Signer_Name,bomm,Skin_Code_Eete,Skin_Code_Eec,Skin_Code_WX,Skin_Code_W,Skin_Code_YS,Skin_Code_Myd,Skin_Code_ALS,Skin_Code_TEE,Skin_Code_Lpo,Skin_Code_AL,Skin_Code_V,Zb_Mnt,odd_event,del,is_timo_jzf,toilet_a,hand_written,im_Jin_shen_state_code,is_huizong";
+            string filed = "Jl_Sta_Date_Time,Jl_Sta_Date,Jl_Sta_Time,nursing_level,temperature,Jl_Sta_Pulse,Jl_Sta_Breathe,Bp,spo2,conscious,J_Content,I_Content,Salary,volume,Faeces,Sputum,Vomit,P_Content,Qt_In_Out,Main_Bladder_Name,Main_Bladder_Raw,Amniotic_Flu,JL_Sta_UC,Bleeding,htd,tmd,gxd,hlzt,zj,md,Comments/Else_Work,userid,create_user,CreateUser/Datetime,Sign_Date,nurse_sign,Number,Operator,Operation_name,adddate,Signer_Name,bomm,Skin_Code_Eete,Skin_Code_Eec,Skin_Code_WX,Skin_Code_W,Skin_Code_YS,Skin_Code_Myd,Skin_Code_ALS,Skin_Code_TEE,Skin_Code_Lpo,Skin_Code_AL,Skin_Code_V,Zb_Mnt,odd_event,del,is_timo_jzf,toilet_a,hand_written,im_Jin_shen_state_code,is_huizong,qtime,hr,tr,Tj,ggg,gsztd,skin_code_sdb,skin_code_we,hlzd,user,WZmc,WZjl,qdaoname,QDZL,is_new_line,is_new_qz,is_new_date";
             foreach (string name in filed.Split(','))
             {
                 hlTable.Columns.Add(name);
