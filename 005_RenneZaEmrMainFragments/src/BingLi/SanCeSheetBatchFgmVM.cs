@@ -401,10 +401,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // Date still carries its time of day here. LoadData sent the date cut to
                     // midnight.
                     temOne.TestDate = Date;
-                    // Hospital day counts from 1 on the admission day. TimeSpan.Days drops the
-                    // remainder. Admission on the 8th at 14:00 and Date on the 10th at 08:00 is 1
-                    // day 18 hours, so Days is 2.
-                    temOne.Days = (int)((Date - item.RuYuanDate).Days + 1);
+                    // Hospital day counts from 1 on the admission day. Both dates are cut to
+                    // midnight first, so admission on the 8th at 14:00 and Date on the 10th at
+                    // 08:00 gives day 3.
+                    temOne.Days = (int)((Date.Date - item.RuYuanDate.Date).Days + 1);
                     // A row without an Id is sent with 0.
                     temOne.Id = item.Id ?? 0;
                     await PatientTemperatureSheetApi.Save(temOne);
