@@ -146,7 +146,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // IsA4Sheet setting.
                 ResetPaperSize((int)Patient.NuringLevel.Convert(0) == 4);
 
-                if (Report.TableBox.EditMode[0]) {
+                if (Report?.TableBox.EditMode[0] == true) {
                     Report.TableBox.EditMode[0] = false;
                     Report.TableBox.EditMode[1] = true;
                 }
