@@ -32,5 +32,24 @@ namespace RenneZa.Emr.Main.Tests
             // Words the sheet never writes read as 0.
             Assert.Equal(0, SanCeSheetFgmVM.DxToInt("几点"));
         }
+
+        [Fact]
+        public void EventTimeInWordsEndsWithItsLastDigit()
+        {
+            Assert.Equal("十五", SanCeSheetFgmVM.IntToDx(15));
+            Assert.Equal("三十", SanCeSheetFgmVM.IntToDx(30));
+        }
+
+        [Fact]
+        public void BloodPressureIsSavedInTheOrderItWasRead()
+        {
+            var reading = new PatientBtModel { TestStatus = "正常", EventName = "" };
+            SanCeSheetFgmVM.SetBloodPressure(reading, "120/80");
+            Assert.Equal("120/80", SanCeSheetFgmVM.BuildTestData(reading).Bp);
+
+            // Half a pressure is saved as none.
+            SanCeSheetFgmVM.SetBloodPressure(reading, "120");
+            Assert.Equal("", SanCeSheetFgmVM.BuildTestData(reading).Bp);
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 if (!string.IsNullOrEmpty(evt))
                 {
                     // These two event kinds get the time written in Chinese numerals but never the
-                    // remark. For example, hour 9 and minute 15 give "九点十五个分".
+                    // remark. For example, hour 9 and minute 15 give "九点十五分".
                     if (evt.Equals(EmrSystemModuleNames.EmrTiWenDanEventNameTrans) || evt.Equals(EmrSystemModuleNames.EmrTiWenDanEventNameDaiShou))
                     {
                         evt = $"{evt}\r\n{IntToDx(testInfo.EventHour)}点{IntToDx(testInfo.EventMinute)}分";
@@ -66,9 +66,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 data.Sweat = testInfo.Sweat;
                 data.Drink = testInfo.Drink;
                 data.Food = testInfo.Food;
-                // Blood pressure is blank only when BPLower is empty. BPHigh is not checked, so
-                // "80" and "120" give "80/120".
-                data.Bp = string.IsNullOrEmpty(testInfo.BPLower) ? "" : $"{testInfo.BPLower}/{testInfo.BPHigh}";
+                // Blood pressure is blank when either BPLower or BPHigh is empty. BPLower "120" and
+                // BPHigh "80" give "120/80", the stored order that SetBloodPressure reads back.
+                data.Bp = string.IsNullOrEmpty(testInfo.BPLower) || string.IsNullOrEmpty(testInfo.BPHigh) ? "" : $"{testInfo.BPLower}/{testInfo.BPHigh}";
                 data.Intake = testInfo.Intake;
                 data.Output = testInfo.Output;
                 data.Glu = testInfo.Glu;
@@ -271,15 +271,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     string vn = vs.Substring(n, 1);
                     sb.Append(nums[int.Parse(vn)]);
-                    sb.Append(values[vs.Length - n - 1]);
+                    if (n < vs.Length - 1) sb.Append(values[vs.Length - n - 1]);
                 }
                 string str = sb.ToString();
                 while (str.LastIndexOf(nums[0]) == str.Length - 1)
                 {
                     str = str.Substring(0, str.Length - 1);
                 }
-                // Multi-digit results always end in 个, so 12 builds "一十二个" and this step turns it
-                // into "十二个". 30 gives "三十零个", which does not start with 一十 and is left as is.
+                // The last digit gets no unit, so 12 builds "一十二" and this step turns it
+                // into "十二". 30 gives "三十", which does not start with 一十 and is left as is.
                 if (str.Length > 1 && str.Substring(0, 2).Equals("一十"))
                 {
                     str = str.Substring(1);
