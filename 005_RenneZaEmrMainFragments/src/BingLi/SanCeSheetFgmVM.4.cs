@@ -48,7 +48,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // up to today's date from HisUtils.GetDate.
             if (PatientLeaveDate.HasValue)
             {
-                thisDay = EmrCommon.BuildRuYuanDays(PatientLeaveDate.Value.Date, PatientInDate.Date);
+                thisDay = EmrCommon.BuildRuYuanDays(PatientInDate.Date, PatientLeaveDate.Value.Date);
                 PatientInfoString = string.Format("本次第{0}日住院", thisDay);
                 EndDate = PatientLeaveDate.Value;
             }
