@@ -248,7 +248,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             case "jhb":
                                 footerDataString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + 1)?.UriSpecGravity}'";
                                 break;
-                            case "kr":
+                            case "krx":
                                 footerDataString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + 1)?.OptHemoglobin}'";
                                 break;
                             case "dy":
@@ -261,6 +261,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 footerDataString += $",'{dataMap.GetValueOrDefault(everyDay + "_" + 1)?.Hemoglobin}'";
                                 break;
                             default:
+                                footerDataString += ",''";
                                 break;
                         }
                     } else {
