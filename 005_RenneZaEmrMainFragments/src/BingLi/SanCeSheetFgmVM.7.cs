@@ -67,14 +67,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var days = 0;
             try
             {
-                while (endDate > beginDate)// 如果大于，就表示开始时间加了6天后还没有超过截至时间，就要生成打印文档
+                while (endDate.Date >= beginDate.Date)// 如果不早于，就表示开始时间加了7天后还没有超过截至时间，就要生成打印文档
                 {
                     PageIndex = days;
                     await LoadReportByPage(days);//根据天数调用该函数来查询需要打印的数据
 
                     Report.Print(false);//打印表文件
                     days++;
-                    beginDate = beginDate.AddDays(6);
+                    beginDate = beginDate.AddDays(7);
                 }
             }
             catch (Exception ex)
