@@ -169,7 +169,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // This is the resolved chart day, which may be one day before or after
                     // testDate.
                     dtTest.TestDate = date.Date;
-                    dtTest.Days = data.Days;
+                    dtTest.Days = data.Days + (date.Date - testDate.Date).Days;
                     dtTest.Operdays = 0;
 
                     dtTest.OpDate = DateTime.Now;
