@@ -95,12 +95,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         if (RenneZa.His.Common.His.his.DepartmentIdInt == tmpl.DeptId && tmpl.HospCode == RenneZa.His.Common.His.his.HospitalCode
                         && tmpl.UserId == 0)
                         {
-                            pid = -3;
+                            pid = -2;
                         }
                         if (tmpl.DeptId == 0 && tmpl.HospCode == RenneZa.His.Common.His.his.HospitalCode
                         && RenneZa.His.Common.His.his.UserId == tmpl.UserId)
                         {
-                            pid = -4;
+                            pid = -3;
                         }
                     }
 
