@@ -106,7 +106,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 foreach (var item in this.TreeList)
                 {
                     item.Parent = null;
-                    if ("个人".Equals(item.ID))
+                    if ("-4".Equals(item.ID))
                     {
                         PrivateRoot = item;
                     }
@@ -174,7 +174,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public bool IsChos()
         {
             var item = GetTopType();
-            return "医院".Equals(item.ID);
+            return "-2".Equals(item.ID);
         }
         /// <summary>
         /// 判断选中的treeItem是否是科室的类型
@@ -182,7 +182,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public bool IsKeShi()
         {
             var item = GetTopType();
-            return "科室".Equals(item.ID);
+            return "-3".Equals(item.ID);
         }
         /// <summary>
         /// 判断选中的treeItem是否是个人的类型
@@ -190,7 +190,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public bool IsPrivate()
         {
             var item = GetTopType();
-            return "个人".Equals(item.ID);
+            return "-4".Equals(item.ID);
         }
     }
 }
