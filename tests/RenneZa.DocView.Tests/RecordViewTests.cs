@@ -90,9 +90,9 @@ namespace RenneZa.DocView.Tests
             Assert.False(sums.ContainsKey("V"));
 
             Assert.Equal(8.5m, work.Update("A", 2, 0, "1")["S"]);
-            // Text that is not a number keeps the cell's last number; other tables change nothing.
-            Assert.Equal(8.5m, work.Update("A", 0, 0, "")["S"]);
-            Assert.Equal(8.5m, work.Update("B", 0, 0, "100")["S"]);
+            // Text that is not a number counts as 0; other tables change nothing.
+            Assert.Equal(5.5m, work.Update("A", 0, 0, "")["S"]);
+            Assert.Equal(5.5m, work.Update("B", 0, 0, "100")["S"]);
         }
     }
 }

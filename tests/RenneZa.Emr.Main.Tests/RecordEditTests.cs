@@ -72,6 +72,16 @@ namespace RenneZa.Emr.Main.Tests
             }
         }
 
+        [Fact]
+        public void ClearingASummedCellTakesItsNumberOutOfTheSum()
+        {
+            var sum = new WDDeEquationSumItem { Cells = "c(T1(1,1;T1(2,1" };
+            sum.Build();
+            Assert.Equal(5m, sum.Sum("T1", 1, 1, "5"));
+            Assert.Equal(7m, sum.Sum("T1", 2, 1, "2"));
+            Assert.Equal(2m, sum.Sum("T1", 1, 1, ""));
+        }
+
         /// <summary>The record page's view model around the engine view (what its WPF control holds).</summary>
         private static PatientBingLiDocumentEmrVM NewRecordVM()
         {

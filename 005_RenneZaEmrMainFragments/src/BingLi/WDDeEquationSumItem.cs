@@ -13,7 +13,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     }
 
     /// <summary>
-    /// Numbers[i] holds the last parsed value of CellList[i], so both lists always have the same
+    /// Numbers[i] holds the stored value of CellList[i], so both lists always have the same
     /// length.
     /// </summary>
     public class WDDeEquationSumItem : WDDeEquationItemBase
@@ -92,8 +92,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // The table name match is case-sensitive, and more than one entry may refer to the
                 // same cell.
                 if (cell.Table.Equals(table) && cell.Row == row && cell.Col == col)
-                    if (decimal.TryParse(txt, out decimal dec))
-                        Numbers[i] = dec;
+                    Numbers[i] = decimal.TryParse(txt, out decimal dec) ? dec : decimal.Zero;
             }
 
             return RebuildData();

@@ -85,7 +85,7 @@ namespace RenneZa.DocView.Fragments
         public string Cells { get; set; }
         public List<WDDeEquationSumItemCell> CellList { get; set; } = new List<WDDeEquationSumItemCell>();
         /// <summary>
-        /// Parallel to CellList: Numbers[i] holds the last parsed value of CellList[i], starting at
+        /// Parallel to CellList: Numbers[i] holds the stored value of CellList[i], starting at
         /// zero.
         /// </summary>
         public List<decimal> Numbers { get; set; } = new List<decimal>();
@@ -143,11 +143,11 @@ namespace RenneZa.DocView.Fragments
             for (int i = 0; i < CellList.Count; i++)
             {
                 WDDeEquationSumItemCell wsc = CellList[i];
-                // Text that does not parse, such as an emptied cell, leaves the old number in the
-                // total. A cell listed twice is updated and counted twice.
-                if (wsc.Table.Equals(table) && wsc.Row == row && wsc.Col == col && decimal.TryParse(txt, out decimal num))
+                // Text that does not parse, such as an emptied cell, counts as 0. A cell listed
+                // twice is updated and counted twice.
+                if (wsc.Table.Equals(table) && wsc.Row == row && wsc.Col == col)
                 {
-                    Numbers[i] = num;
+                    Numbers[i] = decimal.TryParse(txt, out decimal num) ? num : 0;
                 }
             }
 
