@@ -291,10 +291,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             catch (Exception ex)
             {
-                // Reached only when a lookup or the save itself throws. Clearing Uuid makes the
-                // next attempt post to Addition again, even for a record that was loaded with an
-                // existing Uuid.
-                ChildBirth.Uuid = "";
+                // Reached only when a lookup or the save itself throws. Clearing Uuid of a new
+                // record makes the next attempt post to Addition again. A record that was loaded
+                // with an existing Uuid keeps it.
+                if (isNew)
+                {
+                    ChildBirth.Uuid = "";
+                }
                 WdWinUtils.Alert(ex.Message, "提示");
             }
         }
