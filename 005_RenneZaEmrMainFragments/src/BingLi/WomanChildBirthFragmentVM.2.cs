@@ -172,6 +172,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                 }
 
+                if (babyData == null)
+                {
+                    info2.MessageBoxShow("报错!!!!!!!!!!!: 保存婴儿信息失败", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
+                }
                 string jsonBaby = JsonConvert.SerializeObject(babyData.ExamineOption);
                 int result2 = await WomanChildBirthRecordWebapi.SaveBabyData(jsonBaby, APP.CheckUserLogin());
 
