@@ -242,7 +242,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Newborns are linked to the delivery through its UUID. Until the birth record has
             // one, no newborn can be added.
             if (string.IsNullOrEmpty(ChildBirth.Uuid)) return;
-            if (BabyDatas.FirstOrDefault(r => r.BirthNo == BabyRow.BirthNo) != null)
+            if (BabyDatas.FirstOrDefault(r => r.BirthNo == BabyDatas.Count + 1) != null)
             {
                 WdWinUtils.Alert("新生儿序号不能重复无", "提示");
                 return;
@@ -288,10 +288,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var row = BabyDefectDatas.FirstOrDefault(r => r.BIRTH_UUID == defectItem.BirthUuid && r.BABY_UUID == defectItem.Uuid);
             if (row == null)
             {
-                // If the user declines, BabyDefectRow keeps whatever record it held before, so the
-                // form can still show another newborn's defects.
+                // If the user declines, BabyDefectRow is cleared, so the form does not show another
+                // newborn's defects.
                 if (WdWinUtils.WinConfirm($"新生儿[{defectItem.BirthNo}]无缺陷记录,是否新增", "提示"))
                     NewBabyDefectInfo(null);
+                else
+                    BabyDefectRow = null;
             }
             else
             {
