@@ -104,7 +104,12 @@ namespace RenneZa.Emr.Main.Fragments {
       ShowDovView();
       // Dictionary.Add throws on a duplicate tag, so a tag must not already be open here.
       DocVmMap.Add(tag, doc.Model);
+      // Hide the outgoing case before DocView is rebound to the new one.
+      if (CurDocTag != null)
+        DocVmMap[CurDocTag].BLDocViewModel.HiddenDoc();
       CurDocTag = tag;
+      DocView.DataContext = doc.Model;
+      DocView.Visibility = Visibility.Visible;
       // The tab carries only title and tag. The editor itself is the single DocView, rebound per
       // case.
       SelfCloseTabItemV3 item = new SelfCloseTabItemV3() {
