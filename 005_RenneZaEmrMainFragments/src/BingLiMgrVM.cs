@@ -535,7 +535,8 @@ namespace RenneZa.Emr.Main.Fragments
                         if (update != null)
                         {
                             int indexOfCreate = right.IndexOf("%%" + update.WorkName + "%%");
-                            updateToApproval = right.IndexOf("%%" + His.his.PostName + "%%") < indexOfCreate;
+                            int indexOfUser = right.IndexOf("%%" + His.his.PostName + "%%");
+                            updateToApproval = indexOfUser >= 0 && indexOfUser < indexOfCreate;
 
                             if (!updateToApproval)
                                 WdWinUtils.Alert($"书写旧文书只有书写者本人， 书写者 “{update.WorkName}” 或 主任才能修改／审核／删除文书,请联系管理员", "提示");
