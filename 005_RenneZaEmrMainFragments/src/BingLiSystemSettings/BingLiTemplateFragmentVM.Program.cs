@@ -28,7 +28,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             try
             {
                 await DictCaseTmplApi.Delete(SelectedTemplate.Id);
-                TemplateList?.Remove(SelectedTemplate);
+                TemplateList = TemplateList?.FindAll(t => t != SelectedTemplate);
                 ShowErrorMsg("删除成功", IconType.Success);
                 await LoadBLT();
             }

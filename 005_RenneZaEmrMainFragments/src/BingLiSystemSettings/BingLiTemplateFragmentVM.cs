@@ -127,6 +127,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // Fetches the whole flat type list once, and BuildTree links it into the roots. Index
             // 2, the personal root, is not built here.
             BLList = await Client.Client.current.BingLiTemplateService.GetTypes(0);
+            BLTypes[0].Children.Clear();
+            BLTypes[1].Children.Clear();
+            BLTypes[3].Children.Clear();
             BuildTree(BLTypes[0]);
             BuildTree(BLTypes[1]);
             BuildTree(BLTypes[3]);
@@ -147,7 +150,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 else if (root.Id == -2)
                 {
-                    return a.DeptId != 0 && a.HospCode == RenneZa.His.Common.His.his.HospitalCode && !a.IsPrivate;
+                    return a.DeptId != 0 && a.HospCode == RenneZa.His.Common.His.his.HospitalCode && !a.IsPrivate
+                        && !BLList.Exists(b => b.Id == a.Pid && b.DeptId != 0);
                 }
                 else if (root.Id == -3)
                 {
@@ -418,6 +422,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     {
                         // Only the local list is trimmed, and the tree is not reloaded.
                         TemplateList.Remove(SelectedTemplate);
+                        TemplateList = new List<DictCaseTmpl>(TemplateList);
                         ShowInfoMsg("删除成功", RenneZa.Common.Constant.IconType.None);
                     }
                     else
@@ -602,7 +607,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).Name = model.BLName;
                 ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).PrintName = model.BLPrintName;
                 ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).Code = model.BLCode;
-                ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).CreateDept = model.BLCreateDeptNode.Id;
+                ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).CreateDept = model.BLCreateDeptNode == null ? 0 : model.BLCreateDeptNode.Id;
                 var title = model.SelectedStatus.Value;
                 if ("中医诊断设置".Equals(model.BLName))
                 {
@@ -644,7 +649,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     0,
                     ((RenneZa.Emr.Models.MongoDb.DictCaseTmpl)template).Remark,
                     model.BLPrintName,
-                    model.BLCreateDeptNode.Id,
+                    model.BLCreateDeptNode == null ? 0 : model.BLCreateDeptNode.Id,
                     DateTime.Now,
                 };
 
@@ -702,7 +707,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // CoyTo.Key before anything is written.
                 var types = await Client.Client.current.BingLiTemplateService.GetTypes(0, vm.CoyTo.Key);
                 var templates = await Client.Client.current.BingLiTemplateService.GetList(0, hospCode: vm.CoyTo.Key);
-                var map = new Dictionary<long, long>();
+                var map = new Dictionary<long, long> { { 0, 0 } };
                 if (types != null && types.Exists(it => !it.IsPrivate))
                 {
                     var datas = types.FindAll(it => !it.IsPrivate);//不共享的不复制
@@ -798,10 +803,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     foreach (var item in datas)
                     {
                         // The type id is swapped for the copy's id from map. A template whose type
-                        // was not copied has no key here, so the indexer throws
-                        // KeyNotFoundException. That ends the copy with earlier templates already
-                        // added and no success message.
-                        item.EmrTid = map[item.EmrTid];
+                        // was not copied has no key here and is skipped.
+                        long newTid;
+                        if (!map.TryGetValue(item.EmrTid, out newTid))
+                        {
+                            continue;
+                        }
+                        item.EmrTid = newTid;
                         var id = await Client.Client.current.BingLiTemplateService.AddTemplate(new DictCaseTmpl
                         {
                             Code = item.Code,
