@@ -127,7 +127,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// </summary>
         public BingLiTemplateType FindType(BingLiTemplateType root, string id, string name)
         {
-            if (root != null && root.StandardId.ToString().Equals(id) || root?.Name.Contains(name) == true)
+            if (root != null && root.StandardId.ToString().Equals(id) || !string.IsNullOrEmpty(name) && root?.Name.Contains(name) == true)
             {
                 return root;
             }
