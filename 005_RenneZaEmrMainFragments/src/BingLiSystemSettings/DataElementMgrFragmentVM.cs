@@ -68,18 +68,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // Only in date mode does the stored digits value pick one of the three date flags.
                 if (value != null && Mode == DataElementMode.日期)
                 {
-                    if (value.Digits == (int)DateElementDigitsEnum.日期时间)
-                    {
-                        IsDateTime = true;
-                    }
-                    else if (value.Digits == (int)DateElementDigitsEnum.日期)
-                    {
-                        IsDate = true;
-                    }
-                    else if (value.Digits == (int)DateElementDigitsEnum.时间)
-                    {
-                        IsTime = true;
-                    }
+                    IsDateTime = value.Digits == (int)DateElementDigitsEnum.日期时间;
+                    IsDate = value.Digits == (int)DateElementDigitsEnum.日期;
+                    IsTime = value.Digits == (int)DateElementDigitsEnum.时间;
                 }
             }
         }
@@ -411,7 +402,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // selected, whether it is a type or an element.
             if (!string.IsNullOrEmpty(Keywords))
             {
-                var element = DEList.Find(de =>
+                var element = DEList?.Find(de =>
                 {
                     // Keywords and names are lower-cased, so the match ignores case. Phonetic
                     // codes were already lower-cased at load.
@@ -492,6 +483,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                             de.NormalMin = dn.NormalMinValue;
                             de.Format = dn.Format;
                             de.Length = dn.Length;
+                            // Re-applies the date flags now that the digits are loaded.
+                            if (de == SelectedDataElement) SelectedDataElement = de;
                             break;
                         case DataElementMode.复杂:
                             LoadDataElementItem(de);
@@ -521,6 +514,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <param name="de"></param>
         private async void LoadDataElementItem(DataElement de)
         {
+            try
+            {
             switch (Mode)
             {
                 case DataElementMode.选择:
@@ -577,6 +572,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 case DataElementMode.文本:
                 default:
                     break;
+            }
+            }
+            catch (Exception ex)
+            {
+                Message = $"加载数据元素发生异常{ex.Message}";
+                MessageLevel = Common.Constant.IconType.Error;
             }
         }
 

@@ -468,7 +468,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 string keyword = Keywords.ToLower();
                 // Matching ignores case and searches folder names too. Only the first match in
                 // DataList order is selected.
-                WDTreeItem wDTreeItem = DataList.Find((WDTreeItem de) => de.Name.ToLower().Contains(keyword));
+                WDTreeItem wDTreeItem = DataList?.Find((WDTreeItem de) => de.Name.ToLower().Contains(keyword));
                 if (wDTreeItem != null)
                 {
                     wDTreeItem.IsExpanded = true;

@@ -250,7 +250,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             {
                 // Only the first match in load order is taken, using a case-sensitive substring
                 // test. Repeating the same search selects the same element again.
-                DataElementBase de = DEList.Find(item => item.Name.Contains(Keywords));
+                DataElementBase de = DEList?.Find(item => item.Name.Contains(Keywords));
                 if (de != null)
                 {
                     // Only the matched node is expanded, not its ancestors.
