@@ -512,6 +512,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 await DictNursingTmplApi.Save(TemplateInfo);
                 // The tree is rebuilt from the server so it shows the stored values.
                 LoadData();
+                (obj as Action)?.Invoke();
             }
             catch (Exception ex)
             {
@@ -539,7 +540,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 
         private async void OnDeleteCommand(object obj)
         {
-            if (SelectedTemplate == null)
+            if (SelectedTemplate == null || SelectedTemplate.Type != 0)
             {
                 Message = "请选择待删除的项目";
                 MessageLevel = IconType.Error;
@@ -640,10 +641,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     // Copies every field of the chosen template, then replaces Content with the
                     // current document.
                     TemplateInfo = JsonConvert.DeserializeObject<DictNursingTmpl>(JsonConvert.SerializeObject(item.Data));
+                    TemplateInfo.Id = 0L;
                     TemplateInfo.Content = content;
                 }
-                OnSaveCommand(null);
-                WdWinUtils.Alert("保存成功", "模板另存为");
+                OnSaveCommand(new Action(() => WdWinUtils.Alert("保存成功", "模板另存为")));
             }
         }
     }
