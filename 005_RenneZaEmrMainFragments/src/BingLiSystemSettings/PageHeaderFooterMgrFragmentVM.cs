@@ -322,6 +322,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 // read-only, so OnSave refuses to write the previous or partial content.
                 EmrVM.ReadOnly = false;
                 var model = await DictCaseHeaderFooterAutoApi.Get(id);
+                if (SelectedPHFItem == null || SelectedPHFItem.Id != id)
+                {
+                    return;
+                }
                 string base64String = model.GetContent();
                 EmrVM.SetContent(base64String, null, null);
                ((HC.View.HCView)EmrVM.EmrView).PageNoFormat = SelectedPHFItem.PageFormat.Replace("$(PAGENO)","第 {PAGENO} 页")
@@ -480,6 +484,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 SelectedPHFItem.Name = model.Name;                
                 SelectedPHFItem.Remark = model.Remark;
                 SelectedPHFItem.PageFormat = model.PageFormat;
+                var editedItem = SelectedPHFItem;
+                var oldType = editedItem.Type;
                 if (vm.IsHeader)
                 {
                     SelectedPHFItem.IsHeader = true;
@@ -490,6 +496,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     SelectedPHFItem.IsHeader = false;
                     SelectedPHFItem.Type = PHFType.Footer;
                 }               
+                if (oldType != model.Type)
+                {
+                    PageHeaderFooterList[oldType == PHFType.Header ? 0 : 1].Children.Remove(editedItem);
+                    PageHeaderFooterList[model.Type == PHFType.Header ? 0 : 1].Children.Add(editedItem);
+                }
                 
             }
             catch (Exception e)
