@@ -141,6 +141,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             }
             // The cheap local checks run first, so the server is asked for a record count only for
             // a deletable leaf.
+            try
+            {
             var cnt= await CaseArchiveApi.CountByDirId(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,long.Parse(SelectedItem.ID));
             if (cnt>0)
             {
@@ -156,6 +158,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             await DictCaseArchiveDirAutoApi.Delete(SelectedItem.ID);
             MessageBox.Show("删除成功");
             this.LoadData();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("删除失败：" + ex.Message, msgLevel: IconType.Error);
+            }
         }
 
         private void OnUpdateCommand(object obj)
