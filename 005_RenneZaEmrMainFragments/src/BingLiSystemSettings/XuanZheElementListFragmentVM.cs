@@ -408,7 +408,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// </summary>
         public void FindDateElement()
         {
-            if (!string.IsNullOrEmpty(Keywords))
+            if (!string.IsNullOrEmpty(Keywords) && DEList != null)
             {
                 // Only the first match in load order is selected; later matches cannot be reached
                 // by searching again. Categories match too.
@@ -521,6 +521,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <param name="de"></param>
         private async void LoadDataElementItem(DataElement de)
         {
+            try
+            {
             switch (this.Mode)
             {
                 case DataElementMode.选择:
@@ -578,6 +580,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                     break;
                 default:
                     break;
+            }
+            }
+            catch (Exception exp)
+            {
+                Message = $"引用列表：{exp.Message}";
+                MessageLevel = IconType.Error;
             }
         }
 
