@@ -323,6 +323,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// <param name="de"></param>
         private async void LoadDataElementItem(DataElement de)
         {
+            try
+            {
             // 获取下拉列表
             var list = await DictDeListItemApi.List(de.Id);
             // An empty result sets the list to null rather than to an empty list.
@@ -345,6 +347,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             else
             {
                 DataElementItems = null;
+            }
+            }
+            catch (Exception ex)
+            {
+                Message = "获取项目详情失败：" + ex.Message;
+                MessageLevel = IconType.Error;
             }
         }
 
