@@ -58,7 +58,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 
             if (!string.IsNullOrEmpty(DoctorName))
             {
-                sql.Add(" P.现医师姓名 = {0} and p.现医师ID {1}", DoctorName, DoctorId);
+                sql.Add(" P.现医师姓名 = {0} and p.现医师ID = {1}", DoctorName, DoctorId);
             }
             // "全部" means no filter on this column.
             if (!"全部".Equals(DipUploadStatus))
