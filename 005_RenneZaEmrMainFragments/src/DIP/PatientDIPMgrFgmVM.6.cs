@@ -188,7 +188,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
         private async Task UploadPaitentsWork(global::BribeFen.TDataDriver.WorkDriver work, long patientId, Action<object> callback)
         {
             // This work runs on a thread-pool thread.
-            await Task.Run(() =>
+            await Task.Run(async () =>
             {
                 var call = new TemporaryCallback();
                 // This throws if the work has no "BcDipPatient" node.
@@ -209,9 +209,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 ShareArgs share = GetUploadArgs(work, patientId, call);
                 // The share args are put on the data bus as "share" before the first request.
                 work.DataBus.AddGlobal("share", share);
-                // Execute is not awaited, so callback(true) runs once the request has started, not
-                // when it ends.
-                Execute(node, new object[] { share, 0 });
+                // Execute is awaited, so callback(true) runs once the request has ended.
+                await Execute(node, new object[] { share, 0 });
                 callback(true);
             });
         }
