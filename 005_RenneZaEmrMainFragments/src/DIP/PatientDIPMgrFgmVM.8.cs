@@ -62,11 +62,12 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					}
 					var work = WorkDriverManager.GetWork("ApiDipWork");
 					object? initErr = null;
-					// An init error ends the whole batch, not just this patient.
+					// An init error fails this patient, and the loop moves on to the next one.
 					await InitDipWorkAsync(work, data.Id,e => initErr = e);
 					if(initErr != null)
 					{
-						return;
+						failMsg += $"{data.Xm}:{initErr}</br>";
+						continue;
 					}
 					IDictionary<string, object>? data2 = null;
 					// data2 is read right after ExcuteWork, so the submit handler must have run by
@@ -153,14 +154,14 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					}
 
 					// Suffixes run from 2 to 10, after the unnumbered type-"0" fields, and are
-					// read from i2Ds[1] onward. ypgm counts only the slots filled.
+					// read from i2Ds[0] onward. ypgm counts only the slots filled.
 					var i2Ds = itemlist?.FindAll(p => p["item_type"] == null ||p["item_type"].ToString()!="0");
 					for(int i=1;i<10; i++)
 					{
 						IDictionary<string, object> i2D = null;
-						if (i < i2Ds?.Count)
+						if (i - 1 < i2Ds?.Count)
 						{
-							i2D = i2Ds[i];
+							i2D = i2Ds[i - 1];
 							itemNum++;
 						}
 						worksituation["is_drugallergy"+(i+1)] = i2D == null ? "" : i2D["itemcode"];
@@ -184,9 +185,9 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 						{
 							p1 = prepayinfos[i];
 						}
-						// When there is no first prepayment, prepay_1 gets this fixed value
-						// instead of "".
-						worksituation["prepay_" + (i + 1)] = p1 != null?p1["prepay"] :(i==0?"1480":"");
+						// When there is no prepayment for a slot, its prepay value
+						// is sent as "".
+						worksituation["prepay_" + (i + 1)] = p1 != null?p1["prepay"] :"";
 						worksituation["prepay_time_" + (i + 1)] = p1 == null ? "" : p1["prepay_time"];
 						worksituation["prepay_paytype_" + (i + 1)] = p1 == null ? "" : p1["prepay_paytype"];
 						worksituation["prepay_paytype_desc_" + (i + 1)] = p1 == null ? "" : p1["prepay_paytype_desc"];
@@ -301,6 +302,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 						try
 						{
 							DipBack(qdlsh);
+							failMsg += $"{data.Xm}:{ex1.Message}</br>";
+							continue;
 						}
 						catch (Exception ex2)
 						{
