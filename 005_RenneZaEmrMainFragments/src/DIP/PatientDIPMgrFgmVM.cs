@@ -488,6 +488,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             if (obj == null || obj.Count == 0)
             {
                 MessageBox.Show("该账号没有权限");
+                BusyIndicator = false;
                 return;
             }
             KeShiMap = new Dictionary<string, object>();
@@ -567,9 +568,8 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 { "hospCode", Session.HospCode},
                 { "userCode", Session.UserAccount}
             }, true, HttpClient.RequestResultType.resp_Object);
-            // A null response, or one without result.token, throws here and stops the rest of
-            // Init.
-            Session.DipToken = tokenObj["result"]["token"].ToString();
+            // A null response, or one without result.token, leaves Session.DipToken null.
+            Session.DipToken = tokenObj?["result"]?["token"]?.ToString();
             // The query is parameterised on Session.HospCode. Only the first matching row becomes
             // HospitalDipInfo. If there is no row, HospitalDipInfo is left as it was.
             var exeSql = "select * from GY_HOSPITAL_DIP where F_HideID=@F_HideID";
@@ -631,6 +631,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 { "13","死亡个案(CMI=0或大于3.5时)"},
                 { "14","欠费或出院取药"},
             };
+            BusyIndicator = false;
         }
 #endif
         #endregion
