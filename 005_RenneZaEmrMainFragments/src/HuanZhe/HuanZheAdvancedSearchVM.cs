@@ -47,15 +47,15 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         break;
                     case DateSpanType.本月:
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
-                        // The end is the first of next month minus one day, at 00:00. On 15 March
-                        // this gives 1 March 00:00 to 31 March 00:00.
-                        EndTime = DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        // The end is the first of next month minus one second. On 15 March
+                        // this gives 1 March 00:00 to 31 March 23:59:59.
+                        EndTime = DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                         break;
                     case DateSpanType.上月:
                         BeginTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 00:00:00"));
-                        // The end is the day before this month's first, at 00:00. In March this
-                        // gives 1 February 00:00 to the last February day at 00:00.
-                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        // The end is one second before this month's first. In March this
+                        // gives 1 February 00:00 to the last February day at 23:59:59.
+                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                         break;
                     case DateSpanType.本年:
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-01-01 00:00:00"));

@@ -339,13 +339,12 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         EndTime = DateTime.Parse(DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd 23:59:59"));
                         break;
                     case DateSpanType.本月:
-                        // EndTime becomes the first day of next month minus one day. That is
-                        // midnight at the start of this month's last day, not 23:59:59 as in the
-                        // day and year ranges.
+                        // EndTime becomes the first day of next month minus one second, which is
+                        // this month's last day at 23:59:59, as in the day and year ranges.
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
                         DateTime t = DateTime.Now.AddMonths(1);
                         t = DateTime.Parse(t.ToString("yyyy-MM-01 00:00:00"));
-                        EndTime = t.AddDays(-1);
+                        EndTime = t.AddSeconds(-1);
                         break;
                     case DateSpanType.上月:
                         // The "01" format pins the day, so AddMonths clamping a 31st to a shorter
@@ -353,10 +352,10 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         DateTime b = DateTime.Now.AddMonths(-1);
                         BeginTime = DateTime.Parse(b.ToString("yyyy-MM-01 00:00:00"));
                         DateTime e = DateTime.Now;
-                        // The first of the current month minus one day is the start of last
+                        // The first of the current month minus one second is the end of last
                         // month's final day.
                         e = DateTime.Parse(e.ToString("yyyy-MM-01 00:00:00"));
-                        EndTime = e.AddDays(-1);
+                        EndTime = e.AddSeconds(-1);
                         break;
                     case DateSpanType.本年:
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-01-01 00:00:00"));
