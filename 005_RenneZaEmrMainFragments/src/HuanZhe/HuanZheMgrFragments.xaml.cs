@@ -281,7 +281,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 // "<15><7>" for NurseIds "7". patient must then be non-null.
                 if (p.Info.StandardId == 2 || p.Info.StandardId == 9)
                 {
-                    powerrids += "<" + patient.Info.NurseIds + ">";
+                    powerrids += string.Concat((patient.Info.NurseIds ?? string.Empty).Split(',').Select(id => "<" + id.Trim() + ">"));
                 }
             }
             PowerMap["default"] = powerrids;
@@ -394,7 +394,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     var lastChildDocNode = lastChildNode as BingLiDocNode;
                     // Both neighbours change: the previous doc gets move-down and this one gets
                     // move-up. The first child never gets move-up.
-                    if (lastChildDocNode != null && "doc".Equals(lastChildDocNode.DocType))
+                    if (lastChildDocNode != null && "doc".Equals(lastChildDocNode.DocType, StringComparison.OrdinalIgnoreCase))
                     {
                         IsShowSeparator3 = true;
                         lastChildNode.IsShowMoveDown = true;
