@@ -478,7 +478,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             if (!string.IsNullOrEmpty(authCfg))
             {
                 authCfg += "@";
-                IsMyKzr = authCfg.Contains("主诉");
+                IsMyKzr = authCfg.Contains("科主任");
                 IsMyZr = authCfg.Contains("主任");
                 IsMyZz = authCfg.Contains("主治");
             }
