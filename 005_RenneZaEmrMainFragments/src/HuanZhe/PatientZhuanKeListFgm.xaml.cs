@@ -53,7 +53,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         {
             // Case-insensitive substring match on either field, e.g. keyword "Ab" matches the name
             // "xaby".
-            return ((string)(obj.Name)).ToLower().Contains(Keywords.ToLower()) || ((string)(obj.PinyinCode)).ToLower().Contains(Keywords.ToLower());
+            return ((string)(obj.Name)).ToLower().Contains(Keywords.ToLower()) || ((string)(obj.PinyinCode) ?? string.Empty).ToLower().Contains(Keywords.ToLower());
         }
 
         public void LoadData(string hospCode, long? curKeShiId = null)
