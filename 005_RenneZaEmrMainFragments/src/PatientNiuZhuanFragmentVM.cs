@@ -361,6 +361,8 @@ namespace RenneZa.Emr.Main.Fragments
 
         private RenneZa.Common.Fragments.Fragment fragment;
 
+        private PatientModel ruKePatient;
+
         public Dictionary<object, object> ChosDoctorMap
         {
             get
@@ -687,6 +689,8 @@ namespace RenneZa.Emr.Main.Fragments
                 // The command parameter names the operation. A non-string becomes null, and it and
                 // any unknown name fall through the switch with no effect.
                 string opt = obj as string;
+                try
+                {
                 switch (opt)
                 {
                     case "CancelGuaQi":
@@ -736,9 +740,9 @@ namespace RenneZa.Emr.Main.Fragments
                         break;
                     case "ZhuanRu":
                         {
-                            // The submit callback runs later, and Ruke reads SelectedPatient at
-                            // that moment. The selection when the form is submitted, not when it
-                            // was opened, decides which patient is moved in.
+                            // The submit callback runs later, but the patient is captured when the
+                            // form is opened, so that patient is the one moved in.
+                            PatientModel patient = SelectedPatient;
                             PatientZhuanKeFgm fgm = new PatientZhuanKeFgm();
                             // The form's lists are loaded before it is pushed.
                             fgm.Model.Init();
@@ -752,6 +756,7 @@ namespace RenneZa.Emr.Main.Fragments
                                 postData["DoctorId"] = fgm.Model.ZhuYuanDoctor;
                                 postData["TraineeDoctor"] = fgm.Model.TraineeDoctor;
                                 postData["Nurses"] = fgm.Model.Nurses;
+                                ruKePatient = patient;
                                 Ruke(postData);
                             };
                             Fragment.FragmentStackPush(new RenneZa.Common.Fragments.FragmentHolder(fgm));
@@ -759,7 +764,7 @@ namespace RenneZa.Emr.Main.Fragments
                         break;
                     case "JiaoBan":
                         {
-                            string name = this.ChosDoctorMap[SelectedPatient.ZyDoctorId.ToString()] as string;
+                            string name = this.ChosDoctorMap.TryGetValue(SelectedPatient.ZyDoctorId.ToString(), out object docName) ? docName as string : null;
                             if (WdWinUtils.AskYesNo($"病人【{name}】正在值班医师已交班给【{SelectedPatient.Name}】,是否确认交班给本人?") == System.Windows.MessageBoxResult.Yes)
                             {
                                 try
@@ -779,6 +784,11 @@ namespace RenneZa.Emr.Main.Fragments
                         }
                         break;
                 }
+                }
+                catch (Exception ex)
+                {
+                    ShowErrorMsg("操作失败:" + ex.Message, IconType.Warning);
+                }
             }
         }
 
@@ -790,13 +800,13 @@ namespace RenneZa.Emr.Main.Fragments
         {
             try
             {
-                // The form's staff fields are combined with the transfer data of the selected
-                // patient. DepartmentId is the target department, which ShowMenu required to be
-                // the user's own.
-                postData["PatientId"] = SelectedPatient.Id;
-                postData["DepartmentId"] = SelectedPatient.ZhuanKeDeptId;
-                postData["TargetDeptName"] = SelectedPatient.ZhuanKeDeptName;
-                postData["PatientInternalId"] = SelectedPatient.ZhuanKeId;
+                // The form's staff fields are combined with the transfer data of the patient the
+                // form was opened for. DepartmentId is the target department, which ShowMenu
+                // required to be the user's own.
+                postData["PatientId"] = ruKePatient.Id;
+                postData["DepartmentId"] = ruKePatient.ZhuanKeDeptId;
+                postData["TargetDeptName"] = ruKePatient.ZhuanKeDeptName;
+                postData["PatientInternalId"] = ruKePatient.ZhuanKeId;
                 await PatientInfoApi.ZhuanRu(postData);
                 LoadData();
             }
