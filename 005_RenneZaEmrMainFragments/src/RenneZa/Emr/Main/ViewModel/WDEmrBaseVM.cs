@@ -717,7 +717,10 @@ namespace RenneZa.Emr.Main.ViewModel
                                         lSelectDataList.Rows.Add(lNewRow);
                                     }
 
-                                    DeDomainCache[lDomainId] = lSelectDataList;
+                                    if (domainItem.Script.IndexOf(DeProp.FlagRemarkTag) < 0)
+                                    {
+                                        DeDomainCache[lDomainId] = lSelectDataList;
+                                    }
                                 }
                             }
                         }
