@@ -53,7 +53,7 @@ namespace RenneZa.Emr.Main.Fragments
             {
                 // The explicit cast requires every child of the pane to be a CaseLayoutDocument.
                 // Any other child throws InvalidCastException.
-                foreach (CaseLayoutDocument item in TabControl.Children)
+                foreach (CaseLayoutDocument item in TabControl.Children.Concat(FloatingItems))
                 {
                     if (tag == item.Tag)
                         return true;
@@ -76,6 +76,7 @@ namespace RenneZa.Emr.Main.Fragments
                 wnd.Title = title;
                 wnd.Content = view;
                 wnd.Tag = tag;
+                wnd.Closed += (sender, e) => WindowItems.Remove(wnd);
                 wnd.Show();
                 WindowItems.Add(wnd);
             }
@@ -189,11 +190,14 @@ namespace RenneZa.Emr.Main.Fragments
             }
             else
             {
-                foreach (CaseLayoutDocument wnd in TabControl.Children)
+                foreach (CaseLayoutDocument wnd in TabControl.Children.Concat(FloatingItems))
                 {
                     if (item == wnd.Tag)
                     {
-                        TabControl.SelectedContentIndex = TabControl.Children.IndexOf(wnd);
+                        if (TabControl.Children.Contains(wnd))
+                            TabControl.SelectedContentIndex = TabControl.Children.IndexOf(wnd);
+                        else
+                            Window.GetWindow(wnd.Content as DependencyObject)?.Activate();
                         break;
                     }
                 }
@@ -212,7 +216,7 @@ namespace RenneZa.Emr.Main.Fragments
             }
             else
             {
-                foreach (CaseLayoutDocument wnd in TabControl.Children)
+                foreach (CaseLayoutDocument wnd in TabControl.Children.Concat(FloatingItems))
                 {
                     if (tag == wnd.Tag)
                         return wnd.Content;
@@ -317,7 +321,7 @@ namespace RenneZa.Emr.Main.Fragments
             {
                 // Only asks each fragment. Documents are not closed here. All fragments share one
                 // CancelEventArgs, and the first one to cancel ends the loop.
-                foreach (LayoutContent item in TabControl.Children)
+                foreach (LayoutContent item in TabControl.Children.Concat(FloatingItems).Distinct())
                 {
                     var oFragment = item.Content as Fragment;
                     if (oFragment != null)
