@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
@@ -211,11 +212,41 @@ namespace RenneZa.Common.Controls
 
         private void Buttons_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Additions to the caller's Buttons collection are appended to the shown list with the
-            // box's height, color and context.
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            // Changes to the caller's Buttons collection are mirrored in the shown list. Additions
+            // are appended with the box's height, color and context.
+            if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                this.AddButton(e.NewItems[0] as ButtonInfo);
+                var stale = new List<ButtonInfo>();
+                foreach (ButtonInfo item in this.buttonInfos)
+                {
+                    if (item != this.defaultButton && item != this.clearButton)
+                    {
+                        stale.Add(item);
+                    }
+                }
+                foreach (ButtonInfo item in stale)
+                {
+                    this.buttonInfos.Remove(item);
+                }
+                foreach (ButtonInfo item in (IEnumerable)sender)
+                {
+                    this.AddButton(item);
+                }
+                return;
+            }
+            if (e.OldItems != null)
+            {
+                foreach (ButtonInfo item in e.OldItems)
+                {
+                    this.buttonInfos.Remove(item);
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (ButtonInfo item in e.NewItems)
+                {
+                    this.AddButton(item);
+                }
             }
         }
 
