@@ -45,6 +45,7 @@ namespace RenneZa.Common.Controls
                 if (!string.Equals(Message, message))
                 {
                     Message = message;
+                    return;
                 }
                 // Hides only once a full Duration passes without hover. With 5000, a hovered bar
                 // is checked again every 5 s.
