@@ -64,9 +64,9 @@ namespace RenneZa.Common.Controls
             // Unhooked first because Loaded can fire again when the item is re-parented, which
             // would start a second timer.
             Loaded -= OnLoaded;
-            // The timer is skipped only when both Buttons and MultyButtons have entries. If only
-            // one of them has entries, the notice still closes on its own.
-            if (DurationDelay > 0 && !(Buttons?.Count > 0 && MultyButtons?.Count > 0))
+            // The timer is skipped when either Buttons or MultyButtons has entries, so the
+            // notice stays open until one of them is pressed.
+            if (DurationDelay > 0 && !(Buttons?.Count > 0 || MultyButtons?.Count > 0))
             {
                 // While hovered, the item waits another full delay. With 3000 ms and the mouse
                 // leaving at 4 s, it closes at 6 s.
