@@ -191,6 +191,7 @@ namespace RenneZa.Common.Controls
             // or PageIndexStart does not rebuild the list.
             if (e.Property == PageTotalProperty || e.Property == PageSizeProperty || e.Property == PageIndexProperty)
             {
+                if (e.Property == PageTotalProperty && PageTotal == 0) PageCount = 0;
                 InitPages();
             }
         }
@@ -201,9 +202,9 @@ namespace RenneZa.Common.Controls
         {
             RaisePageIndexEvent(index);
             // This runs after the event, so PageIndex may already hold the new value. CommandPage
-            // gets the same index even when RaisePageIndexEvent rejected it as unchanged or out of
-            // range, or when a handler marked the event handled.
-            if (CommandPage?.CanExecute(index) ?? false) CommandPage.Execute(index);
+            // only gets the index when PageIndex now equals it, so an index rejected as out of
+            // range, or one whose event a handler marked handled, is not passed on.
+            if (PageIndex == index && (CommandPage?.CanExecute(index) ?? false)) CommandPage.Execute(index);
         }
 
         /// <summary>
@@ -520,7 +521,8 @@ namespace RenneZa.Common.Controls
             if (PageTotal > 0)
             {
                 // PageCount is only recomputed when the total is positive; with PageTotal 0 the
-                // previous PageCount is kept. A PageSize below 1 is treated as 1 so the division
+                // previous PageCount is kept unless the total itself just changed to 0, which
+                // clears it. A PageSize below 1 is treated as 1 so the division
                 // never divides by zero. For example, 95 records at 10 per page gives 10 pages.
                 PageCount = Math.Max(0, (int) Math.Ceiling(PageTotal*1.0/Math.Max(PageSize, 1)));
             }
