@@ -28,8 +28,8 @@ namespace RenneZa.Common.Controls
         {
             // These local values take precedence over the registered defaults and over any style
             // setter. Call ClearValue to fall back to the AssemblyInfos values.
-            CompanyName = "Examplesoft";
-            ApplicationName = "Hasse";
+            CompanyName = AssemblyInfos.Company;
+            ApplicationName = AssemblyInfos.Title;
         }
         [Category("WaitingControl")]
         public string WaitMessage { get { return (string)GetValue(WaitMessageProperty); } set { SetValue(WaitMessageProperty, value); } }
