@@ -13,7 +13,7 @@ namespace RenneZa.Common.Converter
 	/// </summary>
 	public class NumberTypeConverter : MarkupExtension, IValueConverter
 	{
-		private static readonly Regex regex999 = new Regex(@"^-?\d+\.9{8,}\d*$");
+		private static readonly Regex regex999 = new Regex(@"^(-?\d+)\.9{8,}\d*$");
 
 		private static readonly Regex regexDot = new Regex(@"^-?\d*\.$");
 
@@ -111,8 +111,8 @@ namespace RenneZa.Common.Converter
 				Match match = NumberTypeConverter.regex999.Match(input);
 				if (match.Success)
 				{
-					long value = long.Parse(match.Result("0"));
-					result = string.Format("{0}", value + 1L);
+					long value = long.Parse(match.Groups[1].Value);
+					result = string.Format("{0}", input.StartsWith("-") ? value - 1L : value + 1L);
 				}
 				else
 				{
