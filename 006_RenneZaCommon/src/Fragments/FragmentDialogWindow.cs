@@ -58,7 +58,10 @@ namespace RenneZa.Common.Fragments
             {
                 if (this != Application.Current.MainWindow)
                 {
-                    Owner = Application.Current.MainWindow;
+                    if (Application.Current.MainWindow.IsVisible)
+                    {
+                        Owner = Application.Current.MainWindow;
+                    }
                 }
                 else
                 {
