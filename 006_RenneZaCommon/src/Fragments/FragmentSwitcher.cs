@@ -25,6 +25,8 @@ public class FragmentSwitcher : Fragment, IFragmentSwitcher
 
 	private ICommand commandMenuSelected;
 
+	private bool isClosing;
+
 	public static readonly DependencyProperty IsEnableMessageProperty;
 
 	public static readonly DependencyProperty IsEnableWaitMessageProperty;
@@ -70,22 +72,34 @@ public class FragmentSwitcher : Fragment, IFragmentSwitcher
 	{
 		// The order is: own handlers, then the parent, then each open tab. The first cancel stops
 		// the loop, so later tabs are not asked.
-		base.OnClosing(e);
-		if (!e.Cancel)
+		if (isClosing)
 		{
-			ParentFragment?.OnClosing(e);
-			if (e.Cancel)
+			return;
+		}
+		isClosing = true;
+		try
+		{
+			base.OnClosing(e);
+			if (!e.Cancel)
 			{
-				return;
-			}
-			foreach (FragmentEntity fragment in Fragments)
-			{
-				fragment.Fragment?.OnClosing(e);
+				ParentFragment?.OnClosing(e);
 				if (e.Cancel)
 				{
-					break;
+					return;
+				}
+				foreach (FragmentEntity fragment in Fragments)
+				{
+					fragment.Fragment?.OnClosing(e);
+					if (e.Cancel)
+					{
+						break;
+					}
 				}
 			}
+		}
+		finally
+		{
+			isClosing = false;
 		}
 	}
 
@@ -237,6 +251,10 @@ public class FragmentSwitcher : Fragment, IFragmentSwitcher
 	{
 		// With no key given, the current time string is used, so keys differ only down to what the
 		// default format prints.
+		if (mRootGrid != null)
+		{
+			return base.FragmentPushTab(fragment, title, key);
+		}
 		if (FragmentSwitchNotify())
 		{
 			fragment.Title = title ?? fragment.Title;
