@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 
 namespace RenneZa.Common.Util
 {
@@ -14,6 +15,8 @@ namespace RenneZa.Common.Util
     /// </summary>
     public class BitmapUtil
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         /// <summary>
         /// Bitmap 转 WPF Image.Source
         /// </summary>
@@ -23,7 +26,15 @@ namespace RenneZa.Common.Util
         {
              // The HBITMAP comes from GetHbitmap and the result is a WPF BitmapSource of the whole
              // image, so it can be used as a WPF Image.Source.
-             return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+             IntPtr hBitmap = bitmap.GetHbitmap();
+             try
+             {
+                 return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+             }
+             finally
+             {
+                 DeleteObject(hBitmap);
+             }
         }
 
         /// <summary>
@@ -66,10 +77,11 @@ namespace RenneZa.Common.Util
                 // The file is re-encoded as JPEG, so a PNG or GIF loses transparency in the Base64
                 // text. Any failure, such as a missing or unreadable file, returns null instead of
                 // throwing.
-                Bitmap bmp = new Bitmap(Imagefilename);
-
                 MemoryStream ms = new MemoryStream();
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (Bitmap bmp = new Bitmap(Imagefilename))
+                {
+                    bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
                 byte[] arr = new byte[ms.Length];
                 ms.Position = 0;
                 ms.Read(arr, 0, (int)ms.Length);

@@ -787,7 +787,7 @@ namespace RenneZa.Lis.Business.ViewModel
             // disposed.
             System.Drawing.Image img = System.Drawing.Image.FromFile(fileName);
             Bitmap bitmap = new Bitmap(img);
-            var bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            var bitmapSource = BitmapUtil.BitmapToBitmapImage(bitmap);
             // A frozen source can be used from other threads and copied into the WriteableBitmap.
             bitmapSource.Freeze();
             var writeBitmap = new System.Windows.Media.Imaging.WriteableBitmap(bitmapSource);
