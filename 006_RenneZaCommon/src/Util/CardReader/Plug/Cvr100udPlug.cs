@@ -184,7 +184,7 @@ namespace RenneZa.Common.Util.CardReader.Plug
 			GetCertType(ref array12[0], ref num);
 			// When the certificate type contains 华侨, the Chinese-name field is used for Name, and
 			// NationCName, Address and NationCode are left unset.
-			string text = Encoding.ASCII.GetString(array12);
+			string text = Encoding.GetEncoding("GB2312").GetString(array12);
 			if (text.IndexOf( "华侨") != -1)
 			{
 				flag = false;
