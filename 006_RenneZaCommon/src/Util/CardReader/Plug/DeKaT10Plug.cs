@@ -29,7 +29,7 @@ namespace RenneZa.Common.Util.CardReader.Plug
     {
 
             string pBmpFile = "";
-            StringBuilder pOutInfo = new StringBuilder(50);
+            StringBuilder pOutInfo = new StringBuilder(1024);
             StringBuilder pchErrMsg = new StringBuilder(50);
 
             int ret = iReadIdentityCard(pBmpFile, pOutInfo, pchErrMsg);
