@@ -218,6 +218,9 @@ namespace RenneZa.Common.Util.CardReader.Plug
 				throw new Exception("打开读卡器设备不成功，请拿起二代证放到读卡器上，重新再试一次...");
 			}
 
+			// Decode the raw photo data into Libs/zp.bmp. Ports above 1000 are USB (2), others serial (1).
+			GetBmp("Libs/Zp.wlt", EdziPortID > 1000 ? 2 : 1);
+
 			// The port is closed before parsing, since all the data is now in the files.
 			SDT_ClosePort(EdziPortID);
 
