@@ -181,6 +181,7 @@ namespace RenneZa.Common.Util.CardReader.Plug
         public IdCardInfo Reader()
         {
             Int32 icdev = -1;
+            Int32 handle = -1;
 
             try
             {
@@ -213,7 +214,6 @@ namespace RenneZa.Common.Util.CardReader.Plug
                 // The beep length is in milliseconds, per the parameter name.
                 dc_beep(icdev, 10);
 
-                Int32 handle = -1;
                 // Checks for a card before starting the ID session. A non-zero result means no
                 // card was found.
                 if (dc_find_i_d(icdev) != 0)
@@ -282,6 +282,11 @@ namespace RenneZa.Common.Util.CardReader.Plug
                 //端口号若正确则返回端口句柄，否则返回一个小于等于零的值
                 if (icdev > 0)
                 {
+                    if (handle >= 0)
+                    {
+                        dc_end_i_d(handle);
+                        handle = -1;
+                    }
                     // Runs on both success and failure paths. A non-zero result means the close
                     // failed, which is only logged and never thrown, so the read result or the
                     // original exception still wins.
