@@ -19,8 +19,8 @@ namespace RenneZa.Common.Util
         /// <returns></returns>
         public static List<dynamic> ConverterToList(DataTable dt)
         {
-            // An empty table throws too, not only a null one, so callers get no empty list back.
-            if (dt == null || dt.Rows.Count == 0)
+            // Only a null table throws; an empty table gives an empty list.
+            if (dt == null)
             {
                 throw new ArgumentNullException("dt");
             }
