@@ -432,9 +432,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     Status = 1
                 });
 
-                // isBreak, ex, result, resultObj, resultData and ordStas are written by the
-                // polling task. After the dialog closes, the code below reads whatever the most
-                // recent poll stored.
+                // ex, resultObj, resultData and ordStas are written by the polling task under
+                // pollLock. Once isBreak is set under that lock no poll stores anything more, so
+                // the code below reads what the last poll before the dialog closed stored.
                 bool isBreak = false;
                 FragmentDialogWindow dialog = null;
                 var fgm = new WaitingTitleDialog();
@@ -443,6 +443,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Maps a status code to the dialog title. For a code missing from the map,
                 // GetValueOrDefault gives a null title.
                 var ordStasMap = FieldValueMap["OrdStas"];
+                var pollLock = new object();
                 var pollMethod = method;
                 var pollPostData = postData;
 
@@ -458,15 +459,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // A failed query is skipped and retried after the next delay without
                         // closing the dialog. While the platform keeps failing, only the user can
                         // end the wait.
-                        ex = CallService(context, pollMethod, "QueryOrderDetail", pollPostData, ref result, "", false, "", false);
-                        if (ex != null)
+                        string pollResult = null;
+                        var pollEx = CallService(context, pollMethod, "QueryOrderDetail", pollPostData, ref pollResult, "", false, "", false);
+                        lock (pollLock)
                         {
-                            continue;
-                        }
+                            // Once the dialog has closed, a poll still in flight stores nothing.
+                            if (isBreak)
+                            {
+                                break;
+                            }
+                            ex = pollEx;
+                            if (ex != null)
+                            {
+                                continue;
+                            }
 
-                        resultObj = JsonConvert.DeserializeObject<JObject>(result);
-                        resultData = resultObj.Value<JObject>("outputParams");
-                        ordStas = resultData.Value<string>("OrdStas");
+                            resultObj = JsonConvert.DeserializeObject<JObject>(pollResult);
+                            resultData = resultObj.Value<JObject>("outputParams");
+                            ordStas = resultData.Value<string>("OrdStas");
+                        }
 
                         var ordStasString = ordStasMap.GetValueOrDefault(ordStas);
                         fgm.FragmentDialogTitle = ordStasString;
@@ -494,14 +505,19 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // throw sends the flow to the catch, which cancels the order.
                 if (dialog.ShowDialog() == false)
                 {
-                    isBreak = true;
+                    lock (pollLock)
+                    {
+                        isBreak = true;
+                    }
                     throw new Exception("支付中断，请重新支付");
                 }
                 else
                 {
-                    // Stops further polling. A poll already past its delay can still finish and
-                    // overwrite the shared variables.
-                    isBreak = true;
+                    // Stops further polling; a poll still in flight stores nothing.
+                    lock (pollLock)
+                    {
+                        isBreak = true;
+                    }
                     // ex holds the error from the most recent poll, if there was one.
                     if (ex != null)
                     {

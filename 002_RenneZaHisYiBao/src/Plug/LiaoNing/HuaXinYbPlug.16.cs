@@ -254,6 +254,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // FieldValueMap supplies the title text for a status. An unmapped status shows
                 // "中".
                 var ordStasMap = FieldValueMap["ordStas"];
+                var pollLock = new object();
                 var pollMethod = method;
                 var pollPostData = postData;
 
@@ -266,21 +267,31 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         await Task.Delay(3000);
                         // The poll keeps the J-QueryPayStas request, so each poll sends the same
                         // sendUid.
-                        ex = CallService(context, pollMethod, "scripts/LiaoNing/Service.groovy", pollPostData, ref result1, "", false, "");
-                        if (ex != null)
+                        string pollResult = null;
+                        var pollEx = CallService(context, pollMethod, "scripts/LiaoNing/Service.groovy", pollPostData, ref pollResult, "", false, "");
+                        lock (pollLock)
                         {
-                            isBreak = true;
-                            continue;
-                        }
+                            // Once the dialog has closed, a poll still in flight stores nothing.
+                            if (isBreak)
+                            {
+                                break;
+                            }
+                            if (pollEx != null)
+                            {
+                                ex = pollEx;
+                                isBreak = true;
+                                continue;
+                            }
 
-                        resultObj = JsonConvert.DeserializeObject<JObject>(result1);
-                        resultData = resultObj.Value<JObject>("data");
+                            resultObj = JsonConvert.DeserializeObject<JObject>(pollResult);
+                            resultData = resultObj.Value<JObject>("data");
 
-                        ordStas = resultData.Value<string>("ordStas");
+                            ordStas = resultData.Value<string>("ordStas");
 
-                        if (ordStas.Equals("1") || ordStas.Equals("3"))
-                        {
-                            isBreak = true;
+                            if (ordStas.Equals("1") || ordStas.Equals("3"))
+                            {
+                                isBreak = true;
+                            }
                         }
                     }
                     // The title changes once, after polling stops, and only while the dialog is
@@ -295,12 +306,18 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // catch block and cancels the remote order.
                 if (dialog.ShowDialog() == false)
                 {
-                    isBreak = true;
+                    lock (pollLock)
+                    {
+                        isBreak = true;
+                    }
                     throw new Exception("您手动取消了本次交易");
                 }
 
                 // This ends the poll loop once the dialog returns true.
-                isBreak = true;
+                lock (pollLock)
+                {
+                    isBreak = true;
+                }
 
                 // ex may have been set by the polling task when a status query failed.
                 if (ex != null)
