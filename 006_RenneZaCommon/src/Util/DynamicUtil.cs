@@ -127,7 +127,7 @@ namespace RenneZa.Common.Util
                     {
                         // Every value is stored as a string, so a JSON number 5 comes back as "5"
                         // and true as "True".
-                        dict.Add(prop.Key, prop.Value.Value<string>());
+                        dict.Add(prop.Key, prop.Value is JValue ? prop.Value.Value<string>() : prop.Value.ToString(Formatting.None));
                     }
                     dataList.Add(dict);
                 }
