@@ -57,7 +57,7 @@ namespace RenneZa.Common.Util
                 }
             }
 
-            if (fragment != null && endFunc != null && endFunc())
+            if (fragment != null && endFunc != null && endFunc() && uiElement != null)
             {
                 uiElement.Focus();
                 uiElement.MoveFocus(traversalRequest);
