@@ -26,29 +26,31 @@ namespace RenneZa.Common.Util
             }
             int w = b.Width;
             int h = b.Height;
+            int width = Width;
+            int height = Height;
             if (X >= w || Y >= h)
             {
                 return null;
             }
-            if (X + Width > w)
+            if (X + width > w)
             {
-                // The clamp overwrites the field. For example, w=100, X=80, Width=50 gives Width
-                // 20 for this and later calls.
-                Width = w - X;
+                // The clamp applies to this call only. For example, w=100, X=80, Width=50 gives width
+                // 20 here.
+                width = w - X;
             }
-            if (Y + Height > h)
+            if (Y + height > h)
             {
-                Height = h - Y;
+                height = h - Y;
             }
 
             try
             {
-                Bitmap bmpOut = new Bitmap(Width, Height, PixelFormat.Format24bppRgb);
+                Bitmap bmpOut = new Bitmap(width, height, PixelFormat.Format24bppRgb);
                 Graphics g = Graphics.FromImage(bmpOut);
 
-                Rectangle destRect = new Rectangle(0, 0, Width, Height);
+                Rectangle destRect = new Rectangle(0, 0, width, height);
                 // The source and destination are the same size, so no scaling happens.
-                Rectangle srcRect = new Rectangle(X, Y, Width, Height);
+                Rectangle srcRect = new Rectangle(X, Y, width, height);
                 g.DrawImage(b, destRect, srcRect, GraphicsUnit.Pixel);
                 g.Dispose();
 
