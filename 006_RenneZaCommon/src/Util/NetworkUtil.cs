@@ -174,9 +174,16 @@ namespace RenneZa.Common.Util
             // The marker must exist and must not be the first character.
             if (beginIndex > 0)
             {
-                // The fixed offset past the marker depends on the arp output layout. The 17
-                // characters are six hex pairs with five separators.
-                str = outStr.Substring(beginIndex + 3 + 11, 17);
+                // The MAC is read from the table row whose first column is the requested address.
+                foreach (var line in outStr.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (parts.Length >= 2 && parts[0] == parsedIp.ToString())
+                    {
+                        str = parts[1];
+                        break;
+                    }
+                }
             }
             p.WaitForExit();
             return str;
