@@ -60,9 +60,10 @@ namespace RenneZa.Common.Util
             decimal result = defVal;
             if (obj == null || string.IsNullOrWhiteSpace(obj.ToString()))
                 return result;
-            // TryParse overwrites defVal on failure. "abc" gives 0, while null, "" or whitespace
-            // gives defVal.
-            decimal.TryParse(obj.ToString(), out result);
+            // TryParse overwrites result on failure, so defVal is restored for unparsable text,
+            // as for null, "" or whitespace.
+            if (!decimal.TryParse(obj.ToString(), out result))
+                result = defVal;
             return result;
         }
 
@@ -89,9 +90,10 @@ namespace RenneZa.Common.Util
             int result = defVal;
             if (obj == null)
                 return result;
-            // defVal is returned only for null. Unparsable or out-of-range text, such as
-            // "3000000000", gives 0.
-            int.TryParse(obj.ToString(), out result);
+            // defVal is returned for null. Unparsable or out-of-range text, such as
+            // "3000000000", also gives defVal.
+            if (!int.TryParse(obj.ToString(), out result))
+                result = defVal;
             return result;
         }
         /// <summary>
@@ -125,8 +127,9 @@ namespace RenneZa.Common.Util
             long result = defVal;
             if (obj == null)
                 return result;
-            // As with ToInt, a failed parse gives 0, not defVal.
-            long.TryParse(obj.ToString(), out result);
+            // As with ToInt, a failed parse gives defVal.
+            if (!long.TryParse(obj.ToString(), out result))
+                result = defVal;
             return result;
         }
         /// <summary>
@@ -160,8 +163,9 @@ namespace RenneZa.Common.Util
             double result = defVal;
             if (obj == null)
                 return result;
-            // As with ToInt, a failed parse gives 0, not defVal.
-            double.TryParse(obj.ToString(), out result);
+            // As with ToInt, a failed parse gives defVal.
+            if (!double.TryParse(obj.ToString(), out result))
+                result = defVal;
             return result;
         }
 
