@@ -11,9 +11,9 @@ namespace RenneZa.Common.Tests
             Assert.Equal("ZSB1", PyWbCode.getPyCode("张三b1"));
             Assert.Equal("ZhangSan", PyWbCode.getQpCode("张三"));
             Assert.Equal("XD", PyWbCode.getWbCode("张三"));
-            // A character outside the table adds nothing; the limit stops after passing it.
+            // A character outside the table adds nothing; a limit cuts the code to that length.
             Assert.Equal("ZS", PyWbCode.getPyCode("张、三"));
-            Assert.Equal("ZSL", PyWbCode.getPyCode("张三李四", 2));
+            Assert.Equal("ZS", PyWbCode.getPyCode("张三李四", 2));
         }
     }
 }

@@ -38,7 +38,7 @@ namespace RenneZa.Common.Util
             {
                 //拼音简码达到最大设定值或不是编码
 
-                if (l > 0 && sb.Length > l) return sb.ToString();
+                if (l > 0 && sb.Length >= l) return sb.ToString(0, l);
                 //输入字母数字
                 if ((ch >= 'a' && ch <= 'z') || (ch >= 'A' && ch <= 'Z') || (ch >= '0' && ch <= '9'))
                 {
@@ -67,6 +67,7 @@ namespace RenneZa.Common.Util
                 }
 
             }
+            if (l > 0 && sb.Length > l) return sb.ToString(0, l);
             return sb.ToString();
 
         }
