@@ -16,6 +16,15 @@ namespace RenneZa.Common.Util
         public static void RegisteFromFile(string file)
         {
             string[] lines = File.ReadAllLines(file);
+            System.Collections.Generic.List<string> joined = new System.Collections.Generic.List<string>();
+            foreach (string raw in lines)
+            {
+                if (joined.Count > 0 && joined[joined.Count - 1].EndsWith("\\"))
+                    joined[joined.Count - 1] = joined[joined.Count - 1].Substring(0, joined[joined.Count - 1].Length - 1) + raw.Trim();
+                else
+                    joined.Add(raw);
+            }
+            lines = joined.ToArray();
             RegistryKey rootKey = null;
             foreach (string line in lines)
             {
@@ -37,8 +46,8 @@ namespace RenneZa.Common.Util
                     }
                     else if (line.Contains("=") && rootKey != null)
                     {
-                        // Only the first two '='-separated parts are used as name and value.
-                        string[] keys = line.Split('=');
+                        // The line is split at the first '=' into name and value.
+                        string[] keys = line.Split(new char[] { '=' }, 2);
                         string name = keys[0];
                         string value = keys[1];
                         object tmpValue = null;
@@ -72,8 +81,9 @@ namespace RenneZa.Common.Util
                         }
 
                         // Value formats other than quoted, dword: and hex: leave tmpValue null
-                        // with kind String.
-                        rootKey.SetValue(name, tmpValue, valueKind);
+                        // and are skipped.
+                        if (tmpValue != null)
+                            rootKey.SetValue(name, tmpValue, valueKind);
                     }
                 }
             }
