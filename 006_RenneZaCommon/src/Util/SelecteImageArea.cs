@@ -158,7 +158,9 @@ namespace RenneZa.Common.Util
             if (isSelecting)
             {
                 isSelecting = false;
-                Point endPoint = e.GetPosition(SelectionCanvas);
+                double left = Canvas.GetLeft(SelectionRectangle);
+                double top = Canvas.GetTop(SelectionRectangle);
+                Point endPoint = new Point(left < startPoint.X ? left : left + SelectionRectangle.Width, top < startPoint.Y ? top : top + SelectionRectangle.Height);
 
                 var startPixelPoint = GetImagePixelPosition(startPoint);
                 var endPixelPoint = GetImagePixelPosition(endPoint);
