@@ -113,6 +113,11 @@ namespace RenneZa.DocView.Api.Cache.Api
             var con = JsonConvert.DeserializeObject<DocContent>(strJson);
 
             var docinfo = await this.Get(con.PatientId, con.DocId);
+            var isNew = docinfo == null;
+            if (isNew)
+            {
+                docinfo = new DocInfo() { PatientId = con.PatientId, DocId = con.DocId };
+            }
             // A missing version counts as 0, so the first update gives version 1 and version 3
             // becomes 4.
             docinfo.DocVersion = (docinfo.DocVersion ?? 0) + 1;
@@ -141,8 +146,17 @@ namespace RenneZa.DocView.Api.Cache.Api
             boApplyStudy.CheckExt5 = jObj.Value<string>("CheckExt5");
             boApplyStudy.CheckExt6 = jObj.Value<string>("CheckExt6");
 
-            HisCache.LocalCachedOperator<CachedDocInfo>.New().Update(new CachedDocInfo(docinfo));
-            HisCache.LocalCachedOperator<CachedDocContent>.New().Update(new CachedDocContent(con));
+            if (isNew)
+            {
+                HisCache.LocalCachedOperator<CachedDocInfo>.New().Insert(new CachedDocInfo(docinfo));
+                HisCache.LocalCachedOperator<CachedDocContent>.New().Delete(new CachedDocContent(con));
+                HisCache.LocalCachedOperator<CachedDocContent>.New().Insert(new CachedDocContent(con));
+            }
+            else
+            {
+                HisCache.LocalCachedOperator<CachedDocInfo>.New().Update(new CachedDocInfo(docinfo));
+                HisCache.LocalCachedOperator<CachedDocContent>.New().Update(new CachedDocContent(con));
+            }
             HisCache.LocalCachedOperator<CachedOLApplyStudyInfo>.New().Update(new CachedOLApplyStudyInfo(boApplyStudy));
         }
     }
