@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Security;
 
 namespace Renneza.Service.Client.Data
 {
@@ -34,7 +35,7 @@ namespace Renneza.Service.Client.Data
                     }
                     else
                     {
-                        BuilderAppendData(sBuilder, String.Format("<{0}>{1}</{2}>", key, list[i][key], key), appendLine);
+                        BuilderAppendData(sBuilder, String.Format("<{0}>{1}</{2}>", key, SecurityElement.Escape(Convert.ToString(list[i][key])), key), appendLine);
                     }
                 }
                 BuilderAppendData(sBuilder, "</Row>", appendLine);
@@ -82,7 +83,7 @@ namespace Renneza.Service.Client.Data
                     else
                     {
                         // A null value becomes an empty element.
-                        BuilderAppendData(sBuilder, String.Format("<{0}>{1}</{2}>", key, formatData[key] ?? "", key), appendLine);
+                        BuilderAppendData(sBuilder, String.Format("<{0}>{1}</{2}>", key, SecurityElement.Escape(Convert.ToString(formatData[key] ?? "")), key), appendLine);
                     }
                 }
                 catch
