@@ -10,6 +10,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using Renneza.Service.Client.Data;
@@ -217,8 +218,11 @@ namespace Renneza.Service.Client
             try
             {
                 var keyurl = baseUrl + "/api/connect_key_v5?action=2";
-                client.Timeout = TimeSpan.FromSeconds(3);
-                var res = client.GetAsync(new Uri(keyurl)).Result;
+                HttpResponseMessage res;
+                using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(3)))
+                {
+                    res = client.GetAsync(new Uri(keyurl), cts.Token).Result;
+                }
                 if (!res.IsSuccessStatusCode)
                 {
                     throw new NetworkException("获取服务接口密钥请求异常：" + res.ReasonPhrase);
@@ -301,7 +305,7 @@ namespace Renneza.Service.Client
                         }
                         foreach (var kv in QueryParams)
                         {
-                            qb.Append($"&{kv.Key}={kv.Value}");
+                            qb.Append($"&{kv.Key}={Uri.EscapeDataString(kv.Value ?? "")}");
                         }
                         q += qb.ToString();
                     }
@@ -311,7 +315,7 @@ namespace Renneza.Service.Client
                 {
                     foreach (var kv in QueryParams)
                     {
-                        q += $"{kv.Key}={kv.Value}&";
+                        q += $"{kv.Key}={Uri.EscapeDataString(kv.Value ?? "")}&";
                     }
                 }
                 q = q.TrimEnd('&');

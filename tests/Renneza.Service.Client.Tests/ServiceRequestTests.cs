@@ -70,6 +70,14 @@ namespace Renneza.Service.Client.Tests
         }
 
         [Fact]
+        public void QueryValuesAreSentEscaped()
+        {
+            server.Reply(Ok("1"));
+            ServiceRequestV2.Get("drug/find").Arg("name", "a&b=c d").Request();
+            Assert.Equal("name=a%26b%3Dc%20d", server.Query);
+        }
+
+        [Fact]
         public async Task PostsFormAndJsonBodiesAndReadsListsAndPages()
         {
             server.Reply(Ok("[{\"id\":1,\"name\":\"asp\"}]"));
