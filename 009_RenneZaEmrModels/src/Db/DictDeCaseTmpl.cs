@@ -83,7 +83,6 @@ namespace RenneZa.Emr.Models.Db
             }
         }
         [JsonProperty]
-        [JsonConverter(typeof(JavaBoolConvert))]
         public int Type
         {
             // Type uses the DictDeCaseTmpl.TYPE key, which DictDeComplex.Type also reads and
