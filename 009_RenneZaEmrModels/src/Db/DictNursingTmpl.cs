@@ -26,7 +26,6 @@ namespace RenneZa.Emr.Models.Db
         [JsonProperty]
         public string HospCode { get => GetString("hospCode"); set => SetValue(value, "hospCode"); }
         [JsonProperty]
-        [JsonConverter(typeof(JavaBoolConvert))]
         public int Type { get => GetInt("type"); set => SetValue(value, "type"); }
         /// <summary>
         /// UpdateTime goes through JavaDateTimeConvert, so its JSON carries that converter's
