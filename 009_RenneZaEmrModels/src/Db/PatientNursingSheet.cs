@@ -429,7 +429,6 @@ namespace RenneZa.Emr.Models.Db
         }        
           
         [JsonProperty]
-        [JsonConverter(typeof(JavaBoolConvert))]
         public Int32? Type{
             get {return (Int32?)GetValue("type");}
             set {SetValue(value, "type");}
