@@ -194,7 +194,6 @@ namespace RenneZa.Emr.Models.Model
         /// java字段注释：状态（0: 创建 1:编辑中  2:已保存   3:已签字   4:已授权）
         /// </summary>
         [JsonProperty]
-        [JsonConverter(typeof(JavaBoolConvert))]
         public int Status
         {
             get { return GetInt("status"); }
