@@ -1948,10 +1948,9 @@ namespace RenneZa.Emr.Models.Model
         [JsonProperty]
         public decimal DiscountReduction
         {
-            // Unlike the nullable reads in this class, this cast has no null case. If GetValue
-            // yields null for this key, casting it to decimal throws instead of giving zero. A
-            // decimal must be stored here before the getter is read.
-            get { return (decimal)GetValue("DiscountReduction"); }
+            // Unlike the nullable reads in this class, this property has no null case. If GetValue
+            // yields null for this key, the getter gives zero.
+            get { return (decimal?)GetValue("DiscountReduction") ?? 0m; }
             set { SetValue(value, "DiscountReduction"); }
         }
         /// <summary>
@@ -2064,9 +2063,9 @@ namespace RenneZa.Emr.Models.Model
         [JsonProperty]
         public decimal Deposit
         {
-            // Same rule as DiscountReduction: a non-nullable decimal cast, so reading before a
-            // decimal is stored under this key throws instead of returning zero.
-            get { return (decimal)GetValue("Deposit"); }
+            // Same rule as DiscountReduction: a non-nullable decimal, so reading before a
+            // decimal is stored under this key returns zero.
+            get { return (decimal?)GetValue("Deposit") ?? 0m; }
             set { SetValue(value, "Deposit"); }
         }
         /// <summary>
@@ -2075,9 +2074,8 @@ namespace RenneZa.Emr.Models.Model
         [JsonProperty]
         public decimal WarrantFee
         {
-            // Non-nullable decimal cast like Deposit; a null stored value throws on read rather
-            // than reading as zero.
-            get { return (decimal)GetValue("WarrantFee"); }
+            // Non-nullable decimal like Deposit; a null stored value reads as zero.
+            get { return (decimal?)GetValue("WarrantFee") ?? 0m; }
             set { SetValue(value, "WarrantFee"); }
         }
         /// <summary>
