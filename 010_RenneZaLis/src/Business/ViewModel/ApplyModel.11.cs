@@ -43,6 +43,7 @@ namespace RenneZa.Lis.Business.ViewModel {
                     images.Add("Images", tb);
                 } else if(reportId.ToUpper().Contains("CUSTOM")){
                     WdWinUtils.Alert("打印结果不含图片,无法打印", "错误");
+                    return;
                 }
                 await ReportHelper.PrintAsync(reportId, para, false, reportcode => { 
                 }, null, images);
