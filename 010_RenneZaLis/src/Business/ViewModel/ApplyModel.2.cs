@@ -328,6 +328,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 // 3）新的保存方式2019-10-12 19:51:29
                 if (!ApplyProjectModel.SaveProjectAsync(ApplyBillModel.ApplyInfo, isAuthor))
                 {
+                    Loading.Hide();
                     Messager.Warning("保存申请单项目失败，请检查数据！");
                     return false;
                 }
@@ -356,7 +357,11 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 await ApplyBillModel.SaveApplyInfo(isAuthor);
                 // 申请单项目信息会影响申请单信息：修改字段信息：采样时间，送检医师
-                ApplyProjectModel.SaveProjectAsync(ApplyBillModel.ApplyInfo, isAuthor);
+                if (!ApplyProjectModel.SaveProjectAsync(ApplyBillModel.ApplyInfo, isAuthor))
+                {
+                    Messager.Warning("保存申请单项目失败，请检查数据！");
+                    return false;
+                }
             }
 
             // With auto-combine on, the barcode combine step replaces the report reload.
@@ -387,7 +392,7 @@ namespace RenneZa.Lis.Business.ViewModel
             var ret = await this.ApplyBillModel.DeleteApply();
             if (ret)
             {
-                PatientModel.LoadNeedApplyAsync();
+                await PatientModel.LoadNeedApplyAsync();
                 await Task.Delay(500);
 
                 int index = PatientModel.PatientDatas.IndexOf(PatientModel.PatientItem);
@@ -660,6 +665,8 @@ namespace RenneZa.Lis.Business.ViewModel
                 this.ApplyBillModel.ApplyCode = applybill.ApplyCode;
                 this.ApplyBillModel.ApplyGroupDatas = new ObservableCollection<AppplyGroup>(applyPatient.ApplyGroupDatas);
 
+                this.ApplyProjectModel.ApplyTordaVioatas = new ObservableCollection<ApplyProject>(applyPatient.ApplyTordaVioatas);
+
                 addGroupIds?.Clear();
                 RefreshGroupControl(false);
                 LoadEquipDatas();
@@ -818,9 +825,9 @@ namespace RenneZa.Lis.Business.ViewModel
                     applyInfo = new HisApplyInfo
                     {
                         LisFee = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dTotlaAmounts)).ToString("#0.00"),
-                        MedicalFeeClac = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dOwnAmounts)).ToString("0.00"),
+                        MedicalFeeClac = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dCityAmounts)).ToString("0.00"),
                         PerAccFeeClac = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dAccoAmounts)).ToString("0.00"),
-                        SelfFeeClac = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dCityAmounts)).ToString("0.00"),
+                        SelfFeeClac = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dOwnAmounts)).ToString("0.00"),
                         SelfFeeRatio = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dPubOwnRatio)).ToString("0.00"),
                         MedicalFeeRatio = csYbRegInfo.FeeInfo.Sum(f => Convert.ToDecimal(f.dPubPubRatio)).ToString("0.00"),
                         PersonnelName = csYbRegInfo.Name,
@@ -880,7 +887,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     //2021-05-27 为了解决：自费病人识别后不切换成自费病人的问题；这个问题需要当前项目所有类型都改
                     if (applyInfo.MedicalFeeClac == "0.00")
                     {
-                        // The fee strings were formatted with "0.00" above, so a zero own-paid
+                        // The fee strings were formatted with "0.00" above, so a zero insurance-paid
                         // total compares equal and the patient is switched to self-paying type 0.
                         this.ApplyBillModel.Patient.PatientType = 0;
                         this.ApplyBillModel.Patient.YbCardNo = "0";
@@ -1044,7 +1051,7 @@ namespace RenneZa.Lis.Business.ViewModel
             await Task.Factory.StartNew(async () =>
             {
                 await ChangeApplyState(false);
-            });
+            }).Unwrap();
 
             // 创建即打印
             // 改变状态和打印操作存在并行：控制同一时间只能允许一个方法访问
