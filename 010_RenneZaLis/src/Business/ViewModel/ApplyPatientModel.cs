@@ -202,7 +202,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 var r = await LisApiUtils.HospitalEquipmentDatas(StateType.Use);
                 var list = r.List<HospitalEquip>("records");
                 // FirstEquipID is read before the "全部" entry is inserted, so it is the first real
-                // device. First() throws on an empty list, and the empty catch then leaves the
+                // device. First() throws on an empty list, and the catch then shows the error and leaves the
                 // commands unset and HaveInited false, so every later load returns early.
                 FirstEquipID = list.First().Id;
                 var all = new HospitalEquip();
@@ -229,7 +229,10 @@ namespace RenneZa.Lis.Business.ViewModel
                 FilterApplyDate = DateTime.Now;
                 HaveInited = true;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Messager?.Warning(ex.Message);
+            }
         }
         internal string FirstEquipID;
         internal bool HaveInited=false;
@@ -285,7 +288,17 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 beginDate = DateTimeUtil.DateFormatString(FilterApplyDate, DateTimeUtil.DateFormatShort);
             }
-            int count = await LisApiUtils.DayMachineApplyCount(beginDate, endDate, IsResultedRegist, HospitalEquipId);
+            int count;
+            try
+            {
+                count = await LisApiUtils.DayMachineApplyCount(beginDate, endDate, IsResultedRegist, HospitalEquipId);
+            }
+            catch (Exception ex)
+            {
+                MainFragment.Loading?.Hide();
+                Messager?.Warning(ex.Message);
+                return;
+            }
             if (count == 0)
             {
                 MainFragment.Loading?.Hide();
@@ -354,9 +367,17 @@ namespace RenneZa.Lis.Business.ViewModel
                 {
                     if (string.IsNullOrEmpty(value)) return;
 
-                    await ServiceRequestV2.Post(LisConstant.PATIENT_APPLY_UPDATE_PATIENT_NAME)
-                        .Add("id", patient.Id, false)
-                        .Add("patientName", value, false).RequestAsync();
+                    try
+                    {
+                        await ServiceRequestV2.Post(LisConstant.PATIENT_APPLY_UPDATE_PATIENT_NAME)
+                            .Add("id", patient.Id, false)
+                            .Add("patientName", value, false).RequestAsync();
+                    }
+                    catch (Exception ex)
+                    {
+                        Messager?.Warning(ex.Message);
+                        return;
+                    }
                     // The local name changes only after the request completes, so a failed request
                     // leaves the old name shown.
                     patient.PatientName = value;
@@ -369,6 +390,7 @@ namespace RenneZa.Lis.Business.ViewModel
             // The edit fragment works on the same Patient and ApplyInfo objects, so a JSON
             // snapshot is kept to undo its changes.
             string oldDatas = JsonConvert.SerializeObject(PatientItem);
+            var editItem = PatientItem;
 
             var fragment = new UpdateApplyInfoFragment();
             fragment.Model.Patient = this.PatientItem.Patient;
@@ -378,9 +400,14 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 if (!success)
                 {
-                    // The restore assigns a new deserialized object to PatientItem; the entry in
-                    // PatientDatas is not replaced.
-                    this.PatientItem = JsonConvert.DeserializeObject<ApplyPatientInfo>(oldDatas);
+                    // The restore replaces the edited entry with a new deserialized object and
+                    // assigns it to PatientItem.
+                    var restored = JsonConvert.DeserializeObject<ApplyPatientInfo>(oldDatas);
+                    int index = PatientDatas.IndexOf(editItem);
+                    if (index >= 0) PatientDatas[index] = restored;
+                    int dayIndex = PatientDayDatas.IndexOf(editItem);
+                    if (dayIndex >= 0) PatientDayDatas[dayIndex] = restored;
+                    this.PatientItem = restored;
                 }
             };
             MainFragment.FragmentStackPush(new FragmentHolder(fragment), -1);
