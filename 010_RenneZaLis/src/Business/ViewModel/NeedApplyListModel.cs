@@ -245,6 +245,8 @@ namespace RenneZa.Lis.Business.ViewModel
                 return;
             }
             var item = NeedApplyItem;
+            if (item == null)
+                return;
             // IsAdded is set only after an append is confirmed, so appending a request again needs
             // a second confirmation.
             if (item.IsAdded)
@@ -267,6 +269,8 @@ namespace RenneZa.Lis.Business.ViewModel
                 Messager?.Info("当前系统访问模式模式不允许操作,请切换访问模式。");
                 return;
             }
+            if (NeedApplyItem == null)
+                return;
             if (WdWinUtils.WinConfirm("确定要用医嘱性质:" + NeedApplyItem.Name + " 的申请单项目替换当前登记编辑区域吗?", "确认框"))
             {
                 // A replace does not set IsAdded.
