@@ -172,7 +172,7 @@ namespace RenneZa.Lis.Business.ViewModel
         bool haveInited;
         /// <summary>
         /// Every lookup must load before haveInited is set. If any call throws, the error is
-        /// swallowed, haveInited stays false, and later refreshes do nothing.
+        /// shown to the user, haveInited stays false, and later refreshes do nothing.
         /// </summary>
         internal async void InitDatas()
         {
@@ -222,7 +222,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 // command exist.
                 haveInited = true;
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { Messager?.Send(ex.Message); }
         }
 
         public override void OnCommandRefresh(object parameter)
