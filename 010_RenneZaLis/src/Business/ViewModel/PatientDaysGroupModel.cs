@@ -117,7 +117,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 // leaves this false and every later refresh is ignored.
                 haveInited = true;
             }
-            catch (Exception e) { }
+            catch (Exception e) { Messager?.Send(e.Message); }
         }
 
         bool haveInited = false;
