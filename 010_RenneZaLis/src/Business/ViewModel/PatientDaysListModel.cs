@@ -53,7 +53,7 @@ namespace RenneZa.Lis.Business.ViewModel
             set {
                 SetValue(value);
                 // Selecting a row starts a report load at once. Quick reselection can run loads
-                // that overlap.
+                // that overlap; a load whose row is no longer selected shows nothing.
                 LoadReportData();
             }
         }
@@ -299,6 +299,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 CommandYbQrCode = new ActionCommand(QrCodeFindPatient, 500);
             }
             catch(Exception ex) {
+                MainFragment?.Messager?.Send(ex.Message);
             }
         }
 
@@ -373,6 +374,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 if (currentItem != null)
                 {
                     var projs = await LisApiUtils.ApplyProject(currentItem.Id);
+                    if (!ReferenceEquals(currentItem, PatientItem)) return;
 
                     // The number of test items decides the report layout through FindReportId.
                     string reportId = FindReportId(projs.Count);
@@ -405,7 +407,7 @@ namespace RenneZa.Lis.Business.ViewModel
             HospitalEquip equipment = hospitalEquips.FirstOrDefault(a => a.Id.Equals(PatientItem.HospitalEquipId));
             // The configured report name is looked up by this module id and the equipment's
             // ReportName.
-            string report = HisModule.HisReport(MODULE_ID, equipment.ReportName, "");
+            string report = HisModule.HisReport(MODULE_ID, equipment?.ReportName, "");
             // Fewer than 15 test items use the 双人报告单 layout and 15 or more use 单人报告单, whichever
             // name is configured. For example, 14 items configured as 单人报告单 become 双人报告单, and 15
             // items configured as 双人报告单 become 单人报告单.
