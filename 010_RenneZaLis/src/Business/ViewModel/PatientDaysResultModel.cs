@@ -80,8 +80,8 @@ namespace RenneZa.Lis.Business.ViewModel
         //初始数据
         internal async void InitDatas()
         {
-            // This method is async void, so the empty catch keeps any failure from escaping, and
-            // haveInited then stays false, which disables loading.
+            // This method is async void, so the catch keeps any failure from escaping and shows it
+            // through Messager, and haveInited then stays false, which disables loading.
             try
             {
                 // The cache must be loaded before Hospital_User is read from it further down.
@@ -130,8 +130,9 @@ namespace RenneZa.Lis.Business.ViewModel
                 // export command are in place.
                 haveInited = true;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Messager?.Send(e.Message);
             }
         }
 
