@@ -70,7 +70,8 @@ namespace RenneZa.Lis.Business.ViewModel {
                 this.FilterBeginDate = DateTime.Now.AddDays(-7);
 
                 haveInited = true;
-            } catch (Exception) {
+            } catch (Exception x) {
+                MainFragment?.Messager?.Send(x.Message);
             }
         }
 
