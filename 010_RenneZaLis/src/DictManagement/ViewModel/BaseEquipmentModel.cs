@@ -169,7 +169,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             if (await BaseEquipFlagChange(StateType.Delete))
             {
                 int index = Items.IndexOf(BaseEquipItem);
-                Items.RemoveAt(index);
+                if (index >= 0)
+                {
+                    Items.RemoveAt(index);
+                }
+                else
+                {
+                    index = 0;
+                }
                 if (Items.Count > 0)
                 {
                     // If the last row was removed, the selection moves back one. For example, with

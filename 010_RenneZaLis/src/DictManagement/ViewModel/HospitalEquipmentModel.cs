@@ -179,7 +179,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 {
                     // The item is removed from the list only after the server delete succeeds.
                     int index = Items.IndexOf(SelectedItem);
-                    Items.RemoveAt(index);
+                    if (index >= 0)
+                    {
+                        Items.RemoveAt(index);
+                    }
+                    else
+                    {
+                        index = 0;
+                    }
                     if (Items.Count > 0)
                     {
                         // Keeps the selection in range after removal: with 3 items and the last

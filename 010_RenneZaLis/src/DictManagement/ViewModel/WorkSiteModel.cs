@@ -169,7 +169,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     // The index is read before removal so the next row can be selected in place of
                     // the deleted one.
                     int index = Items.IndexOf(WorkSiteItem);
-                    Items.RemoveAt(index);
+                    if (index >= 0)
+                    {
+                        Items.RemoveAt(index);
+                    }
+                    else
+                    {
+                        index = 0;
+                    }
                     if (Items.Count > 0)
                     {
                         // After removing the last row, the selection moves back one. With 3 rows,
