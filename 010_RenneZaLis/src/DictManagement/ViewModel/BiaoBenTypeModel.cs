@@ -254,7 +254,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // removed row was last. Example: with 3 rows, deleting index 2 leaves Count 2, so
                 // index drops to 1.
                 var index = RootExemplarTypes.IndexOf(ExemplarTypeItem);
-                RootExemplarTypes.RemoveAt(index);
+                if (index >= 0)
+                {
+                    RootExemplarTypes.RemoveAt(index);
+                }
+                else
+                {
+                    index = 0;
+                }
                 if (RootExemplarTypes.Count > 0)
                 {
                     if (index == RootExemplarTypes.Count && index > 0)
@@ -297,10 +304,15 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // and it keeps the Id the server returns.
                 if (string.IsNullOrEmpty(ExemplarTypeItem.Id))
                 {
+                    if (!ExemplarTypeItem.Validate())
+                    {
+                        throw new Exception(ExemplarTypeItem.ErrorMessage);
+                    }
                     id = await ServiceRequestV2.Post(LisConstant.EXEMPLAR_TYPE_ADD)
                           .AddDataValues(ExemplarTypeItem, true, true)
                          .RequestOne<string>("Id");
                     ExemplarTypeItem.Id = id;
+                    RootExemplarTypes.Add(ExemplarTypeItem);
                 }
                 else
                 {

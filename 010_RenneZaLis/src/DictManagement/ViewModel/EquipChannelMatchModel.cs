@@ -144,7 +144,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // The selection stays at the same position after removal. Removing the last of
                 // three rows (index 2) leaves a count of 2, so index 1 is selected.
                 int delIndex = this.Items.IndexOf(this.SelectedItem);
-                this.Items.RemoveAt(delIndex);
+                if (delIndex >= 0)
+                {
+                    this.Items.RemoveAt(delIndex);
+                }
+                else
+                {
+                    delIndex = 0;
+                }
                 if (this.Items.Count > 0)
                 {
                     if (delIndex == this.Items.Count && delIndex > 0)

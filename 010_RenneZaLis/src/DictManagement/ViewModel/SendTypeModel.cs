@@ -168,7 +168,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 }
                 await Renneza.Service.Client.ServiceRequestV2.Post(LisConstant.EXAMINE_TYPE_DEL).Arg("id", ExamTypeItem.Id).RequestAsync();
                 var index = RootExamineTypes.IndexOf(ExamTypeItem);
-                RootExamineTypes.RemoveAt(index);
+                if (index >= 0)
+                {
+                    RootExamineTypes.RemoveAt(index);
+                }
+                else
+                {
+                    index = 0;
+                }
 
                 if (RootExamineTypes.Count > 0)
                 {
