@@ -176,12 +176,16 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             try
             {
+                CommandReload = new ActionCommand(EquipProjectMatchDatas, 500);
+                CommandNew = new ActionCommand(AddEquipProjectMatch, 500);
+                CommandSave = new ActionCommand(EquipProjectMatchSave, 500);
+                CommandDelete = new ActionCommand(DeleteEquipProjectMatch, 500);
                 ProjectStyle = "";
                 // Only the first 200 enabled analysers are requested, from page 0.
                 var equipResponse = await LisApiUtils.HospitalEquipmentDatas(StateType.Use, "", 200, 0);
                 var equipList = equipResponse.List<HospitalEquip>();
-                // A duplicate equipment Id makes ToDictionary throw. The empty catch then swallows
-                // it, and the commands below are never assigned.
+                // A duplicate equipment Id makes ToDictionary throw. The catch then reports it; the
+                // commands above are already assigned.
                 this.HospitalEquipDatas = equipList.ToDictionary(k => (object)k.Id, v => (object)v.Name);
 
                 var prjResponse = await LisApiUtils.TordaVioatas(StateType.Use, 50, 0);
@@ -191,18 +195,14 @@ namespace RenneZa.Lis.DictManagement.ViewModel
 
                 this.TordaVioatas = new List<object>(pageDatas);
 
-                // This is not awaited, so the commands below are assigned while the remaining
-                // pages still load. Later pages are appended to the same TordaVioatas list set
+                // This is not awaited, so the remaining pages still load after this method
+                // returns. Later pages are appended to the same TordaVioatas list set
                 // above.
                 LoadTordaVioatas(total);
-
-                CommandReload = new ActionCommand(EquipProjectMatchDatas, 500);
-                CommandNew = new ActionCommand(AddEquipProjectMatch, 500);
-                CommandSave = new ActionCommand(EquipProjectMatchSave, 500);
-                CommandDelete = new ActionCommand(DeleteEquipProjectMatch, 500);
             }
             catch (Exception ex)
             {
+                Messager?.Warning(ex.Message);
             }
         }
         /// <summary>
