@@ -216,9 +216,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
 
                     // Re-queries only once the command exists. InitDatas sets the size before it
                     // creates the commands, so that first assignment does not start a search.
-                    if(CommandFindGroup?.CanExecute(null) ?? false)
+                    if(CommandFindGroup?.CanExecute(GroupPageIndex) ?? false)
                     {
-                        CommandFindGroup.Execute(null);
+                        CommandFindGroup.Execute(GroupPageIndex);
                     }
                 }
             }
@@ -322,7 +322,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     TypeId = "",
                     TypeName = "全部",
                 });
-                TestTypeDatas = testType.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
+                TestTypeDatas = testType?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
                 SexDatas = (await LisApiUtils.SexDatas())?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 

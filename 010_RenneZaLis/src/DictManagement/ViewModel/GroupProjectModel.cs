@@ -197,9 +197,9 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     }
                     // The null check matters because InitDatas sets ProjectPageSize before any
                     // command exists, so that first assignment loads nothing.
-                    if (CommandFindProject?.CanExecute(null) == true)
+                    if (CommandFindProject?.CanExecute(ProjectPageIndex) == true)
                     {
-                        CommandFindProject.Execute(null);
+                        CommandFindProject.Execute(ProjectPageIndex);
                     }
                 }
             }
