@@ -278,13 +278,27 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         }
 
         /// <summary>
-        /// Loads every lookup dictionary, then the page size, then the commands. If any request
-        /// throws, the rest is skipped silently, including every command.
+        /// Sets the page size and the commands, then loads every lookup dictionary. If any request
+        /// throws, the remaining lookups are skipped and a warning is shown.
         /// </summary>
         internal async void InitDatas()
         {
             try
             {
+                // Set before the commands are created so that it does not start a project search.
+                ProjectPageSize = 20;
+
+                #region 命令初始化部分,放在词典数据初始化之前
+                this.CommandFindGroup = new ActionCommand(LoadGroupDatas);
+                this.CommandFindProject = new ActionCommand(LoadGroupCanAddTordaVioatas);
+
+                this.CommandAddProject = new ActionCommand(GroupAddProject);
+                this.CommandDelProject = new ActionCommand(GroupDelProject);
+
+                this.CommandProjectMove = new ActionCommand(GroupProjectMove, 0);
+                this.CommandProjectOrderSave = new ActionCommand(GroupProjectOrderSave);
+                #endregion
+
                 #region 初始化词典数据
                 TrueFalseDatas = (await LisApiUtils.WdDictDatas("para.truefalse"))?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
 
@@ -300,7 +314,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 };
                 // The placeholder is inserted at index 0 so it heads the test method list.
                 lis?.Insert(0, testType);
-                TestTypeDatas = lis.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
+                TestTypeDatas = lis?.ToDictionary(k => (object)k.TypeId, v => (object)v.TypeName);
 
                 List<ExemplarInfo> exes = await LisApiUtils.BiaoBenTypdDatas(StateType.Use);
                 BiaoBenTypeDatas = exes?.ToDictionary(k => (object)k.Id, v => (object)v.Name);
@@ -316,23 +330,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 List<WdDict> wds3 = await LisApiUtils.ResultTypeDatas();
                 ProjectTypeDatas = wds3?.ToDictionary(k => (object)k.Key, v => (object)v.Value);
                 #endregion
-
-                // Set before the commands are created so that it does not start a project search.
-                ProjectPageSize = 20;
-
-                #region 命令初始化部分,放在词典数据初始化之后
-                this.CommandFindGroup = new ActionCommand(LoadGroupDatas);
-                this.CommandFindProject = new ActionCommand(LoadGroupCanAddTordaVioatas);
-
-                this.CommandAddProject = new ActionCommand(GroupAddProject);
-                this.CommandDelProject = new ActionCommand(GroupDelProject);
-
-                this.CommandProjectMove = new ActionCommand(GroupProjectMove, 0);
-                this.CommandProjectOrderSave = new ActionCommand(GroupProjectOrderSave);
-                #endregion
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                this.Messager?.Warning(e.Message);
             }
         }
 
@@ -474,7 +475,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     .Post(LisConstant.GROUP_PROJECT_ADD)
                     .Add("combinationId", GroupItem.Id)//组合Id
                     .Add("projectId", ProjectItem.Id)//项目Id
-                    .Add("orderIndex", GroupDatas.Count + 1)
+                    .Add("orderIndex", GroupTordaVioatas.Count + 1)
                     .RequestOne<String>("groupProjectId");
 
                 // The row is built locally from the id the server returned and the selected
