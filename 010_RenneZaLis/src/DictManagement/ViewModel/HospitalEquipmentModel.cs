@@ -163,6 +163,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             {
                 Messager?.Warning(e.Message);
             }
+            finally
+            {
+                Loading?.Hide();
+            }
         }
 
         /// <summary>
