@@ -208,7 +208,15 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
         }
         async void SaveFunctionInfo(string id, string name)
         {
-            await ServiceRequestV2.Post(LisConstant.QC_FUNCTION_ADD_EDIT).Add("id", id, false).Add("name", name, false).RequestAsync("", true);
+            try
+            {
+                await ServiceRequestV2.Post(LisConstant.QC_FUNCTION_ADD_EDIT).Add("id", id, false).Add("name", name, false).RequestAsync("", true);
+            }
+            catch (Exception ex)
+            {
+                Messager?.Warning(ex.Message);
+                return;
+            }
             // Reloading selects the first function again, so the selection does not stay on the
             // one just saved.
             LoadFunctionDatas(null);
