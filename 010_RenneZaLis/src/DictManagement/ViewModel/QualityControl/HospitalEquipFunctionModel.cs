@@ -155,7 +155,8 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                             var info = QcRuleDatas.FirstOrDefault((a) => a.Id.Equals(funcRule.RuleId));
                             funcRule.RuleInfo = info;
                         }
-                        QcFunctionRuleDatas = result;
+                        if (item.FunctionId.Equals(EquipFunctionItem?.FunctionId))
+                            QcFunctionRuleDatas = result;
                         FunctionRuleMap[item.FunctionId] = result;
                     }
                 }
