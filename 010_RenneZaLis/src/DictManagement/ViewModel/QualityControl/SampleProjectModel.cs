@@ -654,7 +654,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel.QualityControl
                     this.Messager?.Send("请先选择要删除的项目");
                     return;
                 }
-                if (!WdWinUtils.WinConfirm("确定要从该质控样本移除 【" + projectItem.ProjectInfo.ProjectName + "】 质控项目吗？", "提示"))
+                if (!WdWinUtils.WinConfirm("确定要从该质控样本移除 【" + projectItem.ProjectInfo?.ProjectName + "】 质控项目吗？", "提示"))
                 {
                     return;
                 }
