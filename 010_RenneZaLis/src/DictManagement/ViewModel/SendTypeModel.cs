@@ -215,7 +215,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 {
                     // Turns an empty string into null before the item is sent to the add request.
                     ExamTypeItem.Id = null; 
-                    var TypeId = await  Renneza.Service.Client.ServiceRequestV2.Post(LisConstant.EXAMINE_TYPE_ADD).AddDataValues(ExamTypeItem).RequestOne<String>("Id");
+                    var TypeId = await  Renneza.Service.Client.ServiceRequestV2.Post(LisConstant.EXAMINE_TYPE_ADD).AddDataValues(ExamTypeItem).Add("IsUse", true ,false).RequestOne<String>("Id");
                     ExamTypeItem.Id = TypeId;
                 }
                 else
