@@ -478,6 +478,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                         item.EquipName = IsHospital ? HospitalEquipmentItem.Name : BaseEquipmentItem.Name;
                     }
                 }
+                else
+                {
+                    EquipmentGroupItem = null;
+                }
             }
             catch (Exception e)
             {

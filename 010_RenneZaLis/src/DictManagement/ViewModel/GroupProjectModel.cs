@@ -395,6 +395,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 {
                     this.GroupProjectItem = GroupTordaVioatas[0];
                 }
+                else
+                {
+                    this.GroupProjectItem = null;
+                }
             }
             catch (Exception e)
             {

@@ -411,7 +411,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // unfiltered choice. No server type may use an empty id, or ToDictionary throws.
                 TestType testType = new TestType() { TypeId = "", TypeName = "全部" };
                 testTypes?.Insert(0, testType);
-                TestTypeDatas = testTypes.ToDictionary<TestType, object, object>(k => k.TypeId, v => v.TypeName);
+                TestTypeDatas = testTypes?.ToDictionary<TestType, object, object>(k => k.TypeId, v => v.TypeName);
 
                 List<ExemplarInfo> bbs = await LisApiUtils.BiaoBenTypdDatas(StateType.Delete);
                 BiaoBenTypeDatas = bbs?.ToDictionary<ExemplarInfo, object, object>(k => k.Id, v => v.Name);
@@ -478,11 +478,15 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 List<TestGroup> items = responseEntity.List<TestGroup>("List");
                 PageTotal = responseEntity.One<int>("PageTotal");
                 Items = new ObservableCollection<TestGroup>(items);
-                // The first row of each loaded page is selected. An empty page keeps the previous
-                // GroupItem.
+                // The first row of each loaded page is selected. An empty page clears the
+                // selection.
                 if ((items?.Count ?? 0) > 0)
                 {
                     GroupItem = items[0];
+                }
+                else
+                {
+                    GroupItem = null;
                 }
                 Messager?.Info($"加载{items.Count}条记录");
             }
@@ -522,7 +526,16 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Items = new ObservableCollection<TestGroup>();
             }
 
-            Items.Add(group);
+            int index = Items.IndexOf(Items.FirstOrDefault(g => Equals(g.Id, group.Id)));
+            if (index >= 0)
+            {
+                Items[index] = group;
+                GroupItem = group;
+            }
+            else
+            {
+                Items.Add(group);
+            }
         }
         /// <summary>
         /// 复制项目组成功
