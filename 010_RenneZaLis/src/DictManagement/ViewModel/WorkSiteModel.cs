@@ -259,12 +259,6 @@ namespace RenneZa.Lis.DictManagement.ViewModel
             WorkSiteInit(null);
             try
             {
-                Loading?.Show();
-                var deptdatas = await LisApiUtils.HospitalDeptDatas();
-                // Each department maps to itself. A duplicate entry makes ToDictionary throw, and
-                // the empty catch below then leaves the commands unassigned.
-                DeptDatas = deptdatas?.ToDictionary(k => k, v => v);
-
                 CommandReload = new ActionCommand(WorkSiteInit, 500);
                 CommandSaveSite = new ActionCommand(WorkSiteSave, 500);
                 CommandDelete = new ActionCommand(DeleteWorkSite, 500);
@@ -272,9 +266,16 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 CommandDisable = new ActionCommand(DisableWorkSite, 500);
                 CommandNameChanged = new ActionCommand(NameChanged, 0);
                 CommandAddSite = new ActionCommand(AddWorkSite, 0);
+
+                Loading?.Show();
+                var deptdatas = await LisApiUtils.HospitalDeptDatas();
+                // Each department maps to itself. A duplicate entry makes ToDictionary throw, and
+                // the catch below then shows the error.
+                DeptDatas = deptdatas?.ToDictionary(k => k, v => v);
             }
-            catch
+            catch (Exception e)
             {
+                Messager?.Warning(e.Message);
             }
             finally
             {
