@@ -96,8 +96,8 @@ namespace RenneZa.Lis.Valid
                 return false;
             }
             // AgeUnit must parse as an integer from 1 to 3.
-            var iUnit = int.Parse(this.AgeUnit);
-            if (iUnit < 1 || iUnit > 3)
+            int iUnit;
+            if (!int.TryParse(this.AgeUnit, out iUnit) || iUnit < 1 || iUnit > 3)
             {
                 SetError("AgeUnit", new string[] { "年龄单位不正确！" });
                 return false;
