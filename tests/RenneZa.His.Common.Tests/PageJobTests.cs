@@ -50,6 +50,24 @@ namespace RenneZa.His.Common.Tests
         }
 
         [Fact]
+        public void InfectiousDiseaseReport_WhoseFirstSaveFailed_IsSentAsNewOnTheRetry()
+        {
+            var vm = new EditInfectiousDiseaseFgmVM { Domain = new DiseaseDomain(), PatientInfo = new GyInfectiousDisease() };
+            vm.Init();
+            var card = vm.PatientInfo;
+            card.Code = "P1"; card.Name = "张三"; card.IdNo = "110101199001011234"; card.Age = 34; card.AgeUnit = "岁";
+            card.Location = 1; card.Province = "甲省"; card.Classify = "1"; card.DiagnosisNoseType = "2";
+            card.BeginDate = card.DiagnosisNoseDate = card.RecDate = new DateTime(2024, 3, 5);
+            card.A = "1"; card.Doctor = "李医生";
+            server.Reply("{\"status\":500,\"code\":500,\"message\":\"busy\"}");
+            Assert.False(vm.Validate());
+
+            server.Reply("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":1}");
+            Assert.True(vm.Validate());
+            Assert.Equal("POST", server.Method);
+        }
+
+        [Fact]
         public void Appointment_LaterToday_IsRefusedBeforeAnythingIsSent()
         {
             var vm = new YuYueAddFragmentVM { YuYueInfo = YuYueAddFragmentVM.NewYuYueInfo() };

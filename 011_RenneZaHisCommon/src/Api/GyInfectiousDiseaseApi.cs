@@ -31,7 +31,7 @@ namespace RenneZa.His.Common.Api
 
         /// <summary>
         /// A null or empty Id means insert, otherwise update. The new Id is set on data before
-        /// posting, so if that request throws, data keeps it and a later Save sends an update.
+        /// posting, and cleared again if that request throws, so a later Save sends an insert.
         /// </summary>
         public static void Save(GyInfectiousDisease data)
         {
@@ -42,10 +42,18 @@ namespace RenneZa.His.Common.Api
                 data.Id = RenneZa.Common.Util.SnowflakeTool.NextId().ToString();
 
                 //添加
-                ServiceRequestV2.Post(Text.GyInfectiousDisease_Api)
-                    .Json()
-                    .AddDataValues(data)
-                    .Request();
+                try
+                {
+                    ServiceRequestV2.Post(Text.GyInfectiousDisease_Api)
+                        .Json()
+                        .AddDataValues(data)
+                        .Request();
+                }
+                catch
+                {
+                    data.Id = null;
+                    throw;
+                }
 
                 // Without this return, a new record would also be sent as an update.
                 return;
