@@ -54,7 +54,12 @@ namespace RenneZa.His.Common.Converter
                         return String.Format(StringFormat, tempUnitValue);
                     }
                     // Example: quantity 25 with 10 per pack shows 2 packs then 5 sub-units, while
-                    // 20 shows 2 packs only. A factor of 0 throws DivideByZeroException here.
+                    // 20 shows 2 packs only. A factor of 0 shows the quantity unsplit in the sub-unit.
+                    if (u == 0)
+                    {
+                        var tempUnitValue = String.Format("{0}{1}", v, UnitForId(values[2]));
+                        return String.Format(StringFormat, tempUnitValue);
+                    }
                     if (v % u == 0)
                     {
                         var tempUnitValue = String.Format("{0}{1}", v / u, UnitForId(values[1]));
