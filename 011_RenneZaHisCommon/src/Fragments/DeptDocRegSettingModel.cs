@@ -146,7 +146,14 @@ namespace RenneZa.His.Common.Fragments
             IsInited = true;
             // Fare types are awaited before the schedule load, so RegisterFareMap is filled when
             // the first row selection resets RegisterFareType.
-            await LoadFareTypeDatas();
+            try
+            {
+                await LoadFareTypeDatas();
+            }
+            catch (Exception e)
+            {
+                Messager?.Warning(e.Message);
+            }
             LoadDeptScheduleDatas();
             CommandDoctorDaySchedule = new ActionCommand(DoctorDaySchedule);
             CommandSaveRegFareCode = new ActionCommand(SaveRegFareCode);
