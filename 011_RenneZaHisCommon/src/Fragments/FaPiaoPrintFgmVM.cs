@@ -42,7 +42,9 @@ namespace RenneZa.His.Common.Fragments
             try
             {
 
-                PiaoJuNo = await GyInvoiceUseRecApi.NewTicketNo(FaPiaoType);
+                string newNo = await GyInvoiceUseRecApi.NewTicketNo(FaPiaoType);
+                if (IsUseNewNo)
+                    PiaoJuNo = newNo;
             }
             catch (Exception ex)
             {
@@ -107,7 +109,11 @@ namespace RenneZa.His.Common.Fragments
                 {
                     string fapiaoNo = "";
                     if (!GyInvoiceUseRecApi.CheckTicketNoValid(FaPiaoType, PiaoJuNo, ref fapiaoNo))//返回输入票据号对应的发票号
-                        throw new Exception("所选票据验证失败，建议重启应用后试一下？");
+                    {
+                        WdWinUtils.Alert("所选票据验证失败，建议重启应用后试一下？", "错误");
+                        AddError("所选票据验证失败，建议重启应用后试一下？", "PiaoJuNo");
+                        return false;
+                    }
                     // PiaoJuFaPiaoNo is updated only when the server accepts the number. Otherwise
                     // it keeps its previous value.
                     PiaoJuFaPiaoNo = fapiaoNo;
