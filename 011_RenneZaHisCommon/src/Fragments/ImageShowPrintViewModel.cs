@@ -78,8 +78,12 @@ namespace RenneZa.His.Common.Fragments
                using (MemoryStream ms = new MemoryStream())
                {
                    ms.Write(arr, 0, arr.Length);
+                   ms.Position = 0;
 
-                   mPictureBox.Image = System.Drawing.Image.FromStream(ms);
+                   using (System.Drawing.Image img = System.Drawing.Image.FromStream(ms))
+                   {
+                       mPictureBox.Image = new Bitmap(img);
+                   }
                }
             }
             catch (Exception ex)
