@@ -164,7 +164,7 @@ namespace RenneZa.His.Common.Fragments
                     if (sheet.LastRowNum < 1)
                         continue;
                     var header = sheet.GetRow(0);
-                    int rowLength = sheet.LastRowNum;
+                    int rowLength = sheet.LastRowNum + 1;
                     List<string> rows = new List<string>();
                     int hitIndex = -1;
                     int hitRowIndex = -1;
@@ -203,7 +203,9 @@ namespace RenneZa.His.Common.Fragments
                             // hitRowIndex is still -1 while they are read.
                             if (hitRowIndex > -1 && hitRowIndex != rowIndex)
                             {
-                                rows.Add(row.GetCell(hitIndex).StringCellValue);
+                                var codeCell = row.GetCell(hitIndex);
+                                if (codeCell != null)
+                                    rows.Add(codeCell.ToString());
                             }
 
 
