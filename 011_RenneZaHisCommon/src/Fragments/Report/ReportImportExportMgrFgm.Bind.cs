@@ -163,7 +163,7 @@ namespace RenneZa.His.Common.Fragments.Report{
         }
         private async void OnBatchExportCommand(object obj)
         {
-            if (!string.IsNullOrEmpty(Root))
+            if (!string.IsNullOrEmpty(Root) && this.Address != null)
             {
                 // obj selects the mode. "Local" imports one exported JSON file. "IsSelect" asks
                 // for confirmation and then refreshes only reports that already have a local
@@ -215,10 +215,10 @@ namespace RenneZa.His.Common.Fragments.Report{
             var rJson = JsonConvert.SerializeObject(r, Formatting.Indented);
             if (!isExcludeOri)File.WriteAllText(dPath + "\\Report.json", rJson);
             ReportModel rModel = JsonConvert.DeserializeObject<ReportModel>(rJson);
-            // The cache file name is the plain string hash of the whole indented report JSON, not
-            // the whitespace-insensitive GetCacheHash. FindCache's last fallback uses this same
-            // raw hash, so both can locate the file.
-            string cachePath = CacheRoot + "\\" + rJson.GetHashCode().ToString() + ".json";
+            // The cache file name is the whitespace-insensitive GetCacheHash of the whole indented
+            // report JSON, the same key CacheFile writes and FindCache tries first, so both can
+            // locate the file.
+            string cachePath = CacheRoot + "\\" + GetCacheHash(rJson).ToString() + ".json";
             rModel.DealStatus = "0";
             if (File.Exists(cachePath))
             {
@@ -631,10 +631,10 @@ namespace RenneZa.His.Common.Fragments.Report{
             {
                 // The source folder must use the same name@code layout. Reports without a matching
                 // folder are skipped silently.
-                var oriPath = path + "\\" + r.Name + "@" + r.Code;
+                var oriPath = path + "\\" + r.Name.Replace("[地市]", "") + "@" + r.Code;
                 if (Directory.Exists(oriPath))
                 {
-                    string addressPath = this.GetRootPath() + "\\" + r.Name+"@"+r.Code;
+                    string addressPath = this.GetRootPath() + "\\" + r.Name.Replace("[地市]", "")+"@"+r.Code;
                     File.Copy(oriPath+"\\Script.js",addressPath + "\\Script.js", true);
                     File.Copy(oriPath + "\\QueryConf.json", addressPath + "\\QueryConf.json", true);
                     r.DealStatus = "9";
@@ -737,7 +737,7 @@ namespace RenneZa.His.Common.Fragments.Report{
             List<CopyFromModel> list = new List<CopyFromModel>();
             foreach (var addr in this.AddressList.Where(addr => addr != Address))
             {
-                string path = Root + "\\" + addr.Name + "\\" + report.Name + "@" + report.Code;
+                string path = Root + "\\" + addr.Name + "\\" + report.Name.Replace("[地市]", "") + "@" + report.Code;
                 if (Directory.Exists(path))
                 {
                     list.Add(new CopyFromModel { Header = addr.Name, CopyFrom = path, CopyFromCommand = this.CopyFromCommand });
