@@ -1195,7 +1195,7 @@ namespace RenneZa.His.Common.Fragments.Report
 		public static string BuildControlXaml(string type, System.Xml.Linq.XElement item, string panelType)
 		{
 			//获取内容
-			var text = item.Attribute("text").Value;
+			var text = System.Security.SecurityElement.Escape(item.Attribute("text").Value);
 			//获取tag
 			var ctag = item.Attribute("tag").Value;
             //获取扩展类型
@@ -1422,6 +1422,7 @@ namespace RenneZa.His.Common.Fragments.Report
 			}
 
 
+			text = System.Security.SecurityElement.Escape(text);
 			string type = c.GetType().Name;
 			string ctrl = "";
 			// Canvas entries keep Canvas.Left and Top, Grid entries keep cell, span and alignment,
@@ -1797,7 +1798,7 @@ namespace RenneZa.His.Common.Fragments.Report
 							var data = BuildControlData(item, "Xaml");
 							// Kept controls all start in row 0, column 0 with span 1, and the new
 							// grid has no row or column definitions.
-							ctrls += data.Replace("<C", "<C row=\"" + 0 + "\" rowSpan=\"" + 1 + "\" col=\"" + 0 + "\" colSpan=\"" + 1 + "\"");
+							ctrls += data.Replace("<C", "<C row=\"" + 0 + "\" rowSpan=\"" + 1 + "\" col=\"" + 0 + "\" colSpan=\"" + 1 + "\" valign=\"" + item.VerticalAlignment + "\" hvalign=\"" + item.HorizontalAlignment + "\"");
 						}
 					}
 					//回收canvas
