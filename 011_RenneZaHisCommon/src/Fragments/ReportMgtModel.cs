@@ -202,10 +202,17 @@ namespace RenneZa.His.Common.Fragments
             // day.
             End = DateTime.Now.AddHours(23).AddMinutes(59).AddSeconds(59);
             CommandQuery = new ActionCommand(OnCommandQuery);
-            HospitalDatas = await GyDictHospitalInfoApi.Hospitals();
-            // Maps hospital Code to Name. A duplicate Code makes ToDictionary throw, and this line
-            // is outside the try block below.
-            HospitalDataMap = this.HospitalDatas.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Name);
+            try
+            {
+                HospitalDatas = await GyDictHospitalInfoApi.Hospitals();
+                // Maps hospital Code to Name. A duplicate Code makes ToDictionary throw, which is
+                // reported as a warning.
+                HospitalDataMap = this.HospitalDatas.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Name);
+            }
+            catch (Exception ex)
+            {
+                Messager?.Warning(ex.Message);
+            }
             if (GyHospitalExportJobMainList == null)
                 GyHospitalExportJobMainList = new List<GyHospitalExportJobMain>();
             try
@@ -542,12 +549,19 @@ namespace RenneZa.His.Common.Fragments
                 {
                     fileName += ".json";
                 }
-                var data = await BaseReportAutoApi.Get(SelectGyHospitalExportJob.Id);
-                // Written with default serializer settings: no indentation, and an existing file
-                // is overwritten.
-                System.IO.File.WriteAllText(fileName, Newtonsoft.Json.JsonConvert.SerializeObject(data));
-                // ShowErrorMsg with the Success icon is used to report success.
-                ShowErrorMsg("导出成功！", IconType.Success);
+                try
+                {
+                    var data = await BaseReportAutoApi.Get(SelectGyHospitalExportJob.Id);
+                    // Written with default serializer settings: no indentation, and an existing file
+                    // is overwritten.
+                    System.IO.File.WriteAllText(fileName, Newtonsoft.Json.JsonConvert.SerializeObject(data));
+                    // ShowErrorMsg with the Success icon is used to report success.
+                    ShowErrorMsg("导出成功！", IconType.Success);
+                }
+                catch (Exception ex)
+                {
+                    this.ShowErrorMsg("导出失败，错误：" + ex.Message, IconType.Error);
+                }
             }
         }
         
