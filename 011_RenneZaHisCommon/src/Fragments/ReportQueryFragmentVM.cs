@@ -189,7 +189,7 @@ namespace RenneZa.His.Common.Fragments
             string xaml = ReportQueryDesignFgmVM.BuildPanelXaml(ctrlJson, out string initControlXaml, (item, type, ctrlXaml) =>
                 {
                     var propKey = item.Attribute("propKey").Value;
-                    var defaultValue = item.Attribute("defaultValue").Value;
+                    var defaultValue = item.Attribute("defaultValue")?.Value;
 
                     if (!type.Equals("prescDoctor") && !"pharmacist".Equals(type))
                     {
