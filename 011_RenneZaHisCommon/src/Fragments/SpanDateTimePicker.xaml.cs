@@ -50,19 +50,19 @@ namespace RenneZa.His.Common.Fragments
                         return;
                     case DateSpanType.本月:
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
-                        // First of next month minus one day: in February 2024 this gives
-                        // 2024-02-29 00:00:00. In Date mode the EndTime setter moves it to
+                        // First of next month minus one second: in February 2024 this gives
+                        // 2024-02-29 23:59:59. In Date mode the EndTime setter keeps it at
                         // 23:59:59.
-                        EndTime = DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        EndTime = DateTime.Parse(DateTime.Now.AddMonths(1).ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                         return;
                     case DateSpanType.上月:
                         BeginTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 00:00:00"));
                         // On 2024-03-15 this gives 2024-02-01 to 2024-02-29.
-                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddDays(-1);
+                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                         return;
                     case DateSpanType.本年:
                         BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-01-01 00:00:00"));
-                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-12-31 00:00:00"));
+                        EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-12-31 23:59:59"));
                         return;
                     // In Date mode, the end of each time-of-day preset is replaced by 23:59:59 of
                     // that day.
