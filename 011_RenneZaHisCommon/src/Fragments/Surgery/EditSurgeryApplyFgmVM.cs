@@ -849,7 +849,7 @@ namespace RenneZa.His.Common.Fragments.Surgery
                 { "2", "全身麻醉" },
                 { "3", "神经阻滞" },
                 { "4", "椎管内麻醉" },
-                { "5", "神经阻滞" },
+                { "5", "复合麻醉" },
                 { "6", "吸入麻醉" }
             };
 
@@ -981,6 +981,25 @@ namespace RenneZa.His.Common.Fragments.Surgery
             {
                 ShowErrorMsg("请选择麻醉方式", IconType.Warning);
                 return;
+            }
+
+            if (requiredFeilds != null)
+            {
+                var checkedFeilds = new HashSet<string> { "SurgeryName", "SurgeryDate", "SurgeryLevel", "SurgeryDoctorId", "AnesthesiaType" };
+                foreach (var feild in requiredFeilds)
+                {
+                    if (checkedFeilds.Contains(feild))
+                        continue;
+                    var prop = GetType().GetProperty(feild);
+                    if (prop == null)
+                        continue;
+                    var value = prop.GetValue(this, null);
+                    if (value == null || (value is string && string.IsNullOrEmpty((string)value)))
+                    {
+                        ShowErrorMsg("请填写必填项: " + feild, IconType.Warning);
+                        return;
+                    }
+                }
             }
 
             // The callback runs before the dialog closes, so it still sees the values entered on
