@@ -223,7 +223,8 @@ namespace RenneZa.His.Common.Fragments.Surgery
             var fgm = new EditSurgeryApplyFgm();
             // The edit dialog needs patient info before it can save into a record.
             fgm.Model.SetPatientInfo(this.PatientId.ToString(), "0", "", "0", "20", "异常");
-            ApplyList = new ObservableCollection<PatientSurgeryRec>();
+            if (ApplyList == null)
+                ApplyList = new ObservableCollection<PatientSurgeryRec>();
             fgm.ActionSubmited = (model) =>
             {
                 PatientSurgeryRec surgery = new PatientSurgeryRec();
