@@ -54,7 +54,17 @@ namespace RenneZa.His.Common.Fragments
             /// <returns></returns>
             public async Task<object> CallFromPage(string action, string method, string _params)
             {
-                return this.fragment != null ? await this.fragment.CallFromPage(action, method, _params) : null;
+                if (this.fragment == null)
+                {
+                    return null;
+                }
+                Uri src;
+                if (!Uri.TryCreate(this.fragment.WebView?.CoreWebView2?.Source, UriKind.Absolute, out src)
+                    || Uri.Compare(src, new Uri(this.fragment.BaseUrl), UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) != 0)
+                {
+                    return null;
+                }
+                return await this.fragment.CallFromPage(action, method, _params);
             }
         }
 
@@ -185,7 +195,7 @@ namespace RenneZa.His.Common.Fragments
                     MessageBox.Show("无法用浏览器打开：" + UrlPath + ". " + ex.Message, "警告");
                 }
             }
-            else
+            else if (WebView == null)
             {
                 Close();
                 Process.Start(url);
