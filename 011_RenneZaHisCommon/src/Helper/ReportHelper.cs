@@ -99,10 +99,10 @@ namespace RenneZa.His.Common.Helper
                 startInfo.RedirectStandardError = true;
                 startInfo.CreateNoWindow = true;
                 startInfo.Verb = "runas";
+                string fPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gregn6.dll");
+                startInfo.Arguments = string.Format("\"{0}\" {1}", fPath, "/s");
                 proc.StartInfo = startInfo;
                 proc.Start();
-                string fPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gregn6.dll");
-                proc.StandardInput.WriteLine(string.Format(@"{0} {1}", fPath, "/s"));
                 proc.StandardInput.AutoFlush = true;
                 proc.WaitForExit();
             }
@@ -117,10 +117,10 @@ namespace RenneZa.His.Common.Helper
                 startInfo.RedirectStandardError = true;
                 startInfo.CreateNoWindow = true;
                 startInfo.Verb = "runas";
+                string fPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "grdes6.dll");
+                startInfo.Arguments = string.Format("\"{0}\" {1}", fPath, "/s");
                 proc.StartInfo = startInfo;
                 proc.Start();
-                string fPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "grdes6.dll");
-                proc.StandardInput.WriteLine(string.Format(@"{0} {1}", fPath, "/s"));
                 proc.StandardInput.AutoFlush = true;
                 proc.WaitForExit();
             }
@@ -456,7 +456,7 @@ namespace RenneZa.His.Common.Helper
                                 if (!"1".Equals(xElement.Attribute("type")?.Value))//如果当前不存在数据优先，尝试从预览数据找
                                 {
                                     var item = pitems.Find(ps => Equals(xElement.Attribute("key")?.Value, ps.Attribute("key")?.Value));
-                                    items[i] = item;
+                                    items[i] = item ?? xElement;
                                 }
                             }
                         }
@@ -1066,7 +1066,7 @@ namespace RenneZa.His.Common.Helper
                         if (!"1".Equals(xElement.Attribute("type")?.Value))//如果当前不存在数据优先，尝试从预览数据找
                         {
                             var item = pitems.Find(ps => Equals(xElement.Attribute("key")?.Value, ps.Attribute("key")?.Value));
-                            items[i] = item;
+                            items[i] = item ?? xElement;
                         }
                     }
                 }
@@ -1091,7 +1091,7 @@ namespace RenneZa.His.Common.Helper
             {
                 var paraName = xe.Attribute("key").Value;
                 var paraType = xe.Attribute("type")?.Value;
-                var text = xe.Attribute("text")?.Value;
+                var text = xe.Element("text")?.Value ?? xe.Attribute("text")?.Value;
                 var src = xe.Element("src")?.Value;
                 var script = xe.Element("processor")?.Value;
                 System.Data.DataTable result = null;
