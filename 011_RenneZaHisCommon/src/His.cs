@@ -281,7 +281,7 @@ namespace RenneZa.His.Common
 				dynamic addressRow = NetUtils.AddressRowByCurrentUrl();
 				// Only when the current address row's name contains "MAINTAINER" does the stored
 				// IsWeiHuOrg flag decide; every other row yields true.
-				if (addressRow?.Name.Contains("MAINTAINER"))
+				if (addressRow != null && addressRow.Name.Contains("MAINTAINER"))
 				{
 					return IsWeiHuOrg;
 				}
