@@ -132,6 +132,19 @@ namespace RenneZa.His.Common.Tests
             Assert.True(HisLocalCacheUtil.IsInitComplete);
         }
 
+        [Fact]
+        public void DrugList_OfAnEmptyDrugTable_ComesBackEmptyInsteadOfWaitingForever()
+        {
+            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.YaoPin_Info);
+            LocalDbCacheHelper.ExecutSql("CREATE TABLE " + HisLocalCacheUtil.YaoPin_Info + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT)");
+            HisLocalCacheUtil.ResetYaoPinDatas();
+
+            var load = Task.Run(() => HisLocalCacheUtil.YaoPinDatas());
+
+            Assert.True(load.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Empty(load.Result);
+        }
+
         [Theory]
         [InlineData(-1, false)]  // client clock before the stored server time
         [InlineData(4, false)]   // more than three days past it

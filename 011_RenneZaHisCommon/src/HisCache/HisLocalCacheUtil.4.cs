@@ -69,13 +69,14 @@ namespace RenneZa.His.Common.HisCache
             whereStr = whereStr.Substring(4);
 
             var valueStr = "";
+            var paramMap = new Dictionary<string, object>(whereMap);
             foreach (var item in updateData)
             {
-                valueStr += "," + item.Key + "=" + "@" + item.Key;
-                whereMap[item.Key] = item.Value;
+                valueStr += "," + item.Key + "=" + "@U_" + item.Key;
+                paramMap["U_" + item.Key] = item.Value;
             }
             valueStr = valueStr.Substring(1);
-            LocalDbCacheHelper.ExecutSql("UPDATE " + tableName + " SET " + valueStr + " WHERE " + whereStr + ";", whereMap);
+            LocalDbCacheHelper.ExecutSql("UPDATE " + tableName + " SET " + valueStr + " WHERE " + whereStr + ";", paramMap);
         }
 
         public static bool IsDefaultPwd()
@@ -118,11 +119,11 @@ namespace RenneZa.His.Common.HisCache
             }
             else if (type == 5)
             {
-                return all.ToDictionary(o => ((dynamic)o).SPECIFICATIONS, o => o);
+                return all.Where(o => ((dynamic)o).SPECIFICATIONS != null).GroupBy(o => (object)((dynamic)o).SPECIFICATIONS).ToDictionary(g => g.Key, g => (object)g.First());
             }
             else if (type == 6)
             {
-                return all.ToDictionary(o => ((dynamic)o).DRUG_NAME, o => o);
+                return all.Where(o => ((dynamic)o).DRUG_NAME != null).GroupBy(o => (object)((dynamic)o).DRUG_NAME).ToDictionary(g => g.Key, g => (object)g.First());
             }
             else if (type == 10)
             {
@@ -144,10 +145,10 @@ namespace RenneZa.His.Common.HisCache
             {
                 YaoPins = null;
             }
-            while ((YaoPins?.Count ?? 0) == 0)
+            if ((YaoPins?.Count ?? 0) == 0)
             {
                 System.Threading.Thread.SpinWait(1000);
-                YaoPins = LoadTableData(YaoPin_Info, null, "");
+                YaoPins = LoadTableData(YaoPin_Info, null, "") ?? new List<dynamic>();
                 LastUpdate = DateTime.Now;
             }
             return YaoPins;
