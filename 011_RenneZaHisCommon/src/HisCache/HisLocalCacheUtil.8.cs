@@ -87,11 +87,11 @@ namespace RenneZa.His.Common.HisCache
                     anyNew = true;
                 }
             }
-            if (!anyNew)
+            if (!anyNew && dbCount >= maxDate)
             {
-                // Reached when the server stamp is not later than the local one, so callers get an
-                // exception rather than a zero count when nothing is new.
-                throw new Exception("数据库无数据 请联系管理员 先进行加载");
+                // Reached when the server stamp is not later than the local one, so callers get a
+                // zero count when nothing is new.
+                return 0;
             }
             if (initDatas != null)
             {
