@@ -145,6 +145,22 @@ namespace RenneZa.His.Common.Tests
             Assert.Empty(load.Result);
         }
 
+        [Fact]
+        public async Task OfflineFallback_OfAnEmptyDrugDownload_LeavesNoRefreshToWaitFor()
+        {
+            IDictionary<string, object> def = new ExpandoObject();
+            def["AllowLocal"] = "2378"; def["DbTableType"] = "2422"; def["2518"] = "1";
+            def["TableName"] = HisLocalCacheUtil.YaoPin_Info; def["DtoType"] = "drug"; def["Type"] = "-";
+            LocalDbCacheHelper.InitializeDb(new List<object> { def });
+            LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.YaoPin_Info);
+            LocalDbCacheHelper.ExecutSql("CREATE TABLE " + HisLocalCacheUtil.YaoPin_Info + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT)");
+            server.Routes["/QUERY_DATA_V2_BYENTITY_ASYNCdrug"] = Ok("[]");
+
+            Assert.Equal(0, await HisLocalCacheUtil.LoadCacheDatas(true, false, null));
+
+            Assert.True(HisLocalCacheUtil.WaitRefreshed().Wait(TimeSpan.FromSeconds(5)));
+        }
+
         [Theory]
         [InlineData(-1, false)]  // client clock before the stored server time
         [InlineData(4, false)]   // more than three days past it

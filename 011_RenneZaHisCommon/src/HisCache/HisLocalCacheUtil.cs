@@ -296,6 +296,7 @@ namespace RenneZa.His.Common.HisCache
                 if (result == 0)
                 {
                     IsOutLineRuning = true;
+                    IsRefreshing = false;
                     return result;
                 }
 
@@ -621,6 +622,7 @@ namespace RenneZa.His.Common.HisCache
                 dynamic data = new ExpandoObject();
                 data.pricePrepare = "";
                 data.ctitle = "";
+                data.pharmacyId = "";
                 ((List<object>)datas).Insert(0, data);
             }
             // Rows are keyed by pharmacyId. A duplicate pharmacyId makes ToDictionary throw
