@@ -73,8 +73,8 @@ namespace RenneZa.His.Common.HisCache
             var order = this.Order;
             if (!string.IsNullOrEmpty(order))
             {
-                if (IsAsc) order += " desc";
-                else order += " asc";
+                if (IsAsc) order += " asc";
+                else order += " desc";
             }
             return HisLocalCacheUtil.ListWhere<T>(Table, WhereMap, order);
         }
