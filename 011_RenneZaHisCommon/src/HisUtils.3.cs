@@ -25,9 +25,9 @@ namespace RenneZa.His.Common
                 }
                 await HisLocalCacheUtil.WaitCacheLoaded(null);
                 List<object> ybMatchData = HisLocalCacheUtil.YbMatchCacheData();
-                // Polls every 500 ms and only continues once the matching table has at least one
-                // row.
-                while (ybMatchData.Count == 0)
+                // Waits 500 ms and reads the matching table once more when it has no rows; an
+                // empty table is then accepted.
+                if (ybMatchData.Count == 0)
                 {
                     await Task.Delay(500);
                     ybMatchData = HisLocalCacheUtil.YbMatchCacheData();
