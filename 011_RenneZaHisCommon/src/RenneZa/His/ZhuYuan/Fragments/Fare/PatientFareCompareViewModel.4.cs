@@ -47,9 +47,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     NPOI.SS.UserModel.IRow headerRow = sheet.GetRow(0);
                     int rowCount = sheet.LastRowNum;
                     var start = 6;
-                    // The upper bound is exclusive, so the row at index LastRowNum is never read.
-                    // For example, LastRowNum 10 reads rows 6 to 9.
-                    for (int i = start; i < rowCount; ++i)
+                    // The upper bound is inclusive, so the row at index LastRowNum is read.
+                    // For example, LastRowNum 10 reads rows 6 to 10.
+                    for (int i = start; i <= rowCount; ++i)
                     {
                         // A row or cell that raises an exception here stops the import, and its
                         // message is shown. Rows already updated keep their new values, but the
