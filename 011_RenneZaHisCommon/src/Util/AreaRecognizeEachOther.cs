@@ -170,15 +170,15 @@ namespace RenneZa.His.Common.Util
                 dynamics["hisTime"] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 dynamics["platformCode"] = His.his.PlatformCode;
                 dynamics["hospitalName"] = His.his.HospitalName;
-                dynamics["doctorCode"] = His.his.UserName;
-                dynamics["deptName"] = System.Environment.MachineName;
+                dynamics["doctorCode"] = His.his.DoctorIdString;
+                dynamics["deptName"] = His.his.DepartmentName;
                 dynamics["patientName"] = patientName;
                 dynamics["mzZyCode"] = mzZyCode;
                 dynamics["idCode"] = idCode;
                 dynamics["itemcode"] = packageCode;
                 dynamics["hisApplyCode"] = hisApplyCode;
                 dynamics["hisType"] = mzOrZy;
-                dynamics["deptCode"] = His.his.DoctorIdString;
+                dynamics["deptCode"] = His.his.DepartmentId;
                 dynamics["doctorName"] = His.his.UserName;
 
                 //获取token 调用公共的接口
