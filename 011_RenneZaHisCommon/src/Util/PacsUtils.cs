@@ -139,6 +139,7 @@ namespace RenneZa.His.Common.Util
                     log.Debug($"==>HisPac PacsUtils DownloadZipFile url:{url}");
                     bl = HisFileUtils.ServiceFileDownload(zipSavePath, zipFileName, false, url);
                     log.Debug($"Download complate");
+                    if (!bl) IsZipOperating = false;
                 }
                 // bl stays true when the file was already present, so a cached zip is unpacked
                 // again without a download.
