@@ -62,13 +62,13 @@ namespace RenneZa.His.Common.Util
             Dictionary<string, string> nameDictArr = new Dictionary<string, string>(typeNames);
             Dictionary<string, string> itemMapTypeArr = new Dictionary<string, string>();
 
-            // Each configured entry must have the form key-value with a hyphen. An entry without
-            // '-' throws IndexOutOfRangeException, and a repeated key throws ArgumentException
+            // Each configured entry has the form key-value with a hyphen. An entry without
+            // '-' gets an empty value, and a repeated key throws ArgumentException
             // from Add.
             foreach (var yzMap in sfxmwz.Split(SysConstant.SplitChar))
             {
                 var yzMapArr = yzMap.Split('-');
-                itemMapTypeArr.Add(yzMapArr[0], yzMapArr[1]);
+                itemMapTypeArr.Add(yzMapArr[0], yzMapArr.Length > 1 ? yzMapArr[1] : string.Empty);
             }
             if(isShowCountryYb == false)
             {
