@@ -294,8 +294,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 {1, "是"},
                 {0, "否"},
-                {false, "是"},
-                {true, "否"},
+                {false, "否"},
+                {true, "是"},
             };
 
             // Boxed int 1 and boolean true are different keys, so int and bool entries coexist and
