@@ -269,7 +269,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         {
             // The query runs only when PDLimitDate accepts the range. Otherwise nothing is sent
             // and CostList keeps its previous contents.
-            if (HisUtils.PDLimitDate((DateTime)Begin, (DateTime)End, 365, "620100"))
+            if (Begin != null && End != null && HisUtils.PDLimitDate((DateTime)Begin, (DateTime)End, 365, "620100"))
             {
                 try
                 {
