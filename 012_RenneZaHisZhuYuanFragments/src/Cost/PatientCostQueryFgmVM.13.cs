@@ -39,7 +39,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, "QING_DAN_0_A4"), val, false);
                     break;
                 case "QING_DAN_0_A5":
-                    await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, "QING_DAN_0_A4"), val, true);
+                    await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, "QING_DAN_0_A5"), val, true);
                     break;
 #if false // another version's XSLT bill print (.3's PrintQinDan under #if false)
                 case "QING_DAN_1_A4":
