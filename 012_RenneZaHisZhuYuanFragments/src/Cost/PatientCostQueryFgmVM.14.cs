@@ -68,11 +68,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // CfPrintType "1" selects the full template. Any other value selects the Easy one.
                 if ("1".Equals(SysConstant.CfPrintType))
                 {
-                    printPath = "PrintBill8.69.aspx";
+                    printPath = reportFile;
                 }
                 else
                 {
-                    printPath = "PrintBill8.69Easy.aspx";
+                    printPath = reportEasyFile;
                 }
             }
 
