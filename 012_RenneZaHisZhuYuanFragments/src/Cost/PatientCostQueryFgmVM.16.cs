@@ -34,8 +34,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 return;
             }
 
-            printParams["QueryType"] = CostType.方式名称;
-            printParams["CostType"] = QueryType;
+            printParams["QueryType"] = QueryType;
+            printParams["CostType"] = CostType.方式名称;
 
             await ReportHelper.PrintAsync(HisModule.HisReport(ModuleId, "住院患者费用销账单：v2", ""), printParams, isPreview);
         }
