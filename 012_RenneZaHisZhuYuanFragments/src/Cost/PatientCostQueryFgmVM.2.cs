@@ -108,7 +108,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     break;
 
                 case CostQueryType.PatByAdmUpFeeRecord:
-                    BuildCost(RenneZa.Helper.SerializeHelper.ToCamelCaseList(SpecialStream.ByAdm_Upfee), "CostType", "CostDesc");
+                    data = RenneZa.Helper.SerializeHelper.ToCamelCaseList(SpecialStream.ByAdm_Upfee);
+                    BuildCost(data, "CostType", "CostDesc");
+                    if (data?.Count == 0)
+                    {
+                        data = null;
+                    }
                     break;
             }
             if (data == null)
