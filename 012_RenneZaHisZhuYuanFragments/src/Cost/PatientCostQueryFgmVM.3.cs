@@ -100,7 +100,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 {
                     isStateTrue = (isStateTrue && IsZhenLiao);
                 }
-                else if ("cl".StartsWith(item.drugStockId))
+                else if (((string)item.drugStockId)?.StartsWith("cl") == true)
                 {
                     isStateTrue = (isStateTrue && IsCaiLiao);
                 }
@@ -315,34 +315,41 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
         private async void PrintQinDan(IDictionary<string, Object> printParams, bool byDay, bool isPreview)
         {
-            if (isPreview)
+            try
             {
-                IDispatcherService operation1 = DispatcherService;
-                await operation1.InvokeAsync2(() =>
+                if (isPreview)
                 {
-                    // Preview and direct print build their pages with the same arguments, so a
-                    // layout change must be made in both branches.
-                    var page = new FlowDocumentPaginator(this.xsltTemplet, this.XMLSource, 18, 17.7);
-                    var win = new PCostPreviewPrint();
-                    var vm = win.ViewModel;
-                    vm.IsPreview = true;
-                    vm.PrintParams = printParams;
-                    page.PrintToPreview(win);
-                });
+                    IDispatcherService operation1 = DispatcherService;
+                    await operation1.InvokeAsync2(() =>
+                    {
+                        // Preview and direct print build their pages with the same arguments, so a
+                        // layout change must be made in both branches.
+                        var page = new FlowDocumentPaginator(this.xsltTemplet, this.XMLSource, 18, 17.7);
+                        var win = new PCostPreviewPrint();
+                        var vm = win.ViewModel;
+                        vm.IsPreview = true;
+                        vm.PrintParams = printParams;
+                        page.PrintToPreview(win);
+                    });
+                }
+                else
+                {
+                    IDispatcherService operation2 = this.DispatcherService;
+                    await operation2.InvokeAsync2((Action)(() =>
+                    {
+                        var page = new FlowDocumentPaginator(this.xsltTemplet, this.XMLSource, 18, 17.7);
+                        PrintDocument PrintDoc = new PrintDocument();
+                        // PaperSize is in hundredths of an inch: 827 × 1169 is 8.27 × 11.69 inches,
+                        // the A4 size.
+                        PrintDoc.DefaultPageSettings.PaperSize = new PaperSize("", 827, 1169); // A4
+                        PrintDoc.DefaultPageSettings.Landscape = false;
+                        page.PrintToPrinter(PrintDoc);
+                    }));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                IDispatcherService operation2 = this.DispatcherService;
-                await operation2.InvokeAsync2((Action)(() =>
-                {
-                    var page = new FlowDocumentPaginator(this.xsltTemplet, this.XMLSource, 18, 17.7);
-                    PrintDocument PrintDoc = new PrintDocument();
-                    // PaperSize is in hundredths of an inch: 827 × 1169 is 8.27 × 11.69 inches,
-                    // the A4 size.
-                    PrintDoc.DefaultPageSettings.PaperSize = new PaperSize("", 827, 1169); // A4
-                    PrintDoc.DefaultPageSettings.Landscape = false;
-                    page.PrintToPrinter(PrintDoc);
-                }));
+                DoLogByBusinessException("PatientCostQueryFgm", "PrintQinDan", ex);
             }
         }
 #endif
