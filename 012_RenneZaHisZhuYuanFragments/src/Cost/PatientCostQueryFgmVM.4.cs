@@ -177,11 +177,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
     dict.Add("endTime", end);
    }
    dict.Add("registerDate",
-    dr.EnterTime?.ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+    dr.EnterTime?.ToString("yyyy-MM-dd HH:mm:ss.fff"));
    // EnterTime must have a value here, or .Value throws InvalidOperationException.
    DateTime begin2 = dr.EnterTime.Value;
    DateTime end2;
-   // For a patient not yet discharged, the stay ends now when only Begin is set, otherwise at End.
+   // For a patient not yet discharged, the stay ends now when End is not set, otherwise at End.
    // leaveDate stays empty.
    if (!dr.LeaveTime.HasValue)
    {
@@ -189,25 +189,25 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
     {
      if (end == null)
      {
-      end2 = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+      end2 = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
      }
      else
      {
-      end2 = DateTime.Parse(DateTime.Parse(end).ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+      end2 = DateTime.Parse(DateTime.Parse(end).ToString("yyyy-MM-dd HH:mm:ss.fff"));
      }
     }
     else
     {
-     end2 = DateTime.Parse(DateTime.Parse(end).ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+     end2 = end == null ? DateTime.Now : DateTime.Parse(DateTime.Parse(end).ToString("yyyy-MM-dd HH:mm:ss.fff"));
     }
     dict.Add("leaveDate", "");
    }
    else
    {
     end2 =
-     DateTime.Parse(Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+     DateTime.Parse(Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd HH:mm:ss.fff"));
     dict.Add("leaveDate",
-     Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd HH:mm:ss.SSS"));
+     Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd HH:mm:ss.fff"));
    }
    // Stay days count from admission to the end time chosen above.
    dict.Add("inhos",
