@@ -358,10 +358,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     costDetailsSum.Where(i => i.DictClassificationCode == "1002" && i.DictName.Contains("手术费")).FirstOrDefault().CostAmount = frCosMax;
 
                     // Example: surgery fee 800, material fee 1200 gives the material row cost
-                    // 1200, own expense 0 and payment 1200.
+                    // 1200, the surgery row's own expense, and payment 1200 minus that own expense.
                     costDetailsSum.Where(i => i.DictClassificationCode == "1003" && i.DictName.Contains("手术材料费")).FirstOrDefault().CostAmount = frCosMax;
-                    costDetailsSum.Where(i => i.DictClassificationCode == "1003" && i.DictName.Contains("手术材料费")).FirstOrDefault().OwnExpensesAmount = 0;
-                    costDetailsSum.Where(i => i.DictClassificationCode == "1003" && i.DictName.Contains("手术材料费")).FirstOrDefault().PaymentOfUnits = frCosMax;
+                    costDetailsSum.Where(i => i.DictClassificationCode == "1003" && i.DictName.Contains("手术材料费")).FirstOrDefault().OwnExpensesAmount = frees.OwnExpensesAmount;
+                    costDetailsSum.Where(i => i.DictClassificationCode == "1003" && i.DictName.Contains("手术材料费")).FirstOrDefault().PaymentOfUnits = frCosMax - Convert.ToDecimal(frees.OwnExpensesAmount);
                     // The surgery row is removed last, after its amount has been carried into the
                     // material row, leaving one merged row.
                     costDetailsSum.RemoveAt(costDetailsSum.IndexOf(costDetailsSum.Where(i => i.DictClassificationCode == "1002" && i.DictName.Contains("手术费")).FirstOrDefault()));
