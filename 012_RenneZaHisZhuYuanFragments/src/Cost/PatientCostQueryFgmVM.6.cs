@@ -159,9 +159,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 var r3 = string.Concat(r1.Substring(0, r1.Length - 2), r2, s.Path(s3));
 
                 object ri = null;
-                // The sub-class is kept only when the composed string is itself a key of
+                // The sub-class is kept only when the composed string is itself a unit name in
                 // unitDictionary; otherwise it is set to null.
-                if (unitDictionary.ContainsKey(r3))
+                if (unitDictionary.ContainsValue(r3))
                     ri = r3;
                 else
                     ri = null;
