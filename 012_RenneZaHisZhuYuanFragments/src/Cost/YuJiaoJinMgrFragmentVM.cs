@@ -235,11 +235,18 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                         break;
                     }
 
-                    if (WdWinUtils.AskYesNo("是否打印预缴金收据？") == System.Windows.MessageBoxResult.Yes)
+                    try
                     {
-                        // An exception from this call, such as a null EnterTime, still reaches the
-                        // outer catch after the deposit has been paid and recorded.
-                        await ZhuYuanPrintUtil.PrintYuJiaoJin(PatientInfo.Name, PatientInfo.YiLiaoIdNo, PatientInfo.EnterDeptName, PatientInfo.ZyCode, model.PayCost.ToString(), ZhuYuanNo, PatientInfo.ZyCode, PatientInfo.Address, model.PiaoJuFaPiaoNo, model.PayTypeName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), PatientInfo.BedNo, true, revenueId.ToString(), His.his.UserName, PatientInfo.IdNo, (DateTime)PatientInfo.EnterTime);
+                        if (WdWinUtils.AskYesNo("是否打印预缴金收据？") == System.Windows.MessageBoxResult.Yes)
+                        {
+                            // An exception from this call, such as a null EnterTime, is reported as a
+                            // print failure; the deposit stays paid and recorded.
+                            await ZhuYuanPrintUtil.PrintYuJiaoJin(PatientInfo.Name, PatientInfo.YiLiaoIdNo, PatientInfo.EnterDeptName, PatientInfo.ZyCode, model.PayCost.ToString(), ZhuYuanNo, PatientInfo.ZyCode, PatientInfo.Address, model.PiaoJuFaPiaoNo, model.PayTypeName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), PatientInfo.BedNo, true, revenueId.ToString(), His.his.UserName, PatientInfo.IdNo, (DateTime)PatientInfo.EnterTime);
+                        }
+                    }
+                    catch (Exception pex)
+                    {
+                        ShowErrorMsg("预交金已缴纳，收据打印失败！" + pex.Message, Common.Constant.IconType.Error);
                     }
 
                     LoadData();
