@@ -205,6 +205,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         {
             // Stops the search when the range is longer than 365 days. Both dates are read with
             // .Value, so Begin and End must hold a value here.
+            if (Begin == null || End == null)
+            {
+                this.ShowErrorMsg("请选择开始日期和结束日期");
+                return;
+            }
             if (!HisUtils.PDLimitDate(Begin.Value, End.Value, 365, "预缴金查询"))
             {
                 return;
