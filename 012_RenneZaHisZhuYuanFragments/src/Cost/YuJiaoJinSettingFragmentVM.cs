@@ -132,7 +132,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // setting is deleted. Keys are strings so they can be looked up by TypeCode. A
                 // duplicate Id or Code makes ToDictionary throw, and the list is then not loaded.
                 KeShiMap = list.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
-                MedicalTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => k.Code.ToString(), v => v.Type);
+                MedicalTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => (object)k.Code.ToString(), v => (object)v.Type);
                 var list2 = await ZyAdvancePaymentConfApi.List(His.his.HospitalCode);
                 // The JSON round trip turns the API result into ZyAdvancePaymentConfModel by
                 // matching property names, so the model can carry the extra TypeName and
