@@ -78,10 +78,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 this.Consults = await ServiceRequestV2.Get(ApiNames.Zy.Advice.GetConsults).Arg("deptCode", DeptCode).Arg("patientCode", PatientCode).RequestList<ZyDeptConsult>();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
-            // Placed after the empty catch so the loading indicator is hidden whether loading
+            // Placed after the catch so the loading indicator is hidden whether loading
             // succeeded or threw.
             Loading?.Hide();
         }
