@@ -209,7 +209,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     string yfcode = dict.YfCode.ToString();
                     if (!yfmap.ContainsKey(yfcode))
                     {
-                        var key = DeptDatas[yfcode].ToString();
+                        object deptName;
+                        var key = DeptDatas.TryGetValue(yfcode, out deptName) ? deptName.ToString() : yfcode;
                         yfmap.Add(yfcode, key);
                     }
                 }
@@ -232,6 +233,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                WdMessageBox.Alert("加载药品数据失败：" + ex.Message, "提示");
             }
             finally
             {
