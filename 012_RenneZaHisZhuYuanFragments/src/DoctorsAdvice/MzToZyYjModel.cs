@@ -87,12 +87,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                    .Arg("registDate", DateTimeUtil.DateTimeToLongTimeStamp(DateTimeUtil.DateTimeToEnd(model.EnterTime)))
                    .Arg("cardNo", model.IdNo)
                    .RequestList<YjApplyRecExt>();
-                // The save command is created only after the request list loads. If loading fails,
-                // the error is swallowed and no command exists.
+                // The save command is created after the request list loads. If loading fails,
+                // the error is shown and the command is still created.
                 CommandSave = new ActionCommand(OnCommandSave);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CommandSave = new ActionCommand(OnCommandSave);
+                WdWinUtils.Alert(ex.Message, "医嘱确认");
             }
             finally
             {
