@@ -220,6 +220,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
       if (employeeS != null)
       {
         OnBusyBegin();
+        signedModels.AddRange(sendModels);
         foreach (var i in signedModels)
         {
           i.SetPropertyValue("JsName", employeeS.Ygmc);
