@@ -122,9 +122,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     var stopNurseAuthorFragment = new StopNurseAuthorFragment(); 
                     stopNurseAuthorFragment.Model.Title =
                         $"床号：{PatientInfo.BedNo.Replace("床", "")}  姓名：{PatientInfo.Name}  做【停止】操作";
-                    stopNurseAuthorFragment.ActionSubmited = (data) =>
+                    stopNurseAuthorFragment.ActionSubmited = async (data) =>
                     {
-                        NurseAuthorYiZhu(isStopYz, data?.ToString(), "");
+                        try
+                        {
+                            await NurseAuthorYiZhu(isStopYz, data?.ToString(), "");
+                        }
+                        catch (Exception ex)
+                        {
+                            WdWinUtils.Alert(ex.Message, "请选择医嘱");
+                        }
                     };
                     Fragment.FragmentStackPush(new FragmentHolder(stopNurseAuthorFragment, false), -1);
                 }
