@@ -571,6 +571,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // "1" checks every visible row; any other value, null included, unchecks them.
             var selected = "1".Equals(obj?.ToString());
+            if (YiZhuInfoDatas == null) return;
             foreach (var item in YiZhuInfoDatas)
             {
                 item.IsSelected = selected;
@@ -580,7 +581,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         private void OnSelectedPartRows(object obj)
         {
             var statusTypeStr = obj?.ToString();
-            if (string.IsNullOrEmpty(statusTypeStr)) return;
+            if (string.IsNullOrEmpty(statusTypeStr) || YiZhuInfoDatas == null) return;
             foreach (var item in YiZhuInfoDatas)
             {
                 // This is a substring match, so the argument lists status codes as text. For
@@ -942,7 +943,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
             try
             {
-                var datas = await ZhuYuanUtils.LoadPatientYiZhuRecs(Loading, PatientKey, StationType,loadFare);
+                var key = PatientKey;
+                var datas = await ZhuYuanUtils.LoadPatientYiZhuRecs(Loading, key, StationType,loadFare);
+                if (key != PatientKey) return;
                 if (datas.Count > 0)
                 {
                     if (!loadFare)
@@ -1198,12 +1201,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     var datas = await Renneza.Service.Client.ServiceRequestV2.Get("v3.zyyz.executedetail!list")
                         .Arg("recipeNo", PatientKey).Arg("yzNo", params1)
                         .RequestList<RenneZa.His.Models.Db.ZyYzExcuteDetailRec>("data");
+                    if (info != YiZhuInfoRow) return;
                     YiZhuExecuteDatas = datas;
                 }
 
                 var datas1 = await Renneza.Service.Client.ServiceRequestV2.Get("v3.zyyz.operate!list")
                     .Arg("recipeNo", PatientKey).Arg("yzNo", params1)
                     .RequestList<RenneZa.His.Models.Db.ZyYzOperateRec>("data");
+                if (info != YiZhuInfoRow) return;
                 YiZhuOptLogDatas = datas1;
                 params1 = null;
             }
