@@ -163,10 +163,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
             else
             {
-                // The saved setting holds three dash-separated parts in the order direction, flag,
-                // size. For example, "0-1-2" gives PagerDirection "0", PageFlag "1" and
+                // The saved setting holds three dash- or pipe-separated parts in the order direction,
+                // flag, size. For example, "0-1-2" gives PagerDirection "0", PageFlag "1" and
                 // SizeOfPager "2".
-                string[] array = config.Split(new char[1] { '-' });
+                string[] array = config.Split(new char[2] { '-', '|' });
                 PagerDirection = array[0];
                 PageFlag = array[1];
                 SizeOfPager = array[2];
