@@ -63,7 +63,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     defValues.PsDate = (DateTime)yiZhu.PsDate;
                     // The operator is stored either as a single name or as a slash-separated pair.
                     // The part after the first slash wins: "A/B" gives "B", and "A" gives "A".
-                    string[] whos = yiZhu.PsOperator?.ToString().Split('/');
+                    string[] whos = (yiZhu.PsOperator?.ToString() ?? "").Split('/');
                     if (whos.Length > 1)
                         defValues.PsWho = whos[1];
                     else
