@@ -218,7 +218,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // Only the first matching order is passed to the surgery stop check.
                 foreach (PatientYiZhuRec item in selectedDatas)
                 {
-                    if ("成药".Equals(item.YzTypeCode) && item.YzFareDatas.Select(a => a.YflxCode == "03002" && a.Yflx2Code == "01") != null)
+                    if ("成药".Equals(item.YzTypeCode) && item.YzFareDatas.Any(a => a.YflxCode == "03002" && a.Yflx2Code == "01"))
                     {
                         operationYz = item;
                         break;
