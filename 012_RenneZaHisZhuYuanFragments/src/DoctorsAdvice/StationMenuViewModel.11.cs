@@ -92,8 +92,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     var status = await CheckSelectedYzStatus(Common.Util.ZhuYuanUtils.SelectedYzDatas(oldRoyDatas), YiZhuOptType.NurseSend);
                     if (!status)
                         return;
-                    // Confirming ends the handler here. Only declining goes on to signing or
-                    // sending.
+                    // AlertConfirm is true when the user declines, so declining ends the handler here and
+                    // confirming goes on to signing or sending.
                     if (WdWinUtils.AlertConfirm("发送医嘱成功,是否需要继续提示标本采集单号？", "提示"))
                     {
                         return;
@@ -183,7 +183,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             List<YiZhuOptLog> optLog = new List<YiZhuOptLog>();
             // Each value is wrapped in SplitText on both sides, so a status matches only a whole
             // token and never part of one.
-            var unionIpPara = SysConstant.SplitText + "g" + SysConstant.SplitText + "d" + SysConstant.SplitText;
+            var unionIpPara = SysConstant.SplitText + "1" + SysConstant.SplitText + "g" + SysConstant.SplitText + "d" + SysConstant.SplitText;
             foreach (var item in operts)
             {
                 if (unionIpPara.Contains($"{SysConstant.SplitText}{item.Status}{SysConstant.SplitText}"))
