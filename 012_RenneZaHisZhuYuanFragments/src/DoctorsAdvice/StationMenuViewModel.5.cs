@@ -45,8 +45,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 print_params.Add("出院科室", dr.出院科室);
             }
             print_params.Add("入院科室", dr.入院科室);
-            // 床位 needs a hyphen; the segment after the first one is used, else this throws.
-            print_params.Add("病房号", dr.床位.ToString().Split(new char[] { '-' })[1]);
+            // 床位 is split at the hyphen; the segment before the first one is used.
+            print_params.Add("病房号", dr.床位.ToString().Split(new char[] { '-' })[0]);
             print_params.Add("病人姓名", dr.病人姓名);
             print_params.Add("性别", dr.性别);
             print_params.Add("床号", dr.床位.ToString().Split(new char[] { '-' })[1]);
