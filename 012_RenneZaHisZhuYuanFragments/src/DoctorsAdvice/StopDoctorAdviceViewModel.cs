@@ -203,7 +203,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// </summary>
         internal void InitData()
         {
-            // Any exception is swallowed, so the steps after the failing one never run and
+            // Any exception is reported, but the steps after the failing one never run and
             // IsInited stays false.
             try
             {
@@ -231,9 +231,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 IsInited = true;
                 this.YzStopDate = DateTime.Now;
             }
-            catch
+            catch (Exception ex)
             {
-
+                WdWinUtils.Alert(ex.Message);
             }
         }
         /// <summary>
@@ -350,8 +350,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             var row = this.YiZhuInfoRow;
             if (row == null) return;
             this.NotExecuteDate = row.YzExecuteDatas;
-            // This throws when the row has no next perform time.
-            this.NextExecuteDate = row.NextPerformTime.Value;
+            // A row with no next perform time shows the default date.
+            this.NextExecuteDate = row.NextPerformTime ?? default(DateTime);
         }
         /// <summary>
         /// 停止时间改变
