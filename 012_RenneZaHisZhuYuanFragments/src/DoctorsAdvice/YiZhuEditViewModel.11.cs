@@ -105,7 +105,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     // For these rows each line gets TotalNum times its own SingleNum; for example,
                     // 3 times 2 gives 6. SetQuantity is not called on this path.
-                    fare.Quantity = yzRow.TotalNum.Value * fare.SingleNum.Value;
+                    fare.Quantity = yzRow.TotalNum.Value * fare.SingleNum.GetValueOrDefault(1);
                 }
                 return;
             }
@@ -273,7 +273,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             //长期医嘱打印处理
             if (YiZhuType == 1 && singNum.HasValue && (int) yaoPinRow.Dosage == 1)
             {
-                var rate = decimal.Parse(yaoPinRow.PackRation);
+                decimal rate = Convert.ToDecimal(yaoPinRow.PackRation);
                 result["PrintQuantity"] = (int) Math.Ceiling(singNum.Value / rate);
             }
 
