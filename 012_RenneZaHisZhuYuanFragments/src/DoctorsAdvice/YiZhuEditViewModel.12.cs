@@ -38,7 +38,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 						IMessager messager = this.Messager;
 						if (messager != null)
 						{
-							messager.Warning(string.Format("药物组合:{0},其中药物:{1} 已经开过医嘱！", (object)groupItemSource.ItemCodes?.ToString()));
+							messager.Warning(string.Format("药物组合:{0},其中药物:{1} 已经开过医嘱！", groupId, (object)groupItemSource.ItemCodes?.ToString()));
 						}
 					}
 					else
