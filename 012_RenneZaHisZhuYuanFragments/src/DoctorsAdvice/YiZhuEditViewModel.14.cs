@@ -184,8 +184,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         subRow.HaveTempYiZhu = true;
 
                     }
-                    catch (Exception)
+                    catch (Exception pse)
                     {
+                        Messager?.Warning(pse.Message);
                     }
                     finally
                     {
