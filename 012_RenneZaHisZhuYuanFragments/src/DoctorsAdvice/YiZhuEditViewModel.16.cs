@@ -103,21 +103,21 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         /// <param name="fareRow"></param>
         private void RemoveFareRow(ZyYzCostRecExt fareRow)
         {
-            // This runs before the row leaves the list, so a saved row's id is recorded for
-            // deletion even when the row itself stays visible.
-            DeleteFareRow(fareRow);
+            // A saved row's id is recorded for deletion only when the row itself leaves the list.
             if (fareRow != null)
             {
                 // New rows and IsTuJingData rows are always taken out of the list. Any other row
                 // is removed only when IsDelGroupItem is on and it is a group item.
                 if (fareRow.IsFareRowEdit || fareRow.IsTuJingData)
                 {
+                    DeleteFareRow(fareRow);
                     FareInfoDatas.Remove(fareRow);
                     return;
                 }
             }
             if (IsDelGroupItem && IsGroupItem(fareRow))
             {
+                DeleteFareRow(fareRow);
                 FareInfoDatas.Remove(fareRow);
             }
         }
