@@ -121,7 +121,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 var jzLm = CisUtils.GetJzLm(lmName);
                 value.SetDisenableColumn(jzLm);
-                if (("LM_HDSC".Equals(lmName)) || ("LM_ZTPDT".Equals(lmName)) || ("LM_BQYZ".Equals(lmName)))
+                if (("LM_HDSC".Equals(RowTypeName(value))) || ("LM_ZTPDT".Equals(RowTypeName(value))) || ("LM_BQYZ".Equals(lmName)))
                 {
                     value.SetDisenableColumn();
                 }
