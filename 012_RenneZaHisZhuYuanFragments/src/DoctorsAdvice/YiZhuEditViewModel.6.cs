@@ -106,7 +106,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                         continue;
                                     }
                                 }
-                                else if (YiZhuTypes.FuJia.Equals(yiZhuType))
+                                else if (YiZhuTypes.FuJia.Equals(yiZhuType) && checkOpen != null)
                                 {
                                     // FuJia rows take the skin-test value from the orderable
                                     // entry; an empty value skips the row.
