@@ -368,7 +368,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     if (string.IsNullOrWhiteSpace(yzRow.FrequenceCode))
                     {
-                        return;
+                        continue;
                     }
                     dynamic freqFind = GeiYaoPinLvDatas.FirstOrDefault((info) =>
                     {
@@ -612,6 +612,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 List<CxGoodFindRecExt> cxFinds = unityResult.data;
                 if (cxFinds != null)
                 {
+                    int insertIndex = rowIndex + 2;
                     foreach (CxGoodFindRecExt cxFind in cxFinds)
                     {
                         PatientYiZhuRec subYiZhu = UpdateOperateUtil.CreateYiZhuRow();
@@ -644,10 +645,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         subYiZhu.PiPeiGuiZe = 0;
                         subYiZhu.RecvDeptDict = HisLocalCacheUtil.HospitalDeptsByYzType(YiZhuUtils.YzTypeMedicine);
                         subYiZhu.RecvDept = yzRow.RecvDept;
-                        // Each drug is inserted directly under the opening order. The drugs
-                        // therefore end up above the header row, in the reverse of the returned
-                        // order.
-                        datas.Insert(rowIndex + 1, subYiZhu);
+                        // Each drug is inserted below the header row, in the returned order.
+                        datas.Insert(insertIndex, subYiZhu);
+                        insertIndex++;
                     }
                 }
                 // Price differences are loaded only after a successful query.
