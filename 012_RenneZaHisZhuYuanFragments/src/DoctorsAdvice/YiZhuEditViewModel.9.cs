@@ -246,7 +246,7 @@ SELECT t.*,'1' as one FROM zy_yz_thing t WHERE t.group_id = '0') WHERE one='0'",
                     var isIConfirm = false;
                     // Walks from the end so removing a line leaves the indexes still to be visited
                     // unchanged.
-                    for (int i = yzRow.YzFareDatas.Count - 1; i > 0; i--)
+                    for (int i = yzRow.YzFareDatas.Count - 1; i >= 0; i--)
                     {
                         try
                         {
