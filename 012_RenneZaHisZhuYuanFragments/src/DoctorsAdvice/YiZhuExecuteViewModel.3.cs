@@ -299,7 +299,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                                 decimal.TryParse(cost.SingleNum?.ToString() ?? "0", out singleCount);
                                 decimal.TryParse(cost.SurplusNum?.ToString() ?? "0", out retain);
                                 decimal.TryParse(cost.DictMeterFactor?.ToString() ?? "0", out retain);
-                                money = Math.Ceiling((singleCount * executeCount - retain) / total) * costPrice;
+                                money += Math.Ceiling((singleCount * executeCount - retain) / total) * costPrice;
                             }
                             else { 
                                 money += quantity * costPrice * executeCount;
