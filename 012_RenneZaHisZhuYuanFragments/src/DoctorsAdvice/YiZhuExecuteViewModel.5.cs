@@ -56,6 +56,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             row.Qty = 0;
                             row.Amount = 0;
                             row.Flag = fareRow.Flag.ToString();
+                            row.ItemType = yzRow.ItemType;
                             yaoPinHuiZongDatas.Add(row);
                         }
 
