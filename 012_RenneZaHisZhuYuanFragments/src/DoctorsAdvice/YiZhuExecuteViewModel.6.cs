@@ -43,7 +43,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
 
                 decimal itemMoney = 0;
-                foreach (ZyYzCostRecExt x in yzRow.YzFareDatas)
+                foreach (ZyYzCostRecExt x in yzRow.YzFareDatas ?? Enumerable.Empty<ZyYzCostRecExt>())
                 {
                     itemMoney += x.Quantity * x.Price * times;
                 }
