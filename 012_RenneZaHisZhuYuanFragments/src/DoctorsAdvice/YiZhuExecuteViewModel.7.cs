@@ -322,7 +322,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 else
                 {
-                    yzItem.RemindSec = (int)((DateTime.Now.Date).AddHours(1) - DateTime.Now).TotalSeconds;
+                    var now = DateTime.Now;
+                    yzItem.RemindSec = (int)((now.Date).AddHours(now.Hour + 1) - now).TotalSeconds;
                     return;
                 }
             }
