@@ -223,8 +223,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     ShowErrorMsg("暂无病人！",IconType.Warning);
                 }
             }
-            catch (Exception )
+            catch (Exception ex)
             {
+                ShowErrorMsg("加载病人列表出错！" + ex.Message, IconType.Warning);
             }
             finally
             {
