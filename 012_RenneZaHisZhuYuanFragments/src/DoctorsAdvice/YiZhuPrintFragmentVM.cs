@@ -242,7 +242,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             this.Domain = new CostDomain();
             Domain.SexMapInit();
             // If the sex code has no entry in SexMap, the raw value is shown.
-            this.Sex = PatientInfo["Sex"] != null && Domain.SexMap.ContainsKey(PatientInfo["Sex"]) ? Domain.SexMap[PatientInfo["Sex"]].ToString() : PatientInfo["Sex"].ToString();
+            this.Sex = PatientInfo["Sex"] != null && Domain.SexMap.ContainsKey(PatientInfo["Sex"]) ? Domain.SexMap[PatientInfo["Sex"]].ToString() : PatientInfo["Sex"]?.ToString();
             PrintUtil = new YzPrintUtil();
             await PrintUtil.YzPrintInitDatas(this.PatientInfo["ZY_NO"].ToString(), this.BabyNum.ToString());
             this.PatientInfoString = $"科室：{this.PatientInfo["DEPT_NAME"].ToString()}  患者：{this.PatientInfo["PATIENT_NAME"].ToString()}  性别：{this.Sex}  年龄：{ this.PatientInfo["AGE"].ToString()}  住院号：{PrintUtil.PatientInfo?.ZyCode}  床号：{this.PatientInfo["BED_NO"]?.ToString()}";
@@ -327,11 +327,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             try
             {
-                // YiZhuRowData is filled by SelectChangQiYzRow, so this report needs an order row
-                // to be chosen first.
-                if (PrintUtil.YiZhuRowData == null)
+                // YiZhuRowData is filled by SelectChangQiYzRow. When no row has been chosen yet,
+                // the first order is picked.
+                if (PrintUtil.YiZhuRowData == null && !SelectChangQiYzRow(null))
                 {
-                    ShowErrorMsg("请选择医嘱");
                     return;
                 }
                 PrintUtil.PrintYiZhu(1, new List<ZhuYuanRegisterInfo>() { Patient }, ChangQiDisplayReport, DeptId, DeptName);
