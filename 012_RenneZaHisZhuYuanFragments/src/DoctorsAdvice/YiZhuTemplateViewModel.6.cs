@@ -149,15 +149,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (rowType.Equals("药品") || rowType.Equals("药品组"))
                 {
                     // For drugs, the user is asked to confirm only when dose and total units
-                    // differ, the two amounts are equal and ZyFactor is 0. Declining returns
-                    // without an exception and skips the remaining rows.
+                    // differ, the two amounts are equal and ZyFactor is 0. Declining throws,
+                    // so nothing is saved.
                     if (!rowData.MeasureUnit.Equals(rowData.TotalUnit))
                     { //一次用量与总量单位不一致
                         if (rowData.TotalNum.Equals(rowData.SingleNum)) //总量与一次用量相同
                         {
                             if (rowData.ZyFactor == 0 && !WdWinUtils.WinConfirm("医嘱【" + rowData.ItemNames + "】总量与一次用量相同,是否保存", "确认"))
                             {
-                                return;
+                                YiZhuEditRow = rowData;
+                                throw new Exception("医嘱【" + rowData.ItemNames + "】未保存");
                             }
                         }
                     }
