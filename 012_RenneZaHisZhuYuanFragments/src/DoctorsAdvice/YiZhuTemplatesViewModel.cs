@@ -181,6 +181,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     Messager?.Info("无医嘱记录！");
                 }
             }
+            catch (Exception ex)
+            {
+                Messager?.Warning(ex.Message);
+            }
             finally
             {
                 Loading?.Hide();
@@ -264,7 +268,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                 var departmentDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
                 // Department ids are turned into strings, so lookups must use string keys.
-                ReceiveDeptMap = departmentDatas.ToDictionary(k => k.Id.ToString(), v => v.Text);
+                ReceiveDeptMap = departmentDatas.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Text);
                 JiJiaTypeMap = ZhuYuanUtils.JiJiaTypeDatas;
 
 
@@ -275,7 +279,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 OpenYiZhuDatas = HisLocalCacheUtil.YiZhuDatas("1");
 
                 var projcetType = HisLocalCacheUtil.LoadTableData("PhTordaVioanwei");
-                ProjiectDanWeiMap = projcetType.ToDictionary(k => k.Id.ToString(), v => v.Text);
+                ProjiectDanWeiMap = projcetType.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Text);
 
                 YiZhuItemType = new Dictionary<object, object>
                 {
