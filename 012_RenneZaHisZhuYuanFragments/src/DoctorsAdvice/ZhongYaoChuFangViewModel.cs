@@ -664,8 +664,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             var yzRow = YiZhuInfo;
 
-            // This checks the text held before this submit; the rows are re-validated and the text
-            // rebuilt only afterwards.
+            // The text is rebuilt from the current rows before this check; the rows are
+            // re-validated and the text rebuilt again afterwards.
+            ResetYiZhuContent();
             if (string.IsNullOrEmpty(yzRow.ItemNames))
             {
                 WdWinUtils.Alert(Messager, "医嘱内容字段未检测到数据，请选择药品", IconType.Warning, "提醒");
@@ -730,7 +731,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 OnceCountChanged(fareItem);
             }
 
-            // The text is rebuilt only after every row has passed.
+            // The text is rebuilt again after every row has passed.
             ResetYiZhuContent();
 
             CloseFrament(null);
