@@ -63,7 +63,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare {
                 // throwing; on any exception the message box appears and the fragment stays open.
                 ActionFragmentSuccess?.Invoke(); 
                 ParentFragment.Close();
-            } catch(Exception ex) { WdWinUtils.Alert(ex.Message, "添加成功"); }
+            } catch(Exception ex) { WdWinUtils.Alert(ex.Message, "保存失败"); }
         }
 
         /// <summary>
