@@ -193,7 +193,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 foreach (var item in fareDatas)
                 {
                     item.IsFareRowEdit = false;
-                    item.RecDeptName = ReceiveDeptDatas[item.RecDept];
+                    if (item.RecDept != null && ReceiveDeptDatas != null && ReceiveDeptDatas.TryGetValue(item.RecDept, out var deptName))
+                        item.RecDeptName = deptName;
                 }
                 // The constructor copies the items, so adding or removing rows does not change the
                 // caller's list.
@@ -344,7 +345,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             {
                 nowFareRow.RecDept = RenneZa.His.Common.His.his.DepartmentId;
             }
-            nowFareRow.RecDeptName = ReceiveDeptDatas[nowFareRow.RecDept];
+            if (nowFareRow.RecDept != null && ReceiveDeptDatas != null && ReceiveDeptDatas.TryGetValue(nowFareRow.RecDept, out var recDeptName))
+                nowFareRow.RecDeptName = recDeptName;
+            else
+                nowFareRow.RecDeptName = null;
             CalcPayMoney(nowFareRow);
         }
 
