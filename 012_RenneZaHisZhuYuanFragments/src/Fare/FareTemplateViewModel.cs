@@ -101,7 +101,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
             finally
             {
-                Loading.Hide();
+                Loading?.Hide();
             }
         }
 
