@@ -30,18 +30,19 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 
         public async void LoadFares(ZhuYuanRegisterInfo patient)
         {
-            // When the patient has no charges, return before touching the model, so the previous
-            // patient's code, info and page stay as they were.
-            var count = await Model.LoadPatientCounts(patient.RegisterId);
-            if (count == 0)
-            {
-                return;
-            }
+            // Point the model at the selected patient first, so that a patient with no charges
+            // does not leave the previous patient's code, info and fares in place.
             // Start again from the first page, since the page index left from the previous patient
             // may be past the end of this patient's list.
             Model.PageIndex = 0;
             Model.PatientCode = patient.RegisterId;
             Model.PatientInfo = patient;
+            var count = await Model.LoadPatientCounts(patient.RegisterId);
+            if (count == 0)
+            {
+                Model.Items?.Clear();
+                return;
+            }
             Model.LoadPatientFares();
         }
     }
