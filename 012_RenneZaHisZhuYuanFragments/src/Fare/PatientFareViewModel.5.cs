@@ -104,9 +104,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 PageTotal = count;
                 return count;
             }
-            catch (Exception)
+            catch (Exception err)
             {
-
+                WdWinUtils.Alert(Messager, StringPool.ol99ukmDA(25534) + err.Message, IconType.Error, StringPool.ol99ukmDA(6874));
             }
 
             // Any request failure also counts as 0, so a reload stops with the list empty.
@@ -142,9 +142,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // the list unchanged.
                 Items = new ObservableCollection<object>(results);
             }
-            catch (Exception)
+            catch (Exception err)
             {
-
+                WdWinUtils.Alert(Messager, StringPool.ol99ukmDA(25534) + err.Message, IconType.Error, StringPool.ol99ukmDA(6874));
             }
         }
 
