@@ -78,7 +78,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             DateTime beginDay = DateTimeUtil.DateTimeToStart(now.AddDays(-1));
             long begin = DateTimeUtil.DateTimeToLongTimeStamp(beginDay);
             long end = DateTimeUtil.DateTimeToLongTimeStamp(DateTimeUtil.DateTimeToEnd(beginDay));
-            List<ZyPrescriptionDetailExt> daysPrescriptions = await DaysPrescription(begin, end);
+            List<ZyPrescriptionDetailExt> daysPrescriptions;
+            try
+            {
+                daysPrescriptions = await DaysPrescription(begin, end);
+            }
+            catch (Exception ex)
+            {
+                Messager?.Warning(ex.Message);
+                return;
+            }
             if (daysPrescriptions == null)
             {
                 daysPrescriptions = new List<ZyPrescriptionDetailExt>();

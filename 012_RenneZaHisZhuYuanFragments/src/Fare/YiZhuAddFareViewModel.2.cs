@@ -257,6 +257,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         private async void LoadLastFareDatas(object obj)
         {
             Base.ShowLoadingAnimation();
+            try
+            {
             // In batch mode CurrentPatients is the first patient given, so only that patient's
             // last charges are loaded.
             IEnumerable<dynamic> items = await jsonClient.PostAsync<IEnumerable<dynamic>>("GetZyLastFareData", new { RId = CurrentPatients.Id });
@@ -311,7 +313,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // The total is recomputed only when rows were loaded.
                 RefreshTotalPrice();
             }
-            Base.HideLoadingAnimation();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+                Base.ShowErrorMessage("加载上次费用出错!");
+            }
+            finally
+            {
+                Base.HideLoadingAnimation();
+            }
         }
 
 #endif
