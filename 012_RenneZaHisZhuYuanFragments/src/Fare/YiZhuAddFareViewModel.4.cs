@@ -91,7 +91,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     this.FareInfoRow.DosageForm = (string)rowData.剂型;
                     // Rows added through the "20" branch hold 项目编码 in DrugStockId, so both codes
                     // are matched to catch the same item added either way.
-                    var find = this.FareInfoDatas.FirstOrDefault(x => x.DrugStockId == (string)rowData.药品编码 || x.DrugStockId == (string)rowData.项目编码);
+                    var find = this.FareInfoDatas.FirstOrDefault(x => x.DrugStockId == (string)rowData.药品编码.ToString() || x.DrugStockId == (string)rowData.项目编码);
                     if (find is not null)
                     {
                         if (this.FareInfoDatas.IndexOf(find) != indexRowdat)
