@@ -129,8 +129,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             if (await SaveFare(ZyNo, PatientYbCode, PatientName, FareInfoDatas?.ToList(), PatientYiZhuRecs))
             {
                 OnSavedRewriteFile();
+                Messager.Success("保存成功");
             }
-            Messager.Success("保存成功");
         }
 
 #endif
@@ -214,6 +214,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                             if (index == fareOrder.Count - 1)
                             {
                                 savedOrders.Add(order);
+                                index = fareOrder.Count;
+                                break;
                             }
                             else
                             {
@@ -295,6 +297,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
             catch (Exception ex)
             {
+                messager?.Warning(ex.Message);
                 return false;
             }
          }
