@@ -43,6 +43,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 
         private void DeleteData(dynamic item)
         {
+            if (item == null) return;
             if (((ZyPrescriptionDetailExt)item).IsDbData == false)
             {
                 if (item == null || !CollectionUtils.Any(this.DetailsData)) return;
