@@ -270,6 +270,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
             catch (Exception e)
             {
+                Messager?.Warning(e.Message);
               
             }
             finally
@@ -432,19 +433,27 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             if ((FareDatas?.Count ?? 0) == 0) return;
             if (!string.IsNullOrWhiteSpace(TracingCode))
             {
-                var list = await ServiceRequestV2.Get("api/HisInterface/Straight/GetPrescriptionOfTracingCode")
-                    .Arg("registerId", PatientInfo.RegisterId)
-                    .Arg("tracingCode", TracingCode)
-                   .RequestList<dynamic>("HisCommonApiAddr");
-                if (list == null || list.Count == 0)
+                try
                 {
-                    WdMessageBox.Alert("跟踪条码查找不到相应的处方记录");
-                    TracingCode = "";
+                    var list = await ServiceRequestV2.Get("api/HisInterface/Straight/GetPrescriptionOfTracingCode")
+                        .Arg("registerId", PatientInfo.RegisterId)
+                        .Arg("tracingCode", TracingCode)
+                       .RequestList<dynamic>("HisCommonApiAddr");
+                    if (list == null || list.Count == 0)
+                    {
+                        WdMessageBox.Alert("跟踪条码查找不到相应的处方记录");
+                        TracingCode = "";
+                        return;
+                    }
+
+                    // A copy is kept so that a later Clear does not touch the service's list.
+                    Prescriptions = new List<object>(list);
+                }
+                catch (Exception e)
+                {
+                    Messager?.Warning(e.Message);
                     return;
                 }
-
-                // A copy is kept so that a later Clear does not touch the service's list.
-                Prescriptions = new List<object>(list);
             }
 
             FilterFareDatas();
