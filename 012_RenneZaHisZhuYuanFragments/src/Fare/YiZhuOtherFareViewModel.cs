@@ -188,9 +188,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare {
                 Loading?.Show();
                 string chargeDay = DateTimeUtil.DateFormatString(ChargeDayDate, DateTimeUtil.DateFormatShort);
                 string chargeEndDay = DateTimeUtil.DateFormatString(ChargeEndDayDate, DateTimeUtil.DateFormatShort);
-                // A save is refused only when an existing entry's start day string equals this one
-                // exactly, in the short date format.
-                if (PatientOtherFareDatas.FirstOrDefault(a => string.Equals(a.ChargeDay, chargeDay)) != null) {
+                // A save is refused when an existing entry ends on or after this start day.
+                if (PatientOtherFareDatas.FirstOrDefault(a => DateTime.Parse(a.ChargeEndDay).Date >= ChargeDayDate.Date) != null) {
                     WdWinUtils.Alert("已记录该日之后的生活费用");
                     return;
                 }
