@@ -137,6 +137,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             catch (Exception ex)
             {
                 WdWinUtils.Alert(ex.Message, "错误");
+                throw;
             }
         }
 
