@@ -114,7 +114,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 {
                     // Edited return rows are matched back to their source line by ItemCode plus
                     // Id. Any count above that line's returnable amount is reset to the maximum.
-                    var detailRow = PrescriptionDetailDatas.FirstOrDefault(a => a.ItemCode == value.ItemCode && a.Id == value.Id);
+                    var detailRow = PrescriptionDetailDatas?.FirstOrDefault(a => a.ItemCode == value.ItemCode && a.Id == value.Id);
                     if (detailRow == null)
                         return;
                     if (detailRow.MaxBackCoun < value.DrugBackCount)
