@@ -122,9 +122,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 else if (value == 6)
                 {
                     //不限
-                    SearchModel.BeginTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 00:00:00 "));
-                    // Option 6 sets the same range as option 1 (today).
-                    SearchModel.EndTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 23:59:59 "));
+                    SearchModel.BeginTime = default;
+                    // Option 6 clears the range, as on a new PatientModel.
+                    SearchModel.EndTime = default;
                 }
             }
         }
@@ -163,7 +163,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                     { 5,$"上月{outST}" },
                     { 6,$"不限{outST}"}
                 };
-                // Setting the default runs the setter, so the range starts as today's.
+                // Setting the default runs the setter, so the range starts unlimited.
                 SelectDateSpanType = 6;
             }
             catch (Exception)
