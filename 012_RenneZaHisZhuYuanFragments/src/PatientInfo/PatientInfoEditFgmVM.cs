@@ -665,7 +665,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 
                 // Type "1" marks the main diagnosis and any other type is the secondary one. This
                 // picks which current code the rules below compare against.
-                var code = "1".Equals(zd.Type) ? RuYuanZhenDuanCode : OtherZhenDuanId;
+                var code = "1".Equals(zd.Type) ? (isChuYuanZhenDuan ? ChuYuanZhenDuanCode : RuYuanZhenDuanCode) : OtherZhenDuanId;
                 var diagnosisName = "";
 
                 // Add fills the code only when it is still empty, so a second added diagnosis
@@ -684,8 +684,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 }
                 else if (action == NotifyCollectionChangedAction.Remove && string.Equals(RuYuanZhenDuanCode, list[0].DiagnosisCode))
                 {
-                    code = list[0].DiagnosisCode;
-                    diagnosisName = list[0].DiagnosisName;
+                    code = null;
+                    diagnosisName = null;
                     isChange = true;
                 }
 

@@ -548,7 +548,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                         : OtherZhenDuanId;
                     var name = "";
                     // Add fills the slot only while it is empty. Replace always overwrites it.
-                    // Remove rewrites it only when the admission code already equals the first
+                    // Remove clears it only when the admission code already equals the first
                     // match's code.
                     if (action == NotifyCollectionChangedAction.Add && string.IsNullOrEmpty(code))
                     {
@@ -565,8 +565,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                     else if (action == NotifyCollectionChangedAction.Remove &&
                              string.Equals(RuYuanZhenDuanCode, match[0].DiagnosisCode))
                     {
-                        code = match[0].DiagnosisCode;
-                        name = match[0].DiagnosisName;
+                        code = null;
+                        name = null;
                         is2Ten = true;
                     }
 
