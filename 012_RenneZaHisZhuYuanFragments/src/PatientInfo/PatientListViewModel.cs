@@ -41,6 +41,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         /// </summary>
         bool haveLoadedData = false;
         DateTime lastRefreshDate=DateTime.MinValue;
+        PatientModel lastSearchMode;
         #endregion
 
         #region Prop
@@ -112,8 +113,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 }
                 else if (value == 3)
                 {
-                    BeginTime = DateTime.Parse(DateTime.Now.ToString("yyy-MM-dd"));
-                    EndTime = DateTime.Parse(DateTime.Now.ToString("yyy-MM-dd"));
+                    BeginTime = DateTime.Parse(DateTime.Now.AddDays(1).ToString("yyy-MM-dd"));
+                    EndTime = DateTime.Parse(DateTime.Now.AddDays(1).ToString("yyy-MM-dd"));
                 }
                 else if (value == 4)
                 {
@@ -247,6 +248,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             // The page is reset first because assigning SearchKey reloads through its setter, even
             // when the key is already empty.
             PageIndex = 0;
+            lastSearchMode = null;
             SearchKey = "";
         }
 
@@ -267,7 +269,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 Loading?.Show("正在加载病人数据");
                 PatientModel searchMode = obj as PatientModel;
                 if (searchMode == null)
-                    searchMode = new PatientModel();
+                    searchMode = lastSearchMode ?? new PatientModel();
+                lastSearchMode = searchMode;
                 StringBuilder whereText = new StringBuilder();
 
                 if (!string.IsNullOrWhiteSpace(SearchKey))
@@ -462,7 +465,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 patientRow.MsgState = "";
 
             }
-            string messageInfo = patientRow.MessageInfo;
+            string messageInfo = patientRow.MessageInfo?.Trim();
             if (!string.IsNullOrEmpty(messageInfo))
             {
                 var msgColor = "usual"; 
