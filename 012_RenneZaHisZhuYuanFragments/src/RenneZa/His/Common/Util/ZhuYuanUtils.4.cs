@@ -172,7 +172,7 @@ namespace RenneZa.His.Common.Util
 
 
                         //医嘱类型
-                        yzRow.IsLongDoctor = model.YzType;
+                        yzRow.IsLongDoctor = model.YzType == 0 ? 1 : 0;
                         yzRow.IsLongOrder = model.YzType;
                         yzRow.OrderType = model.YzType;
                         // YzType 0 gives a long order marked as manually added. Any other value
@@ -400,30 +400,30 @@ namespace RenneZa.His.Common.Util
 
                 if (!string.IsNullOrEmpty(item.EnterDeptId))
                 {
-                    // Unlike the paged search, the maps are indexed without ContainsKey checks, so
-                    // every id must be present in them.
-                    item.EnterDeptName = DepartmentMap[item.EnterDeptId.ToString()].ToString();
+                    // As in the paged search, an id missing from the map is shown as the raw id.
+                    item.EnterDeptName = DepartmentMap.ContainsKey(item.EnterDeptId) ? DepartmentMap[item.EnterDeptId].ToString() : item.EnterDeptId;
                 }
                 if (!string.IsNullOrEmpty(item.ZyDoctorId))
                 {
-                    item.ZyDoctorName = DoctorMap[item.ZyDoctorId.ToString()].ToString();
+                    item.ZyDoctorName = DoctorMap.ContainsKey(item.ZyDoctorId) ? DoctorMap[item.ZyDoctorId].ToString() : item.ZyDoctorId;
                 }
                 if (!string.IsNullOrEmpty(item.BedNurseId))
                 {
-                    item.BedNurseName = DoctorMap[item.BedNurseId.ToString()].ToString();
+                    item.BedNurseName = DoctorMap.ContainsKey(item.BedNurseId) ? DoctorMap[item.BedNurseId].ToString() : item.BedNurseId;
                 }
 
                 if (!string.IsNullOrEmpty(item.Sex))
                 {
-                    item.SexName = PatientSexMap[item.Sex.ToString()].ToString();
+                    item.SexName = PatientSexMap.ContainsKey(item.Sex) ? PatientSexMap[item.Sex].ToString() : item.Sex;
                 }
                 if (item.MedicalTypeCode.HasValue)
                 {
-                    item.MedicalTypeName = BrTypeMap[item.MedicalTypeCode.ToString()].ToString();
+                    var medicalTypeCode = item.MedicalTypeCode.ToString();
+                    item.MedicalTypeName = BrTypeMap.ContainsKey(medicalTypeCode) ? BrTypeMap[medicalTypeCode].ToString() : medicalTypeCode;
                 }
                 if (!string.IsNullOrEmpty(item.BingQing))
                 {
-                    item.BingQingName = BingQingMap[item.BingQing.ToString()].ToString();
+                    item.BingQingName = BingQingMap.ContainsKey(item.BingQing) ? BingQingMap[item.BingQing].ToString() : item.BingQing;
                 }
                 
                 var bedNumber = 0;
