@@ -128,16 +128,24 @@ namespace RenneZa.His.Common.Util
                             }
                         }
                     }
-                    // Grouping runs once, after every order and its fees are built.
-                    YiZhuDatasGroup(yzRecList);
+                    // Grouping runs once, after every order and its fees are built. A grouping
+                    // failure only leaves the built orders ungrouped.
+                    try
+                    {
+                        YiZhuDatasGroup(yzRecList);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
-            // Any exception, including a non-numeric UnitId, returns the orders built so far
-            // without grouping. If the template request itself fails, the list is empty.
+            // Any other exception, including a non-numeric UnitId, is passed on to the caller.
             return yzRecList;
         }
     }
