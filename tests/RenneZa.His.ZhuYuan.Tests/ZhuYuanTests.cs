@@ -94,6 +94,19 @@ namespace RenneZa.His.ZhuYuan.Tests
         }
 
         [Fact]
+        public void GroupCheck_FromASubRowAlsoTakesItsParent()
+        {
+            var parent = Row(1, 1, 0, true);
+            var sub = Row(11, 2, 1, false);
+            var rows = new List<PatientYiZhuRec> { parent, sub, Row(12, 3, 1, true) };
+
+            rows.DataGridRowCheckBoxGroupChange(sub, false);
+
+            Assert.False(parent.IsSelected);
+            Assert.False(rows[2].IsSelected);
+        }
+
+        [Fact]
         public void MenZhenRuYuanShenQingList_RefusesToConfirmUntilAPatientIsPicked()
         {
             var vm = new RenneZa.His.ZhuYuan.Fragments.PatientInfo.MenZhenRuYuanShenQingListFgmVM();

@@ -204,7 +204,8 @@ namespace RenneZa.His.Common.Util
                     {
                         //第一次执行 / 没有下一次执行时间 / 频次执行时间早于开始时间 --那么此时显示为"继续"
                         if (((ZyYzRec)zhuYuanData).Virtue == 1 && ((ZyYzRec)zhuYuanData).Status == 3 && !((ZyYzRec)zhuYuanData).IsFirstAll && ((ZyYzRec)zhuYuanData).NextPerformTime == null
-                            && DateTimeUtil.StringToFormatDate(Convert.ToString(ZyYzPlMap[((ZyYzRec)zhuYuanData).FrequenceCode]), DateTimeUtil.DateFormatLong) < ((ZyYzRec)zhuYuanData).SendDate)
+                            && ZyYzPlMap.TryGetValue(((ZyYzRec)zhuYuanData).FrequenceCode, out var plValue)
+                            && DateTimeUtil.StringToFormatDate(Convert.ToString(plValue), DateTimeUtil.DateFormatLong) < ((ZyYzRec)zhuYuanData).SendDate)
                         {
                             zhuYuanData.ShowStatus = 3;
                         }
@@ -313,7 +314,7 @@ namespace RenneZa.His.Common.Util
             // Uses the same group key as YiZhuDatasGroup: FyzNo, or YzNo when FyzNo is 0. The row
             // itself is excluded by reference.
             return zhuYuanDatas.FindAll(x =>
-                x.FyzNo == (dataRow.FyzNo == 0 ? dataRow.YzNo : dataRow.FyzNo) && x != dataRow);
+                (x.FyzNo == 0 ? x.YzNo : x.FyzNo) == (dataRow.FyzNo == 0 ? dataRow.YzNo : dataRow.FyzNo) && x != dataRow);
         }
         /// <summary>
         /// 当前选择的医嘱相关的其他医嘱联动处理（药房,诊疗类）
