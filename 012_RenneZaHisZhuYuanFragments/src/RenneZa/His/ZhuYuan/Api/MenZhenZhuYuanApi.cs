@@ -68,9 +68,10 @@ namespace RenneZa.His.ZhuYuan.Api
                             throw new Exception("再次添加发票号无效或取消，操作终止");
                         }
                     }
+                    throw;
                 }
             }
-            // This is also reached when the fetch fails with any other message.
+            // Any other fetch failure is passed on to the caller.
             return "";
         }
         #endregion
