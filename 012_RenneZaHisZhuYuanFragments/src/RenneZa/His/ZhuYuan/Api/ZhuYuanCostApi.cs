@@ -101,11 +101,10 @@ namespace RenneZa.His.ZhuYuan.Api
             }
 
             var map = new Dictionary<string, YBPropertyGroup<YBProperty>>();
-            // MedicalTypeCode must have a value here, because Nullable.Value throws
-            // InvalidOperationException when it is null, even though PatientCostType above accepts
-            // null.
-            var ybTyScxxList = await YbTyScxxApi.ListPatientYbProperties(RenneZa.His.Common.His.his.HospitalCode, ybPatient.ZhuYuanNo,
-                zy.MedicalTypeCode.Value, ybPatient.YiBaoId);
+            // The stored properties are only looked up when MedicalTypeCode has a value, matching
+            // PatientCostType above; otherwise the list stays null and the map stays empty.
+            var ybTyScxxList = zy.MedicalTypeCode.HasValue ? await YbTyScxxApi.ListPatientYbProperties(RenneZa.His.Common.His.his.HospitalCode, ybPatient.ZhuYuanNo,
+                zy.MedicalTypeCode.Value, ybPatient.YiBaoId) : null;
             ybTyScxxList?.ForEach(p =>
                 {
                     // The first property seen for a group supplies the group's Name.
