@@ -151,12 +151,12 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
             //下医嘱药品那里是默认的，或者 11 or 打印配药页的
             int catagory = int.Parse(param["catagory"] + "");
             // For drug (YP) rows, report type 60, or prescriptions, the first row's PrintFlag
-            // alone decides the printed state and overrides the handover check.
+            // decides the printed state when handover data exists and overrides the row-id check.
             if ((yzRowData.First() as PatientYiZhuRec).Zzfl == "YP" || int.Parse(param["ReportType"] + "") == 60
                 || YzPrintTransferUtil.IsChufang(param))
             {
                 //如果下医嘱药品那里点出药直接打印，yz_jiaojies会有数据，这个时候就从这获取已打印状态
-                allPrint = ((ZyYzRec)yzRowData.First()).PrintFlag == "1" ? true : false;
+                allPrint = todayJJs != null && ((ZyYzRec)yzRowData.First()).PrintFlag == "1" ? true : false;
             }
             // Reset on every call, because param belongs to the caller and "已打印" would otherwise
             // carry over from an earlier print.
