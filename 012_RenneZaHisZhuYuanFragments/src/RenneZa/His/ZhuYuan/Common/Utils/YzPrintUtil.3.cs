@@ -33,7 +33,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                 
                 foreach (var item in sInfos)
                 {
-                    var result = dtbTmp.FindAll(zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.GetPropValue("YZBH"));
+                    var result = dtbTmp.FindAll(zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.Key);
                     if (result.Count == 0) continue;
                     IDictionary<string, object> dataLogInfo = result[0];
                     decimal tempSt;
@@ -119,6 +119,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                 // With only LongExeDanIsZl set, execution continues below, so high-alert orders
                 // print again on the regular sheets.
                 if (IsGyfs) return;
+                ClearRepoetContent(parameter);
             }
             if (!SysConstant.LongExeDanIsFl.Equals("1"))
             {
@@ -128,7 +129,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                 {
                     var drugTypes = new List<string>();
                     var matched = false;
-                    var result = dtbTmp.FindAll(zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.GetPropValue("YZBH"));
+                    var result = dtbTmp.FindAll(zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.Key);
                     if (result.Count == 0) continue;
 
                     // An empty configuration yields a single "" entry. Contains("") is always
@@ -267,7 +268,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                 {
                     var result =
                         dtbTmp.FindAll(
-                            zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.GetPropValue("YZBH"));
+                            zlInfo => (string)((object)zlInfo).GetPropValue("JLZT") != "9" && (string)((object)zlInfo).GetPropValue("YZBH") == (string)item.Key);
                     if (result.Count == 0) continue;
                     IDictionary<string, object> dataLogInfo = result[0];
                     var drugType = dataLogInfo["Jx"].ToString();
