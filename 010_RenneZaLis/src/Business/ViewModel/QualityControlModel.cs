@@ -117,8 +117,8 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 SetValue(value);
                 // DateChanged may set EndDate, which re-enters that setter and calls DateChanged
-                // again. The second call finds both dates in the same month, so the recursion
-                // stops.
+                // again. The second call finds EndDate already at its final value, so the
+                // recursion stops.
                 if (value != DateTime.MinValue)
                 {
                     DateChanged();
@@ -139,13 +139,17 @@ namespace RenneZa.Lis.Business.ViewModel
                 var temp = new DateTime(begin.Year, begin.Month, 1);
                 // The first of the month plus one month minus one day gives that month's last day.
                 // Starting on the 15th of a 30-day month gives the 30th.
-                EndDate = temp.AddMonths(1).AddDays(-1);
+                end = temp.AddMonths(1).AddDays(-1);
             }
 
-            if (EndDate > MaxDate)
+            if (end > MaxDate)
             {
                 // 时间不能超过有效时间
-                EndDate = MaxDate;
+                end = MaxDate;
+            }
+            if (end != EndDate)
+            {
+                EndDate = end;
             }
         }
 
@@ -368,20 +372,27 @@ namespace RenneZa.Lis.Business.ViewModel
         // 加载质控结果
         async void LoadQCEquipmentDatas()
         {
-            var item = QcProjectItem;
-            if (item != null)
+            try
             {
-                // 查询项目名称
-                var begin = BeginDate.ToString("yyyyMM");
-                var project = HospitalProjects.FirstOrDefault(a => a.Id.Equals(item.ProjectId));
-                EquipChannelResultDatas = await Renneza.Service.Client.ServiceRequestV2.Get(LisConstant.QC_EQUIP_RESULT_DATAS)
-                    .Arg("HospitalEquipId", item.HospitalEquipId)
-                    .Arg("ChannelName", project.ChannelName)
-                    .Arg("BeginTime", begin)
-                    .Arg("EndTime", EndDate.ToString("yyyyMM"))
-                    .RequestList<QcEquipResult>("QcEquipResultList");
-                // Redraw only after the new results are in EquipChannelResultDatas.
-                RedrawQualityCtrlImage(null);
+                var item = QcProjectItem;
+                if (item != null)
+                {
+                    // 查询项目名称
+                    var begin = BeginDate.ToString("yyyyMM");
+                    var project = HospitalProjects.FirstOrDefault(a => a.Id.Equals(item.ProjectId));
+                    EquipChannelResultDatas = await Renneza.Service.Client.ServiceRequestV2.Get(LisConstant.QC_EQUIP_RESULT_DATAS)
+                        .Arg("HospitalEquipId", item.HospitalEquipId)
+                        .Arg("ChannelName", project.ChannelName)
+                        .Arg("BeginTime", begin)
+                        .Arg("EndTime", EndDate.ToString("yyyyMM"))
+                        .RequestList<QcEquipResult>("QcEquipResultList");
+                    // Redraw only after the new results are in EquipChannelResultDatas.
+                    RedrawQualityCtrlImage(null);
+                }
+            }
+            catch (Exception exp)
+            {
+                Messager?.Warning(exp.Message);
             }
         }
 
@@ -396,7 +407,7 @@ namespace RenneZa.Lis.Business.ViewModel
             List<QcEquipResult> datas = this.EquipChannelResultDatas;
             // With no results, the method returns before clearing, so the previous row and image
             // stay on screen.
-            if (datas.Count == 0)
+            if (datas == null || datas.Count == 0)
             {
                 return;
             }
@@ -524,9 +535,9 @@ namespace RenneZa.Lis.Business.ViewModel
                                 int c = 1;
                                 while (c < NValue)
                                 {
-                                    if (index + c >= all.Count)
+                                    if (i + c >= all.Count)
                                     {
-                                        return;
+                                        break;
                                     }
                                     QcEquipResult next = all[i + c];
                                     int nextIndex = equipResults.IndexOf(next);
@@ -597,9 +608,9 @@ namespace RenneZa.Lis.Business.ViewModel
                         int c = 1;
                         while (c < NValue)
                         {
-                            if (index + c >= gtEquipResults.Count)
+                            if (i + c >= gtEquipResults.Count)
                             {
-                                return;
+                                break;
                             }
                             QcEquipResult next = gtEquipResults[i + c];
                             int nextIndex = equipResults.IndexOf(next);
@@ -627,9 +638,9 @@ namespace RenneZa.Lis.Business.ViewModel
                         int c = 1;
                         while (c < NValue)
                         {
-                            if (index + c >= ltEquipResults.Count)
+                            if (i + c >= ltEquipResults.Count)
                             {
-                                return;
+                                break;
                             }
                             QcEquipResult next = ltEquipResults[i + c];
                             int nextIndex = equipResults.IndexOf(next);
@@ -652,7 +663,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     }
                 }
                 // L6T
-                else if (format.Equals("L6T"))
+                else if (format.Equals("L6T") && equipResults.Count > 1)
                 {
                     // This reads the first two results, so it needs at least two entries in
                     // equipResults.
@@ -663,7 +674,7 @@ namespace RenneZa.Lis.Business.ViewModel
                         int c = 1;
                         while (c < NValue - 1)
                         {
-                            if (i + i >= equipResults.Count)
+                            if (i + c >= equipResults.Count)
                             {
                                 break;
                             }
@@ -674,7 +685,7 @@ namespace RenneZa.Lis.Business.ViewModel
                                     // 成了减数增加
                                     isIncrement = false;
                                     i = i + c - 1;
-                                    lastValue = equipResults[i + c - 1].ChannelResult;
+                                    lastValue = equipResults[i].ChannelResult;
                                     break;
                                 }
                                 else
@@ -689,7 +700,7 @@ namespace RenneZa.Lis.Business.ViewModel
                                     // 变成了数减数增加
                                     isIncrement = true;
                                     i = i + c - 1;
-                                    lastValue = equipResults[i + c - 1].ChannelResult;
+                                    lastValue = equipResults[i].ChannelResult;
                                     break;
                                 }
                                 else
@@ -723,9 +734,9 @@ namespace RenneZa.Lis.Business.ViewModel
                         int c1 = 1;
                         while (c < NValue)
                         {
-                            if (index + c >= all.Count)
+                            if (i + c >= all.Count)
                             {
-                                return;
+                                break;
                             }
                             QcEquipResult next = all[i + c];
                             int nextIndex = equipResults.IndexOf(next);
