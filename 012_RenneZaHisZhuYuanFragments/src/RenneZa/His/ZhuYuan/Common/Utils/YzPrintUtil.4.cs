@@ -32,7 +32,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                 }
 
                 // -1 means print all orders. A single order is chosen only when YiZhuIndex is
-                // nonzero and the confirm dialog returns false.
+                // nonzero and the user answers yes (AlertConfirm returns false).
                 long oneYzno = -1;
                 if (YiZhuIndex != 0 && !(WdWinUtils.AlertConfirm("是否只打印当前医嘱【" + yzmc + "】?","提示"))){
                     oneYzno = rzhy.YzNo;
@@ -62,12 +62,15 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                     for (int i = 0; i < yzFromHis.Count; i++)
                     {
                         dynamic yzrec = yzFromHis[i];
-                        // From the first record whose YzNo matches, every later record is kept
-                        // too, so the printout runs from that order to the end of the list. YzNo
+                        // Only records whose YzNo matches are kept. YzNo
                         // is compared as a string.
                         if (yzrec.YzNo == oneYzno.ToString())
                         {
                             pbOneYz = true;
+                        }
+                        else
+                        {
+                            pbOneYz = false;
                         }
                         if (pbOneYz)
                         {
