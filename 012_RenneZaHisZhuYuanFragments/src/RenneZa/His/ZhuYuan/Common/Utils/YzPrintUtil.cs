@@ -410,7 +410,7 @@ from AD_RY_RECORD arr WHERE arr.PATIENT_ID || arr.REVISIT_NUMBER=:registerId";
                 // OldNameByBTH is set.
                 string yzBahName = childExe.PrescName.IsPresent() ? childExe.PrescName : childExe.YzName; //医嘱执行记录的处方名和医嘱不符打印
 
-                parameter["printtime"] = string.IsNullOrEmpty(childExe.ExeTime.ToString()) ? dtbTmp.Count > 0 ? Convert.ToDateTime(childExe.ExeTime).ToString("yyyy-MM-dd HH:mm") : "" : "";
+                parameter["printtime"] = !string.IsNullOrEmpty(childExe.ExeTime.ToString()) ? dtbTmp.Count > 0 ? Convert.ToDateTime(childExe.ExeTime).ToString("yyyy-MM-dd HH:mm") : "" : "";
                 parameter["passno"] = childExe.BatchNo;
                 parameter["batchpassno"] = childExe.BatchNo;
                 parameter["yznameadd"] = childExe.OldNameByBTH ? yzBahName : "";
