@@ -406,5 +406,16 @@ namespace RenneZa.His.ZhuYuan.Tests
 
             Assert.Equal(2, total);
         }
+
+        [Fact]
+        public void OrderColumnSetting_ListsItsWritableColumnFlags()
+        {
+            // The order list's column settings (YzShowSettingFragment) list the model's writable bool flags.
+            var infos = new RenneZa.His.ZhuYuan.Model.YzColumnSettingModel("").GetPropertyInfos();
+
+            Assert.Contains(infos, p => p.Name == "YiZhuType");
+            Assert.Contains(infos, p => p.Name == "StopDate");
+            Assert.DoesNotContain(infos, p => p.Name == "HaveSettingKey");
+        }
     }
 }

@@ -304,7 +304,7 @@ namespace RenneZa.His.ZhuYuan.Model
                 // settings are left out.
                 var typeName = item.PropertyType.Name;
                 //只取Boolean类型的，String类型的属性都为系统配置属性
-                if (item.CanWrite && typeName.Contains("Boolean") && "RenneZa.His.ZhuYuan".Equals(item.Module.Name))
+                if (item.CanWrite && typeName.Contains("Boolean") && "RenneZa.His.ZhuYuan".Equals(item.Module.Assembly.GetName().Name))
                 {
                     propertyInfos.Add(item);
                 }
