@@ -228,10 +228,18 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 
             // A non-empty result means unfinished orders remain, and the review is blocked. The
             // returned string is shown as the registration number.
-            var zhuYuanNo = await RuChuZhuanKeApi.ListYiZhuNotFinished(RenneZa.His.Common.His.his.HospitalCode, Bed.RegisterId, KeShiId.ToString());
-            if (!string.IsNullOrEmpty(zhuYuanNo))
+            try
             {
-                WdWinUtils.Alert($"病人还有未完成医嘱，住院号：{zhuYuanNo}", "操作提示");
+                var zhuYuanNo = await RuChuZhuanKeApi.ListYiZhuNotFinished(RenneZa.His.Common.His.his.HospitalCode, Bed.RegisterId, KeShiId.ToString());
+                if (!string.IsNullOrEmpty(zhuYuanNo))
+                {
+                    WdWinUtils.Alert($"病人还有未完成医嘱，住院号：{zhuYuanNo}", "操作提示");
+                    return;
+                }
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert($"查询未完成医嘱出错，错误原因: \r\n{ex.Message}", "操作提示");
                 return;
             }
 
