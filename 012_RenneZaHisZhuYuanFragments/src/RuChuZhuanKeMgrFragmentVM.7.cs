@@ -42,7 +42,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
                 // The research module needs the doctor's external account id, not the local doctor
                 // id, so the request stops if no account is linked.
-                var medical = await RenneZa.Api.V2.His.Api.ThirdUserInfoApi.GetInfo(His.his.HospitalCode , data.ZyDoctorIdLong.Value);
+                var medical = await RenneZa.Api.V2.His.Api.ThirdUserInfoApi.GetInfo(His.his.HospitalCode , data.ZyDoctorIdLong ?? long.Parse(data.ZyDoctorId));
                 if (medical == null)
                 {
                     WdWinUtils.Alert("未关联医技存储接诊信息请关联医生！", "信息窗");
