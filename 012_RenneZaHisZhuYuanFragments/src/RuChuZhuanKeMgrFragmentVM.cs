@@ -428,11 +428,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
             ApplyChuYuanPatientList = (await new ZhuYuanService().LoadZyRegisters(patientCode ?? "", WaitPatientKey, Doctor, null, null, KeShiId == 0 ? (long?)null : KeShiId, 1035, false)).Data;
             #endregion
             #region 占床病人
-            // Clears the existing list first. In bed mode nothing refills it, so BedList stays
-            // empty after every load.
+            // Clears the existing list first, then refills it in either card or bed mode.
             BedList.Clear();
             #region 加载床位和病人列表
-            if (IsUseCardMode)
+            if (IsUseCardMode || IsUseBedMode)
             {
                 // Bed data is filtered only by BedFilter and PatientNameKey. The department and
                 // doctor do not affect it.
