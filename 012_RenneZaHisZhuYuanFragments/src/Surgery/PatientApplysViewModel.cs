@@ -122,7 +122,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
 
         private async void OnSubmitSurgery(bool schedule)
         {
-            await QueryDatas();
+            try { await QueryDatas(); }
+            catch (Exception o) { WdMessageBox.Alert(Messager, o.Message, IconType.Error); }
         }
         private async void OnCommandBack(object obj)
         {
