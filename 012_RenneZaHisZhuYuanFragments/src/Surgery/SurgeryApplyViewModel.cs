@@ -212,6 +212,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
                 obj.RegisterId = PatientInfo.RegisterId;
                 obj.ApplyDept = RenneZa.His.Common.His.his.DepartmentIdInt;
                 var ret = await ZySurgeryApi.Apply(obj);
+                if (!ret) {
+                    WdMessageBox.Alert(Messager, (obj.ApplyNo > 0 ? "修改" : "申请") + "失败!");
+                    return;
+                }
                 ActionSubmited?.Invoke(ret);
                 // The message says modify when ApplyNo is above 0 after the call, and apply
                 // otherwise.
