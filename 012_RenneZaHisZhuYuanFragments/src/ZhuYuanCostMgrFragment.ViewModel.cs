@@ -322,10 +322,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 {
                     // Matching uses the exact runtime type, so subclasses are not picked up. A
                     // type missing from the reply leaves the field null.
-                    Cost.YibaoInfo = objs.Find(t => t.GetType() == typeof(ZyPatYbReg)) as ZyPatYbReg;
-                    Cost.Rislist = objs.Where(t => t.GetType() == CommHosConf.YiBao.DataType.YD_Ris).ToList();
-                    Cost.ZyPatSettleInfo = objs.Find(t => t.GetType()== typeof(ZyPatSettleInfo)) as ZyPatSettleInfo;
-                    Cost.ZyPatInvoiceinfo = objs.Find(t => t.GetType()==typeof(ZyPatInvoiceinfo)) as ZyPatInvoiceinfo;
+                    cost.YibaoInfo = objs.Find(t => t.GetType() == typeof(ZyPatYbReg)) as ZyPatYbReg;
+                    cost.Rislist = objs.Where(t => t.GetType() == CommHosConf.YiBao.DataType.YD_Ris).ToList();
+                    cost.ZyPatSettleInfo = objs.Find(t => t.GetType()== typeof(ZyPatSettleInfo)) as ZyPatSettleInfo;
+                    cost.ZyPatInvoiceinfo = objs.Find(t => t.GetType()==typeof(ZyPatInvoiceinfo)) as ZyPatInvoiceinfo;
                 }
             }
             catch (Exception ex)
@@ -348,7 +348,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         private void OnYuJiaoJinCommand(Object obj)
         {
             if(Cost == null) { ShowErrorMsg("请选择病人！"); return; }
-            if (!String.IsNullOrEmpty(Cost.EnterDeptId))
+            if (!String.IsNullOrEmpty(Cost.EnterDeptId) && Domain.KeShiMap.ContainsKey(Cost.EnterDeptId))
             {
                 // The department name is filled in before the deposit screen opens so that screen
                 // can show it.
@@ -401,8 +401,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
         {
             try
             {
-                // JzId from ZyInfo0 feeds the last two queries. A failure is only logged, and
-                // printing continues with whatever was loaded.
+                // JzId from ZyInfo0 feeds the last two queries. A failure is logged and shown,
+                // and printing stops.
                 Cost.ZyInfo0 = await Domain.QueryZyInfo0(Cost.RegisterId);
                 Cost.ZyInfo1 = await Domain.QueryZyInfo1(Cost.RegisterId);
                 Cost.JzInfo = await Domain.QueryMzJzRec(Cost.ZyInfo0.JzId);
@@ -410,7 +410,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
             catch (Exception ex)
             {
-                ((App)Application.Current).Logger.Error("获取数据异常");
+                ((App)Application.Current).Logger.Error("获取数据异常", ex);
+                WdWinUtils.Alert($"获取数据异常：{ex.Message}");
+                return;
             }
 
 
@@ -518,10 +520,11 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     string ministryCode = dt.Rows[0]["drugCode"].ToString();
                     var productInfo = await GetMedicineInfoByMinistryCode(ministryCode);
 
-                    if (productInfo == null)
+                    if (productInfo == null || productInfo.Rows.Count == 0)
                     {
                         new RenneZa.His.Common.Cmd.SimpleLogger().Debug($"WdCostFragmentVM\\OnJWReportCommand：请求国药准字信息失败：  url：{HisUrl.DictPackUrl},参数：{ministryCode},error");
-
+                        WdWinUtils.Alert($"{subZq.ItemName}未匹配到药品信息，无法打印");
+                        return;
                     }
                     else if (productInfo.Rows.Count > 0)
                     {
