@@ -65,7 +65,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 					string registerId = cost.RegisterId;
 					var detail = await PatientCostApi.GetSettlementInfo(RenneZa.His.Common.His.his.HospitalCode, registerId);
 					var costDetail = detail.Data;
-					if (costDetail == null || "0".Equals(costDetail.Cost))
+					if (costDetail == null || "0".Equals(costDetail.Cost?.ToString()))
 					{
 						WdWinUtils.Alert("病人费用为空！", "弹出信息框");
 
