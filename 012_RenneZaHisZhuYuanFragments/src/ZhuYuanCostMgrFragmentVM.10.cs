@@ -223,7 +223,7 @@ CRC = prop.CRC
 #else
 propertyList?.ForEach(prop => AddYbPropertyToGroup(map, prop));
 #endif
-Cost.YiBaoProperties = YBService.New(ybCode).BuildShowProperties(map[registerId]?.Properties);
+cost.YiBaoProperties = YBService.New(ybCode).BuildShowProperties(map[registerId]?.Properties);
 } catch (Exception e) {
 cost.IsInitYB = null;
 System.Console.WriteLine(e.Message);
