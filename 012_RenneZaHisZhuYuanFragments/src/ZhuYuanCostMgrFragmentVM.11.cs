@@ -107,12 +107,19 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
         private async void AddCostOut()
         {
-            var ret = await ZyRegisterInfoApi.InstateHospitalCode(new Dictionary<string, object>() {
-                { "instateCode", 1 },
-                { "hospitalCode", His.his.HospitalCode }
-            });
+            try
+            {
+                var ret = await ZyRegisterInfoApi.InstateHospitalCode(new Dictionary<string, object>() {
+                    { "instateCode", 1 },
+                    { "hospitalCode", His.his.HospitalCode }
+                });
 
-            WdWinUtils.Alert($"借助一体机接收执过病人记录为：{ret}", "操作提示");
+                WdWinUtils.Alert($"借助一体机接收执过病人记录为：{ret}", "操作提示");
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("操作失败-" + ex.Message, RenneZa.Common.Constant.IconType.Error);
+            }
         }
     }
 }
