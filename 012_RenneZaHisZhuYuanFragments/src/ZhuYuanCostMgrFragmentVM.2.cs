@@ -277,12 +277,15 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
                                 }
                             }
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
                             CostQingDanWindow cqdw = new CostQingDanWindow();
                             cqdw.Domain = Domain;
                             cqdw.YbDomain = new YBDomainImpl(Domain.DataContext);
                             cqdw.Model.Init(Domain.Vendor.Load(res));
                             var window = Fragment;
                             window.ShowDialogByOwner(cqdw, "");
+                            });
                         }
                     });
             }, "正在打开病人登记信息!");
@@ -408,7 +411,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     {
                         PayModeCode = "300",
                         PayModeName = "个人账户支付",
-                        YbDelta = (double)(cost.YBYLJZKZE.GetValueOrDefault() < (-(long)cost.PreSum) ? cost.YBYLJZKZE.GetValueOrDefault() : -cost.PreSum)
+                        YbDelta = (double)(cost.YBYLJZKZE.GetValueOrDefault() < (-cost.PreSum.GetValueOrDefault()) ? cost.YBYLJZKZE.GetValueOrDefault() : -cost.PreSum)
                     })));
                 }
             }
@@ -1111,7 +1114,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 RuYuanZhenDuanCode = reg.EnterDiagCode,
                 BedNo = reg.BedNo,
                 RuYuanKeShi = reg.EnterDeptId,
-                RuYuanKeShiName = domain.KeShiMap[reg.EnterDeptId].ToString(),
+                RuYuanKeShiName = !string.IsNullOrEmpty(reg.EnterDeptId) && domain.KeShiMap.ContainsKey(reg.EnterDeptId) ? domain.KeShiMap[reg.EnterDeptId].ToString() : "",
                 PatientCostType = reg.MedicalTypeCode?.ToString(),
                 YiBaoPatientId = reg.PersonCode,
                 YiBaoId = reg.YbRegisterCode,
