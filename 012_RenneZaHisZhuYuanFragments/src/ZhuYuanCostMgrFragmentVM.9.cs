@@ -68,7 +68,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             catch (Exception ex)
             {
                 ShowErrorMsg("预览打印出错：" + ex.Message, IconType.Error);
-                throw;
+                return;
             }
         }
 
