@@ -85,9 +85,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
                         {
                             errMsg = errMsg + "\n" + ex.Context.Exception.Message;
                         }
-                        // A YBException is only alerted here, and execution then continues to the
-                        // success message; other exceptions reach the outer catch.
+                        // A YBException is alerted here and the save stops before the success
+                        // message; other exceptions reach the outer catch.
                         WdWinUtils.Alert(errMsg, "保存出错");
+                        return;
                     }
                 }
                 ShowErrorMsg("登记成功!", IconType.Success);
