@@ -465,7 +465,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     // converted.
                     if (index >= 0)
                     {
-                        file = file.Substring(index);
+                        file = file.Substring(index + 1);
                     }
                     var bpm = CommonUtil.StringToBitmap(file);
                     HealthCode = bpm;
