@@ -120,7 +120,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 }
                 if (mainWin.Domain.MedicareSetting.CheckFuZhenAppointmentFees)
                 {
-                    CheckFuZhenYuYue();
+                    await CheckFuZhenYuYue();
                     if (!_IsBackRight)
                     {
                         ShowErrorMsg("费用未支付！", IconType.Info);
@@ -336,7 +336,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         /// <summary>
         /// 检查复诊预约费用
         /// </summary>
-        private async void CheckFuZhenYuYue()
+        private async Task CheckFuZhenYuYue()
         {
             // The flag is cleared before the lookup. It becomes true only when at least one
             // appointment has status 3. An empty ID number or a failed call leaves it false.
@@ -479,7 +479,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     RuYuanKeShi = patient.EnterDeptId;
                     RuYuanZhenDuan = patient.EnterDiagName;
                     RuYuanZhenDuanCode = patient.EnterDiagCode;
-                    OtherZhenDuan = patient.OtherDiagCode;
+                    OtherZhenDuan = patient.OtherDiagName;
                     OtherZhenDuanId = patient.OtherDiagCode;
                     IsPestilence = patient.DiseaseClassify == 1;
                     RuYuanStatus = patient.EnterStatus;
@@ -516,7 +516,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     IsShengYuZaoChan = patient.IsShengYuZaoChan ?? false;
                     BingZhongType = patient.BingZhongType;
                     ZhenDuanVM?.Init(null, string.IsNullOrEmpty(patient.RuYuanZhengDuan)
-                        ? "[{Code: 'J46.x00x013',Note: '',Name: '哮喘',Catalog: '9999', CatalogName: '其他',PTCode:''}]"
+                        ? "[]"
                         : patient.RuYuanZhengDuan);
                     BedNo = patient.BedNo;
                     MaxLimit = patient.MaxLimit??0;
