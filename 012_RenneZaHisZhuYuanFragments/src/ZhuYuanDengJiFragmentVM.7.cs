@@ -17,9 +17,11 @@ namespace RenneZa.His.ZhuYuan.Fragments
       NewInfo();
       PatientName = model.PatientName;
       Sex = model.Sex;
-      // DateTime.Parse uses the current culture and throws if the referral's birthday is null or
-      // not a date, so nothing after this line is applied.
-      BirthDay = DateTime.Parse(model.BirthDay);
+      // The birthday is read with the current culture; if the referral's birthday is null or
+      // not a date, the birthday is left as it is and the other fields are still applied.
+      DateTime birthDay;
+      if (DateTime.TryParse(model.BirthDay as string, out birthDay))
+        BirthDay = birthDay;
       ParticipantTelecom = model.xianganti;
       Address = model.xianzhuzhi;
       Remark = model.Remark;
