@@ -69,7 +69,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
 
             // On a mismatch, any answer but Yes leaves the form as it was.
-            if (!name.Equals(patient.Name) || !idNumber.Equals(patient.IDNo))
+            if ((!string.IsNullOrEmpty(name) && !name.Equals(patient.Name)) || (!string.IsNullOrEmpty(idNumber) && !idNumber.Equals(patient.IDNo)))
             {
                 if (WdWinUtils.AskYesNo("当前登记患者 " + name + "，身份证号：" + idNumber + " 与医保读卡患者 " + patient.Name + "，身份证号：" + patient.IDNo + " 不一致，是否使用医保读卡信息？", "提示") != MessageBoxResult.Yes)
                 {
@@ -186,6 +186,8 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
         public async void FetchHealthCode()
         {
+            try
+            {
             if (((His)His.his).IsGuiZhouHealthCode)
             {
                 var resp = await HealthCodeUtil.FindGzHealthCodeById(IDNumber);
@@ -198,6 +200,11 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     EmployerOrganizationAddress = resp.WorkUnit;
                     ParticipantTelecom = resp.Mobilephone;
                 }
+            }
+            }
+            catch (Exception e)
+            {
+                Messager?.Warning(e.Message);
             }
         }
     }
