@@ -120,7 +120,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 				{
 					notNullFields = "PatientName";
 				}
-				ISet<string> set = new HashSet<string>(notNullFields.Split(';'));
+				ISet<string> set = new HashSet<string>(notNullFields.Split(','));
 				string otherRequireItems = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100315, "", false);
 				if (!String.IsNullOrEmpty(otherRequireItems))
 				{
@@ -201,10 +201,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
 						ruYuanZhenDuan = list[0].DiagnosisName;
 						needChange = true;
 					}
-					else if (action == NotifyCollectionChangedAction.Remove && String.Equals(RuYuanZhenDuanCode, list[0].DiagnosisCode))
+					else if (action == NotifyCollectionChangedAction.Remove && String.Equals(ruYuanZhenDuanCode, list[0].DiagnosisCode))
 					{
-						ruYuanZhenDuanCode = list[0].DiagnosisCode;
-						ruYuanZhenDuan = list[0].DiagnosisName;
+						ruYuanZhenDuanCode = "";
+						ruYuanZhenDuan = "";
 						needChange = true;
 					}
 
