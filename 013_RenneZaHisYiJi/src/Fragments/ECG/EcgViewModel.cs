@@ -121,11 +121,11 @@ namespace RenneZa.His.YiJi.Fragments.ECG
             try
             {
                 // 第一步，根据checkInfo获取图片地址和报告结果
-                int checkId = NumberUtil.ToInt(checkInfo.CheckId);
+                int checkStatus = NumberUtil.ToInt(checkInfo.CheckStatus);
                 // 已经出报告的
-                if (checkId >= 3 && checkId < 9)
+                if (checkStatus == 42 || checkStatus == 56)
                 {
-                    // Only checks whose CheckId is 3 to 8 reach here. Any other value leaves the
+                    // Only reported or approved checks reach here. Any other status leaves the
                     // report empty and the image hidden.
                     ReportResult = checkInfo.ReportResult;
                     var path = checkInfo.CheckNo + "";
