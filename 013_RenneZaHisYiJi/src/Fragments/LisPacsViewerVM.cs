@@ -149,17 +149,15 @@ namespace RenneZa.His.YiJi.Fragments {
         
         private async void LoadData() {
             try {
-                string types = Lis.ApplyType.Jy;
+                List<dynamic> checkList = new List<dynamic>();
                 if(IsLis == true)
-                    types = Lis.ApplyType.Jy;
+                    checkList.AddRange(await LisPacsRisDao.ListPatientCheck(PatientCode, (int)ApplySource, Lis.ApplyType.Jy) ?? new List<dynamic>());
                     
                 if(IsPacs == true)
-                    types = Lis.ApplyType.Jc;
+                    checkList.AddRange(await LisPacsRisDao.ListPatientCheck(PatientCode, (int)ApplySource, Lis.ApplyType.Jc) ?? new List<dynamic>());
                 
                 if(IsXinDian == true)
-                    types = Lis.ApplyType.Xd;
-
-                List<dynamic> checkList = await LisPacsRisDao.ListPatientCheck(PatientCode, (int)ApplySource, types);
+                    checkList.AddRange(await LisPacsRisDao.ListPatientCheck(PatientCode, (int)ApplySource, Lis.ApplyType.Xd) ?? new List<dynamic>());
                 
                 CheckList = checkList;
                 // The same message call reports success here, with the info icon.
