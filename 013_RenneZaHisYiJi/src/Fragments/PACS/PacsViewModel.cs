@@ -188,7 +188,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                 }
 
                 int status = NumberUtil.ToInt(checkInfo.INSPECTION_STATUS);
-                if (status > 2 && status < 9)
+                if (status > 20 && status < 90)
                 {
                     dynamic result = await LisPacsRisDao.ListAppJCResult(checkInfo.YJ_APPLY_NO.ToString());
                     PacsResult = result;
