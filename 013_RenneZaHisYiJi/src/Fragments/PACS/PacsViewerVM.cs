@@ -65,8 +65,8 @@ namespace RenneZa.His.YiJi.Fragments.PACS
 
             // ImgCount is parsed as text, so a non-numeric value throws here.
             int i = int.Parse((CheckInfo as dynamic).ImgCount);
-            // One image or fewer counts as nothing to view: "1" warns, "2" continues.
-            if (i <= 1)
+            // Fewer than one image counts as nothing to view: "0" warns, "1" continues.
+            if (i < 1)
             {
                 ShowErrorMsg("暂无可查看的影像！", IconType.Warning);
                 return;
