@@ -165,6 +165,8 @@ namespace RenneZa.Admin.Fragments.Admin
       /// </summary>
       internal async void OnInitialized()
       {
+         try
+         {
          // BaseRights must be loaded first, because Authorities and Rights are both built from it.
          this.BaseRights = await Renneza.Service.Client.ServiceRequestV2.Post(Api.HisMaintenance.BaseRightMaintenance.RequestAll_M00)
                                                  .RequestList<RenneZa.His.Models.Db.BaseRight>();
@@ -173,6 +175,11 @@ namespace RenneZa.Admin.Fragments.Admin
          Rights = BaseRights.ToDictionary(k => (object)k.RightId, v => (object)v.Name);
          MenuDatas = await ServiceRequestV2.Post(Api.Admin.BaseMenuApi.BaseMenu_List_Url).RequestList();
          HospitalDatas=await GyDictHospitalInfoApi.Hospitals();
+         }
+         catch (Exception ex)
+         {
+            this.ShowMessage(ex, "出错啦", IconType.Error);
+         }
       } 
 
       /// <summary>
@@ -528,10 +535,14 @@ namespace RenneZa.Admin.Fragments.Admin
                   // An empty Id is sent for a node that has never been saved. Storing the returned
                   // Id marks the node as saved, so it can then be moved, and deleting it also
                   // calls the server.
-                  this.Menu.Id = await ServiceRequestV2.Post(Api.Admin.BaseMenuApi.BaseMenu_SignSeeds_Url)
+                  var saved = this.Menu;
+                  saved.Id = await ServiceRequestV2.Post(Api.Admin.BaseMenuApi.BaseMenu_SignSeeds_Url)
                               .Json()
                               .AddDataValues(dahs)
                               .RequestOne<string>();
+                  if (saved.Children != null)
+                     foreach (var child in saved.Children)
+                        if (string.IsNullOrEmpty(child.Pid)) child.Pid = saved.Id;
                   this.Messager?.Success("节点保存成功");
                }
                catch (Exception ex)
