@@ -313,15 +313,14 @@ namespace RenneZa.Admin.Fragments.Admin
                         // The match is case-sensitive, so names ending in ".EXE" are skipped.
                         if (file.FullName.EndsWith(".exe"))
                         {
-                            // Inside the folder loop, the version is the assembly version. The
-                            // assembly is loaded by name, taken from the file name with ".exe"
-                            // removed, and is resolved through the application's load context. The
-                            // single-file branch reads the file version resource instead. A load
-                            // failure here is outside the inner try, so it ends the whole loop and
-                            // goes to the outer catch.
-                            FileVersion = Assembly.Load(Path.GetFileName(file.FullName).Replace(".exe", "")).GetName().Version.ToString();
+                            // Inside the folder loop, the version is the assembly version. It is
+                            // read from the file's own path, not resolved by name. The
+                            // single-file branch reads the file version resource instead. A read
+                            // failure here is inside the inner try, so only that file is recorded
+                            // as failed and the loop goes on.
                             try
                             {
+                                FileVersion = AssemblyName.GetAssemblyName(file.FullName).Version.ToString();
                                 ServiceRequestV2 request = ServiceRequestV2.Post("Api/Common_V1/ClientVersion_AddByAdmin").File()
                                    .Add("HospitalCode", HospitalCode, false)
                                    .Add("UserAcct", UserAcct, false)
