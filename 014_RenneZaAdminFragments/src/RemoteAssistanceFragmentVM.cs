@@ -748,6 +748,7 @@ namespace RenneZa.Admin.Fragments
             VncProcess = vncProcess;
             if (VncProcess != null)
             {
+                VncProcess.EnableRaisingEvents = true;
                 VncProcess.Exited += VncProcess_Exited;
             }
         }
