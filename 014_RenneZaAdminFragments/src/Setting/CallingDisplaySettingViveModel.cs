@@ -165,7 +165,7 @@ namespace RenneZa.Admin.Fragments.Setting
                 // Rows failing IsNotEmpty are not written.
                 if (!calling.IsNotEmpty()) continue;
 
-                if (!string.IsNullOrEmpty(calling.DeptId) && DeptList.ContainsKey(calling.DeptId))
+                if (!string.IsNullOrEmpty(calling.DeptId) && DeptList != null && DeptList.ContainsKey(calling.DeptId))
                 {
                     // DeptName is refreshed from the department list before the row is serialized.
                     calling.DeptName = DeptList[calling.DeptId]?.ToString();
