@@ -36,7 +36,7 @@ namespace RenneZa.Admin.Fragments.Setting
             try
             {
                 // Keys are strings, so a lookup with the integer 0 will not find "0".
-                StatusMap = new Dictionary<object, object>{ { "0", "管理员" }, { "1", "超级管理员" }, { "2", "客服" } };
+                StatusMap = new Dictionary<object, object>{ { "-1", "不通过" }, { "0", "待审核" }, { "1", "通过" } };
                 LoadData();
             }
             catch (Exception e)
