@@ -42,11 +42,11 @@ namespace RenneZa.Lis.Udp
                 // is null, GetString throws, and the catch below reports it.
                 var str = Encoding.GetEncoding(936).GetString(recBytes);
 
-                // Empty fields are dropped, so "A||B|C|D" still yields four fields and later
-                // indexes shift. Field 0 is the result number, 1 the value, 2 the time and 3 the
-                // item code. Fields past 3 are ignored.
-                string[] strDatas = str.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
-                if (strDatas.Length < 4)
+                // Empty fields are kept, so each field stays at its position; a packet with one
+                // of the first four fields empty does not match. Field 0 is the result number, 1
+                // the value, 2 the time and 3 the item code. Fields past 3 are ignored.
+                string[] strDatas = str.Split(new string[] { "|" }, StringSplitOptions.None);
+                if (strDatas.Length < 4 || Array.IndexOf(strDatas, "", 0, 4) >= 0)
                 {
                     throw new Exception("Dayee格式不匹配");
                 }

@@ -84,5 +84,34 @@ namespace RenneZa.Lis.Agreement.Tests
                 svr.Stop();
             }
         }
+
+        [Fact]
+        public void FinecareDatagramWithAnEmptyValueIsNotSavedWithShiftedFields()
+        {
+            var posted = new BlockingCollection<string>();
+            AppConfig.Config.ApiUrl = Loopback.ApiServer("saved 1", posted);
+            NetUtils.SetApiUrl("");
+
+            int port = Loopback.FreePort(SocketType.Dgram);
+            var svr = new UdpFinecareSvr("127.0.0.1", port, 1024) { HospitalEquipID = "EQ7" };
+            var got = new BlockingCollection<ReceiveDatasEventArgs>();
+            svr.DataReceivedAction = got.Add;
+            svr.Start();
+            try
+            {
+                using (var udp = new UdpClient())
+                {
+                    // The value is empty and a unit follows the item code.
+                    var datagram = Encoding.GetEncoding(936).GetBytes("R0044||<2024/05/06>|CRP|mg/L");
+                    udp.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, port));
+                    Assert.Equal("Dayee格式不匹配", Loopback.Take(got).OptMsg);
+                    Assert.Empty(posted);
+                }
+            }
+            finally
+            {
+                svr.Stop();
+            }
+        }
     }
 }
