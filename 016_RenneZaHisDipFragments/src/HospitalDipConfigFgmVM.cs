@@ -182,11 +182,18 @@ namespace RenneZa.His.Dip.Fragments
                 Remark = Remark
             };
 
-            await DipGroupApi.SaveConfig(config);
-            // Assigned only after SaveConfig returns. If the save throws, the grouping screen
-            // keeps its previous config and no success message is shown.
-            PatientDipGroupFgmVM.DIP_CONFIG = config;
-            ShowSuccessMsg("保存成功");
+            try
+            {
+                await DipGroupApi.SaveConfig(config);
+                // Assigned only after SaveConfig returns. If the save throws, the grouping screen
+                // keeps its previous config and no success message is shown.
+                PatientDipGroupFgmVM.DIP_CONFIG = config;
+                ShowSuccessMsg("保存成功");
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg("保存DIP配置失败: " + ex.Message);
+            }
         }
     }
 }
