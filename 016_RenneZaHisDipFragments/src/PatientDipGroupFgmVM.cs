@@ -408,10 +408,10 @@ namespace RenneZa.His.Dip.Fragments
                     InsureTypeText = ConvertInsureType(groupResult.InsureType);
                     // If no surgery type code is given, the group's own surgery name is shown.
                     // Otherwise the code is converted to text.
-                    MainSurgeryName = string.IsNullOrEmpty(DipGroup.MainSurgeryType) 
-                        ? DipGroup.MainSurgeryName
+                    MainSurgeryName = string.IsNullOrEmpty(DipGroup?.MainSurgeryType) 
+                        ? DipGroup?.MainSurgeryName
                         : ConvertGroupSurgeryType(DipGroup.MainSurgeryType);
-                    MainSurgeryCode = DipGroup.MainSurgeryCode;
+                    MainSurgeryCode = DipGroup?.MainSurgeryCode;
 
                     // 费用信息
                     PointValueText = groupResult.PointValue?.ToString("F2") ?? "";
@@ -583,7 +583,7 @@ namespace RenneZa.His.Dip.Fragments
         /// </summary>
         private async Task LoadFeeCategoryAsync(string hospCode, string registerId)
         {
-            // Any failure here leaves the fee texts as they were and does not stop the
+            // Any failure here clears the fee texts and does not stop the
             // recommendation lookup.
             try
             {
@@ -603,6 +603,7 @@ namespace RenneZa.His.Dip.Fragments
             }
             catch
             {
+                XiYaoFee = ZhongChengYaoFee = ZhongYaoFee = ZhenLiaoFee = HaoCaiFee = "";
             }
         }
 
