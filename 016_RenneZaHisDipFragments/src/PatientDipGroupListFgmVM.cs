@@ -419,7 +419,7 @@ namespace RenneZa.His.Dip.Fragments
 
             if ((patients == null || !patients.Any()) && Patient != null)
             {
-                patients.Add(Patient);
+                patients = new List<dynamic> { Patient };
                 isSelected = false;
             }
 
