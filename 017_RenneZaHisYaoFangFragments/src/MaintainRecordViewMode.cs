@@ -77,9 +77,9 @@ namespace RenneZa.His.YaoFang.Fragments
                     // on the selected row matches any value. Only the current page's records are
                     // searched.
                     _recordDetailsCache[key_] = MaintainRecordDatas.FindAll(a =>
-                    a.Name.Equals(value.Name)
+                    Equals(a.Name, value.Name)
                     && a.CurrentLeft == value.CurrentLeft
-                    && a.Spec.Equals(value.Spec)
+                    && Equals(a.Spec, value.Spec)
                     && (value.ProductNo == null || value.ProductNo.Equals(a.ProductNo))
                     && (value.ApprovalNumber == null || value.ApprovalNumber.Equals(a.ApprovalNumber))
                     && a.ExpDate.Equals(value.ExpDate)
