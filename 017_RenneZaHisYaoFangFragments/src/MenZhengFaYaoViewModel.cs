@@ -1001,10 +1001,8 @@ namespace RenneZa.His.YaoFang.Fragments
                 {
                     PrescriptionRow = new MzSettlementExt();
                 }
-                if (string.IsNullOrEmpty(patientCode))
-                {
-                    GzHealthPatientCode = patientCode;
-                }
+                // A reload without a patient code clears it, so only the health-code reload submits.
+                GzHealthPatientCode = patientCode;
                 WdWinUtils.Alert(Messager, $"数据加载完成，共计{datas?.Count ?? 0}条记录。", Constant.IconType.Success);
             }
             catch (Exception e)
