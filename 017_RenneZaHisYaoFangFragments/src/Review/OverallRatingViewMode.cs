@@ -203,8 +203,8 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                     .Arg("PrescriptionDate", queryMonth).Arg("BusType", BusType).RequestAsync("");
                 var list = result.List<YfSamplingDetail>("dataList", true);
                 var cfTotal = result.One<int>("CfTotal", true);
-                // Assigned before the completeness check, so Print still sees these records when
-                // that check fails.
+                // Assigned before the completeness check, so the grid still shows these records
+                // when that check fails; Print then refuses them through HaveErrorData.
                 YfSamplingDetails = list;
                 var noAuthCount = list.FindAll(a => a.Status == 2).Count();
                 // The data counts as incomplete when the service total differs from the records
@@ -232,9 +232,8 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                     sumC += item.AntibacterialDrugCount;
                     sumE += item.InjectionDrugCount;
                     sumG += item.BaseDrugCount;
-                    // A record whose IsLogical has no value throws here, and the whole load ends
-                    // in the warning below.
-                    sumO +=  item.IsLogical.Value==true?1:0;
+                    // A record whose IsLogical has no value is not counted.
+                    sumO +=  item.IsLogical==true?1:0;
                 }
 
                 CaclCountA = sumA;
@@ -273,13 +272,13 @@ namespace RenneZa.His.YaoFang.Fragments.Review
         }
 
         /// <summary>
-        /// Does nothing until records have been loaded. The report month is taken from the first
+        /// Does nothing until complete records have been loaded. The report month is taken from the first
         /// record's PrescriptionDate.
         /// </summary>
         private void Print(object obj)
         {
             var list = YfSamplingDetails;
-            if (list == null || list.Count == 0)
+            if (list == null || list.Count == 0 || HaveErrorData)
             {
                 return;
             }
