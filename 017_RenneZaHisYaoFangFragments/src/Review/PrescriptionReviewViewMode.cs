@@ -238,9 +238,9 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                     WdWinUtils.Alert(Messager, "未查询到操作项");
                     return;
                 }
-                // One selected record with a Status other than 2 blocks the whole batch; the row
+                // One selected record with Status 3 (unqualified) blocks the whole batch; the row
                 // number shown is its 1-based position in the full list, not in the selection.
-                var badYfsrecept = yfSamplingDetailsExt.FirstOrDefault(delegate (YfSamplingDetailExt yfSamplingDetail) { return yfSamplingDetail.Status != 2; });
+                var badYfsrecept = yfSamplingDetailsExt.FirstOrDefault(delegate (YfSamplingDetailExt yfSamplingDetail) { return yfSamplingDetail.Status == 3; });
                 if (badYfsrecept != null)
                 {
                     var index = details.IndexOf(badYfsrecept);
