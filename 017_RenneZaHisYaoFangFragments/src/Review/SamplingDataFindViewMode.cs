@@ -220,8 +220,9 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                 // commands are left unset and IsInited stays false.
                 IsInited = true;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                WdWinUtils.Alert(Messager, e.Message, IconType.Error, Constants.ERR);
             }
         }
 
