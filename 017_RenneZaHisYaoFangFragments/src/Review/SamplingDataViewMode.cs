@@ -351,7 +351,10 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                 }
                 await ServiceRequestV2.Post("yaofang/review/sampling/data/delete").Add("sampleId", row.SampleId).Add("updateCount", row.PrescriptionCount).RequestAsync();
                 // Removes the record locally instead of requesting the list again.
-                YfSamplingDatas.Remove(row);
+                YfSamplingDatas = YfSamplingDatas.Where(a => a != row).ToList();
+                YfSamplingRow = null;
+                SamplingDetails = null;
+                ReviewExpertDatas = new List<object>();
             }
             catch (Exception ex)
             {
