@@ -130,6 +130,8 @@ namespace RenneZa.His.YaoFang.Fragments.Review
 
         private async void InitDoctors()
         {
+            try
+            {
             if (!File.Exists(Path))
             {
                 // Closing the stream returned by File.Create releases the handle so ReadAllLines
@@ -169,7 +171,11 @@ namespace RenneZa.His.YaoFang.Fragments.Review
             // rather than once per doctor.
             ShowDoctors = showDoctors;
             HiddenDoctors = hiddenDoctors;
-
+            }
+            catch (Exception e)
+            {
+                WdWinUtils.Alert(Messager, e.Message, IconType.Error);
+            }
         }
 
         private async void OnCommandSave(object obj)
