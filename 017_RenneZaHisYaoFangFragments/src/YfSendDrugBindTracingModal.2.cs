@@ -96,9 +96,9 @@ namespace RenneZa.His.YaoFang.Fragments
                 List<YfTracingCode> ylist = null;
                 if (yfTracings?.Count > 0)
                 {
-                    // Only this drug's unused codes with no state are candidates. Setting IsUsed
+                    // Only this drug's unused codes with a state are candidates. Setting IsUsed
                     // below keeps later rows of the same drug from taking them again.
-                    ylist = yfTracings.FindAll(x => x.ItemCode == item.ItemCode && x.IsUsed == false && x.State == null);
+                    ylist = yfTracings.FindAll(x => x.ItemCode == item.ItemCode && x.IsUsed == false && x.State != null);
                 }
 
                 // This lookup relies on the first loop. Any code that reaches here is mapped and

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using RenneZa.DB.SQLite;
 using RenneZa.His.Common.HisCache;
+using RenneZa.His.Models.Model;
 using RenneZa.His.Models.View;
 using RenneZa.His.YaoFang.Fragments;
 using Renneza.Service.Client.Network;
@@ -81,6 +83,25 @@ namespace RenneZa.His.YaoFang.Tests
                 Assert.Equal("张三", u.PatientName);
             });
             Assert.NotEqual(units[0].Id, units[1].Id);
+        }
+
+        [Fact]
+        public void PerOrder_RebindingReusesTheDrugsScannedCodesInStateZero()
+        {
+            var lines = new List<ZyYaoFangPrescriptionDetail> { Line("CF1", 11, 2) };
+            var scanned = new List<YfTracingCode>
+            {
+                new YfTracingCode { Id = 501, ItemCode = "Y1", TracingCode = "81000000000000000001", State = 0 },
+                new YfTracingCode { Id = 502, ItemCode = "Y1", TracingCode = "81000000000000000002", State = 0 },
+            };
+
+            var units = YfSendDrugBindTracingModal.TracingBindingOrRepeat("P1", "张三", lines, scanned, false);
+
+            Assert.Equal(2, units.Count);
+            Assert.Equal(new long[] { 501, 502 }, units.Select(u => u.Id));
+            Assert.Equal(new[] { "81000000000000000001", "81000000000000000002" }, units.Select(u => u.TracingCode));
+            Assert.All(units, u => Assert.Equal(1, u.Update));
+            Assert.All(scanned, c => Assert.True(c.IsUsed));
         }
     }
 }
