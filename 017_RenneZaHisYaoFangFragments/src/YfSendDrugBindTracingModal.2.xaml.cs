@@ -96,13 +96,14 @@ namespace RenneZa.His.YaoFang.Fragments
                     {
                         ItemCode = i.Key.ItemCode,
                         ItemName = i.Key.ItemName,
-                        PatientName = i.Key.PatientName
+                        PatientName = i.Key.PatientName,
+                        TracingCode = string.Join(",", i.Select(p => p.TracingCode).Distinct())
                     })
                     .ToList();
                 foreach (var item in results)
                 {
                     var dr = dt.NewRow();
-                    dr["追溯码"] = item.ItemCode;
+                    dr["追溯码"] = item.TracingCode;
                     dr["药品名称"] = item.ItemName;
                     dr["患者姓名"] = item.PatientName;
                     dt.Rows.Add(dr);
