@@ -319,6 +319,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     yfDrug.Update(setColumns: (col, rec) =>
                     {
                         col.Add(UiDb.MetaDatas.YfZyTracingCode.IsProcessed);
+                        col.Add(UiDb.MetaDatas.YfZyTracingCode.IsUpdate);
                         col.Add(UiDb.MetaDatas.YfZyTracingCode.BoundTime);
                         col.Add(UiDb.MetaDatas.YfZyTracingCode.WardCode);
                         col.Add(UiDb.MetaDatas.YfZyTracingCode.WardName);
