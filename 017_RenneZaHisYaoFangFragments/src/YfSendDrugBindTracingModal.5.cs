@@ -162,6 +162,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     {
                         return;
                     }
+                    haveerrorrcode = false;
                     var step = 800;
                     var totalNum = curTracingCodeInfos.Count;
                     // Ceiling division. For example, 1601 codes with a step of 800 give 3 pages.
@@ -226,7 +227,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     {
                         WdMessageBox.Alert("药品追溯码绑定中的药品追溯码均已被绑定！", "操作提示！");
                     }
-                    // The dialog closes only when no warning or failed page was recorded.
+                    // The dialog closes only when no failed page or unmatched row was recorded.
                     // Otherwise it stays open for another attempt.
                     if (!haveerrorrcode && !haveredsetold)
                     {
@@ -314,12 +315,15 @@ namespace RenneZa.His.YaoFang.Fragments
                         var tracing = sendTraceCodes.FirstOrDefault(x => x.TracingCode == key7 || (string.IsNullOrEmpty(x.TracingCode) && tmpYnIds.Exists(y => x.ItemCode == Convert.ToString((object)((dynamic)y).ItemCode))));
                         if (tracing == null)
                         {
-                            tracing = sendTraceCodes.FirstOrDefault(x => x.TracingCode == key16);
-                            if (tracing == null && !ret_errorCode.Contains(code))
+                            tracing = isGe16 ? sendTraceCodes.FirstOrDefault(x => x.TracingCode == key16) : null;
+                            if (tracing == null)
                             {
-                                ret_errorCode.Add(code);
+                                if (!ret_errorCode.Contains(code))
+                                {
+                                    ret_errorCode.Add(code);
+                                }
+                                continue;
                             }
-                            continue;
                         }
                         ((YfZyTracingCode)tracing).TracingCode = code;
                         await CopyTraceWithAllRow(tracing, true);
