@@ -145,8 +145,8 @@ namespace RenneZa.His.YaoFang.Fragments
             // 找出最大上传次数
             int firstMax = TracingDatas.FirstOrDefault(item => item.ScanCount == max).ScanCount;
             // This keeps only rows at least two scans behind the highest count. With counts 5, 4
-            // and 3, only the row with 3 is kept, because 3 < 5 - 1. At least one such row must
-            // exist for the index below.
+            // and 3, only the row with 3 is kept, because 3 < 5 - 1. When no such row exists,
+            // nothing is copied.
             List<YfTracingCode> upDatas = TracingDatas.FindAll(item =>
             {
                 if (item.ScanCount >= firstMax - 1)
@@ -155,6 +155,8 @@ namespace RenneZa.His.YaoFang.Fragments
             });
             // Only the first lagging row is rebound per call. isAuto is true so that the copy is
             // written to the log.
+            if (upDatas.Count == 0)
+                return;
             await CopyTraceWithAllRow(upDatas[0], true);
         }
 
@@ -545,7 +547,7 @@ namespace RenneZa.His.YaoFang.Fragments
                             };
                         }
                     }
-                    else
+                    else if (HisParameters.Instance.IsApiInit)
                     {
                         // A registration with an empty response counts as failed. The message
                         // shows the package lookup's input and result.
@@ -655,8 +657,8 @@ namespace RenneZa.His.YaoFang.Fragments
                 // 发药机
 
                 var sqlParams = new Dictionary<string, object>();
-                // The leading ' ' keeps the IN list valid even with no rows. Result rows are read
-                // by position, using count to walk TracingDatas in the same order.
+                // The leading ' ' keeps the IN list valid even with no rows. Result rows are
+                // matched to TracingDatas rows by their TracingCode.
                 string sql = "SELECT TracingCode,TracingState,barcode1 FROM dbo.YF_ZY_TracingCode WHERE TracingCode in(' '," +
                     AddCodeParameters(TracingDatas.Select(item => item.TracingCode), sqlParams) + ")";
                 DataTable dt = await HisDBUtils.GetDatatableAsync(sql, sqlParams);
@@ -666,8 +668,9 @@ namespace RenneZa.His.YaoFang.Fragments
                 //遍历所有追溯码
                 foreach (var item in TracingDatas)
                 {
+                    DataRow stateRow = dt.Rows.Cast<DataRow>().FirstOrDefault(r => string.Equals(Convert.ToString(r[0]), item.TracingCode, StringComparison.OrdinalIgnoreCase));
                     //如果本地标记未绑码
-                    if (dt.Rows[count][1].Equals(1))
+                    if (stateRow != null && stateRow[1].Equals(1))
                         break;
 
                     //获取药品容易项目
@@ -676,7 +679,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         {"ItemCode",item.ItemCode },
                     }, "*");
                     // A drug missing from the cache only records its dispid. count still advances
-                    // so that result positions stay aligned with the rows.
+                    // so that ITEMNUM stays aligned with the rows.
                     if (YfInfoList.Count == 0)
                     {
                         //当无此药品信息计数
@@ -710,7 +713,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     ExpandoObject financeQxData = (ExpandoObject)basic.Clone();
 
                     // Fee records are only built for rows whose TracingState is 0.
-                    if (dt.Rows[count][1].Equals(0))
+                    if (stateRow != null && stateRow[1].Equals(0))
                     {
                         List<financeFeeDetailInfo> financeTailInfo = financeService.EXECUTE_QX_OR_TH_LOG_UPDATE2_A(item.DispId, item.PatId, item.Mrn, item.Visitid, item.ItemCode, item.Qty.ToDecimal(), item.TotalCnt.ToDecimal(), "0");
                         if (financeTailInfo != null && financeTailInfo.Count > 0)
@@ -1510,9 +1513,9 @@ namespace RenneZa.His.YaoFang.Fragments
                                         if (yfMap5.ContainsKey(jsonResult.Property("barcode")))//检查yfMap中存在返回的条码。
                                         {
                                             dynamic tracingCodeAssignItem = yfMap5[jsonResult.Property("barcode")];
-                                            tracingCodeItem.TraceStateDesc = jsonResult.Property("itemname");//update items in tradingCodeItem
-                                            tracingCodeItem.ZsUpCode = "1";
-                                            tracingCodeItem.ScanCount = jsonResult.Property("yycount");
+                                            tracingCodeAssignItem.TraceStateDesc = jsonResult.Property("itemname");//update items in tradingCodeItem
+                                            tracingCodeAssignItem.ZsUpCode = "1";
+                                            tracingCodeAssignItem.ScanCount = jsonResult.Property("yycount");
 
                                             updateWhereMap.Add("ZsCodeName", jsonResult.Property("itemname"));
                                             updateWhereMap.Add("ScanCount", jsonResult.Property("yycount"));
@@ -1653,13 +1656,12 @@ namespace RenneZa.His.YaoFang.Fragments
                     }
                 }
                 bool isYc = "1".Equals(itemType.ToString());
-                // Contains is a plain substring test, not a regex match. TracingCodeLength must
-                // therefore hold this exact text for every allowed length. For a 20-character code
-                // the text searched for is "长度=[\s\S]*20". The length is checked before the
+                // The text below is matched as a regex against TracingCodeLength. For a
+                // 20-character code the pattern is "长度=[\s\S]*20". The length is checked before the
                 // TraceWMCode shortcut, so a code equal to TraceWMCode must also have an allowed
                 // length.
                 string length = string.Format(@"长度=[\s\S]*{0}", tracingCode.Length);
-                if (isYc && !TracingCodeLength.Contains(length))
+                if (isYc && !Regex.IsMatch(TracingCodeLength, length))
                 {
                     WdMessageBox.Alert(alertMsg + "无匹配的追溯码，请绑定正确的追溯码", "提示信息");
                     tracingRow.TracingCode = "";
