@@ -534,8 +534,8 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 Loading?.Show();
                 // Merging runs only when NotHzState is true. Otherwise the method just shows and
-                // hides the loading overlay. Any exception leaves the previous summary and total
-                // in place.
+                // hides the loading overlay. Any exception is shown and clears the previous
+                // summary lines; the total is left in place.
                 if (!NotHzState)
                     return;
 
@@ -588,8 +588,11 @@ namespace RenneZa.His.YaoFang.Fragments
                 HuiZongChooseDatas = new ObservableCollection<ZyPrescriptionDetailExt>(chooseDatas.OrderBy(t => t.Depart));
                 ChooseMsg = $"合计项目：{chooseDatas.Count}条，合计金额：{ money}元";
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                HuiZongChooseDatas = new ObservableCollection<ZyPrescriptionDetailExt>();
+                ChooseMsg = "";
+                RenneZa.His.Common.WdWinUtils.Alert(Messager, ex.Message, RenneZa.Common.Constant.IconType.Error);
             }
             finally
             {
@@ -857,6 +860,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     if (HZChuFangMainRowData.ChuFangDetailsDatas == null || HZChuFangMainRowData.ChuFangDetailsDatas.Count == 0)
                     {
                         var chuFangDetailDatas = new List<ZyPrescriptionDetailExt>();
+                        var rowData = HZChuFangMainRowData;
 
                         if (DebugMode)
                         {
@@ -892,11 +896,11 @@ namespace RenneZa.His.YaoFang.Fragments
                         else
                         {
                             SetCallJobName(MethodBase.GetCurrentMethod().Name);
-                            chuFangDetailDatas = await SendTask(() => new YaoFangService().QueryPrescriptionHuiZongDetailData(HZChuFangMainRowData.ApplyNo));
+                            chuFangDetailDatas = await SendTask(() => new YaoFangService().QueryPrescriptionHuiZongDetailData(rowData.ApplyNo));
                         }
 
 
-                        HZChuFangMainRowData.ChuFangDetailsDatas = chuFangDetailDatas;
+                        rowData.ChuFangDetailsDatas = chuFangDetailDatas;
                     }
                 #endregion
             }
