@@ -1205,7 +1205,8 @@ namespace RenneZa.His.YaoFang.Fragments
         }
 
         /// <summary>
-        /// Drops the dispensed row and moves the selection to the first remaining row.
+        /// Drops the dispensed row and moves the selection to the first remaining row, or clears
+        /// it when none remains.
         /// </summary>
         private void RefreshListAfterSend(MzSettlementExt rowData)
         {
@@ -1214,6 +1215,10 @@ namespace RenneZa.His.YaoFang.Fragments
             if (datas?.Count > 0)
             {
                 PrescriptionRow = datas[0];
+            }
+            else
+            {
+                PrescriptionRow = null;
             }
         }
 

@@ -200,7 +200,9 @@ namespace RenneZa.His.YaoFang.Fragments
                         JsonResultData jsonResultData = new JsonResultData();
                         if (addTable.Rows.Count > 0)
                         {
-                            string tableJson = Newtonsoft.Json.JsonConvert.SerializeObject(addTable);
+                            DataSet addSet = new DataSet();
+                            addSet.Tables.Add(addTable);
+                            string tableJson = Newtonsoft.Json.JsonConvert.SerializeObject(addSet);
                             jsonResultData.ResultDataValue = tableJson;
                             DataSet ds1 = Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(jsonResultData.ResultDataValue);
                             Main.His_Device.ytqzs_add_yptmlist(ds1);
@@ -316,11 +318,14 @@ namespace RenneZa.His.YaoFang.Fragments
         private void RefreshListAfterSend(YaoFangPrescription rowData)
         {
             PrescriptionDatas.Remove(rowData);
-            // When the last row is removed, PrescriptionRow keeps pointing at the removed row
-            // because nothing replaces it.
+            // When the last row is removed, the selection is cleared.
             if (PrescriptionDatas?.Count > 0)
             {
                 PrescriptionRow = PrescriptionDatas[0];
+            }
+            else
+            {
+                PrescriptionRow = null;
             }
         }
         /// <summary>
@@ -480,7 +485,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     CountQueryData(row.TraceNo, PrescriptionRow);
                 }
                 //调用按钮后刷新药方数据和药方详情数据
-                RefreshListAfterSend(PrescriptionRow);
+                await LoadFaYaoDatas();
             });
 
         }
