@@ -1200,7 +1200,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             finally
             {
-                this.Loading.Hide();
+                this.Loading?.Hide();
             }
         }
 

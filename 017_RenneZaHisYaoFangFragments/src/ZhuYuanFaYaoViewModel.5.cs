@@ -76,7 +76,7 @@ namespace RenneZa.His.YaoFang.Fragments
             }
             finally
             {
-                Loading.Hide();
+                Loading?.Hide();
             }
         }
 
