@@ -40,7 +40,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       if (prescriptions?.Count > 0)
       {
         this.PrescriptionRow = prescriptions[0];
-        if (string.IsNullOrEmpty(patientCode))
+        if (!string.IsNullOrEmpty(patientCode))
           this.PrescriptionRow.GzHealthPatientCode = patientCode;
       }
       else
@@ -53,7 +53,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
     finally
     {
-      this.Loading.Hide();
+      this.Loading?.Hide();
     }
   }
 
