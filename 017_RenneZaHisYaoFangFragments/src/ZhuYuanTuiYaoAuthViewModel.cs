@@ -223,9 +223,9 @@ namespace RenneZa.His.YaoFang.Fragments
         private void OnCommandAllRows(object obj)
         {
             // The parameter "all" selects every row and any other value clears every selection.
-            // This throws if no query has filled the list yet.
+            // Nothing happens if no query has filled the list yet.
             bool isAll = string.Equals("all", obj?.ToString());
-            foreach (var item in PrescriptionDetailDatas)
+            foreach (var item in PrescriptionDetailDatas ?? new ObservableCollection<ZyYaoFangPrescriptionDetail>())
             {
                 item.IsSelected = isAll;
             }
