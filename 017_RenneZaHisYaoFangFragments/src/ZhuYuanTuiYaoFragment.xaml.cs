@@ -141,6 +141,9 @@ namespace RenneZa.His.YaoFang.Fragments
                     this.Model.OnCommandPrint(null);
                 }
 
+                foreach (var item in list) {
+                    item.BackCount = 0;
+                }
                 list = null;
             } catch (Exception err) {
                 WdWinUtils.Alert(this.Messager, err.Message, IconType.Error);
