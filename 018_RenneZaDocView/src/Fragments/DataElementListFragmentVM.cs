@@ -374,7 +374,7 @@ namespace RenneZa.DocView.Fragments
         /// </summary>
         public void FindDateElement()
         {
-            if (!string.IsNullOrEmpty(Keywords))
+            if (!string.IsNullOrEmpty(Keywords) && DEList != null)
             {
                 string keywords = Keywords.ToLower();
                 // Only the first match in DEList order is taken, so repeating a search selects the
@@ -489,6 +489,8 @@ namespace RenneZa.DocView.Fragments
         /// </summary>
         private async void LoadDataElementItem(DataElement de)
         {
+            try
+            {
             switch(Mode)
             {
                 case DataElementMode.选择:
@@ -533,6 +535,12 @@ namespace RenneZa.DocView.Fragments
                         DataElementItems = null;
                     }
                     break;
+            }
+            }
+            catch (Exception ex)
+            {
+                Message = $"查询数据元项目出错：{ex.Message}";
+                MessageLevel = IconType.Error;
             }
         }
 

@@ -639,7 +639,7 @@ namespace RenneZa.DocView.Fragments
 
         public void FindDateElement()
         {
-            if (!string.IsNullOrEmpty(Keywords))
+            if (!string.IsNullOrEmpty(Keywords) && DEList != null)
             {
                 // Only the first match in DEList load order is selected. The name match ignores
                 // case. Phonetic codes were lower-cased on load, so the lower-cased keyword

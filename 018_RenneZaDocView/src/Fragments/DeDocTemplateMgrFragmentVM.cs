@@ -352,7 +352,7 @@ namespace RenneZa.DocView.Fragments
 
         public void FindDateElement()
         {
-            if (!string.IsNullOrEmpty(Keywords))
+            if (!string.IsNullOrEmpty(Keywords) && DEList != null)
             {
                 // Only the first match is selected. Name matching ignores case, and PyCode and
                 // WbCode were stored in lower case at load, so the lowered keywords match them.
