@@ -729,6 +729,12 @@ namespace RenneZa.DocView.Fragments
                                 de.NormalMin = dateNumberText.NormalMinValue;
                                 de.Format = dateNumberText.Format;
                                 de.Length = dateNumberText.Length;
+                                if (Mode == DataElementMode.日期)
+                                {
+                                    IsDateTime = de.Digits == 1;
+                                    IsDate = de.Digits == 2;
+                                    IsTime = de.Digits == 3;
+                                }
                             }
                             break;
                         //复杂类型数据集
@@ -763,6 +769,8 @@ namespace RenneZa.DocView.Fragments
             // Only the choice and complex modes have detail items. Other modes leave
             // DataElementItems as it was. An empty or null result sets it to null, not to an empty
             // list.
+            try
+            {
             switch (Mode)
             {
                 case DataElementMode.选择:
@@ -815,6 +823,12 @@ namespace RenneZa.DocView.Fragments
                     }
                     break;
 
+            }
+            }
+            catch (Exception ex)
+            {
+                Message = $"数据元详情加载失败:{ex.Message}";
+                MessageLevel = IconType.Warning;
             }
         }
 
