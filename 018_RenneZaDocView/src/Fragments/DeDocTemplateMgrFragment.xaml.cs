@@ -39,7 +39,7 @@ namespace RenneZa.DocView.Fragments
             NameValueCollection param = type is NameValueCollection ? type as NameValueCollection : new NameValueCollection();
 
             // ParentModule and ModuleId must be set before LoadData runs.
-            this.Model.ParentModule = param["parentPart"].ToString();
+            this.Model.ParentModule = param["parentPart"]?.ToString() ?? string.Empty;
             this.Model.ModuleId = MODULE_ID;
             await this.Model.LoadData(this.Model.RootId);
         }
