@@ -738,7 +738,15 @@ namespace RenneZa.DocView.Fragments
                 return;
             }
 
-            await Api().DictDeDocTmplApi.Update(new Dictionary<string, object>() { { "Id", de.Id }, { "Name", fragment.Model.Name } });
+            try
+            {
+                await Api().DictDeDocTmplApi.Update(new Dictionary<string, object>() { { "Id", de.Id }, { "Name", fragment.Model.Name } });
+            }
+            catch (Exception e)
+            {
+                ShowErrorMsg("模板名称更新失败：" + e.Message, IconType.Warning);
+                return;
+            }
             WdMessageBox.Alert("模板名称更新成功！", "提示");
             // Only the category's list cache is dropped. Content stays cached because the template
             // Id is unchanged.
