@@ -85,7 +85,7 @@ namespace RenneZa.DocView.Fragments
                 if (nowType != null)
                 {
                     parent = nowType.Parent;
-                    parent.Children.Remove(nowType);
+                    if (parent != null) parent.Children.Remove(nowType);
                 }
                 else
                 {
