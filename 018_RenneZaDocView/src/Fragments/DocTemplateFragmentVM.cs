@@ -108,6 +108,10 @@ namespace RenneZa.DocView.Fragments
         {
             //病历分类列表
             BLList = await _docService.GetTemplateTypeList(DocSysParam.HospitalCode);
+            foreach (var root in BLTypes)
+            {
+                root.Children.Clear();
+            }
 
             var system = BLTypes[0];
             var keshi = BLTypes[2];
@@ -388,7 +392,7 @@ namespace RenneZa.DocView.Fragments
                 }
                 var editFragment = new EditDocTemplateFragment(id, isOtherHospital, ParentModule);
                 // Closing the tab removes its entry, so the next open creates a new editor.
-                editFragment.ClosedEvent = new EventHandler((o, e) => { if (SelectedTemplate != null) templateFragments.Remove(id); });
+                editFragment.ClosedEvent = new EventHandler((o, e) => { templateFragments.Remove(id); });
                 Fragment.FragmentPushTab(editFragment, DocResource.EditTemplateTabTitle + SelectedTemplate.Name, null);
                 templateFragments[id] = editFragment;
             }
