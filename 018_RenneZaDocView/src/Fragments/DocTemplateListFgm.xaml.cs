@@ -201,9 +201,9 @@ namespace RenneZa.DocView.Fragments
         public BingLiTemplateType FindType(BingLiTemplateType root, string id, string name)
         {
             name = name ?? "";
-            // A node matches when its StandardId text equals id or its Name contains name as a
-            // substring; the node itself is tested before its children, depth first.
-            if ((root != null && root.StandardId.ToString().Equals(id)) || root?.Name.Contains(name) == true)
+            // A node matches when its StandardId text equals id or its Name contains a non-empty
+            // name as a substring; the node itself is tested before its children, depth first.
+            if ((root != null && root.StandardId.ToString().Equals(id)) || (name.Length > 0 && root?.Name.Contains(name) == true))
             {
                 return root;
             }
