@@ -113,7 +113,7 @@ namespace RenneZa.DocView.Fragments
         public void PostParams(Object type)
         {
             var param = type as System.Collections.Specialized.NameValueCollection ?? new System.Collections.Specialized.NameValueCollection();
-            Model.ParentModule = param["ParentModule"].ToString(); 
+            Model.ParentModule = param["ParentModule"] ?? string.Empty; 
             // The parent module must be set first because the view model's constructor takes it;
             // design mode and the owner are set before data loads.
             Model.EmrVM = new ViewModels.WdDocViewViewModel(EmrView, Model.ParentModule);
