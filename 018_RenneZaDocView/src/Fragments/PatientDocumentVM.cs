@@ -678,7 +678,14 @@ namespace RenneZa.DocView.Fragments
         /// </summary>
         private async void OnReSyncDocumentContentCommand(object obj)
         {
-            await ReSyncDocumentContent(true);
+            try
+            {
+                await ReSyncDocumentContent(true);
+            }
+            catch (Exception e1)
+            {
+                this.FragmentVM?.ShowErrorMsg("重新同步发生了异常:" + e1.Message, IconType.Error);
+            }
         }
 
         #region 检查项图片插入
