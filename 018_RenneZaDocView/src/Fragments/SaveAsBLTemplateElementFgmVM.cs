@@ -160,7 +160,7 @@ namespace RenneZa.DocView.Fragments
 
         public string GetSelectedTypeId()
         {
-            if ("-1".Contains(SelectedItem.ID))
+            if (SelectedItem.ID.StartsWith("-", StringComparison.Ordinal))
             {
                 return "0";
             }
@@ -179,7 +179,7 @@ namespace RenneZa.DocView.Fragments
         {
             Controls.Component.WDTreeItem TopType = GetTopType();
 
-            return "-2".Equals(TopType.ID);
+            return "-3".Equals(TopType.ID);
         }
 
         /// <summary>
