@@ -80,7 +80,7 @@ namespace RenneZa.DocView.Fragments
             {
                 dynamic data = item.Data;
                 string key = keywords.ToLower();
-                if (((string)data.Name).ToLower().Contains(key) || ((string)data.NameFullPath).ToLower().Contains(key) || ((string)data.Alias).ToLower().Contains(key))
+                if (((string)data.Name).ToLower().Contains(key) || (((string)data.NameFullPath) ?? string.Empty).ToLower().Contains(key) || (((string)data.Alias) ?? string.Empty).ToLower().Contains(key))
                 {
                     return true;
                 }
