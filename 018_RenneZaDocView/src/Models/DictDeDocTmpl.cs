@@ -130,7 +130,6 @@ namespace RenneZa.DocView.Models
         ///模板分类
         /// </summary>
         [JsonProperty]
-		[JsonConverter(typeof(JavaBoolConvert))]
         public Int32 Type
         {
             get
