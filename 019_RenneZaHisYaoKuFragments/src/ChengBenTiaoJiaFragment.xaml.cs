@@ -395,9 +395,9 @@ namespace RenneZa.His.YaoKu.Fragments
             decimal number = 0, dif = 0;
             foreach (dynamic item in Model.Items)
             {
-                // numberAfter is parsed as a long, so a fractional or empty value throws
-                // FormatException. A null field formats as "" and throws too.
-                item.number = long.Parse($"{item.numberAfter}") * decimal.Parse($"{item.costPriceAfter}");
+                // An empty value throws FormatException. A null field formats as "" and throws
+                // too.
+                item.number = decimal.Parse($"{item.numberAfter}") * decimal.Parse($"{item.costPriceAfter}");
                 item.difference = item.number - decimal.Parse($"{item.numberBefore}");
                 number += decimal.Parse($"{item.numberAfter}");
                 dif += item.difference;
