@@ -199,9 +199,12 @@ namespace RenneZa.His.YaoKu.Fragments
                     // is looked up in a Dictionary<long, string> through dynamic dispatch. Only
                     // the first line with a code is stored, so the second and third copies are
                     // both reported against that first line.
-                    if (codeIndex.ContainsKey(control.DRUG_CODE))
-                        errors.Add("药品" + (index + 1) + "与第" + codeIndex[control.DRUG_CODE] + "个药品重复！");
-                    else codeIndex.Add(control.DRUG_CODE, "药品" + (index + 1) + "（" + control.PRICE_PERCENTAGE + "，" + control.DRUG_CODE + "）");
+                    if (fields.ContainsKey("DRUG_CODE") && fields["DRUG_CODE"] != null)
+                    {
+                        if (codeIndex.ContainsKey(control.DRUG_CODE))
+                            errors.Add("药品" + (index + 1) + "与第" + codeIndex[control.DRUG_CODE] + "个药品重复！");
+                        else codeIndex.Add(control.DRUG_CODE, "药品" + (index + 1) + "（" + (fields.ContainsKey("PRICE_PERCENTAGE") ? fields["PRICE_PERCENTAGE"] : null) + "，" + control.DRUG_CODE + "）");
+                    }
 
                     // The key is checked first because reading a member that is absent from an
                     // ExpandoObject throws.
