@@ -127,7 +127,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 args.Add("q-dosage", Model.DepartmentValue);
                 args.Add("q-way", Model.WayValue);
 
-                var page = await YkCoreApi.ListByPage(BaseData.YK_Query_Chuku_Detail_New, args, Model.PageSize, Model.PageIndex);
+                var page = await YkCoreApi.ListByPage(BaseData.YK_Query_Chuku_Detail_New, args, Model.PageSize, index);
                 Model.SelectedItem = null;
                 Model.PageIndex = index;
                 Model.PageTotal = page.Total;
@@ -181,8 +181,8 @@ namespace RenneZa.His.YaoKu.Fragments {
                 decimal sum0 = 0.0M;
                 decimal sum1 = 0.0M;
                 foreach (var item in list) {
-                    // The row count is only summed outside the summary view, so in view 4 it stays
-                    // 0. Cost goes into sum1 in every view.
+                    // The row count sums TOTALITEMS outside the summary view; in view 4 each row
+                    // counts as one. Cost goes into sum1 in every view.
                     if (Model.QueryIndex != 4) {
                         int itemCount = 0;
                         // Values that do not parse, including null read as an empty string, add
@@ -196,6 +196,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                         }
                     }
                     else {
+                        count++;
                         decimal itemSum0 = 0.0M;
                         if (decimal.TryParse((item as dynamic).COST + "", out itemSum0)) {
                             sum1 += itemSum0;
@@ -211,7 +212,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 }
                 Model.TjFmtStr0 = string.Format("总计：{0}条    零售额：{1:F4}元    成本额：{2:F4}元", count, sum0, sum1);
                 Model.TjFmtStr1 = string.Format("总计：{0}条    金额：{1:F4}元", count, sum1);
-                Model.TjFmtStr4 = string.Format("总计：{0}条    成本额：{1:F4}元   利润：{2:F4}元", sum0, sum1, sum0 - sum1);
+                Model.TjFmtStr4 = string.Format("总计：{0}条    成本额：{1:F4}元   利润：{2:F4}元", count, sum1, sum0 - sum1);
             }
         }
 
