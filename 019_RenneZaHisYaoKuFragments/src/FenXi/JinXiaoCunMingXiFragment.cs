@@ -43,12 +43,13 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
 
         //构造方法
         public JinXiaoCunMingXiFragment(string id, string name, string specs, string drugStockId, DateTime dateStart, DateTime dateEnd)
-            : this(id, name, specs, drugStockId)
         {
-            // The chained constructor has already started a refresh, which reads its dates before
-            // its first await, so these dates take effect on the next refresh.
+            // The dates are set before InitializeData starts the first refresh, which reads them
+            // before its first await.
+            InitializeComponent();
             Model.DateStart = dateStart;
             Model.DateEnd = dateEnd;
+            InitializeData(id, name, specs, drugStockId);
         }
 
         //初始化数据信息
