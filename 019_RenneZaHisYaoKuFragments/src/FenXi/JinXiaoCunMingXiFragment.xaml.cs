@@ -58,9 +58,10 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         /// </summary>
         internal void BussTypeChanged()
         {
-            // With no source rows, Items is left as it is.
+            // With no source rows, Items is cleared.
             if ((MdDatas?.Count ?? 0) == 0)
             {
+                Items = new ObservableCollection<object>();
                 return;
             }
 
