@@ -35,6 +35,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         private void InitializeData()
         {
+            var refreshStarted = false;
             try
             {
                 Model.WaitMessage = "正在获得数据...";
@@ -58,6 +59,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 // OnCommandRefresh is async void. Errors after its first await are reported inside
                 // it and never reach the catch below.
+                refreshStarted = true;
                 OnCommandRefresh(null);
 
                 Focus();
@@ -68,7 +70,10 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             finally
             {
-                Model.WaitMessage = null;
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
 

@@ -73,6 +73,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// <returns></returns>
         private async void InitializeData()
         {
+            var refreshStarted = false;
             try
             {
                 Model.WaitMessage = "正在初始化数据...";
@@ -148,6 +149,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
 
                 // A null argument makes the refresh keep the current Model.PageIndex.
+                refreshStarted = true;
                 OnCommandRefresh(null);
 
                 Focus();
@@ -158,8 +160,10 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             finally
             {
-
-                Model.WaitMessage = null;
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
 

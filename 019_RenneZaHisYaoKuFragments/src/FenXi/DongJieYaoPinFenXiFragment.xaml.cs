@@ -32,6 +32,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         /// </summary>
         private async void InitializeData(string flow)
         {
+            var refreshStarted = false;
             try
             {
                 Flow = flow;
@@ -42,6 +43,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 var units = await BaseUnitApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
                 // Unit ids become string keys, so lookups must pass the id as text.
                 Model.Units = units?.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
+                refreshStarted = true;
                 OnCommandRefresh(null);
                 Focus();
             }
@@ -51,7 +53,10 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
             }
             finally
             {
-                Model.WaitMessage = null;
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
         protected override void InitialCommand()

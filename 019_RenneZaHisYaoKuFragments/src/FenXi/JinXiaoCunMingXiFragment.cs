@@ -55,6 +55,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         //初始化数据信息
         private void InitializeData(string id, string name, string specs, string drugStockId)
         {
+            var refreshStarted = false;
             try
             {
                 ModelId = id;
@@ -70,6 +71,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 // that as an initialization failure.
                 Model.Users = users.ToDictionary(k => (object) k.UserAcct, v => (object) v.Name);
                 //查询数据信息
+                refreshStarted = true;
                 this.OnCommandRefresh(null);
                 //聚焦事件
                 Focus();
@@ -82,9 +84,11 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
             }
             finally
             {
-                // The refresh returns at its first await, so this can clear the wait text while
-                // data is still loading.
-                Model.WaitMessage = null;
+                // Once the refresh has started, it clears the wait text itself when data is loaded.
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
 

@@ -45,6 +45,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void InitializeData(string drugStockId, string title)
         {
+            var refreshStarted = false;
             try
             {
                 // This is stored before the first refresh, which reads it.
@@ -79,6 +80,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 }
 
                 // This runs only after every lookup table has been filled.
+                refreshStarted = true;
                 OnCommandRefresh(null);
                 this.Focus();
             }
@@ -88,7 +90,10 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
             }
             finally
             {
-                Model.WaitMessage = null;
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
 

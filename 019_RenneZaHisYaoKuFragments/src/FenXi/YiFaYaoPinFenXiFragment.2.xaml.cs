@@ -33,6 +33,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
         /// </summary>
         private async void InitializeData(string flow)
         {
+            var refreshStarted = false;
             try
             {
                 Flow = flow;
@@ -47,6 +48,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 // Unit lookups are keyed by the Id's string form, not by the numeric Id.
                 Model.Units = units?.ToDictionary<BaseUnit, object, object>(k => k.Id.ToString(), v => v.Name);
 
+                refreshStarted = true;
                 OnCommandRefresh(null);
                 Focus();
             }
@@ -56,7 +58,10 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
             }
             finally
             {
-                Model.WaitMessage = null;
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
             }
         }
 
