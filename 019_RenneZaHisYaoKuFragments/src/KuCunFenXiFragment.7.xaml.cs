@@ -71,7 +71,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.FareTypes = feeData.ToDictionary(e => (object)e.Id, e => e.Name as object);
                 Model.FareTypeValue = "";
                 //基药
-                Model.Basics = new Dictionary<dynamic, dynamic> { { "全部", "" }, { "Y", "是" }, { "N", "否" } };
+                Model.Basics = new Dictionary<dynamic, dynamic> { { "", "全部" }, { "Y", "是" }, { "N", "否" } };
                 Model.BasicValue = "";
                 //剂型
                 List<CachedBaseDict> dosageData = HisLocalCacheUtil.LoadBaseDict("yaopin_jixing");
