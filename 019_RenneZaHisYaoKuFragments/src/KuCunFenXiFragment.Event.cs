@@ -212,6 +212,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
             }
 
+            Model.WaitMessage = null;
             //继续查询
             OnCommandRefresh(null);
             // Counts only resets that completed. Skipped and failed rows are excluded.
