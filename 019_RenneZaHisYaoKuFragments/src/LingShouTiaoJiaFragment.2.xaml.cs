@@ -474,7 +474,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         {"manufacturerName", Model.ManufacturerName},
                         {"remark", Model.Remark},
                         {"status", isSave ? "1" : "2"},
-                        {"loginUser", HisApplication.his.HospitalCode + Model.Author},
+                        {"loginUser", HisApplication.his.HospitalCode + HisApplication.his.UserAccount},
                         {"hospitalCode", HisApplication.his.HospitalCode},
                         {"detailList", jsonDetailList},
                         {"documentNumber", Model.DocumentNumber},
