@@ -92,7 +92,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     var item = Model.Item;
                     // Counted total in pill units. For example, 2 boxes × 10 + 5 pills = 25.
-                    var value = int.Parse($"{item.SpecificationX}") * Model.NumBox + Model.NumPill;
+                    var value = (item.BigProperty == item.SmallProperty ? 1 : int.Parse($"{item.SpecificationX}")) * Model.NumBox + Model.NumPill;
                     var cell = new YkInventoryDetail
                     {
                         ProduceBatchNo = Model.Item.ProduceBatchNo,
