@@ -197,6 +197,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             catch (Exception ex)
             {
+                Model.WaitMessage = null;
                 Model.ShowMessage(ex, "操作失败", IconType.Warning);
             }
                 
@@ -383,7 +384,15 @@ namespace RenneZa.His.YaoKu.Fragments
             // The clear runs only when the user presses OK.
             if(MessageBox.Show(ParentWindow, "你要是不小心点了,就别操作", "是否清空实存数量", MessageBoxButton.OKCancel, MessageBoxImage.Question)==MessageBoxResult.OK)
             {
-                await YkInventoryDetailApi.Clear(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, Model.Model.Id, Model.Model.HeBingBatchNo);
+                try
+                {
+                    await YkInventoryDetailApi.Clear(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, Model.Model.Id, Model.Model.HeBingBatchNo);
+                }
+                catch (Exception ex)
+                {
+                    Model.ShowMessage(ex, "操作失败", IconType.Warning);
+                    return;
+                }
                 Model.Message = "清除实存数完成";
                 Model.MessageLevel = IconType.Info;
                 // Reloads with null so the first-load fallback is not repeated.
