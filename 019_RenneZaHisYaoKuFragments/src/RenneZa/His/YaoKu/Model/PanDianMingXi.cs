@@ -108,10 +108,10 @@ namespace RenneZa.His.YaoKu.Model
             var large = units.FirstOrDefault(m => string.Equals(m.药品编号, 计价单位))?.药品编号;
             换算关系 = "1" + small + "=" + 换算关系1 + large;
 
-            // Only the side matching the sign is set, and 盘亏数量 keeps its negative sign. At zero,
-            // both keep their earlier values.
-            if (盈亏数量 > 0) 盘盈数量 = 盈亏数量;
-            else if (盈亏数量 < 0) 盘亏数量 = 盈亏数量;
+            // Only the side matching the sign holds a value, and 盘亏数量 keeps its negative sign. The
+            // other side is 0, and at zero both are 0.
+            盘盈数量 = 盈亏数量 > 0 ? 盈亏数量 : 0;
+            盘亏数量 = 盈亏数量 < 0 ? 盈亏数量 : 0;
 
             实存数量 = 库存数量 + 盈亏数量;
 

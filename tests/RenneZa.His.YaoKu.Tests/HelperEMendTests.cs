@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using RenneZa.His.YaoKu.Model;
+using Xunit;
+
+namespace RenneZa.His.YaoKu.Tests
+{
+    public class HelperEMendTests
+    {
+        static dynamic Unit(string codeKey, string code, string nameKey, string name)
+        {
+            IDictionary<string, object> u = new ExpandoObject();
+            u[codeKey] = code;
+            u[nameKey] = name;
+            return u;
+        }
+
+        [Fact]
+        public void StockCountRowClearsTheOtherSideWhenTheDifferenceChangesSign()
+        {
+            var row = new PanDianMingXi { 辅助单位 = "盒", 计价单位 = "片", 库存数量 = 25, 换算关系1 = 10, 盈亏数量 = -3 };
+            var units = new List<dynamic> { Unit("药品编号", "盒", "名称", "盒"), Unit("药品编号", "片", "名称", "片") };
+            row.Update(units);
+            row.盈亏数量 = 2;
+            row.Update(units);
+            Assert.Equal(new[] { 2, 0 }, new[] { row.盘盈数量, row.盘亏数量 });
+            row.盈亏数量 = 0;
+            row.Update(units);
+            Assert.Equal(new[] { 0, 0 }, new[] { row.盘盈数量, row.盘亏数量 });
+        }
+    }
+}
