@@ -29,5 +29,29 @@ namespace RenneZa.His.YaoKu.Tests
             row.Update(units);
             Assert.Equal(new[] { 0, 0 }, new[] { row.盘盈数量, row.盘亏数量 });
         }
+
+        [Fact]
+        public void PharmacyRequisitionLineScalesPricesOnlyOnceOverRepeatedUpdates()
+        {
+            var line = new YaoFangShenLing { 辅助单位 = "盒", 计量单位 = "盒", 计价单位 = "片", 换算关系1 = 10, 单价 = 2.5m, 零售单价 = 4m, 数量 = 3 };
+            var units = new List<dynamic> { Unit("编号", "盒", "名称", "盒"), Unit("编号", "片", "名称", "片") };
+            line.Update(units);
+            line.Update(units);
+            Assert.Equal(25m, line.单价);
+            Assert.Equal(40m, line.零售单价);
+            Assert.Equal(75m, line.金额);
+        }
+
+        [Fact]
+        public void TransferLineScalesPricesOnlyOnceOverRepeatedUpdates()
+        {
+            var line = new YaoPinDiaoBo { 辅助单位 = "盒", 计量单位 = "盒", 计价单位 = "片", 换算关系1 = 10, 单价 = 2.5m, 零售单价 = 4m, 数量 = 3 };
+            var units = new List<dynamic> { Unit("Code", "盒", "Name", "盒"), Unit("Code", "片", "Name", "片") };
+            line.Update(units);
+            line.Update(units);
+            Assert.Equal(25m, line.单价);
+            Assert.Equal(40m, line.零售单价);
+            Assert.Equal(75m, line.金额);
+        }
     }
 }

@@ -42,6 +42,7 @@ namespace RenneZa.His.YaoKu.Model
         public int 换算关系1 { get => GetInt("换算关系1"); set => SetInt(value, "换算关系1"); }
         public string CHOSCODE { get=>GetString("CHOSCODE");set=>SetValue(value,"CHOSCODE");}
         public string 产地 { get=>GetString("产地");set=>SetValue(value,"产地");}
+        private bool 单价已换算;
 
         /// <summary>
         /// One bad row throws out of the whole call, so no partial list is returned.
@@ -152,6 +153,7 @@ namespace RenneZa.His.YaoKu.Model
             // Quantity starts at zero after a drug is chosen, so totals from Update stay zero
             // until a quantity is entered. 金额, 单据编号 and 行序 keep their earlier values.
             数量 = 0;
+            单价已换算 = false;
         }
 
         public void Update(List<dynamic> units)
@@ -165,12 +167,13 @@ namespace RenneZa.His.YaoKu.Model
             换算关系 = ":" + mainUnit + ":" + 换算关系1 + auxUnit;
 
             // When the auxiliary unit equals the measuring unit, both unit prices are multiplied
-            // by 换算关系1 and passed through Commons.YaoFuPingFort. Each further call multiplies them
-            // again.
-            if(辅助单位 == 计量单位)
+            // by 换算关系1 and passed through Commons.YaoFuPingFort. This happens once until
+            // FillYaoPin loads new prices.
+            if(辅助单位 == 计量单位 && !单价已换算)
             {
                 单价 = Commons.YaoFuPingFort((换算关系1 * 单价));
                 零售单价 = Commons.YaoFuPingFort((换算关系1 * 零售单价));
+                单价已换算 = true;
             }
 
             // Totals use the prices after any scaling above, so they must stay last. For example,

@@ -187,6 +187,7 @@ namespace RenneZa.His.YaoKu.Model
             get { return this.GetString("Origin"); }
             set { this.SetValue(value, "Origin"); }
         }
+        private bool 单价已换算;
         /// <summary>
         /// Converts rows in order. The first row that fails to parse throws, and no partial list is
         /// returned.
@@ -299,6 +300,7 @@ namespace RenneZa.His.YaoKu.Model
             换算关系 = value.ConversionRelation;
             规格 = value.Specifications;
             数量 = 0;
+            单价已换算 = false;
         }
         /// <summary>
         /// 按单位字典生成换算关系并计算金额
@@ -312,12 +314,13 @@ namespace RenneZa.His.YaoKu.Model
             // For example, unit names "Box" and "Tablet" with 换算关系1 = 10 give "Box10Tablet".
             换算关系 = "" + 计量名称 + "" + 换算关系1 + 计价名称;
             // When the auxiliary unit equals the measuring unit, the per-unit prices are scaled by
-            // 换算关系1. This also holds when both are null. The scaling is applied on every call, so
-            // calling Update twice on such a line scales the prices twice.
-            if (string.Equals(辅助单位, 计量单位))
+            // 换算关系1. This also holds when both are null. The scaling is applied once until
+            // FillYaoPin loads new prices.
+            if (string.Equals(辅助单位, 计量单位) && !单价已换算)
             {
                 单价 = Commons.YaoFuPingFort(换算关系1 * 单价);
                 零售单价 = Commons.YaoFuPingFort(换算关系1 * 零售单价);
+                单价已换算 = true;
             }
             // The amounts must come after the scaling above so they use the scaled prices. For
             // example, 数量 3 × 单价 2.50 = 7.50.
