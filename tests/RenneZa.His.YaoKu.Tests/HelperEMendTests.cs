@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using System.Xml.Linq;
 using RenneZa.His.YaoKu.Model;
 using Xunit;
 
@@ -52,6 +53,15 @@ namespace RenneZa.His.YaoKu.Tests
             Assert.Equal(25m, line.单价);
             Assert.Equal(40m, line.零售单价);
             Assert.Equal(75m, line.金额);
+        }
+
+        [Fact]
+        public void TransferLineWritesItsApprovalNumber()
+        {
+            var line = new YaoPinDiaoBo { 批准文号 = "国药准字H20000001" };
+            var element = new XElement("item");
+            line.PutElements(element);
+            Assert.Equal("国药准字H20000001", element.Element("ApprovalNumber").Value);
         }
     }
 }

@@ -271,7 +271,7 @@ namespace RenneZa.His.YaoKu.Model
             element.Add(new XElement("InventoryRecord", 库存流水));
             element.Add(new XElement("UnitCode", 单位编码));
             element.Add(new XElement("AuxiliaryUnit", 辅助单位));
-            element.Add(new XElement("ApprovalNumber", null));
+            element.Add(new XElement("ApprovalNumber", 批准文号));
             element.Add(new XElement("ItemRemarks", 单项备注));
             element.Add(new XElement("ItemRemarks", 单项备注));
         }
