@@ -396,12 +396,20 @@ namespace RenneZa.His.YaoKu.Fragments
             // Only types 0, 1 and 4 fetch a record. Any other type leaves it null and ends at the
             // alert below.
             dynamic record = null;
-            if (type == 0)
-                record = await YkInStockRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
-            else if (type == 1)
-                record = await YkOutStockRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
-            else if (type == 4)
-                record = await YkTransferRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
+            try
+            {
+                if (type == 0)
+                    record = await YkInStockRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
+                else if (type == 1)
+                    record = await YkOutStockRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
+                else if (type == 4)
+                    record = await YkTransferRecAutoApi.Get(id, RenneZa.His.Common.His.his.HospitalCode).ConfigureAwait(true);
+            }
+            catch (Exception ex)
+            {
+                WdWinUtils.Alert(ex.Message, "提示");
+                return;
+            }
 
             if (record == null)
             {
@@ -462,7 +470,8 @@ namespace RenneZa.His.YaoKu.Fragments
             if ("是".Equals(HisModule.HisParam(MODULE_ID, HisSysParam.SYS_PA_100022, "", false)))
             {
                 if (HisModule.HisParam(MODULE_ID, HisSysParam.SYS_PA_100038, "", false).Equals("是")
-                    && decimal.Parse(recordData["qty"].ToString()) > decimal.Parse(recordData["planQty"].ToString()))
+                    && recordData.ContainsKey("估价金额")
+                    && decimal.Parse(recordData["估价金额"].ToString()) > decimal.Parse(recordData["批发金额"].ToString()))
                     reportName = "报表打印：药品入库单（农垦）";
                 else
                     reportName = "药品出库单";
