@@ -138,7 +138,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     { "Author", Model.Author },
                     { "Auditor", Model.Auditor },
                 };
-                var qryData = await RenneZa.Api.V2.His.Api.YkCoreApi.ListByPage("RuKuQuery", paramsWhere, Model.PageSize, Model.PageIndex);
+                var qryData = await RenneZa.Api.V2.His.Api.YkCoreApi.ListByPage("RuKuQuery", paramsWhere, Model.PageSize, page);
                 Model.SelectedItem = null;
                 Model.PageIndex = page;
                 Model.PageTotal = qryData.Total;
