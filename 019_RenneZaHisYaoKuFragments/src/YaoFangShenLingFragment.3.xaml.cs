@@ -81,7 +81,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.OutPlaces = yaokuMap; //药库
                 // -1 means nothing is selected, so the user must pick the source store.
                 Model.OutPlaceIndex = -1;
-                Model.InPlaces = yaokuMap; //药房
+                Model.InPlaces = HisLocalCacheUtil.YaoFangDatas(true).ToDictionary(it => (object)HisUtils.GetTableString(it, "Code"), it => (object)HisUtils.GetTableString(it, "Name", "Places", "Code")); //药房
                 // With exactly one store it is preselected; otherwise nothing is selected, as with
                 // the source.
                 Model.InPlaceIndex = Model.InPlaces.Count == 1 ? 0 : -1; //如果配置的药房只有一个 直接选中

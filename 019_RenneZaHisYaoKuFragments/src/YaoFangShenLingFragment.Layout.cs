@@ -54,7 +54,7 @@ namespace RenneZa.His.YaoKu.Fragments
             var header = new WrapPanel();
             header.Text("单号", "DocumentNumber", 120, true);
             header.Date("日期", "CreateDate").Enable("IsEnableDate");
-            header.Combo("申领药房", "InPlaces", "Value.ctitle", "Key", "InPlaceValue", "InPlaceIndex");
+            header.Combo("申领药房", "InPlaces", "Value", "Key", "InPlaceValue", "InPlaceIndex");
             header.Combo("药库", "OutPlaces", "Value.ctitle", "Key", "OutPlaceValue", "OutPlaceIndex").Enable("IsEnableOutPlace");
             header.Combo("分院", "Branches", "Value", "Key", "BranchValue", "BranchIndex").Enable("HasSubHospital");
             header.Text("供应商编码", "ManufacturerId");
