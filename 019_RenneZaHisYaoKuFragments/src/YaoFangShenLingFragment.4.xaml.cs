@@ -77,7 +77,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 {
                     // Text before the "certificateNumber" marker is the remark; text after it
                     // selects the branch.
-                    var split = Model.Remark.Split( new string[] { "certificateNumber" } , StringSplitOptions.RemoveEmptyEntries );
+                    var split = Model.Remark.Split( new string[] { "certificateNumber" } , StringSplitOptions.None );
 
                     Model.Remark = split[ 0 ];
                     Model.HasSubHospital = true;
