@@ -390,9 +390,9 @@ namespace RenneZa.His.YaoKu.Fragments
                     // and each later line with the same id is reported against it, e.g.
                     // "条目3与条目1[name(id)]重复！". The dictionary is keyed by long, so resourceId must
                     // convert to long at run time.
-                    if (LANG.ContainsKey(item.resourceId))
+                    if (dict.ContainsKey("resourceId") && LANG.ContainsKey(item.resourceId))
                         list.Add("条目" + (index + 1) + "与" + LANG[item.resourceId] + "重复！");
-                    else
+                    else if (dict.ContainsKey("resourceId"))
                         LANG.Add(item.resourceId, "条目" + (index + 1) + "[" + item.name + "(" + item.resourceId + ")]");
 
                     if (!dict.ContainsKey("name") || string.IsNullOrEmpty(item.name))

@@ -569,13 +569,13 @@ namespace RenneZa.His.YaoKu.Fragments
 
                     #region 检测重复药品
                     // Duplicates are keyed by drugId and always point back to the first row that
-                    // used it. This check runs before the missing-drug check, so rows without a
-                    // drug are compared as well.
-                    if (batchNo.ContainsKey(item.drugId))
+                    // used it. This check runs before the missing-drug check, and rows without a
+                    // drugId field are skipped here.
+                    if (fields.ContainsKey("drugId") && batchNo.ContainsKey(item.drugId))
                     {
                         errors.Add("第" + (i + 1) + "行药品与" + batchNo[item.drugId] + "重复");
                     }
-                    else
+                    else if (fields.ContainsKey("drugId"))
                     {
                         batchNo.Add(item.drugId, "第" + (i + 1) + "行" + item.drugName + "(" + item.drugId + ")");
                     }
