@@ -77,7 +77,7 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 resultFunStr = isSave == true ? "update" : "";
             }
-            string res = await YaoKuKucunProvider.kusetchuKeep("", resultFunStr);
+            string res = await YaoKuKucunProvider.kusetchuKeep(JsonConvert.SerializeObject(detailList), resultFunStr);
             dynamic resResult = JsonConvert.DeserializeObject<dynamic>(res);
             string r = resResult.r;
             // Only an "r" of "0" continues. Any other value shows the server's "msg" and leaves
