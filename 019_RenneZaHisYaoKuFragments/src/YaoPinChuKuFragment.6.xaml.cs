@@ -184,17 +184,17 @@ namespace RenneZa.His.YaoKu.Fragments
                     }
                     // Any earlier [申请科室:...] tag is removed first, so saving again replaces the
                     // tag instead of adding another one.
-                    remark = Regex.Replace(remark, @"(\[申请科室[\s]*\:[^\]]+\])", "");
+                    remark = Regex.Replace(remark ?? "", @"(\[申请科室[\s]*\:[^\]]+\])", "");
                     remark += "[申请科室:" + deptName + "]";
                 }
 
-                // Each row with both Code and AppflagName filled adds one line to the error text,
+                // Each row with Code filled but no AppflagName adds one line to the error text,
                 // and any such row stops the save before anything is sent.
                 var detailData = Model.Items.ToList().FindAll(it =>
                 {
                     var item = it as dynamic;
                     return !string.IsNullOrWhiteSpace(item.Code) &&
-                        !string.IsNullOrWhiteSpace(item.AppflagName);
+                        string.IsNullOrWhiteSpace(item.AppflagName);
                 });
                 string errors = "";
                 if (detailData.Count > 0)
