@@ -509,13 +509,14 @@ namespace RenneZa.His.YaoKu.Fragments
                     dynamic item = Items[i];
                     IDictionary<string, dynamic> dict = item;
                     //重复药品
-                    if (yaoPinDict.ContainsKey(item.yaopinID))
+                    bool hasYaoPinId = dict.ContainsKey("yaopinID") && item.yaopinID != null;
+                    if (hasYaoPinId && yaoPinDict.ContainsKey(item.yaopinID))
                     {
                         messages.Add("第" + (i + 1) + "行, 与" + yaoPinDict[item.yaopinID] + "药品重复");
                     }
-                    else
+                    else if (hasYaoPinId)
                     {
-                        yaoPinDict.Add(item.yaopinID, "第" + (i + 1) + "行【" + item.yaoPinName + "】(" + item.yaopinID + ")");
+                        yaoPinDict.Add(item.yaopinID, "第" + (i + 1) + "行【" + (dict.ContainsKey("yaoPinName") ? item.yaoPinName : "") + "】(" + item.yaopinID + ")");
                     }
                     //药品名称
                     if (!dict.ContainsKey("yaoPinName") || string.IsNullOrEmpty(item.yaoPinName))
