@@ -332,10 +332,13 @@ namespace RenneZa.His.YaoKu.Fragments
 
                     // The duplicate check comes first and is keyed by DrugId. A repeat is reported
                     // against the label of the first line that used that drug.
-                    if (drugs.ContainsKey(one.DrugId))
-                        errors.Add("目录" + (i + 1) + "与" + drugs[one.DrugId] + "重复");
-                    else
-                        drugs.Add(one.DrugId, "目录" + (i + 1) + "[" + one.DrugName + "(" + one.DrugId + ")]");
+                    if (map.ContainsKey("DrugId") && map.ContainsKey("DrugName"))
+                    {
+                        if (drugs.ContainsKey(one.DrugId))
+                            errors.Add("目录" + (i + 1) + "与" + drugs[one.DrugId] + "重复");
+                        else
+                            drugs.Add(one.DrugId, "目录" + (i + 1) + "[" + one.DrugName + "(" + one.DrugId + ")]");
+                    }
 
                     if (!map.ContainsKey("DrugName") || string.IsNullOrEmpty(one.DrugName))
                         errors.Add("目录" + (i + 1) + "药品为空");
