@@ -60,7 +60,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 // Unit ids are keyed as strings because the produceUnit and unit columns look
                 // their names up through KVColumns.
-                var units = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit).ToDictionary(k => k.Id.ToString(), v => v.Name);
+                var units = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit).ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
                 this.Model.Units = units;
                 this.Model.KVColumns = new Dictionary<string, IDictionary<object, object>>
                 {
