@@ -124,11 +124,9 @@ namespace RenneZa.His.YaoKu.Fragments
                                 string upLoadBillId = RenneZa.His.Common.His.his.UserId + DateTime.Now.ToString("yyyyMMddHHmmssfff");
                                 // The retry runs with isRedo set, so it makes no cloud call and
                                 // only resets local tbl_stock_out rows. Its Task is not awaited,
-                                // and this attempt returns false whatever the retry does. The new
-                                // id is the user id followed by a 17-digit yyyyMMddHHmmssfff
-                                // timestamp, so two ids for the same user differ only if made in
-                                // different milliseconds.
-                                UploadBill(upLoadBillId, createDate, sendBillId, sendUserNeme, fromEntId, traceCodes, fromAddress, toAddress, fromRefEntId, true);
+                                // and this attempt returns false whatever the retry does. The
+                                // retry reuses this bill's id so the reset matches its rows.
+                                UploadBill(billId, createDate, sendBillId, sendUserNeme, fromEntId, traceCodes, fromAddress, toAddress, fromRefEntId, true);
                             });
                             Thread.Sleep(300);
                             return false;
