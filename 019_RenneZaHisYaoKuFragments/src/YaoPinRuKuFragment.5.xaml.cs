@@ -62,8 +62,9 @@ namespace RenneZa.His.YaoKu.Fragments
                     dialog.OnCommandInPriceChanged(null);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
     }
