@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         Model.FillModelWithDrug(item, physic);
                         // The bill's pack amount is taken only when its pack unit equals the local
                         // one. Otherwise whatever OnPhysicChange left stays.
-                        if (billRow.PkgUnitDesc.Equals(physic.PkgUnitDesc))
+                        if (billRow.PkgUnitDesc.Equals(((dynamic)physic).PkgUnitDesc))
                             item.LeastPkgAmount = billRow.LeastPkgAmount;
                         item.ProduceBatchNo = billRow.ProduceBatchNo;
                         item.ProduceDate =
@@ -140,12 +140,13 @@ namespace RenneZa.His.YaoKu.Fragments
                         OnCommandInPriceChanged(null);
                     }
 
-                    // This is reached only if the loop completes. The empty catch below hides a
+                    // This is reached only if the loop completes. The catch below reports a
                     // failure and keeps the lines already added.
                     Model.SoldevexTraceCount = jy;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    WdMessageBox.Alert(Messager, ex.Message);
                 }
                 dataBaseYao = null;
                 id = null;
