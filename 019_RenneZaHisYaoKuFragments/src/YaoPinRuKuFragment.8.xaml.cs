@@ -221,8 +221,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 SoldevexBillQueryResult result=null;
                 // Polling runs until the query succeeds or the prompt stops it. Each failed query
                 // adds 1 to i and waits 2 seconds, so the prompt appears after 5 failed queries,
-                // about 10 seconds. If WinConfirm returns false, the count resets and polling goes
-                // on. If it returns true, polling stops and the method returns false.
+                // about 10 seconds. If WinConfirm returns true, the count resets and polling goes
+                // on. If it returns false, polling stops and the method returns false.
                 while (i<6)
                 {
                     result = await Task.Run(() => AliSoldevexApiUtil.QueryBillTraceCode(req.BillCode));
@@ -235,7 +235,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     await Task.Delay(2000);
                     if (i == 5)
                     {
-                        if (!WinConfirm("当前入库单生成用码发码明细中，请确认是否等待。选择【否】将放弃等待"+result.Msg))
+                        if (WinConfirm("当前入库单生成用码发码明细中，请确认是否等待。选择【否】将放弃等待"+result.Msg))
                         {
                             i = 0;
                             continue;
