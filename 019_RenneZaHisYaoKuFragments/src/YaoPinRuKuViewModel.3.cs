@@ -30,9 +30,9 @@ namespace RenneZa.His.YaoKu.Fragments
 
             // Rows with the same yaopc_id (the drug's id, set by the add and the pick), pihao and
             // yaopc_shcj_id form one group, reported once under the first row's yaopm.
-            var errItem = this.Items.GroupBy(a => new { yaopc_id = a.yaopc_id, pihao = a.pihao, yaopc_shcj_id = a.yaopc_shcj_id }).Select(a => new { item = a.First(), count = a.Count() }).Where(a => a.count > 1);
+            var errItem = this.Items.GroupBy(a => new { yaopc_id = GetField(a, "yaopc_id"), pihao = GetField(a, "pihao"), yaopc_shcj_id = GetField(a, "yaopc_shcj_id") }).Select(a => new { item = a.First(), count = a.Count() }).Where(a => a.count > 1);
             if (errItem != null)
-                errItem.ToList().ForEach(a => errors.Add(ResText.Get(5959) + a.item.yaopm + ResText.Get(3926)));
+                errItem.ToList().ForEach(a => errors.Add(ResText.Get(5959) + GetField(a.item, "yaopm") + ResText.Get(3926)));
 
             if (this.Items?.Count > 0)
             {
@@ -89,6 +89,15 @@ namespace RenneZa.His.YaoKu.Fragments
             }
             base.SetError(ResText.Get(11618), errors.ToArray());
             return !base.HasErrors;
+        }
+
+        private static object GetField(object item, string name)
+        {
+            object value = null;
+            var dict = item as IDictionary<string, object>;
+            if (dict != null)
+                dict.TryGetValue(name, out value);
+            return value;
         }
     }
 }
