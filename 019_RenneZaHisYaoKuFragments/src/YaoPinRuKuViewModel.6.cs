@@ -53,11 +53,11 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 // Catalogue misses appear one per line in a single notice.
                 WdWinUtils.Alert("药品库中找不到以下药品：" + Environment.NewLine + string.Join(Environment.NewLine, errors), "错误");
-                // True means problems were found. Only rows missing from the catalogue set it;
-                // rows without 药品编码 show a message but still return false.
+                // True means problems were found. Rows missing from the catalogue set it here;
+                // rows without 药品编码 set it below.
                 return true;
             }
-            return false;
+            return strErr != "";
         }
     }
 }
