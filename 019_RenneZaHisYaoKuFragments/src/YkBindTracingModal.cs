@@ -474,15 +474,14 @@ namespace RenneZa.His.YaoKu.Fragments
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void SaveTracingCode(object obj)
         {
+            // A click while a save is running returns here, before Loading and the finally block.
+            if (IsRequesting)
+            {
+                return;
+            }
             try
             {
                 Loading?.Show();
-                // Loading is shown before this check, and the finally block hides it and resets
-                // IsRequesting even when returning early here.
-                if (IsRequesting)
-                {
-                    return;
-                }
                 IsRequesting = true;
                 var rows = TracingDatas;
                 //保存的追溯码列表
@@ -504,7 +503,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 var haveEmpty = false;
                 var sbTip = new StringBuilder(200);
                 sbTip.AppendLine("未输入的药品行：");
-                for (var i = 0; i < processRows.Count; i++)
+                for (var i = 0; i < rows.Count; i++)
                 {
                     //已经处理过的药品不再检查判断
                     var one = rows[i];
@@ -680,7 +679,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
                 // Rows with a wrong length are rejected only when isYY is true. For other types
                 // the code falls through to the prefix check below.
-                var isYY = YaoKuConfig.ProductType_ph.Equals(type.ToString());
+                var isYY = YaoKuConfig.ProductType_yy.Equals(type.ToString());
                 //追溯码长度检查
                 if (tracingCode.Length != 20 && tracingCode.Length != 47 && tracingCode.Length != 55)
                 {
