@@ -309,11 +309,11 @@ namespace RenneZa.His.Models.Db
         public long? DbId
         {
             // DbId uses the DOSAGE_UNITS key, which DbName also uses. DbName reads it as text
-            // through GetString and DbId reads it with a long? cast, so one stored value has to
-            // serve both types. Assigning either property replaces the other's value.
-            get => (long?)(GetValue("DOSAGE_UNITS"));
+            // through GetString and DbId reads it as long?, getting null when the value is not a
+            // long. Assigning a value to either property replaces the other's value.
+            get => GetValue("DOSAGE_UNITS") as long?;
 
-            set => SetValue(value, "DOSAGE_UNITS");
+            set { if (value.HasValue || !(GetValue("DOSAGE_UNITS") is string)) SetValue(value, "DOSAGE_UNITS"); }
         }
         /// <summary>
         /// 折扣金额
@@ -416,11 +416,12 @@ namespace RenneZa.His.Models.Db
         [Newtonsoft.Json.JsonProperty]
         public long? FaDrugPersonId
         {
-            // FaDrugPersonId and FaDrugPerson share CHARGE_OPER_CODE. The id is read with a long?
-            // cast and the person through GetString, so writing one overwrites the other.
-            get => (long?)(GetValue("CHARGE_OPER_CODE"));
+            // FaDrugPersonId and FaDrugPerson share CHARGE_OPER_CODE. The id is read as long?
+            // (null when the value is not a long) and the person through GetString, so writing a
+            // value to one overwrites the other.
+            get => GetValue("CHARGE_OPER_CODE") as long?;
 
-            set => SetValue(value, "CHARGE_OPER_CODE");
+            set { if (value.HasValue || !(GetValue("CHARGE_OPER_CODE") is string)) SetValue(value, "CHARGE_OPER_CODE"); }
         }
         /// <summary>
         /// 原费用ID
