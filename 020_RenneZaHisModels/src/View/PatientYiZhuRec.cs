@@ -553,11 +553,11 @@ namespace RenneZa.His.Models.View
             // Neither strArr nor key may be null, or this throws. An empty array returns false.
             foreach (var s in strArr)
             {
-                // An entry matches when it occurs anywhere inside the lower-cased key, so an entry
-                // "gy" would match both "gytj" and "gypl". Only the key is lower-cased. Entries
+                // An entry matches only when it equals the whole lower-cased key, so an entry
+                // "gy" matches neither "gytj" nor "gypl". Only the key is lower-cased. Entries
                 // are compared as given, so an upper-case entry never matches, and neither does
                 // one with a space left after the comma.
-                if (key.ToLower().IndexOf(s) > -1)
+                if (string.Equals(key.ToLower(), s))
                 {
                     return true;
                 }
