@@ -92,6 +92,35 @@ namespace RenneZa.His.Models.Tests
         }
 
         [Fact]
+        public void A_trailing_comma_in_the_column_list_locks_no_other_column()
+        {
+            var yz = new PatientYiZhuRec();
+            yz.SetDisenableColumn("total,");
+
+            Assert.False(yz.IsTotailCountEdit);
+            Assert.True(yz.IsTuJinEdit);
+            Assert.True(yz.IsPinLvEdit);
+        }
+
+        [Fact]
+        public void A_new_register_record_is_not_out_of_hospital()
+        {
+            var info = new ZhuYuanRegisterInfo();
+
+            Assert.Equal(0, info.IsSettlement);
+            Assert.False(info.IsOutHospital);
+        }
+
+        [Fact]
+        public void A_text_dispensing_operator_leaves_the_id_null_and_serializes()
+        {
+            var detail = new MzSettlementDetail { FaDrugPerson = "Y001" };
+
+            Assert.Null(detail.FaDrugPersonId);
+            Assert.Equal("Y001", (string)JObject.Parse(JsonConvert.SerializeObject(detail))["FaDrugPerson"]);
+        }
+
+        [Fact]
         public void Trace_row_conversion_copies_its_fields_and_reads_null_for_a_missing_one()
         {
             var row = new YfTracingCode { TracingCode = "T1", ItemName = "drug" };

@@ -19,8 +19,8 @@ namespace RenneZa.His.Models.View
         private int bs;
 
         /// <summary>
-        /// Sets no entries. The properties that cast GetValue directly, such as IsSettlement and
-        /// IsAudit, need their keys set before they are read.
+        /// Sets no entries. The properties that cast GetValue directly need a value of the
+        /// matching type in their keys before they are read.
         /// </summary>
         public ZhuYuanRegisterInfo()
         {
@@ -249,10 +249,9 @@ namespace RenneZa.His.Models.View
         [JsonProperty("isSettlement")]
         public int IsSettlement
         {
-            // The unboxing cast needs the stored value to be a boxed int. A null entry throws
-            // NullReferenceException, and a boxed long or decimal throws InvalidCastException, so
-            // set this before reading it.
-            get { return (int)GetValue("isSettlement"); }
+            // Read through GetInt, so what an unset entry gives depends on that helper rather
+            // than on a direct unboxing cast.
+            get { return GetInt("isSettlement"); }
             set { SetValue(value, "isSettlement"); }
         }
         /// <summary>
@@ -262,9 +261,8 @@ namespace RenneZa.His.Models.View
         [JsonProperty("isAudit")]
         public int IsAudit
         {
-            // The same unboxing rule as IsSettlement applies: the entry must hold a boxed int
-            // before it is read.
-            get { return (int)GetValue("isAudit"); }
+            // Read through GetInt in the same way as IsSettlement.
+            get { return GetInt("isAudit"); }
             set { SetValue(value, "isAudit"); }
         }
         /// <summary>
@@ -274,8 +272,7 @@ namespace RenneZa.His.Models.View
         public bool IsOutHospital
         {
             // True only for the pair settlement 1 and audit 0. Any other combination, such as 1
-            // and 1, or 2 and 0, gives false. Both getters unbox, so reading this throws unless
-            // both entries hold ints.
+            // and 1, or 2 and 0, gives false. Both getters read through GetInt.
             get { return IsSettlement == 1 && IsAudit == 0; }
         }
         /// <summary>
@@ -574,7 +571,7 @@ namespace RenneZa.His.Models.View
         /// <value>The type of the execute.</value>
         public int ExecuteType
         {
-            // Read through GetInt, unlike IsSettlement and IsAudit, which unbox directly.
+            // Read through GetInt, like IsSettlement and IsAudit.
             get { return GetInt("executeType"); }
             set { SetValue(value, "executeType"); }
         }
