@@ -261,7 +261,7 @@ namespace BribeFen.TDataDriver
                             break;
                         case "date":
                             // chuyển đỏi về dữ liệu ngày
-                            var strDate = value as string;
+                            var strDate = defaultValue;
                             if (strDate != null)
                             {
                                 if (String.IsNullOrEmpty(strDate)) value = null;
