@@ -404,7 +404,7 @@ namespace BribeFen.TDataDriver
 
             // Matching on Code is case-sensitive; keys that match no field get neither binding
             // sync nor validation.
-            DataNodeField dnf = this.Children.Find(f => f.Code.Equals(code));
+            DataNodeField dnf = this.Children.Find(f => code.Equals(f.Code));
             if (dnf == null) return;
 
             object objVal = data[dnf.Code];
@@ -454,7 +454,7 @@ namespace BribeFen.TDataDriver
                             break;
                         }
 
-                        if ((objVal is DateTime) || string.IsNullOrEmpty(strVal) || DateTime.TryParse(strVal, out _))
+                        if ("string".Equals(dnf.Type) || (objVal is DateTime) || string.IsNullOrEmpty(strVal) || DateTime.TryParse(strVal, out _))
                             break;
                         errMsg = "应为有效的日期或时间";
                         break;

@@ -838,7 +838,7 @@ namespace BribeFen.TDataDriver
 
                 // Cells whose BindingType is "field" or "cell" must have a field whose Code equals
                 // cell.Binding, because the result is dereferenced without a null check.
-                DataNodeField dataNodeField = node.Children.Find(dnf => dnf.Code.Equals(cell.Binding));
+                DataNodeField dataNodeField = node.Children.Find(dnf => string.Equals(dnf.Code, cell.Binding));
                 string ctrlXaml = "";
                 if ("field".Equals(cell.BindingType))
                 {
