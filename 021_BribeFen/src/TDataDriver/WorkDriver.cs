@@ -632,10 +632,10 @@ namespace BribeFen.TDataDriver
                     optsBinding += string.IsNullOrEmpty(optsTextField) ? "" : $" Text=\"{{Binding {XmlEscape(optsTextField)} }}\"";
                     optsBinding += string.IsNullOrEmpty(optsBindingRoot) ? "" : $" Value=\"{{Binding {XmlEscape(optsBindingRoot)} }}\"";
                     optsBinding += string.IsNullOrEmpty(optsOptions) ? "" : " DataSource=\"{Binding}\"";
-                    optsBinding += string.IsNullOrEmpty(optsCache) ? "" : $" ItemsSource=\"{{Binding ItemsSourceCache[{XmlEscape(optsCache)}]}}\"";
+                    optsBinding += string.IsNullOrEmpty(optsCache) ? "" : $" ItemsSource=\"{{Binding DataContext.ItemsSourceCache[{XmlEscape(optsCache)}], ElementName={dataGridName}}}\"";
                     // The leading {} escape stops XAML from reading the JSON's opening brace as a
                     // markup extension.
-                    xaml += $@"{columnOpenXaml}<DataSelect{optsBinding} Height=""25"" FontSize=""12"" Default=""{XmlEscape(optsValue)}"" Type=""{XmlEscape(optsType)}"" Api=""{XmlEscape(optsApi)}"" Params=""{XmlEscape(optsText)}"" Options=""{{}}{XmlEscape(optsOptions)}""/>{columnCloseXaml}";
+                    xaml += $@"{columnOpenXaml}<DataSelect{optsBinding} Height=""25"" FontSize=""12"" Default=""{XmlEscape(optsValue)}"" Type=""{XmlEscape(optsType)}"" Api=""{XmlEscape(optsApi)}"" Params=""{{}}{XmlEscape(optsText)}"" Options=""{{}}{XmlEscape(optsOptions)}""/>{columnCloseXaml}";
                 }
             }
             xaml += "</DataGrid.Columns></DataGrid>";
@@ -1029,7 +1029,7 @@ namespace BribeFen.TDataDriver
                 }
                 if (isReadOnly)
                 {
-                    comboBoxXaml += " IsReadOnly=\"True\"";
+                    comboBoxXaml += " IsReadOnly=\"True\" IsEnabled=\"False\"";
                 }
                 ctrlXaml += $@"<ComboBox{comboBoxXaml} {ctrlStyle} ItemsSource=""{{Binding {dictBindingRoot}{XmlEscape(fieldConf.DictId)}}}""/>";
             }
@@ -1077,7 +1077,7 @@ namespace BribeFen.TDataDriver
                 optsBinding += string.IsNullOrEmpty(optsOptions) ? "" : $" DataSource=\"{{Binding {dataBindingName}}}\"";
                 optsBinding += string.IsNullOrEmpty(optsCache) ? "" : $" ItemsSource=\"{{Binding {XmlEscape(optsCache)}}}\"";
                 optsBinding += string.IsNullOrEmpty(optsSelectedIndex) ? "" : $" SelectedIndex=\"{XmlEscape(optsSelectedIndex)}\"";
-                ctrlXaml += $@"<DataSelect {ctrlStyle} {optsBinding} Default=""{XmlEscape(optsValue)}"" Type=""{XmlEscape(optsType)}"" Api=""{XmlEscape(optsApi)}"" Params=""{XmlEscape(optsText)}"" Options=""{{}}{XmlEscape(optsOptions)}""/>";
+                ctrlXaml += $@"<DataSelect {ctrlStyle} {optsBinding} Default=""{XmlEscape(optsValue)}"" Type=""{XmlEscape(optsType)}"" Api=""{XmlEscape(optsApi)}"" Params=""{{}}{XmlEscape(optsText)}"" Options=""{{}}{XmlEscape(optsOptions)}""/>";
             }
             else if ("imageSelect".Equals(ctrlType))
             {
