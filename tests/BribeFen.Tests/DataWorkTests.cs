@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using BribeFen.Model;
 using BribeFen.TDataWork;
+using BribeFen.TDataWork.Model;
+using BribeFen.TDataWork.Pusher;
 using BribeFen.TDataWork.Worker;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -135,6 +137,36 @@ namespace BribeFen.Tests
             context.AddDataFields("rows", context.GetWork("main").Loaders[0].DataFields);
             var error = Assert.Throws<Exception>(() => new TDataValidateWorker { DataId = "rows" }.Run(context));
             Assert.Contains("编码:name 不允许为空 在:0行", error.Message);
+        }
+
+        [Fact]
+        public void ValidationChecksOnlyTheTaggedFields()
+        {
+            var context = new TDataWorkContext(() => new Dictionary<string, object>());
+            context["rows"] = new List<object> { new Dictionary<string, object> { ["full_name"] = "Li", ["name"] = "" } };
+            context.AddDataFields("rows", new List<TDataField> { new TDataField { Code = "full_name" }, new TDataField { Code = "name" } });
+
+            new TDataValidateWorker { DataId = "rows", Tags = "full_name" }.Run(context);
+        }
+
+        [Fact]
+        public void CsvExportQuotesValuesAndNamesUndefinedFieldsByCode()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var context = new TDataWorkContext(() => new Dictionary<string, object>());
+                context["rows"] = new List<object> { new Dictionary<string, object> { ["name"] = "say \"hi\"", ["memo"] = "m" } };
+                context.AddDataFields("rows", new List<TDataField> { new TDataField { Code = "name", Name = "Name" } });
+
+                new TFilePusher { DataId = "rows", FileType = "csv", FieldFilterType = "code", FieldTags = "name,memo", HeaderType = "name", FilePath = file }.Push(context);
+
+                Assert.Equal(new[] { "\"Name\",\"memo\"", "\"say \"\"hi\"\"\",\"m\"" }, File.ReadAllLines(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

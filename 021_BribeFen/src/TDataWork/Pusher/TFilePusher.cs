@@ -208,7 +208,7 @@ namespace BribeFen.TDataWork.Pusher
 
                 foreach (var field in fields)
                 {
-                    row.CreateCell(ci++).SetCellValue(f2fn[field]);
+                    row.CreateCell(ci++).SetCellValue(f2fn.ContainsKey(field) ? f2fn[field] : field);
                 }
             }
 
@@ -285,11 +285,11 @@ namespace BribeFen.TDataWork.Pusher
                 {
                     if (string.IsNullOrEmpty(head))
                     {
-                        head += "\"" + f2fn[field] + "\"";
+                        head += "\"" + (f2fn.ContainsKey(field) ? f2fn[field] : field) + "\"";
                     }
                     else
                     {
-                        head += ",\"" + f2fn[field] + "\"";
+                        head += ",\"" + (f2fn.ContainsKey(field) ? f2fn[field] : field) + "\"";
                     }
                 }
             }
@@ -309,11 +309,11 @@ namespace BribeFen.TDataWork.Pusher
                     if (string.IsNullOrEmpty(line))
                     {
                         // A null value formats as empty text, giving "" in that column.
-                        line += string.Format("\"{0}\"", dic[field]);
+                        line += string.Format("\"{0}\"", dic[field]?.ToString().Replace("\"", "\"\""));
                     }
                     else
                     {
-                        line += string.Format(",\"{0}\"", dic[field]);
+                        line += string.Format(",\"{0}\"", dic[field]?.ToString().Replace("\"", "\"\""));
                     }
                 }
                 lines.Add(line);
