@@ -194,6 +194,8 @@ namespace BribeFen.TDataWork
             {
                 // 移除接口列表
                 JArray itfArray = ((JObject)(jArray[i])).Value<JArray>("interfaces");
+                if (itfArray == null)
+                    continue;
                 for (int j = 0; j < itfArray.Count; j++)
                 {
                     JObject itfObj = (JObject)itfArray[j];
