@@ -176,19 +176,29 @@ namespace BribeFen.TDataWork
                 }
             }
 
+            Dictionary<string, List<TDataField>> seen = filled == null
+                ? new Dictionary<string, List<TDataField>>()
+                : new Dictionary<string, List<TDataField>>(filled);
+            foreach (var p in fieldDict)
+            {
+                seen[p.Key] = p.Value;
+            }
+
             foreach (var worker in Workers)
             {
-                foreach (var p in worker.GetDataFieldsList(filled) ?? new Dictionary<string, List<TDataField>>())
+                foreach (var p in (worker.GetDataFieldsList(seen) ?? new Dictionary<string, List<TDataField>>()).ToList())
                 {
                     fieldDict[p.Key] = p.Value;
+                    seen[p.Key] = p.Value;
                 }
             }
 
             foreach (var pusher in Pushers)
             {
-                foreach (var p in pusher.GetDataFieldsList(filled) ?? new Dictionary<string, List<TDataField>>())
+                foreach (var p in (pusher.GetDataFieldsList(seen) ?? new Dictionary<string, List<TDataField>>()).ToList())
                 {
                     fieldDict[p.Key] = p.Value;
+                    seen[p.Key] = p.Value;
                 }
             }
 
