@@ -56,7 +56,7 @@ namespace BribeFen.TDataWork.Worker
             foreach(var df in leftList)
             {
                 // Codes are compared with case-sensitive string equality.
-                if(rightList.Exists(df2=>df2.Code.Equals(df.Code)))
+                if(rightList.Exists(df2=>string.Equals(df2.Code, df.Code)))
                 {
                     same.Add(df.Code);
                 }
@@ -69,7 +69,7 @@ namespace BribeFen.TDataWork.Worker
             // [b,b], left is [a] and right is [c].
             foreach (var df in rightList)
             {
-                if (leftList.Exists(df2 => df2.Code.Equals(df.Code)))
+                if (leftList.Exists(df2 => string.Equals(df2.Code, df.Code)))
                 {
                     same.Add(df.Code);
                 }
