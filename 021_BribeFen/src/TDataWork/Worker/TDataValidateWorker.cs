@@ -60,12 +60,12 @@ namespace BribeFen.TDataWork.Worker
                 if (obj != null)
                 {
                     // Tags is a comma-separated list of field codes, and an empty Tags checks
-                    // every field. The added comma lets the last tag match too: "a,b" becomes
-                    // "a,b,", which contains "b,".
-                    var ts = Tags + ",";
+                    // every field. The added commas let every tag match whole: "a,b" becomes
+                    // ",a,b,", which contains ",b,".
+                    var ts = "," + String.Join(",", (Tags ?? "").Split(',').Select(t => t.Trim())) + ",";
                     foreach (var tdf in tdfs)
                     {
-                        if (String.IsNullOrEmpty(Tags) || ts.Contains(tdf.Code + ","))
+                        if (String.IsNullOrEmpty(Tags) || ts.Contains("," + tdf.Code + ","))
                         {
                             // A missing key leaves val null, so it is treated as empty.
                             obj.TryGetValue(tdf.Code, out var val);
