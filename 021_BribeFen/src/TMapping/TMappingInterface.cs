@@ -159,7 +159,7 @@ namespace BribeFen.TMapping
                 // When view_layout_col is present, the layout is horizontal and line is left as
                 // stored.
                 viewLayout = "h";
-            }else if(System.Object.Equals(mtb.ViewConfig["is_all_show"],true)){
+            }else if(mtb.ViewConfig.ContainsKey("is_all_show") && System.Object.Equals(mtb.ViewConfig["is_all_show"],true)){
                 // Row count is visible fields divided by half of border_left, plus one, e.g. 10
                 // fields with border_left 4 give 10 / 2 + 1 = 6. border_left must be a long of at
                 // least 2, or the cast or division throws.
