@@ -96,5 +96,22 @@ namespace BribeFen.Tests
             project.QueryConditions[0].Op = "; drop";
             Assert.Throws<InvalidOperationException>(() => project.BuildSql(new TDbDataFieldSqlBuilderContext()));
         }
+
+        [Fact]
+        public void QueryConditionsKeepTheirConnectivesOperatorsAndCastsApart()
+        {
+            var maps = new Dictionary<string, string> { ["his.pat"] = "a", ["his.visit"] = "b" };
+            var group = JsonConvert.DeserializeObject<TQueryCondition>(@"{ ""condition"": ""and"", ""children"": [
+                { ""left"": ""his.pat"", ""left-column"": ""age"", ""op"": ""not between"",
+                  ""params"": [{ ""code"": ""lo"", ""param_set_type"": ""env"" }, { ""code"": ""hi"", ""param_set_type"": ""env"" }] },
+                { ""condition"": ""or"", ""left"": ""his.pat"", ""left-column"": ""id"", ""left-column-type"": ""SIGNED"",
+                  ""right"": ""his.visit"", ""right-column"": ""pat_id"", ""right-column-type"": ""CHAR"", ""op"": ""="" }] }");
+            var ps = group.Children[0].Params;
+
+            var sql = group.BuildConditionSql(maps, true);
+
+            Assert.Equal($"  ( a.age not between {ps[0].BuildParamName()} and {ps[1].BuildParamName()} or a.id= cast(b.pat_id as SIGNED) )", sql);
+            Assert.Equal("cast(b.code as CHAR)", TQueryCondition.FillColumnCompareType("b.code", "CHAR", "SIGNED"));
+        }
     }
 }

@@ -179,12 +179,15 @@ namespace BribeFen.TSqlBuilder
                     columns.Add(fP.BuildParamName());
                 }
                 while (columns.Count < 3) columns.Add("");
-                sql += condition + " ";
+                sql += (string.IsNullOrEmpty(condition) ? "" : " " + condition) + " ";
                 switch (Op)
                 {
                     // The column is compared against the next two operands, usually two params.
                     case "between":
                         sql += string.Format("{0} between {1} and {2}", columns[0], columns[1], columns[2]);
+                        break;
+                    case "not between":
+                        sql += string.Format("{0} not between {1} and {2}", columns[0], columns[1], columns[2]);
                         break;
                     case "is":
                         sql += string.Format("{0} is null", columns[0]);
@@ -214,7 +217,7 @@ namespace BribeFen.TSqlBuilder
         /// <summary>
         /// Wraps the column only when the two types differ and the left type is exactly "SIGNED" or
         /// "CHAR" (case-sensitive). For example, ("t1.code", "SIGNED", "CHAR") gives
-        /// "cast(t1.code)". Two null types count as equal.
+        /// "cast(t1.code as SIGNED)". Two null types count as equal.
         /// </summary>
         public static string FillColumnCompareType(string forColumn, string leftColumnType, string rightColumnType)
         {
@@ -223,11 +226,11 @@ namespace BribeFen.TSqlBuilder
             {
                 if ("SIGNED".Equals(leftColumnType))
                 {
-                    forColumn = "cast(" + forColumn + ")";
+                    forColumn = "cast(" + forColumn + " as SIGNED)";
                 }
                 else if ("CHAR".Equals(leftColumnType))
                 {
-                    forColumn = "char(" + forColumn + ")";
+                    forColumn = "cast(" + forColumn + " as CHAR)";
                 }
             }
             return forColumn;
