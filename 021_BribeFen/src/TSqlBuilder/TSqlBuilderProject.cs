@@ -212,8 +212,8 @@ namespace BribeFen.TSqlBuilder
             // Keys are stored as "Database.Name". ReloadData uses only the first two dot-separated
             // parts to look them up again.
             LeftTableName = LeftTable == null ? null : LeftTable.Database + "." + LeftTable.Name;
-            RightTableNames = new HashSet<string>(RightTables.Select(t => t.Database + "." + t.Name));
-            InnerTableNames = new HashSet<string>(InnerTables.Select(t => t.Database + "." + t.Name));
+            RightTableNames = new HashSet<string>(RightTables.Where(t => t != null).Select(t => t.Database + "." + t.Name));
+            InnerTableNames = new HashSet<string>(InnerTables.Where(t => t != null).Select(t => t.Database + "." + t.Name));
         }
 
         public void ReloadData(List<TDatabase> databases)
@@ -325,7 +325,7 @@ namespace BribeFen.TSqlBuilder
             // new tables get "b" and "c".
             var maps = context.AliasMap ?? new Dictionary<string, string>();
             var alias = 'a';
-            foreach (var table in Tables)
+            foreach (var table in Tables.Where(t => t != null))
             {
                 string table_key = table.Database + "." + table.Name;
                 if (!maps.ContainsKey(table_key))
