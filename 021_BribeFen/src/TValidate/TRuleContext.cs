@@ -195,7 +195,16 @@ namespace BribeFen.TValidate
 
                     // A string is read as JSON text. Any other value is serialized to JSON first.
                     string json = value as string ?? JsonConvert.SerializeObject(value);
-                    JToken token = JsonConvert.DeserializeObject<JToken>(json);
+                    JToken token;
+                    try
+                    {
+                        token = JsonConvert.DeserializeObject<JToken>(json);
+                    }
+                    catch (JsonReaderException)
+                    {
+                        return false;
+                    }
+
                     // The token is parsed only to check its kind. For example, "[{\"a\":1}]" gives
                     // a one-item list, while "{}" returns false.
                     if (token != null && token.Type == JTokenType.Array)
