@@ -52,6 +52,7 @@ namespace Oracle.ManagedDataAccess.Client
         private readonly OracleParameterCollection parameters = new OracleParameterCollection();
 
         public override string CommandText { get; set; }
+        public bool BindByName { get; set; }
         public override int CommandTimeout { get; set; } = 30;
         public override CommandType CommandType { get; set; } = CommandType.Text;
         public override bool DesignTimeVisible { get; set; }

@@ -65,6 +65,7 @@ namespace  RenneZa.DataBase.OrclDb {
                 cmd.Transaction = trans;
             }
             cmd.CommandText = strOle;
+            cmd.BindByName = true;
             foreach (var item in map?? new Dictionary<string, object>())
             {
                 // Each map key becomes a parameter name exactly as given. A null map adds none.
