@@ -44,6 +44,34 @@ namespace RenneZa.Calling.Core.Tests
         }
 
         [Fact]
+        public void CallingManage_reports_a_failed_display_and_still_pushes_to_the_others()
+        {
+            int port = FreePort();
+            var service = new CallingService("room1", "127.0.0.1", port, new List<CallingQueue> { new CallingQueue { QueueId = 3 } });
+            CallingQueue pushed = null;
+            service.OnRequesedEvent = (id, request, p, queueId, queue) => pushed = queue;
+            Assert.True(service.Start());
+            try
+            {
+                var manage = new CallingManage();
+                manage.SetDisplays(new List<CallingDisplay>
+                {
+                    new CallingDisplay { QueueId = 3, Ip = "127.0.0.1", Port = FreePort(), Name = "off" },
+                    new CallingDisplay { QueueId = 3, Ip = "127.0.0.1", Port = port, Name = "room1" }
+                });
+                Assert.False(manage.PushQueue(new List<CallingItem> { new CallingItem { Id = 1, No = "A001" } }));
+                Assert.Equal(new[] { "A001" }, pushed.Items.Select(i => i.No));
+
+                manage.SetDisplays(new List<CallingDisplay> { new CallingDisplay { QueueId = 9, Ip = "127.0.0.1", Port = port, Name = "room9" } });
+                Assert.False(manage.PushQueue(new List<CallingItem>()));
+            }
+            finally
+            {
+                service.Stop();
+            }
+        }
+
+        [Fact]
         public void CallingManage_sends_an_information_line_to_the_displays()
         {
             int port = FreePort();

@@ -98,18 +98,29 @@ namespace RenneZa.Calling.Core.Manage
 
         private bool PushAndCall(List<CallingItem> list ,CallingItem callingItem)
         {
+            bool allPushed = true;
             try
             {
                 foreach (var display in _displays)
                 {
-                    display.PushQueue(this._list, callingItem);
+                    try
+                    {
+                        if (!display.PushQueue(this._list, callingItem))
+                        {
+                            allPushed = false;
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        allPushed = false;
+                    }
                 }
             }
             catch (Exception e)
             {
                 return false;
             }
-            return true;
+            return allPushed;
         }
     }
 }
