@@ -16,7 +16,7 @@ namespace RenneZa.Calling.Core.Service
             string res = util.SendSync(JsonConvert.SerializeObject(body));
             try
             {
-                return JsonConvert.DeserializeObject<CallingResponseEntity>(res);
+                return JsonConvert.DeserializeObject<CallingResponseEntity>(res) ?? new CallingResponseEntity() {Code = -1, Message = "响应数据出错！"};
             }
             catch (Exception e)
             {
