@@ -361,6 +361,7 @@ namespace RenneZa.Main
 
                 beginRunDate = DateTime.Now;
 
+                timer?.Stop();
                 timer = new System.Windows.Threading.DispatcherTimer();
                 timer.Tick += new EventHandler((s, e) =>
                 {
