@@ -248,7 +248,7 @@ namespace RenneZa.Main.Windows
                 Application.Current.MainWindow = new LoginWindow();
                 Application.Current.MainWindow.Show();
             }
-            else
+            else if (!e.Cancel)
             {
                 SaveLoginLog(false);
             }
@@ -738,6 +738,11 @@ namespace RenneZa.Main.Windows
                         // OnClosing is asked.
                         Hide();
                         Close();
+                        // OnClosed stops the timer, so a running timer means the close was cancelled.
+                        if (Timer != null && Timer.IsEnabled)
+                        {
+                            Show();
+                        }
                     }
                     catch (Exception ex) { }
                 }
