@@ -84,7 +84,7 @@ namespace RenneZa.Api.V2.Emr.Api
                         }
                         else
                         {
-                            key = v.ToUpper();
+                            key = key + v.ToUpper();
                         }
                     }
 
