@@ -9,6 +9,8 @@ using RenneZa.Api.V2.His.Api.Auto;
 using RenneZa.Common.Model;
 using RenneZa.Common.Network;
 using RenneZa.His.Models.Db;
+using RenneZa.Pacs.Models.Db;
+using RenneZa.Api.V2.Pacs.Api.Auto;
 using Renneza.Service.Client.Network;
 using Xunit;
 
@@ -71,6 +73,46 @@ namespace RenneZa.Api.V2.Tests
             Assert.Equal("{\"insuType\":\"310\",\"size\":20,\"page\":2}", server.Body);
             Assert.Equal(35, page.Total);
             Assert.Equal("H01", page.DataList[0].HospitalCode);
+        }
+
+        [Fact]
+        public async Task DocContentUpdateAndDeleteGoToTheirOwnRoutes()
+        {
+            server.Reply = Ok("1");
+            await DocContentAutoApi.Update(new DocContent());
+            Assert.Equal(("PUT", "/api/v2/DocContent/Update"), (server.Method, server.Path));
+            await DocContentAutoApi.Delete(42, 7);
+            Assert.Equal(("DELETE", "/api/v2/DocContent/Delete"), (server.Method, server.Path));
+            Assert.Equal("patientId=42&docId=7", server.Query);
+        }
+
+        [Fact]
+        public async Task SysParamUpdateAndGetGoToTheirOwnRoutes()
+        {
+            server.Reply = Ok("1");
+            await DictSysParamInfoAutoApi.Update(new DictSysParamInfo());
+            Assert.Equal(("PUT", "/api/v2/DictSysParamInfo/Update"), (server.Method, server.Path));
+
+            server.Reply = Ok("{\"data\":{}}");
+            await DictSysParamInfoAutoApi.Get(5);
+            Assert.Equal(("GET", "/api/v2/DictSysParamInfo/Get/5"), (server.Method, server.Path));
+        }
+
+        [Fact]
+        public async Task UnloggedUsersAreAskedForByOrganCode()
+        {
+            server.Reply = Ok("[]");
+            await GyDictHospitalInfoApi.getUnLoginUsers("O1");
+            Assert.Equal("OrganCode=O1&PageIndex=1&sortName=CreateTime&sortOrder=asc", server.Query);
+        }
+
+        [Fact]
+        public async Task TreatmentItemIsAskedForByItsTwoCodes()
+        {
+            server.Reply = Ok("{}");
+            await GyDictZhenLiaoInfoAutoApi.Get("P1", "H01");
+            Assert.EndsWith("/gyDictZhenLiaoInfo/", server.Path);
+            Assert.Equal("projectCode=P1&hospitalCode=H01", server.Query);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace RenneZa.Api.V2.His.Api.Auto
     /// <returns>GyDictZhenLiaoInfo 数据</returns>
     public static async Task<GyDictZhenLiaoInfo> Get(string projectCode,string hospitalCode)
     {
-        return (await ServiceRequestV2.Get( $"{UrlStatic.得到前台Url()}/gyDictZhenLiaoInfo/???" )
+        return (await ServiceRequestV2.Get( $"{UrlStatic.得到前台Url()}/gyDictZhenLiaoInfo/" )
              .Arg("projectCode",projectCode)
              .Arg("hospitalCode",hospitalCode)
              .RequestAsync())
