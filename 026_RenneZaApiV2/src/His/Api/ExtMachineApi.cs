@@ -108,9 +108,8 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task<bool> MzPatientCharge(string hospitalCode,long doctorId, string registerId, decimal money,string payOrderNo,List<string> codes, YbMzJsxx01 jsxx01 = null, List<YbMzJsxx02> jsxx02List = null)
         {
-            // Any exception, including a transport failure, is swallowed and reported as false,
-            // the same value the server returns for a declined charge. Callers cannot tell the two
-            // apart.
+            // Any exception, including a transport failure, is passed on to the caller, so false
+            // only ever means the server declined the charge.
             try
             {
                 // Unlike the other calls, the fields go into a JSON body through Add. Codes is
@@ -131,7 +130,7 @@ namespace RenneZa.Api.V2.His.Api
             }
             catch (Exception e)
             {
-                return false;
+                throw;
             }
         }
 
@@ -210,8 +209,8 @@ namespace RenneZa.Api.V2.His.Api
         /// <returns></returns>
         public static async Task<bool> ZyAdvancePayment(string hospitalCode, long doctorId, string patientCode,string patientName,decimal money, string payOrderNo)
         {
-            // As with the outpatient charge, every exception becomes false, so a failed request
-            // looks the same as a rejected deposit.
+            // As with the outpatient charge, every exception is passed on, so false only means a
+            // rejected deposit.
             try
             {
                 // This request is a POST, but its values are sent through Arg rather than a JSON
@@ -229,7 +228,7 @@ namespace RenneZa.Api.V2.His.Api
             }
             catch (Exception e)
             {
-                return false;
+                throw;
             }
         }
 
