@@ -31,7 +31,7 @@ namespace RenneZa.Api.V2.His.Api
         {
             // Multipart upload to service 10936, with the server path prefix fixed to HIS/.
             ResponseEntityV2 responseEntity = await ServiceRequestV2.Post("10936")
-                .File().Add("file", dir).Add("ftpPath", "").Add("prefix", "HIS/").Add("subDir", "")
+                .File().Add("ftpPath", "").Add("prefix", "HIS/").Add("subDir", dir)
                 .AddFile("file", file)
                 .RequestAsync();
         }
