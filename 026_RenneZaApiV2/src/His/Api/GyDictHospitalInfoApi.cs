@@ -31,7 +31,8 @@ namespace RenneZa.Api.V2.His.Api
         public static async Task<List<object>> getUnLoginUsers(string OrganCode)
         {
             List<object> listResult = await ServiceRequestV2.Get("196238")
-                .Arg("PageIndex", $"{OrganCode}")
+                .Arg("OrganCode", $"{OrganCode}")
+                .Arg("PageIndex", $"1")
                 .Arg("sortName", "CreateTime")
                 .Arg("sortOrder", "asc")
                 .RequestList();
