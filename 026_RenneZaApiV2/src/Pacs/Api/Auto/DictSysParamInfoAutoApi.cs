@@ -13,7 +13,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
         }
         public static async Task Update(DictSysParamInfo data)
         {
-            await ServiceRequestV2.Put("api/v2/DictSysParamInfo/Insert").Json().AddDataValues(data).RequestAsync("");
+            await ServiceRequestV2.Put("api/v2/DictSysParamInfo/Update").Json().AddDataValues(data).RequestAsync("");
         }
         public static async Task Delete(object id)
         {
@@ -24,7 +24,7 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
         public static async Task<DictSysParamInfo> Get(object id)
         {
             // The returned record is read from the "data" member of the response body.
-            return (await ServiceRequestV2.Get("api/v2/DictSysParamInfo/Delete/" + id?.ToString()).RequestAsync("")).One<DictSysParamInfo>("data", true);
+            return (await ServiceRequestV2.Get("api/v2/DictSysParamInfo/Get/" + id?.ToString()).RequestAsync("")).One<DictSysParamInfo>("data", true);
         }
     }
 }
