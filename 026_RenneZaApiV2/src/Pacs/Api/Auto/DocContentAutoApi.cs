@@ -16,11 +16,11 @@ namespace RenneZa.Api.V2.Pacs.Api.Auto
         }
         public static async Task Update(DocContent data)
         {
-            await ServiceRequestV2.Put("api/v2/DocContent/Insert").Json().AddDataValues(data).RequestAsync("");
+            await ServiceRequestV2.Put("api/v2/DocContent/Update").Json().AddDataValues(data).RequestAsync("");
         }
         public static async Task Delete(long patientId, int docId)
         {
-            await ServiceRequestV2.Delete("api/v2/DocContent/Insert").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).RequestAsync("");
+            await ServiceRequestV2.Delete("api/v2/DocContent/Delete").Arg("patientId", patientId.ToString()).Arg("docId", docId.ToString()).RequestAsync("");
         }
         public static async Task<DocContent> Get(long patientId, int docId)
         {
