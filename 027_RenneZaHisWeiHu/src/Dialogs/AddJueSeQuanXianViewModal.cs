@@ -199,7 +199,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 			{
 				return new ActionCommand(async delegate
 				{
-					var right_datas2 = (from m in BaseRightDatas.ToList().FindAll(m => m.IsSelected)
+					var right_datas2 = (from m in RightExts.FindAll(m => m.IsSelected)
 					select new { m.RightId }).ToList();
 					bool changed = false;
 					// The selection counts as changed if the counts differ or if any selected id
