@@ -157,7 +157,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                 }
             }
             // Leaving Cross stops MouseMove from updating the box until the next press.
-            this.Cursor = System.Windows.Input.Cursors.None;
+            this.Cursor = System.Windows.Input.Cursors.Arrow;
         }
 
         private void qmPicture_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
