@@ -72,7 +72,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                 // The spec part is added only when the row has one.
                 if (!string.IsNullOrEmpty(row.Sp))
                     itemtxt += $" , 规格:{row.Sp}";
-                itemtxt += $",单位:{row.U},单价:{row.Price},套用数量:{row.Qty}";
+                itemtxt += $",单位:{row.U},单价:{row.Price},套用数量:{count}";
                 vm.IText = itemtxt;
                 if (SubmitAction != null)
                     await SubmitAction(vm);
