@@ -156,7 +156,8 @@ namespace RenneZa.His.WeiHu.Dialogs
                     hospitalUseRec.YbParams8 = hospitalYbInfo.YbParams8;
                     hospitalUseRec.YbParams9 = hospitalYbInfo.YbParams9;
                     IsAdd = false;
-                    RequestYiBao = hospitalYbInfo.IsRequestYb.ToString();
+                    hospitalUseRec.IsRequestYb = hospitalYbInfo.IsRequestYb;
+                    RequestYiBao = hospitalUseRec.IsRequestYb == true ? "是" : "否";
                     this.HospitalUseYb = hospitalUseRec;
                     // Setting this property runs YbTypeChanged, which writes HospitalUseYb.YlType
                     // and rebuilds YbNameSetting, so it must follow the assignment above and the
