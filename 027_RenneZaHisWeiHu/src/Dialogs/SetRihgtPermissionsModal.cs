@@ -281,7 +281,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                             RightId = a.RightId
                         }).ToList();
 
-                        if (selects.Count == 0)
+                        if (selects.Count == 0 && RightIds.Count == 0)
                         {
                             Messager?.Success("保存成功");
                             return;
