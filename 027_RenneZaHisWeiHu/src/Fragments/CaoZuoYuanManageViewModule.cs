@@ -83,7 +83,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 return GetValue(() =>
                     new Dictionary<object, object>
                     {
-                        {"", "全部"},
+                        {"全部", ""},
                         {"使用范围", "1"},
                         {"可用", "2"},
                         {"不可用", "3"}
@@ -105,6 +105,8 @@ namespace RenneZa.His.WeiHu.Fragments
         }
 
         private GyDictUserInfo CopyUserInfo;
+
+        private GyDictUserInfo RightsUserInfo;
 
         public GyDictUserInfo SelectedUserInfo
         {
@@ -242,6 +244,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     // throws here, the error goes to the warning, and RightDatas keeps its
                     // previous value.
                     RightDatas = rights.OrderBy(a => long.Parse(a.RightId)).ToList();
+                    RightsUserInfo = userInfo;
                 }
             }
             catch (Exception e)
@@ -363,10 +366,9 @@ namespace RenneZa.His.WeiHu.Fragments
                         return;
                     }
 
-                    // The title getter never returns null, so this checks that the title still
-                    // names the selected operator, meaning the listed rights are that operator's.
-                    // When they differ, editing would start from another operator's rights.
-                    if (!QuanXianGroupTitle.Contains(userInfo.Name))
+                    // This checks that the listed rights were loaded for the selected operator.
+                    // When they were not, editing would start from another operator's rights.
+                    if (RightDatas == null || RightsUserInfo != userInfo)
                     {
                         Messager?.Warning("当前未选中操作员的权限，不能修改！");
                         return;
