@@ -135,9 +135,9 @@ namespace RenneZa.His.WeiHu.Fragments
 
         async void OnDeleteYiBao()
         {
-            // Contains is a substring test, so any account name that includes the admin name
+            // Only an account name equal to the admin name
             // passes.
-            if (!RenneZa.His.Common.His.his.UserAccount.Contains(SysConstant.AdminUser))
+            if (!string.Equals(RenneZa.His.Common.His.his.UserAccount, SysConstant.AdminUser))
             {
                 Messager?.Send("非系统管理员用户禁止操作", RenneZa.Common.Constant.IconType.Error);
                 return;
