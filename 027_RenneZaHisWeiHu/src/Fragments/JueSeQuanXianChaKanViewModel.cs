@@ -113,6 +113,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 if (role == null) return;
                 Loading?.Show();
                 var list = await ServiceRequestV2.Get("queryRolePermissions").Arg("roleId", role.RoleId.ToString()).RequestList();
+                if (role != RoleItem) return;
                 if (list == null || list.Count == 0)
                 {
                     WdWinUtils.Alert(Messager, "魔法操作，加载权限列表为空", IconType.Warning, "info");
@@ -144,7 +145,7 @@ namespace RenneZa.His.WeiHu.Fragments
             dialog.Model.Title = isAdd ? "添加角色" : "修改角色";
             dialog.SubmitedAction = row =>
             {
-                var datas = RoleDatas;
+                var datas = RoleDatas ?? (RoleDatas = new ObservableCollection<BaseRole>());
                 if (isAdd)
                 {
                     datas.Add(row);
@@ -189,7 +190,7 @@ namespace RenneZa.His.WeiHu.Fragments
         {
             // Loads are async, so the list may still hold another role's permissions. The first
             // entry's RoleId shows which role the list belongs to.
-            if (PermissionDatas.Count > 0 && ((dynamic)PermissionDatas[0]).RoleId != RoleItem.RoleId)
+            if (PermissionDatas == null || (PermissionDatas.Count > 0 && ((dynamic)PermissionDatas[0]).RoleId != RoleItem.RoleId))
             {
                 WdWinUtils.Alert(Messager, "视图未同步，请点击刷新", IconType.Error, "info");
                 return;
