@@ -444,10 +444,9 @@ namespace RenneZa.His.WeiHu.Fragments {
                 if (MessageBox.Show("确认要保存吗？", "提示", MessageBoxButton.OKCancel) != MessageBoxResult.OK) {
                     return;
                 }
-                // LoadMaterialDatas is async void, so this reload is not awaited and runs
-                // alongside Save.
-                OnCommandRefresh(null);
+                // The list is reloaded from the first page once Save has finished.
                 await Save(obj);
+                OnCommandRefresh(1);
             }
         }
 
