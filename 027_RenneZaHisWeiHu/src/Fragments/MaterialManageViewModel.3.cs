@@ -86,17 +86,17 @@ namespace RenneZa.His.WeiHu.Fragments
             // underscore.
             var re_string = @"^[\u4E00-\u9FA5A-Za-z0-9_]+$";
             // The value cannot be null here because the empty checks above already threw.
-            if (Regex.IsMatch(material.AssistUnit?.ToString(), re_string))
+            if (!Regex.IsMatch(material.AssistUnit?.ToString(), re_string))
             {
                 Messager?.Send("单位中含有特殊符号！", IconType.Error);
                 return;
             }
-            if (Regex.IsMatch(material.PriceUnit?.ToString(), re_string))
+            if (!Regex.IsMatch(material.PriceUnit?.ToString(), re_string))
             {
                 Messager?.Send("单价数量单位中含有特殊符号！", IconType.Error);
                 return;
             }
-            if (Regex.IsMatch(material.ConvertRelate?.ToString(), re_string))
+            if (!Regex.IsMatch(material.ConvertRelate?.ToString(), re_string))
             {
                 Messager?.Send("换算关系中含有特殊符号！", IconType.Error);
                 return;
