@@ -74,7 +74,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // still false, so Query returns without searching.
                 ProjiectDanWeiMap = datas.ToDictionary(o => o.JL_CODE, o => o.JL_NAME);
                 var types = ((List<dynamic>)HisLocalCacheUtil.LoadGroupData(HisLocalCacheUtil.JudgeType)).FindAll(o => o.grpCode.Equals("XMLB"));
-                ProjectTypeDatas = types.ToDictionary(code => code.grpCode, name => name.grpName);
+                ProjectTypeDatas = types.GroupBy(code => code.grpCode).ToDictionary(g => g.Key, g => g.First().grpName);
                 var datas2 = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Fare_Type);
                 FeiYongTypeMap = datas2.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
                 var datas3 = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.CaiWu_Type);
