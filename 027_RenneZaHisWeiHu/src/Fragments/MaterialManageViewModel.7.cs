@@ -228,7 +228,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                         string price = Irow.GetCell(j++).ObjToString().Trim();
                         p.Price = price;
-                        if (string.IsNullOrEmpty(price) && int.Parse(price) <= 0)
+                        if (string.IsNullOrEmpty(price) || !decimal.TryParse(price, out decimal priceValue) || priceValue <= 0)
                         {
                             errorList.Add($"{id} 药品价格异常");
                             continue;
