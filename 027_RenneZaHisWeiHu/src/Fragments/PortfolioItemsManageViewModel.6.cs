@@ -43,8 +43,8 @@ namespace RenneZa.His.WeiHu.Fragments
                         try
                         {
                             await RenneZa.His.Common.HisCache.HisLocalCacheUtil.CheckDateAndDown(HisLocalCacheUtil.YaoPin_Info);
-                            DictYaoPinDatas = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Info,null,"");
-                            materialInfo = ZhenLiaoDatas.FirstOrDefault(d => d.id == id);
+                            DictYaoPinDatas = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info,null,"");
+                            materialInfo = DictYaoPinDatas.FirstOrDefault(d => d.id == id);
                         } catch (Exception) { }
 
                     }
