@@ -271,13 +271,15 @@ namespace RenneZa.His.WeiHu.Fragments
                 if (itemRow.Rkey > 0)
                 {
                     string ss = itemRow.Rkey.ToString();
-                    LoadItemDetails(itemRow.Rkey.ToString());
-                    // LoadItemDetails and LoadBindDetail are async void and are not awaited. Both
-                    // assign ItemDetailDatas, so when IsBindMaterial is set the list ends up
-                    // holding whichever reply arrives last.
+                    // LoadItemDetails and LoadBindDetail are async void and are not awaited. Only
+                    // one of them runs, so ItemDetailDatas is assigned by a single loader.
                     if (IsBindMaterial)
                     {
                         LoadBindDetail(ss);
+                    }
+                    else
+                    {
+                        LoadItemDetails(itemRow.Rkey.ToString());
                     }
                 }
             }
@@ -303,7 +305,8 @@ namespace RenneZa.His.WeiHu.Fragments
             try
             {
                 var datas = await PackageApi.GetPackageDetail(itemKey);
-                // An empty result leaves ItemDetailDatas as it was.
+                // An empty result leaves ItemDetailDatas empty.
+                ItemDetailDatas = new ObservableCollection<object>();
                 if (datas.Any())
                 {
                     ItemDetailDatas = new ObservableCollection<object>(datas); 
@@ -353,8 +356,8 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
 
                     // XmName and Rkey must keep these names, because DelBindingMaterial and
-                    // OnCommandDel read them at run time. AddBindingMaterial also rebuilds rows
-                    // with this same field set.
+                    // OnCommandDel read them at run time. AddBindingMaterial reloads the rows
+                    // through this method.
                     ItemDetailDatas = new ObservableCollection<object>(from row in bindItemDatas
                                                                        select new
                                                                        {
@@ -483,9 +486,10 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                 }
 
-                // This second save runs whatever the first post returned. It sends
+                // This second save runs only when the first post returned nothing. It sends
                 // userInfo.userName where the first sent userInfo.name, and each save shows its
                 // own message.
+                if (pack != null) return;
                 QueryModel model = new QueryModel
                 {
                     ChargeClass = ZhenLiaoItem.Type,
@@ -570,6 +574,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // row that moves into index 2. Deleting index 4, the last, leaves 4 rows and
                 // selects index 3. An emptied list falls back to the first ItemSourse entry.
                 index = PackageItemDatas.IndexOf(PackageItemRow);
+                ItemSourse.RemoveAll(k => k.Rkey == PackageItemRow.Rkey);
                 PackageItemDatas.Remove(PackageItemRow);
                 //下一个选择
                 PackageItemRow = PackageItemDatas.Count > 0 ? (index < PackageItemDatas.Count ? PackageItemDatas[index] : PackageItemDatas[index - 1]) : ItemSourse.FirstOrDefault();
@@ -803,10 +808,10 @@ namespace RenneZa.His.WeiHu.Fragments
                 {
                     List<TL_LIS_ItemVm> list = data as List<TL_LIS_ItemVm>;
 
-                    // List.ForEach does not await these async lambdas. Every post starts at once,
-                    // the finally below hides Loading before they finish, and an exception thrown
-                    // after a lambda's first await never reaches the catch below.
-                    list.ForEach(async d => {
+                    // Each material is posted in turn, and the bound list is reloaded once after
+                    // all posts finish.
+                    foreach (var d in list)
+                    {
                         Loading?.Show("正在保存项目明细......");
                         //添加到数据库
                         var proxy = AppApiProxies.Get<HisProxy>();
@@ -824,31 +829,13 @@ namespace RenneZa.His.WeiHu.Fragments
                             DeptCode = d.ExecDept,
                             Id = "-1"
                         }, "Xxjk/JyBmSb/");
-                        if (result.Result.StatusCode == 200)
-                        {
-                            //刷新显示控件
-                            ItemDetailDatas = new ObservableCollection<object>(from dynamic row in ItemDetailDatas
-                                                                               select new
-                                                                               {
-                                                                                   RowNum = row.RowNum,
-                                                                                   XmName = row.XmName,
-                                                                                   FinaName = row.FinaName,
-                                                                                   GyCode = row.GyCode,
-                                                                                   ItemClass = row.ItemClass,
-                                                                                   ConfirmItem = row.ConfirmItem,
-                                                                                   ExecDept = row.ExecDept,
-                                                                                   DefPri = row.DefPri,
-                                                                                   DispSzur = row.DispSzur,
-                                                                                   EmPri = row.EmPri,
-                                                                                   Ztsl = row.Ztsl,
-                                                                                   Rkey = row.Rkey
-                                                                               });
-                        }
-                        else
+                        if (result.Result.StatusCode != 200)
                         {
                             Messager?.Send((string)result.Msg, IconType.Error);
                         }
-                    });
+                    }
+                    //刷新显示控件
+                    LoadBindDetail(PackageItemRow.Rkey.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -938,6 +925,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     {
                         //把fasts 最小组合 同步server_id
                         var xm = ms.FirstOrDefault(k => k.server_id == smal.Rkey);
+                        if (xm == null) continue;
                         await db.ExecuteCommandAsync("UPDATE fast_category_list SET server_id =@server_id WHERE rkey = @rkey", new
                         {
                             server_id = smal.Rkey,
@@ -962,6 +950,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 int n = 0;
                 foreach (dynamic data in serverResult)
                 {
+                    n = 0;
                     foreach (dynamic item in fastDatas)
                     {
                         if ((int)item.server_id == (int)data.Rkey)
@@ -1071,7 +1060,7 @@ namespace RenneZa.His.WeiHu.Fragments
                                                                                     1,
                                                                                     (int)insert.Datas.Id,
                                                                                     0,
-                                                                                    (string)Id);
+                                                                                    Id?.ToString());
                                 if (a.Result.Code > 0)
                                 {
                                     Messager?.Send("同步数据成功！", IconType.Info);
