@@ -97,6 +97,8 @@ namespace RenneZa.His.WeiHu.Fragments
             f.SubmitedAction = (row) =>
             {
                 var items = PermissionDatas;
+                if (items == null)
+                    PermissionDatas = items = new ObservableCollection<BaseRight>();
                 if (isAdd)
                     items.Add(row);
                 else
