@@ -483,12 +483,14 @@ namespace RenneZa.His.WeiHu.Fragments
                 string v_userList = "";
                 string v_kind = "";
                 int v_cn = 0;
+                bool v_invalid = false;
                 HZDGDatas.ToList().FindAll(item => item.isChecked == true).ForEach(item =>
                 {
+                    if (v_invalid) return;
                     // Operator codes are compared as strings. If no user matches, the name is
                     // null.
                     string v_userName = CzryDatas.ToList().Find(czryItem => czryItem.Key.ToString().Equals(item.OperatorCode.ToString())).Value?.ToString();
-                    string v_user = (String)v_userName;
+                    string v_user = (String)v_userName ?? "";
                     if (v_sL.Equals(""))
                     {
                         v_sL = item.SerialNo?.ToString();
@@ -499,27 +501,30 @@ namespace RenneZa.His.WeiHu.Fragments
                     else
                     {
                         v_sL += "," + item.SerialNo;
-                        // Duplicates are found by substring search. A name already contained in
-                        // the list is not appended again.
-                        if (v_userList.IndexOf(v_user) < 0)
+                        // Duplicates are found by comparing whole names. A name already in the
+                        // list is not appended again.
+                        if (!v_userList.Split(';').Contains(v_user))
                         {
                             v_userList = v_userList + ";" + v_user;
-                        }
-
-                        if (new ObjectConverter(v_kind).ToInt() == 0)
-                        {
-                            ShowErrorMsg("日结类型存在传染病，禁止办理汇总操作！", Constant.IconType.Error);
-                            return;
                         }
 
                         if (new ObjectConverter(v_kind).ToInt() != new ObjectConverter(item.DayKind?.ToString()).ToInt())
                         {
                             ShowErrorMsg("请选择相同类型的日结进行汇总操作！", Constant.IconType.Error);
+                            v_invalid = true;
                             return;
                         }
                     }
+
+                    if (new ObjectConverter(v_kind).ToInt() == 0)
+                    {
+                        ShowErrorMsg("日结类型存在传染病，禁止办理汇总操作！", Constant.IconType.Error);
+                        v_invalid = true;
+                        return;
+                    }
                     v_cn++;
                 });
+                if (v_invalid) return;
                 // Only checked rows are counted. The count is checked only after the whole loop
                 // has run.
                 if (v_cn == 0)
