@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RenneZa.His.YaoKu.Tests
 {
-    public class HelperEMendTests
+    public class DrugLineTests
     {
         static dynamic Unit(string codeKey, string code, string nameKey, string name)
         {
