@@ -240,6 +240,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // BaseAtrrDatas is filled in InitData. Before that it is null, and clearing the ticks
             // throws.
             DeptInfo = new GyDictDeptInfo();
+            DeptAttrServiceName.Clear();
             // 清除基础科室属性
             BaseAtrrDatas.ToList().ForEach(p => p.IsSelected = false);
         }
@@ -477,9 +478,16 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 return;
             }
-            List<GyDictDeptAttr> datas = await ServiceRequestV2.Get("eisu/gy-dict-dept-attr/atrr-by-id").Arg("id", gyDeptInfo.Id.ToString()).RequestList<GyDictDeptAttr>("data");
+            try
+            {
+                List<GyDictDeptAttr> datas = await ServiceRequestV2.Get("eisu/gy-dict-dept-attr/atrr-by-id").Arg("id", gyDeptInfo.Id.ToString()).RequestList<GyDictDeptAttr>("data");
 
-            DeptAttrDatas = new ObservableCollection<GyDictDeptAttr>(datas);
+                DeptAttrDatas = new ObservableCollection<GyDictDeptAttr>(datas);
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg(ex.Message, IconType.Warning);
+            }
         }
 
         #endregion
