@@ -134,10 +134,10 @@ namespace RenneZa.His.WeiHu.Fragments
                                                 int riskCount = NumberUtil.ToInt(resp.UnSafeCount, 0);
                                                 int safeCount = NumberUtil.ToInt(resp.SafeCount, 0);
                                                 int drugCount = NumberUtil.ToInt(resp.DrugCount, 0);
-                                                // Ratio of risk to safe counts, rounded to six
-                                                // decimals, then times 100; for example, risk 3 and
-                                                // safe 12 give 25. Zero safe drugs gives 100.
-                                                double safeScale = safeCount == 0 ? 100 : Math.Round(riskCount * 1.0 / safeCount, 6) * 100;
+                                                // Ratio of safe to total counts, rounded to six
+                                                // decimals, then times 100; for example, safe 12 of
+                                                // 15 drugs gives 80. Zero drugs gives 0.
+                                                double safeScale = drugCount == 0 ? 0 : Math.Round(safeCount * 1.0 / drugCount, 6) * 100;
                                                 TjFmtStr = string.Format("全院共维护药品：{0} 种,安全药品：{1} 种,非安全药品：{2} 种,安全率：{3}%", drugCount, safeCount, riskCount, safeScale);
                                             }
                                         }
