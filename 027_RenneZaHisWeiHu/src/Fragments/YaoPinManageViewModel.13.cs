@@ -199,7 +199,7 @@ namespace RenneZa.His.WeiHu.Fragments {
                     }
                 }
             }
-            IdentificationChanged(null);
+            IdentificationChanged((object)null);
             try {
                 Loading?.Show();
                 try {

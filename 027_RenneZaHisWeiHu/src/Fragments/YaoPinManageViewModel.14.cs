@@ -27,7 +27,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     if (!CheckInputYaoPinData())
                         return;
                     WdYaoPin wdYP = YaoPinEditRow;
-                    IdentificationChanged(null);
+                    IdentificationChanged((object)null);
                     await ServiceRequestV2.Post("wd_basic_druginfo_save")
                         .AddDataValues(wdYP, true)
                     .RequestAsync();
