@@ -92,7 +92,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             finally
             {
-                Loading.Hide();
+                Loading?.Hide();
             }
         }
         #endregion
