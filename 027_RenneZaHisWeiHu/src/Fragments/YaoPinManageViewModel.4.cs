@@ -132,7 +132,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 errorInfo = errorInfo + "转换系数为空;";
             }
-            else if (!Regex.IsMatch(item.ConvertRelate, rule))
+            else if (!Regex.IsMatch(item.ConvertRelate, rule1))
             {
                 errorInfo = errorInfo + "转换系数有错;";
             }
@@ -761,7 +761,7 @@ namespace RenneZa.His.WeiHu.Fragments
             try
             {
                 var yaoPin = YaoPinEditRow;
-                if (string.IsNullOrWhiteSpace(yaoPin.DrugCode))
+                if (!IsSuperAdd && string.IsNullOrWhiteSpace(yaoPin.DrugCode))
                 {
                     throw new Exception("药品编码不能为空,请核实双击药品信息区域重列表获取");
                 }
