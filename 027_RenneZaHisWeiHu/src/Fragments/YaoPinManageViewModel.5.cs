@@ -34,6 +34,10 @@ namespace RenneZa.His.WeiHu.Fragments
             // The hospital record is matched where zbbm equals the selected entry's yaoPinId,
             // resolved dynamically at run time.
             dynamic item = YiBaoDuiMaDatas.FirstOrDefault(i => ((dynamic)i).zbbm == yiBaoItem.yaoPinId);
+            if (item == null)
+            {
+                return;
+            }
             // The root administrator skips both status checks and can always link.
             if (!IsRootAdmin)
             {
