@@ -11,7 +11,7 @@ namespace RenneZa.His.WeiHu.Fragments {
     /// <summary>
     /// 药品管理视图模型
     /// </summary>
-    public class YaoPinManageViewModel : ListViewModel<ExpandoObject> {
+    public partial class YaoPinManageViewModel : ListViewModel<ExpandoObject> {
 
         /// <summary>
         /// Builds a new list; the input records stay unchanged.
