@@ -95,6 +95,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                 WdWinUtils.Alert(Messager, "请选择条目", IconType.Info);
                 return;
             }
+            BaseDictShow = Renneza.Service.Client.Data.TransExp<BaseDict, BaseDict>.Trans(BaseDictItem);
             IsAddOrEdit = true;
             optType = 2;
         });
@@ -217,10 +218,11 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                 var datas = await ServiceRequestV2.Get("api/BaseDict/QueryByType")
                     .Arg("dictGrpId", BaseType)
                     .RequestList<BaseDict>("Datas");
-                // An empty group is reported as an error, and the list keeps its previous contents
-                // because the assignment below is skipped.
+                // An empty group is reported as an error, and the list is cleared so it shows no
+                // entries from the previous group.
                 if (datas == null || datas.Count == 0)
                 {
+                    BaseDictDatas = new ObservableCollection<BaseDict>();
                     throw new Exception("数据项为空");
                 }
                 BaseDictDatas = new ObservableCollection<BaseDict>(datas);
