@@ -47,7 +47,7 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
             var key = SearchKey;
 
             // A blank key restores the full list; matching is a case-sensitive substring search.
-            var result = string.IsNullOrWhiteSpace(key) ? DrguWays : DrguWays.FindAll(a => a.ItemCode.Contains(key) || a.ItemName.Contains(key) || a.ItemName.Contains(key) || a.PyCode.Contains(key) || a.WbCode.Contains(key));
+            var result = string.IsNullOrWhiteSpace(key) ? DrguWays : DrguWays.FindAll(a => a.ItemCode?.Contains(key) == true || a.ItemName?.Contains(key) == true || a.ItemName?.Contains(key) == true || a.PyCode?.Contains(key) == true || a.WbCode?.Contains(key) == true);
 
             Items = new ObservableCollection<GyDrugWayExt>(result);
         }
