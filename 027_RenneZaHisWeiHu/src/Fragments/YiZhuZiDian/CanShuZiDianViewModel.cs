@@ -189,6 +189,8 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
         public ICommand CommandCopy => new ActionCommand(
             async obj =>
             {
+                try
+                {
                 var hos = await RenneZa.Api.V2.His.Api.GyDictHospitalInfoApi.Hospitals();
                 var itemsCtrl = new FindSearchBoxPanel("请选择医院")
                 {
@@ -205,6 +207,11 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                     }
                 };
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(itemsCtrl), -1);
+                }
+                catch (Exception e)
+                {
+                    Messager?.Warning(e.Message);
+                }
             },
             500);
         public CanShuZiDianViewModel()
