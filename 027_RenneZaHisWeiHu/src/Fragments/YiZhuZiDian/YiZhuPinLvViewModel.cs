@@ -199,8 +199,14 @@ namespace RenneZa.His.WeiHu.Fragments.YiZhuZiDian
                     Add("request.ItemCode", row.ItemCode)
                     .RequestAsync("", true);
                 WdWinUtils.Alert(Messager, "移除成功");
-                // Only the local row is removed; no reload follows.
+                // The local row is removed and its base row unmarked; no reload follows.
                 this.YiZhuPinLvDatas.Remove(row);
+                var id = row.ItemCode;
+                var baseRow = YiZhuPinLvBaseDatas.FirstOrDefault(a => id.Equals(a.ItemCode));
+                if (baseRow != null)
+                {
+                    baseRow.isValid = "-1";
+                }
             }
             catch (Exception ex)
             {
