@@ -432,6 +432,10 @@ namespace RenneZa.His.WeiHu.Fragments
 
                 Messager?.Success("上传成功");
             }
+            catch (Exception e)
+            {
+                WdWinUtils.Alert(Messager, e.Message, IconType.Error);
+            }
             finally
             {
                 Loading?.Hide();
@@ -517,6 +521,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     HospitalCode = ((Common.His)Common.His.his).HospitalCode,
                     SysValue = temp
                 });
+                SysPa100249 = temp;
             }
             catch (Exception e)
             {
@@ -546,10 +551,17 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 // The Uuid argument carries UserAccount, the same key LoadGznxAccount reads with.
                 // GznxAccnout changes only after this request returns without an exception.
-                await ServiceRequestV2.Post("SERVER_URL_HIS_SERVICE/api/Hospital/Common/Opt/Gznx/Account").Add("Uuid", userInfo.UserAccount).Add("AccountValue", value).RequestAsync();
+                try
+                {
+                    await ServiceRequestV2.Post("SERVER_URL_HIS_SERVICE/api/Hospital/Common/Opt/Gznx/Account").Add("Uuid", userInfo.UserAccount).Add("AccountValue", value).RequestAsync();
 
-                GznxAccnout = value;
-                Messager?.Success("保存成功!");
+                    GznxAccnout = value;
+                    Messager?.Success("保存成功!");
+                }
+                catch (Exception e)
+                {
+                    Messager?.Warning(e.Message);
+                }
             };
             Fragment.FragmentStackPush(new FragmentHolder(textInputPanel));
         });
