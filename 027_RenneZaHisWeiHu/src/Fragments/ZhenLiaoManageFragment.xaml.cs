@@ -82,7 +82,10 @@ namespace RenneZa.His.WeiHu.Fragments
             Model.IsSuperAdd = false;
             // Takes the row back from the list at the current selection before returning to the
             // list tab.
-            Model.ZhenLiaoRow = Model.ZhenLiaoDatas[Model.SelectedIndex];
+            if (Model.SelectedIndex >= 0 && Model.SelectedIndex < Model.ZhenLiaoDatas.Count)
+            {
+                Model.ZhenLiaoRow = Model.ZhenLiaoDatas[Model.SelectedIndex];
+            }
             TC_ZhenLiao_Datas.SelectedIndex = 0;
         }
 
