@@ -358,12 +358,19 @@ namespace RenneZa.His.WeiHu.Fragments
                         return;
                     }
                 }
-                // The edited object replaces the row at its old position, so the list order is
-                // kept. OnSelectedZhenLiaoRow then recomputes the status and clears IsEditing,
-                // which the next line sets again.
+                // A new record is appended; otherwise the edited object replaces the row at its
+                // old position, so the list order is kept. OnSelectedZhenLiaoRow then recomputes
+                // the status and clears IsEditing, which the next line sets again.
                 int index = ZhenLiaoDatas.IndexOf(ZhenLiaoRow);
                 ZhenLiaoRow = ZhenLiaoEdit;
-                ZhenLiaoDatas[index] = ZhenLiaoEdit;
+                if (IsSuperAdd || index < 0)
+                {
+                    ZhenLiaoDatas.Add(ZhenLiaoEdit);
+                }
+                else
+                {
+                    ZhenLiaoDatas[index] = ZhenLiaoEdit;
+                }
 
                 OnSelectedZhenLiaoRow();
                 IsEditing = true;
@@ -427,6 +434,12 @@ namespace RenneZa.His.WeiHu.Fragments
                     return;
                 }
                 IsEditing = false;
+                int editIndex = ZhenLiaoDatas.IndexOf(ZhenLiaoRow);
+                if (editIndex >= 0)
+                {
+                    ZhenLiaoDatas[editIndex] = ZhenLiaoEdit;
+                }
+                ZhenLiaoRow = ZhenLiaoEdit;
                 OnSelectedZhenLiaoRow();
                 Messager?.Send(@"药品数据修改成功！");
             }
@@ -492,7 +505,8 @@ namespace RenneZa.His.WeiHu.Fragments
                 foreach (var item in obj2)
                 {
                     // Rows are matched by ZlId. Reply entries with no loaded row are ignored.
-                    dynamic obj3 = ZhenLiaoDatas.FirstOrDefault(t2 => t2.ZlId == item.ZlId);
+                    string zlId = (string)item.ZlId;
+                    dynamic obj3 = ZhenLiaoDatas.FirstOrDefault(t2 => Convert.ToString(t2.ZlId) == zlId);
                     if (obj3 != null)
                     {
                         // A missing or null Flags in the reply is stored as "0".
@@ -502,7 +516,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         }
                         else
                         {
-                            obj3.Flags = item.Flags;
+                            obj3.Flags = (string)item.Flags;
                         }
                     }
                 }
