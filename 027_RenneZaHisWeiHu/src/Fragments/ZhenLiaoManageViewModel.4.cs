@@ -26,6 +26,10 @@ namespace RenneZa.His.WeiHu.Fragments
         {
             ShowDuiMaErrorInfo();
 
+            var row = ZhenLiaoRow;
+            if (!this.IsWholeData || (row != null && !IsRootAdmin && !"1".Equals(row.ValidSign?.ToString())))
+                return;
+
             var result = await ServiceRequestV2.Post(AdminApi.api_save_zl_ybmatch)
                 .Add("zlbm", ZhenLiaoKeys.zlFeiLeiBm, false)
                 .Add("ybcode", obj, false)
@@ -48,7 +52,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
             // The root admin may save any row. Other users may save only rows whose ValidSign
             // reads "1".
-            if (row != null && !IsRootAdmin && !"1".Equals(row.ValidSign.ToString()))
+            if (row != null && !IsRootAdmin && !"1".Equals(row.ValidSign?.ToString()))
             {
                 Messager?.Info("非自编码诊疗费用，无法操作【保存】功能");
                 return;
@@ -102,7 +106,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             else if ("pre".Equals(next))
             {
-                if (curIndex != 0)
+                if (curIndex > 0)
                     this.ZhenLiaoRow = ZhenLiaoDatas[curIndex - 1];
                 else
                     Messager?.Send("已到达第一项", IconType.Info);
@@ -123,7 +127,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
         internal void OnCommandIsOutHospital(object obj)
         {
-            var row = IsSuperAdd ? this.ZhenLiaoRow : ZhenLiaoEdit;
+            var row = IsSuperAdd ? this.ZhenLiaoEdit : ZhenLiaoRow;
             if (row == null)
                 return;
 
