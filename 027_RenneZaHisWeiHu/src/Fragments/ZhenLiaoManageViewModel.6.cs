@@ -226,7 +226,7 @@ namespace RenneZa.His.WeiHu.Fragments
            
             // A row with ValidSign "0" is refused here. Since a successful confirm sets the local
             // row to "0", repeating the confirm is stopped before any request.
-            if("0".Equals(zlDataRow?.ValidSign.ToString()))
+            if("0".Equals(zlDataRow?.ValidSign?.ToString()))
             {
                 Messager?.Send("此项目已取消");
                 return;
