@@ -98,7 +98,7 @@ namespace RenneZa.His.WeiHu.Fragments
             // message.
             if (IsRootAdmin && IsSuperAdd)
             {
-                // There is no catch, so a failed request still hides the loader but leaves
+                // A failed request is reported and hides the loader, but leaves
                 // IsSuperAdd and IsEditing unchanged.
                 try
                 {
@@ -111,6 +111,10 @@ namespace RenneZa.His.WeiHu.Fragments
                         IsEditing = false;
                         WdWinUtils.Alert("诊疗信息保存成功!", "提示");
                     }
+                }
+                catch (Exception e)
+                {
+                    Messager?.Error(e.Message);
                 }
                 finally { this.Loading?.Hide(); }
             }
