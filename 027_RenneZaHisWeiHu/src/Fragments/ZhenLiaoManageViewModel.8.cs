@@ -91,7 +91,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             finally
             {
-                Loading.Hide();
+                Loading?.Hide();
             }
         }
     }
