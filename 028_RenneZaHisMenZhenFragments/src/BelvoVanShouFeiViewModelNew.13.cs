@@ -26,7 +26,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     if (int.Parse(item.maxUnqty.ToString()) < int.Parse(item.unqty.ToString()))
                     {
                         Messager.Warning(string.Format("药品({0})已拆零,不能再次拆零", item.maxUnqty));
-                        item.dosage = item.maxUnqty;
+                        item.unqty = item.maxUnqty;
                     }
                 }
 
