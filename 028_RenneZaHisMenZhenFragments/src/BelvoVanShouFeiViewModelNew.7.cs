@@ -446,8 +446,8 @@ namespace RenneZa.His.MenZhen.Fragments
                                 {
                                     param[Constant.OtherSettCostList] = JsonUtil.ParseJSONArray(jsRes.Result.ybDetails).ToList();
                                 }
-                                param[Constant.YbAmount] = ((double)jsRes.Result.ybPaysum.ToInt()).ToMoneyStr();
-                                param[Constant.ZFAmount] = ((double)jsRes.Result.personPaysum.ToInt()).ToMoneyStr();
+                                param[Constant.YbAmount] = Convert.ToDouble(jsRes.Result.ybPaysum).ToMoneyStr();
+                                param[Constant.ZFAmount] = Convert.ToDouble(jsRes.Result.personPaysum).ToMoneyStr();
 
                                 param.Add(YbConstant.FormType, YBFormType.处方);
                                 param.Add(YbConstant.LoadInfo, MedInsuResult);
