@@ -487,6 +487,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             catch (Exception ex)
             {
                 Fragment.Messager.Error("疾病列表校验异常:" + ex.Message);
+                return false;
             }
             return true;
         }

@@ -235,6 +235,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             catch (Exception ex)
             {
                 this.ShowErrorMsg("四诊信息参数有误,请检查.\n>>" + ex.Message, IconType.Error);
+                return false;
             }
             return true;
 
