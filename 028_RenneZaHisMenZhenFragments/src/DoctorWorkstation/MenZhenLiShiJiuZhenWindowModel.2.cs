@@ -149,8 +149,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 List<MzYzCostRecViewModel> selYzfyList = new List<MzYzCostRecViewModel>();
                 selYiZhiList.ForEach((yzModel =>
                 {
-                    MzYzCostRecViewModel c = new MzYzCostRecViewModel(allPatientFare);
-                    selYzfyList.Add(c);
+                    allPatientFare.Where((x => String.Equals(x.YzCode, yzModel.YzCode))).ToList().ForEach(fy => selYzfyList.Add(new MzYzCostRecViewModel(fy)));
                 }));
                 selYzfyList?.ForEach(setYzCostFactor);
 
