@@ -65,8 +65,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         throw new Exception(ResourceCommon.GetResourceString("sjbhzqywyz"));
                     }
-                    // Each order of a type appends that type's fees again.
-                    selYzfyList.AddRange(selFyList);
+                    // Each type's fees are appended once, however many orders share that type.
+                    selYzfyList.AddRange(selFyList.Where(fy => !selYzfyList.Contains(fy)).ToList());
                 });
             }
             catch (Exception ex)
