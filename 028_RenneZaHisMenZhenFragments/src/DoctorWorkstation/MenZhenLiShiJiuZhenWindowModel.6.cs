@@ -34,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             var result = await ServiceRequestV2.Get("MenZhen.ListPatientJiuZhenLiShi")
                 .Arg("pageSize", PageSize.ToString())
-                .Arg("pageIndex", PageIndex.ToString())
+                .Arg("pageIndex", pageIndex.ToString())
                 .Arg("zhenJiuLei", "")
                 .Arg("zhenJiuFlag", "")
                 .Arg("blName", patientName)
