@@ -180,7 +180,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             catch (Exception e)
             {
-                throw e;
+                WdWinUtils.Alert(e.Message);
             }
             finally
             {
@@ -630,9 +630,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // only its matching children.
             if (matchesSearch || matchingChildren.Any())
             {
-                // The copy carries only Name, Type, ID and the matching children. Data, OrderNo
-                // and Parent are not assigned, so the filtered tree is built from new nodes and
-                // TreeListInit stays whole.
+                // The copy carries only Name, Type, ID and the matching children, whose Parent is
+                // set to the copy. Data and OrderNo are not assigned, so the filtered tree is
+                // built from new nodes and TreeListInit stays whole.
                 WDTreeItem filteredNode = new()
                 {
                     Name = node.Name,
@@ -640,6 +640,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     ID = node.ID,
                     Children = new ObservableCollection<WDTreeItem>(matchingChildren)
                 };
+                foreach (var child in matchingChildren)
+                {
+                    child.Parent = filteredNode;
+                }
                 return filteredNode;
 
             }
