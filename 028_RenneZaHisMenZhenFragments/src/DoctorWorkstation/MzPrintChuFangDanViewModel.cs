@@ -329,9 +329,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             //处方明细
             var prescriptionDetails = this.ChuFangDetailList;
             // An agent is bound only when the loaded details contain a flagged drug. Otherwise the
-            // method returns false without opening the form. ChuFangDetailList must be non-null
-            // here because HaveDrugJs enumerates it.
-            string cfCode = HaveDrugJs(prescriptionDetails) ? cfValue.FlowNo : "";
+            // method returns false without opening the form. A null ChuFangDetailList counts as
+            // having no flagged drug.
+            string cfCode = prescriptionDetails != null && HaveDrugJs(prescriptionDetails) ? cfValue.FlowNo : "";
 
             if (string.IsNullOrEmpty(cfCode))
             {
