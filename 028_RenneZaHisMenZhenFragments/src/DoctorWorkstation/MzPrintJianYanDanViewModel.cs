@@ -155,8 +155,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 o.Num = item.TotalNum;
                 o.yzCode = item.YzCode;
                 // This reads the cost list that LoadYzCost filled earlier in this call. If
-                // flowCode is blank, it reads whatever the list already holds.
-                o.yzCostRecList = yzCostRecList.FindAll(a => a.YzCode == item.YzCode);
+                // flowCode is blank, it reads whatever the list already holds, if anything.
+                o.yzCostRecList = yzCostRecList?.FindAll(a => a.YzCode == item.YzCode) ?? new List<MzYzCostRec>();
                 dynamics.Add(o);
                 index++;
 
