@@ -80,8 +80,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             obj.Xm = SickName;
             obj.Xb = SelSexValue;
             obj.Jtzz = Jtdz;
-            obj.Ssy = XueYaDi;
-            obj.Szy = XueYaGao;
+            obj.Ssy = XueYaGao;
+            obj.Szy = XueYaDi;
             // Kfxt1 and Kfxt are always sent as "0"; only Sjxt carries the entered blood-sugar
             // value.
             obj.Kfxt1 = "0";
