@@ -63,7 +63,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                         if (string.IsNullOrEmpty(jzRec.IsMarry) == false)
                         {
                             this.SelHunYinValue = jzRec.IsMarry;
-                            this.SelZhiYeIndex = this.HunYinDict.ToList()
+                            this.SelHunYinIndex = this.HunYinDict.ToList()
                                 .FindIndex(x => x.Value.ToString() == jzRec.IsMarry);
                         }
                     }
