@@ -119,11 +119,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         SickAge = admis.Age.Replace("@", "");
                         Csrq = admis.Csrq;
-                        if ("岁".Equals(admis.Age))
+                        if (admis.Age.Contains("岁"))
                         {
-                            SelNldwValue = "年";
+                            SelNldwValue = "岁";
                         }
-                        else if ("月".Equals(admis.Age))
+                        else if (admis.Age.Contains("月"))
                         {
                             SelNldwValue = "月";
                         }
