@@ -142,7 +142,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 }
             }
             //是否自动打开问诊记录
-            if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100295, GlobalStore.Instance.doctoruser.UniNo, false))
+            if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100295, GlobalStore.Instance.doctoruser.UniNo, false) && PatientStatusData.Count > 0)
             {
                 // This reads the first loaded record, so it needs at least one entry in
                 // PatientStatusData. The gender value must also be a key of the SexType
