@@ -34,6 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         private string deptCode;
         private string zhenShiCode;
         private int optType;
+        private readonly System.Collections.Generic.HashSet<SearchBox> panelClosedBoxes = new System.Collections.Generic.HashSet<SearchBox>();
         public PatientInfoWindow()
         {
             this.InitializeComponent();
@@ -126,7 +127,10 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     {
                         searchBox.OpenSearchPanel();
                         // Focus moves to the next control only once the search panel has closed.
-                        searchBox.PanelClosed += (sender, t) => { FocusUtil.MoveFocusToNext(this.Install); };
+                        if (panelClosedBoxes.Add(searchBox))
+                        {
+                            searchBox.PanelClosed += (sender, t) => { FocusUtil.MoveFocusToNext(this.Install); };
+                        }
                     }
                     else
                     {
