@@ -79,12 +79,12 @@ namespace RenneZa.His.MenZhen.Fragments
                 Progress = _progress,
             };
 
-            // loadData runs on a pool thread, but Wait blocks the caller until it ends, so
+            // loadData runs on a pool thread and is awaited without blocking the caller, so
             // HideWait runs afterwards.
-            Task.Run(() =>
+            await Task.Run(() =>
             {
                 this.loadData();
-            }).Wait();
+            });
 
             HideWait();
         }
@@ -182,8 +182,8 @@ namespace RenneZa.His.MenZhen.Fragments
                                         { "service_doctor_name", HisUtils.FindDoctorNameById(jzInfo.JzDoctorId+"", "") },
                     { "service_patient_id", jzInfo.IdentifyCode },
                                         { "service_patient_name", jzInfo.SickName },
-                                        { "service_diagnoses", digList[0].IcdCountry },
-                                        { "service_diagnoses_name", digList[0].IcdNameCountry },
+                                        { "service_diagnoses", digList?.FirstOrDefault()?.IcdCountry ?? "" },
+                                        { "service_diagnoses_name", digList?.FirstOrDefault()?.IcdNameCountry ?? "" },
                                         { "method", "jwhl.1.0" }
                                     };
             }
@@ -229,8 +229,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
 
                     #region 加密
-                    // getJWParams reads digList[0], so a visit without diagnoses makes it alert
-                    // and return null instead of a parameter dictionary.
+                    // getJWParams reads the first diagnosis, so a visit without diagnoses sends
+                    // empty diagnosis fields in the parameter dictionary.
                     var _params = getJWParams(jzInfo, digList);
                     try
                     {
@@ -393,6 +393,7 @@ namespace RenneZa.His.MenZhen.Fragments
         internal async void OnCommandJKReport(object obj)
         {
             var jzInfo = (MzJzRec)SelectedJiuZhenItem;
+            if (jzInfo == null) { Messager.Warning("请先选中患者!"); return; }
             var res = await HttpPost(JzSdkServerPath.WSGET_HOC_YZ_TO_OPEN_DOCK,
                 new { jzId = jzInfo.Id + "", appKey = "YOUR_APP_KEY" });
 
