@@ -154,8 +154,9 @@ namespace RenneZa.His.MenZhen.Fragments
               if (!bool.Parse(fisrLine[0]))
               {
                 // A false first field stops reading, so no display lines load, displays stays
-                // empty and CallingDisplayMng ends up null; IsUseCalling is not changed on this
+                // empty and CallingDisplayMng ends up null; IsUseCalling is cleared on this
                 // path.
+                IsUseCalling = false;
                 break;
               }
               IsUseCalling = bool.Parse(fisrLine[0]);
