@@ -15,11 +15,15 @@ namespace RenneZa.His.MenZhen.Fragments
             var datas = HouZhenDatas;
             if (IsFilterDept && FilterDepts?.Count > 0 && datas != null)
             {
-                // Each department id narrows the list further, so a row stays only if it matches
-                // every id, and an id that does not parse as a long empties the list.
-                foreach (var deptId in FilterDepts) datas = datas.FindAll(delegate (dynamic it) {
-                    long deptId2;
-                    return long.TryParse(deptId, out deptId2) && it.clinicdeptid == deptId2;
+                // A row stays if it matches any department id; an id that does not parse as a long
+                // matches no row.
+                datas = datas.FindAll(delegate (dynamic it) {
+                    foreach (var deptId in FilterDepts)
+                    {
+                        long deptId2;
+                        if (long.TryParse(deptId, out deptId2) && it.clinicdeptid == deptId2) return true;
+                    }
+                    return false;
                 });
             }
             // Callers get null, not an empty list, when nothing is waiting or the filter removed
