@@ -182,7 +182,10 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                     conContent += lineContent + "\r\n";
                 }
-                conContent = conContent.Substring(0, conContent.Length - 1);
+                if (conContent.Length > 0)
+                {
+                    conContent = conContent.Substring(0, conContent.Length - 1);
+                }
                 if (use4Cell)
                 {
                     // Cuts the joined text at the markers placed around herbal names. Text before
@@ -196,6 +199,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     int conET2 = conContent.IndexOf("┨");
                     string wang = conContent.Substring(conET2 + "┨".Length);
                     conContent = conET2 > 0 ? conContent.Substring(0, conET2) : "";
+                    string cellContent = conContent;
                     List<string> contList = new List<string>();
                     int indx = conContent.IndexOf("\r\n");
                     if (indx == -1)
@@ -272,7 +276,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                     else
                     {
-                        ((HCView)EmrVM.EmrView).InsertText(conContent);
+                        ((HCView)EmrVM.EmrView).InsertText(chufangY + cellContent + wang);
                     }
                 }
                 else
