@@ -66,11 +66,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
 
                 var sb = new StringBuilder();
-                sb.Append("{\"JZID\":").Append(((dynamic)jiuZhenItem).JZID).Append("}");
-                sb.Append(",\"ID\":").Append(id).Append("}");
-                sb.Append(",\"PlatformCode\":").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PlatformCode).Append("}");
-                sb.Append(",\"username\":").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).GWAccount).Append("}");
-                sb.Append(",\"Time\":").Append("}");
+                sb.Append("{\"JZID\":\"").Append(((dynamic)jiuZhenItem).JZID).Append("\"");
+                sb.Append(",\"ID\":\"").Append(id).Append("\"");
+                sb.Append(",\"PlatformCode\":\"").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PlatformCode).Append("\"");
+                sb.Append(",\"username\":\"").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).GWAccount).Append("\"");
+                sb.Append(",\"Time\":\"").Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")).Append("\"}");
 
                 // The text is Base64-encoded as UTF-8 and sent as the data query parameter.
                 WdCommUtil.OpenChromeBrowserUrl(jbgkUrl + "?data=" + StringUtil.Base64Encode(sb.ToString(), Encoding.GetEncoding("utf-8")));
