@@ -28,8 +28,11 @@ namespace RenneZa.His.MenZhen.Fragments
                     g.mc = pyz.xh;
                     g.children = false;
                 }
-                pyz.ejmc = g;
-                pyz.prefix = "";
+                if (!list.Exists(p => pyz.pyz.Equals(p.xh)))
+                {
+                    pyz.ejmc = g;
+                    pyz.prefix = "";
+                }
                 List<dynamic> c = list.FindAll(cyz => cyz.pyz.Equals(pyz.xh));
                 c.ForEach(c =>
                 {
