@@ -63,13 +63,12 @@ namespace RenneZa.His.MenZhen.Fragments
                     // The null-conditional makes a null list count as empty, so no prompt appears.
                     if (masterList?.Count > 0)
                     {
-                        if (!WdWinUtils.WinConfirm("是否导入健康档案？", "提示"))
+                        if (WdWinUtils.WinConfirm("是否导入健康档案？", "提示"))
                         {
-                            // Declining the import returns at once, so the report pages, patient
-                            // details and surgery requests below are not loaded for this patient.
-                            return;
+                            // Declining the import skips only the health-file list; the report pages,
+                            // patient details and surgery requests below are still loaded.
+                            this.InitHealthFileList(record, masterList);
                         }
-                        this.InitHealthFileList(record, masterList);
                     }
                 }
 
