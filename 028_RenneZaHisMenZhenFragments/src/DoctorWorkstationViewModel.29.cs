@@ -70,7 +70,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             //取病例模板关联的自定义数据
             var res = await ServiceRequestV2.Get("MzTemplateApi/GetDocDataForUser")
-                .Arg("templateId", flowCode)
+                .Arg("templateId", templateId)
                 .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
                 .RequestAsync();
 
