@@ -58,8 +58,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 // queried.
                 if (!string.IsNullOrEmpty(caseKey))
                 {
-                    var pateintList = await QueryPatientList("");
-                    SelectedItem = pateintList;
+                    List<object> patients = (await QueryPatientList(caseKey) as Renneza.Service.Client.ResponseEntityV2)?.Dynamics();
+                    if (patients?.Count > 0)
+                    {
+                        SelectedItem = patients[0];
+                    }
                 }
                 else
                 {
