@@ -31,6 +31,8 @@ namespace RenneZa.His.MenZhen.Fragments
             var req = ServiceRequestV2.Get("Mz/GetResUrl")
                 .AddParam("RecId", SelectedJiuZhenItem.entity_id)
                 .AddParam("HospitalCode", RenneZa.His.Common.His.his.HospitalCode);
+            try
+            {
             var res = await req.ExecuteAsync();
             var rec = res.GetEntity<MzJzRec>("Rec");
             var diag = res.GetData<MzDiagRecord>("Diag");
@@ -48,6 +50,11 @@ namespace RenneZa.His.MenZhen.Fragments
                     fragment.LoadUrl(resUrl);
                 };
                 Fragment.FragmentStackPush(new FragmentHolder(fragment, false), -1);
+            }
+            }
+            catch (Exception ex)
+            {
+                Messager.Warning(ex.Message);
             }
         }
 #endif
