@@ -79,6 +79,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 yzRec.FlowCode=flowCode;
                 saveYzRecList.Add(yzRec);
             });
+            yzFyLst?.ForEach(f=>{
+                var yzCost=new MzYzCostRec();
+                WdSqlUtil.CopyModel(f,yzCost);
+                saveYzCostList.Add(yzCost);
+            });
             // Saving nothing is refused here; the exception reaches the caller's catch and is
             // shown as an alert, and no request is sent.
             if(saveYzRecList.Count==0)
