@@ -101,9 +101,9 @@ namespace RenneZa.His.MenZhen.Fragments {
                    .Add("hospitalCode", RenneZa.His.Common.His.Instance.HospitalCode, false)
                    .Add("saveYzRecList", saveYzRecList, false)
                    .RequestOne<string>("specialMessage");
-                    // With a non-empty special message, saving continues only when the confirm
-                    // dialog returns true. Any other answer ends the method without saving.
-                    if (!string.IsNullOrWhiteSpace(apply) && !WdWinUtils.WinConfirm(apply + "是否取消开方？", "提示"))
+                    // With a non-empty special message, confirming the cancel dialog ends the
+                    // method without saving. Any other answer continues saving.
+                    if (!string.IsNullOrWhiteSpace(apply) && WdWinUtils.WinConfirm(apply + "是否取消开方？", "提示"))
                     {
                         return;
                     }
