@@ -156,7 +156,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 HospApprFlag = HospApprFlag ? "1" : "0"
             };
             //药品总金额
-            detail.DrugSumamt = detail.DrugPric * NumberUtil.ToDecimal(PwSinDoscnt);
+            detail.DrugSumamt = detail.DrugPric * detail.DrugCnt;
             // The line is added only after every check above has passed.
             PwDrugDetailList.Add(detail);
 
