@@ -730,14 +730,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (resJwt.Code != 0)
                 {
                     Messager.Warning(res);
+                    return;
                 }
 
                 string yzCheckUrl = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                 + WebApiRouter.MZAPI_COMM_CheckYzListState;
 
-                dynamic yzBody = new
+                var yzBody = new Dictionary<string, object>
                 {
-                    yzJson = yzLst
+                    { "yzJson", HisSecurityCryptoUtil.EncryptString(JsonUtil.ToJson(yzLst)) }
                 };
 
                 var resCheck = await this.PostApiRequest(yzCheckUrl, yzBody);
