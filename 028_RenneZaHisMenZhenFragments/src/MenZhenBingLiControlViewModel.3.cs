@@ -81,8 +81,8 @@ namespace RenneZa.His.MenZhen.Fragments
             arg["体温"] = this.TiWen;
             arg["脉搏"] = this.MaiBo;
             arg["呼吸"] = this.HuXi;
-            // The field holds low then high, e.g. XueYaDi 80 and XueYaGao 120 print as "80/120".
-            arg["血压高"] = this.XueYaDi + "/" + this.XueYaGao;
+            // The field holds high then low, e.g. XueYaGao 120 and XueYaDi 80 print as "120/80".
+            arg["血压高"] = this.XueYaGao + "/" + this.XueYaDi;
             arg["平均血压"] = this.PingJunYa;
             arg["血糖"] = this.XueYang;
             arg["随机血糖"] = this.XueTang;
