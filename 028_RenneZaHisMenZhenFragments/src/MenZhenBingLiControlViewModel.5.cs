@@ -36,8 +36,39 @@ namespace RenneZa.His.MenZhen.Fragments
             ResponseEntityV2 responseEntity = await ServiceRequestV2.Get(GetApi.Name).Arg(GetApi.ArgCardId, (object)cardId).Arg(GetApi.ArgHospitalCode, (object)((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync("", true, 1);
             this.caseRec = responseEntity.One<MzCaseRec>("caseRec", true);
             List<MzDiagRecord> diagRecords = responseEntity.List<MzDiagRecord>("diagRecords", true);
-            // With no case record, only ICDList is reset and every other field keeps its previous
-            // value.
+            // With no case record, ICDList is reset and every other field is cleared.
+            if (this.caseRec == null)
+            {
+                MzCaseRec emptyRec = new MzCaseRec();
+                this.ZhuSu = emptyRec.Narration;
+                this.BingShi = emptyRec.MedicalHistory;
+                this.JiWangShi = emptyRec.JiWangShi;
+                this.IsGuoMingShi = emptyRec.IsGm;
+                this.GuoMingShi = emptyRec.AllergyHistory;
+                this.TiWen = "";
+                this.MaiBo = "";
+                this.HuXi = "";
+                this.XueYang = "";
+                this.XueTang = "";
+                this.CanHouXueTang = "";
+                this.XueYaDi = "";
+                this.XueYaGao = "";
+                this.PingJunYa = "";
+                this.TiJian = "";
+                this.ChuLi = "";
+                this.ShenGao = "";
+                this.TiZhong = "";
+                this.XinLv = "";
+                this.SuiJiXueTang = emptyRec.RandomBloodSugar;
+                this.BMI = emptyRec.Bmi;
+                this.YouYanShiLi = emptyRec.RgihtEyeVision;
+                this.YouYanJiaoZhengShiLi = emptyRec.RightEyeCorrectedVision;
+                this.YouYanYanYa = emptyRec.IopOd;
+                this.ZuoYanShiLi = emptyRec.LeftEyeVision;
+                this.ZuoYanJiaoZhengShiLi = emptyRec.LeftEyeCorrectedVision;
+                this.ZuoYanYanYa = emptyRec.IopOs;
+                this.IsShowBtnZYGBL = false;
+            }
             if (this.caseRec != null)
             {
                 if (diagRecords != null && diagRecords.Count > 0)
