@@ -54,7 +54,7 @@ namespace RenneZa.His.MenZhen.Fragments
             ComboxDataBind<CachedBaseDict>(this.CbSfzLx, HisCacheManager.Instance().BaseDict[StringTable.Get(23266)].FindAll((CachedBaseDict t) => string.Equals(t.Id.ToString(), rgisterInfo.IdentifyType.ToString())));
             ComboxDataBind<dynamic>(this.SelDept, this.RegKindList
                 .FindAll((dynamic t) => string.Equals(t.RegKind.ToString(), rgisterInfo.RegKind))
-                .FindAll((dynamic t) => string.Equals(t.RegKind.ToString(), rgisterInfo.DeptId.ToString())));
+                .FindAll((dynamic t) => string.Equals(t.DeptId.ToString(), rgisterInfo.DeptId.ToString())));
             ComboxDataBind<CachedBaseDict>(this.SelType, HisCacheManager.Instance().BaseDict[StringTable.Get(23010)].FindAll((CachedBaseDict t) => string.Equals(t.Id.ToString(), rgisterInfo.RegType.ToString())));
             ComboxDataBind<CachedBaseDict>(this.SelStatus, HisCacheManager.Instance().BaseDict[StringTable.Get(23010)].FindAll((CachedBaseDict t) => string.Equals(t.Id.ToString(), rgisterInfo.RegStatus.ToString())));
             ComboxDataBind<KeyValuePair<object, object>>(this.CbZy, this.zyType.FindAll((KeyValuePair<object, object> t) => string.Equals(t.Key.ToString(), rgisterInfo.PatientProfession)));
