@@ -75,13 +75,13 @@ namespace RenneZa.His.MenZhen.Fragments
                     {
                         regFare.YBGradeInfo = "2";
                         regFare.MedinsListCodg = "40179";
-                        pInfo = regFare.MzYbPricingList.Where(m => m.MedinsListCodg == "40179" && m.ItemNo == "1000301").FirstOrDefault();
+                        pInfo = regFare.MzYbPricingList.Where(m => m.MedinsListCodg == "40179" && m.ItemNo == "1000301").FirstOrDefault() ?? pInfo;
                     }
                     else
                     {
                         // && binds tighter than ||, so this matches Jichuyl "40179", or Daibann
                         // "40179" with item "10003".
-                        pInfo = regFare.MzYbPricingList.Where(m => m.JichuylMedinsCode == "40179" || m.DaibannMedinsCode == "40179" && m.ItemNo == "10003").OrderBy(m => m.HisAmountSum).FirstOrDefault();
+                        pInfo = regFare.MzYbPricingList.Where(m => m.JichuylMedinsCode == "40179" || m.DaibannMedinsCode == "40179" && m.ItemNo == "10003").OrderBy(m => m.HisAmountSum).FirstOrDefault() ?? pInfo;
                     }
                 }
 
@@ -94,8 +94,8 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 YBMenZhenChuFangDetails detail = new YBMenZhenChuFangDetails();
                 // The price level always comes from the Jichuyl-code match, whatever YbDkType is
-                // and whatever pInfo was chosen. At least one entry must match it.
-                detail.ChuFangItemBihuaCBLevel = regFare.MzYbPricingList.Where(l => l.JichuylMedinsCode == ybRegUploadInfo.BaodbxCode).OrderBy(m => m.HisAmountSum).FirstOrDefault().YbItemPrice;
+                // and whatever pInfo was chosen. With no match, the chosen pInfo supplies it.
+                detail.ChuFangItemBihuaCBLevel = (regFare.MzYbPricingList.Where(l => l.JichuylMedinsCode == ybRegUploadInfo.BaodbxCode).OrderBy(m => m.HisAmountSum).FirstOrDefault() ?? pInfo).YbItemPrice;
                 detail.ChuFangItemAmount = 1;
                 detail.ChuFangItemCode = regFare.FeeKindId;
                 detail.ChuFangItemDate = DateTime.Now;
