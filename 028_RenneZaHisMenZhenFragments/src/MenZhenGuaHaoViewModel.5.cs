@@ -107,13 +107,18 @@ namespace RenneZa.His.MenZhen.Fragments {
             try {
 
                 // LastMzRegisterInfo is set when a registration is opened for editing, so the
-                // patient list gets the old entry removed and the new one added in one
-                // notification.
+                // patient list gets the old entry removed and the new one added, in one
+                // notification when the registration number changes, otherwise in two.
                 if (LastMzRegisterInfo != null && LastMzRegisterInfo.Blh != null) {
                     //刷新缓存
+                    if (LastMzRegisterInfo.Bah == regModel.Bah) {
+                        patientInfoService.MzPatientListNotify.OnNext(new Dictionary<string, RegisterContainer>() {
+                            {LastMzRegisterInfo.Bah,new RegisterContainer(){Action = ACTION.REMOVE ,Reg = LastMzRegisterInfo } }
+                        });
+                    }
                     patientInfoService.MzPatientListNotify.OnNext(new Dictionary<string, RegisterContainer>() {
-                        {LastMzRegisterInfo .Bah,new RegisterContainer(){Action = ACTION.REMOVE ,Reg = LastMzRegisterInfo } },
-                        {regModel.Bah,new RegisterContainer(){Action = ACTION.ADD ,Reg = regModel } }
+                        [LastMzRegisterInfo .Bah] = new RegisterContainer(){Action = ACTION.REMOVE ,Reg = LastMzRegisterInfo },
+                        [regModel.Bah] = new RegisterContainer(){Action = ACTION.ADD ,Reg = regModel }
                     });
                 } else {
                     // For a new registration there is no earlier entry, so only an ADD is sent.
