@@ -310,7 +310,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         };
 
                         var res = await HisRequestUtil.RequestWithBizTrace<YBMenZhenPatient>(this, new HisRequestParams(FortuneUrl.YibaoXiaozhen_Gethzdjh, dyParams), "查询医保信息");
-                        yBMenZhenPatient.YiBaoDjId = res.YiBaoDjId;
+                        yBMenZhenPatient.YiBaoDjId = res?.YiBaoDjId;
                     }
 
                     //检查医保余额是否够 
