@@ -166,7 +166,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (ICDCodeConfig != null && ICDCodeConfig.Contains("0"))
                 {
                     string[] arrICDcode = ICDCodeConfig.Split(';');
-                    if (!string.IsNullOrEmpty(arrICDcode[1]))
+                    if (arrICDcode.Length > 1 && !string.IsNullOrEmpty(arrICDcode[1]))
                     {
                         this.DefaultICDCode = arrICDcode[1];
                     }
