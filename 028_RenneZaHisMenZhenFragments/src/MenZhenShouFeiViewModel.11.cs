@@ -65,6 +65,8 @@ namespace RenneZa.His.MenZhen.Fragments
                             pmodel.ReceiveDeptName = cf.ReceiveDeptName;
                             pmodel.ReceiveDoctorId = cf.ReceiveDoctorId;
                             pmodel.ReceiveDoctorName = cf.ReceiveDoctorName;
+                            pmodel.SendDoctorId = cf.SendDoctorId;
+                            pmodel.SendDoctorName = cf.SendDoctorName;
                             pmodel.RegCode = cf.RegCode;
                             pmodel.Tag = cf.Tag;
                             pmodel.TotalFee = cf.TotalFee;
@@ -88,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     param[MzSetttlementProper._MZ_SETTLEMENT] = settlementModel;
                 }
                 var fareList = FareList.ToList().FindAll(p => p.IsYb);
-                string dr = selPrescriptionList[0].SendDeptName;
+                string dr = selPrescriptionList[0].SendDoctorName;
                 string drid = selPrescriptionList[0].SendDoctorId;
 
                 if (fareList != null && fareList.Count() > 0)
