@@ -657,7 +657,6 @@ namespace RenneZa.His.MenZhen.Fragments {
                 .Arg("end", EndTime)
                 .Arg("jgid", Common.His.his.HospitalCode)
                 .Arg("areaType", AreaType)
-                .Arg("pageSize", 2)
                 .RequestList<Dictionary<string, object>>("获取结算记录失败!");
 
                 // A null or empty result clears both the settlement list and the fee list.
