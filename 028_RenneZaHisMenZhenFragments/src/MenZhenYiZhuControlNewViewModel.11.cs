@@ -49,7 +49,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 if (item == null)
                     return;
-                if (item.FareType == 4 && !string.IsNullOrEmpty(item.CityLevel))
+                if (item.FareType == 4 && !string.IsNullOrEmpty(item.CityLevel) && !(item.FareShowName ?? string.Empty).EndsWith("-" + item.CityLevel))
                     item.FareShowName += "-" + item.CityLevel;
             });
 
@@ -141,7 +141,8 @@ namespace RenneZa.His.MenZhen.Fragments
                             {
                                 this.YiZhuFeiYongList.ForEach(yzCostItem =>
                                 {
-                                    durgAumont += (yzCostItem.Aumont + yzCostItem.ActuallyAmount);
+                                    if (yzCostItem != null && yzCostItem.YzCode == cItem.YzCode)
+                                        durgAumont += (yzCostItem.Aumont + yzCostItem.ActuallyAmount);
                                 });
                             }
                         }
