@@ -325,13 +325,13 @@ namespace RenneZa.His.MenZhen.Fragments
                 return;
             }
 
-            // && binds tighter than ||, so the Normal status check applies only to the YzRecCode
-            // match. Rows matched by Id or YzCode are taken whatever their RecStatus.
+            // Rows matched by Id, YzCode or YzRecCode are taken only when their RecStatus (a string)
+            // is Normal or not yet set, as on cost lines added here.
             var findYzCostList = YzCostCacheList.Where(t =>
-                string.Equals(t.YzRecId, yzRecModel.Id)
+                (string.Equals(t.YzRecId, yzRecModel.Id)
                 || string.Equals(t.YzRecId, yzRecModel.YzCode) //医嘱一致
-                || string.Equals(t.YzRecId, yzRecModel.YzRecCode)
-                && string.Equals(t.RecStatus, Convert.ToInt32(EmrStatus.Normal))).ToList();
+                || string.Equals(t.YzRecId, yzRecModel.YzRecCode))
+                && (string.IsNullOrEmpty(t.RecStatus) || string.Equals(t.RecStatus, Convert.ToInt32(EmrStatus.Normal).ToString()))).ToList();
 
             if (findYzCostList == null || findYzCostList.Count == 0)
             {
