@@ -43,7 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         // The pharmacy follows only if a YaoFangDatas entry has the new receiving
                         // department's id. With no match, or no YaoFangDatas, PharmacyId stays
                         // unchanged.
-                        dynamic obj = (YaoFangDatas?.FirstOrDefault((dynamic o) => (int)o.DeptId == (int)yzModel.ReceiveDeptId));
+                        dynamic obj = (YaoFangDatas?.FirstOrDefault((dynamic o) => (int)o.DeptId == yzModel.ReceiveDeptId));
                         if (obj != null)
                         {
                             item.PharmacyId = obj.DeptId;
