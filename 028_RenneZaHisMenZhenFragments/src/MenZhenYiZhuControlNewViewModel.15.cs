@@ -139,7 +139,7 @@ namespace RenneZa.His.MenZhen.Fragments
 					ObservableCollection<MzYzCostRecViewModel> yzCostCacheList = this.YzCostCacheList;
 					if (yzCostCacheList != null)
 					{
-						source = yzCostCacheList.ToList<MzYzCostRecViewModel>();
+						source = yzCostCacheList.Where(x => x.YzCode == p.YzCode).ToList<MzYzCostRecViewModel>();
 					}
 					if ((source == null) || (source.Count == 0))
 					{
@@ -192,10 +192,10 @@ namespace RenneZa.His.MenZhen.Fragments
 					List<string> checkYzCode = YzCostCacheList.Where(x => (x.FareType == 2 || x.CostCategoryId == 123) && recipeCodeList.Contains(x.RecipeCode)).Select(p => p.YzCode).Distinct()
 						.ToList();
 
-					// The list handed to UndoYz is the orders whose RecipeCode is not among the
-					// selected orders' recipes. Every order sharing a recipe with a selected order
-					// drops out together with it.
-					List<MzYzRecViewModel> list = YiZhuList.ToList().Where(x => !recipeCodeList.Contains(x.RecipeCode)).ToList<MzYzRecViewModel>();
+					// The list handed to UndoYz is the selected orders plus the orders in
+					// checkYzCode, which share a recipe with a selected order and are withdrawn
+					// together with it.
+					List<MzYzRecViewModel> list = YiZhuList.ToList().Where(x => yzCodeList.Contains(x.YzCode) || checkYzCode.Contains(x.YzCode)).ToList<MzYzRecViewModel>();
 					Fragment.UndoYz?.Invoke(list);
 				}
 				return;
