@@ -55,7 +55,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 foreach (var item in zyYzSelLst)
                 {
-                    var findYz = YiZhuList.First(t => t.YzCode == item.YzCode);
+                    var findYz = YiZhuList.FirstOrDefault(t => t.YzCode == item.YzCode);
                     if (findYz != null) YiZhuList.Remove(findYz);
 
                     //先删除处方下面的医嘱费用
