@@ -122,7 +122,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 MessageBox.Show("项目未关联到检查项目，请先去项目维护设置项目相关联的检查项目。", "医疗提示");
                 return false;
             }
-            return ((IEnumerable<dynamic>)item.ItemCheckItemMaps).Any(a => a.CheckPartCode == checkPart);
+            return ((IEnumerable<dynamic>)item.ItemCheckItemMaps).Any(a => object.Equals((object)a.CheckPartCode, checkPart));
         }
 
         /// <summary>
