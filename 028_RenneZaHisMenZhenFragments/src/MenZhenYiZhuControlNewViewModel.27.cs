@@ -60,9 +60,9 @@ namespace RenneZa.His.MenZhen.Fragments
                         item = SelectedYiZhuItem;
                     }
                     // If the parent lookup finds nothing, no window opens.
-                    if (SelectedYiZhuItem == null) return;
+                    if (item == null) return;
                     //通过组号获取医嘱列表
-                    List<MzYzRecViewModel> zyYzSelLst = GetGroupYz(SelectedYiZhuItem.YzCode, false);
+                    List<MzYzRecViewModel> zyYzSelLst = GetGroupYz(item.YzCode, false);
                     List<MzYzCostRecViewModel> yzFySelLst = new List<MzYzCostRecViewModel>();
                     ZyCfWindow cfWsWindow = new ZyCfWindow(_jieDanDeptList, IsMbEdit, ZsCode, SelectJiuZhenPatient);
                     // An empty group still opens the window, just with no orders loaded.
