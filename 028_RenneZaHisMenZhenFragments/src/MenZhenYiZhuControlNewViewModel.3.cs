@@ -475,7 +475,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         }
                     }
                     //如果是复诊医嘱，不允许删除主医嘱
-                    var eFuZhenMains = YzRecDataStatus.获取复诊医嘱(selectYzList.Select(q => q.DataStatus).ToList()).Where(p => string.Equals(p, "-1")).ToList();
+                    var eFuZhenMains = selectYzList.Where(q => YzRecDataStatus.是复诊医嘱(q.DataStatus) && string.Equals(q.FyzCode, "-1")).Select(q => q.YzType.LinkText).ToList();
                     if (eFuZhenMains != null && eFuZhenMains.Count > 0)
                     {
                         throw new Exception("此类复诊医嘱项目:" + string.Join(";", eFuZhenMains) + "不允许删除主医嘱！");
@@ -616,6 +616,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return "";
             }
             var lstYz = yiZhuList.ToList();
+            var lstMsg = new List<string>();
             lstYz.ForEach(q =>
             {
                 var yzMo = OrderValidate.Validate(q, yzCostCacheList.Where(p => p.YzCode == q.YzCode).ToList(), false, true);
@@ -623,10 +624,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     q.SubmitResult = yzMo.ValidateResult;
                     q.IsVildResult = true;
+                    lstMsg.Add(yzMo.ValidateResult);
                 }
             });
 
-            return "";
+            return string.Join("\r", lstMsg);
         }
 
         /// <summary>
