@@ -124,7 +124,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 thingViewModel.DosageUnitName = userConfig.Admin.OutPatient ? "瓶" : "支";
             }
 
-            CurrentRecipeList.ForEach(x => x.IsChecked = false);
+            CurrentRecipeList?.ForEach(x => x.IsChecked = false);
             IsChangeYz = true;//表示有修改数据
             // Selection moves to the new top row.
             SelectedYiZhuItem = thingViewModel;
@@ -226,7 +226,10 @@ namespace RenneZa.His.MenZhen.Fragments
 
         internal void OnYzSelfFundCheckedCommand(object obj)
         {
-            SelectedYiZhuItem.IsSelfFunded = obj?.ToString() == "true";
+            if (SelectedYiZhuItem != null)
+            {
+                SelectedYiZhuItem.IsSelfFunded = obj?.ToString() == "true";
+            }
             try
             {
                 if (SelectedYiZhuItem == null || YzCostCacheList == null || YzCostCacheList.Count == 0)
