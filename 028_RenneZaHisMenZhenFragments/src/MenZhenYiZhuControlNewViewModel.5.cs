@@ -75,12 +75,15 @@ namespace RenneZa.His.MenZhen.Fragments
                         {
                             throw new Exception("医嘱" + itemYZ.YzThing + "获取费用数据为null");
                         }
-                        // ToList copies only the list, so these are the same cost objects held in
-                        // YzCostCacheList, and the reset applies there.
+                        // Each cost line is copied by a JSON round trip, so the reset applies only
+                        // to the copies and not to the objects held in YzCostCacheList.
                         yzCosts.ForEach(n =>
                         {
-                            n.YzCostId = "";//复制的时候，置为null
-                            n.MzYzRecViewModel = null;
+                            string costJson = JsonConvert.SerializeObject(n, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
+                            MzYzCostRecViewModel copyCost = JsonConvert.DeserializeObject<MzYzCostRecViewModel>(costJson);
+                            copyCost.YzCostId = "";//复制的时候，置为null
+                            copyCost.MzYzRecViewModel = null;
+                            MzCacheUtil.CopyYzCostList.Add(copyCost);
                         });
                     }
                 };
