@@ -444,7 +444,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     keeplist.Add(zj);
             }
 
-            keeplist.ForEach(t => YiZhuListTemp.Remove(t));
+            keeplist.ForEach(t => { if (!YiZhuListTemp.Contains(t)) YiZhuListTemp.Add(t); });
 
             foreach (var item in removelist)
             {
