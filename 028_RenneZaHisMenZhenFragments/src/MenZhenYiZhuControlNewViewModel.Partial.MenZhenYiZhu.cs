@@ -46,7 +46,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                 {
                     // Only beds whose BedNo also appears in OpenYiZhuDatas get a fee line; that
                     // match is passed on as the row data.
-                    dynamic ownerDept= OpenYiZhuDatas.FirstOrDefault(fil => ((ZdMzCwsy)fil).BedNo == ((ZdMzCwsy)item).BedNo);
+                    dynamic ownerDept= OpenYiZhuDatas.FirstOrDefault(fil => fil is ZdMzCwsy && ((ZdMzCwsy)fil).BedNo == ((ZdMzCwsy)item).BedNo);
                     if (ownerDept == null) continue;
                     MzYzCostRecViewModel yzRecModel2 = GetSelYzDataToCostRec(fareCostType, yzRecModel, ownerDept, NumberUtil.ToInt(item.BedNo));
                     YzCostCacheList.Add(yzRecModel2);
