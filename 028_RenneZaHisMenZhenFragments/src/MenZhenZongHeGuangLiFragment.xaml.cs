@@ -98,8 +98,8 @@ namespace RenneZa.His.MenZhen.Fragments
             // The top row is weighted by the total height minus 205 and the bottom row by 200,
             // with a 5 pixel row between them. For example, rows totalling 805 give 600* to 200*,
             // so the top row gets three quarters of the remaining space. GridLength rejects a
-            // negative value, so the rows must total at least 205.
-            gridName.RowDefinitions[0].Height = new GridLength(actualHeight-205, GridUnitType.Star);
+            // negative value, so the top weight is kept at zero or above.
+            gridName.RowDefinitions[0].Height = new GridLength(Math.Max(0, actualHeight-205), GridUnitType.Star);
             gridName.RowDefinitions[1].Height = new GridLength(5, GridUnitType.Pixel);
             gridName.RowDefinitions[2].Height = new GridLength(200, GridUnitType.Star);
         }
