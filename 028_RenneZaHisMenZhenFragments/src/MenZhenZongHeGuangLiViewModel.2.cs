@@ -150,7 +150,7 @@ private async void ElectronicInvoiceMenuProcess(string type, MzSettPatientInfoVi
             await provider.CallYbMethod("7093101", new JObject
             {
                 { "ticket_code", jieSuanInfo.Rp_NoOnce },
-                { "ticket_status ", "0" }
+                { "ticket_status", "0" }
             });
             break;
         default:
