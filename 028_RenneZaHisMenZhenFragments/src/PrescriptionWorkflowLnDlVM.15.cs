@@ -76,11 +76,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 .Add("poll_id", RenneZa.His.Common.His.his.HospitalCode)
                 .RequestAsync("");
 
-                // A failed response is not raised here, so the patient list still refreshes
+                // A failed response is raised here, so the patient list is not refreshed
                 // afterwards.
                 if (resp.Status)
                 {
                     Messager.Success("处方结账取消成功");
+                }
+                else
+                {
+                    throw new Exception(resp.Message);
                 }
 
                 CommandQuery?.Execute(null);
