@@ -94,7 +94,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 MedcEndtime = MedcEndtime, //使用终止时间
                 MedcDays = Math.Abs((int)(MedcEndtime - MedcBegntime).TotalDays) < 1 ? 1: Math.Abs((int)(MedcEndtime - MedcBegntime).TotalDays),                            //使用天数
                 DrugPric = NumberUtil.ToDecimal(YiZhuNameSeachRow.RetlPric), //药品单价
-                DrugSumamt = (NumberUtil.ToDecimal(YiZhuNameSeachRow.RetlPric) * NumberUtil.ToDecimal(SinDoscnt)), //药品总金额
+                DrugSumamt = (NumberUtil.ToDecimal(YiZhuNameSeachRow.RetlPric) * NumberUtil.ToDecimal(DrugCnt)), //药品总金额
                 DrugCnt = NumberUtil.ToDecimal(DrugCnt),                             //药品数量
                 DrugDosunt = DrugDosunt,                             //药品剂量单位
                 DrugTotlcnt = (NumberUtil.ToDecimal(DrugCnt) * (int)NumberUtil.ToInt(YiZhuNameSeachRow.PackCnt)).ToString(), //药品总量
