@@ -90,13 +90,13 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 HttpContent content = new ByteArrayContent(Encoding.UTF8.GetBytes(preFlowRequestJson));
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                if (!string.IsNullOrWhiteSpace(API_KEY))
-                {
-                    content.Headers.Add("User-Agent", API_KEY);
-                }
                 using (var client = new HttpClient())
                 {
                     client.Timeout = TimeSpan.FromSeconds(120);//设置超时时间为2分钟
+                    if (!string.IsNullOrWhiteSpace(API_KEY))
+                    {
+                        client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", API_KEY);
+                    }
                     // The call blocks on .Result, so failures arrive wrapped in
                     // AggregateException. The HTTP status code is not checked; the body is parsed
                     // either way.
