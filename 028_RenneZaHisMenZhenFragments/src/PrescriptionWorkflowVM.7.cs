@@ -107,7 +107,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             pwDrugdetail.MedcDays = days;                                       //药品用药天数
             pwDrugdetail.DrugPric = NumberUtil.ToDecimal(YiZhuNameSeachRow.ret_prc);//药品单价
-            pwDrugdetail.DrugSumamt = pwDrugdetail.DrugPric * NumberUtil.ToDecimal(SinDoscnt);//药品总价
+            pwDrugdetail.DrugSumamt = pwDrugdetail.DrugPric * NumberUtil.ToDecimal(DrugCnt);//药品总价
             pwDrugdetail.DrugCnt = NumberUtil.ToDecimal(DrugCnt);               //药品总量（药品数量）
             pwDrugdetail.DrugDosunt = DrugDosunt;                               //药品总量单位
             // The total dose count is the drug quantity times prcunt, stored as text. For example,
