@@ -46,8 +46,8 @@ namespace RenneZa.His.MenZhen.Util
                 // Extra diagnoses arrive as '&'-joined lists, with codes and names paired by
                 // position. Only as many records are made as the shorter list holds: "A&B&C" with
                 // "x&y" gives two.
-                var qtCodeArray = QTDiagCode.Split('&');
-                var qtDiagArray = QTDiag.Split('&');
+                var qtCodeArray = (QTDiagCode ?? "").Split('&');
+                var qtDiagArray = (QTDiag ?? "").Split('&');
                 int qtCount = qtCodeArray.Length;
                 if (qtDiagArray.Length < qtCount)
                 {
