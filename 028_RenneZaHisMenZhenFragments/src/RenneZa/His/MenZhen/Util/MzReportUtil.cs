@@ -55,7 +55,7 @@ namespace RenneZa.His.MenZhen.Util
         }
 
         /// <summary>
-        /// Every key read here except MedicalType must exist, or the indexer throws
+        /// Every key read here except MedicalType and presonInfo must exist, or the indexer throws
         /// KeyNotFoundException. Values that are converted with ToString() must also be non-null.
         /// </summary>
         public static void MzFyFaPiaoPrint(Dictionary<String, Object> paramDict, bool isShowPreview = false)
@@ -73,12 +73,12 @@ namespace RenneZa.His.MenZhen.Util
             reportParam.Add("cardTotalFee", NumberUtil.ToDecimal(paramDict["cardTotalFee"].ToString(), 0));  //卡支付总额合计
             reportParam.Add("medicalInsuranceTotalFee", NumberUtil.ToDecimal(paramDict["medicalInsuranceTotalFee"].ToString(), 0));  //医保支付总额
             reportParam.Add("ybCode", paramDict["ybCode"] == null ? "" : paramDict["ybCode"].ToString());  //医保号
-            reportParam.Add("presonInfo", paramDict["sfxmmc"]);  //收费人员
+            reportParam.Add("presonInfo", paramDict.ContainsKey("presonInfo") ? paramDict["presonInfo"] : RenneZa.His.Common.His.his.UserName);  //收费人员
             reportParam.Add("patientKindCode", paramDict["patientKindCode"]);  //患者级别
             reportParam.Add("gname", paramDict["gname"]?.ToString()); //单据名称
             reportParam.Add("disName", paramDict["disName"]); //病人科室
 
-            // MedicalType is the only optional key here, and it becomes "" when absent.
+            // Besides presonInfo, MedicalType is the only optional key here; it becomes "" when absent.
             reportParam.Add("MedicalType", paramDict.ContainsKey("MedicalType") ? paramDict["MedicalType"] : "");
             reportParam.Add("bookno", paramDict["bookno"].ToString());
 
@@ -275,7 +275,7 @@ namespace RenneZa.His.MenZhen.Util
             reportParam.Add("cardTotalFee", NumberUtil.ToDecimal(paramDict["cardTotalFee"].ToString(), 0));  //卡支付总额合计
             reportParam.Add("medicalInsuranceTotalFee", NumberUtil.ToDecimal(paramDict["medicalInsuranceTotalFee"].ToString(), 0));  //医保支付总额
             reportParam.Add("ybCode", paramDict["ybCode"] == null ? "" : paramDict["ybCode"].ToString());  //医保号
-            reportParam.Add("presonInfo", paramDict["sfxmmc"]);  //收费人员
+            reportParam.Add("presonInfo", paramDict.ContainsKey("presonInfo") ? paramDict["presonInfo"] : RenneZa.His.Common.His.his.UserName);  //收费人员
             reportParam.Add("patientKindCode", paramDict["patientKindCode"]);  //患者级别
             reportParam.Add("gname", paramDict["gname"].ToString()); //单据名称
             reportParam.Add("disName", paramDict["disName"]); //病人科室
