@@ -755,7 +755,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             try
             {
                 JieSuanCostDetailList = new ObservableCollection<ExpandoObject>();
-                for (int i = 0; i < CostDetailList.Count; i++)
+                for (int i = 0; i < (CostDetailList?.Count ?? 0); i++)
                 {
                     // Every serial number the insurer returns must exist in the local fee list. A
                     // missing one leaves item null, and the next line throws.
@@ -880,6 +880,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
         /// <param name="obj"></param>
         internal async void OnCommandSettlement(object obj)
         {
+            bool started = false;
             try
             {
                 // Hospitals whose code starts with this prefix must confirm any positive amount
@@ -892,8 +893,8 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                     }
                 }
 
-                // Re-entry guard against a second click while settling. Every return after this
-                // point still goes through finally, which clears the flag.
+                // Re-entry guard against a second click while settling. Every return after the
+                // flag is set still goes through finally, which clears the flag.
                 if (isSettFlag)
                 {
                     Loading?.Show("正在结算中...");
@@ -902,7 +903,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
 
                 // Set before validation, so an early return for a bad invoice or amount also
                 // passes through finally and releases the flag.
-                isSettFlag = true;
+                isSettFlag = started = true;
 
                 Loading?.Show("正在验证数据...");
 
@@ -989,7 +990,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             }
             finally
             {
-                isSettFlag = false;
+                if (started) isSettFlag = false;
                 Loading?.Hide();
             }
         }
