@@ -615,7 +615,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             if ("01".Equals(value))
             {
                 decimal val = ShiShouJinE;
-                decimal ret = Math.Round(val, 1, MidpointRounding.AwayFromZero);
+                decimal ret = Math.Floor(val * 10) / 10;
                 decimal diff = val-ret;
                 // The discount setter also resets the cash received and the change.
                 YouHuiJianMian = diff.ToString();
@@ -624,7 +624,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             {
                 // Any other pay code replaces the discount with this fixed text and recalculates
                 // through the setter.
-                YouHuiJianMian = "01";
+                YouHuiJianMian = "0";
             }
         }
     }
