@@ -68,7 +68,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
                 strb.Append($"{"bh#"}").Append(bsItemCode).Append($"{"#"}");
                 strb.Append($"{"bs#"}").Append($"{"3"}").Append($"{"#"}");
                 strb.Append($"{"ysje#"}").Append(row.bill_pub_item_total_income).Append($"{"#"}");
-                strb.Append($"{"sjje#"}").Append(row.bill_pub_item_total_income);
+                strb.Append($"{"sjje#"}").Append(row.bill_pub_item_total_income).AppendLine();
             }
             strb.Append($"{"header"}").AppendLine();
             strb.Append($"{"sjly"}");
@@ -85,7 +85,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
             var resp = client.Execute(request);
 
             //因为电子票据接口处理成功与否不影响我们业务流程去执行,所以弹出后继续处理
-            if (!resp.IsError)
+            if (resp.IsError)
             {
                 WdWinUtils.Alert($"调用电子票据接口保存费用统计的相应发票数据失败,请查看{"C:\\glbVariable.GetZqzydPath()"}下的txt日志", $"{"票据信息获取"}");
                 return false;
