@@ -295,7 +295,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 JsID = invoice.JieSuanID,
                 HospitalCode = His.his.HospitalCode,
                 BatchCode = res.SerialNo,
-                No = res.InvoiceCode,
+                No = res.InvoiceNo,
                 CheckCode = res.OrderNo,
                 CreateTime = res.InvoiceTime,
                 QRCodePath = "",
