@@ -118,7 +118,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.HeiLongJiang
             req.BillNo = invoice.InvoiceTable.No;
 
             //必填。填写为：住院收费结算，非住院填写为：门急诊收费结算。
-            req.SourceType = "门诊收费结算";
+            req.SourceType = "住院收费结算";
 
             // Any failure from the service call or the print reaches the caller as an exception.
             // Nothing is printed after a rejected response.
