@@ -642,7 +642,7 @@ namespace RenneZa.ThirdParty.Interface.GzHealth
         {
             try
             {
-                HealthCodeVerifyResponse response = await HealthCodeUtil.HealthCodeVerify("110101190001010000");
+                HealthCodeVerifyResponse response = await HealthCodeUtil.HealthCodeVerify(this.IdNumber);
                 // On success the form shows the verified record and gzHealthCodeId is set from it.
                 // Errors appear only as a warning, and no loading indicator is shown.
                 SetViewData(response);
