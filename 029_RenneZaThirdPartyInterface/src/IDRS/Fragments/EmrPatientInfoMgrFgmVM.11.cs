@@ -22,11 +22,15 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
     /// </summary>
     public partial class EmrPatientInfoMgrFgmVM : ListViewModel<dynamic>
     {
+        private int loadVersion;
+
         public async void doAction(dynamic patient)
         {
-            // Only CaseList is cleared, so YzList and ExLabList keep their previous values on the
-            // early returns.
+            // All lists are cleared, so no previous values remain on the early returns.
             CaseList = null;
+            YzList = null;
+            ExLabList = null;
+            int version = ++loadVersion;
             if (patient == null)
             {
                 return;
@@ -61,9 +65,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     List<dynamic> listPatientCaseStruct = await ThirdIdrsEmrActivityInfoApi.ListPatientCaseStruct(mzPatientId, hisPatientId, CaseStandardIds);
                     listPatientCaseStruct = listPatientCaseStruct ?? new List<dynamic>();
 
-                    // Only one raw record is added. The inpatient record is fetched only when the
-                    // outpatient branch does not run, for example when an outpatient record is
-                    // already listed.
+                    // The outpatient and inpatient raw records are each added when not already listed.
                     if (!(string.IsNullOrEmpty(ep.HisMzRegisterId) || listPatientCaseStruct.Exists(item => item.fileDesc == "门诊病历")))
                     {
                         //获取门诊病历数据(原始数据）
@@ -74,7 +76,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                         emrOutpatientRecord.content = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(emrOutpatientRecord)));
                         listPatientCaseStruct.Add(emrOutpatientRecord);
                     }
-                    else if (!(string.IsNullOrEmpty(ep.HisZyRegisterId) || listPatientCaseStruct.Exists(item => item.fileDesc == "住院病历")))
+                    if (!(string.IsNullOrEmpty(ep.HisZyRegisterId) || listPatientCaseStruct.Exists(item => item.fileDesc == "住院病历")))
                     {
                         //获取住院病历数据(原始数据）
                         dynamic emrAdmissionInfo = await ThirdIdrsEmrActivityInfoApi.GetEmrAdmissionInfo(((HisContext)HisContext.his).HospitalCode, ep.HisZyRegisterId);
@@ -145,10 +147,8 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     }
 
 
-                    cache.CaseList = CaseList = new List<dynamic>(listPatientCaseStruct.OrderBy(item => item["fileCreate"]));
-                    // The entry is stored before orders and labs load; if a later step throws, it
-                    // stays cached with only CaseList set.
-                    detailCache[x] = cache;
+                    cache.CaseList = new List<dynamic>(listPatientCaseStruct.OrderBy(item => item["fileCreate"]));
+                    if (version == loadVersion) CaseList = cache.CaseList;
 
                     Loading?.Show("正在获取医嘱列表...");
 
@@ -187,7 +187,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                         emrYzAevent = new List<dynamic>();
                     }
                     
-                    this.YzList = emrYzAevent;
+                    if (version == loadVersion) this.YzList = emrYzAevent;
                     cache.YzList = emrYzAevent;
 
                     Loading?.Show("正在获取检验列表...");
@@ -237,8 +237,10 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                         emrExLabAevent = new List<dynamic>();
                     }
 
-                    ExLabList = emrExLabAevent;
+                    if (version == loadVersion) ExLabList = emrExLabAevent;
                     cache.ExLabList = emrExLabAevent;
+                    // The entry is stored only after orders and labs have loaded.
+                    detailCache[x] = cache;
 
                     // The patient flag is set only after a complete fresh load.
                     patient.hasEmrData = hasEmrData ? "已回传" : "";
