@@ -53,17 +53,18 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             }
             string text4 = data["PatientRegisteredPermanentResidenceCityCode"]?.ToString() ?? "";
             string text5 = data["PatientRegisteredPermanentResidenceCity"]?.ToString() ?? "";
-            if (!IsNineDigitCode(text5))
+            string text6 = data["PatientRegisteredPermanentResidenceCityCodeValue"]?.ToString() ?? "";
+            if (!IsNineDigitCode(text6))
             {
-                string result2 = await LoadAddrCodeIfNeeded(text4, temp);
-                data["PatientRegisteredPermanentResidenceCity"] = result2;
-                data["PatientRegisteredPermanentResidenceCityCode"] = GetDefaultAddrName(temp);
+                string result2 = await LoadAddrCodeIfNeeded(text5, text4);
+                data["PatientRegisteredPermanentResidenceCityCodeValue"] = result2;
+                data["PatientRegisteredPermanentResidenceCity"] = GetDefaultAddrName(text4);
                 string value2 = "";
                 lock (_addrLock)
                 {
                     if (_addrCodeToName?.TryGetValue(result2, out value2) ?? false)
                     {
-                        data["PatientRegisteredPermanentResidenceCityCode"] = value2;
+                        data["PatientRegisteredPermanentResidenceCity"] = value2;
                     }
                 }
             }
