@@ -88,10 +88,11 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
 
                     ShowSuccessMsg("数据上传成功");
                 }
-                catch (Exception)
+                catch (Exception err)
                 {
-                    // A failed post or update returns without a message, and the outer finally
+                    // A failed post or update shows its message and returns, and the outer finally
                     // still hides the loading indicator.
+                    ShowErrorMsg("数据上传失败：" + err.Message);
                     return;
                 }
                 finally
