@@ -152,13 +152,13 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                 }
                 // Validation runs before the address lookups, so rejected data costs no lookup
                 // calls. The exception is caught below, and patient.Data keeps its earlier value.
-                var validateMessage = this.ValidatePatientData(reponse);
+                var validateMessage = this.ValidatePatientData(reponse.Response);
                 if (!string.IsNullOrEmpty(validateMessage))
                 {
                     throw new Exception(validateMessage);
                 }
                 // 分割字段中的#和空格
-                await NormalizeAddrFields(reponse);
+                await NormalizeAddrFields(reponse.Response);
                 patient.Data = reponse;
             }
             catch (Exception ex)
