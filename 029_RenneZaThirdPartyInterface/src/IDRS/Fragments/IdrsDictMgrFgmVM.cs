@@ -178,9 +178,13 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                         String key = "";
                         foreach (string line in lines)
                         {
-                            // Each line needs at least five comma-separated fields, and column 1
-                            // is never read. A shorter line, such as a blank last line, throws and
-                            // ends the load with the error message.
+                            // Blank lines are skipped. Any other line needs at least five
+                            // comma-separated fields, and column 1 is never read. A shorter line
+                            // throws and ends the load with the error message.
+                            if (string.IsNullOrWhiteSpace(line))
+                            {
+                                continue;
+                            }
                             var str = line.Split(',');
                             var thirdTypeId = str[0];
                             var thirdTypeNa = str[2];
@@ -339,7 +343,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     // name.
                     var code = string.IsNullOrEmpty(item.code) ? item.hisCode : item.code;
                     var name = string.IsNullOrEmpty(item.name) ? item.hisName : item.name;
-                    strLi.Add($"{code},{name},{item.hisCode},{item.hisName}");
+                    strLi.Add($"{item.hisCode},{item.hisName},{code},{name}");
                 }
             }
 

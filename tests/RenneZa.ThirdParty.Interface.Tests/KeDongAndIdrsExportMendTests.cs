@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using RenneZa.ThirdParty.Interface.IDRS.Fragments;
+using Xunit;
+
+namespace RenneZa.ThirdParty.Interface.Tests
+{
+    // Each test has its own server (the shared one keeps the paths other tests check); the
+    // collection keeps the global API address from changing under the other tests.
+    [Collection("loopback")]
+    public class KeDongAndIdrsExportMendTests
+    {
+        [Fact]
+        public async Task IdrsDict_ExportWritesHisColumnsUnderTheHisHeaders()
+        {
+            using (var server = new LoopbackServer())
+            {
+                RenneZa.Common.Model.AppConfig.Config.ApiUrl = server.Url;
+                Renneza.Service.Client.Network.NetUtils.SetApiUrl("");
+                server.Handler = (path, body) => JsonConvert.SerializeObject(new { status = 200, code = 200, message = "ok",
+                    result = new[] { new { hisCode = "1", hisName = "男", code = "M", name = "男性" } } });
+                var vm = new IdrsDictMgrFgmVM();
+                vm.ThirdTypeMap = new Dictionary<object, object> { { "0102", "性别" } };
+                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "idrs" + Guid.NewGuid().ToString("N"))).FullName;
+
+                await vm.ExportDict("0102", folder);
+
+                string[] lines = File.ReadAllLines($"{folder}\\性别.csv");
+                Directory.Delete(folder, true);
+                Assert.Equal("hisCode,hisName,thirdCode,thirdName", lines[0]);
+                Assert.Equal("1,男,M,男性", lines[1]);
+            }
+        }
+    }
+}
