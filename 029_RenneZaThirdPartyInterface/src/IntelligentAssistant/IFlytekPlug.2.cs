@@ -29,9 +29,9 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
                                                 .Arg("sourceValue", flowNo)
                                                 .Arg("hospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                                                 .RequestList<object>("orderManage");
-            // The first label is used only when some entry's text equals one of these two ids.
+            // The first label is used only when some entry has a value equal to one of these two ids.
             // Otherwise, including when there are no entries, the second label is used.
-            var gender = entity.Any(x => $"{x}" == "Q7OMUnwyAEuSmgIEBSyX3Q" || $"{x}" == "psjodj5XsEO3cAL0Vh5h_A") ? "男" : "女";
+            var gender = entity.Any(x => JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(x)).Values.Any(v => $"{v}" == "Q7OMUnwyAEuSmgIEBSyX3Q" || $"{v}" == "psjodj5XsEO3cAL0Vh5h_A")) ? "男" : "女";
             // The null-conditional call leaves the name null when the service returns no name, so
             // the fallback below applies.
             var Diagnoseicd10name = diagnoses.name?.ToString();
