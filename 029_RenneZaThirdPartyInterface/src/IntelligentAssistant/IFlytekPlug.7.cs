@@ -15,8 +15,8 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
         {
             if (!IsUse)
                 return;
-            // The cached token is reused until sixty seconds after its computed expiry.
-            if (tokenObj != null && !(DateTime.Now.AddSeconds(-60d) > tokenExpiresTime))
+            // The cached token is reused until sixty seconds before its computed expiry.
+            if (tokenObj != null && !(DateTime.Now.AddSeconds(60d) > tokenExpiresTime))
                 return;
             Dictionary<string, object> param = new Dictionary<string, object>
             {
