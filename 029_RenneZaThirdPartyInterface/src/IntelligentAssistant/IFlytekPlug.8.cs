@@ -18,6 +18,8 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
         /// </summary>
         static async void QueryInfectious(String flowNo, bool isCancel)
         {
+          try
+          {
             // The flow number is sent as "uuid" together with the current hospital's code, and the
             // record is read from the "RESULT_KEY" entry of the reply.
             dynamic rep = await Renneza.Service.Client.ServiceRequestV2.Get("renneza.ixzx.queryFlow").Arg("uuid", flowNo).Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestOne<dynamic>("RESULT_KEY");
@@ -70,6 +72,11 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             // The prompt runs on the UI thread because the code after the awaits may not resume
             // there.
             Application.Current.Dispatcher.Invoke(() => { promptBox(result, DateTime.Now.ToString() + " " + result.Data.ToString()); });
+          }
+          catch (Exception ex)
+          {
+            Application.Current.Dispatcher.Invoke(() => { MessageBox.Show(ex.Message); });
+          }
         }
     }
 }
