@@ -71,7 +71,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             diagnoselist?.ForEach(item =>
             {
                 // createDate keeps only the text before the first space, so "yyyy-MM-dd HH:mm:ss"
-                // becomes "yyyy-MM-dd". A value with no space makes Substring throw.
+                // becomes "yyyy-MM-dd". A value with no space is kept whole, and null stays null.
                 diagDictList.Add(new Dictionary<string, object>()
                 {
                     ["accountNo"] = item.GetString("accountNo"),
@@ -84,7 +84,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
                     ["casetype"] = item.GetString("casetype"),
                     ["grouptype"] = item.GetString("grouptype"),
                     ["grouptypeDesc"] = item.GetString("grouptypeDesc"),
-                    ["createDate"] = item.GetString("createDate").Substring(0, item.GetString("createDate").IndexOf(' ')),
+                    ["createDate"] = item.GetString("createDate")?.Split(' ')[0],
                 });
             });
             assistantData["diagnoselist"] = diagDictList;
