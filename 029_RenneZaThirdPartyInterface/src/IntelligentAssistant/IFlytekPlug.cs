@@ -262,7 +262,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             // are substituted.
             byte[] doctorBytes = Encoding.UTF8.GetBytes(string.Format(
                 "{{\"doctor_no\":\"{0}\",\"doctor_name\":\"{1}\",\"department_no\":\"{2}\",\"province_code\":\"{3}\",\"client_key\":\"{4}\",\"destop_enable\":true,\"channel_id\":\"{5}\",\"sgccAuxiliaryDiagnosis\":true}}",
-                userName, doctorCode, deptCode, provinceCode, sourceId, channel_id));
+                doctorCode, userName, deptCode, provinceCode, sourceId, channel_id));
             // The doctor context is passed as Base64 of its UTF-8 JSON, so its quotes never meet
             // the command-line quoting.
             Process.Start(key.GetValue(null).ToString(), " \"-linkage=" + Convert.ToBase64String(doctorBytes));
