@@ -34,8 +34,8 @@ namespace RenneZa.ThirdParty.Interface.Tests
                     "\"drug_details\":{\"list\":[{\"drug\":[{\"id\":\"d1\"},{\"id\":\"d2\"}]}]}}]}";
                 if (File.Exists(CssUI.TxtFile)) File.Delete(CssUI.TxtFile);
                 var list = IFlytekPlug.GetCaseAnalysis("tk", new Hashtable(), "b1", server.Url + "/case");
-                // the case is added once per drug row
-                Assert.Equal(2, list.Count);
+                // the case is added once, whatever the number of drug rows
+                Assert.Single(list);
                 Assert.Equal(2024, list[0].DiseaseTime.Year);
                 Assert.Equal("ZY001", list[0].InMedId);
                 string xml = File.ReadAllText(CssUI.TxtFile);

@@ -157,16 +157,14 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
                                 drugModel["confidence"] = drug.confidence;
                                 drugModel["remark"] = drug.remark;
                                 drugList.Add(drugModel);
-                                // Drugs is replaced for every list, so each entry for this case
-                                // ends up showing only the last list's drugs.
-                                ca.Drugs = drugList;
-                                // The same case object is added once per drug across all its
-                                // lists, so a case with three drugs appears three times and a case
-                                // with no drugs is never returned.
-                                caMs.Add(ca);
                             }
+                            // Drugs is replaced for every list, so the case ends up showing
+                            // only the last list's drugs.
+                            ca.Drugs = drugList;
 
                         }
+                        // Each case is added once, whether or not it has drugs.
+                        caMs.Add(ca);
 
                     }
                 
@@ -180,14 +178,16 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             }
             catch (WebException exp)
             {
-                // The error body is read and then dropped. The method falls through and returns
-                // whatever list has been built so far.
-                using (Stream stream = exp.Response.GetResponseStream())
+                // The error body, if any, is read and the exception is passed on to the caller.
+                if (exp.Response != null)
                 {
-                    byte[] rawResponse = new byte[exp.Response.ContentLength];
-                    stream.Read(rawResponse, 0, rawResponse.Length);
-                    string response = Encoding.UTF8.GetString(rawResponse);
+                    using (Stream stream = exp.Response.GetResponseStream())
+                    using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
+                    {
+                        string response = reader.ReadToEnd();
+                    }
                 }
+                throw;
             }
             catch(System.Exception e)
             {
@@ -236,14 +236,16 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
             }
             catch (WebException exp)
             {
-                // The error body is read and then dropped. The caller gets the words collected so
-                // far, or an empty list if the post itself failed.
-                using (Stream stream = exp.Response.GetResponseStream())
+                // The error body, if any, is read and the exception is passed on to the caller.
+                if (exp.Response != null)
                 {
-                    byte[] rawResponse = new byte[exp.Response.ContentLength];
-                    stream.Read(rawResponse, 0, rawResponse.Length);
-                    string response = Encoding.UTF8.GetString(rawResponse);
+                    using (Stream stream = exp.Response.GetResponseStream())
+                    using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
+                    {
+                        string response = reader.ReadToEnd();
+                    }
                 }
+                throw;
             }
             catch (System.Exception e)
             {
