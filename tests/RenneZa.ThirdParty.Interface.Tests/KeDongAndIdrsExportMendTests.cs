@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using RenneZa.ThirdParty.Interface.IDRS.Fragments;
+using RenneZa.ThirdParty.Interface.KeDong;
 using Xunit;
 
 namespace RenneZa.ThirdParty.Interface.Tests
@@ -13,6 +14,28 @@ namespace RenneZa.ThirdParty.Interface.Tests
     [Collection("loopback")]
     public class KeDongAndIdrsExportMendTests
     {
+        [Fact]
+        public void KeDong_TokenIsReusedWhileValid_AndAnErrorCodeThrowsWhenAsked()
+        {
+            using (var server = new LoopbackServer())
+            {
+                int tokens = 0;
+                server.Handler = (path, body) => path == "/api/v2/auth/token"
+                    ? "{\"access_token\":\"t" + (++tokens) + "\",\"scope\":\"s\",\"expires_in\":120}"
+                    : path == "/api/v2/bad" ? "{\"code\":\"RULE2000\",\"message\":\"违规\"}" : "{\"code\":\"RULE1000\",\"message\":\"ok\"}";
+                KeDongApi.GatewayUrl = server.Url + "/";
+                KeDongApi.AccessToken = null;
+                KeDongApi.ExpiresStart = null;
+
+                Assert.Null(KeDongApi.Post("/ok", "{}").Exception);
+                Assert.Null(KeDongApi.Post("/ok", "{}").Exception);
+                Assert.Equal(1, tokens);
+
+                var e = Assert.Throws<KeDongRequestException>(() => KeDongApi.Post("/bad", "{}", true));
+                Assert.Equal("RULE2000", e.Code);
+            }
+        }
+
         [Fact]
         public async Task IdrsDict_ExportWritesHisColumnsUnderTheHisHeaders()
         {

@@ -50,9 +50,11 @@ namespace RenneZa.ThirdParty.Interface.KeDong
 
             try
             {
+                bool refreshed = false;
                 if (CheckExpires())
                 {
                     RequestAccessToken();
+                    refreshed = true;
                 }
 
                 using (var client = new HttpClient())
@@ -99,12 +101,12 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                     {
                         //  RULE1000：校验成功 Api调用成功 
                     }
-                    else if ("RULE1004".Equals(code))
+                    else if ("RULE1004".Equals(code) && !refreshed)
                     {
                         //  RULE1004：AccessToken或签名错误，清空AccessToken后重新调用
                         AccessToken = "";
 
-                        KeDongApi.Post(api, jsonBody, false);
+                        return KeDongApi.Post(api, jsonBody, throwException);
                     }
                     else
                     {
@@ -128,7 +130,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                     };
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!throwException || !(e is KeDongRequestException))
             {
                 var s = e.Message;
                 return new KeDongResponseEntity
@@ -149,7 +151,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
         {
             if (!string.IsNullOrEmpty(AccessToken) && ExpiresStart != null)
             {
-                return (DateTime.Now - ExpiresStart.Value).TotalMinutes < ExpiresIn - 5;
+                return (DateTime.Now - ExpiresStart.Value).TotalMinutes >= ExpiresIn - 5;
             }
             return true;
         }
@@ -194,6 +196,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                     AccessToken = jobj.Value<string>("access_token");
                     Scope = jobj.Value<string>("scope");
                     ExpiresIn = jobj.Value<int>("expires_in");
+                    ExpiresStart = DateTime.Now;
                 }
             }
         }
