@@ -74,17 +74,19 @@ namespace RenneZa.ThirdParty.Interface.KeDong
             {
                 //收费
                 var RecordType = "";
+                object feePrescriptionType;
+                searchParams.TryGetValue("PrescriptionType", out feePrescriptionType);
                 // Traditional medicine maps to C, herbal pieces to R, and both western and patent
                 // medicine to W; any other value leaves RecordType empty, and it is still written.
-                if (object.Equals("zhongyao", searchParams["PrescriptionType"]))
+                if (object.Equals("zhongyao", feePrescriptionType))
                 {
                     RecordType = "C";
                 }
-                else if (object.Equals("zhongcaoyao", searchParams["PrescriptionType"]))
+                else if (object.Equals("zhongcaoyao", feePrescriptionType))
                 {
                     RecordType = "R";
                 }
-                else if (object.Equals("xiyao", searchParams["PrescriptionType"]) || object.Equals("zhongchengyao", searchParams["PrescriptionType"]))
+                else if (object.Equals("xiyao", feePrescriptionType) || object.Equals("zhongchengyao", feePrescriptionType))
                 {
                     RecordType = "W";
                 }
@@ -235,7 +237,9 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                 //当前缓存后再保存一次
                 map["INVOICE_NO"] = uploadResult.Value<string>("feeSeq");
                 map["RECORD_NO"] = uploadResult.Value<string>("recordNo");
-                map["RECORD_TYPE"] = uploadResult.Value<string>("recordNo");
+                object recordType = null;
+                ((IDictionary<string, object>)context.SearchParams)?.TryGetValue("RecordType", out recordType);
+                map["RECORD_TYPE"] = recordType;
             }
             else if (KeDongConfig.Table.Upload_PrescriptionDetails_V1.Equals(api))
             {
