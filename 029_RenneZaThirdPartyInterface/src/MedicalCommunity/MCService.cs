@@ -98,8 +98,13 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
                             return false;
                         }
                         // Holds whatever details were gathered before any failed lookup, and that
-                        // list is still posted.
-                        dictData["prescriptionList"] = await this.getPrescriptionList(prescriptionIdList);
+                        // list is posted only when the user chooses to go on.
+                        List<object> prescriptionList = await this.getPrescriptionList(prescriptionIdList);
+                        if (prescriptionList == null)
+                        {
+                            return false;
+                        }
+                        dictData["prescriptionList"] = prescriptionList;
                     }
                     return this.Interface.PostPrescription(patientInfo, dictData, buzType);
                 }
@@ -213,7 +218,10 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
             }
             catch (Exception ex)
             {
-                WdWinUtils.WinConfirm("医保获取处方详情出错：" + ex.Message + "；是否继续?", "诊间支付提示");
+                if (!WdWinUtils.WinConfirm("医保获取处方详情出错：" + ex.Message + "；是否继续?", "诊间支付提示"))
+                {
+                    return null;
+                }
             }
             return prescriptionList;
         }
