@@ -38,10 +38,15 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Model
             // a time of 9:05:07 in the morning ends in "090507". No culture is passed, so the
             // current culture's calendar decides the year digits.
             get { return RYRQ.ToString("yyyyMMddHHmmss"); }
-            // Parses with the current culture and whatever formats DateTime.Parse recognises. Text
+            // Parses the fourteen-digit form the getter writes, else with the current culture and
+            // whatever formats DateTime.Parse recognises. Text
             // it cannot read throws a FormatException, which fails deserialising the whole record.
             // A missing RYRQ element never calls this setter and leaves RYRQ at DateTime.MinValue.
-            set { RYRQ = DateTime.Parse(value); }
+            set
+            {
+                DateTime d;
+                RYRQ = DateTime.TryParseExact(value, "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out d) ? d : DateTime.Parse(value);
+            }
         }
 
 
