@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Model
@@ -225,9 +226,9 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Model
             // round trip loses the time zone.
             get
             { return this.YZZXSJ.ToString("yyyy-MM-dd HH:mm:ss"); }
-            // DateTime.Parse uses the current culture and throws on a null, empty or unreadable
-            // value, so one bad timestamp fails deserialisation of the whole response.
-            set { this.YZZXSJ = DateTime.Parse(value); }
+            // The value is parsed with the invariant culture. A null, empty or unreadable value
+            // leaves the current value in place instead of failing the whole response.
+            set { DateTime parsed; if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed)) { this.YZZXSJ = parsed; } }
         }
 
         /// <summary>
@@ -247,9 +248,9 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Model
             // custom format follows the current culture's time separator.
             get
             { return this.YZZZSJ.ToString("yyyy-MM-dd HH:mm:ss"); }
-            // The same parse rules as YZZXSJ apply: an empty or malformed element throws instead
-            // of leaving the default.
-            set { this.YZZZSJ = DateTime.Parse(value); }
+            // The same parse rules as YZZXSJ apply: an empty or malformed element leaves the
+            // default.
+            set { DateTime parsed; if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed)) { this.YZZZSJ = parsed; } }
         }
 
         /// <summary>
@@ -268,7 +269,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Model
             get
             { return this.KFSJ.ToString("yyyy-MM-dd HH:mm:ss"); }
             // The same parse rules as YZZXSJ apply here too.
-            set { this.KFSJ = DateTime.Parse(value); }
+            set { DateTime parsed; if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed)) { this.KFSJ = parsed; } }
         }
 
         /// <summary>
