@@ -142,7 +142,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg
 
         /// <summary>
         /// Because this is async void, PostPrescription returns true as soon as the request starts;
-        /// errors after the first await are rethrown here and never reach the caller's catch block.
+        /// errors after the first await are reported here and never reach the caller's catch block.
         /// </summary>
         private async void PostPrescriptionReq(MedicalRecord wMedicalRecord)
         {
@@ -182,9 +182,10 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg
 
                 }
             }
-            catch (IDRSException)
+            catch (IDRSException idrsEx)
             {
-                throw;
+                logInfo += $"error:{idrsEx.Message}";
+                WdWinUtils.WinConfirm(logInfo, "提示");
             }
             catch (Exception ex)
             {
@@ -203,7 +204,6 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg
                 }
                 logInfo += $"error:{socketExceptionMsg ?? ex.Message}";
                 WdWinUtils.WinConfirm(logInfo, "提示");
-                throw;
             }
             finally
             {
