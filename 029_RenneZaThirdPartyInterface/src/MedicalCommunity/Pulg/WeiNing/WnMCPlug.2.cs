@@ -129,19 +129,21 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 // The native call takes the business code and the whole request, and returns an
                 // ANSI string pointer. That reply is deserialized as CHSS.
                 CHSS model = XmlHelper.Deserialize<CHSS>(Marshal.PtrToStringAnsi(XTFW_JKHS(new StringBuilder(reqCode), new StringBuilder(msg))));
-                // A STATUS of "-1" only shows a warning. The method still returns true, so callers
-                // cannot tell this failure from a successful upload.
+                // A STATUS of "-1" shows a warning and returns false, so callers can tell this
+                // failure from a successful upload.
                 if (model.STATUS == "-1")
                 {
                     WdWinUtils.WinConfirm("医保平台登记失败!" + model.MSG + "，无法在医保上传检查项目，请及时电话联系医保中心!", "成功");
+                    return false;
                 }
                 return true;
             }
             catch (Exception e)
             {
-                // Any exception lands here. The method then returns whatever the confirm dialog
-                // returns, not a fixed false.
-                return WdWinUtils.WinConfirm("登记失败：" + e.Message + "，无法在医保上传检查项目，请及时电话联系医保中心!", "成功");
+                // Any exception lands here. The method shows the confirm dialog and then returns
+                // false.
+                WdWinUtils.WinConfirm("登记失败：" + e.Message + "，无法在医保上传检查项目，请及时电话联系医保中心!", "成功");
+                return false;
             }
         }
     }
