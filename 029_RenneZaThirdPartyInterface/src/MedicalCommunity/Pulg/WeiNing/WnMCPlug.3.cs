@@ -147,8 +147,9 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
             }
             catch (Exception ex)
             {
-                // On any exception the result is whatever the confirmation dialog returns.
-                return WdWinUtils.WinConfirm("处理有问题：" + ex.Message + "。请检查后再交互", "提示通知");
+                // On any exception the user is told and false is returned.
+                WdWinUtils.WinConfirm("处理有问题：" + ex.Message + "。请检查后再交互", "提示通知");
+                return false;
             }
 
         }
