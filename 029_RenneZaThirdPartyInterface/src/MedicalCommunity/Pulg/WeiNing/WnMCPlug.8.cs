@@ -71,7 +71,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
 					yyxx.YPSYZSL = item.sl;
 					yyxx.YNYPSYTJDM = item.yfpc;
 					yyxx.YNYPSYTJMC = "";
-					dynamic dictValueInfo3 = ThirdDictUtils.getDictValueInfo("K010027", yyxx.YNYPSYPLDM);
+					dynamic dictValueInfo3 = ThirdDictUtils.getDictValueInfo("K010027", yyxx.YNYPSYTJDM);
 					yyxx.YPSYTJDM = dictValueInfo3?.code;
 					yyxx.YPSYTJMC = dictValueInfo3?.value;
 					yyxx.KFSJ = item.kfsj;
@@ -134,7 +134,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
 					yyxx.YPSYZSL = (decimal)item.count;
 					yyxx.YNYPSYTJDM = item.yfpc;
 					yyxx.YNYPSYTJMC = item.yfpcmc;
-					dynamic dictValueInfo3 = ThirdDictUtils.getDictValueInfo("K010027", yyxx.YNYPSYPLDM);
+					dynamic dictValueInfo3 = ThirdDictUtils.getDictValueInfo("K010027", yyxx.YNYPSYTJDM);
 					yyxx.YPSYTJDM = dictValueInfo3?.code;
 					yyxx.YPSYTJMC = dictValueInfo3?.value;
 					yyxx.KFSJ = item.nowDate;
