@@ -20,8 +20,8 @@ namespace RenneZa.ThirdParty.Interface.MellaTix
         #region 配置与属性
 
         /// <summary>
-        /// This starts true, so calls go to the default URLs before Init runs or when the parameter
-        /// is blank.
+        /// This starts true, so calls go to the default URLs before Init runs. Init turns it off
+        /// unless the parameter's first field is "1".
         /// </summary>
         public static bool IsUse = true;
         private static string baseUrl = "http://yun.his.mellatix.com/";
@@ -41,6 +41,7 @@ namespace RenneZa.ThirdParty.Interface.MellaTix
         public static void Init()
         {
             var home = HisModule.HisParam(ModuleUtil.MODULE_ID, HisSysParam.SYS_PA_100370, "0", false);
+            IsUse = false;
             // A blank parameter returns before orgId is touched, so the built-in default org code
             // stays in effect.
             if (string.IsNullOrWhiteSpace(home))
@@ -53,8 +54,8 @@ namespace RenneZa.ThirdParty.Interface.MellaTix
             // is "1".
             orgId = RenneZa.His.Common.His.his.HospitalCode;
             // Only a first field of exactly "1" applies the URLs and flags. Any other value,
-            // including the default "0", leaves IsUse, baseUrl and webUrl as they were and only
-            // replaces orgId with the hospital code. Expected layout:
+            // including the default "0", keeps IsUse off, leaves baseUrl and webUrl as they were
+            // and only replaces orgId with the hospital code. Expected layout:
             // flag;baseUrl;webUrl;orgId;dialogFlag.
             if (string.Equals(strs[0], "1"))
             {
