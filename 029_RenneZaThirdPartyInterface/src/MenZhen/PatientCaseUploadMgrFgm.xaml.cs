@@ -117,6 +117,7 @@ namespace RenneZa.ThirdParty.Interface.MenZhen
             if (Patient == null)
             {
                 ShowErrorMsg("请先查询患者信息");
+                return;
             }
 
             EditUploadCaseFgm frm = new EditUploadCaseFgm();
