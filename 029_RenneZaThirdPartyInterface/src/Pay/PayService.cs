@@ -102,10 +102,10 @@ namespace RenneZa.ThirdParty.Interface.Pay
                     {
                         Console.WriteLine(e.Message);
                         HisUtils.RecordErrorInfo("PayError", e);
-                        // Declining this prompt returns at once with PaySuccess false and no
-                        // result polling.
+                        // Declining this prompt polls the result and returns its outcome at once.
                         if (!WdWinUtils.WinConfirm(win, "退款确认"))
                         {
+                            result.PaySuccess = await ResultQuery(frg, error, win);
                             return result;
                         }
                     }
@@ -327,8 +327,9 @@ namespace RenneZa.ThirdParty.Interface.Pay
                         return false;
                     }
                     var win = $"确认要退款吗？如果支付成功请点击【取消】按钮。";
-                    // Polls with the order number from the refund response, not the one passed in.
-                    success = await ResultQuery(frg, result.OrderNo, win);
+                    // Polls with the order number from the refund response, or the one passed in
+                    // when the response carries none.
+                    success = await ResultQuery(frg, result.OrderNo ?? orderNo, win);
                 }
             }
             catch (Exception e)
