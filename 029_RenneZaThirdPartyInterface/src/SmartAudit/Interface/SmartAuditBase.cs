@@ -165,7 +165,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Interface
             if (string.Equals(hilistLv, ((int)EHilistLv.SanJi).ToString()))
                 hilistLv = "Ⅲ级";
             else if (string.Equals(hilistLv, ((int)EHilistLv.SanJiA).ToString()))
-                hilistLv = "Ⅲ";
+                return "Ⅲ";
 
             // A null level becomes "" and then "00", which falls through to "其他". A
             // single-character code such as "5" becomes "05". Values of two or more characters are
