@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
@@ -25,13 +26,21 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             {
                 {"admId",ybPatientInfo.CJFS},//入院登记流水号
                 {"cardNo",ybPatientInfo.BRGMSFZH},//身份证号
-                {"age",NumberUtil.ToInt(ybPatientInfo.CSRQ).ToString()},//年龄
+                {"age",GetAgeFromBirthDate((DateTime)DateTimeUtil.GetDateTime(ybPatientInfo.CSRQ)).ToString()},//年龄
                 {"admDatetime",DateTimeUtil.GetDateTime(ybPatientInfo.KZRQ).ToString(DateTimeUtil.DateFormatShort)},//医疗业务日期
                 {"patName",ybPatientInfo.BRXM},//病人姓名
                 {"balanceType",jiuZhenInfo.JSDH?.ToString()},  //结算单号
                 {"encounterDtos",GetEncounterDtos(ybPatientInfo, jiuZhenInfo, dateilLst, diagRecLst, trigScen, mzOrZy)},
             };
             return patientDto;
+        }
+
+        private static int GetAgeFromBirthDate(DateTime birthDate)
+        {
+            var today = DateTime.Today;
+            int age = today.Year - birthDate.Year;
+            if (birthDate.Date > today.AddYears(-age)) age--;
+            return age;
         }
     }
 }
