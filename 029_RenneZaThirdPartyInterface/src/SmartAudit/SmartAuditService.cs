@@ -74,7 +74,9 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
         /// <param name="yzCostList">医嘱收费记录集合</param>
         public async Task<bool> MzShouFeiRegister(dynamic patientInfo, List<MzYzCostRecViewModel> yzCostList)
         {
-            string medicalTypeCode = patientInfo.medical_type_code;
+            string medicalTypeCode = patientInfo is IDictionary<String, object>
+                ? (((IDictionary<string, object>)patientInfo).TryGetValue("medical_type_code", out var medicalTypeValue) ? medicalTypeValue as string : null)
+                : patientInfo.medical_type_code;
             var isZhongYi = YBConstant.MedicalType.中医.ToString().Equals(medicalTypeCode);
             var yzDrugs = new List<object>();
             foreach (var yzCost in yzCostList)
