@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenneZa.Common.Fragments;
 using RenneZa.Api.V2.His;
@@ -19,6 +20,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             var list = paged.DataList;
             if (list != null && list.Any())
             {
+                var paired = new HashSet<object>();
                 foreach (var item in list)
                 {
                     item.state = "0";
@@ -46,11 +48,14 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
 
                     if (isRefund)
                     {
-                        // Pairs with the first other row whose amount is the exact negation; both
+                        // Pairs with the first other unpaired row whose amount is the exact negation
+                        // and, when outpatFareId is given, whose fareid matches it; both
                         // rows are marked "1" and quantities stay untouched.
-                        var original = list.Find(x => x != item && x.amount == -item.amount);
+                        var original = list.Find(x => x != item && !paired.Contains(x) && x.amount == -item.amount
+                            && (string.IsNullOrEmpty(item.outpatFareId + "") || x.fareid + "" == item.outpatFareId + ""));
                         if (original != null)
                         {
+                            paired.Add(original);
                             item.refundfareid = original.fareid;
                             item.state = "1";
                             original.state = "1";
