@@ -24,9 +24,8 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
             args.Add("patientName", rec.name);
             args.Add("patientSex", rec.sex);
             args.Add("patientPhone", rec.mobileTel);
-            // This throws before any request unless identity is a whole number that fits in a
-            // long.
-            args.Add("patientIdentityCard", long.Parse(rec.identity + ""));
+            // The identity is sent as given, as text.
+            args.Add("patientIdentityCard", rec.identity + "");
             args.Add("applyId", mzOrZy);
             // A negative quantity marks the record as a return.
             args.Add("isReturn", rec.quantity < 0 ? "1" : "0");
