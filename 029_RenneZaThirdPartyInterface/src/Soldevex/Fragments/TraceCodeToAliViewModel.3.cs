@@ -14,10 +14,10 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool FilterItem(dynamic r)
         {
-            // Because && binds tighter than ||, the refund and search-key checks apply only to
-            // vaccine records; other categories match on type alone. An empty DrugKey matches
-            // every vaccine, and a null TradeName is treated as empty.
-            return IsXiYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22056).Equals(r.DrugType) || IsZhongChengYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22094).Equals(r.DrugType) || IsZhongCaoYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22104).Equals(r.DrugType) || IsCaiLiao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22114).Equals(r.DrugType) || IsYiMiao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22122).Equals(r.DrugType) && (IsAllRefund || btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22130).Equals(r.RefundStatus)) && (string.IsNullOrEmpty(DrugKey) || (r.TradeName ?? "").Contains(DrugKey) || Equals(r.ProductName, DrugKey) || Equals(r.DrugCode, DrugKey));
+            // The refund and search-key checks apply to records of every selected category.
+            // An empty DrugKey matches
+            // every record, and a null TradeName is treated as empty.
+            return (IsXiYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22056).Equals(r.DrugType) || IsZhongChengYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22094).Equals(r.DrugType) || IsZhongCaoYao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22104).Equals(r.DrugType) || IsCaiLiao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22114).Equals(r.DrugType) || IsYiMiao && btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22122).Equals(r.DrugType)) && (IsAllRefund || btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(22130).Equals(r.RefundStatus)) && (string.IsNullOrEmpty(DrugKey) || (r.TradeName ?? "").Contains(DrugKey) || Equals(r.ProductName, DrugKey) || Equals(r.DrugCode, DrugKey));
         }
     }
 }
