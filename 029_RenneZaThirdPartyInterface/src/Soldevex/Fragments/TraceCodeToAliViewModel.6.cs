@@ -50,7 +50,7 @@ namespace RenneZa.ThirdParty.Interface.Soldevex.Fragments
                             selectedRec.downFlag = noError ? 2 : 1;
 
                             List<object> recList = RecList;
-                            if (recList.FindAll(p => ((dynamic)p).downFlag != 2)?.Count == recList.Count)
+                            if (recList.FindAll(p => ((dynamic)p).downFlag == 2)?.Count == recList.Count)
                             {
                                 await SaveAsFile(patient);
                             }
