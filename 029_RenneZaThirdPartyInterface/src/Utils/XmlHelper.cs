@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -14,6 +15,7 @@ namespace RenneZa.ThirdParty.Interface.Utils
     /// </summary>
     public static class XmlHelper
     {
+        private static readonly ConcurrentDictionary<Type, XmlSerializer> OverrideSerializers = new ConcurrentDictionary<Type, XmlSerializer>();
         /// <summary>
         /// 序列化对象为 XML 字符串
         /// 自动兼容泛型：Request<T> -> <Request><Input>...</Input></Request>
@@ -34,12 +36,15 @@ namespace RenneZa.ThirdParty.Interface.Utils
                     // otherwise appear.
                     string innerTypeName = type.GetGenericArguments()[0].Name;
 
-                    var overrides = new XmlAttributeOverrides();
-                    var attrs = new XmlAttributes();
-                    attrs.XmlElements.Add(new XmlElementAttribute(innerTypeName));
-                    overrides.Add(type, "Input", attrs);
+                    serializer = OverrideSerializers.GetOrAdd(type, t =>
+                    {
+                        var overrides = new XmlAttributeOverrides();
+                        var attrs = new XmlAttributes();
+                        attrs.XmlElements.Add(new XmlElementAttribute(innerTypeName));
+                        overrides.Add(t, "Input", attrs);
 
-                    serializer = new XmlSerializer(type, overrides);
+                        return new XmlSerializer(t, overrides);
+                    });
                 }
                 else
                 {
