@@ -86,6 +86,20 @@ namespace RenneZa.ThirdParty.Api.Tests
         }
 
         [Fact]
+        public void NonTax_QueryValuesAreUrlEncoded_SoPlusSignsInTheBase64PayloadSurviveFormDecoding()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Reply(B64("{\"bizResponseMessage\":{\"state\":\"1\"}}"));
+                new DefaultWdBSTABClient("APPID", "0123456789abcdefKEY", server.Url, "AG01", "4501")
+                    .Execute(new BelviVexBSNTABInvoiceStateGetRequest { BillBatchCode = "45010120", BillNo = "~~~~~~" });
+
+                var query = System.Web.HttpUtility.ParseQueryString(server.Query);
+                Assert.Contains("\"BillNo\":\"~~~~~~\"", FromB64(query["bizRequestMessage"]));
+            }
+        }
+
+        [Fact]
         public void SmartAudit_SendsApiKeyAndSm3OfTheInput_AndReadsTheOutput()
         {
             using (var server = new LoopbackServer())

@@ -151,7 +151,7 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill
                 }
                 else
                 {
-                    var reqUrl = serverUrl + "/invoke?" + paramStr;
+                    var reqUrl = serverUrl + "/invoke?" + string.Join("&", bizToken.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value ?? "")));
 
                     // The body is empty; every parameter travels in the query string.
                     var result = httpClient.Post(reqUrl, null, "application/x-www-form-urlencoded", null);
