@@ -37,6 +37,7 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Domain
         [JsonProperty(PropertyName="amt")]
         public decimal Amt { get; set; }
 
+        [JsonProperty(PropertyName="extend_infos")]
         public List<ExtendInfo> ExtendInfos { get; set; }
 
         /// <summary>
