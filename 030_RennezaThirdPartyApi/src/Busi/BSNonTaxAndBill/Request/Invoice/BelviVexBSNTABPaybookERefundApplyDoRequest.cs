@@ -42,14 +42,14 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Invoice
         }
 
         /// <summary>
-        /// Base checks run first. PayerNo, RecNo, RecBank and Memo are never checked here and may
+        /// Base checks run first. PayerNo, PayerBank, RecNo, RecBank and Memo are never checked here and may
         /// go out empty.
         /// </summary>
         public override void Validate()
         {
             base.Validate();
             RequestValidator.ValidateRequired("PayCode", this.PayCode);
-            RequestValidator.ValidateRequired("PayerName", this.PayerBank);
+            RequestValidator.ValidateRequired("PayerName", this.PayerName);
             RequestValidator.ValidateRequired("RecName", this.RecName);
             RequestValidator.ValidateRequired("RefundReason", this.RefundReason);
             RequestValidator.ValidateRequired("Operator", this.Operator);
