@@ -177,6 +177,12 @@ namespace RenneZa.ThirdParty.Api.Tests
         }
 
         [Fact]
+        public void NonTax_PaybookConfirmsAcceptsAnOrdinaryPageSize()
+        {
+            new BelviVexBSNTABPaybookConfirmsGetRequest { DateBgn = DateTime.Today, DateEnd = DateTime.Today, PageNo = 1, PageSize = 20 }.Validate();
+        }
+
+        [Fact]
         public void ErrorResponses_FromValidationTransportAndGateway()
         {
             using (var server = new LoopbackServer())

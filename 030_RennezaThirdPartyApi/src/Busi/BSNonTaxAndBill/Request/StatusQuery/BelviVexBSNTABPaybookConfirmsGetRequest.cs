@@ -66,7 +66,8 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.StatusQuery
             // Pages are numbered from 1, so PageNo 0 fails here.
             RequestValidator.ValidateMinValue("PageNo", PageNo, 1);
             RequestValidator.ValidateMinValue("PageSize", PageSize, 1);
-            RequestValidator.ValidateMinValue("PageSize", PageSize, 500);
+            if (PageSize > 500)
+                throw new Core.WdException(Constants.INVALID_PARAMETER_25102, "client-error:Invalid arguments:the value of PageSize can not be larger than 500.");
             }
         #endregion
     }
