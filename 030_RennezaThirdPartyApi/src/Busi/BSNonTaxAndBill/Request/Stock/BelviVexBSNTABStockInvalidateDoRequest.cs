@@ -96,15 +96,18 @@ namespace RenneZa.ThirdParty.Api.Busi.BSNonTaxAndBill.Request.Stock
         }
 
         /// <summary>
-        /// All four fields are checked as required whatever InvalidType holds, so BgnNo and EndNo
-        /// must be set even when voiding by batch.
+        /// BillBatchCode and InvalidType are always required; BgnNo and EndNo are required only
+        /// when InvalidType is not "1" (voiding by batch).
         /// </summary>
         public override void Validate()
         {
             base.Validate();
             RequestValidator.ValidateRequired("BillBatchCode", BillBatchCode);
-            RequestValidator.ValidateRequired("BgnNo", BgnNo);
-            RequestValidator.ValidateRequired("EndNo", EndNo);
+            if (InvalidType != "1")
+            {
+                RequestValidator.ValidateRequired("BgnNo", BgnNo);
+                RequestValidator.ValidateRequired("EndNo", EndNo);
+            }
             RequestValidator.ValidateRequired("InvalidType", InvalidType);
 
 
