@@ -83,7 +83,14 @@ namespace RenneZa.ThirdParty.Api.Busi.DIP
             else if ("json".Equals(this.format))
             {
                 IWdParser<T> parser = new WdDIPJsonParser<T>();
-                rsp = parser.Parse(rawrsp);
+                try
+                {
+                    rsp = parser.Parse(rawrsp);
+                }
+                catch (Exception ex)
+                {
+                    return this.createErrorResponse<T>("1111", ex.Message);
+                }
             }
 
 
