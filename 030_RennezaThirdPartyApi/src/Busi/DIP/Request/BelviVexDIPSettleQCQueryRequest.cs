@@ -54,6 +54,7 @@ namespace RenneZa.ThirdParty.Api.Busi.DIP.Request
             paramters.Add("AppId", AppId);
             paramters.Add("OrgCode", OrgCode);
             paramters.Add("YLJGDM", YLJGDM);
+            if (Rule != null) paramters.Add("Rule", Rule);
             // The dates are passed through unchanged, so callers must already format them as
             // yyyy-MM-dd.
             paramters.Add("StartDate", StartDate);
