@@ -21,7 +21,7 @@ namespace RenneZa.ThirdParty.Api.Busi.EleInvoice.Bw
         {
             //取出所有参数集合，转化为字符数组
             //按照参数名ASCII码从小到大排序（字典序）
-            var sortMap = paramsMap.OrderBy(objDic => objDic.Key);
+            var sortMap = paramsMap.OrderBy(objDic => objDic.Key, StringComparer.Ordinal);
             //构造待字符源
             StringBuilder toSign = new StringBuilder();
             foreach (KeyValuePair<string, string> pair in sortMap)
