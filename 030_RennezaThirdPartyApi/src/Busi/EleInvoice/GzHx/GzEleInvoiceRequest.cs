@@ -214,7 +214,7 @@ namespace RenneZa.ThirdParty.Api.Busi.EleInvoice.GzHx
         {
             dynamic data = new ExpandoObject();
             data.TerminalNumber = TerminalNumber;
-            data.SmsCode = optType;
+            data.OptType = optType;
             data.AuthId = authId;
             return JsonConvert.DeserializeObject<JToken>(HxRequest(JsonConvert.SerializeObject(data), "CB020007")).Value<string>("AuthResult");
         }
