@@ -18,7 +18,7 @@ namespace RenneZa.ThirdParty.Api.Busi.GXEleHealthBill.Parser
             {
                 var header=jo["headers"] as Newtonsoft.Json.Linq.JObject;
                 var bodyJO = jo["body"] as Newtonsoft.Json.Linq.JObject;
-                var obj= bodyJO.ToObject<T>(GetJsonSerializer());
+                var obj= bodyJO != null ? bodyJO.ToObject<T>(GetJsonSerializer()) : Activator.CreateInstance<T>();
                 t=obj;
 
                 var  r=t as WdGXEHBResponse;
