@@ -105,7 +105,8 @@ namespace RenneZa.ThirdParty.Api.Busi.GXEleHealthBill.Request
             RequestValidator.ValidateRequired("birthday", this.Birthday);
             RequestValidator.ValidateRequired("idCard", this.IdCard);
             RequestValidator.ValidateRequired("cardType", StringEnum.GetStringValue(this.CardType));
-            RequestValidator.ValidateRequired("phone", this.Address);
+            RequestValidator.ValidateRequired("address", this.Address);
+            RequestValidator.ValidateRequired("phone", this.Phone);
             RequestValidator.ValidateRequired("appMode", this.AppMode);
             RequestValidator.ValidateRequired("payAccType", this.PayAccType);
         }
