@@ -42,7 +42,7 @@ namespace RenneZa.ThirdParty.Api.Busi.GXFinanceBill.Request
                 protected override void PrepareParam(IDictionary<string, object> paramters)
                 {
                         paramters.Add("User", this.User);
-                        paramters.Add("Password", this.Password);
+                        paramters.Add("Password", string.IsNullOrEmpty(this.Password) ? this.Password : "******");
                         paramters.Add("Tzh", this.Tzh);
                 }
 
