@@ -23,9 +23,9 @@ namespace RenneZa.ThirdParty.Api.Busi.GXFinanceBill.Request
                         var v = new StringBuilder(500);
                         // Flag is passed to PDelPj unchanged.
                         var resultCode = Busi.GXFinanceBill.Core.BillAccessHelper.PDelPj(this.Flag, v);
-                        // Same clamp as the other native calls: ResultCode never exceeds the
-                        // length of the text written to the 500-char buffer.
-                        if (resultCode > v.Length)
+                        // Same clamp as the other native calls: when text was written, ResultCode
+                        // never exceeds its length in the 500-char buffer.
+                        if (v.Length > 0 && resultCode > v.Length)
                         {
                                 resultCode = v.Length;
                         }
