@@ -183,6 +183,13 @@ namespace RenneZa.ThirdParty.Api.Tests
         }
 
         [Fact]
+        public void FinanceBill_WriteBackIsAnErrorUnlessTheNativeTextReportsSuccess()
+        {
+            Assert.False(new Busi.GXFinanceBill.Response.BelviVexGXFBTransInBillDataResponse { ResBody = "票据回写成功" }.IsError);
+            Assert.True(new Busi.GXFinanceBill.Response.BelviVexGXFBTrashBillResponse { ResBody = "票据不存在" }.IsError);
+        }
+
+        [Fact]
         public void ErrorResponses_FromValidationTransportAndGateway()
         {
             using (var server = new LoopbackServer())
