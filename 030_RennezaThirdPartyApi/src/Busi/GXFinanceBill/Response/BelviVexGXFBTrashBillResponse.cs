@@ -9,9 +9,9 @@ namespace RenneZa.ThirdParty.Api.Busi.GXFinanceBill.Response
                 {
                         get
                         {
-                                // True when Message contains 回写成功. False when Message is null or
-                                // lacks it.
-                                return Message?.IndexOf("回写成功") > -1;
+                                // False when Message, or else the native text in ResBody, contains
+                                // 回写成功. True when that text is null or lacks it.
+                                return !((Message ?? ResBody)?.IndexOf("回写成功") > -1);
                         }
                 }
         }
