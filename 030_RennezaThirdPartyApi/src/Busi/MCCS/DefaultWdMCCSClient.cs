@@ -58,7 +58,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MCCS
             {
                  {"sysToken", sysToken},
                  {"method", request.ServiceName},
-                 {"reqStr", reqObj.ToString()},
+                 {"reqStr", reqObj?.ToString()},
             };
 
             var content = new FormUrlEncodedContent(forms);
