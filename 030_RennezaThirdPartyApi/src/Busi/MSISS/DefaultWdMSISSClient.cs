@@ -74,7 +74,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MSISS
             //设置 serviceName
             jsonData.Add("serviceName", request.ServiceName);
             //设置 msgId
-            jsonData.Add("msgId", string.Format("MSG{0}000000{1}", this.reqHeader.FixmedinsCode, DateTime.Now.ToString("yyyyMMddhhmmss"), timer.Next(1000, 9999)));
+            jsonData.Add("msgId", string.Format("MSG{0}000000{1}{2}", this.reqHeader.FixmedinsCode, DateTime.Now.ToString("yyyyMMddHHmmss"), timer.Next(1000, 9999)));
 
             //设置 登录标志
             jsonData.Add("signNo", signNo);
