@@ -18,12 +18,12 @@ namespace RenneZa.ThirdParty.Api.Busi.MSISS.Response
 
         public override void AnalysisData(JToken data)
         {
-            // Reads from the nested "data" object. A missing object, or a missing "signno" or
-            // "sign_time" key, throws NullReferenceException rather than leaving the property
-            // null.
-            var dataObj = (data as JObject).GetValue("data") as JObject;
-            SignNo = dataObj.GetValue("signno").ToString();
-            SignTime = dataObj.GetValue("sign_time").ToString();
+            // Reads from the nested "data" object. A null token or a missing object leaves the
+            // properties null; a missing "signno" or "sign_time" key throws
+            // NullReferenceException.
+            var dataObj = (data as JObject)?.GetValue("data") as JObject;
+            SignNo = dataObj?.GetValue("signno").ToString();
+            SignTime = dataObj?.GetValue("sign_time").ToString();
         }
     }
 }
