@@ -124,6 +124,26 @@ namespace RenneZa.ThirdParty.Api.Tests
         }
 
         [Fact]
+        public void SmartAudit_TransportFailureIsAnError()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Reply("boom", 500);
+                var header = new ReqHeader
+                {
+                    MdtrtareaAdmvs = "520100", RecerSysCode = "HIS", OpterType = "1", Opter = "001", OpterName = "Op",
+                    InfTime = "2024-01-02 03:04:05", FixmedinsCode = "H52", FixmedinsName = "Hospital",
+                };
+
+                var rsp = new DefaultWdMSISSClient(server.Url, "API-KEY", header)
+                    .Execute(new BelviVexMSISSSignInRequest { OpterNo = "001", Mac = "00-11", Ip = "10.0.0.1" });
+
+                Assert.Equal(-2, rsp.InfCode);
+                Assert.True(rsp.IsError);
+            }
+        }
+
+        [Fact]
         public void Dip_PostsParametersAsPairs_AndReadsCodeAndData()
         {
             using (var server = new LoopbackServer())

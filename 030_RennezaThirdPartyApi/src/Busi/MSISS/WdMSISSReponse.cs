@@ -53,7 +53,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MSISS
         public object Output { get; set; }
 
         /// <summary>
-        /// Only -1 and 404 count as errors. The -2 and -3 codes set by the client, and a null code,
+        /// Only -1, -2 and 404 count as errors. The -3 code set by the client, and a null code,
         /// do not, so those responses skip the warning log.
         /// </summary>
         public override bool IsError
@@ -61,7 +61,7 @@ namespace RenneZa.ThirdParty.Api.Busi.MSISS
             get
             {
                 //业务系统出错，身份鉴别错误
-                return (InfCode == -1 || InfCode == 404);
+                return (InfCode == -1 || InfCode == -2 || InfCode == 404);
             }
         }
 
