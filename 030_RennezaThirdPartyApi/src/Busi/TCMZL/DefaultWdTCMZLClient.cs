@@ -80,10 +80,19 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL
                         tcmResponse.Header = XmlSerializeManager.XmlDeserialize<HeaderInfo>(
                             doc.GetElementsByTagName("head")[0].OuterXml);
                     }
-                    if(response is BaseResultResponse<object> resultResponse)
+                    Type resultBase = response.GetType();
+                    while (resultBase != null && !(resultBase.IsGenericType
+                        && resultBase.GetGenericTypeDefinition() == typeof(BaseResultResponse<>)))
                     {
-                        resultResponse.RespData = XmlSerializeManager.XmlDeserialize<HeaderInfo>(
-                            doc.GetElementsByTagName(resultResponse.RespDataNodeName)[0].OuterXml);
+                        resultBase = resultBase.BaseType;
+                    }
+                    if(resultBase != null)
+                    {
+                        string nodeName = (string)resultBase.GetProperty("RespDataNodeName").GetValue(response, null);
+                        object respData = typeof(XmlSerializeManager).GetMethod("XmlDeserialize")
+                            .MakeGenericMethod(resultBase.GetGenericArguments()[0])
+                            .Invoke(null, new object[] { doc.GetElementsByTagName(nodeName)[0].OuterXml, "UTF-8" });
+                        resultBase.GetProperty("RespData").SetValue(response, respData, null);
                     }
                     else if(response is BelviVexTCMZLNoResultResponse noResultResponse)
                     {
