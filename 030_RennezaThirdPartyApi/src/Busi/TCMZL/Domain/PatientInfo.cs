@@ -20,9 +20,9 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         public string Name { get; set; }
 
         [XmlElement(ElementName = "genderCode")]
-        private string GenderCode { get; set; }
+        public string GenderCode { get; set; }
         [XmlElement(ElementName = "gender")]
-        private string Gender { get; set; }
+        public string Gender { get; set; }
         /// <summary>
         /// Write-only: setting the enum fills the gender code and its description from the same
         /// value, so the pair cannot disagree. Nothing reads the enum back.
@@ -38,9 +38,9 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         public string Birthday { get; set; }
 
         [XmlElement(ElementName = "cardTypeCode")]
-        private string CardTypeCode { get; set; }
+        public string CardTypeCode { get; set; }
         [XmlElement(ElementName = "cardType")]
-        private string CardType { get; set; }
+        public string CardType { get; set; }
         /// <summary>
         /// Same pattern as GenderEnum: the card type code and description are both taken from one
         /// enum value.
@@ -63,9 +63,9 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         public string Occupation { get; set; }
 
         [XmlElement(ElementName = "marriedCode")]
-        private string MarriedCode { get; set; }
+        public string MarriedCode { get; set; }
         [XmlElement(ElementName = "married")]
-        private string Married { get; set; }
+        public string Married { get; set; }
 
         /// <summary>
         /// Fills the marriage code and description together. Validate does not require them, so
@@ -149,8 +149,8 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
 
 
         /// <summary>
-        /// GenderCode, Gender, CardTypeCode and CardType have private setters that only the enum
-        /// setters assign, so GenderEnum and CardTypeEnum must be set before calling this.
+        /// GenderCode, Gender, CardTypeCode and CardType are public only for the XML serializer and
+        /// are filled by the enum setters, so GenderEnum and CardTypeEnum must be set before calling this.
         /// Occupation, country, nationality, address text, contact and the extension fields are not
         /// checked.
         /// </summary>

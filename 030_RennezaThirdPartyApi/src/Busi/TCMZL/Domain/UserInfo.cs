@@ -33,13 +33,19 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         [XmlElement(ElementName = "genderCode")]
         private String GenderCode { get; set; }
 
+        [XmlElement(ElementName = "genderCode")]
+        public String GenderCodeValue { get { return GenderCode; } set { GenderCode = value; } }
+
         [XmlElement(ElementName = "gender")]
         private String Gender { get; set; }
 
+        [XmlElement(ElementName = "gender")]
+        public String GenderValue { get { return Gender; } set { Gender = value; } }
+
         /// <summary>
         /// Write-only; assigning it fills both GenderCode and Gender from the same enum value, so
-        /// the code and its text always come from one source. Outside code has no other way to set
-        /// these two private properties.
+        /// the code and its text always come from one source. The public ...Value wrappers exist only
+        /// so the XML serializer can read and write these two private properties.
         /// </summary>
         [XmlIgnore]
         public TCMGenderEnum GenderEnum { set {
@@ -50,8 +56,14 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         [XmlElement(ElementName = "cardTypeCode")]
         private String CardTypeCode { get; set; }
 
+        [XmlElement(ElementName = "cardTypeCode")]
+        public String CardTypeCodeValue { get { return CardTypeCode; } set { CardTypeCode = value; } }
+
         [XmlElement(ElementName = "cardType")]
         private String CardType { get; set; }
+
+        [XmlElement(ElementName = "cardType")]
+        public String CardTypeValue { get { return CardType; } set { CardType = value; } }
 
         /// <summary>
         /// Same pairing as GenderEnum, for the card type code and its name.
@@ -93,8 +105,14 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Domain
         [XmlElement(ElementName = "proTitleCode")]
         private String ProTitleCode { get; set; }
 
+        [XmlElement(ElementName = "proTitleCode")]
+        public String ProTitleCodeValue { get { return ProTitleCode; } set { ProTitleCode = value; } }
+
         [XmlElement(ElementName = "proTitle")]
         private String ProTitle { get; set; }
+
+        [XmlElement(ElementName = "proTitle")]
+        public String ProTitleValue { get { return ProTitle; } set { ProTitle = value; } }
 
         /// <summary>
         /// Same pairing for the title code and text, but Validate does not require this pair, so
