@@ -19,7 +19,7 @@ namespace RenneZa.ThirdParty.Api.Busi.TCMZL.Request
         /// <summary>
         ///     订单信息
         /// </summary>
-        private OrdersInfo Orders { get; set; }
+        public OrdersInfo Orders { get; set; }
 
         /// <summary>
         /// Orders is added even when null, so the parameter set always holds an Orders key.
