@@ -10,7 +10,7 @@ using Xunit;
 
 namespace RenneZa.ThirdParty.Interface.Tests
 {
-    public class CommunityAndAuditMendTests
+    public class SmartAuditTests
     {
         private class KeptPlug : SmartAuditBase
         {

@@ -12,7 +12,7 @@ namespace RenneZa.ThirdParty.Interface.Tests
     // Each test has its own server (the shared one keeps the paths other tests check); the
     // collection keeps the global API address from changing under the other tests.
     [Collection("loopback")]
-    public class KeDongAndIdrsExportMendTests
+    public class KeDongAndIdrsExportTests
     {
         [Fact]
         public void KeDong_TokenIsReusedWhileValid_AndAnErrorCodeThrowsWhenAsked()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace RenneZa.His.MenZhen.Tests
 {
-    public class MenZhenMendCTests
+    public class CaseDiagnosisTests
     {
         [Fact]
         public void CaseDiagnoses_AnExtraNameWithoutItsCode_StillBuildsTheList()
