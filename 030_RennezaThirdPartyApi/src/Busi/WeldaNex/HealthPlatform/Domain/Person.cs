@@ -126,8 +126,8 @@ namespace RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Domain
         public Person()
         {
             // XmlSerializer builds objects through this constructor and calls no setter for a
-            // missing element, so a response without isSign leaves IsSign as "是".
-            isSign = "是";
+            // missing element, so a response without isSign leaves IsSign as "无".
+            isSign = "无";
         }
 
         /// <summary>
@@ -248,11 +248,11 @@ namespace RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Domain
             get { return this.isSign; }
             set
             {
-                // Null, empty, whitespace or "none" in any letter case is stored as "是", the same
+                // Null, empty, whitespace or "none" in any letter case is stored as "无", the same
                 // as the constructor default. Any other text, "无" included, is kept as sent.
                 if ("none".Equals(value, StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(value))
                 {
-                    isSign = "是";
+                    isSign = "无";
                     return;
                 }
                 isSign = value;

@@ -1,0 +1,31 @@
+using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+using Renneza.Service.Client;
+using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Parser;
+using RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Response;
+using RenneZa.ThirdParty.Api.Busi.ZonePubHealth.Domain;
+using RenneZa.ThirdParty.Api.Util;
+using Xunit;
+
+namespace RenneZa.ThirdParty.Api.Tests
+{
+    /// <summary>
+    /// Health platform replies, the XML text the SOAP clients send, and the certificate lookup of
+    /// the scan-login service.
+    /// </summary>
+    public class MendReviewATests
+    {
+        private const string PersonReply =
+            "<Root><JqSoftXmlRoot><Count>1</Count><PersoninfoItems>" +
+            "<Person><sCardNo>450101199001011234</sCardNo><isSign></isSign></Person>" +
+            "</PersoninfoItems></JqSoftXmlRoot></Root>";
+
+        [Fact]
+        public void HealthPlatform_BlankSignStatusReadsAsNotSigned()
+        {
+            var rsp = new WdHPXmlParser<BelviVexHPGetPersonInformationResponse>("0").Parse(PersonReply);
+
+            Assert.Equal("无", rsp.PersonsItem[0].IsSign);
+        }
+    }
+}
