@@ -27,5 +27,15 @@ namespace RenneZa.ThirdParty.Api.Tests
 
             Assert.Equal("无", rsp.PersonsItem[0].IsSign);
         }
+
+        [Fact]
+        public void HealthPlatform_ReplyWithCodeZeroIsASuccess()
+        {
+            var rsp = new WdHPXmlParser<BelviVexHPGetPersonInformationResponse>("0").Parse(PersonReply);
+
+            Assert.Equal("0", rsp.ResultCode);
+            Assert.False(rsp.IsError);
+            Assert.Equal((short)1, rsp.Count);
+        }
     }
 }

@@ -39,9 +39,15 @@ namespace RenneZa.ThirdParty.Api.Busi.WeldaNex.HealthPlatform.Parser
                 }
                 else
                 {
-                    // The deserialized T replaces rsp, so its fields come only from the XML inside
-                    // Root/JqSoftXmlRoot.
+                    // The deserialized T replaces rsp; its fields come from the XML inside
+                    // Root/JqSoftXmlRoot, plus the raw body and result code.
                     rsp = XmlSerializeManager.XmlDeserialize<HPRootRsp<T>>(body, Encoding.UTF8.WebName).ContentData;
+                    WdHPResponse dataRsp = rsp as WdHPResponse;
+                    if (dataRsp != null)
+                    {
+                        dataRsp.ResBody = body;
+                        dataRsp.ResultCode = resCode;
+                    }
                 }
             }
             return rsp;
