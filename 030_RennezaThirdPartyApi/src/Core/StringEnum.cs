@@ -34,8 +34,8 @@ namespace RenneZa.ThirdParty.Api.Core
         /// <returns></returns>
         public static string GetDescriptionValue(this Enum value)
         {
-            PropertyDescriptor pd = TypeDescriptor.GetProperties(value.GetType())[value.ToString()];
-            var attribute = pd == null ? null : pd.Attributes[typeof(DescriptionAttribute)] as DescriptionAttribute; 
+            FieldInfo fi = value.GetType().GetField(value.ToString());
+            var attribute = fi == null ? null : Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute)) as DescriptionAttribute; 
             // Returns an empty string, not null, when no description is found.
             if (attribute == null)
             {
