@@ -37,5 +37,33 @@ namespace RenneZa.ThirdParty.Api.Tests
             Assert.False(rsp.IsError);
             Assert.Equal((short)1, rsp.Count);
         }
+
+        [Fact]
+        public void ScanLogin_CertificateLookupSendsTheIdNumberAsCardNumber()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Reply("{\"status\":200,\"code\":200,\"message\":\"ok\",\"result\":{\"name\":\"Li\",\"status\":2,\"userSealCert\":\"C-1\"}}");
+                BjYxRequest.YxRequestUrl = server.Url;
+                BjYxRequest.YxClientId = "CID";
+                BjYxRequest.YxAppSecret = "SECRET";
+                try
+                {
+                    string cert = BjYxRequest.CheckOptUser("Li", "450101199001011234", "13800000000").GetAwaiter().GetResult();
+
+                    Assert.Equal("/QueryCert", server.Path);
+                    var reqInfo = JObject.Parse(server.Body)["reqInfo"];
+                    Assert.Equal("450101199001011234", (string)reqInfo["cardNo"]);
+                    Assert.Equal("01", (string)reqInfo["cardType"]);
+                    Assert.Equal("C-1", cert);
+                }
+                finally
+                {
+                    BjYxRequest.YxRequestUrl = "";
+                    BjYxRequest.YxClientId = "";
+                    BjYxRequest.YxAppSecret = "";
+                }
+            }
+        }
     }
 }

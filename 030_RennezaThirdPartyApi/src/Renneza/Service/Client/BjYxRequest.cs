@@ -76,8 +76,9 @@ namespace Renneza.Service.Client
         {
             dynamic tmpOpt = new ExpandoObject();
             tmpOpt.certPassword = openId;
-            tmpOpt.cardNo = phone;
-            tmpOpt.cardType = idNo;
+            tmpOpt.cardNo = idNo;
+            // Card type code of the resident ID card ("01", as in ComLib CardTypeEnum.IdCard).
+            tmpOpt.cardType = "01";
             BjYxRequest OptReqObj = new BjYxRequest();
             OptReqObj.Api("QueryCert");
             ResponseEntityV2 result = await OptReqObj.YxRequestAsync(tmpOpt);
