@@ -65,5 +65,14 @@ namespace RenneZa.ThirdParty.Api.Tests
                 }
             }
         }
+
+        [Fact]
+        public void XmlSerialize_Utf8TextStartsWithTheMarkup_AndParses()
+        {
+            string xml = XmlSerializeManager.XmlSerialize(new HeaderInfo { OperCode = "PMA_SDK_QUERYJKDA", Xjbm = "4501" }, true, true, false, "utf-8");
+
+            Assert.StartsWith("<head>", xml);
+            Assert.Equal("4501", (string)XDocument.Parse(xml).Root.Element("xjbm"));
+        }
     }
 }

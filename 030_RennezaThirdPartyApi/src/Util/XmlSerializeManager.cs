@@ -52,7 +52,8 @@ namespace RenneZa.ThirdParty.Api.Util
 				}
 				// Runs after the XmlWriter is disposed, so all output has been flushed into ms.
 				// The same encoding both writes and reads back the bytes.
-				xmlString = myEncoding.GetString(ms.ToArray());
+				ms.Position = 0;
+				xmlString = new StreamReader(ms, myEncoding).ReadToEnd();
 			}
 
 			return xmlString;
