@@ -76,9 +76,17 @@ namespace RenneZa.BribeFen.Utils
         public static void Save(string file, string text)
         {
             // 保存到临时文件
-            File.WriteAllText(Path.GetTempFileName(), text);
-            // 保存到目标文件
-            File.WriteAllText(file, text);
+            var tempFile = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(tempFile, text);
+                // 保存到目标文件
+                File.WriteAllText(file, text);
+            }
+            finally
+            {
+                File.Delete(tempFile);
+            }
         }
     }
 }
