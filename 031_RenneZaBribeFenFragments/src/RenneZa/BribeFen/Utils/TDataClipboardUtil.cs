@@ -85,7 +85,7 @@ namespace RenneZa.BribeFen.Utils
 
         public static T GetCopyData<T>(Key key)
         {
-            // For these three keys the concrete type comes from the payload's ConvertType, so they
+            // For these three keys the concrete type comes from the payload's "type", so they
             // go through GetObjectData. GetObjectData asks for a JObject, which fails these
             // checks, so the calls do not loop.
             if (key == Key.ITDataLoader && typeof(T) == typeof(ITDataLoader))
@@ -164,16 +164,16 @@ namespace RenneZa.BribeFen.Utils
 
         /// <summary>
         /// Returns the value stored under the key, converted to the type named by its own
-        /// ConvertType property.
+        /// "type" property (TJsonSettings.TypeName).
         /// </summary>
         public static object GetObjectData(Key key)
         {
             var copyData = GetCopyData<JObject>(key);
             if (copyData == null) return null;
 
-            var classType = copyData.Value<string>("ConvertType");
+            var classType = copyData.Value<string>(TJsonSettings.TypeName);
 
-            // For the interface keys, a ConvertType that is missing or unresolved gives null.
+            // For the interface keys, a type that is missing or unresolved gives null.
             if (key == Key.ITDataLoader)
             {
                 var type = TConverterTypeList.Get(classType);
@@ -194,7 +194,7 @@ namespace RenneZa.BribeFen.Utils
             }
             else
             {
-                // Other keys fall back to an untyped object when ConvertType is missing or
+                // Other keys fall back to an untyped object when the type is missing or
                 // unresolved.
                 if (!string.IsNullOrEmpty(classType) && TConverterTypeList.Get(classType) != null)
                 {
@@ -229,9 +229,10 @@ namespace RenneZa.BribeFen.Utils
                     }
                 }
 
-                // Here ConvertType is read from the top-level object, while GetObjectData reads it
-                // from the wrapped value.
-                var classType = copyData.Value<string>("ConvertType");
+                // The type is read from the wrapped value, as in GetObjectData, or ConvertType from the
+                // top-level object when there is no wrapped object.
+                var wrapped = copyData.GetValue(key + "") as JObject;
+                var classType = wrapped != null ? wrapped.Value<string>(TJsonSettings.TypeName) : copyData.Value<string>("ConvertType");
 
                 switch (key)
                 {
@@ -247,7 +248,7 @@ namespace RenneZa.BribeFen.Utils
                     case Key.ITDataLoader:
                         var typeLoader = TConverterTypeList.Get(classType);
                         if (typeLoader != null)
-                            return copyData.ToObject(typeLoader);
+                            return (wrapped ?? copyData).ToObject(typeLoader);
                         // An unresolved type leaves the switch and returns null.
                         break;
                     case Key.TSqlBuilderProject:
@@ -255,7 +256,7 @@ namespace RenneZa.BribeFen.Utils
                     case Key.ITDataWorker:
                         var typeWorker = TConverterTypeList.Get(classType);
                         if (typeWorker != null)
-                            return copyData.ToObject(typeWorker);
+                            return (wrapped ?? copyData).ToObject(typeWorker);
                         break;
                     case Key.TQueryConditions:
                         return GetCopyData<List<TQueryCondition>>(key);
@@ -267,7 +268,11 @@ namespace RenneZa.BribeFen.Utils
                         return GetCopyData<TMappingBaseTable>(key);
                     case Key.TDataCommands:
                         return GetCopyData<List<TDataCommand>>(key);
-                    // ITDataPusher has no case here, so it lands in default.
+                    case Key.ITDataPusher:
+                        var typePusher = TConverterTypeList.Get(classType);
+                        if (typePusher != null)
+                            return (wrapped ?? copyData).ToObject(typePusher);
+                        break;
                     default:
                         return copyData.ToObject<object>();
                 }
