@@ -15,6 +15,21 @@ namespace RenneZa.BribeFen.Tests
     public class DataWorkMendTests
     {
         [Fact]
+        public void RequestServiceLoaderPostsANamedServiceToItsPathWithOneSlash()
+        {
+            using (var server = new ApiServer((path, body) => (200, "[{\"code\":\"01\"}]")))
+            {
+                AppConfig.Config.ApiUrl = server.Url;
+                NetUtils.SetApiUrl("");
+                var loader = new TRequestServiceLoader { ServiceName = "his", ServiceId = "depts", ResultType = "list", IsV2 = true };
+
+                loader.Load(new TDataWorkContext(() => new Dictionary<string, object>()));
+
+                Assert.Equal(new[] { "his/depts" }, server.Requests.Select(r => r.Path));
+            }
+        }
+
+        [Fact]
         public void SaveLeavesNoCopyOfTheTextInTheTempFolder()
         {
             var text = "save-" + Guid.NewGuid();

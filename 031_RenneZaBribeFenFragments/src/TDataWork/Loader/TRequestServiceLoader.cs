@@ -114,7 +114,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Loader
             {
                 // A named service replaces the whole default path, including the /paged or /list
                 // suffix chosen above.
-                api = (ServiceName.EndsWith("/") ? ServiceName : ServiceName + "/") + "/" + ServiceId;
+                api = (ServiceName.EndsWith("/") ? ServiceName : ServiceName + "/") + ServiceId;
             }
             var result = ServiceRequestV2.Post(api).Json().AddDataValues(param).Request().ResponseEntity;
             object response = result;
