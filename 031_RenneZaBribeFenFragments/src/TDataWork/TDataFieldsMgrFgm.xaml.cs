@@ -278,6 +278,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                     // Each pasted line is "prefixes<TAB>start-end", with prefixes split by '/'.
                     // For example "A/B\t1-3" adds A1, B1, A2, B2, A3, B3, all nullable and tagged
                     // "Batch". Lines without a tab are skipped.
+                    var batch = new List<TDataField>(DataFieldList);
                     foreach (var str in txt.Replace("\r\n", "\n").Split('\n'))
                     {
                         var kvs = str.Split('\t');
@@ -294,7 +295,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                             {
                                 foreach (var p in ps)
                                 {
-                                    DataFieldList.Add(new TDataField()
+                                    batch.Add(new TDataField()
                                     {
                                         Name = p + i,
                                         Code = p + i,
@@ -308,7 +309,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                     // A new list instance is assigned because items added in place raise no
                     // property change. Only a new reference runs OnDataFieldListChanged and so
                     // FilterData.
-                    DataFieldList = new List<TDataField>(DataFieldList);
+                    DataFieldList = batch;
                     return;
                 }
 
