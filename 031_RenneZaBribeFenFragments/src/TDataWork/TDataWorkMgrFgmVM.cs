@@ -309,7 +309,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
         /// <param name="obj"></param>
         private void OnAddWorkCommand(object obj)
         {
-            if (this.Project == null)
+            if (this.Project == null || this.Interface == null)
             {
                 return;
             }
@@ -424,7 +424,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                         TSqlBuilderProject sqlPjt = this.SqlProjects.Find(sp => sp.Code.Equals(rsLoader.SqlId));
                         // 从sql语句获取参数列表。
                         loader.DataFields = JsonConvert.DeserializeObject<List<TDataField>>(
-                            JsonConvert.SerializeObject(sqlPjt.DataFieldList, TypeOnlyContractResolver<TDataField>.Settings()));
+                            JsonConvert.SerializeObject(sqlPjt?.DataFieldList, TypeOnlyContractResolver<TDataField>.Settings()));
                     }
                 }
             }
@@ -493,7 +493,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                         TSqlBuilderProject sqlPjt = this.SqlProjects.Find(sp => sp.Code.Equals(invokerLoader.MethodName));
                         // 从sql语句获取参数列表。
                         loader.DataFields = JsonConvert.DeserializeObject<List<TDataField>>(
-                            JsonConvert.SerializeObject(sqlPjt.DataFieldList, TypeOnlyContractResolver<TDataField>.Settings()));
+                            JsonConvert.SerializeObject(sqlPjt?.DataFieldList, TypeOnlyContractResolver<TDataField>.Settings()));
                     }
                 }
             }
@@ -572,7 +572,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                     if (!string.IsNullOrEmpty(loader.SqlId))
                     {
                         // 根据sqlId，查询相对应的sql语句。
-                        paramsList = SqlProjects.Find(sp => sp.Code.Equals(loader.SqlId)).FindAllQueryParams();
+                        paramsList = SqlProjects.Find(sp => sp.Code.Equals(loader.SqlId))?.FindAllQueryParams() ?? new List<TParamsField>();
                         // 从sql语句获取参数列表，并且按Code去掉重复的项目。
                         paramsList = new List<TParamsField>(paramsList.GroupBy(pf => pf.Code).Select(g => g.First()));
                         paramsList.ForEach(pf =>
@@ -2110,7 +2110,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             TDataMgrInterface mgrInf = this.Interface as TDataMgrInterface;
             if (mgrInf != null && !string.IsNullOrEmpty(mgrInf.ListSearchWorkId))
             {
-                workId = mgrInf.ListWorkId;
+                workId = mgrInf.ListSearchWorkId;
             }
             else
             {
@@ -2164,7 +2164,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 {
                     return null;
                 }
-                return lder.DataFields.ToDictionary(df => df.Code, df => (object)df.Name);
+                return lder.DataFields?.ToDictionary(df => df.Code, df => (object)df.Name);
             }
             return null;
         }
