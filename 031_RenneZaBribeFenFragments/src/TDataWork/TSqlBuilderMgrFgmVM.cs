@@ -476,6 +476,10 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 else
                 {
                     //将模型映射粘贴
+                    if (nameof(TDbDataFieldBinding).Equals(obj))
+                    {
+                        DeleteTableColumn(Project.DataFieldList.ToArray());
+                    }
                     foreach (var f in list)
                     {
                         foreach (var cb in f.TableColumnBindings)
@@ -1379,7 +1383,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             {
                 table = Table;
             }
-            if (DataFiled == null || table == null)
+            if (field == null || table == null)
             {
                 return;
             }
@@ -1683,9 +1687,9 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             //查找当前路径下是否有映射关系初始化
             var configFile = new FileInfo(ConfigUtil.Value("local-file-database", ""));
             Dictionary<string, List<Dictionary<string, TTableColumnBinding>>> mappings = null;
-            if (configFile.Exists && File.Exists(configFile.Directory.FullName + "table-column-mapping.json"))
+            if (configFile.Exists && File.Exists(Path.Combine(configFile.Directory.FullName, "table-column-mapping.json")))
             {
-                mappings = JsonConvert.DeserializeObject<Dictionary<string, List<Dictionary<string, TTableColumnBinding>>>>(File.ReadAllText(configFile.Directory.FullName + "table-column-mapping.json"));
+                mappings = JsonConvert.DeserializeObject<Dictionary<string, List<Dictionary<string, TTableColumnBinding>>>>(File.ReadAllText(Path.Combine(configFile.Directory.FullName, "table-column-mapping.json")));
             }
             if (mappings == null)
             {
@@ -1750,7 +1754,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                             tableEr.Left = mp.TableName;
                             tableEr.LeftColumn = mp.TableColumn;
                         }
-                        mp = FindTTableColumnBinding(mappings, rb, tableEr.Right, tableEr.RightColumn);
+                        mp = FindTTableColumnBinding(mappings, rb, tableEr.Right, tableEr.RightColumn, true);
                         if (mp != null)
                         {
                             tableEr.Right = mp.TableName;
