@@ -160,9 +160,11 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
                     object valueJsonData = null;
                     if (isList)
                     {
-                        // In list mode the merge writes into the source record itself, so DataId's
-                        // records change too and the target list shares them.
-                        valueJsonData = objDatas[i];
+                        // In list mode each record merges into the target's record at the same
+                        // index; a missing target, record or non-dictionary one is replaced by a
+                        // new dictionary.
+                        var targetList = context.ValueOf<object>(this.TargetDataId) as System.Collections.IList;
+                        valueJsonData = targetList != null && i < targetList.Count ? targetList[i] : null;
                     }
                     else
                     {
