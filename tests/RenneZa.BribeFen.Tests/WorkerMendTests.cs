@@ -12,6 +12,51 @@ namespace RenneZa.BribeFen.Tests
     {
         private static TDataWorkContext NewContext() => new TDataWorkContext(() => new Dictionary<string, object>());
 
+        private static TDataWorkContext GroupContext()
+        {
+            var context = NewContext();
+            context["target"] = new Dictionary<string, object>();
+            context["rows"] = new List<object>
+            {
+                new Dictionary<string, object> { { "g", "A" }, { "amt", 1 }, { "other", 9 } },
+                new Dictionary<string, object> { { "g", "A" }, { "amt", 2 }, { "other", 8 } },
+                new Dictionary<string, object> { { "g", "B" }, { "amt", 3 }, { "other", 7 } },
+            };
+            return context;
+        }
+
+        private static TGroupSelectFillWorker GroupWorker(string fillType, string fillArgs = null)
+        {
+            var worker = new TGroupSelectFillWorker { DataId = "target", ListDataId = "rows", GroupField = "g", GroupType = "self", FillType = fillType, FillArgs = fillArgs };
+            worker.GroupMappings["A"] = "aRows";
+            worker.SelectMappings["aRows"] = new List<TKeyValue<string, string>> { new TKeyValue<string, string>("amt", "") };
+            return worker;
+        }
+
+        [Fact]
+        public void GroupSelectFillWithoutFillTypeStoresTheGroupsMappedRows()
+        {
+            var context = GroupContext();
+
+            GroupWorker(null).Run(context);
+
+            var rows = (List<IDictionary<string, object>>)((IDictionary<string, object>)context["target"])["aRows"];
+            Assert.Equal(new object[] { 1, 2 }, rows.Select(r => r["amt"]));
+            Assert.All(rows, r => Assert.Equal(new[] { "amt" }, r.Keys));
+        }
+
+        [Fact]
+        public void GroupSelectListFillWritesTheNumberedSlots()
+        {
+            var context = GroupContext();
+
+            GroupWorker("list", "{\"start\":1,\"count\":3,\"fields\":{\"amt\":\"{0}_{1}\"}}").Run(context);
+
+            var target = (IDictionary<string, object>)context["target"];
+            Assert.Equal(new object[] { 1, 2, "" }, new[] { target["amt_1"], target["amt_2"], target["amt_3"] });
+            Assert.Equal(2, ((List<IDictionary<string, object>>)target["aRows"]).Count);
+        }
+
         [Fact]
         public void SelectByTagListMergesOnlyTaggedFieldsIntoTheTargetRecords()
         {

@@ -312,9 +312,9 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
                         }
                         continue;
                     }
-                    else if ("list".Equals(FillType))
+                    else if (!"list".Equals(FillType))
                     {
-                        obj[field] = gr;
+                        ((List<IDictionary<string, object>>)obj[field]).AddRange(gr);
                     }
                     else if ("list".Equals(FillType))
                     {
