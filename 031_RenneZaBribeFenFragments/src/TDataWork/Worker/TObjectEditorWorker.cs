@@ -149,7 +149,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Worker
                 {
                     fgm.Model.Title = node.Name;
                     var data = (IDictionary<string, object>)context[DataId];
-                    if (!string.IsNullOrEmpty(DataField))
+                    if (data != null && !string.IsNullOrEmpty(DataField))
                     {
                         data = (IDictionary<string, object>)data[DataField];
                     }
