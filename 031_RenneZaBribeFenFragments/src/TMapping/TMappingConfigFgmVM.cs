@@ -237,6 +237,8 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                 return;
             InterfaceList.Remove(SelectedInterface);
             InterfaceList = new List<TMappingInterface>(InterfaceList);
+            SelectedInterface = null;
+            SelectedBaseTable = null;
         }
 
         private void OnRebuildBaseTableCommand(object obj)
@@ -558,9 +560,9 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                 return;
             // 是否同步上报结构
             var isUploadFields = WdWinUtils.AskYesNo("复制字段后是否同时同步结构？", "提示") == MessageBoxResult.Yes;
-            // Choosing "No" fills empty rows in the existing list. Choosing "Yes" rebuilds the
+            // Choosing "Yes" fills empty rows in the existing list. Choosing "No" rebuilds the
             // list from the base fields.
-            bool isAppend = appendResult == MessageBoxResult.No;
+            bool isAppend = appendResult == MessageBoxResult.Yes;
             // 从后方末尾开始添加
             if (isAppend)
             {
@@ -654,12 +656,26 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                 path = openFileDialog.FileName;
             if (string.IsNullOrEmpty(path))
                 return;
-            var dbList = JsonConvert.DeserializeObject<List<global::BribeFen.TDataWork.Model.TDatabase>>(System.IO.File.ReadAllText(path));
+            var dbList = JsonConvert.DeserializeObject<List<global::BribeFen.TDataWork.Model.TDatabase>>(System.IO.File.ReadAllText(path)) ?? new List<global::BribeFen.TDataWork.Model.TDatabase>();
             // MappingTableCode must have the form "database.table". The first part picks the
             // database entry in the file, and the second part names the table.
-            var arr = SelectedBaseTable.MappingTableCode.Split('.');
+            var arr = (SelectedBaseTable.MappingTableCode ?? "").Split('.');
+            if (arr.Length < 2)
+            {
+                this.ShowErrorMsg("映射表编码格式应为：数据库.表名", IconType.Error);
+                return;
+            }
             string databaseName = arr[0], tableName = arr[1];
             var db = dbList.Find(d => d.Name.Equals(databaseName));
+            if (db is null)
+            {
+                db = new global::BribeFen.TDataWork.Model.TDatabase()
+                {
+                    Name = databaseName,
+                    Tables = new List<global::BribeFen.TDataWork.Model.TTable>()
+                };
+                dbList.Add(db);
+            }
 
             var targetTable = db.Tables.Find(tb => tb.Name.Equals(tableName));
             if (targetTable != null)
