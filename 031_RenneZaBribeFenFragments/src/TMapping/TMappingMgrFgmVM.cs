@@ -647,10 +647,10 @@ namespace RenneZa.BribeFen.Fragments.TMapping
         {
             try
             {
-                // File.Open with only a FileMode opens for read-write with no sharing, so a
-                // read-only file or one held open elsewhere fails to load.
+                // The file is opened for reading only and shared, so a read-only file or one held
+                // open elsewhere still loads.
                 using (
-                    FileStream fileStream = File.Open(file.Value, FileMode.Open)
+                    FileStream fileStream = File.Open(file.Value, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)
                 )
                 {
                     NPOI.SS.UserModel.ISheet sheet = null;
