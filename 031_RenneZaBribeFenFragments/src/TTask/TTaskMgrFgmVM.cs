@@ -338,7 +338,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
                 {
                     // SelectedTask is read when the background task starts, not when the command
                     // was issued.
-                    context = NewContext(ConfigInterface, ConfigInterface.SelectedItemDataId, SelectedTask.TaskData);
+                    context = NewContext(ConfigInterface, ConfigInterface.SelectedItemDataId, SelectedTask?.TaskData);
                     work.Run(context);
                     // A cancelled work shows no success message and does not reload the data.
                     if (context.IsCancel)
@@ -562,14 +562,22 @@ namespace RenneZa.BribeFen.Fragments.TTask
             // The job and the trigger share the key (task name, task Id). StopScheduleTask looks
             // them up with the same pair, so both values must stay unchanged while the task is
             // scheduled.
-            IJobDetail job = JobBuilder.Create<TTaskMgrFgmVM>().WithIdentity(taskInfo.Name, taskInfo.Id).Build();
-            ITrigger trigger = TriggerBuilder.Create()
-                .WithIdentity(taskInfo.Name, taskInfo.Id)
-                .WithCronSchedule(taskInfo.ScheduleCron)
-                .UsingJobData("CODE", taskInfo.Id)
-                .Build();
-            scheduler.ScheduleJob(job, trigger);
-            taskInfo.Status = 1;
+            try
+            {
+                IJobDetail job = JobBuilder.Create<TTaskMgrFgmVM>().WithIdentity(taskInfo.Name, taskInfo.Id).Build();
+                ITrigger trigger = TriggerBuilder.Create()
+                    .WithIdentity(taskInfo.Name, taskInfo.Id)
+                    .WithCronSchedule(taskInfo.ScheduleCron)
+                    .UsingJobData("CODE", taskInfo.Id)
+                    .Build();
+                scheduler.ScheduleJob(job, trigger);
+                taskInfo.Status = 1;
+            }
+            catch (Exception e)
+            {
+                ScheduleTasks.Remove(taskInfo.Id);
+                ShowErrorMsg("调度任务失败：" + e.Message, IconType.Error);
+            }
         }
 
         /// <summary>
@@ -647,13 +655,13 @@ namespace RenneZa.BribeFen.Fragments.TTask
                 // "UNKNOW". GetTaskItems reads the file back in this format.
                 var lines = tw.TaskItems.FindAll(t => !"UNKNOW".Equals(t.Status)).Select(JsonConvert.SerializeObject);
                 System.IO.File.AppendAllLines(logFile, lines);
-                //保存作业数据
-                SaveTaskJob(job);
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }
+            //保存作业数据
+            SaveTaskJob(job);
         }
 
         /// <summary>
