@@ -680,15 +680,17 @@ namespace RenneZa.BribeFen.Fragments.TMapping
                         columnMap[i] = headerRow.GetCell(i).StringCellValue.Replace(" ", "");
                     }
                     List<dynamic> rows = new List<dynamic>();
+                    var formatter = new NPOI.SS.UserModel.DataFormatter() { UseCachedValuesForFormulaCells = true };
                     for (int i = file.StartRow - 1; i <= sheet.LastRowNum; i++)
                     {
                         NPOI.SS.UserModel.IRow dataRow = sheet.GetRow(i);
                         IDictionary<string, dynamic> rowData = new System.Dynamic.ExpandoObject();
                         for (int j = 0; j < file.ColumnCount; j++)
                         {
-                            // A missing row or cell, or a cell that is not text, throws here. The
-                            // key then stays uncached and is tried again on the next edit.
-                            rowData[columnMap[j]] = dataRow.GetCell(j).StringCellValue;
+                            // A cell is read as shown (a formula gives its stored result) and a
+                            // missing cell as "". A missing row throws here; the key then stays
+                            // uncached and is tried again on the next edit.
+                            rowData[columnMap[j]] = formatter.FormatCellValue(dataRow.GetCell(j));
                         }
                         rows.Add(rowData);
                     }

@@ -173,6 +173,7 @@ namespace RenneZa.BribeFen.Fragments.TWpfView
                     // cell text unchanged.
                     if (SelectedCell != null && !string.IsNullOrEmpty(value.Code))
                     {
+                        SelectedCell.Binding = value.Code;
                         SelectedCell.Text = value.Code;
                         // An existing binding type such as EXCUTE or STATIC is kept. FIELD is set
                         // only when no type has been chosen yet.
@@ -180,6 +181,7 @@ namespace RenneZa.BribeFen.Fragments.TWpfView
                         {
                             SelectedCell.BindingType = "FIELD";
                         }
+                        RefreshBindingFieldList();
                     }
                 }
             }
@@ -320,7 +322,9 @@ namespace RenneZa.BribeFen.Fragments.TWpfView
 
         private FieldCellConf BuildCell(NPOI.SS.UserModel.ICell iCell)
         {
-            string textValue = iCell.StringCellValue;
+            // Non-text cells are read as shown; a formula cell gives its stored result, not the
+            // formula.
+            string textValue = new NPOI.SS.UserModel.DataFormatter() { UseCachedValuesForFormulaCells = true }.FormatCellValue(iCell);
             NPOI.SS.UserModel.ICellStyle cellStyle = iCell.CellStyle;
 
             FieldCellConf cell = new FieldCellConf();
