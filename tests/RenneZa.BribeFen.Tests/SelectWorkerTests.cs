@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RenneZa.BribeFen.Tests
 {
-    public class WorkerMendTests
+    public class SelectWorkerTests
     {
         private static TDataWorkContext NewContext() => new TDataWorkContext(() => new Dictionary<string, object>());
 

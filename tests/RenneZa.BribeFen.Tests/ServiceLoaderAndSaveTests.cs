@@ -12,7 +12,7 @@ using Xunit;
 namespace RenneZa.BribeFen.Tests
 {
     [Collection("api server")]
-    public class DataWorkMendTests
+    public class ServiceLoaderAndSaveTests
     {
         [Fact]
         public void RequestServiceLoaderPostsANamedServiceToItsPathWithOneSlash()

@@ -13,7 +13,7 @@ namespace RenneZa.ThirdParty.Api.Tests
     /// Health platform replies, the XML text the SOAP clients send, and the certificate lookup of
     /// the scan-login service.
     /// </summary>
-    public class MendReviewATests
+    public class HealthPlatformAndScanLoginTests
     {
         private const string PersonReply =
             "<Root><JqSoftXmlRoot><Count>1</Count><PersoninfoItems>" +
