@@ -143,44 +143,44 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     }
                     list.Add(item);
                 }
-                string str = this.Api + ApiMap[obj.ToString()];
-                int num = 0;
+                string url = this.Api + ApiMap[obj.ToString()];
+                int successCount = 0;
                 int count = list.Count;
-                string text = "";
+                string failureText = "";
                 int ignoreTotal = 0;
                 for (int i = 0; i < list.Count; i++)
                 {
                     YBUploadCostDetail data = list[i];
                     string content = null;
-                    string value2 = null;
-                    string value = null;
+                    string requestJson = null;
+                    string patientId = null;
                     // Each record has its own try, so one failure is alerted, added to the summary
                     // and the loop moves on to the next record.
                     try
                     {
-                        IDictionary<string, object> obj2 = BuildUploadData(data);
-                        if (IsIgnore(obj2))
+                        IDictionary<string, object> payload = BuildUploadData(data);
+                        if (IsIgnore(payload))
                         {
                             ignoreTotal++;
                         }
                         else
                         {
-                            value = obj2["PATIENT_ID"]?.ToString();
+                            patientId = payload["PATIENT_ID"]?.ToString();
                             // The progress text counts records visited, ignored ones included. For
                             // example, the 3rd of 10 with 1 success shows "3/10" and 1.
-                            this.Fragment?.Loading?.Show($"病人号：{value}上传中... 总数：{i + 1}/{count}, 成功：{num}");
+                            this.Fragment?.Loading?.Show($"病人号：{patientId}上传中... 总数：{i + 1}/{count}, 成功：{successCount}");
                             using (HttpClient httpClient = new HttpClient())
                             {
-                                value2 = JsonConvert.SerializeObject(obj2);
-                                HttpContent content2 = new StringContent(value2, Encoding.UTF8, "application/json");
-                                content = await (await httpClient.PostAsync(str, content2)).Content.ReadAsStringAsync();
+                                requestJson = JsonConvert.SerializeObject(payload);
+                                HttpContent httpContent = new StringContent(requestJson, Encoding.UTF8, "application/json");
+                                content = await (await httpClient.PostAsync(url, httpContent)).Content.ReadAsStringAsync();
                                 JObject jObject = JsonConvert.DeserializeObject<JObject>(content);
                                 // Only resultCode "1" counts as success. Any other code throws
                                 // with resultContent as the message, so it lands in the per-record
                                 // catch.
                                 if ("1".Equals(jObject.Value<string>("resultCode")))
                                 {
-                                    num++;
+                                    successCount++;
                                 }
                                 else
                                 {
@@ -191,25 +191,25 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     }
                     catch (Exception ex)
                     {
-                        WdWinUtils.Alert("请求失败:" + ex.Message + "\n请提交给厂家.\n请求地址：" + str, "错误");
-                        text = text + value + ":" + ex.Message + "\n";
+                        WdWinUtils.Alert("请求失败:" + ex.Message + "\n请提交给厂家.\n请求地址：" + url, "错误");
+                        failureText = failureText + patientId + ":" + ex.Message + "\n";
                     }
                     finally
                     {
                         // This runs for ignored records too, with the request and response still
                         // null.
-                        YBLogger.Log(ID, str, value2, content);
+                        YBLogger.Log(ID, url, requestJson, content);
                     }
                 }
                 // All records must be either uploaded or ignored. With 10 records, 7 uploaded and
                 // 2 ignored, 7 + 2 ≠ 10, so the failure summary is shown instead of the totals.
-                if (count != num + ignoreTotal)
+                if (count != successCount + ignoreTotal)
                 {
-                    WdWinUtils.Alert(string.Format("失败信息：{0}\n忽略{1}条", text, ignoreTotal), "提示");
+                    WdWinUtils.Alert(string.Format("失败信息：{0}\n忽略{1}条", failureText, ignoreTotal), "提示");
                 }
                 else
                 {
-                    this.OnShowMessageEvent?.Invoke("总条数:" + count + "\n成功条数:" + num + "\n忽略条数:" + ignoreTotal + "\n");
+                    this.OnShowMessageEvent?.Invoke("总条数:" + count + "\n成功条数:" + successCount + "\n忽略条数:" + ignoreTotal + "\n");
                 }
             }
             catch (Exception ex2)
@@ -231,45 +231,45 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
             IDictionary<string, object> dictionary = data.CaseInfo;
             dictionary["ORG_NAME"] = RenneZa.His.Common.His.his.PointOrgName;
             dictionary["ORG_CODE"] = RenneZa.His.Common.His.his.PointOrgCode;
-            string text = dictionary["SIUPLOAD_ID"].ToString();
-            List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
+            string uploadId = dictionary["SIUPLOAD_ID"].ToString();
+            List<Dictionary<string, object>> diagInfoList = new List<Dictionary<string, object>>();
             bool mainFlag = false;
             foreach (YBDiagnosis diagnose in data.Diagnoses)
             {
-                string value = "0";
+                string mainFlagValue = "0";
                 // Only the first diagnosis of type "01" or "1" is flagged as main. For types "02",
                 // "01", "1" the flags are "0", "1", "0". If no diagnosis has such a type, none is
                 // flagged.
                 if (!mainFlag && ("01".Equals(diagnose.Type) || "1".Equals(diagnose.Type)))
                 {
-                    value = "1";
+                    mainFlagValue = "1";
                     mainFlag = true;
                 }
-                list.Add(new Dictionary<string, object>
+                diagInfoList.Add(new Dictionary<string, object>
                 {
                     { "DIAG_ID", diagnose.Id },
                     { "DIAG_TYP", diagnose.Type },
-                    { "MAIN_FLAG", value },
+                    { "MAIN_FLAG", mainFlagValue },
                     { "DIAG_CODE", diagnose.ICDCode },
                     { "DIAG_NAME", diagnose.Name },
                     { "CREATE_TIME", diagnose.Date.ToString("yyyy-MM-dd HH:mm:ss") }
                 });
             }
-            dictionary["DiagInfo"] = list;
-            List<Dictionary<string, object>> list2 = new List<Dictionary<string, object>>();
+            dictionary["DiagInfo"] = diagInfoList;
+            List<Dictionary<string, object>> operInfoList = new List<Dictionary<string, object>>();
             // The flag is reused for surgeries and the lambda captures it, so it must be reset
             // here. Otherwise an earlier main diagnosis would leave every surgery at "0".
             mainFlag = false;
             data.Surgeries.ForEach(delegate (YBSurgery surgery)
             {
-                string value2 = "0";
+                string operCode = "0";
                 // Only the first surgery in list order gets "1" in OPER_CODE.
                 if (!mainFlag)
                 {
-                    value2 = "1";
+                    operCode = "1";
                     mainFlag = true;
                 }
-                list2.Add(new Dictionary<string, object>
+                operInfoList.Add(new Dictionary<string, object>
                 {
                     {
                         "OPER_ID",
@@ -277,7 +277,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     },
                     {
                         "OPER_CODE",
-                        value2
+                        operCode
                     },
                     {
                         "OPER_NAME",
@@ -297,17 +297,17 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     }
                 });
             });
-            dictionary["OperInfo"] = list2;
-            List<Dictionary<string, object>> list3 = new List<Dictionary<string, object>>();
+            dictionary["OperInfo"] = operInfoList;
+            List<Dictionary<string, object>> feeInfoList = new List<Dictionary<string, object>>();
             // The cost items are dynamic, so the member names below are resolved at run time, and
             // a missing one throws for the whole record.
             foreach (dynamic costItem in data.CostList)
             {
-                list3.Add(new Dictionary<string, object>
+                feeInfoList.Add(new Dictionary<string, object>
                 {
                     {
                         "SAVEPICKUPPEOPLEBACK_ID",
-                        text + "=" + costItem.PRICECHARGE_ID
+                        uploadId + "=" + costItem.PRICECHARGE_ID
                     },
                     {
                         "PRICECHARGE_ID",
@@ -339,8 +339,8 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     }
                 });
             }
-            dictionary["ZyFeeinfoList"] = list3;
-            List<Dictionary<string, object>> list4 = new List<Dictionary<string, object>>();
+            dictionary["ZyFeeinfoList"] = feeInfoList;
+            List<Dictionary<string, object>> patientKeyList = new List<Dictionary<string, object>>();
             // Expects a property with this name. Without one, Find returns null and the member
             // access throws, failing this record.
             string ybNumber = data.ZyYBJieSuanProperties.Find((YbZyJsxx02 p) => "医保结算信息".Equals(p.Name)).Value;
@@ -349,7 +349,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                 // Codes from CodeDicName map to register type codes, and several codes share a
                 // type. "501" and "503" both give "01", so both entries would produce the same
                 // PATIENT_KEY.
-                Dictionary<string, string> dictionary2 = new Dictionary<string, string>
+                Dictionary<string, string> registerTypeCodes = new Dictionary<string, string>
                 {
                     { "501", "01" },
                     { "502", "69" },
@@ -362,7 +362,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                 };
                 // Every value in the map above must appear here as a key, or the name lookup below
                 // throws.
-                Dictionary<string, string> dictionary3 = new Dictionary<string, string>
+                Dictionary<string, string> registerTypeNames = new Dictionary<string, string>
                 {
                     { "01", "别院-凭医社证就医" },
                     { "05", "异地-无跨省异地医保人员备案信息就医" },
@@ -376,27 +376,27 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     string key = item.Value<string>("CodeDicName");
                     // Entries whose code is not in the map are skipped without notice. For
                     // example, "504" with SIUPLOAD_ID "A1" gives PATIENT_KEY "A1=05".
-                    if (dictionary2.ContainsKey(key))
+                    if (registerTypeCodes.ContainsKey(key))
                     {
-                        string value3 = item.Value<string>("ItemValue");
-                        string value4 = dictionary2[key];
-                        list4.Add(new Dictionary<string, object>
+                        string itemValue = item.Value<string>("ItemValue");
+                        string registerTypeCode = registerTypeCodes[key];
+                        patientKeyList.Add(new Dictionary<string, object>
                         {
                             {
                                 "PATIENT_KEY",
-                                text + "=" + value4
+                                uploadId + "=" + registerTypeCode
                             },
                             {
                                 "REGISTER_TYPECODE",
-                                value4
+                                registerTypeCode
                             },
                             {
                                 "REGISTER_TYPENAME",
-                                dictionary3[value4]
+                                registerTypeNames[registerTypeCode]
                             },
                             {
                                 "ITEM_VALUE",
-                                value3
+                                itemValue
                             },
                             {
                                 "CREATE_TIME",
@@ -406,7 +406,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                     }
                 }
             }
-            dictionary["ZyPatkeyList"] = list4;
+            dictionary["ZyPatkeyList"] = patientKeyList;
             return dictionary;
         }
 
@@ -418,34 +418,34 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
             {
                 return;
             }
-            object obj2 = await this.OnGetRequestDataEvent(this, null);
-            if (IsIgnore(obj2 as IDictionary<string, object>))
+            object requestPayload = await this.OnGetRequestDataEvent(this, null);
+            if (IsIgnore(requestPayload as IDictionary<string, object>))
             {
                 WdWinUtils.Alert("该人员不是医保人员，无法查看", "提示");
                 return;
             }
             string requestUrl = this.Api + ApiMap[obj.ToString()];
             string requestData = null;
-            string text = null;
+            string responseText = null;
             try
             {
                 using (HttpClient httpClient = new HttpClient())
                 {
-                    requestData = JsonConvert.SerializeObject(obj2);
+                    requestData = JsonConvert.SerializeObject(requestPayload);
                     HttpContent content = new StringContent(requestData, Encoding.UTF8, "application/json");
-                    text = httpClient.PostAsync(requestUrl, content).Result.Content.ReadAsStringAsync().Result;
-                    JObject jObject = JsonConvert.DeserializeObject<JObject>(text);
+                    responseText = httpClient.PostAsync(requestUrl, content).Result.Content.ReadAsStringAsync().Result;
+                    JObject jObject = JsonConvert.DeserializeObject<JObject>(responseText);
                     if ("1".Equals(jObject.Value<string>("resultCode")))
                     {
-                        string text2 = jObject.GetValue("resultContent")?.Value<string>("url");
-                        if (string.IsNullOrEmpty(text2))
+                        string pageUrl = jObject.GetValue("resultContent")?.Value<string>("url");
+                        if (string.IsNullOrEmpty(pageUrl))
                         {
                             throw new Exception("地址为空");
                         }
                         // Only absolute http or https addresses reach Process.Start. This keeps
                         // the shell from being handed files or other URI schemes taken from the
                         // response.
-                        if (!Uri.TryCreate(text2, UriKind.Absolute, out Uri pageUri) || (pageUri.Scheme != Uri.UriSchemeHttp && pageUri.Scheme != Uri.UriSchemeHttps))
+                        if (!Uri.TryCreate(pageUrl, UriKind.Absolute, out Uri pageUri) || (pageUri.Scheme != Uri.UriSchemeHttp && pageUri.Scheme != Uri.UriSchemeHttps))
                         {
                             throw new Exception("地址无效");
                         }
@@ -455,7 +455,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
                         {
                             try
                             {
-                                Process.Start(text2);
+                                Process.Start(pageUrl);
                             }
                             catch (Exception ex)
                             {
@@ -473,7 +473,7 @@ namespace RenneZa.His.YiBao.Dip.HljYxDip
             }
             finally
             {
-                YBLogger.Log(ID, requestUrl, requestData, text);
+                YBLogger.Log(ID, requestUrl, requestData, responseText);
             }
         }
 
