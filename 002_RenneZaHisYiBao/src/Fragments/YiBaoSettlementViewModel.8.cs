@@ -19,20 +19,18 @@ namespace RenneZa.His.YiBao.Fragments {
 	public partial class YiBaoSettlementViewModel : ModalViewModel {
 		public async void Init() {
 			try {
-				Dictionary<string, string> dictionary = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
-				if (dictionary == null || dictionary.Count == 0) {
+				Dictionary<string, string> useMap = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+				if (useMap == null || useMap.Count == 0) {
 					WdWinUtils.Alert("没有找到医保配置信息，请检查系统参数配置！", "有错误");
 				} else {
-					Dictionary<object, object> dictionary2 = new Dictionary<object, object>();
-					foreach (KeyValuePair<string, string> keyValuePair in dictionary) {
-						Dictionary<object, object> dictionary3 = dictionary2;
-						KeyValuePair<string, string> keyValuePair2 = keyValuePair;
-						dictionary3[keyValuePair2.Key] = keyValuePair.Value;
+					Dictionary<object, object> ybTypeMap = new Dictionary<object, object>();
+					foreach (KeyValuePair<string, string> keyValuePair in useMap) {
+						ybTypeMap[keyValuePair.Key] = keyValuePair.Value;
 					}
-					this.YBTypeMap = dictionary2;
+					this.YBTypeMap = ybTypeMap;
 					// The first configured scheme becomes the default. The check above guarantees
 					// the map is not empty, so First() cannot throw here.
-					this.YBType = dictionary2.First().Key.ToString();
+					this.YBType = ybTypeMap.First().Key.ToString();
 					this.MzOrZyDict = new Dictionary<object, object> {
 						{
 							"1",
@@ -57,22 +55,18 @@ namespace RenneZa.His.YiBao.Fragments {
 							"跨境(港澳台)"
 						}
 					};
-					Dictionary<object, object> dictionary4 = new Dictionary<object, object>();
+					Dictionary<object, object> insureTypeMap = new Dictionary<object, object>();
 					// The scheme key must be numeric. Otherwise int.Parse throws and the catch
 					// below reports it.
 					foreach (KeyValuePair<string, string> keyValuePair in YBService.NewStatic(int.Parse(this.YBType)).GetDictByCode("DCJGB")) {
-						Dictionary<object, object> dictionary5 = dictionary4;
-						KeyValuePair<string, string> keyValuePair2 = keyValuePair;
-						dictionary5[keyValuePair2.Key] = keyValuePair.Value;
+						insureTypeMap[keyValuePair.Key] = keyValuePair.Value;
 					}
-					this.InsureTypeDvg = dictionary4;
-					Dictionary<object, object> dictionary6 = new Dictionary<object, object>();
+					this.InsureTypeDvg = insureTypeMap;
+					Dictionary<object, object> qingSuanTypeMap = new Dictionary<object, object>();
 					foreach (KeyValuePair<string, string> keyValuePair in YBService.NewStatic(int.Parse(this.YBType)).GetDictByCode("QSTypeB")) {
-						Dictionary<object, object> dictionary7 = dictionary6;
-						KeyValuePair<string, string> keyValuePair2 = keyValuePair;
-						dictionary7[keyValuePair2.Key] = keyValuePair.Value;
+						qingSuanTypeMap[keyValuePair.Key] = keyValuePair.Value;
 					}
-					this.QingSuanTypeMapDvg = dictionary6;
+					this.QingSuanTypeMapDvg = qingSuanTypeMap;
 					// The panel is shown only when the parameter is exactly "Y", compared
 					// case-sensitively.
 					if (string.Equals(HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100166, "", false), "Y")) {
