@@ -126,26 +126,26 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 			}
 			else if (parameter.Option == YBCommand.就诊信息查询)
 			{
-				StringBuilder stringBuilder2 = new StringBuilder(500);
+				StringBuilder queryBuilder = new StringBuilder(500);
 				// GetTempFileName creates an empty file. Its path is sent in <path> and read back
 				// once the call succeeds.
 				string tempFileName = System.IO.Path.GetTempFileName();
 				string people = "";
-				YBMenZhenPatient yBMenZhenPatient2 = parameter.Data as YBMenZhenPatient;
-				if (yBMenZhenPatient2 != null)
+				YBMenZhenPatient outpatient = parameter.Data as YBMenZhenPatient;
+				if (outpatient != null)
 				{
-					people = yBMenZhenPatient2.Name;
-					stringBuilder2.Append("<sbjb>").Append(yBMenZhenPatient2.YiBaoDjId).Append("</sbjb>")
+					people = outpatient.Name;
+					queryBuilder.Append("<sbjb>").Append(outpatient.YiBaoDjId).Append("</sbjb>")
 						.AppendLine();
-					stringBuilder2.Append("<dz>").Append(yBMenZhenPatient2.YBCenterCode).Append("</dz>")
+					queryBuilder.Append("<dz>").Append(outpatient.YBCenterCode).Append("</dz>")
 						.AppendLine();
-					stringBuilder2.Append("<zflx>").Append(yBMenZhenPatient2.YBPayType).Append("</zflx>")
+					queryBuilder.Append("<zflx>").Append(outpatient.YBPayType).Append("</zflx>")
 						.AppendLine();
-					stringBuilder2.Append("<path>").Append(tempFileName).Append("</path>")
+					queryBuilder.Append("<path>").Append(tempFileName).Append("</path>")
 						.AppendLine();
 					if (isNonlocal && context.ContainsKey("异地就诊地"))
 					{
-						stringBuilder2.Append("<dz2>").Append(yBMenZhenPatient2.YBCenterCode).Append("</dz2>")
+						queryBuilder.Append("<dz2>").Append(outpatient.YBCenterCode).Append("</dz2>")
 							.AppendLine();
 					}
 				}
@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					// Only outpatients can be queried for visits. Any other Data type stops here.
 					throw new Exception("");
 				}
-				astr_jysr_xml = string.Format(inputFormat, stringBuilder2.ToString());
+				astr_jysr_xml = string.Format(inputFormat, queryBuilder.ToString());
 				string value = "";
 				YBException ex = CallSvr(context, "就诊信息查询", "G1050", astr_jysr_xml, ref value, false);
 				if (ex != null)
@@ -163,34 +163,33 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				}
 				// The service writes the visit records into the temp file named in <path>. Each
 				// line must split on tabs into at least 21 fields, or the indexing below throws.
-				string[] array = File.ReadAllLines(tempFileName, Encoding.GetEncoding("GB2312"));
-				List<object> list2 = new List<object>();
-				string[] array2 = array;
-				foreach (string text in array2)
+				string[] lines = File.ReadAllLines(tempFileName, Encoding.GetEncoding("GB2312"));
+				List<object> visits = new List<object>();
+				foreach (string line in lines)
 				{
-					string[] array3 = text.Split('\t');
+					string[] fields = line.Split('\t');
 					dynamic val = new ExpandoObject();
-					val.PATIENTNO = array3[0];
-					val.PATIENTNAME = array3[1];
-					val.MALECODE = array3[2];
-					val.SEQNO = array3[3];
-					val.MCARDNO = array3[4];
-					val.SOCIALNO = array3[5];
-					val.INHOSPDATE = array3[6];
-					val.DAYS = array3[7];
-					val.TOTCOST = array3[8];
-					val.PAYLEVEL = array3[9];
-					val.YEARCNT = array3[10];
-					val.ADDFLAG = array3[11];
-					val.PAYAMT = array3[12];
-					val.HOSPCODE = array3[13];
-					val.LECINO = array3[14];
-					val.ILLIDCARD = array3[15];
-					val.ILLNAME = array3[16];
-					val.ILLINESSID = array3[17];
-					val.EXTRA1 = array3[18];
-					val.EXTRA2 = array3[19];
-					val.EXTRA3 = array3[20];
+					val.PATIENTNO = fields[0];
+					val.PATIENTNAME = fields[1];
+					val.MALECODE = fields[2];
+					val.SEQNO = fields[3];
+					val.MCARDNO = fields[4];
+					val.SOCIALNO = fields[5];
+					val.INHOSPDATE = fields[6];
+					val.DAYS = fields[7];
+					val.TOTCOST = fields[8];
+					val.PAYLEVEL = fields[9];
+					val.YEARCNT = fields[10];
+					val.ADDFLAG = fields[11];
+					val.PAYAMT = fields[12];
+					val.HOSPCODE = fields[13];
+					val.LECINO = fields[14];
+					val.ILLIDCARD = fields[15];
+					val.ILLNAME = fields[16];
+					val.ILLINESSID = fields[17];
+					val.EXTRA1 = fields[18];
+					val.EXTRA2 = fields[19];
+					val.EXTRA3 = fields[20];
 					// These fields do not come from the file, so every row gets the same fixed
 					// starting values.
 					val.FLAG1 = "0";
@@ -199,13 +198,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					val.REMARK = "";
 					val.STATE = "-";
 					val.INDEX = 0;
-					list2.Add(val);
+					visits.Add(val);
 				}
 				// There are 18 titles and 18 widths, in the same order as the first 18 fields read
 				// from each line. Keep the two lists the same length.
 				List<string> titles = new List<string>("医院病历号,姓名,性别,就诊序号,门诊慢特病经办号,生育保险号,住院登记日期,住院天数,总费用,给付比例,本医疗机构当年就诊总次数,是否附加金标识,历年封顶线累计已支付,定点医药服务机构编码,参保人个人编码,病人病情的个人身份证件号码,病人病情名称,病人医疗救助证号".Split(','));
 				List<string> widths = new List<string>("80,60,40,60,80,80,140,80,80,80,120,80,200,120,80,80,80,80".Split(','));
-				YiBaoCostDetailListFgmVM.Show(people, list2, titles, widths, "", null);
+				YiBaoCostDetailListFgmVM.Show(people, visits, titles, widths, "", null);
 			}
 			else
 			{
