@@ -107,7 +107,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 param2["dise"] = patient.ChronicDiseaseName;
                 param2["dise_type_code"] = "";
                 param2["otp_div_code"] = "";
-                var list1 = new List<Dictionary<string, object>>();
+                var diagnoses = new List<Dictionary<string, object>>();
                 // With no diagnosis list, an empty otpDiseinfo array is still sent.
                 if (patient.DiagList != null)
                 {
@@ -130,7 +130,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         {
                             msg += string.Format("\n名称：{0}", v.ZxName);
                         }
-                        list1.Add(dic);
+                        diagnoses.Add(dic);
                     }
                     if (!string.IsNullOrWhiteSpace(msg))
                     {
@@ -141,7 +141,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
                 var data2 = new Dictionary<string, object>();
                 data2["otpMdtrtinfo"] = param2;
-                data2["otpDiseinfo"] = list1;
+                data2["otpDiseinfo"] = diagnoses;
 
                 ex = null;
                 body = null;
