@@ -1137,7 +1137,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     Id = "70195FF779B307F7E0537F011DAC0746",
                     Name = "个人账户支付信息",
                 };
-                List<object> list2 = new List<object>();
+                List<object> accountRows = new List<object>();
                 index = 1;
                 foreach (var d in details2)
                 {
@@ -1148,13 +1148,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         "医保个人账户支付" + data["zhlx"],
                         data["yka110"], true, null, null
                     );
-                    list2.Add(data);
+                    accountRows.Add(data);
                     index++;
                 }
                 pgList.Add(group3);
                 // The decoded personal-account rows are stored as JSON text under the same key as
                 // group3's Id.
-                jieSuanInfo["70195FF779B307F7E0537F011DAC0746"] = JsonConvert.SerializeObject(list2);
+                jieSuanInfo["70195FF779B307F7E0537F011DAC0746"] = JsonConvert.SerializeObject(accountRows);
                 
                 jieSuanInfo.Properties = pgList;
                 jieSuanInfo.JieSuanId = patient.YiBaoId;
