@@ -29,11 +29,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 {
                     throw new Exception(Lang.str("没有费用"));
                 }
-                List<YBZhuYuanCostDetailItem> list2 = detailList.FindAll((YBZhuYuanCostDetailItem x) => string.IsNullOrEmpty(x.HisItemCode));
-                if (list2 != null && list2.Count > 0)
+                List<YBZhuYuanCostDetailItem> missingCodeItems = detailList.FindAll((YBZhuYuanCostDetailItem x) => string.IsNullOrEmpty(x.HisItemCode));
+                if (missingCodeItems != null && missingCodeItems.Count > 0)
                 {
                     StringBuilder sbErr = new StringBuilder();
-                    list2.ForEach(delegate(YBZhuYuanCostDetailItem dItem)
+                    missingCodeItems.ForEach(delegate(YBZhuYuanCostDetailItem dItem)
                     {
                         sbErr.Append(Lang.str("His项目编号为空的费用明细为：级联编号：") + dItem["CascadeNo"] + Lang.str("+His项目编号：") + dItem.HisItemCode + Lang.str("+医保项目代码:") + dItem.YBItemCode + Lang.str("+费用金额:") + dItem.TotalAmount + Lang.str("；"));
                     });
@@ -41,63 +41,63 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // them can be corrected at once.
                     throw new Exception(sbErr.Append(Lang.str("请注意,他们无法被上传！")).ToString());
                 }
-                List<List<YBZhuYuanCostDetailItem>> list3 = new List<List<YBZhuYuanCostDetailItem>>();
+                List<List<YBZhuYuanCostDetailItem>> batches = new List<List<YBZhuYuanCostDetailItem>>();
                 list = new List<YBUploadedCostDetailItem>();
                 // Items with YXYF at or below 0 form the first batch and items with YXYF equal to
                 // 1 the second. Items with any other YXYF value fall in neither batch and are
                 // never sent.
-                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) <= 0L));
-                list3.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) == 1));
-                List<string> list4 = new List<string>();
-                Dictionary<object, object> dictionary = new Dictionary<object, object>();
+                batches.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) <= 0L));
+                batches.Add(detailList.FindAll((YBZhuYuanCostDetailItem x) => Convert.ToInt64(x["YXYF"]) == 1));
+                List<string> drugCodes = new List<string>();
+                Dictionary<object, object> packSizeRows = new Dictionary<object, object>();
                 // Distinct drug codes are collected so the pack sizes can be fetched in one query.
                 foreach (YBZhuYuanCostDetailItem item in detailList)
                 {
-                    if (string.Equals(item["drugflag"]?.ToString(), "1") && !list4.Contains(item.HisItemCode))
+                    if (string.Equals(item["drugflag"]?.ToString(), "1") && !drugCodes.Contains(item.HisItemCode))
                     {
-                        list4.Add(item.HisItemCode);
+                        drugCodes.Add(item.HisItemCode);
                     }
                 }
-                if (list4.Count > 0)
+                if (drugCodes.Count > 0)
                 {
-                    Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
+                    Dictionary<string, object> queryParams = new Dictionary<string, object>();
                     List<string> paramNames = new List<string>();
-                    for (int i = 0; i < list4.Count; i++)
+                    for (int i = 0; i < drugCodes.Count; i++)
                     {
                         // Placeholders are @MC0, @MC1 and so on. The matching parameter keys omit
                         // the "@".
                         paramNames.Add("@MC" + i);
-                        dictionary2.Add("MC" + i, list4[i]);
+                        queryParams.Add("MC" + i, drugCodes[i]);
                     }
                     string queryStr = "SELECT WZSL,MC FROM DJK_YYXMGL WHERE MC IN(" + string.Join(",", paramNames) + ") AND YYBM=@YYBM";
-                    dictionary2.Add("YYBM", RenneZa.His.Common.His.his.HospitalCode);
+                    queryParams.Add("YYBM", RenneZa.His.Common.His.his.HospitalCode);
                     // Rows are keyed by MC. Duplicate MC values in the result make ToDictionary
                     // throw, which aborts the whole upload.
-                    dictionary = ((List<object>)HisLocalCacheUtil.QueryDatas(queryStr, dictionary2)).ToDictionary((object h) => ((dynamic)h).MC, (object h) => h);
+                    packSizeRows = ((List<object>)HisLocalCacheUtil.QueryDatas(queryStr, queryParams)).ToDictionary((object h) => ((dynamic)h).MC, (object h) => h);
                 }
-                foreach (List<YBZhuYuanCostDetailItem> dList in list3)
+                foreach (List<YBZhuYuanCostDetailItem> dList in batches)
                 {
                     if (dList.Count == 0)
                     {
                         continue;
                     }
-                    Dictionary<string, object> dictionary3 = new Dictionary<string, object>();
-                    List<Dictionary<string, object>> list5 = new List<Dictionary<string, object>>();
-                    dictionary3["checkList"] = list5;
-                    foreach (YBZhuYuanCostDetailItem item2 in dList)
+                    Dictionary<string, object> request = new Dictionary<string, object>();
+                    List<Dictionary<string, object>> checkList = new List<Dictionary<string, object>>();
+                    request["checkList"] = checkList;
+                    foreach (YBZhuYuanCostDetailItem costItem in dList)
                     {
-                        decimal quantity = item2.Quantity;
-                        decimal unitPrice = item2.UnitPrice;
-                        decimal totalAmount = item2.TotalAmount;
-                        Dictionary<string, object> dictionary4 = new Dictionary<string, object>();
-                        dictionary4["drugUsageMethod"] = "";
-                        dictionary4["drugflag"] = "0";
-                        if (string.Equals(item2["drugflag"]?.ToString(), "1"))
+                        decimal quantity = costItem.Quantity;
+                        decimal unitPrice = costItem.UnitPrice;
+                        decimal totalAmount = costItem.TotalAmount;
+                        Dictionary<string, object> supplementInfo = new Dictionary<string, object>();
+                        supplementInfo["drugUsageMethod"] = "";
+                        supplementInfo["drugflag"] = "0";
+                        if (string.Equals(costItem["drugflag"]?.ToString(), "1"))
                         {
-                            dictionary4["drugflag"] = "1";
+                            supplementInfo["drugflag"] = "1";
                             // A drug with no matching DJK_YYXMGL row is sent with drugflag 1 but
                             // with its quantity and price unconverted.
-                            if (dictionary.TryGetValue(item2.HisItemCode, out var value))
+                            if (packSizeRows.TryGetValue(costItem.HisItemCode, out var value))
                             {
                                 // WZSL is the pack size. A value of 0 is treated as 1, and only
                                 // values above 1 change the item. For example, quantity 2, WZSL 10
@@ -122,13 +122,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         // quantity is negative.
                         Dictionary<string, object> item = new Dictionary<string, object>
                         {
-                            { "brdxh", item2.ItemSerialNumber },
-                            { "thdxh", item2.Quantity < 0m ? item2.TuiFeiItemSerialNumber : "" },
+                            { "brdxh", costItem.ItemSerialNumber },
+                            { "thdxh", costItem.Quantity < 0m ? costItem.TuiFeiItemSerialNumber : "" },
                             {
                                 "insuplc_admdvs",
                                 patient.YiBaoId
                             },
-                            { "mdtrt_id", item2["MedicalTreatmentId"] },
+                            { "mdtrt_id", costItem["MedicalTreatmentId"] },
                             {
                                 "psn_no",
                                 patient.YiBaoPatientId
@@ -139,97 +139,97 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                             },
                             {
                                 "feedetl_sn",
-                                DateTime.Parse(item2.ChuFangDate).ToString(DateTimeFormat)
+                                DateTime.Parse(costItem.ChuFangDate).ToString(DateTimeFormat)
                             },
-                            { "drord_no", item2.YBItemCode },
-                            { "medins_list_codg", item2.HisItemCode },
+                            { "drord_no", costItem.YBItemCode },
+                            { "medins_list_codg", costItem.HisItemCode },
                             {
                                 "medfee_sumamt",
-                                item2.TotalAmount
+                                costItem.TotalAmount
                             },
                             { "cnt", quantity },
                             { "pric", unitPrice },
                             {
                                 "ordering_dept",
-                                FindDeptYBCodeById(item2["OrderingOffice"].ToString())
+                                FindDeptYBCodeById(costItem["OrderingOffice"].ToString())
                             },
                             {
                                 "ordering_psn_no",
-                                item2["OrderingDoctor"]
+                                costItem["OrderingDoctor"]
                             },
                             {
                                 "ordering_psn_job",
-                                item2["OrderingDoctorDutyCode"]
+                                costItem["OrderingDoctorDutyCode"]
                             },
                             {
                                 "ordering_psn_name",
-                                item2["OrderingDoctorName"]
+                                costItem["OrderingDoctorName"]
                             },
                             {
                                 "input_dept",
-                                FindDeptYBCodeById(item2["OrderingOffice"].ToString())
+                                FindDeptYBCodeById(costItem["OrderingOffice"].ToString())
                             },
                             {
                                 "input_psn_no",
-                                item2["OrderingDoctor"]
+                                costItem["OrderingDoctor"]
                             },
                             {
                                 "bilg_dr_code",
-                                FindYBCodeById(item2["OrderingOffice"]?.ToString(), item2["OrderingDoctor"]?.ToString())
+                                FindYBCodeById(costItem["OrderingOffice"]?.ToString(), costItem["OrderingDoctor"]?.ToString())
                             },
                             {
                                 "bilg_dr_name",
-                                item2["OrderingDoctorName"]
+                                costItem["OrderingDoctorName"]
                             },
                             {
                                 "wm_prsc_flag",
-                                string.IsNullOrEmpty(item2["OrderType"]?.ToString()) ? "1" : item2["OrderType"].ToString()
+                                string.IsNullOrEmpty(costItem["OrderType"]?.ToString()) ? "1" : costItem["OrderType"].ToString()
                             },
                             { "prsc_docrpt_memo", "" },
                             {
                                 "wjhos_flag",
-                                item2.WaiJianFlag
+                                costItem.WaiJianFlag
                             },
                             {
                                 "wjhos_code",
-                                item2.WaiJianHospCode
+                                costItem.WaiJianHospCode
                             },
                             { "rcptno", "" },
                             { "dise_codg", "" },
                             { "hsorg_bchno", "" },
-                            { "mdtrtareaSup5datainfo", JsonConvert.SerializeObject(dictionary4) }
+                            { "mdtrtareaSup5datainfo", JsonConvert.SerializeObject(supplementInfo) }
                         };
-                        foreach (KeyValuePair<string, object> item3 in item)
+                        foreach (KeyValuePair<string, object> field in item)
                         {
                             // Keys are wrapped in commas so a field name only matches a whole
                             // entry in CHECK_FEE_DETAIL_FIELDS, not part of a longer name. One
                             // empty required field stops the batch before anything in it is sent.
-                            if (CHECK_FEE_DETAIL_FIELDS.Contains("," + item3.Key + ",") && string.IsNullOrEmpty(item3.Value?.ToString()))
+                            if (CHECK_FEE_DETAIL_FIELDS.Contains("," + field.Key + ",") && string.IsNullOrEmpty(field.Value?.ToString()))
                             {
-                                Dictionary<string, object> dictionary5 = BuildShowObject(item);
-                                throw new Exception("华信科技：" + ShowFieldMap[item3.Key] + "(" + item3.Key + ")不能为空，请检查上传的明细内容" + JsonConvert.SerializeObject(dictionary5));
+                                Dictionary<string, object> showObject = BuildShowObject(item);
+                                throw new Exception("华信科技：" + ShowFieldMap[field.Key] + "(" + field.Key + ")不能为空，请检查上传的明细内容" + JsonConvert.SerializeObject(showObject));
                             }
                         }
-                        list5.Add(item);
+                        checkList.Add(item);
                     }
                     string resultReader = null;
                     // Batches are sent one after another. If the second batch fails, the first has
                     // already been uploaded, yet the exception discards the records gathered for
                     // it.
-                    YBException yBException = CallService(context, "01", string.Format("{0:0000000000}", detailList.Count), dictionary3, ref resultReader, patient["SearchNo"].ToString());
+                    YBException yBException = CallService(context, "01", string.Format("{0:0000000000}", detailList.Count), request, ref resultReader, patient["SearchNo"].ToString());
                     if (yBException != null)
                     {
                         // CallService reports a refusal through its return value instead of
                         // throwing, so the result must be checked here.
                         throw yBException;
                     }
-                    ((List<object>)DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject<JObject>(resultReader).Value<JArray>("detail"))).ForEach(delegate(dynamic item4)
+                    ((List<object>)DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject<JObject>(resultReader).Value<JArray>("detail"))).ForEach(delegate(dynamic row)
                     {
                         // Response rows are matched to items by comparing brdxh with
                         // ItemSerialNumber as strings. Items that share a serial number each get a
                         // record, and items missing from the response get none.
-                        List<YBZhuYuanCostDetailItem> list6 = dList.FindAll((YBZhuYuanCostDetailItem f) => f.ItemSerialNumber.ToString() == item4.brdxh);
-                        foreach (YBZhuYuanCostDetailItem cItem in list6)
+                        List<YBZhuYuanCostDetailItem> matchedItems = dList.FindAll((YBZhuYuanCostDetailItem f) => f.ItemSerialNumber.ToString() == row.brdxh);
+                        foreach (YBZhuYuanCostDetailItem cItem in matchedItems)
                         {
                             list.Add(new YBUploadedCostDetailItem
                             {
@@ -238,7 +238,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                                 ["OutpatientCostId"] = "",
                                 ["HospitalCode"] = RenneZa.His.Common.His.his.HospitalCode,
                                 ["HospitalName"] = RenneZa.His.Common.His.his.HospitalName,
-                                ["YBFlowingNo"] = item4.feedetl_sn,
+                                ["YBFlowingNo"] = row.feedetl_sn,
                                 ["OutPut1"] = ""
                             });
                         }
@@ -252,10 +252,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 // recorded on context and wrapped.
                 throw;
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                context.Exception = ex2;
-                throw new YBException(ex2.Message, context);
+                context.Exception = ex;
+                throw new YBException(ex.Message, context);
             }
         }
     }
