@@ -177,7 +177,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var file_qury_no2 = output3Json["file_qury_no"]?.ToString();
                 string downLoadDzPath = Call9102(xmmtz_id2, file_qury_no2);
 
-                List<string> list2 = new List<string>();
+                List<string> centreLines = new List<string>();
                 // Only the entry DIC15101_YY_Data.txt is read. If it is absent, there are no
                 // centre-side records to compare.
                 using (ZipArchive archive = ZipFile.OpenRead(downLoadDzPath))
@@ -190,7 +190,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                             string line;
                             while ((line = reader.ReadLine()) != null)
                             {
-                                list2.Add(line);
+                                centreLines.Add(line);
                             }
                         }
                     }
@@ -206,11 +206,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // GroupBy reads the whole list before the first group is returned, so removing
                     // from the list inside the loop is allowed.
                     var repeatList = from p in list.GroupBy(item => item?.id ?? "") where p.Count() > 1 select p;
-                    foreach (var list12 in repeatList)//过来掉重复的退款数据
+                    foreach (var duplicates in repeatList)//过来掉重复的退款数据
                     {
-                        foreach (var list13 in list12)
+                        foreach (var duplicate in duplicates)
                         {
-                            list.Remove(list13);
+                            list.Remove(duplicate);
                         }
                     }
                 }
@@ -222,7 +222,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var newHisList = new List<dynamic>(DuiZhangViewModel.Patients);
 
 
-                foreach (var line in list2)
+                foreach (var line in centreLines)
                 {
                     var values = line.Split('\t');
                     // A line with fewer than ten tab-separated columns aborts the whole
