@@ -247,15 +247,15 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         // A null or non-numeric ordStas throws here. A status missing from
                         // ordStasMap throws KeyNotFoundException below. Both are wrapped into ex
                         // by the catch further down.
-                        int num2 = int.Parse(ordStas);
+                        int statusCode = int.Parse(ordStas);
                         // Below 6 shows a retry message and keeps polling, exactly 6 means settled,
                         // so polling ends and the dialog is closed, and above 6 ends the loop with
                         // the mapped status as the error text.
-                        if (num2 < 6)
+                        if (statusCode < 6)
                         {
                             WaitDialog.Model.Text = "本次" + ordStasMap[ordStas] + "失败，1秒后重试...";
                         }
-                        else if (num2 > 6)
+                        else if (statusCode > 6)
                         {
                             throw new Exception("订单" + ordStasMap[ordStas]);
                         }
