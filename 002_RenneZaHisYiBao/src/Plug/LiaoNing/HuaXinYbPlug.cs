@@ -493,8 +493,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     }
                 });
                 var win = new FragmentDialogWindow(fgm);
-                var flag0 = win.ShowDialog();
-                if (flag0 != true || fgm.Model.SelectedPatient == null)
+                var dialogResult = win.ShowDialog();
+                if (dialogResult != true || fgm.Model.SelectedPatient == null)
                 {
                     throw new YBException("您已取消操作", context) { IsCancel = true };
                 }
