@@ -66,9 +66,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     RenneZa.His.YiBao.Model.YBPropertyGroup<RenneZa.His.YiBao.Model.YBProperty> listGroup = new RenneZa.His.YiBao.Model.YBPropertyGroup<RenneZa.His.YiBao.Model.YBProperty>();
                     listGroup.Id = "lists";
                     listGroup.Name = "诊断数据";
-                    foreach (var item1 in item)
+                    foreach (var field in item)
                     {
-                        AddGroupProperty(listGroup, item1.Key, item1.Value.Value<string>());
+                        AddGroupProperty(listGroup, field.Key, field.Value.Value<string>());
                     }
 
                     listGroupList.Add(listGroup.Properties);
