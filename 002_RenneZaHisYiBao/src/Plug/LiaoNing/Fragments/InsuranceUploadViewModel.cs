@@ -405,8 +405,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             // the OnPropertyChanged call at the end is what refreshes the view.
             if (RecList == null) { RecList = new List<object>(); }
             else { RecList.Clear(); }
-            var list0 = (await new ModelBase().Table("mybs_in_patient").Where(this.GetQueryObject()).Limit((index * page), page).GetPager()).F();
-            foreach (IDictionary<string, object> rec in list0.List)
+            var pager = (await new ModelBase().Table("mybs_in_patient").Where(this.GetQueryObject()).Limit((index * page), page).GetPager()).F();
+            foreach (IDictionary<string, object> rec in pager.List)
             {
                 var oItem = new Dictionary<string, object>
                     {
@@ -444,7 +444,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 RecList.Add(oItem);
             }
             // This rounds up. For example, a Total of 25 gives 3 pages, and a Total of 0 gives 0.
-            TotalPages = (list0.Total + page - 1) / page;
+            TotalPages = (pager.Total + page - 1) / page;
             // 更新VM
             OnPropertyChanged("RecList");
         }
