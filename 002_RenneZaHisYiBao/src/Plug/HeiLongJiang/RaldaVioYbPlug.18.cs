@@ -167,11 +167,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     return null;
                 }
 
-                var array2 = JsonConvert.DeserializeObject<JArray>(retParm);
+                var rows = JsonConvert.DeserializeObject<JArray>(retParm);
                 List<List<YBProperty>> propertyList = new List<List<YBProperty>>();
-                for (var i = 0; i < array2.Count; i++)
+                for (var i = 0; i < rows.Count; i++)
                 {
-                    var d2 = (JObject) array2[i];
+                    var d2 = (JObject) rows[i];
                     var d2Group = new YBPropertyGroup<YBProperty>();
                     d2Group.Id = "0";
                     d2Group.Name = "医疗费用明细";
@@ -288,11 +288,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     return null;
                 }
 
-                var array2 = JsonConvert.DeserializeObject<JArray>(retParm);
+                var rows = JsonConvert.DeserializeObject<JArray>(retParm);
                 List<List<YBProperty>> propertyList = new List<List<YBProperty>>();
-                for (var i = 0; i < array2.Count; i++)
+                for (var i = 0; i < rows.Count; i++)
                 {
-                    var d2 = (JObject) array2[i];
+                    var d2 = (JObject) rows[i];
                     var d2Group = new YBPropertyGroup<YBProperty>();
                     d2Group.Id = "0";
                     d2Group.Name = "费用明细";
