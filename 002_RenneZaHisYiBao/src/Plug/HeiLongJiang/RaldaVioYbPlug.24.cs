@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         private static void AddGroupProperty<T>(YBPropertyGroup<T> group, string code, string value) where T : YBProperty
         {
             string key = code;
-            string value2 = code;
+            string label = code;
 
             bool show = false;
 
@@ -60,7 +60,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             // shown only when a label exists.
             if (ShowFieldMap.ContainsKey(code))
             {
-                value2 = ShowFieldMap[code];
+                label = ShowFieldMap[code];
                 show = true;
             }
 
@@ -75,7 +75,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 v = FieldValueMap[code][value];
             }
             // Both the readable value and the raw value are passed, so the original code is kept.
-            group.Add(code, key, v, show, value2, value);
+            group.Add(code, key, v, show, label, value);
 
         }
 
