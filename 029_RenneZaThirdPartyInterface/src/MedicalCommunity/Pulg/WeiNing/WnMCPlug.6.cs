@@ -56,20 +56,20 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                 }
                 else
                 {
-                    foreach (dynamic obj2 in ((IEnumerable) diagnosis))
+                    foreach (dynamic diagnosisRow in ((IEnumerable) diagnosis))
                     {
-                        RenneZa.ThirdParty.Interface.MedicalCommunity.Model.ZDXX assd = new RenneZa.ThirdParty.Interface.MedicalCommunity.Model.ZDXX();
+                        RenneZa.ThirdParty.Interface.MedicalCommunity.Model.ZDXX entry = new RenneZa.ThirdParty.Interface.MedicalCommunity.Model.ZDXX();
                         // Same mapping as the other branch, but LOGIC_TYPE is compared as a number
                         // rather than a string.
-                        assd.ZDLXDM = (obj2.LOGIC_TYPE == 1 || obj2.LOGIC_TYPE == 2) ? "1" : "2";
-                        assd.ZDDM = obj2.ICD;
-                        assd.ZDMC = obj2.DIAGNOSE_NAME;
-                        assd.YNZDDM = obj2.ICD;
-                        assd.YNZDMC = obj2.DIAGNOSE_NAME;
-                        assd.ZDLBDM = (obj2.LOGIC_TYPE == 1 || obj2.LOGIC_TYPE == 2) ? "2" : "1";
-                        assd.ZYZDBZ = (obj2.LOGIC_TYPE == 1 || obj2.LOGIC_TYPE == 3) ? "1" : "0";
-                        assd.YSZDBZ = (obj2.LOGIC_TYPE == 2 || obj2.LOGIC_TYPE == 4) ? "1" : "0";
-                        list.Add(assd);
+                        entry.ZDLXDM = (diagnosisRow.LOGIC_TYPE == 1 || diagnosisRow.LOGIC_TYPE == 2) ? "1" : "2";
+                        entry.ZDDM = diagnosisRow.ICD;
+                        entry.ZDMC = diagnosisRow.DIAGNOSE_NAME;
+                        entry.YNZDDM = diagnosisRow.ICD;
+                        entry.YNZDMC = diagnosisRow.DIAGNOSE_NAME;
+                        entry.ZDLBDM = (diagnosisRow.LOGIC_TYPE == 1 || diagnosisRow.LOGIC_TYPE == 2) ? "2" : "1";
+                        entry.ZYZDBZ = (diagnosisRow.LOGIC_TYPE == 1 || diagnosisRow.LOGIC_TYPE == 3) ? "1" : "0";
+                        entry.YSZDBZ = (diagnosisRow.LOGIC_TYPE == 2 || diagnosisRow.LOGIC_TYPE == 4) ? "1" : "0";
+                        list.Add(entry);
                     }
                 }
                 return list;
