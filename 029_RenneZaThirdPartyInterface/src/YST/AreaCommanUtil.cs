@@ -32,10 +32,10 @@ namespace RenneZa.ThirdParty.Interface.YST
         {
             // Only the enable switch decides the return value. A missing or malformed connection
             // parameter still returns true and leaves the settings unchanged.
-            var flag = "1".Equals(HisModule.HisParam(990000, HisSysParam.SYS_PA_100204, "0", false));
-            if(!flag)
+            var isEnabled = "1".Equals(HisModule.HisParam(990000, HisSysParam.SYS_PA_100204, "0", false));
+            if(!isEnabled)
             {
-                return flag;
+                return isEnabled;
             }
             var config = HisModule.HisParam(990000, HisSysParam.SYS_PA_100205, "", false);
 
@@ -50,7 +50,7 @@ namespace RenneZa.ThirdParty.Interface.YST
                 {
                     messager.Info(msg);
                 }
-                return flag;
+                return isEnabled;
             }
             // The parameter must hold exactly five '|' fields in this order:
             // URL|county|org|account|password. For example, "u|c|o|a|p" splits into 5 fields,
@@ -77,7 +77,7 @@ namespace RenneZa.ThirdParty.Interface.YST
                 AccountNo = arrConfig[3];
                 Password = arrConfig[4];
             }
-            return flag;
+            return isEnabled;
         }
 
         /// <summary>
@@ -153,8 +153,8 @@ namespace RenneZa.ThirdParty.Interface.YST
         /// <returns></returns>
         public static bool FirstBloodPressure(BelviVexZPHAddFirstWatchBloodPressureRequest request,bool isAlter =true)
         {
-            var flag1 = Init();
-            if(!flag1)
+            var isEnabled = Init();
+            if(!isEnabled)
             {
                 return false;
             }
@@ -183,8 +183,8 @@ namespace RenneZa.ThirdParty.Interface.YST
         /// <returns></returns>
         public static bool EarlyWarning(BelviVexZPHFocusGroupsWarningRequest request, bool isAlter = true)
         {
-            var flag1 = Init();
-            if (!flag1)
+            var isEnabled = Init();
+            if (!isEnabled)
             {
                 return false;
             }
@@ -208,8 +208,8 @@ namespace RenneZa.ThirdParty.Interface.YST
         /// </summary>
         public static bool CreateTempHistory(BelviVexZPHResidentInfoAddToDocRequest request, bool isAlter = true)
         {
-            var flag1 = Init();
-            if (!flag1)
+            var isEnabled = Init();
+            if (!isEnabled)
             {
                 return false;
             }
