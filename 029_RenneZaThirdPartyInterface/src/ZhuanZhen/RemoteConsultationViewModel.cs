@@ -332,9 +332,9 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 // An empty or missing "data" list opens nothing and shows no message.
                 if (list?.Count > 0)
                 {
-                    foreach (dynamic obj1 in list)
+                    foreach (dynamic material in list)
                     {
-                        string url = obj1.resultInfo;
+                        string url = material.resultInfo;
                         // Each material is opened separately. If one URL fails to open in both
                         // browsers, an alert is shown and the loop continues with the next.
                         try
