@@ -17,8 +17,8 @@ namespace RenneZa.His.YaoKu.Fragments
     {
         private void OnCommandStatistics(object obj)
         {
-            decimal amount = 0;
-            decimal amount2 = 0;
+            decimal costTotal = 0;
+            decimal retailTotal = 0;
             if (this.Model.Items != null)
             {
                 foreach (dynamic d in this.Model.Items)
@@ -27,13 +27,13 @@ namespace RenneZa.His.YaoKu.Fragments
                     // format as a whole number, or long.Parse throws. Example: Quantity 3 at Cost 2.50 gives FPAMOUNT 7.50.
                     d.FPAMOUNT = long.Parse(String.Format("{0}", d.Quantity)) * decimal.Parse(String.Format("{0}", d.Cost));
                     d.LSAMOUNT = long.Parse(String.Format("{0}", d.Quantity)) * decimal.Parse(String.Format("{0}", d.Retail));
-                    amount += d.FPAMOUNT;
-                    amount2 += d.LSAMOUNT;
+                    costTotal += d.FPAMOUNT;
+                    retailTotal += d.LSAMOUNT;
                 }
             }
             // When Items is null, both totals are set to zero.
-            this.Model.TotalCost = amount;
-            this.Model.TotalRetail = amount2;
+            this.Model.TotalCost = costTotal;
+            this.Model.TotalRetail = retailTotal;
         }
     }
 }
