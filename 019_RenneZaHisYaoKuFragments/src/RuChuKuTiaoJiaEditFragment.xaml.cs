@@ -185,33 +185,33 @@ namespace RenneZa.His.YaoKu.Fragments
                     // match the order of that dictionary's entries.
                     if (Model.TypeIndex == 0)
                     {
-                        var f1 = new YaoPinRuKuFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f1), -1);
+                        var fragment = new YaoPinRuKuFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                     else if (Model.TypeIndex == 1)
                     {
-                        var f2 = new YaoPinChuKuFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f2), -1);
+                        var fragment = new YaoPinChuKuFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                     else if (Model.TypeIndex == 2)
                     {
-                        var f3 = new ChengBenTiaoJiaFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f3), -1);
+                        var fragment = new ChengBenTiaoJiaFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                     else if (Model.TypeIndex == 3)
                     {
-                        var f4 = new LingShouTiaoJiaFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f4), -1);
+                        var fragment = new LingShouTiaoJiaFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                     else if (Model.TypeIndex == 4)
                     {
-                        var f5 = new YaoPinDiaoBoFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f5), -1);
+                        var fragment = new YaoPinDiaoBoFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                     else if (Model.TypeIndex == 5)
                     {
-                        var f6 = new YaoFangShenLingFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
-                        FragmentStackPush(new FragmentHolder(f6), -1);
+                        var fragment = new YaoFangShenLingFragment(((dynamic)selectedItem).BillNo, ViewMode.Edit) { CloseAction = CloseAction };
+                        FragmentStackPush(new FragmentHolder(fragment), -1);
                     }
                 }
                 catch (Exception ex)
