@@ -14,9 +14,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// </summary>
         private List<object> PivotSourceData(List<KeyValuePair<string, string>> columns, List<dynamic> datas)
         {
-            var str1 = columns[0].Key;
-            var str2 = columns[1].Key;
-            var str3 = columns[2].Key;
+            var categoryKey = columns[0].Key;
+            var nameKey = columns[1].Key;
+            var costKey = columns[2].Key;
 
             HashSet<object> typeSet = new HashSet<object>();
             dynamic lastCost = null;
@@ -28,7 +28,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             {
                 var ne = (IDictionary<string, object>)cost;
 
-                var type = ne[str1];
+                var type = ne[categoryKey];
                 if (!typeSet.Contains(type))
                 {
                     // Header rows carry the category value in FType.
@@ -40,9 +40,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     result.Add(dy);
 
                     cost.FType = "1";
-                    cost.FName = ne[str2];
-                    cost.FValue = ne[str2];
-                    cost.Cost = ne[str3];
+                    cost.FName = ne[nameKey];
+                    cost.FValue = ne[nameKey];
+                    cost.Cost = ne[costKey];
                     cost.FFlag = "2";
                     result.Add(cost);
 
@@ -58,9 +58,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 }
 
                 cost.FType = "0";
-                cost.FName = ne[str2];
-                cost.FValue = ne[str2];
-                cost.Cost = ne[str3];
+                cost.FName = ne[nameKey];
+                cost.FValue = ne[nameKey];
+                cost.Cost = ne[costKey];
                 cost.FFlag = "3";
                 result.Add(cost);
                 lastCost = cost;
