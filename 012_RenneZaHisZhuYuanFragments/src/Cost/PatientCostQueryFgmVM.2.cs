@@ -145,15 +145,15 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         ///构建费用明细
         /// </summary>
         /// <param name="list"> 费用明细</param>
-        /// <param name="str1">类型字段</param>
-        /// <param name="str2">类型名称</param>
-        /// <param name="str3">费用字段</param>
+        /// <param name="typeField">类型字段</param>
+        /// <param name="nameField">类型名称</param>
+        /// <param name="feeField">费用字段</param>
         /// <returns></returns>
-        private List<dynamic> BuildCost(List<dynamic> list, string str1, string str2, string str3, bool flag)
+        private List<dynamic> BuildCost(List<dynamic> list, string typeField, string nameField, string feeField, bool flag)
         {
             // This form shows one type column and adds no subtotal rows.
             IsShowTypeEx = false;
-            TypeColumnHeader = str2;
+            TypeColumnHeader = nameField;
             if (list == null || list.Count == 0)
             {
                 return null;
@@ -161,11 +161,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
 
             list.ForEach(item =>
             {
-                // Copies the fields named by str1 to str3 into the shared type, desc and sumFee
+                // Copies the fields named by typeField to feeField into the shared type, desc and sumFee
                 // members read by the grid.
-                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
-                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
-                item.sumFee = DynamicUtil.TryGetDynamicData(item, str3, null);
+                item.type = DynamicUtil.TryGetDynamicData(item, typeField, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, nameField, null);
+                item.sumFee = DynamicUtil.TryGetDynamicData(item, feeField, null);
             });
             return list;
         }
@@ -173,16 +173,16 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         ///构建费用明细
         /// </summary>
         /// <param name="list"> 费用明细</param>
-        /// <param name="str1">类型字段</param>
-        /// <param name="str2">类型名称</param>
-        /// <param name="str3">费用字段</param>
+        /// <param name="typeField">类型字段</param>
+        /// <param name="nameField">类型名称</param>
+        /// <param name="feeField">费用字段</param>
         /// <returns></returns>
-        private List<dynamic> BuildCost(List<dynamic> list, string str1, string str2, string str3)
+        private List<dynamic> BuildCost(List<dynamic> list, string typeField, string nameField, string feeField)
         {
             // This form shows both the type column and the extra name column.
             IsShowTypeEx = true;
-            TypeColumnHeader = str1;
-            TypeColumnHeaderEx = str2;
+            TypeColumnHeader = typeField;
+            TypeColumnHeaderEx = nameField;
             if (list == null || list.Count == 0)
             {
                 return null;
@@ -193,9 +193,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             dynamic lastCost = null;
             list.ForEach(item =>
             {
-                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
-                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
-                item.sumFee = DynamicUtil.TryGetDynamicData(item, str3, null);
+                item.type = DynamicUtil.TryGetDynamicData(item, typeField, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, nameField, null);
+                item.sumFee = DynamicUtil.TryGetDynamicData(item, feeField, null);
 
                 // Rows must arrive sorted by type. When the type changes, the previous row is the
                 // last of its group, so its fee becomes the subtotal text. For types A, A, B with
@@ -221,9 +221,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         ///构建处方明细
         /// </summary>
         /// <param name="list"> 费用明细</param>
-        /// <param name="str1">类型字段</param>
-        /// <param name="str2">类型名称</param>
-        private void BuildCost(List<dynamic> list, string str1, string str2)
+        /// <param name="typeField">类型字段</param>
+        /// <param name="nameField">类型名称</param>
+        private void BuildCost(List<dynamic> list, string typeField, string nameField)
         {
             // An empty list clears the grid and leaves the headers unchanged.
             if (list == null || list.Count == 0)
@@ -233,12 +233,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             }
 
             IsShowTypeEx = false;
-            TypeColumnHeader = str1;
+            TypeColumnHeader = typeField;
 
             list.ForEach(item =>
             {
-                item.type = DynamicUtil.TryGetDynamicData(item, str1, null);
-                item.desc = DynamicUtil.TryGetDynamicData(item, str2, null);
+                item.type = DynamicUtil.TryGetDynamicData(item, typeField, null);
+                item.desc = DynamicUtil.TryGetDynamicData(item, nameField, null);
             });
         }
 
