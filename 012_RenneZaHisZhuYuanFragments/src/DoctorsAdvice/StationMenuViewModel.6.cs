@@ -99,18 +99,18 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			}
 			else if (num == 3)
 			{
-				PatientCostQueryFgm obj2 = new PatientCostQueryFgm();
-				obj2.Model.ZhuYuanNo = PatientInfo.RegisterId;
-				obj2.Model.Init();
-				Fragment.FragmentStackPush(new FragmentHolder(obj2, true)
+				PatientCostQueryFgm costQueryFragment = new PatientCostQueryFgm();
+				costQueryFragment.Model.ZhuYuanNo = PatientInfo.RegisterId;
+				costQueryFragment.Model.Init();
+				Fragment.FragmentStackPush(new FragmentHolder(costQueryFragment, true)
 				{
 					Messager = Fragment.Messager
 				});
 			}
 			else if (num == 4)
 			{
-				PatientFareFragment obj3 = new PatientFareFragment(PatientInfo, StationType);
-				Fragment.FragmentStackPush(new FragmentHolder(obj3, true)
+				PatientFareFragment patientFareFragment = new PatientFareFragment(PatientInfo, StationType);
+				Fragment.FragmentStackPush(new FragmentHolder(patientFareFragment, true)
 				{
 					Messager = Fragment.Messager
 				});
@@ -239,42 +239,42 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 	private bool CheckState(YiZhuOptType optType, PatientYiZhuRec rowData)
 	{
 		string text = "";
-		string text2 = "";
+		string operationName = "";
 		int status = rowData.Status;
 		string yzThing = rowData.YzThing;
 		switch (optType)
 		{
 		case YiZhuOptType.DoctorDelete:
 			text = "0";
-			text2 = "删除";
+			operationName = "删除";
 			break;
 		case YiZhuOptType.DoctorAbolish:
 			text = "0,1,2,3,9";
-			text2 = "废除";
+			operationName = "废除";
 			break;
 		case YiZhuOptType.NurseAbolish:
 			text = "2,9";
-			text2 = "废除";
+			operationName = "废除";
 			break;
 		case YiZhuOptType.DoctorStop:
 			text = "2";
-			text2 = "停止";
+			operationName = "停止";
 			break;
 		case YiZhuOptType.NurseStop:
 			text = "5";
-			text2 = "停止";
+			operationName = "停止";
 			break;
 		case YiZhuOptType.DoctorSuspend:
 			text = "2";
-			text2 = "暂停";
+			operationName = "暂停";
 			break;
 		case YiZhuOptType.DoctorAuth:
 			text = "0";
-			text2 = "审核";
+			operationName = "审核";
 			break;
 		case YiZhuOptType.DoctorCancle:
 			text = "1";
-			text2 = "撤消";
+			operationName = "撤消";
 			break;
 		case YiZhuOptType.NurseCancle:
 		{
@@ -286,36 +286,36 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			{
 				text += ",4";
 			}
-			text2 = "撤消";
+			operationName = "撤消";
 			break;
 		}
 		case YiZhuOptType.DoctorAbolishBack:
 			text = "2,9";
-			text2 = "恢复";
+			operationName = "恢复";
 			break;
 		case YiZhuOptType.DoctorStopBack:
 			text = "5";
-			text2 = "恢复";
+			operationName = "恢复";
 			break;
 		case YiZhuOptType.NurseStopBack:
 			text = "6";
-			text2 = "恢复";
+			operationName = "恢复";
 			break;
 		case YiZhuOptType.DoctorSuspendBack:
 			text = "4";
-			text2 = "恢复";
+			operationName = "恢复";
 			break;
 		case YiZhuOptType.NurseCheck:
 			text = "1";
-			text2 = "审核";
+			operationName = "审核";
 			break;
 		case YiZhuOptType.NurseSend:
 			text = "7";
-			text2 = "发送";
+			operationName = "发送";
 			break;
 		case YiZhuOptType.NurseCheckSend:
 			text = "1";
-			text2 = "发送";
+			operationName = "发送";
 			break;
 		}
 		// The allowed statuses are a comma list searched as text, so this works as a membership
@@ -323,7 +323,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		// the list empty, so it always throws here.
 		if (!text.Contains($"{status}"))
 		{
-			throw new System.Exception(string.Format("【{0}】的状态为【{1}】,不能 {2}", yzThing, RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuStateExtDatas[status.ToString()], text2));
+			throw new System.Exception(string.Format("【{0}】的状态为【{1}】,不能 {2}", yzThing, RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuStateExtDatas[status.ToString()], operationName));
 		}
 		if (optType == YiZhuOptType.DoctorAuth || optType == YiZhuOptType.NurseSend)
 		{
@@ -350,11 +350,11 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			if (rowData.Virtue != 1 && (optType == YiZhuOptType.DoctorStop || optType == YiZhuOptType.NurseStop))
 			{
-				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + text2 + "，请使用撤销功能");
+				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + operationName + "，请使用撤销功能");
 			}
 			if (rowData.Virtue != 1)
 			{
-				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + text2 + "，请使用暂停功能");
+				throw new System.Exception("非长期医嘱:" + yzThing + "  不允许" + operationName + "，请使用暂停功能");
 			}
 		}
 		return true;
@@ -471,41 +471,41 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 				SignContractHeader = array[2];
 			}
 		}
-		string text2 = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100282);
-		if (string.IsNullOrEmpty(text2))
+		string mzToZyParam = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100282);
+		if (string.IsNullOrEmpty(mzToZyParam))
 		{
 			return;
 		}
 		// Expects three '|' flags, each 0 or 1. For example "1|1|0" sets IsMzToZy and
 		// IsMzToZyOpenYz and leaves free orders off. Any other shape leaves the flags unchanged,
 		// and a non-numeric part throws.
-		string[] array2 = text2.Split('|');
-		if (array2.Length != 3)
+		string[] mzToZyFlags = mzToZyParam.Split('|');
+		if (mzToZyFlags.Length != 3)
 		{
 			return;
 		}
-		int num = int.Parse(array2[0]);
-		int num2 = int.Parse(array2[1]);
-		int num3 = int.Parse(array2[2]);
-		if (num != 0 && num != 1)
+		int mzToZyFlag = int.Parse(mzToZyFlags[0]);
+		int openYzFlag = int.Parse(mzToZyFlags[1]);
+		int openFreeYzFlag = int.Parse(mzToZyFlags[2]);
+		if (mzToZyFlag != 0 && mzToZyFlag != 1)
 		{
 			return;
 		}
-		if (num2 != 0 && num2 != 1)
+		if (openYzFlag != 0 && openYzFlag != 1)
 		{
 			return;
 		}
-		if (num3 != 0 && num3 != 1)
+		if (openFreeYzFlag != 0 && openFreeYzFlag != 1)
 		{
 			return;
 		}
-		IsMzToZy = num == 1;
+		IsMzToZy = mzToZyFlag == 1;
 		// The free-order flag is set only when the second flag is 1; otherwise it keeps its
 		// earlier value.
-		if (num2 == 1)
+		if (openYzFlag == 1)
 		{
 			IsMzToZyOpenYz = true;
-			IsMzToZyOpenFreeYz = num3 == 1;
+			IsMzToZyOpenFreeYz = openFreeYzFlag == 1;
 		}
 	}
 
@@ -598,12 +598,12 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		((StanderdConsultationFragment)val.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
 		{
 			RenneZa.Common.Interfaces.IMessager messager = val.contentFragment.Messager;
-			FragmentMessage val2 = new FragmentMessage();
-			val2.FromFragment = (Fragment)val.contentFragment;
-			val2.ToFragment = null;
-			val2.MsgType = FragmentMessageType.Callback;
-			val2.MsgData = data;
-			messager.Notify((IFragmentMessage)(object)val2);
+			FragmentMessage callbackMessage = new FragmentMessage();
+			callbackMessage.FromFragment = (Fragment)val.contentFragment;
+			callbackMessage.ToFragment = null;
+			callbackMessage.MsgType = FragmentMessageType.Callback;
+			callbackMessage.MsgData = data;
+			messager.Notify((IFragmentMessage)(object)callbackMessage);
 			val.Close();
 			return 1;
 		};
