@@ -20,7 +20,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			int.Parse(this.SelBrlxValue);
 			// Value throws InvalidOperationException when TotalMoney is null, before anything is
 			// issued or printed.
-			decimal num3 = settModel.TotalMoney.Value;
+			decimal totalMoney = settModel.TotalMoney.Value;
 			// Keys set twice below go through the indexer, so the later value replaces the earlier
 			// one instead of throwing.
 			Dictionary<string, Object> dictionary = new Dictionary<string, Object>
@@ -61,7 +61,7 @@ namespace RenneZa.His.MenZhen.Fragments
 			};
 			// A zero or negative total skips both electronic and paper invoicing; the registration
 			// slip is still handled.
-			if (num3 > 0m)
+			if (totalMoney > 0m)
 			{
 				string electronicInvoiceParam = HisUtils.GetElectronicInvoiceParam();
 				string config = HisConfiguration.GetConfig("SYS_INVOICE_ELECTRONIC_TYPE", "");
@@ -94,10 +94,10 @@ namespace RenneZa.His.MenZhen.Fragments
 				{
 					StringBuilder stringBuilder = new StringBuilder();
 					stringBuilder.Append(regModel.Name).Append("请先开发一发票再挂号？");
-					decimal num2 = settModel.ShiShouMoney ?? 0m;
+					decimal paidMoney = settModel.ShiShouMoney ?? 0m;
 					// The paper invoice is offered only when the amount actually paid is above
 					// zero.
-					if (num2 > 0m)
+					if (paidMoney > 0m)
 					{
 						stringBuilder.AppendLine();
 						stringBuilder.Append("实收金额：");
