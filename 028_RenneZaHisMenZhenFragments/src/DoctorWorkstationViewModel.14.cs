@@ -244,16 +244,16 @@ namespace RenneZa.His.MenZhen.Fragments
         // Rows with CallingState 1 come first, then rows with CallingState 0 are appended.
         var list = (await DbMysql.ExecuteQueryAsync<MsPatient>(query2))?.ToList();
         var query = $"select M.* from msPatient M where isDeleted=0 and BillToDept = '{mDept.Code}' and CallingState=0 and  M.InpDate BETWEEN '{curdatetime2}' AND '{curdatetime}' ";
-        var list2 = await DbMysql.ExecuteQueryAsync<MsPatient>(query);
-        if (list2 != null)
+        var uncalledPatients = await DbMysql.ExecuteQueryAsync<MsPatient>(query);
+        if (uncalledPatients != null)
         {
           if (list != null)
           {
-            list.AddRange(list2);
+            list.AddRange(uncalledPatients);
           }
           else
           {
-            list = list2;
+            list = uncalledPatients;
           }
         }
         if (list != null)
