@@ -50,8 +50,8 @@ namespace RenneZa.His.MenZhen.Fragments
             // 显示门诊医技单申请单
             // The cache's rows are plain dictionary rows (no MzYzRecViewModel): their SectionCode is read off the row,
             // and the rows go to the form as they are, since its list reads and copies them as dictionaries.
-            var obj1 = new YiJiApplyFragment(OpenYiZhuDatas?.FindAll(x => Renneza.Service.Client.Data.DataUtil.GetItemValue(x, "SectionCode") == kindId), deptList);
-            obj1.HaveSubmitYiJiAction = (ShenQingList) =>
+            var yiJiApplyFragment = new YiJiApplyFragment(OpenYiZhuDatas?.FindAll(x => Renneza.Service.Client.Data.DataUtil.GetItemValue(x, "SectionCode") == kindId), deptList);
+            yiJiApplyFragment.HaveSubmitYiJiAction = (ShenQingList) =>
             {
                 // Each chosen request item becomes a new order carrying that item and its fee.
                 foreach (var item in ShenQingList)
@@ -64,7 +64,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
             };
 
-            Fragment.FragmentStackPush(new FragmentHolder(obj1));
+            Fragment.FragmentStackPush(new FragmentHolder(yiJiApplyFragment));
         }
 
         // 医事通上传
