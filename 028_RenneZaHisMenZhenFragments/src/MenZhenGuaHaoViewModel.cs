@@ -526,11 +526,11 @@ namespace RenneZa.His.MenZhen.Fragments
                         {
                             JObject jObject = templateItem["returninfo"] as JObject;
                             ActionCommand actionCommand2 = this.CommandRegister;
-                            Dictionary<string, object> obj2 = new Dictionary<string, object>();
+                            Dictionary<string, object> registerParam = new Dictionary<string, object>();
                             // If "returninfo" is not a JSON object, JzModel is passed as null.
-                            obj2["JzModel"] = ((jObject == null) ? null : jObject["JzModel"]);
-                            obj2["SelBrlxValue"] = this.SelBrlxValue;
-                            actionCommand2.Execute(obj2);
+                            registerParam["JzModel"] = ((jObject == null) ? null : jObject["JzModel"]);
+                            registerParam["SelBrlxValue"] = this.SelBrlxValue;
+                            actionCommand2.Execute(registerParam);
                         }
 
 
