@@ -118,11 +118,11 @@ namespace RenneZa.His.MenZhen.Fragments
 				try
 				{
 					// Divides by 100 to turn centimetres into metres before squaring.
-					decimal num = NumberUtil.ToDecimal(ShenGao) / 100m;
-					decimal num2 = NumberUtil.ToDecimal(TiZhong);
-					if (num > 0m && num2 > 0m)
+					decimal heightMetres = NumberUtil.ToDecimal(ShenGao) / 100m;
+					decimal weight = NumberUtil.ToDecimal(TiZhong);
+					if (heightMetres > 0m && weight > 0m)
 					{
-						decimal d = num2 / (num * num);
+						decimal d = weight / (heightMetres * heightMetres);
 						// Math.Round with no mode rounds a midpoint to the even digit.
 						BMI = Math.Round(d, 2).ToString();
 					}
