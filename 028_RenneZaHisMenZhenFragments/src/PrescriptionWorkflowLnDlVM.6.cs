@@ -93,22 +93,22 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
             RxTypeDict = new Dictionary<object, object>();
-            RxTypeDict.Add((object)"1", (object)"普通门诊处方");
-            RxTypeDict.Add((object)"2", (object)"外伤诊处方");
-            RxTypeDict.Add((object)"3", (object)"急诊处方");
-            RxTypeDict.Add((object)"4", (object)"慢病处方");
-            RxTypeDict.Add((object)"5", (object)"儿童处方");
-            RxTypeDict.Add((object)"6", (object)"精神处方");
-            RxTypeDict.Add((object)"7", (object)"麻精处方");
-            RxTypeDict.Add((object)"8", (object)"毒剧处方");
-            RxTypeDict.Add((object)"9", (object)"急诊留观处方");
-            RxTypeDict.Add((object)"10", (object)"门慢门特处方");
-            RxTypeDict.Add((object)"11", (object)"其他处方");
+            RxTypeDict.Add("1", "普通门诊处方");
+            RxTypeDict.Add("2", "外伤诊处方");
+            RxTypeDict.Add("3", "急诊处方");
+            RxTypeDict.Add("4", "慢病处方");
+            RxTypeDict.Add("5", "儿童处方");
+            RxTypeDict.Add("6", "精神处方");
+            RxTypeDict.Add("7", "麻精处方");
+            RxTypeDict.Add("8", "毒剧处方");
+            RxTypeDict.Add("9", "急诊留观处方");
+            RxTypeDict.Add("10", "门慢门特处方");
+            RxTypeDict.Add("11", "其他处方");
 
             RxItemTypeDatas = new Dictionary<object, object>();
-            RxItemTypeDatas.Add((object)"1", (object)"西药");
-            RxItemTypeDatas.Add((object)"2", (object)"中药");
-            RxItemTypeDatas.Add((object)"3", (object)"中成药");
+            RxItemTypeDatas.Add("1", "西药");
+            RxItemTypeDatas.Add("2", "中药");
+            RxItemTypeDatas.Add("3", "中成药");
 
         }
 
