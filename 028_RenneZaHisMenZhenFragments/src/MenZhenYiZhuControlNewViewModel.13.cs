@@ -38,7 +38,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     item.ReceiveDeptId = yzModel.ReceiveDeptId;
                     // When FareType is "32", only the receiving department is copied and the
                     // pharmacy is left as it was.
-                    if (!object.Equals((object)yzModel.FareType, (object)"32"))
+                    if (!object.Equals(yzModel.FareType, "32"))
                     {
                         // The pharmacy follows only if a YaoFangDatas entry has the new receiving
                         // department's id. With no match, or no YaoFangDatas, PharmacyId stays
