@@ -19,22 +19,22 @@ namespace RenneZa.His.WeiHu.Fragments
 		{
 			try
 			{
-				List<GyDictZtDetail> list = await Renneza.Service.Client.ServiceRequestV2.Get("/dicts/details").Arg("itemKey", (object)itemKey).RequestList<GyDictZtDetail>("按名称取组套明细集合");
+				List<GyDictZtDetail> list = await Renneza.Service.Client.ServiceRequestV2.Get("/dicts/details").Arg("itemKey", itemKey).RequestList<GyDictZtDetail>("按名称取组套明细集合");
 				ItemDetailDatas = new ObservableCollection<dynamic>();
-				decimal num = 0m;
+				decimal totalPrice = 0m;
 				foreach (GyDictZtDetail item in list ?? new List<GyDictZtDetail>())
 				{
-					long? num2 = item.Quantity;
-					dynamic obj = (from f in ZhenLiaoDatas
+					long? quantity = item.Quantity;
+					dynamic project = (from f in ZhenLiaoDatas
 					where f.ProjectCode == item.ProjectCode
 					select f).FirstOrDefault();
-					dynamic val = new ExpandoObject();
+					dynamic detailRow = new ExpandoObject();
 					// Unmatched lines keep only code and quantity and add nothing to the total.
-					if (obj == null)
+					if (project == null)
 					{
-						val.ProjectCode = item.ProjectCode;
-						val.Quantity = num2;
-						val.NewProject = false;
+						detailRow.ProjectCode = item.ProjectCode;
+						detailRow.Quantity = quantity;
+						detailRow.NewProject = false;
 					}
 					else
 					{
@@ -42,36 +42,36 @@ namespace RenneZa.His.WeiHu.Fragments
 						{
 							// Price is rounded to two decimals before multiplying, e.g. quantity 3
 							// at 12.345 becomes 3 × 12.35 = 37.05.
-							val.Price = num2 * decimal.Parse(obj.OriginalPrice.ToString("0.00"));
+							detailRow.Price = quantity * decimal.Parse(project.OriginalPrice.ToString("0.00"));
 						}
 						catch (Exception)
 						{
 							IMessager messager = base.Messager;
 							if (messager != null)
 							{
-								messager.Warning($"提示：目前在【走费项目】管理中没有找到名称为【{obj.SpecificationUnit}】其匹配的项目 ，\n仅以单价0.00导入组套明细！");
+								messager.Warning($"提示：目前在【走费项目】管理中没有找到名称为【{project.SpecificationUnit}】其匹配的项目 ，\n仅以单价0.00导入组套明细！");
 							}
 							// An unreadable price still adds the line, at zero, so the package
 							// keeps every item.
-							val.Price = 0;
+							detailRow.Price = 0;
 						}
-						val.ProjectCode = obj.ProjectCode;
-						val.SpecificationUnit = obj.SpecificationUnit;
-						val.OriginalPrice = obj.OriginalPrice;
-						val.Quantity = num2;
-						val.Category = obj.Category;
-						val.NewProject = true;
-						num += val.Price;
+						detailRow.ProjectCode = project.ProjectCode;
+						detailRow.SpecificationUnit = project.SpecificationUnit;
+						detailRow.OriginalPrice = project.OriginalPrice;
+						detailRow.Quantity = quantity;
+						detailRow.Category = project.Category;
+						detailRow.NewProject = true;
+						totalPrice += detailRow.Price;
 					}
-					ItemDetailDatas.Add(val);
+					ItemDetailDatas.Add(detailRow);
 				}
 				// A first row is selected only when the total is positive. Empty or all-zero
 				// packages leave the selection unchanged.
-				if (num > 0m)
+				if (totalPrice > 0m)
 				{
 					ItemDetailRow = ItemDetailDatas[0];
 				}
-				TotalMoney = num;
+				TotalMoney = totalPrice;
 			}
 			catch (Exception ex)
 			{
