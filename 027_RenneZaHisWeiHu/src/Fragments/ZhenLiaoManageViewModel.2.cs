@@ -501,22 +501,22 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 // Round-tripping through JSON turns resp.datas into a JSON token tree, so ZlId and
                 // Flags can be read dynamically whatever its runtime type.
-                dynamic obj2 = JsonConvert.DeserializeObject(JsonConvert.SerializeObject(resp.datas));
-                foreach (var item in obj2)
+                dynamic returnedRows = JsonConvert.DeserializeObject(JsonConvert.SerializeObject(resp.datas));
+                foreach (var item in returnedRows)
                 {
                     // Rows are matched by ZlId. Reply entries with no loaded row are ignored.
                     string zlId = (string)item.ZlId;
-                    dynamic obj3 = ZhenLiaoDatas.FirstOrDefault(t2 => Convert.ToString(t2.ZlId) == zlId);
-                    if (obj3 != null)
+                    dynamic zhenLiaoRow = ZhenLiaoDatas.FirstOrDefault(t2 => Convert.ToString(t2.ZlId) == zlId);
+                    if (zhenLiaoRow != null)
                     {
                         // A missing or null Flags in the reply is stored as "0".
                         if (JObjTools.IsNull(item, @"Flags"))
                         {
-                            obj3.Flags = @"0";
+                            zhenLiaoRow.Flags = @"0";
                         }
                         else
                         {
-                            obj3.Flags = (string)item.Flags;
+                            zhenLiaoRow.Flags = (string)item.Flags;
                         }
                     }
                 }
