@@ -1194,20 +1194,20 @@ namespace RenneZa.His.WeiHu.Dialogs
                 // GetTypeFromProgID returns null and CreateInstance throws, which also ends up in
                 // the catch below.
                 Type typeFromProgID = Type.GetTypeFromProgID("WD.HIS.HisCaHelper");
-                object obj2 = Activator.CreateInstance(typeFromProgID);
-                string text = ((dynamic)obj2).SelectCaInfo();
+                object caHelper = Activator.CreateInstance(typeFromProgID);
+                string caInfo = ((dynamic)caHelper).SelectCaInfo();
                 // A blank result, for example when the picker is cancelled, leaves the existing
                 // CaKeyId unchanged.
-                if (string.IsNullOrWhiteSpace(text))
+                if (string.IsNullOrWhiteSpace(caInfo))
                 {
                     return;
                 }
-                string[] array = text.Split(new string[1] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] caEntries = caInfo.Split(new string[1] { "|" }, StringSplitOptions.RemoveEmptyEntries);
                 // The CA helper is expected to return "|"-separated entries. The key id is the
                 // part after the first "-" of the first entry, so "a-123|b" gives CaKeyId "123". A
                 // first entry without "-" throws IndexOutOfRangeException, which is caught below
                 // and shown as a CA error.
-                DoctorInfo.CaKeyId = array[0].Split(new string[1] { "-" }, StringSplitOptions.RemoveEmptyEntries)[1];
+                DoctorInfo.CaKeyId = caEntries[0].Split(new string[1] { "-" }, StringSplitOptions.RemoveEmptyEntries)[1];
             }
             catch (Exception ex)
             {
