@@ -133,14 +133,14 @@ namespace RenneZa.Admin.Fragments.Setting
                 Loading?.Show("处理中，请稍等...");
                 if (IsOutLineRuning)
                     return;
-                string str = obj?.ToString();
-                if ("GZIP移除本地缓存压缩包".Equals(str))
+                string operation = obj?.ToString();
+                if ("GZIP移除本地缓存压缩包".Equals(operation))
                 {
                     if (!WdWinUtils.WinConfirm("确认是否进行操作？"))
                         return;
-                    bool rbl = RenneZa.His.Common.Util.HisFileUtils.ServiceFileDownload(SysConstant.SettingPath, "filecache.zip", true);
+                    bool downloaded = RenneZa.His.Common.Util.HisFileUtils.ServiceFileDownload(SysConstant.SettingPath, "filecache.zip", true);
                     //提示
-                    if (rbl)
+                    if (downloaded)
                     {
                         WdWinUtils.Alert("操作成功，请重新启动系统！");
                     }
@@ -149,17 +149,17 @@ namespace RenneZa.Admin.Fragments.Setting
                         WdWinUtils.Alert("操作失败！");
                     }
                 }
-                else if ("清除影像本地缓存".Equals(str))
+                else if ("清除影像本地缓存".Equals(operation))
                 {
-                    int num1 = await HisLocalCacheUtil.LoadCacheDatas(false);
-                    WdWinUtils.Alert($"操作成功，下载数量：{num1}条");
+                    int downloadCount = await HisLocalCacheUtil.LoadCacheDatas(false);
+                    WdWinUtils.Alert($"操作成功，下载数量：{downloadCount}条");
                 }
                 else
                 {
-                    if ("重置静态数据启动".Equals(str) && !WdWinUtils.WinConfirm("确认是否进行操作？"))
+                    if ("重置静态数据启动".Equals(operation) && !WdWinUtils.WinConfirm("确认是否进行操作？"))
                         return;
-                    int num = await HisLocalCacheUtil.CheckDateAndDown(str);
-                    WdWinUtils.Alert($"操作成功，下载数量：{num}条");
+                    int downloadCount = await HisLocalCacheUtil.CheckDateAndDown(operation);
+                    WdWinUtils.Alert($"操作成功，下载数量：{downloadCount}条");
                 }
             }
             catch (Exception ex)
