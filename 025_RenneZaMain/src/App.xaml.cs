@@ -409,19 +409,19 @@ namespace RenneZa.Main
 
                     }
                     //如果在线正式 账号上传登陆记录新类
-                    Type obj1 = assembly1.GetType("RenneZa.Common.Base.RenneZaOBJ");
-                    object loginRecordOBJ = Activator.CreateInstance(obj1);
-                    PropertyInfo serviceUrlPI = obj1.GetProperty("ServiceUrl");
+                    Type loginRecordType = assembly1.GetType("RenneZa.Common.Base.RenneZaOBJ");
+                    object loginRecordOBJ = Activator.CreateInstance(loginRecordType);
+                    PropertyInfo serviceUrlPI = loginRecordType.GetProperty("ServiceUrl");
                     if (serviceUrlPI != null)
                     {
                         serviceUrlPI.SetValue(loginRecordOBJ, new Uri(apiUrl1));
                     }
-                    PropertyInfo typePI = obj1.GetProperty("Type");
+                    PropertyInfo typePI = loginRecordType.GetProperty("Type");
                     if (typePI != null)
                     {
                         typePI.SetValue(loginRecordOBJ, "");
                     }
-                    PropertyInfo IsSyncPI = obj1.GetProperty("IsSync");
+                    PropertyInfo IsSyncPI = loginRecordType.GetProperty("IsSync");
                     if (IsSyncPI != null)
                     {
                         IsSyncPI.SetValue(loginRecordOBJ, true);
@@ -475,7 +475,7 @@ namespace RenneZa.Main
                     {
                         //重新登录缓存之前服务
                         HisConfiguration.DelRunPathConfig("");
-                        PropertyInfo logListP = obj1.GetProperty("LoginList");
+                        PropertyInfo logListP = loginRecordType.GetProperty("LoginList");
                         if (logListP != null)
                         {
                             logListP.SetValue(loginRecordOBJ, loginList);
