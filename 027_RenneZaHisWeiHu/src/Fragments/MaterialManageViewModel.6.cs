@@ -75,10 +75,10 @@ namespace RenneZa.His.WeiHu.Fragments
                 ProjiectDanWeiMap = datas.ToDictionary(o => o.JL_CODE, o => o.JL_NAME);
                 var types = ((List<dynamic>)HisLocalCacheUtil.LoadGroupData(HisLocalCacheUtil.JudgeType)).FindAll(o => o.grpCode.Equals("XMLB"));
                 ProjectTypeDatas = types.GroupBy(code => code.grpCode).ToDictionary(g => g.Key, g => g.First().grpName);
-                var datas2 = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Fare_Type);
-                FeiYongTypeMap = datas2.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
-                var datas3 = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.CaiWu_Type);
-                CaiWuTypeMap = datas3.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
+                var feeTypeDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Fare_Type);
+                FeiYongTypeMap = feeTypeDatas.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
+                var caiWuTypeDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.CaiWu_Type);
+                CaiWuTypeMap = caiWuTypeDatas.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);
                 var yibaotypedatas = await YbDictSubApi.HospitalYbSub(Common.His.his.HospitalCode);
                 HospitalYiBaoDatas = yibaotypedatas.ToDictionary(o => (object)o.YCode, o => (object)o.YName);
                 // YiBaoType is set only when exactly one insurance entry exists; with none or
