@@ -36,9 +36,9 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 Loading?.Show("请稍后...");
                 List<dynamic> entitys = new List<dynamic>();
-                foreach (var record2 in YiBaoDuiMaDatas)
+                foreach (var duiMaRow in YiBaoDuiMaDatas)
                 {
-                    if (record2.YP_LSH)
+                    if (duiMaRow.YP_LSH)
                     {
                         dynamic entity = new ExpandoObject();
                         entitys.Add(entity);
@@ -46,23 +46,23 @@ namespace RenneZa.His.WeiHu.Fragments
                         // both sides. Implementation staff send only code, spec and YB_NAME.
                         if (IsRootAdmin)
                         {
-                            entity.YP_CODE = (string)record2.CODE;
-                            entity.YP_DESC = (string)record2.NAME;
-                            entity.YP_GG = (string)record2.SPEC;
-                            entity.YP_CJ = (string)record2.FACTORY;
-                            entity.YB_DESC = (string)record2.YB_NAME;
-                            entity.YB_GG = (string)record2.YB_SPEC;
-                            entity.YB_CJ = (string)record2.YB_FACTORY;
+                            entity.YP_CODE = (string)duiMaRow.CODE;
+                            entity.YP_DESC = (string)duiMaRow.NAME;
+                            entity.YP_GG = (string)duiMaRow.SPEC;
+                            entity.YP_CJ = (string)duiMaRow.FACTORY;
+                            entity.YB_DESC = (string)duiMaRow.YB_NAME;
+                            entity.YB_GG = (string)duiMaRow.YB_SPEC;
+                            entity.YB_CJ = (string)duiMaRow.YB_FACTORY;
                         }
                         else
                         {
-                            entity.YP_CODE = (string)record2.CODE;
-                            entity.YP_GG = (string)record2.SPEC;
-                            entity.YB_DESC = (string)record2.YB_NAME;
+                            entity.YP_CODE = (string)duiMaRow.CODE;
+                            entity.YP_GG = (string)duiMaRow.SPEC;
+                            entity.YB_DESC = (string)duiMaRow.YB_NAME;
                         }
                         // The flag is cleared as each row is queued, so a row is collected once
                         // per run.
-                        record2.YP_LSH = false;
+                        duiMaRow.YP_LSH = false;
                     }
                 }
                 // With no flagged rows, nothing is posted, reloaded or reported.
