@@ -831,9 +831,9 @@ namespace RenneZa.His.WeiHu.Fragments
           this.EndDateValue = DateTime.Parse(realTime.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:00"));
         }
 
-        var time6 = this.EndDateValue.Value - realTime;
+        var endAfterNow = this.EndDateValue.Value - realTime;
 
-        if (time6.TotalMinutes > 1)
+        if (endAfterNow.TotalMinutes > 1)
         {
           ShowErrorMsg("截至时间不能大于系统时间前1分钟");
           return;
