@@ -423,10 +423,10 @@ namespace RenneZa.His.WeiHu.Fragments
 				};
                 // If this step fails, the person record from the first request stays uploaded.
                 // Running the command again resends both requests.
-                var resposne2 = mccs.Execute(relation);
-                if (resposne2.IsError)
+                var relationResponse = mccs.Execute(relation);
+                if (relationResponse.IsError)
                 {
-                    Messager?.Error(resposne2.ErrorMsg);
+                    Messager?.Error(relationResponse.ErrorMsg);
                     return;
                 }
 
