@@ -903,16 +903,16 @@ namespace RenneZa.His.WeiHu.Dialogs
         {
             // Only the active tab is saved: tab 0 goes through SaveOrUpdate and tab 1 through
             // ModifyDoctorExtendInfo. Any other tab index saves nothing and returns false.
-            bool flag = false;
+            bool saved = false;
 
             if (TabSelectIndex == 0)
-                flag = await SaveBaseInfo();
+                saved = await SaveBaseInfo();
 
             if (TabSelectIndex == 1)
-                flag = await SaveDetailInfo();
+                saved = await SaveDetailInfo();
 
 
-            return flag;
+            return saved;
         }
 
         /// <summary>
