@@ -152,20 +152,20 @@ namespace RenneZa.His.WeiHu.Dialogs
                          // IsSelected. Every pass reflects the current checkboxes.
                          var nowList = StoreDatas.FindAll(a=>a.IsSelected).Select(a=>new ValueProxy<long>(a.Id));
                         var selectList = OldRooms;
-                        var flag = false;
+                        var changed = false;
                         // Equal counts plus containment count as unchanged. Example: old {3,5} and
                         // now {3,7} saves because 7 is new; old {3,5} and now {3} saves because
                         // the counts differ.
-                        if (nowList.Count() != selectList.Count) { flag = true; }
+                        if (nowList.Count() != selectList.Count) { changed = true; }
                         else
                         {
                            foreach(var item in nowList)
                             {
-                                if (!selectList.Contains(item.Id)) { flag = true; break; }
+                                if (!selectList.Contains(item.Id)) { changed = true; break; }
                             }
                         }
 
-                        if (!flag)
+                        if (!changed)
                         {
                             // Nothing is sent and the dialog stays open.
                             Messager?.Info("您的更改为选择，不需要保存"); return;
