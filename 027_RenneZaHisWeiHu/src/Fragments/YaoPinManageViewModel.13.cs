@@ -41,10 +41,10 @@ namespace RenneZa.His.WeiHu.Fragments {
             try {
                 // Answering yes sends isEnable "1", which asks for matched entries only. No sends
                 // "0".
-                var flag = WdWinUtils.WinConfirm("是否要导出匹配成功的药剂信息?", "提示");
+                var matchedOnly = WdWinUtils.WinConfirm("是否要导出匹配成功的药剂信息?", "提示");
                 YaoPinYbExportDatas = await ServiceRequestV2.Get("yaoPinYiBao/getYbCatalogByType")
                     .Arg("mix", ypType)
-                    .Arg("isEnable", flag ? "1" : "0")
+                    .Arg("isEnable", matchedOnly ? "1" : "0")
                     .Arg("hisType", "妇女医院版")
                     .RequestList();
             } catch (Exception) {
@@ -190,10 +190,10 @@ namespace RenneZa.His.WeiHu.Fragments {
                 }
                 // If either split flag is "1", the tracing split must not be "0". The message
                 // names whichever flag caused the rejection.
-                bool flag = "1".Equals(yaoPin.IsCanCheFen);
-                if (flag || "1".Equals(yaoPin.ZyCalcSplit)) {
+                bool canCheFen = "1".Equals(yaoPin.IsCanCheFen);
+                if (canCheFen || "1".Equals(yaoPin.ZyCalcSplit)) {
                     if ("0".Equals(yaoPin.TracingSplit)) {
-                        string view = flag ? "是否拆分" : "周转量是否拆分";
+                        string view = canCheFen ? "是否拆分" : "周转量是否拆分";
                         Messager?.Send(view + "锁为1,追溯码锁需为1", IconType.Error);
                         return;
                     }
