@@ -33,20 +33,20 @@ namespace BribeFen.TValidate
 
         private TRuleResult<T> Eq<T>(TRuleContext<T> context) where T : System.Collections.Generic.IDictionary<string, object>
         {
-            object obj;
+            object fieldValue;
 
-            var b1 = TryGetFieldValue(context, out obj);
+            var hasField = TryGetFieldValue(context, out fieldValue);
 
             // Parses the value's text, so true, "True" and "false" all work. A missing or
             // unparsable value fails the rule with null data.
-            var b2 = bool.TryParse(obj?.ToString(), out var val);
-            if (!b1 || !b2)
+            var isParsed = bool.TryParse(fieldValue?.ToString(), out var val);
+            if (!hasField || !isParsed)
             {
                 return TRuleResult<T>.New(this, context, null, false);
             }
 
-            var b = val == this.Value;
-            return TRuleResult<T>.New(this, context, val, b);
+            var isEqual = val == this.Value;
+            return TRuleResult<T>.New(this, context, val, isEqual);
         }
 
         public static BooleanRule Create(BribeFen.TValidate.TRuleValidation context, string ruleCode, string fieldType, string json)
