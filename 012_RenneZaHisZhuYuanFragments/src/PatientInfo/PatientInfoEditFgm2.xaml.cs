@@ -13,7 +13,7 @@ using RenneZa.Emr.Main.Fragments.BingLi;
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {
     /// <summary>
-    /// PatientInfoEditFgm.xaml 的交互逻辑
+    /// PatientInfoEditFgm2.xaml 的交互逻辑
     /// </summary>
     public partial class PatientInfoEditFgm2 : DialogFragmentModal
     {

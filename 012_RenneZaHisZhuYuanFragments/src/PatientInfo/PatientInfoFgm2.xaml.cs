@@ -6,7 +6,7 @@ using RenneZa.Common.Model.View;
 namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
 {
     /// <summary>
-    /// PatientInfoFgm.xaml 的交互逻辑
+    /// PatientInfoFgm2.xaml 的交互逻辑
     /// </summary>
     public partial class PatientInfoFgm2 : DialogFragmentModal
     {
