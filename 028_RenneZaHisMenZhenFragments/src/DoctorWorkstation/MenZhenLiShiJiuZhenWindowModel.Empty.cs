@@ -1,8 +1,0 @@
-using RenneZa.Common.Fragments;
-
-namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
-{
-    public partial class MenZhenLiShiJiuZhenWindowModel : ListViewModel<object>
-    {
-    }
-}
