@@ -97,69 +97,69 @@ namespace RenneZa.Common.Converter
 
 		protected bool ObjectLess(object value, object parameter)
 		{
-			string text = string.Format("{0}", value);
-			string text2 = string.Format("{0}", parameter);
-			long num;
-			long num2;
+			string valueText = string.Format("{0}", value);
+			string parameterText = string.Format("{0}", parameter);
+			long valueLong;
+			long parameterLong;
 			bool result;
-			decimal num3;
-			decimal num4;
-			DateTime dateTime;
-			DateTime dateTime2;
-			TimeSpan timeSpan;
-			TimeSpan timeSpan2;
+			decimal valueDecimal;
+			decimal parameterDecimal;
+			DateTime valueDate;
+			DateTime parameterDate;
+			TimeSpan valueTime;
+			TimeSpan parameterTime;
 			// Both sides must parse as the same kind, using the current culture. Long is tried
 			// first so whole numbers compare exactly, then decimal, DateTime and TimeSpan. If no
 			// kind fits both sides, the result is false.
-			if (long.TryParse(text, out num) && long.TryParse(text2, out num2))
+			if (long.TryParse(valueText, out valueLong) && long.TryParse(parameterText, out parameterLong))
 			{
 				// Offset is added to the value, never to the parameter, and is truncated toward
 				// zero here: value 4 with Offset 1.5 compares as 5.
-				result = (num + (long)this.Offset < num2);
+				result = (valueLong + (long)this.Offset < parameterLong);
 			}
-			else if (decimal.TryParse(text, out num3) && decimal.TryParse(text2, out num4))
+			else if (decimal.TryParse(valueText, out valueDecimal) && decimal.TryParse(parameterText, out parameterDecimal))
 			{
-				result = (num3 + this.Offset < num4);
+				result = (valueDecimal + this.Offset < parameterDecimal);
 			}
-			else if (DateTime.TryParse(text, out dateTime) && DateTime.TryParse(text2, out dateTime2))
+			else if (DateTime.TryParse(valueText, out valueDate) && DateTime.TryParse(parameterText, out parameterDate))
 			{
-				result = (this.OffsetDateTime(dateTime) < dateTime2);
+				result = (this.OffsetDateTime(valueDate) < parameterDate);
 			}
 			else
 			{
-				result = (TimeSpan.TryParse(text, out timeSpan) && TimeSpan.TryParse(text2, out timeSpan2) && this.OffsetTimeSpan(timeSpan) < timeSpan2);
+				result = (TimeSpan.TryParse(valueText, out valueTime) && TimeSpan.TryParse(parameterText, out parameterTime) && this.OffsetTimeSpan(valueTime) < parameterTime);
 			}
 			return result;
 		}
 
 		protected bool ObjectGreater(object value, object parameter)
 		{
-			string text = string.Format("{0}", value);
-			string text2 = string.Format("{0}", parameter);
-			long num;
-			long num2;
+			string valueText = string.Format("{0}", value);
+			string parameterText = string.Format("{0}", parameter);
+			long valueLong;
+			long parameterLong;
 			bool result;
-			decimal num3;
-			decimal num4;
-			DateTime dateTime;
-			DateTime dateTime2;
-			TimeSpan timeSpan;
-			TimeSpan timeSpan2;
-			if (long.TryParse(text, out num) && long.TryParse(text2, out num2))
+			decimal valueDecimal;
+			decimal parameterDecimal;
+			DateTime valueDate;
+			DateTime parameterDate;
+			TimeSpan valueTime;
+			TimeSpan parameterTime;
+			if (long.TryParse(valueText, out valueLong) && long.TryParse(parameterText, out parameterLong))
 			{
-				result = (num + (long)this.Offset > num2);
+				result = (valueLong + (long)this.Offset > parameterLong);
 			}
-			else if (decimal.TryParse(text, out num3) && decimal.TryParse(text2, out num4))
+			else if (decimal.TryParse(valueText, out valueDecimal) && decimal.TryParse(parameterText, out parameterDecimal))
 			{
-				result = (num3 + this.Offset > num4);
+				result = (valueDecimal + this.Offset > parameterDecimal);
 			}
-			else if (DateTime.TryParse(text, out dateTime) && DateTime.TryParse(text2, out dateTime2))
+			else if (DateTime.TryParse(valueText, out valueDate) && DateTime.TryParse(parameterText, out parameterDate))
 			{
-				result = (this.OffsetDateTime(dateTime) > dateTime2);
+				result = (this.OffsetDateTime(valueDate) > parameterDate);
 			}
 			else
 			{
-				result = (TimeSpan.TryParse(text, out timeSpan) && TimeSpan.TryParse(text2, out timeSpan2) && this.OffsetTimeSpan(timeSpan) > timeSpan2);
+				result = (TimeSpan.TryParse(valueText, out valueTime) && TimeSpan.TryParse(parameterText, out parameterTime) && this.OffsetTimeSpan(valueTime) > parameterTime);
 			}
 			return result;
 		}
@@ -175,43 +175,43 @@ namespace RenneZa.Common.Converter
 			}
 			else
 			{
-				string text = string.Format("{0}", value);
-				string text2 = string.Format("{0}", parameter);
-				long num;
-				long num2;
-				bool flag;
-				bool flag2;
-				decimal num3;
-				decimal num4;
-				DateTime dateTime;
-				DateTime dateTime2;
-				TimeSpan timeSpan;
-				TimeSpan timeSpan2;
-				if (long.TryParse(text, out num) && long.TryParse(text2, out num2))
+				string valueText = string.Format("{0}", value);
+				string parameterText = string.Format("{0}", parameter);
+				long valueLong;
+				long parameterLong;
+				bool valueBool;
+				bool parameterBool;
+				decimal valueDecimal;
+				decimal parameterDecimal;
+				DateTime valueDate;
+				DateTime parameterDate;
+				TimeSpan valueTime;
+				TimeSpan parameterTime;
+				if (long.TryParse(valueText, out valueLong) && long.TryParse(parameterText, out parameterLong))
 				{
-					result = (num + (long)this.Offset == num2);
+					result = (valueLong + (long)this.Offset == parameterLong);
 				}
-				else if (bool.TryParse(text, out flag) && bool.TryParse(text2, out flag2))
+				else if (bool.TryParse(valueText, out valueBool) && bool.TryParse(parameterText, out parameterBool))
 				{
-					result = (flag == flag2);
+					result = (valueBool == parameterBool);
 				}
-				else if (decimal.TryParse(text, out num3) && decimal.TryParse(text2, out num4))
+				else if (decimal.TryParse(valueText, out valueDecimal) && decimal.TryParse(parameterText, out parameterDecimal))
 				{
-					result = (num3 + this.Offset == num4);
+					result = (valueDecimal + this.Offset == parameterDecimal);
 				}
-				else if (DateTime.TryParse(text, out dateTime) && DateTime.TryParse(text2, out dateTime2))
+				else if (DateTime.TryParse(valueText, out valueDate) && DateTime.TryParse(parameterText, out parameterDate))
 				{
-					result = (this.OffsetDateTime(dateTime) == dateTime2);
+					result = (this.OffsetDateTime(valueDate) == parameterDate);
 				}
-				else if (TimeSpan.TryParse(text, out timeSpan) && TimeSpan.TryParse(text2, out timeSpan2))
+				else if (TimeSpan.TryParse(valueText, out valueTime) && TimeSpan.TryParse(parameterText, out parameterTime))
 				{
-					result = (this.OffsetTimeSpan(timeSpan) == timeSpan2);
+					result = (this.OffsetTimeSpan(valueTime) == parameterTime);
 				}
 				else
 				{
 					// This is the last resort when the two sides share no parsable kind: the texts
 					// are compared in the current culture, ignoring case.
-					result = string.Equals(text, text2, StringComparison.CurrentCultureIgnoreCase);
+					result = string.Equals(valueText, parameterText, StringComparison.CurrentCultureIgnoreCase);
 				}
 			}
 			return result;
