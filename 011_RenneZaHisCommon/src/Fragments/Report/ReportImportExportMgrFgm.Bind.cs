@@ -663,17 +663,17 @@ namespace RenneZa.His.Common.Fragments.Report{
             {
                 // Here the clipboard must hold another report's folder path. All three files are
                 // copied from it.
-                string str1 = File.ReadAllText(pasteString + "\\ReportContent.json");
-                this.Report.ReportContent = str1;
-                File.WriteAllText(this.Report.Path + "\\ReportContent.json", str1);
+                string reportContent = File.ReadAllText(pasteString + "\\ReportContent.json");
+                this.Report.ReportContent = reportContent;
+                File.WriteAllText(this.Report.Path + "\\ReportContent.json", reportContent);
 
-                string str2 = File.ReadAllText(pasteString + "\\Script.js");
-                this.Report.Script = str2;
-                File.WriteAllText(this.Report.Path+ "\\Script.js",str2);
+                string scriptText = File.ReadAllText(pasteString + "\\Script.js");
+                this.Report.Script = scriptText;
+                File.WriteAllText(this.Report.Path+ "\\Script.js",scriptText);
 
-                string str3 = File.ReadAllText(pasteString + "\\QueryConf.json");
-                this.Report.QueryConf = str3;
-                File.WriteAllText(this.Report.Path + "\\QueryConf.json", str3);
+                string queryConf = File.ReadAllText(pasteString + "\\QueryConf.json");
+                this.Report.QueryConf = queryConf;
+                File.WriteAllText(this.Report.Path + "\\QueryConf.json", queryConf);
                 this.ShowSuccessMsg("粘贴替换成功！");
             }
         }
@@ -754,17 +754,17 @@ namespace RenneZa.His.Common.Fragments.Report{
             if (!(obj is CopyFromModel item) || item == null) return;
             string path = item.CopyFrom; 
 
-            string str1 = File.ReadAllText(path + "\\ReportContent.json");
-            this.Report.ReportContent = str1;
-            File.WriteAllText(this.Report.Path + "\\ReportContent.json", str1);
+            string reportContent = File.ReadAllText(path + "\\ReportContent.json");
+            this.Report.ReportContent = reportContent;
+            File.WriteAllText(this.Report.Path + "\\ReportContent.json", reportContent);
 
-            string str2 = File.ReadAllText(path + "\\Script.js");
-            this.Report.Script = str2;
-            File.WriteAllText(this.Report.Path + "\\Script.js", str2);
+            string scriptText = File.ReadAllText(path + "\\Script.js");
+            this.Report.Script = scriptText;
+            File.WriteAllText(this.Report.Path + "\\Script.js", scriptText);
 
-            string str3 = File.ReadAllText(path + "\\QueryConf.json");
-            this.Report.QueryConf = str3;
-            File.WriteAllText(this.Report.Path + "\\QueryConf.json", str3);
+            string queryConf = File.ReadAllText(path + "\\QueryConf.json");
+            this.Report.QueryConf = queryConf;
+            File.WriteAllText(this.Report.Path + "\\QueryConf.json", queryConf);
             this.ShowSuccessMsg("报表复制成功：" + path+"!");
         }
     }
