@@ -143,22 +143,22 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 					dictionary["CYZD_FLAG"] = obj?.flag;
 					// A flag that is missing from chu_yuan_result_map throws here.
 					dictionary["CYZD_FLAG_NAME"] = (string.IsNullOrEmpty(obj?.flag) ? "无" : chu_yuan_result_map[obj?.flag]);
-					List<dynamic> list6 = source.FindAll((dynamic x) => x.cxzd == 0);
+					List<dynamic> otherDiagnoses = source.FindAll((dynamic x) => x.cxzd == 0);
 					// Only the first 15 other diagnoses are written, and the rest are dropped.
-					int num2 = ((list6.Count() <= 15) ? list6.Count : 15);
-					for (int l = 0; l < num2; l++)
+					int otherDiagnosisCount = ((otherDiagnoses.Count() <= 15) ? otherDiagnoses.Count : 15);
+					for (int l = 0; l < otherDiagnosisCount; l++)
 					{
-						dictionary[$"QTZD_CONTENT_{l + 1}"] = list6[l].content;
-						dictionary[$"QTZD_ICD10_{l + 1}"] = list6[l].icd10;
-						dictionary[$"QTZD_FLAG_{l + 1}"] = list6[l].flag;
+						dictionary[$"QTZD_CONTENT_{l + 1}"] = otherDiagnoses[l].content;
+						dictionary[$"QTZD_ICD10_{l + 1}"] = otherDiagnoses[l].icd10;
+						dictionary[$"QTZD_FLAG_{l + 1}"] = otherDiagnoses[l].flag;
 					}
 				}
 				List<dynamic> source2 = ((list3 == null) ? null : list3.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
 				if (source2 != null && source2.Count() > 0)
 				{
 					// Only the first 7 surgeries are written.
-					int num3 = ((source2.Count() <= 7) ? source2.Count : 7);
-					for (int m = 0; m < num3; m++)
+					int surgeryCount = ((source2.Count() <= 7) ? source2.Count : 7);
+					for (int m = 0; m < surgeryCount; m++)
 					{
 						dictionary[$"SSSZ_CODE_{m + 1}"] = source2[m].code;
 						dictionary[$"SSSZ_CONTENT_{m + 1}"] = source2[m].content;
