@@ -31,12 +31,12 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     var picker = new PatientBLDocListFgm();
                     picker.Model.LoadData(type, Common.DocToSignGangWeiFilter);
 
-                    bool? flag1 = new FragmentDialog(picker, Application.Current.MainWindow).ShowDialog();
+                    bool? signConfirmed = new FragmentDialog(picker, Application.Current.MainWindow).ShowDialog();
 
 
                     // ShowDialog returns bool?. Closing the window gives null or false, and both
                     // count as cancel, with nothing sent.
-                    if (flag1 != true) return true;
+                    if (signConfirmed != true) return true;
 
                     string docs = "";
                     string alertDocs = "";
@@ -83,9 +83,9 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     var picker2 = new PatientBLDocListFgm();
                     picker2.Model.LoadData(type, Common.ShowDocToCancelSignFilter);
 
-                    bool? flag2 = new FragmentDialog(picker2, Application.Current.MainWindow).ShowDialog();
+                    bool? cancelSignConfirmed = new FragmentDialog(picker2, Application.Current.MainWindow).ShowDialog();
 
-                    if (flag2 != true) return true;
+                    if (cancelSignConfirmed != true) return true;
 
                     string docs1 = "";
                     string alertDocs1 = "";
@@ -123,9 +123,9 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     var picker3 = new PatientBLDocListFgm();
                     picker3.Model.LoadData(type, Common.ShowDocToAuditFilter);
 
-                    bool? flag3 = new FragmentDialog(picker3, Application.Current.MainWindow).ShowDialog();
+                    bool? auditConfirmed = new FragmentDialog(picker3, Application.Current.MainWindow).ShowDialog();
 
-                    if (flag3 != true) return true;
+                    if (auditConfirmed != true) return true;
 
                     string docs3 = "";
                     string alertDocs3 = "";
@@ -165,9 +165,9 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     var picker4 = new PatientBLDocListFgm();
                     picker4.Model.LoadData(type, Common.ShowDocToCancelAuditFilter);
 
-                    bool? flag4 = new FragmentDialog(picker4, Application.Current.MainWindow).ShowDialog();
+                    bool? cancelAuditConfirmed = new FragmentDialog(picker4, Application.Current.MainWindow).ShowDialog();
 
-                    if (flag4 != true) return true;
+                    if (cancelAuditConfirmed != true) return true;
 
                     string docs4 = "";
                     string alertDocs4 = "";

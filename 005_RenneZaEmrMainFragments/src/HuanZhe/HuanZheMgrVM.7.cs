@@ -204,8 +204,8 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     {
                         break;
                     }
-                    var flag4 = dlg4.Model.SelectedDataItem;
-                    if (flag4 == null)
+                    var moveTargetType = dlg4.Model.SelectedDataItem;
+                    if (moveTargetType == null)
                     {
                         ShowErrorMsg("您没有选择目标病历类型", IconType.Info);
                         return true;
@@ -213,7 +213,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                     // A confirmation is asked when the target directory's doctor flag does not
                     // match the user's post: post 3 for a doctor-enabled target, post 2 otherwise.
-                    if (flag4.AllowDoctor)
+                    if (moveTargetType.AllowDoctor)
                     {
                         if (His.his.DoctorPostId == 3)
                         {
@@ -236,7 +236,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                     // The directory id is sent as a string, matching the other record-id
                     // parameters of this call.
-                    await CaseInfoApi.Move(doc.Patient.Id, doc.Id, flag4.DirId.ToString());
+                    await CaseInfoApi.Move(doc.Patient.Id, doc.Id, moveTargetType.DirId.ToString());
                     await LoadData(doc.Patient);
                     break;
                 case "另存为模板":
@@ -253,8 +253,8 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     {
                         break;
                     }
-                    var flag5 = dlg5.Model.SelectedDataItem;
-                    if (flag5 == null)
+                    var templateTargetType = dlg5.Model.SelectedDataItem;
+                    if (templateTargetType == null)
                     {
                         ShowErrorMsg("您没有选择目标病历类型", IconType.Info);
                         return true;
@@ -277,7 +277,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                     // Uses the same post-versus-target check as moving, applied to template
                     // directories.
-                    if (flag5.AllowDoctor)
+                    if (templateTargetType.AllowDoctor)
                     {
                         if (His.his.DoctorPostId == 3)
                         {
@@ -300,7 +300,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 
                     // The quality-control setting is sent as 1 or 0. The hospital code comes from
                     // the session rather than the patient.
-                    await CaseInfoApi.SaveAs(His.his.HospitalCode, doc.Patient.Id, doc.Id, flag5.DirId, title5, Commons.EmrCommon.IsQualityControlEnable ? 1 : 0);
+                    await CaseInfoApi.SaveAs(His.his.HospitalCode, doc.Patient.Id, doc.Id, templateTargetType.DirId, title5, Commons.EmrCommon.IsQualityControlEnable ? 1 : 0);
                     await LoadData(doc.Patient);
                     break;
             }
