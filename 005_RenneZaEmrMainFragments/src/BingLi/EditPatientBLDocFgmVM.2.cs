@@ -424,11 +424,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             EmrVM.BeginUpdateView();
             EmrVM.PositionCaret(position: EmrVM.EmrView.DataRowFirstOffset()); //从开头地方插入
-            foreach (object obj2 in objList)
+            foreach (object yiJiItem in objList)
             {
-                if (obj2 is Yibao)
+                if (yiJiItem is Yibao)
                 {
-                    Yibao model = (Yibao)obj2;
+                    Yibao model = (Yibao)yiJiItem;
                     List<string> mainValues = getValuesFromList(new object[]{ YiBaoManager.GetLevelAdmCTxt(model.AdmValidCodeData), /* 医保等级 */
                 getYiBaoNoLabel(model)});
                     EmrVM.InsertDeGroup($"MR03_{model.Id}", "D80", "", mainValues);
@@ -449,9 +449,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         }
                     }
                 }
-                else if (obj2 is RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.EmrSettleInfo)
+                else if (yiJiItem is RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.EmrSettleInfo)
                 {
-                    var model = (RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.EmrSettleInfo)obj2;
+                    var model = (RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.EmrSettleInfo)yiJiItem;
                     EmrVM.InsertDeGroup($"MR03_{model.SettleID}", "D80", "", new List<string>() { "诊间支付结算发票信息" });
                     // The last column joins the visit date as yyyyMMdd, the literal "00000" and
                     // the settle time as HHmmss, so it is always 8 + 5 + 6 = 19 characters. The
@@ -460,7 +460,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 else
                 {
-                    List<object> valueList = (List<object>)obj2;
+                    List<object> valueList = (List<object>)yiJiItem;
                     string operationId = valueList[0]?.ToString();
                     var beForeOpInfo = valueList[1] as RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.BeForeOpInfo;
                     List<string> mainValues = getValuesFromList(new object[]{operationId, YiJiFormat.TryGetValue(operationId, out string value) ? value : beForeOpInfo.OpName, beForeOpInfo.OpDate.ToStr("yyyy-MM-dd"),
@@ -548,14 +548,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 if (EmrVM.Document.IsHistory)
                 {
                     List<string> strYibaoNos = YiBaoManager.YiBaoFormat("医保编号：{0} ");
-                    foreach (object obj2 in objList)
+                    foreach (object yiJiItem in objList)
                     {
-                        if (!(obj2 is Yibao))
+                        if (!(yiJiItem is Yibao))
                         {
                             continue;
                         }
 
-                        Yibao yiBao = (Yibao)obj2;
+                        Yibao yiBao = (Yibao)yiJiItem;
                         string strYibaoNo = "";
                         if (!YiBaoManager.IsLongExpenseInfo(yiBao))
                         {
@@ -585,14 +585,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             }
                         }
                     }
-                    foreach (object obj2 in objList)
+                    foreach (object yiJiItem in objList)
                     {
-                        if (!(obj2 is List<object>))
+                        if (!(yiJiItem is List<object>))
                         {
                             continue;
                         }
 
-                        List<object> valueList = (List<object>)obj2;
+                        List<object> valueList = (List<object>)yiJiItem;
                         string operationId = valueList[0].ToString();
 
                         RenneZa.Emr.WebApiClient.HttpApi.Apis.Models.V2.BeForeOpInfo beForeOpInfo = null;
