@@ -230,9 +230,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             List<CachedBaseDict> list = HisLocalCacheUtil.LoadBaseDict(DictCode.NursingLevel);
             list?.Insert(0, empty);
             HuLiLevelList = list?.ToDictionary((CachedBaseDict k) => k.Id, (CachedBaseDict v) => v.Name) ?? new Dictionary<string, string> { { "", "--请选择--" } };
-            List<CachedBaseDict> list2 = HisLocalCacheUtil.LoadBaseDict(DictCode.Conscious);
-            list2?.Insert(0, empty);
-            SensesList = list2?.ToDictionary((CachedBaseDict k) => k.Id, (CachedBaseDict v) => v.Name) ?? new Dictionary<string, string> { { "", "--请选择--" } };
+            List<CachedBaseDict> consciousList = HisLocalCacheUtil.LoadBaseDict(DictCode.Conscious);
+            consciousList?.Insert(0, empty);
+            SensesList = consciousList?.ToDictionary((CachedBaseDict k) => k.Id, (CachedBaseDict v) => v.Name) ?? new Dictionary<string, string> { { "", "--请选择--" } };
             SensesLevelMap = new Dictionary<string, string>
             {
                 { "1", "清醒" },
@@ -243,14 +243,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             List<CachedBaseDict> skinList = HisLocalCacheUtil.LoadBaseDict(DictCode.SkinStatus);
             // Skin status has no placeholder and is ordered by Id.
             SkinStatusMap = skinList?.OrderBy((CachedBaseDict s) => s.Id).ToDictionary((CachedBaseDict k) => (object)k.Id, (CachedBaseDict v) => (object)v.Name);
-            List<CachedBaseDict> list3 = HisLocalCacheUtil.LoadBaseDict(DictCode.TiWei);
-            list3?.Insert(0, empty);
-            TiWeiList = list3?.ToDictionary((CachedBaseDict k) => k.Id, (CachedBaseDict v) => v.Name) ?? new Dictionary<string, string> { { "", "--请选择--" } };
+            List<CachedBaseDict> postureList = HisLocalCacheUtil.LoadBaseDict(DictCode.TiWei);
+            postureList?.Insert(0, empty);
+            TiWeiList = postureList?.ToDictionary((CachedBaseDict k) => k.Id, (CachedBaseDict v) => v.Name) ?? new Dictionary<string, string> { { "", "--请选择--" } };
             string html = "<table border=\"0\" align=\"center\" style=\"font-size:30px;font-family:仿宋;width:100%\">\n";
             // Skip(1) drops the placeholder so it does not print in the legend.
             html = html + "    " + ListToString(list.Skip(1), "\n\t\t") + "\n";
-            html = html + "    " + ListToString(list2.Skip(1), "\n\t\t") + "\n";
-            html = html + "    " + ListToString(list3.Skip(1), "\n\t\t") + "\n";
+            html = html + "    " + ListToString(consciousList.Skip(1), "\n\t\t") + "\n";
+            html = html + "    " + ListToString(postureList.Skip(1), "\n\t\t") + "\n";
             // Not skipped, because this list has no placeholder.
             html = html + "    " + ListToString(skinList, "\n\t\t") + "\n";
             PrintDomainString = html;
