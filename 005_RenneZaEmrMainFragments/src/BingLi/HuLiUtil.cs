@@ -267,7 +267,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
 
 
-            var str1 = str??"";
+            var splicedText = str??"";
             // Spans are spliced from last to first, so the Match indexes of earlier spans, taken
             // on the unchanged text, still point at the right place after later spans change
             // length.
@@ -278,16 +278,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 string value = listObjs[i].Value;
                
 
-                string start = str1.Substring(0, index1.Index);
-                string end = str1.Substring(index2.Index + 4);
+                string start = splicedText.Substring(0, index1.Index);
+                string end = splicedText.Substring(index2.Index + 4);
 
-                str1 = start +value + end;
+                splicedText = start +value + end;
             }
 
 
            
 
-            return str1;
+            return splicedText;
         }
 
 
