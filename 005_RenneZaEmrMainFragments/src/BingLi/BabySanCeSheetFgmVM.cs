@@ -584,11 +584,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             var date = AddDate?.ToString("yyyy-MM-dd");
             // A date already in the list is selected instead of being added twice.
-            object obj1 = DateList?.Find(d => { return date.Equals(d.NurseDate); });
-            if (obj1 != null)
+            object existingDate = DateList?.Find(d => { return date.Equals(d.NurseDate); });
+            if (existingDate != null)
             {
                 ShowErrorMsg("已存在测量日期【" + date + "】不能重复添加", IconType.Error);
-                SelectedDate = obj1;
+                SelectedDate = existingDate;
                 return;
             }
 
