@@ -253,16 +253,16 @@ namespace RenneZa.Common.Util.CardReader.Plug
 			idCardInfo.Address = Encoding.Unicode.GetString(array, 52, 70).Trim();
 			idCardInfo.IDC = Encoding.Unicode.GetString(array, 122, 36).Trim();
 			idCardInfo.RegOrg = Encoding.Unicode.GetString(array, 158, 30).Trim();
-			string text2 = Encoding.Unicode.GetString(array, 188, array.GetLength(0) - 188).Trim();
+			string validPeriod = Encoding.Unicode.GetString(array, 188, array.GetLength(0) - 188).Trim();
 
-			idCardInfo.StartDate = Convert.ToDateTime(text2.Substring(0, 4) + "-" + text2.Substring(4, 2) + "-" + text2.Substring(6, 2));
+			idCardInfo.StartDate = Convert.ToDateTime(validPeriod.Substring(0, 4) + "-" + validPeriod.Substring(4, 2) + "-" + validPeriod.Substring(6, 2));
 
 			// The first 8 characters are the start date. The rest is either the end date or 长期.
-			text2 = text2.Substring(8);
+			validPeriod = validPeriod.Substring(8);
 
-			if (text2.Trim() != "长期")
+			if (validPeriod.Trim() != "长期")
 			{
-				idCardInfo.EndDate = Convert.ToDateTime(text2.Substring(0, 4) + "-" + text2.Substring(4, 2) + "-" + text2.Substring(6, 2));
+				idCardInfo.EndDate = Convert.ToDateTime(validPeriod.Substring(0, 4) + "-" + validPeriod.Substring(4, 2) + "-" + validPeriod.Substring(6, 2));
 			}
 			else
 			{
