@@ -94,16 +94,16 @@ namespace RenneZa.Common.Util.CardReader.Plug
 		/// </summary>
 		public void Init(int port = 0, int isOpenEdzi = 1)
 		{
-			bool flag = false;
+			bool isOpened = false;
 			for (int i = 1001; i <= 1016; i++)
 			{
 				if (CVR_InitComm(i) == 1)
 				{
-					flag = true;
+					isOpened = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!isOpened)
 			{
 				// Closing before throwing releases any partial state in the library.
 				CloseConnect();
@@ -132,62 +132,62 @@ namespace RenneZa.Common.Util.CardReader.Plug
 
 		private IdCardInfo ReadData()
 		{
-			// Each field has its own zero-filled 128-byte buffer. num is passed by ref and may be
+			// Each field has its own zero-filled 128-byte buffer. length is passed by ref and may be
 			// overwritten, so it is reset to the buffer size before every call.
-			byte[] array = new byte[128];
-			int num = 128;
-			GetPeopleName(ref array[0], ref num);
+			byte[] nameBytes = new byte[128];
+			int length = 128;
+			GetPeopleName(ref nameBytes[0], ref length);
 
-			byte[] array2 = new byte[128];
-			num = 128;
-			GetPeopleChineseName(ref array2[0], ref num);
+			byte[] chineseNameBytes = new byte[128];
+			length = 128;
+			GetPeopleChineseName(ref chineseNameBytes[0], ref length);
 
-			byte[] array3 = new byte[128];
-			num = 128;
-			GetPeopleIDCode(ref array3[0], ref num);
+			byte[] idCodeBytes = new byte[128];
+			length = 128;
+			GetPeopleIDCode(ref idCodeBytes[0], ref length);
 
-			byte[] array4 = new byte[128];
-			num = 128;
-			GetPeopleNation(ref array4[0], ref num);
-			byte[] array5 = new byte[128];
-			num = 128;
-			GetNationCode(ref array5[0], ref num);
+			byte[] nationBytes = new byte[128];
+			length = 128;
+			GetPeopleNation(ref nationBytes[0], ref length);
+			byte[] nationCodeBytes = new byte[128];
+			length = 128;
+			GetNationCode(ref nationCodeBytes[0], ref length);
 
-			byte[] array6 = new byte[128];
-			num = 128;
-			GetStartDate(ref array6[0], ref num);
+			byte[] startDateBytes = new byte[128];
+			length = 128;
+			GetStartDate(ref startDateBytes[0], ref length);
 
-			byte[] array7 = new byte[128];
-			num = 128;
-			GetPeopleBirthday(ref array7[0], ref num);
+			byte[] birthdayBytes = new byte[128];
+			length = 128;
+			GetPeopleBirthday(ref birthdayBytes[0], ref length);
 
-			byte[] array8 = new byte[128];
-			num = 128;
-			GetPeopleAddress(ref array8[0], ref num);
+			byte[] addressBytes = new byte[128];
+			length = 128;
+			GetPeopleAddress(ref addressBytes[0], ref length);
 
-			byte[] array9 = new byte[128];
-			num = 128;
-			GetEndDate(ref array9[0], ref num);
+			byte[] endDateBytes = new byte[128];
+			length = 128;
+			GetEndDate(ref endDateBytes[0], ref length);
 
-			byte[] array10 = new byte[128];
-			num = 128;
-			GetDepartment(ref array10[0], ref num);
+			byte[] departmentBytes = new byte[128];
+			length = 128;
+			GetDepartment(ref departmentBytes[0], ref length);
 
-			byte[] array11 = new byte[128];
-			num = 128;
-			GetPeopleSex(ref array11[0], ref num);
+			byte[] sexBytes = new byte[128];
+			length = 128;
+			GetPeopleSex(ref sexBytes[0], ref length);
 
-			bool flag = true;
-			byte[] array12 = new byte[32];
+			bool isNotHuaQiao = true;
+			byte[] certTypeBytes = new byte[32];
 
-			num = 32;
-			GetCertType(ref array12[0], ref num);
+			length = 32;
+			GetCertType(ref certTypeBytes[0], ref length);
 			// When the certificate type contains 华侨, the Chinese-name field is used for Name, and
 			// NationCName, Address and NationCode are left unset.
-			string text = Encoding.GetEncoding("GB2312").GetString(array12);
-			if (text.IndexOf( "华侨") != -1)
+			string certType = Encoding.GetEncoding("GB2312").GetString(certTypeBytes);
+			if (certType.IndexOf( "华侨") != -1)
 			{
-				flag = false;
+				isNotHuaQiao = false;
 			}
 
 			IdCardInfo idCardInfo = new IdCardInfo();
@@ -195,45 +195,45 @@ namespace RenneZa.Common.Util.CardReader.Plug
 
 			// Fields are GB2312 bytes padded with zeros. The padding is stripped before trimming.
 			Encoding encoding = Encoding.GetEncoding("GB2312");
-			string text2 = encoding.GetString(array11).Replace("\0", "").Trim();
+			string sexText = encoding.GetString(sexBytes).Replace("\0", "").Trim();
 
 			// Any sex text other than 男, including empty, maps to code "2".
-			idCardInfo.SexCode = ((text2 == "男") ? "1" : "2");
-			idCardInfo.SexCName = text2;
+			idCardInfo.SexCode = ((sexText == "男") ? "1" : "2");
+			idCardInfo.SexCName = sexText;
 
 
-			string text3 = encoding.GetString(array7).Replace("\0", "").Trim();
+			string birthdayText = encoding.GetString(birthdayBytes).Replace("\0", "").Trim();
 			// "19900115" becomes "1990-01-15". Text that is too short or malformed makes Substring
 			// or Convert.ToDateTime throw.
-			idCardInfo.Birth = Convert.ToDateTime(text3.Substring(0, 4) + "-" + text3.Substring(4, 2) + "-" + text3.Substring(6));
+			idCardInfo.Birth = Convert.ToDateTime(birthdayText.Substring(0, 4) + "-" + birthdayText.Substring(4, 2) + "-" + birthdayText.Substring(6));
 
-			idCardInfo.IDC = encoding.GetString(array3).Replace("\0", "").Trim();
-			idCardInfo.RegOrg = encoding.GetString(array10).Replace("\0", "").Trim();
-			if (flag)
+			idCardInfo.IDC = encoding.GetString(idCodeBytes).Replace("\0", "").Trim();
+			idCardInfo.RegOrg = encoding.GetString(departmentBytes).Replace("\0", "").Trim();
+			if (isNotHuaQiao)
 			{
-				idCardInfo.Name = encoding.GetString(array).Replace("\0", "").Trim();
-				idCardInfo.NationCName = encoding.GetString(array4).Replace("\0", "").Trim();
-				idCardInfo.Address = encoding.GetString(array8).Replace("\0", "").Trim();
+				idCardInfo.Name = encoding.GetString(nameBytes).Replace("\0", "").Trim();
+				idCardInfo.NationCName = encoding.GetString(nationBytes).Replace("\0", "").Trim();
+				idCardInfo.Address = encoding.GetString(addressBytes).Replace("\0", "").Trim();
 				// NationCode is filled only when the certificate type text is blank after
 				// trimming.
-				if (string.IsNullOrEmpty(text?.Trim()))
+				if (string.IsNullOrEmpty(certType?.Trim()))
 				{
-					idCardInfo.NationCode = encoding.GetString(array5).Replace("\0", "").Trim();
+					idCardInfo.NationCode = encoding.GetString(nationCodeBytes).Replace("\0", "").Trim();
 				}
 			}
 			else
 			{
-				idCardInfo.Name = encoding.GetString(array2).Replace("\0", "").Trim();
+				idCardInfo.Name = encoding.GetString(chineseNameBytes).Replace("\0", "").Trim();
 			}
-			string text4 = encoding.GetString(array6).Replace("\0", "").Trim();
-			idCardInfo.StartDate = Convert.ToDateTime(text4.Substring(0, 4) + "-" + text4.Substring(4, 2) + "-" + text4.Substring(6, 2));
+			string startDateText = encoding.GetString(startDateBytes).Replace("\0", "").Trim();
+			idCardInfo.StartDate = Convert.ToDateTime(startDateText.Substring(0, 4) + "-" + startDateText.Substring(4, 2) + "-" + startDateText.Substring(6, 2));
 
-			string text5 = encoding.GetString(array9).Replace("\0", "").Trim();
+			string endDateText = encoding.GetString(endDateBytes).Replace("\0", "").Trim();
 			// 长期 (long-term) becomes DateTime.MaxValue. Any other value must be yyyyMMdd or
 			// parsing throws.
-			if (!"长期".Equals(text5))
+			if (!"长期".Equals(endDateText))
 			{
-				idCardInfo.EndDate = Convert.ToDateTime(text5.Substring(0, 4) + "-" + text5.Substring(4, 2) + "-" + text5.Substring(6, 2));
+				idCardInfo.EndDate = Convert.ToDateTime(endDateText.Substring(0, 4) + "-" + endDateText.Substring(4, 2) + "-" + endDateText.Substring(6, 2));
 			}
 			else
 			{
