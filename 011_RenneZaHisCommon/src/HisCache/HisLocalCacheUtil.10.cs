@@ -25,14 +25,14 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         public async static Task<int> InitCache(bool loadCache, bool loadKuCun, List<object> initDatas)
         {
-            int num = 0;
+            int loadedCount = 0;
             try
             {
                 //维护医院强制同步缓存
                 if (SysConstant.WeiHuHospitalName.Equals(His.his.HospitalName) && !His.his.UserAccount.Equals(SysConstant.AdminUser))
                 {
                     HisLocalCacheUtil.IsInitComplete = true;
-                    return num;
+                    return loadedCount;
                 }
                 List<object> list;
                 if (loadCache)
@@ -55,7 +55,7 @@ namespace RenneZa.His.Common.HisCache
                                     continue;
                                 }
                                 int tableDownNum = await CheckDateAndDown(key, myKcList, initDatas);
-                                num += tableDownNum;
+                                loadedCount += tableDownNum;
                             }
                             else
                             {
@@ -66,7 +66,7 @@ namespace RenneZa.His.Common.HisCache
                                     continue;
                                 }
                                 int tableDownNum = await CheckDateAndDown(key, myKcList, initDatas);
-                                num += tableDownNum;
+                                loadedCount += tableDownNum;
                             }
                         }
                         catch (Exception ex)
@@ -78,12 +78,12 @@ namespace RenneZa.His.Common.HisCache
                     // EmptyDataLoadMap are also skipped when loadKuCun is set without initDatas.
                     if (!(loadKuCun && !(initDatas?.Count > 0)))
                     {
-                        foreach (KeyValuePair<string, object> item2 in LocalDbCacheHelper.EmptyDataLoadMap)
+                        foreach (KeyValuePair<string, object> emptyTable in LocalDbCacheHelper.EmptyDataLoadMap)
                         {
                             try
                             {
-                                int tableDownNum = await CheckDateAndDown(item2.Key, myKcList, initDatas);
-                                num += tableDownNum;
+                                int tableDownNum = await CheckDateAndDown(emptyTable.Key, myKcList, initDatas);
+                                loadedCount += tableDownNum;
                             }
                             catch (Exception ex2)
                             {
@@ -99,16 +99,16 @@ namespace RenneZa.His.Common.HisCache
                     // A null result becomes an empty list, so the cache is cleared rather than
                     // left holding stale rows.
                     list = lieBie ?? new List<object>();
-                    foreach (object item3 in list)
+                    foreach (object mzKuCun in list)
                     {
-                        HisLocalCacheUtil.MzKuCunCacheDatas.Add(item3);
+                        HisLocalCacheUtil.MzKuCunCacheDatas.Add(mzKuCun);
                     }
                     List<object> lieBieHj = LoadTableData("FBM_YiLiaoLeiBie_Hj", null, "");
                     HisLocalCacheUtil.MzHjKuCunCacheDatas.Clear();
                     list = (lieBieHj ?? new List<object>());
-                    foreach (object item4 in list)
+                    foreach (object mzHjKuCun in list)
                     {
-                        HisLocalCacheUtil.MzHjKuCunCacheDatas.Add(item4);
+                        HisLocalCacheUtil.MzHjKuCunCacheDatas.Add(mzHjKuCun);
                     }
                     List<object> leiBieZy = LoadTableData("FBM_YiLiaoLeiBie_Zy", null, "");
                     HisLocalCacheUtil.ZyKuCunCacheDatas.Clear();
@@ -117,9 +117,9 @@ namespace RenneZa.His.Common.HisCache
                         leiBieZy = new List<object>();
                     }
                     list = leiBieZy;
-                    foreach (object item5 in list)
+                    foreach (object zyKuCun in list)
                     {
-                        HisLocalCacheUtil.ZyKuCunCacheDatas.Add(item5);
+                        HisLocalCacheUtil.ZyKuCunCacheDatas.Add(zyKuCun);
                     }
                 }
                 if (loadKuCun || SysConstant.IsControlKuFang)
@@ -139,9 +139,9 @@ namespace RenneZa.His.Common.HisCache
                         matchList = new List<object>();
                     }
                     list = matchList;
-                    foreach (object item6 in list)
+                    foreach (object ybMatch in list)
                     {
-                        HisLocalCacheUtil.YbMatchCacheDatas.Add(item6);
+                        HisLocalCacheUtil.YbMatchCacheDatas.Add(ybMatch);
                     }
                 }
                 // Offline mode skips the server time span and the retry of failed tables.
@@ -152,26 +152,26 @@ namespace RenneZa.His.Common.HisCache
                     List<object> errorDatas = LocalDbCacheHelper.LoadErrorDatas(false);
                     if (errorDatas?.Count > 0)
                     {
-                        foreach (object item7 in errorDatas)
+                        foreach (object errorData in errorDatas)
                         {
-                            dynamic qyTable4 = item7;
+                            dynamic errorTable = errorData;
                             // This retry has no per-table catch, so one failure here ends the
                             // method with 0.
-                            await HisLocalCacheUtil.DownLoadTableData(false, qyTable4.TableName, qyTable4.Ids, false);
+                            await HisLocalCacheUtil.DownLoadTableData(false, errorTable.TableName, errorTable.Ids, false);
                             // Each retried table is stamped with the same server span.
-                            HisLocalCacheUtil.DbCacheSpan(qyTable4.TableName, remoteCacheSpan);
+                            HisLocalCacheUtil.DbCacheSpan(errorTable.TableName, remoteCacheSpan);
                         }
                     }
                 }
                 // If nothing was downloaded, the order cache sizes are reported instead; for
                 // example, 10 + 5 + 3 gives 18.
-                num = ((num != 0) ? num : (HisLocalCacheUtil.MzYiZhuCacheDatas.Count + HisLocalCacheUtil.MzHjYzCacheDatas.Count + HisLocalCacheUtil.ZyYiZhuCacheDatas.Count));
+                loadedCount = ((loadedCount != 0) ? loadedCount : (HisLocalCacheUtil.MzYiZhuCacheDatas.Count + HisLocalCacheUtil.MzHjYzCacheDatas.Count + HisLocalCacheUtil.ZyYiZhuCacheDatas.Count));
             }
             catch (Exception)
             {
                 return 0;
             }
-            return num;
+            return loadedCount;
         }
     }
 }
