@@ -222,8 +222,8 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 this.Pop.Location.Left = 100.0;
                 this.Pop.Location.Top = 10.0;
                 this.Fragment = new DepNew3(this.Provider);
-                DepNew3 item2 = Fragment as DepNew3;
-                item2.model.Columns.Add(new Column
+                DepNew3 depFragment = Fragment as DepNew3;
+                depFragment.model.Columns.Add(new Column
                 {
                     Default = "",
                     Name = "YZQZ_ID",
@@ -233,12 +233,12 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 // controls are hidden.
                 if (ZyAdviceBase.ZYState != 1)
                 {
-                    item2.IsReadOnly = true;
-                    item2.model.Command.Visibility = false;
-                    item2.ViewMenu.Visibility = false;
-                    item2.ViewPrintLabel.Visibility = false;
+                    depFragment.IsReadOnly = true;
+                    depFragment.model.Command.Visibility = false;
+                    depFragment.ViewMenu.Visibility = false;
+                    depFragment.ViewPrintLabel.Visibility = false;
                 }
-                item2.model.PageSize = 100;
+                depFragment.model.PageSize = 100;
                 object formValues = new
                 {
                     FISSION_ID = plan.GetValue2("Id"),
@@ -254,10 +254,10 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                     DEPT_EN_item = "LIS",
                     YLFYID_item="LIS"
                 };
-                item2.Filter = formValues;
+                depFragment.Filter = formValues;
 
-                item2.PageTitle = "placeholder";
-                this.Pop.Child = item2;
+                depFragment.PageTitle = "placeholder";
+                this.Pop.Child = depFragment;
                 // Closing the popup switches the page back with PageSwitch(0, 0, 0).
                 this.Pop.Closed = delegate (object param)
                 {
