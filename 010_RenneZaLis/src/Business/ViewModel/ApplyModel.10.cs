@@ -237,9 +237,9 @@ namespace RenneZa.Lis.Business.ViewModel
                 IsBatchOpt = false;
                 // Only orders that were saved and placed in the list are removed from the pending
                 // list.
-                foreach (HisApplyInfo item2 in appliedItems)
+                foreach (HisApplyInfo appliedItem in appliedItems)
                 {
-                    NeedApplyModel.NeedApplyDatas.Remove(item2);
+                    NeedApplyModel.NeedApplyDatas.Remove(appliedItem);
                 }
                 Messager?.Success($"自动申请成功{successCount}条");
             }
