@@ -213,8 +213,8 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                             {
                                 if (doc.DirId == dir.DirId)
                                 {
-                                    BingLiDocNode item11 = new BingLiDocNode(doc, patient, docType, "BlankD");
-                                    docType.Children.Add(item11);
+                                    BingLiDocNode docNode = new BingLiDocNode(doc, patient, docType, "BlankD");
+                                    docType.Children.Add(docNode);
                                 }
                             }
                         }
