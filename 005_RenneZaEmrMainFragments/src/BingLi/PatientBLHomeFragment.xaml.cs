@@ -77,9 +77,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             placeholderDoctor.UserName = cachedDoctor1.Name;
             keShiDoctors.Insert(0, placeholderDoctor);
             KeShiDoctorList = keShiDoctors.ToDictionary<dynamic, long, string>((dynamic p) => p.ID, (dynamic p) => p.UserName);
-            List<CachedBaseDict> list2 = HisLocalCacheUtil.LoadBaseDict("病案质量水平");
-            list2.Insert(0, new CachedBaseDict() { Id = "", Name = "" });
-            DocQualityList = list2.ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
+            List<CachedBaseDict> qualityLevels = HisLocalCacheUtil.LoadBaseDict("病案质量水平");
+            qualityLevels.Insert(0, new CachedBaseDict() { Id = "", Name = "" });
+            DocQualityList = qualityLevels.ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
             List<dynamic> result = await EmrUserApi.ListQcDoctors(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode);
             DocQualityControlDoctorList = result;
             List<object> objs2 = new List<object>();
