@@ -1,163 +1,126 @@
-using HC.View;
-using log4net;
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using RenneZa.Api.V2.Emr.Api.Auto;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using Xceed.Wpf.AvalonDock.Layout;
+using RenneZa.Common.Command;
 using RenneZa.Common.Fragments;
-using RenneZa.Common.Util;
-using RenneZa.His.Common;
-using RenneZa.Emr.Main.Fragments.BingLiSystemSettings;
-using RenneZa.Emr.Main.ViewModel;
-using RenneZa.Common.Constant;
-using System.IO;
-using RenneZa.Emr.Models.Db;
-using RenneZa.Api.V2.Emr.Api;
-using RenneZa.Emr.Main.Model;
+using RenneZa.Emr.Main.Commons;
 
 namespace RenneZa.Emr.Main.Fragments.BingLi
 {
-    public partial class EditPatientBLDocFgmVM : ModalViewModel
+    /// <summary>
+    /// EditPatientBLDocFgm.xaml 的交互逻辑
+    /// </summary>
+    public partial class EditPatientBLDocFgm
     {
-        /// <summary>
-        /// Async void, so every failure must be caught here; nothing is reported to the caller.
-        /// </summary>
-        private async void RefreshHeaderFooter()
+        public static int MODULE_ID = 901004;
+
+        public EventHandler ClosedEvent;
+
+        public EditPatientBLDocFgm() : this(false)
         {
-            try
-            {
-                // Both header and footer are fetched before the editor is touched, so a failed
-                // fetch leaves the current header and footer unchanged.
-                string content = (await DictCaseHeaderFooterAutoApi.Get(EmrVM.Paper.HeaderID)).GetContent();
-                string footerContent = (await DictCaseHeaderFooterAutoApi.Get(EmrVM.Paper.FooterID)).GetContent();
-                // The editor is made fully writable only around SetContent; the next call sets the
-                // last two flags back to true.
-                EmrVM.SetReadOnly(false, false, false);
-                EmrVM.SetContent(null, content, footerContent);
-                EmrVM.SetReadOnly(false, true, true);
-                content = null;
-            }
-            catch (Exception e)
-            {
-                ShowErrorMsg("更新页眉页脚失败，错误信息：" + e.Message, IconType.Error);
-            }
         }
 
         /// <summary>
-        /// The command parameter picks the action; any other value does nothing.
+        /// Init runs only when init is true. NewDocView calls it itself after replacing Model.
         /// </summary>
-        private async void DictCode_SingleDone0(object obj)
+        public EditPatientBLDocFgm(bool init = false)
         {
-            if ("yizhutmpl".Equals(obj))
+            InitializeComponent();
+            if (init)
+                Init();
+        }
+
+        private void Init()
+        {
+            // EmrVM and its back-references are set before Model.Init runs.
+            this.Model.ModuleId = MODULE_ID;
+            this.Model.EmrVM = new PatientBingLiDocumentEmrVM(EmrView);
+            this.Model.EmrVM.FragmentModal = this;
+            this.Model.EmrVM.FragmentVM = this.Model;
+
+            this.Model.Init();
+            // The side pane is filled only when the event returns an object that is both a
+            // Fragment and an IRemoteInterface. Otherwise alyiji keeps its XAML state.
+            if (EmrAdapter.OnGetYiJiRemoteInterfaceEvent != null)
             {
-                var yiZhus = YiZhuList;
-                var list = yiZhus?.GroupBy(p => p).Distinct().Select(p => p.Key);
-                if (list != null)
+                object obj = EmrAdapter.OnGetYiJiRemoteInterfaceEvent();
+                if (obj is Fragment fg)
                 {
-                    foreach (dynamic item in list)
+                    // 从远处** 使用接口IRemoteInterface与YiJi模块通讯
+                    if (obj is IRemoteInterface iri)
                     {
-                        // This toggles the checked state rather than setting it, so running the
-                        // command twice restores it.
-                        item.Tmpl.IsChecked = !item.Tmpl.IsChecked;
+                        // 这里使用IRemoteInterface所以不要引入WuDi.Emr.YiJi.Fraqments
+
+                        this.Model.YiJiRemoteInterface = iri;
+                        // alyiji is the anchorable declared in the XAML. Setting Content and
+                        // IsVisible shows the fragment in that pane.
+                        alyiji.Content = fg;
+                        alyiji.IsVisible = true;
+                        ContextMenu cmenu = new ContextMenu();
+                        // Each entry passes its key string as CommandParameter to the shared
+                        // InsertYiJiCommand of the current Model.
+                        cmenu.Items.Add(new MenuItem() { Header = "医嘱文本议程", Command = Model.InsertYiJiCommand, CommandParameter = "yjwbyc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "长期医嘱文本统计", Command = Model.InsertYiJiCommand, CommandParameter = "cqyzwbtj" });
+                        cmenu.Items.Add(new MenuItem() { Header = "常规医嘱文本统计", Command = Model.InsertYiJiCommand, CommandParameter = "cgyzwbtj" });
+                        cmenu.Items.Add(new Separator());
+                        cmenu.Items.Add(new MenuItem() { Header = "长期医嘱用药监测", Command = Model.InsertYiJiCommand, CommandParameter = "cqyzywjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "长期医嘱护理监测", Command = Model.InsertYiJiCommand, CommandParameter = "cqyzhljc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "长期医嘱检验监测", Command = Model.InsertYiJiCommand, CommandParameter = "cqyzjyjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "长期医嘱检查监测", Command = Model.InsertYiJiCommand, CommandParameter = "cqyzjcjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "常规医嘱用药监测", Command = Model.InsertYiJiCommand, CommandParameter = "cgyzywjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "常规医嘱护理监测", Command = Model.InsertYiJiCommand, CommandParameter = "cgyzhljc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "常规医嘱检验监测", Command = Model.InsertYiJiCommand, CommandParameter = "cgyzjyjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "常规医嘱检查监测", Command = Model.InsertYiJiCommand, CommandParameter = "cgyzjcjc" });
+                        cmenu.Items.Add(new MenuItem() { Header = "护理文本统计", Command = Model.InsertYiJiCommand });
+                        cmenu.Items.Add(new Separator());
+                        cmenu.Items.Add(new MenuItem() { Header = "全选", Command = Model.SelectAllCommand, CommandParameter = "all" });
+                        cmenu.Items.Add(new MenuItem() { Header = "反选", Command = Model.InvertSelectCommand, CommandParameter = "all" });
+                        cmenu.Items.Add(new MenuItem() { Header = "取消选择", Command = Model.CancelSelectAllCommand, CommandParameter = "all" });
+                        cmenu.Items.Add(new Separator());
+                        // Refresh is bound to the EmrVM created in this Init call, not to Model.
+                        cmenu.Items.Add(new MenuItem() { Header = "刷新", Command = Model.EmrVM.RefreshYiJiCommand });
+                        fg.ContextMenu = cmenu;
                     }
-                }
-            }
-            else if ("yizhu".Equals(obj))
-            {
-                // A null or empty list inserts nothing; otherwise orders are inserted in list
-                // order.
-                List<object> yiZhus = await GetYiJiList();
-                if (yiZhus?.Count > 0)
-                {
-                    yiZhus.ForEach(p => EmrVM.InsertYiZhu(p));
                 }
             }
         }
 
-        private async void DictCode_SingleSaveAsTmplCmd(object obj){
-
-            var saveTmplFragment = new SaveAsBLTemplateFgm();
-            saveTmplFragment.Model.TemplateName = EmrVM.Document.Name;
-            // Nothing is serialized or saved unless the dialog returns true.
-            if (new FragmentDialog(saveTmplFragment).ShowDialog() == true)
+        public override void OnClosing(CancelEventArgs e)
+        {
+            // Closing is cancelled whenever EmrVM.OnClosing returns false.
+            if (!Model.EmrVM.OnClosing())
             {
-                try
-                {
-                    string saveTmplString = "";
-                    using (MemoryStream stream = new MemoryStream())
-                    {
-                        EmrVM.SaveToStream(stream);
-                        // The document is copied into a separate view model, so the tag rewriting
-                        // below never touches the open document.
-                        WDEmrBaseVM serializeVM = new WDEmrBaseVM(new View.WDEmrView());
-                        serializeVM.LoadFromStream(stream);
-                        serializeVM.TraverseElement(p =>
-                        {
-                            if (p.DeTypeValue == EMRView.DeType.InstractionItem)
-                            {
-                                var detailElement = p as DetailElement;
-                                //医嘱的临时保存，使用ItemID
-                                if (!IsUseYijiId && detailElement.Tag != null)
-                                {
-                                    // Only instruction items whose tag holds the "xx" property get
-                                    // "itemid" set to its value; other tags are left as they are.
-                                    if (JsonUtil.GetPropertyJsonString(detailElement.Tag, "xx", out string value))
-                                    {
-                                        JsonUtil.SetPropertyToJsonString(detailElement.Tag, "itemid", value, out string newTag);
-                                        detailElement.Tag = newTag;
-                                    }
-                                }
-                            }
-                        });
-                        // The template content is stored as a Base64 string.
-                        saveTmplString = serializeVM.SaveBase64String();
-                    }
-                    var typeId = saveTmplFragment.Model.GetSelectedTypeId();
-                    var paper = EmrVM.Paper;
-                    // Layout is 1 for portrait and 2 otherwise; DepartmentId is 0 when IsChos() is
-                    // true.
-                    await DictCaseTmplApi.Add(new Dictionary<string, object>()
-                    {
-                        {"Saas_Id",SnowflakeTool.NextId() },
-                        {"InstanceID", typeId},
-                        {"Content", saveTmplString},
-                        {"SpellCode",0},
-                        {"PaperID", paper.Code },
-                        {"Layout",paper.Orientation==HC.View.PaperOrientation.cpoPortrait?1:2 },
-                        {"MarginLeft", paper.MarginLeft },
-                        {"MarginBottom",paper.MarginBottom },
-                        {"MarginTop",paper.MarginTop },
-                        {"MarginRight",paper.MarginRight },
-                        {"MarginHeader",paper.MarginHeader },
-                        {"MarginFooter",paper.MarginFooter },
-                        {"HeaderID",paper.HeaderID },
-                        {"FooterID",paper.FooterID },
-                        {"Name",saveTmplFragment.Model.TemplateName},
-                        {"PyCode",PyWbCode.getPyCode(saveTmplFragment.Model.TemplateName,9) },
-                        {"WBCode",PyWbCode.getWbCode(saveTmplFragment.Model.TemplateName,9) },
-                        {"WordWeb",0 },
-                        {"ShareType",0 },
-                        {"IsTemplate","1" },
-                        {"StandardId",EmrVM.Document.Info.StandardId },
-                        {"IsReferAll",0 },
-                        {"HospitalCode",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
-                        {"DepartmentId",saveTmplFragment.Model.IsChos()?0:((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt},
-                        {"UserId",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId },
-                        {"IsPublicDep","16387".Equals(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)?1:0 },
-                        {"IsPrivate",saveTmplFragment.Model.IsPrivate()?1:0 },
-                        {"UpdateTime",DateTime.Now },
-                        {"DataFrom",0 },
-                        {"IsActive",0 },
-                        {"IsUsing",1 }
-                    });
-                    // Shown only if Add completes without throwing.
-                    WdWinUtils.Alert("已保存为病历模板", "保存成功");
-                }
-                catch (Exception e)
-                {
-                    ShowErrorMsg("保存为病历模板失败，错误信息：" + e.Message, IconType.Error);
-                }
+                e.Cancel = true;
             }
+        }
+        public override void OnClosed(EventArgs e)
+        {
+            // ClosedEvent is raised after the base handling and is given null event args.
+            base.OnClosed(e);
+            if (ClosedEvent != null)
+                ClosedEvent(this, null);
+        }
+
+        /// <summary>
+        /// 创建新的Document的View
+        /// </summary>
+        /// <returns></returns>
+        internal EditPatientBLDocFgm NewDocView()
+        {
+            // 隐藏自己
+            Model.BLDocViewModel?.HiddenDoc();
+
+            // 构建新的病历View
+            Model = new EditPatientBLDocFgmVM();
+            // HiddenDoc runs on the old model before Model is replaced, so the old record is saved
+            // first. Init then builds a new EmrVM over the same EmrView control and rebuilds the
+            // side-pane menu.
+            Init();
+
+            // Returns the same control instance; only its view model is new.
+            return this;
         }
     }
 }

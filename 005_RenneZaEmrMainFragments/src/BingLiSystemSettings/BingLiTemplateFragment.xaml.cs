@@ -1,170 +1,426 @@
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Data;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using RenneZa.Api.V2.Emr.Api.Auto;
-using RenneZa.Common;
-using RenneZa.Common.Constant;
-using RenneZa.Common.Fragments;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
 using RenneZa.Controls;
+using RenneZa.Controls.Excel;
+using RenneZa.Emr.Main.Fragments;
+using RenneZa.Common;
+using RenneZa.Common.Fragments;
+using RenneZa.Common.Model;
+using RenneZa.Common.Constant;
+using RenneZa.Emr.Models;
 using RenneZa.Emr.Models.Db;
+using RenneZa.BribeFen;
+using RenneZa.Common.Controls;
 using RenneZa.His.Common;
+using RenneZa.His.Common.Fragments.Report;
+using RenneZa.Api.V2.Emr;
+using RenneZa.Api.V2.Emr.Api;
+using RenneZa.Api.V2.Emr.Api.Auto;
 
 namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 {
-    using His = RenneZa.His.Common.His;
-    public partial class BingLiTemplateFragmentVM:ModalViewModel
+    /// <summary>
+    /// BingLiTemplateFragment.xaml 的交互逻辑
+    /// </summary>
+    public partial class BingLiTemplateFragment : FragmentModal
     {
-        #region Actions
-        private async void Save()
+        public static int MODULE_ID = 903003;
+        DraggableAdorner myAdornment = null;
+        public BingLiTemplateFragment()
         {
-            // A selected template takes precedence over the selected category.
-            if (SelectedTemplate== null && SelectedType == null)
+            InitializeComponent();
+            Model.ModuleId = MODULE_ID;
+            Model.Fragment = this;
+            _ = Model.LoadBLT();
+            dgTemplateList.MouseMove += new MouseEventHandler(dataGrid_MouseMove);
+            // AllowDrop is an inherited property, so setting it on the tree enables drops on every
+            // item in it.
+            BLTree.AllowDrop = true;
+        }
+        #region 拖拽
+
+        void TreeViewItem_DragOver(object sender, DragEventArgs e)
+        {
+            // The style gives every TreeViewItem these handlers, and drag events bubble through
+            // the item's ancestors. Marking them handled keeps parent categories from reacting
+            // too, such as adding the same template a second time on Drop.
+            e.Handled = true;
+        }
+
+        void TreeViewItem_Drop(object sender, DragEventArgs e)
+        {
+            if (sender is TreeViewItem)
             {
-                ShowErrorMsg("请先选中模板", IconType.Warning);
+                TreeViewItem tvi = sender as TreeViewItem;
+                tvi.Background = Brushes.White;
+                // This format name must match the one set in dataGrid_MouseMove, or every drop
+                // reads null.
+                dynamic obj = e.Data.GetData("BingLiTemplateModel");
+                var type = tvi.DataContext as BingLiTemplateType;
+                // A drop onto the category that already holds the template (its Pid equals the
+                // category Id) does nothing. obj is null when the dragged data has no
+                // "BingLiTemplateModel" entry.
+                if (obj != null && !type.Id.Equals(obj.Pid))
+                {
+                    _ = Model.Edit(type, obj);
+                }
+                e.Handled = true;
+            }
+        }
+
+        void TreeViewItem_DragEnter(object sender, DragEventArgs e)
+        {
+            if (sender is TreeViewItem)
+            {
+                TreeViewItem tvi = sender as TreeViewItem;
+                tvi.Background = Brushes.Coral;
+                BingLiTemplateType tp = tvi.DataContext as BingLiTemplateType;
+                // Expanding a category while the drag hovers over it shows its child categories,
+                // so they can also be used as drop targets.
+                if(!tp.IsExpanded)
+                {
+                    tp.IsExpanded = true;
+                }
+                e.Handled = true;
+            }
+        }
+
+        void TreeViewItem_DragLeave(object sender, DragEventArgs e)
+        {
+            if (sender is TreeViewItem)
+            {
+                TreeViewItem tvi = sender as TreeViewItem;
+                tvi.Background = Brushes.White;
+                e.Handled = true;
+            }
+        }
+        #endregion
+
+        #region 获得节点、选中节点
+        private void TreeViewItem_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // PreviewMouseRightButtonDown tunnels from the outermost item inward, so sender may be
+            // an ancestor. Searching up from OriginalSource finds the innermost item under the
+            // cursor, and Handled stops the inner items from repeating the work.
+            TreeViewItem treeViewItem = VisualUpwardSearch<TreeViewItem>(e.OriginalSource as DependencyObject) as TreeViewItem;
+            if (treeViewItem != null)
+            {
+                treeViewItem.Focus();
+                e.Handled = true;
+
+                Model.SelectType((BingLiTemplateType)treeViewItem.DataContext, false);
+            }
+        }
+        static DependencyObject VisualUpwardSearch<T>(DependencyObject source)
+        {
+            // The match is on the exact type, so subclasses of T are passed over. Returns null if
+            // no ancestor matches.
+            while (source != null && source.GetType() != typeof(T))
+                source = VisualTreeHelper.GetParent(source);
+
+            return source;
+        }
+        #endregion
+        #region 按钮事件
+        #region 类别-新建
+        private void BtnAddType_Click(object sender, RoutedEventArgs e)
+        {
+            if(Model.SelectedType == null)
+            {
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
                 return;
             }
-            bool isType = false;
-            long id = 0L;
-            long pid = 0L;
-            string name = null;
-            if (SelectedTemplate != null)
+
+            long pid = Model.SelectedType.Id;
+            // Adding under a category is allowed in three cases: the category Id is -1 and the
+            // hospital code is "686", the Id is one of -2, -3 or -4, or the category's HospCode
+            // equals the current hospital's code. The same rule appears in three handlers, so keep
+            // them in sync.
+            bool isPublicHospital = pid == -1 && "686" == His.Common.His.his.HospitalCode;
+            List<long> publicIds = new List<long> { -2, -3, -4 };
+            if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
             {
-                isType = "Y".Equals(SelectedTemplate.IsType);
-                id = SelectedTemplate.Id;
-                pid = SelectedTemplate.Pid;
-                name = SelectedTemplate.Name;
-                // A node whose HospCode is null or belongs to another hospital is refused, since
-                // Equals returns false.
-                if ( !His.his.HospitalCode.Equals(SelectedTemplate.HospCode))
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
+                return;
+            }
+
+            EditBLTypeFragment editBLTypeFragment = new EditBLTypeFragment();
+
+            editBLTypeFragment.Model.ParentName = Model.SelectedType.Name;
+            editBLTypeFragment.Model.Title = "创建病志分类";
+
+            FragmentStackPush(new FragmentHolder(editBLTypeFragment), -1);
+
+            // The callback reads Model.SelectedType when the dialog is submitted, not when the
+            // button was clicked.
+            editBLTypeFragment.ActionSubmited = (model) =>
+            {
+                Model.CommitBLType(model, Model.SelectedType);
+            };
+        }
+        #endregion
+
+        #region 模版-新建
+        private void BtnAddTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            if (Model.SelectedType == null)
+            {
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
+                return;
+            }
+
+            long pid = Model.SelectedType.Id;
+            bool isPublicHospital = pid == -1 && "686" == His.Common.His.his.HospitalCode;
+            List<long> publicIds = new List<long> { -2, -3, -4 };
+            if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
+            {
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
+                return;
+            }
+
+            EditBLFragment ef = new EditBLFragment();
+            ef.Model.TypeName = Model.SelectedType.Name;
+            ef.Model.LoadData();
+            ef.Model.Title = "创建病志模版";
+            ef.ActionSubmited = (model) =>
+            {
+                Model.CommitBLSetting(null, model);
+            };
+            FragmentStackPush(new FragmentHolder(ef), -1);
+        }
+        #endregion
+
+        #region 编辑
+        private async void BtnEditTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            if (Model.SelectedTemplate == null && Model.SelectedType == null)
+            {
+                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.Info);
+                return;
+            }
+            // A selected template row takes priority over the selected category. typeName is then
+            // the containing category. When only a category is selected, typeName is that
+            // category's parent and may be null at the root.
+            bool isType = false;
+            long tId = -1;
+            string typeName = null;
+            bool isRefresh = false;
+            if (Model.SelectedTemplate != null)
+            {
+                isType = Model.SelectedTemplate.IsType;
+                tId = Model.SelectedTemplate.Id;
+                typeName = Model.SelectedType.Name;
+
+                if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedTemplate.HospCode))
                 {
-                    ShowErrorMsg("系统分类，不允许删除");
+                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.Error);
                     return;
                 }
             }
             else
             {
                 isType = true;
-                id = SelectedType.Id;
-                pid = SelectedType.Pid;
-                name = SelectedType.Name;
-                if (!His.his.HospitalCode.Equals(SelectedType.HospCode))
+                // Only a category edited from the tree triggers a reload of the tree after submit.
+                // A row with IsType edited from the list does not.
+                isRefresh = true;
+                tId = Model.SelectedType.Id;
+                typeName = Model.SelectedType.Parent?.Name;
+
+                // Categories -1 to -4 can never be edited, even where adding under them is
+                // allowed.
+                if (new List<long> { -1, -2, -3, -4 }.Contains(Model.SelectedType.Id))
                 {
-                    ShowErrorMsg("系统分类，不允许删除");
+                    this.Model.ShowErrorMsg("公共分类无法编辑", IconType.Error);
+                    return;
+                }
+                else if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedType.HospCode))
+                {
+                    this.Model.ShowErrorMsg("公共医院的病志无法编辑", IconType.Error);
                     return;
                 }
             }
-            BingLiTemplateType type = null;
+            #region 编辑分类弹出子窗口
             if (isType)
             {
-                // The tree node is looked up again because only it carries Children and Parent.
-                type = FindType(id);
-                if (type == null)
+                // If the lookup returns null, no dialog opens.
+                DictCaseTmpl type = await DictCaseTmplAutoApi.Get(tId);
+                if (type != null)
                 {
-                    ShowErrorMsg("分类节点未找到，请刷新后重试");
-                    return;
-                }
-                if (type.Children.Count>0)
-                {
-                    ShowErrorMsg("没有清空子节点无法删除", IconType.Warning);
-                    return;
-                }
-            }
-            if (System.Windows.MessageBox.Show("确定要删除" + name + "吗？", "文件删除", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
-            {
-                try
-                {
-                    await DictCaseTmplAutoApi.Delete(id);
-                    ShowErrorMsg("删除成功", IconType.Success);
-                    BingLiTemplateType parent = null;
-                    // A deleted category is removed from its parent's Children so the tree updates
-                    // without a full reload.
-                    if (type != null)
-                    {
-                        parent = type.Parent;
-                        parent?.Children.Remove(type);
-                    }
-                    else
-                    {
-                        // A template's list is refreshed through its category, falling back to the
-                        // selected category when pid is not in the tree.
-                        parent = FindType(pid);
-                        if (parent == null)
-                        {
-                            parent = SelectedType;
-                        }
-                    }
-                    // A root category or an unresolved parent reloads the whole tree.
-                    if (parent == null)
-                    {
-                        _ = LoadBLT();
-                    }
-                    else
-                    {
-                        LoadTemplateList(parent);
-                    }
+                    EditBLTypeFragment editType = new EditBLTypeFragment();
 
+                    editType.Model.ParentName = typeName;
+                    editType.Model.Title = "编辑病志分类";
+                    editType.Model.Name = type.Name;
+                    editType.Model.Remark = type.Remark;
+                    FragmentStackPush(new FragmentHolder(editType), -1);
+                    editType.ActionSubmited = (model) =>
+                    {
+                        Model.ResetBLType(model, type);
+                        if (isRefresh)
+                        {
+                            _ = this.Model.LoadBLT();
+                        }
+
+                    };
                 }
-                catch (Exception ee)
+
+
+            }
+            #endregion
+
+            #region 编辑模版弹出子窗口
+            else
+            {
+
+                dynamic template = await Model.GetTemplateDetail(tId);
+
+                if (template != null)
                 {
-                    // On failure the tree and selection are left unchanged.
-                    Message = "删除时发送错误" + ee.Message;
-                    MessageLevel = IconType.Error;
+                    EditBLFragment ef = new EditBLFragment();
+
+                    ef.Model.TypeName = typeName;
+                    ef.Model.Name = template.Name;
+                    ef.Model.CreatorType = (UseType)(template.CreatorType);
+                    ef.Model.PatientSex = (UseSex)(template.PatientSex);
+                    // Concatenating with "" gives the string form the edit model expects.
+                    ef.Model.StandardTypeId = template.StandardTypeId + "";
+                    ef.Model.Remark = template.Remark;
+                    // The stored flag is numeric, and only the value 1 counts as true.
+                    ef.Model.IsUseDefaultPaper = template.IsUseDefaultPaper == 1;
+                    ef.Model.PaperCode = template.PaperCode;
+                    ef.Model.PaperOrientation = (PaperOrientation)template.PaperOrientation;
+                    ef.Model.Left = (int)template.Left;
+                    ef.Model.Right = (int)template.Right;
+                    ef.Model.Top = (int)template.Top;
+                    ef.Model.Bottom = (int)template.Bottom;
+                    ef.Model.HeaderId = template.HeaderId;
+                    ef.Model.FooterId = template.FooterId;
+                    ef.Model.HeaderMargin = (int)template.HeaderMargin;
+                    ef.Model.FooterMargin = (int)template.FooterMargin;
+                    ef.Model.LoadData();
+                    ef.Model.Title = "编辑病志模版";
+                    ef.ActionSubmited = (model) =>
+                    {
+                        Model.saveCaseTmpl(template, model);
+                    };
+                    FragmentStackPush(new FragmentHolder(ef), -1);
                 }
             }
+            #endregion
         }
         #endregion
-    }
+        #endregion
 
-    public class BingLiTemplateType : DictCaseTmpl
-    {
-        public BingLiTemplateType()
+        private void BLTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            // Starts empty so Count and Remove work on new nodes.
-            Children = new ObservableCollection<BingLiTemplateType>();
+            BingLiTemplateType treeViewItem = (BingLiTemplateType)BLTree.SelectedItem;
+            Model.SelectType(treeViewItem, false);
         }
-        public ObservableCollection<BingLiTemplateType> Children
+
+        void dataGrid_MouseMove(object sender, MouseEventArgs e)
         {
-            get { return (ObservableCollection<BingLiTemplateType>)this.GetValue("Children"); }
-            set { this.SetValue(value, "Children"); }
-        }
-        public bool IsExpanded 
-        {
-            get { return this.GetBool("IsExpanded"); }
-            set 
+            // A drag starts on any mouse move while the left button is down and a row is selected.
+            // No distance threshold is applied.
+            if (e.LeftButton == MouseButtonState.Pressed && dgTemplateList.SelectedIndex > -1)
             {
-                this.SetValue(value, "IsExpanded");
-                // Expanding a node also expands its parent, and so on up to the root, so a deep
-                // node becomes visible; collapsing does not propagate.
-                if (value&& Parent!=null)
+                DataGridRow dr = DataGridPlus.GetRow(dgTemplateList, dgTemplateList.SelectedIndex);
+                dynamic item = dr.DataContext;
+                // Category rows, marked by IsType equal to the string "true", cannot be dragged.
+                if ("true".Equals(item.IsType))
                 {
-                    Parent.IsExpanded = true;
+                    return;
                 }
+                DataObject dataObject = new DataObject("BingLiTemplateModel", item);
+                AdornerLayer layer = AdornerLayer.GetAdornerLayer(this);
+                myAdornment = new DraggableAdorner(dr);
+
+                layer.Add(myAdornment);
+
+                // DoDragDrop blocks until the drop finishes or is cancelled, so the drag image is
+                // removed in both cases.
+                DragDrop.DoDragDrop(this, dataObject, DragDropEffects.Copy);
+                layer.Remove(myAdornment);
             }
         }
-        
-        public bool IsSelected
+        internal void Open(Fragment fragment)
         {
-            get { return this.GetBool("IsSelected"); }
-            set { this.SetValue(value, "IsSelected"); }
-        }
-        
-        public BingLiTemplateType Parent
-        {
-            get { return (BingLiTemplateType)this.GetValue("Parent"); }
-            set { this.SetValue(value, "Parent"); }
+            if (fragment != null)
+            {
+                // A null fragment is ignored.
+                Switcher.FragmentSwitch(fragment);
+            }
+
         }
 
-        /// <summary>
-        /// Unlike the other properties, this is a plain field and is not stored through SetValue.
-        /// </summary>
-        private bool isSytemNode = false;
-        /// <summary>
-        /// 是否是系统节点
-        /// </summary>
-        public bool IsSystemNode { get => isSytemNode; set => isSytemNode = value; }
+        private async void btnSaveAsTemplate_Click(object sender, RoutedEventArgs e)
+        {
+            if (Model.SelectedType == null)
+            {
+                this.Model.ShowErrorMsg("请先选择父级！", IconType.Info);
+                return;
+            }
+            if (Model.SelectedTemplate == null || "true".Equals(Model.SelectedTemplate.IsType))
+            {
+                this.Model.ShowErrorMsg("请先选择编辑项目", IconType.Info);
+                return;
+            }
+
+            string tId = Model.SelectedTemplate.Id.ToString();
+            dynamic template = await Model.GetTemplateDetail(Model.SelectedTemplate.Id);
+            if (template == null)
+            {
+                return;
+            }
+
+            // This permission check runs against the selected category, which is where the copy is
+            // placed.
+            long pid = Model.SelectedType.Id;
+            bool isPublicHospital = pid == -1 && "686" == His.Common.His.his.HospitalCode;
+            List<long> publicIds = new List<long> { -2, -3, -4 };
+            if (!(isPublicHospital || publicIds.Contains(pid) || His.Common.His.his.HospitalCode == Model.SelectedType.HospCode))
+            {
+                this.Model.ShowErrorMsg("公共医院的分类无法编辑", IconType.Error);
+                return;
+            }
+
+            EditBLFragment ef = new EditBLFragment();
+
+            ef.Model.TypeName = Model.SelectedType.Name;
+            ef.Model.Name = template.Name;
+            ef.Model.CreatorType = (UseType)(template.CreatorType);
+            ef.Model.PatientSex = (UseSex)(template.PatientSex);
+            ef.Model.StandardTypeId = template.StandardTypeId + "";
+            ef.Model.Remark = template.Remark;
+            ef.Model.IsUseDefaultPaper = template.IsUseDefaultPaper == 1;
+            ef.Model.PaperCode = template.PaperCode;
+            ef.Model.PaperOrientation =  (PaperOrientation)template.PaperOrientation;
+            ef.Model.Left = (int)template.Left;
+            ef.Model.Right = (int)template.Right;
+            ef.Model.Top = (int)template.Top;
+            ef.Model.Bottom = (int)template.Bottom;
+            ef.Model.HeaderId = template.HeaderId;
+            ef.Model.FooterId = template.FooterId;
+            ef.Model.HeaderMargin = (int)template.HeaderMargin;
+            ef.Model.FooterMargin = (int)template.FooterMargin;
+            ef.Model.LoadData();
+            ef.Model.Title = "病志";
+            ef.ActionSubmited = async (model) =>
+            {
+                // The content is fetched when the dialog is submitted, so the copy receives the
+                // content stored at that moment.
+                DictCaseTmplContent content = await DictCaseTmplContentApi.Get(tId);
+                Model.CommitBLSetting(content.Content, model);
+            };
+            FragmentStackPush(new FragmentHolder(ef), -1);
+        }
     }
+
+
 }
