@@ -9,7 +9,7 @@ namespace RenneZa.His.Common
     {
         /// <summary>
         /// 传入挂号Id: the patient's registration and bed, as the inpatient prints (day cost, fee list) read them.
-        /// The keys are those of the other version's copy in HisUtils.2.cs; the values come from the program's
+        /// The keys are those of the other version's copy in HisUtils.ZhuYuanPatientPrintMap.cs; the values come from the program's
         /// registration record. type 0 adds the discharge keys.
         /// </summary>
         public async static Task<Dictionary<string, object>> ZhuYuanPatientPrintMap(string registerId,

@@ -409,7 +409,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             // reloads.
             LoadData();
         }
-        // A repeat of LoadData(string): RuChuZhuanKeMgrFragmentVM.4.cs holds the fuller copy, which
+        // A repeat of LoadData(string): RuChuZhuanKeMgrFragmentVM.LoadData.cs holds the fuller copy, which
         // is the one built; this one stays out of the build.
 #if RUCHU_LOADDATA_REPEAT
         //加载数据

@@ -422,7 +422,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             }
         }
 
-#if false // another version's health-code register/refresh (ApiReq, UdiApi, CommonUtil, a HealthCode bitmap); the command and the ID-number setter run ZhuYuanDengJiFragmentVM.8 InitHealthCode / FetchHealthCode (HealthCodeUtil)
+#if false // another version's health-code register/refresh (ApiReq, UdiApi, CommonUtil, a HealthCode bitmap); the command and the ID-number setter run ZhuYuanDengJiFragmentVM.TransitionYbToZiFei InitHealthCode / FetchHealthCode (HealthCodeUtil)
         /// <summary>
         /// 健康宝注册
         /// </summary>

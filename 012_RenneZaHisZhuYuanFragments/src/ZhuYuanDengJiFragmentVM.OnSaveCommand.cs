@@ -60,7 +60,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         #endregion
 
         #region 保存登记信息
-#if false // another version's save (ShowMsgDialog, MessageType, mainWin, RegistrationService, CurrentRegistrationInfo); SaveCommand runs ZhuYuanDengJiFragmentVM.10 OnSaveDengJi, the body of its RuYuanBanLi
+#if false // another version's save (ShowMsgDialog, MessageType, mainWin, RegistrationService, CurrentRegistrationInfo); SaveCommand runs ZhuYuanDengJiFragmentVM.OnSaveDengJi OnSaveDengJi, the body of its RuYuanBanLi
         /// <summary>
         /// 保存命令
         /// </summary>
@@ -332,7 +332,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             };
         }
 
-#if false // another version's copy of the follow-up appointment check (RegistrationService); the setters call ZhuYuanDengJiFragmentVM.8 OnParticipantNameChanged (GyReservationApi)
+#if false // another version's copy of the follow-up appointment check (RegistrationService); the setters call ZhuYuanDengJiFragmentVM.TransitionYbToZiFei OnParticipantNameChanged (GyReservationApi)
         /// <summary>
         /// 检查复诊预约费用
         /// </summary>
@@ -562,7 +562,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                     NewInfo();
         }
 
-#if false // repeat: the edit save is ZhuYuanDengJiFragmentVM.11 Save (ZyRegisterInfoApi); this copy is another version's (ShowMsgDialog, RegistrationService)
+#if false // repeat: the edit save is ZhuYuanDengJiFragmentVM.Save Save (ZyRegisterInfoApi); this copy is another version's (ShowMsgDialog, RegistrationService)
         /// <summary>
         /// 保存编辑登记信息
         /// </summary>
@@ -678,7 +678,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             BingZhongName = ybPatient.BingZhong;
         }
 
-#if false // repeat: ZhuYuanDengJiFragmentVM.8 TransitionYbToZiFei / TongBao do this (another version's copies: mainWin, CurrentRegistrationInfo, YiBaoService)
+#if false // repeat: ZhuYuanDengJiFragmentVM.TransitionYbToZiFei TransitionYbToZiFei / TongBao do this (another version's copies: mainWin, CurrentRegistrationInfo, YiBaoService)
         /// <summary>
         /// 转为自费
         /// </summary>
@@ -761,7 +761,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         }
         #endregion
         #region 病种信息
-#if false // another version's diagnosis handler (YbUploadService, YbMinLi, CurrentRegistrationInfo); the page subscribes ZhuYuanDengJiFragmentVM.9 Domain_OnSelfDiagnosisAddHandle
+#if false // another version's diagnosis handler (YbUploadService, YbMinLi, CurrentRegistrationInfo); the page subscribes ZhuYuanDengJiFragmentVM.InitData Domain_OnSelfDiagnosisAddHandle
         /// <summary>
         /// 诊断新增删除
         /// </summary>
@@ -814,7 +814,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 #endif
         #endregion
         #region 打印入院凭证
-#if false // repeat: the admission slip is printed by ZhuYuanDengJiFragmentVM.11 PrintRuYuanDengJiAsync (the program's report printing); this copy is another version's (PrintCLient, FPTableHead)
+#if false // repeat: the admission slip is printed by ZhuYuanDengJiFragmentVM.Save PrintRuYuanDengJiAsync (the program's report printing); this copy is another version's (PrintCLient, FPTableHead)
         /// <summary>
         /// 打印入院凭证
         /// </summary>

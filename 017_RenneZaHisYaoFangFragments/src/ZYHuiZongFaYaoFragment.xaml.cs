@@ -10,7 +10,7 @@ using RenneZa.Common.Fragments;
 
 namespace RenneZa.His.YaoFang.Fragments
 {
-#if false // Repeat of the page class: the built copy is ZYHuiZongFaYaoFragment.2.xaml.cs (FragmentList, as the XAML root; module id, loading).
+#if false // Repeat of the page class: the built copy is ZYHuiZongFaYaoFragment.Page.cs (FragmentList, as the XAML root; module id, loading).
     /// <summary>
     /// ZYHuiZongFaYaoFragment.xaml 的交互逻辑
     /// </summary>

@@ -5,7 +5,7 @@ namespace RenneZa.His.YaoKu.Fragments
 {
     /// <summary>
     /// The requisition page has no XAML (its view model field stands in YaoFangShenLingFragment.cs): the page is
-    /// built in code as the stock-out page's InitializeComponent builds its own (YaoPinChuKuFragment.2.xaml.cs), the
+    /// built in code as the stock-out page's InitializeComponent builds its own (YaoPinChuKuFragment.Commands.cs), the
     /// two grids bound to the view model's lines.
     /// </summary>
     public partial class YaoFangShenLingFragment

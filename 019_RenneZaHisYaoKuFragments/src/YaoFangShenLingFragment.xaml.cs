@@ -91,7 +91,7 @@ namespace RenneZa.His.YaoKu.Fragments
             // The drug box lists the store's stock (service-2 mode), as the transfer page's does.
             Model.YaoPinServiceId = RenneZa.Api.V2.His.Api.YkDrugStockRoutes.ListStock;
         }
-#if false // repeat: the constructors run Init (YaoFangShenLingFragment.3.xaml.cs); this copy reads a view model of another version (Book, DocumentDate)
+#if false // repeat: the constructors run Init (YaoFangShenLingFragment.Init.cs); this copy reads a view model of another version (Book, DocumentDate)
         /// <summary>
         /// 开始调用接口加载数据
         /// </summary>
@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
         }
 #endif
 
-#if false // repeat: a document loads through GetYkTransferRecModel (YaoFangShenLingFragment.4.xaml.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordGet, ReqContractsItemGet, ContractFormDataCollection, HuoBanType, Logger)
+#if false // repeat: a document loads through GetYkTransferRecModel (YaoFangShenLingFragment.GetYkTransferRecModel.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordGet, ReqContractsItemGet, ContractFormDataCollection, HuoBanType, Logger)
         /// <summary>
         /// 从服务器加载数据
         /// </summary>
@@ -290,7 +290,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             SaveOrUpdate(false);
         }
-#if false // repeat: refresh runs NetworkLoadData() (YaoFangShenLingFragment.3.cs); this copy reads a view model of another version (MasterTable, DocumentId, UpdatePositionName, OnCommandClear)
+#if false // repeat: refresh runs NetworkLoadData() (YaoFangShenLingFragment.ShengLing.cs); this copy reads a view model of another version (MasterTable, DocumentId, UpdatePositionName, OnCommandClear)
         /// <summary>
         /// 刷新数据
         /// </summary>
@@ -330,7 +330,7 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             Model.ShowMessage("模板解析器高级版，才能获得打印功能。请查阅模板解析器的介绍。", IconType.Warning);
         }
-#if false // repeat: audit runs ShengLing() (YaoFangShenLingFragment.3.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordSubmit, MessageDispatcher, AppSetting, ShenLingUtil)
+#if false // repeat: audit runs ShengLing() (YaoFangShenLingFragment.ShengLing.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqRecordSubmit, MessageDispatcher, AppSetting, ShenLingUtil)
         /// <summary>
         /// 审核操作
         /// <para>需要校验库存数量</para>
@@ -463,7 +463,7 @@ namespace RenneZa.His.YaoKu.Fragments
             OnClosed(new EventArgs());
         }
 #endif
-#if false // repeat: return runs ShengLingTuiHui() (YaoFangShenLingFragment.3.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqReturnBack)
+#if false // repeat: return runs ShengLingTuiHui() (YaoFangShenLingFragment.ShengLing.cs); this copy is written against a framework the program does not have (WebApi.Call, ReqReturnBack)
         /// <summary>
         /// 单据退回
         /// </summary>

@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
         #region Command
 
         #region 编辑状态下：刷新
-#if false // repeat: refresh runs LoadData() (YaoPinChuKuFragment.3.cs); this copy is written against a framework the program does not have (GetYaoPinRiKuList, BindingCollection<YaoPinRiKu829>, SetReadOnlyItems)
+#if false // repeat: refresh runs LoadData() (YaoPinChuKuFragment.Audit.cs); this copy is written against a framework the program does not have (GetYaoPinRiKuList, BindingCollection<YaoPinRiKu829>, SetReadOnlyItems)
         private async void OnCommandRefresh(object obj)
         {
             var items = await Model.GetYaoPinRiKuList();
@@ -158,7 +158,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
         #region 执行方法
 
-#if false // repeat: save and submit run CommandSaveData (YaoPinChuKuFragment.6.xaml.cs); this copy is written against a framework the program does not have (LibSdkHelper client, RootViewModel, InsertOrUpdateHMRk, RootFragment)
+#if false // repeat: save and submit run CommandSaveData (YaoPinChuKuFragment.CommandSaveData.cs); this copy is written against a framework the program does not have (LibSdkHelper client, RootViewModel, InsertOrUpdateHMRk, RootFragment)
         private async void DoCommit(bool isSave)
         {
             //判断账户是否状态存货状态

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace RenneZa.His.YaoKu.Fragments
 {
     /// <summary>
-    /// The stock-out page has no XAML: its InitializeComponent (YaoPinChuKuFragment.2.xaml.cs) builds the two grids
+    /// The stock-out page has no XAML: its InitializeComponent (YaoPinChuKuFragment.Commands.cs) builds the two grids
     /// in code; these are the fields it fills, as a XAML page would have them.
     /// </summary>
     public partial class YaoPinChuKuFragment

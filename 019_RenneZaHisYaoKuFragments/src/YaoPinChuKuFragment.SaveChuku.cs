@@ -20,7 +20,7 @@ namespace RenneZa.His.YaoKu.Fragments
     /// </summary>
     public partial class YaoPinChuKuFragment : FragmentList
     {
-#if false // repeat: the bill is saved by CommandSaveData (YaoPinChuKuFragment.6.xaml.cs); this copy is written against a framework the program does not have (dgList, ToastUtil, YaoKuKucunProvider, FragmentNavigation)
+#if false // repeat: the bill is saved by CommandSaveData (YaoPinChuKuFragment.CommandSaveData.cs); this copy is written against a framework the program does not have (dgList, ToastUtil, YaoKuKucunProvider, FragmentNavigation)
         /// <summary>
         /// 保存出库单
         /// </summary>

@@ -105,7 +105,7 @@ namespace RenneZa.His.YaoKu.Fragments
         }
 #endif
 
-#if false // repeat: a document loads through GetObjectAsync (YaoPinDiaoBoFragment.2.cs); this copy is written against a framework the program does not have (IPhamarcyRoomIntfsFactory, IYaoPinDiaoBoContract, InvokeGet, TransId)
+#if false // repeat: a document loads through GetObjectAsync (YaoPinDiaoBoFragment.GetObjectAsync.cs); this copy is written against a framework the program does not have (IPhamarcyRoomIntfsFactory, IYaoPinDiaoBoContract, InvokeGet, TransId)
         /// <summary>
         /// 加载数据
         /// </summary>
@@ -160,7 +160,7 @@ namespace RenneZa.His.YaoKu.Fragments
             ExcelExport.ExportExcel(this, Model.IsEditable ? GridEditable : GridReadonly, "药品调拨", false);
         }
 
-#if false // repeat: audit runs Audit() (YaoPinDiaoBoFragment.7.xaml.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, IPhamarcyRoomIntfsFactory)
+#if false // repeat: audit runs Audit() (YaoPinDiaoBoFragment.Audit.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, IPhamarcyRoomIntfsFactory)
         /// <summary>
         /// 审核
         /// </summary>
@@ -193,7 +193,7 @@ namespace RenneZa.His.YaoKu.Fragments
         }
 #endif
 
-#if false // repeat: return runs Back() (YaoPinDiaoBoFragment.7.xaml.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, CloseAsync)
+#if false // repeat: return runs Back() (YaoPinDiaoBoFragment.Audit.cs); this copy is written against a framework the program does not have (RequestAsync, IDataResult, CloseAsync)
         /// <summary>
         /// 返回
         /// </summary>

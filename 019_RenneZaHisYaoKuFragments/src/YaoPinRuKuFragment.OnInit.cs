@@ -177,7 +177,7 @@ namespace RenneZa.His.YaoKu.Fragments
             }
         }
 
-#if false // repeat: UploadBill is built from YaoPinRuKuFragment.3.xaml.cs (the fuller copy; every caller passes its parameter order)
+#if false // repeat: UploadBill is built from YaoPinRuKuFragment.Commands.cs (the fuller copy; every caller passes its parameter order)
         public async Task<bool> UploadBill(string billId, DateTime createDate, string fromEntId, string traceCodes,string fromAddress, string toAddress, string sendBillId, string sendUserNeme, string fromRefEntId, bool isRedo)
         {
             AlibabaAlihealthDrugtraceTopYljgUploadinoutbillRequest req = new AlibabaAlihealthDrugtraceTopYljgUploadinoutbillRequest();

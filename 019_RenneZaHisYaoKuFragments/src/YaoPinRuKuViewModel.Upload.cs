@@ -5,7 +5,7 @@ namespace RenneZa.His.YaoKu.Fragments
 {
     /// <summary>
     /// The stock-in page's drug-trace upload counters and the fields its purchase-plan pick fills
-    /// (YaoPinRuKuFragment.3.xaml.cs UploadBill, .8.xaml.cs OnInit).
+    /// (YaoPinRuKuFragment.Commands.cs UploadBill, .8.xaml.cs OnInit).
     /// </summary>
     public partial class YaoPinRuKuViewModel
     {

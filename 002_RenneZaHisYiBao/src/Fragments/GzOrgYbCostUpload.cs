@@ -96,7 +96,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
 #endif
 
-#if false // another version of BuildMzInfo, on a client the program does not have (MzIcdUtils, Dao, DbService, DictUtils, Config, SurplusItemService); the one on the program's ZyRegisterInfoApi/YbMzJsxx02Api is built from GzOrgYbCostUpload.7.cs
+#if false // another version of BuildMzInfo, on a client the program does not have (MzIcdUtils, Dao, DbService, DictUtils, Config, SurplusItemService); the one on the program's ZyRegisterInfoApi/YbMzJsxx02Api is built from GzOrgYbCostUpload.BuildMzInfo.cs
         private async Task<YBUploadCostDetail> BuildMzInfo(dynamic patient)
         {
             YBUploadCostDetail detail = new YBUploadCostDetail();
@@ -294,7 +294,7 @@ namespace RenneZa.His.YiBao.Fragments
 
 #endif
 
-#if false // another version of BuildInfoYd, on a client the program does not have (Dao, DbService, ZyIcdUtils, YdUtils, YbTaskFactory); GzOrgYbCostUpLoad.6.cs's copy is built
+#if false // another version of BuildInfoYd, on a client the program does not have (Dao, DbService, ZyIcdUtils, YdUtils, YbTaskFactory); GzOrgYbCostUpload.BuildInfoYd.cs's copy is built
         /// <summary>
         /// Builds the inpatient-format record. Diagnoses here is never null, unlike in BuildMzInfo.
         /// </summary>
@@ -416,7 +416,7 @@ namespace RenneZa.His.YiBao.Fragments
         }
 #endif
 
-#if false // another version of BuildMzInfoYd, on the same other client as the BuildMzInfo above; GzOrgYbCostUpload.8.cs's copy is built
+#if false // another version of BuildMzInfoYd, on the same other client as the BuildMzInfo above; GzOrgYbCostUpload.UploadYbCosts.cs's copy is built
         /// <summary>
         /// Like BuildMzInfo, but it loads its fund properties with a different query and gates on a
         /// different config value.

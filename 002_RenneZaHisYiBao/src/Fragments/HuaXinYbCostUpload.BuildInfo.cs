@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Fragments
     {
         public Dictionary<object, object> UserMap { get; set; }
         public static Dictionary<string, object> DefaultValues = new Dictionary<string, object>();
-        // CostMap: the category codes the print maps (the 14-entry shape of the sibling builders); VelsaToYbCostUpload.6.cs holds another version
+        // CostMap: the category codes the print maps (the 14-entry shape of the sibling builders); HuaXinYbCostUpload.Upload.cs holds another version
         private static Dictionary<string, string> CostMap = new Dictionary<string, string>
         {
             {"1001","0101"},

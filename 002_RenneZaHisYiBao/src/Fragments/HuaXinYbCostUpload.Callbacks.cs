@@ -7,8 +7,8 @@ using RenneZa.His.YiBao.Model;
 namespace RenneZa.His.YiBao.Fragments
 {
     /// <summary>
-    /// The surgery callbacks of the settlement-list builder (VelsaToYbCostUpload.4), written from their callers; the
-    /// mappings are those of the builder's other version (VelsaToYbCostUpload.3).
+    /// The surgery callbacks of the settlement-list builder (HuaXinYbCostUpload.GetUploadData), written from their callers; the
+    /// mappings are those of the builder's other version (HuaXinYbCostUpload.GetUploadCostDetailWithDepts).
     /// </summary>
     public partial class HuaXinYbCostUpload
     {

@@ -4,7 +4,7 @@ using RenneZa.His.YiBao.Model;
 namespace RenneZa.His.YiBao.Fragments
 {
     /// <summary>
-    /// The table rows and sort key of the cost print (VelsaToYbCostUpload.6), written from their callers; the rows are
+    /// The table rows and sort key of the cost print (HuaXinYbCostUpload.Upload), written from their callers; the rows are
     /// filled as the Guizhou builder's print fills them.
     /// </summary>
     public partial class HuaXinYbCostUpload

@@ -6,7 +6,7 @@ using Renneza.Service.Client.Data;
 namespace RenneZa.His.YiBao.Fragments
 {
     /// <summary>
-    /// The 3503 tab's detail load, written from its state machine (InsuranceUploadViewModel.4.cs): the machine's
+    /// The 3503 tab's detail load, written from its state machine (InsuranceUploadViewModel.Load.cs): the machine's
     /// state fields, its call-site holder and the method that starts it; and the upload command's handler.
     /// </summary>
     public partial class InsuranceUploadViewModel

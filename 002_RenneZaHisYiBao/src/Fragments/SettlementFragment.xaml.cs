@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Fragments {
             get => GetString(); set => SetValue(value);
         }
 
-#if false // repeat: Init0 is built from YiBaoSettlementViewModel.8.cs
+#if false // repeat: Init0 is built from YiBaoSettlementViewModel.Init.cs
         /// <summary>
         /// Sets up the choice lists in order: the area list from the configured insurance type,
         /// then the insurance types for classification "1", then the clearing types. Only after

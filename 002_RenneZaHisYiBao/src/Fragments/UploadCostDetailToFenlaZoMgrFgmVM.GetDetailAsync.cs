@@ -39,7 +39,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
         }
 
-#if false // repeat: GetDynamicMember0 is built from UploadCostDetailToFenlaZoMgrFgmVM.11.cs
+#if false // repeat: GetDynamicMember0 is built from UploadCostDetailToFenlaZoMgrFgmVM.CostUploadData.cs
         private static object GetDynamicMember(object target, string memberName)
         {
             var site = CallSite<Func<CallSite, object, object>>.Create(

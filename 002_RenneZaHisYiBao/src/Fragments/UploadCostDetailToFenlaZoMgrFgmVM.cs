@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Fragments
             "ipt_chro_dis_iner_date",
         };
 
-#if false // repeat: coursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: coursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> coursrinfo_fields = new HashSet<string>
         {
             "cure_proc_name",
@@ -102,7 +102,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: fstcoursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: fstcoursrinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> fstcoursrinfo_fields = new HashSet<string>
         {
             "cure_proc_name",
@@ -110,7 +110,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: oprninfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: oprninfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> oprninfo_fields = new HashSet<string>
         {
             "oprn_oprt_name",
@@ -141,7 +141,7 @@ namespace RenneZa.His.YiBao.Fragments
             "ethn_plc_csld_info",
         };
 
-#if false // repeat: dieinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: dieinfo_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> dieinfo_fields = new HashSet<string>
         {
             "deth_date",
@@ -165,7 +165,7 @@ namespace RenneZa.His.YiBao.Fragments
             "medinst_tran_appy_info",
         };
 
-#if false // repeat: preopsummary_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: preopsummary_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> preopsummary_fields = new HashSet<string>
         {
             "sgt_name",
@@ -173,7 +173,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: preopdiscuss_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: preopdiscuss_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> preopdiscuss_fields = new HashSet<string>
         {
             "disc_time",
@@ -184,7 +184,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: opfirstnote_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: opfirstnote_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> opfirstnote_fields = new HashSet<string>
         {
             "dise_name",
@@ -193,7 +193,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: notessupdoctor_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: notessupdoctor_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> notessupdoctor_fields = new HashSet<string>
         {
             "asstr_cont",
@@ -202,7 +202,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: cont_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: cont_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> cont_fields = new HashSet<string>
         {
             "rec_seq",
@@ -211,14 +211,14 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: admrecord_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: admrecord_fields is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         private readonly HashSet<string> admrecord_fields = new HashSet<string>
         {
             "iptdiag_chfctom_icd_code",
         };
 #endif
 
-#if false // repeat: drord_item_type_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: drord_item_type_map is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// Keys are the numeric type codes as strings, "1" to "10". An integer code has to be
         /// turned into its string form before the lookup, or it will not be found.
@@ -267,7 +267,7 @@ namespace RenneZa.His.YiBao.Fragments
             "1406_SavePvpmInfo",
         };
 
-#if false // repeat: YjServiceIds is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: YjServiceIds is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// This starts empty, so anything that walks it does nothing unless ids are added at run
         /// time.
@@ -275,7 +275,7 @@ namespace RenneZa.His.YiBao.Fragments
         private readonly List<string> YjServiceIds = new List<string>();
 #endif
 
-#if false // repeat: gei_yao is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: gei_yao is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// A repeated key makes the Dictionary initializer throw ArgumentException, and that fails
         /// construction of the whole view model, so each route name must appear once.
@@ -297,7 +297,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: gei_yao_dict is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: gei_yao_dict is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// This has fewer keys than gei_yao. "吸" and "嚼服" resolve there but are absent here, so a
         /// lookup on them here gets no value.
@@ -317,7 +317,7 @@ namespace RenneZa.His.YiBao.Fragments
         };
 #endif
 
-#if false // repeat: jx_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: jx_map is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// Several forms share one code, for example "胶丸剂", "散剂" and "片剂" all give "011". Some keys
         /// are whole drug names rather than form names, and a lookup needs the exact full string.
@@ -363,7 +363,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         };
 #endif
-#if false // repeat: frqu_map is built from UploadCostDetailToFenlaZoMgrFgmVM.2.cs
+#if false // repeat: frqu_map is built from UploadCostDetailToFenlaZoMgrFgmVM.FieldMaps.cs
         /// <summary>
         /// Keys are lower-case and the default comparer is case-sensitive, so "QD" or "Bid" will
         /// not be found.

@@ -542,7 +542,7 @@ namespace RenneZa.His.YiBao.Fragments
             Fragment.FragmentStackPush(new FragmentHolder(fragment));
         }
 
-#if false // repeat: AutoUpdateInfo(string) is built from UploadCostDetailToYBMgrFgmVM.9.cs (the copy 012 calls after a settlement); this one calls a framework the program does not have (PolyclinicRegister, PublicVisitor, stored procedures)
+#if false // repeat: AutoUpdateInfo(string) is built from UploadCostDetailToYBMgrFgmVM.AutoUpdateInfo.cs (the copy 012 calls after a settlement); this one calls a framework the program does not have (PolyclinicRegister, PublicVisitor, stored procedures)
         public static async Task AutoUpdateInfo(string zhuYuanNo)
         {
             try
@@ -618,7 +618,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region 计算护理天数
 
-#if false // repeat: CalculateHuLiDays0 is built from UploadCostDetailToYBMgrFgmVM.10.cs
+#if false // repeat: CalculateHuLiDays0 is built from UploadCostDetailToYBMgrFgmVM.CalculateHuLiDays.cs
         public static async Task<dynamic> CalculateHuLiDays(string zhuYuanNo)
         {
             var data = await CommunicationService.GetReq(zhuYuanNo);

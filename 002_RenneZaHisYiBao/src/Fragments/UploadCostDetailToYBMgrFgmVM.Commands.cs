@@ -222,7 +222,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region 基础方法
 
-#if false // repeat: Init0 is built from UploadCostDetailToYBMgrFgmVM.11.cs
+#if false // repeat: Init0 is built from UploadCostDetailToYBMgrFgmVM.Init.cs
         /// <summary>
         /// Sets up the filter maps, the doctor list and the commands, then loads the insurance
         /// panel. The region check near the end must run after AuditCommand is first assigned,
@@ -339,7 +339,7 @@ namespace RenneZa.His.YiBao.Fragments
 
 
 
-#if false // repeat: LoadData0 is built from UploadCostDetailToYBMgrFgmVM.12.cs
+#if false // repeat: LoadData0 is built from UploadCostDetailToYBMgrFgmVM.LoadData.cs
         /// <summary>
         /// Errors are caught here and shown in a message box, so they do not escape this async void
         /// method. The finally block always clears IsBusy, even when the query fails.

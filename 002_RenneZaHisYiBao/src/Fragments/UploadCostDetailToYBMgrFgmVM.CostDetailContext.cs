@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Fragments
 		/// </summary>
 		private sealed partial class CostModelHolder
 		{
-#if false // repeat: model is built from UploadCostDetailToYBMgrFgmVM.8.cs
+#if false // repeat: model is built from UploadCostDetailToYBMgrFgmVM.CostModelHolder.cs
 			/// <summary>
 			/// Must be set before any Matches method runs. If it is null, reading its member throws
 			/// RuntimeBinderException rather than returning false.

@@ -16,7 +16,7 @@ namespace RenneZa.His.YiBao.Fragments
     {
         private UploadCostDetailToYBMgrFgm boundFragment;
 
-#if false // repeat: CaseUploadApi is built from UploadCostDetailToYBMgrFgmVM.3.cs
+#if false // repeat: CaseUploadApi is built from UploadCostDetailToYBMgrFgmVM.Commands.cs
         public CaseUploadApi CaseUploadApi { get; set; }
 #endif
 

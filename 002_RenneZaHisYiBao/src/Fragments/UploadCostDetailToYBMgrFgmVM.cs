@@ -29,7 +29,7 @@ using Newtonsoft.Json;
 namespace RenneZa.His.YiBao.Fragments {
     public partial class UploadCostDetailToYBMgrFgmVM : ListViewModel<object>, IYbProcessMessage {
         public static readonly string AddressRegex;
-#if false // repeat: boundFragment is built from UploadCostDetailToYBMgrFgmVM.2.cs
+#if false // repeat: boundFragment is built from UploadCostDetailToYBMgrFgmVM.Properties.cs
         private UploadCostDetailToYBMgrFgm boundFragment;
 #endif
         private string hospitalCity = null;

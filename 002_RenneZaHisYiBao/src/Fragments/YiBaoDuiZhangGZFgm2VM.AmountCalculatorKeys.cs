@@ -78,7 +78,7 @@ namespace RenneZa.His.YiBao.Fragments
                 return toBool.Target(toBool, compare.Target(compare, typeof(string), first, second));
             }
 
-#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.5.cs
+#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.AmountCalculator.cs
             private static CSharpArgumentInfo Arg(CSharpArgumentInfoFlags flags)
             {
                 // A null name makes the argument positional.

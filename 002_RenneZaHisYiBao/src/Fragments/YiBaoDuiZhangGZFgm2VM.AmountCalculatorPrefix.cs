@@ -132,7 +132,7 @@ namespace RenneZa.His.YiBao.Fragments
                     new[] { Arg(CSharpArgumentInfoFlags.None) }));
             }
 
-#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.5.cs
+#if false // repeat: Arg0 is built from YiBaoDuiZhangGZFgm2VM.AmountCalculator.cs
             private static CSharpArgumentInfo Arg(CSharpArgumentInfoFlags flags)
             {
                 return CSharpArgumentInfo.Create(flags, null);

@@ -19,7 +19,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             private static readonly object SiteLock = new object();
             private static readonly Dictionary<int, CallSite<Func<CallSite, object, object>>> MemberSites = new Dictionary<int, CallSite<Func<CallSite, object, object>>>();
-#if false // repeat: numberSite is built from YiBaoDuiZhangGZFgm2VM.8.cs
+#if false // repeat: numberSite is built from YiBaoDuiZhangGZFgm2VM.Constructor.cs
             private static CallSite<Func<CallSite, Type, object, object>> numberSite;
 #endif
             private static CallSite<Func<CallSite, object, decimal>> decimalSite;

@@ -15,7 +15,7 @@ namespace RenneZa.His.YiBao.Fragments
 	{
 		private YiBaoDuiZhangGZFgm2 reconciliationFragment;
 		private YBContextVM YBPanelVM;
-#if false // repeat: IsHaveRefund is built from YiBaoDuiZhangGZFgm2VM.2.cs
+#if false // repeat: IsHaveRefund is built from YiBaoDuiZhangGZFgm2VM.Filters.cs
 		/// <summary>
 		 /// 是否查询到退款数据
 		/// </summary>

@@ -1,7 +1,7 @@
 namespace RenneZa.His.YiBao.Model
 {
     /// <summary>
-    /// Keys and settlement fee names the HeiLongJiang cost builder reads (RaldaVioYbCostUpload.7). The
+    /// Keys and settlement fee names the HeiLongJiang cost builder reads (RaldaVioYbCostUpload.BuildInfo). The
     /// first commit shows none of the values: each holds its own name (this build's choice).
     /// </summary>
     public static class CaseInfoKeys

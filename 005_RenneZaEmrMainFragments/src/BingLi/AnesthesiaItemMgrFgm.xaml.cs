@@ -16,7 +16,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     public partial class AnesthesiaItemMgrFgm : DialogFragmentModal
     {
 
-#if false // repeats the constructor, built once from the fuller AnesthesiaItemMgrFgm.2.xaml.cs
+#if false // repeats the constructor, built once from the fuller AnesthesiaItemMgrFgm.Constructor.cs
         /// <summary>
         /// The view model is declared in XAML as FragmentModal.Model, so it exists once
         /// InitializeComponent returns.

@@ -19,7 +19,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #endregion
 
-#if false // repeats CurrentShuZhongColumn, built once in PatientAnesthesiaRecordMgrFgmVM.2.cs
+#if false // repeats CurrentShuZhongColumn, built once in PatientAnesthesiaRecordMgrFgmVM.ShowInfo.cs
         /// <summary>
         /// This holds the header text of the clicked grid column, or "" when no column applies.
         /// </summary>

@@ -114,7 +114,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             Fragment.FragmentPushTab(fgm, "医保数据管理");
         }
 
-#if false // written against another client (GxApi.His_10120, ErrorItem, BadResultException, HomePageUploadFgm, FragmentPushHidden, a patInfo in no file); the settings command runs the program's settings dialog EditSettingsDialog (PatientBLHomeExportFgmVM.35.cs)
+#if false // written against another client (GxApi.His_10120, ErrorItem, BadResultException, HomePageUploadFgm, FragmentPushHidden, a patInfo in no file); the settings command runs the program's settings dialog EditSettingsDialog (PatientBLHomeExportFgmVM.DoAction.cs)
         private async void OnSettingsCommand(object obj)
         {
             ErrorItem item = default;

@@ -130,7 +130,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
        
         }
 
-#if false // repeats ExportByPage; built once from the fuller copy in PatientBLHomeExportFgmVM.27.cs (batches by BatchDays)
+#if false // repeats ExportByPage; built once from the fuller copy in PatientBLHomeExportFgmVM.ExportByPage.cs (batches by BatchDays)
         private async Task ExportByPage(Func<Task> func)
         {
             await func();

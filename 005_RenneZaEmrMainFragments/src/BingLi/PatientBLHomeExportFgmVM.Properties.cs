@@ -409,7 +409,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             set { SetValue(value, "BatchDays"); }
         } // end property
 
-#if false // written against a local insurer configuration the program lacks (HisLocalConfig.WNMedicalInsuranceConfig) and another knowledge-service client (WnDipApi(ip, port)); the page starts with the program's LoadDataAsync (PatientBLHomeExportFgmVM.28.cs), which also creates the program's WnDipApi
+#if false // written against a local insurer configuration the program lacks (HisLocalConfig.WNMedicalInsuranceConfig) and another knowledge-service client (WnDipApi(ip, port)); the page starts with the program's LoadDataAsync (PatientBLHomeExportFgmVM.LoadDataAsync.cs), which also creates the program's WnDipApi
         /// <summary>
         /// 初始化数据
         /// </summary>

@@ -237,7 +237,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #endregion
 
-#if false // repeat of Init(PatientCaseModel), built once from the fuller PatientBLHomeFgmVM.9.cs
+#if false // repeat of Init(PatientCaseModel), built once from the fuller PatientBLHomeFgmVM.Init.cs
         public async Task Init(PatientCaseModel model = null)
         {
             const string createurl = "http://203.0.113.10:8001/PlatformApi/CreateMed/GetCaseFirstPageId";

@@ -104,7 +104,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
         #region 生命周期
 
-#if false // repeats Init with an empty body; built once from the fuller SanCeSheetFgmVM.4.cs
+#if false // repeats Init with an empty body; built once from the fuller SanCeSheetFgmVM.Init.cs
         /// <summary>
         /// 界面initialized事件
         /// </summary>

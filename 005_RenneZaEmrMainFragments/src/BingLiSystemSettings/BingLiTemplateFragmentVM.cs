@@ -121,7 +121,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             set { SetValue(value, "IsShowCopyFromHospital"); }
         }
 
-#if false // repeats LoadData, written against a template service the program lacks; built once as LoadBLT (BingLiTemplateFragmentVM.5.cs)
+#if false // repeats LoadData, written against a template service the program lacks; built once as LoadBLT (BingLiTemplateFragmentVM.LoadBLT.cs)
         public async Task LoadData()
         {
             // Fetches the whole flat type list once, and BuildTree links it into the roots. Index
@@ -211,7 +211,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
         /// 加载病历列表
         /// </summary>
         /// <param name="type"></param>
-#if false // repeats LoadTemplateList, written against a template service the program lacks; built once from BingLiTemplateFragmentVM.5.cs
+#if false // repeats LoadTemplateList, written against a template service the program lacks; built once from BingLiTemplateFragmentVM.LoadBLT.cs
         protected virtual async void LoadTemplateList(BingLiTemplateType type)
         {
             // Read before any await, so a logged-in department is required even when type is null.

@@ -34,7 +34,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 {
     public partial class PatientDIPMgrFgmVM : ListViewModel<object>
     {
-#if false // repeats LoadData; built once from the fuller copy in PatientDIPMgrFgmVM.6.cs (paged, on the program's DIP API)
+#if false // repeats LoadData; built once from the fuller copy in PatientDIPMgrFgmVM.InitLocalCache.cs (paged, on the program's DIP API)
         private async void LoadData(int index)
         {
             var result = await BooksYbDataProxy.Instance.GetDipPatientsPagingAsync(BuildFilter(), index);
@@ -151,7 +151,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             dialog.ShowDialog();
         }
 
-#if false // written against an entity-dialog framework, a data-dictionary helper, a DIP helper and data proxies the program lacks (EditFragmentDialogVM, PatientDIPEditFgm, DataDictHelper, EditDialogWindow, EmrDataProxy, DataSuper, DIPHelp, BooksYbDataProxy); the edit command runs the program's editor DivergeManulImport (PatientDIPMgrFgmVM.5.cs)
+#if false // written against an entity-dialog framework, a data-dictionary helper, a DIP helper and data proxies the program lacks (EditFragmentDialogVM, PatientDIPEditFgm, DataDictHelper, EditDialogWindow, EmrDataProxy, DataSuper, DIPHelp, BooksYbDataProxy); the edit command runs the program's editor DivergeManulImport (PatientDIPMgrFgmVM.Cancel.cs)
         private async void OnEditCommand(object obj)
         {
             if (Patient == null)
@@ -203,7 +203,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             return await Execute(node, ps);
         }
 
-#if false // written against an entity-dialog framework the program lacks (DeleteFragmentDialogVM, EntityFragment, DataProxy, BooksSqls); the delete command runs the program's DeletePatientCmd (PatientDIPMgrFgmVM.6.cs)
+#if false // written against an entity-dialog framework the program lacks (DeleteFragmentDialogVM, EntityFragment, DataProxy, BooksSqls); the delete command runs the program's DeletePatientCmd (PatientDIPMgrFgmVM.InitLocalCache.cs)
         private async void OnDeleteCommand(object obj)
         {
             DeleteFragmentDialogVM<EntityFragmentVM<DipPatientModel>> nvm2 = new DeleteFragmentDialogVM<EntityFragmentVM<DipPatientModel>>(typeof(EntityFragment<DipPatientModel>));
@@ -225,7 +225,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
         }
 
-#if false // written against a DIP helper the program lacks (DIPHelp); the upload command runs the program's UploadDipAsync (PatientDIPMgrFgmVM.8.cs)
+#if false // written against a DIP helper the program lacks (DIPHelp); the upload command runs the program's UploadDipAsync (PatientDIPMgrFgmVM.UploadDipAsync.cs)
         private async void OnDipUploadCommand(object obj)
         {
             Loading?.Show();
@@ -253,7 +253,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             return code;
         }
 
-#if false // repeats GetHospitalDipInfo (PatientDIPMgrFgmVM.6.cs, on the program's API) through a data proxy the program lacks (BooksYbDataProxy); its callers use GetHospitalDipInfo
+#if false // repeats GetHospitalDipInfo (PatientDIPMgrFgmVM.InitLocalCache.cs, on the program's API) through a data proxy the program lacks (BooksYbDataProxy); its callers use GetHospitalDipInfo
         private async Task InitHospitalDipInfo()
         {
             // The hospital's settings are fetched once and kept. A null result, or one that is not

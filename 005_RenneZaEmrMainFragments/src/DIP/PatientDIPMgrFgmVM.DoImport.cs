@@ -13,7 +13,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 {
     public partial class PatientDIPMgrFgmVM : ListViewModel<object>
     {
-#if false // another version's import, written against a region framework (BindingsConst.MasterRegion) and a batch import of a list view model the program lacks; nothing calls it, the import command runs ImportHisPatient (PatientDIPMgrFgmVM.2.cs)
+#if false // another version's import, written against a region framework (BindingsConst.MasterRegion) and a batch import of a list view model the program lacks; nothing calls it, the import command runs ImportHisPatient (PatientDIPMgrFgmVM.Commands.cs)
         /// <summary>
         /// Does nothing unless a PatientBLHomeListFgm is open in the master region; the import
         /// itself runs through that list's view model.

@@ -183,7 +183,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             }
         }
         #endregion
-#if false // another version's upload: written against a WorkDriver flavour with a data bus and shared callbacks the program lacks (TemporaryCallback, ShareArgs, GetUploadArgs, FindNode, DataBus); nothing calls it, the upload command runs UploadDipAsync (PatientDIPMgrFgmVM.8.cs)
+#if false // another version's upload: written against a WorkDriver flavour with a data bus and shared callbacks the program lacks (TemporaryCallback, ShareArgs, GetUploadArgs, FindNode, DataBus); nothing calls it, the upload command runs UploadDipAsync (PatientDIPMgrFgmVM.UploadDipAsync.cs)
         #region UploadPaitentsWork
         private async Task UploadPaitentsWork(global::BribeFen.TDataDriver.WorkDriver work, long patientId, Action<object> callback)
         {

@@ -422,7 +422,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
         #endregion
 
         #region init
-#if false // written against a WCF-style client the program lacks (HttpClient, Session, WorkDriverManager.Request); the program's copy, InitLocalCache in PatientDIPMgrFgmVM.6.cs, is built
+#if false // written against a WCF-style client the program lacks (HttpClient, Session, WorkDriverManager.Request); the program's copy, InitLocalCache in PatientDIPMgrFgmVM.InitLocalCache.cs, is built
         public async void Init()
         {
             // Stops a second Init from running while one is still waiting on its requests.

@@ -222,7 +222,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             qc.Add("IsMyZZ", IsMyZz ? 1 : 0);
             return qc;
         }
-#if false // repeat of ListPatient and LoadData(int, ...), built once from the fuller HuanZheMgrVM.8.cs
+#if false // repeat of ListPatient and LoadData(int, ...), built once from the fuller HuanZheMgrVM.LoadData.cs
         /// <summary>
         /// 获取患者列表
         /// </summary>
@@ -297,7 +297,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         }
 
 #endif
-#if false // repeats LoadData(PatientNode), built once from the fuller HuanZheMgrVM.8.cs
+#if false // repeats LoadData(PatientNode), built once from the fuller HuanZheMgrVM.LoadData.cs
         /// <summary>
         /// 加载节点详情
         /// </summary>
@@ -310,7 +310,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         }
 #endif
         #region 加载节点"病历"对应病人详情数据
-#if false // repeats LoadNodeDetail(BaseNode), built once from the fuller HuanZheMgrVM.8.cs
+#if false // repeats LoadNodeDetail(BaseNode), built once from the fuller HuanZheMgrVM.LoadData.cs
         /// <summary>
         /// 加载节点"病历"对应病人详情数据
         /// </summary>

@@ -2,7 +2,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
 {
     public partial class HuanZheMgrVM
     {
-        // Backing fields of the properties in HuanZheMgrVM.2.cs.
+        // Backing fields of the properties in HuanZheMgrVM.BuildQueryData.cs.
         private bool aym;
         private static string ayn;
         private static ChildHuLiRange ayo;

@@ -493,7 +493,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             Loaded = true;
         }
 
-#if false // repeats loading NursingRecConfis, built once from LoadRecConfig (HuanZheMgrVM.8.cs)
+#if false // repeats loading NursingRecConfis, built once from LoadRecConfig (HuanZheMgrVM.LoadData.cs)
         /// <summary>
         /// 加载节点信息
         /// </summary>

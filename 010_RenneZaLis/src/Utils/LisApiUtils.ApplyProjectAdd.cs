@@ -63,7 +63,7 @@ namespace RenneZa.Lis.Utils
             return responce.List<ExamineType>(KeyConst.Data, true);
         }
 
-#if false // repeat: WdDictDatas is built from LisApiUtils.6.cs
+#if false // repeat: WdDictDatas is built from LisApiUtils.GetSysParam.cs
         /// <summary>
         /// Returns null, not an empty list, when no response arrives, and Sex, RuleType and the
         /// other lookups pass that null on to their callers. Rows are read from TABLE_DATA, unlike

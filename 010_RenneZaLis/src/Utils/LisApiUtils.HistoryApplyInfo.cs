@@ -500,7 +500,7 @@ namespace RenneZa.Lis.Utils
             }).RequestList<QcSampleProject>();
         }
 
-#if false // repeat: QcFunctionDatas is built from LisApiUtils.7.cs
+#if false // repeat: QcFunctionDatas is built from LisApiUtils.HisApplyInfoDatas.cs
         /// <summary>
         /// 计算公式
         /// </summary>
@@ -512,7 +512,7 @@ namespace RenneZa.Lis.Utils
         }
 #endif
 
-#if false // repeat: QcRuleDatas is built from LisApiUtils.7.cs
+#if false // repeat: QcRuleDatas is built from LisApiUtils.HisApplyInfoDatas.cs
         /// <summary>
         /// 规则
         /// </summary>

@@ -201,7 +201,7 @@ namespace RenneZa.Lis.Utils
 
     public static async Task<List<WdDict>> EmergencyLevelDatas() => JsonHelper.Util.DataConvert<WdDict>(await LisClient.This.Request(nameof (LisApiUtils), nameof (EmergencyLevelDatas)));
 
-#if false // repeat: WdDictDatas is built from LisApiUtils.6.cs
+#if false // repeat: WdDictDatas is built from LisApiUtils.GetSysParam.cs
     public static async Task<List<WdDict>> WdDictDatas(string groupId) => JsonHelper.Util.DataConvert<WdDict>(await LisClient.This.Request(nameof (LisApiUtils), nameof (WdDictDatas), new
     {
       groupId = groupId

@@ -416,7 +416,7 @@ namespace RenneZa.His.Common.HisCache
             }).ConfigureAwait(false);
         }
 
-#if false // repeats HisLocalCacheUtil.11.cs's waits on IsInitComplete/IsRefreshing, which LoadCacheDatas sets; built there once
+#if false // repeats HisLocalCacheUtil.WaitCacheLoaded.cs's waits on IsInitComplete/IsRefreshing, which LoadCacheDatas sets; built there once
         /// <summary>
         /// 等待基础数据加载完成
         /// </summary>

@@ -144,7 +144,7 @@ namespace RenneZa.His.Common.HisCache
         #endregion
 
         #region 变量
-#if false // repeats HisLocalCacheUtil.5.cs's flags ("门诊", "住院", "后勤", the values LocalDbCacheHelper compares), built there once
+#if false // repeats HisLocalCacheUtil.PackageSettingMap.cs's flags ("门诊", "住院", "后勤", the values LocalDbCacheHelper compares), built there once
         //门诊库存查询过滤条件
         private static readonly string Mz_Flag = " (ninventory>0 or (bpositive=1 and nattribute=4))";
 

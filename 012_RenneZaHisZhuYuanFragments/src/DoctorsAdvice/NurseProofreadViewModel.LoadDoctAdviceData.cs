@@ -91,7 +91,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
             }
         }
 
-#if false // repeat: NurseAuthorYiZhu stands fuller in NurseProofreadViewModel.6.cs
+#if false // repeat: NurseAuthorYiZhu stands fuller in NurseProofreadViewModel.OnStopCommand.cs
         private async Task NurseAuthorYiZhu( bool isSend, string nurseId = "", string nurseName = "" ) {
             if( string.IsNullOrEmpty( nurseId ) && string.IsNullOrEmpty( nurseId ) ) {
                 // The selection is read again when the identity check returns, so it reflects the

@@ -187,7 +187,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		return result;
 	}
 
-#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.10.cs
+#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.MenuClickEventHandler.cs
 	/// <summary>
 	/// Every row goes through CheckState first, so one disallowed row throws before any prompt.
 	/// Returns false only when combined orders are present and the user declines.

@@ -368,7 +368,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 
         #region paramter
-#if false // repeat: YiZhuOperate of another version (OrderState/ChargeState, FragmentReplace, DoctorsAdideFragment); the current version's copy is StationAbolishBtnHandle (StationMenuViewModel.12.cs), which the callers now call
+#if false // repeat: YiZhuOperate of another version (OrderState/ChargeState, FragmentReplace, DoctorsAdideFragment); the current version's copy is StationAbolishBtnHandle (StationMenuViewModel.StationAbolishBtnHandle.cs), which the callers now call
         /// <summary>
         /// 医嘱操作
         /// </summary>
@@ -422,7 +422,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         }
 #endif
 
-#if false // repeat: YzOperateRequest of another version (foreign service client); the copy built is StationMenuViewModel.12.cs
+#if false // repeat: YzOperateRequest of another version (foreign service client); the copy built is StationMenuViewModel.StationAbolishBtnHandle.cs
         /// <summary>
         /// 医嘱操作请求
         /// </summary>
@@ -496,7 +496,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 #endif
         #endregion
         #region Method
-#if false // repeat: ReadjustPatientYz of another version (OrderStateViewModel, ControlSource, WPFInit); the current version's readjust is CheckYzStatusHandler (StationMenuViewModel.12.cs), which CommandReadjustYz now runs
+#if false // repeat: ReadjustPatientYz of another version (OrderStateViewModel, ControlSource, WPFInit); the current version's readjust is CheckYzStatusHandler (StationMenuViewModel.StationAbolishBtnHandle.cs), which CommandReadjustYz now runs
         /// <summary>
         /// 医嘱重整
         /// </summary>
@@ -569,7 +569,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             Fragment.ParentFragment.FragmentPushTab(yzTemplateFragment, "创建医嘱模板", yzTemplateFragment.GetType().FullName);
         }
 
-#if false // repeat: DoctorOptYiZhu of another version (ControlValiaditionFragment, UserPowerManager, PWRWin); the current version's doctor order menu is MenuClickEventHandler (StationMenuViewModel.10.cs), which CommandDoctorOptYz now runs
+#if false // repeat: DoctorOptYiZhu of another version (ControlValiaditionFragment, UserPowerManager, PWRWin); the current version's doctor order menu is MenuClickEventHandler (StationMenuViewModel.MenuClickEventHandler.cs), which CommandDoctorOptYz now runs
         /// <summary>
         /// 医生操作医嘱
         /// </summary>

@@ -133,7 +133,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             }
         }
 
-#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.10.cs
+#if false // repeat: CheckSelectedYzStatus of another version; the copy built is StationMenuViewModel.MenuClickEventHandler.cs
         /// <summary>
         /// Refreshes ShowStatus on every displayed row from the server. Returns false when the
         /// server returns null or no rows.

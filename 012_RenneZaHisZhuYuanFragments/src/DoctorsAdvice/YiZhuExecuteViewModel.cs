@@ -312,7 +312,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice {
         /// 医嘱执行
         /// </summary>
         /// <param name="obj"></param>
-#if false // repeat: OnYiZhuExecute of another version (ModifyYiZhuOption, rows read as itemType/yzGroupNo, ExecuteDoctorAdvice); the current version's execute is ExecuteYizhuDo (YiZhuExecuteViewModel.10.cs), which CommandYiZhuExecute runs
+#if false // repeat: OnYiZhuExecute of another version (ModifyYiZhuOption, rows read as itemType/yzGroupNo, ExecuteDoctorAdvice); the current version's execute is ExecuteYizhuDo (YiZhuExecuteViewModel.ExecuteYizhuDo.cs), which CommandYiZhuExecute runs
         private async void OnYiZhuExecute(Object obj) {
             //执行前最后一次刪除由收费产生的医嘱
             var fareRecordYz = this.YzDatas.Where(row => (int)row.itemType == 1 && (string)row.yzGroupNo == "-1");

@@ -55,7 +55,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment, false),-1);
         }
 
-#if false // repeat: SaveFare of another version (SerialNumberFactory, ZhuYuanHelper, BelviVex: a framework no part has); the copy built is PatientFareViewModel.6.cs
+#if false // repeat: SaveFare of another version (SerialNumberFactory, ZhuYuanHelper, BelviVex: a framework no part has); the copy built is PatientFareViewModel.SaveFare.cs
         /// <summary>
         /// Returns true only when every step of the configured agreement succeeds. The loading
         /// message is closed on every path, and an exception is shown and reported as false.

@@ -33,7 +33,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 WdMessageBox.Alert("添加费用成功", null);
             }
         }
-#if false // repeat: Refresh, the fee-page load of another version (MqttHelper, AsyncHelper, BaseInfo, ErrorHandler); the copy built is LoadPatientFares in PatientFareViewModel.5.cs
+#if false // repeat: Refresh, the fee-page load of another version (MqttHelper, AsyncHelper, BaseInfo, ErrorHandler); the copy built is LoadPatientFares in PatientFareViewModel.LoadBaseDatas.cs
         /// <summary>
         /// 获取患者费用信息
         /// </summary>

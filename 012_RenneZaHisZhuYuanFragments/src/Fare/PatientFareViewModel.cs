@@ -152,7 +152,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
         public ICommand CommandFareBack { get { return (ICommand)GetValue("CommandFareBack"); } set { SetValue(value, "CommandFareBack"); } }
         public ICommand CommandAddFare { get { return (ICommand)GetValue("CommandAddFare"); } set { SetValue(value, "CommandAddFare"); } }
 
-#if false // empty repeats of LoadPatientCounts, LoadPatientFares and RealoadFares; PatientFareViewModel.5.cs implements them
+#if false // empty repeats of LoadPatientCounts, LoadPatientFares and RealoadFares; PatientFareViewModel.LoadBaseDatas.cs implements them
         /// <summary>
         /// 加载病人费用的记录
         /// </summary>

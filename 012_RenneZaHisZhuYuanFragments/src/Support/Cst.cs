@@ -1,7 +1,7 @@
 namespace RenneZa.His.ZhuYuan.Fragments
 {
     /// <summary>
-    /// Dialog captions of the admission registration save (ZhuYuanDengJiFragmentVM.10): the alert title and the
+    /// Dialog captions of the admission registration save (ZhuYuanDengJiFragmentVM.OnSaveDengJi): the alert title and the
     /// question asked before saving goes on.
     /// </summary>
     internal static class Cst

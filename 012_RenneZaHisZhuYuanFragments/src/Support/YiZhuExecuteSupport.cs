@@ -32,7 +32,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
     public partial class YiZhuZhiXingDanFgm : DialogFragmentModal
     {
         /// <summary>
-        /// The execution sheet's report, the one the order-sheet printer reads under this module (YzPrintUtil.3).
+        /// The execution sheet's report, the one the order-sheet printer reads under this module (YzPrintUtil.PrintDocsAdviceDoc).
         /// </summary>
         public const string FIXED_REPORT_CODE = "ZY_YiZhuZhiXingBZD";
     }

@@ -16,7 +16,7 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
     /// The members of the order-sheet print helper that the order-print page (YiZhuPrintFragmentVM) calls.
     /// YzPrintUtil.cs holds them on a data layer the program lacks (raw SQL through WebDao, ApiClientV2), so
     /// they are written here on the program's own calls: the patient and orders load as LoadPrintDefaultData
-    /// (YzPrintUtil.7) loads them, and the sheets print through ReportHelper as YzPrint (YzPrintUtil.5) does.
+    /// (YzPrintUtil.PrintYzdCode) loads them, and the sheets print through ReportHelper as YzPrint (YzPrintUtil.YzPrint) does.
     /// </summary>
     internal partial class YzPrintUtil
     {

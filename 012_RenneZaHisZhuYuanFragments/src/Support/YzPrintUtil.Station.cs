@@ -5,7 +5,7 @@ using RenneZa.His.Models.View;
 namespace RenneZa.His.ZhuYuan.Common.Utils
 {
     /// <summary>
-    /// The members of the order-sheet print helper the ward station menu (StationMenuViewModel.3 PrintYiZhu)
+    /// The members of the order-sheet print helper the ward station menu (StationMenuViewModel.PrintYiZhu PrintYiZhu)
     /// sets, as YzPrintUtil.cs (left out) declares them: the helper built on the patient, the orders and the
     /// selected order, the checked patients of the ward and the page that opens the pharmacy choice.
     /// </summary>

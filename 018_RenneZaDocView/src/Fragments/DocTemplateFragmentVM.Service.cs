@@ -101,7 +101,7 @@ namespace RenneZa.DocView.Fragments
     /// <summary>Names of the template tree's fixed roots and of the editor tab.</summary>
     public static class DocResource
     {
-        // The template pages read the roots back by name (DocTemplateFragmentVM.2: "系统模板", "公用模板").
+        // The template pages read the roots back by name (DocTemplateFragmentVM.AddType: "系统模板", "公用模板").
         public const string SystemTemplateTypeName = "系统模板";
         public const string RenMinBillTypeName = "公用模板";
         public const string KeShiBingLiTypeName = "科室模板";

@@ -229,7 +229,7 @@ namespace RenneZa.DocView.Fragments
             await LoadData();
         }
 
-#if false // repeat: AddType stands in DocTemplateFragmentVM.2.cs on the program's template API
+#if false // repeat: AddType stands in DocTemplateFragmentVM.AddType.cs on the program's template API
         internal async void AddType(BingLiTemplateType parent, EditBLTypeFragmentVM model)
         {
 
@@ -257,7 +257,7 @@ namespace RenneZa.DocView.Fragments
         }
 #endif
 
-#if false // repeat: EditType stands in DocTemplateFragmentVM.2.cs on the program's template API
+#if false // repeat: EditType stands in DocTemplateFragmentVM.AddType.cs on the program's template API
         internal async void EditType(DictDocTmpl type, EditBLTypeFragmentVM model)
         {
             var newValue = model.BuildModel(true);
@@ -403,7 +403,7 @@ namespace RenneZa.DocView.Fragments
             return BLList.Find(type => type.Id.Equals(id));
         }
 
-#if false // repeat: AddTemplate stands in DocTemplateFragmentVM.2.cs on the program's template API
+#if false // repeat: AddTemplate stands in DocTemplateFragmentVM.AddType.cs on the program's template API
         public async void AddTemplate(EditBLFragmentVM model, string content = null)
         {
             var newType = model.BuildModel();
@@ -449,7 +449,7 @@ namespace RenneZa.DocView.Fragments
         }
 #endif
 
-#if false // repeat: LoadTemplate stands in DocTemplateFragmentVM.4.cs on the program's template API
+#if false // repeat: LoadTemplate stands in DocTemplateFragmentVM.GetWordList.cs on the program's template API
         /// <summary>
         /// TemplateType 2 returns the XML template. Any other value returns the template record, so
         /// callers must handle both shapes as object.
@@ -469,7 +469,7 @@ namespace RenneZa.DocView.Fragments
         }
 #endif
 
-#if false // repeat: EditTemplate stands in DocTemplateFragmentVM.3.cs on the program's template API
+#if false // repeat: EditTemplate stands in DocTemplateFragmentVM.EditTemplate.cs on the program's template API
         internal async void EidtTemplate(object template, EditBLFragmentVM model)
         {
 

@@ -341,7 +341,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
         }
 
-#if false // repeat: Save(object) is built from MaterialManageViewModel.2.cs (Save(object, bool isCommonName = false))
+#if false // repeat: Save(object) is built from MaterialManageViewModel.Commands.cs (Save(object, bool isCommonName = false))
         private async void Save(object obj)
         {
             await Save(obj, false);

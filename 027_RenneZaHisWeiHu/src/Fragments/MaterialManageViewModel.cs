@@ -14,7 +14,7 @@ namespace RenneZa.His.WeiHu.Fragments
     public partial class MaterialManageViewModel : ListViewModel<ExpandoObject>
     {
         private Fragment fragment;
-#if false // repeat: ReqYiBaoMaterialParam is built from MaterialManageViewModel.2.cs
+#if false // repeat: ReqYiBaoMaterialParam is built from MaterialManageViewModel.Commands.cs
         /// <summary>
         /// Plain auto-property, unlike the SetValue-backed properties below, so bindings are not
         /// notified when it changes.

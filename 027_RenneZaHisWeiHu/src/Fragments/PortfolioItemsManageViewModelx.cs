@@ -132,7 +132,7 @@ namespace RenneZa.His.WeiHu.Fragments
             OnCommandFilter(null);
         }
 
-#if false // repeats LisEquipDatas, built from PortfolioItemsManageViewModel.5.cs
+#if false // repeats LisEquipDatas, built from PortfolioItemsManageViewModel.LoadDatas.cs
         private async void LisEquipDatas()
         {
             //加载病理设备

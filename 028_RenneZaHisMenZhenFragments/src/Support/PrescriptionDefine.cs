@@ -2,7 +2,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     /// <summary>
     /// Server services of the outpatient prescription flow, named like the flow's other service
-    /// (PrescriptionService.TransferPresc4OutPatient.SPI.S, PrescriptionWorkflowVM.16.cs).
+    /// (PrescriptionService.TransferPresc4OutPatient.SPI.S, PrescriptionWorkflowVM.FileUpl.cs).
     /// </summary>
     public static class PrescriptionDefine
     {

@@ -15,7 +15,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
     {
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         public static readonly int ID;
         #endif
 
@@ -28,13 +28,13 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         private static string astr_jysr_xml;
         #endif
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         private static string inputFormatA;
         #endif
-        #if false // repeat: AKA063Map is built from WelriRenYbPlug.2.cs
+        #if false // repeat: AKA063Map is built from WelriRenYbPlug.FieldMaps.cs
         private static Dictionary<string, string> AKA063Map;
         #endif
-        #if false // repeat: AKA065Map is built from WelriRenYbPlug.2.cs
+        #if false // repeat: AKA065Map is built from WelriRenYbPlug.FieldMaps.cs
         private static Dictionary<string, string> AKA065Map;
         #endif
 

@@ -13,7 +13,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
 	{
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
 		public static readonly int ID;
         #endif
         #if false // repeat: context is built from WelriRenYbPlug.cs
@@ -38,15 +38,15 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 		private static string astr_jysr_xml;
         #endif
 
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
 		private static string inputFormatA;
         #endif
 
-        #if false // repeat: controlFormat is built from WelriRenYbPlug.2.cs
+        #if false // repeat: controlFormat is built from WelriRenYbPlug.FieldMaps.cs
 		private static string controlFormat;
         #endif
 
-        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.2.cs
+        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.FieldMaps.cs
 		private static readonly Dictionary<string, Dictionary<string, string>> FieldValueMap;
         #endif
 

@@ -24,13 +24,13 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     /// </summary>
     public sealed partial class WelriRenYbPlug : YBBase
     {
-        #if false // repeat: DateFormat is built from WelriRenYbPlug.2.cs
+        #if false // repeat: DateFormat is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 日期格式
         /// </summary>
         private static readonly string DateFormat = "yyyy-MM-dd HH:mm:ss";
         #endif
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 医保编码
         /// </summary>
@@ -60,14 +60,14 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         private static string astr_jysr_xml = null;
         #endif
 
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 传入格式A
         /// </summary>
         private static string inputFormatA = null;
         #endif
 
-        #if false // repeat: ShowFieldMap is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ShowFieldMap is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 需要展示的字段
         /// </summary>
@@ -81,7 +81,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         };
         #endif
 
-        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.2.cs
+        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 字段对应的值映射
         /// </summary>

@@ -14,7 +14,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     {
         #region 基础
 
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 医保类型
         /// </summary>
@@ -37,7 +37,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         /// </summary>
         private static string astr_jysr_xml = "";
         #endif
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 格式控制
         /// </summary>

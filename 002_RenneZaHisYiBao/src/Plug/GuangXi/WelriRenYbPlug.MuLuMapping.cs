@@ -18,7 +18,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
     {
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         public static readonly int ID;
         #endif
         #if false // repeat: context is built from WelriRenYbPlug.cs
@@ -31,7 +31,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         static string astr_jysr_xml;
         #endif
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         static string inputFormatA;
         #endif
         

@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
     public sealed partial class WelriRenYbPlug : YBBase
     {
         //南宁银海的功能号以63开头
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         public readonly static int ID;
         #endif
         #if false // repeat: context is built from WelriRenYbPlug.cs
@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         #if false // repeat: astr_jysr_xml is built from WelriRenYbPlug.cs
         private static string astr_jysr_xml;
         #endif
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         static string inputFormatA;//交易功能号入参节点
         #endif
 

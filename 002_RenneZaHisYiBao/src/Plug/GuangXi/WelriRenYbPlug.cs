@@ -17,14 +17,14 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
 {
     public sealed partial class WelriRenYbPlug : YBBase
     {
-        #if false // repeat: DateFormat is built from WelriRenYbPlug.2.cs
+        #if false // repeat: DateFormat is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// Dates are eight digits, year then month then day, with no separators.
         /// </summary>
         private static readonly string DateFormat = "yyyyMMdd";
         #endif
         YBContext context;
-        #if false // repeat: Com_yhYBClass is built from WelriRenYbPlug.3.cs
+        #if false // repeat: Com_yhYBClass is built from WelriRenYbPlug.GetPatients.cs
         private static object Com_yhYBClass;
         #endif
         // 医保函数的返回值
@@ -36,13 +36,13 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         private static string astr_appmsg = new string('\0', 512);
         private static string astr_jyctl_xml = new string('\0', 32767);
         private static string astr_jysr_xml = new string('\0', 1048570);
-        #if false // repeat: inputFormatA is built from WelriRenYbPlug.2.cs
+        #if false // repeat: inputFormatA is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// The single value is inserted into AKC014 without XML escaping.
         /// </summary>
         private static string inputFormatA = "<R><AKC014>{0}</AKC014></R>";
         #endif
-        #if false // repeat: controlFormat is built from WelriRenYbPlug.2.cs
+        #if false // repeat: controlFormat is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// This format needs nine arguments, {0} to {8}, in element order. With fewer,
         /// string.Format throws FormatException. Values are inserted without XML escaping, so
@@ -50,16 +50,16 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
         /// </summary>
         private static string controlFormat = "<R><COUNTINDEX>{0}</COUNTINDEX><TITLE>{1}</TITLE><DATATYPE>{2}</DATATYPE><UPMOSTBG>{3}</UPMOSTBG><AIC161OUT>{4}</AIC161OUT><AIC162OUT>{5}</AIC162OUT><AKC519OUT>{6}</AKC519OUT><EFRIENDPROMPTS>{7}</EFRIENDPROMPTS><MEDICALNO>{8}</MEDICALNO></R>";
         #endif
-        #if false // repeat: AKA063Map is built from WelriRenYbPlug.2.cs
+        #if false // repeat: AKA063Map is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// These stay null until assigned elsewhere, so any read before that fails.
         /// </summary>
         private static Dictionary<string, string> AKA063Map;
         #endif
-        #if false // repeat: AKA065Map is built from WelriRenYbPlug.2.cs
+        #if false // repeat: AKA065Map is built from WelriRenYbPlug.FieldMaps.cs
         private static Dictionary<string, string> AKA065Map;
         #endif
-        #if false // repeat: ShowFieldMap is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ShowFieldMap is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// "aka063" and "aka063_2" share one label because they are two code sets for the same
         /// field.
@@ -74,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
             {"aka063_2", "公务员类型"}
         };
         #endif
-        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.2.cs
+        #if false // repeat: FieldValueMap is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// Duplicate keys in these initializers throw while the type is being initialized, which
         /// makes the whole class unusable. Lookups are case-sensitive, so "41B" and "41b" are
@@ -187,7 +187,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
             };
         #endif
 
-        #if false // repeat: ID is built from WelriRenYbPlug.2.cs
+        #if false // repeat: ID is built from WelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// Because this is static readonly and not const, other assemblies read the value at run
         /// time instead of copying it in when they compile.

@@ -11,7 +11,7 @@ using RenneZa.His.YiBao.Service;
 namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     /// <summary>
-    /// The sign-in/command piece's (GzOrgYbPlug.18) transaction codes and the
+    /// The sign-in/command piece's (GzOrgYbPlug.OnYiBaoCommand) transaction codes and the
     /// command handlers it calls that stand in no piece.
     /// </summary>
     public partial class GzOrgYbPlug

@@ -51,7 +51,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return site.Target(site, target);
             }
 
-#if false // repeat: ToNumber0 is built from GzOrgYbPlug.44.cs
+#if false // repeat: ToNumber0 is built from GzOrgYbPlug.CalculateAmount.cs
             private static dynamic ToNumber(object value)
             {
                 // Binds a call to a NumberUtil static method named by the string table.

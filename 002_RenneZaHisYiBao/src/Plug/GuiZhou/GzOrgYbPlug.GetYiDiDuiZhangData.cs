@@ -19,7 +19,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 {
     public partial class  GzOrgYbPlug : YBBase
     {
-#if false // repeat: context is built from GzOrgYbPlug.11.cs
+#if false // repeat: context is built from GzOrgYbPlug.QueryZhuYuanCostDetail.cs
         protected YBContext context;
 #endif
         #region 医保对账

@@ -16,7 +16,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         protected static readonly string DateTimeFormat = "yyyyMMddHHmmss";
 #endif
 
-#if false // repeat: context is built from GzOrgYbPlug.11.cs
+#if false // repeat: context is built from GzOrgYbPlug.QueryZhuYuanCostDetail.cs
         protected YBContext context;
 #endif
 

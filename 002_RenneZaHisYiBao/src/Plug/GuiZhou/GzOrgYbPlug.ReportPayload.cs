@@ -179,13 +179,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         private sealed partial class CaseCostAccumulator
         {
             public List<Dictionary<string, object>> opspdiseinfo;
-#if false // repeat: mainFound is built from GzOrgYbPlug.56.cs
+#if false // repeat: mainFound is built from GzOrgYbPlug.CaseCostAccumulator.cs
             public bool mainFound;
 #endif
-#if false // repeat: diseinfo is built from GzOrgYbPlug.56.cs
+#if false // repeat: diseinfo is built from GzOrgYbPlug.CaseCostAccumulator.cs
             public List<Dictionary<string, object>> diseinfo;
 #endif
-#if false // repeat: oprninfo is built from GzOrgYbPlug.56.cs
+#if false // repeat: oprninfo is built from GzOrgYbPlug.CaseCostAccumulator.cs
             public List<Dictionary<string, object>> oprninfo;
 #endif
 

@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private static List<object> cachedBingZhong = null;//住院费用上传 缓存的病种
 
-#if false // repeat: context is built from GzOrgYbPlug.11.cs
+#if false // repeat: context is built from GzOrgYbPlug.QueryZhuYuanCostDetail.cs
         protected RenneZa.His.YiBao.Model.YBContext context;
 #endif
 
@@ -99,7 +99,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         #endregion
 
         #region 省网
-#if false // repeat: URL is built from GzOrgYbPlug.19.cs
+#if false // repeat: URL is built from GzOrgYbPlug.GetDictByCode.cs
         private static string URL;
 #endif
 
@@ -107,7 +107,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
         private static string Local_URL;
 
-#if false // repeat: SZ_URL is built from GzOrgYbPlug.19.cs
+#if false // repeat: SZ_URL is built from GzOrgYbPlug.GetDictByCode.cs
         private static string SZ_URL;
 #endif
         #endregion

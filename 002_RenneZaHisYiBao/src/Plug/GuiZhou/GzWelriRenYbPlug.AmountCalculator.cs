@@ -24,7 +24,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     Binder.GetMember(CSharpBinderFlags.None, StringTable.StringLookup.Lookup(297774), typeof(GzWelriRenYbPlug),
                         new[] { CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null) }));
 
-#if false // repeat: ToDecimal0 is built from GzWelriRenYbPlug.39.cs
+#if false // repeat: ToDecimal0 is built from GzWelriRenYbPlug.ComputeTotal.cs
             internal decimal ToDecimal(object d)
             {
                 // Throws RuntimeBinderException when d is null or its type lacks that member.

@@ -27,7 +27,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
             private static readonly ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>> MemberReadSites =
                 new ConcurrentDictionary<int, CallSite<Func<CallSite, object, object>>>();
 
-#if false // repeat: numberSite is built from GzWelriRenYbPlug.39.cs
+#if false // repeat: numberSite is built from GzWelriRenYbPlug.ComputeTotal.cs
             private static CallSite<Func<CallSite, Type, object, object>> numberSite;
 #endif
 
@@ -61,7 +61,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                 return site.Target(site, target);
             }
 
-#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.40.cs
+#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.SumAmounts.cs
             private static object ToNumber(object value) {
                 if (numberSite == null) {
                     // The site is built on first use and then reused. The IsStaticType flag on the

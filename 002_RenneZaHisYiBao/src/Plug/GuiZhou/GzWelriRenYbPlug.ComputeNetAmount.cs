@@ -20,7 +20,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private sealed partial class AmountCalculator
         {
-#if false // repeat: NumberUtilMethodKey is built from GzWelriRenYbPlug.43.cs
+#if false // repeat: NumberUtilMethodKey is built from GzWelriRenYbPlug.ConvertAndAddTotal.cs
             private const int NumberUtilMethodKey = 195506;
 #endif
 

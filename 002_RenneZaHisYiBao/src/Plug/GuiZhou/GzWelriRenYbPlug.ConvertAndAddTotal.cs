@@ -98,7 +98,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return invokeSite.Target(invokeSite, typeof(NumberUtil), member);
             }
 
-#if false // repeat: Add0 is built from GzWelriRenYbPlug.37.cs
+#if false // repeat: Add0 is built from GzWelriRenYbPlug.BuildReport.cs
             private static object Add(ref CallSite<Func<CallSite, object, object, object>> site, object left, object right)
             {
                 if (site == null)

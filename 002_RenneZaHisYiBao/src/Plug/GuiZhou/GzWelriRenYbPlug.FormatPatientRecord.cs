@@ -63,7 +63,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return site.Target(site, target);
             }
 
-#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.40.cs
+#if false // repeat: ToNumber0 is built from GzWelriRenYbPlug.SumAmounts.cs
             private static object ToNumber(object value)
             {
                 // IsStaticType makes the first argument the NumberUtil type rather than an

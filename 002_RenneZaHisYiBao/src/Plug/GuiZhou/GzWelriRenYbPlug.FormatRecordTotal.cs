@@ -42,7 +42,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 return string.Format(format, args);
             }
 
-#if false // repeat: GetDynamicMember0 is built from GzWelriRenYbPlug.45.cs
+#if false // repeat: GetDynamicMember0 is built from GzWelriRenYbPlug.ReadFlag.cs
             private static object GetDynamicMember(object target, string name)
             {
                 // A new call site is built on every call, so no binding is reused between records,

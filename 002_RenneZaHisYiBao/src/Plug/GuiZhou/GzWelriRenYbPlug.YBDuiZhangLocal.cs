@@ -14,10 +14,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 
     public sealed partial class GzWelriRenYbPlug : YBBase {
 
-#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.FieldMaps.cs
         private static bool isNonlocal;
 #endif
-#if false // repeat: ID is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: ID is built from GzWelriRenYbPlug.FieldMaps.cs
         public static readonly int ID;
 #endif
 #if false // repeat: context is built from GzWelriRenYbPlug.cs

@@ -14,15 +14,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
     /// </summary>
     sealed public partial class GzWelriRenYbPlug : YBBase
     {
-#if false // repeat: ID is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: ID is built from GzWelriRenYbPlug.FieldMaps.cs
         public static readonly int ID = 201129901;
 #endif
 
-#if false // repeat: DateFormat is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: DateFormat is built from GzWelriRenYbPlug.FieldMaps.cs
         private static readonly string DateFormat = "yyyyMMdd";
 #endif
 
-#if false // repeat: DateTimeFormat is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: DateTimeFormat is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// The date digits run straight into the hour, and colons appear only inside the time, so
         /// values must be parsed and written with this exact pattern.
@@ -30,7 +30,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         private static readonly string DateTimeFormat = "yyyyMMddHH:mm:ss";
 #endif
 
-#if false // repeat: hisCode is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: hisCode is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// This is read once per process, and falls back to "0933" when "HisBm" is not set, so a
         /// changed setting needs a restart.
@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         private static readonly string hisCode = GlobalData.GetSetting("HisBm", "0933");
 #endif
 
-#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: isNonlocal is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// false=医保账户支付，true=非医保账户支付
         /// </summary>
@@ -72,7 +72,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// </summary>
         private static readonly string inputFormat = File.ReadAllText(Environment.CurrentDirectory + @"\Plug\GuiZhou\WelriRen\YbFun\YinHayb_Jsr_入参格式.xml", Encoding.Default);
 
-#if false // repeat: ShowFieldMap is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: ShowFieldMap is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 医保到费用 显示的字段信息
         /// </summary>
@@ -85,7 +85,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         };
 #endif
 
-#if false // repeat: FieldValueMap is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: FieldValueMap is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// 医保到费用，固定值转换
         /// </summary>
@@ -130,7 +130,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
         #region 对账接口
 
-#if false // repeat: DUI_ZHANG_MODE is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: DUI_ZHANG_MODE is built from GzWelriRenYbPlug.FieldMaps.cs
         /// <summary>
         /// This is also read once; it defaults to "readHtml" when unset.
         /// </summary>
@@ -140,7 +140,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// data 对账的数据来源 服务类
         /// </summary>
         private static YBService baseLineService;
-#if false // repeat: DUI_ZHANG_RESULT_MAP is built from GzWelriRenYbPlug.2.cs
+#if false // repeat: DUI_ZHANG_RESULT_MAP is built from GzWelriRenYbPlug.FieldMaps.cs
         private static readonly Dictionary<string, string> DUI_ZHANG_RESULT_MAP = new Dictionary<string, string>()
         {
             { "01",  "国家立项药品无文件批文"},

@@ -216,7 +216,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 driver.ExcuteWork(true);
             }
         }
-#if false // another version of the nursing-record upload (an exchange server at a fixed address, His helpers that stand nowhere); the command runs UploadNursingRecordAsync (HuaXinYbPlug.28.cs)
+#if false // another version of the nursing-record upload (an exchange server at a fixed address, His helpers that stand nowhere); the command runs UploadNursingRecordAsync (HuaXinYbPlug.UploadTejianInBatchAsync.cs)
         /// <summary>
         /// This is async void, so any exception thrown here, including the wrapped one at the end,
         /// reaches the dispatcher instead of the command's caller.

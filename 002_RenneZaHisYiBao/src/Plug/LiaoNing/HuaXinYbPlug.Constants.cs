@@ -9,7 +9,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     public partial class HuaXinYbPlug
     {
         /// <summary>
-        /// Flag values of the outpatient registration (HuaXinYbPlug.8); the centre's code table is not in the program, so each holds its own name (this build's choice).
+        /// Flag values of the outpatient registration (HuaXinYbPlug.MenZhenDengJi); the centre's code table is not in the program, so each holds its own name (this build's choice).
         /// </summary>
         private static class StaticSet
         {
@@ -19,7 +19,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Yes/no values of the outpatient settlement (HuaXinYbPlug.9); each holds its own name (this build's choice).
+        /// Yes/no values of the outpatient settlement (HuaXinYbPlug.MenZhenJieSuan); each holds its own name (this build's choice).
         /// </summary>
         private static class YesNo
         {
@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Service codes of the outpatient settlement (HuaXinYbPlug.9); each holds its own name (this build's choice).
+        /// Service codes of the outpatient settlement (HuaXinYbPlug.MenZhenJieSuan); each holds its own name (this build's choice).
         /// </summary>
         private static class HosOp
         {
@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Registration type and reversed status of a reconciliation row (VelsaToYbPlug.6); each holds its own name (this build's choice).
+        /// Registration type and reversed status of a reconciliation row (HuaXinYbPlug.OnDuiZhangJieSuanRefundCommand); each holds its own name (this build's choice).
         /// </summary>
         private static class DelSaleHead
         {
@@ -89,7 +89,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// The catalogue download's row log (VelsaToYbPlug.3): each row goes to the plug-in's log.
+        /// The catalogue download's row log (HuaXinYbPlug.CallMuLuApi): each row goes to the plug-in's log.
         /// </summary>
         private static class Clinic
         {
@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Text of the messages of the cost upload (HuaXinYbPlug.4): the program has one language,
+        /// Text of the messages of the cost upload (HuaXinYbPlug.UploadCostDetail): the program has one language,
         /// so a text is returned as written.
         /// </summary>
         private static class Lang
@@ -112,7 +112,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Keys of the case upload's insurance properties (HuaXinYbPlug.13); each holds its own name.
+        /// Keys of the case upload's insurance properties (HuaXinYbPlug.UploadCaseCostDetail); each holds its own name.
         /// </summary>
         private static class YbProperty
         {
@@ -120,7 +120,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// A case flag read as a yes/no (HuaXinYbPlug.13's main and complication flags): "1" or
+        /// A case flag read as a yes/no (HuaXinYbPlug.UploadCaseCostDetail's main and complication flags): "1" or
         /// "true" is yes, any other text no, a missing flag null.
         /// </summary>
         private static bool? parseBool(object value)

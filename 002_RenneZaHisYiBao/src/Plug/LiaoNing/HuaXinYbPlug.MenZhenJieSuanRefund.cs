@@ -23,7 +23,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
   /// </summary>
     public partial class HuaXinYbPlug : YBBase
     {
-#if false // repeats: ID (2106), AREA_CODE and AREA_CODE_Map are built in HuaXinYbPlug.18.cs, context in .6
+#if false // repeats: ID (2106), AREA_CODE and AREA_CODE_Map are built in HuaXinYbPlug.Fields.cs, context in .6
         public static readonly int ID = (int)YBType.YB_HUAXIN;
         private YBContext context;
 

@@ -154,7 +154,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
 				parameter.Callback?.Invoke(callbackObject);
 			}
 		}
-#if false // another version of the special-flag upload (an extension-command framework: YBCommandParameter.Name/ConfigOptions, ExtCommandAsync); the command runs UploadTejianInBatchAsync (HuaXinYbPlug.28.cs)
+#if false // another version of the special-flag upload (an extension-command framework: YBCommandParameter.Name/ConfigOptions, ExtCommandAsync); the command runs UploadTejianInBatchAsync (HuaXinYbPlug.UploadTejianInBatchAsync.cs)
 		/// <summary>
 		/// 专项上传
 		/// </summary>

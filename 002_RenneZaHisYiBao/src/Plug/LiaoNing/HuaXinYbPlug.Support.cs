@@ -89,7 +89,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// The reconciliation's centre calls (HuaXinYbPlug.26): the detail check (3202) and the
+        /// The reconciliation's centre calls (HuaXinYbPlug.DuiZhang): the detail check (3202) and the
         /// download of its result file (9102), national transaction codes; the name prefix of
         /// their log entries. This build's choices.
         /// </summary>

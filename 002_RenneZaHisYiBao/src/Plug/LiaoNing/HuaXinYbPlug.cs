@@ -29,7 +29,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
     public partial class HuaXinYbPlug : YBBase
     {
 
-#if false // repeats: these fields are built once, with their values, in HuaXinYbPlug.18.cs (context in .6)
+#if false // repeats: these fields are built once, with their values, in HuaXinYbPlug.Fields.cs (context in .6)
         static readonly string DateFormat;
         static readonly string DateTimeFormat;
         static readonly object lockObject;
@@ -51,7 +51,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         static List<string> AREA_CODE_Map;
 #endif
         public static string AreaCode => AREA_CODE;
-#if false // repeats (HuaXinYbPlug.18.cs)
+#if false // repeats (HuaXinYbPlug.Fields.cs)
         static string READ_CAR_NET_CODE;
         static readonly string CONTEXT_CALL_INDEX;
         static string CONTEXT_VERSION;
@@ -64,7 +64,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         YBDuiZhangVMBase duiZhangBase;
         HuaXinDuiZhangPanelVM duiZhangPanel;
 
-#if false // repeats (HuaXinYbPlug.18.cs)
+#if false // repeats (HuaXinYbPlug.Fields.cs)
         static readonly string DUI_ZHANG_MODE;
         static readonly Dictionary<string, string> DUI_ZHANG_RESULT_MAP;
 #endif
@@ -334,7 +334,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             return ID;
         }
 
-#if false // repeats (HuaXinYbPlug.18.cs)
+#if false // repeats (HuaXinYbPlug.Fields.cs)
         static bool IS_INITED = false;
         static bool IS_SIGN_IN = false;
         static bool IS_SIGN_OUT = false;
@@ -342,7 +342,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         static bool isOnlyIdCardCheck = false;
 #endif
 
-        // isUploadDel: built once in HuaXinYbPlug.11.cs
+        // isUploadDel: built once in HuaXinYbPlug.MenZhenJieSuanRefund.cs
 
         public override bool Init(YBContext context)
         {

@@ -20,7 +20,7 @@ namespace RenneZa.Lis.Business.ViewModel
     {
 
 
-#if false // repeat: AddApplyAction is built from ApplyModel.2.cs
+#if false // repeat: AddApplyAction is built from ApplyModel.SaveApplyInfo.cs
         private async Task AddApplyAction(HisApplyInfo applyInfo)
         {
             await this.ApplyBillModel.AddApplyInfo(applyInfo);

@@ -61,7 +61,7 @@ namespace RenneZa.Lis.Business.ViewModel
             await PrintReport();
         }
 
-#if false // repeat: PrintReport() is built from ApplyModel.11.cs
+#if false // repeat: PrintReport() is built from ApplyModel.SelectedIndexChange.cs
         /// <summary>
         /// 打印报告
         /// </summary>

@@ -903,7 +903,7 @@ namespace RenneZa.Lis.Business.ViewModel
             ApplyBillModel.ReAddApplyDetail(applyInfo);
         }
 
-#if false // repeat: LoadDayApplyDatas is built from ApplyModel.9.cs
+#if false // repeat: LoadDayApplyDatas is built from ApplyModel.InitBasisData.cs
         /// <summary>
         /// 检测仪器选择后
         /// </summary>
@@ -940,7 +940,7 @@ namespace RenneZa.Lis.Business.ViewModel
             });
         }
 
-#if false // repeat: ChangeApplyState is built from ApplyModel.7.cs
+#if false // repeat: ChangeApplyState is built from ApplyModel.ChangeApplyState.cs
         private async Task ChangeApplyState(object obj)
         {
             // A form in state 1 cannot advance while the patient's age is 0, unless Ybka holds a

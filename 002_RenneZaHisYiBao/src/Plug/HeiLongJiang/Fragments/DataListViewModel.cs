@@ -131,7 +131,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
         }
 
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand SearchCommand => new ActionCommand(async (param) =>
         {
             // A null MgrPanelVm counts as not signed in.
@@ -157,7 +157,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         });
 #endif
 
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand UploadCommand => new ActionCommand(async (param) =>
         {
             if (MgrPanelVm?.InYb != true)
@@ -245,7 +245,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 
 
         public ICommand OnCommandPage => CommandPage;
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand CancelCommand => new ActionCommand(async (param) =>
         {
             if (MgrPanelVm?.InYb != true)
@@ -284,7 +284,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
         });
 #endif
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         public ICommand CommandPage => new ActionCommand(async (param) =>
         {
             // Any parameter that isn't an int loads the first page.
@@ -300,7 +300,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 #endif
 
 
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         private async Task LoadData(int index)
         {
             // Nullable DateTime.ToString gives an empty string when no date is set; otherwise the
@@ -333,7 +333,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.2-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
+#if false // another version: the purchase list through a SQL framework (HTSqlAdvNew, ClientPool, ResultSet, UploadWinVM) and panel flags (InYb, IsMoveDate) that stand nowhere; DataListViewModel.InitializeData-.5 hold the program's GoPage, Upload and Search, and the commands below route to them
         private async void LoadOrderItems(object order)
         {
             OrderList = new List<object>();

@@ -12,7 +12,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
 {
     public partial class DrugListViewModel : ListViewModel<Object>
     {
-#if false // repeats DeleteTracingCode in another form (SelectedTracingCode, tracebackInfos, which no piece holds); DrugListViewModel.8 holds the built one
+#if false // repeats DeleteTracingCode in another form (SelectedTracingCode, tracebackInfos, which no piece holds); DrugListViewModel.DeleteTracingCode holds the built one
 		public async void DeleteTracingCode()
 		{
 		    try

@@ -118,7 +118,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             get { return new ActionCommand(OnCancel, 500); }
         }
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async Task LoadData(int index)
         {
             IsBusy = true;
@@ -199,7 +199,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async Task LoadTracingCode(dynamic rec)
         {
             IsBusy = true;
@@ -224,7 +224,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnSearch(object param)
         {
             try
@@ -252,7 +252,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnUpload(object param)
         {
             try
@@ -273,7 +273,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnPageChanged(object param)
         {
             // There is no try block here because LoadData catches and shows its own errors.
@@ -281,7 +281,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         }
 #endif
 
-#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.5 holds the program's Load and UploadPD, and the handlers below route to them
+#if false // another version: the stock-check list through a task framework (TaskMgr.CreateIYbTask, HeiLongJiangConst, HospConnectDto, ShowEx, IsBusy) that stands nowhere; LoadDataViewModel.Load holds the program's Load and UploadPD, and the handlers below route to them
         private async void OnCancel(object param)
         {
             try

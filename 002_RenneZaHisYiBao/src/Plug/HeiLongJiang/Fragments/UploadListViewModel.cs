@@ -55,7 +55,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             SearchCommand = new ActionCommand(OnSearchCommand, 500);
             UploadCommand = new ActionCommand(param => Upload(), 2000);
             CommandPage = new ActionCommand(OnCommandPage, 500);
-#if false // the settings handler stands only in another version (UploadListViewModel.2: a work file among the resources, MessageWindow)
+#if false // the settings handler stands only in another version (UploadListViewModel.Commands: a work file among the resources, MessageWindow)
             SettingsCommand = new ActionCommand(OnSettingsCommand, 500);
 #endif
         }

@@ -165,7 +165,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             await LoadData(2);
         });
 
-#if false // the list loader of another version: stored procedures through an engine (HisEngine.QueryJToList, MgrPanelVm.BeginTran, EhpVm), a dispatch framework (DispatchCallBack) and an Error state the tab lacks; LoadData(int) loads through the tab's own LoadPage (CaiGouUploadListViewModel.4.cs)
+#if false // the list loader of another version: stored procedures through an engine (HisEngine.QueryJToList, MgrPanelVm.BeginTran, EhpVm), a dispatch framework (DispatchCallBack) and an Error state the tab lacks; LoadData(int) loads through the tab's own LoadPage (CaiGouUploadListViewModel.LoadPage.cs)
         /// <summary>
         /// index 0 searches, 1 uploads, 2 searches uploaded rows. It also selects the
         /// DispatchCallBack name, and any other index leaves that name empty.
@@ -328,7 +328,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             LoadData((dynamic)order);
         }
-#if false // repeats: the fuller LoadTracingCode(rec, order) is built in CaiGouUploadListViewModel.6.cs
+#if false // repeats: the fuller LoadTracingCode(rec, order) is built in CaiGouUploadListViewModel.LoadTracingCode.cs
         private async Task LoadTracingCode(object order, object rec)
         {
             

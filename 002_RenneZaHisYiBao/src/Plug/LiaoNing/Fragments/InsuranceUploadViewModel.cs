@@ -397,7 +397,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         /// index is zero-based with 10 rows per page. For example, index 2 reads rows 20 to 29.
         /// </summary>
 #endif
-#if false // the list loader of another version (a table ORM ModelBase, InsureAgentUtil); the tab's own Load (InsuranceUploadViewModel.4.cs) is built
+#if false // the list loader of another version (a table ORM ModelBase, InsureAgentUtil); the tab's own Load (InsuranceUploadViewModel.Load.cs) is built
         async private void LoadData(int index)
         {
             var page = 10;

@@ -69,7 +69,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             set;
         }
 
-#if false // repeat: IsShowDebug is built from UploadCaseHomeToYBMgrFgmVM.2.cs
+#if false // repeat: IsShowDebug is built from UploadCaseHomeToYBMgrFgmVM.Commands.cs
         public bool IsShowDebug
         {
             get;
@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         }
 #endif
 
-#if false // repeat: CopyCommand is built from UploadCaseHomeToYBMgrFgmVM.2.cs
+#if false // repeat: CopyCommand is built from UploadCaseHomeToYBMgrFgmVM.Commands.cs
         public ICommand CopyCommand
         {
             get;

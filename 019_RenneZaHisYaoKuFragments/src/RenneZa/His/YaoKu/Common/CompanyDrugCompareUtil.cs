@@ -4,7 +4,7 @@ namespace RenneZa.His.YaoKu
 {
     /// <summary>
     /// Matches a drug of the trace platform's delivery bill with a local drug (stock-in import,
-    /// YaoPinRuKuFragment.7.xaml.cs): texts are compared without blanks, case and the full-width/half-width
+    /// YaoPinRuKuFragment.BtnSoldevex_Click.cs): texts are compared without blanks, case and the full-width/half-width
     /// difference; specifications also without their "*"/"×"/"x" separators.
     /// </summary>
     internal static class CompanyDrugCompareUtil
