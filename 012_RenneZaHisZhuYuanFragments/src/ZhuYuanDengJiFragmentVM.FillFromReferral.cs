@@ -12,7 +12,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
   {
     #region Persistence
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private void bfp(dynamic model)
+    private void SelectedPatientZhuanZhen(dynamic model)
     {
       NewInfo();
       PatientName = model.PatientName;

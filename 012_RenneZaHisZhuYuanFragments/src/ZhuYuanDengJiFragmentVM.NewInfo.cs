@@ -510,9 +510,9 @@ namespace RenneZa.His.ZhuYuan.Fragments
         {
             PatientJieZhenListFgm fgm = new PatientJieZhenListFgm();
             fgm.Title = "选择转诊/结诊";
-            fgm.SelectPatientAction = bfp;
+            fgm.SelectPatientAction = SelectedPatientZhuanZhen;
             // This returns at once. The selected referral is applied later by
-            // bfp.
+            // SelectedPatientZhuanZhen.
             Fragment.FragmentStackPush(new FragmentHolder(fgm));
         }
     }

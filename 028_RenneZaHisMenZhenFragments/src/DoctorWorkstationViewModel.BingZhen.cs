@@ -17,7 +17,7 @@ namespace RenneZa.His.MenZhen.Fragments
 {
     public partial class DoctorWorkstationViewModel : ListViewModel<object>
     {
-        private void ath(object param)
+        private void BingZhen(object param)
         {
             if (SelectedJiuZhenItem == null && SelectedJieSuJiuZhenItem == null)
             {

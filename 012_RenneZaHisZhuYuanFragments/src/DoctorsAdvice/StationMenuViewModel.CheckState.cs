@@ -523,7 +523,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 	}
 
-	private async void hle(object param)
+	private async void RefreshAllPatientYz(object param)
 	{
 		if (WdWinUtils.AskYesNo("是否确认查询当前区域所有患者，并且默认人员权限", "提示") != MessageBoxResult.Yes)
 		{
@@ -544,7 +544,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}), Window.GetWindow(Fragment));
 	}
 
-	private async void hlf(object param)
+	private async void ClearEnterYz(object param)
 	{
 		ZhuYuanRegisterInfo patientInfo = PatientInfo;
 		// With no patient selected the procedure still runs, with an empty RegisterId.
@@ -563,7 +563,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}), Window.GetWindow(Fragment));
 	}
 
-	private void hlg(object param)
+	private void OpenRemoteConsultation(object param)
 	{
 		ZhuYuanRegisterInfo patientInfo = PatientInfo;
 		if (patientInfo != null)
@@ -586,7 +586,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 	}
 
-	private async void hlh(object param)
+	private async void OpenStandardConsultation(object param)
 	{
 		if (!IsOutHospital())
 		{
@@ -610,7 +610,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		((Window)val).ShowDialog();
 	}
 
-	private void hli(object obj)
+	private void PrintSelectedPatientsYz(object obj)
 	{
 		var ary = SelectedPatients();
 		if (ary == null)
@@ -665,18 +665,18 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		((Window)window).ShowDialog();
 	}
 
-	private void hlj(bool haveSave)
+	private void otherStopCallBack(bool haveSave)
 	{
 		// Reloads only when the child reports a save.
 		ReloadPatientYzInfo(haveSave, "0");
 	}
 
-	private void hlk(bool haveSave)
+	private void ReloadWhenChildSaved(bool haveSave)
 	{
 		ReloadPatientYzInfo(haveSave, "0");
 	}
 
-	private void hll(int res)
+	private void ReadjustAction(int res)
 	{
 		// Reloads only on result 1.
 		if (res == 1)
@@ -685,12 +685,12 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 	}
 
-	private void hlm(bool a)
+	private void ReloadAfterChild(bool a)
 	{
 		ReloadPatientYzInfo(true, "0");
 	}
 
-	private async void hln(object item)
+	private async void OpenPatientFhe(object item)
 	{
 		FragmentWindow patientFheWindow = new FragmentWindow(new PatientFheFragment(), Window.GetWindow(Fragment));
 		((PatientFheFragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
@@ -715,7 +715,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		((Window)patientFheWindow).ShowDialog();
 	}
 
-	private void hlo()
+	private void ReloadNow()
 	{
 		ReloadPatientYzInfo(true, "0");
 	}

@@ -71,7 +71,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                             return;
                         var stopDoctorAdviceFragment = new StopDoctorAdviceFragment(selectedDatas, PatientInfo.RegisterId)
                         {
-                            ActionSubmited = hlj
+                            ActionSubmited = otherStopCallBack
                         };
                         Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(stopDoctorAdviceFragment), -1);
                         break;

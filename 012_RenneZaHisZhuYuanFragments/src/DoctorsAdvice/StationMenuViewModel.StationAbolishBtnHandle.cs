@@ -199,7 +199,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (optYzNos.Count > 0 && !WdWinUtils.WinConfirm("您确定要重读病人医嘱吗？")) return;
                 var control = new ReadjustYzFragment(PatientInfo.RegisterId, optYzNos);
                 control.Model.Title = "重读医嘱";
-                control.Model.ActionSubmited = hll;
+                control.Model.ActionSubmited = ReadjustAction;
                 Fragment.FragmentStackPush(new FragmentHolder(control));
             }
             catch (Exception ex)

@@ -111,7 +111,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             // assigned in this constructor.
             CommandPatientSurgery = new ActionCommand(PatientSurgeryApply);
             //远程会诊列表（029 RemoteConsultationFragment）
-            CommandRemoteConsultationList = new ActionCommand(hlg);
+            CommandRemoteConsultationList = new ActionCommand(OpenRemoteConsultation);
             //健康档案（030 PersonInformationFragment）
             CommandPersonInformation = new ActionCommand(o => PatientInfoService());
             //GxDip社保初始化

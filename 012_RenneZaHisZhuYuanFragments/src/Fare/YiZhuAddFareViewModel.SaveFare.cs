@@ -572,7 +572,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     Width = 900,
                     Height = 600
                 };
-                fragment.Model.ActionImport = ddf;
+                fragment.Model.ActionImport = OnImportTemplateDatas;
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment));
             }
             catch (Exception ex)

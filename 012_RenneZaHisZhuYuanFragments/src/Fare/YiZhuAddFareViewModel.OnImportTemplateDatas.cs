@@ -12,7 +12,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
     #region viewModel
     public partial class YiZhuAddFareViewModel : ListViewModel<ExpandoObject>
     {
-        private void ddf(List<ZyDictNurseCostModel> templateDatas)
+        private void OnImportTemplateDatas(List<ZyDictNurseCostModel> templateDatas)
         {
             foreach (var m in templateDatas)
             {

@@ -19,7 +19,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         /// <param name="item"></param>
         /// <returns></returns>
-        private dynamic equ(dynamic item)
+        private dynamic ConvertProcessingPackage(dynamic item)
         {
             int c = 0, hs = 0;
             decimal a = 0, b = 0; //换算系数
