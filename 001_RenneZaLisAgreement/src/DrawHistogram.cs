@@ -94,7 +94,7 @@ namespace RenneZa.Lis.Agreement
                     // starts at the zero bin's x but the last non-zero height.
                     if (countPiOffsetXel[i] != 0)
                     {
-                        temp = (double)countPiOffsetXel[i] / dDiv;
+                        temp = countPiOffsetXel[i] / dDiv;
                         // No segment is drawn to bin 0 or bin 255; they still move pointLast.
                         if (i != 0 && i != 255)
                         {
