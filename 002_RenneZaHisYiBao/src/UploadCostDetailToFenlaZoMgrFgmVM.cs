@@ -27,7 +27,7 @@ namespace RenneZa.His.YiBao
                 Dictionary<string, string> RuYuanBingQingMap = HisLocalCacheUtil.LoadBaseDict("RuYuanBingQing").ToDictionary(x => x.Code,x => x.Name);
                 
                 
-                dynamic result = await FenlaZoApi.GetData4401(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, key);
+                dynamic result = await FenlaZoApi.GetData4401(Common.His.his.HospitalCode, key);
                 
                 string id = result.mdtrt_sn + "";
                 // Appending an empty string turns the value into a string, and a null serial
@@ -59,7 +59,7 @@ namespace RenneZa.His.YiBao
                 
                 var diagList = await PatientCaseInfoApi.ListPatientChuYuanDiagOnlyYb(new Dictionary<string, object>
                 {
-                    { "org_code", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                    { "org_code", Common.His.his.HospitalCode },
                     { "case_info_id", key },
                 });
                 var diseinfo = new List<Dictionary<string, dynamic>>();
@@ -91,7 +91,7 @@ namespace RenneZa.His.YiBao
                     }
                     Index++;
                 });
-                var surgeryList = await PatientCaseInfoApi.FindPatientSurgeryOnlyYb(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, key);
+                var surgeryList = await PatientCaseInfoApi.FindPatientSurgeryOnlyYb(Common.His.his.HospitalCode, key);
                 var oprninfo = new List<Dictionary<string, dynamic>>();
                 Index = 1;
                 // A missing start_time is replaced by the current local time as 14 digits. Both

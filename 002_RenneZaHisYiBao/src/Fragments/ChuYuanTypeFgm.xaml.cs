@@ -11,7 +11,7 @@ namespace RenneZa.His.YiBao.Fragments
         public Dictionary<string, string> ChuYuanTypeMap
         {
             get { return ((Dictionary<string, string>)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
         [Validate]
@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 // The value is stored before validation, so an empty selection is kept and only
                 // flagged with the message.
-                SetValue((Object)value);
+                SetValue(value);
                 Validate(() => !String.IsNullOrEmpty(value), "请选择住院类型", "ChuYuanType");
             }
         }

@@ -22,11 +22,11 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 // Any value is stored, but only objects raising PropertyChanged get the syncing
                 // below.
-                this.SetValue((dynamic)value, "Data"); if (value is System.ComponentModel.INotifyPropertyChanged data)
+                this.SetValue(value, "Data"); if (value is System.ComponentModel.INotifyPropertyChanged data)
                 {
                     // Throws at runtime unless the same object also implements IDictionary<string,
                     // object>.
-                    IDictionary<string, object> source = (dynamic)value;
+                    IDictionary<string, object> source = value;
                     data.PropertyChanged += delegate (object s, PropertyChangedEventArgs e)
                     {
                         if ("ProjectName".Equals(e.PropertyName))

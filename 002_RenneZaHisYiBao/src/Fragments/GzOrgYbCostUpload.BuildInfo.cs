@@ -19,13 +19,13 @@ namespace RenneZa.His.YiBao.Fragments
     {
         public async Task<YBUploadCostDetail> BuildInfo(dynamic patient)
         {
-            dynamic caseInfo = await ZyRegisterInfoApi.GetGzOrgYbUploadCost(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+            dynamic caseInfo = await ZyRegisterInfoApi.GetGzOrgYbUploadCost(HisEnv.his.HospitalCode, patient.InpatientNo);
 
-            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
-            List<YbZyJsxx02> zyJsSettleds = YbZyJsxx02Api.ListPatientYbJsxx02(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(HisEnv.his.HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
+            List<YbZyJsxx02> zyJsSettleds = YbZyJsxx02Api.ListPatientYbJsxx02(HisEnv.his.HospitalCode, patient.InpatientNo, (int)patient.VisitTimes, patient.SerialNo);
 
             //管理人员加载
-            IEnumerable<CachedDoctor> hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisEnv)HisEnv.his).HospitalCode);
+            IEnumerable<CachedDoctor> hospDoctorList = HisLocalCacheUtil.LoadDoctorList(HisEnv.his.HospitalCode);
             //医保配置
             Dictionary<string, string> ybCostProperties = new Dictionary<string, string>();
             // FindAll with an always-true predicate copies the settlement list, so the loop below
@@ -54,13 +54,13 @@ namespace RenneZa.His.YiBao.Fragments
                 YBProperties = ybProperties,
                 YBCostProperties = ybCostProperties,
                 ZyYBJieSuanProperties = zyJsSettleds,
-                YbCostList = await ZyRegisterInfoApi.ListZyYbCost(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo),
+                YbCostList = await ZyRegisterInfoApi.ListZyYbCost(HisEnv.his.HospitalCode, patient.InpatientNo),
             };
             // The fill date, department and user are always overwritten with the current session's
             // values, whatever the record held.
             caseInfo.tbrq = DateTime.Now;
-            caseInfo.tbyymc = ((HisEnv)HisEnv.his).DepartmentName;
-            caseInfo.tbrxm = ((HisEnv)HisEnv.his).UserName;
+            caseInfo.tbyymc = HisEnv.his.DepartmentName;
+            caseInfo.tbrxm = HisEnv.his.UserName;
             // Appending "" turns a null into an empty string, so the length check never throws.
             // Only values longer than 10 are trimmed and cut, e.g. " ABCDEFGHIJKL" becomes
             // "ABCDEFGHIJ". Shorter values keep any surrounding spaces.
@@ -125,7 +125,7 @@ namespace RenneZa.His.YiBao.Fragments
             retObj.OpspDiseInfo = new List<object>();
 
             //组装诊断
-            List<YbPatientDiag> diags = await YbPatientDiagApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId, null);
+            List<YbPatientDiag> diags = await YbPatientDiagApi.List(HisEnv.his.HospitalCode, (long)patient.PatientId, null);
             // Upload-side diagnoses take priority. Patient diagnosis records are read only when
             // that list is null or empty.
             if (diags != null && diags.Any())
@@ -179,7 +179,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
 
             //手术
-            List<YbPatientSurgery> surgeryAll = await YbPatientSurgeryApi.List(((HisEnv)HisEnv.his).HospitalCode, (long)patient.PatientId, null);
+            List<YbPatientSurgery> surgeryAll = await YbPatientSurgeryApi.List(HisEnv.his.HospitalCode, (long)patient.PatientId, null);
             List<YbPatientSurgery> surgerys = surgeryAll ?? new List<YbPatientSurgery>();
             if (surgerys.Any())
             {
@@ -252,7 +252,7 @@ namespace RenneZa.His.YiBao.Fragments
                 retObj.Surgeries = surgeries;
             }
 
-            retObj.CostList = await ZyPrescriptionDetailApi.FindPatientCostMap(((HisEnv)HisEnv.his).HospitalCode, patient.InpatientNo);
+            retObj.CostList = await ZyPrescriptionDetailApi.FindPatientCostMap(HisEnv.his.HospitalCode, patient.InpatientNo);
             retObj.ZhongZhengJianHu = new List<object>();
             retObj.PayMap = new Dictionary<string, string>();
             return retObj;

@@ -18,10 +18,10 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         public async Task<YBUploadCostDetail> GetReportCostInfo(dynamic patient)
         {
-            var caseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetHxYbUploadCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, true);
+            var caseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.GetHxYbUploadCost(Common.His.his.HospitalCode, patient.ZyNo, true);
             var ybProperties = new Dictionary<string, string>();
             ybProperties["姓名"] = caseInfo.PatientName;
-            List<YbMzJsxx02> diseInfo = await RenneZa.Api.V2.His.Api.YbMzJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo, patient.YbLx.ToString());
+            List<YbMzJsxx02> diseInfo = await RenneZa.Api.V2.His.Api.YbMzJsxx02Api.ListPatientYbCostProperties(Common.His.his.HospitalCode, patient.ZyNo, patient.YbLx.ToString());
             var ybCostProperties = new Dictionary<string, string>();
             diseInfo?.ForEach(it =>
             {
@@ -29,7 +29,7 @@ namespace RenneZa.His.YiBao.Fragments
                 // names. A null result leaves the dictionary empty.
                 ybCostProperties.Add(it.Code, it.ValueCode);
             });
-            var ybCostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListZyYbCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, caseInfo.RegisterNo);
+            var ybCostList = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListZyYbCost(Common.His.his.HospitalCode, caseInfo.RegisterNo);
 
             var zd = new YBUploadCostDetail
             {
@@ -41,18 +41,18 @@ namespace RenneZa.His.YiBao.Fragments
             };
             caseInfo.MedType = caseInfo.MedTypeCode;
             caseInfo.TradeStatus = "1";
-            caseInfo.FixedOrgName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).PointOrgName;
-            caseInfo.FixedOrgCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).PointOrgCode;
+            caseInfo.FixedOrgName = Common.His.his.PointOrgName;
+            caseInfo.FixedOrgCode = Common.His.his.PointOrgCode;
             caseInfo.VisitNoticeTime = DateTime.Now;
-            caseInfo.InsuredAreaName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).CountryOrgName;
-            caseInfo.InsuredAreaCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).CountryOrgCode;
-            caseInfo.DeptName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).DepartmentName;
-            caseInfo.OperatorName = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserName;
-            caseInfo.CenterCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBLevel;
+            caseInfo.InsuredAreaName = Common.His.his.CountryOrgName;
+            caseInfo.InsuredAreaCode = Common.His.his.CountryOrgCode;
+            caseInfo.DeptName = Common.His.his.DepartmentName;
+            caseInfo.OperatorName = Common.His.his.UserName;
+            caseInfo.CenterCode = Common.His.his.YBLevel;
             // Falls back to the login user name when no insurance operator is set.
-            caseInfo.YbOperator = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).YBOperator : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserName;
+            caseInfo.YbOperator = !string.IsNullOrEmpty(Common.His.his.YBOperator) ? Common.His.his.YBOperator : Common.His.his.UserName;
             // Falls back to the numeric user id when the user has no insurance code.
-            caseInfo.OperatorCode = !string.IsNullOrEmpty(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserYbCode : ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).UserId.ToString();
+            caseInfo.OperatorCode = !string.IsNullOrEmpty(Common.His.his.UserYbCode) ? Common.His.his.UserYbCode : Common.His.his.UserId.ToString();
             caseInfo.HospitalDays = DaySpanUtils.BuildRuYuanDays(caseInfo.AdmissionDate, caseInfo.DischargeDate);
             caseInfo.InHospitalDate = HisUtils.Format(caseInfo.InHospitalDate);
             caseInfo.OutHospitalDate = HisUtils.Format(caseInfo.OutHospitalDate);
@@ -85,11 +85,11 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.Reserve12 = "";
             caseInfo.Reserve13 = "";
             // Looked up by ZyId, while the other calls use ZyNo or the register number.
-            zd.OpspDiseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListDrMzYbDiag(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyId);
+            zd.OpspDiseInfo = await RenneZa.Api.V2.His.Api.ZyRegisterInfoApi.ListDrMzYbDiag(Common.His.his.HospitalCode, patient.ZyId);
             // Empty lists rather than null, so the package always carries these collections.
             zd.Diagnoses = new List<YBDiagnosis>();
             zd.Surgeries = new List<YBSurgery>();
-            zd.CostList = await RenneZa.Api.V2.His.Api.ZyPrescriptionDetailApi.ListPatientDrYbCost(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, patient.ZyNo);
+            zd.CostList = await RenneZa.Api.V2.His.Api.ZyPrescriptionDetailApi.ListPatientDrYbCost(Common.His.his.HospitalCode, patient.ZyNo);
             zd.ZhongZhengJianHu = new List<object>();
             return zd;
         }

@@ -27,17 +27,17 @@ namespace RenneZa.His.YiBao.Fragments
             var doctorContext = new CostPropertyContext();
             doctorContext.patient = patient;
             // 获取病人基本信息
-            var caseInfo = await ZyRegisterInfoApi.GetHxYbUploadCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
-            Dictionary<string, string> ybProperties = await YbTyScxxApi.ListPatientYbPropertyMap(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
-            List<YbZyJsxx02> zyRecords = YbZyJsxx02Api.ListPatientYbJsxx02(((HisCore)HisCore.his).HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
-            doctorContext.hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((HisCore)HisCore.his).HospitalCode);
+            var caseInfo = await ZyRegisterInfoApi.GetHxYbUploadCost(HisCore.his.HospitalCode, patient.PatientCode);
+            Dictionary<string, string> ybProperties = await YbTyScxxApi.ListPatientYbPropertyMap(HisCore.his.HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
+            List<YbZyJsxx02> zyRecords = YbZyJsxx02Api.ListPatientYbJsxx02(HisCore.his.HospitalCode, patient.PatientCode, (int)patient.InHospitalTimes, patient.CurrentYbScenceInfo);
+            doctorContext.hospDoctorList = HisLocalCacheUtil.LoadDoctorList(HisCore.his.HospitalCode);
             //个人信息
             doctorContext.ybCostProperties = new Dictionary<string, string>();
             // Only settlement records that pass MatchesGroup feed the cost properties. A null
             // record list leaves the dictionary empty.
             zyRecords?.FindAll(doctorContext.MatchesGroup)?.ForEach(doctorContext.AddCostProperty);
 
-            var costList = await ZyRegisterInfoApi.ListZyYbCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
+            var costList = await ZyRegisterInfoApi.ListZyYbCost(HisCore.his.HospitalCode, patient.PatientCode);
 
             //返回数据
             var result = new YBUploadCostDetail()
@@ -50,8 +50,8 @@ namespace RenneZa.His.YiBao.Fragments
             };
 
             caseInfo.UpdateTime = DateTime.Now;
-            caseInfo.YLJGMC = ((HisCore)HisCore.his).DepartmentName;
-            caseInfo.YSDM = ((HisCore)HisCore.his).UserName;
+            caseInfo.YLJGMC = HisCore.his.DepartmentName;
+            caseInfo.YSDM = HisCore.his.UserName;
 
             // The upload is refused when either of these two fields is blank.
             if (String.IsNullOrWhiteSpace(caseInfo.RYSJ))
@@ -83,7 +83,7 @@ namespace RenneZa.His.YiBao.Fragments
 
             result.OpspDiseInfo = new List<object>();
 
-            List<YbPatientDiag> diagList = await YbPatientDiagApi.List(((HisCore)HisCore.his).HospitalCode, (long)patient.PatientId, null);
+            List<YbPatientDiag> diagList = await YbPatientDiagApi.List(HisCore.his.HospitalCode, (long)patient.PatientId, null);
 
             // Stored insurance diagnoses win. Default EMR diagnoses are used only when none are
             // stored.
@@ -111,7 +111,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
 
             // A null result counts as empty, which sends the code to the EMR surgery records.
-            List<YbPatientSurgery> surgeryList = await YbPatientSurgeryApi.List(((HisCore)HisCore.his).HospitalCode, (long)patient.PatientId, null) ?? new List<YbPatientSurgery>();
+            List<YbPatientSurgery> surgeryList = await YbPatientSurgeryApi.List(HisCore.his.HospitalCode, (long)patient.PatientId, null) ?? new List<YbPatientSurgery>();
 
             if (surgeryList.Any())
             {
@@ -135,7 +135,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
 
             //费用列表list
-            result.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(((HisCore)HisCore.his).HospitalCode, patient.PatientCode);
+            result.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(HisCore.his.HospitalCode, patient.PatientCode);
             result.ZhongZhengJianHu = new List<object>();
 
             return result;

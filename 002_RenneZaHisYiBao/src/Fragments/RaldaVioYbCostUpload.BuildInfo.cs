@@ -25,10 +25,10 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         private async Task<YBUploadCostDetail> BuildInfo(dynamic patient)
         {
-            dynamic caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, false);
-            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
+            dynamic caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(Common.His.his.HospitalCode, patient.PatientId, false);
+            Dictionary<string, string> ybProperties = await YbZyJsxx02Api.ListPatientYbCostProperties(Common.His.his.HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
 
-            List<YbZyJsxx02> zyJieSuanList = YbZyJsxx02Api.ListPatientYbJsxx02(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
+            List<YbZyJsxx02> zyJieSuanList = YbZyJsxx02Api.ListPatientYbJsxx02(Common.His.his.HospitalCode, patient.PatientId, (int)patient.GenerationTimes, patient.HospitalId);
             var ybCostProperties = new Dictionary<string, string>();
             // Only lines with a positive amount are read. Types 01 to 05 add nothing, and other
             // lines are matched by fee name. A later line with the same name overwrites the
@@ -68,10 +68,10 @@ namespace RenneZa.His.YiBao.Fragments
                         break;
                 }
             });
-            var hospDoctorList = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his)
+            var hospDoctorList = HisLocalCacheUtil.LoadDoctorList(Common.His.his
                 .HospitalCode);
 
-            var ybCostList = await ZyRegisterInfoApi.ListZyYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
+            var ybCostList = await ZyRegisterInfoApi.ListZyYbCost(Common.His.his.HospitalCode, patient.PatientId);
 
             // The settlement id sent to the platform is the insurance settlement id from the case
             // info.
@@ -84,20 +84,20 @@ namespace RenneZa.His.YiBao.Fragments
             costDetail.ZyYBJieSuanProperties = zyJieSuanList;
             costDetail.YbCostList = ybCostList;
 
-            caseInfo.PointOrgName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
-            caseInfo.PointOrgCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+            caseInfo.PointOrgName = Common.His.his.PointOrgName;
+            caseInfo.PointOrgCode = Common.His.his.PointOrgCode;
             caseInfo.UploadTime = DateTime.Now;
-            caseInfo.CountryOrgName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CountryOrgName;
-            caseInfo.CountryOrgCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CountryOrgCode;
-            caseInfo.DepartmentName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
-            caseInfo.FillerName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-            caseInfo.YBLevel = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel;
+            caseInfo.CountryOrgName = Common.His.his.CountryOrgName;
+            caseInfo.CountryOrgCode = Common.His.his.CountryOrgCode;
+            caseInfo.DepartmentName = Common.His.his.DepartmentName;
+            caseInfo.FillerName = Common.His.his.UserName;
+            caseInfo.YBLevel = Common.His.his.YBLevel;
             // The insurance operator name falls back to the login user name when it is not
             // configured.
-            caseInfo.YbOperator = !string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBOperator) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBOperator : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+            caseInfo.YbOperator = !string.IsNullOrEmpty(Common.His.his.YBOperator) ? Common.His.his.YBOperator : Common.His.his.UserName;
             // The operator code falls back to the numeric user id when the user has no insurance
             // code.
-            caseInfo.YbOperatorCode = string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString() : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode;
+            caseInfo.YbOperatorCode = string.IsNullOrEmpty(Common.His.his.UserYbCode) ? Common.His.his.UserId.ToString() : Common.His.his.UserYbCode;
             // Day span is taken while the admission and discharge times are still dates. The lines
             // below turn them into strings.
             caseInfo.InHospitalDays = DaySpanUtils.BuildRuYuanDays(caseInfo.AdmissionTime, caseInfo.DischargeTime);
@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Fragments
             costDetail.Surgeries = surgeries;//诊疗信息 手术信息
 
             //费用明细
-            costDetail.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientId);
+            costDetail.CostList = await ZyPrescriptionDetailApi.ListPatientDrYbCost(Common.His.his.HospitalCode, patient.PatientId);
             costDetail.ZhongZhengJianHu = new List<object>();
             return costDetail;
         }

@@ -17,10 +17,10 @@ namespace RenneZa.His.YiBao.Fragments
         /// </summary>
         public async Task<YBUploadCostDetail> SendChargeToCompanyObject(dynamic patient)
         {
-            var caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, true);
+            var caseInfo = await ZyRegisterInfoApi.GetDrYbUploadCost(Common.His.his.HospitalCode, patient.mz_hao, true);
             var ybCaseInfo = new Dictionary<string, string>();
             ybCaseInfo["BASIC_CODE"] = caseInfo.han_id;
-            List<YbMzJsxx02> ybMzjsxxList = await YbMzJsxx02Api.ListPatientYbCostProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao, patient.yb_type.ToString());
+            List<YbMzJsxx02> ybMzjsxxList = await YbMzJsxx02Api.ListPatientYbCostProperties(Common.His.his.HospitalCode, patient.mz_hao, patient.yb_type.ToString());
             var ybCostProperties = new Dictionary<string, string>();
             // Each record overwrites BASIC_CODE, so the last record's CENTRAL_MEDICAL_CODE wins. A
             // null or empty list leaves the dictionary empty.
@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 ybCostProperties["BASIC_CODE"] = q.CENTRAL_MEDICAL_CODE;
             });
-            var ybCostList = await ZyRegisterInfoApi.ListDrMzYbCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, caseInfo.reg_id);
+            var ybCostList = await ZyRegisterInfoApi.ListDrMzYbCost(Common.His.his.HospitalCode, caseInfo.reg_id);
 
             YBUploadCostDetail uploadCostDetail = new YBUploadCostDetail();
 
@@ -40,18 +40,18 @@ namespace RenneZa.His.YiBao.Fragments
 
             caseInfo.ORI_CASE_NO = caseInfo.old_mz_hao;
             caseInfo.SYSTEM_ID = "";
-            caseInfo.ORG_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
-            caseInfo.ORG_ID = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+            caseInfo.ORG_NAME = Common.His.his.PointOrgName;
+            caseInfo.ORG_ID = Common.His.his.PointOrgCode;
             caseInfo.UPLD_DATE = DateTime.Now;
-            caseInfo.COUNTRY_ORG_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CountryOrgName;
-            caseInfo.COUNTRY_ORG_ID = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CountryOrgCode;
-            caseInfo.DEPT_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
-            caseInfo.OPERATOR_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-            caseInfo.YB_CODE = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel;
+            caseInfo.COUNTRY_ORG_NAME = Common.His.his.CountryOrgName;
+            caseInfo.COUNTRY_ORG_ID = Common.His.his.CountryOrgCode;
+            caseInfo.DEPT_NAME = Common.His.his.DepartmentName;
+            caseInfo.OPERATOR_NAME = Common.His.his.UserName;
+            caseInfo.YB_CODE = Common.His.his.YBLevel;
             // Falls back to UserName when YBOperator is null or empty.
-            caseInfo.OPERATOR_NO = !string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBOperator) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBOperator : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+            caseInfo.OPERATOR_NO = !string.IsNullOrEmpty(Common.His.his.YBOperator) ? Common.His.his.YBOperator : Common.His.his.UserName;
             // Falls back to UserId when UserYbCode is null or empty.
-            caseInfo.OPERATOR_ID = !string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserYbCode : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+            caseInfo.OPERATOR_ID = !string.IsNullOrEmpty(Common.His.his.UserYbCode) ? Common.His.his.UserYbCode : Common.His.his.UserId.ToString();
             caseInfo.BILL_TIME = DaySpanUtils.IntToDateTime(caseInfo.cy_date, caseInfo.cy_time);
             // Filtering runs before the checks below, so the name check sees the filtered value.
             caseInfo.PERSON_CODE = HisUtils.ReplaceSpecialChar(caseInfo.PERSON_CODE);
@@ -82,10 +82,10 @@ namespace RenneZa.His.YiBao.Fragments
             caseInfo.NURSE_STAF_ID = "";
             caseInfo.CHIEF_NURSE_NAME = "";
 
-            uploadCostDetail.OpspDiseInfo = await ZyRegisterInfoApi.ListDrMzYbDiag(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.jz_id);
+            uploadCostDetail.OpspDiseInfo = await ZyRegisterInfoApi.ListDrMzYbDiag(Common.His.his.HospitalCode, patient.jz_id);
             uploadCostDetail.Diagnoses = new List<YBDiagnosis>();
             uploadCostDetail.Surgeries = new List<YBSurgery>();
-            uploadCostDetail.CostList = await ZyRegisterInfoApi.GetCostCategoryList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.mz_hao);
+            uploadCostDetail.CostList = await ZyRegisterInfoApi.GetCostCategoryList(Common.His.his.HospitalCode, patient.mz_hao);
             uploadCostDetail.ZhongZhengJianHu = new List<object>();
 
             return uploadCostDetail;

@@ -295,7 +295,7 @@ namespace RenneZa.His.YiBao.Fragments
                     data["代办人姓名"] = "";
                     data["代办人身份证号"] = "";
                 }
-                ReportHelper.Print("灵璧县城市医疗救助团体定点医疗机构基本医疗保险医疗费用凭证", (IDictionary<string, object>)data, isPreview, null, null, by, 1);
+                ReportHelper.Print("灵璧县城市医疗救助团体定点医疗机构基本医疗保险医疗费用凭证", data, isPreview, null, null, by, 1);
             }
             catch (Exception ex)
             {

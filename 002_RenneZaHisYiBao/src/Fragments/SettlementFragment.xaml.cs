@@ -517,7 +517,7 @@ namespace RenneZa.His.YiBao.Fragments {
                 YBQingSuanResult Result = new YBQingSuanResult();
                 Result.ClrNumber = this.SelQingSanRecItem.ClrNumber;
                 Result.ClrYbSerialNumber = this.SelQingSanRecItem.ClrYbSerialNumber;
-                Result.YBHospitalCode = ((His)His.his).YBHospitalCode;
+                Result.YBHospitalCode = His.his.YBHospitalCode;
                 Result.ClrApplyUserName = this.SelQingSanRecItem.ClrApplyUserName;
                 Result.ClrApplyDate = this.SelQingSanRecItem.ClrApplyDate;
                 Result.InsureType = this.SelQingSanRecItem.ClrInsureType;
@@ -620,7 +620,7 @@ namespace RenneZa.His.YiBao.Fragments {
             // Hospitals whose code starts with 362228 get clearing types per insurance type. For
             // example, "310" reads "VALID_YLLBDM=310". All others get the fixed INSURE_TYPE_CLR_3
             // list whatever the insurance type is.
-            if (((His)His.his).HospitalCode.StartsWith("362228")) {
+            if (His.his.HospitalCode.StartsWith("362228")) {
                 Dictionary<dynamic, dynamic> NewQingSuanTypeMap = new Dictionary<dynamic, dynamic>();
                 Dictionary<string, string> QingSuanTypeList = YBService.NewStatic(int.Parse(YBType)).GetDictByCode("VALID_YLLBDM=" + insureType);
 

@@ -77,12 +77,12 @@ namespace RenneZa.His.YiBao.Fragments
                 await RenneZa.Api.V2.His.Api.GyParameterApi.Save(new GyParameter
                 {
                     Id = HisSysParam.SYS_PA_100324,
-                    HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                    HospitalCode = Common.His.his.HospitalCode,
                     SysName = "骨科总一 - 中南智慧健康提高结算价格",
                     SysValue = text,
                     SysExplain = "是否中南智慧健康提高结算价格"
                 });
-                ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).SysParam[HisSysParam.SYS_PA_100324.ToString()] = text;
+                Common.His.his.SysParam[HisSysParam.SYS_PA_100324.ToString()] = text;
                 WdWinUtils.Alert("保存成功", "提示");
                 work.SubmitOk(null);
             }

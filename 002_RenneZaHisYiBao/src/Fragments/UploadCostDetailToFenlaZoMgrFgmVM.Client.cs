@@ -61,7 +61,7 @@ namespace RenneZa.His.YiBao.Fragments
         public async Task<Dictionary<string, object>> uploadOutCostDetail(dynamic patient)
         {
             // Outpatient passes the case kind as an int, while the inpatient call leaves it out.
-            var details = await FenlaZoApi.getCostdetailsByJzlsh(((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).HospitalCode, patient.caseNumber, patient.medapplynum, (int)patient.caseKind);
+            var details = await FenlaZoApi.getCostdetailsByJzlsh(Common.His.his.HospitalCode, patient.caseNumber, patient.medapplynum, (int)patient.caseKind);
             // A null result becomes an empty list, so no records are returned. Any non-null result
             // that is not a List<object> fails the runtime conversion and throws.
             List<object> list = details ?? new List<object>();
@@ -92,7 +92,7 @@ namespace RenneZa.His.YiBao.Fragments
         public async Task<Dictionary<string, object>> uploadInpatientCostDetail(dynamic patient)
         {
            
-           var details = await FenlaZoApi.getCostdetailsByJzlsh(((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).HospitalCode, patient.caseNumber, patient.medapplynum);
+           var details = await FenlaZoApi.getCostdetailsByJzlsh(Common.His.his.HospitalCode, patient.caseNumber, patient.medapplynum);
             // Unlike the outpatient path, a result that is not a List<object> is silently treated
             // as empty.
             var list = details as List<object> ?? new List<object>();

@@ -26,7 +26,7 @@ namespace RenneZa.His.YiBao.Fragments
         private async Task<List<YbGyPriberixUpload>> GetServerUploadList(dynamic patient)
         {
             List<YbGyPriberixUpload> zhKsrcfys = await FenlaZoApi.LoadPatientUpload(
-                ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.Id, (int)patient.FeeType)
+                Common.His.his.HospitalCode, patient.Id, (int)patient.FeeType)
                 ?? new List<YbGyPriberixUpload>();
             // FeeType 1 selects the outpatient steps; any other value selects the inpatient steps.
             List<string> serviceIds = (int)patient.FeeType == 1 ? ValidMzServiceIds : ValidZyServiceIds;
@@ -38,7 +38,7 @@ namespace RenneZa.His.YiBao.Fragments
                 zhKsrcfys.Insert(i,
                     new YbGyPriberixUpload()
                     {
-                        HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                        HospitalCode = Common.His.his.HospitalCode,
                         RegisterId = patient.Id,
                         MzOrZy = (int)patient.FeeType,
                         ServiceId = ksrcfysItem,

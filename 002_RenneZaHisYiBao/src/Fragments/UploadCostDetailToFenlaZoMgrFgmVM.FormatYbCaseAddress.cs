@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Fragments
             {
                 // With no department cache or an empty id, the current user's UserId is returned
                 // in place of a department insurance code.
-                return ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).UserId.ToString();
+                return Common.His.his.UserId.ToString();
             }
             // Ids are compared as strings, and every cached item is cast to CachedDepartment.
             dynamic dept = deptList.Find(k => ((CachedDepartment)k).Id.ToString()==id);

@@ -83,7 +83,7 @@ namespace RenneZa.His.YiBao.Fragments
                     UserMap = LocalCachedQuery<CachedUser>.New().Query().ToDictionary(r => (object)r.Id, r => (object)r.Name);
                     var departments = LocalCachedQuery<CachedDepartment>
                                .New()
-                               .Where("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                               .Where("HospitalCode", Common.His.his.HospitalCode)
                                .Query();
                     // ToDictionary throws on duplicate keys. A cached department with Id 0, or
                     // repeated user or doctor ids, aborts the whole load with the error message.
@@ -100,14 +100,14 @@ namespace RenneZa.His.YiBao.Fragments
                     // The first remaining type is the default. With none left, the selection is
                     // the empty string.
                     CostType = costTypes.Count > 0 ? ((dynamic)costTypes[0]).Id : "";
-                    var doctors = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                    var doctors = HisLocalCacheUtil.LoadDoctorList(Common.His.his.HospitalCode);
                     DoctorMap = doctors.ToDictionary(r => (object)r.Id, r => (object)r.Name);
                     SexMap = HisLocalCacheUtil.LoadBaseDict("Sex")?.ToDictionary(r => (object)r.Code, r => (object)r.Name);
-                    if (!string.IsNullOrEmpty(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalAddress))
+                    if (!string.IsNullOrEmpty(Common.His.his.HospitalAddress))
                     {
                         // Only the first two '#' parts are joined, so "A#B#C" gives "AB". With
                         // fewer than two parts, HospitalCity keeps its previous value.
-                        var array = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalAddress.Split('#');
+                        var array = Common.His.his.HospitalAddress.Split('#');
                         if (array.Length > 1)
                         {
                             HospitalCity = array[0] + array[1];

@@ -57,7 +57,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         public string DoctorId
         {
-            get => (string)GetString(ViewProps.DoctorIdProperty);
+            get => GetString(ViewProps.DoctorIdProperty);
             set => SetValue(value, ViewProps.DoctorIdProperty);
         }
 

@@ -1108,7 +1108,7 @@ namespace RenneZa.His.YiBao.Fragments
                 {
                     return defaultValue;
                 }
-                return ((His)His.his).UserId.ToString();
+                return His.his.UserId.ToString();
             }
             return HisUtils.FindJobNumberById(id);
         }

@@ -90,17 +90,17 @@ namespace RenneZa.His.YiBao.Fragments
                 pat.NwbAdmType = model.住院天数;
                 pat.BldCat = model.血液品种代码;
                 // An absent or non-numeric blood amount is saved as null rather than failing.
-                pat.BldAmt = long.TryParse(model.用血量 + "", out elapsedTicks) ? elapsedTicks : (long?)null;
+                pat.BldAmt = long.TryParse(model.用血量 + "", out elapsedTicks) ? elapsedTicks : null;
                 pat.BldUnt = model.计量单位;
                 pat.AcpOptinsCode = model.辅助用管代码;
                 pat.VentUsedDura = model.使用天数;
 
                 // Appending "" turns a null count into an empty string, so TryParse fails and the
                 // level is stored as null, while 0 stays 0.
-                pat.HuliLv0 = int.TryParse(model.护理1天数 + "", out pageIndex) ? pageIndex : (int?)null;
-                pat.HuliLv1 = int.TryParse(model.护理2天数 + "", out huliLv1) ? huliLv1 : (int?)null;
-                pat.HuliLv2 = int.TryParse(model.I级护理天数 + "", out huliLv2) ? huliLv2 : (int?)null;
-                pat.HuliLv3 = int.TryParse(model.II级护理天数 + "", out huliLv3) ? huliLv3 : (int?)null;
+                pat.HuliLv0 = int.TryParse(model.护理1天数 + "", out pageIndex) ? pageIndex : null;
+                pat.HuliLv1 = int.TryParse(model.护理2天数 + "", out huliLv1) ? huliLv1 : null;
+                pat.HuliLv2 = int.TryParse(model.I级护理天数 + "", out huliLv2) ? huliLv2 : null;
+                pat.HuliLv3 = int.TryParse(model.II级护理天数 + "", out huliLv3) ? huliLv3 : null;
                 // An empty value leaves SpPsnType unset instead of clearing it.
                 if (!string.IsNullOrEmpty(model.P卧床类型))
                 {

@@ -105,11 +105,11 @@ namespace RenneZa.His.YiBao.Fragments
                 };
                 // Only plug-ins whose id is in enableYbIds are kept; a null cache result becomes
                 // an empty list, so types.Count below never sees null.
-                var types = (HisLocalCacheUtil.HospitalYiBaoDatas() ?? new List<object>()).FindAll(data => enableYbIds.Contains(((dynamic)data).id?.ToString()));
+                var types = (HisLocalCacheUtil.HospitalYiBaoDatas() ?? new List<object>()).FindAll(data => enableYbIds.Contains(data.id?.ToString()));
 
-                CostTypeMap = types?.ToDictionary<object, object, object>(type => type, type => (object)((dynamic)type).name);
+                CostTypeMap = types?.ToDictionary<object, object, object>(type => type, type => ((dynamic)type).name);
                 // Defaults to the first enabled plug-in's id, or "" when none is enabled.
-                CostType = types.Count > 0 ? ((dynamic)types[0]).id : "";
+                CostType = types.Count > 0 ? types[0].id : "";
 
                 // Only doctors with a signature picture are offered.
                 var doctors = HisLocalCacheUtil.LoadDoctorList(His.his.HospitalCode).FindAll(d => !String.IsNullOrWhiteSpace(d.SignPic));

@@ -33,7 +33,7 @@ namespace RenneZa.His.YiBao.Fragments
 
             try
             {
-                dynamic retData = await YbCostDetailUploadAuditApi.ListPatientAudit(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.PatientCode, patient.MdtrtId);
+                dynamic retData = await YbCostDetailUploadAuditApi.ListPatientAudit(Common.His.his.HospitalCode, patient.PatientCode, patient.MdtrtId);
                 PatientAuditList = retData;
                 // A null lookup result becomes an empty list, so Count below is safe and means no
                 // stage passed.

@@ -32,7 +32,7 @@ namespace RenneZa.His.YiBao.Fragments
                 SetValue(value, "Node");
                 // For hospitals whose code starts with "M0512", the referral-filing flag is never
                 // changed here and keeps its previous value.
-                if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("M0512"))
+                if (!Common.His.his.HospitalCode.StartsWith("M0512"))
                 {
                     if (value == null)
                     {

@@ -40,7 +40,7 @@ namespace  RenneZa.His.YiBao.Fragments
                     HospitalCode = Patient.HospitalCode,
                     RegisterId = Patient.Id,
                     UploadDate = DateTime.Now,
-                    UploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString(),
+                    UploadUserId = Common.His.his.UserId.ToString(),
                     UploadStatus = status,
                 };
                 await RenneZa.Api.V2.His.Api.Auto.ZyRegisterInfoAutoApi.Update(o);
@@ -53,7 +53,7 @@ namespace  RenneZa.His.YiBao.Fragments
                     HospitalCode = Patient.HospitalCode,
                     Id = Patient.Id,
                     UploadDate = DateTime.Now,
-                    UploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString(),
+                    UploadUserId = Common.His.his.UserId.ToString(),
                     UploadSign = status,
                 };
                 await RenneZa.Api.V2.His.Api.MzSettlementApi.YbUploadUpdate(o);

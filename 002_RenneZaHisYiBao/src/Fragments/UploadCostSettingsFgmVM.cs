@@ -43,58 +43,58 @@ namespace RenneZa.His.YiBao.Fragments {
         }
         public Dictionary<Object, Object> HI_PAYMTDMap {
             get {
-                return (Dictionary<Object, Object>)(Object)this.GetValue("HI_PAYMTDMap");
+                return (Dictionary<Object, Object>)this.GetValue("HI_PAYMTDMap");
             }
             set {
-                this.SetValue((Object)value, "HI_PAYMTDMap");
+                this.SetValue(value, "HI_PAYMTDMap");
             }
         }
         public Dictionary<Object, Object> IPT_MED_TYPEMap {
             get {
-                return (Dictionary<Object, Object>)(Object)this.GetValue("IPT_MED_TYPEMap");
+                return (Dictionary<Object, Object>)this.GetValue("IPT_MED_TYPEMap");
             }
             set {
-                this.SetValue((Object)value, "IPT_MED_TYPEMap");
+                this.SetValue(value, "IPT_MED_TYPEMap");
             }
         }
         public Dictionary<Object, Object> NWB_ADM_TYPEMap {
             get {
-                return (Dictionary<Object, Object>)(Object)this.GetValue("NWB_ADM_TYPEMap");
+                return (Dictionary<Object, Object>)this.GetValue("NWB_ADM_TYPEMap");
             }
             set {
-                this.SetValue((Object)value, "NWB_ADM_TYPEMap");
+                this.SetValue(value, "NWB_ADM_TYPEMap");
             }
         }
         public Dictionary<Object, Object> BLD_CATMap {
             get {
-                return (Dictionary<Object, Object>)(Object)this.GetValue("BLD_CATMap");
+                return (Dictionary<Object, Object>)this.GetValue("BLD_CATMap");
             }
             set {
-                this.SetValue((Object)value, "BLD_CATMap");
+                this.SetValue(value, "BLD_CATMap");
             }
         }
         public ICommand SaveCommand {
             get {
-                return (ICommand)(Object)this.GetValue("SaveCommand");
+                return (ICommand)this.GetValue("SaveCommand");
             }
             set {
-                this.SetValue((Object)value, "SaveCommand");
+                this.SetValue(value, "SaveCommand");
             }
         }
         public Dictionary<Object, Object> SP_PSN_TYPEMap {
             get {
-                return (Dictionary<Object, Object>)(Object)this.GetValue("SP_PSN_TYPEMap");
+                return (Dictionary<Object, Object>)this.GetValue("SP_PSN_TYPEMap");
             }
             set {
-                this.SetValue((Object)value, "SP_PSN_TYPEMap");
+                this.SetValue(value, "SP_PSN_TYPEMap");
             }
         }
         public List<Object> HuLiCostItems {
             get {
-                return (List<Object>)(Object)this.GetValue("HuLiCostItems");
+                return (List<Object>)this.GetValue("HuLiCostItems");
             }
             set {
-                this.SetValue((Object)value, "HuLiCostItems");
+                this.SetValue(value, "HuLiCostItems");
             }
         }
         public async void Init() {
@@ -172,12 +172,12 @@ namespace RenneZa.His.YiBao.Fragments {
                     // open with the error shown.
                     await GyParameterApi.Save(new GyParameter {
                         Id = HisSysParam.SYS_PA_100231,
-                        HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                        HospitalCode = Common.His.his.HospitalCode,
                         SysName = "医保适配",
                         SysValue = (String)json,
                         SysExplain = "门诊统筹上传费用分类统计设置参数"
                     });
-                    ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).SysParam[HisSysParam.SYS_PA_100231.ToString()] = json;
+                    Common.His.his.SysParam[HisSysParam.SYS_PA_100231.ToString()] = json;
                     WdWinUtils.Alert("保存成功", "提示");
                     // CommandSubmit runs only after a successful save.
                     ICommand commandSubmit = base.CommandSubmit;

@@ -308,7 +308,7 @@ namespace RenneZa.His.YiBao.Fragments
                 this.Loading?.Show("初始化数据中...");
                 // Ids become string keys so they match the string CostType. A duplicate Id makes
                 // ToDictionary throw; the catch shows it as an alert and leaves CostTypeMap unset.
-                this.CostTypeMap = ((List<object>)HisLocalCacheUtil.HospitalYiBaoDatas()).ToDictionary<object, object, object>((k) => { return ((dynamic)k).Id.ToString(); }, (v) => { return ((dynamic)v).Name; });
+                this.CostTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary<object, object, object>((k) => { return ((dynamic)k).Id.ToString(); }, (v) => { return ((dynamic)v).Name; });
                 // The default window opens 10 days before the value DateTimeToStart(null) returns
                 // and closes at DateTimeToEnd(null).
                 this.Begin = DateTimeUtil.DateTimeToStart(null).AddDays(-10);

@@ -156,7 +156,7 @@ namespace RenneZa.His.YiBao.Fragments
                 try
                 {
                     // 获取门慢特数据数据
-                    var hosCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).ParentHosCode;
+                    var hosCode = Common.His.his.ParentHosCode;
                     // Keep only the first four characters and pad to six with zeros. For example,
                     // "12" becomes "120000" and "1234567" becomes "123400".
                     if (hosCode.Length <= 4)
@@ -230,11 +230,11 @@ namespace RenneZa.His.YiBao.Fragments
         {
             // The type is compared as a string. A null selection or any value other than "2" or
             // "3" shows the illness hint.
-            if (((dynamic)SelTypeRow)?.Type == "2")
+            if (SelTypeRow?.Type == "2")
             {
                 FootFromat = "手术操作数据，请双击要保存的数据";
             }
-            else if (((dynamic)SelTypeRow)?.Type == "3")
+            else if (SelTypeRow?.Type == "3")
             {
                 FootFromat = "门慢特数据，请双击要保存的数据";
             }
@@ -265,7 +265,7 @@ namespace RenneZa.His.YiBao.Fragments
                     return;
                 }
 
-                if (((dynamic)SelTypeRow)?.Type == "1")
+                if (SelTypeRow?.Type == "1")
                 {
                     if ((IllnessDatas?.Count ?? 0) == 0)
                     {
@@ -273,7 +273,7 @@ namespace RenneZa.His.YiBao.Fragments
                     }
                     DiagnosisDatas = new ObservableCollection<object>(IllnessDatas.FindAll(item => string.IsNullOrWhiteSpace(key) || FindContainsKey(item, key)));
                 }
-                else if (((dynamic)SelTypeRow)?.Type == "2")
+                else if (SelTypeRow?.Type == "2")
                 {
                     if ((SurgeryDatas?.Count ?? 0) == 0)
                     {

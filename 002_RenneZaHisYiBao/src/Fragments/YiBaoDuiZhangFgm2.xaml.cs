@@ -172,7 +172,7 @@ namespace RenneZa.His.YiBao.Fragments
         public YiBaoDuiZhangFgm2()
         {
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             // Fragment must be assigned before Init, because the Set* overrides dereference
             // Fragment's controls.
             Model.Fragment = this;

@@ -21,7 +21,7 @@ namespace RenneZa.His.YiBao.Fragments
             PropertyChanged += OnPropertyChangedEx;
             try
             {
-                Dictionary<string, string> useMap = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                Dictionary<string, string> useMap = await YbDictSubApi.GetUseMap(Common.His.his.HospitalCode);
                 if (useMap == null || useMap.Count == 0)
                 {
                     WdWinUtils.Alert("未查到医保字典子表数据，维护程序：大表--医保-基础-字典子表！", "提示");

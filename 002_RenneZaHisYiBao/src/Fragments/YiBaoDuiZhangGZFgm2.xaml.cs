@@ -100,7 +100,7 @@ namespace RenneZa.His.YiBao.Fragments
                         // null YBSource makes the lifted comparison false, so it stays null.
                         if (item.ResultData.YBSource?.Length < 4)
                         {
-                            item.ResultData.YBSource = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
+                            item.ResultData.YBSource = Common.His.his.YBCenterCode;
                         }
 
                         retList.Add(item.ResultData);

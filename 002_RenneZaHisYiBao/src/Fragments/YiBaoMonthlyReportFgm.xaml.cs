@@ -130,7 +130,7 @@ public class YiBaoMonthlyReportFgmVM : ModalViewModel
     {
         try
         {
-        var dict = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+        var dict = await YbDictSubApi.GetUseMap(Common.His.his.HospitalCode);
         if (dict == null || dict.Count == 0)
         {
             WdWinUtils.Alert("当前未开放其他险种接口，请联系相关负责人", "提示");

@@ -173,7 +173,7 @@ namespace RenneZa.His.YiBao.Fragments
                 Type = "消息";
                 JiuZhenTypeMap = new Dictionary<object, object>() { { "", "住院和门诊" }, { "1", "门诊" }, { "2", "住院" } };
                 JiuZhenType = "1";
-                Dictionary<string, string> keyValues = await YbDictSubApi.GetUseMap(((His.Common.His)His.Common.His.his).HospitalCode);
+                Dictionary<string, string> keyValues = await YbDictSubApi.GetUseMap(Common.His.his.HospitalCode);
                 // With no region dictionary the method stops here, so YBTypeMap, YBType and the
                 // context panel are never set.
                 if (keyValues == null || keyValues.Count == 0)
@@ -448,7 +448,7 @@ namespace RenneZa.His.YiBao.Fragments
             }
             YBService.Context["Person_No"] = YBPatient.YiBaoPatientId;
             YBService.Context["Patient"] = YBPatient;
-            YBService.Input(InputProperty.UserName, ((His.Common.His)His.Common.His.his).UserName);
+            YBService.Input(InputProperty.UserName, Common.His.his.UserName);
             return YBService;
         }
     }

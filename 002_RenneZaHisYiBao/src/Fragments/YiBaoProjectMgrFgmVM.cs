@@ -103,7 +103,7 @@ namespace RenneZa.His.YiBao.Fragments
         {
             get
             {
-                return (dynamic)GetValue(nameof(Project));
+                return GetValue(nameof(Project));
             }
             set
             {

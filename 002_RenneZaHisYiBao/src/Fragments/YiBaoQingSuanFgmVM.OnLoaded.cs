@@ -29,7 +29,7 @@ namespace RenneZa.His.YiBao.Fragments
             ybParam.ClrNumber = this.ClrNumber;
             ybParam.InsureType = InsureType;
             ybParam.QingSuanType = QingSuanType;
-            ybParam.ClrApplyUserName = ((HisInfo)HisInfo.his).UserName;
+            ybParam.ClrApplyUserName = HisInfo.his.UserName;
             ybParam.ClrApplyDate = this.End;
             ybParam.BegnDate = this.Begin;
             ybParam.EndDate = this.End;
@@ -55,7 +55,7 @@ namespace RenneZa.His.YiBao.Fragments
                 }
 
                 // An empty month is cleared with all totals zero under the center code.
-                ybParam.YBHospitalCode = ((HisInfo)HisInfo.his).YBCenterCode;
+                ybParam.YBHospitalCode = HisInfo.his.YBCenterCode;
                 ybParam.TotalCost = 0;
                 ybParam.FundPaymentCost = 0;
                 ybParam.LargePaymentCost = 0;
@@ -90,19 +90,19 @@ namespace RenneZa.His.YiBao.Fragments
 
                 //保存
                 var ybQingSuanRecod = new YbQingSuanRecord();
-                ybQingSuanRecod.HospitalCode = ((HisInfo)HisInfo.his).HospitalCode;
+                ybQingSuanRecod.HospitalCode = HisInfo.his.HospitalCode;
                 ybQingSuanRecod.ClrNumber = ybParam.ClrNumber;
                 ybQingSuanRecod.ClrInsureType = ybParam.InsureType;
                 ybQingSuanRecod.ClrType = ybParam.QingSuanType;
                 // A blank platform hospital code falls back to the local hospital code.
-                ybQingSuanRecod.ClrYbHospitalCode = string.IsNullOrWhiteSpace(ybParam.YBHospitalCode) ? ((HisInfo)HisInfo.his).HospitalCode : ybParam.YBHospitalCode;
+                ybQingSuanRecod.ClrYbHospitalCode = string.IsNullOrWhiteSpace(ybParam.YBHospitalCode) ? HisInfo.his.HospitalCode : ybParam.YBHospitalCode;
                 ybQingSuanRecod.TotalCost = ybParam.TotalCost;
                 ybQingSuanRecod.FundPaymentCost = ybParam.FundPaymentCost;
                 ybQingSuanRecod.LargePaymentCost = ybParam.LargePaymentCost;
                 ybQingSuanRecod.CivilServantsCost = ybParam.CivilServantsCost;
                 ybQingSuanRecod.AccountPaymentCost = ybParam.AccountPaymentCost;
-                ybQingSuanRecod.ClrApplyUserId = ((HisInfo)HisInfo.his).UserId.ToString();
-                ybQingSuanRecod.ClrApplyUserName = ((HisInfo)HisInfo.his).UserName;
+                ybQingSuanRecod.ClrApplyUserId = HisInfo.his.UserId.ToString();
+                ybQingSuanRecod.ClrApplyUserName = HisInfo.his.UserName;
                 ybQingSuanRecod.ClrApplyDate = ybParam.ClrApplyDate;
                 ybQingSuanRecod.ClrYbSerialNumber = ybQingSuan.ClrYbSerialNumber;
                 ybQingSuanRecod.AreaClassify = NumberUtil.ToInt(ybQingSuan.AreaClassify);
@@ -111,7 +111,7 @@ namespace RenneZa.His.YiBao.Fragments
                 ybQingSuanRecod.IsHisHaveData = true;//本系统是否有清算数据
 
                 var request = new Dictionary<String, Object>();
-                request.Add("HospitalCode", ((HisInfo)HisInfo.his).HospitalCode);
+                request.Add("HospitalCode", HisInfo.his.HospitalCode);
 
                 var patList = new List<Dictionary<String, Object>>();
                 var ybQingSuanDetailList = new List<YbQingSuanYbData>();

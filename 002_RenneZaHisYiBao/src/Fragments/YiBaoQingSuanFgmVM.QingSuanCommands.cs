@@ -767,7 +767,7 @@ namespace RenneZa.His.YiBao.Fragments
 
                     model.ClrNumber = SelQingSanRecItem.ClrNumber;
                     model.ClrYbSerialNumber = SelQingSanRecItem.ClrYbSerialNumber;
-                    model.YBHospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
+                    model.YBHospitalCode = Common.His.his.YBHospitalCode;
                     model.ClrApplyUserName = SelQingSanRecItem.ClrApplyUserName;
                     model.ClrApplyDate = SelQingSanRecItem.ClrApplyDate;
                     model.InsureType = SelQingSanRecItem.ClrInsureType;

@@ -19,7 +19,7 @@ namespace RenneZa.His.YiBao.Fragments {
 	public partial class YiBaoSettlementViewModel : ModalViewModel {
 		public async void Init() {
 			try {
-				Dictionary<string, string> useMap = await YbDictSubApi.GetUseMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+				Dictionary<string, string> useMap = await YbDictSubApi.GetUseMap(Common.His.his.HospitalCode);
 				if (useMap == null || useMap.Count == 0) {
 					WdWinUtils.Alert("没有找到医保配置信息，请检查系统参数配置！", "有错误");
 				} else {

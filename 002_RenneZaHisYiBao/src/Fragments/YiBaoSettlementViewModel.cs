@@ -162,7 +162,7 @@ namespace RenneZa.His.YiBao.Fragments
                     // JieSuanList is null or no row matches. It throws when ExpenseDetails is
                     // empty, or when a member is missing at runtime, because every access here is
                     // dynamic.
-                    dynamic v = JieSuanList?.FirstOrDefault(m => ((dynamic)m).id == value.TransReqData.ExpenseDetails[0].ExpenseDetails);
+                    dynamic v = JieSuanList?.FirstOrDefault(m => m.id == value.TransReqData.ExpenseDetails[0].ExpenseDetails);
                     SelJieSuanItem = v;
                 }
 

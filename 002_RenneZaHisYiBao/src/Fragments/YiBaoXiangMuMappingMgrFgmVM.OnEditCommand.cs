@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Fragments
             context.Editor = new EditFragment();
             context.dialog = new FragmentDialogWindow(context.Editor);
 
-            string hospitalCode = (RenneZa.His.Common.His.his as RenneZa.His.Common.His).HospitalCode;
+            string hospitalCode = Common.His.his.HospitalCode;
             // Hospitals whose code starts with "1407" get the ".hs" variant of the node, e.g.
             // "dev.model_lis.zuhelis.xiangmumulu.xiangmu.hs".
             bool isHs = hospitalCode.StartsWith("1407");

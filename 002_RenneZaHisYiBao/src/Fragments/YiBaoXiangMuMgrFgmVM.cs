@@ -39,24 +39,24 @@ namespace RenneZa.His.YiBao.Fragments
         public Dictionary<Object, Object> YBTypeMap
         {
             get { return ((Dictionary<Object, Object>)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
         public String YBType
         {
             get { return GetString(); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
         public DateTime? Begin
         {
             get { return ((DateTime?)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
         public DateTime? End
         {
             get { return ((DateTime?)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
 
@@ -64,12 +64,12 @@ namespace RenneZa.His.YiBao.Fragments
         public List<YbMuluSync> MuLuSyncList
         {
             get { return ((List<YbMuluSync>)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
         public YbMuluSync MuLuSync
         {
             get { return ((YbMuluSync)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
         public Fragment Fragment { get; set; }
@@ -77,7 +77,7 @@ namespace RenneZa.His.YiBao.Fragments
         public Dictionary<Object, Object> StatusMap
         {
             get { return ((Dictionary<Object, Object>)GetValue()); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
 
@@ -85,7 +85,7 @@ namespace RenneZa.His.YiBao.Fragments
         public Boolean IsIgnoreCheck
         {
             get { return GetBool(); }
-            set { SetValue((Object)value); }
+            set { SetValue(value); }
         }
 
         public YiBaoXiangMuMgrFgmVM()

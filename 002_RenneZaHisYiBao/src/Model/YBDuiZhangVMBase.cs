@@ -134,7 +134,7 @@ namespace RenneZa.His.YiBao.Model
         /// </summary>
         public string InsureType
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 
@@ -146,19 +146,19 @@ namespace RenneZa.His.YiBao.Model
 
         public string QingSuanType
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 
         public bool ShowDeleteChuYuan
         {
-            get { return (bool)GetBool(); }
+            get { return GetBool(); }
             set { SetValue(value); }
         }
 
         public bool ShowDeleteRuYuan
         {
-            get { return (bool)GetBool(); }
+            get { return GetBool(); }
             set { SetValue(value); }
         }
 
@@ -209,7 +209,7 @@ namespace RenneZa.His.YiBao.Model
 
         public bool IsHaveRefund
         {
-            get { return (bool)GetBool(); }
+            get { return GetBool(); }
             set { SetValue(value); }
         }
 
@@ -259,7 +259,7 @@ namespace RenneZa.His.YiBao.Model
 
         public bool ShowYBRefundPatient
         {
-            get { return (bool)GetBool(); }
+            get { return GetBool(); }
             set { SetValue(value); }
         }
 
@@ -271,7 +271,7 @@ namespace RenneZa.His.YiBao.Model
 
         public string GuiShuType
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
     }

@@ -40,7 +40,7 @@ namespace RenneZa.His.YiBao.Service
 					// Int32.Parse throws if PatientCostType is null or not numeric. The general
 					// catch then wraps the error in a fresh YBContext, because ybService is still
 					// null at that point.
-					var list = await YbTyScxxApi.ListPatientYbProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
+					var list = await YbTyScxxApi.ListPatientYbProperties(Common.His.his.HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
 					list?.ForEach(p => {
 						p.Uploader = p.OtherPayMoney;
 					});
@@ -101,7 +101,7 @@ namespace RenneZa.His.YiBao.Service
 				// If Data is not a YBZhuYuanPatient, nothing is done. The callback still fires,
 				// with no exception set.
 				if (patient != null) {
-					var list = await YbTyScxxApi.ListPatientYbProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
+					var list = await YbTyScxxApi.ListPatientYbProperties(Common.His.his.HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
 					
 					// Only items with YbProperty 10 get Uploader copied from OtherPayMoney.
 					// YiBaoToZiFei and DeleteCostDetail copy it for every item.
@@ -152,7 +152,7 @@ namespace RenneZa.His.YiBao.Service
             {
                 var patient = parameter.Data as YBZhuYuanPatient;
 				if (patient != null) {
-					var list = await YbTyScxxApi.ListPatientYbProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
+					var list = await YbTyScxxApi.ListPatientYbProperties(Common.His.his.HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
 					
 					list?.FindAll(p => p.YbProperty == 10)?.ForEach(p=> {
 						p.Uploader = p.OtherPayMoney;
@@ -199,7 +199,7 @@ namespace RenneZa.His.YiBao.Service
                 if (patient != null)
                 {
 
-                    var list = await YbTyScxxApi.ListPatientYbProperties(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
+                    var list = await YbTyScxxApi.ListPatientYbProperties(Common.His.his.HospitalCode, patient.ZhuYuanNo, Int32.Parse(patient.PatientCostType), patient.YiBaoId);
 
                     list?.ForEach(p => {
                         p.Uploader = p.OtherPayMoney;

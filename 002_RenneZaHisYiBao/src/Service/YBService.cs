@@ -147,7 +147,7 @@ namespace RenneZa.His.YiBao.Service
             YBContextFgm ybContextFgm = new YBContextFgm();
             foreach (var id in ids)
             {
-                IYBStaticInterface iYBStaticInterface = NewStatic((int)id);
+                IYBStaticInterface iYBStaticInterface = NewStatic(id);
                 // IDs without a plugin or panel are skipped; an empty list gives a fragment with
                 // no panels.
                 var panel = iYBStaticInterface?.BuildContextPanel(data);

@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
             else
             {
                 // Only inpatient registration is checked here; any other type throws.
-                throw new ArgumentOutOfRangeException("此验证类型不支持", (object)type, null);
+                throw new ArgumentOutOfRangeException("此验证类型不支持", type, null);
             }
             return true;
         }
@@ -93,7 +93,7 @@ namespace RenneZa.His.YiBao.Plug.GuangXi
                 case YBDataProperty.YBInputParameters:
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException("数据类型不支持", (object)key, null);
+                    throw new ArgumentOutOfRangeException("数据类型不支持", key, null);
             }
         }
     }

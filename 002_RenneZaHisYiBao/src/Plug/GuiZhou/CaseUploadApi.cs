@@ -260,7 +260,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 				}
 			};
 
-			((Window)dialog).ShowDialog();
+			dialog.ShowDialog();
 		}
 
 		#endregion
@@ -317,7 +317,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 				}
 			};
 
-			((Window)dialog).ShowDialog();
+			dialog.ShowDialog();
 		}
 		#endregion
 

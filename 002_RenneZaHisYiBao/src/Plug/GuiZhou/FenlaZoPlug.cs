@@ -152,9 +152,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 requestdata["infno"] = infno;
                 // Hospital code + yyyyMMdd + counter padded to 4 digits, e.g. the third call ends
                 // in "0003". PadLeft never truncates, so call 12345 adds five digits.
-                var messageid = ((HisApp)HisApp.his).YBHospitalCode + DateTime.Now.ToString("yyyyMMdd") + (context[FenlaZoPlug.CONTEXT_CALL_INDEX].ToString()).PadLeft(4, '0');
+                var messageid = HisApp.his.YBHospitalCode + DateTime.Now.ToString("yyyyMMdd") + (context[FenlaZoPlug.CONTEXT_CALL_INDEX].ToString()).PadLeft(4, '0');
                 requestdata["msgid"] = messageid;
-                requestdata["mdtrt_cert_type"] = ((HisApp)HisApp.his).YBCenterCode;
+                requestdata["mdtrt_cert_type"] = HisApp.his.YBCenterCode;
                 requestdata["mdtrt_cert_no"] = "";
                 requestdata["card_sn"] = "0";
                 requestdata["ecc_ver"] = "";
@@ -165,11 +165,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 requestdata["opter_type"] = "1";
                 // Falls back to the numeric user id when the insurance operator code is blank or
                 // whitespace.
-                requestdata["opter"] = string.IsNullOrWhiteSpace(((HisApp)HisApp.his).UserYbCode) ? ((HisApp)HisApp.his).UserId.ToString() : ((HisApp)HisApp.his).UserYbCode;
-                requestdata["opter_name"] = ((HisApp)HisApp.his).UserName;
+                requestdata["opter"] = string.IsNullOrWhiteSpace(HisApp.his.UserYbCode) ? HisApp.his.UserId.ToString() : HisApp.his.UserYbCode;
+                requestdata["opter_name"] = HisApp.his.UserName;
                 requestdata["opttime"] = DateTime.Now.ToString(DateTimeFormat);
-                requestdata["fixmedins_code"] = ((HisApp)HisApp.his).PointOrgCode;//就医机构编码
-                requestdata["fixmedins_name"] = ((HisApp)HisApp.his).PointOrgName;//就医机构名称
+                requestdata["fixmedins_code"] = HisApp.his.PointOrgCode;//就医机构编码
+                requestdata["fixmedins_name"] = HisApp.his.PointOrgName;//就医机构名称
                 requestdata["sign_no"] = "";
                 requestdata["cainfoocsp"] = "";
                 requestdata["signinfoocsp"] = "";

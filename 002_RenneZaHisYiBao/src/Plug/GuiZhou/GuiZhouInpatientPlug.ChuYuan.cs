@@ -68,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     sXml += @"<data_inputs>";
                     sXml += @"<insutype>" + AreaCode + @"</insutype>";
                     sXml += @"<insuplc_admdvs>" + patient.InsuplcAdmdvs + @"</insuplc_admdvs>";
-                    sXml += @"<fixmedins_code>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode + @"</fixmedins_code>";
+                    sXml += @"<fixmedins_code>" + Common.His.his.YBHospitalCode + @"</fixmedins_code>";
                     sXml += @"<mdtrt_id>" + patient.YiBaoPatientId + @"</mdtrt_id>";
                     sXml += @"<psn_no>" + patient["InHospitalNumber"] + @"</psn_no>";
                     sXml += @"<certno>" + patient.IDNumber + @"</certno>";
@@ -85,7 +85,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     sXml += @"<dscg_time>" + patient.ChuYuanDate.ToString(YdDateFormat) + @"</dscg_time>";
                     sXml += @"<psn_type>" + patient.InsureType + @"</psn_type>";
                     sXml += @"<emp_name>" + patient["EmployeeName"] + @"</emp_name>";
-                    sXml += @"<ipt_otp_no>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + @"</ipt_otp_no>";
+                    sXml += @"<ipt_otp_no>" + Common.His.his.UserName + @"</ipt_otp_no>";
                     sXml += @"<biz_diise_ipt_type>" + patient.BingZhongCode + @"</biz_diise_ipt_type>";
                     sXml += @"<biz_diise_ipt_name>" + patient.BingZhongName + @"</biz_diise_ipt_name>";
                     // Diagnosis and operation elements go out empty; only the disease category

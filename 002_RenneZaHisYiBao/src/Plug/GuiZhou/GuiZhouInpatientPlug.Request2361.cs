@@ -44,7 +44,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string input = "";
             input += "<setl_id>" + patient.YBJieSuanId + "</setl_id>";
             input += "<psn_no>" + patient.YiBaoId + "</psn_no>";
-            input += "<opter_name>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</opter_name>";
+            input += "<opter_name>" + Common.His.his.UserName + "</opter_name>";
             input = BuildDataInputsInputXml(input);
             YBException ybError = null;
             string respXml = null;
@@ -172,11 +172,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             data["insuplc_admdvs"] = patient.InsuplcAdmdvs;
             // AreaType 1 sends flag 3, and any other AreaType sends 4.
             data["iphosp_med_flag"] = ((patient.AreaType == 1) ? 3 : 4);
-            data["fixmedins_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
-            data["hsorg_name"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
-            data["hsorg_lv"] = GetYbLevel(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel);
+            data["fixmedins_code"] = Common.His.his.PointOrgCode;
+            data["hsorg_name"] = Common.His.his.PointOrgName;
+            data["hsorg_lv"] = GetYbLevel(Common.His.his.YBLevel);
             data["lmtpric_hosp_lv"] = GetLmtpricHospLv();
-            data["dedc_hosp_lv"] = GetDedcHospLv(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel);
+            data["dedc_hosp_lv"] = GetDedcHospLv(Common.His.his.YBLevel);
             data["hosp_lv"] = patient.YiLiaoType;
             data["out_diag_dise_name"] = patient.ChuYuanZhenDuan;
             data["out_diag_dise_code"] = patient.ChuYuanZhenDuanCode;
@@ -296,7 +296,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             setlinfo["omsgid"] = omsgid;
             setlinfo["psn_no"] = psn_no;
             setlinfo["oinfno"] = oinfno;
-            setlinfo["fixmedins_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+            setlinfo["fixmedins_code"] = Common.His.his.PointOrgCode;
             Dictionary<string, object> data = new Dictionary<string, object>();
             data["infolist"] = setlinfo;
             ybError = null;

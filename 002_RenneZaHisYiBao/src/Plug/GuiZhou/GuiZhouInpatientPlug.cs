@@ -123,7 +123,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             par += "<fix_blng_adm>";
             par += "<reg_optins>" + YBconstant.AREA_CODE + "</reg_optins>";
-            par += "<reg_opter>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</reg_opter>";
+            par += "<reg_opter>" + Common.His.his.UserName + "</reg_opter>";
             par += "</fix_blng_adm>";
             par += "<dise_name>" + yzZhenDuan.YbName + "</dise_name>";
 
@@ -169,7 +169,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             par += "</psnPointFlag>";
             par += ("<optns_name>" + accntNo + "</optns_name>");
 
-            par += ("<opter_name>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</opter_name>");
+            par += ("<opter_name>" + Common.His.his.UserName + "</opter_name>");
             par += "<ipt_no>";
             par += "</ipt_no>";
 
@@ -245,7 +245,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             string par = "";
             // ipt_medreg_id is filled from patient.YiBaoId.
             par += "<data>"+"<ipt_medreg_id>" + patient.YiBaoId + "</ipt_medreg_id> ";
-            par += "<canc_optins>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</canc_optins>";
+            par += "<canc_optins>" + Common.His.his.UserName + "</canc_optins>";
             par += "</data>";
             par = BuildDataInputsInputXml(par);
             YBException exec = null;
@@ -290,7 +290,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             par += "<divo_name>" + patient.MenZhenDoctor + "</divo_name>";
             par += "<bed_no>" + patient.BedNo + "</bed_no>";
             par += "<hosp_med_rcd_no>" + (!String.IsNullOrEmpty(patient.BingLiNo) ? patient.BingLiNo : patient.ZhuYuanNo) + "</hosp_med_rcd_no>";
-            par += "<opter_name>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName + "</opter_name>";
+            par += "<opter_name>" + Common.His.his.UserName + "</opter_name>";
 
             par += ("<optns_name>" + patient[YBPatientProperty.InAdmWay]?.ToString() + "</optns_name>");
            

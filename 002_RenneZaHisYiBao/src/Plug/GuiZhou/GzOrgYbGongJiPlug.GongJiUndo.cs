@@ -233,7 +233,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     strInput.Append("<fsetid>").Append(tj.YbJslsh).AppendLine("</fsetid>");
                     strInput.Append("<item_no>").Append(tj.YbDjlsh).AppendLine("</item_no>");
-                    strInput.Append("<oper_person_code>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName).AppendLine("</oper_person_code>");
+                    strInput.Append("<oper_person_code>").Append(Common.His.his.UserName).AppendLine("</oper_person_code>");
 
                     strInput.AppendLine("</record>");
                     strInput.AppendLine("</data>");

@@ -26,7 +26,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 .Append(qingSuanNo)
                 .AppendLine(@"</yddjh>");
             sbInputXml.Append(@"     <jgbm>")
-                .Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode)
+                .Append(Common.His.his.PointOrgCode)
                 .AppendLine(@"</jgbm>");
             // A null or empty clearing type leaves out the clrlx element entirely instead of
             // sending it empty.

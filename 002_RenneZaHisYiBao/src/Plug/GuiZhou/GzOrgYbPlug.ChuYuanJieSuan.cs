@@ -194,7 +194,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     {
                         "psn_no",
-                        (string)patient.YiBaoPatientId
+                        patient.YiBaoPatientId
                     },
                     {
                         "psn_cert_no",

@@ -34,7 +34,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             JObject jObject = (JObject)JsonConvert.DeserializeObject(message);
             // The reply must contain a respond object. Any of the three level fields it lacks is
             // set to null.
-            JToken datas3 = ((JObject)jObject).Value<JObject>("respond");
+            JToken datas3 = jObject.Value<JObject>("respond");
             hosp_lv = datas3.Value<string>("hosplv");
             lmtpric_hosp_lv = datas3.Value<string>("lmtpric_hosp_lv");
             dedc_hosp_lv = datas3.Value<string>("dedc_hosp_lv");

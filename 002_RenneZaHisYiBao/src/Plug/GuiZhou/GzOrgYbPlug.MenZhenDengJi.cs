@@ -88,7 +88,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 var json = (JObject)JsonConvert.DeserializeObject(body);
                 //第一次，门诊登记信息
                 //医保登记ID
-                var mdtrt_id = ((JToken)json.Value<JObject>("data")).Value<string>("mdtrt_id");
+                var mdtrt_id = json.Value<JObject>("data").Value<string>("mdtrt_id");
                 // Stored on the patient before the upload call, so it stays set even if the detail
                 // upload below throws; the registration itself is not undone here.
                 patient["mdtrt_id"] = mdtrt_id;

@@ -539,10 +539,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     var jsonData = resultData.Value<string>("JsonData");
                     linkinfo = resultData.Value<string>("Remark");
                    
-                    jiesuanResult.MzJieSuan.Cost = (decimal)cost;
-                    jiesuanResult.MzJieSuan.GeRenCash = (decimal)geRenCash;
-                    jiesuanResult.MzJieSuan.YBGeRenCost = (decimal)ybGeRenCost;
-                    jiesuanResult.MzJieSuan.YBTongChouCost = (decimal)ybTongChouCost;
+                    jiesuanResult.MzJieSuan.Cost = cost;
+                    jiesuanResult.MzJieSuan.GeRenCash = geRenCash;
+                    jiesuanResult.MzJieSuan.YBGeRenCost = ybGeRenCost;
+                    jiesuanResult.MzJieSuan.YBTongChouCost = ybTongChouCost;
 
                     jiesuanResult.MzJieSuan.SetlTime = setlTime;
                     // The settlement id is the platform's PayOrdId, not the local snowflake id.

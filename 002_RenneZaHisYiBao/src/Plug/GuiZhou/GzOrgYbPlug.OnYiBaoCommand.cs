@@ -200,7 +200,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         group.Name = "就诊信息";
                         foreach (var pair in jPropertyGroup)
                         {
-                            AddGroupProperty(group, pair.Key, ((JToken)pair.Value).Value<string>());
+                            AddGroupProperty(group, pair.Key, pair.Value.Value<string>());
                         }
                         propertyGroups.Add(group.Properties);
                     }
@@ -261,7 +261,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     setlInfo.Name = "人员结算信息";
                     foreach (var pair in jOutputData)
                     {
-                        AddGroupProperty(setlInfo, pair.Key, ((JToken)pair.Value).Value<string>());
+                        AddGroupProperty(setlInfo, pair.Key, pair.Value.Value<string>());
                     }
 
                     var sGroupData = jResult.Value<JArray>("baseinfos");
@@ -273,7 +273,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         group.Name = "基本信息";
                         foreach (var pair in jGroup)
                         {
-                            AddGroupProperty(group, pair.Key, ((JToken)pair.Value).Value<string>());
+                            AddGroupProperty(group, pair.Key, pair.Value.Value<string>());
                         }
                         groupData.Add(group.Properties);
                     }

@@ -70,7 +70,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					// The range is inclusive of both ends. Begin on the 1st and End on the 3rd
 					// give 2 + 1 = 3 days. An End before Begin yields no requests and an empty
 					// list.
-					var days = ((TimeSpan)(query.End - query.Begin)).Days + 1;
+					var days = (query.End - query.Begin).Days + 1;
 					for (int t = 0; t < days; t++)
 					{
 						var querytime = query.Begin;
@@ -230,7 +230,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					var showFields = new Dictionary<string, string>();
 					keyFilter.patients = new List<YBZhuYuanPatientQueryPatient>();
 
-					var days = ((TimeSpan)(query.End - query.Begin)).Days + 1;
+					var days = (query.End - query.Begin).Days + 1;
 					var str = new StringBuilder();
 					for (int t = 0; t < days; t++)
 					{

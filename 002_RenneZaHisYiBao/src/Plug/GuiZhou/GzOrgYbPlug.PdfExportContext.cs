@@ -238,7 +238,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 {
                     list.ForEach(costUploadContext.AddCostRow);
                 }
-                PatientCostApi.UpdateUploadStatus(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo, num, costUploadContext.items, costUploadContext.ybCostList);
+                PatientCostApi.UpdateUploadStatus(Common.His.his.HospitalCode, patient.ZhuYuanNo, num, costUploadContext.items, costUploadContext.ybCostList);
                 WdWinUtils.Alert("提示！", "数据同步成功！");
             }
         }

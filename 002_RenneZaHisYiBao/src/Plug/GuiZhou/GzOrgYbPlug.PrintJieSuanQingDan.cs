@@ -71,7 +71,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 }
 
                 byte[] pdfBytes = Convert.FromBase64String(
-                    ((JToken)resultObject.Value<JObject>("output")).Value<string>("pdfsrc")
+                    resultObject.Value<JObject>("output").Value<string>("pdfsrc")
                 );
 
 

@@ -28,7 +28,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             try
             {
                 var csContent = QueryZhuYuanCostDetail(patient);
-                var patientCosts = ZyPrescriptionDetailApi.ListPatientCostDetail(((Common.His)Common.His.his).HospitalCode,
+                var patientCosts = ZyPrescriptionDetailApi.ListPatientCostDetail(Common.His.his.HospitalCode,
                     patient.ZhuYuanNo);
                 var list = DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject(csContent));
                 //打印明细转存数据

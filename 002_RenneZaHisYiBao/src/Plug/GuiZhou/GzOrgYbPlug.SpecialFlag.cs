@@ -136,7 +136,7 @@ namespace  RenneZa.His.YiBao.Plug.GuiZhou
                 if (flags?.Count > 0)
                 {
                     // Only the first saved flag for this stay is used.
-                    model = flags[0] as YbPatientSpecialFlag;
+                    model = flags[0];
                 }
                 // IptPsnSpFlagDetlId is written only after the insurer accepts an upload. A saved
                 // flag that already has one blocks any further edit. This return still runs the

@@ -86,7 +86,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 sb.AppendLine("");
                 sb.AppendLine("    <output>");
                 sb.Append("        <ZDZXLSH>").Append(ClrSN).AppendLine("</ZDZXLSH>");
-                sb.Append("        <YWLX>").Append(((Common.His)Common.His.his).PointOrgCode).AppendLine("</YWLX>");
+                sb.Append("        <YWLX>").Append(Common.His.his.PointOrgCode).AppendLine("</YWLX>");
                 sb.Append("        <JBRXM>").Append(param.TotalNum).AppendLine("</JBRXM>");
                 sb.Append("        <RYBM>").Append(param.TotalCost.ToString("F2")).AppendLine("</RYBM>");//费用
                 // Sum of fund and account payments with two decimals, e.g. 80.00 + 20.5 gives
@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 sb.Append("        <HXPZH>").Append((param.FundPaymentCost + param.AccountPaymentCost).ToString("F2")).AppendLine("</HXPZH>");
                 sb.Append("        <RYKSRQ>").Append(param.BegnDate.ToString("yyyy-MM-dd HH:mm:ss")).AppendLine("</RYKSRQ>");
                 sb.Append("        <RYJSRQ>").Append(param.EndDate.ToString("yyyy-MM-dd HH:mm:ss")).AppendLine("</RYJSRQ>");
-                sb.Append("        <JBRXM>").Append(((Common.His)Common.His.his).UserName).AppendLine("</JBRXM>");
+                sb.Append("        <JBRXM>").Append(Common.His.his.UserName).AppendLine("</JBRXM>");
                 // Cancellations add a YBLSH element that settlement requests never carry.
                 if (param.QingSuanType.Equals("结算撤销") || param.QingSuanType.Equals("撤销"))
                 {
@@ -145,13 +145,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 sb.AppendLine("");
                 sb.AppendLine("    <output>");
                 sb.Append("        <ZDZXLSH>").Append(ClrSN).AppendLine("</ZDZXLSH>");
-                sb.Append("        <YWLX>").Append(((Common.His)Common.His.his).PointOrgCode).AppendLine("</YWLX>");
+                sb.Append("        <YWLX>").Append(Common.His.his.PointOrgCode).AppendLine("</YWLX>");
                 sb.Append("        <JBRXM>").Append(param.TotalNum).AppendLine("</JBRXM>");
                 sb.Append("        <RYBM>").Append(param.TotalCost.ToString("F2")).AppendLine("</RYBM>");//费用
                 sb.Append("        <HXPZH>").Append((param.FundPaymentCost + param.AccountPaymentCost).ToString("F2")).AppendLine("</HXPZH>");
                 sb.Append("        <RYKSRQ>").Append(param.BegnDate.ToString("yyyy-MM-dd HH:mm:ss")).AppendLine("</RYKSRQ>");
                 sb.Append("        <RYJSRQ>").Append(param.EndDate.ToString("yyyy-MM-dd HH:mm:ss")).AppendLine("</RYJSRQ>");
-                sb.Append("        <JBRXM>").Append(((Common.His)Common.His.his).UserName).AppendLine("</JBRXM>");
+                sb.Append("        <JBRXM>").Append(Common.His.his.UserName).AppendLine("</JBRXM>");
                 sb.AppendLine("    </output>");
                 sb.AppendLine("");
                 sb.AppendLine("</data>");
@@ -197,8 +197,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             input["beginDate"] = param.BegnDate.ToString("yyyyMMdd");
             input["endDate"] = param.EndDate.ToString("yyyyMMdd");
             input["remark"] = "";
-            input["centerCode"] = ((Common.His)Common.His.his).YBCenterCode;
-            input["orgCode"] = ((Common.His)Common.His.his).PointOrgCode;
+            input["centerCode"] = Common.His.his.YBCenterCode;
+            input["orgCode"] = Common.His.his.PointOrgCode;
             input["totalNum"] = param.TotalNum;
             data["data"] = input;
 

@@ -34,9 +34,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
 				strBuilder.AppendLine("<baseinfo>");
 				strBuilder.AppendLine("</baseinfo>");
 				strBuilder.Append("<xsfyh>").Append(param.ClrYbSerialNumber).AppendLine("</xsfyh>");
-				strBuilder.Append("<orgid>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode).AppendLine("</orgid>");
+				strBuilder.Append("<orgid>").Append(Common.His.his.PointOrgCode).AppendLine("</orgid>");
 				strBuilder.Append("<bus_seqno>").Append(param.ClrNumber).AppendLine("</bus_seqno>");
-				strBuilder.Append("<opter>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName).AppendLine("</opter>");
+				strBuilder.Append("<opter>").Append(Common.His.his.UserName).AppendLine("</opter>");
 
 				// Only admission, discharge and outpatient registration write a yw_type element;
 				// outpatient charges send none, and registration sends it empty.

@@ -420,7 +420,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // is exactly "0" (ordinal match), the discharge is undone before the costs are
                     // deleted. An empty array yields null here and skips the undo. An exception
                     // from ChuYuanUndo stops the deletion.
-                    if (string.Equals(((JObject)(((JObject)JsonConvert.DeserializeObject<JObject>(result)).Value<JArray>("output")).FirstOrDefault())?.Value<string>("mdtrt_cert_type"), "0", StringComparison.Ordinal))
+                    if (string.Equals(((JObject)(JsonConvert.DeserializeObject<JObject>(result).Value<JArray>("output")).FirstOrDefault())?.Value<string>("mdtrt_cert_type"), "0", StringComparison.Ordinal))
                     {
                         ChuYuanUndo(patient);
                     }

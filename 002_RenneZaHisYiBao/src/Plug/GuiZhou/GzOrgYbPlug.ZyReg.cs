@@ -47,7 +47,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 if (string.IsNullOrEmpty(data.PatId))
                     record = data;
                 else
-                    record = await ZyRegisterInfoApi.Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, data.PatId);
+                    record = await ZyRegisterInfoApi.Query(Common.His.his.HospitalCode, data.PatId);
                 if (record == null)
                     throw new Exception("登记信息为空");
                 // Status "1" is the same mark written after a successful upload, so a record is
@@ -90,7 +90,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 bra_zyba.HospCode = record.HospCode;
                 bra_zyba.RegisterId = record.RegisterId;
                 bra_zyba.OpDate = System.DateTime.Now;//操作时间
-                bra_zyba.OpUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();//操作员
+                bra_zyba.OpUserId = Common.His.his.UserId.ToString();//操作员
                 bra_zyba.Status = "1";//标记
                 bra_zyba.UploadId = dataJson.Value<string>("住院登记表ID");
                 // The record is marked only after the service succeeded, so a failed upload leaves

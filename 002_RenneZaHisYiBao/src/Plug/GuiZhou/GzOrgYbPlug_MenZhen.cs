@@ -238,7 +238,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
 
                     JObject respjObj = JsonConvert.DeserializeObject<JObject>(msg);
-                    JArray errDetail = ((JToken)respjObj).Value<JArray>("data");
+                    JArray errDetail = respjObj.Value<JArray>("data");
 
                     StringBuilder warningAlter = new StringBuilder();
                     foreach (JToken errItem in errDetail)
@@ -366,8 +366,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         string codes = string.Join(",", hisItemCodeList.Select(item2 => $"'{item2?.Replace("'", "''")}'"));
                         string sql = "select ybcode,yyitemcode,max(ybjyjbl) as ybjyjbl,max(yydw) as yydw,max(ybjldw) as ybjldw from his_pub_contact where yyitemcode in (" + codes + ") group by ybcode,yyitemcode";
                         Dictionary<string, object> paramter = new Dictionary<string, object>();
-                        paramter.Add("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
-                        var ylmlList = (List<object>)RenneZa.His.Common.HisCache.HisLocalCacheUtil.QueryDatas(sql, paramter);
+                        paramter.Add("hospitalCode", Common.His.his.HospitalCode);
+                        var ylmlList = RenneZa.His.Common.HisCache.HisLocalCacheUtil.QueryDatas(sql, paramter);
                         // If one hospital code comes back under two insurance codes, the grouped
                         // query returns two rows for it. ToDictionary then throws, and the general
                         // catch reports it as a YBException.

@@ -74,7 +74,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // The request carries two <input> blocks in this order: the hospital code
                         // first, then the target path with ".zip" appended.
                         requestBuilder.Append("<input>")
-                                      .Append("<data>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode).Append("</data>")
+                                      .Append("<data>").Append(Common.His.his.YBHospitalCode).Append("</data>")
                                 .Append("</input>");
                         requestBuilder.Append("<input>")
                                       .Append("<data>").Append(downloadPath).Append(".zip").Append("</data>")
@@ -215,7 +215,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 ccs.ProfessionalRang = isNurse ? "" : arr[13];
                 ccs.ProfessionalLevel = isNurse ? "" : arr[14];
                 ccs.TechnicalPosition = isNurse ? arr[13] : arr[15];
-                ccs.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                ccs.HospitalCode = Common.His.his.HospitalCode;
                 ccs.IsNurse = isNurse;
                 ccs.YlType = ID.ToString();
 

@@ -39,7 +39,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 bodyContent.AppendLine("<MdcareSecuritycenter414>");
 
                 bodyContent.Append("<akc189>").Append(dictParam["AnumId"]).AppendLine("</akc189>");
-                bodyContent.Append("<akb020>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode).AppendLine("</akb020>");
+                bodyContent.Append("<akb020>").Append(Common.His.his.PointOrgCode).AppendLine("</akb020>");
 
                 bodyContent.AppendLine("</MdcareSecuritycenter414>");
                 bodyContent.AppendLine("</input>");

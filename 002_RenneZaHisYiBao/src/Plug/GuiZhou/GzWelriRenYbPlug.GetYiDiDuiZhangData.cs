@@ -68,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // The builder is reused, so each day's input must start empty.
                     parameterBuilder.Clear();
                     parameterBuilder.AppendLine("<input>");
-                    parameterBuilder.AppendLine("<akb020>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode + "</akb020>");//经办机构
+                    parameterBuilder.AppendLine("<akb020>" + Common.His.his.PointOrgCode + "</akb020>");//经办机构
                     parameterBuilder.AppendLine("<aka130>" + GzInsConst.YbType.ZJMYB_YLJGXZHL + "</aka130>");
                     parameterBuilder.Append("<bka616>").Append("0").AppendLine("</bka616>");
                     // Begin and end are the same date, so each request covers exactly one day.

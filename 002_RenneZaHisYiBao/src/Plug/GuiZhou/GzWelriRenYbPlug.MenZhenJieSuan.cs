@@ -99,7 +99,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     // Maps yahis_code to package size. ToDictionary throws on a duplicate code,
                     // and the outer catch wraps that as a settlement failure.
-                    Dictionary<object, object> dicTable = ((List<object>)HisLocalCacheUtil.QueryDatas(strSql, par, "")).ToDictionary(d => ((dynamic)d)[0], d => ((dynamic)d)[1]);
+                    Dictionary<object, object> dicTable = HisLocalCacheUtil.QueryDatas(strSql, par, "").ToDictionary(d => ((dynamic)d)[0], d => ((dynamic)d)[1]);
 
                     IEnumerable<YBMenZhenChuFang> chufangs = chuFangList;
                     foreach (YBMenZhenChuFang chuFangItem in chufangs ?? Enumerable.Empty<YBMenZhenChuFang>())

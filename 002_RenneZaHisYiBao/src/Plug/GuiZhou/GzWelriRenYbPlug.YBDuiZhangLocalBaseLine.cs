@@ -65,28 +65,28 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // Rows are matched by exact string equality with the yyyy-MM-dd form, so
                         // OCCUR_DATE must use that format. A day with no matching rows is skipped
                         // and nothing is sent for it.
-                        var yBHisCostBaseLineDtos = hisCostDetail.Where(a =>((HisCostDetailDto)(object)a).OCCUR_DATE == strCurrDate)?.ToList();
+                        var yBHisCostBaseLineDtos = hisCostDetail.Where(a =>((HisCostDetailDto)a).OCCUR_DATE == strCurrDate)?.ToList();
                         if (yBHisCostBaseLineDtos == null || yBHisCostBaseLineDtos.Count() == 0)
                         {
                             continue;
                         }
 
-                        TotalCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)(object)p).TOTALCOST).Sum(p => p);
-                        YBExceptCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)(object)p).OWNPAYCOST).Sum(p => p);
-                        XJCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)(object)p).PAYCASHCOST).Sum(p => p);
+                        TotalCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)p).TOTALCOST).Sum(p => p);
+                        YBExceptCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)p).OWNPAYCOST).Sum(p => p);
+                        XJCost = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)p).PAYCASHCOST).Sum(p => p);
                         TotalCount = yBHisCostBaseLineDtos.Count();
-                        list = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)(object)p).CASEHISTORY_NO).ToList();
+                        list = yBHisCostBaseLineDtos.Select(p => ((HisCostDetailDto)p).CASEHISTORY_NO).ToList();
                     }
                     else
                     {
                         // This branch has no empty check. A day with no rows is still uploaded,
                         // with a header-only file and zero totals.
-                        var detail = (from p in hisCostDetail where ((HisCostDetailExt)(object)p).OCCUR_DATE == strCurrDate select p).ToList();
-                        list = (from p in detail select ((HisCostDetailExt)(object)p).EXECUTIONID_HIS_FLOW).ToList();
+                        var detail = (from p in hisCostDetail where ((HisCostDetailExt)p).OCCUR_DATE == strCurrDate select p).ToList();
+                        list = (from p in detail select ((HisCostDetailExt)p).EXECUTIONID_HIS_FLOW).ToList();
 
-                        TotalCost = (from p in detail select ((HisCostDetailExt)(object)p).OWNSUM).Sum(p => p);
-                        YBExceptCost = (from p in detail select ((HisCostDetailExt)(object)p).YBALLOWANCESUM).Sum(p => p);
-                        XJCost = (from p in detail select ((HisCostDetailExt)(object)p).OWNSELFSUM).Sum(p => p);
+                        TotalCost = (from p in detail select ((HisCostDetailExt)p).OWNSUM).Sum(p => p);
+                        YBExceptCost = (from p in detail select ((HisCostDetailExt)p).YBALLOWANCESUM).Sum(p => p);
+                        XJCost = (from p in detail select ((HisCostDetailExt)p).OWNSELFSUM).Sum(p => p);
                         TotalCount = detail.Count();
                     }
 
@@ -177,8 +177,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
 
                     // The baseline response carries its folder and file path under "Check".
-                    result = (JsonConvert.DeserializeObject<JObject>(_reqOutput)
-                        .Value<JObject>("Check")) as JToken;
+                    result = JsonConvert.DeserializeObject<JObject>(_reqOutput)
+                        .Value<JObject>("Check");
 
                     FileFolder = result.Value<string>("FileFolder");              
                     filename = result.Value<string>("FileFilePath");

@@ -50,7 +50,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     decimal jjzf = NumberUtil.ToDecimal(vo.ybtczf) + NumberUtil.ToDecimal(vo.ybdezf) + NumberUtil.ToDecimal(vo.ybgwyzf) + NumberUtil.ToDecimal(vo.ybjzzf) + NumberUtil.ToDecimal(vo.ybqyzf) + NumberUtil.ToDecimal(vo.ybqtzf1) + NumberUtil.ToDecimal(vo.ybqtzf2) + NumberUtil.ToDecimal(vo.ybzhzf);
                     xmlParam.Append("<CZLSH>").Append(vo.ybczlsh).Append("</CZLSH>").AppendLine();
                     xmlParam.Append("<GRBH>").Append(vo.ybgrbh).Append("</GRBH>").AppendLine();
-                    xmlParam.Append("<YYBM>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode).Append("</YYBM>").AppendLine();
+                    xmlParam.Append("<YYBM>").Append(Common.His.his.YBHospitalCode).Append("</YYBM>").AppendLine();
                     xmlParam.Append("<XM>").Append(vo.ybxm).Append("</XM>").AppendLine();
                     // Amounts always carry two decimals, e.g. 12.5 is sent as 12.50.
                     xmlParam.Append("<FYZE>").Append(fyze.ToString("0.00")).Append("</FYZE>").AppendLine();
@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
                     xmlParam.Append("<CZLSH>").Append(czlsh).Append("</CZLSH>").AppendLine();
                     xmlParam.Append("<GRBH>").Append(vo.grbh).Append("</GRBH>").AppendLine();
-                    xmlParam.Append("<YYBM>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode).Append("</YYBM>").AppendLine();
+                    xmlParam.Append("<YYBM>").Append(Common.His.his.YBHospitalCode).Append("</YYBM>").AppendLine();
                     xmlParam.Append("<XM>").Append(vo.xm).Append("</XM>").AppendLine();
                     xmlParam.Append("<FYZE>").Append(fyze.ToString("0.00")).Append("</FYZE>").AppendLine();
                     xmlParam.Append("<JJZF>").Append(jjzf.ToString("0.00")).Append("</JJZF>").AppendLine();

@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 sbParam.AppendLine("<RcvrInfo>");
 
                 sbParam.Append("  <RECKONING_LOGNO>").Append(YbSerialNumber).AppendLine("</RECKONING_LOGNO>");
-                sbParam.Append("  <AFN_RECKONING_MILL_CODE>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode).AppendLine("</AFN_RECKONING_MILL_CODE>");
+                sbParam.Append("  <AFN_RECKONING_MILL_CODE>").Append(Common.His.his.PointOrgCode).AppendLine("</AFN_RECKONING_MILL_CODE>");
                 sbParam.Append("  <TOTAL_SUM>").Append(param.TotalNum).AppendLine("</TOTAL_SUM>");
                 sbParam.Append("  <TOTAL_AMOUT>").Append(param.TotalCost.ToString("0.00")).AppendLine("</TOTAL_AMOUT>");
                 // TOTAL_FEE is fund plus account payment with two decimals, e.g. 80.5 + 19.5 gives
@@ -104,7 +104,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Only the date parts of the range are sent. The time of day is dropped.
                 sbParam.Append("  <MIN_DATE>").Append(param.BegnDate.ToString("yyyy-MM-dd")).AppendLine("</MIN_DATE>");
                 sbParam.Append("  <MAX_DATE>").Append(param.EndDate.ToString("yyyy-MM-dd")).AppendLine("</MAX_DATE>");
-                sbParam.Append("  <OPERATOR_NAME>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName).AppendLine("</OPERATOR_NAME>");
+                sbParam.Append("  <OPERATOR_NAME>").Append(Common.His.his.UserName).AppendLine("</OPERATOR_NAME>");
                 sbParam.AppendLine("</RcvrInfo>");
                 sbParam.AppendLine("</TRANSDATA>");
                 sbParam.AppendLine();
@@ -152,8 +152,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         dictBody["begntime"] = param.BegnDate.ToString("yyyy-MM-dd HH:mm:ss");
                         dictBody["endtime"] = param.EndDate.ToString("yyyy-MM-dd HH:mm:ss");
                         dictBody["mdtrtsn"] = "";
-                        dictBody["mdtrt_cert_no"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
-                        dictBody["fixmedins_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+                        dictBody["mdtrt_cert_no"] = Common.His.his.YBCenterCode;
+                        dictBody["fixmedins_code"] = Common.His.his.PointOrgCode;
                         dictBody["medfee_sumamt"] = param.TotalCost;
                         dictInput["data"] = dictBody;
                     }
@@ -292,9 +292,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 sbIn.AppendLine("<TRANSDATA>");
                 sbIn.AppendLine("<RcvrInfo>");
                 sbIn.Append("  <RECKONING_LOGNO>").Append(param.ClrYbSerialNumber).AppendLine("</RECKONING_LOGNO>");
-                sbIn.Append("  <AFN_RECKONING_MILL_CODE>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode).AppendLine("</AFN_RECKONING_MILL_CODE>");
+                sbIn.Append("  <AFN_RECKONING_MILL_CODE>").Append(Common.His.his.PointOrgCode).AppendLine("</AFN_RECKONING_MILL_CODE>");
                 sbIn.Append("  <CN>").Append(param.ClrNumber).AppendLine("</CN>");
-                sbIn.Append("  <OPERATOR_NAME>").Append(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName).AppendLine("</OPERATOR_NAME>");
+                sbIn.Append("  <OPERATOR_NAME>").Append(Common.His.his.UserName).AppendLine("</OPERATOR_NAME>");
                 sbIn.AppendLine("</RcvrInfo>");
                 sbIn.AppendLine("</TRANSDATA>");
                 sbIn.AppendLine();

@@ -36,7 +36,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Dates are sent as eight digits, year, month and day with no separators.
                 AST_jysr_xml.Append("<START_TIME>" + query.Begin.ToString("yyyyMMdd") + "</START_TIME>").AppendLine();
                 AST_jysr_xml.Append("<END_TIME>" + query.End.ToString("yyyyMMdd") + "</END_TIME>").AppendLine();
-                AST_jysr_xml.Append("<MEDICAL_AREA>" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode + "</MEDICAL_AREA>").AppendLine();
+                AST_jysr_xml.Append("<MEDICAL_AREA>" + Common.His.his.YBHospitalCode + "</MEDICAL_AREA>").AppendLine();
                 AST_jysr_xml.Append("<FILE_PATHNAME>" + fileName + "</FILE_PATHNAME>").AppendLine();
                 if (isNonlocal && context.ContainsKey("PersonType"))
                 {

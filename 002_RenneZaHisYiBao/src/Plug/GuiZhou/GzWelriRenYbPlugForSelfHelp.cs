@@ -213,8 +213,8 @@ public sealed class GzWelriRenYbPlugForSelfHelp : YBBase
         json.funParam = retStr.ToString();
         json.countryOrgCode = card.AreaCode.Substring(0, 4) + "01";
         json.machineId = card.TerminalNumber;
-        json.center = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
-        json.termial = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+        json.center = Common.His.his.YBCenterCode;
+        json.termial = Common.His.his.PointOrgCode;
         SelfMachineDllCall(json, out string resultData);
         return resultData;
     }

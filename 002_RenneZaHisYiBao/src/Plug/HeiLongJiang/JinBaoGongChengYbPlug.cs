@@ -394,7 +394,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         .RuYuanZhenDuan,//入院诊断
                     "Y",
                     "N",
-                    ((HIS) HIS.his).HospitalName,
+                     HIS.his.HospitalName,
                     "string.5145",
                 };
                 string result = "";
@@ -561,7 +561,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // Only "N" triggers the extra call. Any other value goes straight to the re-query.
                 if (items[0].Value.Equals("N"))
                 {
-                    string[] param1 = { patient.YiBaoPatientId, patient.YiBaoId, "string.42521", GetJobNumber(), ((HIS)HIS.his).UserName, "Y" };
+                    string[] param1 = { patient.YiBaoPatientId, patient.YiBaoId, "string.42521", GetJobNumber(), HIS.his.UserName, "Y" };
                     ex = CallSvr(context, "string.129422", "string.1272", GetParam(param1), ref result);
                     if (ex != null)
                         throw ex;
@@ -581,7 +581,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 List<XElement> items1 = xelm1.Elements().ToList();
 
                 // 更新His外挂接口
-                YbCoreApi.UpdateYiBaoJiuZhenCode(((HIS)HIS.his).HospitalCode, patient.ZhuYuanNo, patient.YiBaoId, items1[2].Value);
+                YbCoreApi.UpdateYiBaoJiuZhenCode(HIS.his.HospitalCode, patient.ZhuYuanNo, patient.YiBaoId, items1[2].Value);
 
             }
             catch (YBException)
@@ -617,7 +617,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // Same flow as ZhuYuanJieSuanUndo, with a different value in the optional call.
                 if (items[0].Value.Equals("N"))
                 {
-                    string[] param1 = { patient.YiBaoPatientId, patient.YiBaoId, "string.245410", GetJobNumber(), ((HIS)HIS.his).UserName, "Y" };
+                    string[] param1 = { patient.YiBaoPatientId, patient.YiBaoId, "string.245410", GetJobNumber(), HIS.his.UserName, "Y" };
                     ex = CallSvr(context, "string.129422", "string.1272", GetParam(param1), ref result);
                     if (ex != null)
                         throw ex;
@@ -632,7 +632,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 List<XElement> items1 = xelm1.Elements().ToList();
 
                 // 更新His外挂接口
-                YbCoreApi.UpdateYiBaoJiuZhenCode(((HIS)HIS.his).HospitalCode, patient.ZhuYuanNo, patient.YiBaoId, items1[2].Value);
+                YbCoreApi.UpdateYiBaoJiuZhenCode(HIS.his.HospitalCode, patient.ZhuYuanNo, patient.YiBaoId, items1[2].Value);
                 // Discharge is undone only after the settlement reversal and the HIS update
                 // succeed. Outside "JJDY" this only changes the local status.
                 ChuYuanUndo(patient);
@@ -1101,7 +1101,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 RC_No,
                 patient.YBJieSuanId,
                 GetJobNumber(),
-                ((HIS) HIS.his).UserId.ToString(),
+                 HIS.his.UserId.ToString(),
                 "N"
             };
 
@@ -1140,7 +1140,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 RC_No,
                 patient.YBJieSuanId,
                 GetJobNumber(),
-                ((HIS) HIS.his).UserId.ToString(),
+                 HIS.his.UserId.ToString(),
                 "N"
             };
 
@@ -1177,7 +1177,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 string[] paramArr = {
                     patient.YiBaoPatientId,
                     patient.YiBaoId,
-                    ((HIS) HIS.his).UserId.ToString(),
+                     HIS.his.UserId.ToString(),
                     GetJobNumber()
                 };
                 string result = "";
@@ -1234,7 +1234,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
 
                 // These header fields precede the Body block in the same request.
-                string[] paramArr0 = { patient.YiBaoPatientId, patient.YiBaoId, ((HIS)HIS.his).UserId.ToString(), GetJobNumber(), "Y" };
+                string[] paramArr0 = { patient.YiBaoPatientId, patient.YiBaoId, HIS.his.UserId.ToString(), GetJobNumber(), "Y" };
 
                 //上传费用
                 StringBuilder sbDetailParams = new StringBuilder(500);
@@ -1667,7 +1667,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         private String GetJobNumber()
         {
-            var val = ((HIS)HIS.his).UserId.ToString();
+            var val = HIS.his.UserId.ToString();
             // Takes the last four characters of the user ID. Example: 1020345 gives "0345". An ID
             // shorter than four characters makes Substring throw.
             return val.Substring(val.Length - 4, 4);

@@ -137,7 +137,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     // that appears more than once is dropped with all of its rows, not just the
                     // extra ones.
                     foreach (var refundGroups in from r in refunds
-                                                 group r by (string)((dynamic)r).结算登记号 into newGroup
+                                                 group r by (string)r.结算登记号 into newGroup
                                                  select newGroup)
                     {
                         if (refundGroups.Count() > 1)
@@ -227,10 +227,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                         // If there is no refund list, search is null and the row stays on the
                         // insurer side as unmatched.
-                        var search = refunds?.FindAll(m => ybPatient.交易流水号 == ((dynamic)m).交易流水号
-                        && ybPatient.医保统筹结算文件名称 == ((dynamic)m).医保统筹结算文件名称
-                        && ybPatient.人员编号 == ((dynamic)m).人员编号
-                        && ybPatient.姓名 == ((dynamic)m).姓名);
+                        var search = refunds?.FindAll(m => ybPatient.交易流水号 == m.交易流水号
+                        && ybPatient.医保统筹结算文件名称 == m.医保统筹结算文件名称
+                        && ybPatient.人员编号 == m.人员编号
+                        && ybPatient.姓名 == m.姓名);
 
                         if (search != null && search.Any())
                         {
@@ -241,11 +241,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                                 // insurer total of 120.50 pairs with a pZJE of -120.50. Running
                                 // this again for each matched refund removes nothing after the
                                 // first pass.
-                                patients.RemoveAll(n => ybPatient.交易流水号 == ((dynamic)n).交易流水号
-                                && ybPatient.医保统筹结算文件名称 == ((dynamic)n).医保统筹结算文件名称
-                                && ybPatient.人员编号 == ((dynamic)n).人员编号
-                                && ybPatient.姓名 == ((dynamic)n).姓名
-                                && pZJE == -((dynamic)n).pZJE);
+                                patients.RemoveAll(n => ybPatient.交易流水号 == n.交易流水号
+                                && ybPatient.医保统筹结算文件名称 == n.医保统筹结算文件名称
+                                && ybPatient.人员编号 == n.人员编号
+                                && ybPatient.姓名 == n.姓名
+                                && pZJE == -n.pZJE);
                                 // Removing the refund stops it from pairing with a later row that
                                 // has the same keys.
                                 refunds.Remove(refund);

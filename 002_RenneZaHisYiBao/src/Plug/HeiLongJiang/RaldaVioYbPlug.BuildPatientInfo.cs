@@ -306,7 +306,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 {
                     return defaultValue;
                 }
-                return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                return Common.His.his.UserId.ToString();
             }
             return HisUtils.FindJobNumberById(id, defaultValue);
         }
@@ -328,7 +328,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             // id is returned unchanged.
             if (DEPT_LIST == null || string.IsNullOrEmpty(id))
             {
-                return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                return Common.His.his.UserId.ToString();
             }
             // Matches on deptinnercode and returns that entry's innercode.
             dynamic finneddeptz = DEPT_LIST.Find(x => { return ((dynamic)x)["deptinnercode"] == id; });

@@ -694,7 +694,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
             {
                 // The whole file is read into memory. Json.NET writes a byte array as a base64
                 // string. Only the file name, without its directory, is sent.
-                var data = new Dictionary<string, object> { { "file_id", File.ReadAllBytes(file) }, { "filename", new FileInfo(file).Name }, { "org_code", ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).PointOrgCode } };
+                var data = new Dictionary<string, object> { { "file_id", File.ReadAllBytes(file) }, { "filename", new FileInfo(file).Name }, { "org_code", Common.His.his.PointOrgCode } };
                 var input = new Dictionary<string, object> { { "data", data } };
                 
                 Exception exception = null;
@@ -726,7 +726,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         {
             try
             {
-                var data = new Dictionary<string, object> { { "file_qury_no", file_qury_no }, { "filename", filename }, { "org_code", ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).PointOrgCode } };
+                var data = new Dictionary<string, object> { { "file_qury_no", file_qury_no }, { "filename", filename }, { "org_code", Common.His.his.PointOrgCode } };
                 var input = new Dictionary<string, object> { { "data", data } };
                 
                 Exception exception = null;

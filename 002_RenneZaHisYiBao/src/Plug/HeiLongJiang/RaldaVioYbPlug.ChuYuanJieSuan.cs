@@ -87,9 +87,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     // The swap reply must hold a YBCache06 object. Its sicno and ybcardno replace
                     // the values sent to the service.
                     var tmp = JsonConvert.DeserializeObject(rst) as JObject;
-                    var cache = ((JToken)tmp).Value<JObject>("YBCache06");
-                    sicno = ((JToken)cache).Value<string>("sicno");
-                    ybcardno = ((JToken)cache).Value<string>("ybcardno");
+                    var cache = tmp.Value<JObject>("YBCache06");
+                    sicno = cache.Value<string>("sicno");
+                    ybcardno = cache.Value<string>("ybcardno");
                 }
                 else
                 {
@@ -121,9 +121,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         if (ex != null)
                             throw ex;
                         var tmp = JsonConvert.DeserializeObject(rst) as JObject;
-                        var cache = ((JToken)tmp).Value<JObject>("YBCache06");
-                        sicno = ((JToken)cache).Value<string>("sicno");
-                        ybcardno = ((JToken)cache).Value<string>("ybcardno");
+                        var cache = tmp.Value<JObject>("YBCache06");
+                        sicno = cache.Value<string>("sicno");
+                        ybcardno = cache.Value<string>("ybcardno");
                     }
                     else
                     {
@@ -181,74 +181,74 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 var result1 = JsonConvert.DeserializeObject<JObject>(rst);
 
-                var cacheItem = ((JToken)result1).Value<JObject>(RaldaVioYBStatus.住院ChuYuan);
+                var cacheItem = result1.Value<JObject>(RaldaVioYBStatus.住院ChuYuan);
 
                 YBZhuYuanJieSuan zyjs = new YBZhuYuanJieSuan();
 
                 zyjs.ZhuYuanNo = patient.ZhuYuanNo;//设置病人住院号和病人yb住院号相同，用于在获取取消结算时创建全局病人信息
-                zyjs.YiBaoId = ((JToken)cacheItem).Value<string>("aaz302");//医保结算ID，通过服务器交互生成返回，HIS端需要保存    
-                zyjs.Id = ((JToken)cacheItem).Value<string>("aaz308");//HIS方就诊号或住院号
-                zyjs.Name = ((JToken)cacheItem).Value<string>("aac003");//姓名
-                zyjs.IDType = ((JToken)cacheItem).Value<string>("cre_type");//证件类型代码
-                zyjs.IDNo = ((JToken)cacheItem).Value<string>("cre_valid");//证件号码
-                zyjs.InsureType = ((JToken)cacheItem).Value<string>("specialFlag");//医疗待遇类型
-                zyjs.XianZhong = ((JToken)cacheItem).Value<string>("aaz159");//险种类型
-                zyjs.JieSuanTime = ((JToken)cacheItem).Value<DateTime?>("type5201ZYJSRQ");//结算日期
-                zyjs.YBPayType = ((JToken)cacheItem).Value<string>("paytype");//支付方式
+                zyjs.YiBaoId = cacheItem.Value<string>("aaz302");//医保结算ID，通过服务器交互生成返回，HIS端需要保存    
+                zyjs.Id = cacheItem.Value<string>("aaz308");//HIS方就诊号或住院号
+                zyjs.Name = cacheItem.Value<string>("aac003");//姓名
+                zyjs.IDType = cacheItem.Value<string>("cre_type");//证件类型代码
+                zyjs.IDNo = cacheItem.Value<string>("cre_valid");//证件号码
+                zyjs.InsureType = cacheItem.Value<string>("specialFlag");//医疗待遇类型
+                zyjs.XianZhong = cacheItem.Value<string>("aaz159");//险种类型
+                zyjs.JieSuanTime = cacheItem.Value<DateTime?>("type5201ZYJSRQ");//结算日期
+                zyjs.YBPayType = cacheItem.Value<string>("paytype");//支付方式
 
-                zyjs.Cost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("totalCost"));
+                zyjs.Cost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("totalCost"));
 
-                zyjs.YBTongChouCost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("aae240"));//统筹基金
-                zyjs.YBBigCost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("aaa027_big"));//大病保险
-                zyjs.YBOtherCost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("aaa027_other"));//其他
-                zyjs.YBGeRenCost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201ZHZF"));//个人账户
-                zyjs.GeRenCash = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201XJZF"));//个人现金支付
-                zyjs.YBGeRenBalance = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201ZHYE"));//个人账户余额
+                zyjs.YBTongChouCost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("aae240"));//统筹基金
+                zyjs.YBBigCost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("aaa027_big"));//大病保险
+                zyjs.YBOtherCost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("aaa027_other"));//其他
+                zyjs.YBGeRenCost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201ZHZF"));//个人账户
+                zyjs.GeRenCash = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201XJZF"));//个人现金支付
+                zyjs.YBGeRenBalance = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201ZHYE"));//个人账户余额
 
                 // Indexes 7 and 17 are left to the DealList loop below. Index 6 repeats
                 // YBOtherCost and index 16 repeats YBBigCost.
-                zyjs.RNArray[0] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka831"));//统筹基金支出
-                zyjs.RNArray[1] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka836"));//本年住院起付
-                zyjs.RNArray[2] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201FFY"));//病房费 
-                zyjs.RNArray[3] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka837"));//符合政策自费费用
-                zyjs.RNArray[4] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka834"));//历年金额
-                zyjs.RNArray[5] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201TXF"));//小金库资金额
-                zyjs.RNArray[6] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("aaa027_other"));//其他基金支出
-                zyjs.RNArray[8] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka775"));//一般诊疗费
-                zyjs.RNArray[9] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka804"));//挂号费
-                zyjs.RNArray[10] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka806"));//西药费
-                zyjs.RNArray[11] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka805"));//中草药费
-                zyjs.RNArray[12] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201CZF"));//成药费
-                zyjs.RNArray[13] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka807"));//中成药费
-                zyjs.RNArray[14] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka829"));//检查费
-                zyjs.RNArray[15] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka828"));//检验费
-                zyjs.RNArray[16] = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("aaa027_big"));//大病保险
+                zyjs.RNArray[0] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka831"));//统筹基金支出
+                zyjs.RNArray[1] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka836"));//本年住院起付
+                zyjs.RNArray[2] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201FFY"));//病房费 
+                zyjs.RNArray[3] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka837"));//符合政策自费费用
+                zyjs.RNArray[4] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka834"));//历年金额
+                zyjs.RNArray[5] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201TXF"));//小金库资金额
+                zyjs.RNArray[6] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("aaa027_other"));//其他基金支出
+                zyjs.RNArray[8] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka775"));//一般诊疗费
+                zyjs.RNArray[9] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka804"));//挂号费
+                zyjs.RNArray[10] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka806"));//西药费
+                zyjs.RNArray[11] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka805"));//中草药费
+                zyjs.RNArray[12] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201CZF"));//成药费
+                zyjs.RNArray[13] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka807"));//中成药费
+                zyjs.RNArray[14] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka829"));//检查费
+                zyjs.RNArray[15] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka828"));//检验费
+                zyjs.RNArray[16] = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("aaa027_big"));//大病保险
                 zyjs.RCArray[0] = ksbm;// 科室编码
                 zyjs.RCArray[1] = isUseGR ? RaldaVioYBStatus.Normal : RaldaVioYBStatus.Poor; // 是否使用个人账户
-                zyjs.RCArray[2] = ((JToken)cacheItem).Value<string>("aaz159");// 险种类型
-                zyjs.RCArray[3] = ((JToken)cacheItem).Value<string>("type5201ZYDYF");//住院单元费
-                zyjs.RCArray[4] = ((JToken)cacheItem).Value<string>("sicno");//社会保障卡号
-                zyjs.RCArray[5] = ((JToken)cacheItem).Value<string>("aaz125");//医院类别代码
-                zyjs.RCArray[6] = ((JToken)cacheItem).Value<string>("aaz164");//医院等级代码
-                zyjs.RCArray[7] = ((JToken)cacheItem).Value<string>("aac002");//人员身份标志
-                zyjs.RCArray[8] = ((JToken)cacheItem).Value<string>("aac001");//人员编号
+                zyjs.RCArray[2] = cacheItem.Value<string>("aaz159");// 险种类型
+                zyjs.RCArray[3] = cacheItem.Value<string>("type5201ZYDYF");//住院单元费
+                zyjs.RCArray[4] = cacheItem.Value<string>("sicno");//社会保障卡号
+                zyjs.RCArray[5] = cacheItem.Value<string>("aaz125");//医院类别代码
+                zyjs.RCArray[6] = cacheItem.Value<string>("aaz164");//医院等级代码
+                zyjs.RCArray[7] = cacheItem.Value<string>("aac002");//人员身份标志
+                zyjs.RCArray[8] = cacheItem.Value<string>("aac001");//人员编号
                 // These two values come from the HIS patient, not from the reply, and fall back to
                 // an empty string.
                 zyjs.RCArray[9] = patient["ybcardno"]?.ToString() ?? "";//医保号
                 zyjs.RCArray[10] = patient["patientName"]?.ToString() ?? "";//病人姓名  
-                zyjs.RCArray[11] = ((JToken)cacheItem).Value<string>("aaz160");//产科标识
+                zyjs.RCArray[11] = cacheItem.Value<string>("aaz160");//产科标识
 
-                zyjs.FundPaymentCost = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("bka775"));//基金支付总费用
-                zyjs.HospitalPay = NumberUtil.ToDecimal(((JToken)cacheItem).Value<decimal?>("type5201TXF"));//医院支付中减免费用
+                zyjs.FundPaymentCost = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("bka775"));//基金支付总费用
+                zyjs.HospitalPay = NumberUtil.ToDecimal(cacheItem.Value<decimal?>("type5201TXF"));//医院支付中减免费用
                 // This is the part not paid in cash. For example, a totalCost of 1000 with
                 // type5201XJZF of 300 gives 700.
                 zyjs.YBTotalPay = zyjs.Cost - zyjs.GeRenCash; // 医疗总费用
                 zyjs.PoorObject = psnType;
 
-                var deallist = ((JToken)result1).Value<JArray>("DealList");
+                var deallist = result1.Value<JArray>("DealList");
 
                 //其他医保支付
-                if (deallist != null && ((JContainer)deallist).Count > 0)
+                if (deallist != null && deallist.Count > 0)
                 {
                     foreach (var item in deallist)
                     {
@@ -266,7 +266,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // leaves JieSuanId unset.
                 if (!isYuJieSuan)
                 {
-                    zyjs.JieSuanId = ((JToken)cacheItem).Value<string>("bkb500");
+                    zyjs.JieSuanId = cacheItem.Value<string>("bkb500");
                 }
                 YBJieSuanPropertyGroup group = new YBJieSuanPropertyGroup();
                 group.Id = patient.ZhuYuanNo;
@@ -284,7 +284,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 // DealList is read again here, and a missing DealList is treated as empty, so every
                 // DealList entry is also stored as a group property.
-                var arr = ((JToken)result1).Value<JArray>("DealList");
+                var arr = result1.Value<JArray>("DealList");
                 AddGroupProperty<YBProperty>(group, "DealList", arr?.ToString());
                 foreach (var item in arr ?? new JArray())
                 {

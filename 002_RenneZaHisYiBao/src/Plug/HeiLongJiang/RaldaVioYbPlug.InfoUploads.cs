@@ -91,7 +91,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     ybMobilePayment.ExtData = ExtData;
                     ybMobilePayment.AppRefdSn = AppRefdSn;
                     ybMobilePayment.AppRefdTime = AppRefdTime;
-                    ybMobilePayment.OpUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                    ybMobilePayment.OpUserId = Common.His.his.UserId;
                     ybMobilePayment.OpDate = DateTime.Now;
                     ybMobilePayment.Status = 9;
                     YbMobilePaymentApi.UpdateSync(ybMobilePayment);

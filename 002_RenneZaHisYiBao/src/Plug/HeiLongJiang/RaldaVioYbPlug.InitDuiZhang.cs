@@ -273,8 +273,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 // CaseInfo is resolved at runtime and must expose DOCNO and YLLSH. A missing
                 // member or a null CostDetail ends up wrapped in a YBException like any other
                 // error.
-                detail["DefDocName"] = ((dynamic)statusInfo.CostDetail.CaseInfo).DOCNO;
-                detail["aaz217"] = ((dynamic)statusInfo.CostDetail.CaseInfo).YLLSH;
+                detail["DefDocName"] = statusInfo.CostDetail.CaseInfo.DOCNO;
+                detail["aaz217"] = statusInfo.CostDetail.CaseInfo.YLLSH;
                 detail["aae070"] = statusInfo.NewStatus;
                 var details = new List<Dictionary<string, object>>();
                 details.Add(detail);

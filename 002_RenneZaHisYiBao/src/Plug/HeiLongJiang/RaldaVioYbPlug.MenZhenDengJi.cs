@@ -73,7 +73,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 JToken obj = JsonConvert.DeserializeObject<JObject>(returnStr);
                 // The second upload is keyed on this number, so registration must come first. A
                 // missing key in the reply fails here and is wrapped below.
-                string yibaoNo = ((JToken)obj.Value<JObject>("영수증")).Value<string>("접수번호");
+                string yibaoNo = obj.Value<JObject>("영수증").Value<string>("접수번호");
                 patient["접수번호"] = yibaoNo;
 
 

@@ -134,7 +134,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                     {
                         throw ex;
                     }
-                    var jsonFromDengJi = (JObject)JsonConvert.DeserializeObject<JObject>(output).Value<JObject>("mzdjxxInput");
+                    var jsonFromDengJi = JsonConvert.DeserializeObject<JObject>(output).Value<JObject>("mzdjxxInput");
 
                     // The visit id is kept on the patient, and final settlement sends it back as
                     // mdtrt_id.
@@ -314,7 +314,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                     // Cost detail rows are only read during pre-settlement, so a final settlement
                     // returns an empty CostDetailList.
-                    var uploadCostDetailReturnListArry = ((JObject)JsonConvert.DeserializeObject<JObject>(output)).Value<JArray>("opfeedetl_results");
+                    var uploadCostDetailReturnListArry = JsonConvert.DeserializeObject<JObject>(output).Value<JArray>("opfeedetl_results");
                     foreach (var details in uploadCostDetailReturnListArry)
                     {
                         YBMenZhenUploadCostDetailReturn uploadCostDetailReturn = new YBMenZhenUploadCostDetailReturn();
@@ -446,74 +446,74 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 // The reply must hold setlinfo. Without it the reads below throw and the outer
                 // catch wraps the error.
-                var setlinfo = ((JToken)json).Value<JObject>("setlinfo");
+                var setlinfo = json.Value<JObject>("setlinfo");
 
                 YBMenZhenJieSuan jieSuan = new YBMenZhenJieSuan();
-                jieSuan.YiBaoDengJiId = ((JToken)setlinfo).Value<string>("mdtrt_id"); //                     定点医药机构就诊流水号
-                jieSuan.GeRenCode = ((JToken)setlinfo).Value<string>("grbh");
-                jieSuan.Name = ((JToken)setlinfo).Value<string>("psn_name");        //                 姓名
-                jieSuan.IDType = ((JToken)setlinfo).Value<string>("certno");
-                jieSuan.IDNo = ((JToken)setlinfo).Value<string>("psn_cert_no"); //            身份证号
-                jieSuan.InsureType = ((JToken)setlinfo).Value<string>("insutype");        //    险种名称
-                jieSuan.SetlTime = ((JToken)setlinfo).Value<string>("setl_time");      //          结算时间
-                jieSuan.YBPayType = ((JToken)setlinfo).Value<string>("med_type");        //        就医方式
-                jieSuan.Cost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("medfee_sumamt"));      //        总费用
+                jieSuan.YiBaoDengJiId = setlinfo.Value<string>("mdtrt_id"); //                     定点医药机构就诊流水号
+                jieSuan.GeRenCode = setlinfo.Value<string>("grbh");
+                jieSuan.Name = setlinfo.Value<string>("psn_name");        //                 姓名
+                jieSuan.IDType = setlinfo.Value<string>("certno");
+                jieSuan.IDNo = setlinfo.Value<string>("psn_cert_no"); //            身份证号
+                jieSuan.InsureType = setlinfo.Value<string>("insutype");        //    险种名称
+                jieSuan.SetlTime = setlinfo.Value<string>("setl_time");      //          结算时间
+                jieSuan.YBPayType = setlinfo.Value<string>("med_type");        //        就医方式
+                jieSuan.Cost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("medfee_sumamt"));      //        总费用
                 // Kept on the patient so that the next call, the final settlement, sends these
                 // four amounts from this reply back to the service in its main input.
-                patient["Individual_Self_pay"] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("Individual_Self_pay"));
-                patient["Individual_Self_pay1"] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("Individual_Self_pay1"));
-                patient["preselfpay_amt"] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("preselfpay_amt"));
-                patient["inscp_scp_amt"] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("inscp_scp_amt"));
-                jieSuan.YBTongChouCost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifp_pay")); //医保统筹基金支付金额
-                jieSuan.YBBigCost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifmi_pay")); //医保大病基金支付金额
-                jieSuan.YBOtherCost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifob_pay")); //医疗救助基金支付金额
-                jieSuan.YBGeRenCost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("acct_pay"));         //          账户支付金额
-                jieSuan.GeRenCash = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("psn_cash_pay"));          //          现金支付金额
-                jieSuan.GeRenBalance = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("balc"));              //          个人结算账户余额
+                patient["Individual_Self_pay"] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("Individual_Self_pay"));
+                patient["Individual_Self_pay1"] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("Individual_Self_pay1"));
+                patient["preselfpay_amt"] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("preselfpay_amt"));
+                patient["inscp_scp_amt"] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("inscp_scp_amt"));
+                jieSuan.YBTongChouCost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifp_pay")); //医保统筹基金支付金额
+                jieSuan.YBBigCost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifmi_pay")); //医保大病基金支付金额
+                jieSuan.YBOtherCost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifob_pay")); //医疗救助基金支付金额
+                jieSuan.YBGeRenCost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("acct_pay"));         //          账户支付金额
+                jieSuan.GeRenCash = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("psn_cash_pay"));          //          现金支付金额
+                jieSuan.GeRenBalance = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("balc"));              //          个人结算账户余额
 
                 //报销数据源：
-                jieSuan.RNArray[0] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifp_pay"));
-                jieSuan.RNArray[1] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifob_pay"));
-                jieSuan.RNArray[2] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifmi_pay"));
-                jieSuan.RNArray[3] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("pool_prop_selfpay"));
-                jieSuan.RNArray[4] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("acct_pay"));
-                jieSuan.RNArray[5] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("cvlserv_pay"));
-                jieSuan.RNArray[6] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifes_pay"));
+                jieSuan.RNArray[0] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifp_pay"));
+                jieSuan.RNArray[1] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifob_pay"));
+                jieSuan.RNArray[2] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifmi_pay"));
+                jieSuan.RNArray[3] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("pool_prop_selfpay"));
+                jieSuan.RNArray[4] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("acct_pay"));
+                jieSuan.RNArray[5] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("cvlserv_pay"));
+                jieSuan.RNArray[6] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifes_pay"));
                 // Slots 7 and 17 are not set from setlinfo; they come from the selinfs entries
                 // with certinf_id 101 and 402 below. hifmi_pay fills both slot 2 and slot 16.
-                jieSuan.RNArray[8] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hsorg_ivchrgpayamt"));
-                jieSuan.RNArray[9] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("inscp_scp_amt"));
-                jieSuan.RNArray[10] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("Individual_Self_pay"));
-                jieSuan.RNArray[11] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("preselfpay_amt"));
-                jieSuan.RNArray[12] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("overlmt_selfpay"));
-                jieSuan.RNArray[13] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("Individual_Self_pay1"));
-                jieSuan.RNArray[14] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("spec_servamt"));
-                jieSuan.RNArray[15] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("cshare_reglmt_fulamt"));
-                jieSuan.RNArray[16] = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hifmi_pay"));
+                jieSuan.RNArray[8] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hsorg_ivchrgpayamt"));
+                jieSuan.RNArray[9] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("inscp_scp_amt"));
+                jieSuan.RNArray[10] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("Individual_Self_pay"));
+                jieSuan.RNArray[11] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("preselfpay_amt"));
+                jieSuan.RNArray[12] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("overlmt_selfpay"));
+                jieSuan.RNArray[13] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("Individual_Self_pay1"));
+                jieSuan.RNArray[14] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("spec_servamt"));
+                jieSuan.RNArray[15] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("cshare_reglmt_fulamt"));
+                jieSuan.RNArray[16] = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hifmi_pay"));
 
                 // The settlement type and account flag come from the patient values saved during
                 // pre-settlement, not from the reply.
                 jieSuan.RCArray[0] = patient["YB_DONGR_GERENJSLB"]?.ToString() ?? "";
                 jieSuan.RCArray[1] = patient["YB_DONGR_ISUSEGERENZHANGHU"]?.ToString() ?? "";
-                jieSuan.RCArray[2] = ((JToken)setlinfo).Value<string>("clr_optins");
-                jieSuan.RCArray[3] = ((JToken)setlinfo).Value<string>("setl_optins");
-                jieSuan.RCArray[4] = ((JToken)setlinfo).Value<string>("mdtrt_cert_type");
-                jieSuan.RCArray[5] = ((JToken)setlinfo).Value<string>("act_ipt_days");
-                jieSuan.RCArray[6] = ((JToken)setlinfo).Value<string>("medisp_fp_no");
-                jieSuan.RCArray[7] = ((JToken)setlinfo).Value<string>("medfee_sumamt");
-                jieSuan.RCArray[8] = ((JToken)setlinfo).Value<string>("refd_setl_flag");
+                jieSuan.RCArray[2] = setlinfo.Value<string>("clr_optins");
+                jieSuan.RCArray[3] = setlinfo.Value<string>("setl_optins");
+                jieSuan.RCArray[4] = setlinfo.Value<string>("mdtrt_cert_type");
+                jieSuan.RCArray[5] = setlinfo.Value<string>("act_ipt_days");
+                jieSuan.RCArray[6] = setlinfo.Value<string>("medisp_fp_no");
+                jieSuan.RCArray[7] = setlinfo.Value<string>("medfee_sumamt");
+                jieSuan.RCArray[8] = setlinfo.Value<string>("refd_setl_flag");
                 jieSuan.RCArray[9] = patient["mdtrt_cert_no"]?.ToString() ?? "";
                 jieSuan.RCArray[10] = patient["Ref_Org_Code"]?.ToString() ?? "";
-                jieSuan.RCArray[11] = ((JToken)setlinfo).Value<string>("comb_flag");
+                jieSuan.RCArray[11] = setlinfo.Value<string>("comb_flag");
 
-                jieSuan.FundPaymentCost = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("hsorg_ivchrgpayamt"));
-                jieSuan.HospitalPay = NumberUtil.ToDecimal(((JToken)setlinfo).Value<decimal?>("cvlserv_pay"));
+                jieSuan.FundPaymentCost = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("hsorg_ivchrgpayamt"));
+                jieSuan.HospitalPay = NumberUtil.ToDecimal(setlinfo.Value<decimal?>("cvlserv_pay"));
 
                 // The insurer's share is the total less the cash part, e.g. a total of 100.00 with
                 // 35.20 cash gives 64.80.
                 jieSuan.YBTotalPay = jieSuan.Cost - jieSuan.GeRenCash;
 
-                var selInfs = ((JToken)json).Value<JArray>("selinfs");
+                var selInfs = json.Value<JArray>("selinfs");
                 if (selInfs != null && selInfs.Count > 0)
                 {
                     foreach (var infs in selInfs)
@@ -532,7 +532,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
 
                 // clr_optins serves as the settlement id, the property group id and a patient
                 // value all at once.
-                var jiesuanid = ((JToken)setlinfo).Value<string>("clr_optins");
+                var jiesuanid = setlinfo.Value<string>("clr_optins");
                 patient["clr_optins"] = jiesuanid;
                 jieSuan.YBJieSuanId = jiesuanid;
 

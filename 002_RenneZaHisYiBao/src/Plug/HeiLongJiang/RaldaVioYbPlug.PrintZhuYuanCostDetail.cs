@@ -51,7 +51,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 // Local details are loaded only after the insurer call succeeds, and are consumed
                 // by the matching below.
-                var localCostDetails = ZyPrescriptionDetailApi.ListPatientCostDetail(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patient.ZhuYuanNo);
+                var localCostDetails = ZyPrescriptionDetailApi.ListPatientCostDetail(Common.His.his.HospitalCode, patient.ZhuYuanNo);
 
                 var list = DynamicUtil.ParseJsonArray(JsonConvert.DeserializeObject(outJson));
 

@@ -174,7 +174,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 head["fixmedins_code"] = his.YBHospitalCode;
                 head["fixmedins_name"] = his.HospitalName;
                 head["sign_no"] = SIGN_NO;
-                head["input"] = ENCRYPTION_CODES.Contains(infno) ? (object)SignInput(input) : input;
+                head["input"] = ENCRYPTION_CODES.Contains(infno) ? SignInput(input) : input;
                 context[$"{CONTEXT_CALL_INDEX}.{infno}{CONTEXT_VERSION}"] = msgid;
 
                 string json = JsonConvert.SerializeObject(head);

@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 else
                 {
-                    registerInfo = await ZyRegisterInfoApi.Get(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, context.CodeName);
+                    registerInfo = await ZyRegisterInfoApi.Get(Common.His.his.HospitalCode, context.CodeName);
                 }
                 if (registerInfo == null)
                     throw new Exception("未找到病人登记信息");
@@ -71,7 +71,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 info.HospCode = registerInfo.HospCode;
                 info.RegisterId = registerInfo.Id;
                 info.OpDate = DateTime.Now;
-                info.OpUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                info.OpUserId = Common.His.his.UserId.ToString();
                 info.CancelReason = "";
                 info.Status = "已登记";
                 await RenneZa.Api.V2.His.Api.Auto.ZyPatientZybaAutoApi.Update(info);

@@ -259,7 +259,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 }
                 else
                 {
-                    return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                    return Common.His.his.UserId.ToString();
                 }
             }
             return HisUtils.FindJobNumberById(id, defaultValue);
@@ -281,13 +281,13 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
             {
                 // DEPT_LIST entries are read dynamically by DeptId. An unknown id is returned
                 // unchanged, and a match with a null YBCode yields null.
-                dynamic dept = DEPT_LIST.Find(x => x != null && ((dynamic)x).DeptId == id);
+                dynamic dept = DEPT_LIST.Find(x => x != null && x.DeptId == id);
                 if (dept != null)
                     return dept.YBCode?.ToString();
                 return id;
             }
             // A null DEPT_LIST or an empty id yields the current user's id, not a department code.
-            return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+            return Common.His.his.UserId.ToString();
         }
 
         // 签名加密

@@ -34,7 +34,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 var dict_global = new Dictionary<string, object>();
                 dict_global["file_qury_no"] = file_qury_no;
                 dict_global["filename"] = filename;
-                dict_global["point_org_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+                dict_global["point_org_code"] = His.his.PointOrgCode;
                 var func_parms = new Dictionary<string, object>();
                 func_parms["global_parms"] = dict_global;
                 Exception ye = null;

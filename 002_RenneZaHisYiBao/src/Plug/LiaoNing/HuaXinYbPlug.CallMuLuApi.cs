@@ -572,7 +572,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 myInput["file"] = Convert.ToBase64String(resultFileBytes);
                 // The original file name is sent, not the name of the zip.
                 myInput["file_name"] = new FileInfo(file).Name;
-                myInput["fixmedins_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+                myInput["fixmedins_code"] = Common.His.his.PointOrgCode;
                 Exception exp = null;
                 string resp = null;
                 string interfaceDesc = "上传单份文件";

@@ -338,8 +338,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         {
           throw exception;
         }
-        JObject root = (JObject)JsonConvert.DeserializeObject<JObject>(jsonResult);
-        JObject result = (JObject)root.Value<JObject>(RCChinaKey.FanHuiZhi);
+        JObject root = JsonConvert.DeserializeObject<JObject>(jsonResult);
+        JObject result = root.Value<JObject>(RCChinaKey.FanHuiZhi);
 
         string ybInHospId = result.Value<string>(RCChinaKey.YiLiaoZuZhiJiGouBianHao);
 

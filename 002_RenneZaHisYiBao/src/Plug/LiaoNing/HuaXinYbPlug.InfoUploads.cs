@@ -102,7 +102,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     model.ExtData = extData;
                     model.AppRefdSn = AppRefdSn;
                     model.AppRefdTime = AppRefdTime;
-                    model.OpUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                    model.OpUserId = Common.His.his.UserId;
                     model.OpDate = DateTime.Now;
                     model.Status = 9;
                     rennezaApi.His.Api.YbMobilePaymentApi.UpdateSync(model);

@@ -62,7 +62,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     throw e;
                 }
 
-                JToken jsonObject = (JToken)JsonConvert.DeserializeObject<JObject>(returnStr);
+                JToken jsonObject = JsonConvert.DeserializeObject<JObject>(returnStr);
 
                 //联网返回结果
                 JObject jsjg = jsonObject.Value<JObject>("ajxx");
@@ -92,7 +92,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     YbJslsh = patient.YBJieSuanId,
                     YlType = ID.ToString(),
                     YbpayType = jsxx.YbpayType,
-                    HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                    HospitalCode = Common.His.his.HospitalCode,
                     YbDjlsh = jsjg.Value<string>("ybdjh"),
                     Grbm = jsxx.Grbm,
                     Name = jsxx.Name,

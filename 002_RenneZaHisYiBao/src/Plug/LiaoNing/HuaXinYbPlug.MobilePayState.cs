@@ -214,7 +214,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                         WaitDialog.Model.Text = "正在查询支付状态...";
                         data = new Dictionary<string, object>();
                         data["payOrdId"] = payOrdId;
-                        data["hospOrdNo"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+                        data["hospOrdNo"] = Common.His.his.PointOrgCode;
                         data["payToken"] = payToken;
                         data["reg_cert_no"] = ybPatient.IDNo;
                         data["reg_psn_name"] = ybPatient.Name;

@@ -73,7 +73,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     queryParams.Add("YYBM", RenneZa.His.Common.His.his.HospitalCode);
                     // Rows are keyed by MC. Duplicate MC values in the result make ToDictionary
                     // throw, which aborts the whole upload.
-                    packSizeRows = ((List<object>)HisLocalCacheUtil.QueryDatas(queryStr, queryParams)).ToDictionary((object h) => ((dynamic)h).MC, (object h) => h);
+                    packSizeRows = HisLocalCacheUtil.QueryDatas(queryStr, queryParams).ToDictionary((object h) => ((dynamic)h).MC, (object h) => h);
                 }
                 foreach (List<YBZhuYuanCostDetailItem> dList in batches)
                 {

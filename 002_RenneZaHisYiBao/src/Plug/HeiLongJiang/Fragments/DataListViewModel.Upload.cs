@@ -24,10 +24,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 // Returns before the loading message is shown. The finally block still runs Hide.
                 if (RecList == null || !RecList.Any())
                 {
-                    ((FragmentViewModel)this).ShowErrorMsg("没有药品", IconType.Error);
+                    this.ShowErrorMsg("没有药品", IconType.Error);
                     return;
                 }
-                ((ViewModel)this.MgrPanelVm).Loading?.Show("正在登记...");
+                MgrPanelVm.Loading?.Show("正在登记...");
                 // Yields once so the loading message can be drawn before the loop, whose platform
                 // calls run synchronously.
                 await Task.Delay(50);
@@ -127,21 +127,21 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         // line eligible for retry.
                         int result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
                         {
-                            HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                            HospitalCode = Common.His.his.HospitalCode,
                             OrderId = Item.OrderId,
                             ItemCode = Item.ItemCode,
                             ProduceBatchNo = Item.ProduceBatchNo,
                             RowNo = Item.RowNo,
                             CgUploadStatus = 1,
-                            CgUploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId,
-                            CgUploadUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName,
+                            CgUploadUserId = Common.His.his.UserId,
+                            CgUploadUserName = Common.His.his.UserName,
                             CgUploadTime = uploadTime,
                             CgUploadId = cgDetailUploadId
                         });
                         Item.ExchangeStatus = result;
                         Item.ExchangeTime = uploadTime;
-                        Item.ExchangeUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                        Item.ExchangeUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                        Item.ExchangeUserId = Common.His.his.UserId;
+                        Item.ExchangeUserName = Common.His.his.UserName;
                         Item.UploadId = cgDetailUploadId;
                     }
 
@@ -175,27 +175,27 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                         DateTime uploadTime = DateTime.Now;
                         int result = await RenneZa.Api.V2.His.Api.RaldaVioYbApi.UpdateCaiGouDetailChangeStatus(new RenneZa.His.Models.Db.YbYkCaiGouItemUpload
                         {
-                            HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                            HospitalCode = Common.His.his.HospitalCode,
                             OrderId = Item.OrderId,
                             ItemCode = Item.ItemCode,
                             ProduceBatchNo = Item.ProduceBatchNo,
                             RowNo = Item.RowNo,
                             InvChgUploadStatus = 1,
-                            InvChgUploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId,
-                            InvChgUploadUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName,
+                            InvChgUploadUserId = Common.His.his.UserId,
+                            InvChgUploadUserName = Common.His.his.UserName,
                             InvChgUploadTime = uploadTime,
                             InvChgUploadId = uploadId
                         });
                         Item.InvChgExchangeStatus = result;
                         Item.InvChgExchangeTime = uploadTime;
-                        Item.InvChgExchangeUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                        Item.InvChgExchangeUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                        Item.InvChgExchangeUserId = Common.His.his.UserId;
+                        Item.InvChgExchangeUserName = Common.His.his.UserName;
                         Item.InvChgUploadId = uploadId;
                     }
                 }
                 Dictionary<string, object> temp = new Dictionary<string, object>
                 {
-                    { "HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                    { "HospitalCode", Common.His.his.HospitalCode },
                     { "BizMainID", Order.BizMainID },
                     { "IsAdd", Order.IsAdd },
                     { "YbCode", HisUtils.GetYbCode() }
@@ -207,7 +207,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             }
             catch (Exception e)
             {
-                ((FragmentViewModel)this).ShowErrorMsg("登记失败" + e.Message, IconType.Error);
+                this.ShowErrorMsg("登记失败" + e.Message, IconType.Error);
             }
             finally
             {

@@ -41,7 +41,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments {
 				this.PageIndex = index;
 				this.PageTotal = (await patientApiResult).Total;
 
-				this.PatientList = (List<object>)patients;
+				this.PatientList = patients;
 			} catch(System.Exception ex) {
 				ShowErrorMsg("His系统查询异常:" + ex.Message);
 			}

@@ -108,7 +108,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                 return new ActionCommand(async (parm) =>
                 {
                     var dict = new Dictionary<string, object>();
-                    dict["his_org_code"] = ((His)His.his).PointOrgCode;
+                    dict["his_org_code"] = His.his.PointOrgCode;
                     // Only records created today, with status 1, for the current patient's
                     // register_no are listed.
                     dict["create_time"] = DateTime.Now.ToString("yyyy-MM-dd");
@@ -140,7 +140,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             var begin = this.Begin3511?.ToString("yyyy-MM-dd");
             var end = this.End3511?.ToString("yyyy-MM-dd");
             var dict = new Dictionary<string, object>();
-            dict["fixmedins_code"] = ((His)His.his).PointOrgCode;
+            dict["fixmedins_code"] = His.his.PointOrgCode;
             dict["medins_list_codg"] = medins_list_codg;
             dict["fixmedins_hilist_id"] = "";
             dict["begndate"] = begin;
@@ -349,8 +349,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                             action = "delete_exclude_druglist",
                             data = new
                             {
-                                inout_no = ((dynamic)((object)patient)).inout_no,
-                                med_chrgitm_type = ((dynamic)((object)patient)).mzOrZy
+                                inout_no = ((dynamic)patient).inout_no,
+                                med_chrgitm_type = ((dynamic)patient).mzOrZy
                             }
                         }))[0].ToString() == "success")
                     {
@@ -435,7 +435,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         private static async Task LoadTracingCode(string mzOrZy, object rec)
         {
             var dict = new Dictionary<string, object>();
-            dict["his_org_code"] = ((His)His.his).PointOrgCode;
+            dict["his_org_code"] = His.his.PointOrgCode;
             dict["mzOrZy"] = mzOrZy;
             dict["inout_no"] = ((dynamic)rec).inout_no;
             dict["rid"] = ((dynamic)rec).rid;

@@ -68,7 +68,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             /// <summary>
             /// 出生日期
             /// </summary>
-            this.BRDY = string.IsNullOrEmpty(data.@BRDY) ? (DateTime?)null : DateTime.Parse(data.@BRDY);
+            this.BRDY = string.IsNullOrEmpty(data.@BRDY) ? null : DateTime.Parse(data.@BRDY);
 
             /// <summary>
             /// 联系电话
@@ -118,12 +118,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             /// <summary>
             /// 登记时间
             /// </summary>
-            this.ADM_TIME = string.IsNullOrEmpty(data.@ADM_TIME) ? (DateTime?)null : DateTime.Parse(data.@ADM_TIME);
+            this.ADM_TIME = string.IsNullOrEmpty(data.@ADM_TIME) ? null : DateTime.Parse(data.@ADM_TIME);
 
             /// <summary>
             /// 离院时间
             /// </summary>
-            this.TRUM_TIME = string.IsNullOrEmpty(data.@TRUM_TIME) ? (DateTime?)null : DateTime.Parse(data.@TRUM_TIME);
+            this.TRUM_TIME = string.IsNullOrEmpty(data.@TRUM_TIME) ? null : DateTime.Parse(data.@TRUM_TIME);
 
             /// <summary>
             /// 离院去向
@@ -172,12 +172,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
             /// <summary>
             /// 待遇开始时间
             /// </summary>
-            this.BEGNDATE = string.IsNullOrEmpty(data.@BEGNDATE) ? (DateTime?)null : DateTime.Parse(data.@BEGNDATE);
+            this.BEGNDATE = string.IsNullOrEmpty(data.@BEGNDATE) ? null : DateTime.Parse(data.@BEGNDATE);
 
             /// <summary>
             /// 待遇截止时间
             /// </summary>
-            this.ENDDATE = string.IsNullOrEmpty(data.@ENDDATE) ? (DateTime?)null : DateTime.Parse(data.@ENDDATE);
+            this.ENDDATE = string.IsNullOrEmpty(data.@ENDDATE) ? null : DateTime.Parse(data.@ENDDATE);
 
             /// <summary>
             /// 备注

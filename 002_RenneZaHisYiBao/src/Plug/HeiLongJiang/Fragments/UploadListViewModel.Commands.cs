@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
         public dynamic SelectedRec
         {
             get { return GetValue("SelectedRec"); }
-            set { SetValue((dynamic)value, "SelectedRec"); }
+            set { SetValue(value, "SelectedRec"); }
         }
 
         public ICommand SettingsCommand

@@ -43,7 +43,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 await Task.Delay(500);
                 var p = new Dictionary<string, object>();
-                p["hospitalCode"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                p["hospitalCode"] = Common.His.his.HospitalCode;
                 if (selectItem.InvChgUploadStatus == 1)
                 {
                     p["businessType"] = "1";
@@ -54,12 +54,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     var uploadTime = DateTime.Now;
 
                     var upd = new YbYkPanCunUpload();
-                    upd.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                    upd.HospitalCode = Common.His.his.HospitalCode;
                     upd.StoreInId = selectItem.StoreInId;
                     upd.DrugStockId = selectItem.DrugStockId;
                     upd.InvChgUploadStatus = 0;
-                    upd.InvChgUploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                    upd.InvChgUploadUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                    upd.InvChgUploadUserId = Common.His.his.UserId;
+                    upd.InvChgUploadUserName = Common.His.his.UserName;
                     upd.InvChgUploadTime = uploadTime;
                     upd.InvChgUploadId = result;
                     int newStatus = await RaldaVioYbApi.UpdatePanCunChangeStatus(upd);
@@ -67,8 +67,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     // Takes the status returned by the update, not the 0 that was sent.
                     selectItem.InvChgUploadStatus = newStatus;
                     selectItem.InvChgUploadTime = uploadTime;
-                    selectItem.InvChgUploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                    selectItem.InvChgUploadUserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                    selectItem.InvChgUploadUserId = Common.His.his.UserId;
+                    selectItem.InvChgUploadUserName = Common.His.his.UserName;
                     selectItem.InvChgUploadId = result;
                 }
 
@@ -82,23 +82,23 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     var uploadTime = DateTime.Now;
 
                     var upd = new YbYkPanCunUpload();
-                    upd.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                    upd.HospitalCode = Common.His.his.HospitalCode;
                     upd.StoreInId = selectItem.StoreInId;
                     upd.DrugStockId = selectItem.DrugStockId;
                     upd.DrugCode = selectItem.DrugCode;
                     upd.YbCode = selectItem.YbCode;
 
                     upd.Status = 0;
-                    upd.UserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                    upd.UserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                    upd.UserId = Common.His.his.UserId;
+                    upd.UserName = Common.His.his.UserName;
                     upd.UploadTime = uploadTime;
                     upd.UploadId = result;
                     int newStatus = await HuaXinYbApi.UpdatePanCunStatus(upd);
 
                     selectItem.Status = newStatus;
                     selectItem.UploadTime = uploadTime;
-                    selectItem.UserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                    selectItem.UserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                    selectItem.UserId = Common.His.his.UserId;
+                    selectItem.UserName = Common.His.his.UserName;
                     selectItem.UploadId = result;
                 }
 

@@ -60,7 +60,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         public dynamic SelectedRec
         {
             get { return GetValue("_SelectedRec"); }
-            set { SetValue((dynamic)value, "_SelectedRec"); }
+            set { SetValue(value, "_SelectedRec"); }
         }
 
         public ICommand SettingsCommand {

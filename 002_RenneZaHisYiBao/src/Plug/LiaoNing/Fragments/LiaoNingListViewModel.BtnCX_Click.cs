@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 var paras = new Dictionary<string, object>
                 {
-                    {"hospitalCode", ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).HospitalCode },
+                    {"hospitalCode", Common.His.his.HospitalCode },
                     {"patientId", Patient.PatientId},
                     {"operationType", Patient.OperationType}
                 };

@@ -52,7 +52,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 try
                 {
-                    MgrPanelVm.Loading?.Show($@"{process}{((dynamic) rec).EventName}，{((dynamic) rec).EyeName}");
+                    MgrPanelVm.Loading?.Show($@"{process}{rec.EventName}，{rec.EyeName}");
 
                     IDictionary<string, object> param = GetQueryParam(Patient, rec);
 
@@ -72,7 +72,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         // this record.
                         bl = "0".Equals(c[c.Count - 1].Value<string>("bl"));
 
-                        MgrPanelVm.Loading?.Show($@"{((dynamic) rec).EventName}，{((dynamic) rec).EyeName}{(bl ? "，已上传" : "，未上传")}");
+                        MgrPanelVm.Loading?.Show($@"{rec.EventName}，{rec.EyeName}{(bl ? "，已上传" : "，未上传")}");
                     }
 
                     var rs = bl ? "已上传" : "未上传";
@@ -98,7 +98,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         // record's result.
                         Patient.Upload_id = result.ToString();
 
-                        MgrPanelVm.Loading?.Show($@"{process}{((dynamic) rec).EventName}，{((dynamic) rec).EyeName}");
+                        MgrPanelVm.Loading?.Show($@"{process}{rec.EventName}，{rec.EyeName}");
 
                         // Queried again so the summary reflects the status after the upload
                         // attempt, not the upload's return value.
@@ -119,12 +119,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                     var style = bl ? "失败⇒成功" : "失败⇒失败";
 
-                    errmsg = $@"{errmsg}{((dynamic) rec).EventName}，{((dynamic) rec).EyeName}，{rs}，{style}；";
+                    errmsg = $@"{errmsg}{rec.EventName}，{rec.EyeName}，{rs}，{style}；";
                 }
                 catch (Exception e)
                 {
                     // A failure is added to the summary and the loop goes on to the next record.
-                    errmsg = $@"{errmsg}{((dynamic) rec).EventName}，{((dynamic) rec).EyeName}，{e.Message}。";
+                    errmsg = $@"{errmsg}{rec.EventName}，{rec.EyeName}，{e.Message}。";
                 }
             }
 

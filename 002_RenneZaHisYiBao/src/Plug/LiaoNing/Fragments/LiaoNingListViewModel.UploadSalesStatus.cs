@@ -63,7 +63,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 var treatmentSn = HisOutDetails.Count > 0 ? string.Join(",", HisOutDetails.Select(p => (string)p.Trcsn)) : "";
 
                 var settleinfo = new Dictionary<string, object>() {
-                    { "deparment" , ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode } ,
+                    { "deparment" , Common.His.his.HospitalCode } ,
                     { "patientId" , Rec.treatSn } ,
                     { "wsbz" , Rec.outHospitalNo } ,
                     { "sbjsf" , Rec.setlSn } ,

@@ -146,7 +146,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 // is always unsubmitted.
                 fmodel.Id = SelectedRec.Id;
                 fmodel.个人备案序号 = SelectedRec.个人备案序号;
-                fmodel.医院编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                fmodel.医院编码 = Common.His.his.HospitalCode;
                 fmodel.医保编码 = "";
                 fmodel.录入时间 = DateTime.Now;
                 fmodel.备案标志 = "0";
@@ -191,9 +191,9 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 fgm.Model.EmployeeNumber = "";
                 fgm.Model.EMP_NAME = "";
                 fgm.Model.MDTRTAREA_ADMDVS = HuaXinYbPlug.AreaCode;
-                fgm.Model.FIXMEDINS_CODE = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
-                fgm.Model.FIXMEDINS_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
-                fgm.Model.HOSP_LV = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel;
+                fgm.Model.FIXMEDINS_CODE = Common.His.his.PointOrgCode;
+                fgm.Model.FIXMEDINS_NAME = Common.His.his.PointOrgName;
+                fgm.Model.HOSP_LV = Common.His.his.YBLevel;
                 fgm.Model.ADM_TIME = null;
                 fgm.Model.TRUM_TIME = null;
                 fgm.Model.TRUM_SITE = "";
@@ -219,7 +219,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 // differ.
                 fmodel.个人备案序号 = SnowflakeTool.NextId().ToString();
                 fmodel.Id = SnowflakeTool.NextId().ToString();
-                fmodel.医院编码 = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                fmodel.医院编码 = Common.His.his.HospitalCode;
                 fmodel.医保编码 = "";
                 fmodel.录入时间 = DateTime.Now;
                 fmodel.备案标志 = "0";
@@ -265,7 +265,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 var retData = await ZyPatientYwshbaApi.ListByPage(new Dictionary<string, object>()
                 {
-                    {"HospitalCode", ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode},
+                    {"HospitalCode",  Common.His.his.HospitalCode},
                     {"BeginDate", Begin},
                     {"EndDate", End},
                     {"Key", Key},
@@ -313,7 +313,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 fmodel["Id"] = SelectedRec.Id;
                 fmodel["医院编码"] = SelectedRec.医院编码;
                 fmodel["录入时间"] = DateTime.Now;
-                fmodel["录入人"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                fmodel["录入人"] = Common.His.his.UserId;
                 fmodel["备案标志"] = "1";
                 fmodel["医保编码"] = retString;
                 var zypatientYwshba = DbDataConvert.ParseCamelCase<ZyPatientYwshba>(fmodel);

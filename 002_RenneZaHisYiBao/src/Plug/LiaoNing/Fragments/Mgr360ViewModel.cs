@@ -36,7 +36,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         }
         public String Key
         {
-            get { return (String)GetString("Key"); }
+            get { return GetString("Key"); }
             set { SetValue(value, "Key"); }
         }
 
@@ -108,7 +108,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
         public String UploadStatus
         {
-            get { return (String)base.GetString("UploadStatus"); }
+            get { return base.GetString("UploadStatus"); }
             set { SetValue(value, "UploadStatus"); }
         }
 
@@ -187,7 +187,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 velsaToFzff["FZFF_ID"] = SelectedRec.FZFF_ID;
                 velsaToFzff["HOSP_CODE"] = SelectedRec.HOSP_CODE;
                 velsaToFzff["OP_DATE"] = DateTime.Now;
-                velsaToFzff["OP_ID"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                velsaToFzff["OP_ID"] = Common.His.his.UserId;
                 velsaToFzff["UPLOAD_FLAG"] = "6";
                 // Each upload gets a fresh Snowflake id. Storing through the edit command clears
                 // it again.
@@ -257,7 +257,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 rec.FZFF_ID = SelectedRec.FZFF_ID;
                 rec.APPY_CHK_SETL_LIST_ID = editFgm.Model.APPY_CHK_SETL_LIST_ID;
                 rec.VALI_FLAG = editFgm.Model.VALI_FLAG;
-                rec.OP_ID = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                rec.OP_ID = Common.His.his.UserId.ToString();
                 rec.OP_DATE = DateTime.Now;
 
                 try
@@ -337,8 +337,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             editFgm.Model.Title = "编辑转存";
             editFgm.Model.EXIT_TYPEMap = this.EXIT_TYPEMap;
             editFgm.Model.SetData(SelectedRec);
-            editFgm.Model.FIXMEDINS_CODE = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
-            editFgm.Model.FIXMEDINS_NAME = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
+            editFgm.Model.FIXMEDINS_CODE = Common.His.his.PointOrgCode;
+            editFgm.Model.FIXMEDINS_NAME = Common.His.his.PointOrgName;
             FragmentDialogWindow dialog = new FragmentDialogWindow(editFgm);
             if (dialog.ShowDialog() == true)
             {
@@ -349,7 +349,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 // PAY_MCH_PAY comes from the selected row, not from the dialog data.
                 data.PAY_MCH_PAY = SelectedRec.PAY_MCH_PAY;
                 data.FZFF_ID = isNew ? SnowflakeTool.NextId().ToString() : SelectedRec.FZFF_ID;
-                data.HOSP_CODE = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                data.HOSP_CODE = Common.His.his.HospitalCode;
                 // Storing always puts the row back to "4" with no upload number, so it has to go
                 // through 3602 again.
                 data.UPLOAD_NO = "";
@@ -390,7 +390,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
             {
                 var rec = await ZyPatientFzffApi.ListByPage(new Dictionary<string, Object>()
                 {
-                    { "ORG_CODE", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                    { "ORG_CODE", Common.His.his.HospitalCode },
                     {"BEGIN", this.Begin},
                     {"END", this.End },
                     { "KEY", this.Key },

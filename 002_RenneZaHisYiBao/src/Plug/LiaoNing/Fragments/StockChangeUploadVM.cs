@@ -158,7 +158,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 ((HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface).UploadShangPinCancel(new Dictionary<string, object>
                 {
-                    {"erpId", (SelectedRec as dynamic).Id },
+                    {"erpId", SelectedRec.Id },
                     {"memo", "冲正" }
                 });
 
@@ -182,7 +182,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
         {
             var ret = await HuaXinYbApi.ListYbUploadKuCunChangeInfo(new Dictionary<string, object>
             {
-                {"HospitalCode",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                {"HospitalCode",Common.His.his.HospitalCode },
                 {"begin",Begin },
                 {"end",End },
                 {"key",Key },
@@ -210,7 +210,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 // Status 1 marks an uploaded record; only the "ReUpload" parameter is allowed past
                 // it.
-                if ((SelectedRec as dynamic).Status == 1 && !"ReUpload".Equals(param))
+                if (SelectedRec.Status == 1 && !"ReUpload".Equals(param))
                 {
                     ShowErrorMsg("该记录已上传，不能重复上传");
                     return;
@@ -225,7 +225,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 }
                 else
                 {
-                    erpId = (SelectedRec as dynamic).Id;
+                    erpId = SelectedRec.Id;
                 }
 
                 Loading?.Show("正在冲正...");
@@ -234,20 +234,20 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
 
                 var kucunchayi = new Dictionary<string, object>
                 {
-                    {"DrugCode", (SelectedRec as dynamic).DrugCode },
-                    {"DrugName", (SelectedRec as dynamic).DrugName },
-                    {"YbCode", (SelectedRec as dynamic).YbCode },
-                    {"Unit", (SelectedRec as dynamic).Unit },
+                    {"DrugCode", SelectedRec.DrugCode },
+                    {"DrugName", SelectedRec.DrugName },
+                    {"YbCode", SelectedRec.YbCode },
+                    {"Unit", SelectedRec.Unit },
                     {"erpId", erpId },
-                    {"BatchNo", (SelectedRec as dynamic).BatchNo },
-                    {"StoreId", (SelectedRec as dynamic).StoreId },
-                    {"ChangeCount", (SelectedRec as dynamic).ChangeCount },
-                    {"Price", (SelectedRec as dynamic).Price },
-                    {"StockCount", (SelectedRec as dynamic).StockCount },
-                    {"ChangeType", (SelectedRec as dynamic).ChangeType },
-                    {"Reason", (SelectedRec as dynamic).Reason },
+                    {"BatchNo", SelectedRec.BatchNo },
+                    {"StoreId", SelectedRec.StoreId },
+                    {"ChangeCount", SelectedRec.ChangeCount },
+                    {"Price", SelectedRec.Price },
+                    {"StockCount", SelectedRec.StockCount },
+                    {"ChangeType", SelectedRec.ChangeType },
+                    {"Reason", SelectedRec.Reason },
                     {"TraceList", new List<object>() },
-                    {"ApproveDate", (SelectedRec as dynamic).ApproveDate }
+                    {"ApproveDate", SelectedRec.ApproveDate }
                 };
 
                 var plug = (HuaXinYbPlug)YBService.New(HuaXinYbPlug.ID, true).Interface;

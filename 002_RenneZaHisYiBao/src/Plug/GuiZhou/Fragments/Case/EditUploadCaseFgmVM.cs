@@ -216,7 +216,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
                 // The search window runs from January 1 of the previous year to January 1 of the
                 // next year, so both years' numbers can come back.
                 string YearNo = await PatientCaseInfoApi.FindMaxYbCostDetailNo(
-                        ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode
+                        Common.His.his.HospitalCode
                         , new DateTime(year - 1, 1, 1)
                         , new DateTime(year + 1, 1, 1)
                         , Patient.detail_no);

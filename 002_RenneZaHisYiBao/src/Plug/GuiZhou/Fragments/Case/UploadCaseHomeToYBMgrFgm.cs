@@ -22,7 +22,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         {
             // Creates Model from the XAML DataContext, so it must run before Model is used.
             this.InitializeComponent();
-            ((ViewModelModule)this.Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             this.Model.Fragment = this;
             this.Model.Init();
         }

@@ -403,7 +403,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.Division = "";
             ret.DivisionAreaCode = "";
             ret.DivisionArea = "";
-            ret.AreaName = (RenneZa.His.Common.HisCache.HisLocalCacheUtil.FindAddress(Patient.AreaCode + "") as dynamic)?.ADDRESS_NAME?.ToString() ?? "";
+            ret.AreaName = RenneZa.His.Common.HisCache.HisLocalCacheUtil.FindAddress(Patient.AreaCode + "")?.ADDRESS_NAME?.ToString() ?? "";
             ret.AreaCode = Patient.AreaCode;
             ret.AreaType = 0;
             ret.AddressCode16 = "0";
@@ -467,7 +467,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
             ret.DivisionAreaCode = "";
             ret.DivisionArea = "";
             ret.Place = "";
-            ret.AreaName = (RenneZa.His.Common.HisCache.HisLocalCacheUtil.FindAddress(Patient.AreaCode + "") as dynamic)?.ADDRESS_NAME?.ToString() ?? "";
+            ret.AreaName = RenneZa.His.Common.HisCache.HisLocalCacheUtil.FindAddress(Patient.AreaCode + "")?.ADDRESS_NAME?.ToString() ?? "";
             ret.AreaCode = Patient.AreaCode;
             ret.AreaType = 0;
             ret.SettleMonth = TimeType == "SettlementTime" ? DateTime.Now.ToString("yyyy-MM") : "";

@@ -66,7 +66,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 					// Upload time and id come from the built cost data, keeping the hospital
 					// record tied to this upload.
 					log.UploadDate = data.UploadTime;
-					log.UploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+					log.UploadUserId = Common.His.his.UserId.ToString();
 					log.UploadId = data.UploadId;
 					log.UploadStatus = uploadStatus;
 					await ZyRegisterInfoAutoApi.Update(log);
@@ -78,7 +78,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
 					row.HospitalCode = patient.HospitalCode;
 					row.Id = data.CaseInfo.Id;
 					row.UploadDate = data.UploadTime;
-					row.UploadUserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+					row.UploadUserId = Common.His.his.UserId.ToString();
 					row.UploadId = data.UploadId;
 					row.UploadSign = uploadStatus;
 					await MzSettlementApi.YbUploadUpdate(row);

@@ -143,7 +143,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
         {
             set
             {
-                ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode = (String)((dynamic)value)?.HospitalCode;
+                Common.His.his.HospitalCode = (String)((dynamic)value)?.HospitalCode;
             }
         }
 

@@ -30,12 +30,12 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 { "4","其他"}
             };
             // The cast throws InvalidCastException if His.his is not a His instance.
-            crteOptinsNo = ((His)His.his).PointOrgCode;
-            optinsNo = ((His)His.his).PointOrgCode;
-            crterId = ((His)His.his).UserIdString;
-            crterName = ((His)His.his).UserName;
-            opterId = ((His)His.his).UserIdString;
-            opterName = ((His)His.his).UserName;
+            crteOptinsNo = His.his.PointOrgCode;
+            optinsNo = His.his.PointOrgCode;
+            crterId = His.his.UserIdString;
+            crterName = His.his.UserName;
+            opterId = His.his.UserIdString;
+            opterName = His.his.UserName;
             // Validity defaults to a ten-day window from now, keeping the time of day: 09:30 on
             // the 1st gives an end of 09:30 on the 11th.
             begnDate = DateTime.Now;

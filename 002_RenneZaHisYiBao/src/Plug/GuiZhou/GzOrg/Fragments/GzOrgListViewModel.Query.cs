@@ -47,7 +47,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     item.IsSelected = false;
                 }
                 rec.List = list;
-                var names = list.Select(e => (string)((dynamic)e).patient_name).ToList();
+                var names = list.Select(e => (string)e.patient_name).ToList();
                 var more = "";
                 // With eight records, Describe holds the count 8, the first five names and a
                 // trailing "...".

@@ -33,7 +33,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     throw new Exception("无修改数据");
                 // Only one of MzId or ZyId gets rec.MainId, chosen by VisitType; any other
                 // VisitType leaves both null.
-                await GzOrgYbApi.SaveTracingCode(new Dictionary<string, object> { { "DealType", 0 }, { "Id", SnowflakeTool.NextId() }, { "HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode }, { "RegisterId", obj.RegisterId },
+                await GzOrgYbApi.SaveTracingCode(new Dictionary<string, object> { { "DealType", 0 }, { "Id", SnowflakeTool.NextId() }, { "HospitalCode", Common.His.his.HospitalCode }, { "RegisterId", obj.RegisterId },
                     { "PrescriptNo", obj.PrescriptNo }, { "ItemCode", obj.ItemCode }, { "DrugStockId", obj.DrugStockId }, { "State", -1 }, { "Unit", obj.Unit },
                     { "TracingCode", tcode }, { "Quantity", obj.Quantity }, { "VisitId", obj.VisitId }, { "Ext3", "import" },
                     { "MzId", "粗放码".Equals(VisitType) ? rec.MainId : null }, { "ZyId", "精细码".Equals(VisitType) ? rec.MainId : null } }, VisitType);
@@ -49,7 +49,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 {
                     Update = 0,
                     Id = SnowflakeTool.NextId(),
-                    HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                    HospitalCode = Common.His.his.HospitalCode,
                     RegisterId = rec.RegisterId,
                     PrescriptNo = rec.PrescriptNo,
                     ItemCode = rec.ItemCode,

@@ -129,7 +129,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                     // Each successful upload gets a fresh Snowflake UPLOAD_ID.
                     data["UPLOAD_ID"] = SnowflakeTool.NextId().ToString();
 
-                    await ZyPatientFzffAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientFzff>((IDictionary<string, Object>)data, '_'));
+                    await ZyPatientFzffAutoApi.Update(DbDataConvert.ParseCamelCase<ZyPatientFzff>(data, '_'));
 
                     LoadData(PageIndex);
                 }
@@ -376,7 +376,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                    
                 }, PageSize, index);
                 PageIndex = index;
-                PageTotal = (int)data.Total;
+                PageTotal = data.Total;
                 RecList = data.DataList;
                
 

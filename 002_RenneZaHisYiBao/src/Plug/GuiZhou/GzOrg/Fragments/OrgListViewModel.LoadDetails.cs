@@ -25,7 +25,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
             else
             {
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
-                dictionary.Add("CaiGouDanID", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                dictionary.Add("CaiGouDanID", Common.His.his.HospitalCode);
                 dictionary.Add("Detail.GuiGe", order.GuiGe);
                 dictionary.Add("Detail.JingHao", order.JingHao);
                 dictionary.Add("YiBao1", HisUtils.GetYbCode());

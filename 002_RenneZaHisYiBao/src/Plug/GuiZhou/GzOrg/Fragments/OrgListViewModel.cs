@@ -311,7 +311,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 dynamic fke31 = DealHisBD("5301", new {
                     param = queryFke31
                 });
-                string result2 = Convert.ToString(((dynamic)fke31).ToString());
+                string result2 = Convert.ToString(fke31.ToString());
                 // A "result" that is an empty string or null is rewritten to 0 before parsing. Any
                 // other reply is re-serialised from resultMap alone, then parsed and read for
                 // resultMap.
