@@ -64,7 +64,7 @@ namespace RenneZa.Controls.Component
                     }
                     // Closes only after the action completes. If it throws, the dialog stays open
                     // and shows the error.
-                    ParentFragment?.FragmentClose((Fragment)this);
+                    ParentFragment?.FragmentClose(this);
                 }
                 catch (Exception exp)
                 {

@@ -71,7 +71,7 @@ namespace RenneZa.Controls.Component
         {
             get
             {
-                return (object)GetValue(SelectedDataProperty);
+                return GetValue(SelectedDataProperty);
             }
             set
             {
@@ -230,7 +230,7 @@ namespace RenneZa.Controls.Component
         {
             get
             {
-                return (object)GetValue(ValueProperty);
+                return GetValue(ValueProperty);
             }
             set
             {

@@ -568,7 +568,7 @@ namespace RenneZa.Controls.Component
                     : new object[] { Model.RequestParamsStr, keywordParams };
                 if ("common.query.table".Equals(Model.ServiceName))
                 {
-                    DataSource = (List<object>)LocalDbCacheHelper.QueryDataByParams(Model.ServiceId, staticParams);
+                    DataSource = LocalDbCacheHelper.QueryDataByParams(Model.ServiceId, staticParams);
                 }
             }
             catch (Exception e)
