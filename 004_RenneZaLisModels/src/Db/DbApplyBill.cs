@@ -25,7 +25,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "Id");
+                this.SetValue(value, "Id");
             }
         }
 
@@ -41,7 +41,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "HospitalCode");
+                this.SetValue(value, "HospitalCode");
             }
         }
 
@@ -57,7 +57,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "PatientHospitalCode");
+                this.SetValue(value, "PatientHospitalCode");
             }
         }
 
@@ -73,7 +73,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "TestSource");
+                this.SetValue(value, "TestSource");
             }
         }
 
@@ -92,7 +92,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "PatientSource");
+                this.SetValue(value, "PatientSource");
             }
         }
 
@@ -108,7 +108,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "SourceCode");
+                this.SetValue(value, "SourceCode");
             }
         }
 
@@ -124,7 +124,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "Diagnosis");
+                this.SetValue(value, "Diagnosis");
             }
         }
 
@@ -140,7 +140,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "BedNumber");
+                this.SetValue(value, "BedNumber");
             }
         }
 
@@ -156,7 +156,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyDept");
+                this.SetValue(value, "ApplyDept");
             }
         }
 
@@ -172,7 +172,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyDeptName");
+                this.SetValue(value, "ApplyDeptName");
             }
         }
 
@@ -188,7 +188,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyDoctor");
+                this.SetValue(value, "ApplyDoctor");
             }
         }
 
@@ -204,7 +204,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyDoctorName");
+                this.SetValue(value, "ApplyDoctorName");
             }
         }
 
@@ -220,7 +220,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "MachineNumber");
+                this.SetValue(value, "MachineNumber");
             }
         }
 
@@ -239,7 +239,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "EmergencyLevel");
+                this.SetValue(value, "EmergencyLevel");
             }
         }
 
@@ -255,7 +255,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "HospitalEquipId");
+                this.SetValue(value, "HospitalEquipId");
             }
         }
 
@@ -274,7 +274,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "State");
+                this.SetValue(value, "State");
             }
         }
 
@@ -292,7 +292,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "SamplingDate");
+                this.SetValue(value, "SamplingDate");
             }
         }
 
@@ -312,7 +312,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "SamplingTime");
+                this.SetValue(value, "SamplingTime");
             }
         }
 
@@ -328,7 +328,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ReceiveDoc");
+                this.SetValue(value, "ReceiveDoc");
             }
         }
 
@@ -344,7 +344,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ReceiveDocId");
+                this.SetValue(value, "ReceiveDocId");
             }
         }
 
@@ -362,7 +362,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyDate");
+                this.SetValue(value, "ApplyDate");
             }
         }
 
@@ -378,7 +378,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyTime");
+                this.SetValue(value, "ApplyTime");
             }
         }
 
@@ -394,7 +394,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "RegisterDocName");
+                this.SetValue(value, "RegisterDocName");
             }
         }
 
@@ -410,7 +410,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "RegisterDocId");
+                this.SetValue(value, "RegisterDocId");
             }
         }
 
@@ -428,7 +428,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "IsUse");
+                this.SetValue(value, "IsUse");
             }
         }
 
@@ -444,7 +444,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ReportRemark");
+                this.SetValue(value, "ReportRemark");
             }
         }
 
@@ -461,7 +461,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ApplyCode");
+                this.SetValue(value, "ApplyCode");
             }
         }
 
@@ -477,7 +477,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ExamineDept");
+                this.SetValue(value, "ExamineDept");
             }
         }
 
@@ -494,7 +494,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ExamineDate");
+                this.SetValue(value, "ExamineDate");
             }
         }
 
@@ -510,7 +510,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ExamineDocName");
+                this.SetValue(value, "ExamineDocName");
             }
         }
 
@@ -526,7 +526,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ExamineDocId");
+                this.SetValue(value, "ExamineDocId");
             }
         }
 
@@ -542,7 +542,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "AuditDate");
+                this.SetValue(value, "AuditDate");
             }
         }
 
@@ -558,7 +558,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "AuditDocId");
+                this.SetValue(value, "AuditDocId");
             }
         }
 
@@ -574,7 +574,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "AuditDocName");
+                this.SetValue(value, "AuditDocName");
             }
         }
 
@@ -592,7 +592,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "Age");
+                this.SetValue(value, "Age");
             }
         }
 
@@ -612,7 +612,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "AgeUnit");
+                this.SetValue(value, "AgeUnit");
             }
         }
     }

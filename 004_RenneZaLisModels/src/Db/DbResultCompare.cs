@@ -25,7 +25,7 @@ namespace RenneZa.Lis.Models.Db
             {
                 // The key string matches the property name. The getter must read the same key, or
                 // a value written here is never read back.
-                this.SetValue((object)value, "ProjectName");
+                this.SetValue(value, "ProjectName");
             }
         }
 
@@ -41,7 +41,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ChannelName");
+                this.SetValue(value, "ChannelName");
             }
         }
 
@@ -57,7 +57,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ResultValue");
+                this.SetValue(value, "ResultValue");
             }
         }
 
@@ -73,7 +73,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "OldValue");
+                this.SetValue(value, "OldValue");
             }
         }
 
@@ -91,7 +91,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ValueRange");
+                this.SetValue(value, "ValueRange");
             }
         }
 
@@ -109,7 +109,7 @@ namespace RenneZa.Lis.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "CreateDate");
+                this.SetValue(value, "CreateDate");
             }
         }
     }
