@@ -421,8 +421,8 @@ namespace RenneZa.Emr.Main.Fragments
             {
                 new DocOperateInfo() {Operate="创建",User=model.CreateUserName,Date=model.CreateDate},
                 new DocOperateInfo() {Operate="编辑",User=model.LastUserName,Date=model.LastDate},
-                new DocOperateInfo() {Operate="签字",User=model.SignUserName,Date=string.IsNullOrEmpty(model.CreateUserName)?(DateTime?) null:model.SignDate},
-                new DocOperateInfo() {Operate="审核",User=model.AuditUserName,Date=string.IsNullOrEmpty(model.AuditUserName) ? (DateTime?) null:model.AuditDate}
+                new DocOperateInfo() {Operate="签字",User=model.SignUserName,Date=string.IsNullOrEmpty(model.CreateUserName)? null:model.SignDate},
+                new DocOperateInfo() {Operate="审核",User=model.AuditUserName,Date=string.IsNullOrEmpty(model.AuditUserName) ?  null:model.AuditDate}
             };
 
             frag.Model.LoadData();

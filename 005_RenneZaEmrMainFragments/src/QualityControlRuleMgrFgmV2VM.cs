@@ -256,8 +256,8 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
         var ruleData = new QcCaseCheck();
         ruleData.Id = Rule.Id;
         ruleData.RuleId =  fgm.Model.Id;
-        ruleData.WarnHour = (long?)fgm.Model.BeforeTime;
-        ruleData.OverTime = (long?)fgm.Model.DelayTime;
+        ruleData.WarnHour = fgm.Model.BeforeTime;
+        ruleData.OverTime = fgm.Model.DelayTime;
         ruleData.AutoLock = fgm.Model.IsLockOnOvertime;
         ruleData.WarnMessage = fgm.Model.MessageInfo;
         ruleData.Remark = fgm.Model.Remark;
@@ -289,8 +289,8 @@ public class QualityControlRuleMgrFgmV2VM : ModalViewModel
             var ruleData = new QcCaseCheck();
             // Same field mapping as the edit path, except that no row Id is set here.
             ruleData.RuleId =  fgm.Model.Id;
-            ruleData.WarnHour = (long?)fgm.Model.BeforeTime;
-            ruleData.OverTime = (long?)fgm.Model.DelayTime;
+            ruleData.WarnHour = fgm.Model.BeforeTime;
+            ruleData.OverTime = fgm.Model.DelayTime;
             ruleData.AutoLock = fgm.Model.IsLockOnOvertime;
             ruleData.WarnMessage = fgm.Model.MessageInfo;
             ruleData.Remark = fgm.Model.Remark;

@@ -30,7 +30,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // loaded.
             DocFgmVm.EmrVM.SetContent(
                 System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(DocContent)), null, null);
-            ((HCView)DocFgmVm.EmrVM.EmrView).IsChanged = IsChanged;
+            DocFgmVm.EmrVM.EmrView.IsChanged = IsChanged;
             DocFgmVm.EmrVM.ReadOnly = IsReadOnly;
             IsHidden = false;
         }
@@ -42,7 +42,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             if (!IsEnable) return;
             IsReadOnly = DocFgmVm.EmrVM.ReadOnly;
-            IsChanged = ((HCView)DocFgmVm.EmrVM.EmrView).IsChanged;
+            IsChanged = DocFgmVm.EmrVM.EmrView.IsChanged;
             // Content is saved after the read-only state and change flag are read from the view.
             DocContent = DocFgmVm.EmrVM.SaveBase64String();
             IsHidden = true;

@@ -408,7 +408,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // The previous selection's Id is passed on. If it is not in the new baby's list,
                 // the first entry is selected.
-                LoadData(babyId, SelectedHuLi != null ? SelectedHuLi.Id : (long?)null);
+                LoadData(babyId, SelectedHuLi != null ? SelectedHuLi.Id : null);
             };
 
             //加载婴儿

@@ -970,7 +970,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             // Counts days with both ends included, so begin and end on the same day give 1;
             // PageTotal holds this day count.
-            int days = (int)(SearchEnd.Value.Date - SearchBegin.Value.Date).Days + 1;
+            int days = (SearchEnd.Value.Date - SearchBegin.Value.Date).Days + 1;
             PageTotal = days;
             // Every search restarts at the first page.
             PageIndex = 0;
@@ -1126,8 +1126,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             List<BabyBtModel> risk = result.FindAll(t =>
             {
                 DateTime sickDay = (DateTime)t.NursingDate;
-                int sn1 = (int)(firstDay - sickDay).Days;
-                int sn2 = (int)(lastDay - sickDay).Days;
+                int sn1 = (firstDay - sickDay).Days;
+                int sn2 = (lastDay - sickDay).Days;
                 bool sj = false;
                 if (sn1 >= 0 && sn1 < 13)
                 {
@@ -1160,7 +1160,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         // Counts days since an event dated before the page. For an event 2 days
                         // before the first day, the first day shows 3 and the next shows 4;
                         // nothing is shown past 13.
-                        int sn1 = (int)(firstDay - (DateTime)sickDay.NursingDate).Days + i;
+                        int sn1 = (firstDay - (DateTime)sickDay.NursingDate).Days + i;
                         if (sn1 < 13)
                             dayString = (sn1 + 1) + "";
                     }
@@ -1169,7 +1169,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         // The date used here is firstDay + i. An event on the page's fourth day
                         // shows 1 on that day and 3 two days later, and nothing on the days before
                         // it.
-                        int sn2 = (int)(lastDay.AddDays(-totalDays + i + 1) - (DateTime)sickDay.NursingDate).Days;
+                        int sn2 = (lastDay.AddDays(-totalDays + i + 1) - (DateTime)sickDay.NursingDate).Days;
                         if (sn2 >= 0)
                             dayString = (sn2 + 1) + "";
                     }
@@ -1337,7 +1337,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     return;
                 }
                 TDataWorkContext context = NewContext(workInterface as TDataMgrInterface);
-                ((ITDataWorker)worker).Run(context);
+                worker.Run(context);
             }
             catch (Exception e)
             {

@@ -436,10 +436,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 PatientBtModel ptModel = new PatientBtModel
                 {
-                    Bt = (float.TryParse(record.Bt, out var bt) ? new float?(bt) : ((float?)null)),
-                    Pulse = (long.TryParse(record.Pulse, out var pulse) ? new long?(pulse) : ((long?)null)),
-                    Br = (long.TryParse(record.Br, out var br) ? new long?(br) : ((long?)null)),
-                    Hr = (long.TryParse(record.Hr, out var hr) ? new long?(hr) : ((long?)null)),
+                    Bt = (float.TryParse(record.Bt, out var bt) ? new float?(bt) : null),
+                    Pulse = (long.TryParse(record.Pulse, out var pulse) ? new long?(pulse) : null),
+                    Br = (long.TryParse(record.Br, out var br) ? new long?(br) : null),
+                    Hr = (long.TryParse(record.Hr, out var hr) ? new long?(hr) : null),
                     Bp = record.Bp,
                     PatientId = PatientId,
                     TestDate = testDate,

@@ -29,7 +29,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 {
     public partial class EditPatientBLDocFgmVM : ModalViewModel
     {
-        private static RenneZa.His.Common.His CurrentHis => (RenneZa.His.Common.His)RenneZa.His.Common.His.his;
+        private static RenneZa.His.Common.His CurrentHis => His.Common.His.his;
 
         public void Init()
         {

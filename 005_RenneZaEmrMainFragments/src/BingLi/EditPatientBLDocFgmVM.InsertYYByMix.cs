@@ -105,11 +105,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // The cells are filled after the table is inserted, between BeginUpdate and
                 // EndUpdate.
                 wDEmrView.BeginUpdate();
-                (table[0, 0].CellData as HCRichData).InsertText("医嘱时间");
-                (table[0, 1].CellData as HCRichData).InsertText("医嘱内容");
-                (table[0, 2].CellData as HCRichData).InsertText("频次");
-                (table[0, 3].CellData as HCRichData).InsertText("开医嘱医师");
-                (table[0, 4].CellData as HCRichData).InsertText("核对护士");
+                table[0, 0].CellData.InsertText("医嘱时间");
+                table[0, 1].CellData.InsertText("医嘱内容");
+                table[0, 2].CellData.InsertText("频次");
+                table[0, 3].CellData.InsertText("开医嘱医师");
+                table[0, 4].CellData.InsertText("核对护士");
                 for (int i = 0; i < table.ColCount; i++)
                 {
                     for (int j = 0; j < table.RowCount; j++)
@@ -152,7 +152,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             }
                             if (value != null)
                             {
-                                (item.CellData as HCRichData).InsertText(value.ToString());
+                                item.CellData.InsertText(value.ToString());
                             }
                         }
                         // Column 2 is right-aligned in every row, the header included.

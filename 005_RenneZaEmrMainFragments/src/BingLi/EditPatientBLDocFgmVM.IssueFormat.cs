@@ -80,7 +80,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                     if (!itemNames.Contains("、"))
                                     {
                                         itemNames = "";
-                                        List<dynamic> itemList = await RenneZa.Api.V2.His.Api.ZyYzRecApi.ListZyYzDetail(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, yz.applynum?.ToString());
+                                        List<dynamic> itemList = await RenneZa.Api.V2.His.Api.ZyYzRecApi.ListZyYzDetail(His.Common.His.his.HospitalCode, yz.applynum?.ToString());
                                         itemList.ForEach(p => itemNames += Convert.ToString(p.orderitem) + "、");
                                     }
                                     // The "；\r\n" and "（" markers are what the try_order_list
@@ -213,16 +213,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // text.
                     if (msgList.Count > 4)
                     {
-                        if (!string.IsNullOrEmpty(txtTable)) ((HCView)EmrVM.EmrView).InsertText(txtTable + "；");
+                        if (!string.IsNullOrEmpty(txtTable)) EmrVM.EmrView.InsertText(txtTable + "；");
 
                         // Four items per row, rounding up: 10 items need 3 rows.
                         int rCount = (int)Math.Ceiling(msgList.Count * 1.0 / 4);
                         DeTable Table = EmrVM.CreateTable(rCount, 4, 0.8);
                         Table["Name"] = $"{yzList[i].applynum}";
-                        ((HCView)EmrVM.EmrView).InsertBreak();
-                        ((HCView)EmrVM.EmrView).ApplyParaAlignHorz(ParaAlignHorz.pahRight);
-                        ((HCView)EmrVM.EmrView).InsertItem(Table);
-                        ((HCView)EmrVM.EmrView).BeginUpdate();
+                        EmrVM.EmrView.InsertBreak();
+                        EmrVM.EmrView.ApplyParaAlignHorz(ParaAlignHorz.pahRight);
+                        EmrVM.EmrView.InsertItem(Table);
+                        EmrVM.EmrView.BeginUpdate();
                         int xx = 0;
                         int yy = 0;
                         for (int j = 0; j < msgList.Count; j++)
@@ -249,14 +249,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             Table[xx, yy].BorderSides.ExClude((byte)BorderSide.cbsBottom);
                         }
 
-                        ((HCView)EmrVM.EmrView).EndUpdate();
-                        ((HCView)EmrVM.EmrView).InsertBreak();
-                        ((HCView)EmrVM.EmrView).ApplyParaAlignHorz(ParaAlignHorz.pahLeft);
-                        ((HCView)EmrVM.EmrView).InsertText(txtKSzd);
+                        EmrVM.EmrView.EndUpdate();
+                        EmrVM.EmrView.InsertBreak();
+                        EmrVM.EmrView.ApplyParaAlignHorz(ParaAlignHorz.pahLeft);
+                        EmrVM.EmrView.InsertText(txtKSzd);
                     }
                     else
                     {
-                        ((HCView)EmrVM.EmrView).InsertText(txt);
+                        EmrVM.EmrView.InsertText(txt);
                     }
                 }
                 else
@@ -271,7 +271,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // A line break separates blocks, with none after the last.
                 if (i != yzList.Count - 1)
                 {
-                    ((HCView)EmrVM.EmrView).InsertText("\r\n");
+                    EmrVM.EmrView.InsertText("\r\n");
                 }
             }
         }

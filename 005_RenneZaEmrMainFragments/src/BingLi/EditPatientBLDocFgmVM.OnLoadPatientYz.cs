@@ -25,7 +25,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             try
             {
-                var list = (await ZyYzRecApi.ListPatientYz(RenneZa.His.Common.His.his.HospitalCode, EmrVM.Patient.Info.HisId))?.ConvertAll(r => (dynamic)Newtonsoft.Json.JsonConvert.DeserializeObject<ZyOrderDto>(Newtonsoft.Json.JsonConvert.SerializeObject(r)));
+                var list = (await ZyYzRecApi.ListPatientYz(RenneZa.His.Common.His.his.HospitalCode, EmrVM.Patient.Info.HisId))?.ConvertAll(r => Newtonsoft.Json.JsonConvert.DeserializeObject<ZyOrderDto>(Newtonsoft.Json.JsonConvert.SerializeObject(r)));
                 list?.ForEach(f =>
                 {
                     if (f is ZyOrderDto dto)

@@ -254,7 +254,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         public dynamic SelectedYiZhu
         {
-            get => (dynamic)this.GetValue("SelectedYiZhu");
+            get => this.GetValue("SelectedYiZhu");
             set => this.SetValue(value, "SelectedYiZhu");
         }
 

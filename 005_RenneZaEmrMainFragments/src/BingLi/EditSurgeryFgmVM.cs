@@ -300,10 +300,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             // Only HospitalCode is filled in here; the ${ID}, ${NO} and ${DOCCODE} tokens stay in
             // the string as literal text.
-            SurgeryParamsStr = "HospitalCode=" + ((His.Common.His)His.Common.His.his).HospitalCode + "&HospitalName=" + ((His.Common.His)His.Common.His.his).HospitalCode + "&Action=1001&EncounterId=${ID}&PatientId=${NO}&DeptId=${DOCCODE}";
+            SurgeryParamsStr = "HospitalCode=" + His.Common.His.his.HospitalCode + "&HospitalName=" + His.Common.His.his.HospitalCode + "&Action=1001&EncounterId=${ID}&PatientId=${NO}&DeptId=${DOCCODE}";
             // No blank entry is inserted here, so the level list has no empty choice.
             SurgeryLevelList = His.Common.HisCache.HisLocalCacheUtil.LoadBaseDict("手术等级").ToDictionary((k => k.Id), (v => v.Name));
-            var dlist = His.Common.HisCache.HisLocalCacheUtil.LoadDoctorList(((His.Common.His)His.Common.His.his).HospitalCode);
+            var dlist = His.Common.HisCache.HisLocalCacheUtil.LoadDoctorList(His.Common.His.his.HospitalCode);
             dlist.Insert(0, new HisCache.CachedDoctor { Id = 0, Name = "" });
             // Only entries with IsDoctor equal to 1 reach the doctor list.
             var ts = dlist.FindAll(d => d.IsDoctor == 1);
@@ -365,11 +365,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             info.DrugDay = DrugDay;
             // long.Parse throws on an empty or non-numeric string, so each doctor id must be
             // either null or digits. Null is stored as null.
-            info.DoctorId = SurgeryDoctorId == null ? (long?)null : long.Parse(SurgeryDoctorId);
-            info.Doctor1Id = YiLeiDoctorId == null ? (long?)null : long.Parse(YiLeiDoctorId);
-            info.Doctor2Id = ErLeiDoctorId == null ? (long?)null : long.Parse(ErLeiDoctorId);
-            info.Doctor3Id = SanLeiDoctorId == null ? (long?)null : long.Parse(SanLeiDoctorId);
-            info.AnesthesiaDoctorId = AnesthesiaDoctorId == null ? (long?)null : long.Parse(AnesthesiaDoctorId);
+            info.DoctorId = SurgeryDoctorId == null ? null : long.Parse(SurgeryDoctorId);
+            info.Doctor1Id = YiLeiDoctorId == null ? null : long.Parse(YiLeiDoctorId);
+            info.Doctor2Id = ErLeiDoctorId == null ? null : long.Parse(ErLeiDoctorId);
+            info.Doctor3Id = SanLeiDoctorId == null ? null : long.Parse(SanLeiDoctorId);
+            info.AnesthesiaDoctorId = AnesthesiaDoctorId == null ? null : long.Parse(AnesthesiaDoctorId);
             info.YbCode = YbCode;
             info.YbName = YbName;
             // The flags are written back as they are, null included. SetInfo reads a null back as

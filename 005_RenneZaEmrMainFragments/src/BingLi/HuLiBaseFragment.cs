@@ -212,7 +212,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         protected bool CanEdit(object info) {
             // The info argument is ignored, so editing depends only on whether the current post
             // name contains "护".
-            return ((His)His.his).PostName.Contains("护");
+            return His.his.PostName.Contains("护");
         }
 
         protected string InitContent(string content) {

@@ -23,27 +23,27 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public ICommand DeleteItemCommand
         {
             get { return (ICommand)this.GetValue("DeleteItemCommand"); }
-            set { this.SetValue((object)value, "DeleteItemCommand"); }
+            set { this.SetValue(value, "DeleteItemCommand"); }
         }
         public string CurrentShuZhongColumn
         {
             get { return this.GetString("CurrentShuZhongColumn"); }
-            set { this.SetValue((object)value, "CurrentShuZhongColumn"); }
+            set { this.SetValue(value, "CurrentShuZhongColumn"); }
         }
         public ICommand AddTimeCommand
         {
             get { return (ICommand)this.GetValue("AddTimeCommand"); }
-            set { this.SetValue((object)value, "AddTimeCommand"); }
+            set { this.SetValue(value, "AddTimeCommand"); }
         }
         public ICommand EditTimeCommand
         {
             get { return (ICommand)this.GetValue("EditTimeCommand"); }
-            set { this.SetValue((object)value, "EditTimeCommand"); }
+            set { this.SetValue(value, "EditTimeCommand"); }
         }
         public ICommand DeleteTimeCommand
         {
             get { return (ICommand)this.GetValue("DeleteTimeCommand"); }
-            set { this.SetValue((object)value, "DeleteTimeCommand"); }
+            set { this.SetValue(value, "DeleteTimeCommand"); }
         }
         public Dictionary<object, object> SexMap
         {
@@ -147,7 +147,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // A record with no stored data gets a blank form that keeps the record Id.
                 DataInfo = NewRecord();
-                ((dynamic)DataInfo).Id = rec.Id;
+                DataInfo.Id = rec.Id;
                 return;
             }
 

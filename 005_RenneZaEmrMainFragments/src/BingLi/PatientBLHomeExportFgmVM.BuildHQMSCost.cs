@@ -103,7 +103,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             string addr = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100260, "", false);
             // The copied text holds the hospital code and the address read from the parameter, on
             // separate lines.
-            string msg = "医院代码：" + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + ",\nDIP上传API：" + addr;
+            string msg = "医院代码：" + His.Common.His.his.HospitalCode + ",\nDIP上传API：" + addr;
             Clipboard.SetText(msg);
             ShowErrorMsg("已经复制到剪切板!\n" + msg, IconType.Info);
         }

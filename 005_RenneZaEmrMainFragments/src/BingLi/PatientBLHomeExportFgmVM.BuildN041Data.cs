@@ -65,8 +65,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				dictionary["hosp_name"] = HospName;
 				if (isExportDip)
 				{
-					dictionary["hosp_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + case_info.case_no;
-					dictionary["diag_hosp_code"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
+					dictionary["hosp_code"] = His.Common.His.his.HospitalCode + case_info.case_no;
+					dictionary["diag_hosp_code"] = His.Common.His.his.YBHospitalCode;
 				}
 				if (IsSetNotNullFieldToDefault)
 				{

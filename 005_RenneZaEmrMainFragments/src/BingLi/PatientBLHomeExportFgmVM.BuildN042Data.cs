@@ -159,11 +159,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // If the bulk cost list does not add up, personal costs are fetched again for
                     // this patient, first with true and then with false. The comparison is
                     // repeated after each fetch, and only the last result counts.
-                    costRec = await Api.V2.Emr.Api.PatientCaseInfoApi.ListPatientCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, dict["WJWID"].ToString(), true);
+                    costRec = await Api.V2.Emr.Api.PatientCaseInfoApi.ListPatientCost(His.Common.His.his.HospitalCode, dict["WJWID"].ToString(), true);
                     reCost = BuildN042Cost(costRec, dict);
                     if (cost != reCost)
                     {
-                        costRec = await Api.V2.Emr.Api.PatientCaseInfoApi.ListPatientCost(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, dict["WJWID"].ToString(), false);
+                        costRec = await Api.V2.Emr.Api.PatientCaseInfoApi.ListPatientCost(His.Common.His.his.HospitalCode, dict["WJWID"].ToString(), false);
                         reCost = BuildN042Cost(costRec, dict);
                     }
                 }

@@ -21,7 +21,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var query = new Dictionary<string, object>
             {
                 //医院ID
-                {"hospital_code",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                {"hospital_code",His.Common.His.his.HospitalCode },
                 //时间类型
                 {"date_type" ,"regdate".Equals(DateType)?"regdate":"chargedate"},
                 {"begin_date" ,Begin},
@@ -119,10 +119,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Patient must hold PatientCaseSheetPrint JSON. The bill sum comes from the selected
             // patient's PKey, not from the searched list, and at least one sum row is needed
             // because only jiesuandan[0] is used.
-            var jiesuandan = ((List<PatientBillingDetail.Sum>)await new PatientBillingDetail().GetSumList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient).PKey)));
+            var jiesuandan = await new PatientBillingDetail().GetSumList(His.Common.His.his.MakeQueryData("pKey", Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient).PKey));
 
             string patientNo = Newtonsoft.Json.JsonConvert.DeserializeObject<PatientCaseSheetPrint>((string)Patient).PatientNo;
-            ExportCaseModal printCaseModal = new ExportCaseModal(detailCases, jiesuandan[0], ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName, patientNo);
+            ExportCaseModal printCaseModal = new ExportCaseModal(detailCases, jiesuandan[0], His.Common.His.his.HospitalName, patientNo);
 
             await printCaseModal.ShowAsync();
 
@@ -172,7 +172,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // patientCode. A later source overwrites the same key from an earlier one.
                     Dictionary<string, object> hqms = CaseUtil.CreateV1021HQMSFormOne(sheetDatas);
 
-                    Dictionary<string, object> detailCases = await new V1021HQMSOne().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
+                    Dictionary<string, object> detailCases = await new V1021HQMSOne().Query(His.Common.His.his.MakeQueryData("pKey", pKey));
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021" + pKey);
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1021:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                     // A stored record is merged only when it has a CreateDate key. UpdateDate is
@@ -186,7 +186,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         hqms.Remove(ModelConsts.UpdateDate);
                     }
 
-                    detailCases = await new V1021HQMSTwo().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
+                    detailCases = await new V1021HQMSTwo().Query(His.Common.His.his.MakeQueryData("pKey", pKey));
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021" + pKey);
                     LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息v1021:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                     if (detailCases.Count > 0 && detailCases.Keys.Contains(ModelConsts.CreateDate))
@@ -267,7 +267,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 Dictionary<string, object> tcmmsyizhu = CaseUtil.CreateV1061TCMMSYiZhu(sheetDatas);
 
-                Dictionary<string, object> detailCases = await new V1061TCMMSYiZhu().Query(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MakeQueryData("pKey", pKey));
+                Dictionary<string, object> detailCases = await new V1061TCMMSYiZhu().Query(His.Common.His.his.MakeQueryData("pKey", pKey));
                 LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061" + pKey);
                 LogUtil.GetErrorLogger(typeof(PatientBLHomeExportFgmVM)).Debug("检索病案首页详细信息V1061:" + Newtonsoft.Json.JsonConvert.SerializeObject(detailCases));
                 // Only a stored record that has CreateDate overrides the sheet values. UpdateDate
@@ -322,7 +322,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // string.Equals treats two nulls as equal, so the prompt appears only when the
             // patient's doctor differs from the logged-in doctor. Anything but Yes cancels the
             // edit.
-            if (!string.Equals(Patient.DoctorId, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorId)
+            if (!string.Equals(Patient.DoctorId, His.Common.His.his.DoctorId)
                 && !(WdWinUtils.AskYesNo("该患者不是您的病人，是否继续编辑病案首页？", "提示") == MessageBoxResult.Yes))
             {
                 return;

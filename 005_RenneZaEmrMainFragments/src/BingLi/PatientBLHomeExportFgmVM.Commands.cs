@@ -44,7 +44,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         /// </summary>
         private List<T> GetSelectItems<T>()
         {
-            return PatientList?.FindAll(p => ((dynamic)p).IsSelect == true).Cast<T>().ToList() ?? new List<T>();
+            return PatientList?.FindAll(p => p.IsSelect == true).Cast<T>().ToList() ?? new List<T>();
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 WdWinUtils.Alert("请先选择病人DIP上传记录，查看质控结果", "提示");
                 return;
             }
-            ShowPatient((dynamic)Patient);
+            ShowPatient(Patient);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             request.QDLSH = qdlsh;
             // A missing insurance hospital code sends a null organisation code instead of
             // throwing.
-            request.YLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode?.ToString();
+            request.YLJGDM = His.Common.His.his.YBHospitalCode?.ToString();
             RenneZa.ThirdParty.Api.Busi.DIP.Response.BelviVexDIPMedicalSettleInfoChargeAgainstResponse response = new RenneZa.ThirdParty.Api.Busi.DIP.DefaultWdDIPClient(HospitalDipInfo.ReqAddr).Execute<RenneZa.ThirdParty.Api.Busi.DIP.Response.BelviVexDIPMedicalSettleInfoChargeAgainstResponse>(request);
             // A rejected revocation surfaces as an exception carrying the service message, so
             // callers must catch it.

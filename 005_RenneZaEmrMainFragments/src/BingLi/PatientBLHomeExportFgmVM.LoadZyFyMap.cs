@@ -10,7 +10,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         // 住院费用数据加载
         private static async Task LoadZyFyMap(string patientCode, IDictionary<string, object> detail)
         {
-            dynamic rbl = await ZyPrescriptionDetailApi.FindPatientN43CostMap(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, patientCode);
+            dynamic rbl = await ZyPrescriptionDetailApi.FindPatientN43CostMap(His.Common.His.his.HospitalCode, patientCode);
 
             // 初始化所有费用字段
             var costFields = new[]

@@ -144,7 +144,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // Rows are awaited one at a time. The list is reloaded only after the loop ends.
                 try
                 {
-                    await UploadDrg(DicKit.GetString(entry, "base_id"),DicKit.GetString(((dynamic)entry)["diagnosis_info"], "drg_id"),DoctorMap);
+                    await UploadDrg(DicKit.GetString(entry, "base_id"),DicKit.GetString(entry["diagnosis_info"], "drg_id"),DoctorMap);
                 }
                 catch (Exception e)
                 {

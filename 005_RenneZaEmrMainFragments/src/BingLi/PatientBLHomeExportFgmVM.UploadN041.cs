@@ -15,31 +15,31 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             // Keep the unprefixed serial here, before mdtrt_sn is overwritten below. It is sent as
             // ryjlsh in the ipt record and in the placeholder operation record.
-            string id = (yzinfo as dynamic).mdtrt_sn + "";
+            string id = yzinfo.mdtrt_sn + "";
 
             // The serial is prefixed with the organisation code. For example, org code "A01" and
             // serial "123" give "A01123". This prefixed value is written back and also used for
             // every operation and ipt record.
-            string mdtrt_sn = RenneZa.His.Common.His.his.PointOrgCode + (yzinfo as dynamic).mdtrt_sn;
+            string mdtrt_sn = RenneZa.His.Common.His.his.PointOrgCode + yzinfo.mdtrt_sn;
 
-            (yzinfo as dynamic).mdtrt_sn = mdtrt_sn;
+            yzinfo.mdtrt_sn = mdtrt_sn;
 
-            SetDictName((yzinfo as dynamic).rytj, "rytjmc", (yzinfo as dynamic));
+            SetDictName(yzinfo.rytj, "rytjmc", yzinfo);
 
             // Staff codes are replaced by their insurance codes. A code with no DoctorMap entry is
             // sent unchanged. Null is checked before the lookup.
-            if ((yzinfo as dynamic).kzr != null && DoctorMap.ContainsKey((yzinfo as dynamic).kzr)) (yzinfo as dynamic).kzr = DoctorMap[(yzinfo as dynamic).kzr];
-            if ((yzinfo as dynamic).zrys != null && DoctorMap.ContainsKey((yzinfo as dynamic).zrys)) (yzinfo as dynamic).zrys = DoctorMap[(yzinfo as dynamic).zrys];
-            if ((yzinfo as dynamic).zzys != null && DoctorMap.ContainsKey((yzinfo as dynamic).zzys)) (yzinfo as dynamic).zzys = DoctorMap[(yzinfo as dynamic).zzys];
-            if ((yzinfo as dynamic).zyys != null && DoctorMap.ContainsKey((yzinfo as dynamic).zyys)) (yzinfo as dynamic).zyys = DoctorMap[(yzinfo as dynamic).zyys];
-            if ((yzinfo as dynamic).zrhs != null && DoctorMap.ContainsKey((yzinfo as dynamic).zrhs)) (yzinfo as dynamic).zrhs = DoctorMap[(yzinfo as dynamic).zrhs];
-            if ((yzinfo as dynamic).jxys != null && DoctorMap.ContainsKey((yzinfo as dynamic).jxys)) (yzinfo as dynamic).jxys = DoctorMap[(yzinfo as dynamic).jxys];
-            if ((yzinfo as dynamic).sxys != null && DoctorMap.ContainsKey((yzinfo as dynamic).sxys)) (yzinfo as dynamic).sxys = DoctorMap[(yzinfo as dynamic).sxys];
-            if ((yzinfo as dynamic).bmy != null && DoctorMap.ContainsKey((yzinfo as dynamic).bmy)) (yzinfo as dynamic).bmy = DoctorMap[(yzinfo as dynamic).bmy];
-            if ((yzinfo as dynamic).zkys != null && DoctorMap.ContainsKey((yzinfo as dynamic).zkys)) (yzinfo as dynamic).zkys = DoctorMap[(yzinfo as dynamic).zkys];
-            if ((yzinfo as dynamic).zkhs != null && DoctorMap.ContainsKey((yzinfo as dynamic).zkhs)) (yzinfo as dynamic).zkhs = DoctorMap[(yzinfo as dynamic).zkhs];
+            if (yzinfo.kzr != null && DoctorMap.ContainsKey(yzinfo.kzr)) yzinfo.kzr = DoctorMap[yzinfo.kzr];
+            if (yzinfo.zrys != null && DoctorMap.ContainsKey(yzinfo.zrys)) yzinfo.zrys = DoctorMap[yzinfo.zrys];
+            if (yzinfo.zzys != null && DoctorMap.ContainsKey(yzinfo.zzys)) yzinfo.zzys = DoctorMap[yzinfo.zzys];
+            if (yzinfo.zyys != null && DoctorMap.ContainsKey(yzinfo.zyys)) yzinfo.zyys = DoctorMap[yzinfo.zyys];
+            if (yzinfo.zrhs != null && DoctorMap.ContainsKey(yzinfo.zrhs)) yzinfo.zrhs = DoctorMap[yzinfo.zrhs];
+            if (yzinfo.jxys != null && DoctorMap.ContainsKey(yzinfo.jxys)) yzinfo.jxys = DoctorMap[yzinfo.jxys];
+            if (yzinfo.sxys != null && DoctorMap.ContainsKey(yzinfo.sxys)) yzinfo.sxys = DoctorMap[yzinfo.sxys];
+            if (yzinfo.bmy != null && DoctorMap.ContainsKey(yzinfo.bmy)) yzinfo.bmy = DoctorMap[yzinfo.bmy];
+            if (yzinfo.zkys != null && DoctorMap.ContainsKey(yzinfo.zkys)) yzinfo.zkys = DoctorMap[yzinfo.zkys];
+            if (yzinfo.zkhs != null && DoctorMap.ContainsKey(yzinfo.zkhs)) yzinfo.zkhs = DoctorMap[yzinfo.zkhs];
 
-            (yzinfo as dynamic).fixmedins_code = RenneZa.His.Common.His.his.PointOrgCode;
+            yzinfo.fixmedins_code = RenneZa.His.Common.His.his.PointOrgCode;
 
             Dictionary<string, object> yzinformation = new Dictionary<string, object>();
 
@@ -48,41 +48,41 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // case info already held.
             await BuildN041CostV2(patientCode, yzinformation);
 
-            (yzinfo as dynamic).baby_flag = yzinformation["baby_flag"];
-            (yzinfo as dynamic).birctrl_flag = yzinformation["birctrl_flag"];
-            (yzinfo as dynamic).birctrl_matn_date = yzinformation["birctrl_matn_date"];
-            (yzinfo as dynamic).birctrl_type = yzinformation["birctrl_type"];
-            (yzinfo as dynamic).dscg_dept_codg = yzinformation["dscg_dept_codg"];
-            (yzinfo as dynamic).dscg_dept_name = yzinformation["dscg_dept_name"];
-            (yzinfo as dynamic).dscg_main_cond_dscr = yzinformation["dscg_main_cond_dscr"];
-            (yzinfo as dynamic).dscg_way_name = yzinformation["dscg_way_name"];
-            (yzinfo as dynamic).dscg_way_code = yzinformation["dscg_way_code"];
-            (yzinfo as dynamic).fpsc_no = yzinformation["fpsc_no"];
-            (yzinfo as dynamic).hosp_dept_codg = yzinformation["hosp_dept_codg"];
-            (yzinfo as dynamic).hosp_dept_name = yzinformation["hosp_dept_name"];
-            (yzinfo as dynamic).otp_wm_cons_sgn = yzinformation["otp_wm_cons_sgn"];
-            (yzinfo as dynamic).spcl_cond_cnt = yzinformation["spcl_cond_cnt"];
-            (yzinfo as dynamic).wm_dise_inp_cnt = yzinformation["wm_dise_inp_cnt"];
-            (yzinfo as dynamic).cycl = yzinformation["cycl"];
-            (yzinfo as dynamic).ccla = yzinformation["ccla"];
-            (yzinfo as dynamic).adm_time = yzinformation["adm_time"];
-            (yzinfo as dynamic).dscg_time = yzinformation["dscg_time"];
-            (yzinfo as dynamic).act_ipt_days = yzinformation["act_ipt_days"];
-            (yzinfo as dynamic).adm_way_code = yzinformation["adm_way_code"];
-            (yzinfo as dynamic).adm_way_name = yzinformation["adm_way_name"];
-            (yzinfo as dynamic).trt_type = yzinformation["trt_type"];
-            (yzinfo as dynamic).adm_caty = yzinformation["adm_caty"];
-            (yzinfo as dynamic).dscg_caty = yzinformation["dscg_caty"];
-            (yzinfo as dynamic).days_rinp_flag_31 = yzinformation["days_rinp_flag_31"];
-            (yzinfo as dynamic).days_rinp_pup_31 = yzinformation["days_rinp_pup_31"];
-            (yzinfo as dynamic).ipt_med_type = yzinformation["ipt_med_type"];
+            yzinfo.baby_flag = yzinformation["baby_flag"];
+            yzinfo.birctrl_flag = yzinformation["birctrl_flag"];
+            yzinfo.birctrl_matn_date = yzinformation["birctrl_matn_date"];
+            yzinfo.birctrl_type = yzinformation["birctrl_type"];
+            yzinfo.dscg_dept_codg = yzinformation["dscg_dept_codg"];
+            yzinfo.dscg_dept_name = yzinformation["dscg_dept_name"];
+            yzinfo.dscg_main_cond_dscr = yzinformation["dscg_main_cond_dscr"];
+            yzinfo.dscg_way_name = yzinformation["dscg_way_name"];
+            yzinfo.dscg_way_code = yzinformation["dscg_way_code"];
+            yzinfo.fpsc_no = yzinformation["fpsc_no"];
+            yzinfo.hosp_dept_codg = yzinformation["hosp_dept_codg"];
+            yzinfo.hosp_dept_name = yzinformation["hosp_dept_name"];
+            yzinfo.otp_wm_cons_sgn = yzinformation["otp_wm_cons_sgn"];
+            yzinfo.spcl_cond_cnt = yzinformation["spcl_cond_cnt"];
+            yzinfo.wm_dise_inp_cnt = yzinformation["wm_dise_inp_cnt"];
+            yzinfo.cycl = yzinformation["cycl"];
+            yzinfo.ccla = yzinformation["ccla"];
+            yzinfo.adm_time = yzinformation["adm_time"];
+            yzinfo.dscg_time = yzinformation["dscg_time"];
+            yzinfo.act_ipt_days = yzinformation["act_ipt_days"];
+            yzinfo.adm_way_code = yzinformation["adm_way_code"];
+            yzinfo.adm_way_name = yzinformation["adm_way_name"];
+            yzinfo.trt_type = yzinformation["trt_type"];
+            yzinfo.adm_caty = yzinformation["adm_caty"];
+            yzinfo.dscg_caty = yzinformation["dscg_caty"];
+            yzinfo.days_rinp_flag_31 = yzinformation["days_rinp_flag_31"];
+            yzinfo.days_rinp_pup_31 = yzinformation["days_rinp_pup_31"];
+            yzinfo.ipt_med_type = yzinformation["ipt_med_type"];
 
             Dictionary<string, object> setlinfo = new Dictionary<string, object>();
 
             // This cast needs yzinfo to be an IDictionary<string, object> at runtime, or it throws
             // InvalidCastException. Keys are lower-cased, so two keys that differ only by case
             // collapse into one, and the later one wins.
-            foreach (KeyValuePair<string, object> pair in (IDictionary<string, object>)(yzinfo as dynamic))
+            foreach (KeyValuePair<string, object> pair in (IDictionary<string, object>)yzinfo)
             {
                 setlinfo[pair.Key.ToLower()] = pair.Value;
             }
@@ -102,19 +102,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // when diag_clas ends in "3", and "1" in all other cases. Appending "" turns a
                 // null field into an empty string, so these tests do not throw.
                 diseinfo.Add(new Dictionary<string, object> {
-                    {"hi_diag_type" , ((item as dynamic).diag_box_dscr+"").Contains("补充") ? "2" : ((((item as dynamic).diag_clas)+"").EndsWith("3") ? "3" : "1")},
-                    {"maindiag_flag" , ((((item as dynamic).mian_diag_flag)+"").Equals("1") ? "1" : "0")},
+                    {"hi_diag_type" , (item.diag_box_dscr+"").Contains("补充") ? "2" : (((item.diag_clas)+"").EndsWith("3") ? "3" : "1")},
+                    {"maindiag_flag" , (((item.mian_diag_flag)+"").Equals("1") ? "1" : "0")},
                     {"inout_cont_diag_cond_type" , "1"},
-                    {"diag_srt_no" , (item as dynamic).diag_srt_no},
+                    {"diag_srt_no" , item.diag_srt_no},
                     {"diag_type" , "2"},
-                    {"diag_time" , (item as dynamic).diag_time},
-                    {"diag_dept_codg" , (item as dynamic).diag_dept_codg},
-                    {"diag_dept_name" , (item as dynamic).diag_dept_name},
-                    {"diag_dr_codg" , (item as dynamic).diag_dr_codg},
-                    {"diag_dr_name" , (item as dynamic).diag_dr_name},
-                    {"diag_desc" , (item as dynamic).diag_desc},
-                    {"diag_code" , (item as dynamic).diag_code},
-                    {"diag_name" , (item as dynamic).diag_name},
+                    {"diag_time" , item.diag_time},
+                    {"diag_dept_codg" , item.diag_dept_codg},
+                    {"diag_dept_name" , item.diag_dept_name},
+                    {"diag_dr_codg" , item.diag_dr_codg},
+                    {"diag_dr_name" , item.diag_dr_name},
+                    {"diag_desc" , item.diag_desc},
+                    {"diag_code" , item.diag_code},
+                    {"diag_name" , item.diag_name},
                     {"diag_flag" , "Y"},
                     {"pric_clas","02"}
                 });
@@ -132,18 +132,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // oprt_opern_code.
                 oprninfo.Add(new Dictionary<string, object> {
                     {"opera_oprn_oprt_type" , "1"},
-                    {"oprn_oprt_date" , (item as dynamic).begintime},
+                    {"oprn_oprt_date" , item.begintime},
                     {"oprt_posi_name" , ""},
                     {"oprn_oprt_name" , ""},
-                    {"oprn_oprt_code" , (item as dynamic).oprn_oprt_code},
+                    {"oprn_oprt_code" , item.oprn_oprt_code},
                     {"mdtrt_sn" , mdtrt_sn},
                     {"hi_oprn_item_type" , "01"},
-                    {"oprn_oprt_seq_no" , (item as dynamic).oprn_oprt_seq_no},
-                    {"oprn_oprt_lv_cd",(item as dynamic).oprt_algs_grd},
-                    {"oprt_opern_name",(item as dynamic).oprn_oprt_name},
-                    {"anst_way_type_code",(item as dynamic).anst_mtd},
-                    {"anst_way_type_name",(item as dynamic).anst_way_type_name},
-                    {"oprt_opern_code",(item as dynamic).oprn_oprt_code},
+                    {"oprn_oprt_seq_no" , item.oprn_oprt_seq_no},
+                    {"oprn_oprt_lv_cd",item.oprt_algs_grd},
+                    {"oprt_opern_name",item.oprn_oprt_name},
+                    {"anst_way_type_code",item.anst_mtd},
+                    {"anst_way_type_name",item.anst_way_type_name},
+                    {"oprt_opern_code",item.oprn_oprt_code},
                 });
                 i++;
             });

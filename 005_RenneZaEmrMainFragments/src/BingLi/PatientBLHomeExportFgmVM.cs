@@ -416,8 +416,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // The value is stored before the handler runs, so the handler reads the new
                 // Patient through the getter. The dynamic cast passes the value to ShowPatient (.5)
                 // as a dynamic patient row, as the DIP page does on selection.
-                this.SetValue((dynamic)value, "Patient");
-                this.ShowPatient((dynamic)value);
+                this.SetValue(value, "Patient");
+                this.ShowPatient(value);
             }
         }
         /// <summary>

@@ -144,7 +144,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     {
                         // The item is added before its children are walked, so the list is in
                         // pre-order. A null parent leaves the list unchanged.
-                        lstT.Add(tChild as T);
+                        lstT.Add(tChild);
                     }
 
                     FindVisualChild(v, ref lstT);

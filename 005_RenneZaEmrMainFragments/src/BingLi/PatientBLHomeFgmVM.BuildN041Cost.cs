@@ -192,7 +192,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 break;
                             case CostType.CaoYao:
                                 cost += r.Cost;
-                                detail["zcyf"] = (decimal)r.Cost;
+                                detail["zcyf"] = r.Cost;
                                 break;
                             case CostType.XiYao:
                                 cost += r.Cost;

@@ -42,7 +42,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 if (!string.IsNullOrEmpty(model.CaseInfo.ChuYuanDept))
                 {
-                    HisCache.CachedDepartment cachedDepartment = HisCache.LocalCachedQuery<HisCache.CachedDepartment>.New().Where("a.DepartName = :P0", (object)model.CaseInfo.ChuYuanDept).QueryOne();
+                    HisCache.CachedDepartment cachedDepartment = HisCache.LocalCachedQuery<HisCache.CachedDepartment>.New().Where("a.DepartName = :P0", model.CaseInfo.ChuYuanDept).QueryOne();
                     // A discharge department name with no match in the cache leaves ChuYuanKeBie
                     // null.
                     DocumentInfo.ChuYuanKeBie = ((cachedDepartment != null) ? cachedDepartment.Id.ToString() : null);
@@ -50,7 +50,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // If the code is still empty, for example because the patient has no ID, the
                 // patient code becomes the case number.
                 DocumentInfo.ZhuYuanCode = (string.IsNullOrEmpty(DocumentInfo.ZhuYuanCode) ? model.Info.PatientCode : DocumentInfo.ZhuYuanCode);
-                dynamic result = await PatientCaseInfoApi.GetPatientBedInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, this.PatientId);
+                dynamic result = await PatientCaseInfoApi.GetPatientBedInfo(His.Common.His.his.HospitalCode, this.PatientId);
                 // Stored ward values are never overwritten. Appending "" turns a null bed
                 // description into an empty string.
                 if (string.IsNullOrEmpty(this.DocumentInfo.RuYuanBingFang))
@@ -69,7 +69,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // exactly "1".
                 if ("1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100128)))
                 {
-                    dynamic val = await PatientCaseInfoApi.ListPatientChuYuanChuFang(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, model.Info.PatientCode);
+                    dynamic val = await PatientCaseInfoApi.ListPatientChuYuanChuFang(His.Common.His.his.HospitalCode, model.Info.PatientCode);
                     dynamic lastTime = null;
                     if (!ReferenceEquals(val, null))
                     {

@@ -24,12 +24,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
         private async Task LoadDictData(RenneZa.Emr.Models.Model.PatientCaseModel model) {
             // Every LoadBaseDict, LoadDoctorList and LocalCachedQuery call below reads the local
             // cache, so this wait has to finish before any of them run.
-            await HisLocalCacheUtil.WaitCacheLoaded((ILoading) null);
+            await HisLocalCacheUtil.WaitCacheLoaded(null);
             // The department falls back from leave department to enter department to the logged-in
             // user's department, and ends up null only if all three are null.
             string leaveDeptId = model?.ZhuYuanInfo?.LeaveDeptId;
             if (leaveDeptId == null) {
-                leaveDeptId = model?.ZhuYuanInfo?.EnterDeptId ?? ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).DepartmentId;
+                leaveDeptId = model?.ZhuYuanInfo?.EnterDeptId ?? His.Common.His.his.DepartmentId;
             }
             string text = leaveDeptId;
             // string.Concat turns a null department id into an empty string.
@@ -45,7 +45,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict("结算类型").ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
             PayCodeList = HisLocalCacheUtil.LoadBaseDict("付费方式").ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
             RuYuanTypeList = HisLocalCacheUtil.LoadBaseDict("入院类型").ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
-            RuYuanKeBieList = LocalCachedQuery<CachedDepartment>.New().Where("HospitalCode", ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode).Query()
+            RuYuanKeBieList = LocalCachedQuery<CachedDepartment>.New().Where("HospitalCode", His.Common.His.his.HospitalCode).Query()
                 .ToDictionary<CachedDepartment, long, string>((CachedDepartment p) => p.Id, (CachedDepartment p) => p.Name);
             RuYuanBingQingMap = HisLocalCacheUtil.LoadBaseDict("诊疗级别").ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
             ZhiLiaoResultTypeMap = HisLocalCacheUtil.LoadBaseDict("治疗结果").ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
@@ -62,9 +62,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                 Id = 0,
                 Name = ""
             };
-            List<CachedDoctor> medDoctors = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode);
+            List<CachedDoctor> medDoctors = HisLocalCacheUtil.LoadDoctorList(His.Common.His.his.HospitalCode);
             HospDoctorList = medDoctors.ToDictionary<CachedDoctor, long, string>((CachedDoctor p) => p.Id, (CachedDoctor p) => p.Name);
-            AllUserMap = ((List<dynamic>) HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info)).ToDictionary<dynamic, object, object>((dynamic p) => p.ID, (dynamic p) => p.UserName);
+            AllUserMap = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info).ToDictionary<dynamic, object, object>((dynamic p) => p.ID, (dynamic p) => p.UserName);
             // Id 0 is forced to an empty name, and any user already stored under 0 is overwritten.
             AllUserMap[0] = "";
             List<dynamic> deptDoctors = HisLocalCacheUtil.ListBySqlId("byDeptId", new object[] { text });
@@ -80,7 +80,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             List<CachedBaseDict> qualityLevels = HisLocalCacheUtil.LoadBaseDict("病案质量水平");
             qualityLevels.Insert(0, new CachedBaseDict() { Id = "", Name = "" });
             DocQualityList = qualityLevels.ToDictionary<CachedBaseDict, string, string>((CachedBaseDict p) => p.Id, (CachedBaseDict p) => p.Name);
-            List<dynamic> result = await EmrUserApi.ListQcDoctors(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode);
+            List<dynamic> result = await EmrUserApi.ListQcDoctors(His.Common.His.his.HospitalCode);
             DocQualityControlDoctorList = result;
             List<object> objs2 = new List<object>();
             // Nurses are picked from the hospital-wide doctor list by WorkName, so a nurse outside
@@ -109,7 +109,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             }
             // Only the exact value "1" turns this on.
             IsIgnoreEmptyValue = "1".Equals(RenneZa.His.Common.HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100120, "", false));
-            List<ZyDictSickroom> sickrooms = await ZyDictSickroomApi.List(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode);
+            List<ZyDictSickroom> sickrooms = await ZyDictSickroomApi.List(His.Common.His.his.HospitalCode);
             SickroomList = sickrooms;
             SickroomMap = SickroomList.ToDictionary<ZyDictSickroom, string, string>((ZyDictSickroom p) => p.Id.ToString(), (ZyDictSickroom p) => p.SickRoomName);
             WnDipApi = new WnDipApi(Fragment);
@@ -119,12 +119,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             YxDipApi.OnShowMessageEvent += OnShowMessage;
             // The rule config is fetched again only when it is unset or belongs to another
             // hospital code.
-            if (HOME_RULE_CONF == null || !Equals(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, HOME_RULE_CONF.HospCode)) {
-                HOME_RULE_CONF = await DictRuleConfApi.FindByType(((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, "未查");
+            if (HOME_RULE_CONF == null || !Equals(His.Common.His.his.HospitalCode, HOME_RULE_CONF.HospCode)) {
+                HOME_RULE_CONF = await DictRuleConfApi.FindByType(His.Common.His.his.HospitalCode, "未查");
                 if (HOME_RULE_CONF == null) {
                     // A disabled placeholder is stored, so a hospital with no config is not
                     // queried on every load.
-                    HOME_RULE_CONF = new DictRuleConf() { HospCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode, IsEnable = new bool?(false) };
+                    HOME_RULE_CONF = new DictRuleConf() { HospCode = His.Common.His.his.HospitalCode, IsEnable = new bool?(false) };
                 }
             }
             DictRuleConf dictRuleConf1 = HOME_RULE_CONF;
@@ -165,7 +165,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
             // This overrides the value from the config, so the outpatient rules alone are enough
             // to show rules.
             IsShowRule = RuleValidations.Count > 0;
-            string hospitalCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode;
+            string hospitalCode = His.Common.His.his.HospitalCode;
             // A null hospital code gives false.
             ShowSeltInfo = (hospitalCode?.StartsWith("结算类型") ?? false) || (hospitalCode?.StartsWith("330302256308855") ?? false);
         }

@@ -18,13 +18,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     public ICommand CommandCancel
     {
       get => (ICommand) this.GetValue(nameof (CommandCancel));
-      set => this.SetValue((object) value, nameof (CommandCancel));
+      set => this.SetValue(value, nameof (CommandCancel));
     }
 
     public ICommand CommandSubmit
     {
       get => (ICommand) this.GetValue(nameof (CommandSubmit));
-      set => this.SetValue((object) value, nameof (CommandSubmit));
+      set => this.SetValue(value, nameof (CommandSubmit));
     }
 
     public PatientBLHomeListFgmVM()
@@ -67,7 +67,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
       if (actionSubmited == null)
         return;
       // No result model is passed; null only signals that the dialog is done.
-      actionSubmited((ModalViewModel) null);
+      actionSubmited(null);
     }
   }
 }

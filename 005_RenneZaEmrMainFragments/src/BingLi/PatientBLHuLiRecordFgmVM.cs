@@ -432,7 +432,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     Pulse = record.Pulse,
                     Br = record.Br,
                     Bp = record.Bp,
-                    Hr = long.TryParse(record.Hr, out long hr) ? hr : (long?)null,
+                    Hr = long.TryParse(record.Hr, out long hr) ? hr : null,
                     Drink = dietStr,
                     Intake = record.Intake != null ? record.Intake.ToString() : null,
                     Output = record.Output,

@@ -91,7 +91,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         if (bFirst)
                         {
                             LoadFromBase64String(contentText, null, null);
-                            ((HCCustomSection)EmrView.Sections[0]).PageNoFrom = this.PageStart;
+                            EmrView.Sections[0].PageNoFrom = this.PageStart;
                             // The merged documents print on the first one's paper, read from the loaded document.
                             paperInfo = GetPaper();
                             bFirst = false;

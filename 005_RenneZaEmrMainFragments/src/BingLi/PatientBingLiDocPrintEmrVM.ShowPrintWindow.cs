@@ -87,7 +87,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 			switch (docPrintType)
 			{
 			case DocPrintType.ALL:
-				base.EmrView.Print(printerName, (short)1);
+				base.EmrView.Print(printerName, 1);
 				break;
 			case DocPrintType.RANGE:
 			{

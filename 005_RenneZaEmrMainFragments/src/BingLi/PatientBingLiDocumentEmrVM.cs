@@ -526,7 +526,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 // This handler runs on every change but acts only when the active item is a table
                 // with a formula. Any failure, including a missing formula key, ends it silently.
-                var de = ((HCCustomData)((HCCustomSection)_view.ActiveSection).ActiveData).GetActiveItem() as DeTable;
+                var de = _view.ActiveSection.ActiveData.GetActiveItem() as DeTable;
                 if (de is null || string.IsNullOrEmpty(de.Propertys["wd:runtime:formula"]))
                 {
                     return;
@@ -658,13 +658,13 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                 }
             };
-            ((HCView)(_view)).BeginUpdate();
+            _view.BeginUpdate();
             try
             {
             }
             finally
             {
-                ((HCView)(_view)).EndUpdate();
+                _view.EndUpdate();
             }
         }
         /// <summary>

@@ -477,7 +477,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             {
                 if (WdWinUtils.AskYesNo("是否确认删除该数据", "询问") == MessageBoxResult.Yes)
                 {
-                    ((List<dynamic>)ChanChengList).Remove(SelectedChanCheng);
+                    ChanChengList.Remove(SelectedChanCheng);
                     ChanChengList = new List<dynamic>(ChanChengList);
                 }
             }

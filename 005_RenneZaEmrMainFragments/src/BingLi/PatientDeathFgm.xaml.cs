@@ -110,7 +110,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             try
             {
-                var dict = ((IDictionary<string, object>)WorkDriver.ExcuteWork())["contentCtrl"] as IDictionary<string, object>;
+                var dict = WorkDriver.ExcuteWork()["contentCtrl"] as IDictionary<string, object>;
                 var dict2 = NewContext();
                 dict2["objValue"] = dict;
                 MgrInterface.RunWork("SaveObject", dict2);

@@ -67,8 +67,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             SaveCommand = new ActionCommand(OnSaveCommand, 2000);
             DeleteCommand = new ActionCommand(OnDeleteCommand, 500);
             QianZiCommand = new ActionCommand(OnQianZiCommand, 500);
-            EditCommand = new ActionCommand((Action<object>) null, 500);
-            CancelCommand = new ActionCommand((Action<object>) null, 500);
+            EditCommand = new ActionCommand(null, 500);
+            CancelCommand = new ActionCommand(null, 500);
             AddPatientCommand = new ActionCommand(OnAddPatientCommand, 500);
             SavePatientCommand = new ActionCommand(OnSavePatientCommand, 500);
             DeletePatientCommand = new ActionCommand(OnDeletePatientCommand, 500);
@@ -481,7 +481,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             codeDept.Code = 0L;
             codeDept.Name = "全部科室";
             deptList.Insert(0, codeDept);
-            DeptMap = deptList.ToDictionary(t => ((dynamic) t).Code, t => ((dynamic) t).Name);
+            DeptMap = deptList.ToDictionary(t => t.Code, t => t.Name);
             DeptId = His.Common.His.his.DepartmentIdInt;
 
             LoadData();

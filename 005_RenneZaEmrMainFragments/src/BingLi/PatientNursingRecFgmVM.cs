@@ -521,8 +521,8 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // Unsigned records may be signed by anyone. Signed ones only by their signer or, when
             // EmrAllowHuShiZhangQianZi is "1", by a user whose post name contains "护士长".
             if( SelectedHuLi.Rec.SignUserId != null &&
-                ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId != SelectedHuLi.Rec.SignUserId &&
-                !("1".Equals(EmrSystem.EmrAllowHuShiZhangQianZi) && ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PostName.Contains("护士长")) )
+                His.Common.His.his.UserId != SelectedHuLi.Rec.SignUserId &&
+                !("1".Equals(EmrSystem.EmrAllowHuShiZhangQianZi) && His.Common.His.his.PostName.Contains("护士长")) )
             {
                 ShowErrorMsg("只允许对自己的记录进行操作");
                 return;
@@ -555,7 +555,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 return;
             }
             // Deletion is limited to the record's author (UserId), not its signer.
-            if( ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId != SelectedHuLi.Rec.UserId )
+            if(His.Common.His.his.UserId != SelectedHuLi.Rec.UserId )
             {
                 ShowErrorMsg("只允许对自己的记录进行操作");
                 return;
@@ -586,9 +586,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             HuLiInfo.PatientId = PatientId;
             HuLiInfo.OpDate = DateTime.Now;
             // The author fields are overwritten with the current user on every save.
-            HuLiInfo.UserId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-            HuLiInfo.UserName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-            HuLiInfo.HospCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+            HuLiInfo.UserId = His.Common.His.his.UserId;
+            HuLiInfo.UserName = His.Common.His.his.UserName;
+            HuLiInfo.HospCode = His.Common.His.his.HospitalCode;
             HuLiInfo.Content = HuLiInfo.Content ?? "";
 
             // RecData is rebuilt from the form each time, replacing the stored JSON.
@@ -626,7 +626,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             try
             {
             report.LoadTemplate();
-            var userMap = (List<CachedBaseDict>)HisLocalCacheUtil.LoadBaseDict("sex");
+            var userMap = HisLocalCacheUtil.LoadBaseDict("sex");
             var master = userMap.ToDictionary(k => k.Id, v => v.Name);
 
             var zhendUan = await BuildZhenDuan();
@@ -669,7 +669,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             int? ageMonth = PatientInfo.AgeMonth;
             int age = PatientInfo.Age;
 
-            report.SetReportParam("hospital_name", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName);
+            report.SetReportParam("hospital_name", His.Common.His.his.HospitalName);
             report.SetReportParam("ruyuan_date", PatientInfo.RuYuanDate); //入院日期
             report.SetReportParam("kezu", PatientInfo.DeptName); //科室
             report.SetReportParam("p_name", PatientInfo.Name); //姓名

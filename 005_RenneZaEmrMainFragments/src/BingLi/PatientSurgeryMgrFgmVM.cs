@@ -118,7 +118,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             fgm.Model.LoadData();
             // A new record's date defaults to the date of the first listed surgery. With an empty
             // list it stays null.
-            fgm.Model.SurgeryDate = SurgeryList?.Count > 0 ? SurgeryList[0].SurgeryDate : (DateTime?)null;
+            fgm.Model.SurgeryDate = SurgeryList?.Count > 0 ? SurgeryList[0].SurgeryDate : null;
 
             // Nothing is added until the editor is submitted, so cancelling the editor leaves the
             // list and IsChanged untouched.

@@ -435,7 +435,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             }
             // Null when neither option is chosen, so the record can hold "not recorded" as well as
             // yes or no.
-            HuLiInfo.IsTaimoBreak = (IsTaiMoBroke || IsTaiMoNoBroke) ? (bool?)IsTaiMoBroke : null;
+            HuLiInfo.IsTaimoBreak = (IsTaiMoBroke || IsTaiMoNoBroke) ? IsTaiMoBroke : null;
             // Always "+" or "-", never empty, unlike GangMenPaiQi below.
             HuLiInfo.Bleeding = IsBLEEDING ? "+" : "-";
             HuLiInfo.Swelling = IsSWELLING ? "+" : "-";

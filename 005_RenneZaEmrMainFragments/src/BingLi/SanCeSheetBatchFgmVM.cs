@@ -404,7 +404,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     // Hospital day counts from 1 on the admission day. Both dates are cut to
                     // midnight first, so admission on the 8th at 14:00 and Date on the 10th at
                     // 08:00 gives day 3.
-                    temOne.Days = (int)((Date.Date - item.RuYuanDate.Date).Days + 1);
+                    temOne.Days = (Date.Date - item.RuYuanDate.Date).Days + 1;
                     // A row without an Id is sent with 0.
                     temOne.Id = item.Id ?? 0;
                     await PatientTemperatureSheetApi.Save(temOne);

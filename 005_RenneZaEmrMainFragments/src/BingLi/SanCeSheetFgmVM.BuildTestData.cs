@@ -204,7 +204,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // If itf is not a TDataMgrInterface, the cast gives null and the context is built
                 // without works or dictionary ids.
                 global::BribeFen.TDataWork.TDataWorkContext context = NewContext(itf as global::BribeFen.TDataWork.TDataMgrInterface);
-                ((global::BribeFen.TDataWork.ITDataWorker)worker).Run(context);
+                worker.Run(context);
             }
             catch (Exception e)
             {

@@ -134,10 +134,10 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         Dictionary<string, object> keyValues = dtTest.KeyValues;
                         //把新数据传过去，只把空数据替换掉
 
-                        IDictionary<string, object> itemKeyValues = (Dictionary<string, object>)newData.KeyValues;
+                        IDictionary<string, object> itemKeyValues = newData.KeyValues;
                         // A chart value that is non-empty is kept when the new value is empty or
                         // equal. Any other key takes the new value.
-                        foreach (var val in ((Dictionary<string, object>)data.KeyValues)) {
+                        foreach (var val in data.KeyValues) {
                             if (itemKeyValues.ContainsKey(val.Key))
                             {
                                 if (!string.IsNullOrEmpty(itemKeyValues[val.Key]?.ToString()))

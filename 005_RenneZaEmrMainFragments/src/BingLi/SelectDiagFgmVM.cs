@@ -34,7 +34,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         {
             // This is the starting parameter string. Setting ZhenDuanTypeName later replaces it
             // with a different format.
-            ZhenDuanParamsStr = "&xt1=" + ((His.Common.His)His.Common.His.his).HospitalCode + "&xtlx=11";
+            ZhenDuanParamsStr = "&xt1=" + His.Common.His.his.HospitalCode + "&xtlx=11";
             // ToDictionary throws if dictionary Z005 has two entries with the same Id.
             ZhenDuanTypeList = HisLocalCacheUtil.LoadBaseDict("Z005").ToDictionary(i => i.Id, v => v.Name);
         }

@@ -41,14 +41,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     {"['_grp']","emr_birth_health_status"}
                 });
-                this.HealthStatusDatas = healths.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.HealthStatusDatas = healths.ToDictionary(item => item.Id, item => item.Value);
                 //获取国籍
                 var nation = HisLocalCacheUtil.LoadTableData("his_direct_node[dict]", new Dictionary<string, object>()
                 {
                     {"['_grp']","emr_ext_nation"}
                 });
                 // The nation list is keyed by Code, unlike the other lists, which are keyed by Id.
-                var nations = nation.ToDictionary(item => (item as dynamic).Code, item => (item as dynamic).Value);
+                var nations = nation.ToDictionary(item => item.Code, item => item.Value);
 
                 // Remove does nothing if the key is absent. The two indexer assignments below add
                 // the entry, or overwrite it if it already exists.
@@ -59,41 +59,41 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 this.NationDatas = nations;//his_direct_node[dict]
 
                 var nationalitys = HisLocalCacheUtil.LoadGroupData("emr_nationality_type");
-                this.NationalityDatas = nationalitys.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.NationalityDatas = nationalitys.ToDictionary(item => item.Id, item => item.Value);
 
                 var RiskLevels = HisLocalCacheUtil.LoadGroupData("emr_childBirth_riskLevel");
-                this.RiskLevelDatas = RiskLevels.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.RiskLevelDatas = RiskLevels.ToDictionary(item => item.Id, item => item.Value);
 
 
                 var deliveryPlaceTypes = HisLocalCacheUtil.LoadGroupData("emr_childBirth_place");
-                this.DeliveryPlaceTypeDatas = deliveryPlaceTypes.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.DeliveryPlaceTypeDatas = deliveryPlaceTypes.ToDictionary(item => item.Id, item => item.Value);
 
                 var deliveryPlaceExts = HisLocalCacheUtil.LoadGroupData("emr_childBirth_placeExt");
-                this.DeliveryPlaceExtTypeDatas = deliveryPlaceExts.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.DeliveryPlaceExtTypeDatas = deliveryPlaceExts.ToDictionary(item => item.Id, item => item.Value);
 
                 var deliveryModes = HisLocalCacheUtil.LoadGroupData("emr_childBirth_mode");
-                this.DeliveryModeDatas = deliveryModes.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.DeliveryModeDatas = deliveryModes.ToDictionary(item => item.Id, item => item.Value);
 
                 var trueOrfalse = HisLocalCacheUtil.LoadGroupData("dict_his7");
-                this.TrueOrFalseDatas = trueOrfalse.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.TrueOrFalseDatas = trueOrfalse.ToDictionary(item => item.Id, item => item.Value);
 
                 var emptyOrNot = HisLocalCacheUtil.LoadGroupData("emr_childBirth_yesorno");
-                this.EmptyOrNotDatas = emptyOrNot.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.EmptyOrNotDatas = emptyOrNot.ToDictionary(item => item.Id, item => item.Value);
 
                 var BirthResults = HisLocalCacheUtil.LoadGroupData("emr_childBirth_result");
-                this.BirthResultDatas = BirthResults.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.BirthResultDatas = BirthResults.ToDictionary(item => item.Id, item => item.Value);
 
                 var HBsAgs = HisLocalCacheUtil.LoadGroupData("emr_childBirth_HBsAg");
-                this.HBsAgDatas = HBsAgs.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.HBsAgDatas = HBsAgs.ToDictionary(item => item.Id, item => item.Value);
 
                 var HIVs = HisLocalCacheUtil.LoadGroupData("emr_childBirth_HIV");
-                this.HIVDatas = HIVs.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.HIVDatas = HIVs.ToDictionary(item => item.Id, item => item.Value);
 
                 var TPs = HisLocalCacheUtil.LoadGroupData("emr_childBirth_TP");
-                this.TPDatas = TPs.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.TPDatas = TPs.ToDictionary(item => item.Id, item => item.Value);
 
                 var DeliveryCodes = HisLocalCacheUtil.LoadGroupData("emr_delivery_outpatientCode");
-                this.DeliveryCodeDatas = DeliveryCodes.ToDictionary(item => (item as dynamic).Id, item => (item as dynamic).Value);
+                this.DeliveryCodeDatas = DeliveryCodes.ToDictionary(item => item.Id, item => item.Value);
 
 
 
@@ -130,7 +130,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         {
                             // Nationality is set only if that Id also appears in the
                             // emr_nationality_type group loaded above; otherwise it is null.
-                            data.Nationality = (nationalitys.FirstOrDefault(i => (i as dynamic).Id == (nationality[0] as dynamic).Id) as dynamic)?.Id;
+                            data.Nationality = nationalitys.FirstOrDefault(i => i.Id == nationality[0].Id)?.Id;
                         }
                     }
 

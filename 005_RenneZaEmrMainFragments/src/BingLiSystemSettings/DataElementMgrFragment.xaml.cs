@@ -27,7 +27,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
 
         private void DataElementMgrFragment_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            Model.LoadData(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+            Model.LoadData(His.Common.His.his.HospitalCode);
         }
 
         private void TreeViewItem_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
@@ -95,7 +95,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 if (element != null)
                 {
                     //非本医院的的不能修改
-                    if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals(element.HospCode))
+                    if (!His.Common.His.his.HospitalCode.Equals(element.HospCode))
                     {
                         WdWinUtils.Alert("非本院的数据不可修改", "操作错误");
                         return;
@@ -121,7 +121,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 if (type != null)
                 {
                     //非本医院的的不能修改
-                    if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals(type.HospCode))
+                    if (!His.Common.His.his.HospitalCode.Equals(type.HospCode))
                     {
                         WdWinUtils.Alert("不能修改非本医院的数据", "操作错误");
                         return;
@@ -148,7 +148,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if (type != null)
             {
                 //非本医院的的不能修改
-                if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals(Model.SelectedElement.HospCode))
+                if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedElement.HospCode))
                 {
                     WdWinUtils.Alert("不能修改非本医院的数据", "操作错误");
                     return;
@@ -180,7 +180,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             if (type != null)
             {
                 //非本医院的的不能修改
-                if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals(Model.SelectedElement.HospCode))
+                if (!His.Common.His.his.HospitalCode.Equals(Model.SelectedElement.HospCode))
                 {
                     WdWinUtils.Alert("不能修改非本医院的数据数据", "操作错误");
                     return;

@@ -69,7 +69,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // Model
             Model.EmrVM = new WDEmrBaseVM(EmrView);
             // EmrView
-            ((HCEmrView)Model.EmrVM.EmrView).DesignModeEx = true;
+            Model.EmrVM.EmrView.DesignModeEx = true;
             Model.EmrVM.FragmentModal = this;
             Model.LoadData();
         }

@@ -328,7 +328,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 }
                 string base64String = model.GetContent();
                 EmrVM.SetContent(base64String, null, null);
-               ((HC.View.HCView)EmrVM.EmrView).PageNoFormat = SelectedPHFItem.PageFormat.Replace("$(PAGENO)","第 {PAGENO} 页")
+                EmrVM.EmrView.PageNoFormat = SelectedPHFItem.PageFormat.Replace("$(PAGENO)","第 {PAGENO} 页")
                     .Replace("$(PAGECOUNT)","共 {PAGECOUNT} 页");
                 ShowErrorMsg("编辑页眉页脚", IconType.Info);
             }

@@ -79,7 +79,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             try
             {
                 DataList = new List<WDTreeItem>();
-                (await DictCaseArchiveDirApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)).ForEach(AddTreeItem);
+                (await DictCaseArchiveDirApi.List(His.Common.His.his.HospitalCode)).ForEach(AddTreeItem);
                 // The "0" root is built here and never stored, so top-level folders are the rows
                 // whose Pid is 0.
                 WDTreeItem tree = new WDTreeItem() { ID = "0", Name = "全部" };
@@ -143,7 +143,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // a deletable leaf.
             try
             {
-            var cnt= await CaseArchiveApi.CountByDirId(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,long.Parse(SelectedItem.ID));
+            var cnt= await CaseArchiveApi.CountByDirId(His.Common.His.his.HospitalCode,long.Parse(SelectedItem.ID));
             if (cnt>0)
             {
                 this.ShowErrorMsg("已有病历归档到该目录下，不可删除", msgLevel: RenneZa.Common.Constant.IconType.Error);
@@ -194,7 +194,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 data.Pid = long.Parse(this.SelectedItem.PID);
                 data.Name = fgm.Model.Name;
                 data.Remark = fgm.Model.Remark;
-                data.HospCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                data.HospCode = His.Common.His.his.HospitalCode;
                 try
                 {
                     await DictCaseArchiveDirAutoApi.Update(data);
@@ -227,7 +227,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
                 data.Id = 0;
                 data.Name = fgm.Model.Name;
                 data.Remark = fgm.Model.Remark;
-                data.HospCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                data.HospCode = His.Common.His.his.HospitalCode;
                 try
                 {
                     

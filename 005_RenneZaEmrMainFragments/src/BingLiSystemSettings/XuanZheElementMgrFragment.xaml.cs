@@ -23,7 +23,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLiSystemSettings
             // until this call.
             InitializeComponent();
             Model.ModuleId = MODULE_ID;
-            Model.LoadData(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+            Model.LoadData(His.Common.His.his.HospitalCode);
         }
 
         private void TreeViewItem_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)

@@ -271,7 +271,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
             request.AppId = HospitalDipInfo.AppId;
             request.OrgCode = HospitalDipInfo.Code;
             request.QDLSH = qdlsh;
-            request.YLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode.ToString();
+            request.YLJGDM = His.Common.His.his.YBHospitalCode.ToString();
             BelviVexDIPMedicalSettleInfoChargeAgainstResponse response = new DefaultWdDIPClient(HospitalDipInfo.ReqAddr).Execute(request);
             if (!response.Success)
             {

@@ -169,7 +169,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 sexes.Insert(0, all);
                 Sexs = sexes.ToDictionary(k => k.Id, v => v.Name);
 
-                var departments = LocalCachedQuery<CachedDepartment>.New().Where("hospital_code", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).Query();
+                var departments = LocalCachedQuery<CachedDepartment>.New().Where("hospital_code", His.Common.His.his.HospitalCode).Query();
                 departments.Insert(0, new CachedDepartment { Id = -1, Name = "全部" });
                 // The placeholder Id -1 becomes key "", so SelectedKeShi = "" selects 全部.
                 KeShiList = departments.ToDictionary(k => k.Id == -1 ? "" : k.Id.ToString(), v => v.Name);
@@ -190,7 +190,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 bingQingCodeList.Insert(0, all);
                 BingQingDatas = bingQingCodeList.ToDictionary(k => k.Id, v => v.Name);
 
-                OperatorParams = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + ",";
+                OperatorParams = His.Common.His.his.HospitalCode + ",";
 
             }
             catch (Exception e)

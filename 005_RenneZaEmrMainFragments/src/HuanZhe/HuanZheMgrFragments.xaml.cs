@@ -391,7 +391,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 if (index > 0)
                 {
                     var lastChildNode = parent.Children[index - 1];
-                    var lastChildDocNode = lastChildNode as BingLiDocNode;
+                    var lastChildDocNode = lastChildNode;
                     // Both neighbours change: the previous doc gets move-down and this one gets
                     // move-up. The first child never gets move-up.
                     if (lastChildDocNode != null && "doc".Equals(lastChildDocNode.DocType, StringComparison.OrdinalIgnoreCase))
@@ -413,7 +413,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         {
             // Signing records the creator id as signer, while approval records the current user.
             // ShowMenu then refreshes the items.
-            Info.SignUserId = isQianZi ? (long?)CreateUserId : null;
+            Info.SignUserId = isQianZi ? CreateUserId : null;
             IsQianZi = isQianZi;
             ShowMenu();
         }

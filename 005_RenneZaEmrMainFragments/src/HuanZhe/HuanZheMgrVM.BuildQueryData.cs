@@ -183,7 +183,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             // In mode 0 with a this-month filter, any toolbar or advanced range is replaced by the
             // current calendar month. The range runs from the 1st at 00:00:00 to one second before
             // the next month's 1st, which is the last day at 23:59:59.
-            if ((int)Mode == 0)
+            if (Mode == 0)
             {
                 if (PatientFilterType == PatientType.我的本月 || PatientFilterType == PatientType.本科本月)
                 {

@@ -24,7 +24,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
         {
             try
             {
-                List<PatientNursingRecConf> findAll = await PatientNursingRecConfApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                List<PatientNursingRecConf> findAll = await PatientNursingRecConfApi.List(His.Common.His.his.HospitalCode);
                 // Entries with empty Content are dropped. A null result stays null and falls
                 // through to the empty-list branch, so NursingRecConfis is set to a list whenever
                 // the call succeeds.
@@ -67,7 +67,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             }
             // A DoctorId of 0 means the login has no doctor assigned; no query is sent and only a
             // warning is shown.
-            if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorId == 0L)
+            if (His.Common.His.his.DoctorId == 0L)
             {
                 Message = "请先在 ~系统管理~ 客户端的 ~用户管理~ 中 设置相应人员为当前登录人员代表的医生";
                 MessageLevel = IconType.Warning;
@@ -165,7 +165,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                 {
                     string hospCode = patient.Info.HospCode;
                     long id = patient.Info.Id;
-                    long userId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                    long userId = His.Common.His.his.UserId;
                     allMyDocList = await CaseInfoApi.List(hospCode, id, userId.ToString());
                 }
                 else
@@ -189,7 +189,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     {
                         // Only free documents the current user created are shown; the
                         // treatment-sheet node is added just when at least one matches.
-                        if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId == item.CreateUserId)
+                        if (His.Common.His.his.UserId == item.CreateUserId)
                         {
                             info.Children.Add(new BingLiDocNode(item, patient, info, "MDocP"));
                         }
@@ -313,7 +313,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                             Parent = patient,
                             Patient = patient
                         });
-                        if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsSydeLiaWomanChild)
+                        if (His.Common.His.his.IsSydeLiaWomanChild)
                         {
                             patient.Children.Add(new DocTypeNode
                             {

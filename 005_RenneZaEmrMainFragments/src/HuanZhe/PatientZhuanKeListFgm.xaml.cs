@@ -61,7 +61,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
             try
             {
                 WaitMessage = "正在加载转科科室列表，请稍后...";
-                List<CachedDepartment> list = new List<CachedDepartment>(((List<dynamic>)HisLocalCacheUtil.DeptDatasByAttr("ZhuanKe")).Select(dept => new CachedDepartment { Id = dept.Id, Name = dept.Name }));
+                List<CachedDepartment> list = new List<CachedDepartment>(HisLocalCacheUtil.DeptDatasByAttr("ZhuanKe").Select(dept => new CachedDepartment { Id = dept.Id, Name = dept.Name }));
                 // With no departments, DataList is left as it was and the return still runs the
                 // finally block.
                 if (list == null || list.Any() == false)

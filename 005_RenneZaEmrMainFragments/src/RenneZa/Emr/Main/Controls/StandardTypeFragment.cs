@@ -24,7 +24,7 @@ namespace RenneZa.Emr.Main.Controls
         }
         private async Task<TreeDialogFragment> CreateDialog(Action<ModalViewModel> OnReturn, string pId = "0")
         {
-            var list = await DictCaseStandardApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, null);
+            var list = await DictCaseStandardApi.List(His.Common.His.his.HospitalCode, null);
             // A null or empty list throws before any page or dialog is created, so both Show and
             // ShowDialog pass this exception to their caller.
             if (list == null || list.Count == 0)

@@ -30,7 +30,7 @@ namespace RenneZa.Emr.Main.Dao
             // A null load leaves the cache null, so the next call retries. Duplicate ids make
             // ToDictionary throw.
             if (_DoctorMap == null)
-                _DoctorMap = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)?.ToDictionary<CachedDoctor, object, object>(k => k.Id, v => v.Name);
+                _DoctorMap = HisLocalCacheUtil.LoadDoctorList(His.Common.His.his.HospitalCode)?.ToDictionary<CachedDoctor, object, object>(k => k.Id, v => v.Name);
             DoctorMap = _DoctorMap;
         }
         #endregion

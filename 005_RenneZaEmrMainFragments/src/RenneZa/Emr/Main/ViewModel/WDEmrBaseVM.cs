@@ -957,7 +957,7 @@ namespace RenneZa.Emr.Main.ViewModel
             }
             else if (width < 1)
             {
-                width *= (double)data.Width;
+                width *= data.Width;
             }
 
             return new DeTable(data, rowCount, columnCount, width < 0 ? data.Width : (int)width);
