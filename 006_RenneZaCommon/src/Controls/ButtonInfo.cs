@@ -13,7 +13,7 @@ namespace RenneZa.Common.Controls
 	{
 		public static readonly DependencyProperty IsDefaultButtonProperty = DependencyProperty.Register("IsDefaultButton", typeof(bool), typeof(ButtonInfoBase), new PropertyMetadata(false));
 
-		public static readonly DependencyProperty ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(ButtonInfoBase), new PropertyMetadata((PropertyChangedCallback)null));
+		public static readonly DependencyProperty ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(ButtonInfoBase), new PropertyMetadata(null));
 
 		public static readonly DependencyProperty MarginProperty = DependencyProperty.Register("Margin", typeof(Thickness), typeof(ButtonInfoBase), new PropertyMetadata(new Thickness(1.0)));
 
@@ -64,11 +64,11 @@ namespace RenneZa.Common.Controls
 		/// The type is nullable, so an unset icon reads as null rather than as the first enum
 		/// member.
 		/// </summary>
-		public static readonly DependencyProperty GlyphKindProperty = DependencyProperty.Register("GlyphKind", typeof(GlyphKind?), typeof(ButtonInfo), new PropertyMetadata((PropertyChangedCallback)null));
+		public static readonly DependencyProperty GlyphKindProperty = DependencyProperty.Register("GlyphKind", typeof(GlyphKind?), typeof(ButtonInfo), new PropertyMetadata(null));
 
-		public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(ButtonInfo), new PropertyMetadata((PropertyChangedCallback)null));
+		public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(ButtonInfo), new PropertyMetadata(null));
 
-		public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ButtonInfo), new PropertyMetadata((PropertyChangedCallback)null));
+		public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ButtonInfo), new PropertyMetadata(null));
 
 		/// <summary>
 		/// Defaults to 20. The registered name strings must match the property names for bindings

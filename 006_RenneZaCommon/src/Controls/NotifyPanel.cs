@@ -177,7 +177,7 @@ namespace RenneZa.Common.Controls
             var last = ActualHeight;
             for (var i = 0; i < Children.Count; i++)
             {
-                var child = ((UIElement)Children[i]) as NotifyItem;
+                var child = Children[i] as NotifyItem;
                 var animation = new DoubleAnimation
                 {
                     To = last - ItemSpacing - child.ActualHeight,

@@ -33,7 +33,7 @@ namespace RenneZa.Common.Controls
         /// and need it to notify bindings.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = "") { ((PropertyChangedEventHandler)PropertyChanged)?.Invoke(this, new PropertyChangedEventArgs(propertyName)); }
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = "") { PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName)); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)

@@ -35,7 +35,7 @@ namespace RenneZa.Common.Controls
         public string WaitMessage { get { return (string)GetValue(WaitMessageProperty); } set { SetValue(WaitMessageProperty, value); } }
         public string CompanyName { get { return ((string)(GetValue(CompanyNameProperty))); } set { SetValue(CompanyNameProperty, value); } }
         public string ApplicationName { get { return ((string)(GetValue(ApplicationNameProperty))); } set { SetValue(ApplicationNameProperty, value); } }
-        public object Icon { get { return ((object)(GetValue(IconProperty))); } set { SetValue(IconProperty, value); } }
+        public object Icon { get { return GetValue(IconProperty); } set { SetValue(IconProperty, value); } }
 
         public static readonly DependencyProperty WaitMessageProperty;
         public static readonly DependencyProperty CompanyNameProperty;

@@ -39,7 +39,7 @@ namespace RenneZa.Common.Fragments
 
             if (ViewModel != null)
             {
-                Model = ViewModel as ModalViewModel;
+                Model = ViewModel;
             
             }
            

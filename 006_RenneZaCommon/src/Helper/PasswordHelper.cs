@@ -64,7 +64,7 @@ namespace RenneZa.Common.Helper
             passwordBox.PasswordChanged -= PasswordChanged;
 
             // When the change came from the box itself, skip writing it back to the box.
-            if (!(bool)GetIsUpdating(passwordBox))
+            if (!GetIsUpdating(passwordBox))
             {
                 passwordBox.Password = (string)e.NewValue;
             }

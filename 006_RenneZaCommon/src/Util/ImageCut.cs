@@ -206,9 +206,9 @@ namespace RenneZa.Common.Util
                     int ii = 3 * j;
                     // GDI+ stores 24bpp pixels as B, G, R, so +2 is red and +0 is blue. Pure red
                     // (255,0,0) gives 76.245, which is truncated to 76.
-                    byte temp = (byte)((double)grayValues[i * srcBmData.Stride + ii + 2] * 0.299 +
-                        (double)grayValues[i * srcBmData.Stride + ii + 1] * 0.587 +
-                        (double)grayValues[i * srcBmData.Stride + ii] * 0.114);
+                    byte temp = (byte)(grayValues[i * srcBmData.Stride + ii + 2] * 0.299 +
+                        grayValues[i * srcBmData.Stride + ii + 1] * 0.587 +
+                        grayValues[i * srcBmData.Stride + ii] * 0.114);
                     // The 8bpp rows have their own stride. For example, width 5 gives a stride of
                     // 8.
                     dsrValues[i * dstBmData.Stride + j] = temp;
@@ -265,9 +265,9 @@ namespace RenneZa.Common.Util
                 for (int j = 0; j < w; j++)
                 {
                     int ii = 3 * j;
-                    byte temp = (byte)((double)grayValues[i * srcBmData.Stride + ii + 2] * 0.299 +
-                        (double)grayValues[i * srcBmData.Stride + ii + 1] * 0.587 +
-                        (double)grayValues[i * srcBmData.Stride + ii] * 0.114);
+                    byte temp = (byte)(grayValues[i * srcBmData.Stride + ii + 2] * 0.299 +
+                        grayValues[i * srcBmData.Stride + ii + 1] * 0.587 +
+                        grayValues[i * srcBmData.Stride + ii] * 0.114);
                     // Luminance strictly below the threshold becomes black, and equal or above
                     // becomes white. A threshold of 0 gives an all-white image.
                     if (temp < value)

@@ -115,7 +115,7 @@ namespace RenneZa.Common.Util
         {
             if (obj == null || obj is DBNull)
                 return null;
-            return int.TryParse(obj.ToString(), out int result) ? result : (int?)null;
+            return int.TryParse(obj.ToString(), out int result) ? result : null;
         }
         /// <summary>
         /// 转long类型

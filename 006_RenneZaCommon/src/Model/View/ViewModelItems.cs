@@ -50,7 +50,7 @@ namespace RenneZa.Common.Model.View
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (T)GetValue(); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { SetValue((object)value); }
+            private set { SetValue(value); }
         }
         /// <summary>
         /// Items : 项目集合.
