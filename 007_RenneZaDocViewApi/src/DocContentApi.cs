@@ -41,11 +41,11 @@ templateId.GetValueOrDefault(), asyncResult);
 				string fileId = ZippedFileId(asyncResult);
 				if (fileId != null)
 				{
-					string content =(string)(await DocApiCommon.FileApi(ParentModule).DownloadDocFile(fileId));
+					string content = await DocApiCommon.FileApi(ParentModule).DownloadDocFile(fileId);
 					asyncResult.content = content;
 				}
 			}
-			return (object)asyncResult;
+			return asyncResult;
         }
 
 		// The save (DocInfoApi) keeps only an empty marker in content, with isZip 1 and the uploaded
