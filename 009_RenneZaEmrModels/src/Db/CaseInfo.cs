@@ -24,7 +24,7 @@ namespace RenneZa.Emr.Models.Db
             // property in this class.
             get
             {
-                return (Int64)GetLong("PatientId");
+                return GetLong("PatientId");
             }
             set
             {
