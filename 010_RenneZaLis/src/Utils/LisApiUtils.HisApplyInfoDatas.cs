@@ -127,7 +127,7 @@ namespace RenneZa.Lis.Utils
                 crmSR.Add("parse", "wd_his", false);
                 // Both "hospitalcode" and "hospitalCode" are sent, and their values come from
                 // different sources.
-                crmSR.Add("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, false);
+                crmSR.Add("hospitalCode", His.Common.His.his.HospitalCode, false);
                 // Any exception from the CRM call is swallowed, so the hospital-system result is
                 // returned unchanged.
                 try

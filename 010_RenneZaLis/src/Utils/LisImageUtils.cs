@@ -249,15 +249,15 @@ namespace RenneZa.Lis.Utils
                 }
 
                 //上面6行字
-                g.DrawString("靶值：" + sampleProject.TargetValue, new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(3 * daySpace + xStart), 5f));
+                g.DrawString("靶值：" + sampleProject.TargetValue, new Font("微软雅黑", 12f), Brushes.Black, new PointF(3 * daySpace + xStart, 5f));
                 // Header columns sit 3, 13 and 23 day spaces from the axis: x=90, 290 and 490 when
                 // daySpace is 20.
-                g.DrawString("标准差：" + sampleProject.StandardDeviation, new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(13 * daySpace + xStart), 5f));
-                g.DrawString("CCV：" + sampleProject.Ccv, new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(23 * daySpace + xStart), 5f));
+                g.DrawString("标准差：" + sampleProject.StandardDeviation, new Font("微软雅黑", 12f), Brushes.Black, new PointF(13 * daySpace + xStart, 5f));
+                g.DrawString("CCV：" + sampleProject.Ccv, new Font("微软雅黑", 12f), Brushes.Black, new PointF(23 * daySpace + xStart, 5f));
 
-                g.DrawString("质控品：" + sampleInfo.QualityControlName + "@批次：" + sampleInfo.Batch + "#", new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(3 * daySpace + xStart), 30f));
-                g.DrawString("月份：" + month, new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(13 * daySpace + xStart), 30f));
-                g.DrawString("设备：" + equipName, new Font("微软雅黑", 12f), Brushes.Black, new PointF((float)(23 * daySpace + xStart), 30f));
+                g.DrawString("质控品：" + sampleInfo.QualityControlName + "@批次：" + sampleInfo.Batch + "#", new Font("微软雅黑", 12f), Brushes.Black, new PointF(3 * daySpace + xStart, 30f));
+                g.DrawString("月份：" + month, new Font("微软雅黑", 12f), Brushes.Black, new PointF(13 * daySpace + xStart, 30f));
+                g.DrawString("设备：" + equipName, new Font("微软雅黑", 12f), Brushes.Black, new PointF(23 * daySpace + xStart, 30f));
 
                 //销毁
                 pen.Dispose();

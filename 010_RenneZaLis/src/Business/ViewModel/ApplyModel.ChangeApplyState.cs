@@ -157,7 +157,7 @@ namespace RenneZa.Lis.Business.ViewModel
                             }
                         }
                       
-                            bool res = await LisApiUtils.ChangeApplyInfo(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalYjCode, code, state, ApplyBillModel.ApplyInfo.Id, matchInterfaceCodes, isCrm, ApplyBillModel.ApplyInfo.SourceCode);
+                            bool res = await LisApiUtils.ChangeApplyInfo(His.Common.His.his.HospitalYjCode, code, state, ApplyBillModel.ApplyInfo.Id, matchInterfaceCodes, isCrm, ApplyBillModel.ApplyInfo.SourceCode);
                     }
                     catch (Exception ex)
                     {
@@ -248,7 +248,7 @@ namespace RenneZa.Lis.Business.ViewModel
                     {
                         // An auditing doctor is recorded only when the resulting state is 5; any
                         // other result clears it.
-                        applyBill.AuditDocId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorIdString;
+                        applyBill.AuditDocId = His.Common.His.his.DoctorIdString;
                     }
                     else
                     {

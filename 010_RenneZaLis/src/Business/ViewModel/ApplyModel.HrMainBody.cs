@@ -372,8 +372,8 @@ namespace RenneZa.Lis.Business.ViewModel
             });
             var matches = HospitalEquipGroups;
             string code = applyInfo.Source.ApplyCode;
-            IDictionary<string, object> row = new ExpandoObject() as IDictionary<string, object>;
-            IDictionary<string, object> data = new ExpandoObject() as IDictionary<string, object>;
+            IDictionary<string, object> row = new ExpandoObject();
+            IDictionary<string, object> data = new ExpandoObject();
             // Only a non-blank ApplyCode is added.
             if (code.Trim().Length > 0)
             {
@@ -386,7 +386,7 @@ namespace RenneZa.Lis.Business.ViewModel
                 {
                     if (testProject.DbEquipProjects != null && testProject.DbEquipProjects.Count > 0)
                     {
-                        IDictionary<string, object> catadata = new ExpandoObject() as IDictionary<string, object>;
+                        IDictionary<string, object> catadata = new ExpandoObject();
                         var subs = applyInfo.ApplyCalcProjects;
                         if (subs != null)
                         {
@@ -401,7 +401,7 @@ namespace RenneZa.Lis.Business.ViewModel
                                     var test = subs.FirstOrDefault(s => testItem.ProjectId.Equals(s.ApplyTestItemInfoId));
                                     if (test != null)
                                     {
-                                        IDictionary<string, object> itemdata = new ExpandoObject() as IDictionary<string, object>;
+                                        IDictionary<string, object> itemdata = new ExpandoObject();
                                         itemdata["收费项目"] = testItem.ProjectId;
                                         itemdata["医院报告项ID"] = test.HospitalTestProjectInfoId;
                                         itemdata["有无符号"] = test.SignType;
@@ -456,11 +456,11 @@ namespace RenneZa.Lis.Business.ViewModel
                 }
             }
             row["_体检驱动集合"] = data;
-            IDictionary<string, object> rowItem = new ExpandoObject() as IDictionary<string, object>;
+            IDictionary<string, object> rowItem = new ExpandoObject();
             // The upload payload is a one-element array: [ { "RowItem": { <ApplyNo>: { "收费扩展项目":
             // <ApplyCode, only if not blank>, "_体检驱动集合": { ... } } } } ].
             rowItem[applyInfo.ApplyNo] = row;
-            IDictionary<string, object> rowItemx = new ExpandoObject() as IDictionary<string, object>;
+            IDictionary<string, object> rowItemx = new ExpandoObject();
             rowItemx["RowItem"] = rowItem;
             resultArray.Add(rowItemx);
             var json = JsonConvert.SerializeObject(resultArray);

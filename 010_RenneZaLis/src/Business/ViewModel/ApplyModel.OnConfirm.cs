@@ -147,7 +147,7 @@ namespace RenneZa.Lis.Business.ViewModel
 												ItemCode = compare.ThirdPartyCode,
 												ChannelCode = project.ChannelName,
 												ItemName = project.ProjectName,
-												ValueType = ((int)project.ResultType).ToString(),
+												ValueType = project.ResultType.ToString(),
 												ValueRange = project.ValueRange,
 												Value = project.ResultValue,
 												Unit = project.Unit,

@@ -339,7 +339,7 @@ namespace RenneZa.Lis.Business.ViewModel
             {
                 // A page index that is not a boxed int, such as "" from the card scan, becomes
                 // page 0.
-                PageIndex = (int)((pageIndex as int?) ?? 0);
+                PageIndex = (pageIndex as int?) ?? 0;
                 // Both bounds are cut to midnight of their day, so the end bound is the start of
                 // the end date.
                 string  startTime = DateTimeUtil.DateFormatString(FilterBeginDate, "yyyy-MM-dd 00:00:00");

@@ -307,7 +307,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             // A non-empty hospital code switches the whole screen to hospital equipment. Every
             // later load, add and save branches on this flag.
-            IsHospital = !((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals("");
+            IsHospital = !His.Common.His.his.HospitalCode.Equals("");
 
             try
             {

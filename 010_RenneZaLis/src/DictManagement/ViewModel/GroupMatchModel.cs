@@ -325,7 +325,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             try
             {
-                var respEntity = await LisApiUtils.GroupOutDatas(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                var respEntity = await LisApiUtils.GroupOutDatas(His.Common.His.his.HospitalCode);
                 var datas = respEntity.List<ExpandoObject>("datas", true);
                 this.OutGroupDatas = new List<object>(datas);
             }

@@ -277,7 +277,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         internal void InitDatas()
         {
             // Only the hospital with code "9999" is treated as super admin.
-            IsSuperAdmin = ((His.Common.His)His.Common.His.his).HospitalCode.Equals("9999");
+            IsSuperAdmin = His.Common.His.his.HospitalCode.Equals("9999");
             SendTypeInit(null);
             CommandReload = new ActionCommand(SendTypeInit, 500);
             CommandSave = new ActionCommand(ExamTypeSave, 500);

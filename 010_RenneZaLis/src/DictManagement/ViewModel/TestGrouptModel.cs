@@ -400,7 +400,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Loading?.Show();
                 // The user is a super admin only when the current hospital code equals this fixed
                 // code. A failed cast or a null code throws, and the catch below handles it.
-                IsSuperAdmin = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals("8888");
+                IsSuperAdmin = His.Common.His.his.HospitalCode.Equals("8888");
 
                 List<WdDict> wdDicts = await LisApiUtils.WdDictDatas(LisConstant.DICT_CODE_VALID_FLAG);
                 // ToDictionary throws on a duplicate key. A null list leaves the property null.

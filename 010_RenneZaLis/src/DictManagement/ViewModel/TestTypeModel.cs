@@ -301,7 +301,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             // IsSuperAdmin must be set before TestTypeInit runs, because loading only merges the
             // hospital's own list when it is false.
-            IsSuperAdmin = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.Equals( _s(15174) );
+            IsSuperAdmin = His.Common.His.his.HospitalCode.Equals( _s(15174) );
             //查询检验类型列表
             TestTypeInit(null);
             CommandReload = new ActionCommand(TestTypeInit,500);

@@ -22,8 +22,8 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The fragment is assigned before InitDatas, so the model already holds its host when
       // loading begins.
-      this.Model.fragment = (Fragment) this;
-      ((ViewModelModule) this.Model).Title = UtilEx.GetControlStringValue("BaseGroupFragment", "Title", "");
+      this.Model.fragment = this;
+            Model.Title = UtilEx.GetControlStringValue("BaseGroupFragment", "Title", "");
       this.Model.InitDatas();
     }
   }

@@ -24,7 +24,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The model is given both the equipment id and this fragment in one call, and only after the
       // base load handler has run.
-      this.Model.InitDatas(this.equipmentId, (Fragment) this);
+      this.Model.InitDatas(this.equipmentId, this);
     }
 
     protected override void OnCommandSubmit(object obj)

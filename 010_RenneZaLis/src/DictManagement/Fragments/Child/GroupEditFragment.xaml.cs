@@ -26,7 +26,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
       base.OnFragmentLoaded(sender, e);
       // The fragment is assigned before InitDatas, so the model holds its host before it reads the
       // group.
-      this.Model.fragment = (Fragment) this;
+      this.Model.fragment = this;
       this.Model.InitDatas(this.groupModel);
     }
 

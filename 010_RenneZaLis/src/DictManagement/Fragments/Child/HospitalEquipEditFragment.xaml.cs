@@ -17,7 +17,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
     {
       this.InitializeComponent();
       this.Model.HospitalEquipModel = model;
-      this.Model.fragment = (Fragment) this;
+      this.Model.fragment = this;
     }
 
     protected override void OnCommandSubmit(object obj)

@@ -40,7 +40,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
     protected override void OnFragmentLoaded(object sender, RoutedEventArgs e)
     {
       base.OnFragmentLoaded(sender, e);
-      this.Model.fragment = (Fragment) this;
+      this.Model.fragment = this;
     }
 
     protected override void OnCommandSubmit(object obj)

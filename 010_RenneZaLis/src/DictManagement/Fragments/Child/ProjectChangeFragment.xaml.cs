@@ -29,7 +29,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.Child
     {
       base.OnFragmentLoaded(sender, e);
       // The fragment is assigned on load for both constructors.
-      this.Model.fragment = (Fragment) this;
+      this.Model.fragment = this;
     }
 
     protected override void OnCommandSubmit(object obj)

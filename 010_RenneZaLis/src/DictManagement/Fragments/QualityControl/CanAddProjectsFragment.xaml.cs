@@ -29,7 +29,7 @@ namespace RenneZa.Lis.DictManagement.Fragments.QualityControl
         {
             base.OnFragmentLoaded(sender, e);
             Model.fragment = this;
-            ((ViewModelModule)Model).Title = "项目信息";
+            Model.Title = "项目信息";
             Model.InitDatas();
         }
         
