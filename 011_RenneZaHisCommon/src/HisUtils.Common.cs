@@ -76,45 +76,45 @@ namespace RenneZa.His.Common
 		{
 			var p = new Dictionary<string, Object>();
 
-			p.Add("m_0", ((ZyRegisterInfo)dr).EnterTime?.ToString( "yyyy-MM-dd" ));
+			p.Add("m_0", dr.EnterTime?.ToString( "yyyy-MM-dd" ));
             // EnterTime must be set, because a null date string makes the parse throw.
-            var d1 = DateTime.Parse(((ZyRegisterInfo)dr).EnterTime?.ToString("yyyy-MM-dd"));
+            var d1 = DateTime.Parse(dr.EnterTime?.ToString("yyyy-MM-dd"));
             // A patient not yet discharged is counted up to the passed dateTime, and m_1 stays
             // empty.
-            var d2 = !((ZyRegisterInfo)dr).LeaveTime.HasValue ? dateTime : DateTime.Parse(Convert.ToDateTime(((ZyRegisterInfo)dr).LeaveTime).ToString("yyyy-MM-dd"));
-            if (((ZyRegisterInfo)dr).LeaveTime.HasValue)
+            var d2 = !dr.LeaveTime.HasValue ? dateTime : DateTime.Parse(Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd"));
+            if (dr.LeaveTime.HasValue)
             {
-				p.Add("m_1", Convert.ToDateTime(((ZyRegisterInfo)dr).LeaveTime).ToString("yyyy-MM-dd"));
+				p.Add("m_1", Convert.ToDateTime(dr.LeaveTime).ToString("yyyy-MM-dd"));
 			}
             else { p.Add("m_1", ""); }
             p.Add("m_2", DaySpanUtils.BuildRuYuanDays(d1,d2));
-			p.Add("m_3", ((ZyRegisterInfo)dr).Name.ToString());
-            p.Add("m_4", HisUtils.FindDeptName(((ZyRegisterInfo)dr).EnterDeptId));
-			p.Add("m_5", ((ZyRegisterInfo)dr).YiLiaoIdNo);
-			p.Add("m_6", HisUtils.FindMedicalTypeName(((ZyRegisterInfo)dr).MedicalTypeCode.HasValue?((ZyRegisterInfo)dr).MedicalTypeCode.GetValueOrDefault().ToString():null));
-			p.Add("m_7", ((ZyRegisterInfo)dr).BedNo);
-			p.Add("m_8", ((ZyRegisterInfo)dr).RegisterId);
+			p.Add("m_3", dr.Name.ToString());
+            p.Add("m_4", HisUtils.FindDeptName(dr.EnterDeptId));
+			p.Add("m_5", dr.YiLiaoIdNo);
+			p.Add("m_6", HisUtils.FindMedicalTypeName(dr.MedicalTypeCode.HasValue? dr.MedicalTypeCode.GetValueOrDefault().ToString():null));
+			p.Add("m_7", dr.BedNo);
+			p.Add("m_8", dr.RegisterId);
 			// Holds the same insurance type name as m_6.
-			p.Add("m_9", HisUtils.FindMedicalTypeName(((ZyRegisterInfo)dr).MedicalTypeCode.HasValue?((ZyRegisterInfo)dr).MedicalTypeCode.GetValueOrDefault().ToString():null));
-			p.Add("m_10", ((ZyRegisterInfo)dr).Address);
+			p.Add("m_9", HisUtils.FindMedicalTypeName(dr.MedicalTypeCode.HasValue? dr.MedicalTypeCode.GetValueOrDefault().ToString():null));
+			p.Add("m_10", dr.Address);
 			// The discharge diagnosis wins. The admission diagnosis is only used while no
 			// discharge diagnosis is recorded.
-			if (string.IsNullOrEmpty(((ZyRegisterInfo)dr).LeaveDiagName))
+			if (string.IsNullOrEmpty(dr.LeaveDiagName))
 			{
-				p.Add("m_11", ((ZyRegisterInfo)dr).EnterDiagName);
+				p.Add("m_11", dr.EnterDiagName);
 			}
 			else
 			{
-				p.Add("m_11", ((ZyRegisterInfo)dr).LeaveDiagName);
+				p.Add("m_11", dr.LeaveDiagName);
 			}
             p.Add("m_12", His.his.UserName);
 			// The indexer overwrites, but Add throws on a duplicate key, so every key passed to
 			// Add must be unique.
-			p["m_13"] = ((ZyRegisterInfo)dr).IdNo;
-			p["m_14"] = ((ZyRegisterInfo)dr).Deposit;
+			p["m_13"] = dr.IdNo;
+			p["m_14"] = dr.Deposit;
 
 			// The raw nullable admission time, not the formatted string used for m_0.
-			p.Add("m_back_hr", ((ZyRegisterInfo)dr).EnterTime);
+			p.Add("m_back_hr", dr.EnterTime);
 			p.Add("m_back_ps", "");
 
 			return p;
@@ -125,7 +125,7 @@ namespace RenneZa.His.Common
 		 */
 		public static string FindMedicalTypeName( string id )
 		{
-			return (string) ( (dynamic)HisLocalCacheUtil.HospitalYiBaoDatas()?.Find(( dict) => ( (dynamic)dict ).Code == id ) )?.Name?.ToString();
+			return (string) (HisLocalCacheUtil.HospitalYiBaoDatas()?.Find((dict) => dict.Code == id))?.Name?.ToString();
 		}
 
 		/*
@@ -232,24 +232,24 @@ namespace RenneZa.His.Common
 				if (signInfoDoc == null)
 				    return null;
 
-				var filePathOld = (string)((dynamic)signInfoDoc).FileOldName;
+				var filePathOld = (string)signInfoDoc.FileOldName;
 
 				var historyPaths = new List<string>();
 				historyPaths.Add(filePathOld);
 				// HistorySignPaths must not be null, because AddRange throws on null.
-				historyPaths.AddRange(((dynamic)signInfoDoc).HistorySignPaths as IEnumerable<string>);
+				historyPaths.AddRange(signInfoDoc.HistorySignPaths as IEnumerable<string>);
 
 				await wspHttpUtil.GetValidSignPath(historyPaths);
 				// Only here is the image saved and the session maps updated. Without isSave the
 				// path is returned all the same.
 				if (isSave)
 				{
-					var imageBytes = await wspHttpUtil.GetValidSignPath( historyPaths, Utils.ExeLocation().Replace( "CDSS", "RenneZa_HIS_UI_v3" ) + HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH) + ( (dynamic)signInfoDoc ).HashedFileName );
-					HisSession.DoctorQmImageUpdateTime[userId] = ( (dynamic)signInfoDoc ).CheckDate;
+					var imageBytes = await wspHttpUtil.GetValidSignPath( historyPaths, Utils.ExeLocation().Replace( "CDSS", "RenneZa_HIS_UI_v3" ) + HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH) + signInfoDoc.HashedFileName );
+					HisSession.DoctorQmImageUpdateTime[userId] = signInfoDoc.CheckDate;
 					HisSession.DoctorQmImageInfo[userId] = signInfoDoc;
 				}
 
-				return Utils.ExeLocation().Replace( "CDSS", "RenneZa_HIS_UI_v3" ) + HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH) + ( (dynamic)signInfoDoc ).HashedFileName;
+				return Utils.ExeLocation().Replace( "CDSS", "RenneZa_HIS_UI_v3" ) + HisParamUtil.GetSystemParam(HisParamUtil._HIS_SJQM_PATH) + signInfoDoc.HashedFileName;
 			}
 			catch ( Exception e )
 			{

@@ -18,7 +18,7 @@ namespace RenneZa.His.Common.Api
         {
 
             ReqV2 request = new ReqV2();
-            ((ServiceRequestV2)request).Api(Text.GyInfectiousDisease_List)
+            request.Api(Text.GyInfectiousDisease_List)
                 .Json()
                 .AddDataValues(queryData)
                 .Add(Text.size, size)

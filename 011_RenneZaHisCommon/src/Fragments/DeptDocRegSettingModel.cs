@@ -138,7 +138,7 @@ namespace RenneZa.His.Common.Fragments
                 // Keys are ID strings so they match DeptCode, which is also set from
                 // ID.ToString().
                 DepartmentDatas = departs.ToDictionary<object, object, object>(k => (k as dynamic).ID.ToString(), v => (v as dynamic).DEPT_NAME);
-                DeptCode = (departs[0] as dynamic).ID.ToString();
+                DeptCode = departs[0].ID.ToString();
             }
             doctorDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Doctor_Info);
             // IsInited must be set before this load, because the ScheduleMonth and DeptCode

@@ -90,7 +90,7 @@ public class DeptScheduleViewModel : ListViewModel<ExpandoObject>
             // Maps department CODE to its Type. ToDictionary throws ArgumentException on duplicate
             // codes.
             DepartmentDatas = deptList.ToDictionary<object, object, object>(k => ((dynamic)k).CODE.ToString(), v => ((dynamic)v).Type);
-            DeptCode = ((dynamic)deptList[0]).CODE.ToString();
+            DeptCode = deptList[0].CODE.ToString();
         }
         // The ScheduleMonth and DeptCode setters above return early while IsInited is false, so
         // the only load during init is the one at the end.

@@ -62,7 +62,7 @@ namespace RenneZa.His.Common.Fragments
                 UserParams = his.HospitalCode + ":" + CloudCloseUtil.READ_SECRET;
                 var doctorMapList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Doctor_Info, null, "");
                 // Keyed by user ID string; a duplicate ID throws here and ends initialisation.
-                DoctorMap = doctorMapList.ToDictionary(k => (k as dynamic).用户ID.ToString(), v => (v as dynamic).姓名);
+                DoctorMap = doctorMapList.ToDictionary(k => k.用户ID.ToString(), v => v.姓名);
 
                 List<GyDictYzType> yzTypes = await ServiceRequestV2.Get("/basicinfo/InpDoctInfoLoad").Arg("P_CODE", "0010").RequestList<GyDictYzType>("");
                 YzTypeMap = yzTypes.ToDictionary(k => (object)k.ItemCode, v => (object)v.ItemName);

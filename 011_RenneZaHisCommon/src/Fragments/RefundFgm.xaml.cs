@@ -25,7 +25,7 @@ namespace RenneZa.His.Common.Fragments
         {
             InitializeComponent();
 
-            ((ViewModelModule)Model).Title = "退费申请";
+            Model.Title = "退费申请";
         }
         
         public RefundFgm(string remark, string payType, int type = 0) : this()

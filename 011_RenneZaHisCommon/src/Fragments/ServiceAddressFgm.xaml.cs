@@ -44,7 +44,7 @@ namespace RenneZa.His.Common.Fragments
                 config.GroupIds = address.GroupIds;
 
 
-            (config as AppConfigModel).Save(true);
+            config.Save(true);
 
             var exeName = "";
 

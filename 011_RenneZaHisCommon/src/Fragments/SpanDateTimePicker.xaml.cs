@@ -121,7 +121,7 @@ namespace RenneZa.His.Common.Fragments
             }
             set
             {
-                SetValue(BeginTimeProperty, (object)value);
+                SetValue(BeginTimeProperty, value);
             }
         }
 
@@ -143,7 +143,7 @@ namespace RenneZa.His.Common.Fragments
                 if (value.HasValue && this.Mode == SpanDateTimePickerType.Date)
                 {
                     displayDate = value == null
-                                 ? (DateTime?)null
+                                 ? null
                                  : ((DateTime)value).Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                 }
                 SetValue(EndTimeProperty, displayDate);

@@ -61,7 +61,7 @@ namespace RenneZa.His.Common.Helper
 
         private void FillDataNotStop(DataTable dt)
         {
-            FillData((IGridppReport)Report, dt);
+            FillData(Report, dt);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace RenneZa.His.Common.Helper
             {
                 foreach (var child in childReportData)
                 {
-                    if (child.Value is DataTable table) printHelper.FillData((IGridppReport)printHelper.GetChildReport(child.Key), table);
+                    if (child.Value is DataTable table) printHelper.FillData(printHelper.GetChildReport(child.Key), table);
                 }
             }
             if (!string.IsNullOrEmpty(printerName)) printHelper.Report.Printer.PrinterName = printerName;

@@ -577,7 +577,7 @@ namespace RenneZa.His.Common.Helper
                 if (childReportData != null)
                 {
                     var subReport = Report.ControlByName(childReportName)?.AsSubReport.Report;
-                    FillData((IGridppReport)subReport, childReportData);
+                    FillData(subReport, childReportData);
                 }
             }
         }
@@ -687,7 +687,7 @@ namespace RenneZa.His.Common.Helper
             {
                 if (dt != null)
                 {
-                    FillData((IGridppReport)GetChildReport(childReportName), dt);
+                    FillData(GetChildReport(childReportName), dt);
                 }
             }
         }
@@ -730,7 +730,7 @@ namespace RenneZa.His.Common.Helper
         public void FillData(string childReportName, DataTable dt, bool empty)
         {
             Stop();
-            FillData((IGridppReport)GetChildReport(childReportName), dt, empty);
+            FillData(GetChildReport(childReportName), dt, empty);
             Start();
             Refresh();
         }
@@ -751,7 +751,7 @@ namespace RenneZa.His.Common.Helper
 
         public void SetReportParam(String key, Object value)
         {
-            IGRParameter param = (IGRParameter)Report.ParameterByName(key);
+            IGRParameter param = Report.ParameterByName(key);
             if (param != null)
                 param.Value = value;
         }

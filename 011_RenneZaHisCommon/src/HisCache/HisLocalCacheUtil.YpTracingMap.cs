@@ -99,38 +99,38 @@ namespace RenneZa.His.Common.HisCache
             var all = YaoPinDatas();
             if (type == 0)
             {
-                return all.ToDictionary(o => ((dynamic)o).GY_DICT_DRUG_INFO_ID, o => o);
+                return all.ToDictionary(o => o.GY_DICT_DRUG_INFO_ID, o => o);
             }
             else if (type == 1)
             {
-                return all.ToDictionary(o => ((dynamic)o).DIRUG_PACK_CODE, o => o);
+                return all.ToDictionary(o => o.DIRUG_PACK_CODE, o => o);
             }
             else if (type == 2)
             {
-                return all.ToDictionary(o => ((dynamic)o).PH_NAT_HISTORY_CODE, o => o);
+                return all.ToDictionary(o => o.PH_NAT_HISTORY_CODE, o => o);
             }
             else if (type == 3)
             {
-                return all.ToDictionary(o => ((dynamic)o).MINIMUM_SELLING_PACK_CODE, o => o);
+                return all.ToDictionary(o => o.MINIMUM_SELLING_PACK_CODE, o => o);
             }
             else if (type == 4)
             {
-                return all.ToDictionary(o => ((dynamic)o).GYPH_DRUG_INFO_ID, o => o);
+                return all.ToDictionary(o => o.GYPH_DRUG_INFO_ID, o => o);
             }
             else if (type == 5)
             {
-                return all.Where(o => ((dynamic)o).SPECIFICATIONS != null).GroupBy(o => (object)((dynamic)o).SPECIFICATIONS).ToDictionary(g => g.Key, g => (object)g.First());
+                return all.Where(o => o.SPECIFICATIONS != null).GroupBy(o => (object)o.SPECIFICATIONS).ToDictionary(g => g.Key, g => (object)g.First());
             }
             else if (type == 6)
             {
-                return all.Where(o => ((dynamic)o).DRUG_NAME != null).GroupBy(o => (object)((dynamic)o).DRUG_NAME).ToDictionary(g => g.Key, g => (object)g.First());
+                return all.Where(o => o.DRUG_NAME != null).GroupBy(o => (object)o.DRUG_NAME).ToDictionary(g => g.Key, g => (object)g.First());
             }
             else if (type == 10)
             {
                 return all.FindAll(o =>
                 {
-                    return ((dynamic)o).STATUS == (int)CommonStatus.DataStatus.Effective;
-                }).ToDictionary(o => ((dynamic)o).TRACING_CODE, o => o);
+                    return o.STATUS == (int)CommonStatus.DataStatus.Effective;
+                }).ToDictionary(o => o.TRACING_CODE, o => o);
             }
             return new Dictionary<object, object>();
         }

@@ -623,7 +623,7 @@ namespace RenneZa.His.Common.HisCache
                 data.pricePrepare = "";
                 data.ctitle = "";
                 data.pharmacyId = "";
-                ((List<object>)datas).Insert(0, data);
+                datas.Insert(0, data);
             }
             // Rows are keyed by pharmacyId. A duplicate pharmacyId makes ToDictionary throw
             // ArgumentException.

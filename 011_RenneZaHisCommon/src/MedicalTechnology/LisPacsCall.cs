@@ -134,7 +134,7 @@ namespace RenneZa.His.Common.MedicalTechnology
                         {
                             // If Quantity carries a fraction, the int cast drops it before
                             // pricing: 2.5 at 10.00 adds 20.00.
-                            s_fare = s_fare + (decimal)(int)f.Quantity * f.RetailPrice;
+                            s_fare = s_fare + (int)f.Quantity * f.RetailPrice;
                         }
 
                         info.Stutas = "Create";

@@ -19,7 +19,7 @@ namespace RenneZa.His.Common.Fragments.ID
             // Model is the DataContext declared in the XAML and is assigned by this call, so it
             // must run before any Model access.
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
             Model.ExportCommand = new ActionCommand(OnExcelCommand, 500);
             // Init runs last, once the module id, fragment and export command are set.

@@ -182,7 +182,7 @@ namespace RenneZa.His.Common.Fragments.Report{
                 long? rId = 0;
                 // A numeric Key is also used as an id filter. Otherwise id is null and only the
                 // name filter applies.
-                rId = long.TryParse(Key, out long key) ? key : (long?)null;
+                rId = long.TryParse(Key, out long key) ? key : null;
                 if (isSelect) rId = Report.Id;
                 List<BaseReport> rList = await BaseReportApi.List(new Dictionary<string, object> { { "id", rId }, { "name", Key } });
                 // Widened only after the id was chosen. "IsSelect" therefore still searches by

@@ -1101,7 +1101,7 @@ namespace RenneZa.His.Common.Fragments.Surgery
             // 0.
             surgery.Inplant = IsInPlant == "1" ? 1 : 0;
             // An empty day count is stored as null; any other text must parse as an integer.
-            surgery.DrugDay = string.IsNullOrEmpty(DrugDay) ? (int?)null : int.Parse(DrugDay);
+            surgery.DrugDay = string.IsNullOrEmpty(DrugDay) ? null : int.Parse(DrugDay);
             surgery.Remark = Remark;
         }
 
