@@ -69,7 +69,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             {
                 return;
             }
-            ZyRegisterInfoModel patient = await ZyRegisterInfoApi.GetModel(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, Bed.RegisterId);
+            ZyRegisterInfoModel patient = await ZyRegisterInfoApi.GetModel(His.Common.His.his.HospitalCode, Bed.RegisterId);
             GyReservation model = YuYueAddFragmentVM.NewYuYueInfo();
 
             // The reservation number and patient number are both the registration id, which ties
@@ -81,7 +81,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             model.DoctorId = patient.ZyDoctorId?.ToString();
             // This is null when the cached doctor list is null or has no entry for the patient's
             // doctor. DoctorId is null when ZyDoctorId is null.
-            model.DoctorName = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)?.Find(e => e.Id == patient.ZyDoctorIdLong)?.Name;
+            model.DoctorName = HisLocalCacheUtil.LoadDoctorList(His.Common.His.his.HospitalCode)?.Find(e => e.Id == patient.ZyDoctorIdLong)?.Name;
             // The department comes from this view model's KeShiId and KeShi, not from the
             // registration record.
             model.DeptId = KeShiId.ToString();

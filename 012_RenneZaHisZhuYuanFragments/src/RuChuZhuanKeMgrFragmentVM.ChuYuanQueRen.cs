@@ -203,7 +203,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
                 // zero test below.
                 decimal totalCost = costJson.Value<decimal?>("totalCost") ?? 0;
                 decimal InitialDeposit = costJson.Value<decimal?>("InitialDeposit") ?? 0;
-                DateTime Date = (DateTime)((ZyRegisterInfo)costModel).EnterTime;
+                DateTime Date = (DateTime)costModel.EnterTime;
 
                 // Cancellation is offered only when both totals are zero and the admission month
                 // equals the current month. The method returns whether or not the user agrees, so

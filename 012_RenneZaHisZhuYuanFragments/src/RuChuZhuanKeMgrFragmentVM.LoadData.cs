@@ -192,7 +192,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 							//患者年龄
 							bed.AgeString = bed.Age != 0 ? bed.Age + "岁" : bed.AgeMonthDay;
 							//计算在院天数
-							bed.Days = (int?)EmrCommon.BuildRuYuanDays(bed.EnterTime.Value, DateTime.Now);
+							bed.Days = EmrCommon.BuildRuYuanDays(bed.EnterTime.Value, DateTime.Now);
 							//患者信息标题栏
 							bed.Title = $"预住院 {bed.Name}";
 							//患者信息提示栏

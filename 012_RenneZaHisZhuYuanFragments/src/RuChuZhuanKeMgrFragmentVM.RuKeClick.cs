@@ -175,7 +175,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // ZyDoctorIdLong takes precedence. Otherwise the string id is parsed, e.g. "123"
                 // gives 123. A non-numeric string throws a FormatException, which the outer catch
                 // reports as an admission error.
-                model.ZhuYuanDoctorId = patient.ZyDoctorIdLong ?? (string.IsNullOrEmpty(patient.ZyDoctorId) ? (long?)null : long.Parse(patient.ZyDoctorId));
+                model.ZhuYuanDoctorId = patient.ZyDoctorIdLong ?? (string.IsNullOrEmpty(patient.ZyDoctorId) ? null : long.Parse(patient.ZyDoctorId));
                 model.BingQing = patient.BingQing;
                 model.BingZhongCode = patient.BingZhongCode;
                 model.BingZhongName = patient.BingZhongName;

@@ -101,7 +101,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // Doctor lookups are scoped by department, so the department id is also written
                 // into DoctorParams as text, for example 12 becomes "12".
                 DoctorParams = value.ToString();
-                deptId = value == 0 ? (long?)null : value;
+                deptId = value == 0 ? null : value;
             }
         }
 

@@ -33,18 +33,18 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 // Only the value "1" selects the health-authority code. Any other value, including
                 // the empty default, uses the hospital code.
                 if (HisModule.HisParam(ZhuYuanCostMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100098, "", false).Equals("1"))
-                    liItems["HOSTCODE"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).WsjCode;
+                    liItems["HOSTCODE"] = His.Common.His.his.WsjCode;
                 else
-                    liItems["HOSTCODE"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                    liItems["HOSTCODE"] = His.Common.His.his.HospitalCode;
 
-                liItems["YBLEVEL"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBLevel;
+                liItems["YBLEVEL"] = His.Common.His.his.YBLevel;
                 // HospitalLevel "0" and "2" are checked before Iswsj, so Iswsj only decides the
                 // label for other levels.
-                if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalLevel.Equals("0"))
+                if (His.Common.His.his.HospitalLevel.Equals("0"))
                     liItems["YBLEVELNAME"] = "定点";
-                else if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalLevel.Equals("2"))
+                else if (His.Common.His.his.HospitalLevel.Equals("2"))
                     liItems["YBLEVELNAME"] = "统筹";
-                else if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).Iswsj)
+                else if (!His.Common.His.his.Iswsj)
                     liItems["YBLEVELNAME"] = "自费";
                 else
                     liItems["YBLEVELNAME"] = "维修基金";

@@ -94,7 +94,7 @@ namespace RenneZa.His.ZhuYuan.Fragments {
 						{
 							var patientZhenDuanMgrDialogV = new PatientZhenDuanMgrDialogV2();
 							patientZhenDuanMgrDialogV.ViewModel.Title = "婴儿出院登记";
-							await patientZhenDuanMgrDialogV.ViewModel.Init((!string.IsNullOrEmpty(productId.PatientId)) ? new long?(long.Parse(productId.PatientId)) : ((long?)null), "", productId.ZhuYuanNo);
+							await patientZhenDuanMgrDialogV.ViewModel.Init((!string.IsNullOrEmpty(productId.PatientId)) ? new long?(long.Parse(productId.PatientId)) : null, "", productId.ZhuYuanNo);
 							if (new FragmentDialogWindow(patientZhenDuanMgrDialogV).ShowDialog() == true)
 							{
 								foreach (var item in patientZhenDuanMgrDialogV.ViewModel.ZhenDuanList)

@@ -20,7 +20,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             this.InitializeComponent();
             FirstControl = this.dtpInDate;
             LastControl = this.txtRemark;
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
             Model.ZhenDuanVM = zdPanel.ViewModel;
             Model.ZhenDuanVM.DefaultTreatmentEffectCode = RenneZa.Emr.Models.InHospital.BianYiQiDictionary.TreatmentEffect.Cure;

@@ -26,7 +26,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             {
                 // Only the first matching reservation is used.
                 var reservation =
-                    (await GyReservationApi.FindByName(((His)His.his).HospitalCode, ParticipantName, IDNumber))?.FirstOrDefault();
+                    (await GyReservationApi.FindByName(His.his.HospitalCode, ParticipantName, IDNumber))?.FirstOrDefault();
 
                 if (reservation == null)
                 {
@@ -60,7 +60,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
             YbService.InitBuss(patient.AreaType, patient);
 
             var sameRegister =
-                (await ZyRegisterInfoApi.FindSameRegister(((His)His.his).HospitalCode, patient.Name, patient.IDNo, ZhuYuanNo))?.FirstOrDefault();
+                (await ZyRegisterInfoApi.FindSameRegister(His.his.HospitalCode, patient.Name, patient.IDNo, ZhuYuanNo))?.FirstOrDefault();
             // A matching registration stops here, before the card data reaches the form.
             if (sameRegister != null)
             {
@@ -175,7 +175,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
 
                 var resp = await HealthCodeUtil.HealthCodeVerify("110101199001010000");
                 //居民健康卡
-                ((Dictionary<string, object>)HealthCodeUtil.IdNoHealthCodeMap)[resp.IdNumber] = resp;
+                HealthCodeUtil.IdNoHealthCodeMap[resp.IdNumber] = resp;
                 IDNumber = resp.IdNumber;
             }
             catch (Exception e)
@@ -188,7 +188,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
         {
             try
             {
-            if (((His)His.his).IsGuiZhouHealthCode)
+            if (His.his.IsGuiZhouHealthCode)
             {
                 var resp = await HealthCodeUtil.FindGzHealthCodeById(IDNumber);
                 // A null response leaves the form fields unchanged.

@@ -322,7 +322,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // int.Parse throws FormatException on a non-numeric code, and ToDictionary throws
                 // ArgumentException on a repeated code. In either case the static table stays null
                 // and the next call tries again.
-                _PatientCostTypeMap = ((List<dynamic>)HisLocalCacheUtil.HospitalYiBaoDatas())
+                _PatientCostTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas()
                     .ToDictionary(k => (object)int.Parse(k.Code.ToString()), v => (object)v.Name);
             }
             // String-keyed copy for cells that hold the code as text. A boxed int 3 and the string

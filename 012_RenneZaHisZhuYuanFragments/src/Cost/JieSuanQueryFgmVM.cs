@@ -277,7 +277,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     // empty filter is left for the API to interpret.
                     Dictionary<string, object> queryData = new Dictionary<string, object>
                     {
-                        { "HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                        { "HospitalCode", His.Common.His.his.HospitalCode },
                         { "DateStart", Begin },
                         { "DateEnd", End },
                         { "YiBao", PatientCostType==-1?null:(int?) PatientCostType },

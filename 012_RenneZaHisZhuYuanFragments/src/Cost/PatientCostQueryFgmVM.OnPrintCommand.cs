@@ -88,7 +88,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                             var prescriptions = Prescriptions;
                             if (prescriptions.Count > 0)
                             {
-                                var prescription = prescriptions.FirstOrDefault(x => cfCode == (string)((dynamic)x).cfCode);
+                                var prescription = prescriptions.FirstOrDefault(x => cfCode == (string)x.cfCode);
                                 isStateTrue = prescription != null;
                             }
                         }

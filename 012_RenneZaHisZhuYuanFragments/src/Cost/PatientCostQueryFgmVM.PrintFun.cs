@@ -36,10 +36,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 return;
             }
             // PatientInfo must be a ZyRegisterInfo; any other type makes these casts throw.
-            var yuan = ((ZyRegisterInfo)PatientInfo).EnterDiagName;
-            var reno = ((ZyRegisterInfo)PatientInfo).YiLiaoIdNo;
-            var enterTime = ((ZyRegisterInfo)PatientInfo).EnterTime;
-            var leaveTime = ((ZyRegisterInfo)PatientInfo).LeaveTime;
+            var yuan = PatientInfo.EnterDiagName;
+            var reno = PatientInfo.YiLiaoIdNo;
+            var enterTime = PatientInfo.EnterTime;
+            var leaveTime = PatientInfo.LeaveTime;
             var lastToLeft ="零";
             var allMoney = byType ? "" : "零";
             // These keys are written into the caller's dictionary, replacing any existing values.

@@ -30,23 +30,23 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         {
           base.Title = "病人费用窗口";
           this.QueryType = CostQueryType.逐日明细;
-          List<object> tableData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, (Dictionary<string, object>) null, "");
+          List<object> tableData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, null, "");
           // Maps each drug row's YPMC value to its YPSBH value. ToDictionary throws if two rows
           // share a YPMC or one has a null YPMC. The cached rows are ExpandoObjects, read through
           // IDictionary<string, object> (a cast to Dictionary<string, object> fails on every row).
-          this.MaterialModes = tableData.ToDictionary<object, object, object>((Func<object, object>) (row => Kw_Record.GetKw<string, object>((IDictionary<string, object>) row, "YPMC")), (Func<object, object>) (row => Kw_Record.GetKw<string, object>((IDictionary<string, object>) row, "YPSBH")));
+          this.MaterialModes = tableData.ToDictionary<object, object, object>(row => Kw_Record.GetKw<string, object>((IDictionary<string, object>)row, "YPMC"), row => Kw_Record.GetKw<string, object>((IDictionary<string, object>)row, "YPSBH"));
           // Reads the same cache table a second time and keeps the whole rows, where MaterialModes
           // above keeps only the name-to-YPSBH pairs.
-          this.YaoPinDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, (Dictionary<string, object>) null, "");
-          this.RefreshCommand = (ICommand) new ActionCommand(new Action<object>(this.OnRefreshCommand), 500L, new bool?());
-          this.SearchCommand = (ICommand) new ActionCommand(new Action<object>(this.OnSearchCommand), 500L, new bool?());
+          this.YaoPinDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, null, "");
+          this.RefreshCommand = new ActionCommand(new Action<object>(this.OnRefreshCommand), 500L, new bool?());
+          this.SearchCommand = new ActionCommand(new Action<object>(this.OnSearchCommand), 500L, new bool?());
           // The print keys of the page's split-button menus go to ToChuFangPrint (.13); OnPrintCommand (.3) is another
           // version's XSLT bill print.
-          this.PrintCommand = (ICommand) new ActionCommand(new Action<object>(this.ToChuFangPrint), 500L, new bool?());
-          this.FareBackCommand = (ICommand) new ActionCommand(new Action<object>(this.OnFareBackCommand), 500L, new bool?());
-          this.CommandCodeLostFocus = (ICommand) new ActionCommand(new Action<object>(this.TracingCodeLostFocus), 500L, new bool?());
+          this.PrintCommand = new ActionCommand(new Action<object>(this.ToChuFangPrint), 500L, new bool?());
+          this.FareBackCommand = new ActionCommand(new Action<object>(this.OnFareBackCommand), 500L, new bool?());
+          this.CommandCodeLostFocus = new ActionCommand(new Action<object>(this.TracingCodeLostFocus), 500L, new bool?());
           // The agent binding of the selected charge is .8's ShowBindAgent; .4's BindAgent is the admission page's card binding.
-          this.CommandBindAgent = (ICommand) new ActionCommand(new Action<object>(o => this.ShowBindAgent()), 500L, new bool?());
+          this.CommandBindAgent = new ActionCommand(new Action<object>(o => this.ShowBindAgent()), 500L, new bool?());
           this.Prescriptions = new List<object>();
           this.IsYaoPin = true;
           this.IsCaiLiao = true;
@@ -64,7 +64,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "PatientInfo");
+                this.SetValue(value, "PatientInfo");
             }
         }
 
@@ -79,7 +79,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "PatientInfoText");
+                this.SetValue(value, "PatientInfoText");
             }
         }
 
@@ -94,7 +94,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "RefreshCommand");
+                this.SetValue(value, "RefreshCommand");
             }
         }
 
@@ -109,7 +109,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "SearchCommand");
+                this.SetValue(value, "SearchCommand");
             }
         }
 
@@ -124,7 +124,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "PrintCommand");
+                this.SetValue(value, "PrintCommand");
             }
         }
 
@@ -139,7 +139,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "FareBackCommand");
+                this.SetValue(value, "FareBackCommand");
             }
         }
 
@@ -154,7 +154,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "QueryType");
+                this.SetValue(value, "QueryType");
                 // LoadData runs on every assignment, with the value just stored. Assigning the
                 // current value again still reloads.
                 this.LoadData(value);
@@ -172,7 +172,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "CommandCodeLostFocus");
+                this.SetValue(value, "CommandCodeLostFocus");
             }
         }
 
@@ -187,7 +187,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "CommandBindAgent");
+                this.SetValue(value, "CommandBindAgent");
             }
         }
 
@@ -202,7 +202,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "Begin");
+                this.SetValue(value, "Begin");
             }
         }
 
@@ -217,7 +217,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "End");
+                this.SetValue(value, "End");
             }
         }
 
@@ -233,7 +233,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsNormal");
+                this.SetValue(value, "IsNormal");
                 // Each of the four refund-state flags refilters right away. Setting them one after
                 // another runs FilterCostDatas once per flag.
                 this.FilterCostDatas();
@@ -250,7 +250,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsPartBack");
+                this.SetValue(value, "IsPartBack");
                 this.FilterCostDatas();
             }
         }
@@ -265,7 +265,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsAllBack");
+                this.SetValue(value, "IsAllBack");
                 this.FilterCostDatas();
             }
         }
@@ -280,7 +280,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsBackNeedFare");
+                this.SetValue(value, "IsBackNeedFare");
                 this.FilterCostDatas();
             }
         }
@@ -296,10 +296,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsShowTuiFei");
+                this.SetValue(value, "IsShowTuiFei");
                 // Re-runs the cost-type handling for the current CostType so the refund display
                 // change shows up without picking a type again.
-                this.OnCostTypeChanged((dynamic) this.CostType);
+                this.OnCostTypeChanged(CostType);
             }
         }
 
@@ -314,7 +314,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "CostTypeList");
+                this.SetValue(value, "CostTypeList");
             }
         }
 
@@ -333,7 +333,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // The cast to dynamic picks the OnCostTypeChanged overload at run time from the
                 // stored value's actual type. A value that matches no overload throws
                 // RuntimeBinderException here, after SetValue has already stored it.
-                this.OnCostTypeChanged((dynamic) value);
+                this.OnCostTypeChanged(value);
             }
         }
 
@@ -348,7 +348,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "CostList");
+                this.SetValue(value, "CostList");
             }
         }
 
@@ -381,7 +381,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "CostTypeTitle");
+                this.SetValue(value, "CostTypeTitle");
             }
         }
 
@@ -396,7 +396,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "XiangMuDanWeiMap");
+                this.SetValue(value, "XiangMuDanWeiMap");
             }
         }
 
@@ -411,7 +411,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "Domain");
+                this.SetValue(value, "Domain");
             }
         }
 
@@ -445,7 +445,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_typeColumnHeader");
+                this.SetValue(value, "_typeColumnHeader");
             }
         }
 
@@ -460,7 +460,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_typeColumnHeaderEx");
+                this.SetValue(value, "_typeColumnHeaderEx");
             }
         }
 
@@ -475,7 +475,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_isShowTypeEx");
+                this.SetValue(value, "_isShowTypeEx");
             }
         }
 
@@ -527,7 +527,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_patientCostMenu");
+                this.SetValue(value, "_patientCostMenu");
             }
         }
 
@@ -542,7 +542,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_isShowYiBao");
+                this.SetValue(value, "_isShowYiBao");
             }
         }
 
@@ -557,7 +557,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "_filterKey");
+                this.SetValue(value, "_filterKey");
                 // Refilters on every change of the text, so each edit in a bound text box runs
                 // FilterCostDatas once.
                 this.FilterCostDatas();
@@ -577,7 +577,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.SetValue((object) value, "IsUse4Digits");
+                this.SetValue(value, "IsUse4Digits");
             }
         }
     }

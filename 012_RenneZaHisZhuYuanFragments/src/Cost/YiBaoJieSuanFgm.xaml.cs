@@ -18,7 +18,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
             // Must run first: it creates Model and zdPanel from the XAML, and the following lines
             // use both.
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
             Model.ZhenDuanVM = zdPanel.ViewModel;
             tbYouHui.Focus();

@@ -157,7 +157,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 // filters default to "", meaning all.
                 QueryType = "1";
 
-                var payTypes = (await BasePayTypeApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, SysConstant.ZY)).ToDictionary(p => (object)p.PayCode, p => (object)p.PayName);//支付方式
+                var payTypes = (await BasePayTypeApi.List(His.Common.His.his.HospitalCode, SysConstant.ZY)).ToDictionary(p => (object)p.PayCode, p => (object)p.PayName);//支付方式
                 // The "" entry comes first and maps to 全部, so that PayType = "" selects "all". A
                 // PayCode repeated in the API result throws in ToDictionary, which is reported as
                 // an initialization failure.
@@ -223,7 +223,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 {
                     {"Begin", Begin},
                     {"End", End},
-                    {"HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode},
+                    {"HospitalCode", His.Common.His.his.HospitalCode},
                     {"PatientCostType", this.PatientCostType},
                     {"Key", this.Key},
                     {"OperatorId", OperatorId},

@@ -409,8 +409,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 param["FZHIFUBAOZHE"] = 0;
                 // PatientInfo must be a ZyRegisterInfo. A failed cast throws here, before payment,
                 // and is handled by the outer catch.
-                param["FOUTCODE"] = ((ZyRegisterInfo) PatientInfo).LeaveDiagCode;
-                param["FOUTTEXT"] = ((ZyRegisterInfo) PatientInfo).LeaveDiagName;
+                param["FOUTCODE"] = PatientInfo.LeaveDiagCode;
+                param["FOUTTEXT"] = PatientInfo.LeaveDiagName;
                 param["FYUJIAOJIN"] = YuJiaoJin;
                 // The print flag is sent as the string "1" or "0", not as a number.
                 param["FPRINT"] = His.Common.His.his.IsInvoiceEnable ? "1" : "0";
@@ -420,7 +420,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 param["FJSORG"] = 0;
                 param["FJSNAME"] = 2;
                 param["FORDERNO"] = "";
-                param["FJSID"] = ((ZyRegisterInfo) PatientInfo).RegisterId;
+                param["FJSID"] = PatientInfo.RegisterId;
                 param["FSVRCODE"] = His.Common.His.his.HospitalCode;
                 param["FTRADENO"] = "";
                 param["FREFUNDID"] = "";
@@ -432,7 +432,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                     // Only FPAY is charged, which is 0 in the refund case. PayType is parsed as an
                     // int, and non-numeric text becomes 0.
                     payResult = await PayService.New(NumberUtil.ToInt(PayType, 0)).Pay(Fragment,
-                        param["FJSID"].ToString(), ((ZyRegisterInfo) PatientInfo).Name, "医院住院费收费",
+                        param["FJSID"].ToString(), PatientInfo.Name, "医院住院费收费",
                         NumberUtil.ToDecimal(param["FPAY"]));
                     // A failed payment is thrown into the local catch, so settlement is never
                     // attempted without a successful payment.

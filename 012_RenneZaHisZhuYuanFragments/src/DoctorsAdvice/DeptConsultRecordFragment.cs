@@ -73,8 +73,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 StatusMap = new Dictionary<object, object>() { { 1, "已回复" }, { 0, "待回复"} };
                 // ToDictionary throws on a duplicate DeptCode, which skips the consult request
                 // below and leaves Consults unset.
-                DeptMap = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Department).ToDictionary(k => (k as dynamic).DeptCode, v => (v as dynamic).DeptName);
-                UserMap = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info).ToDictionary(k => (k as dynamic).DoctCode, v => (v as dynamic).DoctName);
+                DeptMap = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Department).ToDictionary(k => k.DeptCode, v => v.DeptName);
+                UserMap = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info).ToDictionary(k => k.DoctCode, v => v.DoctName);
 
                 this.Consults = await ServiceRequestV2.Get(ApiNames.Zy.Advice.GetConsults).Arg("deptCode", DeptCode).Arg("patientCode", PatientCode).RequestList<ZyDeptConsult>();
             }

@@ -45,7 +45,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             var depts = HisLocalCacheUtil.ListBySqlId("BasicProps.GetEmpDepts");
             // Drops the user's own department so it cannot be chosen.
-            var firstDept = depts.FirstOrDefault(a => ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt == a.编码);
+            var firstDept = depts.FirstOrDefault(a => His.Common.His.his.DepartmentIdInt == a.编码);
             if (firstDept != null)
             {
                 depts.Remove(firstDept);

@@ -180,7 +180,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 var list = await Renneza.Service.Client.
                     ServiceRequestV2.Post("FindGetMedicine/LoadMedicineData").Json()
-                    .Add("DEPT_CODE", ((His.Common.His)His.Common.His.his).DepartmentId)
+                    .Add("DEPT_CODE", His.Common.His.his.DepartmentId)
                     .Add("patient_code_list", PatientCodes)
                     .Add("dateTime", DateTimeUtil.DateTimeToLongTimeStamp(ReceiveDate))
                     .RequestList();
@@ -222,7 +222,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (PrintByDeptCode)
                 {
                     var usageYzIndex = await Renneza.Service.Client.ServiceRequestV2.
-                        Post("FindGetMedicine/LoadUsageYzIndexData").Json().Add("DEPT_CODE", ((His.Common.His)His.Common.His.his).DepartmentId)
+                        Post("FindGetMedicine/LoadUsageYzIndexData").Json().Add("DEPT_CODE", His.Common.His.his.DepartmentId)
                         .Add("patient_code_list", PatientCodes)
                         .Add("dateTime", DateTimeUtil.DateTimeToLongTimeStamp(ReceiveDate))
                         .RequestList();

@@ -68,7 +68,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // search key.
                     var list = (await ServiceRequestV2.Get("PG/Nurse/ZyDictNurseCost/QueryListByUseRange")
                                 .Arg("UseRangeValue", UseRangeValue)
-                                .Arg("DeptInterId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)
+                                .Arg("DeptInterId", His.Common.His.his.DepartmentId)
                                 .Arg("SearchKey", SearchKey)
                                 .RequestList<ZyDictNurseCostModel>("ZyDictNurseCost"));
                     NurseTemplateDatas = new ObservableCollection<ZyDictNurseCostModel>(list);

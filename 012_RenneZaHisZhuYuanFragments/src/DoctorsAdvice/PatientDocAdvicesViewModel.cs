@@ -870,7 +870,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 var deptDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
                 // Department keys are turned into strings, unlike the other lookups, so they must
                 // be looked up by string.
-                DeptDatas = deptDatas.ToDictionary(k => ((dynamic) k).Id.ToString(), v => ((dynamic) v).Name);
+                DeptDatas = deptDatas.ToDictionary(k => k.Id.ToString(), v => v.Name);
                 //选中行
                 CommandSelectedRows = new ActionCommand(OnSelectedRows);
                 //医嘱分类选中

@@ -19,7 +19,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // Model is created by the XAML, so ModuleId can only be set after InitializeComponent.
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
         }
     }
 }

@@ -100,7 +100,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         showType = SysConstant.YbZlDanGyCode;
                         break;
                 }
-                List<dynamic> codeData = await ZhuYuanUtils.ListZhiLiaoDanPatient(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, registerId, begin.ToString(HisUtils.DateFomatLong), end.ToString(HisUtils.DateFomatLong), showType,(printType=="住院"||printType=="医保")?"0":"");
+                List<dynamic> codeData = await ZhuYuanUtils.ListZhiLiaoDanPatient(His.Common.His.his.HospitalCode, registerId, begin.ToString(HisUtils.DateFomatLong), end.ToString(HisUtils.DateFomatLong), showType,(printType=="住院"||printType=="医保")?"0":"");
                 // When no rows match, this alerts and returns without touching PatientList.
                 if (codeData == null || codeData?.Count==0)
                 {

@@ -59,7 +59,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             {
                 print_params.Add("医保号", dr.医保号);
             }
-            print_params.Add("用户名", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName);
+            print_params.Add("用户名", His.his.UserName);
             // Unlike Add, the indexer overwrites an existing key instead of throwing.
             print_params["备注"] = dr.备注;
             print_params["入院诊断"] = dr.入院诊断;

@@ -137,12 +137,12 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 		// Any result from the consult fragment closes the dialog.
 		FragmentWindow patientFheWindow = new FragmentWindow(new DepartConsultFragment(PatientInfo.RegisterId), Window.GetWindow(Fragment));
-		((DepartConsultFragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate
+		((DepartConsultFragment)patientFheWindow.contentFragment).FragmentChildResult = delegate
 		{
 			patientFheWindow.Close();
 			return 1;
 		};
-		((Window)patientFheWindow).ShowDialog();
+		patientFheWindow.ShowDialog();
 	}
 
 	private void BackDrug(object obj)
@@ -373,7 +373,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "PreYiZhu" };
 			// The order ids come from the rows currently in FilterData, joined by GetPromptList.
 			// Rows without a YzId add an empty entry.
-			pARM_ExcuteSql.MoreRowsSql = string.Format("exec dbo.zy_yz_upd_prestop_long @RegisterId=N'{0}',@OptPersonId=N'{1}'", EscapeSqlLiteral(PatientInfo.RegisterId), EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((IDictionary<string, object>)o)["YzId"].ToString() : ""))));
+			pARM_ExcuteSql.MoreRowsSql = string.Format("exec dbo.zy_yz_upd_prestop_long @RegisterId=N'{0}',@OptPersonId=N'{1}'", EscapeSqlLiteral(PatientInfo.RegisterId), EscapeSqlLiteral(WdTreeUtils.GetPromptList(Items, (ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((IDictionary<string, object>)o)["YzId"].ToString() : "")));
 			pARM_ExcuteSql.LogTitle = "预停长期医嘱";
 			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "/app/sql/query").Result.GetData<DataSet>();
 			// The procedure must return a table named PreYiZhu; its rows are the orders shown to
@@ -404,7 +404,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			pARM_ExcuteSql.MostLongSqlOperationSeconds = 30;
 			pARM_ExcuteSql.NeedResultSetTableName = new string[1] { "State" };
 			// @IsFilterFree follows the free-order flag read from SYS_PA_100282 in InitDatas.
-			pARM_ExcuteSql.MoreRowsSql = string.Concat(string.Concat(string.Concat("exec dbo.zy_yz_sel_patient_state @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "',@IsFilterFree=N'" + (IsMzToZyOpenFreeYz ? "1" : "0") + "'", ",@YzTypes=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzType"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzType"]) : ""))) + "'"), ",@YzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzId"]) : ""))) + "'"), ",@SubYzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList((IList)Items, (Func<ExpandoObject, string>)((ExpandoObject o) => (!((IDictionary<string, object>)o)["SubYzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["SubYzId"]) : ""))) + "'");
+			pARM_ExcuteSql.MoreRowsSql = string.Concat(string.Concat(string.Concat("exec dbo.zy_yz_sel_patient_state @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "',@IsFilterFree=N'" + (IsMzToZyOpenFreeYz ? "1" : "0") + "'", ",@YzTypes=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList(Items, (ExpandoObject o) => (!((IDictionary<string, object>)o)["YzType"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzType"]) : "")) + "'"), ",@YzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList(Items, (ExpandoObject o) => (!((IDictionary<string, object>)o)["YzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["YzId"]) : "")) + "'"), ",@SubYzIds=N'" + EscapeSqlLiteral(WdTreeUtils.GetPromptList(Items, (ExpandoObject o) => (!((IDictionary<string, object>)o)["SubYzId"].IsNullOrEmpty()) ? ((string)((IDictionary<string, object>)o)["SubYzId"]) : "")) + "'");
 			pARM_ExcuteSql.LogTitle = "医护状态更新";
 			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "yz_upd_patient_yz_state").Result.GetData<DataSet>();
 			// -1 stands for no state row; only statuses 0 and 1 trigger a reload.
@@ -531,7 +531,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 		Board<int>.Waiting(Fragment, WdSqlClient.Query("exec zy_yz_refresh_patient_yz_rec_all @RegisterId=N'" + EscapeSqlLiteral(PatientInfo.RegisterId) + "'").ContinueWith(delegate(Task<ApiDataResult> arg)
 		{
-			if (arg.Result.ResultCode.Equals((object)1))
+			if (arg.Result.ResultCode.Equals(1))
 			{
 				WdWinUtils.Alert("刷新成功!");
 				ReloadPatientYzInfo();
@@ -550,7 +550,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		// With no patient selected the procedure still runs, with an empty RegisterId.
 		await Board<int>.Waiting(Fragment, WdSqlClient.Query("exec zy_yz_clear_enter_yz @RegisterId='" + EscapeSqlLiteral((patientInfo != null) ? patientInfo.RegisterId : null) + "'").ContinueWith(delegate(Task<ApiDataResult> arg)
 		{
-			if (arg.Result.ResultCode.Equals((object)1))
+			if (arg.Result.ResultCode.Equals(1))
 			{
 				WdWinUtils.Alert("操作成功，请重新入科", "提示");
 				ReloadPatientYzInfo();
@@ -595,11 +595,11 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		// The consult result is forwarded as a Callback message through the content fragment's
 		// messager before the window closes.
 		FragmentWindow val = new FragmentWindow(new StanderdConsultationFragment(2, PatientInfo.RegisterId), Window.GetWindow(Fragment));
-		((StanderdConsultationFragment)val.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		((StanderdConsultationFragment)val.contentFragment).FragmentChildResult = delegate (int code, dynamic data)
 		{
 			RenneZa.Common.Interfaces.IMessager messager = val.contentFragment.Messager;
 			FragmentMessage callbackMessage = new FragmentMessage();
-			callbackMessage.FromFragment = (Fragment)val.contentFragment;
+			callbackMessage.FromFragment = val.contentFragment;
 			callbackMessage.ToFragment = null;
 			callbackMessage.MsgType = FragmentMessageType.Callback;
 			callbackMessage.MsgData = data;
@@ -607,7 +607,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			val.Close();
 			return 1;
 		};
-		((Window)val).ShowDialog();
+		val.ShowDialog();
 	}
 
 	private void PrintSelectedPatientsYz(object obj)
@@ -622,21 +622,21 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		int _i = 0;
 		var p = ary[_i];
 		Dictionary<string, dynamic> patient = new Dictionary<string, dynamic>();
-		patient["Name"] = (dynamic)p.Name;
-		patient["Sex"] = (dynamic)p.Sex;
-		patient["Age"] = (dynamic)p.AgeYear;
-		patient["RegisterId"] = (dynamic)p.RegisterId;
-		patient["BedNo"] = (dynamic)p.BedNo;
-		patient["TypeId"] = (dynamic)RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
-		patient["WardName"] = (dynamic)p.EnterDeptName;
+		patient["Name"] = p.Name;
+		patient["Sex"] = p.Sex;
+		patient["Age"] = p.AgeYear;
+		patient["RegisterId"] = p.RegisterId;
+		patient["BedNo"] = p.BedNo;
+		patient["TypeId"] = RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
+		patient["WardName"] = p.EnterDeptName;
 		// An empty EnterDeptId sends a null DeptId; otherwise it must parse as a long.
-		patient["DeptId"] = (dynamic)(string.IsNullOrEmpty(p.EnterDeptId) ? ((long?)null) : new long?(long.Parse(p.EnterDeptId)));
+		patient["DeptId"] = string.IsNullOrEmpty(p.EnterDeptId) ? null : new long?(long.Parse(p.EnterDeptId));
 		YiZhuPrintFragment yiZhuPrintFragment = new YiZhuPrintFragment();
 		yiZhuPrintFragment.Model.IsShowNext = true;
 		yiZhuPrintFragment.Model.PatientInfo = patient;
 		yiZhuPrintFragment.Model.Init();
-		((FrameworkElement)yiZhuPrintFragment).Width = 1024.0;
-		((FrameworkElement)yiZhuPrintFragment).Height = 768.0;
+		yiZhuPrintFragment.Width = 1024.0;
+		yiZhuPrintFragment.Height = 768.0;
 		yiZhuPrintFragment.Model.NextCommand = new ActionCommand(delegate
 		{
 			if (++_i >= ary.Count)
@@ -647,14 +647,14 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			{
 				p = ary[_i];
 				patient = new Dictionary<string, dynamic>();
-				patient["Name"] = (dynamic)p.Name;
-				patient["Sex"] = (dynamic)p.Sex;
-				patient["Age"] = (dynamic)p.AgeYear;
-				patient["RegisterId"] = (dynamic)p.RegisterId;
-				patient["BedNo"] = (dynamic)p.BedNo;
-				patient["TypeId"] = (dynamic)RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
-				patient["WardName"] = (dynamic)p.EnterDeptName;
-				patient["DeptId"] = (dynamic)(string.IsNullOrEmpty(p.EnterDeptId) ? ((long?)null) : new long?(long.Parse(p.EnterDeptId)));
+				patient["Name"] = p.Name;
+				patient["Sex"] = p.Sex;
+				patient["Age"] = p.AgeYear;
+				patient["RegisterId"] = p.RegisterId;
+				patient["BedNo"] = p.BedNo;
+				patient["TypeId"] = RenneZa.His.Common.HisModule.HisParam(BingLiMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100049, "");
+				patient["WardName"] = p.EnterDeptName;
+				patient["DeptId"] = string.IsNullOrEmpty(p.EnterDeptId) ? null : new long?(long.Parse(p.EnterDeptId));
 				yiZhuPrintFragment.Model.PatientInfo = patient;
 			}
 		}, 500L);
@@ -662,7 +662,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			ResizeMode = ResizeMode.CanResize
 		};
-		((Window)window).ShowDialog();
+		window.ShowDialog();
 	}
 
 	private void otherStopCallBack(bool haveSave)
@@ -693,7 +693,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 	private async void OpenPatientFhe(object item)
 	{
 		FragmentWindow patientFheWindow = new FragmentWindow(new PatientFheFragment(), Window.GetWindow(Fragment));
-		((PatientFheFragment)patientFheWindow.contentFragment).FragmentChildResult = (Func<int, dynamic, int>)delegate(int code, dynamic data)
+		((PatientFheFragment)patientFheWindow.contentFragment).FragmentChildResult = delegate (int code, dynamic data)
 		{
 			// Only result code 0 notifies with the current patient's RegSerialNo; any code closes
 			// the window.
@@ -701,7 +701,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			{
 				RenneZa.Common.Interfaces.IMessager messager = patientFheWindow.contentFragment.Messager;
 				FragmentMessage val = new FragmentMessage();
-				val.FromFragment = (Fragment)patientFheWindow.contentFragment;
+				val.FromFragment = patientFheWindow.contentFragment;
 				val.ToFragment = null;
 				val.MsgType = FragmentMessageType.Callback;
 				val.MsgData = ((WorkStationFragment)Fragment).Model.PatientRow.RegisterId;
@@ -710,9 +710,9 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			patientFheWindow.Close();
 			return 1;
 		};
-		((Window)patientFheWindow).Owner = Window.GetWindow(Fragment);
-		((Window)patientFheWindow).WindowStartupLocation = WindowStartupLocation.CenterOwner;
-		((Window)patientFheWindow).ShowDialog();
+		patientFheWindow.Owner = Window.GetWindow(Fragment);
+		patientFheWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+		patientFheWindow.ShowDialog();
 	}
 
 	private void ReloadNow()

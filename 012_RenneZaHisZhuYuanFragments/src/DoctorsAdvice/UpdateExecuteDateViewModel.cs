@@ -280,10 +280,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 this.TrueFalseDatas = TrueFalseDatasList.ToDictionary(k => (object)k.Id, v => (object)v.Name);
                
                 List<dynamic> HowGiveDrugDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
-                GyTuJinDatas = HowGiveDrugDatas.ToDictionary(k => ((dynamic) k).cHowId, v => ((dynamic) v).cHowName);
+                GyTuJinDatas = HowGiveDrugDatas.ToDictionary(k => k.cHowId, v => v.cHowName);
 
                 List<dynamic> GiveRatedDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Give_Rate);
-                GyPinLvDatas = GiveRatedDatas.ToDictionary(k => ((dynamic) k).cGiveCode, v => ((dynamic)v).cGiveName);
+                GyPinLvDatas = GiveRatedDatas.ToDictionary(k => k.cGiveCode, v => v.cGiveName);
 
                 List<dynamic> DeptDatasList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // Department keys are the code's string form, unlike the other tables, which are

@@ -29,7 +29,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 				{
 					// Only the first open order whose ItemCode equals the part's ItemCodes text is
 					// used.
-					dynamic dataItem = Enumerable.FirstOrDefault<object>((IEnumerable<object>)this.OpenYiZhuDatas, (object w) => ((dynamic)w).ItemCode == groupItemSource.ItemCodes?.ToString());
+					dynamic dataItem = Enumerable.FirstOrDefault<object>(OpenYiZhuDatas, (object w) => ((dynamic)w).ItemCode == groupItemSource.ItemCodes?.ToString());
 					bool flag2 = dataItem == null;
 					if (flag2)
 					{

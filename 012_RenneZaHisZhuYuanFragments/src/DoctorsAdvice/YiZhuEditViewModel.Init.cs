@@ -93,11 +93,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     // A setting of "1" allows every doctor; otherwise the doctor's id must appear
                     // between SplitText delimiters, so id 12 does not match inside 123.
-                    IsChangeFareOfShouShu = "1".Equals(feeSetting) || feeSetting.Contains(SysConstant.SplitText + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorId + SysConstant.SplitText);
+                    IsChangeFareOfShouShu = "1".Equals(feeSetting) || feeSetting.Contains(SysConstant.SplitText + His.Common.His.his.DoctorId + SysConstant.SplitText);
                 }
                 if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100222, "0", "1")) // 诊疗项目
                 {
-                    IsChangeFareOfZhenLiao = "1".Equals(feeSetting) || feeSetting.Contains(SysConstant.SplitText + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorId + SysConstant.SplitText);
+                    IsChangeFareOfZhenLiao = "1".Equals(feeSetting) || feeSetting.Contains(SysConstant.SplitText + His.Common.His.his.DoctorId + SysConstant.SplitText);
                 }
                 IsDelGroupItem = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100165, "0");
                 IsSyncPinLvValue = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100177, "0");
@@ -105,7 +105,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 IsCheckYjPart = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100275, "0", "1");
                 // The default differs by hospital: "0" for codes starting with the shown prefix,
                 // "1" for all others.
-                IsShowCountryYbInfo = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("32113") ? "0" : "1", "1");
+                IsShowCountryYbInfo = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100203, His.Common.His.his.HospitalCode.StartsWith("32113") ? "0" : "1", "1");
                 ZyDoctorZhuTuo = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100247, "");
                 IsYbSelfFunded = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100300, "0", "1");
 
@@ -117,7 +117,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 int stationEnabled = stationType == 3 ? 2 : 0;
                 bool isConsult = await ServiceRequestV2.Get("CL2_Consult.IsCurrentDoctorConsult")
                                     .Arg("snId", patientInfo.RegisterId)
-                                    .Arg("deptId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)
+                                    .Arg("deptId", His.Common.His.his.DepartmentId)
                                     .RequestOne<bool>("1.0");
                 // 会诊患者1，护理站和医护工作站0，医生工作站转科申请2
                 ConsultTypePatient = isConsult ? 1 : stationEnabled;
@@ -125,7 +125,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // unless the doctor is consulting.
                 if (stationType < 3)
                 {
-                    if (!patientInfo.EnterDeptId.Equals(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId) && !isConsult)
+                    if (!patientInfo.EnterDeptId.Equals(His.Common.His.his.DepartmentId) && !isConsult)
                     {
                         WdWinUtils.Alert("请先登入上级医师管患者！", "错误");
                         Fragment.Close();

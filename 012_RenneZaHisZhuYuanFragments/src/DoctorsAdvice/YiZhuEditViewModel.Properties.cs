@@ -62,7 +62,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         {
                             value.IsPriceEdit = IsChangeFareOfShouShu;
                         }
-                        else if (strRowType.Contains("treat") && ((ZyYzCostRec)value).FareType == 4)
+                        else if (strRowType.Contains("treat") && value.FareType == 4)
                         {
                             value.IsPriceEdit = IsChangeFareOfZhenLiao; 
                         }

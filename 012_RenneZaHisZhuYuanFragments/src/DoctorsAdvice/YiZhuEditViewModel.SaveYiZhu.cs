@@ -269,7 +269,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         var lanbroad = LANBroadcast.New(System.Net.IPAddress.Broadcast.ToString(), 9999);
                         // The notification is a LAN-wide UDP broadcast on port 9999, carrying the
                         // current department id.
-                        lanbroad.BroadcastMessage(SysConstant.BroadcastNurse, ((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).DepartmentId, SysConstant.SplitText);
+                        lanbroad.BroadcastMessage(SysConstant.BroadcastNurse, His.Common.His.his.DepartmentId, SysConstant.SplitText);
                         //发送药检申请
                         await ZhuYuanUtils.YiJiApply(PatientInfo, yzEditDatas.ToList(), OpenYiZhuDatas,
                                                 AfterYjApplySucc, ModuleId, Fragment);

@@ -19,17 +19,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
             if (editRow == null || string.IsNullOrEmpty(editRow.YzTypeCode))
             {
-                ShowErrorMsg((string)"医嘱数据异常，编辑区域无医嘱分类编码");
+                ShowErrorMsg("医嘱数据异常，编辑区域无医嘱分类编码");
                 return;
             }
             var rowType = RowTypeName(editRow);
 
-            if (((string)"medicine").Equals(rowType))
+            if ("medicine".Equals(rowType))
             {
                 // Declining this confirmation leaves without opening the detail screen.
                 if (YiZhuType == 1)
                 {
-                    if (!WdWinUtils.WinConfirm((string)"退药后当前配方截至使用时间将为目前，继续退药?"))
+                    if (!WdWinUtils.WinConfirm("退药后当前配方截至使用时间将为目前，继续退药?"))
                     {
                         return;
                     }
@@ -44,7 +44,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 editRow.GyTuJinDatas = GyTuJinMap;
                 editRow.GyPinLvDatas = GyPinLvMap;
                 ZhongYaoChuFangFragment fragment = new ZhongYaoChuFangFragment(editRow, YiZhuType, GyPinLvDatas,deleteFareIds);
-                fragment.Model.Title = (string)"处方明细";
+                fragment.Model.Title = "处方明细";
                 fragment.Model.OpenYiZhuViewDatas = openYiZhuDatas;
                 Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(fragment));
                 return;

@@ -138,7 +138,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     // GyPinLvDatas null.
                     this.GyPinLvDatas = this.GeiYaoPinLvDatas?.FindAll(s =>
                     {
-                        return System.Convert.ToInt32(((object)s).Value("Type") ?? "0") == (int)YaoPinType.Pill;
+                        return System.Convert.ToInt32(s.Value("Type") ?? "0") == (int)YaoPinType.Pill;
                     });
                 }
                 else

@@ -50,7 +50,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     {
                         // The configuration is loaded once and kept in a shared static. If loading
                         // fails, it stays null, so the next call tries again.
-                        RenneZa.His.Common.His.TabtsYjj = await ZyAdvancePaymentConfApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                        RenneZa.His.Common.His.TabtsYjj = await ZyAdvancePaymentConfApi.List(His.Common.His.his.HospitalCode);
                     }
                     catch (Exception)
                     {

@@ -62,7 +62,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 
                         //记录药品汇总数据
 
-                        decimal qty = (decimal)yzRow.ExecuteCount * fareRow.Quantity;
+                        decimal qty = yzRow.ExecuteCount * fareRow.Quantity;
                         // Worked example: ExecuteCount 3, Quantity 2 and RetailPrice 1.5 give qty
                         // 6 and amount 9, both added onto the row.
                         decimal amount = qty * fareRow.RetailPrice;

@@ -458,7 +458,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         {
             // Rows are compared by their dynamic YzTypeCode member, so type must not be null. The
             // view list becomes null when OpenYiZhuDatas is null.
-            OpenYiZhuViewDatas = OpenYiZhuDatas?.FindAll(n => { dynamic tmp = n as dynamic;
+            OpenYiZhuViewDatas = OpenYiZhuDatas?.FindAll(n => { dynamic tmp = n;
             return type.Equals(tmp.YzTypeCode); });
         }
         /// <summary>

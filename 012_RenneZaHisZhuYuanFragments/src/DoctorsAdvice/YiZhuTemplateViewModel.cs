@@ -128,7 +128,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     DeptEnabled = false;
                     // For scope 4 the department picker is disabled and DeptId is forced to the
                     // DepartmentIdInt of the shared His instance.
-                    row.DeptId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                    row.DeptId = His.Common.His.his.DepartmentIdInt;
                 }
             }
         }

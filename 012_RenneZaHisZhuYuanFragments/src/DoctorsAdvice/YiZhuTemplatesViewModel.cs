@@ -132,7 +132,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 YiZhuFareDatas = null;
                 YiZhuDetailDatas = null;
                 YiZhuTemplateDatas = await ServiceRequestV2.Get("base/ZyDictYzModelInfo")
-                    .Arg("yzType", YiZhuType + "").Arg("deptId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)
+                    .Arg("yzType", YiZhuType + "").Arg("deptId", His.Common.His.his.DepartmentId)
                     .Arg("modelRange", UseRangeValue).Arg("key", SearchKey).RequestList<ZyDictYzModelInfo>("list");
                 // A null or empty result warns and leaves every list cleared.
                 if (YiZhuTemplateDatas?.Count > 0)

@@ -485,35 +485,35 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
 
                 //检测是否重复录入
-                if (YzFareDatas.FirstOrDefault(t => t.ItemCode == ((dynamic)rowData).Id) != null)
+                if (YzFareDatas.FirstOrDefault(t => t.ItemCode == rowData.Id) != null)
                 {
-                    WdWinUtils.Alert($"{((dynamic)rowData).Name}不能重复录入", "提醒");
+                    WdWinUtils.Alert($"{rowData.Name}不能重复录入", "提醒");
                     fareRow.ItemName = "";
                     fareRow.ItemCode = "";
                     return;
                 }
 
                 fareRow.FareType = 3;
-                fareRow.ItemCode = ((dynamic)rowData).Id;
-                fareRow.ItemName = ((dynamic)rowData).Name;
+                fareRow.ItemCode = rowData.Id;
+                fareRow.ItemName = rowData.Name;
                 // The price is rounded to four decimals through a formatted string.
-                fareRow.Price = decimal.Parse(((dynamic)rowData).Sfdj.ToString("0.0000"));
+                fareRow.Price = decimal.Parse(rowData.Sfdj.ToString("0.0000"));
 
                 //药品
                 fareRow.RetailPrice = fareRow.Price;
-                fareRow.Spec = ((dynamic)rowData).BigPack;
-                fareRow.Jx = ((dynamic)rowData).Jx;
+                fareRow.Spec = rowData.BigPack;
+                fareRow.Jx = rowData.Jx;
                 // If a conversion here fails, the catch keeps the fields already assigned above,
                 // leaving the row partly filled.
-                fareRow.UnitId = long.Parse(((dynamic)rowData).UnitId);
-                fareRow.UnitName = ((dynamic)rowData).UnitName;
-                fareRow.DictMeterFactor = NumberUtil.ToDecimal(((dynamic)rowData).ChangeRate, 1);
-                fareRow.FareTypeName = (((dynamic)rowData).TypeName);
+                fareRow.UnitId = long.Parse(rowData.UnitId);
+                fareRow.UnitName = rowData.UnitName;
+                fareRow.DictMeterFactor = NumberUtil.ToDecimal(rowData.ChangeRate, 1);
+                fareRow.FareTypeName = (rowData.TypeName);
 
-                fareRow.CostCategoryId = ((dynamic)rowData).CostClass;
+                fareRow.CostCategoryId = rowData.CostClass;
                 // A newly picked herb starts with a single dose of 1.
                 fareRow.SingleNum = num;
-                fareRow.MeasureUnit = ((dynamic)rowData).UnitName;
+                fareRow.MeasureUnit = rowData.UnitName;
                 fareRow.RecvDeptMap = YiZhuInfo.RecvDeptDict;
                 ResetYiZhuContent();
             }
@@ -649,7 +649,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 // TotalMoney 1.20 and Quantity 70. A null SingleNum or TotalNum counts as 1, and
                 // any exception leaves the row unchanged.
                 var singleNum = fareRow.SingleNum ?? 1;
-                ((ZyYzCostRecExt)fareRow).TotalMoney = fareRow.Price * singleNum;
+                fareRow.TotalMoney = fareRow.Price * singleNum;
                 fareRow.Quantity = singleNum * (YiZhuInfo.TotalNum ?? 1);
             }
             catch

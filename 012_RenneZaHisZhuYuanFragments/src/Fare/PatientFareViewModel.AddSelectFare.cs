@@ -24,7 +24,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 WdMessageBox.Alert("请选中需要添加的费用", "温馨提示");
                 return;
             }
-            string departmentId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId;
+            string departmentId = His.Common.His.his.DepartmentId;
             if (!departmentId.Equals(((dynamic)CurrentFareRow).departmentId.ToString()))
             {
                 WdMessageBox.Alert("请选中需要添加的费用", "温馨提示");
@@ -48,7 +48,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
             PatientFareAddFragment fragment = new PatientFareAddFragment
             {
-                ActionSubmited = (Action<ModalViewModel>)delegate (ModalViewModel modalViewModel)
+                ActionSubmited = delegate (ModalViewModel modalViewModel)
                 {
                 }
             };

@@ -98,7 +98,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             if (prescDetail.AuditDeptId == null || prescDetail.AuditDeptId == 0)
             {
                 // Falls back to the current department when the row names no approving department.
-                prescDetail.AuditDeptId = (long)((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                prescDetail.AuditDeptId = His.Common.His.his.DepartmentIdInt;
             }
             var prescDetailList = new List<ZyPrescriptionDetailExt>() { prescDetail };
             var tmp = OpenDoctorDataList.FirstOrDefault(b => b.PracticeDoctorCode == doctorId);
@@ -124,7 +124,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                             YzNo = 1 + i,
                             FyzNo = 0,
                             Virtue = 2,
-                            SendDeptId = (long)((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt,
+                            SendDeptId = His.Common.His.his.DepartmentIdInt,
                             SendDoctorId = long.Parse(doctorId),
                             SendDoctorName = tmp1
                         };

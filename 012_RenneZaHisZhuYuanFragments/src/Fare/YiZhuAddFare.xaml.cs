@@ -82,7 +82,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                             YzNo = 1 + j,
                             FyzNo = 0,
                             Virtue = 2,
-                            SendDeptId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt,
+                            SendDeptId = His.Common.His.his.DepartmentIdInt,
                             SendDoctorId = long.Parse(doctorId),
                             SendDoctorName = OpenDoctorDatas[doctorId].ToString(),
                             YzFareDatas = fareS,

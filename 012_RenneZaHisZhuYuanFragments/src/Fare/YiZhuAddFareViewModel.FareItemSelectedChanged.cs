@@ -124,7 +124,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             // Falls back to the current department when no usable department was set.
             if (this.FareInfoRow.AuditDeptId is null or 0)
             {
-                this.FareInfoRow.AuditDeptId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                this.FareInfoRow.AuditDeptId = His.Common.His.his.DepartmentIdInt;
             }
             this.CalcPayMoney(this.FareInfoRow);
             return true;

@@ -48,9 +48,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                     return;
                 }
 				//非本科室病人需确认已转入本科室
-				if (stationType < 3 && !patientInfo.EnterDeptId.Equals(((His) His.his).DepartmentId))
+				if (stationType < 3 && !patientInfo.EnterDeptId.Equals(His.his.DepartmentId))
 				{ 
-					var inDept=await ServiceRequestV2.Get("13h51").Arg("91",patientInfo.RegisterId).Arg("101", ((His)His.his).DepartmentId).RequestOne<bool>("0021");
+					var inDept=await ServiceRequestV2.Get("13h51").Arg("91",patientInfo.RegisterId).Arg("101", His.his.DepartmentId).RequestOne<bool>("0021");
 					if (!inDept) 
                     { 
                         // Init goes on after this alert, so the patient's data still loads for
@@ -98,7 +98,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 
 	            // The caches must be loaded before the order items and doctor list are read below.
 	            await HisLocalCacheUtil.WaitCacheLoaded(Loading);
-	            var isShowCountryInfo = ((His)His.his).IsShowCountryInfo;
+	            var isShowCountryInfo = His.his.IsShowCountryInfo;
 	            dynamic nameColumnItemDict = new ExpandoObject();
 	            SearchBoxColumnStyleUtils.YzNameItemStyle(nameColumnItemDict, "中药", isShowCountryInfo, ModuleId);
 	            this.ProjectMaxShowColumn=(int)nameColumnItemDict.ItemTypeNum;
@@ -107,7 +107,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 	            
 	            OpenDoctorDataList=HisLocalCacheUtil.DoctorDatas(true,true);
 	            OpenDoctorDatas=OpenDoctorDataList.ToDictionary(x=>x,y=>y);
-	            var patient = await PatientInfoApi.GetPatientByCode(((His)His.his).HospitalCode, PatientInfo.RegisterId);
+	            var patient = await PatientInfoApi.GetPatientByCode(His.his.HospitalCode, PatientInfo.RegisterId);
 	            // Stays null when no patient record is returned.
 	            OpenDoctorID = patient?.ZyDoctorId.ToString();
 	            // Set only when every step above completes; a missing right or any exception
@@ -170,11 +170,11 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 			// Sign is 0 only for item types "1" and "3"; every other type gets 1.
 			if ("1".Equals(row.ItemType) || "3".Equals(row.ItemType))
 			{
-				((ZyPrescriptionDetail)row).Sign = 0;
+				row.Sign = 0;
 			}
 			else
 			{
-				((ZyPrescriptionDetail)row).Sign=1;
+				row.Sign=1;
 			}
 		}
     }

@@ -27,7 +27,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
 			zyPaymentMxExt.IsDbData = false;
 			zyPaymentMxExt.ItemName = "";
 			zyPaymentMxExt.ItemCode = "";
-			zyPaymentMxExt.Quantity = (decimal)1;
+			zyPaymentMxExt.Quantity = 1;
 			zyPaymentMxExt.IsBaby = "西药";
 			// The order list is taken only after the local cache refresh completes.
 			await HisLocalCacheUtil.WaitRefreshed();

@@ -454,7 +454,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             try
             {
                 // Category "66" items are matched by itemCode and drugs by ftypeCode.
-                dynamic data = "66".Equals(itemType) ? YiZhuDatas.FirstOrDefault(p => ((dynamic)p).itemCode == fareCode) : YiZhuDatas.FirstOrDefault(p => ((dynamic)p).ftypeCode == fareCode);
+                dynamic data = "66".Equals(itemType) ? YiZhuDatas.FirstOrDefault(p => p.itemCode == fareCode) : YiZhuDatas.FirstOrDefault(p => p.ftypeCode == fareCode);
 
                 if (data == null)
                 {

@@ -177,10 +177,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // The keys are the string form of id, and LoadFareDatas looks them up by
                 // fareinfo.Unit. A duplicate id makes ToDictionary throw, and the empty catch then
                 // leaves haveInited false.
-                JiLiangUtilMap = datas.ToDictionary(k => ((dynamic)k).id.ToString(), v => ((dynamic)v).Name);
+                JiLiangUtilMap = datas.ToDictionary(k => k.id.ToString(), v => v.Name);
 
                 datas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
-                MaterialModes = datas.ToDictionary(k => ((dynamic)k).MaterialGuid, v => ((dynamic)v).YaoPinDosageType);
+                MaterialModes = datas.ToDictionary(k => k.MaterialGuid, v => v.YaoPinDosageType);
                 Prescriptions = new List<object>();
 
                 // This must stay after the maps are built, because LoadFareDatas reads
@@ -228,7 +228,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 // department.
                 if (HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100084, "0", "", false))
                 {
-                    request.Arg("departmentId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId);
+                    request.Arg("departmentId", His.Common.His.his.DepartmentId);
                 }
 
                 var currentDatas = await request.RequestList<ZyPrescriptionDetailExt>("HisCommonApiAddr");

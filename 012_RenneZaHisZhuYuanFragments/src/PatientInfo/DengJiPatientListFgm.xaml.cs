@@ -18,7 +18,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         public DengJiPatientListFgm()
         {
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
         }
     }
 }

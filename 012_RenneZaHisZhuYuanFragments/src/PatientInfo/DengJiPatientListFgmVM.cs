@@ -55,7 +55,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 WaitMessage = "加载数据中...";
                 // Hospital code followed by a slash, e.g. "H01" gives "H01/".
-                OperatorParams = ((His)His.his).HospitalCode + "/";
+                OperatorParams = His.his.HospitalCode + "/";
                 // LoadData is async void, so request failures are reported inside it; this catch
                 // only sees errors raised before its first await.
                 LoadData();
@@ -77,7 +77,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 // Begin.Value and End.Value throw if either date is cleared; that lands in the
                 // catch below as a load failure.
                 List<ZyRegisterInfo> data =
-                    await ZyRegisterInfoApi.ListRegister(((His)His.his).HospitalCode,Begin.Value, End.Value,OperatorId,Keywords,PatientStatus);
+                    await ZyRegisterInfoApi.ListRegister(His.his.HospitalCode,Begin.Value, End.Value,OperatorId,Keywords,PatientStatus);
                 // The list is replaced as a whole; on failure the previous results stay visible.
                 DataList = data;
             }

@@ -25,7 +25,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             // The named children below exist only after InitializeComponent, so all wiring must
             // follow it.
             Model.Fragment = this;
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.PatientVM = this.PatientVM.Model;
 
             Model.ZhenDuanVM = zdPanel.ViewModel;

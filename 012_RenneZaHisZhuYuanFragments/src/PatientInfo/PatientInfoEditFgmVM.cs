@@ -425,9 +425,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 PatientVM.CanEditRuYuanDateTime = info.IsSettlement != 1;
                 RuYuanStatusList = HisLocalCacheUtil.LoadBaseDict("ZY_ZY2_CODE").ToDictionary(k => k.Id, v => v.Name);
                 //边缘情况就是治疗组和责任护士没有了
-                if (!string.IsNullOrEmpty(GuanChuangNurseId) && KeShiNurseMap.ContainsKey((object)GuanChuangNurseId))
+                if (!string.IsNullOrEmpty(GuanChuangNurseId) && KeShiNurseMap.ContainsKey(GuanChuangNurseId))
                 {
-                    GuanChuangNurse = KeShiNurseMap[(object)GuanChuangNurseId].ToString();
+                    GuanChuangNurse = KeShiNurseMap[GuanChuangNurseId].ToString();
                 }
                 //边缘情况医生没有了
                 if (MenZhenDoctorId != null)

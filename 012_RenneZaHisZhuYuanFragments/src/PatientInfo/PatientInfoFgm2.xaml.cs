@@ -15,7 +15,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         public PatientInfoFgm2()
         {
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             // This hands the named ybPanel Grid to the model. It must follow InitializeComponent,
             // which creates both.
             Model.YBPanel = ybPanel;

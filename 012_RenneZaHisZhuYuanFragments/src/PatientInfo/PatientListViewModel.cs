@@ -339,7 +339,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 {
                     var item = data.Count > 0 ? data[0] : null;
                     PatientInfoRow = item;
-                    if (!item.EnterDeptId.Equals(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)&&!(StationType == 1 && FilterIndex == 6)&& !(StationType == 2 && FilterIndex == 7)&&StationType!=3&&StationType!=4)
+                    if (!item.EnterDeptId.Equals(His.Common.His.his.DepartmentId)&&!(StationType == 1 && FilterIndex == 6)&& !(StationType == 2 && FilterIndex == 7)&&StationType!=3&&StationType!=4)
                     {
                         WdWinUtils.Alert("没有找到相关病人.", "提示");
                         this.Fragment.Close();

@@ -27,8 +27,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
         {
             Title = "入科登记";
             // The outpatient doctor parameter ends with ';' and the inpatient one does not.
-            MenZhenDoctorParams = ((His.Common.His)His.Common.His.his).HospitalCode + ";";
-            ZhuYuanDoctorParams = ((His.Common.His)His.Common.His.his).HospitalCode;
+            MenZhenDoctorParams = His.Common.His.his.HospitalCode + ";";
+            ZhuYuanDoctorParams = His.Common.His.his.HospitalCode;
         }
 
         public string ShareBed { get; private set; }
@@ -374,7 +374,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             {
                 WaitMessage = "数据加载中。。。";
                 // patient.MzDoctorId is read below, so a null result ends in the catch.
-                var patient = await ZyRegisterInfoApi.GetModel(((His.Common.His)His.Common.His.his).HospitalCode, ZhuYuanNo);
+                var patient = await ZyRegisterInfoApi.GetModel(His.Common.His.his.HospitalCode, ZhuYuanNo);
                 PatientVM.SetData(patient);
                 await PatientVM.Init();
                 // This is set after PatientVM.Init, so it stands whatever Init leaves.
@@ -382,7 +382,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 ShareBed = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100317, "0");
                 // The format is hospital code;KeShiId;ShareBed;1;, e.g. "H01;12;0;1;" when
                 // SYS_PA_100317 is unset.
-                BedParams = ((His.Common.His)His.Common.His.his).HospitalCode + ";" + KeShiId + ";"+ ShareBed + ";1;";
+                BedParams = His.Common.His.his.HospitalCode + ";" + KeShiId + ";"+ ShareBed + ";1;";
                 RuYuanStatusList = HisLocalCacheUtil.LoadBaseDict("DIC_RY_STATU").ToDictionary(k => k.Id, v => v.Name);
                 List<RenneZa.His.Common.HisCache.CachedDoctor> doctors = LocalCachedQuery<CachedDoctor>.New().Query() ?? new List<CachedDoctor>();
                 if (patient.MzDoctorId != null)
@@ -492,7 +492,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
             patient.OtherDiagCode = OtherZhenDuanId;
             patient.NurseLevel = HuLiLevel;
             patient.BedNurseId = GuanChuangNurseId;
-            patient.HospitalCode = ((His.Common.His)His.Common.His.his).HospitalCode;
+            patient.HospitalCode = His.Common.His.his.HospitalCode;
             patient.DeptOpRecType = 1;
             patient.BingQing = BingQing;
             patient.BingZhongCode = BingZhongCode;

@@ -80,7 +80,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
             List<Object> departList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
             // ToDictionary throws if two departments share the same CodeInt.
             DepartmentMap = departList.ToDictionary(k => ((dynamic)k).CodeInt, v => ((dynamic)v).Name);
-            SurgeryLevelMap = HisLocalCacheUtil.LoadGroupData("SurgeryLevel").ToDictionary(k => ((dynamic)k).CodeInt, v => ((dynamic)v).Name);
+            SurgeryLevelMap = HisLocalCacheUtil.LoadGroupData("SurgeryLevel").ToDictionary(k => k.CodeInt, v => v.Name);
             StatusMap = SurgeryUtil.StatusMap;
             try
             {

@@ -163,7 +163,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery {
             var deptList = HisLocalCacheUtil.DeptDatasByAttr(DicHosContant.HIS_DEP_ATTR_HOS);
             // ToDictionary throws ArgumentException on a repeated key, so each department Code and
             // each group Code below must be unique within its list.
-            this.SurgeryDeptList = deptList.ToDictionary(k => (object)((dynamic)k).Code, v => (object)((dynamic)v).Name);
+            this.SurgeryDeptList = deptList.ToDictionary(k => (object)k.Code, v => (object)v.Name);
             //手术等级
             this.SurgeryLevelList = ((List<object>)HisLocalCacheUtil.LoadGroupData(DicConstant.SS_LEV)).ToDictionary(k => (object)((dynamic)k).Code, v => (object)((dynamic)v).Name);
             //手术类型

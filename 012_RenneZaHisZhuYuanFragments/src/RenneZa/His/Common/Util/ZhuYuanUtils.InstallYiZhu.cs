@@ -27,7 +27,7 @@ namespace RenneZa.His.Common.Util
             try
             {
                 loading?.Show("正在加载医嘱模板...");
-                var templateRows = await ServiceRequestV2.Get("api/zy/dictyzmodel/detail/list").Arg("modelId", (object)id).RequestList<ZyDictYzModelDetail>("data");
+                var templateRows = await ServiceRequestV2.Get("api/zy/dictyzmodel/detail/list").Arg("modelId", id).RequestList<ZyDictYzModelDetail>("data");
                 if (templateRows?.Count > 0)
                 {
                     // Sorting by Id keeps the orders in their saved template sequence.
@@ -36,7 +36,7 @@ namespace RenneZa.His.Common.Util
                     try
                     {
                         loading?.Show("正在加载医嘱费用...");
-                        fareList = await ServiceRequestV2.Get("api/zy/dictyzmodel/detailcost/list").Arg("modelId", (object)id).RequestList<ZyDictYzModelDetailCost>("data");
+                        fareList = await ServiceRequestV2.Get("api/zy/dictyzmodel/detailcost/list").Arg("modelId", id).RequestList<ZyDictYzModelDetailCost>("data");
                     }
                     catch (Exception)
                     {

@@ -293,7 +293,7 @@ namespace RenneZa.His.Common.Util
             var response = await ServiceRequestV2.Get("zhuyuan/register/page")
                 .Arg("pageSize", pageSize.ToString())
                 .Arg("pageIndex", pageIndex.ToString())
-                .Arg("deptId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId)
+                .Arg("deptId", His.his.DepartmentId)
                 .Arg("queryType", queryType.ToString())
                 .Arg("stationType", stationType.ToString())
                 .Arg("beginDate", begin)

@@ -127,7 +127,7 @@ namespace RenneZa.His.Common.Util
             foreach (var item in zhuYuanDatas.SelectedYzParentDatas())
             {
                 rst.Add(item);
-                foreach (var sub in zhuYuanDatas.YiZhuSubDatas(((ZyYzRec)item).YzNo))
+                foreach (var sub in zhuYuanDatas.YiZhuSubDatas(item.YzNo))
                 {
                     rst.Add(sub);
                 }
@@ -180,32 +180,32 @@ namespace RenneZa.His.Common.Util
             {
                 var zhuYuanData = zhuYuanDatas[i];
                 //将和医嘱相关的数据进行整合为字符
-                string sglinfo = ((ZyYzRec)zhuYuanData).SingleNum == null ? "" : ((ZyYzRec)zhuYuanData).SingleNum.ToString();
-                if (!string.IsNullOrEmpty(((ZyYzRec)zhuYuanData).MeasureUnit)) { sglinfo = sglinfo + "(" + ((ZyYzRec)zhuYuanData).MeasureUnit + ")"; }
+                string sglinfo = zhuYuanData.SingleNum == null ? "" : zhuYuanData.SingleNum.ToString();
+                if (!string.IsNullOrEmpty(zhuYuanData.MeasureUnit)) { sglinfo = sglinfo + "(" + zhuYuanData.MeasureUnit + ")"; }
                 zhuYuanData.SingleInfo = sglinfo;
 
-                string totalinfo = ((ZyYzRec)zhuYuanData).TotalNum == null ? "" : ((ZyYzRec)zhuYuanData).TotalNum.ToString();
-                if (!string.IsNullOrEmpty(((ZyYzRec)zhuYuanData).TotalUnit)) { totalinfo = totalinfo + "(" + ((ZyYzRec)zhuYuanData).TotalUnit +")"; }
+                string totalinfo = zhuYuanData.TotalNum == null ? "" : zhuYuanData.TotalNum.ToString();
+                if (!string.IsNullOrEmpty(zhuYuanData.TotalUnit)) { totalinfo = totalinfo + "(" + zhuYuanData.TotalUnit +")"; }
                 zhuYuanData.TotalInfo = totalinfo;
                 //处理单选择变更气泡  待排  = 6
-                if ((!((ZyYzRec)zhuYuanData).IsPerformStatus && ((ZyYzRec)zhuYuanData).Virtue == 1 && ((ZyYzRec)zhuYuanData).Status == 6 && !((ZyYzRec)zhuYuanData).IsZt
-                        && (((ZyYzRec)zhuYuanData).NextPerformTime == null || ((ZyYzRec)zhuYuanData).NextPerformTime < stimeEnd))
+                if ((!zhuYuanData.IsPerformStatus && zhuYuanData.Virtue == 1 && zhuYuanData.Status == 6 && !zhuYuanData.IsZt
+                        && (zhuYuanData.NextPerformTime == null || zhuYuanData.NextPerformTime < stimeEnd))
                     //处理单选按未勾选“诊疗”处还原为待排
-                    || (((ZyYzRec)zhuYuanData).Status == 3 && !((ZyYzRec)zhuYuanData).IsZt))
+                    || (zhuYuanData.Status == 3 && !zhuYuanData.IsZt))
                 {
                     // 90 is the display status for "waiting to be scheduled". Every other row
                     // shows its stored Status unchanged.
                     zhuYuanData.ShowStatus = 90;
-                    if (((ZyYzRec)zhuYuanData).Status == 4 || ((ZyYzRec)zhuYuanData).Status == 5)
+                    if (zhuYuanData.Status == 4 || zhuYuanData.Status == 5)
                     {
-                        zhuYuanData.ShowStatus = ((ZyYzRec)zhuYuanData).Status;
+                        zhuYuanData.ShowStatus = zhuYuanData.Status;
                     }
                     else
                     {
                         //第一次执行 / 没有下一次执行时间 / 频次执行时间早于开始时间 --那么此时显示为"继续"
-                        if (((ZyYzRec)zhuYuanData).Virtue == 1 && ((ZyYzRec)zhuYuanData).Status == 3 && !((ZyYzRec)zhuYuanData).IsFirstAll && ((ZyYzRec)zhuYuanData).NextPerformTime == null
-                            && ZyYzPlMap.TryGetValue(((ZyYzRec)zhuYuanData).FrequenceCode, out var plValue)
-                            && DateTimeUtil.StringToFormatDate(Convert.ToString(plValue), DateTimeUtil.DateFormatLong) < ((ZyYzRec)zhuYuanData).SendDate)
+                        if (zhuYuanData.Virtue == 1 && zhuYuanData.Status == 3 && !zhuYuanData.IsFirstAll && zhuYuanData.NextPerformTime == null
+                            && ZyYzPlMap.TryGetValue(zhuYuanData.FrequenceCode, out var plValue)
+                            && DateTimeUtil.StringToFormatDate(Convert.ToString(plValue), DateTimeUtil.DateFormatLong) < zhuYuanData.SendDate)
                         {
                             zhuYuanData.ShowStatus = 3;
                         }
@@ -213,15 +213,15 @@ namespace RenneZa.His.Common.Util
                 }
                 else
                 {
-                    zhuYuanData.ShowStatus = ((ZyYzRec)zhuYuanData).Status;
+                    zhuYuanData.ShowStatus = zhuYuanData.Status;
                 }
                 //设置居中的医嘱描述
                 var sb = new StringBuilder(100);
-                sb.Append(((ZyYzRec)zhuYuanData).YzThing);
+                sb.Append(zhuYuanData.YzThing);
 
                 // Only drugs (ItemType below 4) that are not Zt get the spec and dose form. A dose
                 // form code missing from the map adds nothing.
-                if (((ZyYzRec)zhuYuanData).ItemType < 4 && !((ZyYzRec)zhuYuanData).IsZt)
+                if (zhuYuanData.ItemType < 4 && !zhuYuanData.IsZt)
                 {//药品多带一个规格和剂型
                     if (!string.IsNullOrEmpty(zhuYuanData.DrugSpecs))
                     {
@@ -237,21 +237,21 @@ namespace RenneZa.His.Common.Util
                     }
                 }
                 //这边需要读取到皮试的参数
-                if (((ZyYzRec)zhuYuanData).PsValue != null)
+                if (zhuYuanData.PsValue != null)
                 {
                     // The system parameter picks the wording: 是/否 when set, 阳/阴 otherwise. Any
                     // non-zero PsValue counts as positive.
                     var haveHisParam = HisModule.HaveHisParam(804004, HisSysParam.SYS_PA_100206);
                     var YesStr = haveHisParam ? "是" : "阳";
                     var NoStr = haveHisParam ? "否" : "阴";
-                    sb.Append("　皮试结果：" + ((((ZyYzRec)zhuYuanData).PsValue != 0) ? YesStr : NoStr) + "＞");
+                    sb.Append("　皮试结果：" + ((zhuYuanData.PsValue != 0) ? YesStr : NoStr) + "＞");
                 }
 
                 //备用
-                if (((ZyYzRec)zhuYuanData).BabyNum > 0)
+                if (zhuYuanData.BabyNum > 0)
                 {
                     // Adds the copy count only when it is above zero.
-                    sb.AppendFormat("　{0}份＞", ((ZyYzRec)zhuYuanData).BabyNum);
+                    sb.AppendFormat("　{0}份＞", zhuYuanData.BabyNum);
                 }
 
                 zhuYuanData.YzThingExt = sb.ToString();
@@ -262,7 +262,7 @@ namespace RenneZa.His.Common.Util
                 // A group ends when FyzNo changes. The previous group's last row is then closed:
                 // it becomes Over, or its mark is cleared when the group had only one row, because
                 // that lone row was marked Begin.
-                if (currFyzNo != ((ZyYzRec)zhuYuanData).FyzNo)
+                if (currFyzNo != zhuYuanData.FyzNo)
                 {
                     if (lastYzRec != null)
                     {
@@ -275,7 +275,7 @@ namespace RenneZa.His.Common.Util
                     // whose FyzNo equals that YzNo join the group, so each group's rows must be
                     // adjacent in the list. Example: rows (YzNo 10, FyzNo 0), (11, 10), (12, 0)
                     // give Begin, Over, and row 12 starts a new group.
-                    currFyzNo = ((ZyYzRec)zhuYuanData).FyzNo == 0 ? ((ZyYzRec)zhuYuanData).YzNo : ((ZyYzRec)zhuYuanData).FyzNo;//自己一组
+                    currFyzNo = zhuYuanData.FyzNo == 0 ? zhuYuanData.YzNo : zhuYuanData.FyzNo;//自己一组
                     // The final row can never open a group that continues, so it is not marked
                     // Begin.
                     if (i < zhuYuanDatas.Count - 1)
@@ -410,11 +410,11 @@ namespace RenneZa.His.Common.Util
                 // is tested before ZSL.
                 if (ks[0].Contains(nameof(YiZhuStandingBooksColumn1.SGL)))
                 {
-                    ((ZyYzRec)gridRowData).SingleNum = int.Parse(ks[1]);
+                    gridRowData.SingleNum = int.Parse(ks[1]);
                 }
                 else if (ks[0].Contains(nameof(YiZhuStandingBooksColumn1.ZSL)))
                 {
-                    ((ZyYzRec)gridRowData).TotalNum = int.Parse(ks[1]);
+                    gridRowData.TotalNum = int.Parse(ks[1]);
                 }
             }
         }

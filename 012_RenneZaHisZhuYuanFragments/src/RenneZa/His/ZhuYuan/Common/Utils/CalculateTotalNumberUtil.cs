@@ -100,12 +100,12 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
                         // gives ceil(750/500)=2 versus ceil(0.5)*3=3.
                         if (isOut)
                         {
-                            total2 = Math.Ceiling(singleNum * pcs / ((decimal)zyFactor));
+                            total2 = Math.Ceiling(singleNum * pcs / zyFactor);
                             yzModel.LongSingleQuantity = total2.ToString();
                         }
                         else
                         {
-                            decimal singleQuantity = Math.Ceiling(singleNum / ((decimal)zyFactor));
+                            decimal singleQuantity = Math.Ceiling(singleNum / zyFactor);
                             yzModel.LongSingleQuantity = singleQuantity.ToString();
                             total2 = pcs * singleQuantity;
                         }
