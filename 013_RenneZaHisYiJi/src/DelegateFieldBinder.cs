@@ -9,7 +9,7 @@ namespace RenneZa.His.YiJi
         internal delegate void ObjectAction(object o);
         internal static void BindDelegateFields(int typeToken)
         {
-            Type type = manifestModule.ResolveType((int)(0x02000000 + typeToken));
+            Type type = manifestModule.ResolveType(0x02000000 + typeToken);
             foreach (FieldInfo fieldInfo in type.GetFields())
             {
                 MethodInfo method = (MethodInfo)manifestModule.ResolveMethod(fieldInfo.MetadataToken + 0x6000000);

@@ -210,7 +210,7 @@ namespace RenneZa.His.YiJi.Fragments.ECG
         public bool IsBigSizeImage
         {
             // Defaults to true until a value has been set.
-            get => ((object)GetValue("IsBigSizeImage")) == null || (bool)GetValue("IsBigSizeImage");
+            get => GetValue("IsBigSizeImage") == null || (bool)GetValue("IsBigSizeImage");
             set { SetValue(value, "IsBigSizeImage"); }
         }
 

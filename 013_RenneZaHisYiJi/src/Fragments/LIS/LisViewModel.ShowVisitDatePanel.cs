@@ -34,13 +34,13 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 datePanel.Task = async (date) =>
                 {
                     await ServiceRequestV2.Post("/LisPageControler/checkAgianYjApply")
-                        .Add("czy", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Add("czy", Common.His.his.HospitalCode)
                         .Add("applyId", applyId)
                         .Add("checkTime", DateTimeUtil.DateTimeToLongTimeStamp(date))
                         .RequestAsync("", true);
                     // Rows are updated only after the post completes. If it throws, no row is
                     // changed. Every row with this id is updated, not just the selected one.
-                    foreach (dynamic item in CheckList.FindAll(a => applyId == ((dynamic)a).Id))
+                    foreach (dynamic item in CheckList.FindAll(a => applyId == a.Id))
                     {
                         item.CreateDate = date;
                     }

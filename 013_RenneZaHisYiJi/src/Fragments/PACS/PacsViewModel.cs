@@ -269,7 +269,7 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                     }
                     if ("0".Equals(openType))
                     {
-                        if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("900000000000000001"))
+                        if (Common.His.his.HospitalCode.StartsWith("900000000000000001"))
                         {
                             string patientCode = SelectedCheck.PatientCode;
                             patientCode = patientCode.Replace("WD", "");
@@ -288,17 +288,17 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                                 Dictionary<string, string> medCon = new Dictionary<string, string>();
                                 medCon.Add("identityNum", "000000000000000000");
                                 medCon.Add("tel", "13800000000");
-                                medCon.Add("orgName", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName);
+                                medCon.Add("orgName", Common.His.his.HospitalName);
                                 medCon.Add("name", "张三");
 
                                 Dictionary<string, string> test = new Dictionary<string, string>();
                                 test.Add("testCode", SelectedCheck.YJ_APPLY_NO);
-                                test.Add("orgCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                                test.Add("orgCode", Common.His.his.HospitalCode);
                                 Dictionary<string, string> patient2 = new Dictionary<string, string>();
-                                patient2.Add("orgCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName);
+                                patient2.Add("orgCode", Common.His.his.HospitalName);
                                 patient2.Add("patientName", "张三");
                                 patient2.Add("patientCode", "000000000000000000");
-                                patient2.Add("orgName", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName);
+                                patient2.Add("orgName", Common.His.his.HospitalName);
                                 patient2.Add("regTime", DateTime.Now.ToString(HisUtils.DateFomatLong));
                                 try
                                 {
@@ -335,12 +335,12 @@ namespace RenneZa.His.YiJi.Fragments.PACS
                                 }
                                 return;
                             }
-                            WeldaNexPacs.RunExe(pacsPath, string.Format("UserName=YOUR_USER;Password=YOUR_PASSWORD;Mrn={0};RegCode={1}", SelectedCheck.YJ_APPLY_NO, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode));
+                            WeldaNexPacs.RunExe(pacsPath, string.Format("UserName=YOUR_USER;Password=YOUR_PASSWORD;Mrn={0};RegCode={1}", SelectedCheck.YJ_APPLY_NO, Common.His.his.HospitalCode));
                             return;
                         }
                         else
                         {
-                            WeldaNexPacs.RunExe(pacsPath, string.Format("UserName=YOUR_USER;Password=YOUR_PASSWORD;Mrn={0};RegCode={1}", SelectedCheck.YJ_APPLY_NO, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode));
+                            WeldaNexPacs.RunExe(pacsPath, string.Format("UserName=YOUR_USER;Password=YOUR_PASSWORD;Mrn={0};RegCode={1}", SelectedCheck.YJ_APPLY_NO, Common.His.his.HospitalCode));
                             return;
                         }
                     }

@@ -58,13 +58,13 @@ namespace RenneZa.His.YiJi.Fragments.PACS
         private void OnShowPictureCommand(object obj)
         {
             // With no exam selected, the command returns without any message.
-            if ((dynamic)CheckInfo == null)
+            if (CheckInfo == null)
             {
                 return;
             }
 
             // ImgCount is parsed as text, so a non-numeric value throws here.
-            int i = int.Parse((CheckInfo as dynamic).ImgCount);
+            int i = int.Parse(CheckInfo.ImgCount);
             // Fewer than one image counts as nothing to view: "0" warns, "1" continues.
             if (i < 1)
             {
@@ -73,13 +73,13 @@ namespace RenneZa.His.YiJi.Fragments.PACS
             }
             // Each branch returns, so the viewer below starts only when NoteType matches neither
             // value.
-            if ((CheckInfo as dynamic).NoteType.Equals("14"))
+            if (CheckInfo.NoteType.Equals("14"))
             {
                 MessageBox.Show("请安装PACS影像阅读器PacsViewer！" + i);
                 Process.Start(@"http://www.hospital.example", @"SMP_Setup_140013.exe");
                 return;
             }
-            if ((CheckInfo as dynamic).NoteType.Equals("ImageList"))
+            if (CheckInfo.NoteType.Equals("ImageList"))
             {
                 MessageBox.Show("影像列表！功能发版集成了Chrome浏览器控件，进程将停止~~~" + i);
                 string guid = Guid.NewGuid().ToString();

@@ -21,7 +21,7 @@ namespace RenneZa.Emr.Main.Dao
         {
             // applySource is sent as its decimal text and applyKind as given. The cast throws if
             // RequestList returns anything other than Task<List<object>>.
-            return await (Task<List<object>>)ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/listPatientCheck")
+            return await ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/listPatientCheck")
                  .Arg(ConstMember.param_patientCode, patientCode).Arg("applySource", applySource.ToString()).Arg("applyKind", applyKind).Arg(ConstMember.param_hospitalCode, RenneZa.His.Common.His.his.HospitalCode)
                  .RequestList();
         }
@@ -35,7 +35,7 @@ namespace RenneZa.Emr.Main.Dao
             // Only 1 selects the exam endpoint; any other value, even out of range, queries lab
             // records. The full path becomes ".../lispacsris/api/findPatientJc".
             var kind = (applySource == 1) ? "api/findPatientJc" : "api/findPatientJy";
-            return await (Task<List<object>>)ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/" + kind)
+            return await ServiceRequestV2.Get("/wudiapp/api/yiji/lispacsris/" + kind)
                  .Arg(ConstMember.param_patientCode, patientCode).Arg("applySource", applySource.ToString()).Arg(ConstMember.param_hospitalCode, RenneZa.His.Common.His.his.HospitalCode)
                  .RequestList();
         }
