@@ -498,7 +498,7 @@ namespace RenneZa.Admin.Fragments
                         Status = 4,
                         ServerId = Assistance.ServerId,
                         DealResult = dataVm.DealResult,
-                        DealResultStatus = string.IsNullOrEmpty(dataVm.ResultStatus) ? (int?)null: int.Parse(dataVm.ResultStatus)
+                        DealResultStatus = string.IsNullOrEmpty(dataVm.ResultStatus) ? null : int.Parse(dataVm.ResultStatus)
                     };
 
                     await BaseRemoteAssistanceAutoApi.Update(data);

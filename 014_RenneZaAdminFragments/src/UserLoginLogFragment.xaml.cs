@@ -49,7 +49,7 @@ namespace RenneZa.Admin.Fragments
 
         internal void InitData()
         {
-            UserParams = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+            UserParams = His.Common.His.his.HospitalCode;
         }
 
         public override void OnCommandRefresh(object parameter)

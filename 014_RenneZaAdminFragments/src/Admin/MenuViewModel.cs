@@ -103,7 +103,7 @@ namespace RenneZa.Admin.Fragments.Admin
         public ObservableCollection<MenuViewModel> Children
         {
             // Throws if the stored value is not an ObservableCollection<MenuViewModel>.
-            get { return (ObservableCollection<MenuViewModel>)(object)this.GetValue("Children"); }
+            get { return (ObservableCollection<MenuViewModel>)this.GetValue("Children"); }
             set { this.SetValue(value, "Children"); }
         }
         public MenuViewModel()

@@ -285,7 +285,7 @@ namespace RenneZa.Admin.Fragments.Admin
                         .Add("SoftVersion", FileVersion, false)
                         .Add("SoftName", SoftType(), false)
                         .AddFile("filename", FilePath);
-                        ((RequestEntityV2)request).Timeout = 3600;
+                        request.Timeout = 3600;
                         request.Request();
                         Messager?.Success("发布成功");
                         return;
@@ -327,7 +327,7 @@ namespace RenneZa.Admin.Fragments.Admin
                                    .Add("SoftVersion", FileVersion, false)
                                    .Add("SoftName", SoftType(), false)
                                    .AddFile("filename", file.FullName);
-                                ((RequestEntityV2)request).Timeout = 3600;
+                                request.Timeout = 3600;
                                 request.Request();
                             }
                             catch (Exception)

@@ -238,7 +238,7 @@ namespace RenneZa.Admin.Fragments.Setting
 
                 // The outpatient constant is sent as its integer text in the dictCode path
                 // segment. A repeated ItemCode makes ToDictionary throw.
-                var dictTypes = await ServiceRequestV2.Get().Arg("dictCode", ((int)SysConstant.MZ).ToString()).RequestList<GyDictYzType>("/his/v2/opYzDict/dictYzType/{dictCode}");
+                var dictTypes = await ServiceRequestV2.Get().Arg("dictCode", SysConstant.MZ.ToString()).RequestList<GyDictYzType>("/his/v2/opYzDict/dictYzType/{dictCode}");
                 this.MzYzLxDict = dictTypes.ToDictionary(a => (object)a.ItemCode, a => (object)a.ItemName);
 
                 var mzYzLxVal = HisConfiguration.GetConfig("预置的诊疗类型", "");
@@ -291,11 +291,11 @@ namespace RenneZa.Admin.Fragments.Setting
 
                 // The extra reader options depend only on the hospital code prefix, and at most
                 // one of these groups is added.
-                if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("ztyy"))
+                if (His.Common.His.his.HospitalCode.StartsWith("ztyy"))
                 {
                     this.CardReaderDict.Add("dk-config.config", "读卡读取身份证");
                 }
-                else if (((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("gdkt"))
+                else if (His.Common.His.his.HospitalCode.StartsWith("gdkt"))
                 {
                     this.CardReaderDict.Add("gdkt-yi-config.config", "医保卡遇卡走医保");
                     this.CardReaderDict.Add("gdkt-ic-config.config", "医保卡走自费");
