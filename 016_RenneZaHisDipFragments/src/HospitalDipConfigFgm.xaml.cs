@@ -12,7 +12,7 @@ namespace RenneZa.His.Dip.Fragments
         {
             InitializeComponent();
 
-            ((RenneZa.Common.Model.View.ViewModelModule)(Model)).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             // Init is not awaited, so the dialog opens before the settings and version list
             // arrive.
             Model.Init();

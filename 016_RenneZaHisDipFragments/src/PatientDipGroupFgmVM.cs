@@ -356,7 +356,7 @@ namespace RenneZa.His.Dip.Fragments
                 // repeated requests.
                 if (DIP_CONFIG is null)
                 {
-                    DIP_CONFIG = (await DipGroupApi.GetConfig(((Common.His)Common.His.his).HospitalCode)) ?? new GyDictDipConfig()
+                    DIP_CONFIG = (await DipGroupApi.GetConfig(Common.His.his.HospitalCode)) ?? new GyDictDipConfig()
                     {
                         EnableSign = 0
                     };
