@@ -47,22 +47,22 @@ namespace RenneZa.His.YaoFang.Fragments
         /// <summary>
         /// 查询类型
         /// </summary>
-        public bool QueryTypeA { get => (bool)(GetValue() ?? (object)false); set => SetValue(value); }
+        public bool QueryTypeA { get => (bool)(GetValue() ?? false); set => SetValue(value); }
 
         /// <summary>
         /// 按药品查询
         /// </summary>
-        public bool QueryTypeB { get => (bool)(GetValue() ?? (object)false); set => SetValue(value); }
+        public bool QueryTypeB { get => (bool)(GetValue() ?? false); set => SetValue(value); }
 
         /// <summary>
         /// 药品价格
         /// </summary>
-        public bool QueryTypeC { get => (bool)(GetValue() ?? (object)false); set => SetValue(value); }
+        public bool QueryTypeC { get => (bool)(GetValue() ?? false); set => SetValue(value); }
 
         /// <summary>
         /// 按药品规格汇总
         /// </summary>
-        public bool QueryTypeD { get => (bool)(GetValue() ?? (object)false); set => SetValue(value); }
+        public bool QueryTypeD { get => (bool)(GetValue() ?? false); set => SetValue(value); }
 
         /// <summary>
         /// 处方号汇总
@@ -420,7 +420,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     { "bq.enddate", this.EndDate.ToString(DateTimeUtil.DateFormatEnd) },
                     { "h.PayCode", this.BusinessValue },
                     { "Query_Type", this.QueryTypeValue },
-                    { "HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode },
+                    { "HospitalCode", Common.His.his.HospitalCode },
                 };
 
                 // items may be null. Each branch below loops over an empty list instead and

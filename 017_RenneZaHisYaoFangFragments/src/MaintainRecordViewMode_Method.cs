@@ -80,7 +80,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // IsMaintained is sent as "true" or "false" only when one of those filters is
                 // checked, otherwise empty. HaveLeft is sent as "true" or empty.
                 var jarray = await ServiceRequestV2.Post("library/open/wudiapi/maintainrecord/list")
-                        .Add("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Add("HospitalCode", Common.His.his.HospitalCode)
                         .Add("MaintainDate_start", maintainDate_start)
                         .Add("MaintainDate_end", maintainDate_end)
                         .Add("Name", YaoFangCode)
@@ -178,7 +178,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 // Unlike the list request, init takes the dates as short-format strings with no
                 // time of day.
                 var jarray = await ServiceRequestV2.Post("library/open/wudiapi/maintainrecord/init")
-                    .Add("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                    .Add("HospitalCode", Common.His.his.HospitalCode)
                     .Add("MaintainDate_start", BeginDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("MaintainDate_end", EndDate.ToString(DateTimeUtil.DateFormatShort))
                     .Add("Name", YaoFangCode)

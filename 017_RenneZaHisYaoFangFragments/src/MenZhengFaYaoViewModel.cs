@@ -706,7 +706,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     throw new Exception("病人类别数据获取为空");
                 }
                 BingRenTypeMap.Insert(0, args);
-                this.BingRenTypeMap = BingRenTypeMap.ToDictionary(k => ((dynamic)k).JiJiaDanWei.ToString(), v => ((dynamic)v).YaoFang);
+                this.BingRenTypeMap = BingRenTypeMap.ToDictionary(k => k.JiJiaDanWei.ToString(), v => v.YaoFang);
 
                 List<object> JiJiaDanWei = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit, null, "YaoFang");
                 if (JiJiaDanWei == null || JiJiaDanWei.Count == 0)
@@ -745,23 +745,23 @@ namespace RenneZa.His.YaoFang.Fragments
                 // Unlike the maps above, these keys are not converted with ToString, so lookups
                 // must use the key's original type.
                 var TrueFalseMap = HisLocalCacheUtil.LoadGroupData("TrueFalse");
-                this.TrueFalseMap = TrueFalseMap.ToDictionary(k => ((dynamic)k).JiJiaDanWei, v => ((dynamic)v).YaoFang);
+                this.TrueFalseMap = TrueFalseMap.ToDictionary(k => k.JiJiaDanWei, v => v.YaoFang);
 
                 var SexMap = HisLocalCacheUtil.LoadGroupData("xb");
-                this.SexMap = SexMap.ToDictionary(k => ((dynamic)k).JiJiaDanWei, v => ((dynamic)v).YaoFang);
+                this.SexMap = SexMap.ToDictionary(k => k.JiJiaDanWei, v => v.YaoFang);
 
                 var JiXingDatas = HisLocalCacheUtil.LoadGroupData("3");
-                this.JiXingDatas = JiXingDatas.ToDictionary(k => ((dynamic)k).JiJiaDanWei, v => ((dynamic)v).YaoFang);
+                this.JiXingDatas = JiXingDatas.ToDictionary(k => k.JiJiaDanWei, v => v.YaoFang);
 
                 this.YaoFangExtDatas = HisLocalCacheUtil.YaoKuMap(true, false, "");
 
                 var ContainerNumberMap = HisLocalCacheUtil.LoadTableData("ContainerNumber", null, "");
-                this.ContainerNumberMap = ContainerNumberMap.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).ContainerNumber);
+                this.ContainerNumberMap = ContainerNumberMap.ToDictionary(k => k.Code, v => v.ContainerNumber);
 
                 var YaoPinDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, null, "");
                 this.YaoPinDatas = YaoPinDatas;
 
-                this.MaterialModes = YaoPinDatas.ToDictionary(k => ((dynamic)k).YaoPinCode, v => ((dynamic)v).MaterialMode);
+                this.MaterialModes = YaoPinDatas.ToDictionary(k => k.YaoPinCode, v => v.MaterialMode);
 
                 this.AgeUnitMap = HisLocalCacheUtil.LoadBaseDict("YNL").ToDictionary(t => (object)t.Id, t => (object)t.Name);
 
@@ -1375,7 +1375,7 @@ namespace RenneZa.His.YaoFang.Fragments
                 return result;
             }
             YfSendDrugBindTracingFragment fragment = new YfSendDrugBindTracingFragment(tracingDatas, 1, true);
-            ((ModelViewModel)fragment.Model).Title = "扫码绑定或重复使用";
+            fragment.Model.Title = "扫码绑定或重复使用";
             FragmentDialogWindow dialog = new FragmentDialogWindow(fragment, null);
             fragment.Model.OnDialogCloseAction = succ =>
             {

@@ -237,11 +237,11 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 if (controlKuFangType == 1)
                 {
-                    useUserOrDepId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                    useUserOrDepId = His.his.UserId;
                 }
                 else if (controlKuFangType == 2)
                 {
-                    useUserOrDepId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                    useUserOrDepId = His.his.DepartmentIdInt;
                 }
             }
 
@@ -324,11 +324,11 @@ namespace RenneZa.His.YaoFang.Fragments
                     {
                         if (controlKuFangType == 1)
                         {
-                            useUserOrDepId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                            useUserOrDepId = His.his.UserId;
                         }
                         else if (controlKuFangType == 2)
                         {
-                            useUserOrDepId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                            useUserOrDepId = His.his.DepartmentIdInt;
                         }
                     }
                     request.Arg("controlKuFangType", controlKuFangType);

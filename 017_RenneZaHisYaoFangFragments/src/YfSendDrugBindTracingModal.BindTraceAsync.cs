@@ -325,7 +325,7 @@ namespace RenneZa.His.YaoFang.Fragments
                                 continue;
                             }
                         }
-                        ((YfZyTracingCode)tracing).TracingCode = code;
+                        tracing.TracingCode = code;
                         await CopyTraceWithAllRow(tracing, true);
                     }
                     // Errors accumulate in ErrorTraceCodes, so earlier errors are shown again

@@ -45,10 +45,10 @@ namespace RenneZa.His.YaoFang.Fragments
 
             //按药品编码分组 进行分配追溯码   同一药品要求顺序与绑定追溯时一致
             List<MzYaoFangPrescriptionDetail> list = datas.OrderBy(u => u.ItemCode).ToList(); // sendPool
-            List<string> itemCodeDistinct = list.Select(u => ((MzSettlementDetail)u).ItemCode).Distinct().ToList(); //按药品编码排序的所有药品code列表
+            List<string> itemCodeDistinct = list.Select(u => u.ItemCode).Distinct().ToList(); //按药品编码排序的所有药品code列表
             // Takes the prescription number from the first detail, so an empty datas list throws
             // here; every other detail must carry the same number or the loop below throws.
-            var settlementCode = ((MzSettlementDetail)datas[0]).SettlementCode; //处方单号
+            var settlementCode = datas[0].SettlementCode; //处方单号
 
             Dictionary<string, object> itemPrescriptionMap = new Dictionary<string, object>(); //itemCode 对应的下标
             foreach (string itemCode in itemCodeDistinct)
@@ -88,11 +88,11 @@ namespace RenneZa.His.YaoFang.Fragments
 
                 // Counts every unit, including drugs skipped below as needing no code; the cast
                 // drops any fraction, so 2.5 counts as 2.
-                allCnt = allCnt + ((int)((MzSettlementDetail)item).Quantity.Value); //药品数量
+                allCnt = allCnt + ((int)item.Quantity.Value); //药品数量
 
-                if (!map.TryGetValue(((MzSettlementDetail)item).ItemCode, out var value))
+                if (!map.TryGetValue(item.ItemCode, out var value))
                 {
-                    throw new Exception("绑定追溯码，药品:" + ((MzSettlementDetail)item).ItemName + "[" + ((MzSettlementDetail)item).ItemCode + "]追溯码未维护");
+                    throw new Exception("绑定追溯码，药品:" + item.ItemName + "[" + item.ItemCode + "]追溯码未维护");
                 }
                 else
                 {
@@ -109,11 +109,11 @@ namespace RenneZa.His.YaoFang.Fragments
                         {
                             // Every supplied code with the same drug code, so several details of
                             // one drug all see the same list.
-                            trancingCodes = yfTracings.FindAll(o => ((MzSettlementDetail)item).ItemCode.Equals(((YfZyTracingCode)o).ItemCode)); //本条明细药品已经绑定的药品追溯码！！！！
+                            trancingCodes = yfTracings.FindAll(o => item.ItemCode.Equals(o.ItemCode)); //本条明细药品已经绑定的药品追溯码！！！！
                         }
 
                         //根据订单规则生成交替写入的码 规则可配置
-                        int markId = (int)itemPrescriptionMap[((MzSettlementDetail)item).ItemCode];
+                        int markId = (int)itemPrescriptionMap[item.ItemCode];
                         string produceBatchNo = item.ProduceBatchNo; //发药池药品生产批次号
                         // TracingType parses the maintenance value and throws if it is not an
                         // integer.
@@ -124,14 +124,14 @@ namespace RenneZa.His.YaoFang.Fragments
                             TracingType = int.Parse(value.ToString()),
                             Id = SnowflakeTool.NextId(),
                             RegisterId = patientCode,
-                            PrescriptNo = ((MzSettlementDetail)item).SettlementCode,
-                            MzId = ((MzSettlementDetail)item).Id,
-                            ItemCode = ((MzSettlementDetail)item).ItemCode,
-                            ItemName = ((MzSettlementDetail)item).ItemName,
-                            DrugStockId = ((MzSettlementDetail)item).DrugStockId,
+                            PrescriptNo = item.SettlementCode,
+                            MzId = item.Id,
+                            ItemCode = item.ItemCode,
+                            ItemName = item.ItemName,
+                            DrugStockId = item.DrugStockId,
                             Quantity = 1,
                             ProduceBatchNo = produceBatchNo, //生产批号
-                            Unit = ((MzSettlementDetail)item).Unit
+                            Unit = item.Unit
                         };
 
                         //把没有绑定的码设置入默认值
@@ -166,7 +166,7 @@ namespace RenneZa.His.YaoFang.Fragments
                         else
                         {
                             addData = true;
-                            SetWMTraceCode(typeMap, ((MzSettlementDetail)item).ItemCode, row);
+                            SetWMTraceCode(typeMap, item.ItemCode, row);
                         }
 
                         if (addData)
@@ -184,7 +184,7 @@ namespace RenneZa.His.YaoFang.Fragments
                             // Reuses at most one code per unit. With 3 codes and quantity 2, only
                             // the first two are marked used; with quantity 5, all 3 are reused and
                             // the loop below adds 2 new rows.
-                            addItemCount = Math.Min(trancingCodes.Count, (int)((MzSettlementDetail)item).Quantity.Value);
+                            addItemCount = Math.Min(trancingCodes.Count, (int)item.Quantity.Value);
                             for (i = 1; i < addItemCount; i++)
                             {
                                 var u = trancingCodes[i];
@@ -197,7 +197,7 @@ namespace RenneZa.His.YaoFang.Fragments
                                     row2.PatientName = patientName;
                                     row2.TracingCode = u.TracingCode;
                                     row2.DbTracingCode = u.TracingCode;
-                                    row2.ItemName = ((MzSettlementDetail)item).ItemName;
+                                    row2.ItemName = item.ItemName;
                                     row2.Update = 1;
                                     row2.ProduceBatchNo = produceBatchNo;
                                     row2.CreateDate = u.CreateDate; //设置原先的时间
@@ -214,19 +214,19 @@ namespace RenneZa.His.YaoFang.Fragments
 
                         // Starts after the units already covered. With no supplied codes
                         // addItemCount stays 1, so quantity 3 gives row plus 2 clones.
-                        for (int i = addItemCount; i < ((MzSettlementDetail)item).Quantity; i++)
+                        for (int i = addItemCount; i < item.Quantity; i++)
                         {
                             YfTracingCode row3 = JsonConvert.DeserializeObject<YfTracingCode>(json);
                             row3.IdChg = markId;
                             row3.Id = SnowflakeTool.NextId();
                             row3.PatientName = patientName;
-                            row3.ItemName = ((MzSettlementDetail)item).ItemName;
+                            row3.ItemName = item.ItemName;
                             // Clears the code inherited from the snapshot before the default is
                             // applied, so a reused code is never copied onto a new unit.
                             row3.TracingCode = "";
                             row3.DbTracingCode = "";
 
-                            SetWMTraceCode(typeMap, ((MzSettlementDetail)item).ItemCode, row3);
+                            SetWMTraceCode(typeMap, item.ItemCode, row3);
                             row3.Update = 0;
                             row3.ProduceBatchNo = produceBatchNo; //生产批号
                             bindPrescriptionDetails.Add(row3);
@@ -259,7 +259,7 @@ namespace RenneZa.His.YaoFang.Fragments
 
             //按药品编码分组 进行分配追溯码   同一药品要求顺序与绑定追溯时一致
             List<MzYaoFangPrescriptionDetail> list = datas.OrderBy(u => u.ItemCode).ToList(); // sendPool
-            List<string> itemCodeDistinct = list.Select(u => ((MzSettlementDetail)u).ItemCode).Distinct().ToList(); //按药品编码排序的所有药品code列表
+            List<string> itemCodeDistinct = list.Select(u => u.ItemCode).Distinct().ToList(); //按药品编码排序的所有药品code列表
             Dictionary<string, object> itemPrescriptionMap = new Dictionary<string, object>(); //itemCode 对应的下标
             foreach (string itemCode in itemCodeDistinct)
             {
@@ -287,9 +287,9 @@ namespace RenneZa.His.YaoFang.Fragments
             foreach (var item in list)
             {
                 //得到药品追溯维护值
-                if (!map.TryGetValue(((MzSettlementDetail)item).ItemCode, out var value))
+                if (!map.TryGetValue(item.ItemCode, out var value))
                 {
-                    throw new Exception("绑定追溯码，药品:" + ((MzSettlementDetail)item).ItemName + "[" + ((MzSettlementDetail)item).ItemCode + "]追溯码未维护");
+                    throw new Exception("绑定追溯码，药品:" + item.ItemName + "[" + item.ItemCode + "]追溯码未维护");
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     }
                     else
                     {
-                        int markId = (int)itemPrescriptionMap[((MzSettlementDetail)item).ItemCode];
+                        int markId = (int)itemPrescriptionMap[item.ItemCode];
                         string produceBatchNo = item.ProduceBatchNo; //发药池药品生产批次号
 
                         // Returned units get quantity -1, and no supplied codes are reused: every
@@ -312,31 +312,31 @@ namespace RenneZa.His.YaoFang.Fragments
                             TracingType = int.Parse(value.ToString()),
                             Id = SnowflakeTool.NextId(),
                             RegisterId = patientCode,
-                            PrescriptNo = ((MzSettlementDetail)item).SettlementCode,
-                            MzId = ((MzSettlementDetail)item).Id,
-                            ItemCode = ((MzSettlementDetail)item).ItemCode,
-                            ItemName = ((MzSettlementDetail)item).ItemName,
-                            DrugStockId = ((MzSettlementDetail)item).DrugStockId,
+                            PrescriptNo = item.SettlementCode,
+                            MzId = item.Id,
+                            ItemCode = item.ItemCode,
+                            ItemName = item.ItemName,
+                            DrugStockId = item.DrugStockId,
                             Quantity = -1,
                             ProduceBatchNo = produceBatchNo,
-                            Unit = ((MzSettlementDetail)item).Unit
+                            Unit = item.Unit
                         };
                         //把没有绑定的码设置入默认值
-                        SetWMTraceCode(typemap, ((MzSettlementDetail)item).ItemCode, row);
+                        SetWMTraceCode(typemap, item.ItemCode, row);
                         // Added before the loop, so each traced detail yields at least one row
                         // even when its quantity is below 1.
                         bindPrescriptionDetails.Add(row);
                         string json = JsonConvert.SerializeObject(row); //转换为json格式
                         // Starts at 1 because row already stands for the first unit; quantity 3
                         // gives 3 rows of -1.
-                        for (int i = 1; i < ((MzSettlementDetail)item).Quantity; i++)
+                        for (int i = 1; i < item.Quantity; i++)
                         {
                             YfTracingCode row2 = JsonConvert.DeserializeObject<YfTracingCode>(json);
                             row2.IdChg = markId;
                             row2.Id = SnowflakeTool.NextId();
                             row2.PatientName = patientName;
-                            row2.ItemName = ((MzSettlementDetail)item).ItemName;
-                            SetWMTraceCode(typemap, ((MzSettlementDetail)item).ItemCode, row2);
+                            row2.ItemName = item.ItemName;
+                            SetWMTraceCode(typemap, item.ItemCode, row2);
                             row2.ProduceBatchNo = produceBatchNo;
                             bindPrescriptionDetails.Add(row2);
                         }

@@ -31,7 +31,7 @@ namespace RenneZa.His.YaoFang.Fragments
             var drugList = pList.Select(d => d.ItemCode).Distinct().ToList();
             // An empty list throws here. The first row's prescription number is the reference
             // every other row must match.
-            var presNo = ((ZyPrescriptionDetail)datas[0]).PrescriptNo;
+            var presNo = datas[0].PrescriptNo;
             var dicAdd = new Dictionary<string, object>();
             var sb = new StringBuilder();
             // 计算变换次数

@@ -20,7 +20,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
   {
     try
     {
-      this.Loading?.Show((string) null);
+      this.Loading?.Show(null);
       DateTimeUtil.CheckDateSpanLimit(this.BeginDate, this.EndDate, 2);
       // Widens the range to the start of BeginDate and the end of EndDate so both days are
       // included whole.
@@ -35,7 +35,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
       else if (SysConstant.IsControlKuFang && operationFilter == 2)
         userId = RenneZa.His.Common.His.his.DepartmentIdInt;
       string commitUser = this.FaYaoRenYuanName;
-      List<YaoFangPrescription> prescriptions = await ServiceRequestV2.Get("/prescription/queryMedicationPrescriptionList").Arg("patientCode", (object) patientCode).Arg("patientId", (object) patientId).Arg("isUnSubmit", (object) (this.FaYaoState ? "1" : "0")).Arg("uku", (object) this.YaoFangCode).Arg("deptId", (object) this.KaiDanKeShiCode).Arg("beginTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(from)).ToString()).Arg("endTime", (object) DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(to)).ToString()).Arg("searchKey", (object) this.SearchKey).Arg("operationFilter", (object) operationFilter).Arg("operationId", (object) userId).Arg("commitUser", (object) ("".Equals(commitUser) ? "" : commitUser)).RequestList<YaoFangPrescription>();
+      List<YaoFangPrescription> prescriptions = await ServiceRequestV2.Get("/prescription/queryMedicationPrescriptionList").Arg("patientCode", patientCode).Arg("patientId", patientId).Arg("isUnSubmit", this.FaYaoState ? "1" : "0").Arg("uku", YaoFangCode).Arg("deptId", KaiDanKeShiCode).Arg("beginTime", DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(from)).ToString()).Arg("endTime", DateTimeUtil.DateTimeToLongTimeStamp(new DateTime?(to)).ToString()).Arg("searchKey", SearchKey).Arg("operationFilter", operationFilter).Arg("operationId", userId).Arg("commitUser", "".Equals(commitUser) ? "" : commitUser).RequestList<YaoFangPrescription>();
       this.PrescriptionDatas = new ObservableCollection<YaoFangPrescription>((IEnumerable<YaoFangPrescription>) prescriptions);
       if (prescriptions?.Count > 0)
       {
@@ -61,15 +61,15 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
   {
     try
     {
-      this.Loading?.Show((string) null);
+      this.Loading?.Show(null);
       // Cleared first so a failed or empty load never leaves the lines or codes of the previous
       // order on screen.
-      this.PrescriptionDetailDatas = (List<ZyYaoFangPrescriptionDetail>) null;
-      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      this.PrescriptionDetailDatas = null;
+      this.YfTracingCodeDatas = null;
       YaoFangPrescription prescriptionRow = this.PrescriptionRow;
       if (prescriptionRow != null && !string.IsNullOrEmpty(prescriptionRow.PrescriptNo))
       {
-        List<ZyYaoFangPrescriptionDetail> source = await ServiceRequestV2.Get("/prescription/queryZyPrescriptionDetail").Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).RequestList<ZyYaoFangPrescriptionDetail>();
+        List<ZyYaoFangPrescriptionDetail> source = await ServiceRequestV2.Get("/prescription/queryZyPrescriptionDetail").Arg("prescriptNo", prescriptionRow.PrescriptNo).RequestList<ZyYaoFangPrescriptionDetail>();
         foreach (ZyYaoFangPrescriptionDetail yaoFangPrescriptionDetail in source)
           HisUtils.GetYbMatchItemByCode(yaoFangPrescriptionDetail.ItemCode, (object) yaoFangPrescriptionDetail, RenneZa.His.Common.His.his.IsShowCountryInfo, RenneZa.His.Common.His.his.IsShowCountryInfo, 0);
         if (this.IsShowMerged)
@@ -123,7 +123,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
             };
             return prescriptionDetail;
           }).ToList();
-          this.PrescriptionDetailDatas = new List<ZyYaoFangPrescriptionDetail>((IEnumerable<ZyYaoFangPrescriptionDetail>) list);
+          this.PrescriptionDetailDatas = new List<ZyYaoFangPrescriptionDetail>(list);
         }
         else
           this.PrescriptionDetailDatas = source;
@@ -134,7 +134,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
         // Orders carrying GzHealthPatientCode go on to the dispensing confirmation (OnCommandSubmit)
         // once their lines are loaded.
         if (!string.IsNullOrWhiteSpace(prescriptionRow.GzHealthPatientCode))
-          this.OnCommandSubmit((object) null);
+          this.OnCommandSubmit(null);
       }
     }
     catch (Exception ex)
@@ -151,8 +151,8 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
   {
     try
     {
-      this.Loading?.Show((string) null);
-      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      this.Loading?.Show(null);
+      this.YfTracingCodeDatas = null;
       // Trace codes are loaded only when FaYaoState is false and UseTracingCode is true.
       if (!(this.FaYaoState || !this.UseTracingCode))
       {
@@ -164,7 +164,7 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
           // previously selected order never drives the query.
           if (detailRow != null && prescriptionRow.PrescriptNo.Equals(detailRow.PrescriptNo))
           {
-            List<YfTracingCode> yfTracingCodeList = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) detailRow.Id).RequestList<YfTracingCode>();
+            List<YfTracingCode> yfTracingCodeList = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", prescriptionRow.PatientCode).Arg("prescriptNo", prescriptionRow.PrescriptNo).Arg("rowId", detailRow.Id).RequestList<YfTracingCode>();
             this.YfTracingCodeDatas = yfTracingCodeList;
           }
         }
@@ -202,10 +202,10 @@ public partial class ZhuYuanFaYaoViewModel : ListViewModel<ExpandoObject>
     }
     try
     {
-      this.YfTracingCodeDatas = (List<YfTracingCode>) null;
+      this.YfTracingCodeDatas = null;
       // Unlike the per-line query, rowId is empty here, so the request is not tied to a single
       // line.
-      List<YfTracingCode> yfTracingCodes = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", (object) prescriptionRow.PatientCode).Arg("prescriptNo", (object) prescriptionRow.PrescriptNo).Arg("rowId", (object) "").RequestList<YfTracingCode>();
+      List<YfTracingCode> yfTracingCodes = await ServiceRequestV2.Get("/prescription/queryYfTracingCodeByRowId").Arg("patientCode", prescriptionRow.PatientCode).Arg("prescriptNo", prescriptionRow.PrescriptNo).Arg("rowId", "").RequestList<YfTracingCode>();
       List<YfTracingCode> codeDatas = this.TracingBindingOrRepeat(prescriptionRow.PatientCode, prescriptionRow.Name, this.PrescriptionDetailDatas, yfTracingCodes);
       // A null result leaves the list cleared above.
       if (codeDatas != null)

@@ -328,13 +328,13 @@ namespace RenneZa.His.YaoFang.Fragments
                 // ToDictionary throws on a duplicate key, and the catch below reports that as a
                 // base-data load failure. Unit ids are stored as strings, so lookups must use
                 // string keys.
-                MedicinalUnit = medicinalUnit.ToDictionary(k => ((dynamic)k).Id.ToString(), v => ((dynamic)v).Name);
+                MedicinalUnit = medicinalUnit.ToDictionary(k => k.Id.ToString(), v => v.Name);
 
                 var materialMode = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info,order:"");
-                MaterialModes = materialMode.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Mode);
+                MaterialModes = materialMode.ToDictionary(k => k.Code, v => v.Mode);
 
                 var containerNumber = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Basic_Jx,order:"");
-                ContainerNumberMap = containerNumber.ToDictionary(k => ((dynamic)k).Code, v => ((dynamic)v).Name);
+                ContainerNumberMap = containerNumber.ToDictionary(k => k.Code, v => v.Name);
 
                 PackageSettings = HisLocalCacheUtil.PackageSettingMap();
                 UseTracingCode = HisModule.HaveHisParam(ModuleId, HisSysParam.SYS_PA_100322);
@@ -394,7 +394,7 @@ namespace RenneZa.His.YaoFang.Fragments
                     // assigned.
                     item.MaxBackCoun = (int)item.Quantity - (int)item.AlreadyRefundQuantity.Value - (int)item.RefundQuantity.Value;
                     //医保项目
-                    HisUtils.GetYbMatchItemByCode(item.ItemCode, item, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsShowCountryInfo, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsShowCountryInfo);
+                    HisUtils.GetYbMatchItemByCode(item.ItemCode, item, Common.His.his.IsShowCountryInfo, Common.His.his.IsShowCountryInfo);
                 }
                 this.PrescriptionDetailDatas = detailDatas;
 
@@ -587,7 +587,7 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 var verify = await HealthCodeUtil.HealthCodeVerify("___YAOFANG_RETUR_WO_KEY___");
 
-                string gzCardNo = await HealthCodeUtil.FindGzHealthCodeCaseKey(verify.GzCodeID, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName);
+                string gzCardNo = await HealthCodeUtil.FindGzHealthCodeCaseKey(verify.GzCodeID, Common.His.his.UserName);
                 if (!string.IsNullOrEmpty(gzCardNo))
                 {
                     //1、广州医保家庭成员共济二维码功能
@@ -636,9 +636,9 @@ namespace RenneZa.His.YaoFang.Fragments
                 if (SysConstant.IsControlKuFang)
                 {
                     if (ckType == 1)
-                        controlKuFang = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
+                        controlKuFang = Common.His.his.UserId;
                     else if (ckType == 2)
-                        controlKuFang = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentIdInt;
+                        controlKuFang = Common.His.his.DepartmentIdInt;
                 }
                 var tupleList = await ServiceRequestV2.Get("/his.inpatient/page")
                                     .Arg("patientCode", patientCode)

@@ -189,7 +189,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
         {
             try
             {
-                YfSamplingData row = (YfSamplingData)YfSamplingRow;
+                YfSamplingData row = YfSamplingRow;
                 if (row == null)
                 {
                     return;
@@ -251,7 +251,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
         {
             try
             {
-                YfSamplingData row = (YfSamplingData)YfSamplingRow;
+                YfSamplingData row = YfSamplingRow;
                 if (row == null)
                 {
                     return;
@@ -337,7 +337,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
         {
             try
             {
-                YfSamplingData row = (YfSamplingData)YfSamplingRow;
+                YfSamplingData row = YfSamplingRow;
                 if (row == null)
                 {
                     return;

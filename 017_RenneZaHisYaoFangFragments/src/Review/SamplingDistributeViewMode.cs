@@ -113,7 +113,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review
                 var departments = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null);
                 // A repeated DocNumber makes ToDictionary throw, which lands in the catch below
                 // and is reported as an alert.
-                DeptMap = departments.ToDictionary(k => ((dynamic)k).DocNumber, v => ((dynamic)v).doc_name);
+                DeptMap = departments.ToDictionary(k => k.DocNumber, v => v.doc_name);
                 InitDoctors();
                 // SamplingDetails must be set before InitDatas runs, or the screen starts with no
                 // records.

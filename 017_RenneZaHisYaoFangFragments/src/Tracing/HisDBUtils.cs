@@ -39,7 +39,7 @@ namespace RenneZa.His.YaoFang.Fragments
             {
                 // Callers name parameters with or without the "@".
                 string name = p.Key.StartsWith("@") ? p.Key : "@" + p.Key;
-                cmd.Parameters.AddWithValue(name, p.Value is JsonValue v ? (object)v.ToString() : p.Value ?? DBNull.Value);
+                cmd.Parameters.AddWithValue(name, p.Value is JsonValue v ? v.ToString() : p.Value ?? DBNull.Value);
             }
             return cmd;
         }
