@@ -386,7 +386,7 @@ namespace RenneZa.DocView.Fragments
                 // SelectedIndex is -1 when no row is selected.
                 if (this.dgTemplateList.SelectedIndex > -1)
                 {
-                    DataGridRow row = (DataGridRow)RenneZa.Controls.Excel.DataGridPlus.GetRow(this.dgTemplateList, this.dgTemplateList.SelectedIndex);
+                    DataGridRow row = RenneZa.Controls.Excel.DataGridPlus.GetRow(this.dgTemplateList, this.dgTemplateList.SelectedIndex);
                     
                     // 拿到row对应的模板数据
                     dynamic template = row.DataContext;

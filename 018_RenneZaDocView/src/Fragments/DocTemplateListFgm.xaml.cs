@@ -389,7 +389,7 @@ namespace RenneZa.DocView.Fragments
             // Model is the DataContext instance declared in XAML, so it exists only after
             // InitializeComponent.
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.ParentModule = parentModule;
             Model.DocTemplateListFgm = this;
             // LoadData runs last, after the module id, parent module and back reference are set.

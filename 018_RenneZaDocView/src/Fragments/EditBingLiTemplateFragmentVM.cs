@@ -304,7 +304,7 @@ namespace RenneZa.DocView.Fragments
                     var i = item as DeItem;
                     if (i != null)
                     {
-                        string code = (string)i["Code"];
+                        string code = i["Code"];
 
                         Console.WriteLine(code);
 
@@ -320,7 +320,7 @@ namespace RenneZa.DocView.Fragments
                         var g = item as DeGroup;
                         if (g != null)
                         {
-                            string code = (string)g["Code"];
+                            string code = g["Code"];
 
                             if (map.ContainsKey(code))
                             {

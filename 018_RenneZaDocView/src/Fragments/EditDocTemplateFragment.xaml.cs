@@ -30,7 +30,7 @@ namespace RenneZa.DocView.Fragments
             // Model and EmrView are created from the XAML here, so the arguments are checked first
             // and no view is built for a missing template or module.
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.ParentModule = parentModule;
             Model.IsReadOnly = isReadOnly;
 
@@ -38,7 +38,7 @@ namespace RenneZa.DocView.Fragments
             // before that step.
             Model.EmrVM = new WdDocViewViewModel(this.EmrView,parentModule);
 
-            ((EMRView.HCEmrView)Model.EmrVM.EmrView).DesignModeEx = true;
+            Model.EmrVM.EmrView.DesignModeEx = true;
             Model.EmrVM.FragmentModal = this;
             Model.TemplateId = templateId;
 

@@ -20,7 +20,7 @@ namespace RenneZa.DocView.Fragments
         /// </summary>
         public ObservableCollection<DictDeMacro> MacroDeItems
         {
-            get => (ObservableCollection<DictDeMacro>)(object)GetValue(nameof(MacroDeItems));
+            get => (ObservableCollection<DictDeMacro>)GetValue(nameof(MacroDeItems));
             set
             {
                 SetValue(value, nameof(MacroDeItems));

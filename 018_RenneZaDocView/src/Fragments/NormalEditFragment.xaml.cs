@@ -11,7 +11,7 @@ namespace RenneZa.DocView.Fragments
         [Validate]
         public string Name
         {
-            get => (string)(object)GetValue(nameof(Name));
+            get => (string)GetValue(nameof(Name));
             set
             {
                 var value1 = value;

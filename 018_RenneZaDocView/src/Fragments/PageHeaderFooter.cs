@@ -117,7 +117,7 @@ namespace RenneZa.DocView.Fragments
             // The parent module must be set first because the view model's constructor takes it;
             // design mode and the owner are set before data loads.
             Model.EmrVM = new ViewModels.WdDocViewViewModel(EmrView, Model.ParentModule);
-            ((EMRView.HCEmrView)Model.EmrVM.EmrView).DesignModeEx = true;
+            Model.EmrVM.EmrView.DesignModeEx = true;
             Model.EmrVM.FragmentModal = this;
             Model.LoadData();
         }

@@ -71,7 +71,7 @@ namespace RenneZa.DocView.Fragments
         public PatientDocumentVM(WDEmrView view, string parentModule)
             : base(view, parentModule)
         {
-            ((HCEmrView)this.EmrView).DesignModeEx = false;
+            EmrView.DesignModeEx = false;
             // Routes the base view's save action to Save.
             base.OnSave = OnSave;
 
@@ -113,7 +113,7 @@ namespace RenneZa.DocView.Fragments
                 return;
             }
 
-            if (!((HCEmrView)this.EmrView).IsChanged)
+            if (!EmrView.IsChanged)
             {
                 this.FragmentVM.ShowInfoMsg("没有变化，无需保存");
                 return;
@@ -173,7 +173,7 @@ namespace RenneZa.DocView.Fragments
                 body["DocValue"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(docProperties)));
 
                 await Api.DocInfoApi.UpdateContent(body);
-                ((HCEmrView)this.EmrView).IsChanged = false;
+                EmrView.IsChanged = false;
                 var msg = "保存成功";
                 // A document with no version is on its first save, which counts as submitting for
                 // approval.
@@ -204,7 +204,7 @@ namespace RenneZa.DocView.Fragments
 
         public void SetTraceMode(bool trace)
         {
-            ((HCEmrView)_view).Trace = trace;
+            _view.Trace = trace;
         }
 
         /// <summary>
