@@ -527,7 +527,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     // Errors are numbered from 1, and the header is moved to the top by reversing,
                     // adding it and reversing again. For example, errors "A" and "B" produce
                     // "单据信息校验失败\n1.  A\n2.  B". Union also drops duplicate entries.
-                    var strings = Model.Errors.Select((Func<string, int, string>)((e, i) => (i + 1) + ".  " + e)).Reverse().Union(new string[] { "单据信息校验失败" }).Reverse();
+                    var strings = Model.Errors.Select((e, i) => (i + 1) + ".  " + e).Reverse().Union(new string[] { "单据信息校验失败" }).Reverse();
                     // The error is thrown so that the catch below shows it with the same warning
                     // as any other failure.
                     throw new Exception(String.Join("\n", strings.ToArray()));

@@ -77,13 +77,13 @@ namespace RenneZa.His.YaoKu.Fragments {
                 var units = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Project_Unit);
                 // Unit keys are strings made from ID, so lookups through KVColumns must use string
                 // keys.
-                Model.Units = units.ToDictionary(k => (k as dynamic).ID.ToString() as object, v => (v as dynamic).NAME as object);
+                Model.Units = units.ToDictionary(k => k.ID.ToString() as object, v => v.NAME as object);
                 Model.KVColumns = new Dictionary<string, IDictionary<object,object>>() {
                     { "出库物理单位", Model.Units },
                     { "出库基本单位", Model.Units }
                 };
                 var materialModes = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
-                Model.MaterialModes = materialModes.ToDictionary(k => (k as dynamic).ID as object, v => (v as dynamic).MATERIAL_NAME as object);
+                Model.MaterialModes = materialModes.ToDictionary(k => k.ID as object, v => v.MATERIAL_NAME as object);
                 // The first query runs only after every lookup and its index are set, because the
                 // query arguments read those selections.
                 OnCommandRefresh(null);
@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 // old rows visible.
                 Model.WaitMessage = Model.Items.Count == 0 ? "正在查询..." : null;
                 var args = new Dictionary<string, object>();
-                args.Add("q-type", ((int)Model.QueryIndex).ToString());
+                args.Add("q-type", Model.QueryIndex.ToString());
                 args.Add("q-hospital-code", RenneZa.His.Common.His.his.HospitalCode);
                 args.Add("q-wsj-code", RenneZa.His.Common.His.his.WsjCode);
                 args.Add("q-begin-date", DateTimeUtil.DateTimeToStart(Model.DateStart));

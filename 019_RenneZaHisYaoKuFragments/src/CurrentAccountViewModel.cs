@@ -98,7 +98,7 @@ namespace RenneZa.His.YaoKu.Fragments
 				return;
 			}
 
-			this.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+			this.HospitalCode = His.Common.His.his.HospitalCode;
 			// The user table below comes from the local cache, so wait until it has loaded.
 			await HisLocalCacheUtil.WaitCacheLoaded(Loading);
 			// Parsing only the year gives January 1 of the current year as the default start.

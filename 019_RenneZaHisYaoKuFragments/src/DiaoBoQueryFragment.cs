@@ -46,8 +46,8 @@ namespace RenneZa.His.YaoKu.Fragments
             try
             {
                 this.Model.WaitMessage = "加载基础数据..."; // 加载基础数据
-                this.Model.WsjCode = ((His)RenneZa.His.Common.His.his).WsjCode; // 获取机构编码
-                this.Model.HospitalCode = ((His)RenneZa.His.Common.His.his).HospitalCode; // 获取{医院编码}
+                this.Model.WsjCode = His.his.WsjCode; // 获取机构编码
+                this.Model.HospitalCode = His.his.HospitalCode; // 获取{医院编码}
 
                 // 出药方式
                 var waies = HisLocalCacheUtil.LoadBaseDict(HisLocalCacheUtil.Basic_Wfs);
@@ -150,8 +150,8 @@ namespace RenneZa.His.YaoKu.Fragments
                 Dictionary<string, object> args = new Dictionary<string, object>
                 {
                     {"type", this.Model.QueryIndex.ToString() },
-                    {"med_dept_id",  ((His)RenneZa.His.Common.His.his).HospitalCode }, // 医院
-                    {"wsjid",  ((His)RenneZa.His.Common.His.his).WsjCode }, // 机构
+                    {"med_dept_id",  His.his.HospitalCode }, // 医院
+                    {"wsjid",  His.his.WsjCode }, // 机构
                     {"dateStart", DateTimeUtil.DateTimeToStart(this.Model.DateStart)},
                     {"dateEnd", DateTimeUtil.DateTimeToEnd(this.Model.DateEnd)},
                     {"place", this.Model.PlaceValue },

@@ -31,8 +31,8 @@ namespace RenneZa.His.YaoKu.Fragments
                         item.Id.ToString());
 
                 Messager.Success("调价成功");
-                
-                ((FragmentViewModel)Model).MessageLevel = IconType.Success;
+
+                Model.MessageLevel = IconType.Success;
             }
             catch (Exception ex)
             {

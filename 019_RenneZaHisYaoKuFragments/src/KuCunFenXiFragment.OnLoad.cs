@@ -46,11 +46,11 @@ namespace RenneZa.His.YaoKu.Fragments
                 psPage.PageSizies = new int[] { 500, 1000, 2000, 5000, 10000, 50000 };
                 Model.PageSize = 1000;
                 Model.PageIndex = 0;
-                Model.HospitalCode = ((His)His.his).HospitalCode;
+                Model.HospitalCode = His.his.HospitalCode;
                 // The parts are joined with '|' and end with one, e.g. code A and hospital H give
                 // "A|H|".
-                Model.RequestParam = $"{HisUtils.GetYbCode()}|{((His)His.his).HospitalCode}|";
-                Model.ProductRequestParam = $"{((His)His.his).HospitalCode}|";
+                Model.RequestParam = $"{HisUtils.GetYbCode()}|{His.his.HospitalCode}|";
+                Model.ProductRequestParam = $"{His.his.HospitalCode}|";
 
                 //药库
                 Model.Places = HisLocalCacheUtil.YaoKuMap(false, false, "");
@@ -159,7 +159,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     st = place?.name + "";
                 }
                 hospDic.Add("place", st);
-                hospDic.Add("operateName", ((His)His.his).UserName);
+                hospDic.Add("operateName", His.his.UserName);
 
                 // Yields to the UI thread before the synchronous report work below.
                 await Task.Delay(100);

@@ -142,7 +142,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 //基础数据。药品。
                 var materials = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
-                Model.MaterialModes = materials.ToDictionary(k => (object)((dynamic)k).GeneralizeBarCode, v => (object)((dynamic)v).StandardName);
+                Model.MaterialModes = materials.ToDictionary(k => (object)k.GeneralizeBarCode, v => (object)v.StandardName);
 
                 //文档编号
                 if (!string.IsNullOrWhiteSpace(documentId))
@@ -457,7 +457,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         foreach (var pair in item)
                         {
                             //日期转时间戳
-                            row[pair.Key] = pair.Value is DateTime ? (object)DateTimeUtil.DateTimeToLongTimeStamp((DateTime)pair.Value) : pair.Value;
+                            row[pair.Key] = pair.Value is DateTime ? DateTimeUtil.DateTimeToLongTimeStamp((DateTime)pair.Value) : pair.Value;
                         }
                         detailList.Add(row);
                     });

@@ -130,7 +130,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // Rebuilt on every set from the global His hospital code, not from this model's
                 // HospitalCode. For example, code "H1" and place "P2" give
                 // "H1;toLocationId=P2;prescriptionType=1". A null place leaves toLocationId empty.
-                YaoPinRequestParams = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode + ";toLocationId=" + value + ";prescriptionType=1";
+                YaoPinRequestParams = His.Common.His.his.HospitalCode + ";toLocationId=" + value + ";prescriptionType=1";
             }
         }
 

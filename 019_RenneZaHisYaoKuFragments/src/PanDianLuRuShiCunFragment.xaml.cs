@@ -101,7 +101,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         StoreId = Model.Model.HeBingBatchNo?.ToString(),
                         InventoryId = Model.Model.Id,
                         Remark = Model.Remark,
-                        HospitalCode = ((RenneZa.His.Common.His) RenneZa.His.Common.His.his).HospitalCode,
+                        HospitalCode = His.Common.His.his.HospitalCode,
                         YingKuiQuantity = (value - int.Parse($"{Model.Item.Inventory}"))
                     };
                     // The callback and close run only after the save completes. On failure, the

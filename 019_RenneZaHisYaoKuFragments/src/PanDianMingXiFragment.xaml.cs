@@ -184,7 +184,7 @@ namespace RenneZa.His.YaoKu.Fragments
                             DrugCode = item.DrugCode,
                             DrugStockId = item.DrugStockId,
                             InventoryId = Model.Model.Id,
-                            HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode
+                            HospitalCode = His.Common.His.his.HospitalCode
                         });
 
                         item.IsSeleted = false;
@@ -229,7 +229,7 @@ namespace RenneZa.His.YaoKu.Fragments
                     DrugCode = item.DrugCode,
                     DrugStockId = item.DrugStockId,
                     InventoryId = Model.Model.Id,
-                    HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode
+                    HospitalCode = His.Common.His.his.HospitalCode
                 };
                 // Selection is cleared and InventoryId set only after the save call returns
                 // without throwing.
@@ -329,7 +329,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 var items = await YkInventoryDetailApi.ListPanDianDetail(new Dictionary<string, object>
                 {
                     {"status" , Model.Model.Status },
-                    {"hospitalCode" , ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode},
+                    {"hospitalCode" , His.Common.His.his.HospitalCode},
                     {"inventoryId" , Model.Model.Id},
                     {"newStoreId" , Model.Model.HeBingBatchNo },
                     {"isEqual" , Model.IsYingKui?"1":"0" },
@@ -386,7 +386,7 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 try
                 {
-                    await YkInventoryDetailApi.Clear(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, Model.Model.Id, Model.Model.HeBingBatchNo);
+                    await YkInventoryDetailApi.Clear(His.Common.His.his.HospitalCode, Model.Model.Id, Model.Model.HeBingBatchNo);
                 }
                 catch (Exception ex)
                 {

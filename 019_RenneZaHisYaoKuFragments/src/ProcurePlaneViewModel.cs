@@ -171,12 +171,12 @@ namespace RenneZa.His.YaoKu.Fragments
                 var doctors = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Doctor_Info);
                 // Keys are stored as ID strings. ToDictionary throws on a repeated ID, and that
                 // error ends in the init warning.
-                Doctors = doctors.ToDictionary(k => (k as dynamic).ID.ToString(), v => (v as dynamic).NAME);
+                Doctors = doctors.ToDictionary(k => k.ID.ToString(), v => v.NAME);
                 // 药品信息
                 DrugDatas = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.YaoPin_Info);
                 // 药品计量单位缓存
                 var units = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Project_Unit);
-                Units = units.ToDictionary(k => (k as dynamic).ID.ToString(), v => (v as dynamic).NAME);
+                Units = units.ToDictionary(k => k.ID.ToString(), v => v.NAME);
 
                 var planeInfo = new YkProcurePlane();
                 if (!string.IsNullOrWhiteSpace(planeCode))

@@ -79,7 +79,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 await RenneZa.His.Common.HisCache.HisLocalCacheUtil.WaitCacheLoaded(Loading);
                 Loading?.Show();
 
-                this.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                this.HospitalCode = His.Common.His.his.HospitalCode;
 
                 var lists = RenneZa.His.Common.HisCache.HisLocalCacheUtil.LoadBaseDict(RenneZa.His.Common.HisCache.HisLocalCacheUtil.Hospital_YFBM0);
                 Waies = lists.ToDictionary<CachedBaseDict, object, object>(k => k.Id, v => v.Name);

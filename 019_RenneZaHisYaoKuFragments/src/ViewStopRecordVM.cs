@@ -22,7 +22,7 @@ namespace RenneZa.His.YaoKu.Fragments
             var allUser = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User);
             // This runs outside the try, so a duplicate UserId makes ToDictionary throw past the
             // alert below.
-            UserMap = allUser.ToDictionary(k => ((dynamic)k).UserId, v => ((dynamic)v).UserName);
+            UserMap = allUser.ToDictionary(k => k.UserId, v => v.UserName);
             try
             {
                 StopRecords = await ServiceRequestV2.Get("PostOP.DrugStock.StopService").Arg("DrugStockId", DrugStockId).RequestList<YfDrugStopRecord>("QueryByDrugStockId");

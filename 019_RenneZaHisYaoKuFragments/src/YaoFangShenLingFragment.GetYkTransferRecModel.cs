@@ -101,7 +101,7 @@ namespace RenneZa.His.YaoKu.Fragments
                             return $@"{YaoKuForm.GetBarcodeType( item.BarcodeType )} {item.Medicinecode} {item.Barcode} {item.Medicinename} {item.Specifications} {item.Quantity} {item.Unit} {item.Cost} {item.Tradeprice}";
                         }
 
-                        return (object)v;
+                        return v;
                     }
                     catch { }
 

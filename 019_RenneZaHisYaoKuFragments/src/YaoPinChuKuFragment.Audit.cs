@@ -42,7 +42,7 @@ namespace RenneZa.His.YaoKu.Fragments
 						{"recId",Model.DocumentNumber},
 				});
 
-                    MessageBox.Show(ParentWindow,(string)"单据" + msg + "已审核",  "审核单据",MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    MessageBox.Show(ParentWindow, "单据" + msg + "已审核",  "审核单据",MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     Model.WaitMessage = null;
 
 					Close();

@@ -56,11 +56,11 @@ namespace RenneZa.His.YaoKu.Fragments
                         break;
                 }
 
-                Model.Author = ((His.Common.His)His.Common.His.his).UserAccount;
-                Model.AuthorName = ((His.Common.His)His.Common.His.his).UserName;
+                Model.Author = His.Common.His.his.UserAccount;
+                Model.AuthorName = His.Common.His.his.UserName;
 
                 var m = Model;
-                var units = await BaseUnitApi.List(((His.Common.His)His.Common.His.his).HospitalCode);
+                var units = await BaseUnitApi.List(His.Common.His.his.HospitalCode);
                 m.Units = units?.ToDictionary(x => (object)x.Id.ToString(), x => (object)x.Name);
 
                 Model.KVColumns = new Dictionary<string, IDictionary<object, object>>
@@ -90,10 +90,10 @@ namespace RenneZa.His.YaoKu.Fragments
                 }
                 else
                 {
-                    ways = ways.Where(it => it.ColValue.Where(col => col.Name == "InSys").HasValue()?.Value as string == "0").ToList();
+                    ways = ways.Where(it => it.ColValue.Where(col => col.Name == "InSys").HasValue()?.Value == "0").ToList();
                     if (Model.IsEnableAdd)
                     {
-                        ways = ways.Where(it => it.ColValue.Where(col => col.Name == "IsDefault").HasValue()?.Value as string == "1").ToList();
+                        ways = ways.Where(it => it.ColValue.Where(col => col.Name == "IsDefault").HasValue()?.Value == "1").ToList();
                     }
                     Model.Waies = ways.ToDictionary(x => (object)x.Code, x => (object)x.Name);
                     Model.IsEnableWay = true;
@@ -119,7 +119,7 @@ namespace RenneZa.His.YaoKu.Fragments
 
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100331, HisSysParam.IS_USEING_PARAM_VALUE, "允许供应商为空");
 
-                Model.HospitalCode = ((His.Common.His)His.Common.His.his).HospitalCode;
+                Model.HospitalCode = His.Common.His.his.HospitalCode;
 
                 Model.ClearError();
                 Focus();
@@ -249,8 +249,8 @@ namespace RenneZa.His.YaoKu.Fragments
                         { "totalCost", Model.TotalCost },
                         { "fs5", Model.DepartmentValue},
                         { "state", isSave ? "DJZT02" : "DJZT03" },
-                        { "author", ((His.Common.His)His.Common.His.his).HospitalCode + Model.Author },
-                        { "hospitalCode", ((His.Common.His)His.Common.His.his).HospitalCode },
+                        { "author", His.Common.His.his.HospitalCode + Model.Author },
+                        { "hospitalCode", His.Common.His.his.HospitalCode },
                         { "drugDetails", detailJson }
                     };
 

@@ -28,7 +28,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         private async Task DoAction(string documentId)
         {
-            dynamic model = await YkOutStockRecApi.GetModel(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, documentId);
+            dynamic model = await YkOutStockRecApi.GetModel(His.Common.His.his.HospitalCode, documentId);
             if (model != null)
             {
                 dynamic dModel = model.YkOutStockRec;
@@ -46,7 +46,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.ManufacturerName = dModel.IsInBoundCode;
                 Model.CreateDate = dModel.CreateDate;
                 // Removes the hospital code wherever it occurs in the creator number.
-                Model.Author = createBy.Replace(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, "");
+                Model.Author = createBy.Replace(His.Common.His.his.HospitalCode, "");
                 // Falls back to the bare number when the cache has no matching user.
                 Model.AuthorName = user?.Name ?? Model.Author;
                 // FindIndex gives -1 when no option matches.

@@ -20,8 +20,8 @@ namespace RenneZa.His.YaoKu.Fragments
             // 3 × 2.5 gives "7.50".
             if (int.TryParse(item.presc_num + "", out drugNum) && string.Equals(item.drug_unit, item.pck_unit))
             {
-                item.Price = string.Format("{0:F2}", (decimal)drugNum * (decimal)item.Price);
-                item.TradePrice = string.Format("{0:F2}", (decimal)drugNum * (decimal)item.TradePrice);
+                item.Price = string.Format("{0:F2}", drugNum * (decimal)item.Price);
+                item.TradePrice = string.Format("{0:F2}", drugNum * (decimal)item.TradePrice);
             }
 
             // When pck_size and retail_price both parse, this per-unit price replaces the one set
@@ -30,10 +30,10 @@ namespace RenneZa.His.YaoKu.Fragments
             {
                 decimal retailPrice;
                 if (decimal.TryParse(item.retail_price + "", out retailPrice))
-                    item.Price = string.Format("{0:F2}", retailPrice / (decimal)pckNum);
+                    item.Price = string.Format("{0:F2}", retailPrice / pckNum);
                 decimal tradePrice;
                 if (decimal.TryParse(item.trade_price + "", out tradePrice))
-                    item.TradePrice = string.Format("{0:F2}", tradePrice / (decimal)pckNum);
+                    item.TradePrice = string.Format("{0:F2}", tradePrice / pckNum);
             }
 
             item.HasMuti = false;

@@ -67,7 +67,7 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.CommandAudit = new ActionCommand(o => AuditAsync());
             Model.CommandBack = new ActionCommand(o => RollbackAsync());
             Model.CommandCancel = new ActionCommand(o => CancelAudit());
-            ((ViewModelModule)Model).CommandRefresh = new ActionCommand(o => LoadData());
+            Model.CommandRefresh = new ActionCommand(o => LoadData());
             Model.CommandExcel = new ActionCommand(OnCommandExcel);
             Model.CommandPrint = new ActionCommand(OnCommandPrint);
             Model.CommandStatistics = new ActionCommand(OnCommandStatistics, 0);

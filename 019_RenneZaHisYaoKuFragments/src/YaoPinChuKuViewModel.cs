@@ -135,7 +135,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         public string DocumentNumber
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 
@@ -144,7 +144,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         public string Author
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 
@@ -153,7 +153,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         public string AuthorName
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 
@@ -189,7 +189,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         public string YaoPinRequestParams
         {
-            get { return (string)GetString(); }
+            get { return GetString(); }
             set { SetValue(value); }
         }
 

@@ -95,7 +95,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 yaopinInfos = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info);
                 // A duplicate drug outer code makes ToDictionary throw; the catch reports it, and
                 // the remaining steps are skipped.
-                Model.MaterialModes = yaopinInfos.ToDictionary(k => (object)((dynamic)k).YaoPinOuterCode, v => (object)v);
+                Model.MaterialModes = yaopinInfos.ToDictionary(k => (object)((dynamic)k).YaoPinOuterCode, v => v);
                 Model.IsAllowEmptyGys = HisModule.HaveHisParam(YaoPinDiaoBoFragment.MODULE_ID, HisSysParam.SYS_PA_100331, "1", "0");
                 Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
                 Model.ClearError();

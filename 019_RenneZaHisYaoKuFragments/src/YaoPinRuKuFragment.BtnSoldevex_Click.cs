@@ -114,7 +114,7 @@ namespace RenneZa.His.YaoKu.Fragments
                         Model.FillModelWithDrug(item, physic);
                         // The bill's pack amount is taken only when its pack unit equals the local
                         // one. Otherwise whatever OnPhysicChange left stays.
-                        if (billRow.PkgUnitDesc.Equals(((dynamic)physic).PkgUnitDesc))
+                        if (billRow.PkgUnitDesc.Equals(physic.PkgUnitDesc))
                             item.LeastPkgAmount = billRow.LeastPkgAmount;
                         item.ProduceBatchNo = billRow.ProduceBatchNo;
                         item.ProduceDate =

@@ -27,7 +27,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 Model.WaitMessage = "药品信心加载中";
                 Model.IsUseSoldevex = SysConstant.IsUseAliSoldevex;
                 // numberprice becomes 4 only when parameter SYS_PA_100050 is "1".
-                if (string.Equals(HisModule.HisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100050) as string, "1") && string.Equals(HisModule.HisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100050) as string, "1"))
+                if (string.Equals(HisModule.HisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100050), "1") && string.Equals(HisModule.HisParam(MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100050), "1"))
                 {
                     numberprice = 4;
                 }                

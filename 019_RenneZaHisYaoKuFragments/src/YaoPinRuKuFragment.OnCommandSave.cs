@@ -86,7 +86,7 @@ namespace RenneZa.His.YaoKu.Fragments {
                 // A row that already carries a DocumentNumber has been billed. All such rows are
                 // listed in one exception, and the whole receipt is refused. FindAll never returns
                 // null.
-                List<object> drugItems = Model.Items.ToList().FindAll(item => !string.IsNullOrEmpty((item as dynamic).DocumentNumber));
+                List<object> drugItems = Model.Items.ToList().FindAll(item => !string.IsNullOrEmpty(item.DocumentNumber));
                 string DocumentNumber = "";
                 if (drugItems != null && drugItems.Count > 0) {
                     foreach (var item in drugItems) {
@@ -127,8 +127,8 @@ namespace RenneZa.His.YaoKu.Fragments {
                     { "soldevexRuKu", Model.SoldevexRuKu },
                     { "soldevexTraceCount", Model.SoldevexTraceCount },
                     { "isSave", isSave ? "是" : "否" },
-                    { "czyId", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode+Model.Author},
-                    { "hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode},
+                    { "czyId", His.Common.His.his.HospitalCode+Model.Author},
+                    { "hospitalCode", His.Common.His.his.HospitalCode},
                     { "detailList", serialized_detail},
                     { "numberprice", numberprice }
                 };

@@ -59,7 +59,7 @@ namespace RenneZa.His.YaoKu.Fragments
             this.Model.CommandBack = new ActionCommand(o => ButCancel_Click(null, null), 500);
             this.Model.CommandPrint = new ActionCommand(OnCommandPrint, 500);
             this.Model.CommandExcel = new ActionCommand(OnCommandExcel, 500);
-            ((ViewModelModule)this.Model).CommandRefresh = new ActionCommand(o => NetworkLoadData(), 500);
+            Model.CommandRefresh = new ActionCommand(o => NetworkLoadData(), 500);
             this.Model.CommandStatistics = new ActionCommand(OnCommandStatistics);
             this.Model.CommandUnitChanged = new ActionCommand(OnCommandUnitChanged);
             this.Model.CommandInPriceChanged = new ActionCommand(OnCommandInPriceChanged);

@@ -199,7 +199,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 throw new Exception("加载计量单位数据失败，请联系管理员！");
             }
             // ToDictionary throws if a unit code appears twice in the cache.
-            UnitMap = unitDatas.ToDictionary(k => ((dynamic)k).code.ToString(), v => ((dynamic)v).name);
+            UnitMap = unitDatas.ToDictionary(k => k.code.ToString(), v => v.name);
 
             TracingTypeMap = new Dictionary<object, object> { { 1, "产品码" }, { 2, "箱码" }, { 3, "盒码" } };
             IdentificationCodeMap = HisLocalCacheUtil.YpTracingMap(1);
@@ -209,8 +209,8 @@ namespace RenneZa.His.YaoKu.Fragments
             var ypDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.YaoPin_Info, null, "");
             // Keyed by the dynamic code value, unlike UnitMap, whose keys are converted to
             // strings.
-            MaterialModes = ypDatas.ToDictionary(k => ((dynamic)k).code, v => ((dynamic)v).MaterialMode);
-            SpecMap = ypDatas.ToDictionary(k => ((dynamic)k).code, v => ((dynamic)v).spec);
+            MaterialModes = ypDatas.ToDictionary(k => k.code, v => v.MaterialMode);
+            SpecMap = ypDatas.ToDictionary(k => k.code, v => v.spec);
 
             //绑定按钮
             CommandSave = new ActionCommand(SaveTracingCode, 500);
@@ -827,7 +827,7 @@ namespace RenneZa.His.YaoKu.Fragments
             foreach (dynamic detail in details)
             {
                 string itemCode = detail.itemCode;
-                dynamic ypModel = ypDatas.FirstOrDefault(k => itemCode.Equals(((dynamic)k).code));
+                dynamic ypModel = ypDatas.FirstOrDefault(k => itemCode.Equals(k.code));
                 if (ypModel != null)
                 {
                     // Drugs with tracingType 0, or missing from the drug cache, get no rows.

@@ -40,7 +40,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 // Users are keyed by account. A duplicate account makes ToDictionary throw, and
                 // the whole initialisation fails.
                 Model.Users = LocalCachedQuery<CachedUser>.New().Query()?.ToDictionary(u => (object)u.UserAcct, u => (object)u.Name);
-                var units = await BaseUnitApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                var units = await BaseUnitApi.List(His.Common.His.his.HospitalCode);
                 // Unit ids become string keys, so lookups must pass the id as text.
                 Model.Units = units?.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
                 refreshStarted = true;
@@ -75,7 +75,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                 // The wait overlay appears only on the first load. Later refreshes keep the old
                 // rows visible and show only the status text.
                 Model.WaitMessage = Model.Items == null ? "查询中" : null;
-                var list = await (Task<List<object>>)YkDrugStockApi.ListFrozenForFenXi(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, Flow, Model.DateStart, Model.DateEnd);
+                var list = await YkDrugStockApi.ListFrozenForFenXi(His.Common.His.his.HospitalCode, Flow, Model.DateStart, Model.DateEnd);
                 // A null result throws here and is shown as a warning, leaving the previous rows
                 // in place.
                 Model.Items = new ObservableCollection<object>(list);

@@ -76,7 +76,7 @@ namespace RenneZa.His.YaoKu.Fragments.FenXi
                     var arr = HisLocalCacheUtil.LoadTableAllData(HisLocalCacheUtil.Hospital_User);
                     // ToDictionary throws on a duplicate key. Any failure in these loads jumps to
                     // the catch, and then the list is never fetched.
-                    Model.Users = arr.ToDictionary(k => (object)((dynamic)k).Value, v => (object)((dynamic)v).Name);
+                    Model.Users = arr.ToDictionary(k => (object)k.Value, v => (object)v.Name);
                 }
 
                 // This runs only after every lookup table has been filled.

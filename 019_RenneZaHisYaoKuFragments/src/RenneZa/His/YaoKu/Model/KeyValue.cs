@@ -21,7 +21,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// </summary>
         public object Field(string name)
         {
-            return name == "id" || name == "key" ? Key : (object)Value;
+            return name == "id" || name == "key" ? Key : Value;
         }
     }
 }
