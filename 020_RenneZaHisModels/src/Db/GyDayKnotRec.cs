@@ -436,7 +436,7 @@ namespace RenneZa.His.Models.Db
                 // Unlike the other long? fields, this getter reads through GetLong instead of
                 // unboxing GetValue. The exact-type rule above therefore is not what governs this
                 // read.
-                return (long?)GetLong("HzId");
+                return GetLong("HzId");
             }
 
             set

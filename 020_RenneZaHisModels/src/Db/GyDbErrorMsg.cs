@@ -15,7 +15,7 @@ namespace RenneZa.His.Models.Db
         {
             get
             {
-                return (long)GetLong("ErrorCode");
+                return GetLong("ErrorCode");
             }
 
             set

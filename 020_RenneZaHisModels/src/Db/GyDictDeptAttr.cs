@@ -18,7 +18,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "deptCode");
+                this.SetValue(value, "deptCode");
             }
         }
 
@@ -31,7 +31,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "name");
+                this.SetValue(value, "name");
             }
         }
 
@@ -46,7 +46,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "service");
+                this.SetValue(value, "service");
             }
         }
 
@@ -59,7 +59,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "isUse");
+                this.SetValue(value, "isUse");
             }
         }
 
@@ -72,7 +72,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "hospitalCode");
+                this.SetValue(value, "hospitalCode");
             }
         }
     }

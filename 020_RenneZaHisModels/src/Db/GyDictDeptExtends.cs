@@ -27,7 +27,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "id");
+                this.SetValue(value, "id");
             }
         }
 
@@ -40,7 +40,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "deptId");
+                this.SetValue(value, "deptId");
             }
         }
 
@@ -53,7 +53,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "hospitalCode");
+                this.SetValue(value, "hospitalCode");
             }
         }
 
@@ -71,7 +71,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "beginTime");
+                this.SetValue(value, "beginTime");
             }
         }
 
@@ -88,7 +88,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "endTime");
+                this.SetValue(value, "endTime");
             }
         }
 
@@ -101,7 +101,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "remark");
+                this.SetValue(value, "remark");
             }
         }
 
@@ -114,7 +114,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "serviceRange");
+                this.SetValue(value, "serviceRange");
             }
         }
 
@@ -128,7 +128,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "openDate");
+                this.SetValue(value, "openDate");
             }
         }
 
@@ -141,7 +141,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "authBedCount");
+                this.SetValue(value, "authBedCount");
             }
         }
 
@@ -156,7 +156,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "ybBedCount");
+                this.SetValue(value, "ybBedCount");
             }
         }
 
@@ -169,7 +169,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "doctorCount");
+                this.SetValue(value, "doctorCount");
             }
         }
 
@@ -182,7 +182,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "medicalCount");
+                this.SetValue(value, "medicalCount");
             }
         }
 
@@ -195,7 +195,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "nurseCount");
+                this.SetValue(value, "nurseCount");
             }
         }
 
@@ -208,7 +208,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "skillCount");
+                this.SetValue(value, "skillCount");
             }
         }
 
@@ -222,7 +222,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "careteDate");
+                this.SetValue(value, "careteDate");
             }
         }
 
@@ -237,7 +237,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "uploadStatus");
+                this.SetValue(value, "uploadStatus");
             }
         }
 
@@ -252,7 +252,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "uploadUserId");
+                this.SetValue(value, "uploadUserId");
             }
         }
 
@@ -268,7 +268,7 @@ namespace RenneZa.His.Models.Db
             }
             set
             {
-                this.SetValue((object)value, "uploadDate");
+                this.SetValue(value, "uploadDate");
             }
         }
     }

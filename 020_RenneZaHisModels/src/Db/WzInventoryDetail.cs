@@ -14,70 +14,70 @@ namespace RenneZa.His.Models.Db
         /// id 
         ///</summary>
         [JsonProperty]
-        public long Id { set => base.SetValue((object)value, "id"); get => base.GetLong("id"); }
+        public long Id { set => base.SetValue(value, "id"); get => base.GetLong("id"); }
 
 
         ///<summary>
         /// 盘点id 
         ///</summary>
         [JsonProperty]
-        public long InventoryId { set => base.SetValue((object)value, "inventory_id"); get => base.GetLong("inventory_id"); }
+        public long InventoryId { set => base.SetValue(value, "inventory_id"); get => base.GetLong("inventory_id"); }
 
 
         ///<summary>
         /// 库房id 
         ///</summary>
         [JsonProperty]
-        public string StoreId { set => base.SetValue((object)value, "store_id"); get => base.GetString("store_id"); }
+        public string StoreId { set => base.SetValue(value, "store_id"); get => base.GetString("store_id"); }
 
 
         ///<summary>
         /// 器械编码 
         ///</summary>
         [JsonProperty]
-        public string WzCode { set => base.SetValue((object)value, "wz_code"); get => base.GetString("wz_code"); }
+        public string WzCode { set => base.SetValue(value, "wz_code"); get => base.GetString("wz_code"); }
 
 
         ///<summary>
         /// 生产批号 
         ///</summary>
         [JsonProperty]
-        public string ProduceBatchNo { set => base.SetValue((object)value, "produce_batch_no"); get => base.GetString("produce_batch_no"); }
+        public string ProduceBatchNo { set => base.SetValue(value, "produce_batch_no"); get => base.GetString("produce_batch_no"); }
 
 
         ///<summary>
         /// 盈亏数量 
         ///</summary>
         [JsonProperty]
-        public int? YingKuiQuantity { set => base.SetValue((object)value, "ying_kui_quantity"); get => (int?)GetValue("ying_kui_quantity"); }
+        public int? YingKuiQuantity { set => base.SetValue(value, "ying_kui_quantity"); get => (int?)GetValue("ying_kui_quantity"); }
 
 
         ///<summary>
         /// 库存表id 
         ///</summary>
         [JsonProperty]
-        public long? DrugStockId { set => base.SetValue((object)value, "wz_stock_id"); get => (long?)GetValue("wz_stock_id"); }
+        public long? DrugStockId { set => base.SetValue(value, "wz_stock_id"); get => (long?)GetValue("wz_stock_id"); }
 
 
         ///<summary>
         /// 医院编码 
         ///</summary>
         [JsonProperty]
-        public string HospitalCode { set => base.SetValue((object)value, "hospital_code"); get => base.GetString("hospital_code"); }
+        public string HospitalCode { set => base.SetValue(value, "hospital_code"); get => base.GetString("hospital_code"); }
 
 
         ///<summary>
         /// 1待盘点2盘点中3已结束 
         ///</summary>
         [JsonProperty]
-        public int? Status { set => base.SetValue((object)value, "status"); get => (int?)GetValue("status"); }
+        public int? Status { set => base.SetValue(value, "status"); get => (int?)GetValue("status"); }
 
 
         ///<summary>
         /// 创建人id 
         ///</summary>
         [JsonProperty]
-        public long CreateUserId { set => base.SetValue((object)value, "create_user_id"); get => base.GetLong("create_user_id"); }
+        public long CreateUserId { set => base.SetValue(value, "create_user_id"); get => base.GetLong("create_user_id"); }
 
 
         ///<summary>
@@ -85,21 +85,21 @@ namespace RenneZa.His.Models.Db
         ///</summary>
         [JsonConverter(typeof(JavaDateTimeConvert))]
         [JsonProperty]
-        public DateTime RecDate { set => base.SetValue((object)value, "rec_date"); get => base.GetDateTime("rec_date"); }
+        public DateTime RecDate { set => base.SetValue(value, "rec_date"); get => base.GetDateTime("rec_date"); }
 
 
         ///<summary>
         /// 盘盈亏金额 
         ///</summary>
         [JsonProperty]
-        public decimal? DiffMoney { set => base.SetValue((object)value, "diff_money"); get => (decimal?)GetValue("diff_money"); }
+        public decimal? DiffMoney { set => base.SetValue(value, "diff_money"); get => (decimal?)GetValue("diff_money"); }
 
 
         ///<summary>
         /// 锁屏标识 
         ///</summary>
         [JsonProperty]
-        public int? Sp { set => base.SetValue((object)value, "sp"); get => (int?)GetValue("sp"); }
+        public int? Sp { set => base.SetValue(value, "sp"); get => (int?)GetValue("sp"); }
 
         /// <summary>
         /// YingKuiQuantity, DrugStockId, Status, DiffMoney and Sp cast the stored object straight

@@ -14,7 +14,7 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string Id
         {
-            get { return (string)GetString("Id"); }
+            get { return GetString("Id"); }
             set { base.SetValue(value, "Id"); }
         }
         [JsonProperty]
@@ -27,31 +27,31 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string StoreInWay
         {
-            get { return (string)GetString("StoreInWay"); }
+            get { return GetString("StoreInWay"); }
             set { base.SetValue(value, "StoreInWay"); }
         }
         [JsonProperty]
         public string Remark
         {
-            get { return (string)GetString("Remark"); }
+            get { return GetString("Remark"); }
             set { base.SetValue(value, "Remark"); }
         }
         [JsonProperty]
         public string Status
         {
-            get { return (string)GetString("Status"); }
+            get { return GetString("Status"); }
             set { base.SetValue(value, "Status"); }
         }
         [JsonProperty]
         public string AuthorId
         {
-            get { return (string)GetString("AuthorId"); }
+            get { return GetString("AuthorId"); }
             set { base.SetValue(value, "AuthorId"); }
         }
         [JsonProperty]
         public string AuditorId
         {
-            get { return (string)GetString("AuditorId"); }
+            get { return GetString("AuditorId"); }
             set { base.SetValue(value, "AuditorId"); }
         }
         [JsonProperty]
@@ -64,7 +64,7 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string Manufacturer
         {
-            get { return (string)GetString("Manufacturer"); }
+            get { return GetString("Manufacturer"); }
             set { base.SetValue(value, "Manufacturer"); }
         }
         /// <summary>
@@ -93,19 +93,19 @@ namespace RenneZa.His.Models.Db
         [JsonProperty]
         public string HospitalCode
         {
-            get { return (string)GetString("HospitalCode"); }
+            get { return GetString("HospitalCode"); }
             set { base.SetValue(value, "HospitalCode"); }
         }
         [JsonProperty]
         public string InvoiceNo
         {
-            get { return (string)GetString("InvoiceNo"); }
+            get { return GetString("InvoiceNo"); }
             set { base.SetValue(value, "InvoiceNo"); }
         }
         [JsonProperty]
         public string SuiHuoNo
         {
-            get { return (string)GetString("SuiHuoNo"); }
+            get { return GetString("SuiHuoNo"); }
             set { base.SetValue(value, "SuiHuoNo"); }
         }
         [JsonProperty]

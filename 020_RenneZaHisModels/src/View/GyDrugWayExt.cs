@@ -12,7 +12,7 @@ namespace RenneZa.His.Models.View
 		/// <summary>
         /// 查询选中
         /// </summary>
-        public bool IsSelected { get { return (bool)GetBool(nameof(IsSelected)); } set { SetValue(value, nameof(IsSelected)); } }
+        public bool IsSelected { get { return GetBool(nameof(IsSelected)); } set { SetValue(value, nameof(IsSelected)); } }
 		
     }
 }

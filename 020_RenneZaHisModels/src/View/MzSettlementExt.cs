@@ -11,15 +11,15 @@ namespace RenneZa.His.Models.View
         /// <summary>
         /// 查询选中
         /// </summary>
-        public bool IsSelected { get { return (bool)GetBool(nameof(IsSelected)); } set { SetValue(value, nameof(IsSelected)); } }
+        public bool IsSelected { get { return GetBool(nameof(IsSelected)); } set { SetValue(value, nameof(IsSelected)); } }
         /// <summary>
         /// 中心结算流水号
         /// </summary>
-        public string FlowNo { get { return (string)GetString(nameof(FlowNo)); } set { SetValue(value, nameof(FlowNo)); } }
+        public string FlowNo { get { return GetString(nameof(FlowNo)); } set { SetValue(value, nameof(FlowNo)); } }
 
         /// <summary>
         /// 门诊号
         /// </summary>
-        public string outpatientNumber { get { return (string)GetString(nameof(outpatientNumber)); } set { SetValue(value, nameof(outpatientNumber)); } }
+        public string outpatientNumber { get { return GetString(nameof(outpatientNumber)); } set { SetValue(value, nameof(outpatientNumber)); } }
     }
 }
