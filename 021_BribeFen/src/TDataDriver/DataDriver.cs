@@ -225,7 +225,7 @@ namespace BribeFen.TDataDriver
                         break;
                     case "boolean":
                         if (!(value is bool))
-                            value = string.IsNullOrEmpty(s_value) ? null : (object)Boolean.Parse(s_value);
+                            value = string.IsNullOrEmpty(s_value) ? null : Boolean.Parse(s_value);
                         break;
                 }
             }
@@ -280,7 +280,7 @@ namespace BribeFen.TDataDriver
                             break;
                         case "boolean":
                             if (!(value is bool))
-                                value = (object)(string.IsNullOrEmpty(defaultValue) ? null : (object)Boolean.Parse(defaultValue));
+                                value = string.IsNullOrEmpty(defaultValue) ? null : Boolean.Parse(defaultValue);
                             break;
                     }
                     // Every field with a code gets an entry, null when it has no usable default.

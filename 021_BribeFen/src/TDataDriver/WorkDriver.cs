@@ -244,7 +244,7 @@ namespace BribeFen.TDataDriver
                 dataContext["data"] = node.Data;
                 dataContext["context"] = context;
                 dataContext["dict"] = dict;
-                this.DataContextMap[node.Id] = dataContext as TExpandoObject;
+                this.DataContextMap[node.Id] = dataContext;
 
                 // The host init handler runs before InitNodeDataContext, so values it writes into
                 // the node data are already present when the initial select option lists are
@@ -508,7 +508,7 @@ namespace BribeFen.TDataDriver
             {
                 // DTDs are refused and no resolver is set, so the parser processes no DTD and
                 // fetches no external resource.
-                return (XamlReader.Load(new XmlTextReader(new StringReader(contentXaml)) { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }) as object);
+                return XamlReader.Load(new XmlTextReader(new StringReader(contentXaml)) { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
             }
             return null;
         }

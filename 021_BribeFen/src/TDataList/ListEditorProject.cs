@@ -220,7 +220,7 @@ namespace BribeFen.TDataList
             {
                 this.EditWdm = new WorkDriverManager();
 
-                String editWdmContents = ProjectUtil.ReadFile(mgrInterface.EditWdmFile, (Type)null, (String)null);
+                String editWdmContents = ProjectUtil.ReadFile(mgrInterface.EditWdmFile, null, null);
 
                 this.EditWdm.LoadWork(editWdmContents);
             }
