@@ -325,7 +325,7 @@ namespace RenneZa.Main
         public async static void InitializeUpdate(bool isStart = false, int exeCount = 0)
         {
             var assembly = Assembly.GetExecutingAssembly();//2024-02-26 13:52:12将原有获取入口程序修改为自定义编译DLL的，部分版本固定住有BUG无法进入本地配置获取方式
-            var assemblyTitle = assembly.GetCustomAttribute<AssemblyTitleAttribute>() as AssemblyTitleAttribute ?? null;
+            var assemblyTitle = assembly.GetCustomAttribute<AssemblyTitleAttribute>() ?? null;
             Version clientVersion = Assembly.GetExecutingAssembly().GetName().Version;
 
             // Indexing [0] requires the attribute to be present; otherwise this throws.

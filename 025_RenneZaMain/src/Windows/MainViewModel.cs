@@ -302,7 +302,7 @@ namespace RenneZa.Main.Windows
             // Maintenance organisations also see the institution code. For example, name "H", code
             // "100" and insurance code "Y9" give "H (机构号：100,医保编码：Y9)". An empty insurance code
             // leaves its part out.
-            His.Common.His his = (His.Common.His)His.Common.His.his;
+            His.Common.His his = His.Common.His.his;
             if (His.Common.His.IsWeiHuOrg)
             {
                 string YBHospitalCode = his.YBHospitalCode;
