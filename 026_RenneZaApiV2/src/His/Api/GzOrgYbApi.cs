@@ -54,7 +54,7 @@ namespace RenneZa.Api.V2.His.Api
             // The request is built as ReqV2 and configured through its ServiceRequestV2 cast. Page
             // size and number travel in the JSON body beside the query data.
             var request = new ReqV2();
-            ((ServiceRequestV2)request).Api(ApiConstValue.XiaoShouDetailFor3505B).Json()
+            request.Api(ApiConstValue.XiaoShouDetailFor3505B).Json()
                 .AddDataValues(data, true, false)
                 .Add(ApiConstValue.PageSize, size, false)
                 .Add(ApiConstValue.PageNumber, page, false);

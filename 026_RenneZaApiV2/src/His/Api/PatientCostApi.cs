@@ -49,7 +49,7 @@ namespace RenneZa.Api.V2.His.Api
             // A null or empty response means no date and gives null. Any other text goes to
             // DateTime.Parse with the current culture, which throws FormatException if it cannot
             // be read.
-            return string.IsNullOrEmpty(latestChuFangDate) ? (DateTime?)null : DateTime.Parse(latestChuFangDate);
+            return string.IsNullOrEmpty(latestChuFangDate) ? null : DateTime.Parse(latestChuFangDate);
         }
         public static async System.Threading.Tasks.Task<DateTime?> GetEarliestChuFangDate(string hospCode, string registerId)
         {
@@ -60,7 +60,7 @@ namespace RenneZa.Api.V2.His.Api
             ).One<string>();
 
             // Same rule as the latest date: null or empty gives null, and unreadable text throws.
-            return string.IsNullOrEmpty(earliestChuFangDate) ? (DateTime?)null : DateTime.Parse(earliestChuFangDate);
+            return string.IsNullOrEmpty(earliestChuFangDate) ? null : DateTime.Parse(earliestChuFangDate);
         }
         /// <summary>
         /// type is passed through unchanged as a query argument, and the service's string reply is
@@ -224,7 +224,7 @@ namespace RenneZa.Api.V2.His.Api
             // overload rather than a dictionary one.
             await ServiceRequestV2.Post(URL.UpdateYbSettlementStatus)
                 .Json()
-                .AddDataValues((object)data, true, false)
+                .AddDataValues(data, true, false)
                 .RequestAsync().ConfigureAwait(false)
             ;
         }

@@ -21,7 +21,7 @@ namespace RenneZa.Api.V2.His.Api
             // object itself. It stays typed as ReqV2 because ListPageDynamics is called on it
             // below.
             var request = new ReqV2();
-            ((ServiceRequestV2)request).Api("/api/yb-his-item/list")
+            request.Api("/api/yb-his-item/list")
                 .Json()
                 .AddDataValues(data)
                 .Add("size", size)

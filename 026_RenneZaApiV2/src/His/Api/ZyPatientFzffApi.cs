@@ -19,7 +19,7 @@ namespace RenneZa.Api.V2.His.Api
             // The request is configured through its ServiceRequestV2 form, then read as pages
             // through ReqV2.ListPageDynamics; size and page are added after the query values.
             var req = new ReqV2();
-            ((ServiceRequestV2)req).Api("/His/api/ZyPatientFzff/listByPage")
+            req.Api("/His/api/ZyPatientFzff/listByPage")
                 .Json()
                 .AddDataValues(queryData, true, false)
                 .Add(cm.A_SIZE, size)

@@ -544,7 +544,7 @@ namespace RenneZa.Api.V2.His.Api
            ZyRegisterInfoModel data)
         {
             var resp = await ServiceRequestV2.Put(HisRoutes.ZyRegisterInfo.Audit)
-                .Json().AddDataValues((object)data).RequestAsync();
+                .Json().AddDataValues(data).RequestAsync();
             // As with Edit, the result is a single string under the "ZyRegisterInfo" key.
             return resp.One<string>("ZyRegisterInfo", true);
         }
