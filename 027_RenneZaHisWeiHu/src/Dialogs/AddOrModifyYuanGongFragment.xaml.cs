@@ -121,7 +121,7 @@ namespace RenneZa.His.WeiHu.Dialogs
                     height = Math.Abs(e.Y - pressY);
                 }
                 if (e.X - pressX > 0 && e.Y - pressY < 0) {
-                    x  = (int)this.pressX;
+                    x  = pressX;
                     y = e.Y;
                     width = Math.Abs(e.X - pressX);
                     height = Math.Abs(e.Y - pressY);

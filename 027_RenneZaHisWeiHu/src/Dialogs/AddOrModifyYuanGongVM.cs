@@ -244,7 +244,7 @@ namespace RenneZa.His.WeiHu.Dialogs
             {
                 // The hospital code is read from the shared His instance on every access and is
                 // not cached.
-                return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                return Common.His.his.HospitalCode;
             }
         }
         public Dictionary<object, object> KsDatas
@@ -365,7 +365,7 @@ namespace RenneZa.His.WeiHu.Dialogs
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (object)this.GetValue("QianMingPhotoSource");
+                return this.GetValue("QianMingPhotoSource");
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set

@@ -71,10 +71,10 @@ namespace RenneZa.His.WeiHu.Dialogs
         public async void InitData(long id)
         {
             // User ids are keyed as strings, so lookups must pass a string id, not a number.
-            OperateMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User).ToDictionary(k => ((dynamic)k).Id.ToString(), v => ((dynamic)v).Name);
+            OperateMap = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User).ToDictionary(k => k.Id.ToString(), v => v.Name);
             var billTypes = HisLocalCacheUtil.LoadGroupData("ticketCate");
             // Category ids keep their own type, and a string key will not match a numeric one.
-            BillTypeMap = billTypes.ToDictionary(k => ((dynamic)k).Id, v => ((dynamic)v).Name);
+            BillTypeMap = billTypes.ToDictionary(k => k.Id, v => v.Name);
             BillStateMap = new Dictionary<object, object>()
             {
                 { "0" , "未使用" },

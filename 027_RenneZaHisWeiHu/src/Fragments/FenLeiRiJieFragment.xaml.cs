@@ -20,7 +20,7 @@ namespace RenneZa.His.WeiHu.Fragments
 			InitializeComponent();
 			Model.InitData();
 			Model.Fragment = this;
-			((ViewModelModule)Model).ModuleId = MODULE_ID;
+			Model.ModuleId = MODULE_ID;
 		}
 
 		private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -446,11 +446,11 @@ namespace RenneZa.His.WeiHu.Fragments
     {
       // A null cache result leaves CzyDatas null. A repeated KEY makes ToDictionary throw.
       Dictionary<object, object> czyDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User, null, "")?
-        .ToDictionary(t => ((dynamic)t).KEY, t => ((dynamic)t).NAME);
+        .ToDictionary(t => t.KEY, t => t.NAME);
 
       this.CzyDatas = czyDatas;
 
-      var brlxDatas = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary(t => ((dynamic)t).KEY, t => ((dynamic)t).NAME);
+      var brlxDatas = HisLocalCacheUtil.HospitalYiBaoDatas()?.ToDictionary(t => t.KEY, t => t.NAME);
 
       this.BrlxDatas = brlxDatas;
 

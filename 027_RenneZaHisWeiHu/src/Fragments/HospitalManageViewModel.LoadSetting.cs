@@ -63,9 +63,9 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 Loading?.Show(null);
                 HospitalInfo = new GyDictHospitalInfo();
-                IsWeiShengJu = ((Common.His)Common.His.his).Iswsj;
-                CurrentOrgLevel = ((Common.His)Common.His.his).OrgLevel;
-                LoadOrgData(((Common.His)Common.His.his).HospitalCode, true, 1);
+                IsWeiShengJu = Common.His.his.Iswsj;
+                CurrentOrgLevel = Common.His.his.OrgLevel;
+                LoadOrgData(Common.His.his.HospitalCode, true, 1);
 
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
                 Loading?.Show(null);

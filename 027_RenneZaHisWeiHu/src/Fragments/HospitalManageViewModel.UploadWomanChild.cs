@@ -76,9 +76,9 @@ namespace RenneZa.His.WeiHu.Fragments
             }
 
             // The system token goes to the client, the hospital token to the request.
-            var app = new DefaultWdMCCSClient(((HisContext)HisContext.his).GzWomanChildUrl, ((HisContext)HisContext.his).GzWomanChildSysToken);
+            var app = new DefaultWdMCCSClient(HisContext.his.GzWomanChildUrl, HisContext.his.GzWomanChildSysToken);
 
-            var req = new BelviVexMCCSOrgInfoRequest(((HisContext)HisContext.his).GzWomanChildHospitalToken);
+            var req = new BelviVexMCCSOrgInfoRequest(HisContext.his.GzWomanChildHospitalToken);
             // asidgeName keeps at most the first 25 characters of PyCode: a 30-character code
             // sends characters 0 to 24.
             req.Data = new JObject()

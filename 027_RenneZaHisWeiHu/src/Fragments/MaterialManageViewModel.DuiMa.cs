@@ -279,7 +279,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 await LoadClYbMatchDatas();
             }
             // 检查是否存在对码
-            bool sf = YiBaoDuiMaDatas.Any(x => ((dynamic)x).YibaoDrugCode == rowData.YibaoDrugCode);
+            bool sf = YiBaoDuiMaDatas.Any(x => x.YibaoDrugCode == rowData.YibaoDrugCode);
             // Any existing link with the same insurance code blocks the save, and only a warning
             // is shown.
             if (sf)

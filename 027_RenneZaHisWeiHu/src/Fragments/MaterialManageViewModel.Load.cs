@@ -73,7 +73,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // ToDictionary throws on a duplicate code; the catch then ends Load with isInited
                 // still false, so Query returns without searching.
                 ProjiectDanWeiMap = datas.ToDictionary(o => o.JL_CODE, o => o.JL_NAME);
-                var types = ((List<dynamic>)HisLocalCacheUtil.LoadGroupData(HisLocalCacheUtil.JudgeType)).FindAll(o => o.grpCode.Equals("XMLB"));
+                var types = HisLocalCacheUtil.LoadGroupData(HisLocalCacheUtil.JudgeType).FindAll(o => o.grpCode.Equals("XMLB"));
                 ProjectTypeDatas = types.GroupBy(code => code.grpCode).ToDictionary(g => g.Key, g => g.First().grpName);
                 var feeTypeDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Fare_Type);
                 FeiYongTypeMap = feeTypeDatas.ToDictionary(o => o.FEE_CODE, o => o.FEE_NAME);

@@ -130,14 +130,14 @@ namespace RenneZa.His.WeiHu.Fragments
                 }
                 // Keys are turned into strings, so lookups must use string keys. For example, dept
                 // id 12 is stored under "12", not the number 12.
-                this.DeptMap = deptMap.ToDictionary(k => ((dynamic)k).DEPT_ID.ToString(), v => ((dynamic)v).NAME);
+                this.DeptMap = deptMap.ToDictionary(k => k.DEPT_ID.ToString(), v => v.NAME);
 
                 var zhenshiTypeData = HisLocalCacheUtil.LoadGroupData("MzDictConsultationRoom");
                 if (zhenshiTypeData == null || zhenshiTypeData.Count == 0)
                 {
                     throw new Exception("没有找到诊室翻译字典");
                 }
-                this.ZhenShiTypeMap = zhenshiTypeData.ToDictionary(k => ((dynamic)k).CODE.ToString(), v => ((dynamic)v).NAME);
+                this.ZhenShiTypeMap = zhenshiTypeData.ToDictionary(k => k.CODE.ToString(), v => v.NAME);
             }
             catch (Exception ex)
             {

@@ -482,7 +482,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     else
                     {
-                        Messager?.Send((string)pack.Result.Msg, IconType.Info);
+                        Messager?.Send(pack.Result.Msg, IconType.Info);
                     }
                 }
 
@@ -495,7 +495,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     ChargeClass = ZhenLiaoItem.Type,
                     GyCode = ZhenLiaoItem.Value,
                     Number = count,
-                    PackKey = (long)PackageItemRow.Rkey,
+                    PackKey = PackageItemRow.Rkey,
                     UserName = userInfo.userName
                 };
                 var dd = await PackageApi.Add(model);
@@ -507,7 +507,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     else
                     {
-                        Messager?.Send((string)dd.Result.Msg, IconType.Info);
+                        Messager?.Send(dd.Result.Msg, IconType.Info);
                     }
                 }
             }
@@ -553,7 +553,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         }
                         else
                         {
-                            Messager?.Send((string)pack.Result.Msg, IconType.Info);
+                            Messager?.Send(pack.Result.Msg, IconType.Info);
                             // Only a non-200 reply stops here and keeps the row. A null reply or a
                             // caught exception falls through to the local removal below.
                             return;
@@ -697,7 +697,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     else
                     {
-                        Messager?.Send((string)savedto.Result.Msg, IconType.Error);
+                        Messager?.Send(savedto.Result.Msg, IconType.Error);
                     }
                 }
                 catch (Exception ex)
@@ -766,7 +766,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     }
                     else
                     {
-                        Messager?.Send((string)savedto.Result.Msg, IconType.Error);
+                        Messager?.Send(savedto.Result.Msg, IconType.Error);
                         return;
                     }
 
@@ -822,7 +822,7 @@ namespace RenneZa.His.WeiHu.Fragments
                             ChargeClass = d.FinaInfo,
                             GyCode = d.ItemcodeXLH,
                             Number = 1,
-                            PackKey = (long)PackageItemRow.Rkey,
+                            PackKey = PackageItemRow.Rkey,
                             UserName = -1,
                             ItemClass = d.ProjectType,
                             PackNum = d.Itemcode,
@@ -831,7 +831,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         }, "Xxjk/JyBmSb/");
                         if (result.Result.StatusCode != 200)
                         {
-                            Messager?.Send((string)result.Msg, IconType.Error);
+                            Messager?.Send(result.Msg, IconType.Error);
                         }
                     }
                     //刷新显示控件

@@ -246,7 +246,7 @@ namespace RenneZa.His.WeiHu.Fragments
             StartDateValue = DateTime.Parse(DateTime.Now.AddDays(-15).ToString("yyyy-MM-dd"));
             EndDateValue = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd"));
             // Maps user id to user name. It stays null when the cache load returns null.
-            CzryDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User, null, "")?.ToDictionary(a => ((dynamic)a).id, a => ((dynamic)a).name);
+            CzryDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User, null, "")?.ToDictionary(a => a.id, a => a.name);
         }
 
         /// <summary>
@@ -490,7 +490,7 @@ namespace RenneZa.His.WeiHu.Fragments
                     // Operator codes are compared as strings. If no user matches, the name is
                     // null.
                     string v_userName = CzryDatas.ToList().Find(czryItem => czryItem.Key.ToString().Equals(item.OperatorCode.ToString())).Value?.ToString();
-                    string v_user = (String)v_userName ?? "";
+                    string v_user = v_userName ?? "";
                     if (v_sL.Equals(""))
                     {
                         v_sL = item.SerialNo?.ToString();

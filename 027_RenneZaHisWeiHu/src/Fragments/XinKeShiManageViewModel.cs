@@ -166,13 +166,13 @@ namespace RenneZa.His.WeiHu.Fragments
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
 
                 #region  第三方科室映射
-                var thirdDeptdatas = await (Task<List<object>>)ServiceRequestV2.Get("eisu/third-dept-map/all").RequestList();
+                var thirdDeptdatas = await ServiceRequestV2.Get("eisu/third-dept-map/all").RequestList();
                 ThirdDeptDatas = thirdDeptdatas;
                 #endregion
 
                 #region 国家医保科室
 
-                var CountryDept = await (Task<List<object>>)ServiceRequestV2.Get("eisu/gy-dict-dept-info/country_dept").RequestList();
+                var CountryDept = await ServiceRequestV2.Get("eisu/gy-dict-dept-info/country_dept").RequestList();
                 CountryDeptDatas = CountryDept;
                 #endregion
 
@@ -817,7 +817,7 @@ namespace RenneZa.His.WeiHu.Fragments
         public async void SynchronizationData(object obj)
         {
 
-            List<object> hospitals = await (Task<List<object>>)GyDictHospitalInfoApi.Hospitals();
+            List<object> hospitals = await GyDictHospitalInfoApi.Hospitals();
             FindSearchBoxPanel findSearchBoxPanel = new FindSearchBoxPanel("医疗机构名称", "科室信息管理复制")
             {
                 Items = hospitals,

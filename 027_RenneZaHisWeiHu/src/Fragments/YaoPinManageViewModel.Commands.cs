@@ -511,10 +511,10 @@ namespace RenneZa.His.WeiHu.Fragments
                     // The server record names these fields PinYin, WuBi, Jixing and LeiBie; they
                     // are copied under the row's own field names before the enable store is
                     // called.
-                    modelDt["SpellCode"] = modelDt["PinYin"] as object;
-                    modelDt["WuBiCode"] = modelDt["WuBi"] as object;
-                    modelDt["DosageForm"] = modelDt["Jixing"] as object;
-                    modelDt["DrugClassify"] = modelDt["LeiBie"] as object;
+                    modelDt["SpellCode"] = modelDt["PinYin"];
+                    modelDt["WuBiCode"] = modelDt["WuBi"];
+                    modelDt["DosageForm"] = modelDt["Jixing"];
+                    modelDt["DrugClassify"] = modelDt["LeiBie"];
                 }
                 await Gm.ajaxiExecStore(DataInterface.AJAX_UPDATE_ENABLE, model, index);
                 // Not awaited: the reload completes after this handler returns, and its exceptions
@@ -557,10 +557,10 @@ namespace RenneZa.His.WeiHu.Fragments
                         yaoPin = model.GetValue(data, null);
                         model = yaoPin as ExpandoObject;
                         IDictionary<string, dynamic> modelDt = model as IDictionary<string, dynamic>;
-                        modelDt["SpellCode"] = modelDt["PinYin"] as object;
-                        modelDt["WuBiCode"] = modelDt["WuBi"] as object;
-                        modelDt["DosageForm"] = modelDt["Jixing"] as object;
-                        modelDt["DrugClassify"] = modelDt["LeiBie"] as object;
+                        modelDt["SpellCode"] = modelDt["PinYin"];
+                        modelDt["WuBiCode"] = modelDt["WuBi"];
+                        modelDt["DosageForm"] = modelDt["Jixing"];
+                        modelDt["DrugClassify"] = modelDt["LeiBie"];
                     }
                     await Gm.ajaxiExecStore(DataInterface.AJAX_UPDATE_ENABLE, model, index);
                 }
@@ -691,7 +691,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // DosageForm is entered as a spell code and replaced by the ClassifyCode of the
                 // first match; no match throws before the save store runs. The replacement stays
                 // on YaoPinEditRow even if the save later fails.
-                var dosage = (await Gm.ajaxiExecFuncWeb("GetClassBySpellCode", new { PaymanageID = ypEditRow.DosageForm }))[0] as dynamic;
+                var dosage = (await Gm.ajaxiExecFuncWeb("GetClassBySpellCode", new { PaymanageID = ypEditRow.DosageForm }))[0];
                 ypEditRow.DosageForm = dosage.ClassifyCode;
                 var param = new Dictionary<string, object>()
                 {

@@ -167,7 +167,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 CodeLengthMap = spDatas.ToDictionary(a => a.value, a => a.name);
 
                 //医保类型
-                var ybTypeDatas = await YbDictSubApi.HospitalYbSub(IsRootAdmin ? "" : ((Common.His)Common.His.his).HospitalCode);
+                var ybTypeDatas = await YbDictSubApi.HospitalYbSub(IsRootAdmin ? "" : Common.His.his.HospitalCode);
                 HospitalYiBaoDatas = ybTypeDatas.ToDictionary<YbDictSub, object, object>(a => a.YlType, a => a.YlTypeName + "[" + a.SubName + "]");
                 // When exactly one insurance type comes back, it is preselected.
                 if (ybTypeDatas.Count == 1)

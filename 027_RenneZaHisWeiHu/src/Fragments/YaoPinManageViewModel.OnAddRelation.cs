@@ -33,7 +33,7 @@ namespace RenneZa.His.WeiHu.Fragments
             }
             // The hospital record is matched where zbbm equals the selected entry's yaoPinId,
             // resolved dynamically at run time.
-            dynamic item = YiBaoDuiMaDatas.FirstOrDefault(i => ((dynamic)i).zbbm == yiBaoItem.yaoPinId);
+            dynamic item = YiBaoDuiMaDatas.FirstOrDefault(i => i.zbbm == yiBaoItem.yaoPinId);
             if (item == null)
             {
                 return;

@@ -114,7 +114,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                                 if (!IsRootAdmin)
                                 {
-                                    if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).Iswsj && !((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsRootHospital)
+                                    if (!Common.His.his.Iswsj && !Common.His.his.IsRootHospital)
                                     {
                                         // The statistics are fetched once and reused while
                                         // TjFmtStr stays non-empty.

@@ -76,7 +76,7 @@ namespace RenneZa.His.WeiHu.Fragments {
                     if (!string.IsNullOrEmpty(drugName)) { names.Add(drugName); }
                 }
                 parameters.Add("names", names);
-                parameters.Add("hisCoreType", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CoreType);
+                parameters.Add("hisCoreType", Common.His.his.CoreType);
                 parameters.Add("matchedAuthor", matchedAuthor);
                 var errors = await ServiceRequestV2.Post("yaoPinYiBao/dataToMatchBox")
                     .Json().AddDataValues(parameters).RequestList<string>("");

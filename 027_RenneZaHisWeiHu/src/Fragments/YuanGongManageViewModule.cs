@@ -385,9 +385,9 @@ namespace RenneZa.His.WeiHu.Fragments
                 // Three different tokens are used: the system token for the client, the staff
                 // token for the person request and the hospital staff token for the relation
                 // request.
-                var mccs = new DefaultWdMCCSClient(((Common.His)Common.His.his).GzWomanChildUrl, ((Common.His)Common.His.his).GzWomanChildSysToken);
+                var mccs = new DefaultWdMCCSClient(Common.His.his.GzWomanChildUrl, Common.His.his.GzWomanChildSysToken);
 
-                BelviVexMCCSOrgPersonRequest request = new BelviVexMCCSOrgPersonRequest(((Common.His)Common.His.his).GzWomanChildStaffToken);
+                BelviVexMCCSOrgPersonRequest request = new BelviVexMCCSOrgPersonRequest(Common.His.his.GzWomanChildStaffToken);
 
                 request.Data = new JObject
                 {
@@ -414,11 +414,11 @@ namespace RenneZa.His.WeiHu.Fragments
                 // pause.
                 await Task.Delay(5000);
 
-                BelviVexMCCSOrgPersonRelationRequest relation = new BelviVexMCCSOrgPersonRelationRequest(((Common.His)Common.His.his).GzWomanChildHosptialStaffToken);
+                BelviVexMCCSOrgPersonRelationRequest relation = new BelviVexMCCSOrgPersonRelationRequest(Common.His.his.GzWomanChildHosptialStaffToken);
                 relation.Data = new JObject
                 {
                     {"uuid",  JToken.FromObject(UuidHelper.NewUuid().ToString())},//uuid
-                    {"org_uuid",  JToken.FromObject(((Common.His)Common.His.his).UUID)},//机构ID
+                    {"org_uuid",  JToken.FromObject(Common.His.his.UUID)},//机构ID
                     {"rmry_uuid",  JToken.FromObject(userInfo.Uuid)},//医护人员ID
 				};
                 // If this step fails, the person record from the first request stays uploaded.
@@ -518,7 +518,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 await GyParameterApi.Save(new GyParameter()
                 {
                     Id = HisSysParam.SYS_PA_100249,
-                    HospitalCode = ((Common.His)Common.His.his).HospitalCode,
+                    HospitalCode = Common.His.his.HospitalCode,
                     SysValue = temp
                 });
                 SysPa100249 = temp;

@@ -92,7 +92,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                 // An empty hospital code is passed for root admins; other users get only their own
                 // hospital's schemes.
-                List<YbDictSub> hospitalYibaos = await YbDictSubApi.HospitalYbSub(IsRootAdmin ? "" : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                List<YbDictSub> hospitalYibaos = await YbDictSubApi.HospitalYbSub(IsRootAdmin ? "" : Common.His.his.HospitalCode);
                 // Unlike the other maps, this one is keyed by display name. Duplicate names would
                 // make ToDictionary throw.
                 HospitalYiBaoDatas = hospitalYibaos.ToDictionary(e => (object)e.YlTypeName, e => (object)e.YlType);

@@ -174,7 +174,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         }
                     }
                     itemMatches.Add("ztyzj_His", list);
-                    itemMatches.Add("CoreType", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).CoreType);
+                    itemMatches.Add("CoreType", Common.His.his.CoreType);
                     itemMatches.Add("Author", matchedAuthor);
                     
                     var res = await ServiceRequestV2.Post("ZhenLiaoManage/InsertYbByCode/")

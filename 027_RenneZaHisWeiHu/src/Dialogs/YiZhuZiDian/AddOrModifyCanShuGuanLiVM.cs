@@ -54,7 +54,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
                 item.SysExplain = value.SysExplain;
                 item.SysValue = value.SysValue;
 
-                item.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                item.HospitalCode = Common.His.his.HospitalCode;
                 item.IsCharge = false;
             }
         }
@@ -79,7 +79,7 @@ namespace RenneZa.His.WeiHu.Dialogs.YiZhuZiDian
         {
             // The {0} is left for a later string.Format. For example, hospital code H01 with
             // IsWeiHuOrg true gives "H01@M{0}".
-            SysParam = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + "@" + (RenneZa.His.Common.His.IsWeiHuOrg ? "M" : "S") + "{0}";
+            SysParam = Common.His.his.HospitalCode + "@" + (RenneZa.His.Common.His.IsWeiHuOrg ? "M" : "S") + "{0}";
             IsAdd = parameter == null;
             if (parameter == null) { parameter = new GyParameter(); }
             ParameterItem = parameter;
