@@ -100,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
             // Ids are compared as strings, so 5 and "5" match; with no matching unit the name
             // becomes null.
-            UtilItemName = ((dynamic)unit.FirstOrDefault((dynamic a) => a.UnitID.ToString() == row.JiLiangUnit.ToString()))?.UnitName;
+            UtilItemName = unit.FirstOrDefault((dynamic a) => a.UnitID.ToString() == row.JiLiangUnit.ToString())?.UnitName;
 
             SubmitFocus = true;
 

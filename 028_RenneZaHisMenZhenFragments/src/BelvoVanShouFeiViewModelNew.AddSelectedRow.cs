@@ -48,7 +48,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 // The default department is the one matching the "Dept" config value. With no
                 // match, the combo box opens with nothing selected.
-                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
+                var defItem = JieDanKeShiDatas.FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
 
                 ComboBoxPanelFragment comboBox = new ComboBoxPanelFragment(title, msg)
                 {
@@ -106,7 +106,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 param.ItemStatus = 0;
                 // Doctor is the hospital code followed directly by the user account, so "H01" and
                 // "u7" give "H01u7".
-                param.Doctor = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserAccount;
+                param.Doctor = Common.His.his.HospitalCode + Common.His.his.UserAccount;
                 param.DoseOnce = "";
                 param.DosageUnits = "";
                 param.Frequency = "";
@@ -151,7 +151,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 string title = "请选择接诊科室：";
                 string msg = string.Format("请为 {0} 选择接诊科室：", rowItem.Val);
 
-                var defItem = ((IEnumerable<dynamic>)JieDanKeShiDatas).FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
+                var defItem = JieDanKeShiDatas.FirstOrDefault(p => p.Code == RenneZa.His.Common.Util.HisConfiguration.GetConfig("Dept", ""));
 
                 ComboBoxPanelFragment comboBox = new ComboBoxPanelFragment(title, msg)
                 {

@@ -20,7 +20,7 @@ namespace RenneZa.His.MenZhen.Fragments
             dynamic temp = new ExpandoObject();
             // The parameter has the same name as the view-model property, so the property is
             // reached through this reference.
-            dynamic item = (this as BelvoVanShouFeiViewModelNew);
+            dynamic item = this;
             dynamic data = item.YaoPinDgDatas;
             foreach (dynamic rowItem in YaoPinDgDatas)
             {
@@ -50,7 +50,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 temp.FapiaoType = 0;
                 temp.TongZhiRen = "";
                 temp.IsTeYaoYaoPin = 0;
-                temp.ZhiFeiBiLi = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode + ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserAccount;
+                temp.ZhiFeiBiLi = Common.His.his.HospitalCode + Common.His.his.UserAccount;
                 temp.ItemType = "";
                 temp.FayaoCiShu = "";
                 temp.FayaoJianGe = "";

@@ -32,7 +32,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (!string.IsNullOrEmpty(YiLiaoCode))
                 {
                     var resp = await ServiceRequestV2.Get("MenZhen/BelvoVanShouFei/GetPatientList")
-                        .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Arg("hospitalCode", Common.His.his.HospitalCode)
                         .Arg("tpPatientId", ShenFenZhengCode)
                         .Arg("ybCard", YiLiaoCode)
                         .RequestAsync();
@@ -65,7 +65,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     if (WdWinUtils.AskYesNo(e.Message + "是否进行读卡查询", "温馨提示") == MessageBoxResult.Yes)
                     {
                         var resp2 = await ServiceRequestV2.Get("MenZhen/BelvoVanShouFei/ChaKaQueryCw")
-                        .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Arg("hospitalCode", Common.His.his.HospitalCode)
                         .RequestAsync();
 
                         if (resp2 != null)

@@ -26,7 +26,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (value != null)
                 {
                     // 开单科室
-                    dynamic items = KaiDanKeShiDatas.FirstOrDefault(m => ((dynamic)m).KeDanDoctorValues == value);
+                    dynamic items = KaiDanKeShiDatas.FirstOrDefault(m => m.KeDanDoctorValues == value);
                     // With no matching department, the ordering department from the previous
                     // choice stays.
                     if (items != null)
@@ -41,7 +41,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     JieDanDoctorText = value.KaiDanKeShiText;
                     JieDanDoctorValue = value.KaiDanKeShiValue.ToString();
                     // 接单科室
-                    dynamic item = JieDanKeShiDatas.FirstOrDefault(m => ((dynamic)m).JieDanDoctorValues == value.KaiDanDoctorValue);
+                    dynamic item = JieDanKeShiDatas.FirstOrDefault(m => m.JieDanDoctorValues == value.KaiDanDoctorValue);
                     if (item != null)
                     {
                         // 接单科室

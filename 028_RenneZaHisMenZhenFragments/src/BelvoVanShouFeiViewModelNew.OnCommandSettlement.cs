@@ -38,7 +38,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     string patientAge = BingRenAge;
                     // The sex is null when none is selected, and the cache lookup then gets a null
                     // sex.
-                    string patientSex = (XingBieItem as dynamic)?.Value;
+                    string patientSex = XingBieItem?.Value;
 
                     OpenYiZhuViewDatas = HisLocalCacheUtil.YiZhuDatasForPatient(HisLocalCacheUtil.Mz_Flag, patientAge, patientSex);
                 }
@@ -128,7 +128,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private void AfterYbTypeChanged()
         {
             // BingRenTypeItem must be set, because reading Value on null throws outside the try.
-            var 病人类型 = BingRenTypeItem as dynamic;
+            var 病人类型 = BingRenTypeItem;
             string brlx = 病人类型.Value;
             //病人类型只设置门诊的可选项
             var filter = new Dictionary<string, dynamic>() {
@@ -501,7 +501,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 PyCode = PyWbCode.getPyCode(BingRenName).ToLower(),
                 WbCode = PyWbCode.getWbCode(BingRenName).ToLower(),
                 PersonCode = ybPatientInfo?.Id,
-                Sex = (XingBieItem as dynamic)?.Value,
+                Sex = XingBieItem?.Value,
                 Age = BingRenAge,
                 AgeUnit = "1",
                 BirthDate = DateTimeUtil.GetDateTime(PatientBirthday, DateTimeUtil.DateFormatShort),
@@ -509,11 +509,11 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 MedicalTypeCode = brlx,
                 YbCard = ybPatientInfo?.CardCode,
-                HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                HospitalCode = Common.His.his.HospitalCode,
                 IdentifyType = 1, //身份证件
                 IdentifyCode = ShenFenZhengCode,
-                OperatorId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId,
-                OperatorName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName,
+                OperatorId = Common.His.his.UserId,
+                OperatorName = Common.His.his.UserName,
 
                 IcdCode = ZhenDuanCode, //已录入诊断信息
 
@@ -572,7 +572,7 @@ namespace RenneZa.His.MenZhen.Fragments
             param[Constant.FormState] = "1";
             // BingRenTypeItem.Value must parse as an int, because int.Parse throws outside the
             // try.
-            if (YBCommUtil.IsYbPatient(int.Parse((BingRenTypeItem as dynamic).Value)))
+            if (YBCommUtil.IsYbPatient(int.Parse(BingRenTypeItem.Value)))
             {
                 try
                 {

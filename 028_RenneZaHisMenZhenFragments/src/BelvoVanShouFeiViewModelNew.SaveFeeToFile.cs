@@ -36,7 +36,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 // int.Parse throws on a missing or non-numeric value. The catch below swallows it,
                 // so no snapshot is stored.
-                int patientType = int.Parse(((dynamic)BingRenTypeItem).Value?.ToString());
+                int patientType = int.Parse(BingRenTypeItem.Value?.ToString());
                 BelvoVanModel model = new BelvoVanModel();
                 model.PatientType = patientType.ToString() ?? "";
                 // Only type 0 is labelled 自费 and every other type is labelled 医保.
@@ -53,7 +53,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 model.YiLiaoCode = YiLiaoCode;
                 model.ShenFenZhengCode = ShenFenZhengCode;
                 model.BingRenName = BingRenName;
-                model.BingRenSex = ((dynamic)XingBieItem)?.Value;
+                model.BingRenSex = XingBieItem?.Value;
                 model.BingRenAge = BingRenAge;
                 model.KaiDanDoctorText = KaiDanDoctorText;
                 model.KaiDanDoctorValue = KaiDanDoctorValue;
@@ -153,7 +153,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             try
             {
-                int PatientType = int.Parse(((dynamic)BingRenTypeItem).Value);
+                int PatientType = int.Parse(BingRenTypeItem.Value);
                 // A non-insured patient is looked up only when the card field is editable.
                 // Otherwise this returns without any message.
                 if (!YBCommUtil.IsYbPatient(PatientType))

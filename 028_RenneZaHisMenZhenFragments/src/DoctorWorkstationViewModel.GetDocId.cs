@@ -51,7 +51,7 @@ namespace RenneZa.His.MenZhen.Fragments
             if (templateId == -1)
             {
                 await MzDocView.CreateDoc(flowCode, name);
-                var eachTemplateDocInfos = await MzDocView.ListDoc(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, flowCode);
+                var eachTemplateDocInfos = await MzDocView.ListDoc(Common.His.his.HospitalCode, flowCode);
                 if (eachTemplateDocInfos == null || !eachTemplateDocInfos.Any())
                 {
                     throw new Exception("创建病例失败！");
@@ -71,7 +71,7 @@ namespace RenneZa.His.MenZhen.Fragments
             //取病例模板关联的自定义数据
             var res = await ServiceRequestV2.Get("MzTemplateApi/GetDocDataForUser")
                 .Arg("templateId", templateId)
-                .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hospitalCode", Common.His.his.HospitalCode)
                 .RequestAsync();
 
             dynamic one = res.One();

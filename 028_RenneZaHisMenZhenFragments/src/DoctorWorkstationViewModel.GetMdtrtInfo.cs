@@ -81,7 +81,7 @@ namespace RenneZa.His.MenZhen.Fragments
             RxItemTypeCode = RxItemTypeDatas.First().Key.ToString();
             // Only departments of the current hospital are loaded from the local cache.
             _allDeptList = LocalCachedQuery<CachedDepartment>.New()
-                                                .Where("hosp_code", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                                                .Where("hosp_code", Common.His.his.HospitalCode)
                                                 .Query();
             // RemoveEmptyEntries drops blank items, so "a,,b" gives two entries and a blank
             // parameter gives an empty array.

@@ -102,7 +102,7 @@ namespace RenneZa.His.MenZhen.Fragments
         public async void InitData()
         {
             //取诊室数据
-            string deptId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId;
+            string deptId = Common.His.his.DepartmentId;
             try
             {
                 var body = new Dictionary<string, object>
@@ -336,7 +336,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             var body = new Dictionary<string, object>()
             {
-                { "deptId",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId},
+                { "deptId",Common.His.his.DepartmentId},
                 { "zhenshiId",await QueryZhenshiId()},
                 { "name",patientCode}
             };
@@ -360,7 +360,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             var body = new Dictionary<string, object>()
             {
-                { "deptId",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId},
+                { "deptId",Common.His.his.DepartmentId},
                 { "zhenshiId",await QueryZhenshiId()},
                 { "patientCode",patientCode}
             };

@@ -32,11 +32,11 @@ namespace RenneZa.His.MenZhen.Fragments
             var MzSickNo = "";
             if (SelectedJiuZhenItem != null)
             {
-                MzSickNo = ((dynamic)SelectedJiuZhenItem).FlowNo.ToString();
+                MzSickNo = SelectedJiuZhenItem.FlowNo.ToString();
             }
             else if (SelectedJieSuJiuZhenItem != null)
             {
-                MzSickNo = ((dynamic)SelectedJieSuJiuZhenItem).FlowNo.ToString();
+                MzSickNo = SelectedJieSuJiuZhenItem.FlowNo.ToString();
             }
             if (string.IsNullOrWhiteSpace(MzSickNo))
             {
@@ -205,7 +205,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     // The same load call is made in getHouZhenStatus. Ids go as strings, and the
                     // whole response object is read dynamically for orders, diagnosis and vital
                     // signs.
-                    var response = await HttpPost(JzSdkServerPath.WSGER_JZ_LOAD_JZ_PATIENT, new { jzId = jzInfo.Id + "", loginUserId = ((Ihis)Ihis.his).UserId + "" });
+                    var response = await HttpPost(JzSdkServerPath.WSGER_JZ_LOAD_JZ_PATIENT, new { jzId = jzInfo.Id + "", loginUserId = Ihis.his.UserId + "" });
                     string code = response.code + "";
                     string message = response.message + "";
                     var content = response.content;
@@ -350,7 +350,7 @@ namespace RenneZa.His.MenZhen.Fragments
         {
             var jzInfo = (MzJzRec)SelectedJiuZhenItem;
             if (jzInfo == null) return false;
-            var response = await HttpPost(JzSdkServerPath.WSGER_JZ_LOAD_JZ_PATIENT, new { jzId = jzInfo.Id + "", loginUserId = ((Ihis)Ihis.his).UserId + "" });
+            var response = await HttpPost(JzSdkServerPath.WSGER_JZ_LOAD_JZ_PATIENT, new { jzId = jzInfo.Id + "", loginUserId = Ihis.his.UserId + "" });
             string code = response.code + "";
             var content = response.content;
             if (!"0".Equals(code))
@@ -376,7 +376,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     { "bingshi", "" },
                     { "fuzhu", "" },
                     { "jwToken",  RenneZa.His.Common.Util.HisConfiguration.GetConfig("jwToken")},
-                    { "yyId", ((Ihis)Ihis.his).OrganizationCode },                   
+                    { "yyId", Ihis.his.OrganizationCode },                   
                 { "bl_xx", "{}" },
                 { "method", "jwbg.1.0" }
             };

@@ -35,7 +35,7 @@ namespace RenneZa.His.MenZhen.Fragments
             Loading.Show();
             try
             {
-                string flowCode = (SelectedJiuZhenItem as dynamic).GHFlowId;
+                string flowCode = SelectedJiuZhenItem.GHFlowId;
                 var res = await SaveYzToService(yzLst, yzFyLst, flowCode);
                 // A failed status becomes an exception so the server's message reaches the same
                 // alert as other errors.

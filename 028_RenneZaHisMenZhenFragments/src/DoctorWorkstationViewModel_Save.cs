@@ -245,7 +245,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             // 依次添加非空内容到界面
             var row = PwDrugHistoryRow;
-            PwDrugDetailList.Add((PwDrugDetail)row);
+            PwDrugDetailList.Add(row);
         }
     }
 }

@@ -351,7 +351,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 KeShiId = "";
 
                 // 初始化医生列表
-                var doctors = HisLocalCacheUtil.LoadDoctorList(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                var doctors = HisLocalCacheUtil.LoadDoctorList(Common.His.his.HospitalCode);
                 DoctorMap = new Dictionary<object, object> { { "", "请选择" } };
                 if (doctors != null && doctors.Count > 0)
                 {

@@ -112,9 +112,9 @@ namespace RenneZa.His.MenZhen.Fragments
                 Dictionary<string, object> entity = new Dictionary<string, object>();
                 // patientInfo is read through dynamic, so a missing cardNo or patientId member
                 // throws at run time and lands in the catch below.
-                entity.Add("cardNo", ((dynamic)patientInfo).cardNo);
+                entity.Add("cardNo", patientInfo.cardNo);
                 entity.Add("orgSign", RenneZa.His.Common.His.his.UserId);
-                entity.Add("hospitalId", ((dynamic)patientInfo).patientId);
+                entity.Add("hospitalId", patientInfo.patientId);
                 entity.Add("orgCode", RenneZa.His.Common.His.his.OrganizationCode);
                 string idCard = "415089";
                 // Builds key=value pairs joined by '&', e.g. cardNo=A1&orgSign=7.

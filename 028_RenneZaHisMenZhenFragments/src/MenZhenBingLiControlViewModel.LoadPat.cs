@@ -33,7 +33,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 return;
             }
-            ResponseEntityV2 responseEntity = await ServiceRequestV2.Get(GetApi.Name).Arg(GetApi.ArgCardId, (object)cardId).Arg(GetApi.ArgHospitalCode, (object)((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync("", true, 1);
+            ResponseEntityV2 responseEntity = await ServiceRequestV2.Get(GetApi.Name).Arg(GetApi.ArgCardId, cardId).Arg(GetApi.ArgHospitalCode, Common.His.his.HospitalCode).RequestAsync("", true, 1);
             this.caseRec = responseEntity.One<MzCaseRec>("caseRec", true);
             List<MzDiagRecord> diagRecords = responseEntity.List<MzDiagRecord>("diagRecords", true);
             // With no case record, ICDList is reset and every other field is cleared.

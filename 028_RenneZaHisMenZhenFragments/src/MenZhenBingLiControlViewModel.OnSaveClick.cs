@@ -68,9 +68,9 @@ namespace RenneZa.His.MenZhen.Fragments
             mzCaseRec.MzQtDiag = qtDiagName;//MzQtDiag            门诊其他诊断名词
             mzCaseRec.IsGm = IsGuoMingShi;//IsGm            是否过敏
             mzCaseRec.AllergyHistory = GuoMingShi;
-            mzCaseRec.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
-            mzCaseRec.OperatorId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-            mzCaseRec.OperatorName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+            mzCaseRec.HospitalCode = Common.His.his.HospitalCode;
+            mzCaseRec.OperatorId = Common.His.his.UserId;
+            mzCaseRec.OperatorName = Common.His.his.UserName;
             mzCaseRec.CaseThing = "";
             // The blood pressure text is left empty. The readings go into BloodHigh, BloodLow and
             // BloodAverage below.
@@ -140,15 +140,15 @@ namespace RenneZa.His.MenZhen.Fragments
                 mzAllergyRec.IdentifyType = patientInfo.idtype;
                 mzAllergyRec.IdentifyCode = patientInfo.idnumber;
                 mzAllergyRec.AllergyRecord = GuoMingShi;
-                mzAllergyRec.OperatorId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId;
-                mzAllergyRec.OperatorName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-                mzAllergyRec.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+                mzAllergyRec.OperatorId = Common.His.his.UserId;
+                mzAllergyRec.OperatorName = Common.His.his.UserName;
+                mzAllergyRec.HospitalCode = Common.His.his.HospitalCode;
             }
             #endregion
 
             MzRegisterInfo regInfo = new MzRegisterInfo();
             regInfo.RegisterId = patientInfo.registerId.ToString();
-            regInfo.HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode;
+            regInfo.HospitalCode = Common.His.his.HospitalCode;
             regInfo.IcdCode = ICDList[0].Icd;
             regInfo.IcdName = ICDList[0].IcdName;
 

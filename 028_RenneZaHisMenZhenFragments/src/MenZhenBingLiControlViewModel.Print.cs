@@ -58,7 +58,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
 
             arg["挂号日期"] = patientInfo.VisitDate;
-            arg["医院名称"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName;
+            arg["医院名称"] = Common.His.his.HospitalName;
             arg["患者姓名"] = patientInfo.PatientName;
             arg["性别"] = patientInfo.Gender;
             arg["年龄"] = patientInfo.Age;

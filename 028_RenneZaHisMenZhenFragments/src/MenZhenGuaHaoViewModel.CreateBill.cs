@@ -44,7 +44,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				["BeiZhu"] = (settModel.Remark ?? ""),
 				["DanYuan"] = "",
 				["KeShi"] = this.SelectedDept + "",
-				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (this.SelectedDoctor + "")),
+				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? Common.His.his.UserName : (this.SelectedDoctor + "")),
 				["JieSuanFangShi"] = (this.SelectedPayType.PayName ?? ""),
 				["MeiHuoYouHui"] = settModel.DiscountReduction,
 				["ZhengJuHM"] = "",
@@ -54,7 +54,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				["BrXb"] = settModel.PatientSex,
 				["BrNl"] = settModel.PatientAge,
 				["KeShi"] = this.SelectedDept + "",
-				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName : (this.SelectedDoctor + "")),
+				["JieSuanYuan"] = ((this.SelectedDoctor == null) ? Common.His.his.UserName : (this.SelectedDoctor + "")),
 				["JingE"] = settModel.TotalMoney,
 				["BingZhongFenLei"] = "",
 				["QiTa"] = ""

@@ -34,7 +34,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				}
 				SelectedNldw = dict ?? Nldw?[0];
 				MzJzRec rec = await ServiceRequestV2.Get(ControllerKey.GetMzJzRec)
-				.Arg(AttributeKey.HospitalCode, ((RenneZa.His.Common.His)(RenneZa.His.Common.His.his)).HospitalCode)
+				.Arg(AttributeKey.HospitalCode, Common.His.his.HospitalCode)
 				.Arg(AttributeKey.Zjhm, Zjhm)
 				.RequestOne<MzJzRec>(ApiPath.GetMzJzRec);
 				if(rec != null) {
@@ -48,7 +48,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				}
 			}
 			// The health code lookup runs even when the card number fails the check.
-			if(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).IsGuiZhouHealthCode) {
+			if(Common.His.his.IsGuiZhouHealthCode) {
 
 				HealthCodeVerifyResponse rec = await HealthCodeUtil.FindGzHealthCodeById(Zjhm);
 				if(rec != null) {
@@ -114,7 +114,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				var res = await MzRegisterInfoApi.ListMzRegisterInfo(
 					djrqB,
 					djrqE,
-					((RenneZa.His.Common.His)(RenneZa.His.Common.His.his)).HospitalCode,
+					Common.His.his.HospitalCode,
 					czy + "",
 					keyValue,
 					PageSize.ToString(),

@@ -56,8 +56,8 @@ namespace RenneZa.His.MenZhen.Fragments
             diagItem.DeptCode = SelectedDept.DepartmentId.ToString();
             // With no doctor selected, the logged-in user's id and name stand in as the diagnosing
             // doctor.
-            diagItem.DoctorCode = SelectedDoctor == null ? (((Common.His)Common.His.his).UserId.ToString() ?? "") : SelectedDoctor.Id + "";
-            diagItem.DoctorName = SelectedDoctor == null ? ((Common.His)Common.His.his).UserName : SelectedDoctor.Name + "";
+            diagItem.DoctorCode = SelectedDoctor == null ? (Common.His.his.UserId.ToString() ?? "") : SelectedDoctor.Id + "";
+            diagItem.DoctorName = SelectedDoctor == null ? Common.His.his.UserName : SelectedDoctor.Name + "";
             // Stamped with the time the record is built, not the registration time.
             diagItem.CreateTime = DateTime.Now.ToString(DateTimeUtil.DateFormatLong);
             ybwarpper.DiagList.Add(diagItem);

@@ -199,8 +199,8 @@ namespace RenneZa.His.MenZhen.Fragments {
             invoiceReq.Bah = Emp.Name;
             invoiceReq.Fphm = fpcode;
             // The invoice type is "1" when the invoice module view or its setting is missing.
-            invoiceReq.Fptype = (Emp.InvoiceView as ModuleView)?.Setting?[InvoiceConstant.INVOICETYPE] ?? "1";
-            Object response = CallingCenter.Instance.Call("CheckInvoice", (object)new Dictionary<string, object>() { { "invoice", invoiceReq } });
+            invoiceReq.Fptype = Emp.InvoiceView?.Setting?[InvoiceConstant.INVOICETYPE] ?? "1";
+            Object response = CallingCenter.Instance.Call("CheckInvoice", new Dictionary<string, object>() { { "invoice", invoiceReq } });
             if (response is HttpResult httpResult) {
                 if (httpResult.Code != Constants.RESPONSE_CODE_SUCC) {
                     throw new Exception(httpResult.Message);
@@ -260,7 +260,7 @@ namespace RenneZa.His.MenZhen.Fragments {
                 if (ghSumFare > decimal.Zero) {
                     // Hospitals whose code starts with JB_HOSPITAL_CODE_JSSZJY skip the diagnosis
                     // check.
-                    if (!((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode.StartsWith(Constant.JB_HOSPITAL_CODE_JSSZJY)) {
+                    if (!Common.His.his.HospitalCode.StartsWith(Constant.JB_HOSPITAL_CODE_JSSZJY)) {
                         //诊断不能为空
                         if (String.IsNullOrWhiteSpace(ICDCode) && String.IsNullOrWhiteSpace(ICDName)) {
                             throw new Exception("诊断不能为空");

@@ -69,7 +69,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Jzzt = HisLocalCacheUtil.LoadBaseDict("JZZT");
                 SelectedJzzt = Jzzt?[0];
 
-                var payTypes = await BasePayTypeApi.List(((His)RenneZa.His.Common.His.his).HospitalCode, (int)SysConstant.MZ);
+                var payTypes = await BasePayTypeApi.List(His.his.HospitalCode, SysConstant.MZ);
                 PayType = payTypes;
 
                 SelectedPayType = PayType?[0];
@@ -115,14 +115,14 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                 }
 
-                Jgid = ((His)RenneZa.His.Common.His.his).HospitalCode;
+                Jgid = His.his.HospitalCode;
 
 
                 var addressLevel = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100104, HisSysParam.VALUE_100104Default);
                 AddressList = HisLocalCacheUtil.FindAddressByLevel(addressLevel);
 
                 // 获取挂号费
-                RegisterFareItemList = await GyDictZtInfoApi.ListByFeeClassify("SF01", ((His)RenneZa.His.Common.His.his).HospitalCode);
+                RegisterFareItemList = await GyDictZtInfoApi.ListByFeeClassify("SF01", His.his.HospitalCode);
                 // Registration cannot proceed without a fee item, so an empty list throws and the
                 // catch closes the screen.
                 if (RegisterFareItemList == null || RegisterFareItemList.Count == 0)
@@ -144,7 +144,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     Fphm = fphm;
                 }
 
-                IllnessItemStyle = ((His)RenneZa.His.Common.His.his).HospitalCode.StartsWith("36340100") ? "方水山" : "其他医院";
+                IllnessItemStyle = His.his.HospitalCode.StartsWith("36340100") ? "方水山" : "其他医院";
                 IllnessDatas = HisLocalCacheUtil.FindIllnessDatas()?
                     .OrderBy(item => DictConverter.FirstSpell(((dynamic)item)["NAME"].ToString()))
                     .ThenBy(item => DictConverter.ConvertString(item))

@@ -174,7 +174,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 this.ICDCode = this.DefaultICDCode;
                 // If no IllnessDatas entry has this code, the name is left null.
-                this.ICDName = ((dynamic)this.IllnessDatas.Find(t => t != null && ((dynamic)t).ICDCode == this.ICDCode))?.Name;
+                this.ICDName = this.IllnessDatas.Find(t => t != null && t.ICDCode == this.ICDCode)?.Name;
             }
         }
 
@@ -216,7 +216,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // SelBrlxValue must hold an integer patient type, or this throws.
             int brlxValue = int.Parse(SelBrlxValue);
             string zthhValue = RegisterFareItem.Rkey.ToString();
-            return GyDictZtInfoApi.DetailById(brlxValue, long.Parse(zthhValue), ((His.Common.His)His.Common.His.his).HospitalCode);
+            return GyDictZtInfoApi.DetailById(brlxValue, long.Parse(zthhValue), Common.His.his.HospitalCode);
         }
 
 
@@ -509,7 +509,7 @@ namespace RenneZa.His.MenZhen.Fragments
                         break;
                     //挂号缴费
                     case "1":
-                        object copy = CommandRegister.Copy() as object;
+                        object copy = CommandRegister.Copy();
                         // CommandRegister is swapped for a manually assigned command only while
                         // the payment template runs, then the copy is put back. Registration runs
                         // only when the template returns "returninfo".

@@ -40,7 +40,7 @@ namespace RenneZa.His.MenZhen.Fragments
         public MenZhenShouFeiFragments()
         {
             InitializeComponent();
-            ((ViewModelModule)Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             Model.Fragment = this;
         }
         #endregion

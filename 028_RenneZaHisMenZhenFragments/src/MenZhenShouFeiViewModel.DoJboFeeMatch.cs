@@ -27,7 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments
             itemObj.matchExtra2 = "";
             itemObj.matchExtra3 = "";
             itemObj.matchExtra4 = "";
-            if (((His.Common.His)His.Common.His.his).IsShowCountryInfo)
+            if (Common.His.his.IsShowCountryInfo)
             {
                 await HisLocalCacheUtil.WaitCacheLoaded(Loading);
                 List<dynamic> list_yb_match = HisLocalCacheUtil.YbMatchCacheData();

@@ -140,7 +140,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     {
                         // OnCommandSettlement is async void, so it returns at its first await and
                         // the fare load finishes after this method's finally has run.
-                        OnCommandSettlement((SelJieSuanPatientItem as dynamic).ChargeCode.ToString());
+                        OnCommandSettlement(SelJieSuanPatientItem.ChargeCode.ToString());
                     }
 
                 }

@@ -90,7 +90,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 ExecMoney = GetRealTotalAmount(),
 				IsSettlement = 0,//是否结算：0-否,1-是
 				PrescriptStatus = 1,
-                Operator = ((His)RenneZa.His.Common.His.his).HospitalCode + ((His)RenneZa.His.Common.His.his).UserAccount,
+                Operator = His.his.HospitalCode + His.his.UserAccount,
 				RefundSign = 0,//退款标志:0-正常,1-全部退费,2-部分退费
 				YbCard = "",
 				MedicalTypeCode = NumberUtil.ToInt(SelBrlxValue,  0),//医保相关
@@ -100,7 +100,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				PersonCode = "",//身份证号
 				YbRegisterCode = "",//医保挂号登记编码
 				PharmacyId = chuFang.PharmacyId,//药房ID
-				HospitalCode = ((His)RenneZa.His.Common.His.his).HospitalCode,
+				HospitalCode = His.his.HospitalCode,
 				RegisterId = SelJieSuanPatientItem.SelfNumber,//挂号记录ID
 				RegisterType = SelDjlxValue,//登记类型
 				Address = SelJieSuanPatientItem.DetailedAddress,
@@ -141,10 +141,10 @@ namespace RenneZa.His.MenZhen.Fragments
 				{ "BrlxName", BrlxDict[SelBrlxValue] }, // 病人类型字典名称
 				{ "RegisterType", SelDjlxValue }, // 挂号类型
 				{ "IsSettlement", 0 }, // 是否结算
-				{ "HospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode }, // HospCode
+				{ "HospitalCode", His.his.HospitalCode }, // HospCode
 				{ "PrescriptStatus", 1 }, // 处方状态 1正常/2红冲
-				{ "Operator", ((His)RenneZa.His.Common.His.his).HospitalCode + ((His)RenneZa.His.Common.His.his).UserAccount }, // Operator
-				{ "OperatorName", ((His)RenneZa.His.Common.His.his).UserName }, // OperatorName
+				{ "Operator", His.his.HospitalCode + His.his.UserAccount }, // Operator
+				{ "OperatorName", His.his.UserName }, // OperatorName
 				{ "PrintType", 0 }, // PrintType
 				{ "ZhenFu", "" }, // ZhenFu
 				{ "ShenFenZheng", "" }, // ShenFenZheng
@@ -227,11 +227,11 @@ namespace RenneZa.His.MenZhen.Fragments
 				}
 			}
 			//判断是否存在中药饮片
-			if (HisUtils.PDIsZcy(MenZhenShouFeiFragments.MODULE_ID, ((MzPrescriptionDetail)FareList[0]).ItemName, FareList[0].FinanceCode))
+			if (HisUtils.PDIsZcy(MenZhenShouFeiFragments.MODULE_ID, FareList[0].ItemName, FareList[0].FinanceCode))
             {
                 settlementRecord.FuShu = chuFang.FuShu;
                 settlementRecord.Kind = 1;
-                mapJieSuanParam["ZhenFu"] = ((MzPrescriptionDetail)FareList[0]).FuShu;
+                mapJieSuanParam["ZhenFu"] = FareList[0].FuShu;
                 mapJieSuanParam["PrintType"] = 1;
             }
             else

@@ -75,7 +75,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 }
                 Loading?.Show("正在载入医保病人数据");
                 ybServiceM = YBService.New(brlxId, new YBContext { { "Resident", (IsNonlocalYb ? "2" : "0") } }, true);
-                ybPatientM = ybServiceM.Input(InputProperty.AutoReg, (object)"2").Input(InputProperty.AutoToGetPatient, (object)true).GetPatient();
+                ybPatientM = ybServiceM.Input(InputProperty.AutoReg, "2").Input(InputProperty.AutoToGetPatient, true).GetPatient();
                 if (ybPatientM == null)
                 {
                     throw new Exception("未找到医保病人");

@@ -439,7 +439,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     return;
                 }
-                yzCostRecs.ForEach(x => x.SelfFunded = (bool)yzRecModel.IsSelfFunded ? 1 : 0);
+                yzCostRecs.ForEach(x => x.SelfFunded = yzRecModel.IsSelfFunded ? 1 : 0);
             }
             catch (Exception ex)
             {

@@ -319,7 +319,7 @@ private void OnJieSuanInfoPrint(object obj)
         para.Add("zhdz", item.Address);
         para.Add("total", item.TotalMoney);
         para.Add("extmz", "门诊号");
-        para["__ybhoscode"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
+        para["__ybhoscode"] = Common.His.his.YBHospitalCode;
         para["__regid"]= item.RegisterId;
         para["__ybid"] = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100024, "");
         para["ischarg"] = ischg ? "1" : "0";

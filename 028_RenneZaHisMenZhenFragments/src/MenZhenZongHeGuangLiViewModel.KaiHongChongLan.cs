@@ -74,7 +74,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     var response = ServiceRequestV2.Post("/api/ViewIntf/MzMedicalRecord/CorrentMedicalRecords")
                         .Json()
                         .Add("Id", SelJieSuanItem.Id)
-                        .Add("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Add("HospitalCode", Common.His.his.HospitalCode)
                         .Request();
                     // A failed response ends here with no message from this method, and the list
                     // is not reloaded.

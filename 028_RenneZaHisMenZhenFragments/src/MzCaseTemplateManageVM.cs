@@ -517,7 +517,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     Name = this.TemplateName,
                     IsDir = true,
-                    DpetId = (temp.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : (long?)null,
+                    DpetId = (temp.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : null,
                     UserId = RenneZa.His.Common.His.his.UserId,
                     UseRange = NumberUtil.ToInt(((MzCaseTemplate)temp.Data).UseRange),
                     HospitalCode = RenneZa.His.Common.His.his.HospitalCode,
@@ -533,16 +533,16 @@ namespace RenneZa.His.MenZhen.Fragments
                     JiWangShi = this.JiWangShi,
                     IsGuoMingShi = IsGuoMingShi,
                     GuoMingShi = GuoMingShi,
-                    TiWen = string.IsNullOrWhiteSpace(this.TiWen) ? (decimal?)null : NumberUtil.ToDecimal(this.TiWen),
-                    MaiBo = string.IsNullOrWhiteSpace(this.MaiBo) ? (int?)null : NumberUtil.ToInt(this.MaiBo),
-                    HuXi = string.IsNullOrWhiteSpace(this.HuXi) ? (int?)null : NumberUtil.ToInt(this.HuXi),
-                    XueYang = string.IsNullOrWhiteSpace(this.XueYang) ? (int?)null : NumberUtil.ToInt(this.XueYang),
+                    TiWen = string.IsNullOrWhiteSpace(this.TiWen) ? null : NumberUtil.ToDecimal(this.TiWen),
+                    MaiBo = string.IsNullOrWhiteSpace(this.MaiBo) ? null : NumberUtil.ToInt(this.MaiBo),
+                    HuXi = string.IsNullOrWhiteSpace(this.HuXi) ? null : NumberUtil.ToInt(this.HuXi),
+                    XueYang = string.IsNullOrWhiteSpace(this.XueYang) ? null : NumberUtil.ToInt(this.XueYang),
                     XueTang = this.XueTang,
                     CanHouXueTang = this.CanHouXueTang,
 
-                    XueYaDi = string.IsNullOrWhiteSpace(this.XueYaDi) ? (int?)null : NumberUtil.ToInt(this.XueYaDi),
-                    XueYaGao = string.IsNullOrWhiteSpace(this.XueYaGao) ? (int?)null : NumberUtil.ToInt(this.XueYaGao),
-                    PingJunYa = string.IsNullOrWhiteSpace(this.PingJunYa) ? (int?)null : NumberUtil.ToInt(this.PingJunYa),
+                    XueYaDi = string.IsNullOrWhiteSpace(this.XueYaDi) ? null : NumberUtil.ToInt(this.XueYaDi),
+                    XueYaGao = string.IsNullOrWhiteSpace(this.XueYaGao) ? null : NumberUtil.ToInt(this.XueYaGao),
+                    PingJunYa = string.IsNullOrWhiteSpace(this.PingJunYa) ? null : NumberUtil.ToInt(this.PingJunYa),
 
                     TiJian = this.TiJian,
                     ChuLi = this.ChuLi,
@@ -736,7 +736,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 if (deb != null)
                 {
-                    WDTreeItem Tdeb = (WDTreeItem)deb;
+                    WDTreeItem Tdeb = deb;
                     BuildTree(Tdeb);
                 }
                 root.Children.Add(deb);
@@ -841,7 +841,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     Name = typeName,
                     IsDir = false,
-                    DpetId = (treeItem.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : (long?)null,
+                    DpetId = (treeItem.ID != "-1") ? NumberUtil.ToLong(RenneZa.His.Common.His.his.DepartmentId) : null,
                     UserId = RenneZa.His.Common.His.his.UserId,
                     UseRange = NumberUtil.ToInt(((MzCaseTemplate)treeItem.Data).UseRange),
                     HospitalCode = RenneZa.His.Common.His.his.HospitalCode,

@@ -16,7 +16,7 @@ namespace RenneZa.His.MenZhen.Fragments
         private decimal GetPlCount(string plCode)
         {
             // The cache's frequency rows (cGiveCode, cGiveName, dRate) give the times a day, as the order entry reads them.
-            var model = PinLvDatas.FirstOrDefault(k => Convert.ToString(((dynamic)k).cGiveCode) == plCode);
+            var model = PinLvDatas.FirstOrDefault(k => Convert.ToString(k.cGiveCode) == plCode);
 
             if (model == null)
             {
@@ -26,7 +26,7 @@ namespace RenneZa.His.MenZhen.Fragments
             else
             {
                 // Rounded up, as the count below is: a fraction counts as a whole dose.
-                return Math.Ceiling(NumberUtil.ToDecimal(((dynamic)model).dRate, 0));
+                return Math.Ceiling(NumberUtil.ToDecimal(model.dRate, 0));
             }
         }
 

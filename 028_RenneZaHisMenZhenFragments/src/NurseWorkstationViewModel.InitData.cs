@@ -64,7 +64,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                 var deptData = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
 
-                dynamic fi = (dynamic)new System.Dynamic.ExpandoObject();
+                dynamic fi = new System.Dynamic.ExpandoObject();
                 fi.HospitalCode = "";
                 fi.Name = "dept";
 
@@ -107,7 +107,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("infusionAwyCodeList", infusionAwyCodeList)
                     .Add("startTime", BeginTime.ToString(DateTimeUtil.DateFormatStart))
                     .Add("endTime", EndTime.ToString(DateTimeUtil.DateFormatEnd))
-                    .Add(CacheConstant.HospitalCode, ((Common.His)Common.His.his).HospitalCode)
+                    .Add(CacheConstant.HospitalCode, Common.His.his.HospitalCode)
                     .RequestList<ExpandoObject>(HttpContentType.PatientRead);
                 PatientDatas = patientDatas;
                 // The filter is reapplied to each newly loaded list.

@@ -213,7 +213,7 @@ namespace RenneZa.His.MenZhen.Fragments
             // Only records with submit mode "1" feed the infusion sheet. If there are none, the
             // sheet keeps its previous contents.
             // The server's rows are JSON objects: their values are compared as text.
-            var list = TuJinDatas.FindAll(x => "1".Equals(Convert.ToString((x as dynamic).order_submit_mode)));
+            var list = TuJinDatas.FindAll(x => "1".Equals(Convert.ToString(x.order_submit_mode)));
             if (list == null || list.Count == 0)
             {
                 return;
@@ -222,7 +222,7 @@ namespace RenneZa.His.MenZhen.Fragments
             foreach (var yzRow in PatientYzDatas)
             {
                 // An order must match on both the list code and the fee code.
-                var x = list.FirstOrDefault(w => (Convert.ToString((w as dynamic).oplistcode) == yzRow.HyzListCode && Convert.ToString((w as dynamic).feeoplistcode) == yzRow.HyzCode));
+                var x = list.FirstOrDefault(w => (Convert.ToString(w.oplistcode) == yzRow.HyzListCode && Convert.ToString(w.feeoplistcode) == yzRow.HyzCode));
 
                 if (!(x == null))
                 {

@@ -31,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 Loading?.Show();
                 var resp = await ServiceRequestV2.Get("BasicData").Arg("Ycsf", patientInfo.MZ_NO)
-                    .Arg("FtHospCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync();
+                    .Arg("FtHospCode", Common.His.his.HospitalCode).RequestAsync();
                 List<Dictionary<string, object>> data = resp.List<Dictionary<string, object>>("Mzys");
                 ObservableCollection<MzYzRecViewModel> yzList = new ObservableCollection<MzYzRecViewModel>(DbDataConvert.ParseCameCaseList<MzYzRecViewModel>(data));
                 patientInfo.YzDatas = yzList.ToList();

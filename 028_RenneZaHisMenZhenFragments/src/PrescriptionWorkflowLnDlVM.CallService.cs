@@ -216,7 +216,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 // When the department list is not loaded or the id is empty, the current user's id
                 // is returned instead of a code.
-                return ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString();
+                return Common.His.his.UserId.ToString();
             }
 
             var findIndex = _allDeptList.Find(t => t.Id + "" == id);

@@ -27,7 +27,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 .Arg("queryKey", QueryKey)
                 .Arg("start", StartTime.ToString(DateTimeUtil.DateFormatStart))
                 .Arg("end", EndTime.ToString(DateTimeUtil.DateFormatEnd))
-                .Arg("hospitalCode", ((Common.His)Common.His.his).HospitalCode)
+                .Arg("hospitalCode", Common.His.his.HospitalCode)
                 .RequestAsync();
 
                 PageTotal = regResp.TotalRecord();

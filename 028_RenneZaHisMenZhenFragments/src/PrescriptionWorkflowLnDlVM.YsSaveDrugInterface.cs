@@ -49,7 +49,7 @@ namespace RenneZa.His.MenZhen.Fragments
 					return;
 				}
 				// Patients with cancelled insurance need the name and sex entered by hand.
-				if (YBCommUtil.IsYbCancel(((dynamic)BingRenTypeItem).Value))
+				if (YBCommUtil.IsYbCancel(BingRenTypeItem.Value))
 				{
 					if (string.IsNullOrEmpty(PatientName))
 					{
@@ -61,7 +61,7 @@ namespace RenneZa.His.MenZhen.Fragments
 					// selected.
 					try
 					{
-						if (string.IsNullOrEmpty(((dynamic)XingBieItem).Value))
+						if (string.IsNullOrEmpty(XingBieItem.Value))
 						{
 							SexFocus = true;
 							Messager.Warning("医保取消的病人请选择性别");
@@ -254,7 +254,7 @@ namespace RenneZa.His.MenZhen.Fragments
 				diagList.Add(HospitalDiag);
 				ybPatient.DiagList = diagList;
 				// A non-numeric patient type throws here and is reported through the outer catch.
-				int currBingRenType = int.Parse(((dynamic)BingRenTypeItem).Key);
+				int currBingRenType = int.Parse(BingRenTypeItem.Key);
 				ybService = YBService.New(currBingRenType, true);
 				// Registration must come before the post because MdtrtId comes from its result. If
 				// the post later fails, this method does not undo the registration.

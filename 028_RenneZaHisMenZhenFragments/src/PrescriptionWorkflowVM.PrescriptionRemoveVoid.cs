@@ -31,7 +31,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             try
             {
-                var doctor = HisUtils.FindDoctorById(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DoctorIdString);
+                var doctor = HisUtils.FindDoctorById(Common.His.his.DoctorIdString);
                 if (doctor == null)
                 {
                     Messager?.Warning("登录医生不存在！");
@@ -40,7 +40,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 Dictionary<string, dynamic> parm = new Dictionary<string, dynamic>
                 {
                     { "presccode", SelMdtrtInfoItem.HiRxNo },
-                    { "pointorgcode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode },
+                    { "pointorgcode", Common.His.his.PointOrgCode },
                     { "idcode", SelMdtrtInfoItem.DrCode },
                     { "name", doctor.Name },
                     { "certtype", "01" },
@@ -67,7 +67,7 @@ namespace RenneZa.His.MenZhen.Fragments
                                               .Add("hosprecordstate", 7, false)
                                               .Add("presctime", data.Value<string>("presctime"), false)
                                               .Add("signdate", data.Value<string>("signdate"), false)
-                                              .Add("hospitalcode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, false)
+                                              .Add("hospitalcode", Common.His.his.HospitalCode, false)
                                               .RequestAsync();
                 // A failure is thrown so the catch shows its message and the list refresh is
                 // skipped.

@@ -102,7 +102,7 @@ namespace RenneZa.His.MenZhen.Fragments
         /// </summary>
         internal async void InitData()
         {
-            var basePayTypes = await BasePayTypeApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode, (long)SysConstant.MZ);
+            var basePayTypes = await BasePayTypeApi.List(Common.His.his.HospitalCode, SysConstant.MZ);
             // A new collection replaces any earlier one, so calling InitData again does not append
             // duplicates.
             ZhiFuTypeList = new ObservableCollection<PayTypeItem>();

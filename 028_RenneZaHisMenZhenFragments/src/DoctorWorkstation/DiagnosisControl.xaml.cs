@@ -20,7 +20,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public DiagnosisControl()
         {
             this.InitializeComponent();
-            ((ViewModelModule)this.Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             this.Model.Fragment = this;
             this.Model.InitData();
         }

@@ -43,7 +43,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 .Arg("zhenJiuJzsj", EndTime.ToString(DateTimeUtil.DateFormatEnd))
                 .Arg("ksCode", "")
                 .Arg("shenFenZhenHao", shenFenZhenHao)
-                .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync();
+                .Arg("hospitalCode", Common.His.his.HospitalCode).RequestAsync();
             PageIndex = pageIndex;
             PageTotal = result.TotalRecord("totalRecord");
             PatientJiuZhenList = result.PageList<dynamic>("recordList");
@@ -70,7 +70,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 Loading?.Show();
                 var resultYz = await ServiceRequestV2.Get("MenZhen.GetPatZxyzGroupByFlowNo")
                     .Arg("flowNo", flowNo)
-                    .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestAsync();
+                    .Arg("hospitalCode", Common.His.his.HospitalCode).RequestAsync();
                 var list = resultYz.List<Dictionary<string, dynamic>>("yzRecList");
                 list.ForEach((item) =>
                 {

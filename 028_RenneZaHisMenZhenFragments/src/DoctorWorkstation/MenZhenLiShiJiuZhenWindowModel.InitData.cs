@@ -40,11 +40,11 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 				// then reused by later openings.
 				if (CommDataCache.MzYiZhuLeiXingList == null || CommDataCache.MzYiZhuLeiXingList.Count == 0)
 				{
-					CommDataCache.MzYiZhuLeiXingList = await ServiceRequestV2.Get(aae.acn(76805)).Arg(aae.acn(20271), ((int)SysConstant.MZ).ToString()).RequestList<GyDictYzType>(aae.acn(15328));
+					CommDataCache.MzYiZhuLeiXingList = await ServiceRequestV2.Get(aae.acn(76805)).Arg(aae.acn(20271), SysConstant.MZ.ToString()).RequestList<GyDictYzType>(aae.acn(15328));
 				}
 				// A duplicate ItemCode makes ToDictionary throw, which lands in the catch below.
 				YzlxDict = CommDataCache.MzYiZhuLeiXingList.ToDictionary<GyDictYzType, object, object>((GyDictYzType e) => e.ItemCode, (GyDictYzType e) => e.ItemName);
-				ZxksDict = ((List<object>)HisLocalCacheUtil.HospitalDeptsByAttr(aae.acn(15194))).ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(353)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(363)));
+				ZxksDict = HisLocalCacheUtil.HospitalDeptsByAttr(aae.acn(15194)).ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(353)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(363)));
 				// If the cached list is null, this lookup stays null rather than empty.
 				GyCodeDict = CommDataCache.DrugWayList?.ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(12771)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(128)));
 				YzplDict = CommDataCache.FrequenceList?.ToDictionary<object, object, object>((object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(15254)), (object e) => ObjectPropertyExtension.GetProperty(e, aae.acn(792)));

@@ -150,7 +150,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             var datasS = await ServiceRequestV2.Get("MzChufangRESTService.loadDrugsendMzbyflowno")
                 .Arg("FlowNO", flowNo)
                 .Arg("ysUserdefinedBy", data)
-                .Arg("hospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hospitalCode", His.his.HospitalCode)
                 .RequestAsync();
 
             var datas = datasS.List<dynamic>("Datas");
@@ -203,7 +203,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 //处方详细
                 var prescriptionS = await ServiceRequestV2.Get("MzChufangRESTService.loadDrugsendMzbyflowno")
                     .Arg("FlowNO", item)
-                    .Arg("hospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode)
+                    .Arg("hospitalCode", His.his.HospitalCode)
                     .RequestAsync();
 
                 // Only the first returned row decides the layout, through its CostCategoryType and
@@ -290,7 +290,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 //处方明细
                 var j = await ServiceRequestV2.Get("MzChufangRESTService.loadDrugsendMzbyflowno")
                         .Arg("FlowNO", flowNo)
-                        .Arg("hospitalCode", ((His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Arg("hospitalCode", His.his.HospitalCode)
                         .RequestAsync();
 
                 var data = j.List<MzPrescriptionDetail>();

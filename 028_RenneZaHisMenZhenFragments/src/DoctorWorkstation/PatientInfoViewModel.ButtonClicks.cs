@@ -127,8 +127,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             BelviVexZPHResidentInfoAddToDocRequest areaData = new BelviVexZPHResidentInfoAddToDocRequest();
             areaData.XM = SickName;
             areaData.LXDH = Lxdh;
-            areaData.JDR = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
-            areaData.ZRYS = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+            areaData.JDR = Common.His.his.UserName;
+            areaData.ZRYS = Common.His.his.UserName;
             // A new record is dated today, while an edit keeps the date stored on the existing
             // patient record.
             if (OptType == PatientInfoWindow.ADD)
@@ -137,7 +137,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             }
             else
             {
-                areaData.JDRQ = DateTimeUtil.GetDateTime(((dynamic)patientInfo).JDRQ?.ToString()).ToString(DateTimeUtil.DateFormatLong);
+                areaData.JDRQ = DateTimeUtil.GetDateTime(patientInfo.JDRQ?.ToString()).ToString(DateTimeUtil.DateFormatLong);
             }
             areaData.XB = SelSexValue;
             areaData.CSRQ = Csrq.ToString(DateTimeUtil.DateFormatLong);
@@ -163,8 +163,8 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             areaData.FJH = "0";
             areaData.JSB = "0";
             areaData.XSE = "0";
-            areaData.JDDW = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName;
-            areaData.JZKSMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
+            areaData.JDDW = Common.His.his.HospitalName;
+            areaData.JZKSMC = Common.His.his.DepartmentName;
             var zdmc = "";
             // Diagnosis names are joined with "|" and no leading separator, so "A" and "B" give
             // "A|B". An empty list sends an empty string.

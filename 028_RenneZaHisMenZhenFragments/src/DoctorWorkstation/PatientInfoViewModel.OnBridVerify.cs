@@ -61,7 +61,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
 
                 // This lookup runs whether or not the ID passed the check, but never while
                 // editing. It queries by Zjhm, not by the passed value.
-                if (((global::RenneZa.His.Common.His)global::RenneZa.His.Common.His.his).IsGuiZhouHealthCode && IsEditing == false)
+                if (Common.His.his.IsGuiZhouHealthCode && IsEditing == false)
                 {
                     var response = await HealthCodeUtil.FindGzHealthCodeById(Zjhm);
                     if (response != null)

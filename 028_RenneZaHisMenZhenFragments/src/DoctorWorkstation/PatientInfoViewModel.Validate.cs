@@ -60,9 +60,9 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // save.
             if (this.OptType == PatientInfoWindow.ADD)
             {
-                jz.FzOperatorId = (long?)RenneZa.His.Common.His.his.DoctorId;
+                jz.FzOperatorId = Common.His.his.DoctorId;
             }
-            jz.JzDoctorId = (long?)RenneZa.His.Common.His.his.DoctorId;
+            jz.JzDoctorId = Common.His.his.DoctorId;
             jz.Status = 2;
             jz.FbDate =FaBingRiQi;
             jz.PatientProfession = SelZhiYeValue;

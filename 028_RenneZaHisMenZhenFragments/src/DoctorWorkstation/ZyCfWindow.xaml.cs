@@ -18,7 +18,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
         public ZyCfWindow()
         {
             this.InitializeComponent();
-            (this.Model as ZyCfWindowViewModel).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
         }
 
         public ZyCfWindow(List<object> jieDanDeptList, bool isMbEdit, string zsCode, dynamic SelectJiuZhenPatient) : this()
@@ -26,7 +26,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             // Fragment is set before InitData, so the model already holds this window during
             // initialization.
             this.Model.Fragment = this;
-            (this.Model as ZyCfWindowViewModel).Title = "处方";
+            Model.Title = "处方";
             this.Model.InitData(jieDanDeptList, isMbEdit, zsCode, SelectJiuZhenPatient);
         }
 

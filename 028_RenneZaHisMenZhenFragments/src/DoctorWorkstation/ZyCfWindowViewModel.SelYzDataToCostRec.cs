@@ -62,7 +62,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 Source = "自动产生",
                 Money = NumberUtil.GetTotalAmount(NumberUtil.ToDecimal(rowData.Price), Quantity, 2),
                 OriginalNumber = Quantity,
-                HospitalCode = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode,
+                HospitalCode = Common.His.his.HospitalCode,
                 IsDb = false,
                 FlowNo = yzRecModel.FlowNo.ToString(),
                 IsDispart = IsVisionDispart

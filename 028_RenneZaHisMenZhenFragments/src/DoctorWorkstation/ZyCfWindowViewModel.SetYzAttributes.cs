@@ -158,7 +158,7 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                     item.IsYZThingVis = true;
                     var whereDept = CisUtils.GetDpetWhere("JD");
 
-                    var recvDict = this._jieDanDeptList.ToDictionary(obj => ((dynamic)obj).DepartmentId, obj => ((dynamic)obj).DepartmentName);
+                    var recvDict = this._jieDanDeptList.ToDictionary(obj => obj.DepartmentId, obj => obj.DepartmentName);
                     item.RecvDeptDict =  recvDict;
                 }
                 else

@@ -125,18 +125,18 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>The signed-in doctor's department as the calling screen names it (code and name).</summary>
         private CallingDept mDept => new CallingDept
         {
-            Code = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId,
-            Name = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName
+            Code = Common.His.his.DepartmentId,
+            Name = Common.His.his.DepartmentName
         };
 
         /// <summary>The signed-in doctor as the calling screen names him.</summary>
         private CallingDoctor mDoc => new CallingDoctor
         {
-            Name = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName
+            Name = Common.His.his.UserName
         };
 
         /// <summary>Code of the department whose patients the calling screen counts (the signed-in department).</summary>
-        private string Query_DeptCode => ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId;
+        private string Query_DeptCode => Common.His.his.DepartmentId;
 
         /// <summary>
         /// Posts the body as JSON to a route of the visit SDK's server (JzSdkServerPath.ServerUrl; blank sends it to the API

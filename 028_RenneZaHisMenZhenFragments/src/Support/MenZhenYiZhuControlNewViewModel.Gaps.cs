@@ -380,7 +380,7 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 return null;
             }
-            return string.Equals(DataUtil.GetItemValue(row, "IsDispart"), "1") ? 1 : (int?)null;
+            return string.Equals(DataUtil.GetItemValue(row, "IsDispart"), "1") ? 1 : null;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace RenneZa.His.MenZhen.Util
         {
             var reportParam = new Dictionary<String, Object>();
             reportParam.Add("sfxmmc", paramDict["sfxmmc"]);    //收费项目名称
-            reportParam.Add("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+            reportParam.Add("hospitalCode", Common.His.his.HospitalCode);
             reportParam.Add("patientId", paramDict["patientId"]);    //病人Id
             reportParam.Add("sex", HisUtils.GetSexName(paramDict["sex"].ToString()));      //性别
             reportParam.Add("ages", paramDict["ages"]);  //年龄
@@ -83,7 +83,7 @@ namespace RenneZa.His.MenZhen.Util
             reportParam.Add("bookno", paramDict["bookno"].ToString());
 
             reportParam.Add("bookcode", paramDict["bookcode"].ToString()); //发票代码
-            reportParam.Add("WsjCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).WsjCode); //物生价代码
+            reportParam.Add("WsjCode", Common.His.his.WsjCode); //物生价代码
             reportParam.Add("gbktotal", paramDict["total"]);//发票784批次号
             // When chk is null, concatenating a null string gives only the "凭证号：" label.
             reportParam.Add("chk", "凭证号：" + paramDict["chk"]?.ToString()); //凭证号
@@ -223,7 +223,7 @@ namespace RenneZa.His.MenZhen.Util
             reportDict.Add(":gbkMzNo", jzRec.MzNo);                                 //门诊号
             reportDict.Add(":jzNo", jzRec.RegisterId);                              //就诊号
             reportDict.Add(":name", jzRec.SickName);                                //姓名
-            reportDict.Add(":hospitalName", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName);           //医院名称
+            reportDict.Add(":hospitalName", Common.His.his.HospitalName);           //医院名称
             string identifyCode = HisUtils.FindMedicalTypeName(jzRec.MedicalTypeCode);
             reportDict.Add(":MedicalType", identifyCode);                           //医疗类别
             // The same medical type name is stored under both ":MedicalType" and
@@ -264,7 +264,7 @@ namespace RenneZa.His.MenZhen.Util
         {
             Dictionary<String, Object> reportParam = new Dictionary<String, Object>();
             reportParam.Add("sfxmmc", paramDict["sfxmmc"]);    //收费项目名称
-            reportParam.Add("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+            reportParam.Add("hospitalCode", Common.His.his.HospitalCode);
             reportParam.Add("patientId", paramDict["patientId"]);    //病人Id
             reportParam.Add("sex", HisUtils.GetSexName(paramDict["sex"].ToString()));      //性别
             reportParam.Add("ages", paramDict["ages"]);  //年龄
@@ -284,7 +284,7 @@ namespace RenneZa.His.MenZhen.Util
             reportParam.Add("bookno", paramDict["bookno"].ToString());
 
             reportParam.Add("bookcode", paramDict["bookcode"].ToString()); //发票代码
-            reportParam.Add("WsjCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).WsjCode); //物生价代码
+            reportParam.Add("WsjCode", Common.His.his.WsjCode); //物生价代码
             reportParam.Add("gbktotal", paramDict["total"]);//发票784批次号
             reportParam.Add("chk", "凭证号：" + paramDict["chk"]?.ToString()); //凭证号
 
@@ -362,7 +362,7 @@ namespace RenneZa.His.MenZhen.Util
         public static void MZJieSuanQingDanPrint(Dictionary<String, Object> reportParam, bool isShowPreview)
         {
             // AdmCounty and invoiceCount always replace whatever the caller put in these keys.
-            reportParam["AdmCounty"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode; //县编码
+            reportParam["AdmCounty"] = Common.His.his.YBHospitalCode; //县编码
             reportParam["invoiceCount"] = HisModule.HisParam(MenZhenZongHeGuangLiFragment.MODULE_ID,
                 HisSysParam.SYS_PA_100024, "", false);
             ReportHelper.Print(HisModule.HisReport(MenZhenZongHeGuangLiFragment.MODULE_ID, "MzJsDan"), reportParam, isShowPreview);
