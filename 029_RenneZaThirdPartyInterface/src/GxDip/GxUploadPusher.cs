@@ -28,7 +28,7 @@ namespace RenneZa.ThirdParty.Interface.GxDip
             }
 
             string specialMedicine = null;
-            if (((Dictionary<string,object>)context.SourceData).ContainsKey("zfyy")) {
+            if (context.SourceData.ContainsKey("zfyy")) {
                 specialMedicine = context["zfyy"]?.ToString();
             }
 

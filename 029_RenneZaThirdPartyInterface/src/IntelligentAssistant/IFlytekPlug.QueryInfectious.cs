@@ -22,7 +22,7 @@ namespace RenneZa.ThirdParty.Interface.IntelligentAssistant
           {
             // The flow number is sent as "uuid" together with the current hospital's code, and the
             // record is read from the "RESULT_KEY" entry of the reply.
-            dynamic rep = await Renneza.Service.Client.ServiceRequestV2.Get("renneza.ixzx.queryFlow").Arg("uuid", flowNo).Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode).RequestOne<dynamic>("RESULT_KEY");
+            dynamic rep = await Renneza.Service.Client.ServiceRequestV2.Get("renneza.ixzx.queryFlow").Arg("uuid", flowNo).Arg("hosCode", His.Common.His.his.HospitalCode).RequestOne<dynamic>("RESULT_KEY");
 
             var data = new Dictionary<String, Object>();
             data.Add("reportTotal", rep.reportTotal);

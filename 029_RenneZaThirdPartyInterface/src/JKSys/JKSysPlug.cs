@@ -96,7 +96,7 @@ namespace RenneZa.ThirdParty.Interface.JKSys
                 paramDic["diseaseCode"] = digList[0].IcdCountry;
                 paramDic["doctorId"] = jzInfo.JzDoctorId;
                 paramDic["doctorName"] = HisUtils.FindDoctorNameById(jzInfo.JzDoctorId.ToString(), "");
-                paramDic["outpatientNo"] = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+                paramDic["outpatientNo"] = His.Common.His.his.PointOrgCode;
 
                 var jsonStr = JsonConvert.SerializeObject(paramDic);
 

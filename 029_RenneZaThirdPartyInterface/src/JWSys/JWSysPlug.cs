@@ -113,7 +113,7 @@ namespace RenneZa.ThirdParty.Interface.JWSys
             {
                 BiiLogger.Log(ID, "调用接口" + fullUrl + "失败", strObj, strResponse);
             }
-            return reObj as object;
+            return reObj;
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
             sqlParams["Key"] = key;
             sqlParams["HospitalCode"] = RenneZa.His.Common.His.his.HospitalCode;
 
-            var searchParams = (IDictionary<string, object>)context.SearchParams ?? new Dictionary<string, object>();
+            var searchParams = context.SearchParams ?? new Dictionary<string, object>();
 
             if ("Fee".Equals(context.BaseTable.MappingTableCode))
             {
@@ -179,7 +179,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                     {
                         // ToUploadData must return a Dictionary for this cast; its keys are then
                         // turned to camelCase, splitting on underscores.
-                        return Renneza.Service.Client.Data.DbDataConvert.ParseCamelCase((Dictionary<string, object>)data.ToUploadData(context.BaseTable, true), '_');
+                        return Renneza.Service.Client.Data.DbDataConvert.ParseCamelCase(data.ToUploadData(context.BaseTable, true), '_');
                     }));
 
                     // The request body is {"items": [...]}, with property names in camelCase.
@@ -238,7 +238,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                 map["INVOICE_NO"] = uploadResult.Value<string>("feeSeq");
                 map["RECORD_NO"] = uploadResult.Value<string>("recordNo");
                 object recordType = null;
-                ((IDictionary<string, object>)context.SearchParams)?.TryGetValue("RecordType", out recordType);
+                context.SearchParams?.TryGetValue("RecordType", out recordType);
                 map["RECORD_TYPE"] = recordType;
             }
             else if (KeDongConfig.Table.Upload_PrescriptionDetails_V1.Equals(api))
@@ -277,18 +277,18 @@ namespace RenneZa.ThirdParty.Interface.KeDong
             if ("Fee".Equals(context.BaseTable.MappingTableCode))
             {
                 //收费
-                dbData["SearchParams_PrescriptionType"] = ((IDictionary<string, object>)context.SearchParams)?["PrescriptionType"];
+                dbData["SearchParams_PrescriptionType"] = context.SearchParams?["PrescriptionType"];
 
             }
             else if ("Prescription".Equals(context.BaseTable.MappingTableCode))
             {
                 //处方
-                dbData["SearchParams_PrescriptionType"] = ((IDictionary<string, object>)context.SearchParams)?["PrescriptionType"]?.ToString();
+                dbData["SearchParams_PrescriptionType"] = context.SearchParams?["PrescriptionType"]?.ToString();
             }
             else if ("Recipedetail".Equals(context.BaseTable.MappingTableCode))
             {
                 //处方
-                dbData["SearchParams_PrescriptionType"] = ((IDictionary<string, object>)context.SearchParams)?["ClinicType"]?.ToString();
+                dbData["SearchParams_PrescriptionType"] = context.SearchParams?["ClinicType"]?.ToString();
             }
 
             return dbData;
@@ -344,7 +344,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong
                         }
 
                         KeDongResultFgm.ShowErrorWindow("数据校验失败", Api, response.Code, response.Message, response.ViolationItems != null ? JsonConvert.DeserializeObject<List<ViolationItem>>(JsonConvert.SerializeObject(response.ViolationItems)) : null);
-                        context.Exception = response.Exception as Exception;
+                        context.Exception = response.Exception;
                         context.IsCancel = true;
                     }
                     else

@@ -211,7 +211,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
                     // 通过xmlCode获取详情
                     var xmlResult = await ServiceRequestV2.Get("ClinicOrder1/api/xmlResult/getServerXmlDataBaseInfo")
                         .Arg("xmlCode", xmlCode)
-                        .Arg("hospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                        .Arg("hospitalCode", His.Common.His.his.HospitalCode)
                         .RequestList();
                     prescriptionList.AddRange(xmlResult);
                 }
@@ -235,7 +235,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity
             {
                 // After a failed lookup, the prompt is shown and null is returned, whatever the
                 // answer.
-                return await ZyRegisterInfoAutoApi.Get(registerId, ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                return await ZyRegisterInfoAutoApi.Get(registerId, His.Common.His.his.HospitalCode);
             }
             catch (Exception ex)
             {

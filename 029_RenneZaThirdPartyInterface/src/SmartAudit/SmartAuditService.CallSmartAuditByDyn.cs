@@ -75,7 +75,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit
                     pwDrugDetail.PW_DRUG_END_TIME = null; //暂不提供，可以传None
                     pwDrugDetail.PW_DOCTOR_ID = ptDoctorId;  //医生ID
                     pwDrugDetail.PW_DOCTOR_NAME = "";
-                    pwDrugDetail.PW_ROOM_ID = ((His.Common.His)His.Common.His.his).DoctorIdString;
+                    pwDrugDetail.PW_ROOM_ID = His.Common.His.his.DoctorIdString;
                     pwDrugDetail.PW_ROOM_NAME = "";
                     pwDrugDetail.PW_UPLOAD_TIME = null;//时间格式为2023-11-01 20:23:17
                     pwDrugDetail.PW_DRUG_FLAG = "FLAG_CODE";

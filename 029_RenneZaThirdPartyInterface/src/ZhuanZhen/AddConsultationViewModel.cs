@@ -281,13 +281,13 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 parameter.visitDate = DateTimeUtil.DateFormatString(this.ConsultationDate, DateTimeUtil.DateFormatLong);
                 // Creating department, doctor and own hospital name come from the current session,
                 // not from the patient.
-                parameter.createdDept = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
-                parameter.createdDoctor = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                parameter.createdDept = His.Common.His.his.DepartmentName;
+                parameter.createdDoctor = His.Common.His.his.UserName;
                 parameter.moDoctorTelphone = DoctorTelphone;
                 // The requesting hospital's code is the platform's configured code, while its name
                 // comes from the session.
                 parameter.settingCode = ZyOpenPlatformUtil.HospitalCode;
-                parameter.settingName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName;
+                parameter.settingName = His.Common.His.his.HospitalName;
                 parameter.orgCode = org_code;
                 parameter.orgName = this.HospitalName;
                 parameter.deptArr = deptArr;

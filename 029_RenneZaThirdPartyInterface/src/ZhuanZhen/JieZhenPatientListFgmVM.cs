@@ -155,7 +155,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 const string sServiceName = "RenneZa.ZhuanZhen";
                 var sBeginDate = ReceivePatientUtils.EncodeBase64(DateTimeUtil.DateFormatString(BeginDate, DateTimeUtil.DateFormatShort));
                 var sEndDate = ReceivePatientUtils.EncodeBase64(DateTimeUtil.DateFormatString(EndDate, DateTimeUtil.DateFormatShort));
-                var sSourceCode = ReceivePatientUtils.EncodeBase64(((His.Common.His) His.Common.His.his).PlatformCode);
+                var sSourceCode = ReceivePatientUtils.EncodeBase64(His.Common.His.his.PlatformCode);
                 var sPatientName = ReceivePatientUtils.EncodeBase64(PatientName);
                 var sPatientIdNo = ReceivePatientUtils.EncodeBase64(PatientIdNo);
                 var sPatientRecNo = ReceivePatientUtils.EncodeBase64(PatientRecNo);

@@ -168,7 +168,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                     { "cardId", patient.IdNo },
                     {"actBeginTime",DateTimeUtil.DateFormatString(patient.InOrgDate, DateTimeUtil.DateFormatShort) },
                     {"actEndTime",DateTimeUtil.DateFormatString(patient.OutOrgDate, DateTimeUtil.DateFormatShort) },
-                     {"hospial",((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalName },
+                     {"hospial",His.Common.His.his.HospitalName },
                      {"name", patient.Name }
                 };
 

@@ -28,7 +28,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
         public static string GetCurrInvoiceNo(short fpType)
         {
             var client =
-            new DefaultWdGXFBClient(((HisInfo)HisInfo.his).FpUser, ((HisInfo)HisInfo.his).FpPassword, ((HisInfo)HisInfo.his).FpTzh);
+            new DefaultWdGXFBClient(HisInfo.his.FpUser, HisInfo.his.FpPassword, HisInfo.his.FpTzh);
             var request = new BelviVexGXFBGetCurrentBillNoRequest()
             {
                 Pjlx = fpType == (short)SysConstant.MZ ? Pjlx_MZ : Pjlx_ZY
@@ -58,7 +58,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
             // the fixed settings, then one field group per fee row.
             strb.Append($"{"bt|票据名称|合计|票据张数|xh|序号|sfxjbz|收费小结标志|sllx|收领类型|shrq|收入日期|sjlx|数据类型|yhm|用户名|fjsl|附加数量"}").AppendLine();
             strb.Append($"{"body"}").AppendLine();
-            strb.Append($"{"#批量票据号#"}").Append(((HisInfo)HisInfo.his).UserName).AppendLine();
+            strb.Append($"{"#批量票据号#"}").Append(HisInfo.his.UserName).AppendLine();
             strb.Append($"{"#sllx#2"}").AppendLine();
             strb.Append($"{"#ssjg#001"}").AppendLine();
             foreach (dynamic row in feeTmpStaTmpLst)
@@ -74,7 +74,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
             strb.Append($"{"sjly"}");
 
             var client =
-             new DefaultWdGXFBClient(((HisInfo)HisInfo.his).FpUser, ((HisInfo)HisInfo.his).FpPassword, ((HisInfo)HisInfo.his).FpTzh);
+             new DefaultWdGXFBClient(HisInfo.his.FpUser, HisInfo.his.FpPassword, HisInfo.his.FpTzh);
             var request = new BelviVexGXFBTransInBillDataRequest()
             {
                 ZrTxt = strb.ToString(),
@@ -99,12 +99,12 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.GX
         {
             // Credentials come from the global His settings and are sent both to the client and
             // again in the request body.
-            var client = new DefaultWdGXFBClient(((HisInfo)HisInfo.his).FpUser, ((HisInfo)HisInfo.his).FpPassword, ((HisInfo)HisInfo.his).FpTzh);
+            var client = new DefaultWdGXFBClient(HisInfo.his.FpUser, HisInfo.his.FpPassword, HisInfo.his.FpTzh);
             var request = new BelviVexGXFBCheckIsLoginRequest()
             {
-                User = ((HisInfo)HisInfo.his).FpUser,
-                Password = ((HisInfo)HisInfo.his).FpPassword,
-                Tzh = ((HisInfo)HisInfo.his).FpTzh
+                User = HisInfo.his.FpUser,
+                Password = HisInfo.his.FpPassword,
+                Tzh = HisInfo.his.FpTzh
             };
             var resp = client.Execute(request);
             if (resp.IsError)

@@ -15,7 +15,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
         {
             // Creates the XAML-declared Model; it stays null until this call.
             InitializeComponent();
-            ((ViewModelModule)this.Model).ModuleId = MODULE_ID;
+            Model.ModuleId = MODULE_ID;
             this.Model.Fragment = this;
             // Init runs last, once ModuleId and Fragment are set.
             this.Model.Init();

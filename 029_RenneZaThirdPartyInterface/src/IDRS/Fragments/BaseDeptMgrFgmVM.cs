@@ -116,7 +116,7 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
             try
             {
                 Loading?.Show("正在获取科室数据");
-                var deptList = await ThirdIdrsBaseDeptApi.List(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode);
+                var deptList = await ThirdIdrsBaseDeptApi.List(His.Common.His.his.HospitalCode);
                 if (deptList != null && deptList.Any())
                 {
                     // Every row gets a Checked flag here, because select-all and the upload filter

@@ -266,8 +266,8 @@ namespace RenneZa.ThirdParty.Interface.IDRS.Fragments
                     ThirdIdrsDictDrugMapping entity = new ThirdIdrsDictDrugMapping
                     {
                         HospitalCode = His.his.HospitalCode,
-                        HisCode = (this.Drug as dynamic).hisCode,
-                        HisName = (this.Drug as dynamic).hisName,
+                        HisCode = Drug.hisCode,
+                        HisName = Drug.hisName,
                         Code = this.DictDrugCode
                     };
                     // An empty id means the row has no stored mapping yet, so a new one is

@@ -109,7 +109,7 @@ namespace RenneZa.ThirdParty.Interface.KeDong.Fragments
 			Application.Current.Dispatcher.Invoke(() =>
 			{
 				KeDongResultFgm wnd = new KeDongResultFgm();
-				((ViewModelModule)wnd.Model).Title = title + "返回信息 : " + api;
+				wnd.Model.Title = title + "返回信息 : " + api;
 				wnd.Model.Code = code;
 				wnd.Model.ErrMessage = message;
 				wnd.Model.ViolationItems = violationItems;

@@ -47,7 +47,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Fragments
             {
                 dynamic result = await ServiceRequestV2.Get("ThirdParty/GetAIAuditLog")
                     .Arg("HospitalNo", PatientInfo?.HospitalNo?.ToString())
-                    .Arg("HospitalCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                    .Arg("HospitalCode", His.Common.His.his.HospitalCode)
                     .RequestAsync();
                 AuditList = result.List<dynamic>();
                 // With no records, SelAudit and ZDXX keep their previous values.

@@ -84,7 +84,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments {
                     var userDatas = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Hospital_User);
                     // If F_test_order_id has duplicate keys, ToDictionary throws. The empty catch
                     // then leaves PayStatusMap and PayChannelMap unset.
-                    UserMap = userDatas.ToDictionary(k => (k as dynamic).F_test_order_id.ToString(), v => (v as dynamic).F_100);
+                    UserMap = userDatas.ToDictionary(k => k.F_test_order_id.ToString(), v => v.F_100);
                     // The keys cover status codes from both the HIS and bank sides. TRADE_FINISH
                     // and TRADE_SUCCESS share one label.
                     PayStatusMap = new Dictionary<object, object> {

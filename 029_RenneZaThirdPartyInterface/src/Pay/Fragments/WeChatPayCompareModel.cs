@@ -196,7 +196,7 @@ namespace RenneZa.ThirdParty.Interface.Pay.Fragments
             try
             {
                 Loading?.Show(null);
-                var row = NotCompareRecordItem as GznxCompareDifferent;
+                var row = NotCompareRecordItem;
                 // Orders that exist only on the WeChat side are not looked up. The early return
                 // still passes through finally, so the loading indicator is hidden.
                 if (null == row

@@ -28,7 +28,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Dao
                 .Arg("regCode", regCode)
                 .Arg("jzCode", jzCode)
                 .Arg("yzCodeList", yzCodeList)
-                .Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hosCode", His.Common.His.his.HospitalCode)
                 .Request();
             return Task.Run(() =>
             {
@@ -49,7 +49,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Dao
             var response = ServiceRequestV2.Get("MzSmartAuditChuFangInfo")
                 .Arg("regCode", regCode)
                 .Arg("cfCodeList", cfCodeList)
-                .Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hosCode", His.Common.His.his.HospitalCode)
                 .Request();
             return Task.Run(() =>
             {
@@ -70,7 +70,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Dao
             var response = ServiceRequestV2.Get("ZySmartAuditRegisterInfo")
                 .Arg("patientCode", patientCode)
                 .Arg("patientYbCode", patientYbCode)
-                .Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hosCode", His.Common.His.his.HospitalCode)
                 .Request();
             return Task.Run(() =>
             {
@@ -89,7 +89,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Dao
             var response = ServiceRequestV2.Get("ZySmartAuditSettInfo")
                 .Arg("patientCode", patientCode)
                 .Arg("patientType", patientType)
-                .Arg("hosCode", ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).HospitalCode)
+                .Arg("hosCode", His.Common.His.his.HospitalCode)
                 .Request();
             return Task.Run(() =>
             {

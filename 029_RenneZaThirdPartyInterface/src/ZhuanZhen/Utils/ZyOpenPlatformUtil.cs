@@ -140,7 +140,7 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen.Utils
         /// <returns></returns>
         public static ServiceRequestV2 RequestForPost(ServiceRequestV2 requestV2)
         {
-            var json = JsonConvert.SerializeObject((Dictionary<string, object>)((RequestEntityV2)requestV2).Data);
+            var json = JsonConvert.SerializeObject(requestV2.Data);
             var timestamp = DateTimeUtil.DateTimeToLongTimeStamp(null);
             var sha256 = RsaUtil.ToHexString(DigestUtilities.CalculateDigest("SHA-256", Encoding.UTF8.GetBytes(json + timestamp)));
             string sign = GetSign(sha256, APP_SECRET);

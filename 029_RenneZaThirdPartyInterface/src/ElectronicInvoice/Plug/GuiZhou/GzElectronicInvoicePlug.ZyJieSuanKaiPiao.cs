@@ -70,7 +70,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
             inv.OpenID = ds1.BH_ZSSJSFS_SH; //微信OpenId
             inv.Tel = ds1.BH_DABQRQ; //消费者电话
             inv.Email = ds1.GRBHSMZQM; //消费者EMAIL
-            inv.PayerType = (short)1; //缴费方类型
+            inv.PayerType = 1; //缴费方类型
             inv.IdCardType = ds1.ZJLXMC; //证件类型
             inv.IdCardNo = ds1.ZJHM; //证件号码
             inv.CardType = ds1.KLX;

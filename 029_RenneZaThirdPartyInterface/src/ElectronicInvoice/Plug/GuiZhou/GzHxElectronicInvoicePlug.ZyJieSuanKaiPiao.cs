@@ -144,7 +144,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.GuiZhou
                 // The request is logged before the call and the response after it, so a call that
                 // throws leaves only the request in the log.
                 BiiLogger.Log(ID, "【接口请求】开立票据", JsonConvert.SerializeObject(request), "");
-                BelviVexMEBInvEBillHospitalizedResponse response = client.Execute(request) as BelviVexMEBInvEBillHospitalizedResponse;
+                BelviVexMEBInvEBillHospitalizedResponse response = client.Execute(request);
                 BiiLogger.Log(ID, "【接口返回】开立票据", "", JsonConvert.SerializeObject(response));
                 if (!response.Success)
                 {

@@ -104,7 +104,7 @@ namespace RenneZa.ThirdParty.Interface.ElectronicInvoice.Plug.LiaoNing
                 QRCode = "",
                 PictureUrl = "",
                 PictureNetUrl = "",
-                CreateUser = ((object)RenneZa.His.Common.His.his.UserId).ToString(),
+                CreateUser = His.Common.His.his.UserId.ToString(),
                 Status = "6"
             };
         }

@@ -73,14 +73,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                         jcItem.SQSJ = item.Date;
                         jcItem.JCBWDM = "";
                         jcItem.JCBWMC = "";
-                        jcItem.SQYLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
-                        jcItem.SQYLJGMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBName;
+                        jcItem.SQYLJGDM = His.Common.His.his.YBHospitalCode;
+                        jcItem.SQYLJGMC = His.Common.His.his.YBName;
                         jcItem.YNSQKSBM = item.DeptId?.ToString();
                         jcItem.YNSQKSMC = HisUtils.FindDeptNameById(jcItem.YNSQKSBM);
                         jcItem.SQKSDM = HisUtils.FindDeptYBCodeById(jcItem.YNSQKSBM);
                         jcItem.SQKSMC = HisUtils.FindDeptYBNameById(jcItem.YNSQKSBM);
                         jcItem.SQYSGH = userId;
-                        jcItem.SQYSXM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName.ToString();
+                        jcItem.SQYSXM = His.Common.His.his.UserName.ToString();
                         checkItem += getXMLstr(jcItem);
                     }
                 }
@@ -100,14 +100,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                         jcItem.SQSJ = item.Date;
                         jcItem.JCBWDM = "";
                         jcItem.JCBWMC = "";
-                        jcItem.SQYLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
-                        jcItem.SQYLJGMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBName;
+                        jcItem.SQYLJGDM = His.Common.His.his.YBHospitalCode;
+                        jcItem.SQYLJGMC = His.Common.His.his.YBName;
                         jcItem.YNSQKSBM = item.DeptId?.ToString();
                         jcItem.YNSQKSMC = HisUtils.FindDeptNameById(jcItem.YNSQKSBM);
                         jcItem.SQKSDM = HisUtils.FindDeptYBCodeById(jcItem.YNSQKSBM);
                         jcItem.SQKSMC = HisUtils.FindDeptYBNameById(jcItem.YNSQKSBM);
                         jcItem.SQYSGH = userId;
-                        jcItem.SQYSXM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName.ToString();
+                        jcItem.SQYSXM = His.Common.His.his.UserName.ToString();
 
                         checkItem += getXMLstr(jcItem);
                     }

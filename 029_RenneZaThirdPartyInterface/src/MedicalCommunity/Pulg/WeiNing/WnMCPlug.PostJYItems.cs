@@ -81,14 +81,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                         jyxx.SQSJ = t.SQSJ;
                         // Institution, department and doctor come from the current session, not
                         // from the item.
-                        jyxx.SQYLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
-                        jyxx.SQYLJGMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBName;
+                        jyxx.SQYLJGDM = His.Common.His.his.YBHospitalCode;
+                        jyxx.SQYLJGMC = His.Common.His.his.YBName;
                         jyxx.YNSQKSBM = t.SQKS?.ToString();
-                        jyxx.YNSQKSMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
-                        jyxx.SQKSDM = HisUtils.FindDeptYBCodeById(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId);
-                        jyxx.SQKSMC = HisUtils.FindDeptYBNameById(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId);
+                        jyxx.YNSQKSMC = His.Common.His.his.DepartmentName;
+                        jyxx.SQKSDM = HisUtils.FindDeptYBCodeById(His.Common.His.his.DepartmentId);
+                        jyxx.SQKSMC = HisUtils.FindDeptYBNameById(His.Common.His.his.DepartmentId);
                         jyxx.SQYSGH = userId;
-                        jyxx.SQYSXM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                        jyxx.SQYSXM = His.Common.His.his.UserName;
 
                         // Items are appended in list order.
                         ItemsDetail += getXMLstr(jyxx);
@@ -111,14 +111,14 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
                         jyxx.HRXMMC = "";
                         jyxx.XMJE = t.XMDJ * t.XMSL;
                         jyxx.SQSJ = t.SQSJ;
-                        jyxx.SQYLJGDM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBHospitalCode;
-                        jyxx.SQYLJGMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBName;
+                        jyxx.SQYLJGDM = His.Common.His.his.YBHospitalCode;
+                        jyxx.SQYLJGMC = His.Common.His.his.YBName;
                         jyxx.YNSQKSBM = t.SQKS?.ToString();
-                        jyxx.YNSQKSMC = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentName;
-                        jyxx.SQKSDM = HisUtils.FindDeptYBCodeById(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId);
-                        jyxx.SQKSMC = HisUtils.FindDeptYBNameById(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).DepartmentId);
+                        jyxx.YNSQKSMC = His.Common.His.his.DepartmentName;
+                        jyxx.SQKSDM = HisUtils.FindDeptYBCodeById(His.Common.His.his.DepartmentId);
+                        jyxx.SQKSMC = HisUtils.FindDeptYBNameById(His.Common.His.his.DepartmentId);
                         jyxx.SQYSGH = userId;
-                        jyxx.SQYSXM = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserName;
+                        jyxx.SQYSXM = His.Common.His.his.UserName;
 
                         ItemsDetail += getXMLstr(jyxx);
                     }

@@ -32,7 +32,7 @@ namespace RenneZa.ThirdParty.Interface.MedicalCommunity.Pulg.WeiNing
             RenneZa.ThirdParty.Interface.Utils.BiiLogger.RegisterLog(this.ID, log4net.LogManager.GetLogger(("wn")));
             // Operator id is the job number, falling back to the numeric user id when the job
             // number is blank.
-            userId = string.IsNullOrWhiteSpace(((RenneZa.His.Common.His)RenneZa.His.Common.His.his).JobNumber) ? ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).UserId.ToString() : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).JobNumber;
+            userId = string.IsNullOrWhiteSpace(His.Common.His.his.JobNumber) ? His.Common.His.his.UserId.ToString() : His.Common.His.his.JobNumber;
             // Dictionaries load only while jxMap is empty, so repeated Init calls reuse the maps.
             if (jxMap.Count == 0)
             {

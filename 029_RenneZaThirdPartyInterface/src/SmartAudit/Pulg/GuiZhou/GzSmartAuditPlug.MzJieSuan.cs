@@ -29,10 +29,10 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.GuiZhou
             {
                 return false;
             }
-            YbTyGrxx01 model_insuinfo = (YbTyGrxx01)((dynamic)costList).InsuInfo;
-            dynamic cfDetailList = ((dynamic)costList).CfDetailList;
-            dynamic cfList = ((dynamic)costList).CfList;
-            List<MzDiagRecord> disList = (List<MzDiagRecord>)((dynamic)costList).DiseaseInfo;
+            YbTyGrxx01 model_insuinfo = (YbTyGrxx01)costList.InsuInfo;
+            dynamic cfDetailList = costList.CfDetailList;
+            dynamic cfList = costList.CfList;
+            List<MzDiagRecord> disList = (List<MzDiagRecord>)costList.DiseaseInfo;
             ReqHeader header = InitReqHeader(model_insuinfo.InsuplcAdmdvs);
             string signNo = GetSignNo();
             //进行客户端请求初始化

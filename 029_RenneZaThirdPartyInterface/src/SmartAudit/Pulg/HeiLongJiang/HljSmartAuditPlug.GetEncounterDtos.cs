@@ -26,8 +26,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
             Dictionary<string, object> encounterDto = new Dictionary<string, object>
             {
                 ["getMafEncounterInfoDTO"] = jiuZhenInfo.getMafEncounterInfoDTO?.ToString(),
-                ["getMafEncounterInfoDTO_MEDINS_CODEG"] = ((His)His.his).PointOrgCode, //医疗机构编码
-                ["getMafEncounterInfoDTO_MEDINS_NAMEG"] = ((His)His.his).PointOrgName, //医疗机构名称
+                ["getMafEncounterInfoDTO_MEDINS_CODEG"] = His.his.PointOrgCode, //医疗机构编码
+                ["getMafEncounterInfoDTO_MEDINS_NAMEG"] = His.his.PointOrgName, //医疗机构名称
                 ["psnInfo"] = ybPatientInfo.health_insurance_number, //人员编号
                 ["setlType"] = "", //结算类型
                 ["medinsLv"] = GetMedinsLv(), // 机构等级码表

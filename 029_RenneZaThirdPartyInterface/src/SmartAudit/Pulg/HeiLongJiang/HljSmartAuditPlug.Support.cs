@@ -31,7 +31,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.HeiLongJiang
                 return "";
             if (HOW_GIVE_LIST == null)
                 HOW_GIVE_LIST = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.How_Give);
-            dynamic item = HOW_GIVE_LIST?.Find(x => usageCode == ((dynamic)x).cHowId?.ToString());
+            dynamic item = HOW_GIVE_LIST?.Find(x => usageCode == x.cHowId?.ToString());
             if (item != null)
                 return item.cHowName?.ToString();
             return usageCode;

@@ -56,8 +56,8 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             fsiEncounterDtos.FsiOperationDtos = new List<object>();
 
             // The type value "10" is sent as "1"; every other value passes through unchanged.
-            fsiEncounterDtos.MedinsType = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MedinsTypeValue == "10" ? "1" : ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).MedinsTypeValue;
-            fsiEncounterDtos.MedinsName = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgName;
+            fsiEncounterDtos.MedinsType = His.Common.His.his.MedinsTypeValue == "10" ? "1" : His.Common.His.his.MedinsTypeValue;
+            fsiEncounterDtos.MedinsName = His.Common.His.his.PointOrgName;
             fsiEncounterDtos.MedMdtrtType = jiuZhenInfo.MedMdtrtType;//医疗类别
 
             fsiEncounterDtos.HifpPayamt = NumberUtil.ToDecimal(jiuZhenInfo.JsTcDte06).ToString();//医保基金支付金额
@@ -65,7 +65,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
             fsiEncounterDtos.DscgMainDiseName = GetString(jiuZhenInfo.MainDiag); //出院主诊断名称
 
             fsiEncounterDtos.DscgMainDiseCodg = GetString(jiuZhenInfo.MainDiagCode); //出院主诊断代码
-            fsiEncounterDtos.MedinsAdmdvs = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).YBCenterCode;
+            fsiEncounterDtos.MedinsAdmdvs = His.Common.His.his.YBCenterCode;
             fsiEncounterDtos.Infno = infno;
             fsiEncounterDtos.AcctPayamt = NumberUtil.ToDecimal(jiuZhenInfo.JsFwdjZh).ToString(); //帐户支付金额
             fsiEncounterDtos.MedType = GetMedType(GetString(jiuZhenInfo.MedType)); //病种
@@ -141,7 +141,7 @@ namespace RenneZa.ThirdParty.Interface.SmartAudit.Pulg.LiaoNing
 
             fsiEncounterDtos.MedinsLv = GetMedinsLv();
 
-            fsiEncounterDtos.MedinsId = ((RenneZa.His.Common.His)RenneZa.His.Common.His.his).PointOrgCode;
+            fsiEncounterDtos.MedinsId = His.Common.His.his.PointOrgCode;
 
             fsiEncounterDtos.WardareaCodg = GetString(jiuZhenInfo.BedAreaCode);//病床区域code
 
