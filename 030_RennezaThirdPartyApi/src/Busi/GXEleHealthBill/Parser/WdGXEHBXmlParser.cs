@@ -38,7 +38,7 @@ namespace RenneZa.ThirdParty.Api.Busi.GXEleHealthBill.Parser
             {
                 t.ResBody = body;
             }
-            return (T)t;
+            return t;
         }
     }
 }
