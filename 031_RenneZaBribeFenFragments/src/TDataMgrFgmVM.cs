@@ -377,7 +377,7 @@ namespace RenneZa.BribeFen.Fragments
                     driverManager.LoadWork(configMgrFileContent);
                     // The config file must contain a work coded "_" whose dictionary map has a
                     // ConfigList entry. Otherwise this throws and the outer catch reports it.
-                    var configMap = (Dictionary<string, Dictionary<string, object>>)driverManager.GetWork("_").DataDriver.DictMap;
+                    var configMap = driverManager.GetWork("_").DataDriver.DictMap;
                     TConverterTypeList.Load(configMap["ConfigList"], false);
                 }
 
@@ -437,7 +437,7 @@ namespace RenneZa.BribeFen.Fragments
 
                 string lsrViewConfig = JsonConvert.SerializeObject(new List<object>
                     {
-                        (Dictionary<string, object>)this.SearchLoader.ParamConfig.Export()
+                        this.SearchLoader.ParamConfig.Export()
                     });
 
                 this.WorkDriverManager = new WorkDriverManager();

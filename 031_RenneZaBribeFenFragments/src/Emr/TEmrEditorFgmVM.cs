@@ -88,7 +88,7 @@ namespace RenneZa.BribeFen.Fragments.Emr
                 // be an HCEmrView, or the as-cast yields null and the assignment throws.
                 if (this.EditorVM.EmrView != null)
                 {
-                    (this.EditorVM.EmrView as EMRView.HCEmrView).Trace = value;
+                    EditorVM.EmrView.Trace = value;
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace RenneZa.BribeFen.Fragments.Emr
                 // The same ordering rule as IsTrace applies: EditorVM must be assigned first.
                 if (this.EditorVM.EmrView != null)
                 {
-                    (this.EditorVM.EmrView as EMRView.HCEmrView).HideTrace = value;
+                    EditorVM.EmrView.HideTrace = value;
                 }
             }
         }
@@ -116,9 +116,9 @@ namespace RenneZa.BribeFen.Fragments.Emr
         /// </summary>
         private void OnChangeModeCommand(object obj)
         {
-            (this.EditorVM.EmrView as EMRView.HCEmrView).DesignModeEx = !(this.EditorVM.EmrView as EMRView.HCEmrView).DesignModeEx;
+            EditorVM.EmrView.DesignModeEx = !EditorVM.EmrView.DesignModeEx;
             // ModeName is "审核" while DesignModeEx is true and "设计模式" while it is false.
-            this.ModeName = (this.EditorVM.EmrView as EMRView.HCEmrView).DesignModeEx ? "审核" : "设计模式";
+            this.ModeName = EditorVM.EmrView.DesignModeEx ? "审核" : "设计模式";
             this.ShowErrorMsg("切换到模式：" + this.ModeName, IconType.Info);
         }
 

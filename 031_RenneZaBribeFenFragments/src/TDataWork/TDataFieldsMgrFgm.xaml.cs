@@ -217,7 +217,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 new PropertyMetadata(null));
         public object BatchOpFieldValue
         {
-            get { return (object)GetValue(BatchOpFieldValueProperty); }
+            get { return GetValue(BatchOpFieldValueProperty); }
             set { SetValue(BatchOpFieldValueProperty, value); }
         }
 
@@ -242,7 +242,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             // This looks up the property definition whose Code matches BatchOpField. It is
             // converted to a DataNodeField so BuildDataValue can turn BatchOpFieldValue into a
             // value of that property's kind.
-            var df = (TDataConvert.ToDataNodeFields(new TDataField[] { TDataField.Properties.Find(p => p.Code.Equals(BatchOpField.Code)) })[0]) as DataNodeField;
+            var df = TDataConvert.ToDataNodeFields(new TDataField[] { TDataField.Properties.Find(p => p.Code.Equals(BatchOpField.Code)) })[0];
 
             for (int i = 0; i < DataFields.Count; i++)
             {

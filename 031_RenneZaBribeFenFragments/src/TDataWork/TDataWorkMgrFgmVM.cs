@@ -2259,15 +2259,15 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
 
             // Every value in these dictionaries must be a string, or the cast throws
             // InvalidCastException.
-            this.LoaderTypeList = ((Dictionary<string, object>)(this.ConfigWorkDriverManager.FindDict("DataLoader"))).ToDictionary(k => k.Key, k => (string)k.Value);
+            this.LoaderTypeList = this.ConfigWorkDriverManager.FindDict("DataLoader").ToDictionary(k => k.Key, k => (string)k.Value);
             this.CachedSystemParams = new List<string>(SystemParams.SystemParamsNameList);
             SystemDictIds = SystemDict.Ids;
-            this.WorkerTypeList = ((Dictionary<string, object>)(this.ConfigWorkDriverManager.FindDict("DataWorker"))).ToDictionary(k => k.Key, k => (string)k.Value);
-            this.PusherTypeList = ((Dictionary<string, object>)(this.ConfigWorkDriverManager.FindDict("DataPusher"))).ToDictionary(k => k.Key, k => (string)k.Value);
+            this.WorkerTypeList = this.ConfigWorkDriverManager.FindDict("DataWorker").ToDictionary(k => k.Key, k => (string)k.Value);
+            this.PusherTypeList = this.ConfigWorkDriverManager.FindDict("DataPusher").ToDictionary(k => k.Key, k => (string)k.Value);
             // TConverterTypeList.Get resolves the type keys the add commands pass to
             // Activator.CreateInstance. New loaders, workers, pushers and interfaces cannot be
             // created until this has run.
-            TConverterTypeList.Load((Dictionary<string, object>)(this.ConfigWorkDriverManager.FindDict("AssemblyType")), true);
+            TConverterTypeList.Load(this.ConfigWorkDriverManager.FindDict("AssemblyType"), true);
         }
     }
 }

@@ -45,8 +45,8 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 SetValue(value);
                 if (value != null)
                 {
-                    value.TableLeft = Tables?.Find(tb => ((TTable)tb).GetFullTableName().Equals(value.LeftName));
-                    value.TableRight = Tables?.Find(tb => ((TTable)tb).GetFullTableName().Equals(value.RightName));
+                    value.TableLeft = Tables?.Find(tb => tb.GetFullTableName().Equals(value.LeftName));
+                    value.TableRight = Tables?.Find(tb => tb.GetFullTableName().Equals(value.RightName));
                 }
             }
         }

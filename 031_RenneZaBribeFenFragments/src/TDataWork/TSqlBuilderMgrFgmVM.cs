@@ -505,7 +505,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                     List<TDbDataFieldBinding> selection = new List<TDbDataFieldBinding>();
                     foreach (var f in list)
                     {
-                        var oldF = Project.DataFieldList.Find(df => f.Code.Equals(((TDataField)df).Code));
+                        var oldF = Project.DataFieldList.Find(df => f.Code.Equals(df.Code));
                         if (oldF != null)
                         {
                             selection.Add(oldF);
@@ -522,10 +522,10 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                     // For example, [A,B] pasted with [B,C] gives [A,B,C] with A tagged.
                     foreach (var f in Project.DataFieldList)
                     {
-                        var field = list.Find(df => ((TDataField)df).Code.Equals(((TDataField)f).Code));
+                        var field = list.Find(df => df.Code.Equals(f.Code));
                         if (field == null)
                         {
-                            ((TDataField)f).Tag = "wu";
+                            f.Tag = "wu";
                             continue;
                         }
                         list.Remove(field);

@@ -149,7 +149,7 @@ namespace RenneZa.BribeFen.Fragments.TMapping
         {
             // ToDbData must return a Dictionary instance, or the cast throws InvalidCastException.
             // It uses the BaseTable from the most recent GetContext call.
-            return (Dictionary<string, object>)item.ToDbData(context.BaseTable);
+            return item.ToDbData(context.BaseTable);
         }
     }
 }

@@ -200,7 +200,7 @@ namespace RenneZa.BribeFen.Fragments.TTask
                     string workText = ProjectUtil.ReadFile(ConfigInterface.ConfigMgrFile);
                     WorkDriverManager cfgmgr = new WorkDriverManager();
                     cfgmgr.LoadWork(workText);
-                    global::BribeFen.Model.TConverterTypeList.Load(cfgmgr.GetWork("USE_QDS").DataDriver.DictMap["数据类型映射"] as Dictionary<string, object>, true);
+                    global::BribeFen.Model.TConverterTypeList.Load(cfgmgr.GetWork("USE_QDS").DataDriver.DictMap["数据类型映射"], true);
                 }
                 if (!string.IsNullOrEmpty(ConfigInterface.InterfaceMgrFile))
                 {

@@ -57,7 +57,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Loader
             }
             // Without ParamDataId, the values are built straight from the fields. Otherwise they
             // are read from that data item.
-            var data = string.IsNullOrEmpty(ParamDataId) ? (Dictionary<string, object>)context.BuildValue(ps) : context.ValueOf<Dictionary<string,object>>(ParamDataId, ps);
+            var data = string.IsNullOrEmpty(ParamDataId) ? context.BuildValue(ps) : context.ValueOf<Dictionary<string,object>>(ParamDataId, ps);
             var cid = "";
             if (!string.IsNullOrEmpty(CacheId))
             {

@@ -32,13 +32,13 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Pusher
             {
                 // Creates the parameter map on first use. An existing SysParam must be a
                 // Dictionary<string, object> or the cast throws.
-                RenneZa.His.Common.His.his.SysParam = (System.Collections.Generic.Dictionary<string, object>)(RenneZa.His.Common.His.his.SysParam ?? new System.Collections.Generic.Dictionary<string, object>());
+                RenneZa.His.Common.His.his.SysParam = RenneZa.His.Common.His.his.SysParam ?? new System.Collections.Generic.Dictionary<string, object>();
 
                 // Merge, not replace: incoming keys overwrite, parameters absent from the input
                 // are kept.
                 foreach (var v in (System.Collections.Generic.IDictionary<string, object>)context[DataId])
                 {
-                     ((System.Collections.Generic.Dictionary<string, object>)RenneZa.His.Common.His.his.SysParam)[v.Key] = v.Value;
+                    RenneZa.His.Common.His.his.SysParam[v.Key] = v.Value;
                 }
             }
         }

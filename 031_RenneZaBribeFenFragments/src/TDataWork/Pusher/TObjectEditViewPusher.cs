@@ -93,7 +93,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Pusher
                 // other keys are kept.
                 foreach(var d in dict)
                 {
-                    ((System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, object>>)work.DataDriver.DictMap)[d.Key] = d.Value;
+                    work.DataDriver.DictMap[d.Key] = d.Value;
                 }
             }
             if (!string.IsNullOrEmpty(ItemsSourceCacheJson))
@@ -124,7 +124,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork.Pusher
                                 items.Add(item);
                             }                            
                         }
-                        ((System.Collections.Generic.Dictionary<string, List<object>>)work.DataDriver.ItemsSourceCache)[m.Key] = items;
+                        work.DataDriver.ItemsSourceCache[m.Key] = items;
                     }
                 }
             }
