@@ -58,7 +58,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Keys of the settlement-list query (HuaXinYbPlug_2): the request's input key and the reply's sections, named as YBUploadCostDetailQueryResult names them (lower case).
+        /// Keys of the settlement-list query (HuaXinYbPlug.QueryUpdateCaseCostDetail): the request's input key and the reply's sections, named as YBUploadCostDetailQueryResult names them (lower case).
         /// </summary>
         private static class DictionaryKey
         {
@@ -73,7 +73,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Service code of the settlement-list query (HuaXinYbPlug_2); it holds its own name (this build's choice).
+        /// Service code of the settlement-list query (HuaXinYbPlug.QueryUpdateCaseCostDetail); it holds its own name (this build's choice).
         /// </summary>
         private static class DataType
         {
