@@ -98,52 +98,52 @@ namespace RenneZa.His.YiBao.Fragments {
             }
         }
         public async void Init() {
-            List<CachedBaseDict> list = HisLocalCacheUtil.LoadBaseDict("HIS30006");
+            List<CachedBaseDict> baseDicts = HisLocalCacheUtil.LoadBaseDict("HIS30006");
             // An empty Id placed first gives each dropdown an "(未设置)" choice; ToDictionary throws
             // if a loaded list also has an empty or repeated Id.
-            list.Insert(0, new CachedBaseDict {
+            baseDicts.Insert(0, new CachedBaseDict {
                 Id = "",
                 Name = "(未设置)"
             });
-            this.HI_PAYMTDMap = list.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
-            list = HisLocalCacheUtil.LoadBaseDict("HIS30005");
-            list.Insert(0, new CachedBaseDict {
+            this.HI_PAYMTDMap = baseDicts.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
+            baseDicts = HisLocalCacheUtil.LoadBaseDict("HIS30005");
+            baseDicts.Insert(0, new CachedBaseDict {
                 Id = "",
                 Name = "(未设置)"
             });
-            this.IPT_MED_TYPEMap = list.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
-            list = HisLocalCacheUtil.LoadBaseDict("NWB600022");
-            list.Insert(0, new CachedBaseDict {
+            this.IPT_MED_TYPEMap = baseDicts.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
+            baseDicts = HisLocalCacheUtil.LoadBaseDict("NWB600022");
+            baseDicts.Insert(0, new CachedBaseDict {
                 Id = "",
                 Name = "(未设置)"
             });
-            this.NWB_ADM_TYPEMap = list.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
-            list = HisLocalCacheUtil.LoadBaseDict("GB2491");
-            list.Insert(0, new CachedBaseDict {
+            this.NWB_ADM_TYPEMap = baseDicts.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
+            baseDicts = HisLocalCacheUtil.LoadBaseDict("GB2491");
+            baseDicts.Insert(0, new CachedBaseDict {
                 Id = "",
                 Name = "(未设置)"
             });
-            this.BLD_CATMap = list.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
-            list = HisLocalCacheUtil.LoadBaseDict("HIS30016");
-            list.Insert(0, new CachedBaseDict {
+            this.BLD_CATMap = baseDicts.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
+            baseDicts = HisLocalCacheUtil.LoadBaseDict("HIS30016");
+            baseDicts.Insert(0, new CachedBaseDict {
                 Id = "",
                 Name = "(未设置)"
             });
-            this.SP_PSN_TYPEMap = list.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
+            this.SP_PSN_TYPEMap = baseDicts.ToDictionary((CachedBaseDict k) => (Object)k.Id, (CachedBaseDict v) => (Object)v.Name);
             // The coded lists above are read before this wait, but the charge item data is only
             // read after the cache has finished loading.
             await HisLocalCacheUtil.WaitCacheLoaded(this.Loading);
-            List<Object> list2 = HisLocalCacheUtil.YiZhuDatas("HIS10002");
+            List<Object> chargeItems = HisLocalCacheUtil.YiZhuDatas("HIS10002");
             // HuLiCostItems stays null when the cache has no data for this key; otherwise only
             // items whose ItemType is CHRG_ITEM_CODG or CHRG_ITEM are kept.
-            this.HuLiCostItems = ((list2 != null) ? list2.FindAll((Object a) => (Boolean)("CHRG_ITEM_CODG".Equals(((dynamic)a).ItemType) || "CHRG_ITEM".Equals(((dynamic)a).ItemType))) : null);
-            String text = HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100231, "", false);
+            this.HuLiCostItems = ((chargeItems != null) ? chargeItems.FindAll((Object a) => (Boolean)("CHRG_ITEM_CODG".Equals(((dynamic)a).ItemType) || "CHRG_ITEM".Equals(((dynamic)a).ItemType))) : null);
+            String settingsJson = HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100231, "", false);
             // With no stored parameter the dialog starts from the default configuration.
-            if (String.IsNullOrEmpty(text)) {
-                text = UploadCostSettingsFgmVM._DEFAULT_CONFIG_JSON;
+            if (String.IsNullOrEmpty(settingsJson)) {
+                settingsJson = UploadCostSettingsFgmVM._DEFAULT_CONFIG_JSON;
             }
             try {
-                this.SettingsInfo = JsonConvert.DeserializeObject<ExpandoObject>(text);
+                this.SettingsInfo = JsonConvert.DeserializeObject<ExpandoObject>(settingsJson);
             } catch (Exception ex) {
                 // Declining rethrows the parse error out of this async void method; accepting
                 // replaces the damaged configuration with the default.
@@ -200,24 +200,24 @@ namespace RenneZa.His.YiBao.Fragments {
         }
         public static Dictionary<String, Object> GetDefaultValues() {
             try {
-                String text = HisModule.HisParam(UploadCostSettingsFgm.MODULE_ID, HisSysParam.SYS_PA_100231, "", false);
-                if (String.IsNullOrEmpty(text)) {
+                String settingsJson = HisModule.HisParam(UploadCostSettingsFgm.MODULE_ID, HisSysParam.SYS_PA_100231, "", false);
+                if (String.IsNullOrEmpty(settingsJson)) {
                     return null;
                 }
-                Dictionary<String, Object> dictionary = JsonConvert.DeserializeObject<Dictionary<String, Object>>(text);
+                Dictionary<String, Object> settings = JsonConvert.DeserializeObject<Dictionary<String, Object>>(settingsJson);
                 // A stored configuration counts only when MIN_DATE is still the default value;
                 // anything else, including a missing key, yields null so callers fall back.
-                if (!dictionary.ContainsKey("MIN_DATE") || !"2021-12-01".Equals(dictionary["MIN_DATE"]?.ToString())) {
+                if (!settings.ContainsKey("MIN_DATE") || !"2021-12-01".Equals(settings["MIN_DATE"]?.ToString())) {
                     return null;
                 }
                 // Date range, count and inpatient categories are removed so the caller only
                 // receives the category and diagnose entries.
-                dictionary.Remove("MIN_DATE");
-                dictionary.Remove("MAX_DATE");
-                dictionary.Remove("MAX_COUNT");
-                dictionary.Remove("INPATIENT_CATEGORIES");
-                dictionary.Remove("MIN_DATE");
-                return dictionary;
+                settings.Remove("MIN_DATE");
+                settings.Remove("MAX_DATE");
+                settings.Remove("MAX_COUNT");
+                settings.Remove("INPATIENT_CATEGORIES");
+                settings.Remove("MIN_DATE");
+                return settings;
             } catch (Exception) {
                 return null;
             }
