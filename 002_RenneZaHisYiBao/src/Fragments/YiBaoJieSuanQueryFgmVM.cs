@@ -297,8 +297,8 @@ namespace RenneZa.His.YiBao.Fragments
                 // match flag.
                 foreach (var item in QueryResult.PatientList)
                 {
-                    var item2 = JieSuanListAll.Find(t => string.Equals(t.JieSuanDanId.ToString(), item.YBJieSuanId));
-                    item.ResultData.HIS_BINGLIH = item2 != null ? "Y" : "";
+                    var itemJieSuan = JieSuanListAll.Find(t => string.Equals(t.JieSuanDanId.ToString(), item.YBJieSuanId));
+                    item.ResultData.HIS_BINGLIH = itemJieSuan != null ? "Y" : "";
                 }
 
                 // The toggle setters only refilter when their value is set, so a new search must
