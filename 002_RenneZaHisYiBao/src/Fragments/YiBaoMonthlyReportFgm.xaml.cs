@@ -161,9 +161,9 @@ public class YiBaoMonthlyReportFgmVM : ModalViewModel
         }
     }
 
-    private void YbChange(string val)
+    private void YbChange(string ybType)
     {
-        var ins = YBService.NewStatic(int.Parse(val)).GetDictByCode("insuranceInfoType");
+        var ins = YBService.NewStatic(int.Parse(ybType)).GetDictByCode("insuranceInfoType");
         var data = new Dictionary<object, object>();
         foreach (var kv in ins)
         {
