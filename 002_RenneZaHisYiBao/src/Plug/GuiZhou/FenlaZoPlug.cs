@@ -192,9 +192,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // The HTTP status is not checked; any body goes to the JSON parser. A non-JSON
                     // or empty body raises an error that the general catch returns instead of
                     // throwing.
-                    string result1 = reqClient.PostAsync(response, requestContent).Result.Content.ReadAsStringAsync().Result;
-                    recordLog = recordLog + "[result]:" + result1;
-                    Dictionary<string, object> tmp = JsonConvert.DeserializeObject<Dictionary<string, object>>(result1);
+                    string responseBody = reqClient.PostAsync(response, requestContent).Result.Content.ReadAsStringAsync().Result;
+                    recordLog = recordLog + "[result]:" + responseBody;
+                    Dictionary<string, object> tmp = JsonConvert.DeserializeObject<Dictionary<string, object>>(responseBody);
                     if (!tmp.ContainsKey("infcode"))
                     {
                         throw new YBException($"{tmp["respInfo"]}:{tmp["infcode"]}", context);
