@@ -126,9 +126,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
         /// </summary>
         void LoadData(int index)
         {
-            RenneZaApiCaller.post<dynamic>("/copy/his/plug/jianhuguan/compute/upload/cost/findByPage2", BuildQueryData(), async (list) =>
+            RenneZaApiCaller.post<dynamic>("/copy/his/plug/jianhuguan/compute/upload/cost/findByPage2", BuildQueryData(), async (records) =>
             {
-                foreach (var item in list)
+                foreach (var item in records)
                 {
                     dynamic pt = null;
                     if (PatientList != null)
@@ -185,10 +185,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
                         }
                         foreach (var kv in CostMap)
                         {
-                            var val = item.Meta;
-                            if (val != null)
+                            var meta = item.Meta;
+                            if (meta != null)
                             {
-                                cost[kv.Value] = val[kv.Key];
+                                cost[kv.Value] = meta[kv.Key];
                             }
                         }
                         var v = item.Meta;
@@ -208,7 +208,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
                     }
                 }
                 // A short page marks the end. A full page of 100 or more requests index + 1.
-                if (list != null && list.Count < 100)
+                if (records != null && records.Count < 100)
                 {
 
                 }
@@ -253,8 +253,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
         {
             if (parameter is int)
             {
-                int num = (int)parameter;
-                this.LoadData(num);
+                this.LoadData((int)parameter);
             }
         }
 
