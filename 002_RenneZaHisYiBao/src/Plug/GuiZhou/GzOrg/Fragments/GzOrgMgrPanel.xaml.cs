@@ -33,8 +33,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                 // An item without a writable selected member makes the dynamic set throw.
                 foreach (var item in TracingCodeList.SelectedItems)
                 {
-                    dynamic item2 = item;
-                    item2.selected = true;
+                    dynamic row = item;
+                    row.selected = true;
                 }
             }
         }
