@@ -311,16 +311,16 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 dynamic fke31 = DealHisBD("5301", new {
                     param = queryFke31
                 });
-                string result2 = Convert.ToString(fke31.ToString());
+                string replyText = Convert.ToString(fke31.ToString());
                 // A "result" that is an empty string or null is rewritten to 0 before parsing. Any
                 // other reply is re-serialised from resultMap alone, then parsed and read for
                 // resultMap.
-                dynamic info = (result2.Contains("\"result\":\"\"")) ? (result2.Replace("\"result\":\"\"", "\"result\":0")) : ((!result2.Contains("\"result\":null")) ? Convert.ToString(JsonConvert.SerializeObject(fke31.resultMap)) : (result2.Replace("\"result\":null", "\"result\":0")));
+                dynamic info = (replyText.Contains("\"result\":\"\"")) ? (replyText.Replace("\"result\":\"\"", "\"result\":0")) : ((!replyText.Contains("\"result\":null")) ? Convert.ToString(JsonConvert.SerializeObject(fke31.resultMap)) : (replyText.Replace("\"result\":null", "\"result\":0")));
                 var model = ((dynamic)JsonConvert.DeserializeObject((string)info)).resultMap;
                 // A missing chr_code shows as an empty line rather than throwing on the string
                 // concatenation.
                 var vCHR_CODE = model.chr_code == null ? "" : Convert.ToString(model.chr_code);
-                Action action3 = delegate {
+                Action showResult = delegate {
                     WdWinUtils.Alert(
                         "报文ID：" + GetString(rec, "ID")
                         + "\r\n交易编码：" + model.txn_code
@@ -332,7 +332,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments {
                 };
                 // The result dialog is not shown inside OnDeal. It is handed over as an action
                 // that IntervalStay runs on the window's thread afterwards.
-                stay.AfterDeal = action3;
+                stay.AfterDeal = showResult;
             };
             stay.Show();
         }
