@@ -219,9 +219,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     args.lmtpric_list = ranges;
                 }
 
-                JArray array = jobj.Value<JArray>("selfpay_data");
+                JArray selfpayData = jobj.Value<JArray>("selfpay_data");
                 
-                var selfpay_array = DynamicUtil.ParseJsonArray(array);
+                var selfpay_array = DynamicUtil.ParseJsonArray(selfpayData);
                 selfpay_array?.ForEach(item =>
                 {
                     item.emact_limit_flag_name = GetFieldValueByKey("emact_limit_flag", item.emact_limit_flag);
@@ -248,43 +248,43 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     args.hilist_list = ranges;
                 }
 
-                JObject obj = null;
+                JObject codeData = null;
                 // This switch and the one below must list the same codes. For a code in neither,
-                // obj stays null, list stays empty and no list_/list113xx field on args is
+                // codeData stays null, list stays empty and no list_/list113xx field on args is
                 // written.
                 switch (args.MuLuApi)
                 {
                     case Api.Org2001SpecialBackCode:
                         // For the 2001 code, hilist_data is read here as well as above, so the
                         // same object is converted twice with different lookup keys.
-                        obj = jobj.Value<JObject>("hilist_data");
+                        codeData = jobj.Value<JObject>("hilist_data");
                         break;
 
                     case Api.Org2002SpecialBackCode:
-                        obj = jobj.Value<JObject>("ivocmid_data");
+                        codeData = jobj.Value<JObject>("ivocmid_data");
                         break;
 
                     case Api.Org2003SpecialBackCode:
-                        obj = jobj.Value<JObject>("emaddr_data");
+                        codeData = jobj.Value<JObject>("emaddr_data");
                         break;
 
                     case Api.Org2004SpecialBackCode:
-                        obj = jobj.Value<JObject>("ecifixpcy_data");
+                        codeData = jobj.Value<JObject>("ecifixpcy_data");
                         break;
 
                     case Api.Org2005SpecialBackCode:
-                        obj = jobj.Value<JObject>("ccurd_data");
+                        codeData = jobj.Value<JObject>("ccurd_data");
                         break;
 
                     case Api.Org2006SpecialBackCode:
-                        obj = jobj.Value<JObject>("gsp_data");
+                        codeData = jobj.Value<JObject>("gsp_data");
                         break;
                 }
 
                 var list = new List<dynamic>();
-                if (obj != null)
+                if (codeData != null)
                 {
-                    list = DynamicUtil.ParseJsonArray(new JArray { obj });
+                    list = DynamicUtil.ParseJsonArray(new JArray { codeData });
                     list?.ForEach(item =>
                     {
                         item.fnatlleveitptflag = GetFieldValueByKey("fnatlleveitptflag", item.fnatlleveitptflag);
