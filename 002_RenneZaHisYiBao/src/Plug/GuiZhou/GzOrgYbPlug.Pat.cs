@@ -48,10 +48,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     ex = CallService(context, "162", "310301", par, ref data, "");
                     if (ex != null)
                         throw ex;
-                    var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
+                    var reply = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
                     // If the reply has no "feedetail" key, FEEDETAIL becomes null here, whereas
                     // the XML path always gives an array.
-                    vm.FEEDETAIL = obj.Value<JArray>("feedetail");
+                    vm.FEEDETAIL = reply.Value<JArray>("feedetail");
                 }
                 else
                 {
@@ -74,17 +74,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // rather than an exception.
                     foreach (var item in xml.Element("ROW_LIST")?.Elements() ?? Enumerable.Empty<XElement>())
                     {
-                        foreach (var item2 in item.Element("FEEDETAIL")?.Elements() ?? Enumerable.Empty<XElement>())
+                        foreach (var feeRow in item.Element("FEEDETAIL")?.Elements() ?? Enumerable.Empty<XElement>())
                         {
-                            var obj = new JObject();
-                            obj["feedetl_sn"] = GetXElementValue(item2, "FEEDETL_SN", "");//处方明细流水号
-                            obj["rxno"] = GetXElementValue(item2, "RXNO", "");//处方号
-                            obj["med_chrgitm"] = GetXElementValue(item2, "MED_CHRGITM", "");//医疗收费项目代码
-                            obj["chrgitm_lv"] = GetXElementValue(item2, "CHRGITM_LV", "");//收费项目等级
+                            var feeDetail = new JObject();
+                            feeDetail["feedetl_sn"] = GetXElementValue(feeRow, "FEEDETL_SN", "");//处方明细流水号
+                            feeDetail["rxno"] = GetXElementValue(feeRow, "RXNO", "");//处方号
+                            feeDetail["med_chrgitm"] = GetXElementValue(feeRow, "MED_CHRGITM", "");//医疗收费项目代码
+                            feeDetail["chrgitm_lv"] = GetXElementValue(feeRow, "CHRGITM_LV", "");//收费项目等级
                             // Always blank on this path, because the XML reply is not read for
                             // this field.
-                            obj["dscg_dise_lv"] = "";//出院中途病种等级
-                            itemList.Add(obj);
+                            feeDetail["dscg_dise_lv"] = "";//出院中途病种等级
+                            itemList.Add(feeDetail);
                         }
                     }
                     vm.FEEDETAIL = itemList;
@@ -155,15 +155,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     // ExpandoObject lets the keys below be read as properties. MED_TYPE, DISE_CODE
                     // and DATA_RGN are replaced by their readable values, and the rest are passed
                     // through as received.
-                    IDictionary<string, object> obj = new ExpandoObject();
-                    obj["psn_no"] = psn_no;
-                    obj["MED_TYPE"] = GetFieldValueByKey("MED_TYPE", med_type);
-                    obj["DISE_CODE"] = GetFieldValueByKey("DISE_CODE", dise_code);
-                    obj["DATA_RGN"] = GetFieldValueByKey("DATA_RGN", data_rgn);
-                    obj["begndate"] = begndate;
-                    obj["enddate"] = enddate;
-                    obj["data_rgn2"] = data_rgn2;
-                    rst.Add(obj);
+                    IDictionary<string, object> treatment = new ExpandoObject();
+                    treatment["psn_no"] = psn_no;
+                    treatment["MED_TYPE"] = GetFieldValueByKey("MED_TYPE", med_type);
+                    treatment["DISE_CODE"] = GetFieldValueByKey("DISE_CODE", dise_code);
+                    treatment["DATA_RGN"] = GetFieldValueByKey("DATA_RGN", data_rgn);
+                    treatment["begndate"] = begndate;
+                    treatment["enddate"] = enddate;
+                    treatment["data_rgn2"] = data_rgn2;
+                    rst.Add(treatment);
                 }
                 vm.TRTINFO = rst;
             }
@@ -254,8 +254,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 if (ex != null)
                     throw ex;
                 var rst = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(data);
-                var obj = rst.Value<JArray>("feedetail");
-                var feedetail5205 = DynamicUtil.ParseJsonArray(obj);
+                var feedetail5205 = DynamicUtil.ParseJsonArray(rst.Value<JArray>("feedetail"));
                 feedetail5205?.ForEach(r =>
                 {
                     // fee_Item_Lv gets the readable form of chrgitm_lv, and the raw code stays in
