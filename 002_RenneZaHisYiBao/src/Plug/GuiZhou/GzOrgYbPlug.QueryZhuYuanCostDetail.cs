@@ -26,11 +26,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
             try
             {
                 Dictionary<string, object> para = new Dictionary<string, object>();
-                Dictionary<string, object> val = new Dictionary<string, object>();
-                val["patientId"] = patient.YiBaoId;
-                val["jyno"] = patient.YBJieSuanId;
-                val["mdtrtId"] = patient.YiBaoPatientId;
-                para["data"] = val;
+                Dictionary<string, object> refundData = new Dictionary<string, object>();
+                refundData["patientId"] = patient.YiBaoId;
+                refundData["jyno"] = patient.YBJieSuanId;
+                refundData["mdtrtId"] = patient.YiBaoPatientId;
+                para["data"] = refundData;
 
                 YBException ex = null;
                 string ret = null;
@@ -68,11 +68,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         {
             Dictionary<string, object> para = new Dictionary<string, object>();
 
-            Dictionary<string, object> val = new Dictionary<string, object>();
-            val["mdtrtId"] = patient.YiBaoPatientId;
-            val["jyno"] = patient.YBJieSuanId;
-            val["patientId"] = patient.YiBaoId;
-            para["data"] = val;
+            Dictionary<string, object> queryData = new Dictionary<string, object>();
+            queryData["mdtrtId"] = patient.YiBaoPatientId;
+            queryData["jyno"] = patient.YBJieSuanId;
+            queryData["patientId"] = patient.YiBaoId;
+            para["data"] = queryData;
 
             YBException ex = null;
             string ret = null;
@@ -125,8 +125,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
             // SerializeXmlNode gives a single object when there is one result element and an array
             // when there are several.
-            JToken jToken = jsonObject.Value<JObject>("response").Value<JObject>("message").Value<JObject>("output").Value<JToken>("result");
-            if (jToken is JArray jarr)
+            JToken resultToken = jsonObject.Value<JObject>("response").Value<JObject>("message").Value<JObject>("output").Value<JToken>("result");
+            if (resultToken is JArray jarr)
             {
                 for (int i = 0; i < jarr.Count; i++)
                 {
@@ -142,7 +142,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 return jarr.ToString();
             }
-            else if (jToken is JObject jobj)//如果只有一个，那么只给一个js对象
+            else if (resultToken is JObject jobj)//如果只有一个，那么只给一个js对象
             {
                 jobj["XMBH"] = jobj.Value<string>("items");            // 医保项目编码
                 jobj["XMMC"] = jobj.Value<string>("nhimName");            // 医保项目名称
