@@ -65,8 +65,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                 // A reply without "data" leaves mpRefund null, so the next line fails, and the
                 // outer handler wraps that as YBException.
-                var result1 = JsonConvert.DeserializeObject<JObject>(url);
-                var mpRefund = result1.Value<JObject>("data");
+                var reply = JsonConvert.DeserializeObject<JObject>(url);
+                var mpRefund = reply.Value<JObject>("data");
                 string refdSn = mpRefund.Value<string>("refd_sn");
                 string hifefdSn = mpRefund.Value<string>("hifefd_sn");
                 string hiTrnsDate = mpRefund.Value<string>("hi_trns_date");
