@@ -363,7 +363,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     if (hisItemCodeList.Count > 0)
                     {
                         //医院项目码转医保项目码
-                        string codes = string.Join(",", hisItemCodeList.Select(item2 => $"'{item2?.Replace("'", "''")}'"));
+                        string codes = string.Join(",", hisItemCodeList.Select(itemCode => $"'{itemCode?.Replace("'", "''")}'"));
                         string sql = "select ybcode,yyitemcode,max(ybjyjbl) as ybjyjbl,max(yydw) as yydw,max(ybjldw) as ybjldw from his_pub_contact where yyitemcode in (" + codes + ") group by ybcode,yyitemcode";
                         Dictionary<string, object> paramter = new Dictionary<string, object>();
                         paramter.Add("hospitalCode", Common.His.his.HospitalCode);
