@@ -1296,13 +1296,13 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 
                     if (ex != null) throw ex;
 
-                    List<object> result2 = JsonConvert.DeserializeObject<List<object>>(result);
+                    List<object> rows = JsonConvert.DeserializeObject<List<object>>(result);
 
-                    if (result2.Count <= 0) break;
+                    if (rows.Count <= 0) break;
 
                     string ybId = Id().ToString();
 
-                    result2.ForEach((ml) => {
+                    rows.ForEach((ml) => {
                         var data = ((JObject)ml).ToObject<Dictionary<string, string>>();
                         DecodeData(data);
 
@@ -1417,9 +1417,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                             }
                         }
                     }
-                    catch (Exception ex2)
+                    catch (Exception error)
                     {
-                        Console.WriteLine(ex2.Message);
+                        Console.WriteLine(error.Message);
                     }
 
                 });
@@ -1627,10 +1627,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         hospitalId = BuildResult(result)["医院Id"];
                     }
                 }
-                catch (Exception ex2)
+                catch (Exception error)
                 {
-                    context.Exception = ex2;
-                    ex = new YBException(ex2.Message, context);
+                    context.Exception = error;
+                    ex = new YBException(error.Message, context);
                 }
                
                 // The registration is cancelled before the error is rethrown. If the cancellation
@@ -1642,9 +1642,9 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     {
                         MenZhenDengJiUndo(patient,"自动回滚");
                     }
-                    catch (Exception ex2)
+                    catch (Exception undoError)
                     {
-                        throw ex2;
+                        throw undoError;
                     }
                     throw ex;
                 }
