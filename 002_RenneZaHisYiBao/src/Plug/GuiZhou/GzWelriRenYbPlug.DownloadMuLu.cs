@@ -229,15 +229,15 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// <summary>
         /// 院内费别
         /// </summary>
-        /// <param name="val"></param>
+        /// <param name="chargeType"></param>
         /// <returns></returns>
-        private string GetChargeType(string val)
+        private string GetChargeType(string chargeType)
         {
             // The comparison is exact and case-sensitive. "1" maps to "1" and "2" maps to "03".
             // Anything else, including null or " 1", maps to "99".
-            if (string.Equals(val, "1"))//自费
+            if (string.Equals(chargeType, "1"))//自费
                 return "1";//自费
-            else if (string.Equals(val, "2"))//省医保
+            else if (string.Equals(chargeType, "2"))//省医保
                 return "03";//省医保
             return "99";
         }
@@ -245,17 +245,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
         /// <summary>
         /// 医疗收费类型
         /// </summary>
-        /// <param name="val"></param>
+        /// <param name="typeCode"></param>
         /// <returns></returns>
-        private string GetYpType(string val)
+        private string GetYpType(string typeCode)
         {
             var zyyp = "1,2,3,4,5,6,7";
             var zcyp = "101,102,103,104,105,106,107,108,109,201,202";
             // Matching is exact string equality against the split lists, so "01" or "101 " is not
             // recognised and falls through to "2". A null value also gives "2".
-            if (zyyp.Split(',').Contains(val))//基药
+            if (zyyp.Split(',').Contains(typeCode))//基药
                 return "1";//药物为甲类药物
-            else if (zcyp.Split(',').Contains(val))//乙类药物
+            else if (zcyp.Split(',').Contains(typeCode))//乙类药物
                 return "3";//药物为乙类药物
             return "2";//药物为丙类药物
 
