@@ -22,25 +22,25 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 		{
 			if (parameter.Option == YBCommand.结算信息查询)
 			{
-				StringBuilder stringBuilder = new StringBuilder(500);
+				StringBuilder inputXml = new StringBuilder(500);
 				YBMenZhenPatient yBMenZhenPatient = parameter.Data as YBMenZhenPatient;
 				if (yBMenZhenPatient != null)
 				{
-					stringBuilder.Append("<sbjb>").Append(yBMenZhenPatient.YiBaoDjId).Append("</sbjb>")
+					inputXml.Append("<sbjb>").Append(yBMenZhenPatient.YiBaoDjId).Append("</sbjb>")
 						.AppendLine();
-					stringBuilder.Append("<dz>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz>")
+					inputXml.Append("<dz>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz>")
 						.AppendLine();
-					stringBuilder.Append("<zflx>").Append(yBMenZhenPatient.YBPayType).Append("</zflx>")
+					inputXml.Append("<zflx>").Append(yBMenZhenPatient.YBPayType).Append("</zflx>")
 						.AppendLine();
-					stringBuilder.Append("<jsh>").Append(yBMenZhenPatient.YBJieSuanId).Append("</jsh>")
+					inputXml.Append("<jsh>").Append(yBMenZhenPatient.YBJieSuanId).Append("</jsh>")
 						.AppendLine();
-					stringBuilder.Append("<kh>").Append(yBMenZhenPatient.InsureType).Append("</kh>")
+					inputXml.Append("<kh>").Append(yBMenZhenPatient.InsureType).Append("</kh>")
 						.AppendLine();
 					// For nonlocal patients with a visit place in context, <dz2> repeats the same
 					// center code.
 					if (isNonlocal && context.ContainsKey("异地就诊地"))
 					{
-						stringBuilder.Append("<dz2>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz2>")
+						inputXml.Append("<dz2>").Append(yBMenZhenPatient.YBCenterCode).Append("</dz2>")
 							.AppendLine();
 					}
 				}
@@ -53,24 +53,24 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					{
 						// Inpatients fill <sbjb> from YiBaoId and <zflx> from YiLiaoType, where
 						// outpatients use YiBaoDjId and YBPayType.
-						stringBuilder.Append("<sbjb>").Append(yBZhuYuanPatient.YiBaoId).Append("</sbjb>")
+						inputXml.Append("<sbjb>").Append(yBZhuYuanPatient.YiBaoId).Append("</sbjb>")
 							.AppendLine();
-						stringBuilder.Append("<dz>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz>")
+						inputXml.Append("<dz>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz>")
 							.AppendLine();
-						stringBuilder.Append("<zflx>").Append(yBZhuYuanPatient.YiLiaoType).Append("</zflx>")
+						inputXml.Append("<zflx>").Append(yBZhuYuanPatient.YiLiaoType).Append("</zflx>")
 							.AppendLine();
-						stringBuilder.Append("<jsh>").Append(yBZhuYuanPatient.YBJieSuanId).Append("</jsh>")
+						inputXml.Append("<jsh>").Append(yBZhuYuanPatient.YBJieSuanId).Append("</jsh>")
 							.AppendLine();
-						stringBuilder.Append("<kh>").Append(yBZhuYuanPatient.InsureType).Append("</kh>")
+						inputXml.Append("<kh>").Append(yBZhuYuanPatient.InsureType).Append("</kh>")
 							.AppendLine();
 						if (isNonlocal && context.ContainsKey("异地就诊地"))
 						{
-							stringBuilder.Append("<dz2>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz2>")
+							inputXml.Append("<dz2>").Append(yBZhuYuanPatient.YBCenterCode).Append("</dz2>")
 								.AppendLine();
 						}
 					}
 				}
-				astr_jysr_xml = string.Format(inputFormat, stringBuilder.ToString());
+				astr_jysr_xml = string.Format(inputFormat, inputXml.ToString());
 				string value = "";
 				// CallSvr reports failure by returning the exception rather than throwing it. On
 				// null, value holds the reply XML.
@@ -81,14 +81,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				}
 				// The reply must be well-formed XML, or Parse throws.
 				XElement xElement = XElement.Parse(value.ToString());
-				List<List<YBProperty>> list = new List<List<YBProperty>>();
-				IEnumerable<XElement> enumerable = xElement.Element("OUTPUT")?.Elements();
+				List<List<YBProperty>> propertyGroups = new List<List<YBProperty>>();
+				IEnumerable<XElement> outputRows = xElement.Element("OUTPUT")?.Elements();
 				YBPatientGroup yBPatientGroup = new YBPatientGroup
 				{
 					Name = "基本信息",
 					Id = "BaseMessage"
 				};
-				foreach (XElement item in enumerable)
+				foreach (XElement item in outputRows)
 				{
 					AddGroupProperty(yBPatientGroup, "RY_NAME", item);
 					AddGroupProperty(yBPatientGroup, "RY_CODE", item);
@@ -108,7 +108,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 					AddGroupProperty(yBPatientGroup, "BKC229", item);
 					// Each row adds its own group's Properties list, then a new group is made for
 					// the next row.
-					list.Add(yBPatientGroup.Properties);
+					propertyGroups.Add(yBPatientGroup.Properties);
 					yBPatientGroup = new YBPatientGroup
 					{
 						Name = "基本信息",
@@ -117,10 +117,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				}
 				YBInfoShowFgm2 yBInfoShowFgm = new YBInfoShowFgm2();
 				yBInfoShowFgm.Model.Title = "结算信息查询";
-				YBPropertyGroupShowInfo item2 = yBInfoShowFgm.Model.BuildPropertiesGroupShowInfo("基本信息", list);
+				YBPropertyGroupShowInfo groupInfo = yBInfoShowFgm.Model.BuildPropertiesGroupShowInfo("基本信息", propertyGroups);
 				yBInfoShowFgm.Model.ShowPropertiesGroup = new List<YBPropertyGroupShowInfo>
 				{
-					item2
+					groupInfo
 				};
 				new FragmentDialogWindow(yBInfoShowFgm, null).ShowDialog();
 			}
@@ -168,37 +168,37 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
 				foreach (string line in lines)
 				{
 					string[] fields = line.Split('\t');
-					dynamic val = new ExpandoObject();
-					val.PATIENTNO = fields[0];
-					val.PATIENTNAME = fields[1];
-					val.MALECODE = fields[2];
-					val.SEQNO = fields[3];
-					val.MCARDNO = fields[4];
-					val.SOCIALNO = fields[5];
-					val.INHOSPDATE = fields[6];
-					val.DAYS = fields[7];
-					val.TOTCOST = fields[8];
-					val.PAYLEVEL = fields[9];
-					val.YEARCNT = fields[10];
-					val.ADDFLAG = fields[11];
-					val.PAYAMT = fields[12];
-					val.HOSPCODE = fields[13];
-					val.LECINO = fields[14];
-					val.ILLIDCARD = fields[15];
-					val.ILLNAME = fields[16];
-					val.ILLINESSID = fields[17];
-					val.EXTRA1 = fields[18];
-					val.EXTRA2 = fields[19];
-					val.EXTRA3 = fields[20];
+					dynamic visit = new ExpandoObject();
+					visit.PATIENTNO = fields[0];
+					visit.PATIENTNAME = fields[1];
+					visit.MALECODE = fields[2];
+					visit.SEQNO = fields[3];
+					visit.MCARDNO = fields[4];
+					visit.SOCIALNO = fields[5];
+					visit.INHOSPDATE = fields[6];
+					visit.DAYS = fields[7];
+					visit.TOTCOST = fields[8];
+					visit.PAYLEVEL = fields[9];
+					visit.YEARCNT = fields[10];
+					visit.ADDFLAG = fields[11];
+					visit.PAYAMT = fields[12];
+					visit.HOSPCODE = fields[13];
+					visit.LECINO = fields[14];
+					visit.ILLIDCARD = fields[15];
+					visit.ILLNAME = fields[16];
+					visit.ILLINESSID = fields[17];
+					visit.EXTRA1 = fields[18];
+					visit.EXTRA2 = fields[19];
+					visit.EXTRA3 = fields[20];
 					// These fields do not come from the file, so every row gets the same fixed
 					// starting values.
-					val.FLAG1 = "0";
-					val.FLAG2 = "0";
-					val.FLAG3 = "0";
-					val.REMARK = "";
-					val.STATE = "-";
-					val.INDEX = 0;
-					visits.Add(val);
+					visit.FLAG1 = "0";
+					visit.FLAG2 = "0";
+					visit.FLAG3 = "0";
+					visit.REMARK = "";
+					visit.STATE = "-";
+					visit.INDEX = 0;
+					visits.Add(visit);
 				}
 				// There are 18 titles and 18 widths, in the same order as the first 18 fields read
 				// from each line. Keep the two lists the same length.
