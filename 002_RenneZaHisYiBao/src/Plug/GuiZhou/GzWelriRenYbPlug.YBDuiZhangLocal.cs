@@ -217,8 +217,8 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou {
                 // Equals(object, object) matches only a value equal to the string "1"; an int 1
                 // would select the other label.
                 if (isNonlocal && context.ContainsKey("reg_region_type") ) {
-                    var val = Equals(context["reg_region_type"], "1") ? "异地门诊" : "普通门诊";
-                    header.Append("事务类型：").Append(val).Append("；").AppendLine();
+                    var visitType = Equals(context["reg_region_type"], "1") ? "异地门诊" : "普通门诊";
+                    header.Append("事务类型：").Append(visitType).Append("；").AppendLine();
                 }
 
 
