@@ -1632,14 +1632,14 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// <summary>
         /// 获取格式化的时间格式
         /// </summary>
-        ///<param name="obj">传入参数</param>
+        ///<param name="value">传入参数</param>
         ///<returns></returns>
-        static String GetStrDateTime(Object obj)
+        static String GetStrDateTime(Object value)
         {
-            var val = obj?.ToString() ?? "";
+            var text = value?.ToString() ?? "";
             DateTime dateTime;
             // Null or unparsable input falls back to the current time instead of failing.
-            if (DateTime.TryParse(val, out dateTime))
+            if (DateTime.TryParse(text, out dateTime))
             {
                 return dateTime.ToString("yyyyMMddHHmmss");
             }
@@ -1667,10 +1667,10 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// </summary>
         private String GetJobNumber()
         {
-            var val = HIS.his.UserId.ToString();
+            var userId = HIS.his.UserId.ToString();
             // Takes the last four characters of the user ID. Example: 1020345 gives "0345". An ID
             // shorter than four characters makes Substring throw.
-            return val.Substring(val.Length - 4, 4);
+            return userId.Substring(userId.Length - 4, 4);
         }
 
         #endregion
