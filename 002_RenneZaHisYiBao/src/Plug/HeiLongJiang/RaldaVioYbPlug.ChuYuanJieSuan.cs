@@ -179,9 +179,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 if (ex != null)
                     throw ex;
 
-                var result1 = JsonConvert.DeserializeObject<JObject>(rst);
+                var reply = JsonConvert.DeserializeObject<JObject>(rst);
 
-                var cacheItem = result1.Value<JObject>(RaldaVioYBStatus.住院ChuYuan);
+                var cacheItem = reply.Value<JObject>(RaldaVioYBStatus.住院ChuYuan);
 
                 YBZhuYuanJieSuan zyjs = new YBZhuYuanJieSuan();
 
@@ -245,7 +245,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 zyjs.YBTotalPay = zyjs.Cost - zyjs.GeRenCash; // 医疗总费用
                 zyjs.PoorObject = psnType;
 
-                var deallist = result1.Value<JArray>("DealList");
+                var deallist = reply.Value<JArray>("DealList");
 
                 //其他医保支付
                 if (deallist != null && deallist.Count > 0)
@@ -284,7 +284,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
                 // DealList is read again here, and a missing DealList is treated as empty, so every
                 // DealList entry is also stored as a group property.
-                var arr = result1.Value<JArray>("DealList");
+                var arr = reply.Value<JArray>("DealList");
                 AddGroupProperty<YBProperty>(group, "DealList", arr?.ToString());
                 foreach (var item in arr ?? new JArray())
                 {
