@@ -399,12 +399,12 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                         {
                             foreach (var item in kf.ChuFangItemDetails ?? Enumerable.Empty<YBMenZhenChuFangDetails>())
                             {
-                                if (maps.TryGetValue(item.HisItemCode, out var val))
+                                if (maps.TryGetValue(item.HisItemCode, out var mapping))
                                 {
-                                    decimal num = NumberUtil.ToDecimal(val.STANDARD_NUM);
+                                    decimal standardNum = NumberUtil.ToDecimal(mapping.STANDARD_NUM);
                                     // A zero or missing standard_num is skipped, which also keeps
                                     // the division below from failing.
-                                    if (num != 0)
+                                    if (standardNum != 0)
                                     {
                                         if (item.HilistType.Equals("1"))
                                         {
@@ -412,11 +412,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                                             // units with a standard_num of 10 count as 3.
                                             // HilistType "1" adds to Count_RedXCost201 and "ZCYI"
                                             // adds to Count_RedXCost202.
-                                            zhongChengYiCnt += (int)Math.Ceiling(item.Quantity / num);
+                                            zhongChengYiCnt += (int)Math.Ceiling(item.Quantity / standardNum);
                                         }
                                         else if (item.HilistType.Equals("ZCYI"))
                                         {
-                                            zhongChengErCnt += (int)Math.Ceiling(item.Quantity / num);
+                                            zhongChengErCnt += (int)Math.Ceiling(item.Quantity / standardNum);
                                         }
                                     }
                                 }
