@@ -163,10 +163,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 string muluApi = "HNP01303";  
                 exp = CallService(context, muluApi, "门诊识别待入院病人睁录人临床路径信息查询", postdata, ref resp, "" , false, "");
                 if (exp != null) { throw exp; }
-                // If "data" is missing, array is null and the loop throws. The exception is
+                // If "data" is missing, rows is null and the loop throws. The exception is
                 // wrapped into a YBException.
-                JArray array = JsonConvert.DeserializeObject<JObject>(resp).Value<JArray>("data");
-                foreach (JToken item in array)
+                JArray rows = JsonConvert.DeserializeObject<JObject>(resp).Value<JArray>("data");
+                foreach (JToken item in rows)
                 {
                     // The display names are added to the response tokens themselves, so args.Data
                     // holds each code together with its name.
@@ -175,7 +175,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     item["lmp_type_name"] = JToken.FromObject(GetFieldValueByKey("lmp_type", item.Value<string>("lmp_type"))); 
                     item["medins_type_name"] = JToken.FromObject(GetFieldValueByKey("medins_type", item.Value<string>("medins_type"))); 
                 }
-                args.Data = array;
+                args.Data = rows;
             }
             catch (YBException) { throw; }
             catch (Exception exp)
