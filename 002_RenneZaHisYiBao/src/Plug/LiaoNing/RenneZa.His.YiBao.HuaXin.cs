@@ -504,12 +504,12 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                                 typeof(HuaXinYbPlug)));
                 }
 
-                IDictionary<string, object> dictionary =
+                IDictionary<string, object> fields =
                     HuaXinYbPlug.CallSiteCache2.ToDictionarySite.Target(HuaXinYbPlug.CallSiteCache2.ToDictionarySite, f);
                 // Keys are copied to a list first because the loop adds entries to this same
                 // dictionary. Enumerating Keys directly while writing to it would throw
                 // InvalidOperationException.
-                List<string> source = dictionary.Keys.ToList<string>();
+                List<string> source = fields.Keys.ToList<string>();
                 // Only keys whose lowercase form is in FieldValueMap get a name entry; all other
                 // keys are left untouched. ToLower follows the current culture, so FieldValueMap
                 // keys must match that culture's lower-casing.
@@ -521,8 +521,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                     // suffix. For example, key "Sex" gets a "Sexname" entry. An existing entry
                     // with that key is overwritten, and a null value is passed on as null rather
                     // than as text.
-                    dictionary[current + "name"] =
-                        GetFieldValueByKey(current.ToLower(), dictionary[current]?.ToString());
+                    fields[current + "name"] =
+                        GetFieldValueByKey(current.ToLower(), fields[current]?.ToString());
                 }
             }
         }
