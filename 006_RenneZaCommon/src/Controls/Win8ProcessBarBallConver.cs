@@ -29,11 +29,11 @@ namespace RenneZa.Common.Controls
         {
             if (value is double)
             {
-                double val = (double)value;
+                double size = (double)value;
 
                 // Centres the ball: half the input minus half the ball, e.g. 100 with the default
                 // size 6 gives 47.
-                value = val / 2 - this.BallSize / 2;
+                value = size / 2 - this.BallSize / 2;
             }
             return value;
         }
