@@ -23,11 +23,11 @@ namespace RenneZa.Common.Validation
         /// </summary>
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            string val = string.Format("{0}", value).Trim();
+            string text = string.Format("{0}", value).Trim();
             var culture = cultureInfo ?? CultureInfo.InvariantCulture;
             bool isNumber = IsAllowFloat
-                ? decimal.TryParse(val, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, culture, out _)
-                : long.TryParse(val, NumberStyles.AllowLeadingSign, culture, out _);
+                ? decimal.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, culture, out _)
+                : long.TryParse(text, NumberStyles.AllowLeadingSign, culture, out _);
             if (!isNumber)
             {
                 return new ValidationResult(false, IsAllowFloat ? "请输入数字" : "请输入整数");
