@@ -27,12 +27,12 @@ namespace RenneZa.Lis.Models
             foreach (var prop in GetType().GetProperties()) {
                 if (prop.IsDefined(typeof(IntTypeValueAttribute), false) && prop.SetMethod != null)
                 {
-                    var val = prop.GetValue(this);
+                    var value = prop.GetValue(this);
                     // Null, empty or whitespace string values are
                     // replaced with "0".
-                    if (val is string || prop.PropertyType == typeof(string))
+                    if (value is string || prop.PropertyType == typeof(string))
                     {
-                        if (string.IsNullOrWhiteSpace(val?.ToString())) {
+                        if (string.IsNullOrWhiteSpace(value?.ToString())) {
                             prop.SetValue(this, "0");
                         }
                     }
