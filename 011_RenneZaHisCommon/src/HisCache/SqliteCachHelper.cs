@@ -20,14 +20,14 @@ namespace RenneZa.His.Common.HisCache
         /// </summary>
         public static object FindCache(string key)
         {
-            var val = HisConfiguration.GetConfig(key, "");
-            if (string.IsNullOrWhiteSpace(val)) return null;
-            var text = val.Trim();
+            var entry = HisConfiguration.GetConfig(key, "");
+            if (string.IsNullOrWhiteSpace(entry)) return null;
+            var text = entry.Trim();
             if (text.StartsWith("{") || text.StartsWith("["))
             {
                 try { return JToken.Parse(text); } catch (Newtonsoft.Json.JsonException) { }
             }
-            return val;
+            return entry;
         }
     }
 }
