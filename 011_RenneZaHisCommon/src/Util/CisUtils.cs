@@ -38,7 +38,7 @@ namespace RenneZa.His.Common.Util
             // has no case in the switch below.
             if (YiZhuRuleDatas?.Count > 0)
             {
-                string val = null;
+                string columnValue = null;
                 foreach (var item in YiZhuRuleDatas)
                 {
                     var name = typeName;
@@ -59,19 +59,19 @@ namespace RenneZa.His.Common.Util
                         switch (yzColumn)
                         {
                             case YzColumnType.AddSub:
-                                val = item.IsZx;
+                                columnValue = item.IsZx;
                                 break;
                             case YzColumnType.DisableColumn:
-                                val = item.Jzlr;
+                                columnValue = item.Jzlr;
                                 break;
                             case YzColumnType.CalcTotal:
-                                val = item.Jszl;
+                                columnValue = item.Jszl;
                                 break;
                             case YzColumnType.DefaultValue:
-                                val = item.Dfv;
+                                columnValue = item.Dfv;
                                 break;
                             case YzColumnType.DeptAttr:
-                                val = item.Kstj;
+                                columnValue = item.Kstj;
                                 break;
                         }
                         // The search stops at the first match, so later rules with the same type
@@ -79,7 +79,7 @@ namespace RenneZa.His.Common.Util
                         break;
                     }
                 }
-                return val;
+                return columnValue;
             }
             return null;
         }
