@@ -71,10 +71,10 @@ namespace RenneZa.His.Common
             {
                 return false;
             }
-            string val = His.his.SysParam != null && paramName != null && His.his.SysParam.ContainsKey(paramName)
+            string paramValue = His.his.SysParam != null && paramName != null && His.his.SysParam.ContainsKey(paramName)
                 ? His.his.SysParam[paramName]?.ToString() ?? ""
                 : defaultValue;
-            return value.Equals(val);
+            return value.Equals(paramValue);
         }
 
         /// <summary>
@@ -110,14 +110,14 @@ namespace RenneZa.His.Common
         /// </summary>
         public static T HisParam<T>(long moduleId, int paramId, T defaultValue)
         {
-            string val = HisParam(moduleId, paramId, null);
-            if (val == null)
+            string paramValue = HisParam(moduleId, paramId, null);
+            if (paramValue == null)
             {
                 return defaultValue;
             }
             try
             {
-                return (T)Convert.ChangeType(val, typeof(T));
+                return (T)Convert.ChangeType(paramValue, typeof(T));
             }
             catch
             {
