@@ -51,9 +51,9 @@ namespace RenneZa.His.Common
 
         public static string GetSystemParam(string name)
         {
-            object val = null;
-            if (His.his.SysParam != null && His.his.SysParam.TryGetValue(name, out val) && !string.IsNullOrEmpty(val?.ToString()))
-                return val.ToString();
+            object paramValue = null;
+            if (His.his.SysParam != null && His.his.SysParam.TryGetValue(name, out paramValue) && !string.IsNullOrEmpty(paramValue?.ToString()))
+                return paramValue.ToString();
             return Defaults.TryGetValue(name, out var def) ? def : "";
         }
     }
