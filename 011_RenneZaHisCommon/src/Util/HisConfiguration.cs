@@ -68,11 +68,11 @@ namespace RenneZa.His.Common.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool GetBoolConfig(string key, bool defaultVal = false)
         {
-            var val = GetConfig(key);
+            var text = GetConfig(key);
             // A missing or unparsable value gives defaultVal. bool.TryParse accepts "True" or
             // "false" in any case, which matches what SetConfig(bool) writes.
-            if (!bool.TryParse(val, out bool val1)) val1 = defaultVal;
-            return val1;
+            if (!bool.TryParse(text, out bool result)) result = defaultVal;
+            return result;
         }
 
         /// <summary>
@@ -84,11 +84,11 @@ namespace RenneZa.His.Common.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetIntConfig(string key, int defaultVal = 10)
         {
-            var val = GetConfig(key);
+            var text = GetConfig(key);
             // A missing key or text such as "abc" yields defaultVal, which is 10 unless the caller
             // gives one.
-            if (!int.TryParse(val, out int val1)) val1 = defaultVal;
-            return val1;
+            if (!int.TryParse(text, out int result)) result = defaultVal;
+            return result;
         }
 
         /// <summary>
@@ -101,12 +101,12 @@ namespace RenneZa.His.Common.Util
         public static string GetConfig(string key, string defaultVal = "")
         {
             // 查找值
-            var val = GetConfig(key);
+            var text = GetConfig(key);
             // The one-argument call above binds to the private overload, because C# prefers a
             // candidate that needs no default arguments. Empty or whitespace-only stored values
             // are treated as missing.
-            if (string.IsNullOrWhiteSpace(val)) val = defaultVal;
-            return val;
+            if (string.IsNullOrWhiteSpace(text)) text = defaultVal;
+            return text;
         }
 
         /// <summary>
