@@ -229,7 +229,7 @@ namespace RenneZa.His.Common
             map["单位电话"] = register.单位联系电话;
             map["入院时间"] = register.入院时间.ToDateTime().ToString("yyyy-MM-dd");
 
-            string[] list = ("" + (register.医保类型 ?? "")).Split(new string[] { ",", "，", "," }, StringSplitOptions.None);
+            string[] insuranceTypes = ("" + (register.医保类型 ?? "")).Split(new string[] { ",", "，", "," }, StringSplitOptions.None);
             map["自费"] = "否";
             map["公费"] = "否";
             map["农合保"] = "否";
@@ -237,9 +237,9 @@ namespace RenneZa.His.Common
             map["军免"] = "否";
             map["市医保"] = "否";
             map["省医保"] = "否";
-            foreach (string val in list)
+            foreach (string insuranceType in insuranceTypes)
             {
-                switch (val)
+                switch (insuranceType)
                 {
                     case "自费":
                         map["自费"] = "是";
