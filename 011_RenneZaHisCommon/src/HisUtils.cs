@@ -215,8 +215,8 @@ namespace RenneZa.His.Common
         public static string GetMACAddress()
         {
             StringBuilder sb = new StringBuilder(500);
-            NetworkInterface[] array = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (NetworkInterface ni in array)
+            NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
+            foreach (NetworkInterface ni in interfaces)
             {
                 bool isUp = ni.OperationalStatus == OperationalStatus.Up;
                 //环回适配器必须排除
@@ -254,9 +254,8 @@ namespace RenneZa.His.Common
             {
                 WebRequest webRequest = WebRequest.Create(new Uri("http://20171122.ip138.com/ic.asp"));
                 StreamReader sr = new StreamReader(webRequest.GetResponse().GetResponseStream(), Encoding.Default);
-                var str = sr.ReadToEnd();
                 // The whole response body is returned, not just an address.
-                ip = str;
+                ip = sr.ReadToEnd();
             }
             catch
             {
@@ -798,12 +797,12 @@ namespace RenneZa.His.Common
                 return defultValue;
             }
 
-            var obj = HisLocalCacheUtil
+            var doctor = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
                 ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id)); 
-            if (obj != null)
+            if (doctor != null)
             {
-                return obj.JobCode ?? defultValue;
+                return doctor.JobCode ?? defultValue;
             }
 
             return defultValue;
@@ -848,12 +847,12 @@ namespace RenneZa.His.Common
                 return defultValue;
             }
 
-            var obj = HisLocalCacheUtil
+            var doctor = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
                 ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
-            if (obj != null)
+            if (doctor != null)
             {
-                return obj.CertificateCode ?? defultValue;
+                return doctor.CertificateCode ?? defultValue;
             }
 
             return defultValue;
@@ -912,12 +911,12 @@ namespace RenneZa.His.Common
                 return defultValue;
             }
 
-            var obj = HisLocalCacheUtil
+            var doctor = HisLocalCacheUtil
                 .LoadDoctorList(His.his.HospitalCode)
                 ?.Find(f => NumberUtil.ToLong(f.Id) == NumberUtil.ToLong(id));
-            if (obj != null)
+            if (doctor != null)
             {
-                return obj.Name ?? defultValue;
+                return doctor.Name ?? defultValue;
             }
 
             return defultValue;
