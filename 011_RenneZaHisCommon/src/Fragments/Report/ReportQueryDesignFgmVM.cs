@@ -475,12 +475,12 @@ namespace RenneZa.His.Common.Fragments.Report
 				// the XAML is then regenerated.
 				if ((GridColumnList?.Count) != maxColumn)
 				{
-					List<int> list = new List<int>();
+					List<int> columnIndexes = new List<int>();
 					for (int i = 0; i < maxColumn; i++)
 					{
-						list.Add(i);
+						columnIndexes.Add(i);
 					}
-					GridColumnList = list;
+					GridColumnList = columnIndexes;
 					OnControlToXamlCommand(null);
 				}
 				SetValue(maxColumn);
@@ -611,12 +611,12 @@ namespace RenneZa.His.Common.Fragments.Report
 				}
 				if ((GridRowList?.Count) != maxRow)
 				{
-					var list = new List<int>();
+					var rowIndexes = new List<int>();
 					for (int i = 0; i < maxRow; i++)
 					{
-						list.Add(i);
+						rowIndexes.Add(i);
 					}
-					GridRowList = list;
+					GridRowList = rowIndexes;
 					OnControlToXamlCommand(null);
 				}
 				SetValue(maxRow);
@@ -760,7 +760,7 @@ namespace RenneZa.His.Common.Fragments.Report
 		private void InitControls(string xaml)
 		{
 			// XmlResolver is null so the reader does not fetch external DTDs or entities.
-			var obj = System.Windows.Markup.XamlReader.Load(new XmlTextReader(new StringReader(xaml)) { XmlResolver = null });
+			var root = System.Windows.Markup.XamlReader.Load(new XmlTextReader(new StringReader(xaml)) { XmlResolver = null });
 			// Panel is cleared before the size setters run, so they only record the new size. They
 			// neither resize the previous panel nor rebuild the XAML from it. If Load throws
 			// above, nothing has changed yet.
@@ -768,7 +768,7 @@ namespace RenneZa.His.Common.Fragments.Report
 			//提取grid面板
 			Panel grdMaskLine = null;
 			IsGridPanel = false;
-			if (obj is Canvas canvas)
+			if (root is Canvas canvas)
 			{
 				PanelHeight = canvas.Height;
 				PanelWidth = canvas.Width;
@@ -776,7 +776,7 @@ namespace RenneZa.His.Common.Fragments.Report
 				QueryPanel.Child = canvas;
 				grdMaskLine = canvas;
 			}
-			else if (obj is Grid grid)
+			else if (root is Grid grid)
 			{
 				PanelHeight = grid.Height;
 				PanelWidth = grid.Width;
@@ -792,7 +792,7 @@ namespace RenneZa.His.Common.Fragments.Report
 				grdMaskLine = g;
 				IsGridPanel = true;
 			}
-			else if (obj is Panel panel)
+			else if (root is Panel panel)
 			{
 				PanelHeight = panel.Height;
 				PanelWidth = panel.Width;
@@ -802,7 +802,7 @@ namespace RenneZa.His.Common.Fragments.Report
 			}
 			else
 			{
-				ShowErrorMsg($"面板类型异常，不能处理类型 {obj.GetType().Name}");
+				ShowErrorMsg($"面板类型异常，不能处理类型 {root.GetType().Name}");
 			}
 			if (Panel != null)
 			{
@@ -1095,12 +1095,12 @@ namespace RenneZa.His.Common.Fragments.Report
 					string colStr = "";
 					foreach (var col in colour)
 					{
-						var val = col.Attribute("value")?.Value;
-						if (string.IsNullOrEmpty(val))
+						var columnWidth = col.Attribute("value")?.Value;
+						if (string.IsNullOrEmpty(columnWidth))
 						{
-							val = "*";
+							columnWidth = "*";
 						}
-						colStr += " <ColumnDefinition Width=\"" + val + "\" />";
+						colStr += " <ColumnDefinition Width=\"" + columnWidth + "\" />";
 					}
 					if (!string.IsNullOrEmpty(colStr))
 					{
@@ -1113,12 +1113,12 @@ namespace RenneZa.His.Common.Fragments.Report
 					string rowStr = "";
 					foreach (var row in rowdur)
 					{
-						var val = row.Attribute("value")?.Value;
-						if (string.IsNullOrEmpty(val))
+						var rowHeight = row.Attribute("value")?.Value;
+						if (string.IsNullOrEmpty(rowHeight))
 						{
-							val = "Auto";
+							rowHeight = "Auto";
 						}
-						rowStr += " <RowDefinition Height=\"" + val + "\" />";
+						rowStr += " <RowDefinition Height=\"" + rowHeight + "\" />";
 					}
 					if (!string.IsNullOrEmpty(rowStr))
 					{
@@ -1404,16 +1404,16 @@ namespace RenneZa.His.Common.Fragments.Report
 			{
 				// Only string items are kept, joined by commas. Items "0:{方式1}" and "1:{方式2}" give
 				// splitstr "0:{方式1},1:{方式2}"; an empty list gives an empty splitstr.
-				string str = "";
+				string splitStr = "";
 				foreach (var item in cb.Items)
 				{
 					if (item is string s)
 					{
-						str += s + ",";
+						splitStr += s + ",";
 					}
 				}
-				str = string.IsNullOrEmpty(str) ? str : str.Substring(0, str.Length - 1);
-				extType = $"splitstr=\"{str}\" selectindex=\"{cb.SelectedIndex}\"";
+				splitStr = string.IsNullOrEmpty(splitStr) ? splitStr : splitStr.Substring(0, splitStr.Length - 1);
+				extType = $"splitstr=\"{splitStr}\" selectindex=\"{cb.SelectedIndex}\"";
 			}
 			else if (c is System.Windows.Controls.Button btn)
 			{
