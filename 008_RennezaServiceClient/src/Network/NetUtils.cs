@@ -131,16 +131,16 @@ namespace Renneza.Service.Client.Network
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
             string resourceName = "Renneza.Service.Client.data.address.json";
-            string result = "";
+            string json = "";
             List<ExpandoObject> groups = new List<ExpandoObject>();
 
             // A missing resource makes GetManifestResourceStream return null, and StreamReader
             // then throws.
             using (var stream = new StreamReader(assembly.GetManifestResourceStream(resourceName)))
             {
-                result = stream.ReadToEnd();
+                json = stream.ReadToEnd();
             }
-            foreach (dynamic item in JsonConvert.DeserializeObject<List<ExpandoObject>>(result))
+            foreach (dynamic item in JsonConvert.DeserializeObject<List<ExpandoObject>>(json))
             {
                 // Every entry starts with def false and its url taken from ApiUrl, and groupIds
                 // becomes an array split on commas.
