@@ -146,8 +146,8 @@ namespace Renneza.Service.Client
             }
             else if (type == 6)
             {
-                string result2 = this.jsonObj.Value<string>("code");
-                if ("success".Equals(result2?.ToLower()))
+                string resultCode = this.jsonObj.Value<string>("code");
+                if ("success".Equals(resultCode?.ToLower()))
                 {
                     // Code is only ever set to 200 for this type, so a failure leaves Code at 0
                     // rather than 400.
@@ -244,12 +244,12 @@ namespace Renneza.Service.Client
 
             // Every element must be an object and every child a property, or these casts throw; an
             // empty array gives an empty list.
-            JObject obj = (JObject)jObj.First;
-            var list = new List<object>();
-            while (obj != null)
+            JObject element = (JObject)jObj.First;
+            var rows = new List<object>();
+            while (element != null)
             {
                 IDictionary<string, object> objDynamic = new ExpandoObject();
-                var property = (JProperty)obj.First;
+                var property = (JProperty)element.First;
                 while (property != null)
                 {
                     if (property.Value?.Type == JTokenType.Float)
@@ -266,12 +266,12 @@ namespace Renneza.Service.Client
                     property = (JProperty)property.Next;
                 }
 
-                list.Add((ExpandoObject)objDynamic);
+                rows.Add((ExpandoObject)objDynamic);
 
-                obj = (JObject)obj.Next;
+                element = (JObject)element.Next;
             }
 
-            return list;
+            return rows;
         }
         #endregion
 
