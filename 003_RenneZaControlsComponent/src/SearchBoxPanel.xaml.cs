@@ -253,17 +253,17 @@ namespace RenneZa.Controls.Component
         {
             // This walks up from the clicked element, so a double-click closes the panel only when
             // it lands inside a row. Clicks on headers or scroll bars do not close it.
-            DependencyObject obj = e.OriginalSource as DependencyObject;
-            while (obj != null)
+            DependencyObject element = e.OriginalSource as DependencyObject;
+            while (element != null)
             {
-                if (obj is System.Windows.Controls.DataGridRow)
+                if (element is System.Windows.Controls.DataGridRow)
                 {
                     if (Model.SelectedItem != null)
                         DialogResult = true;
                     break;
                 }
                 else
-                    obj = System.Windows.Media.VisualTreeHelper.GetParent(obj);
+                    element = System.Windows.Media.VisualTreeHelper.GetParent(element);
             }
         }
 
@@ -592,7 +592,7 @@ namespace RenneZa.Controls.Component
                     {
                         // Matching ignores case and looks only at string-valued fields. A null
                         // keyword keeps every row.
-                        if (entity[key] is string val && val.ToUpper().Contains(keyword.ToUpper()))
+                        if (entity[key] is string fieldText && fieldText.ToUpper().Contains(keyword.ToUpper()))
                         {
                             return true;
                         }
