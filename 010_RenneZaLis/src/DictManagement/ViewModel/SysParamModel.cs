@@ -84,13 +84,13 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // current value.
                 string labelText = SysParamConstant.POP_INPUT_VALUE;
                 string watermark = SysParamConstant.POP_INPUT_VALUE_PLACEHOLDER;
-                string text = OptSysParamItem.Value;
+                string currentValue = OptSysParamItem.Value;
 
                 // ActionSubmited takes a plain action, hence async void. Failures are caught
                 // inside UpdateParamValue.
-                async void action(string val) => await UpdateParamValue(val);
+                async void action(string newValue) => await UpdateParamValue(newValue);
 
-                var textPanel = new TextInputPanel(labelText, watermark, text)
+                var textPanel = new TextInputPanel(labelText, watermark, currentValue)
                 {
                     ActionSubmited = action
                 };
@@ -102,18 +102,18 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 Messager?.Warning(ex.Message);
             }
         }
-        async Task UpdateParamValue(string val)
+        async Task UpdateParamValue(string newValue)
         {
             try
             {
                 Loading?.Show();
                 await ServiceRequestV2.Post(LisConstant.SYS_PARAM_UPDATE)
                                       .AddDataValues(OptSysParamItem, true, true)
-                                      .Add(SysParamConstant.PARAM_VALUE, val, false)
+                                      .Add(SysParamConstant.PARAM_VALUE, newValue, false)
                                       .RequestAsync(checkResult: true);
                 // The local value changes only after the request succeeds, so a failure keeps the
                 // old value shown.
-                OptSysParamItem.Value = val;
+                OptSysParamItem.Value = newValue;
                 Messager?.Success(SysParamConstant.MSG_UPDATE_SUCCESS);
             }
             catch (Exception ex)
@@ -138,13 +138,13 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                 // IS_SHARE, and the hospital copy does not.
                 if (string.IsNullOrEmpty(OptSysParamItem.Id))
                 {
-                    string text = await ServiceRequestV2.Post(LisConstant.SYS_PARAM_ADD)
+                    string newId = await ServiceRequestV2.Post(LisConstant.SYS_PARAM_ADD)
                                                          .AddDataValues(OptSysParamItem, true, true)
                                                          .Add(JsonHandleType.IS_SHARE, true, false)
                                                          .RequestOne<string>(SysParamConstant.OUT_ID);
                     // The service returns the new Id. The row is shown as enabled without a
                     // reload.
-                    OptSysParamItem.Id = text;
+                    OptSysParamItem.Id = newId;
                     OptSysParamItem.IsUse = 1;
                     OptDictSysParams.Add(OptSysParamItem);
                     Messager?.Success(SysParamConstant.MSG_ADD_SUCCESS);
@@ -191,10 +191,10 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                         Name = sysParamItem.Name,
                         Remark = sysParamItem.Remark
                     };
-                    var text = await ServiceRequestV2.Post(LisConstant.SYS_PARAM_ADD)
+                    var newId = await ServiceRequestV2.Post(LisConstant.SYS_PARAM_ADD)
                                                      .AddDataValues(newSysParamItem, true, true)
                                                      .RequestOne<string>(SysParamConstant.OUT_ID);
-                    newSysParamItem.Id = text;
+                    newSysParamItem.Id = newId;
                     newSysParamItem.IsUse = 1;
                     OptDictSysParams.Add(newSysParamItem);
                     Messager?.Success(SysParamConstant.MSG_COPY_SUCCESS);
@@ -376,11 +376,11 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                         { JsonHandleType.TYPE, 2 },
                         { JsonHandleType.HOSPITAL_CODE, RenneZa.His.Common.His.his.HospitalCode }
                     };
-                    var list = (await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS)
+                    var sysParams = (await ServiceRequestV2.Get(LisConstant.SYS_PARAM_DATAS)
                                                      .Args(args)
                                                      .RequestAsync(checkResult: true))
                                                      .List<DictSysParam>(SysParamConstant.OUT_LIST, true);
-                    OptDictSysParams = new ObservableCollection<DictSysParam>(list);
+                    OptDictSysParams = new ObservableCollection<DictSysParam>(sysParams);
                 }
 
                 // The null-conditional also covers a list that was never assigned.
@@ -420,8 +420,8 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                                                        .Args(args)
                                                        .Arg(JsonHandleType.IS_SHARE, true)
                                                        .RequestAsync(checkResult: true);
-            var list = responseEntity.List<DictSysParam>(SysParamConstant.OUT_LIST, true);
-            RootDictSysParams = new ObservableCollection<DictSysParam>(list);
+            var sysParams = responseEntity.List<DictSysParam>(SysParamConstant.OUT_LIST, true);
+            RootDictSysParams = new ObservableCollection<DictSysParam>(sysParams);
             // This total gates OnCommandRefresh.
             PageTotal = responseEntity.One<int>(SysParamConstant.OUT_TOTAL, true);
         }
