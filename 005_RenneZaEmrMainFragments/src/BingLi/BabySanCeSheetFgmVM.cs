@@ -350,15 +350,15 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 Report.TemplateId = HisModule.HisReport(ModuleId, EmrUi.EmrTwdjPrintBabySanCe);
                 Report.LoadTemplate();
-                List<BabyTestTime> list = await DictTemperatureTestTimeApi.List(His.Common.His.his.HospitalCode);
-                if (list == null || list.Count == 0)
+                List<BabyTestTime> testTimes = await DictTemperatureTestTimeApi.List(His.Common.His.his.HospitalCode);
+                if (testTimes == null || testTimes.Count == 0)
                 {
                     ShowErrorMsg("测量时段为空【测量时段词典】", IconType.Error);
                     TestTimeList = null;
                 }
                 else
                 {
-                    TestTimeList = new ObservableCollection<BabyTestTime>(list);
+                    TestTimeList = new ObservableCollection<BabyTestTime>(testTimes);
                     // Keys are the dictionary Ids boxed as object. A lookup with SelectedBaby.Sex
                     // matches only when Sex has the same type as Id, because a boxed int never
                     // equals a boxed long.
@@ -1482,17 +1482,17 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             { s = nums[i]; }
             else
             {
-                string val = i.ToString();
-                if (val.Length > n.Length)
+                string digits = i.ToString();
+                if (digits.Length > n.Length)
                 { s = "数量太大了"; }
                 else
                 {
                     System.Text.StringBuilder d = new System.Text.StringBuilder();
-                    for (int j = 0; j < val.Length; j++)
+                    for (int j = 0; j < digits.Length; j++)
                     {
-                        string c = val.Substring(j, 1);
+                        string c = digits.Substring(j, 1);
                         d.Append(nums[int.Parse(c)]);
-                        d.Append(n[val.Length - j - 1]);
+                        d.Append(n[digits.Length - j - 1]);
                     }
                     s = d.ToString();
                     while (s.LastIndexOf("零") == s.Length - 1)
