@@ -27,36 +27,36 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         public async Task<List<string>> BuildN041Data(bool isExportDip)
 		{
 			Loading?.Show("正在获取首页数据...");
-			List<dynamic> list = await PatientCaseInfoApi.ListN041(BuildQueryData());
-			if (list == null || list.Count == 0)
+			List<dynamic> cases = await PatientCaseInfoApi.ListN041(BuildQueryData());
+			if (cases == null || cases.Count == 0)
 			{
 				WdWinUtils.Alert("没有找到首页.", "提示");
 				// The caller gets null here, not an empty list.
 				return null;
 			}
-			Loading?.Show("找到首页数：" + list.Count);
+			Loading?.Show("找到首页数：" + cases.Count);
 
 			Loading?.Show("正在获取出院诊断数据...");
-			List<dynamic> list2 = await PatientCaseInfoApi.ListPatientChuYuanDiagOnlyCase(BuildQueryData());
-			List<dynamic> list3 = await PatientCaseInfoApi.ListSurgeryOnlyCase(BuildQueryData());
-			List<dynamic> list4 = await PatientCaseInfoApi.ListZhuanKe(BuildQueryData());
+			List<dynamic> diagnoses = await PatientCaseInfoApi.ListPatientChuYuanDiagOnlyCase(BuildQueryData());
+			List<dynamic> surgeries = await PatientCaseInfoApi.ListSurgeryOnlyCase(BuildQueryData());
+			List<dynamic> transfers = await PatientCaseInfoApi.ListZhuanKe(BuildQueryData());
 			ExportPatientName = "";
-			List<string> list5 = new List<string>();
+			List<string> lines = new List<string>();
 			if (IsExportHeader)
 			{
-				string item = "";
+				string headerLine = "";
 				foreach (string header in _headers)
 				{
-					item = item + header + ",";
+					headerLine = headerLine + header + ",";
 				}
 				// This drops the trailing comma. An empty _headers makes Substring throw.
-				item = item.Substring(0, item.Length - 1);
-				list5.Add(item);
+				headerLine = headerLine.Substring(0, headerLine.Length - 1);
+				lines.Add(headerLine);
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < cases.Count; j++)
 			{
-				dynamic case_info = list[j];
-				Loading?.Show($"正在导出{case_info.name}的首页：{j + 1}/{list.Count}");
+				dynamic case_info = cases[j];
+				Loading?.Show($"正在导出{case_info.name}的首页：{j + 1}/{cases.Count}");
 
 				IDictionary<string, object> dictionary = (IDictionary<string, object>)case_info;
 				long pid = case_info.patient_id;
@@ -70,11 +70,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				}
 				if (IsSetNotNullFieldToDefault)
 				{
-					foreach (KeyValuePair<string, string> item2 in _N041NotNullFieldDefault)
+					foreach (KeyValuePair<string, string> fieldDefault in _N041NotNullFieldDefault)
 					{
-						if (!dictionary.ContainsKey(item2.Key) || string.IsNullOrEmpty(dictionary[item2.Key]?.ToString()))
+						if (!dictionary.ContainsKey(fieldDefault.Key) || string.IsNullOrEmpty(dictionary[fieldDefault.Key]?.ToString()))
 						{
-							dictionary[item2.Key] = item2.Value;
+							dictionary[fieldDefault.Key] = fieldDefault.Value;
 						}
 					}
 				}
@@ -99,16 +99,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 							}
 							else
 							{
-								int num = 0;
+								int months = 0;
 								// This counts the whole months after RYRQ that still fall before
 								// DGRQ. For a 40-day gap it counts 1 month; for a 20-day gap it
 								// counts 0, which the next line raises to 1.
 								for (DateTime dateTime = ryrq.AddMonths(1); dateTime < dgrq; dateTime = dateTime.AddMonths(1))
 								{
-									num++;
+									months++;
 								}
-								num = ((num == 0) ? 1 : num);
-								dictionary["RYTJ"] = num.ToString();
+								months = ((months == 0) ? 1 : months);
+								dictionary["RYTJ"] = months.ToString();
 							}
 						}
 						else
@@ -134,16 +134,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 				}
 				// patient_id goes through ToString and long.Parse so it matches pid whatever
 				// numeric type the row holds. A non-numeric id throws.
-				List<dynamic> source = ((list2 == null) ? null : list2.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
-				if (source != null && source.Count() > 0)
+				List<dynamic> patientDiagnoses = ((diagnoses == null) ? null : diagnoses.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
+				if (patientDiagnoses != null && patientDiagnoses.Count() > 0)
 				{
-					dynamic obj = source.Find((dynamic y) => y.cxzd == 1);
-					dictionary["CYZD_CONTENT"] = obj?.content;
-					dictionary["CYZD_ICD10"] = obj?.icd10;
-					dictionary["CYZD_FLAG"] = obj?.flag;
+					dynamic mainDiagnosis = patientDiagnoses.Find((dynamic y) => y.cxzd == 1);
+					dictionary["CYZD_CONTENT"] = mainDiagnosis?.content;
+					dictionary["CYZD_ICD10"] = mainDiagnosis?.icd10;
+					dictionary["CYZD_FLAG"] = mainDiagnosis?.flag;
 					// A flag that is missing from chu_yuan_result_map throws here.
-					dictionary["CYZD_FLAG_NAME"] = (string.IsNullOrEmpty(obj?.flag) ? "无" : chu_yuan_result_map[obj?.flag]);
-					List<dynamic> otherDiagnoses = source.FindAll((dynamic x) => x.cxzd == 0);
+					dictionary["CYZD_FLAG_NAME"] = (string.IsNullOrEmpty(mainDiagnosis?.flag) ? "无" : chu_yuan_result_map[mainDiagnosis?.flag]);
+					List<dynamic> otherDiagnoses = patientDiagnoses.FindAll((dynamic x) => x.cxzd == 0);
 					// Only the first 15 other diagnoses are written, and the rest are dropped.
 					int otherDiagnosisCount = ((otherDiagnoses.Count() <= 15) ? otherDiagnoses.Count : 15);
 					for (int l = 0; l < otherDiagnosisCount; l++)
@@ -153,29 +153,29 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 						dictionary[$"QTZD_FLAG_{l + 1}"] = otherDiagnoses[l].flag;
 					}
 				}
-				List<dynamic> source2 = ((list3 == null) ? null : list3.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
-				if (source2 != null && source2.Count() > 0)
+				List<dynamic> patientSurgeries = ((surgeries == null) ? null : surgeries.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid));
+				if (patientSurgeries != null && patientSurgeries.Count() > 0)
 				{
 					// Only the first 7 surgeries are written.
-					int surgeryCount = ((source2.Count() <= 7) ? source2.Count : 7);
+					int surgeryCount = ((patientSurgeries.Count() <= 7) ? patientSurgeries.Count : 7);
 					for (int m = 0; m < surgeryCount; m++)
 					{
-						dictionary[$"SSSZ_CODE_{m + 1}"] = source2[m].code;
-						dictionary[$"SSSZ_CONTENT_{m + 1}"] = source2[m].content;
-						dictionary[$"SSSZ_DATE_{m + 1}"] = source2[m].time;
-						dictionary[$"SSSZ_OPERATOR_{m + 1}"] = source2[m].operator_name;
-						dictionary[$"SSSZ_ASSIST_{m + 1}"] = source2[m].second_operator;
-						dictionary[$"SSSZ_ANESTHESIA_{m + 1}"] = source2[m].anesthesia_code;
-						dictionary[$"SSSZ_INCISION_{m + 1}"] = source2[m].incision_code;
-						dictionary[$"SSSZ_GENIMPLANT_FLAG_{m + 1}"] = source2[m].embolism;
-						dictionary[$"SSSZ_COMPLIC_FLAG_{m + 1}"] = source2[m].buzheng;
-						dictionary[$"SSSZ_HEALING_{m + 1}"] = source2[m].healing_level;
-						dictionary[$"SSSZ_LEVEL_{m + 1}"] = source2[m].operation_level;
+						dictionary[$"SSSZ_CODE_{m + 1}"] = patientSurgeries[m].code;
+						dictionary[$"SSSZ_CONTENT_{m + 1}"] = patientSurgeries[m].content;
+						dictionary[$"SSSZ_DATE_{m + 1}"] = patientSurgeries[m].time;
+						dictionary[$"SSSZ_OPERATOR_{m + 1}"] = patientSurgeries[m].operator_name;
+						dictionary[$"SSSZ_ASSIST_{m + 1}"] = patientSurgeries[m].second_operator;
+						dictionary[$"SSSZ_ANESTHESIA_{m + 1}"] = patientSurgeries[m].anesthesia_code;
+						dictionary[$"SSSZ_INCISION_{m + 1}"] = patientSurgeries[m].incision_code;
+						dictionary[$"SSSZ_GENIMPLANT_FLAG_{m + 1}"] = patientSurgeries[m].embolism;
+						dictionary[$"SSSZ_COMPLIC_FLAG_{m + 1}"] = patientSurgeries[m].buzheng;
+						dictionary[$"SSSZ_HEALING_{m + 1}"] = patientSurgeries[m].healing_level;
+						dictionary[$"SSSZ_LEVEL_{m + 1}"] = patientSurgeries[m].operation_level;
 					}
 				}
 				await BuildN041CostV2(caseNo, dictionary);
-				List<dynamic> list7 = list4?.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid);
-				if (list7 != null && list7.Count > 0)
+				List<dynamic> patientTransfers = transfers?.FindAll((dynamic x) => long.Parse(x.patient_id.ToString()) == pid);
+				if (patientTransfers != null && patientTransfers.Count > 0)
 				{
 					dictionary["ZK_DISEASE_CODE"] = "";
 				}
@@ -248,9 +248,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 					}
 				}
 				// Newlines are removed so a multi-line value cannot split the record.
-				list5.Add(line.Replace("\n", ""));
+				lines.Add(line.Replace("\n", ""));
 			}
-			return list5;
+			return lines;
 		}
     }
 }
