@@ -37,7 +37,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             var costList = await Api.V2.Emr.Api.PatientCaseInfoApi.ListCost(BuildQueryData());
             //5.查询对应的专科信息
             var ZhuankeRecList = await Api.V2.Emr.Api.PatientCaseInfoApi.ListZhuanKe(BuildQueryData());
-            List<string> list = new List<string>();
+            List<string> lines = new List<string>();
             //若有表头需要，添加表头
             if (IsExportHeader)
             {
@@ -48,7 +48,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 }
                 // This drops the trailing comma, so _headers must not be empty.
                 headstr = headstr.Substring(0, headstr.Length - 1);
-                list.Add(headstr);
+                lines.Add(headstr);
             }
 
             for (int index = 0; index < patientrecList.Count; index++)
@@ -246,29 +246,29 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                     // Values are read under the upper-cased header name, while padding above
                     // writes under the header as written.
-                    var val = dict[s.ToUpper()]?.ToString();
+                    var value = dict[s.ToUpper()]?.ToString();
 
                     // When rule checking is on, a required field left empty stops the export with
                     // a message naming the patient.
-                    if (IsCheckRule && _N042NotNullFieldMap.ContainsKey(s) && string.IsNullOrEmpty(val))
+                    if (IsCheckRule && _N042NotNullFieldMap.ContainsKey(s) && string.IsNullOrEmpty(value))
                     {
                         var msg = string.Format("病人{0}的{1}字段不能为空!", dict["住院号"], _N042NotNullFieldMap[s]);
                         WdWinUtils.Alert(msg);
                         throw new Exception(msg);
                     }
-                    if (!string.IsNullOrEmpty(val))
+                    if (!string.IsNullOrEmpty(value))
                     {
                         // Embedded quotes are doubled as CSV requires. The value is then quoted if
                         // it holds a comma or quote, or if it is listed as a string field.
-                        val = val.Replace("\"", "\"\"");
+                        value = value.Replace("\"", "\"\"");
                         //处理字符串问题。
-                        if (val.Contains(",") || val.Contains("\"") || _StringFields.Contains(s.ToUpper()))
+                        if (value.Contains(",") || value.Contains("\"") || _StringFields.Contains(s.ToUpper()))
                         {
-                            t += "\"" + val + "\",";
+                            t += "\"" + value + "\",";
                         }
                         else
                         {
-                            t += val + ",";
+                            t += value + ",";
                         }
                     }
                     else
@@ -277,9 +277,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                 }
                 // CRLF pairs are removed so each record stays on one line.
-                list.Add(t.Replace("\r\n", ""));
+                lines.Add(t.Replace("\r\n", ""));
             }
-            return list;
+            return lines;
         }
     }
 }
