@@ -72,23 +72,23 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     IDictionary<string, Object> objectDictionary = patient;
                     foreach (var pair in objectDictionary)
                     {
-                        object val = objectDictionary[pair.Key];
+                        object fieldValue = objectDictionary[pair.Key];
                         if (objectDictionary[pair.Key] != null)
                         {
                             if ("鉴权信息".Contains($"{ objectDictionary[pair.Key] }"))
                             {
-                                val = "";
+                                fieldValue = "";
                             }
                             else
                             {
-                                val = objectDictionary[pair.Key].ToString();
+                                fieldValue = objectDictionary[pair.Key].ToString();
                             }
 
                         }
 
                         // Null values are sent as JSON null. Every other value goes out as its
                         // string form, so numbers and dates arrive as text.
-                        jobject.Add(pair.Key, val == null ? null : JToken.FromObject(val));
+                        jobject.Add(pair.Key, fieldValue == null ? null : JToken.FromObject(fieldValue));
                     }
                     request.MebSettleInfo = jobject;
                     var response = client.Execute(request);
