@@ -47,14 +47,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (IsExportHeader)
             {
-                string val = "";
+                string line = "";
                 foreach (var item in _KC22Fields)
                 {
                     // Every name is followed by a comma, so the header ends with one just like the
                     // data lines and the column counts match.
-                    val += item + ",";
+                    line += item + ",";
                 }
-                ret.Add(val);
+                ret.Add(line);
             }
 
 
@@ -67,37 +67,37 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // the fetched records themselves are changed.
                 pp[PublicFields.POINT_ORG_CODE] = RenneZa.His.Common.His.his.PointOrgCode;
                 pp[PublicFields.YBCENTERCODE] = RenneZa.His.Common.His.his.YBCenterCode;
-                string val = "";
+                string line = "";
                 foreach (var item in _KC22Fields)
                 {
                     // Fields are looked up by upper-case name. A null and an empty value both give
                     // an empty column.
-                    var v1 = pp[item.ToUpper()]?.ToString();
-                    if (!string.IsNullOrEmpty(v1))
+                    var fieldValue = pp[item.ToUpper()]?.ToString();
+                    if (!string.IsNullOrEmpty(fieldValue))
                     {
                         // Quotes are doubled before the check below, so any value holding a quote
                         // is always wrapped. For example, ab"c becomes "ab""c".
-                        v1 = v1.Replace("\"", "\"\"");
+                        fieldValue = fieldValue.Replace("\"", "\"\"");
 
 
                         // Fields listed in _StringFields are quoted even when they hold no comma
                         // or quote.
-                        if (v1.Contains(",") || v1.Contains("\"") || _StringFields.Contains(item.ToUpper()))
+                        if (fieldValue.Contains(",") || fieldValue.Contains("\"") || _StringFields.Contains(item.ToUpper()))
                         {
-                            val += "\"" + v1 + "\"" + ",";                        
+                            line += "\"" + fieldValue + "\"" + ",";                        
                         }
                         else
                         {
-                          val +=  v1 + ",";
+                          line +=  fieldValue + ",";
                         }
                     }
                     else
                     {
-                        val += ",";
+                        line += ",";
                     }
                 }
                 // Values keep their spaces.
-                ret.Add(val);
+                ret.Add(line);
 
 
 
@@ -136,12 +136,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
             if (IsExportHeader)
             {
-                string val = "";
+                string line = "";
                 foreach (var item in _KC22Fields)
                 {
-                    val += item + ",";
+                    line += item + ",";
                 }
-                ret.Add(val);
+                ret.Add(line);
             }
 
 
@@ -152,33 +152,33 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 var pp = (IDictionary<string, object>)p;
                 pp[PublicFields.POINT_ORG_CODE] = RenneZa.His.Common.His.his.PointOrgCode;
                 pp[PublicFields.YBCENTERCODE] = RenneZa.His.Common.His.his.YBCenterCode;
-                string val = "";
+                string line = "";
                 foreach (var item in _KC22Fields)
                 {
-                    var v1 = pp[item.ToUpper()]?.ToString();
+                    var fieldValue = pp[item.ToUpper()]?.ToString();
                     // Excel values are written without quotes. Line feeds are taken out so that a
                     // record stays on one line.
-                    if (!string.IsNullOrEmpty(v1))
+                    if (!string.IsNullOrEmpty(fieldValue))
                     {
                         //换行
-                        v1 = v1.Replace("\r\n", "");
-                        v1 = v1.Replace("\n", "");
+                        fieldValue = fieldValue.Replace("\r\n", "");
+                        fieldValue = fieldValue.Replace("\n", "");
 
-                        if (v1.Contains(",") || v1.Contains("\n") || _StringFields.Contains(item.ToUpper()))
+                        if (fieldValue.Contains(",") || fieldValue.Contains("\n") || _StringFields.Contains(item.ToUpper()))
                         {
-                            val += v1 + ",";
+                            line += fieldValue + ",";
                         }
                         else
                         {
-                            val += v1 + ",";
+                            line += fieldValue + ",";
                         }
                     }
                     else
                     {
-                        val += ",";
+                        line += ",";
                     }
                 }
-                ret.Add(val);
+                ret.Add(line);
 
 
 
@@ -201,12 +201,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if (IsExportHeader)
             {
                 //添加头部
-                string val = "";
+                string line = "";
                 foreach (var item in _KC21Fields)
                 {
-                    val += item + ",";
+                    line += item + ",";
                 }
-                ret.Add(val);
+                ret.Add(line);
             }
 
             for (int i = 0; i < data.Count; i++)
@@ -219,30 +219,30 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 pp[PublicFields.POINTORG_NAME] = RenneZa.His.Common.His.his.PointOrgName;
                 pp[PublicFields.YBLEVEL] = RenneZa.His.Common.His.his.YBLevel;
                 pp[PublicFields.YBCENTERCODE] = RenneZa.His.Common.His.his.YBCenterCode;
-                string val = "";
+                string line = "";
                 foreach (var item in _KC21Fields)
                 {
-                    var v1 = pp[item.ToUpper()]?.ToString();
-                    if (!string.IsNullOrEmpty(v1))
+                    var fieldValue = pp[item.ToUpper()]?.ToString();
+                    if (!string.IsNullOrEmpty(fieldValue))
                     {
-                        v1 = v1.Replace("\"", "\"\"");
-                        if (v1.Contains(",") || v1.Contains("\"") || _StringFields.Contains(item.ToUpper()))
+                        fieldValue = fieldValue.Replace("\"", "\"\"");
+                        if (fieldValue.Contains(",") || fieldValue.Contains("\"") || _StringFields.Contains(item.ToUpper()))
                         {
 
-                            val += '"' + v1 + '"' + ",";
+                            line += '"' + fieldValue + '"' + ",";
 
                         }
                         else
                         {
-                            val += v1 + ",";
+                            line += fieldValue + ",";
                         }
                     }
                     else
                     { 
-                        val += ",";
+                        line += ",";
                     }
                 }
-                ret.Add(val);
+                ret.Add(line);
 
 
 
@@ -261,12 +261,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             if (IsExportHeader)
             {
                 //添加头部
-                string val = "";
+                string line = "";
                 foreach (var item in _KC21Fields)
                 {
-                    val += item + ",";
+                    line += item + ",";
                 }
-                ret.Add(val);
+                ret.Add(line);
             }
 
             for (int i = 0; i < data.Count; i++)
@@ -276,32 +276,32 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 var pp = (IDictionary<string, object>)p;
                 pp[PublicFields.POINT_ORG_CODE] = RenneZa.His.Common.His.his.PointOrgCode;
                 pp[PublicFields.YBCENTERCODE] = RenneZa.His.Common.His.his.YBCenterCode;
-                string val = "";
+                string line = "";
                 foreach (var item in _KC21Fields)
                 {
-                    var v1 = pp[item.ToUpper()]?.ToString();
-                    if (!string.IsNullOrEmpty(v1))
+                    var fieldValue = pp[item.ToUpper()]?.ToString();
+                    if (!string.IsNullOrEmpty(fieldValue))
                     {
                         //换行
-                        v1 = v1.Replace("\r\n", "");
-                        v1 = v1.Replace("\n", "");
-                        if (v1.Contains(",") || v1.Contains("\n") || _StringFields.Contains(item.ToUpper()))
+                        fieldValue = fieldValue.Replace("\r\n", "");
+                        fieldValue = fieldValue.Replace("\n", "");
+                        if (fieldValue.Contains(",") || fieldValue.Contains("\n") || _StringFields.Contains(item.ToUpper()))
                         {
 
-                            val += v1 + ",";
+                            line += fieldValue + ",";
 
                         }
                         else
                         {
-                            val += v1 + ",";
+                            line += fieldValue + ",";
                         }
                     }
                     else
                     {
-                        val += ",";
+                        line += ",";
                     }
                 }
-                ret.Add(val);
+                ret.Add(line);
 
 
 
