@@ -50,16 +50,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // If the code is still empty, for example because the patient has no ID, the
                 // patient code becomes the case number.
                 DocumentInfo.ZhuYuanCode = (string.IsNullOrEmpty(DocumentInfo.ZhuYuanCode) ? model.Info.PatientCode : DocumentInfo.ZhuYuanCode);
-                dynamic result = await PatientCaseInfoApi.GetPatientBedInfo(His.Common.His.his.HospitalCode, this.PatientId);
+                dynamic bedInfo = await PatientCaseInfoApi.GetPatientBedInfo(His.Common.His.his.HospitalCode, this.PatientId);
                 // Stored ward values are never overwritten. Appending "" turns a null bed
                 // description into an empty string.
                 if (string.IsNullOrEmpty(this.DocumentInfo.RuYuanBingFang))
                 {
-                    this.DocumentInfo.RuYuanBingFang = result.BedDescription + "";
+                    this.DocumentInfo.RuYuanBingFang = bedInfo.BedDescription + "";
                 }
                 if (string.IsNullOrEmpty(this.DocumentInfo.ChuYuanBingFang))
                 {
-                    this.DocumentInfo.ChuYuanBingFang = result.BedDescription + "";
+                    this.DocumentInfo.ChuYuanBingFang = bedInfo.BedDescription + "";
                 }
                 WaitMessage = "诊断";
                 await this.ZhenDuanVM.Init(this.PatientId);
@@ -69,11 +69,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 // exactly "1".
                 if ("1".Equals(HisModule.HisParam(this.ModuleId, HisSysParam.SYS_PA_100128)))
                 {
-                    dynamic val = await PatientCaseInfoApi.ListPatientChuYuanChuFang(His.Common.His.his.HospitalCode, model.Info.PatientCode);
+                    dynamic lastOrder = await PatientCaseInfoApi.ListPatientChuYuanChuFang(His.Common.His.his.HospitalCode, model.Info.PatientCode);
                     dynamic lastTime = null;
-                    if (!ReferenceEquals(val, null))
+                    if (!ReferenceEquals(lastOrder, null))
                     {
-                        lastTime = val.LastTime;
+                        lastTime = lastOrder.LastTime;
                     }
                     DateTime lastYiZhuDate;
                     // A null LastTime becomes "", which fails TryParse, so both dates stay
@@ -95,7 +95,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 {
                     try
                     {
-                        List<TRuleResult<IDictionary<string, object>>> list = new List<TRuleResult<IDictionary<string, object>>>();
+                        List<TRuleResult<IDictionary<string, object>>> ruleResults = new List<TRuleResult<IDictionary<string, object>>>();
                         foreach (TRuleValidation add in this.RuleValidations)
                         {
                             IDictionary<string, object> dataRecord = GetValidateData();
@@ -104,25 +104,25 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 dataRecord
                             });
                             // Results at level "question" are dropped and never shown or marked.
-                            list.AddRange(collection.FindAll((TRuleResult<IDictionary<string, object>> a) => a.Context.FieldRule?.CheckLevel != "question"));
+                            ruleResults.AddRange(collection.FindAll((TRuleResult<IDictionary<string, object>> a) => a.Context.FieldRule?.CheckLevel != "question"));
                         }
-                        ValidateList = new List<TRuleResult<IDictionary<string, object>>>(from a in list
+                        ValidateList = new List<TRuleResult<IDictionary<string, object>>>(from a in ruleResults
                                                                                           orderby a.Context.FieldRule?.CheckLevel
                                                                                           select a);
                         IsExpandeValidate = (ValidateList.Count > 0);
                         foreach (TRuleResult<IDictionary<string, object>> item in ValidateList)
                         {
-                            string text = item.Context.FieldRule.FieldPath;
+                            string fieldPath = item.Context.FieldRule.FieldPath;
                             // DocumentInfo is checked first, so a path known to both models is
                             // marked there only. A path known to neither stays in ValidateList
                             // without marking a field.
                             if (this.DocumentInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
                             {
-                                this.DocumentInfo.Validate(item.IsPass, item.Tip, text);
+                                this.DocumentInfo.Validate(item.IsPass, item.Tip, fieldPath);
                             }
                             else if (this.PatientInfo.KeyValues.ContainsKey(item.Context.FieldRule.FieldPath))
                             {
-                                this.PatientInfo.Validate(item.IsPass, item.Tip, text);
+                                this.PatientInfo.Validate(item.IsPass, item.Tip, fieldPath);
                             }
                         }
                         // These handlers are attached only when rules exist and validation got
