@@ -546,9 +546,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 //赋值操作
                 var setItems = new Dictionary<string, string>();
-                foreach (var val in vals)
+                foreach (var pair in vals)
                 {
-                    setItems[val.Key] = val.Value.ToString();
+                    setItems[pair.Key] = pair.Value.ToString();
                 }
                 SetItemsText(new Dictionary<string, Dictionary<string, string>>()
                 {
@@ -599,9 +599,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
 
                 //赋值操作
                 var setItems = new Dictionary<string, string>();
-                foreach (var val in vals)
+                foreach (var pair in vals)
                 {
-                    setItems[val.Key] = val.Value.ToString();
+                    setItems[pair.Key] = pair.Value.ToString();
                 }
                 SetItemsText(new Dictionary<string, Dictionary<string, string>>() { ["wd:runtime"] = setItems });
             }
@@ -646,12 +646,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         {
                             pageCount += section.PageCount;
                         }
-                        var val = vDeItem["wd:sys:type:val"];
-                        if ("sys:page:cnt".Equals(val))
+                        var sysType = vDeItem["wd:sys:type:val"];
+                        if ("sys:page:cnt".Equals(sysType))
                         {
                             vDeItem.Text = pageCount.ToString() ?? "";
                         }
-                        else if ("sys:page:idx".Equals(val))
+                        else if ("sys:page:idx".Equals(sysType))
                         {
                             vDeItem.Text = sectionIndex.ToString() ?? "";
                         }
@@ -875,19 +875,19 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
             // With no items, no request is made and the result is empty.
             if (items.Count() > 0)
             {
-                var list = await GetMacroData(Patient.Id, Document.Id, Patient.HospCode, items);
-                foreach (var m in list)
+                var macros = await GetMacroData(Patient.Id, Document.Id, Patient.HospCode, items);
+                foreach (var m in macros)
                 {
-                    var val = m["wd_sys_value"]?.ToString();
+                    var macroValue = m["wd_sys_value"]?.ToString();
                     // An object-typed value is a JSON array, and its codes are joined with "&$&".
                     // For example, [{"code":"A"},{"code":"B"}] becomes "A&$&B". If parsing fails,
                     // the raw value is kept.
-                    if ("[{'data':'Object'}]".Equals(m["wd_sys_type"].ToString()) && !string.IsNullOrEmpty(val))
+                    if ("[{'data':'Object'}]".Equals(m["wd_sys_type"].ToString()) && !string.IsNullOrEmpty(macroValue))
                     {
                         //对象类型处理
                         try
                         {
-                            var vals = (JArray)JsonConvert.DeserializeObject(val);
+                            var vals = (JArray)JsonConvert.DeserializeObject(macroValue);
                             var jsonData = "";
                             foreach (var v in vals)
                             {
@@ -900,7 +900,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                     jsonData += "&$&" + v.Value<string>("code");
                                 }
                             }
-                            val = jsonData;
+                            macroValue = jsonData;
                         }
                         catch (Exception ex)
                         {
@@ -909,7 +909,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                     // Every "wd_macro_" in the code is removed, so "wd_macro_x" becomes the key
                     // "x". A null or empty value is stored as "".
-                    data[m["wd_sys_code"].ToString().Replace("wd_macro_", "")] = string.IsNullOrEmpty(val) ? "" : val;
+                    data[m["wd_sys_code"].ToString().Replace("wd_macro_", "")] = string.IsNullOrEmpty(macroValue) ? "" : macroValue;
                 }
             }
             return data;
@@ -972,8 +972,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 .Add("user_account", RenneZa.His.Common.His.his.UserAccount)
                 .Add("macro_codes", macro_codes.ToString())
                 .RequestAsync();
-            var list = response.List<Dictionary<string, object>>("DATA");
-            return list;
+            return response.List<Dictionary<string, object>>("DATA");
         }
         #region "打印 相关"
 
@@ -1062,16 +1061,16 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                                 ms.SetLength(0);
                                 ms.Write(byteArray, 0, byteArray.Length);
                                 view.LoadFromStream(ms);
-                                var list = new List<int>();
+                                var pages = new List<int>();
                                 // Every page, from 0 to PageCount - 1, is printed.
                                 for (int i = 0; i < view.PageCount; i++)
                                 {
-                                    list.Add(i);
+                                    pages.Add(i);
                                 }
                                 // The file name comes straight from the document name. Names that
                                 // are invalid in a path fail inside the try block.
                                 var vPDF_FileName = fileRoot + "/" + doc.Name + ".pdf";
-                                view.PrintPDF(vPDF_FileName, 1, list.ToArray());
+                                view.PrintPDF(vPDF_FileName, 1, pages.ToArray());
                             }
                         }
                     }
@@ -1139,12 +1138,12 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     forms[DeType.RefItem] = newData;
                 }
             }
-            var val = RenneZa.His.Common.HisModule.HisParam(EditPatientBLDocFgm.MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100341, "", false);
+            var autoUpdateParam = RenneZa.His.Common.HisModule.HisParam(EditPatientBLDocFgm.MODULE_ID, RenneZa.His.Common.HisSysParam.SYS_PA_100341, "", false);
             if (forms.Count > 0)
             {
                 // A system parameter of "1" applies the update without asking. Otherwise the user
                 // must confirm.
-                if ("1".Equals(val) || RenneZa.His.Common.WdWinUtils.AskYesNo("文档中有部分数据与最新记录不匹配，是否自动更新？", "提示") == MessageBoxResult.Yes)
+                if ("1".Equals(autoUpdateParam) || RenneZa.His.Common.WdWinUtils.AskYesNo("文档中有部分数据与最新记录不匹配，是否自动更新？", "提示") == MessageBoxResult.Yes)
                 {
                     //如果不一致则更新
                     SetItemsText(forms);
