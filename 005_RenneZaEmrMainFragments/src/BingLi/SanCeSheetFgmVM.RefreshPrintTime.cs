@@ -70,21 +70,21 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 
                 
                 var etime = date.AddDays(1).AddSeconds(-1);
-                var list = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
-                if (list.Count == 0)//没数据取消操作
+                var records = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
+                if (records.Count == 0)//没数据取消操作
                 {
                     return;
                 }
                 // Time must be an integer hour or int.Parse throws. The first and last entries are
                 // taken as the day's earliest and latest slots.
-                var firsttimeval = int.Parse(list[0].Time);
+                var firsttimeval = int.Parse(records[0].Time);
 
                 var bftime = date.Date.AddHours(firsttimeval).AddHours(-1 * firstTimeBefore);
                 if (UnitTimesRange.ContainsKey(firsttimeval)) 
                 {
                     bftime = date.Date.AddHours(firsttimeval).AddHours(-1 * UnitTimesRange[firsttimeval][0]);
                 }
-                var lasttimeval = int.Parse(list[list.Count - 1].Time);
+                var lasttimeval = int.Parse(records[records.Count - 1].Time);
                 var aftertime = date.Date.AddHours(lasttimeval).AddHours(lastTimeAfter);
                 if (UnitTimesRange.ContainsKey(lasttimeval))
                 {
@@ -95,20 +95,20 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 if (testDate < bftime) {//上一天
                     date = testDate.Date.AddDays(-1);
                     etime = testDate.Date.AddSeconds(-1);
-                    list = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
+                    records = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
                 }
                 else if (testDate >= aftertime)//下一天
                 {
                     date = testDate.Date.AddDays(1);
                     etime = testDate.Date.AddDays(2).AddSeconds(-1);
-                    list = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
+                    records = await PatientTemperatureSheetApi.ListTest(RenneZa.His.Common.His.his.HospitalCode, data.PatientId.Value, date, etime);
                 }
                 
                 // Windows are half-open [start, end), and the first match wins, so overlapping
                 // windows favour earlier entries.
                 PatientBtModel newData=null;
-                for (int i = 0; i < list.Count; i++) {
-                    var item = list[i];
+                for (int i = 0; i < records.Count; i++) {
+                    var item = records[i];
                     var ttimeval = int.Parse(item.Time);
                     var start= date.Date.AddHours(ttimeval).AddHours(-1 * firstTimeBefore);
                     var end= date.Date.AddHours(ttimeval).AddHours(lastTimeAfter);
@@ -137,25 +137,25 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         IDictionary<string, object> itemKeyValues = newData.KeyValues;
                         // A chart value that is non-empty is kept when the new value is empty or
                         // equal. Any other key takes the new value.
-                        foreach (var val in data.KeyValues) {
-                            if (itemKeyValues.ContainsKey(val.Key))
+                        foreach (var pair in data.KeyValues) {
+                            if (itemKeyValues.ContainsKey(pair.Key))
                             {
-                                if (!string.IsNullOrEmpty(itemKeyValues[val.Key]?.ToString()))
+                                if (!string.IsNullOrEmpty(itemKeyValues[pair.Key]?.ToString()))
                                 {
-                                    if (string.IsNullOrEmpty(val.Value?.ToString())|| Object.Equals( itemKeyValues[val.Key],val.Value)) {
+                                    if (string.IsNullOrEmpty(pair.Value?.ToString())|| Object.Equals( itemKeyValues[pair.Key],pair.Value)) {
                                         continue;
                                     }
                                 }
                             }
-                            keyValues[val.Key] = val.Value; 
+                            keyValues[pair.Key] = pair.Value; 
                         }
                         // Keys only present in the chart are carried over so the saved record
                         // keeps them.
-                        foreach (var val in itemKeyValues)
+                        foreach (var pair in itemKeyValues)
                         {
-                            if (!keyValues.ContainsKey(val.Key))
+                            if (!keyValues.ContainsKey(pair.Key))
                             {
-                                keyValues[val.Key] = val.Value;
+                                keyValues[pair.Key] = pair.Value;
                             }
                         }
 
