@@ -143,12 +143,12 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 
 					var itemlist = (List<IDictionary<string, object>>)data2["itemlist"];
 					int itemNum = 0;
-					IDictionary<string, object> i1 = null;
-					i1 = itemlist?.Find(p => p["item_type"] != null && p["item_type"].ToString() == "0");
-					worksituation["is_drugallergy"] =i1 == null ? "":i1["itemcode"];
-					worksituation["drugallergy_name"]= i1 == null ? "" : i1["itemname"];
-					worksituation["drugallergy_time"]= i1 == null ? "" : i1["itemtime"];
-					if (i1 != null)
+					IDictionary<string, object> drugAllergy = null;
+					drugAllergy = itemlist?.Find(p => p["item_type"] != null && p["item_type"].ToString() == "0");
+					worksituation["is_drugallergy"] =drugAllergy == null ? "":drugAllergy["itemcode"];
+					worksituation["drugallergy_name"]= drugAllergy == null ? "" : drugAllergy["itemname"];
+					worksituation["drugallergy_time"]= drugAllergy == null ? "" : drugAllergy["itemtime"];
+					if (drugAllergy != null)
 					{
 						itemNum++;
 					}
@@ -244,7 +244,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					JObject settleInfo = new JObject();
 					foreach (var key in worksituation.Keys)
 					{
-						object val = worksituation[key];
+						object fieldValue = worksituation[key];
 						if (worksituation[key] != null)
 						{
 							// The match is on the value's text, so any value whose text is 1, 2,
@@ -252,15 +252,15 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 							// ssgk of 2 also goes out empty.
 							if ("in,1,2,3,12,ss_blood_deptis,".Contains(string.Format(",{0},", worksituation[key])))
 							{
-								val = "";
+								fieldValue = "";
 							}
 							else
 							{
-								val = worksituation[key].ToString();
+								fieldValue = worksituation[key].ToString();
 							}
 						}
 						// Null values are sent as JSON null, not as "".
-						settleInfo.Add(key, val == null ? null : JToken.FromObject(val));
+						settleInfo.Add(key, fieldValue == null ? null : JToken.FromObject(fieldValue));
 					}
 					request.MebSettleInfo = settleInfo;
 					var response = client.Execute(request);
@@ -297,19 +297,19 @@ namespace RenneZa.Emr.Main.Fragments.DIP
 					{
 						await DipPatientAutoApi.Update(entity);  //修改成已点DIP
 					}
-					catch (Exception ex1)
+					catch (Exception updateEx)
 					{
 						try
 						{
 							DipBack(qdlsh);
-							failMsg += $"{data.Xm}:{ex1.Message}</br>";
+							failMsg += $"{data.Xm}:{updateEx.Message}</br>";
 							continue;
 						}
-						catch (Exception ex2)
+						catch (Exception backEx)
 						{
 							// If withdrawing also fails, qdlsh is shown and logged so the upload
 							// can be cancelled by hand.
-							var err = $"DIP入组后的请求医疗机构入组信息数据库保存失败，取消发送失败<请手动取消>!!!qdlsh={qdlsh}:{ex1.Message}:{ex2.Message}";
+							var err = $"DIP入组后的请求医疗机构入组信息数据库保存失败，取消发送失败<请手动取消>!!!qdlsh={qdlsh}:{updateEx.Message}:{backEx.Message}";
 
 							WdWinUtils.Alert(err, "");
 							// Logging runs off the UI thread.
