@@ -183,8 +183,8 @@ namespace RenneZa.Emr.Main.ViewModel
                 };
 
                 //根据数据元宏类型决定DeProp.Value取0是否同code一样
-                string val = macroDEItem.SqlScript;
-                if (val.StartsWith(DeValue.MacroFlag) && val.EndsWith(DeValue.MacroFlag))
+                string sqlScript = macroDEItem.SqlScript;
+                if (sqlScript.StartsWith(DeValue.MacroFlag) && sqlScript.EndsWith(DeValue.MacroFlag))
                 {
                     props[DeProp.Value] = macroDEItem.SqlScript;
                 }
