@@ -127,17 +127,17 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         {
             try
             {
-                var list = LocalCachedQuery<CachedDepartment>.New().Query();
+                var departments = LocalCachedQuery<CachedDepartment>.New().Query();
                 // Both maps are rebuilt on every load, so codes removed below come back once their
                 // setting is deleted. Keys are strings so they can be looked up by TypeCode. A
                 // duplicate Id or Code makes ToDictionary throw, and the list is then not loaded.
-                KeShiMap = list.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
+                KeShiMap = departments.ToDictionary(k => (object)k.Id.ToString(), v => (object)v.Name);
                 MedicalTypeMap = HisLocalCacheUtil.HospitalYiBaoDatas().ToDictionary(k => (object)k.Code.ToString(), v => (object)v.Type);
-                var list2 = await ZyAdvancePaymentConfApi.List(His.his.HospitalCode);
+                var confs = await ZyAdvancePaymentConfApi.List(His.his.HospitalCode);
                 // The JSON round trip turns the API result into ZyAdvancePaymentConfModel by
                 // matching property names, so the model can carry the extra TypeName and
                 // TypeCodeName display fields.
-                SettingList = JsonConvert.DeserializeObject<List<ZyAdvancePaymentConfModel>>(JsonConvert.SerializeObject(list2));
+                SettingList = JsonConvert.DeserializeObject<List<ZyAdvancePaymentConfModel>>(JsonConvert.SerializeObject(confs));
                 SettingList.ForEach(s => {
                     // Type 0 means insurance type and any other value means department; Add and
                     // Edit write 0 or 1 to match.
