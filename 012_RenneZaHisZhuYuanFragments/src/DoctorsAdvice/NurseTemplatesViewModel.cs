@@ -66,12 +66,12 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 {
                     // Filters by the chosen scope, the current user's department and the optional
                     // search key.
-                    var list = (await ServiceRequestV2.Get("PG/Nurse/ZyDictNurseCost/QueryListByUseRange")
+                    var templates = (await ServiceRequestV2.Get("PG/Nurse/ZyDictNurseCost/QueryListByUseRange")
                                 .Arg("UseRangeValue", UseRangeValue)
                                 .Arg("DeptInterId", His.Common.His.his.DepartmentId)
                                 .Arg("SearchKey", SearchKey)
                                 .RequestList<ZyDictNurseCostModel>("ZyDictNurseCost"));
-                    NurseTemplateDatas = new ObservableCollection<ZyDictNurseCostModel>(list);
+                    NurseTemplateDatas = new ObservableCollection<ZyDictNurseCostModel>(templates);
                     // Auto-selects the first template, which triggers its detail load. An empty
                     // result leaves the row null and shows the warning.
                     NurseTemplateRow = ((NurseTemplateDatas?.Count > 0) ? NurseTemplateDatas[0] : null);
@@ -100,19 +100,19 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 if (!(NurseTemplateRow == null) && !string.IsNullOrEmpty(NurseTemplateRow.ModelId))
                 {
                     Loading?.Show(null);
-                    var list = (await ServiceRequestV2.Get("PG/Nurse/ZyDictNurseCost/QueryListByModelId").Arg("ModelId", NurseTemplateRow.ModelId).RequestList<ZyDictNurseCostModel>("ZyDictNurseCost"));
-                    if (list?.Count > 0)
+                    var details = (await ServiceRequestV2.Get("PG/Nurse/ZyDictNurseCost/QueryListByModelId").Arg("ModelId", NurseTemplateRow.ModelId).RequestList<ZyDictNurseCostModel>("ZyDictNurseCost"));
+                    if (details?.Count > 0)
                     {
-                        List<ZyDictNurseCostModelExt> list2 = new List<ZyDictNurseCostModelExt>();
-                        foreach (var zyDictNurseCostModel in list)
+                        List<ZyDictNurseCostModelExt> detailExts = new List<ZyDictNurseCostModelExt>();
+                        foreach (var zyDictNurseCostModel in details)
                         {
-                            var item = TransExp<ZyDictNurseCostModel, ZyDictNurseCostModelExt>.Trans(zyDictNurseCostModel);
+                            var detailExt = TransExp<ZyDictNurseCostModel, ZyDictNurseCostModelExt>.Trans(zyDictNurseCostModel);
                             // Every detail starts ticked, so importing without unticking takes the
                             // whole template.
-                            item.IsSelected = true;
-                            list2.Add(item);
+                            detailExt.IsSelected = true;
+                            detailExts.Add(detailExt);
                         }
-                        TemplateDetailDatas = list2;
+                        TemplateDetailDatas = detailExts;
                     }
                 }
             }
@@ -185,22 +185,22 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ImportSelectedRowImport()
         {
-            List<ZyDictNurseCostModelExt> list = (from a in TemplateDetailDatas
+            List<ZyDictNurseCostModelExt> selectedRows = (from a in TemplateDetailDatas
                                                   where a.IsSelected
                                                   select a).ToList();
-            if (list?.Count > 0)
+            if (selectedRows?.Count > 0)
             {
-                List<ZyDictNurseCostModel> list2 = new List<ZyDictNurseCostModel>();
-                foreach (ZyDictNurseCostModelExt zyDictNurseCostModelExt in list)
+                List<ZyDictNurseCostModel> importRows = new List<ZyDictNurseCostModel>();
+                foreach (ZyDictNurseCostModelExt zyDictNurseCostModelExt in selectedRows)
                 {
                     // Each Ext item is passed as its base type. The receiver gets these same
                     // objects, not copies.
-                    list2.Add(zyDictNurseCostModelExt);
+                    importRows.Add(zyDictNurseCostModelExt);
                 }
                 Action<List<ZyDictNurseCostModel>> actionImport = ActionImport;
                 if (actionImport != null)
                 {
-                    actionImport(list2);
+                    actionImport(importRows);
                 }
                 // The dialog closes only when at least one item was ticked. With none ticked it
                 // stays open and shows no message.
@@ -369,10 +369,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                         "护理类"
                     }
                 };
-                List<dynamic> list = HisLocalCacheUtil.DepartmentDatas(false);
+                List<dynamic> departments = HisLocalCacheUtil.DepartmentDatas(false);
                 // DeptId is turned into a string so the keys have the same type as the other
                 // lookup tables. A null cache gives a null dictionary rather than an empty one.
-                ReceiveDeptDatas = list != null ? list.ToDictionary((dynamic k) => k.DeptId.ToString(), (dynamic v) => v.DeptName) : null;
+                ReceiveDeptDatas = departments != null ? departments.ToDictionary((dynamic k) => k.DeptId.ToString(), (dynamic v) => v.DeptName) : null;
                 InitCommand();
             }
             catch
