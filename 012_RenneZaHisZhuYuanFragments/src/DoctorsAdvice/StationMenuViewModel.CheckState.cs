@@ -68,8 +68,8 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			}
 			// A non-numeric value throws here and is swallowed by the catch below, so the menu
 			// item does nothing.
-			int num = int.Parse(obj.ToString());
-			switch (num)
+			int menuCode = int.Parse(obj.ToString());
+			switch (menuCode)
 			{
 			// Only codes 3 and 6 skip the patient check; every other code needs IsOutHospital to
 			// pass.
@@ -83,7 +83,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			case 6:
 				break;
 			}
-			if (num == 1)
+			if (menuCode == 1)
 			{
 				YiZhuAddFareFragment yiZhuAddFareFragment = new YiZhuAddFareFragment(PatientInfo, StationType);
 				yiZhuAddFareFragment.Model.Title = "费用明细服务";
@@ -91,13 +91,13 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 				// cost views below are pushed on this fragment and share its messager.
 				Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(yiZhuAddFareFragment, false));
 			}
-			else if (num == 2)
+			else if (menuCode == 2)
 			{
 				YiZhuFareBackFragment yiZhuFareBackFragment = new YiZhuFareBackFragment(PatientInfo);
 				yiZhuFareBackFragment.Model.Title = "费用退款服务";
 				Fragment.ParentFragment.FragmentStackPush(new FragmentHolder(yiZhuFareBackFragment, false));
 			}
-			else if (num == 3)
+			else if (menuCode == 3)
 			{
 				PatientCostQueryFgm costQueryFragment = new PatientCostQueryFgm();
 				costQueryFragment.Model.ZhuYuanNo = PatientInfo.RegisterId;
@@ -107,7 +107,7 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 					Messager = Fragment.Messager
 				});
 			}
-			else if (num == 4)
+			else if (menuCode == 4)
 			{
 				PatientFareFragment patientFareFragment = new PatientFareFragment(PatientInfo, StationType);
 				Fragment.FragmentStackPush(new FragmentHolder(patientFareFragment, true)
@@ -238,90 +238,90 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 	/// </summary>
 	private bool CheckState(YiZhuOptType optType, PatientYiZhuRec rowData)
 	{
-		string text = "";
+		string allowedStatuses = "";
 		string operationName = "";
 		int status = rowData.Status;
 		string yzThing = rowData.YzThing;
 		switch (optType)
 		{
 		case YiZhuOptType.DoctorDelete:
-			text = "0";
+			allowedStatuses = "0";
 			operationName = "删除";
 			break;
 		case YiZhuOptType.DoctorAbolish:
-			text = "0,1,2,3,9";
+			allowedStatuses = "0,1,2,3,9";
 			operationName = "废除";
 			break;
 		case YiZhuOptType.NurseAbolish:
-			text = "2,9";
+			allowedStatuses = "2,9";
 			operationName = "废除";
 			break;
 		case YiZhuOptType.DoctorStop:
-			text = "2";
+			allowedStatuses = "2";
 			operationName = "停止";
 			break;
 		case YiZhuOptType.NurseStop:
-			text = "5";
+			allowedStatuses = "5";
 			operationName = "停止";
 			break;
 		case YiZhuOptType.DoctorSuspend:
-			text = "2";
+			allowedStatuses = "2";
 			operationName = "暂停";
 			break;
 		case YiZhuOptType.DoctorAuth:
-			text = "0";
+			allowedStatuses = "0";
 			operationName = "审核";
 			break;
 		case YiZhuOptType.DoctorCancle:
-			text = "1";
+			allowedStatuses = "1";
 			operationName = "撤消";
 			break;
 		case YiZhuOptType.NurseCancle:
 		{
-			text = "3";
+			allowedStatuses = "3";
 			DateTime? nextPerformTime = rowData.NextPerformTime;
 			// Nurse cancel always allows status 3. Status 4 is also allowed when the order's
 			// Virtue isn't 1 or it has no next perform time.
 			if (rowData.Virtue != 1 || string.IsNullOrWhiteSpace((!nextPerformTime.HasValue) ? null : new DateTime?(nextPerformTime.GetValueOrDefault()).ToString()))
 			{
-				text += ",4";
+				allowedStatuses += ",4";
 			}
 			operationName = "撤消";
 			break;
 		}
 		case YiZhuOptType.DoctorAbolishBack:
-			text = "2,9";
+			allowedStatuses = "2,9";
 			operationName = "恢复";
 			break;
 		case YiZhuOptType.DoctorStopBack:
-			text = "5";
+			allowedStatuses = "5";
 			operationName = "恢复";
 			break;
 		case YiZhuOptType.NurseStopBack:
-			text = "6";
+			allowedStatuses = "6";
 			operationName = "恢复";
 			break;
 		case YiZhuOptType.DoctorSuspendBack:
-			text = "4";
+			allowedStatuses = "4";
 			operationName = "恢复";
 			break;
 		case YiZhuOptType.NurseCheck:
-			text = "1";
+			allowedStatuses = "1";
 			operationName = "审核";
 			break;
 		case YiZhuOptType.NurseSend:
-			text = "7";
+			allowedStatuses = "7";
 			operationName = "发送";
 			break;
 		case YiZhuOptType.NurseCheckSend:
-			text = "1";
+			allowedStatuses = "1";
 			operationName = "发送";
 			break;
 		}
 		// The allowed statuses are a comma list searched as text, so this works as a membership
 		// test only while statuses are single digits. An operation type with no case above leaves
 		// the list empty, so it always throws here.
-		if (!text.Contains($"{status}"))
+		if (!allowedStatuses.Contains($"{status}"))
 		{
 			throw new System.Exception(string.Format("【{0}】的状态为【{1}】,不能 {2}", yzThing, RenneZa.His.Common.Util.ZhuYuanUtils.YiZhuStateExtDatas[status.ToString()], operationName));
 		}
@@ -408,16 +408,16 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			pARM_ExcuteSql.LogTitle = "医护状态更新";
 			DataSet getData = Post<ApiWrapperBase<DataSet>, PARM_ExcuteSql>(pARM_ExcuteSql, "yz_upd_patient_yz_state").Result.GetData<DataSet>();
 			// -1 stands for no state row; only statuses 0 and 1 trigger a reload.
-			long num = -1L;
+			long state = -1L;
 			if (getData.Tables["State"].Rows.Count > 0)
 			{
-				num = long.Parse(WdStringUtils.StringDefault(getData.Tables["State"].Rows[0]["Status"], "-1"));
+				state = long.Parse(WdStringUtils.StringDefault(getData.Tables["State"].Rows[0]["Status"], "-1"));
 			}
-			if (num == 1)
+			if (state == 1)
 			{
 				ReloadPatientYzInfo();
 			}
-			else if (num == 0)
+			else if (state == 0)
 			{
 				ReloadPatientYzInfo();
 			}
@@ -454,21 +454,21 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		{
 			IsZyBackDrug = RenneZa.His.Common.HisModule.HaveHisParam(base.ModuleId, HisSysParam.SYS_PA_100296, "0");
 		}
-		string text = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100010);
+		string signParam = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100010);
 		SignContractHeader = "患者签约";
-		if (!string.IsNullOrWhiteSpace(text))
+		if (!string.IsNullOrWhiteSpace(signParam))
 		{
 			// When the first ';' part is 签阔 the value needs at least three parts, and the third
 			// becomes the column header. For example "签阔;a;b" sets the header to "b".
-			string[] array = text.Split(';');
-			PA100010Value = text;
-			if ("签阔".Equals(array[0]))
+			string[] signParts = signParam.Split(';');
+			PA100010Value = signParam;
+			if ("签阔".Equals(signParts[0]))
 			{
-				if (array.Length < 3)
+				if (signParts.Length < 3)
 				{
 					throw new System.Exception($"{HisSysParam.SYS_PA_100010}参数配置错误,【签阔,对应表头列值】");
 				}
-				SignContractHeader = array[2];
+				SignContractHeader = signParts[2];
 			}
 		}
 		string mzToZyParam = RenneZa.His.Common.HisModule.HisParam(base.ModuleId, HisSysParam.SYS_PA_100282);
@@ -594,20 +594,20 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 		}
 		// The consult result is forwarded as a Callback message through the content fragment's
 		// messager before the window closes.
-		FragmentWindow val = new FragmentWindow(new StanderdConsultationFragment(2, PatientInfo.RegisterId), Window.GetWindow(Fragment));
-		((StanderdConsultationFragment)val.contentFragment).FragmentChildResult = delegate (int code, dynamic data)
+		FragmentWindow consultWindow = new FragmentWindow(new StanderdConsultationFragment(2, PatientInfo.RegisterId), Window.GetWindow(Fragment));
+		((StanderdConsultationFragment)consultWindow.contentFragment).FragmentChildResult = delegate (int code, dynamic data)
 		{
-			RenneZa.Common.Interfaces.IMessager messager = val.contentFragment.Messager;
+			RenneZa.Common.Interfaces.IMessager messager = consultWindow.contentFragment.Messager;
 			FragmentMessage callbackMessage = new FragmentMessage();
-			callbackMessage.FromFragment = val.contentFragment;
+			callbackMessage.FromFragment = consultWindow.contentFragment;
 			callbackMessage.ToFragment = null;
 			callbackMessage.MsgType = FragmentMessageType.Callback;
 			callbackMessage.MsgData = data;
 			messager.Notify((IFragmentMessage)(object)callbackMessage);
-			val.Close();
+			consultWindow.Close();
 			return 1;
 		};
-		val.ShowDialog();
+		consultWindow.ShowDialog();
 	}
 
 	private void PrintSelectedPatientsYz(object obj)
@@ -700,12 +700,12 @@ public partial class StationMenuViewModel : ListViewModel<ExpandoObject>
 			if (code == 0)
 			{
 				RenneZa.Common.Interfaces.IMessager messager = patientFheWindow.contentFragment.Messager;
-				FragmentMessage val = new FragmentMessage();
-				val.FromFragment = patientFheWindow.contentFragment;
-				val.ToFragment = null;
-				val.MsgType = FragmentMessageType.Callback;
-				val.MsgData = ((WorkStationFragment)Fragment).Model.PatientRow.RegisterId;
-				messager.Notify((IFragmentMessage)(object)val);
+				FragmentMessage callbackMessage = new FragmentMessage();
+				callbackMessage.FromFragment = patientFheWindow.contentFragment;
+				callbackMessage.ToFragment = null;
+				callbackMessage.MsgType = FragmentMessageType.Callback;
+				callbackMessage.MsgData = ((WorkStationFragment)Fragment).Model.PatientRow.RegisterId;
+				messager.Notify((IFragmentMessage)(object)callbackMessage);
 			}
 			patientFheWindow.Close();
 			return 1;
