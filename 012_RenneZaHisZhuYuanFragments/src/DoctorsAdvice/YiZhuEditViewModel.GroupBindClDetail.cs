@@ -17,21 +17,19 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
 		{
 			// The whole binding runs only when HaveHisParam reports system parameter SYS_PA_100164
 			// as set for this module; otherwise the order gets no group fee lines.
-			bool flag = HisModule.HaveHisParam(this.ModuleId, HisSysParam.SYS_PA_100164, "0", "", false);
-			if (flag)
+			if (HisModule.HaveHisParam(this.ModuleId, HisSysParam.SYS_PA_100164, "0", "", false))
 			{
-				Dictionary<string, object> dictionary = new Dictionary<string, object>();
-				dictionary["3001"] = groupId;
+				Dictionary<string, object> queryArgs = new Dictionary<string, object>();
+				queryArgs["3001"] = groupId;
 				// A null cache result becomes an empty list, so a group with no parts adds nothing
 				// and raises nothing.
-				List<object> list = (List<object>)HisLocalCacheUtil.LoadTableData("yzjcsj_df_yyxh_zh", dictionary, "") ?? Enumerable.ToList<object>(new object[0]);
-				foreach (dynamic groupItemSource in list)
+				List<object> groupItems = (List<object>)HisLocalCacheUtil.LoadTableData("yzjcsj_df_yyxh_zh", queryArgs, "") ?? Enumerable.ToList<object>(new object[0]);
+				foreach (dynamic groupItemSource in groupItems)
 				{
 					// Only the first open order whose ItemCode equals the part's ItemCodes text is
 					// used.
 					dynamic dataItem = Enumerable.FirstOrDefault<object>(OpenYiZhuDatas, (object w) => ((dynamic)w).ItemCode == groupItemSource.ItemCodes?.ToString());
-					bool flag2 = dataItem == null;
-					if (flag2)
+					if (dataItem == null)
 					{
 						// With no Messager, a part that is not found is skipped without any
 						// notice.
