@@ -25,10 +25,10 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
             {
                 if (r.Table.Columns.Contains(p.Name))
                 {
-                    object val = r[p.Name];
-                    if (val.GetType() == typeof(DBNull))
-                        val = null;
-                    p.SetValue(t, val, null);//初始化对应的数据
+                    object value = r[p.Name];
+                    if (value.GetType() == typeof(DBNull))
+                        value = null;
+                    p.SetValue(t, value, null);//初始化对应的数据
                 }
             }
             return t;
