@@ -295,14 +295,14 @@ namespace RenneZa.His.ZhuYuan.Fragments
         void OnUploadCost2YBCommand(object obj)
         {
             // Only selected rows whose cost type is an insurance type are taken: their costs go to that insurer.
-            var list = CostList?.FindAll(cost => cost.IsSelected && YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault()));
-            if (list == null || list.Count == 0)
+            var ybCosts = CostList?.FindAll(cost => cost.IsSelected && YBCommUtil.IsYbPatient(cost.MedicalTypeCode.GetValueOrDefault()));
+            if (ybCosts == null || ybCosts.Count == 0)
             {
                 WdWinUtils.Alert("没有选中任何病人", "提示");
                 return;
             }
             List<object> objs = new List<object>();
-            list.ForEach(p =>
+            ybCosts.ForEach(p =>
             {
                 objs.Add(UploadCostToYiBaoRows.Row(BuildYBPatient(p)));
             });
