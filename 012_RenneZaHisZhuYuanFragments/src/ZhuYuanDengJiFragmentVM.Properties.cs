@@ -155,10 +155,10 @@ namespace RenneZa.His.ZhuYuan.Fragments
             {
                 // Surrounding spaces are dropped before the value is stored and checked. A null
                 // input stays null, is stored as null and passes validation.
-                string val = value?.Trim();
+                string idNumber = value?.Trim();
 
-                SetValue(val, nameof(IDNumber));
-                var result = HisUtils.CheckIdentityCardNumber(val);
+                SetValue(idNumber, nameof(IDNumber));
+                var result = HisUtils.CheckIdentityCardNumber(idNumber);
                 // Only a successful check overwrites BirthDay and Sex. A number that fails the
                 // check leaves previously entered values in place.
                 if (result.IsSuccess)
@@ -178,7 +178,7 @@ namespace RenneZa.His.ZhuYuan.Fragments
                 bool valid = !"TODO".Equals(IdNoType)
                     || (IsZiFei == false && result.IsSuccess == true)
                     || result.IsSuccess == true
-                    || string.IsNullOrEmpty(val);
+                    || string.IsNullOrEmpty(idNumber);
                 // The lambda returns the flag computed above, so the card check is not run again
                 // inside it.
                 Validate(() =>
