@@ -160,20 +160,20 @@ namespace RenneZa.Admin.Fragments
             string title = "添加";
             string desc = "";
             var sertView = new TextInputPanel(title, desc, "");
-            sertView.Task = val => SaveValue(row.code, val);
+            sertView.Task = url => SaveValue(row.code, url);
             Fragment.FragmentStackPush(new FragmentHolder(sertView), -1);
         }
-        async Task SaveValue(string hospitalCode, string val)
+        async Task SaveValue(string hospitalCode, string url)
         {
             var osb = NotUsedUrls;
             try
             {
-                osb.Add(val);
+                osb.Add(url);
                 await this.SaveNotUsedUrl(hospitalCode);
             }
             catch (Exception er)
             {
-                osb.Remove(val);
+                osb.Remove(url);
                 WdMessageBox.Alert(er.Message);
             }
         }
