@@ -23,18 +23,18 @@ namespace RenneZa.His.YaoKu.Fragments
             // Only checked lines are rescaled; a null argument is skipped.
             if (arg?.is_checked == true)
             {
-                int val = int.Parse(arg.asr_unit_rate + "");
+                int unitRate = int.Parse(arg.asr_unit_rate + "");
                 // Stores whether the line now uses its smallest unit, then branches on it. Going
                 // to the smallest unit multiplies: rate 10 turns 2.00 into 20.00.
                 if (arg.is_min_unit = string.Equals(arg.sales_unit, arg.min_unit))
                 {
-                    arg.sales_num = string.Format("{0:0.00}", decimal.Parse(arg.sales_num) * val);
-                    arg.stock_num = string.Format("{0:0.00}", decimal.Parse(arg.stock_num) * val);
+                    arg.sales_num = string.Format("{0:0.00}", decimal.Parse(arg.sales_num) * unitRate);
+                    arg.stock_num = string.Format("{0:0.00}", decimal.Parse(arg.stock_num) * unitRate);
                     return;
                 }
                 // Going back to the packaging unit divides: 25 at rate 10 gives 2.50.
-                arg.sales_num = string.Format("{0:0.00}", decimal.Parse(arg.sales_num) / val);
-                arg.stock_num = string.Format("{0:0.00}", decimal.Parse(arg.stock_num) / val);
+                arg.sales_num = string.Format("{0:0.00}", decimal.Parse(arg.sales_num) / unitRate);
+                arg.stock_num = string.Format("{0:0.00}", decimal.Parse(arg.stock_num) / unitRate);
             }
         }
     }
