@@ -59,12 +59,12 @@ namespace RenneZa.DB.SQLite
         {
             cmd.CommandText = sql;
             cmd.Parameters.Clear();
-            object val = cmd.ExecuteScalar();
-            if (val == null || val is DBNull)
+            object value = cmd.ExecuteScalar();
+            if (value == null || value is DBNull)
             {
                 return default(T);
             }
-            return (T)Convert.ChangeType(val, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
+            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         }
 
         /// <summary>
