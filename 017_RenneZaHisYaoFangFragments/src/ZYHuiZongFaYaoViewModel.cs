@@ -1290,10 +1290,10 @@ namespace RenneZa.His.YaoFang.Fragments
                         chufangDetailDatas.Add(tempDetail);
                     }
 
-                    var list = YfSendDrugBindTracingModal.TracingBindingOrRepeat(
+                    var tracingCodes = YfSendDrugBindTracingModal.TracingBindingOrRepeat(
                           patientCode, patientName, chufangDetailDatas, null, true);
-                    if (list.Count > 0)
-                        yfTracingRecordList.AddRange(list);
+                    if (tracingCodes.Count > 0)
+                        yfTracingRecordList.AddRange(tracingCodes);
                 }
 
             // With no codes to bind, dispensing may go on.
