@@ -396,11 +396,11 @@ namespace RenneZa.DocView.Fragments
                         }
                     });
 
-                    var dic2 = new Dictionary<string, Dictionary<string, string>>
+                    var itemsText = new Dictionary<string, Dictionary<string, string>>
                     {
                         { "data", dic }
                     };
-                    this.SetItemsText(dic2);
+                    this.SetItemsText(itemsText);
                     return true;
                 }
             }
@@ -642,20 +642,20 @@ namespace RenneZa.DocView.Fragments
                         try
                         {
                             JArray arr = (JArray)JsonConvert.DeserializeObject(_row);
-                            var val = "";
+                            var joinedValue = "";
                             foreach (var item in arr)
                             {
-                                if (string.IsNullOrEmpty(val))
+                                if (string.IsNullOrEmpty(joinedValue))
                                 {
-                                    val = item.Value<string>("value");
+                                    joinedValue = item.Value<string>("value");
                                 }
                                 else
                                 {
-                                    val = val + "，" + item.Value<string>("value");
+                                    joinedValue = joinedValue + "，" + item.Value<string>("value");
                                 }
                             }
 
-                            _row = val;
+                            _row = joinedValue;
 
                         }
                         catch (Exception e)
