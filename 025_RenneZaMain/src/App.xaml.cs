@@ -107,9 +107,9 @@ namespace RenneZa.Main
                         // This count is passed to InitializeUpdate as exeCount and decides whether
                         // an update asks before killing all instances.
                         sucessCount = collection.Count;
-                        foreach (ManagementObject obj in collection)
+                        foreach (ManagementObject process in collection)
                         {
-                            var keyName = (string)obj["ExecutablePath"];
+                            var keyName = (string)process["ExecutablePath"];
                             // The match is by substring, so paths under this folder count as
                             // "current" and every other match goes to otherPath for slot checks.
                             if (keyName.Contains(exeWeizhi))
@@ -143,25 +143,25 @@ namespace RenneZa.Main
                                 for (int i = 0; i < 10; i++)
                                 {
                                     var setName = String.Format(CacheConstant.VersionRunPath, version, i);
-                                    var val = HisConfiguration.GetConfig(setName, "");
-                                    if (string.IsNullOrEmpty(val))
+                                    var slotPath = HisConfiguration.GetConfig(setName, "");
+                                    if (string.IsNullOrEmpty(slotPath))
                                     {
                                         string copyFilePath = Directory.GetParent(curDiskPath.Replace(version+"\\","").TrimEnd('\\').TrimEnd('/')).FullName;
                                         string copTagetPath = version+"\\";
                                         string copyName = "rennezaBackups";
                                         var sysId = SnowflakeTool.NextId();
-                                        val = Path.Combine(copyFilePath, copTagetPath, copyName + sysId);
+                                        slotPath = Path.Combine(copyFilePath, copTagetPath, copyName + sysId);
                                         // CopyFolder skips subfolders named rennezaBackups, so
                                         // earlier backups are never copied into a new one.
-                                        CopyFolder(curDiskPath, val);
-                                        newExe = Path.Combine(val, SysConstant.HisMain);
-                                        HisConfiguration.SetConfig(setName, val);
+                                        CopyFolder(curDiskPath, slotPath);
+                                        newExe = Path.Combine(slotPath, SysConstant.HisMain);
+                                        HisConfiguration.SetConfig(setName, slotPath);
                                         break;
                                     }
                                     bool isExits = false;
                                     foreach(var p in otherPath)
                                     {
-                                        if (p.Contains(Path.Combine(val, SysConstant.HisMain)))
+                                        if (p.Contains(Path.Combine(slotPath, SysConstant.HisMain)))
                                         {
                                             isExits = true;
                                             break;
@@ -169,7 +169,7 @@ namespace RenneZa.Main
                                     }
                                     if (!isExits)
                                     {
-                                        newExe = Path.Combine(val, SysConstant.HisMain);
+                                        newExe = Path.Combine(slotPath, SysConstant.HisMain);
                                         // A slot whose exe still exists is reused as is; otherwise
                                         // its folder was deleted after use and is copied again.
                                         if (File.Exists(newExe))
@@ -177,7 +177,7 @@ namespace RenneZa.Main
                                             break;
                                         }
                                         //目录运行后被删除后
-                                        CopyFolder(curDiskPath, val);
+                                        CopyFolder(curDiskPath, slotPath);
                                         break;
                                     }
                                 }
@@ -336,7 +336,7 @@ namespace RenneZa.Main
             AboutFragment.AssemblyCompany = assemblyCompany;
             AboutFragment.AssemblyVersion = clientVersion.ToString();
 
-            string apiUrl1 = AppConfig.Config.UpdateUrl;
+            string updateUrl = AppConfig.Config.UpdateUrl;
             string fileName = SysConstant.RennezaUpdate;
             FileInfo fi = new FileInfo(fileName);
             // A file under 10 bytes is treated as missing and downloaded again.
@@ -352,20 +352,20 @@ namespace RenneZa.Main
             }
 
             //CheckUpdate
-            Assembly assembly1 = null;
+            Assembly commonAssembly = null;
             try
             {
                 // If the common library cannot be loaded, the update check and login upload are
                 // silently skipped.
-                assembly1 = Assembly.Load("RenneZa.Common");
+                commonAssembly = Assembly.Load("RenneZa.Common");
             } catch (Exception)
             {
                 return;
             }
-            Type renneZaCommonBase = assembly1.GetType("RenneZa.Common.Base.RenneZaCommonBase");
+            Type renneZaCommonBase = commonAssembly.GetType("RenneZa.Common.Base.RenneZaCommonBase");
             MethodInfo method = renneZaCommonBase.GetMethod("InitializeUpdate", BindingFlags.Static | BindingFlags.Public);
             string timeOut = (string)(renneZaCommonBase.GetField("UpdateCheckTimeOut", BindingFlags.Static | BindingFlags.Public)).GetValue(null);
-            Task<bool> isUpdated = (Task<bool>)method.Invoke(null, new object[] { apiUrl1, assemblyTitle.Title, clientVersion, HisConfiguration.GetConfig(CacheConstant.HospitalCode),timeOut+ SysConstant.HisMain});
+            Task<bool> isUpdated = (Task<bool>)method.Invoke(null, new object[] { updateUrl, assemblyTitle.Title, clientVersion, HisConfiguration.GetConfig(CacheConstant.HospitalCode),timeOut+ SysConstant.HisMain});
             if (await isUpdated)
             {
                 // With several instances running, a confirmed update kills them all. Otherwise the
@@ -409,12 +409,12 @@ namespace RenneZa.Main
 
                     }
                     //如果在线正式 账号上传登陆记录新类
-                    Type loginRecordType = assembly1.GetType("RenneZa.Common.Base.RenneZaOBJ");
+                    Type loginRecordType = commonAssembly.GetType("RenneZa.Common.Base.RenneZaOBJ");
                     object loginRecordOBJ = Activator.CreateInstance(loginRecordType);
                     PropertyInfo serviceUrlPI = loginRecordType.GetProperty("ServiceUrl");
                     if (serviceUrlPI != null)
                     {
-                        serviceUrlPI.SetValue(loginRecordOBJ, new Uri(apiUrl1));
+                        serviceUrlPI.SetValue(loginRecordOBJ, new Uri(updateUrl));
                     }
                     PropertyInfo typePI = loginRecordType.GetProperty("Type");
                     if (typePI != null)
@@ -426,18 +426,18 @@ namespace RenneZa.Main
                     {
                         IsSyncPI.SetValue(loginRecordOBJ, true);
                     }
-                    Type rennezaOBJLogin = assembly1.GetType("RenneZa.Common.Base.RenneZaOBJLogin");
+                    Type rennezaOBJLogin = commonAssembly.GetType("RenneZa.Common.Base.RenneZaOBJLogin");
                     IList loginList = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(rennezaOBJLogin));
                     foreach (dynamic login in previousAccounts)
                     {
                         string path = login.PrevFPPath;
-                        string fileName1 = Path.GetFileName(path);
+                        string prevFileName = Path.GetFileName(path);
                         // Only the file name is checked, relative to the current directory. A
                         // record is skipped when the local file version is at least the account's
                         // ClientVersion. An unparsable version throws into the outer catch.
-                        if (File.Exists(fileName1))
+                        if (File.Exists(prevFileName))
                         {
-                            Version version = Version.Parse(FileVersionInfo.GetVersionInfo(fileName1).FileVersion);
+                            Version version = Version.Parse(FileVersionInfo.GetVersionInfo(prevFileName).FileVersion);
                             if (Version.Parse(login.ClientVersion) <= version)
                             {
                                 continue;
