@@ -199,19 +199,19 @@ namespace RenneZa.His.WeiHu.Dialogs
 			{
 				return new ActionCommand(async delegate
 				{
-					var right_datas2 = (from m in RightExts.FindAll(m => m.IsSelected)
+					var selectedRights = (from m in RightExts.FindAll(m => m.IsSelected)
 					select new { m.RightId }).ToList();
 					bool changed = false;
 					// The selection counts as changed if the counts differ or if any selected id
 					// is missing from the role's rights. For example, with rights {A,B} and
 					// selection {A,C}, the counts match but C is missing, so it is changed.
-					if (right_datas2.Count != RoleRithts.Count)
+					if (selectedRights.Count != RoleRithts.Count)
 					{
 						changed = true;
 					}
 					else
 					{
-						foreach (var item in right_datas2)
+						foreach (var item in selectedRights)
 						{
 							if (!RoleRithts.Contains(item.RightId))
 							{
@@ -225,16 +225,16 @@ namespace RenneZa.His.WeiHu.Dialogs
 						WdWinUtils.Alert(Messager, "\u786e\u8ba4\u7684\u6743\u9650\u9879\u9879\u4e0e\u8be5\u7ec4\u5e76\u6ca1\u6709\u53d1\u751f\u53d8\u5316", IconType.Warning);
 						return;
 					}
-					List<string> list = new List<string>();
-					foreach (var item2 in right_datas2)
+					List<string> rightIds = new List<string>();
+					foreach (var selectedRight in selectedRights)
 					{
-						list.Add(item2.RightId);
+						rightIds.Add(selectedRight.RightId);
 					}
 					try
 					{
 						// The complete set of selected ids is sent, not only the additions or
 						// removals.
-						await ServiceRequestV2.Post("api/his/right/relationRoleAndRight").Json().Add("rightIds", (object)list, false).Add("roleId", (object)RoleData.RoleId, false).RequestAsync("", true, 1);
+						await ServiceRequestV2.Post("api/his/right/relationRoleAndRight").Json().Add("rightIds", (object)rightIds, false).Add("roleId", (object)RoleData.RoleId, false).RequestAsync("", true, 1);
 						// The submitted callback runs before the dialog closes.
 						Fragment.ActionSubmited?.Invoke(this);
 						Fragment.ParentFragment?.FragmentClose(Fragment);
@@ -273,16 +273,16 @@ namespace RenneZa.His.WeiHu.Dialogs
 			try
 			{
 				Loading?.Show();
-				List<BaseRightExt> list = await ServiceRequestV2.Get("api/his/right/getSubordinateRightsByUserId").RequestList<BaseRightExt>("usePower");
+				List<BaseRightExt> rights = await ServiceRequestV2.Get("api/his/right/getSubordinateRightsByUserId").RequestList<BaseRightExt>("usePower");
 				// The finally block still hides the loading indicator after this early return.
-				if (list == null)
+				if (rights == null)
 				{
 					WdWinUtils.Alert(Messager, "获取权限列表失败", IconType.Error);
 					return;
 				}
 				// Rights the role already holds start out checked. RoleRithts must be set before
 				// InitData runs.
-				foreach (BaseRightExt item in list)
+				foreach (BaseRightExt item in rights)
 				{
 					if (RoleRithts.Contains(item.RightId))
 					{
@@ -291,7 +291,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 				}
 				// IsInited is set only after RightExts is assigned, so FilterDatas never reads an
 				// unloaded list.
-				RightExts = list;
+				RightExts = rights;
 				IsInited = true;
 				FilterDatas();
 			}
@@ -333,7 +333,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 			}
 			string searchKey = SearchKey;
 			List<BaseRightExt> rightExts = RightExts;
-			ObservableCollection<BaseRightExt> val = new ObservableCollection<BaseRightExt>();
+			ObservableCollection<BaseRightExt> filteredRights = new ObservableCollection<BaseRightExt>();
 			if (!string.IsNullOrEmpty(searchKey))
 			{
 				foreach (BaseRightExt item in rightExts)
@@ -344,7 +344,7 @@ namespace RenneZa.His.WeiHu.Dialogs
 					// by name.
 					if (item.Name.Contains(searchKey) || (!string.IsNullOrEmpty(item.PyCode) && item.PyCode.Contains(searchKey.ToLower())))
 					{
-						val.Add(item);
+						filteredRights.Add(item);
 					}
 				}
 			}
@@ -352,9 +352,9 @@ namespace RenneZa.His.WeiHu.Dialogs
 			{
 				// A new collection is built on every filter, but it holds the same item objects,
 				// so checkbox state survives changes to the search key.
-				val = new ObservableCollection<BaseRightExt>(rightExts);
+				filteredRights = new ObservableCollection<BaseRightExt>(rightExts);
 			}
-			BaseRightDatas = val;
+			BaseRightDatas = filteredRights;
 		}
 	}
 }
