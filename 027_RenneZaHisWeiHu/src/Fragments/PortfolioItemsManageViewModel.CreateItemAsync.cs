@@ -13,12 +13,12 @@ namespace RenneZa.His.WeiHu.Fragments
 {
     public partial class PortfolioItemsManageViewModel : ListViewModel<System.Dynamic.ExpandoObject>
     {
-        private async Task CreateItemAsync(string val)
+        private async Task CreateItemAsync(string quantityText)
         {
             try
             {
                 // Empty or non-numeric input falls back to a quantity of one.
-                if (!int.TryParse(val, out int n))
+                if (!int.TryParse(quantityText, out int n))
                     n = 1;
                 var packageItemId = PackageItemRow.Rkey;
 
