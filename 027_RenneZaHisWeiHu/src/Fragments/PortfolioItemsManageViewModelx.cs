@@ -329,7 +329,7 @@ namespace RenneZa.His.WeiHu.Fragments
             try
             {
                 // The request fields come from the selected PackageItemRow.
-                var item = PackageItemRow;
+                var packageRow = PackageItemRow;
                 var proxy = AppApiProxies.Get<HisProxy>();
                 var cookie = proxy.Cache.Get("Access-Cookie");
                 // Authenticated calls send the cached Access-Cookie as "BearerCookies <cookie>"
@@ -337,11 +337,11 @@ namespace RenneZa.His.WeiHu.Fragments
                 var heards = $"BearerCookies {cookie}";
                 dynamic chargeList = await proxy.Post("GyPackageDl/GetMaterialList", new
                 {
-                    ItemClass = item.ChargeClass,
-                    PackNum = item.Code,
-                    PackKey = item.Rkey,
-                    DeptCode = item.ExecDept,
-                    Id = item.HospitalCode
+                    ItemClass = packageRow.ChargeClass,
+                    PackNum = packageRow.Code,
+                    PackKey = packageRow.Rkey,
+                    DeptCode = packageRow.ExecDept,
+                    Id = packageRow.HospitalCode
                 }, "Xxjk/JyBmSb/", heards);
 
                 // Any status other than 200 leaves ItemDetailDatas unchanged.
@@ -437,11 +437,11 @@ namespace RenneZa.His.WeiHu.Fragments
         /// <summary>
         /// 保存套餐项目明细
         /// </summary>
-        /// <param name="val"></param>
-        private async Task SaveItemDetail(string val)
+        /// <param name="quantityText"></param>
+        private async Task SaveItemDetail(string quantityText)
         {
 
-            if (string.IsNullOrEmpty(val))
+            if (string.IsNullOrEmpty(quantityText))
             {
                 Messager?.Send("请输入添加套餐项目的数量!", IconType.Warning);
                 return;
@@ -451,7 +451,7 @@ namespace RenneZa.His.WeiHu.Fragments
             {
                 // int.Parse rejects text and values outside the int range, e.g. "abc" or
                 // "3000000000". Zero and negative numbers pass and are sent as entered.
-                count = int.Parse(val);
+                count = int.Parse(quantityText);
             }
             catch (Exception)
             {
@@ -806,11 +806,11 @@ namespace RenneZa.His.WeiHu.Fragments
                 //套餐绑定材料信息的保存
                 try
                 {
-                    List<TL_LIS_ItemVm> list = data as List<TL_LIS_ItemVm>;
+                    List<TL_LIS_ItemVm> materials = data as List<TL_LIS_ItemVm>;
 
                     // Each material is posted in turn, and the bound list is reloaded once after
                     // all posts finish.
-                    foreach (var d in list)
+                    foreach (var d in materials)
                     {
                         Loading?.Show("正在保存项目明细......");
                         //添加到数据库
