@@ -78,10 +78,10 @@ namespace RenneZa.His.WeiHu.Fragments
                    .RequestAsync("", true);
 
                 this.PageTotal = res.One<int>("total");
-                var list = res.List<WdZhenLiao>("list");
+                var zhenLiaos = res.List<WdZhenLiao>("list");
                
-                this.ZhenLiaoDatas = new ObservableCollection<WdZhenLiao>(list);
-                if (list?.Count > 0)
+                this.ZhenLiaoDatas = new ObservableCollection<WdZhenLiao>(zhenLiaos);
+                if (zhenLiaos?.Count > 0)
                 {
                     if (string.IsNullOrEmpty(code))
                     {
@@ -159,7 +159,7 @@ namespace RenneZa.His.WeiHu.Fragments
 
                     // 开始循环生产数据
                     var itemMatches = new Dictionary<string, object>();
-                    var list = new List<string>();
+                    var itemCodes = new List<string>();
                     // LastRowNum is the zero-based index of the last row, so this bound includes
                     // that row. Starting at 1 skips the header. Missing rows and blank codes are
                     // skipped, but duplicate codes are all sent.
@@ -170,10 +170,10 @@ namespace RenneZa.His.WeiHu.Fragments
                         
                         if (!string.IsNullOrEmpty(itemCode))
                         {
-                            list.Add(itemCode);
+                            itemCodes.Add(itemCode);
                         }
                     }
-                    itemMatches.Add("ztyzj_His", list);
+                    itemMatches.Add("ztyzj_His", itemCodes);
                     itemMatches.Add("CoreType", Common.His.his.CoreType);
                     itemMatches.Add("Author", matchedAuthor);
                     
@@ -188,9 +188,9 @@ namespace RenneZa.His.WeiHu.Fragments
                     if (arrM.Count > 0)
                     {
                         msg.AppendLine("以下项目编码是医保中不存在的，请留意查看：");
-                        foreach (var val in arrM)
+                        foreach (var missingCode in arrM)
                         {
-                            msg.AppendLine(val);
+                            msg.AppendLine(missingCode);
                         }
                     }
                     if (msg.Length == 0)
