@@ -105,8 +105,8 @@ namespace BribeFen.TDataWork.Worker
             {
                 if (data is double)
                 {
-                    var val = (double)data;
-                    data = val;
+                    var doubleVal = (double)data;
+                    data = doubleVal;
                 }
                 else if (data is bool)
                 {
@@ -135,8 +135,8 @@ namespace BribeFen.TDataWork.Worker
             {
                 if (data is long)
                 {
-                    var val = (long)data;
-                    data = val;
+                    var longVal = (long)data;
+                    data = longVal;
                 }
                 else if (data is bool)
                 {
@@ -151,9 +151,9 @@ namespace BribeFen.TDataWork.Worker
                 {
                     data = 0;
                 }
-                else if (Int64.TryParse(data != null ? data.ToString() : null, out var val))
+                else if (Int64.TryParse(data != null ? data.ToString() : null, out var longVal))
                 {
-                    data = val;
+                    data = longVal;
                 }
             }
             else if ("date".Equals(TargetDataType))
