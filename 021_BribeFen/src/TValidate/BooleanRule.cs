@@ -39,14 +39,14 @@ namespace BribeFen.TValidate
 
             // Parses the value's text, so true, "True" and "false" all work. A missing or
             // unparsable value fails the rule with null data.
-            var isParsed = bool.TryParse(fieldValue?.ToString(), out var val);
+            var isParsed = bool.TryParse(fieldValue?.ToString(), out var parsedValue);
             if (!hasField || !isParsed)
             {
                 return TRuleResult<T>.New(this, context, null, false);
             }
 
-            var isEqual = val == this.Value;
-            return TRuleResult<T>.New(this, context, val, isEqual);
+            var isEqual = parsedValue == this.Value;
+            return TRuleResult<T>.New(this, context, parsedValue, isEqual);
         }
 
         public static BooleanRule Create(BribeFen.TValidate.TRuleValidation context, string ruleCode, string fieldType, string json)
