@@ -13,7 +13,7 @@ namespace BribeFen.TValidate {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override TRuleResult<T> Run<T>(TRuleContext<T> context) {
-            bool val = false;
+            bool isPass = false;
             for (int i = 0; i < Rules.Count; i++) {
                 var rule = Rules[i];
                 bool pass;
@@ -25,23 +25,23 @@ namespace BribeFen.TValidate {
                     pass = rule.Run(context).IsPass;
                 }
                 if (i == 0) {
-                    val = pass;
+                    isPass = pass;
                     continue;
                 }
                 // Once the running value is true, the first "or" child ends evaluation, so later
                 // "and" children are never checked: true, or false, and false gives true.
-                if (val && "or".Equals(rule.Condition)) {
+                if (isPass && "or".Equals(rule.Condition)) {
                     break;
                 }
                 // A Condition other than "or" or "and" leaves the running value unchanged. An
                 // empty Rules list gives false.
                 if ("or".Equals(rule.Condition)) {
-                    val |= pass;
+                    isPass |= pass;
                 } else if ("and".Equals(rule.Condition)) {
-                    val &= pass;
+                    isPass &= pass;
                 }
             }
-            return TRuleResult<T>.New(this, context, null, val);
+            return TRuleResult<T>.New(this, context, null, isPass);
         }
 
 
@@ -63,14 +63,13 @@ namespace BribeFen.TValidate {
                 }
             }
 
-            var r = new ConditionRule {
+            return new ConditionRule {
                 Condition = jobj.Value<string>("condition"),
                 RuleObject = rule,
                 RuleType = ruleType,
                 Rules = rules,
                 Tip = jobj.Value<string>("tip")
             };
-            return r;
         }
 
 
