@@ -14,7 +14,7 @@ namespace BribeFen.TValidate {
             } else {
                 // A non-bool value passes only if its text parses as true. Parsing ignores case
                 // and surrounding spaces, and null or any other text fails.
-                pass = bool.TryParse(Value?.ToString(), out var val) && val;
+                pass = bool.TryParse(Value?.ToString(), out var parsed) && parsed;
             }
             return TRuleResult<T>.New(this, context, Value, pass);
         }
