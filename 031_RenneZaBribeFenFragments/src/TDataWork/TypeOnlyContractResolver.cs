@@ -31,11 +31,11 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 {
                     if (ca.AttributeType == typeof(JsonPropertyAttribute))
                     {
-                        foreach (System.Reflection.CustomAttributeTypedArgument item2 in ca.ConstructorArguments)
+                        foreach (System.Reflection.CustomAttributeTypedArgument argument in ca.ConstructorArguments)
                         {
                             // Only names given as constructor arguments count; a bare
                             // [JsonProperty], or one named through a named argument, adds nothing.
-                            if (item2.Value != null) includeProps.Add(item2.Value.ToString());
+                            if (argument.Value != null) includeProps.Add(argument.Value.ToString());
                         }
                     }
                 }
