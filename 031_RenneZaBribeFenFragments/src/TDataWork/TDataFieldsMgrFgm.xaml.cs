@@ -197,9 +197,9 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             {// 搜索指定字段
                 // Searching a specific property needs an exact, case-sensitive match of its string
                 // form. An empty key matches fields where that value is null or empty.
-                var val = df.GetValue(SearchField.Code)?.ToString() ?? "";
+                var fieldText = df.GetValue(SearchField.Code)?.ToString() ?? "";
                 var filter = DataFieldKey ?? "";
-                return val.Equals(filter);
+                return fieldText.Equals(filter);
             }
         }
 
@@ -263,13 +263,13 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
             TDataClipboardUtil.CopyData(TDataClipboardUtil.Key.DataFields, DataFields);
         }
 
-        private void OnPasteCommand(object obj)
+        private void OnPasteCommand(object mode)
         {
             try
             {
                 // The command parameter picks the mode: "Text" builds fields from clipboard text,
                 // "Insert" inserts clipboard fields, and anything else replaces the list.
-                if ("Text".Equals(obj))
+                if ("Text".Equals(mode))
                 {
                     var txt = System.Windows.Clipboard.GetText();
                     if (string.IsNullOrEmpty(txt))
@@ -320,7 +320,7 @@ namespace RenneZa.BribeFen.Fragments.TDataWork
                 // Serializing the clipboard object and reading it back gives typed TDataField
                 // instances, using the settings from TypeOnlyContractResolver<TDataField>.
                 var list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<TDataField>>(JsonConvert.SerializeObject(dyn, TypeOnlyContractResolver<TDataField>.Settings()));
-                if ("Insert".Equals(obj))
+                if ("Insert".Equals(mode))
                 {
                     var index = DataFieldList.Count;
                     // New fields go right after the selected field, or at the end when nothing is
