@@ -252,12 +252,12 @@ namespace RenneZa.ThirdParty.Interface.ZhuanZhen
                 var deptArr = new List<object>();
                 foreach (var key in deptCodes.Split(';'))
                 {
-                    var val = DeptDatas[key]?.ToString();
-                    if (string.IsNullOrEmpty(val)) throw new Exception("获取会诊科室数据异常");
-                    dynamic vm = new ExpandoObject();
-                    vm.key = key;
-                    vm.val = val;
-                    deptArr.Add(vm);
+                    var deptName = DeptDatas[key]?.ToString();
+                    if (string.IsNullOrEmpty(deptName)) throw new Exception("获取会诊科室数据异常");
+                    dynamic dept = new ExpandoObject();
+                    dept.key = key;
+                    dept.val = deptName;
+                    deptArr.Add(dept);
                 }
 
                 var patientInfo = this.PatientInfo;
