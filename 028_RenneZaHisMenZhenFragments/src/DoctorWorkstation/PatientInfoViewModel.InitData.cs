@@ -284,12 +284,12 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 return;
             }
             // A null unit has already returned. Only an empty or blank unit is treated as years.
-            string trmpNld = string.IsNullOrWhiteSpace(SelNldwValue) ? "岁" : SelNldwValue;  //年龄单位
-            if (string.Equals(trmpNld, "岁"))
+            string ageUnit = string.IsNullOrWhiteSpace(SelNldwValue) ? "岁" : SelNldwValue;  //年龄单位
+            if (string.Equals(ageUnit, "岁"))
             {
                 Csrq = HisUtils.GetBirth(SickAge, "", "");
             }
-            else if (string.Equals(trmpNld, "月"))
+            else if (string.Equals(ageUnit, "月"))
             {
                 Csrq = HisUtils.GetBirth("", SickAge, "");
             }
@@ -297,27 +297,27 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
             {
                 Csrq = HisUtils.GetBirth("", "", SickAge);
             }
-            string tmpAge2 = SickAge;
-            if (!string.Equals(trmpNld, "岁"))
+            string matchAge = SickAge;
+            if (!string.Equals(ageUnit, "岁"))
             {
                 // Month and day ages are matched as age 0, so an infant falls into the range that
                 // starts at 0.
-                tmpAge2 = "0";
+                matchAge = "0";
             }
             //年龄计算职业
             try
             {
-                string age2 = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100264, "", false);
-                if (!string.IsNullOrWhiteSpace(age2))
+                string ageRanges = HisModule.HisParam(ModuleId, HisSysParam.SYS_PA_100264, "", false);
+                if (!string.IsNullOrWhiteSpace(ageRanges))
                 {
-                    string[] arr = age2.Split(new[] { "@" }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string item in arr)
+                    string[] entries = ageRanges.Split(new[] { "@" }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (string entry in entries)
                     {
-                        string[] trmpArr01 = item.Split(new[] { "$" }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] trmpArr02 = trmpArr01[0].Split(new[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
-                        if (NumberUtil.ToDouble(trmpArr02[0], 0d) <= NumberUtil.ToDouble(tmpAge2, 0d) && NumberUtil.ToDouble(tmpAge2, 0d) <= NumberUtil.ToDouble(trmpArr02[1], 0d))
+                        string[] entryParts = entry.Split(new[] { "$" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] bounds = entryParts[0].Split(new[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
+                        if (NumberUtil.ToDouble(bounds[0], 0d) <= NumberUtil.ToDouble(matchAge, 0d) && NumberUtil.ToDouble(matchAge, 0d) <= NumberUtil.ToDouble(bounds[1], 0d))
                         {
-                            SelZhiYeIndex = ZhiYeDict.ToList().FindIndex(param => string.Equals(param.Key, trmpArr01[1]));
+                            SelZhiYeIndex = ZhiYeDict.ToList().FindIndex(param => string.Equals(param.Key, entryParts[1]));
                         }
                     }
                 }
