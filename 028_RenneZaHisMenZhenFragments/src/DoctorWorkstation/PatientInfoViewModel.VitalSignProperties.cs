@@ -126,15 +126,15 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // above reports on it.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    float val;
+                    float pressure;
                     // float.TryParse uses the current culture. Text that does not parse, such as
                     // "abc", is reported as an invalid entry before any range check.
-                    if (!float.TryParse(value, out val))
+                    if (!float.TryParse(value, out pressure))
                     {
                         Validate(() => false, "录入血压不正确", "XueYaDi");
 
                     }
-                    else if (val < 10 || val > 300)
+                    else if (pressure < 10 || pressure > 300)
                     {
                         // Both bounds are inclusive: 10 and 300 pass, while 9.9 and 300.5 fail.
                         Validate(() => false, "血压录入应该在10~300范围内", "XueYaDi");
@@ -166,13 +166,13 @@ namespace RenneZa.His.MenZhen.Fragments.DoctorWorkstation
                 // this field.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    float val;
-                    if (!float.TryParse(value, out val))
+                    float pressure;
+                    if (!float.TryParse(value, out pressure))
                     {
                         Validate(() => false, "录入血压不正确", "XueYaGao");
 
                     }
-                    else if (val < 10 || val > 300)
+                    else if (pressure < 10 || pressure > 300)
                     {
                         Validate(() => false, "血压录入应该在10~300范围内", "XueYaGao");
                     }
