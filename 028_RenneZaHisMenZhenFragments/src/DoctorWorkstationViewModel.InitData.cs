@@ -225,13 +225,13 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 改变前判断
         /// </summary>
-        /// <param name="val"></param>
+        /// <param name="tabIndex"></param>
         /// <returns></returns>
-        private bool MainTabIndexChangeBefore(int val)
+        private bool MainTabIndexChangeBefore(int tabIndex)
         {
-            // Leaving with val 0 is allowed at once when there are no orders or none has UnSubmit
+            // Leaving with tabIndex 0 is allowed at once when there are no orders or none has UnSubmit
             // status. Otherwise the doctor is asked to confirm.
-            if (val == 0)
+            if (tabIndex == 0)
             {
                 List<MzYzRecViewModel> yzLst = Fragment.GetAllYiZhuData();
                 if (yzLst == null || yzLst.Count() == 0)
@@ -239,8 +239,8 @@ namespace RenneZa.His.MenZhen.Fragments
                     return true;
                 }
                 //查询未提交的数据
-                var yzLst2 = yzLst.Where(p => p.Status == MzYzSaveStatus.UnSubmit).ToList();
-                if (yzLst2 == null || yzLst2.Count == 0)
+                var unsubmittedYz = yzLst.Where(p => p.Status == MzYzSaveStatus.UnSubmit).ToList();
+                if (unsubmittedYz == null || unsubmittedYz.Count == 0)
                 {
                     return true;
                 }
@@ -249,9 +249,9 @@ namespace RenneZa.His.MenZhen.Fragments
                     return false;
                 }
             }
-            else if (val == 1)
+            else if (tabIndex == 1)
             {
-                // For val 1 the answer comes entirely from the record-written check.
+                // For tabIndex 1 the answer comes entirely from the record-written check.
                 return Fragment.CheckBingLiWrighted();
 
             }
@@ -264,8 +264,8 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// 选项改变
         /// </summary>
-        /// <param name="val"></param>
-        private async void MainTabIndexChange(int val)
+        /// <param name="tabIndex"></param>
+        private async void MainTabIndexChange(int tabIndex)
         {
         }
 
@@ -342,9 +342,7 @@ namespace RenneZa.His.MenZhen.Fragments
             };
             string url = HisConfiguration.GetConfig(MzSystemCode.HisCloudApiAddr)
                     + WebApiRouter.MZAPI_DOC_GetPatientList;
-            var resJwt = await this.PostApiRequest(url, body);
-
-            return resJwt;
+            return await this.PostApiRequest(url, body);
         }
 
         /// <summary>
@@ -517,8 +515,8 @@ namespace RenneZa.His.MenZhen.Fragments
         /// 数据选项改变
         /// </summary>
         /// <param name="dgvType">数据选项卡类型</param>
-        /// <param name="val">数据</param>
-        private async void DtgSelectionChange(int dgvType, dynamic val)
+        /// <param name="selectedItem">数据</param>
+        private async void DtgSelectionChange(int dgvType, dynamic selectedItem)
         {
             // Choosing the tab that is already active does nothing. Types outside the three enum
             // cases are ignored.
@@ -527,16 +525,16 @@ namespace RenneZa.His.MenZhen.Fragments
             switch (dgvType)
             {
                 case PatientTabIndexEnum.hz:
-                    PatientTabIndex = 0;
-                    this.SelectedHouZhenItem = val;
+                    PatientTabIndex = PatientTabIndexEnum.hz;
+                    this.SelectedHouZhenItem = selectedItem;
                     return;
                 case PatientTabIndexEnum.jz:
-                    PatientTabIndex = 1;
-                    this.SelectedJiuZhenItem = val;
+                    PatientTabIndex = PatientTabIndexEnum.jz;
+                    this.SelectedJiuZhenItem = selectedItem;
                     return;
                 case PatientTabIndexEnum.jsjz:
-                    PatientTabIndex = 2;
-                    this.SelectedJieSuJiuZhenItem = val;
+                    PatientTabIndex = PatientTabIndexEnum.jsjz;
+                    this.SelectedJieSuJiuZhenItem = selectedItem;
                     return;
             }
         }
