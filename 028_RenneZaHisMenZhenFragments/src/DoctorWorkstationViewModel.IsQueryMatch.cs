@@ -10,11 +10,11 @@ namespace RenneZa.His.MenZhen.Fragments
 {
 	public partial class DoctorWorkstationViewModel : ListViewModel<object>
 	{
-		private bool IsQueryMatch(dynamic t)
+		private bool IsQueryMatch(dynamic patientRow)
 		{
 			// Matching is case-sensitive; the upper-cased pinyin check lets an upper-case query
 			// match pinyin stored in lower case.
-			return t["患者姓名"].ToString().Contains(QueryKey) || t["就诊号码"].ToString().Contains(QueryKey) || t["拼音"].ToString().Contains(QueryKey) || t["拼音"].ToString().ToUpper().Contains(QueryKey);
+			return patientRow["患者姓名"].ToString().Contains(QueryKey) || patientRow["就诊号码"].ToString().Contains(QueryKey) || patientRow["拼音"].ToString().Contains(QueryKey) || patientRow["拼音"].ToString().ToUpper().Contains(QueryKey);
 		}
 
 #if false // another version's ApplyQuery: nothing calls it; it names RunQueryText, which no part has
