@@ -95,17 +95,17 @@ namespace RenneZa.His.MenZhen.Fragments
             var win = new SearchPatientPanel(this);
             win.ActionFragmentClosed = async (res) =>
             {
-                dynamic val = res;
+                dynamic result = res;
                 // Only a result flagged __isLoadData acts. jzConft "1" loads the visit, while "2"
                 // only switches to tab 1.
-                if (val.__isLoadData)
+                if (result.__isLoadData)
                 {
-                    string index = val.jzConft;
+                    string index = result.jzConft;
                     if (index == "1")
                     {
-                        SelectedJiuZhenItem = val;
+                        SelectedJiuZhenItem = result;
                         Fragment.FragmentStackClear(0);
-                        await LoadJiuZhenPatient(val);
+                        await LoadJiuZhenPatient(result);
                     }
                     else if (index == "2")
                     {
@@ -151,17 +151,17 @@ namespace RenneZa.His.MenZhen.Fragments
 
         }
 
-        private async void AddPatientResult(object val, bool isAdd)
+        private async void AddPatientResult(object patient, bool isAdd)
         {
             if (!isAdd)
             {
                 Refresh();
                 return;
             }
-            SelectedJiuZhenItem = val;
+            SelectedJiuZhenItem = patient;
             Fragment.FragmentStackClear(0);
 
-            await LoadJiuZhenPatient(val);
+            await LoadJiuZhenPatient(patient);
 
             // On tab 7 the new patient is also handed to the consultation view, which switches to
             // its index 1.
@@ -195,13 +195,13 @@ namespace RenneZa.His.MenZhen.Fragments
             return _params;
         }
 
-        private async Task LoadJiuZhenPatient(dynamic val)
+        private async Task LoadJiuZhenPatient(dynamic patient)
         {
             try
             {
-                if (val != null)
+                if (patient != null)
                 {
-                    var jzInfo = (MzJzRec)val;
+                    var jzInfo = (MzJzRec)patient;
                     // The same load call is made in getHouZhenStatus. Ids go as strings, and the
                     // whole response object is read dynamically for orders, diagnosis and vital
                     // signs.
@@ -217,9 +217,9 @@ namespace RenneZa.His.MenZhen.Fragments
                     }
                     // Appending "" turns a missing field into a string before it is deserialized.
                     // Orders and diagnoses use separate converters.
-                    var d = JsonConvert.DeserializeObject<List<MzYzRecViewModel>>(content + "", new ModelConverter<MzYzRecViewModel>());
+                    var yzRecs = JsonConvert.DeserializeObject<List<MzYzRecViewModel>>(content + "", new ModelConverter<MzYzRecViewModel>());
                     var digList = JsonConvert.DeserializeObject<List<MzDiagRecord>>(response.diagnosis + "", new ModelConverter<MzDiagRecord>());
-                    Fragment.ShouJu.Init(d, jzInfo);
+                    Fragment.ShouJu.Init(yzRecs, jzInfo);
 
                     Fragment.ShouJu.JiuZhenPatientInfo.DoctorAdvice = Fragment.ShouJu;
                     Fragment.ShouJu.digRecordVM.TheLstData = digList;
@@ -268,7 +268,7 @@ namespace RenneZa.His.MenZhen.Fragments
 
                     // The tab moves to index 2 only when the visit already has at least one order.
                     // SelMainTabControlIndex is set to 1 in either case.
-                    if (d.Count > 0)
+                    if (yzRecs.Count > 0)
                     {
                         Fragment.MainTabControlIndex = 2;
 
@@ -355,11 +355,11 @@ namespace RenneZa.His.MenZhen.Fragments
             var content = response.content;
             if (!"0".Equals(code))
             {
-                var d = JsonConvert.DeserializeAnonymousType(content + "", new { temperature = "0", weight = "0" });
-                if (d != null)
+                var vitals = JsonConvert.DeserializeAnonymousType(content + "", new { temperature = "0", weight = "0" });
+                if (vitals != null)
                 {
-                    if (d.temperature != "0") return false;
-                    if (d.weight != "0") return false;
+                    if (vitals.temperature != "0") return false;
+                    if (vitals.weight != "0") return false;
                 }
             }
             return true;
