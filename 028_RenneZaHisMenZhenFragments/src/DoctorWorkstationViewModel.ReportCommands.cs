@@ -68,9 +68,9 @@ namespace RenneZa.His.MenZhen.Fragments
         /// <summary>
         /// Reporting is allowed only when the argument's Value equals the selected SelZhenShiValue.
         /// </summary>
-        bool CanReport(dynamic a)
+        bool CanReport(dynamic zhenShiItem)
         {
-            return SelZhenShiValue.Equals(a.Value);
+            return SelZhenShiValue.Equals(zhenShiItem.Value);
         }
         /// <summary>
         /// A false flag leaves the calling display as it is.
