@@ -104,11 +104,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 ChangeSettlementPage((object)parameter);
                 return;
             }
-            // Text must be "patientCode,patientId". Without a comma, res[1] throws, and
+            // Text must be "patientCode,patientId". Without a comma, parts[1] throws, and
             // in this async void handler that exception is not caught here.
-            var  res = parameter.Split(',');
-            string patientCode = res[0];
-            string patientId = res[1];
+            var  parts = parameter.Split(',');
+            string patientCode = parts[0];
+            string patientId = parts[1];
             GetJieSuanPatientList(patientCode, 1);
         }
 
@@ -179,7 +179,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 // Earlier TianJia rows for this item are removed first, so entering the rule again
                 // replaces them instead of adding duplicates. ToList copies the matches so
                 // FareList can be changed inside ForEach.
-                FareList.Where(jj => jj.ItemId == itemId && jj.ItemFlag == YbItemFlag.TianJia).ToList().ForEach(jj => FareList.Remove(jj));
+                FareList.Where(fare => fare.ItemId == itemId && fare.ItemFlag == YbItemFlag.TianJia).ToList().ForEach(fare => FareList.Remove(fare));
                 var modelParam = MedicineDataSource.FilterByItemIdType(param, modelList: itemObj);
                 // 获取用户输入数据
                 var inputParam = MedicineDataSource.Confirm(modelParam, this.Sender as IView);
@@ -188,16 +188,16 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (inputParam == null)
                     return null;
                 List<MzSettCostViewModel> models = new List<MzSettCostViewModel>();
-                foreach (var oo in inputParam)
+                foreach (var inputItem in inputParam)
                 {
                     // Input rows without an ItemId are skipped and never become fee rows.
-                    if (string.IsNullOrWhiteSpace(oo.ItemId))
+                    if (string.IsNullOrWhiteSpace(inputItem.ItemId))
                         continue;
                     MzSettCostViewModel fareItem = new MzSettCostViewModel();
-                    fareItem.DateValue = oo.Code;  // 医保服务项目编码
+                    fareItem.DateValue = inputItem.Code;  // 医保服务项目编码
 
-                    fareItem.ItemId = oo.Id;  // 本院收费项目ID
-                    fareItem.ItemCode = oo.ItemCode;     // 本院收费项目编码
+                    fareItem.ItemId = inputItem.Id;  // 本院收费项目ID
+                    fareItem.ItemCode = inputItem.ItemCode;     // 本院收费项目编码
 
                     fareItem.IsCanEdit = false;
                     fareItem.Status = 0;
@@ -206,22 +206,22 @@ namespace RenneZa.His.MenZhen.Fragments
                     fareItem.Tjr = LoginInfo.EmpId.ToString();
                     fareItem.ChargeDate = DateTime.Now;
                     fareItem.HospitalCode = LoginInfo.CompanyId;
-                    fareItem.ItemName = oo.Name;
-                    fareItem.ItemType = Convert.ToInt32(oo.Type).ToString();
-                    fareItem.YpLx = oo.YpLx;
-                    fareItem.YpXs = oo.YpXs;
-                    fareItem.Unit = oo.Unit;
+                    fareItem.ItemName = inputItem.Name;
+                    fareItem.ItemType = Convert.ToInt32(inputItem.Type).ToString();
+                    fareItem.YpLx = inputItem.YpLx;
+                    fareItem.YpXs = inputItem.YpXs;
+                    fareItem.Unit = inputItem.Unit;
                     models.Add(fareItem);
                 }
 
                 EntityList<MzSettCostViewModel> newfaremodels = new EntityList<MzSettCostViewModel>(models); 
                 // The lookup runs after the TianJia rows are removed, so De2 is copied from a
                 // remaining row with the same ItemId. If there is no such row, De2 is left unset.
-                var firstFareModel = FareList.FirstOrDefault(dd => dd.ItemId == itemId);
+                var firstFareModel = FareList.FirstOrDefault(fare => fare.ItemId == itemId);
                 if (firstFareModel != null)
-                    newfaremodels.ToList().ForEach(dd => dd.De2 = firstFareModel.De2);
+                    newfaremodels.ToList().ForEach(fare => fare.De2 = firstFareModel.De2);
                 Wd.ModelUtil.ModelConvertHelper<MzSettCostViewModel>.MergeToCollection(FareList, newfaremodels);
-                FareList.ToList().ForEach(dd => {  });
+                FareList.ToList().ForEach(fare => {  });
 
                 ShowFareInfo();
                 // The empty string marks a completed entry, unlike the null returned on cancel.
@@ -319,7 +319,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 if (!isChuFangHeBingShouFei && SelChuFangItem.isSelect)
                 {
                     // 重置已选择其他选项为默认值
-                    ChuFangList.ToList().ForEach(kk => { kk.isSelect = false; });
+                    ChuFangList.ToList().ForEach(chuFang => { chuFang.isSelect = false; });
                     RemoveChuFangFare();
                     SelChuFangItem.isSelect = true;
                 }
@@ -357,7 +357,7 @@ namespace RenneZa.His.MenZhen.Fragments
             isMenuCheck = true;
             var chufanglist = ChuFangList;
             if (chufanglist != null)
-                chufanglist.ToList().ForEach(aa => { aa.isSelect = Equals(obj, KeyConst.VALUE_YES); });
+                chufanglist.ToList().ForEach(chuFang => { chuFang.isSelect = Equals(obj, KeyConst.VALUE_YES); });
             isMenuCheck = false;
             try
             {
@@ -383,11 +383,11 @@ namespace RenneZa.His.MenZhen.Fragments
             if (SelectPatientId != 0 && HaveChargePatientList != null)
             {
                 // A paid record must match both the selected patient and the current Id.
-                var myp = (from dynamic p in HaveChargePatientList
+                var chargeRecord = (from dynamic p in HaveChargePatientList
                            where p.PatientId == SelectPatientId
                            where p.Id == Id
                            select p).FirstOrDefault();
-                if (myp == null)
+                if (chargeRecord == null)
                 {
                     Application.Current.Dispatcher.Invoke(delegate
                     {
@@ -396,11 +396,11 @@ namespace RenneZa.His.MenZhen.Fragments
                     return;
                 }
                 SettlementData sd = new SettlementData();
-                sd.PatientInfo = myp.Patient;
+                sd.PatientInfo = chargeRecord.Patient;
 
                 // This local FareList hides the property, so the on-screen fee list is not changed
                 // by the reprint.
-                ObservableCollection<MzSettCostViewModel> FareList = await mzSetDataSource.GetFareInfo(myp.Id);
+                ObservableCollection<MzSettCostViewModel> FareList = await mzSetDataSource.GetFareInfo(chargeRecord.Id);
 
                 sd.FareList = new ObservableCollection<MzSettCostViewModel>();
                 foreach (MzSettCostViewModel fare in FareList)
@@ -412,9 +412,9 @@ namespace RenneZa.His.MenZhen.Fragments
                     sd.FareList.Add(fare);
                 }
 
-                sd.FPInfo = await SettlementService.New().GetInvoiceInfoByBillId(myp.Id);
-                sd.GhType = myp.GhType;
-                sd.SettleTime = myp.SettleTime;
+                sd.FPInfo = await SettlementService.New().GetInvoiceInfoByBillId(chargeRecord.Id);
+                sd.GhType = chargeRecord.GhType;
+                sd.SettleTime = chargeRecord.SettleTime;
                 // A paid record without invoice data is not printed.
                 if (sd.FPInfo == null)
                 {
@@ -442,15 +442,15 @@ namespace RenneZa.His.MenZhen.Fragments
             }
         }
 
-        private bool JieSuanSelChangeBefore(dynamic val)
+        private bool JieSuanSelChangeBefore(dynamic patientItem)
         {
             return true;
         }
 
-        private async void JieSuanSelChange(dynamic val)
+        private async void JieSuanSelChange(dynamic patientItem)
         {
             // Lists the picked visit's prescriptions, then their fees (OnCommandSettlement, handed the charge code).
-            string chargeCode = val.ChargeCode?.ToString();
+            string chargeCode = patientItem.ChargeCode?.ToString();
             ChuFangList = null;
             try
             {
@@ -497,7 +497,7 @@ namespace RenneZa.His.MenZhen.Fragments
                     .Add("brlx", SelBrlxValue)
                     .Add("HospitalCode", RenneZa.His.Common.His.his.HospitalCode)
                     .RequestList<Dictionary<string, object>>("data"));
-                fares.ForEach(b => { if (b.HjTotalCost == null) b.HjTotalCost = b.TotalCost; });
+                fares.ForEach(fare => { if (fare.HjTotalCost == null) fare.HjTotalCost = fare.TotalCost; });
                 FareList = new ObservableCollection<MzSettCostViewModel>(fares);
                 FareList.CollectionChanged += FareList_CollectionChanged;
                 ShowFareInfo();
@@ -532,7 +532,7 @@ namespace RenneZa.His.MenZhen.Fragments
                 return;
             // Removes fee rows whose ItemId equals the Id of any prescription in the list,
             // selected or not. ToList copies so rows can be removed while looping.
-            ChuFangList.ToList().ForEach(cf => FareList.Where(ii => ii.ItemId == cf.Id).ToList().ForEach(ii => FareList.Remove(ii)));
+            ChuFangList.ToList().ForEach(cf => FareList.Where(fare => fare.ItemId == cf.Id).ToList().ForEach(fare => FareList.Remove(fare)));
         }
     }
 }
