@@ -48,11 +48,11 @@ namespace RenneZa.His.MenZhen.Fragments
                 var binds = YzCostCacheList.Where(x => x.Source == "给药途径").ToList();
                 if (binds != null && binds.Count() > 0)
                 {
-                    foreach (var item2 in binds)
+                    foreach (var staleFee in binds)
                     {
                         // binds is a separate list made by ToList, so removing from
                         // YzCostCacheList here does not change the sequence being looped over.
-                        YzCostCacheList.Remove(item2);
+                        YzCostCacheList.Remove(staleFee);
                     }
                 }
             }
@@ -77,19 +77,19 @@ namespace RenneZa.His.MenZhen.Fragments
                 {
                     // Only the first open order with the bind item's item code is used, and the
                     // bind item is skipped when no order has it.
-                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
-                    if (temp2 != null)
+                    dynamic openYz = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
+                    if (openYz != null)
                     {
-                        MzYzCostRecViewModel ket = GetSelYzDataToCostRec(5, yzModel, temp2);
-                        ket.Source = "给药途径";
+                        MzYzCostRecViewModel costRec = GetSelYzDataToCostRec(5, yzModel, openYz);
+                        costRec.Source = "给药途径";
                         // For a nullable value with no value, ToString gives an empty string, so
                         // the fee keeps the department set by GetSelYzDataToCostRec when the matched
                         // order has none.
-                        if (!string.IsNullOrEmpty(temp2.ReceiveDeptId.ToString()))
+                        if (!string.IsNullOrEmpty(openYz.ReceiveDeptId.ToString()))
                         {
-                            ket.ReceiveDeptId = NumberUtil.ToLong(temp2.ReceiveDeptId.ToString());
+                            costRec.ReceiveDeptId = NumberUtil.ToLong(openYz.ReceiveDeptId.ToString());
                         }
-                        YzCostCacheList.Add(ket);
+                        YzCostCacheList.Add(costRec);
                     }
                 }
             }
@@ -100,16 +100,16 @@ namespace RenneZa.His.MenZhen.Fragments
             {
                 foreach (var bindItem in bindItemsChild)
                 {
-                    dynamic temp2 = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
-                    if (temp2 != null)
+                    dynamic openYz = OpenYiZhuDatas.FirstOrDefault(x => ((dynamic)x).ItemCode == bindItem.ItemCode);
+                    if (openYz != null)
                     {
-                        MzYzCostRecViewModel ket = GetSelYzDataToCostRec(4, yzModel, temp2);
-                        ket.Source = "给药途径";
-                        if (!string.IsNullOrEmpty(temp2.ReceiveDeptId.ToString()))
+                        MzYzCostRecViewModel costRec = GetSelYzDataToCostRec(4, yzModel, openYz);
+                        costRec.Source = "给药途径";
+                        if (!string.IsNullOrEmpty(openYz.ReceiveDeptId.ToString()))
                         {
-                            ket.ReceiveDeptId = NumberUtil.ToLong(temp2.ReceiveDeptId.ToString());
+                            costRec.ReceiveDeptId = NumberUtil.ToLong(openYz.ReceiveDeptId.ToString());
                         }
-                        YzCostCacheList.Add(ket);
+                        YzCostCacheList.Add(costRec);
                     }
                 }
             }
