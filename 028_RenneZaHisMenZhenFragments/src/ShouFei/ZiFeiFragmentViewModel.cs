@@ -218,7 +218,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                 SickName = param[MzRegister.NAME].ToString();
                 Sex = HisUtils.GetSexName(param[MzRegister.SEX].ToString());
                 List<BasePayType> list = await BasePayTypeApi.List(RenneZa.His.Common.His.his.HospitalCode, SysConstant.MZ);
-                PayTypeDict = list.ToDictionary(a => (Object)a.PayCode, a => (Object)a.PayName);
+                PayTypeDict = list.ToDictionary(payType => (Object)payType.PayCode, payType => (Object)payType.PayName);
                 SelIndexPayType = 0;
                 MZHM = param[MzRegister.MZHM].ToString();
                 IsEnabledFPHM = true;
@@ -373,33 +373,33 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             if (result.PaySuccess)
             {
                 // param must hold a MzSettlement under this key.
-                MzSettlement temp = param[MzSettlementEntity.TABLE_NAME] as MzSettlement;
-                temp.InvoiceNo = FPHM;
-                temp.PayOrderNo = result.OrderNo;
-                temp.IsSettlement = (long)CommArgs.IS_SETTLEMENT.IsSettlement;
-                temp.PayType = NumberUtil.ToInt(SelValuePayType);
-                temp.DiscountReduction = NumberUtil.ToDecimal(YouHuiJianMian);
-                temp.GuaZhangMoney = 0;
-                temp.ShiShouMoney = ShiShouJinE;
-                temp.CheckPay = 0;
+                MzSettlement settlement = param[MzSettlementEntity.TABLE_NAME] as MzSettlement;
+                settlement.InvoiceNo = FPHM;
+                settlement.PayOrderNo = result.OrderNo;
+                settlement.IsSettlement = (long)CommArgs.IS_SETTLEMENT.IsSettlement;
+                settlement.PayType = NumberUtil.ToInt(SelValuePayType);
+                settlement.DiscountReduction = NumberUtil.ToDecimal(YouHuiJianMian);
+                settlement.GuaZhangMoney = 0;
+                settlement.ShiShouMoney = ShiShouJinE;
+                settlement.CheckPay = 0;
                 // Insurance amounts are zero for a self-pay settlement.
-                temp.YbReimburse = 0;
-                temp.YbLargeOverall = 0;
-                temp.YbBasicOverall = 0;
-                temp.YbAccountPay = 0;
-                temp.YbOtherReimburse = 0;
-                temp.YbGongWuYuanFitZhu = 0;
+                settlement.YbReimburse = 0;
+                settlement.YbLargeOverall = 0;
+                settlement.YbBasicOverall = 0;
+                settlement.YbAccountPay = 0;
+                settlement.YbOtherReimburse = 0;
+                settlement.YbGongWuYuanFitZhu = 0;
 
                 List<MzSettCostViewModel> prices = param[MzPrice.TABLE_NAME] as List<MzSettCostViewModel>;
                 String qtDiagCode, qtDiagName;
                 // diagList may still be null if loading failed. GetQtDiag then yields empty
                 // strings.
                 GetQtDiag(diagList, out qtDiagCode, out qtDiagName);
-                temp.OtherDiseaseCode = qtDiagCode;
-                temp.OtherDiseaseName = qtDiagName;
-                ResponseEntityV2 ret = await ServiceRequestV2.Post("MzSettlement/Settlemt")
+                settlement.OtherDiseaseCode = qtDiagCode;
+                settlement.OtherDiseaseName = qtDiagName;
+                ResponseEntityV2 response = await ServiceRequestV2.Post("MzSettlement/Settlemt")
                     .Json()
-                    .Add(MzSettlementEntity.TABLE_NAME, temp, true)
+                    .Add(MzSettlementEntity.TABLE_NAME, settlement, true)
                     .Add(MzPrice.TABLE_NAME, prices, true)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_STUTAS)
                     .Add(FeeCostViewRow.CONSUMER_ACCOUNT_PAYMENTS_SMDS)
@@ -427,9 +427,9 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                     // only decides how the screen reacts.
                     if (!IsOutline)
                     {
-                        if (ret.Status)
+                        if (response.Status)
                         {
-                            param[FeeCostViewRow.TABLE_NAME] = ret.One<String>(FeeCostViewRow.TABLE_NAME, true);
+                            param[FeeCostViewRow.TABLE_NAME] = response.One<String>(FeeCostViewRow.TABLE_NAME, true);
                             // The used invoice number is kept on RenneZa.His.Common.His.his after a successful
                             // settlement.
                             RenneZa.His.Common.His.his.MZInvoiceCode = FPHM;
@@ -440,7 +440,7 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
                         }
                         else
                         {
-                            WdWinUtils.Alert(ret.Message, "提示");
+                            WdWinUtils.Alert(response.Message, "提示");
                         }
                     }
                     else
@@ -614,9 +614,9 @@ namespace RenneZa.His.MenZhen.Fragments.ShouFei
             // "0.04" and the actual amount becomes 97.40 when nothing was discounted before.
             if ("01".Equals(value))
             {
-                decimal val = ShiShouJinE;
-                decimal ret = Math.Floor(val * 10) / 10;
-                decimal diff = val-ret;
+                decimal realAmount = ShiShouJinE;
+                decimal flooredAmount = Math.Floor(realAmount * 10) / 10;
+                decimal diff = realAmount-flooredAmount;
                 // The discount setter also resets the cash received and the change.
                 YouHuiJianMian = diff.ToString();
             }
