@@ -1,4 +1,4 @@
-#if false // repeat: ChuYuanTypeFgmVM is built from ChuYuanTypeFgm.xaml.cs (the fuller copy)
+#if false // repeat: ChuYuanTypeFgmVM is built from ChuYuanTypeFgmVM.Constructor.cs (the fuller copy)
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Model;

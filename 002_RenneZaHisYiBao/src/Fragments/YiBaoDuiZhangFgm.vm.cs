@@ -285,7 +285,7 @@ namespace RenneZa.His.YiBao.Fragments
 
         #region Methods
 
-#if false // repeat: Init is built from YiBaoDuiZhangFgm.xaml.cs
+#if false // repeat: Init is built from YiBaoDuiZhangFgmVM.Search.cs
         /// <summary>
         /// Async void, so callers cannot await it. Properties after the first await are set later,
         /// and exceptions are reported here instead of reaching the caller.

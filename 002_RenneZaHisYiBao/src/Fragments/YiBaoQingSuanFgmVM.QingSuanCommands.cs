@@ -164,7 +164,7 @@ namespace RenneZa.His.YiBao.Fragments
             set { SetValue(value, nameof(QingSuanNo)); }
         }
 
-#if false // another version of the page start: reads the insurance type from a settings object (My.YiBao) that stands nowhere; the page starts through InitData (YiBaoQingSuanFgm.xaml.cs)
+#if false // another version of the page start: reads the insurance type from a settings object (My.YiBao) that stands nowhere; the page starts through InitData (YiBaoQingSuanFgmVM.QingSuanRecords.cs)
         /// <summary>
         /// YBType must be set here before any command runs, because every platform call parses it
         /// with int.Parse and a non-numeric value throws.
@@ -190,7 +190,7 @@ namespace RenneZa.His.YiBao.Fragments
             else HandleRecBtnClick();
         }
 
-#if false // another version of the three searches: records, clearing details and settlement details read through a local entity database (NHibernateHelper over Db.YbQingSuanRecord), a settings object (My), IYBInterface.GetQingSuanRecord/GetQingSuanDetails/GetSettledDetail and grids (dgvQingSuanRecords, dgvJieSuanDetail, lbQingSuanHao) that stand nowhere; the page searches through QingSuanProcessInfoAsync, QsRecListAsync and HandleRecBtnClick (YiBaoQingSuanFgm.xaml.cs)
+#if false // another version of the three searches: records, clearing details and settlement details read through a local entity database (NHibernateHelper over Db.YbQingSuanRecord), a settings object (My), IYBInterface.GetQingSuanRecord/GetQingSuanDetails/GetSettledDetail and grids (dgvQingSuanRecords, dgvJieSuanDetail, lbQingSuanHao) that stand nowhere; the page searches through QingSuanProcessInfoAsync, QsRecListAsync and HandleRecBtnClick (YiBaoQingSuanFgmVM.QingSuanRecords.cs)
         private async void LoadYbQinagSuanRec()
         {
             try

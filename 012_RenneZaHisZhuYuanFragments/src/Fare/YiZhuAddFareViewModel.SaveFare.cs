@@ -118,7 +118,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
                 FareInfoRow = FareInfoDatas[FareInfoDatas.Count - 1];
         }
 
-#if false // repeat: SaveFareDatas of another version (ZyNo, PatientYbCode, PatientName, PatientYiZhuRecs); the copy built is OnSave (YiZhuAddFare.xaml.cs), which CommandSaveFareDatas runs
+#if false // repeat: SaveFareDatas of another version (ZyNo, PatientYbCode, PatientName, PatientYiZhuRecs); the copy built is OnSave (YiZhuAddFareViewModel.OnSave.cs), which CommandSaveFareDatas runs
         /// <summary>
         /// 保存账单明细
         /// </summary>

@@ -1,99 +1,115 @@
 using System;
-using RenneZa.Common.Command;
-using RenneZa.Common.Model.View;
-using RenneZa.His.Common.HisCache;
-using RenneZa.Api.V2.His.Api;
-using RenneZa.Controls.Excel;
-using RenneZa.His.Common;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
-using RenneZa.Common.Fragments;
+using RenneZa.Common.Command;
 using RenneZa.Common.Constant;
 using RenneZa.Common.Extension;
-using RenneZa.Controls.Component;
+using RenneZa.Common.Fragments;
+using RenneZa.Controls.Excel;
+using RenneZa.Api.V2.His.Api;
+using RenneZa.His.Common;
+using RenneZa.His.Common.HisCache;
+using RenneZa.His.Models.Db;
 
 namespace RenneZa.His.YaoKu.Fragments.FenXi
 {
     /// <summary>
-    /// State for the dispensed-drug analysis screen. It mirrors the frozen-drug model and adds
-    /// doctors, a hospital code and a second list.
+    /// YiFaYaoPinFragment.xaml 的交互逻辑
     /// </summary>
-    public class YiFaYaoPinFenXiViewModel : ListViewModel<object>
+    public partial class YiFaYaoPinFenXiFragment : FragmentList
     {
-        public ActionCommand CommandExcel
-        {
-            get => (ActionCommand)GetValue();
-            set => SetValue(value);
-        }
+        public string Flow { get; set; }
 
-        public ActionCommand CommandPrint
+        public YiFaYaoPinFenXiFragment(string flow)
         {
-            get => (ActionCommand)GetValue();
-            set => SetValue(value);
-        }
-
-        public ActionCommand CommandBranch
-        {
-            get => (ActionCommand)GetValue();
-            set => SetValue(value);
-        }
-
-        public IDictionary<object, object> Users
-        {
-            get => (IDictionary<object, object>)GetValue();
-            set => SetValue(value);
-        }
-
-        public IDictionary<object, object> Units
-        {
-            get => (IDictionary<object, object>)GetValue();
-            set => SetValue(value);
-        }
-
-        public IDictionary<object, object> Doctors
-        {
-            get => (IDictionary<object, object>)GetValue();
-            set => SetValue(value);
-        }
-
-        public DateTime DateStart
-        {
-            get => GetDateTime(DateTime.Today);
-            set => SetDateTime(value);
-        }
-
-        public DateTime DateEnd
-        {
-            get => GetDateTime(DateTime.Today);
-            set => SetDateTime(value);
-        }
-
-        public string HospitalCode
-        {
-            get => GetString();
-            set => SetValue(value);
-        }
-
-        public TimeInterval TimeIntervalIndex
-        {
-            // As on the frozen-drug screen, setting the interval reruns the query from the first
-            // page and does nothing until CommandRefresh is assigned.
-            get => (TimeInterval)GetInt(3);
-            set
-            {
-                SetInt((int)value);
-                CommandRefresh?.Execute(PageIndexStart);
-            }
+            InitializeComponent();
+            InitializeData(flow);
         }
 
         /// <summary>
-        /// This list is held apart from the inherited Items with its own backing value, so the two
-        /// lists are set independently.
+        /// Nothing awaits this async void method, so every failure has to be caught here. A failure
+        /// skips the first refresh.
         /// </summary>
-        public ObservableCollection<object> Items2
+        private async void InitializeData(string flow)
         {
-            get => (ObservableCollection<object>)GetValue();
-            set => SetValue(value);
+            var refreshStarted = false;
+            try
+            {
+                Flow = flow;
+                Model.WaitMessage = "正在初始化…";
+                Model.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
+
+                // ToDictionary throws on a duplicate key, which is reported as an initialisation
+                // error. A null source leaves the lookup null.
+                Model.Users = LocalCachedQuery<CachedUser>.New().Query()?.ToDictionary<CachedUser, object, object>(u => u.UserAcct, u => u.Name);
+                Model.Doctors = HisLocalCacheUtil.LoadDoctorList(RenneZa.His.Common.His.his.HospitalCode)?.ToDictionary<CachedDoctor, object, object>(k => k.UserAcct, v => v.Name);
+                var units = await BaseUnitApi.List(RenneZa.His.Common.His.his.HospitalCode);
+                // Unit lookups are keyed by the Id's string form, not by the numeric Id.
+                Model.Units = units?.ToDictionary<BaseUnit, object, object>(k => k.Id.ToString(), v => v.Name);
+
+                refreshStarted = true;
+                OnCommandRefresh(null);
+                Focus();
+            }
+            catch (Exception ex)
+            {
+                Model.ShowMessage(ex, "初始化遇到错误", IconType.Error);
+            }
+            finally
+            {
+                if (!refreshStarted)
+                {
+                    Model.WaitMessage = null;
+                }
+            }
+        }
+
+        protected override void InitialCommand()
+        {
+            base.InitialCommand();
+            Model.CommandExcel = new ActionCommand(OnCommandExcel, 500);
+            Model.CommandPrint = new ActionCommand(OnCommandPrint, 500);
+            Model.CommandRefresh = new ActionCommand(OnCommandRefresh, 500);
+        }
+
+        private async void OnCommandRefresh(object obj)
+        {
+            try
+            {
+                Model.Message = "正在准备…";
+                Model.MessageLevel = IconType.Info;
+                // The blocking wait overlay appears only on the first load, while Items is still
+                // null. Later refreshes show only the status message.
+                Model.WaitMessage = Model.Items == null ? "正在准备…" : null;
+                var items = await YkDrugStockApi.ListFaYaoForFenXi(RenneZa.His.Common.His.his.HospitalCode, Flow, Model.DateStart, Model.DateEnd);
+                Model.Items = new ObservableCollection<object>(items);
+                // The second list loads after Items is already replaced. If this call throws, the
+                // first grid shows new data and the second keeps its old rows.
+                var items2 = await YkOutStockRecApi.ListForFenXi(RenneZa.His.Common.His.his.HospitalCode, Flow, Model.DateStart, Model.DateEnd);
+                Model.Items2 = new ObservableCollection<object>(items2);
+                // The count adds up the rows of both grids.
+                Model.ShowMessage($"共加载 {items.Count+items2.Count} 条数据。",IconType.Success);
+            }
+            catch (Exception ex)
+            {
+                // A load failure is reported at Info level with no title.
+                Model.ShowMessage(ex, null, IconType.Info);
+            }
+            finally
+            {
+                Model.WaitMessage = null;
+            }
+        }
+
+        private void OnCommandPrint(object obj)
+        {
+            Model.ShowMessage(MessageDisplay.ActionUnderDevelop, IconType.Info);
+        }
+
+        private void OnCommandExcel(object obj)
+        {
+            ExcelExport.ExportExcel(this, Grid1, "药品法药入库导出");
         }
     }
 }
