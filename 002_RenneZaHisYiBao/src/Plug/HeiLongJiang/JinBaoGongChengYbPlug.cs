@@ -723,8 +723,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 }
 
                 YBException ex =
-                    String.Equals("Y", mzOrZy) ? CallSvr(context, "string.4685", "GRGH", cardInfo, ref result) :
-                                                   CallSvr(context, "string.4621", "PTMZDJ", cardInfo, ref result);
+                    String.Equals("Y", mzOrZy) ? CallSvr(context, "string.4685", "GRGH", cardInfo, ref result, vm.Password) :
+                                                   CallSvr(context, "string.4621", "PTMZDJ", cardInfo, ref result, vm.Password);
 
                 if (ex != null)
                     throw ex;
@@ -1523,8 +1523,9 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         /// <param name="strCode">方法</param>
         /// <param name="strParam">参数</param>
         /// <param name="strResult">输入/出参数</param>
+        /// <param name="password">卡密码：记录日志时以******代替</param>
         /// <returns></returns>
-        public static YBException CallSvr(YBContext context, string strName, string strCode, string strParam, ref string strResult)
+        public static YBException CallSvr(YBContext context, string strName, string strCode, string strParam, ref string strResult, string password = null)
         {
 
             // Both builders are logged in finally, so every call is logged, failures included.
@@ -1552,7 +1553,7 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                 builderParam.AppendLine("调用接口：");
                 builderParam.AppendLine(strCode);
                 builderParam.AppendLine("参数信息：");
-                builderParam.AppendLine(strParam);
+                builderParam.AppendLine(String.IsNullOrEmpty(password) ? strParam : strParam.Replace(GetParam(password), GetParam("******")));
                 IntPtr ptr = ExeIFByteEncode(strCode, strParam);
 
                 // A zero pointer yields null, which makes Replace throw. That ends in the catch
