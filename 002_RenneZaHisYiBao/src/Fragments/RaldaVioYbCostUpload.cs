@@ -84,11 +84,11 @@ namespace RenneZa.His.YiBao.Fragments
             List<YBSurgery> surgeries = await GetSurgeries(patient);
             foreach (YBSurgery surgery in surgeries)
             {
-                // Resolution below runs only for this branch. The name is looked up in the doctor
+                // Resolution below runs only for a named operator. The name is looked up in the doctor
                 // cache, first as given, then as the current doctor. The first match by name wins,
                 // and OPERATOR becomes that doctor's ExtendInfo. When neither name is cached,
                 // OPERATOR is left as it was.
-                if (surgery.OPERATOR.IsInvalid())
+                if (surgery.OPERATOR.IsValid())
                 {
                     var docName = surgery.OPERATOR;
                     // The configured name is a placeholder for the inpatient attending doctor, so
