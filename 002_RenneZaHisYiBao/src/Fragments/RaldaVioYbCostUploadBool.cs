@@ -334,7 +334,7 @@ namespace RenneZa.His.YiBao.Fragments
 							isMainSurgery = false;
 						});
 					}
-					((dynamic)uploadModel).Result = surgeries;
+					uploadModel.Surgeries = surgeries;
 				}
 				else if (settlementMode == 2) // 医保门诊
 				{
@@ -586,7 +586,7 @@ namespace RenneZa.His.YiBao.Fragments
 								isMainSurgery = false;
 							});
 						}
-						((dynamic)uploadModel).Result = surgeries;
+						uploadModel.Surgeries = surgeries;
 					}
 				}
 			}
