@@ -240,7 +240,7 @@ namespace RenneZa.His.YiBao.Fragments
                 dictionary.Add("DIAG_DATE", f.DIAGNOSISTIME);
                 dictionary.Add("MAIN_DIAG_FLAG", "");
                 dictionary.Add("DIAG_DR_CODE", f.REGDOCTORCODE);
-                dictionary.Add("DIAG_DR_NAME", f.REGDOCTORCODE);
+                dictionary.Add("DIAG_DR_NAME", f.REGDOCTORNAME);
                 diseinfo.Add(dictionary);
             });
             // This overwrites any YLLBS copied from the case with the count of distinct ICD codes,
