@@ -895,9 +895,9 @@ namespace RenneZa.His.YiBao.Fragments
                     }
                     break;
                 case WDAddressLevel.County:
-                    // At County level, a name ending in 市 or 自治州 loses its last three characters.
-                    // Because 市 is caught here, only 省 and 区 can still match in the next test.
-                    if (adr.EndsWith("市") || adr.EndsWith("自治州"))
+                    // At County level, a name ending in 自治州 loses its last three characters, and one
+                    // ending in 省, 市 or 区 its last one: "仁怀市" becomes "仁怀".
+                    if (adr.EndsWith("自治州"))
                     {
                         return adr.Substring(0, adr.Length - 3);
                     }
