@@ -20,9 +20,9 @@ namespace RenneZa.His.YiBao.Fragments
             List<object> deptList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department);
             if (deptList == null || string.IsNullOrEmpty(id))
             {
-                // With no department cache or an empty id, the current user's UserId is returned
-                // in place of a department insurance code.
-                return Common.His.his.UserId.ToString();
+                // With no department cache or an empty id, the id is returned unchanged, as an
+                // unknown id is.
+                return id;
             }
             // Ids are compared as strings, and every cached item is cast to CachedDepartment.
             dynamic dept = deptList.Find(k => ((CachedDepartment)k).Id.ToString()==id);
