@@ -40,8 +40,7 @@ namespace RenneZa.His.YiBao.Fragments
                 var hospDiags = await YiBaoDataRepository.GetDiagsByPatientId(patient.PatientInfo.ID, Guid.Empty);
                 if (hospDiags?.Count > 0)
                 {
-                    // Diagnosis types not listed here fall back to "qtzd" below, so only main
-                    // diagnoses and complications count as primary.
+                    // Diagnosis types not listed here fall back to "qtzd" below.
                     var ybDiagType = new Dictionary<string, string>
                     {
                         ["主要诊断"] = "zyzd",
@@ -62,9 +61,9 @@ namespace RenneZa.His.YiBao.Fragments
                         diag.Zdrq = hospdiag.CreateTime;
                         diag.Zdys = hospdiag.DoctorName;
                         diag.ZdysBm = hospDeptDic.ContainsKey(hospdiag.DoctorId) ? hospDeptDic[hospdiag.DoctorId] : null;
-                        // Each main diagnosis or complication overwrites the discharge code and
-                        // name, so the last such entry in the list wins.
-                        if (diag.Lb != "qtzd")
+                        // The main diagnosis gives the discharge code and name; complications and
+                        // other diagnoses do not.
+                        if (diag.Lb == "zyzd")
                         {
                             zlxx.Cybhdm = diag.Zddm;
                             zlxx.Cybhmc = diag.Zdmc;
