@@ -196,12 +196,14 @@ namespace RenneZa.His.YiBao.Fragments
         static UploadCostDetailToYBMgrFgmVM()
         {
             // The pattern is anchored at the start. Its optional parts are tried in the order
-            // district, city, province, township/street, then detail address. Each part is
-            // consumed only if its suffix character or word is found.
+            // province, city, district, township/street, then detail address, the order an
+            // address is written in. Each part is consumed only if its suffix character or word is
+            // found; province, city and district end at their first suffix, so a later "区" (as
+            // in "小区") stays in the detail address.
             AddressRegex = @"^" +
-                           "((?<区>.{1,})?区)?" +
-                           "((?<市>.{1,})?市)?" +
-                           "((?<省>.{1,})?省)?" +
+                           "((?<省>.{1,}?)?省)?" +
+                           "((?<市>.{1,}?)?市)?" +
+                           "((?<区>.{1,}?)?区)?" +
                            "((?<乡镇>.{1,})?(乡|镇|街道|办事处))?" +
                            "((?<地址>.{1,})?((\\d+号据点)?((第)?(\\d+)组)?((\\d+)?号))?)?";
         }
