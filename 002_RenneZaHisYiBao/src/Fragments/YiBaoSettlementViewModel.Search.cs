@@ -99,11 +99,11 @@ namespace RenneZa.His.YiBao.Fragments
                     // every row.
                     if (string.Equals(QingSuanType, "全部"))
                     {
-                        JieSuanList = JieSuanList.FindAll(p => p.FixAlready);
+                        JieSuanList = JieSuanList.FindAll(p => true);
                     }
                     else if (string.Equals(QingSuanType, "已清算"))
                     {
-                        JieSuanList = JieSuanList.FindAll(p => !p.FixAlready);
+                        JieSuanList = JieSuanList.FindAll(p => p.FixAlready);
                     }
                     else if (string.Equals(QingSuanType, "半清算"))
                     {
@@ -157,11 +157,11 @@ namespace RenneZa.His.YiBao.Fragments
                     {
                         if (string.Equals(QingSuanType, "全部"))
                         {
-                            JieSuanList = JieSuanList.FindAll(p => p.FixAlready);
+                            JieSuanList = JieSuanList.FindAll(p => true);
                         }
                         else if (string.Equals(QingSuanType, "已清算"))
                         {
-                            JieSuanList = JieSuanList.FindAll(p => !p.FixAlready);
+                            JieSuanList = JieSuanList.FindAll(p => p.FixAlready);
                         }
                         else if (string.Equals(QingSuanType, "半清算"))
                         {
