@@ -194,9 +194,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case {
                         var v = item.Meta;
                         if (v != null)
                         {
-                            // Meta's TotalAmount minus its TCZFY and ZFEE entries; for example
-                            // 1000 - 700 - 200 gives 100.
-                            cost["GFGKZF"] = v["TotalAmount"] - v["TCZFY"] - v["ZFEE"];
+                            // Meta's TotalAmount minus its CoveredExpenses and OutOfPocketExpenses
+                            // entries (the sources of TCZFY and ZFEE); for example 1000 - 700 - 200
+                            // gives 100.
+                            cost["GFGKZF"] = v["TotalAmount"] - v["CoveredExpenses"] - v["OutOfPocketExpenses"];
                             // Defaults are applied after the mapped amounts and GFGKZF, so any
                             // default with the same key replaces those values.
                             foreach (var kv in DefaultValues)
