@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using RenneZa.Common.Model;
 using Renneza.Service.Client;
 
 namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
@@ -27,8 +29,10 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.Fragments.Case
             {
                 var data = new Dictionary<string, object>(query) { ["page"] = page, ["size"] = PageSize };
                 var response = await ServiceRequestV2.Post(api).Json().AddDataValues(data).RequestAsync();
+                // Untyped rows are WDExpandoObjects, as the page's own row templates are: the page
+                // reads them by member and by key, and their nested objects (Meta) by key.
                 rows = typeof(T) == typeof(object)
-                    ? (response.Dynamics() ?? new List<object>()).Cast<T>().ToList()
+                    ? JArray.FromObject(response.Dynamics() ?? new List<object>()).ToObject<List<WDExpandoObject>>().Cast<T>().ToList()
                     : response.List<T>() ?? new List<T>();
             }
             catch (Exception ex)
