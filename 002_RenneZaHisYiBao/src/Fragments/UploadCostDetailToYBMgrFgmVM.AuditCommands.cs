@@ -254,7 +254,8 @@ namespace RenneZa.His.YiBao.Fragments
                 case WDAddressLevel.County:
                     if (adr.EndsWith("自治县") || adr.EndsWith("林区"))
                     {
-                        return adr.Substring(0, adr.Length - 3);
+                        // The whole suffix goes: "神农架林区" becomes "神农架".
+                        return adr.Substring(0, adr.Length - (adr.EndsWith("林区") ? 2 : 3));
                     }
                     // "自治县" is tested first so the single-character "县" rule does not leave "自治"
                     // behind.
