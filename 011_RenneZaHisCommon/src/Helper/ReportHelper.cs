@@ -1212,15 +1212,16 @@ namespace RenneZa.His.Common.Helper
                             parameters[kv.Key] = kv.Value;
                         }
                         //报表字段替换所有存在类似字段
+                        //The value is written into the SQL text as a literal, so its apostrophes are doubled.
                         else
                         {
                             if (kv.Key.StartsWith("$param") && kv.Key.EndsWith("}"))
                             {
-                                sqlScript = sqlScript.Replace(kv.Key, (kv.Value ?? "").ToString());
+                                sqlScript = sqlScript.Replace(kv.Key, (kv.Value ?? "").ToString().Replace("'", "''"));
                             }
                             else
                             {
-                                sqlScript = sqlScript.Replace("$param" + kv.Key + "}", (kv.Value ?? "").ToString());
+                                sqlScript = sqlScript.Replace("$param" + kv.Key + "}", (kv.Value ?? "").ToString().Replace("'", "''"));
                             }
                         }
                     }
