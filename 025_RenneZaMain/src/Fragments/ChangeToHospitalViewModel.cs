@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.Security.Cryptography;
+using System.Text;
 using RenneZa.Common.Fragments;
 using RenneZa.Common.Util;
 using RenneZa.His.Common;
@@ -16,6 +18,7 @@ namespace RenneZa.Main.Fragments
         private static string Hospital_Code = "";
         private static string Hospital_Name = "";
         private static readonly string PasswordKey = "ChangeLogin_PasswordKey";
+        // Only reads a password saved by an earlier version (DES under this key).
         private static readonly string PwdKey = "CHANGEME";
 
         public string HospitalName
@@ -117,7 +120,14 @@ namespace RenneZa.Main.Fragments
 
                 if (!string.IsNullOrEmpty(pwd))
                 {
-                    ChangeModel.Password = RenneZa.Common.Util.DeEncryption.DesDecrypt(pwd, PwdKey);
+                    try
+                    {
+                        ChangeModel.Password = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(pwd), null, DataProtectionScope.LocalMachine));
+                    }
+                    catch (CryptographicException)
+                    {
+                        ChangeModel.Password = RenneZa.Common.Util.DeEncryption.DesDecrypt(pwd, PwdKey);
+                    }
                 }
             }
             catch (Exception ex)
@@ -207,8 +217,8 @@ namespace RenneZa.Main.Fragments
             {
                 return;
             }
-            //密码需要脱敏
-            var pwd = RenneZa.Common.Util.DeEncryption.DesEncrypt(ChangeModel.Password, PwdKey);
+            //密码需要脱敏: Windows DPAPI, machine scope, as the settings file beside the program serves every user of this PC
+            var pwd = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(ChangeModel.Password), null, DataProtectionScope.LocalMachine));
             RenneZa.His.Common.Util.HisConfiguration.SetConfig(PasswordKey, pwd);
             WdWinUtils.Alert("成功保存密码,下次将自动填写", "功能提示");
         }
