@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Concurrent;
+using System.Data.SqlClient;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using FirebirdSql.Data.FirebirdClient;
+using RenneZa.Lis.Agreement.Db;
 using RenneZa.Lis.Agreement.File;
 using RenneZa.Lis.Agreement.Serial;
 using RenneZa.Lis.Agreement.Tcp;
@@ -51,6 +54,21 @@ namespace RenneZa.Lis.Agreement.Tests
                 clients.ForEach(c => c.Close());
                 server.Stop();
             }
+        }
+
+        private sealed class DbReceiver : DbServiceBase
+        {
+            public DbReceiver(string connectStr) : base(connectStr) { }
+            protected override object ReadReceived(object datas = null, object obj = null) => null;
+        }
+
+        [Theory]
+        [InlineData("Data Source=127.0.0.1,1;Initial Catalog=lis;User ID=sa;Password=p;Connect Timeout=1", typeof(SqlException))]
+        [InlineData("DataSource=127.0.0.1;Port=1;Database=/data/firebird/lis.fdb;User=SYSDBA;Password=p;Connection Timeout=1", typeof(FbException))]
+        public void DbServiceTestsTheConnectionWithTheOperatorOfItsString(string connectStr, Type failure)
+        {
+            // No server listens: the connection test fails in the operator that the string names.
+            Assert.IsType(failure, Record.Exception(() => new DbReceiver(connectStr)));
         }
 
         private sealed class ClientReceiver : TcpClientBase

@@ -32,7 +32,7 @@ namespace RenneZa.Lis.Agreement.Db
         {
             this.DB_Connect_String = connectStr;
 
-            DbType dbType = default(DbType);
+            DbType dbType = DbType.SqlServer;
 
             if (connectStr.Contains("Microsoft.ACE.OLEDB"))
             {
