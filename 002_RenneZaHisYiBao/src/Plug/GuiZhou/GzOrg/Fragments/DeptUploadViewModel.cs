@@ -107,13 +107,14 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
         {
             try
             {
-                var nRecList = RecList.FindAll((dynamic c) => c.Selected && string.Equals(SelectedRec.UploadStatus + "", Constant.GzYbConstant.DeptSyncStatus.UPLOADED));
+                var nRecList = RecList.FindAll((dynamic c) => c.Selected && !string.Equals(c.UploadStatus + "", Constant.GzYbConstant.DeptSyncStatus.UPLOADED));
                 if (nRecList == null || nRecList.Count == 0)
                 {
                     throw new Exception("请选择要上报的记录");
                 }
-                // One row goes through the single-record upload and then records the upload
-                // locally; several rows go through the batch upload as one list.
+                // Only ticked rows not yet uploaded are sent. One row goes through the single-record
+                // upload, several rows through the batch upload as one list; either way each sent
+                // row is then recorded as uploaded locally.
                 if (nRecList.Count == 1)
                 {
                     dynamic deptinfo = nRecList[0];
@@ -151,7 +152,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         UploadStatus = 1,
                         UploadUserId = RenneZa.His.Common.His.his.UserId,
                         UploadDate = DateTime.Now,
-                        DeptId = (long)SelectedRec.DeptId,
+                        DeptId = (long)deptinfo.DeptId,
                         HospitalCode = RenneZa.His.Common.His.his.HospitalCode
                     };
                     await RenneZa.Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(entity);
@@ -185,6 +186,17 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou.GzOrg.Fragments
                         deptinfos.Add(rec);
                     });
                     ((GzOrgYbPlug)YBService.New(GzOrgYbPlug.ID).Interface).UploadDeptsInfo(deptinfos);
+                    foreach (dynamic item in nRecList)
+                    {
+                        await RenneZa.Api.V2.His.Api.Auto.GyDictDeptExtendsAutoApi.Update(new GyDictDeptExtends()
+                        {
+                            UploadStatus = 1,
+                            UploadUserId = RenneZa.His.Common.His.his.UserId,
+                            UploadDate = DateTime.Now,
+                            DeptId = (long)item.DeptId,
+                            HospitalCode = RenneZa.His.Common.His.his.HospitalCode
+                        });
+                    }
                 }
                 // This reloads the list from the server, replacing RecList, so every row comes
                 // back unticked. Search shows and hides the loading indicator on its own.
