@@ -88,7 +88,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         // hospital charge rather than from the insurer data.
                         cost.amount = costDetail.Quantity.ToString();
                         cost.price = costDetail.ExecUnitPrice.ToString();
-                        cost.price = costDetail.Money;
                         cost.costId = costDetail.Id.ToString();
                         cost.itemCode = costDetail.ItemCode;
                         cost.itemName = costDetail.ItemName;
@@ -146,7 +145,6 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                         cost.prescriptionTypeName = "";
                         cost.amount = costDetail.Quantity.ToString();
                         cost.price = costDetail.ExecUnitPrice.ToString();
-                        cost.price = costDetail.Money;
                         cost.costId = costDetail.Id.ToString();
                         cost.itemCode = costDetail.ItemCode;
                         cost.itemName = costDetail.ItemName;
