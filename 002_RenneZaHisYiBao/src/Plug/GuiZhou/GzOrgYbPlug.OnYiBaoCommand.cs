@@ -250,11 +250,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                     }
                     #endregion
 
-                    var jResult = JsonConvert.DeserializeObject<JObject>(strOutput);
+                    var jResult = JsonConvert.DeserializeObject<JObject>(strOutput).Value<JObject>("output");
 
-                    // setlinfo and baseinfos are read from the root of the response, not from an
-                    // "output" node. If either is missing, Value returns null and the foreach
-                    // below throws.
+                    // setlinfo and baseinfos sit under the reply's "output" node, as the visit
+                    // query's rows and the sign-in's number do. If either is missing, Value
+                    // returns null and the foreach below throws.
                     var jOutputData = jResult.Value<JObject>("setlinfo");
                     var setlInfo = new YBPropertyGroup<YBProperty>();
                     setlInfo.Id = "setlinfo";
