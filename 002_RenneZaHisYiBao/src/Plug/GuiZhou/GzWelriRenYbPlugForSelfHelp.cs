@@ -28,11 +28,11 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou;
 public sealed class GzWelriRenYbPlugForSelfHelp : YBBase
 {
     /// <summary>
-    /// The caller allocates the output buffer and the native side fills it. The returned pointer
-    /// doubles as the success flag and is freed with Marshal.FreeHGlobal after each call.
+    /// The caller allocates the output buffer and the native side fills it. The returned value is
+    /// a status code, not memory, so there is nothing to free after a call.
     /// </summary>
     [DllImport("YhSelfsermachine.dll", EntryPoint = "Yh_selfmachineapp", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi)]
-    private static extern IntPtr YhSelfMachineAppExt(byte[] inData, byte[] outData);
+    private static extern int YhSelfMachineAppExt(byte[] inData, byte[] outData);
     private static string Url;
 
     private YBContext context;
@@ -133,12 +133,9 @@ public sealed class GzWelriRenYbPlugForSelfHelp : YBBase
             }
         }
         resultData = Encoding.UTF8.GetString(newDatas.ToArray());
-        // Success means the returned pointer value, read as an int, is positive.
+        // Success means the returned status code is positive.
         bool success = (int)retCode > 0;
         YBLogger.Log(Id(), json.funName, requestJson, resultData);
-        // Freed only after logging. It runs on failure too, so the native result is released on
-        // every path.
-        Marshal.FreeHGlobal(retCode); //释放指针指向的内存，避免内存泄漏
         return success;
     }
 
