@@ -292,7 +292,7 @@ namespace RenneZa.His.YiBao.Service
                 } while (i-- > 0);
 
                 // The insurer's group for this inpatient number is used if present; otherwise a
-                // new group named 住院 with that number is created.
+                // new group named 住院 with that number is created (no list counts as an empty one).
                 YBOutputPropertyGroup patientGroup = outputGroupList?.Find(x => x.Id == patient.ZhuYuanNo);
                 if(patientGroup == null)
                 {
@@ -302,7 +302,7 @@ namespace RenneZa.His.YiBao.Service
                         Name = "住院",
                     };
 
-                    outputGroupList.Add(patientGroup);
+                    (outputGroupList ??= new List<YBOutputPropertyGroup>()).Add(patientGroup);
                 }
 
                 YBPatient ybPatient = this.Context.GetData<YBPatient>(YBDataProperty.Patient);
