@@ -94,7 +94,7 @@ namespace RenneZa.His.YiBao.Plug.GuiZhou
                 // Yilbz is added only for non-local patients that have REG_ID in the context.
                 if (isNonlocal && context.ContainsKey("REG_ID"))
                 {
-                    requestBuilder.Append("<Yilbz>").Append(patient.YBCenterCode).Append("</Yilbz>\r\n");
+                    requestBuilder.Append("<Yilbz>").Append(patient.YBPayType).Append("</Yilbz>\r\n");
                 }
                 astr_jysr_xml = string.Format(inputFormat, requestBuilder.ToString());
                 string output = string.Empty;
