@@ -95,6 +95,7 @@ namespace RenneZa.His.YiBao.Service
                 if (parameter.Data is YBZhuYuanPatient patient)
                 {
                     var list = await YbTyScxxApi.ListPatientYbProperties(His.his.HospitalCode, patient.ZhuYuanNo, int.Parse(patient.PatientCostType), patient.YiBaoId);
+                    patient.DiagnosisList = await HisYiBaoApi.ListChuYuanDiagnosis(patient.PatientId);
                     // Only entries whose XmType is "0" are used, so UploadDrgFlag is only ever set
                     // to "0".
                     list?.FindAll(x => "0".Equals(x.XmType))
@@ -107,7 +108,6 @@ namespace RenneZa.His.YiBao.Service
                             patient.DiagnosisList.FindAll(y => itemG[0].Equals(y.DiseaseCode) || itemG[1].Equals(y.DiseaseCode))
                                 .ForEach(y => y.UploadDrgFlag = x.XmType);
                         });
-                    patient.DiagnosisList = await HisYiBaoApi.ListChuYuanDiagnosis(patient.PatientId);
                     ybs = YBService.New(parameter.YBId, parameter.YbContextVM?.NewContext(null), true)
                         .Input(InputProperty.OptDate, RenneZa.His.Common.HisUtils.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
                     ybs.InitBuss(patient.AreaType, patient);
