@@ -30,10 +30,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang.Fragments
                     { "admID", Patient.AdmID },
                     { "patientID", Patient.PatientID }
                 };
-                var result = await RaldaVioYbApi.UpdatePatientXiaoShouStatus(scParams);
-                // The returned value overwrites the AdmID that was just sent, so any later commit
-                // sends this new number.
-                Patient.AdmID = result;
+                // The reply is the status update's result, not an admission id, so AdmID stays as sent.
+                await RaldaVioYbApi.UpdatePatientXiaoShouStatus(scParams);
                 ShowInfoMsg(@"医保处理成功");
             }
             catch (Exception ex)
