@@ -247,7 +247,8 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
                                         new Dictionary<string, object>()
                                         {
                                             ["INVONO"] = "",
-                                            ["setl_id"] = dynamic.入院诊断.medicalrecord.OPSP_DIAG_CERTNO,
+                                            // The settlement id registerInfo sends below too.
+                                            ["setl_id"] = dynamic.医药机构费用结算单据信息.setldetail.setl_id,
                                             ["usrtstp_olt"] = 0,
                                             ["to_be_tranl_amt"] = 0,
                                             ["tditm_usrtstp_flag"] = false,
