@@ -324,11 +324,11 @@ namespace RenneZa.His.YiBao.Plug.HeiLongJiang
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string FindDeptYBCodeById(string id)
         {
-            // Without a department list or an id, the current user's id is returned. An unmatched
-            // id is returned unchanged.
+            // Without a department list or an id, the id is returned unchanged, as an unmatched id
+            // is.
             if (DEPT_LIST == null || string.IsNullOrEmpty(id))
             {
-                return Common.His.his.UserId.ToString();
+                return id;
             }
             // Matches on deptinnercode and returns that entry's innercode.
             dynamic finneddeptz = DEPT_LIST.Find(x => { return ((dynamic)x)["deptinnercode"] == id; });
