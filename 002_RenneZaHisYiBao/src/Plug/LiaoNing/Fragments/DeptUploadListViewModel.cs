@@ -175,6 +175,19 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                     });
 
                     ((HuaXinYbPlug)(YBService.New(HuaXinYbPlug.ID, true).Interface)).UploadDeptsInfo(deptinfos);
+
+                    // Once the batch call returns without throwing, each sent row is marked
+                    // uploaded locally, as the single-record path below does.
+                    foreach (dynamic item in checkedItem)
+                    {
+                        RenneZa.His.Models.Db.GyDictDeptExtends gyDictDeptExtends = new RenneZa.His.Models.Db.GyDictDeptExtends();
+                        gyDictDeptExtends.UploadStatus = 1;
+                        gyDictDeptExtends.UploadUserId = RenneZa.His.Common.His.his.UserId;
+                        gyDictDeptExtends.UploadDate = DateTime.Now;
+                        gyDictDeptExtends.DeptId = item.ID;
+                        gyDictDeptExtends.HospitalCode = RenneZa.His.Common.His.his.HospitalCode;
+                        await GyDictDeptExtendsAutoApi.Update(gyDictDeptExtends);
+                    }
                 }
                 else
                 {
