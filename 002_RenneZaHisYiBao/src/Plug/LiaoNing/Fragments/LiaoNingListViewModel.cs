@@ -858,10 +858,11 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                         recDrug.Tran.TYBZ = "1";
                         recDrug.Tran.JSLSH = recDrug.DrugMainNo;
                         saleDetailRet = await RetCallHelper.CallDoSale(new Return { }, recDrug.Tran, recDrug.LastShouFeiJiLu);
-                        if (saleDetailRet.RetCode != 0 && errContinu) continue;
-                        // If this retry fails and errContinu is set, the loop moves on. In every
-                        // other case, break ends the whole batch here, so later records in recList
-                        // are neither transferred nor saved.
+                        if (saleDetailRet.RetCode == 0 || errContinu) continue;
+                        // A successful retry, or a failed one with errContinu set, moves the loop
+                        // on to the next record. Only a failed retry without errContinu ends the
+                        // whole batch here, so later records in recList are neither transferred
+                        // nor saved.
                         break;
                     }
                 }
