@@ -111,7 +111,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing.Fragments
                 List<Obj> item = plan.ToList();
                 foreach (var obj in item)
                 {
-                    obj.ITEM_LEN = obj.ITEM_LEN;
+                    // The on-screen row is swapped for its fresh copy and the list republished.
+                    OrderList = OrderList.Select(a => a == order1 ? obj : a).ToList();
 
                     // An empty property name signals that all properties changed.
                     PropertyChanged(plan as dynamic, new System.ComponentModel.PropertyChangedEventArgs(""));
