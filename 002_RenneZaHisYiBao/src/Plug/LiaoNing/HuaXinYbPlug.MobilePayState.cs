@@ -183,10 +183,10 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 fee["feedetlSn"] = "";
                 fee["feedetlType"] = "";
                 fee["itemBoxFlag"] = "";
-                fee["itemCode"] = "";
-                fee["itemName"] = "";
+                fee["itemCode"] = item.YBItemCode;
+                fee["itemName"] = item.YBItemName;
                 fee["mdtrtcertType"] = "";
-                fee["medfeeSumamt"] = "";
+                fee["medfeeSumamt"] = item.TotalAmount;
                 fee["medinsPayPrcnt"] = "";
                 fee["opspMdtrtId"] = "";
                 fee["pkgSn"] = "";
