@@ -246,8 +246,8 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
         }
 
         /// <summary>
-        /// Asks the user for a settlement type, then calls Query3515 and maps the returned patient
-        /// record.
+        /// Asks the user for a settlement type, then calls Query3515 with that type as businessType
+        /// and maps the returned patient record.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override YBMobileQRPatient MobileScanQR()
@@ -286,6 +286,7 @@ namespace RenneZa.His.YiBao.Plug.LiaoNing
                 }
 
                 var inData = new Dictionary<String, Object>();
+                inData["ZYRYJN"] = new Dictionary<String, Object> { ["businessType"] = businessType };
 
                 YBException ex = null;
                 String inStr = null;
