@@ -858,7 +858,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 bt.Indays = 0;
                 bt.Remark = null;
                 bt.EventContent = null;
-                bt.TestStatus = null;
                 bt.Br = null;
                 bt.Pulse = null;
                 bt.P0 = "";
