@@ -144,11 +144,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                             }
                             else if (i == 3)
                             {
-                                value = dataList[j - 1].ZXHSXM;
+                                value = dataList[j - 1].YZYSXM;
                             }
                             else if (i == 4)
                             {
-                                value = dataList[j - 1].YZYSXM;
+                                value = dataList[j - 1].ZXHSXM;
                             }
                             if (value != null)
                             {
