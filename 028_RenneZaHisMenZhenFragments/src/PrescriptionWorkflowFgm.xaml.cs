@@ -82,6 +82,7 @@ namespace RenneZa.His.MenZhen.Fragments
             }
             else
             {
+                SeaBoxDrug.IsService2 = true; // a v2 service, as the LnDl workflow declares it
                 SeaBoxDrug.ServiceId = "WDHIS_OPEN_YB_DRUG_GET_LIST";
                 SeaBoxDrug.RequestParamsStr = this.Model.ReqYiBaoYaoPinParam;
                 this.Model.IsAllowedChooseDoctor = !RenneZa.His.Common.His.his.HospitalCode.StartsWith("811898686041");//医务人员开立工作站选医生处方开立不需要；
