@@ -52,8 +52,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         await vm.LoadExportReport(reportHelper, item.VisitId, item.PatientName);
 
                         // This saves what LoadExportReport just loaded into the shared helper, so
-                        // it must follow that call.
-                        reportHelper.ExportPdf(rootPath + "\\" + item.PatientName + ".pdf");
+                        // it must follow that call. The stay's id in the name keeps two patients of
+                        // the same name from sharing one file.
+                        reportHelper.ExportPdf(rootPath + "\\" + item.PatientName + "_" + item.VisitId + ".pdf");
 
                         successCount++;
                     }
