@@ -89,11 +89,9 @@ namespace RenneZa.Emr.Main.Fragments.BingLi {
                             zyQueryShouShuApiReq.patient_id = patient.PatientId.ToString();
                             zyQueryShouShuApiReq.visit_id = patient.VisitId.ToString();
                             SyncResult shuRes = await ZyQueryShouShuApi.SyncQueryShouShu(zyQueryShouShuApiReq);
-                            // The field is assigned only when the surgery query succeeds.
-                            // Otherwise the value already in the field is passed on.
-                            if (shuRes != null && shuRes.Success) {
-                                zyPatientShouShuJsonLists = shuRes.Data as List<ZyPatientShouShuJson>;
-                            }
+                            // The field takes this patient's surgeries when the query succeeds,
+                            // else null, so no earlier patient's list is passed on.
+                            zyPatientShouShuJsonLists = shuRes != null && shuRes.Success ? shuRes.Data as List<ZyPatientShouShuJson> : null;
                             page = ApiV3Utils.CreateZyPatientFirstPageJson(patient, null, zhenDuanResult.Data as List<ZyPatientZhenDuanJson>, zyPatientShouShuJsonLists);
                         } else {
                             page = ApiV3Utils.CreateZyPatientFirstPageJson(patient, null, zhenDuanResult.Data as List<ZyPatientZhenDuanJson>, null);
