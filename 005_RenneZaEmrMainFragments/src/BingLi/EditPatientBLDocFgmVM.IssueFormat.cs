@@ -197,7 +197,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                         while (i1 > -1)
                         {
                             msgList.Add(txt.Substring(0, i1));
-                            txt = txt.Substring(i1 + 2);
+                            txt = txt.Substring(i1 + 1);
                             i1 = txt.IndexOf("、");
                         }
                         if (txt.Length > 0)
