@@ -68,11 +68,11 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                     }
                     else if (patientrec.民族.Contains("境外"))
                     {
-                        patientrec.民族 = "台湾";
+                        patientrec.民族 = "境外";
                     }
                     else if (patientrec.民族.Contains("台湾"))
                     {
-                        patientrec.民族 = "境外";
+                        patientrec.民族 = "台湾";
                     }
                     else if (patientrec.民族.Contains("港澳"))
                     {
