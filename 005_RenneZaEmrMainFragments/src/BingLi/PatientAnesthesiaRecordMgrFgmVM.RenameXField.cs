@@ -15,18 +15,18 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
         private void ApplyYongYaoEdit(EditYongYaoShuYeFgm fgm)
         {
             dynamic yongYao = SelectedYongYao;
-            yongYao.Name = fgm.Model.Name;
-            yongYao.Begin = fgm.Model.Begin;
-            yongYao.End = fgm.Model.End;
-            yongYao.YongLiang = fgm.Model.YongLiang;
-            yongYao.Unit = fgm.Model.Unit;
+            yongYao.YaoMing = fgm.Model.Name;
+            yongYao.BeginTime = fgm.Model.Begin;
+            yongYao.EndTime = fgm.Model.End;
+            yongYao.YaoLiang = fgm.Model.YongLiang;
+            yongYao.YaoLiangDW = fgm.Model.Unit;
             yongYao.UseType = fgm.Model.UseType;
-            yongYao.IsSpan = fgm.Model.IsSpan;
+            yongYao.IsEditeTime = fgm.Model.IsSpan;
             yongYao.IsTag = fgm.Model.IsTag;
-            yongYao.Type = fgm.Model.Type;
-            // Rows sort by Type, then Begin. A new list is assigned instead of reordering in
+            yongYao.type = fgm.Model.Type;
+            // Rows sort by type, then BeginTime. A new list is assigned instead of reordering in
             // place, so YongYaoList is replaced as a whole.
-            var sorted = ((IEnumerable<dynamic>)YongYaoList).OrderBy(y => y.Type).ThenBy(y => y.Begin);
+            var sorted = ((IEnumerable<dynamic>)YongYaoList).OrderBy(y => y.type).ThenBy(y => y.BeginTime);
             YongYaoList = new List<dynamic>(sorted);
         }
 
