@@ -76,7 +76,7 @@ namespace RenneZa.Emr.Main.Fragments.DIP
                 try
                 {
                     var patient = (IDictionary<string, object>)input["DipPatient"];
-                    patient["_hosp_code"] = patientId;
+                    patient["_hosp_code"] = His.his.HospitalCode;
                     Dictionary<string, object> dipData = new Dictionary<string, object>();
                     // Keys arrive in snake_case; ParseCamelCase with '_' renames them. The JSON
                     // round trip then maps the dictionary onto the typed DipPatient.
