@@ -166,7 +166,6 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
       get { return (DateTime?)GetValue(); }
       set
       {
-        var setValue = true;
         // Unless system parameter SYS_PA_100121 is "0", the date is kept between the admission
         // date and now, with the future checked first. A null value passes both checks, because
         // lifted comparisons with null are false.
@@ -175,20 +174,14 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
           if (value > System.DateTime.Now)
           {
             value = System.DateTime.Now;
-            setValue = false;
           }
           else if (value < PatientInDate)
           {
             value = PatientInDate;
-            setValue = false;
           } 
         }
-        // A clamped date is not stored, so the bound property keeps its previous value. Data is
-        // still loaded for the clamped date below.
-        if (setValue)
-        {
-          SetValue(value);
-        }
+        // A clamped date is stored as clamped, so the data loaded below and the date saved agree.
+        SetValue(value);
         // Setting null stores null and loads nothing.
         if (value.HasValue)
         {
