@@ -677,7 +677,7 @@ namespace RenneZa.Emr.Main.ViewModel
                                     FragmentDialog dialog = new FragmentDialog(fragment);
                                     if (dialog.ShowDialog() == true)
                                     {
-                                        string inputText = (dialog.Name ?? "").Replace("'", "''");
+                                        string inputText = (fragment.Model.Name ?? "").Replace("'", "''");
 
                                         lDomainSql = lDomainSql.Replace(DeProp.FlagRemark, "'" + inputText + "'")
                                             .Replace(DeProp.FlagRemark_New, "'" + inputText + "'")
