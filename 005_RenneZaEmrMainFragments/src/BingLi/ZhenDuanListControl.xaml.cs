@@ -22,7 +22,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
     {
         public static readonly DependencyProperty DiagListProperty =
             DependencyProperty.Register("DiagList", typeof(ObservableCollection<DiagnosisItem>), typeof(ZhenDuanListControl),
-                new PropertyMetadata(new ObservableCollection<DiagnosisItem>()));
+                new PropertyMetadata(null));
 
         /// <summary>
         /// The default is 0, not null, so the null check in RefreshDiagList fails only when
@@ -48,6 +48,7 @@ namespace RenneZa.Emr.Main.Fragments.BingLi
                 new PropertyMetadata(""));
         public ZhenDuanListControl()
         {
+            DiagList = new ObservableCollection<DiagnosisItem>();
             InitializeComponent();
         }
 
