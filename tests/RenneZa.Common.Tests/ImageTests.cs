@@ -96,6 +96,19 @@ namespace RenneZa.Common.Tests
             }
         }
 
+        [Fact]
+        public void BlackWhiteTransparent_MakesWhiteTransparentAndKeepsAlpha()
+        {
+            var source = new Bitmap(3, 1);
+            source.SetPixel(0, 0, Color.White);
+            source.SetPixel(1, 0, Color.Black);
+            source.SetPixel(2, 0, Color.FromArgb(128, 200, 10, 10));
+            using var result = RenneZa.Common.Util.BitmapUtil.BlackWhiteTransparent(source);
+            Assert.Equal(0, result.GetPixel(0, 0).A);
+            Assert.Equal(Color.White.ToArgb(), result.GetPixel(1, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(128, 200, 10, 10).ToArgb(), result.GetPixel(2, 0).ToArgb());
+        }
+
         private static Size Zoom(int width, int height)
         {
             var source = new MemoryStream();

@@ -185,8 +185,8 @@ namespace RenneZa.Common.Util
         /// <returns></returns>
         public static Bitmap BlackWhiteTransparent(Bitmap bitmap)
         {
-            // White pixels become black and black pixels become white. All other pixels keep their
-            // RGB. Alpha is dropped, so every output pixel is fully opaque.
+            // White pixels become transparent and black pixels become white. All other pixels keep
+            // their RGB. Every pixel but a white one keeps its alpha.
             int width = bitmap.Width;
             int height = bitmap.Height;
             Color color;
@@ -202,15 +202,15 @@ namespace RenneZa.Common.Util
                     int alpha = color.A;
                     if (red == 255 && green == 255 && blue == 255)
                     {
-                        bmp.SetPixel(i, j, Color.FromArgb(0, 0, 0));
+                        bmp.SetPixel(i, j, Color.FromArgb(0, red, green, blue));
                     }
                     else if (red == 0 && green == 0 && blue == 0)
                     {
-                        bmp.SetPixel(i, j, Color.FromArgb(255, 255, 255));
+                        bmp.SetPixel(i, j, Color.FromArgb(alpha, 255, 255, 255));
                     }
                     else
                     {
-                        bmp.SetPixel(i, j, Color.FromArgb(red, green, blue));
+                        bmp.SetPixel(i, j, Color.FromArgb(alpha, red, green, blue));
                     }
                 }
             }
