@@ -86,11 +86,11 @@ namespace RenneZa.Lis.Business.ViewModel
                         },
                         {
                             "audit_img",
-                            examineImage
+                            result
                         },
                         {
                             "examine_img",
-                            result
+                            examineImage
                         }
                     };
                     string reportId = FindReportId();
