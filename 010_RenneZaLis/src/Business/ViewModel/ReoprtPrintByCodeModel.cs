@@ -404,12 +404,12 @@ namespace RenneZa.Lis.Business.ViewModel
                 int codeType = isIdentityCardNo ? 2 : 0; // 0条码 1病历号 2身份证号
                 // Type 1 only when the code is exactly the canonical digits of the parsed number.
                 // For example, "12345" parses to 12345, matches and gives 1, while "00123" parses
-                // to 123, does not match and gives 2. Codes that pass the identity check are type 2;
-                // other codes whose digits do not parse stay at type 0.
+                // to 123, does not match and stays a barcode (0). Codes that pass the identity
+                // check are type 2; all other codes stay at type 0.
                 if (!isIdentityCardNo && long.TryParse(NumberUtil.GetNumStr(code), out var bllNum))
                 {
                     // 如果不是身份证设置为病历号
-                    codeType = code.Equals(bllNum.ToString()) ? 1 : 2;                   
+                    codeType = code.Equals(bllNum.ToString()) ? 1 : 0;                   
                 }
 
                 // 查询参数准备
