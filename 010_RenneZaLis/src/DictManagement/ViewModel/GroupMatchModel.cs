@@ -294,7 +294,7 @@ namespace RenneZa.Lis.DictManagement.ViewModel
         {
             try
             {
-                int topMax = 50;
+                int topMax = 200;
                 
                 int pageIndex = 0;
                 {
@@ -303,8 +303,8 @@ namespace RenneZa.Lis.DictManagement.ViewModel
                     var datas = respEntity.List<ExpandoObject>("datas", true);
 
                     GroupDatas = new List<object>(datas);
-                    // This rounds up to pages of topMax rows. A result of 230 gives 4 + 1 = 5, and
-                    // a result of 200 gives 4.
+                    // This rounds up to pages of topMax rows. A result of 230 gives 1 + 1 = 2, and
+                    // a result of 200 gives 1.
                     pageIndex = result / topMax + (result % topMax > 0 ? 1 : 0);
                 }
                 // Page 0 was already loaded above at size 200. Only pages 1 to pageIndex - 1 are
