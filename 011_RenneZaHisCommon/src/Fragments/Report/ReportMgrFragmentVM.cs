@@ -288,9 +288,9 @@ namespace RenneZa.His.Common.Fragments.Report
 
             // 检测编码是否重复
             List<BaseReport> eqDatas = await BaseReportApi.ListByIdCode(report.Id, report.Code);
-            // Yes keeps isUpdate true and overwrites the local record with the file's data under
-            // the file's Id. No resets Id to 0 and inserts a new record. With no match, the record
-            // is inserted with the Id it carried in the file.
+            // Yes resets Id to 0 and inserts a new record, as the prompt says. No keeps isUpdate
+            // true and overwrites the local record with the file's data under the file's Id. With
+            // no match, the record is inserted with the Id it carried in the file.
             bool isUpdate = true;
             // Only the first match is named in the prompt, even when several records share the Id
             // or Code.
@@ -302,7 +302,7 @@ namespace RenneZa.His.Common.Fragments.Report
                 {
                     return;
                 }
-                else if (r == MessageBoxResult.No)
+                else if (r == MessageBoxResult.Yes)
                 {
                     isUpdate = false;
                     report.Id = 0;
