@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using RenneZa.Common.Model;
+using RenneZa.His.Common.Fragments;
 using RenneZa.His.Common.Fragments.ID;
 using RenneZa.His.Common.Fragments.YuYue;
 using RenneZa.His.Models.Db;
@@ -80,6 +82,17 @@ namespace RenneZa.His.Common.Tests
             Assert.False(vm.Validate());
             Assert.Equal(new[] { "预约时间必须大于当前时间" }, vm.Errors.ToArray());
             Assert.Null(server.Path);
+        }
+
+        [Fact]
+        public void RefundDialog_WhosePayTypeRequestFails_ShowsTheError()
+        {
+            server.Reply("{\"status\":500,\"code\":500,\"message\":\"busy\"}");
+            var vm = new RefundFgmVM();
+
+            vm.InitData();
+
+            Assert.True(SpinWait.SpinUntil(() => vm.Message != null, 5000));
         }
     }
 }

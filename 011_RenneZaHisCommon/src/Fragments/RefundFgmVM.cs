@@ -59,16 +59,24 @@ namespace RenneZa.His.Common.Fragments
         public async void InitData()
         {
             // BuzType 0 lists SysConstant.MZ pay types, and any other value lists SysConstant.ZY.
-            // As async void, this returns at the first await, and callers cannot catch its errors.
-            var OptList = await BasePayTypeApi.List(His.his.HospitalCode, BuzType == 0 ? SysConstant.MZ : SysConstant.ZY);
+            // As async void, this returns at the first await, and callers cannot catch its errors,
+            // so a failure is shown on the dialog.
+            try
+            {
+                var OptList = await BasePayTypeApi.List(His.his.HospitalCode, BuzType == 0 ? SysConstant.MZ : SysConstant.ZY);
 
-            // ToDictionary throws on a duplicate PayCode. With an empty list, SelPayType stays
-            // null because the default pair's key is null.
-            PayTypeDict = OptList.ToDictionary(v => v.PayCode, v => v.PayName);
+                // ToDictionary throws on a duplicate PayCode, which is shown like a failed request.
+                // With an empty list, SelPayType stays null because the default pair's key is null.
+                PayTypeDict = OptList.ToDictionary(v => v.PayCode, v => v.PayName);
 
-            // 默认选中第一个
-            if (string.IsNullOrEmpty(SelPayType))
-                SelPayType = PayTypeDict?.FirstOrDefault().Key;
+                // 默认选中第一个
+                if (string.IsNullOrEmpty(SelPayType))
+                    SelPayType = PayTypeDict?.FirstOrDefault().Key;
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMsg(ex);
+            }
 
 
         }
