@@ -206,6 +206,12 @@ namespace RenneZa.His.Common.Tests
         }
 
         [Fact]
+        public void Gzip_ChineseText_ComesBackAsWritten_WithTheDefaultEncodings()
+        {
+            Assert.Equal("门诊处方：阿莫西林", GzipUtils.DecompressString(GzipUtils.CompressString("门诊处方：阿莫西林")));
+        }
+
+        [Fact]
         public void Fzzb_NameFromTheDictionary_ElseTheCode_EmptyWithoutCode()
         {
             LocalDbCacheHelper.ExecutSql("DROP TABLE IF EXISTS " + HisLocalCacheUtil.Dict_Group);

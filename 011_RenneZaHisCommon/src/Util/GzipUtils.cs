@@ -53,7 +53,7 @@ namespace RenneZa.His.Common.Util
         /// <param name="data"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string DecompressString(string str, string encoding = "GBK")
+        public static string DecompressString(string str, string encoding = "UTF-8")
         {
             // Input must be Base64 text of gzip data. Invalid Base64 throws FormatException here,
             // outside the try in Decompress.
