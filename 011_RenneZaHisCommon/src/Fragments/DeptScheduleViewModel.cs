@@ -87,9 +87,9 @@ public class DeptScheduleViewModel : ListViewModel<ExpandoObject>
         var deptList = HisLocalCacheUtil.LoadTableData(HisLocalCacheUtil.Department, null, "");
         if (deptList.Count > 0)
         {
-            // Maps department CODE to its Type. ToDictionary throws ArgumentException on duplicate
+            // Maps department CODE to its NAME. ToDictionary throws ArgumentException on duplicate
             // codes.
-            DepartmentDatas = deptList.ToDictionary<object, object, object>(k => ((dynamic)k).CODE.ToString(), v => ((dynamic)v).Type);
+            DepartmentDatas = deptList.ToDictionary<object, object, object>(k => ((dynamic)k).CODE.ToString(), v => ((dynamic)v).NAME);
             DeptCode = deptList[0].CODE.ToString();
         }
         // The ScheduleMonth and DeptCode setters above return early while IsInited is false, so
