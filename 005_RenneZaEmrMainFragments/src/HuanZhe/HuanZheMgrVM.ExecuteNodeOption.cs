@@ -43,7 +43,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                     // The prompt says signing cannot be manually undone. Unsigning is still
                     // offered below, to holders of edit-all rights.
                     if (WdWinUtils.AlertConfirm("确定要对【" + doc.Title + "】进行签字么？一经签字后将无法手动撤销", "询问") ==
-                    false)
+                    true)
                     {
                         privilegesNotMatched = true;
                         break;
@@ -75,7 +75,7 @@ namespace RenneZa.Emr.Main.Fragments.HuanZhe
                         return true;
                     }
                     if (WdWinUtils.AlertConfirm("确定要对【" + doc.Title + "】标记为审核状态么？审核后将无法进行编辑。",
-                            "询问") == false)
+                            "询问") == true)
                         break;
                     await CaseInfoApi.Audit(doc.Patient.Id, doc.Id.ToString(), false); ;
 

@@ -403,7 +403,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Fare
             }
 
             // Choosing to go back returns false and leaves the rows untouched.
-            if (hasEmptyRow && WdWinUtils.AlertConfirm("存在未填写完整的计费记录，是否返回修改？", "提示"))
+            if (hasEmptyRow && !WdWinUtils.AlertConfirm("存在未填写完整的计费记录，是否返回修改？", "提示"))
             {
                 return result;
             }

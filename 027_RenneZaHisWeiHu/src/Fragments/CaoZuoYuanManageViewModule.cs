@@ -408,7 +408,7 @@ namespace RenneZa.His.WeiHu.Fragments
                         string oper = obj?.ToString().Trim();
                         if (oper == "Auth")
                         {
-                            if (WdWinUtils.AlertConfirm(
+                            if (!WdWinUtils.AlertConfirm(
                                 "确定要复制【" + userInfo.Name + "】的权限到其他操作员吗？",
                                 "提示"))
                             {

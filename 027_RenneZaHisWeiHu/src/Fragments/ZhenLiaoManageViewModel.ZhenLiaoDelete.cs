@@ -46,7 +46,7 @@ namespace RenneZa.His.WeiHu.Fragments
                 // The loader is shown before the confirm dialog; the finally hides it on every
                 // path, including when the user cancels.
                 this.Loading?.Show("提交删除请求...");
-                if (WdWinUtils.AlertConfirm($"确定要删除项目[{selectedZhenLiao.ZlName}]吗？", "提示"))
+                if (!WdWinUtils.AlertConfirm($"确定要删除项目[{selectedZhenLiao.ZlName}]吗？", "提示"))
                 {
                     string zlCode = selectedZhenLiao.ZlCode;
                     // A CoreType that does not parse as an integer throws here; the catch below
