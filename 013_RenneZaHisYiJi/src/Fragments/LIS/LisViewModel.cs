@@ -471,7 +471,7 @@ namespace RenneZa.His.YiJi.Fragments.LIS
                 branchlabel.loadrecord(filename, qPrint);
                 branchlabel.Document.Presentation.View = "print";
                 branchlabel.Document.Presentation.zoom = "1.5";
-                branchlabel.Document.PrintoutDocument(report.GetValue2("PrintName"));
+                branchlabel.Document.PrintoutDocument(await report.GetValue2("PrintName"));
             }
             else
             {
