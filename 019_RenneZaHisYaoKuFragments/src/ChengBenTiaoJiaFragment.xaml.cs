@@ -390,8 +390,8 @@ namespace RenneZa.His.YaoKu.Fragments
         {
             // number on a line becomes numberAfter × costPriceAfter, and difference is that
             // product minus numberBefore. For example, numberAfter "10", costPriceAfter "2.5" and
-            // numberBefore "20" give number 25 and difference 5. TotalNumber sums numberAfter and
-            // not number, so two lines with 10 and 4 give 14.
+            // numberBefore "20" give number 25 and difference 5. TotalNumber sums number, so two
+            // lines with number 25 and 8 give 33.
             decimal number = 0, dif = 0;
             foreach (dynamic item in Model.Items)
             {
@@ -399,7 +399,7 @@ namespace RenneZa.His.YaoKu.Fragments
                 // too.
                 item.number = decimal.Parse($"{item.numberAfter}") * decimal.Parse($"{item.costPriceAfter}");
                 item.difference = item.number - decimal.Parse($"{item.numberBefore}");
-                number += decimal.Parse($"{item.numberAfter}");
+                number += item.number;
                 dif += item.difference;
             }
             Model.TotalNumber = number;
