@@ -295,7 +295,7 @@ namespace RenneZa.His.YaoKu.Fragments
         /// 刷新数据
         /// </summary>
         /// <param name="obj"></param>
-        private async void OnCommandRefresh(object obj)
+        private async Task OnCommandRefresh(object obj)
         {
             // Existing lines are cleared before reloading, so lines from the old state are not
             // shown alongside the reloaded ones.
@@ -424,7 +424,7 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.ShowMessage(response.Model.Message, IconType.Info);
 
             // 刷新数据
-            OnCommandRefresh(null);
+            await OnCommandRefresh(null);
 
             // 通知更改数据
             MessageDispatcher.GetService(this).SendAsync(
@@ -508,7 +508,7 @@ namespace RenneZa.His.YaoKu.Fragments
             Model.ShowMessage(response.Model.Message, IconType.Info);
 
             // 刷新数据
-            OnCommandRefresh(null);
+            await OnCommandRefresh(null);
         }
 #endif
 
