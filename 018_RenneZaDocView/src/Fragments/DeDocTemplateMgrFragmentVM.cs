@@ -238,15 +238,14 @@ namespace RenneZa.DocView.Fragments
         private IDeDocTmplDocument _DeDocTmplDocument;
         public IDeDocTmplDocument DeDocTmplDocument { get => _DeDocTmplDocument; set => _DeDocTmplDocument = value; }
 
-        public async Task LoadData(long rootId)
+        public async Task LoadData(long rootId, bool reload = false)
         {
             try
             {
                 WaitMessage = "正在加载数据中...";
-                // A repeated non-zero root only clears template check marks and keeps the tree.
-                // This includes the refresh command, which passes the current RootId. Root 0
-                // always reloads.
-                if (rootId != 0 && RootId == rootId)
+                // A repeated non-zero root only clears template check marks and keeps the tree,
+                // unless reload is set, as the refresh command does. Root 0 always reloads.
+                if (!reload && rootId != 0 && RootId == rootId)
                 {
                     if (DeDocTemplateList != null)
                     {
@@ -528,7 +527,7 @@ namespace RenneZa.DocView.Fragments
 
         private async void OnRefreshCommand(object obj)
         {
-            await LoadData(RootId);
+            await LoadData(RootId, true);
         }
 
         /// <summary>
