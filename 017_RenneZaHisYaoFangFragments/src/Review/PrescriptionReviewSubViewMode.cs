@@ -219,7 +219,7 @@ namespace RenneZa.His.YaoFang.Fragments.Review {
                     // The Js template takes precedence over every other template choice.
                     if (HaveDrugJs(details.Select(e => e.ItemCode).ToList())) {
                         templateId = isA5 ? "MzJsCfA5" : "MzJsCf";
-                    } else if (isA5) {
+                    } else if (!isA5) {
                         templateId = string.Equals("3", costType) ? HisModule.HisReport(104000, "MzCfReportOther", "") : HisModule.HisReport(104000, "MzCfReport", "");
                     } else {
                         templateId = string.Equals("3", costType) ? HisModule.HisReport(104000, "MzCfReportOtherA5", "") : HisModule.HisReport(104000, "MzCfReportA5", "");
