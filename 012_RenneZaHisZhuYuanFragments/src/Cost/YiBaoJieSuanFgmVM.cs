@@ -699,10 +699,14 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                         {
                             try
                             {
-                                // Settlement and the insurance confirm are retried together as one
-                                // unit, so a failure in either one repeats both calls.
-                                var cnt = await PatientCostApi.Settlement(dictionary);
-                                jieSuanId = cnt + "";
+                                // The HIS settlement is written once; after it succeeds only the
+                                // insurance confirm is retried, so a confirm failure does not
+                                // write the settlement again.
+                                if (string.IsNullOrEmpty(jieSuanId))
+                                {
+                                    var cnt = await PatientCostApi.Settlement(dictionary);
+                                    jieSuanId = cnt + "";
+                                }
                                 //医保提交结算
                                 this.YBService.ZhuYuanJieSuanConfirm(this.YBZhuYuanPatient, this.JieSuanInfo);
                                 exception = null;
