@@ -115,18 +115,18 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
             var bigPage = "all".Equals(SizeOfPager);
             foreach (dynamic item in checkData)
             {
-                Dictionary<string, object> param =
-                    await HisUtils.LoadZyChuFangData(PatientInfo.RegisterId, PatientInfo.ZyCode, 1, item);
-                // Only cf_type 1 uses the "cf" report; every other type falls back to "all".
-                var cfType = item.cf_type == 1 ? "cf" : "all";
-                var reportCode =
-                    HisUtils.ChuFangReportCode(PatientCostQueryFgm.MODULE_ID, cfType, bigPage);
                 try
                 {
+                    Dictionary<string, object> param =
+                        await HisUtils.LoadZyChuFangData(PatientInfo.RegisterId, PatientInfo.ZyCode, 1, item);
+                    // Only cf_type 1 uses the "cf" report; every other type falls back to "all".
+                    var cfType = item.cf_type == 1 ? "cf" : "all";
+                    var reportCode =
+                        HisUtils.ChuFangReportCode(PatientCostQueryFgm.MODULE_ID, cfType, bigPage);
                     //打印
                     await ReportHelper.PrintAsync(reportCode, param, IsPreview);
-                    // Set only after PrintAsync returns, so a failed print leaves the row
-                    // unmarked; the catch then warns and moves on to the next row.
+                    // Set only after PrintAsync returns, so a failed data load or print leaves the
+                    // row unmarked; the catch then warns and moves on to the next row.
                     item.IsPrint = 1;
                 }
                 catch (Exception e)
