@@ -45,7 +45,7 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
         /// <summary>
         /// 按病人姓名查询
         /// </summary>
-        private void QueryByName()
+        private async void QueryByName()
         {
             // The same text is sent as both patient name and clinic code, so one box searches
             // either field.
@@ -56,14 +56,31 @@ namespace RenneZa.His.ZhuYuan.Fragments.Cost
                 ClinicCode= StrUN_DifferenceCodeInsurance,
                 IsReturnAll = IsShowTuiFei
             };
-            // The query is started with the shared token, so cancelling
-            // queryCancellationTokenSource stops queries still running.
-            var cTask = ServiceLocator.Create<ICostService>().CompleteCostSettleQueryAsync(param, queryCancellationTokenSource.Token);
+            // Each search cancels the one still running and starts with a new token, so only
+            // the latest text's results are kept.
+            queryCancellationTokenSource.Cancel();
+            queryCancellationTokenSource = new CancellationTokenSource();
+            var token = queryCancellationTokenSource.Token;
+            var cTask = ServiceLocator.Create<ICostService>().CompleteCostSettleQueryAsync(param, token);
             if (cTask != null)
             {
-                // The task is not awaited, so QueryByName returns before the results arrive.
-                Task wateGatherTasks = Task.WhenAll(cTask);
-                wateGatherTasks.ConfigureAwait(false);
+                // The results replace costData; a failed query is shown as a message, and a
+                // cancelled one is dropped.
+                try
+                {
+                    var result = await cTask;
+                    if (!token.IsCancellationRequested)
+                    {
+                        costData = result;
+                    }
+                }
+                catch (OperationCanceledException)
+                {
+                }
+                catch (Exception ex)
+                {
+                    DisplayMessage(ex.Message);
+                }
             }
         }
 
