@@ -131,7 +131,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                 }
                 catch (Exception e)
                 {
-                    Messager.Warning($"打印处方出现错误。{e.Message}");
+                    // The dialog opened from order execution has no messager; the warning then
+                    // shows as an alert instead of failing on the missing messager.
+                    WdMessageBox.Alert(Messager, $"打印处方出现错误。{e.Message}");
                 }
             }
 
