@@ -98,6 +98,17 @@ namespace BribeFen.Tests
         }
 
         [Fact]
+        public void AProjectWhoseMainTableIsGoneReloadsNoNullTableAndBuildsNoSql()
+        {
+            var project = JsonConvert.DeserializeObject<TSqlBuilderProject>(@"{ ""code"": ""q1"", ""left_table"": ""his.gone"", ""inner_tables"": [""his.pat""] }");
+            project.ReloadData(new List<TDatabase> { new TDatabase { Name = "his", Tables = { new TTable { Database = "his", Name = "pat" } } } });
+            project.DataFieldList = new List<TDbDataFieldBinding> { new TDbDataFieldBinding { Code = "note", TableColumnBindings = new List<TTableColumnBinding>() } };
+
+            Assert.DoesNotContain(null, project.Tables);
+            Assert.Equal("", project.BuildSql(new TDbDataFieldSqlBuilderContext()));
+        }
+
+        [Fact]
         public void QueryConditionsKeepTheirConnectivesOperatorsAndCastsApart()
         {
             var maps = new Dictionary<string, string> { ["his.pat"] = "a", ["his.visit"] = "b" };

@@ -229,9 +229,9 @@ namespace BribeFen.TSqlBuilder
                     var tb = db.Tables.Find(t => t.Name.Equals(split[1]));
                     // The JSON round trip gives the project its own copy of the schema table, so
                     // edits never reach the shared TDatabase. If no table has that name, tb is
-                    // null, the copy is null too, and a null entry goes into Tables.
+                    // null, the copy is null too, and nothing goes into Tables.
                     LeftTable = JsonConvert.DeserializeObject<TDbDataFieldTable>(JsonConvert.SerializeObject(tb));
-                    ts.Add(LeftTable);
+                    if (LeftTable != null) { ts.Add(LeftTable); }
                 }
             }
 
@@ -244,6 +244,7 @@ namespace BribeFen.TSqlBuilder
                 {
                     var tb = db.Tables.Find(t => t.Name.Equals(split[1]));
                     var ta = JsonConvert.DeserializeObject<TDbDataFieldTable>(JsonConvert.SerializeObject(tb));
+                    if (ta == null) { continue; }
                     InnerTables.Add(ta);
                     ts.Add(ta);
                 }
@@ -258,6 +259,7 @@ namespace BribeFen.TSqlBuilder
                 {
                     var tb = db.Tables.Find(t => t.Name.Equals(split[1]));
                     var ta = JsonConvert.DeserializeObject<TDbDataFieldTable>(JsonConvert.SerializeObject(tb));
+                    if (ta == null) { continue; }
                     RightTables.Add(ta);
                     ts.Add(ta);
                 }
@@ -272,8 +274,7 @@ namespace BribeFen.TSqlBuilder
                 if (!string.IsNullOrEmpty(er.LeftTable))
                 {
                     var split = er.LeftTable.Split('.');
-                    // Tables can hold null entries for tables that were not found, hence the null
-                    // check. Left and Right stay null when no loaded table matches.
+                    // Left and Right stay null when no loaded table matches.
                     er.Left = Tables.Find(tb => tb != null && tb.Database.Equals(split[0]) && tb.Name.Equals(split[1]));
                 }
 
@@ -314,7 +315,7 @@ namespace BribeFen.TSqlBuilder
                 return CustomSql;
             }
 
-            if (DataFieldList == null || DataFieldList.Count == 0 || Tables.Count == 0)
+            if (DataFieldList == null || DataFieldList.Count == 0 || Tables.Count == 0 || LeftTable == null)
             {
                 return "";
             }
