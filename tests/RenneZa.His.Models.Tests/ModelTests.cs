@@ -121,6 +121,14 @@ namespace RenneZa.His.Models.Tests
         }
 
         [Fact]
+        public void A_settlement_detail_keeps_its_insurance_name_apart_from_the_insurance_code()
+        {
+            var detail = new MzSettlementDetail { YbCode = "C01", YbName = "drug" };
+
+            Assert.Equal(("C01", "drug"), (detail.YbCode, detail.YbName));
+        }
+
+        [Fact]
         public void Trace_row_conversion_copies_its_fields_and_reads_null_for_a_missing_one()
         {
             var row = new YfTracingCode { TracingCode = "T1", ItemName = "drug" };

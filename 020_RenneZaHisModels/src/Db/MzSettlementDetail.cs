@@ -161,10 +161,9 @@ namespace RenneZa.His.Models.Db
         [Newtonsoft.Json.JsonProperty]
         public string YbName
         {
-            // This shares MED_LIST_CODG with YbCode. See the note there.
-            get => (GetString("MED_LIST_CODG"));
+            get => (GetString("YbName"));
 
-            set => SetValue(value, "MED_LIST_CODG");
+            set => SetValue(value, "YbName");
         }
         /// <summary>
         /// 医保项目编码
@@ -172,9 +171,6 @@ namespace RenneZa.His.Models.Db
         [Newtonsoft.Json.JsonProperty]
         public string YbCode
         {
-            // YbCode and YbName both read and write the MED_LIST_CODG key, so they always hold the
-            // same value, and setting either one replaces the other. When both arrive in the JSON,
-            // Json.NET assigns them in the order they are read, so the later one wins.
             get => (GetString("MED_LIST_CODG"));
 
             set => SetValue(value, "MED_LIST_CODG");
