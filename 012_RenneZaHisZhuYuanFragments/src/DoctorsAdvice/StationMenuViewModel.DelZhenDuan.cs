@@ -66,7 +66,6 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     req.Password = "YOUR_PASSWORD";
                     req.OrgCode = "";
                     req.LoginName = "";
-                    req.Password = "";
                     req.CardNo = idCard;
                     var rtn = client.Execute(req);
                     // A null or empty item list is raised as an exception so the catch shows one
