@@ -42,10 +42,10 @@ namespace RenneZa.His.ZhuYuan.Fragments.DoctorsAdvice
                     { //异常，不生成执行表
                         continue;
                     }
-                    dynamic itemPinLv = gyPinLvDatas.FirstOrDefault(item => item.ParentDm==null);
+                    dynamic itemPinLv = gyPinLvDatas.FirstOrDefault(item => ((object)item).Value("cGiveCode") == yzItem.FrequenceCode);
                     if(itemPinLv==null)
                     {//异常，不生成执行表
-                        WdWinUtils.Alert(string.Format("医嘱({0})表示的频率({1})不存在，暂无法生成执行表", yzItem.YzThing, itemPinLv?.DmName), "提示");
+                        WdWinUtils.Alert(string.Format("医嘱({0})表示的频率({1})不存在，暂无法生成执行表", yzItem.YzThing, yzItem.FrequenceCode), "提示");
                         continue;
                     }
                     string ruleStr =Convert.ToString(itemPinLv.PjLabelCode);
