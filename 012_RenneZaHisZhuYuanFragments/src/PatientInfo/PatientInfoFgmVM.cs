@@ -70,9 +70,9 @@ namespace RenneZa.His.ZhuYuan.Fragments.PatientInfo
                 [""] = "",[EzShengYuChanCiType.YiDi] = "孕周内1次迟产",[EzShengYuChanCiType.ErCi] = "孕周内2次分娩",[EzShengYuChanCiType.SanCi] = "孕周内3次分娩",[EzShengYuChanCiType.DuoCi] = "孕周内3次以上分娩",[EzShengYuChanCiType.WaiJie] = "外阶段1次及以上分娩",[EzShengYuChanCiType.WaiJieWuShen] = "外阶段孕产发生人员无生育保险"
             };
 
-            ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict(CachedBaseType.ContactsType).ToDictionary(k => k.Id, v => v.Name);
             // The Domain maps are filled only after the cache has finished loading.
             await HisLocalCacheUtil.WaitCacheLoaded();
+            ParticipantCodeList = HisLocalCacheUtil.LoadBaseDict(CachedBaseType.ContactsType).ToDictionary(k => k.Id, v => v.Name);
 
             this.Domain.PatientCostTypeMapInit();
             this.Domain.SexMapInit();
