@@ -70,13 +70,8 @@ namespace RenneZa.His.ZhuYuan.Common.Utils
             data.Add("ruYuanDate", ruYuanDate);
             // The layout and hb keys are always set to an empty value.
             data["layout"] = "";
-            // The template path comes from the system parameter. When that is empty, the module's
-            // "basis" report is used instead.
-            string reportPath = HisModule.HisParam(YuJiaoJinMgrFragment.MODULE_ID, HisSysParam.SYS_PA_100025);
-            if (string.IsNullOrEmpty(reportPath))
-            {
-                reportPath = HisModule.HisReport(YuJiaoJinMgrFragment.MODULE_ID, "basis");
-            }
+            // The template is the module's "basis" report; SYS_PA_100025 is the payment-kind text above.
+            string reportPath = HisModule.HisReport(YuJiaoJinMgrFragment.MODULE_ID, "basis");
             await ReportHelper.PrintAsync(reportPath, data, isShow, onPrintEnd, HisConfiguration.GetConfig("page_size_small"));
         }
 
