@@ -73,6 +73,8 @@ namespace RenneZa.His.ZhuYuan.Fragments.Surgery
             SurgeryTypeList =
                 ((List<object>) HisLocalCacheUtil.LoadGroupData("手术类型组")).ToDictionary(k => k,
                     v => v);
+            SurgeryLevelList = ((List<object>) HisLocalCacheUtil.LoadGroupData(DicConstant.SS_LEV)).ToDictionary(
+                k => (object) ((dynamic) k).Code, v => (object) ((dynamic) v).Name);
             DoctorsDatas = HisLocalCacheUtil.ListBySqlId(ZySurgerySqlId.ZY_SURGERY_SCHEDULE_DR_LIST,
                 RenneZa.His.Common.His.his.DepartmentIdInt);
             NurseDatas = HisLocalCacheUtil.ListBySqlId(ZySurgerySqlId.ZY_SURGERY_SCHEDULE_NURSE_LIST,
